@@ -1,0 +1,11 @@
+namespace DeviceIO.KeyStorage
+{
+    public interface IKeyUpgrader
+    {
+        bool IsRequired();
+
+        void Upgrade(string key);
+
+        void MarkComplete();
+    }
+}

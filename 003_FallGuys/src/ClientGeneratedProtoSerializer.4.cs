@@ -1,0 +1,524 @@
+public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeModel {
+private static void Write(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand obj, ProtoBuf.ProtoWriter dest) {
+    // Only the exact type is accepted; a subclass would carry members this writer cannot see, so
+    // it is rejected rather than silently truncated.
+    if(((object)obj).GetType() != typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)) ThrowUnexpectedSubtype(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand), ((object)obj).GetType());
+    string v0 = obj.XstsToken;
+    // Null strings are skipped entirely, so null and absent are the same on the wire. An empty
+    // string is still written and reads back as empty, not null.
+    if(v0 != null) {
+        ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
+        ProtoBuf.ProtoWriter.WriteString(v0, dest);
+    }
+    string v1 = obj.Sandbox;
+    if(v1 != null) {
+        ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, dest);
+        ProtoBuf.ProtoWriter.WriteString(v1, dest);
+    }
+    string v2 = obj.CurrencyCode;
+    if(v2 != null) {
+        ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.String, dest);
+        ProtoBuf.ProtoWriter.WriteString(v2, dest);
+    }
+    string v3 = obj.StoreId;
+    if(v3 != null) {
+        ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.String, dest);
+        ProtoBuf.ProtoWriter.WriteString(v3, dest);
+    }
+    string v4 = obj.StorefrontId;
+    if(v4 != null) {
+        ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.String, dest);
+        ProtoBuf.ProtoWriter.WriteString(v4, dest);
+    }
+    string v5 = obj.SectionId;
+    if(v5 != null) {
+        ProtoBuf.ProtoWriter.WriteFieldHeader(6, ProtoBuf.WireType.String, dest);
+        ProtoBuf.ProtoWriter.WriteString(v5, dest);
+    }
+    string v6 = obj.IapId;
+    if(v6 != null) {
+        ProtoBuf.ProtoWriter.WriteFieldHeader(7, ProtoBuf.WireType.String, dest);
+        ProtoBuf.ProtoWriter.WriteString(v6, dest);
+    }
+    string v7 = obj.StoreSessionId;
+    if(v7 != null) {
+        ProtoBuf.ProtoWriter.WriteFieldHeader(8, ProtoBuf.WireType.String, dest);
+        ProtoBuf.ProtoWriter.WriteString(v7, dest);
+    }
+    // SyncPoint is written unconditionally as field 9, unlike the string fields, since an enum
+    // cannot be null. A default value therefore still costs a header and one varint byte on the
+    // wire.
+    FallGuys.Gateway.Protocol.Client.Entitlements.SyncPointType v8 = obj.SyncPoint;
+    ProtoBuf.ProtoWriter.WriteFieldHeader(9, ProtoBuf.WireType.Variant, dest);
+    ProtoBuf.ProtoWriter.WriteInt32((int)v8, dest);
+    string v9 = obj.BundleId;
+    if(v9 != null) {
+        ProtoBuf.ProtoWriter.WriteFieldHeader(10, ProtoBuf.WireType.String, dest);
+        ProtoBuf.ProtoWriter.WriteString(v9, dest);
+    }
+    string v10 = obj.CostDisplayLocal;
+    if(v10 != null) {
+        ProtoBuf.ProtoWriter.WriteFieldHeader(11, ProtoBuf.WireType.String, dest);
+        ProtoBuf.ProtoWriter.WriteString(v10, dest);
+    }
+    string v11 = obj.CostUsd;
+    if(v11 != null) {
+        ProtoBuf.ProtoWriter.WriteFieldHeader(12, ProtoBuf.WireType.String, dest);
+        ProtoBuf.ProtoWriter.WriteString(v11, dest);
+    }
+    string v12 = obj.CurrencyDisplayLocal;
+    if(v12 != null) {
+        ProtoBuf.ProtoWriter.WriteFieldHeader(13, ProtoBuf.WireType.String, dest);
+        ProtoBuf.ProtoWriter.WriteString(v12, dest);
+    }
+    string v13 = obj.EntryPoint;
+    if(v13 != null) {
+        ProtoBuf.ProtoWriter.WriteFieldHeader(14, ProtoBuf.WireType.String, dest);
+        ProtoBuf.ProtoWriter.WriteString(v13, dest);
+    }
+}
+/// <summary>
+/// The obj == null checks repeat in every case so the object is created lazily on the first field,
+/// whatever its number. NoteObject registers it with the reader right after creation, before any
+/// field is assigned.
+/// </summary>
+private static FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand Read(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand obj, ProtoBuf.ProtoReader source) {
+    int tag;
+    while((tag = source.ReadFieldHeader()) > 0) switch(tag) {
+        case 1:
+            if(obj == null) {
+                // GetUninitializedObject bypasses constructors and field initializers, so any
+                // defaults set there are absent on objects created here. Fields not present on the
+                // wire keep zero or null.
+                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
+                ProtoBuf.ProtoReader.NoteObject(o, source);
+                obj = o;
+            }
+            {
+                string val = source.ReadString();
+                // A null from ReadString leaves the previous value, so a repeated field keeps the
+                // last non-null string seen.
+                if(val != null) obj.XstsToken = val;
+            }
+            break;
+        case 2:
+            if(obj == null) {
+                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
+                ProtoBuf.ProtoReader.NoteObject(o, source);
+                obj = o;
+            }
+            {
+                string val = source.ReadString();
+                if(val != null) obj.Sandbox = val;
+            }
+            break;
+        case 3:
+            if(obj == null) {
+                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
+                ProtoBuf.ProtoReader.NoteObject(o, source);
+                obj = o;
+            }
+            {
+                string val = source.ReadString();
+                if(val != null) obj.CurrencyCode = val;
+            }
+            break;
+        case 4:
+            if(obj == null) {
+                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
+                ProtoBuf.ProtoReader.NoteObject(o, source);
+                obj = o;
+            }
+            {
+                string val = source.ReadString();
+                if(val != null) obj.StoreId = val;
+            }
+            break;
+        case 5:
+            if(obj == null) {
+                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
+                ProtoBuf.ProtoReader.NoteObject(o, source);
+                obj = o;
+            }
+            {
+                string val = source.ReadString();
+                if(val != null) obj.StorefrontId = val;
+            }
+            break;
+        case 6:
+            if(obj == null) {
+                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
+                ProtoBuf.ProtoReader.NoteObject(o, source);
+                obj = o;
+            }
+            {
+                string val = source.ReadString();
+                if(val != null) obj.SectionId = val;
+            }
+            break;
+        case 7:
+            if(obj == null) {
+                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
+                ProtoBuf.ProtoReader.NoteObject(o, source);
+                obj = o;
+            }
+            {
+                string val = source.ReadString();
+                if(val != null) obj.IapId = val;
+            }
+            break;
+        case 8:
+            if(obj == null) {
+                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
+                ProtoBuf.ProtoReader.NoteObject(o, source);
+                obj = o;
+            }
+            {
+                string val = source.ReadString();
+                if(val != null) obj.StoreSessionId = val;
+            }
+            break;
+        case 9:
+            if(obj == null) {
+                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
+                ProtoBuf.ProtoReader.NoteObject(o, source);
+                obj = o;
+            }
+            {
+                // Same unchecked cast as the other enums: any int32 on the wire becomes a
+                // SyncPointType, including values with no named member.
+                FallGuys.Gateway.Protocol.Client.Entitlements.SyncPointType val = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncPointType)source.ReadInt32();
+                obj.SyncPoint = val;
+            }
+            break;
+        case 10:
+            if(obj == null) {
+                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
+                ProtoBuf.ProtoReader.NoteObject(o, source);
+                obj = o;
+            }
+            {
+                string val = source.ReadString();
+                if(val != null) obj.BundleId = val;
+            }
+            break;
+        case 11:
+            if(obj == null) {
+                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
+                ProtoBuf.ProtoReader.NoteObject(o, source);
+                obj = o;
+            }
+            {
+                string val = source.ReadString();
+                if(val != null) obj.CostDisplayLocal = val;
+            }
+            break;
+        case 12:
+            if(obj == null) {
+                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
+                ProtoBuf.ProtoReader.NoteObject(o, source);
+                obj = o;
+            }
+            {
+                string val = source.ReadString();
+                if(val != null) obj.CostUsd = val;
+            }
+            break;
+        case 13:
+            if(obj == null) {
+                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
+                ProtoBuf.ProtoReader.NoteObject(o, source);
+                obj = o;
+            }
+            {
+                string val = source.ReadString();
+                if(val != null) obj.CurrencyDisplayLocal = val;
+            }
+            break;
+        case 14:
+            if(obj == null) {
+                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
+                ProtoBuf.ProtoReader.NoteObject(o, source);
+                obj = o;
+            }
+            {
+                string val = source.ReadString();
+                if(val != null) obj.EntryPoint = val;
+            }
+            break;
+        default:
+            if(obj == null) {
+                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
+                ProtoBuf.ProtoReader.NoteObject(o, source);
+                obj = o;
+            }
+            // Unknown field numbers are skipped rather than failing, which lets older clients read
+            // messages carrying fields added later. The skipped data is not kept, so it is lost if
+            // the object is written back out.
+            source.SkipField();
+            break;
+    }
+    // An empty message, with no fields at all, still yields a new object here, so callers never
+    // receive null from this Read.
+    if(obj == null) {
+        FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
+        ProtoBuf.ProtoReader.NoteObject(o, source);
+        obj = o;
+    }
+    return obj;
+}
+/// <summary>
+/// The envelope wraps the command as field 1, a length-delimited sub-message. Both the writer and
+/// reader here treat field 1 as the only known field.
+/// </summary>
+private static void Write(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand> obj, ProtoBuf.ProtoWriter dest) {
+    if(((object)obj).GetType() != typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>)) ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>), ((object)obj).GetType());
+    FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand v0 = obj.Body;
+    // A null Body writes nothing, so reading this message back leaves Body null instead of an
+    // empty entitlement object.
+    if(v0 != null) {
+        ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
+        // The sub-item token brackets the nested write so the writer can fill in the length
+        // prefix. Write and EndSubItem must stay paired in this order, or the length and payload
+        // go out of step.
+        ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(v0, dest);
+        Write(v0, dest);
+        ProtoBuf.ProtoWriter.EndSubItem(token, dest);
+    }
+}
+private static Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand> Read(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand> obj, ProtoBuf.ProtoReader source) {
+    int tag;
+    while((tag = source.ReadFieldHeader()) > 0) switch(tag) {
+        case 1:
+            if(obj == null) {
+                Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand> o = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>));
+                ProtoBuf.ProtoReader.NoteObject(o, source);
+                obj = o;
+            }
+            {
+                // The existing Body is passed in so a repeated field 1 merges into the same object
+                // instead of replacing it, matching protobuf merge rules for embedded messages.
+                // Only a null Body makes the nested Read allocate.
+                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand val = obj.Body;
+                // StartSubItem bounds the nested reader to the length prefix, so the inner loop
+                // ends at the sub-message boundary rather than at the end of the whole stream.
+                // EndSubItem must run afterwards or the outer loop resumes in the wrong place.
+                ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(source);
+                val = Read(val, source);
+                ProtoBuf.ProtoReader.EndSubItem(token, source);
+                // The nested Read never returns null, because it creates an object when none was
+                // given, so this guard only keeps a prior Body in place in the impossible null
+                // case.
+                if(val != null) obj.Body = val;
+            }
+            break;
+        default:
+            if(obj == null) {
+                Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand> o = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>));
+                ProtoBuf.ProtoReader.NoteObject(o, source);
+                obj = o;
+            }
+            source.SkipField();
+            break;
+    }
+    // As with the other readers, an envelope with no fields is materialized here, though its Body
+    // stays null.
+    if(obj == null) {
+        Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand> o = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>));
+        ProtoBuf.ProtoReader.NoteObject(o, source);
+        obj = o;
+    }
+    return obj;
+}
+/// <summary>
+/// EpicEntitlement carries three optional strings as fields 1 to 3. Each is omitted when null, so a
+/// fully null entitlement serializes to zero bytes.
+/// </summary>
+private static void Write(FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement obj, ProtoBuf.ProtoWriter dest) {
+    if(((object)obj).GetType() != typeof(FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement)) ThrowUnexpectedSubtype(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement), ((object)obj).GetType());
+    string v0 = obj.EntitlementId;
+    if(v0 != null) {
+        ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
+        ProtoBuf.ProtoWriter.WriteString(v0, dest);
+    }
+    string v1 = obj.EntitlementName;
+    if(v1 != null) {
+        ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, dest);
+        ProtoBuf.ProtoWriter.WriteString(v1, dest);
+    }
+    string v2 = obj.CatalogItemId;
+    if(v2 != null) {
+        ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.String, dest);
+        ProtoBuf.ProtoWriter.WriteString(v2, dest);
+    }
+}
+/// <summary>
+/// Follows the same lazy-creation and skip-unknown pattern as the other readers, so an empty or
+/// all-unknown payload still returns a non-null entitlement.
+/// </summary>
+private static FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement Read(FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement obj, ProtoBuf.ProtoReader source) {
+    int tag;
+    while((tag = source.ReadFieldHeader()) > 0) switch(tag) {
+        case 1:
+            if(obj == null) {
+                FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement o = (FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement));
+                ProtoBuf.ProtoReader.NoteObject(o, source);
+                obj = o;
+            }
+            {
+                string val = source.ReadString();
+                if(val != null) obj.EntitlementId = val;
+            }
+            break;
+        case 2:
+            if(obj == null) {
+                FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement o = (FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement));
+                ProtoBuf.ProtoReader.NoteObject(o, source);
+                obj = o;
+            }
+            {
+                string val = source.ReadString();
+                if(val != null) obj.EntitlementName = val;
+            }
+            break;
+        case 3:
+            if(obj == null) {
+                FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement o = (FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement));
+                ProtoBuf.ProtoReader.NoteObject(o, source);
+                obj = o;
+            }
+            {
+                string val = source.ReadString();
+                if(val != null) obj.CatalogItemId = val;
+            }
+            break;
+        default:
+            if(obj == null) {
+                FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement o = (FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement));
+                ProtoBuf.ProtoReader.NoteObject(o, source);
+                obj = o;
+            }
+            source.SkipField();
+            break;
+    }
+    // Covers the zero-field payload, such as a message whose Body was written from an object with
+    // every string null.
+    if(obj == null) {
+        FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement o = (FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement));
+        ProtoBuf.ProtoReader.NoteObject(o, source);
+        obj = o;
+    }
+    return obj;
+}
+private static void Write(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement> obj, ProtoBuf.ProtoWriter dest) {
+    if(((object)obj).GetType() != typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>)) ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>), ((object)obj).GetType());
+    FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement v0 = obj.Body;
+    if(v0 != null) {
+        ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
+        ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(v0, dest);
+        Write(v0, dest);
+        ProtoBuf.ProtoWriter.EndSubItem(token, dest);
+    }
+}
+private static Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement> Read(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement> obj, ProtoBuf.ProtoReader source) {
+    int tag;
+    while((tag = source.ReadFieldHeader()) > 0) switch(tag) {
+        case 1:
+            if(obj == null) {
+                Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement> o = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>));
+                ProtoBuf.ProtoReader.NoteObject(o, source);
+                obj = o;
+            }
+            {
+                // Same merge behaviour as the Xbox envelope: a repeated field 1 updates the Body
+                // already read instead of discarding it.
+                FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement val = obj.Body;
+                ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(source);
+                val = Read(val, source);
+                ProtoBuf.ProtoReader.EndSubItem(token, source);
+                if(val != null) obj.Body = val;
+            }
+            break;
+        default:
+            if(obj == null) {
+                Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement> o = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>));
+                ProtoBuf.ProtoReader.NoteObject(o, source);
+                obj = o;
+            }
+            source.SkipField();
+            break;
+    }
+    if(obj == null) {
+        Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement> o = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>));
+        ProtoBuf.ProtoReader.NoteObject(o, source);
+        obj = o;
+    }
+    return obj;
+}
+/// <summary>
+/// Unlike the message writers, this emits a field header (field 1, varint) itself, so the caller
+/// must be positioned where a field may start. The matching Read expects the header to have been
+/// consumed already and reads only the value.
+/// </summary>
+private static void Write(FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType v, ProtoBuf.ProtoWriter dest) {
+    ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, dest);
+    ProtoBuf.ProtoWriter.WriteInt32((int)v, dest);
+}
+/// <summary>
+/// The incoming value v is ignored; the result is whatever varint the reader holds next. No enum
+/// range check is made, so an undefined number comes back as an out-of-range PlatformType rather
+/// than failing.
+/// </summary>
+private static FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType Read(FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType v, ProtoBuf.ProtoReader source) {
+    return (FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType)source.ReadInt32();
+}
+/// <summary>
+/// The enum body is always written, even when it holds the default, because a value type has no
+/// null to skip on. A reader that sees no field 1 leaves Body at whatever an uninitialized object
+/// holds.
+/// </summary>
+private static void Write(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType> obj, ProtoBuf.ProtoWriter dest) {
+    if(((object)obj).GetType() != typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType>)) ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType>), ((object)obj).GetType());
+    FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType val = obj.Body;
+    ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, dest);
+    ProtoBuf.ProtoWriter.WriteInt32((int)val, dest);
+}
+/// <summary>
+/// Reads the enum envelope; fields other than 1 are skipped and an empty payload still yields a new
+/// envelope with an uninitialized Body.
+/// </summary>
+private static Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType> Read(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType> obj, ProtoBuf.ProtoReader source) {
+    int tag;
+    while((tag = source.ReadFieldHeader()) > 0) switch(tag) {
+        case 1:
+            if(obj == null) {
+                Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType> o = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType>));
+                ProtoBuf.ProtoReader.NoteObject(o, source);
+                obj = o;
+            }
+            {
+                // The cast does not validate, so an unknown platform number from a newer peer is
+                // stored as is. Code switching on Body must tolerate values outside the declared
+                // members.
+                FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType val = (FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType)source.ReadInt32();
+                obj.Body = val;
+            }
+            break;
+        default:
+            if(obj == null) {
+                Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType> o = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType>));
+                ProtoBuf.ProtoReader.NoteObject(o, source);
+                obj = o;
+            }
+            source.SkipField();
+            break;
+    }
+    // Guarantees a non-null envelope even when the stream held no fields for it.
+    if(obj == null) {
+        Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType> o = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType>));
+        ProtoBuf.ProtoReader.NoteObject(o, source);
+        obj = o;
+    }
+    return obj;
+}
+}

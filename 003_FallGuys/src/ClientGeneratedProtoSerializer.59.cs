@@ -1,0 +1,599 @@
+using Catapult.Protocol;
+using FallGuys.Store.Protocol.Client.Commands.Purchase;
+using FallGuys.Store.Protocol.Client.Commands.Refunds.Steam;
+using FallGuys.Store.Protocol.Client.Commands.Retrieve;
+using ProtoBuf;
+using ProtoBuf.Meta;
+public sealed partial class ClientGeneratedProtoSerializer : TypeModel
+{
+	/// <summary>
+	/// Reads a Message envelope whose only known field is 1, the body. An empty stream still yields
+	/// a non-null envelope, built without running its constructor.
+	/// </summary>
+	private static Message<GetReceiptsQuery> Read(Message<GetReceiptsQuery> obj, ProtoReader reader)
+	{
+		int fieldNumber;
+		while ((fieldNumber = reader.ReadFieldHeader()) > 0)
+		{
+			if (fieldNumber == 1)
+			{
+				// The envelope is created lazily on the first field, so a caller-supplied instance
+				// is filled in place and keeps its existing values for fields absent from the
+				// stream.
+				if (obj == null)
+				{
+					Message<GetReceiptsQuery> val = (Message<GetReceiptsQuery>)(object)BclHelpers.GetUninitializedObject(typeof(Message<GetReceiptsQuery>));
+					// Registers the new object with the reader before its fields are read, so
+					// reference tracking can resolve it if it turns up again in the same stream.
+					ProtoReader.NoteObject((object)val, reader);
+					obj = val;
+				}
+				// The current body is passed down so a nested read merges into it instead of
+				// replacing it; repeated field-1 entries therefore accumulate into one body.
+				GetReceiptsQuery body = obj.Body;
+				// Field 1 is length-prefixed, so the nested read must be bracketed by StartSubItem
+				// and EndSubItem; skipping them would let the body read run past its boundary.
+				SubItemToken val2 = ProtoReader.StartSubItem(reader);
+				GetReceiptsQuery val3 = Read(body, reader);
+				ProtoReader.EndSubItem(val2, reader);
+				GetReceiptsQuery val4 = val3;
+				// Only a non-null result overwrites Body, so a previously set body is never
+				// cleared by the read.
+				if (val4 != null)
+				{
+					obj.Body = val4;
+				}
+			}
+			else
+			{
+				// Unknown field numbers are skipped rather than rejected, so newer senders can add
+				// fields without breaking this reader; the envelope is still created so the result
+				// is never null.
+				if (obj == null)
+				{
+					Message<GetReceiptsQuery> val5 = (Message<GetReceiptsQuery>)(object)BclHelpers.GetUninitializedObject(typeof(Message<GetReceiptsQuery>));
+					ProtoReader.NoteObject((object)val5, reader);
+					obj = val5;
+				}
+				reader.SkipField();
+			}
+		}
+		// Reached when the stream had no fields at all; the method never returns null, even for
+		// zero bytes.
+		if (obj == null)
+		{
+			Message<GetReceiptsQuery> val6 = (Message<GetReceiptsQuery>)(object)BclHelpers.GetUninitializedObject(typeof(Message<GetReceiptsQuery>));
+			ProtoReader.NoteObject((object)val6, reader);
+			obj = val6;
+		}
+		return obj;
+	}
+
+	private static void Write(GetStorefrontByIdQuery obj, ProtoWriter writer)
+	{
+		// Exact type match only; a subclass would need its own serializer, so any derived instance
+		// is rejected rather than written with missing fields.
+		if (((object)obj).GetType() != typeof(GetStorefrontByIdQuery))
+		{
+			TypeModel.ThrowUnexpectedSubtype(typeof(GetStorefrontByIdQuery), ((object)obj).GetType());
+		}
+		// A null identifier is left out entirely, so after a round trip it reads back as whatever
+		// the target object already holds, not necessarily null.
+		string storefrontId = obj.StorefrontId;
+		if (storefrontId != null)
+		{
+			ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
+			ProtoWriter.WriteString(storefrontId, writer);
+		}
+	}
+
+	private static GetStorefrontByIdQuery Read(GetStorefrontByIdQuery obj, ProtoReader reader)
+	{
+		int fieldNumber;
+		while ((fieldNumber = reader.ReadFieldHeader()) > 0)
+		{
+			if (fieldNumber == 1)
+			{
+				if (obj == null)
+				{
+					GetStorefrontByIdQuery val = (GetStorefrontByIdQuery)(object)BclHelpers.GetUninitializedObject(typeof(GetStorefrontByIdQuery));
+					ProtoReader.NoteObject((object)val, reader);
+					obj = val;
+				}
+				string text = reader.ReadString();
+				// A null string never overwrites the property, keeping merge semantics consistent
+				// with the writer's omission of nulls.
+				if (text != null)
+				{
+					obj.StorefrontId = text;
+				}
+			}
+			else
+			{
+				if (obj == null)
+				{
+					GetStorefrontByIdQuery val2 = (GetStorefrontByIdQuery)(object)BclHelpers.GetUninitializedObject(typeof(GetStorefrontByIdQuery));
+					ProtoReader.NoteObject((object)val2, reader);
+					obj = val2;
+				}
+				reader.SkipField();
+			}
+		}
+		if (obj == null)
+		{
+			GetStorefrontByIdQuery val3 = (GetStorefrontByIdQuery)(object)BclHelpers.GetUninitializedObject(typeof(GetStorefrontByIdQuery));
+			ProtoReader.NoteObject((object)val3, reader);
+			obj = val3;
+		}
+		return obj;
+	}
+
+	private static void Write(Message<GetStorefrontByIdQuery> obj, ProtoWriter writer)
+	{
+		if (((object)obj).GetType() != typeof(Message<GetStorefrontByIdQuery>))
+		{
+			TypeModel.ThrowUnexpectedSubtype(typeof(Message<GetStorefrontByIdQuery>), ((object)obj).GetType());
+		}
+		GetStorefrontByIdQuery body = obj.Body;
+		if (body != null)
+		{
+			// The nested body is written as a length-delimited field 1, matching the
+			// StartSubItem/EndSubItem pair in the envelope reader; field number and wire type must
+			// stay in step on both sides.
+			ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
+			// StartSubItem reserves space for the length prefix, and EndSubItem fills it in after
+			// the body is written, so calls between them must only write the body.
+			SubItemToken val = ProtoWriter.StartSubItem((object)body, writer);
+			Write(body, writer);
+			ProtoWriter.EndSubItem(val, writer);
+		}
+	}
+
+	private static Message<GetStorefrontByIdQuery> Read(Message<GetStorefrontByIdQuery> obj, ProtoReader reader)
+	{
+		int fieldNumber;
+		while ((fieldNumber = reader.ReadFieldHeader()) > 0)
+		{
+			if (fieldNumber == 1)
+			{
+				if (obj == null)
+				{
+					Message<GetStorefrontByIdQuery> val = (Message<GetStorefrontByIdQuery>)(object)BclHelpers.GetUninitializedObject(typeof(Message<GetStorefrontByIdQuery>));
+					ProtoReader.NoteObject((object)val, reader);
+					obj = val;
+				}
+				GetStorefrontByIdQuery body = obj.Body;
+				SubItemToken val2 = ProtoReader.StartSubItem(reader);
+				GetStorefrontByIdQuery val3 = Read(body, reader);
+				ProtoReader.EndSubItem(val2, reader);
+				GetStorefrontByIdQuery val4 = val3;
+				if (val4 != null)
+				{
+					obj.Body = val4;
+				}
+			}
+			else
+			{
+				if (obj == null)
+				{
+					Message<GetStorefrontByIdQuery> val5 = (Message<GetStorefrontByIdQuery>)(object)BclHelpers.GetUninitializedObject(typeof(Message<GetStorefrontByIdQuery>));
+					ProtoReader.NoteObject((object)val5, reader);
+					obj = val5;
+				}
+				reader.SkipField();
+			}
+		}
+		if (obj == null)
+		{
+			Message<GetStorefrontByIdQuery> val6 = (Message<GetStorefrontByIdQuery>)(object)BclHelpers.GetUninitializedObject(typeof(Message<GetStorefrontByIdQuery>));
+			ProtoReader.NoteObject((object)val6, reader);
+			obj = val6;
+		}
+		return obj;
+	}
+
+	private static void Write(GetStoreQuery obj, ProtoWriter writer)
+	{
+		if (((object)obj).GetType() != typeof(GetStoreQuery))
+		{
+			TypeModel.ThrowUnexpectedSubtype(typeof(GetStoreQuery), ((object)obj).GetType());
+		}
+		string storeId = obj.StoreId;
+		if (storeId != null)
+		{
+			ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
+			ProtoWriter.WriteString(storeId, writer);
+		}
+	}
+
+	private static GetStoreQuery Read(GetStoreQuery obj, ProtoReader reader)
+	{
+		int fieldNumber;
+		while ((fieldNumber = reader.ReadFieldHeader()) > 0)
+		{
+			if (fieldNumber == 1)
+			{
+				if (obj == null)
+				{
+					GetStoreQuery val = (GetStoreQuery)(object)BclHelpers.GetUninitializedObject(typeof(GetStoreQuery));
+					ProtoReader.NoteObject((object)val, reader);
+					obj = val;
+				}
+				string text = reader.ReadString();
+				if (text != null)
+				{
+					obj.StoreId = text;
+				}
+			}
+			else
+			{
+				if (obj == null)
+				{
+					GetStoreQuery val2 = (GetStoreQuery)(object)BclHelpers.GetUninitializedObject(typeof(GetStoreQuery));
+					ProtoReader.NoteObject((object)val2, reader);
+					obj = val2;
+				}
+				reader.SkipField();
+			}
+		}
+		if (obj == null)
+		{
+			GetStoreQuery val3 = (GetStoreQuery)(object)BclHelpers.GetUninitializedObject(typeof(GetStoreQuery));
+			ProtoReader.NoteObject((object)val3, reader);
+			obj = val3;
+		}
+		return obj;
+	}
+
+	private static void Write(Message<GetStoreQuery> obj, ProtoWriter writer)
+	{
+		if (((object)obj).GetType() != typeof(Message<GetStoreQuery>))
+		{
+			TypeModel.ThrowUnexpectedSubtype(typeof(Message<GetStoreQuery>), ((object)obj).GetType());
+		}
+		GetStoreQuery body = obj.Body;
+		if (body != null)
+		{
+			ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
+			SubItemToken val = ProtoWriter.StartSubItem((object)body, writer);
+			Write(body, writer);
+			ProtoWriter.EndSubItem(val, writer);
+		}
+	}
+
+	private static Message<GetStoreQuery> Read(Message<GetStoreQuery> obj, ProtoReader reader)
+	{
+		int fieldNumber;
+		while ((fieldNumber = reader.ReadFieldHeader()) > 0)
+		{
+			if (fieldNumber == 1)
+			{
+				if (obj == null)
+				{
+					Message<GetStoreQuery> val = (Message<GetStoreQuery>)(object)BclHelpers.GetUninitializedObject(typeof(Message<GetStoreQuery>));
+					ProtoReader.NoteObject((object)val, reader);
+					obj = val;
+				}
+				GetStoreQuery body = obj.Body;
+				SubItemToken val2 = ProtoReader.StartSubItem(reader);
+				GetStoreQuery val3 = Read(body, reader);
+				ProtoReader.EndSubItem(val2, reader);
+				GetStoreQuery val4 = val3;
+				if (val4 != null)
+				{
+					obj.Body = val4;
+				}
+			}
+			else
+			{
+				if (obj == null)
+				{
+					Message<GetStoreQuery> val5 = (Message<GetStoreQuery>)(object)BclHelpers.GetUninitializedObject(typeof(Message<GetStoreQuery>));
+					ProtoReader.NoteObject((object)val5, reader);
+					obj = val5;
+				}
+				reader.SkipField();
+			}
+		}
+		if (obj == null)
+		{
+			Message<GetStoreQuery> val6 = (Message<GetStoreQuery>)(object)BclHelpers.GetUninitializedObject(typeof(Message<GetStoreQuery>));
+			ProtoReader.NoteObject((object)val6, reader);
+			obj = val6;
+		}
+		return obj;
+	}
+
+	/// <summary>
+	/// Numeric fields are always written, zeros included, while null strings are skipped; a zero
+	/// quantity or amount is therefore explicit on the wire.
+	/// </summary>
+	private static void Write(StoreItem obj, ProtoWriter writer)
+	{
+		if (((object)obj).GetType() != typeof(StoreItem))
+		{
+			TypeModel.ThrowUnexpectedSubtype(typeof(StoreItem), ((object)obj).GetType());
+		}
+		// Field order 1 to 6 is preserved in output; readers accept any order, but changing
+		// numbers breaks compatibility with stored or remote data.
+		ulong itemId = obj.ItemId;
+		ProtoWriter.WriteFieldHeader(1, WireType.Variant, writer);
+		ProtoWriter.WriteUInt64(itemId, writer);
+		ulong quantity = obj.Quantity;
+		ProtoWriter.WriteFieldHeader(2, WireType.Variant, writer);
+		ProtoWriter.WriteUInt64(quantity, writer);
+		// Amount and Vat are unsigned 64-bit varints: small values take few bytes, but a value
+		// above the maximum of a signed long cannot round-trip through a signed reader.
+		ulong amount = obj.Amount;
+		ProtoWriter.WriteFieldHeader(3, WireType.Variant, writer);
+		ProtoWriter.WriteUInt64(amount, writer);
+		string itemStatus = obj.ItemStatus;
+		if (itemStatus != null)
+		{
+			ProtoWriter.WriteFieldHeader(4, WireType.String, writer);
+			ProtoWriter.WriteString(itemStatus, writer);
+		}
+		ulong vat = obj.Vat;
+		ProtoWriter.WriteFieldHeader(5, WireType.Variant, writer);
+		ProtoWriter.WriteUInt64(vat, writer);
+		string description = obj.Description;
+		if (description != null)
+		{
+			ProtoWriter.WriteFieldHeader(6, WireType.String, writer);
+			ProtoWriter.WriteString(description, writer);
+		}
+	}
+
+	private static StoreItem Read(StoreItem obj, ProtoReader reader)
+	{
+		int fieldNumber;
+		while ((fieldNumber = reader.ReadFieldHeader()) > 0)
+		{
+			// Each case assigns directly, so if a field number appears twice in the stream the
+			// last value wins for scalars and strings alike.
+			switch (fieldNumber)
+			{
+			case 1:
+			{
+				if (obj == null)
+				{
+					StoreItem val3 = (StoreItem)(object)BclHelpers.GetUninitializedObject(typeof(StoreItem));
+					ProtoReader.NoteObject((object)val3, reader);
+					obj = val3;
+				}
+				obj.ItemId = reader.ReadUInt64();
+				break;
+			}
+			case 2:
+			{
+				if (obj == null)
+				{
+					StoreItem val2 = (StoreItem)(object)BclHelpers.GetUninitializedObject(typeof(StoreItem));
+					ProtoReader.NoteObject((object)val2, reader);
+					obj = val2;
+				}
+				obj.Quantity = reader.ReadUInt64();
+				break;
+			}
+			case 3:
+			{
+				if (obj == null)
+				{
+					StoreItem val6 = (StoreItem)(object)BclHelpers.GetUninitializedObject(typeof(StoreItem));
+					ProtoReader.NoteObject((object)val6, reader);
+					obj = val6;
+				}
+				obj.Amount = reader.ReadUInt64();
+				break;
+			}
+			case 4:
+			{
+				if (obj == null)
+				{
+					StoreItem val5 = (StoreItem)(object)BclHelpers.GetUninitializedObject(typeof(StoreItem));
+					ProtoReader.NoteObject((object)val5, reader);
+					obj = val5;
+				}
+				string text3 = reader.ReadString();
+				if (text3 != null)
+				{
+					obj.ItemStatus = text3;
+				}
+				break;
+			}
+			case 5:
+			{
+				if (obj == null)
+				{
+					StoreItem val7 = (StoreItem)(object)BclHelpers.GetUninitializedObject(typeof(StoreItem));
+					ProtoReader.NoteObject((object)val7, reader);
+					obj = val7;
+				}
+				// Vat is read as its own field; nothing here combines it with Amount or Quantity,
+				// so any totals are computed elsewhere.
+				obj.Vat = reader.ReadUInt64();
+				break;
+			}
+			case 6:
+			{
+				if (obj == null)
+				{
+					StoreItem val4 = (StoreItem)(object)BclHelpers.GetUninitializedObject(typeof(StoreItem));
+					ProtoReader.NoteObject((object)val4, reader);
+					obj = val4;
+				}
+				string text2 = reader.ReadString();
+				if (text2 != null)
+				{
+					obj.Description = text2;
+				}
+				break;
+			}
+			default:
+			{
+				if (obj == null)
+				{
+					StoreItem val = (StoreItem)(object)BclHelpers.GetUninitializedObject(typeof(StoreItem));
+					ProtoReader.NoteObject((object)val, reader);
+					obj = val;
+				}
+				reader.SkipField();
+				break;
+			}
+			}
+		}
+		if (obj == null)
+		{
+			StoreItem val8 = (StoreItem)(object)BclHelpers.GetUninitializedObject(typeof(StoreItem));
+			ProtoReader.NoteObject((object)val8, reader);
+			obj = val8;
+		}
+		return obj;
+	}
+
+	private static void Write(Message<StoreItem> obj, ProtoWriter writer)
+	{
+		if (((object)obj).GetType() != typeof(Message<StoreItem>))
+		{
+			TypeModel.ThrowUnexpectedSubtype(typeof(Message<StoreItem>), ((object)obj).GetType());
+		}
+		StoreItem body = obj.Body;
+		if (body != null)
+		{
+			ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
+			SubItemToken val = ProtoWriter.StartSubItem((object)body, writer);
+			Write(body, writer);
+			ProtoWriter.EndSubItem(val, writer);
+		}
+	}
+
+	private static Message<StoreItem> Read(Message<StoreItem> obj, ProtoReader reader)
+	{
+		int fieldNumber;
+		while ((fieldNumber = reader.ReadFieldHeader()) > 0)
+		{
+			if (fieldNumber == 1)
+			{
+				if (obj == null)
+				{
+					Message<StoreItem> val = (Message<StoreItem>)(object)BclHelpers.GetUninitializedObject(typeof(Message<StoreItem>));
+					ProtoReader.NoteObject((object)val, reader);
+					obj = val;
+				}
+				StoreItem body = obj.Body;
+				SubItemToken val2 = ProtoReader.StartSubItem(reader);
+				StoreItem val3 = Read(body, reader);
+				ProtoReader.EndSubItem(val2, reader);
+				StoreItem val4 = val3;
+				if (val4 != null)
+				{
+					obj.Body = val4;
+				}
+			}
+			else
+			{
+				if (obj == null)
+				{
+					Message<StoreItem> val5 = (Message<StoreItem>)(object)BclHelpers.GetUninitializedObject(typeof(Message<StoreItem>));
+					ProtoReader.NoteObject((object)val5, reader);
+					obj = val5;
+				}
+				reader.SkipField();
+			}
+		}
+		if (obj == null)
+		{
+			Message<StoreItem> val6 = (Message<StoreItem>)(object)BclHelpers.GetUninitializedObject(typeof(Message<StoreItem>));
+			ProtoReader.NoteObject((object)val6, reader);
+			obj = val6;
+		}
+		return obj;
+	}
+
+	/// <summary>
+	/// Receipt and Signature are independent optional strings; either may be absent, and the reader
+	/// accepts them in any order.
+	/// </summary>
+	private static void Write(AndroidReceiptPaymentOption obj, ProtoWriter writer)
+	{
+		if (((object)obj).GetType() != typeof(AndroidReceiptPaymentOption))
+		{
+			TypeModel.ThrowUnexpectedSubtype(typeof(AndroidReceiptPaymentOption), ((object)obj).GetType());
+		}
+		string receipt = obj.Receipt;
+		if (receipt != null)
+		{
+			ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
+			ProtoWriter.WriteString(receipt, writer);
+		}
+		string signature = obj.Signature;
+		if (signature != null)
+		{
+			ProtoWriter.WriteFieldHeader(2, WireType.String, writer);
+			ProtoWriter.WriteString(signature, writer);
+		}
+	}
+
+	private static AndroidReceiptPaymentOption Read(AndroidReceiptPaymentOption obj, ProtoReader reader)
+	{
+		int fieldNumber;
+		while ((fieldNumber = reader.ReadFieldHeader()) > 0)
+		{
+			switch (fieldNumber)
+			{
+			case 1:
+			{
+				if (obj == null)
+				{
+					AndroidReceiptPaymentOption val2 = (AndroidReceiptPaymentOption)(object)BclHelpers.GetUninitializedObject(typeof(AndroidReceiptPaymentOption));
+					ProtoReader.NoteObject((object)val2, reader);
+					obj = val2;
+				}
+				// Receipt text is stored as read with no validation, and the signature is likewise
+				// not checked at this layer.
+				string text2 = reader.ReadString();
+				if (text2 != null)
+				{
+					obj.Receipt = text2;
+				}
+				break;
+			}
+			case 2:
+			{
+				if (obj == null)
+				{
+					AndroidReceiptPaymentOption val3 = (AndroidReceiptPaymentOption)(object)BclHelpers.GetUninitializedObject(typeof(AndroidReceiptPaymentOption));
+					ProtoReader.NoteObject((object)val3, reader);
+					obj = val3;
+				}
+				string text = reader.ReadString();
+				if (text != null)
+				{
+					obj.Signature = text;
+				}
+				break;
+			}
+			default:
+			{
+				if (obj == null)
+				{
+					AndroidReceiptPaymentOption val = (AndroidReceiptPaymentOption)(object)BclHelpers.GetUninitializedObject(typeof(AndroidReceiptPaymentOption));
+					ProtoReader.NoteObject((object)val, reader);
+					obj = val;
+				}
+				reader.SkipField();
+				break;
+			}
+			}
+		}
+		// As with the other readers, an empty input still produces an instance with both strings
+		// left at their uninitialized default, since no constructor runs.
+		if (obj == null)
+		{
+			AndroidReceiptPaymentOption val4 = (AndroidReceiptPaymentOption)(object)BclHelpers.GetUninitializedObject(typeof(AndroidReceiptPaymentOption));
+			ProtoReader.NoteObject((object)val4, reader);
+			obj = val4;
+		}
+		return obj;
+	}
+}

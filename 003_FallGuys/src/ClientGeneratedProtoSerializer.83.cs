@@ -1,0 +1,601 @@
+using System;
+using ProtoBuf.Meta;
+using ProtoBuf;
+using Catapult.Protocol;
+using Catapult.Protocol.Internal;
+using Catapult.Services.Gateway.Protocol;
+using Catapult.Services.Gateway.Protocol.Client;
+using FallGuys.Gateway.Protocol.Client;
+using FallGuys.Store.Protocol.Client;
+using FallGuys.Lobby.Protocol.Client;
+using FallGuys.Lobby.Protocol.Common;
+using FallGuys.Lobby.Protocol.PartyLeaderSelectRules;
+using FallGuys.Lobby.Protocol.PartyTaskTypes;
+using FallGuys.Player.Protocol.Client;
+using FallGuys.Match.Protocol.Client;
+using FallGuys.Common.Targeting;
+using FallGuys.Common.Targeting.Protocol.Client;
+using Catapult.Modules.Items.Protocol;
+public sealed partial class ClientGeneratedProtoSerializer : TypeModel 
+{
+    /// <summary>
+    /// Reads a Result wrapper whose field 1 is the body and field 2 the error. When called with an
+    /// existing object it merges into it rather than replacing it, which is how protobuf treats a
+    /// repeated embedded message.
+    /// </summary>
+    private static Result<DateTimeOffsetSurrogate> Read(Result<DateTimeOffsetSurrogate> obj, ProtoReader source)
+    {
+        int num;
+        while ((num = source.ReadFieldHeader()) > 0)
+        {
+            switch (num)
+            {
+                case 1:
+                    // The instance is created lazily on the first field so a caller-supplied
+                    // object is reused; it is built without running any constructor, so field
+                    // initializers and constructor defaults are not applied.
+                    if (obj == null)
+                    {
+                        obj = (Result<DateTimeOffsetSurrogate>)BclHelpers.GetUninitializedObject(typeof(Result<DateTimeOffsetSurrogate>));
+                        // NoteObject registers the new instance with the reader straight after
+                        // creation and before any nested read, so reference tracking sees it
+                        // before its children.
+                        ProtoReader.NoteObject(obj, source);
+                    }
+                    var tmp1 = obj.Body;
+                    SubItemToken tok1 = ProtoReader.StartSubItem(source);
+                    // The current Body is passed in so a second occurrence of field 1 in the
+                    // stream merges into the body already read instead of discarding it.
+                    var tmp2 = Read(tmp1, source);
+                    ProtoReader.EndSubItem(tok1, source);
+                    // Only a non-null result overwrites Body, so a failed or empty nested read
+                    // never clears a value set earlier.
+                    if (tmp2 != null) obj.Body = tmp2;
+                    break;
+                case 2:
+                    if (obj == null)
+                    {
+                        obj = (Result<DateTimeOffsetSurrogate>)BclHelpers.GetUninitializedObject(typeof(Result<DateTimeOffsetSurrogate>));
+                        ProtoReader.NoteObject(obj, source);
+                    }
+                    var tmp3 = obj.Error;
+                    SubItemToken tok2 = ProtoReader.StartSubItem(source);
+                    var tmp4 = Read(tmp3, source);
+                    ProtoReader.EndSubItem(tok2, source);
+                    if (tmp4 != null) obj.Error = tmp4;
+                    break;
+                // Unknown field numbers are skipped rather than rejected, so a newer sender can
+                // add fields without breaking this reader.
+                default:
+                    if (obj == null)
+                    {
+                        obj = (Result<DateTimeOffsetSurrogate>)BclHelpers.GetUninitializedObject(typeof(Result<DateTimeOffsetSurrogate>));
+                        ProtoReader.NoteObject(obj, source);
+                    }
+                    source.SkipField();
+                    break;
+            }
+        }
+        // An empty message (no fields at all) still yields a non-null, uninitialized instance, so
+        // callers never receive null from this method.
+        if (obj == null)
+        {
+            obj = (Result<DateTimeOffsetSurrogate>)BclHelpers.GetUninitializedObject(typeof(Result<DateTimeOffsetSurrogate>));
+            ProtoReader.NoteObject(obj, source);
+        }
+        return obj;
+    }
+    /// <summary>
+    /// Writes a Result wrapper: field 1 holds the body and field 2 the error, each as a
+    /// length-delimited nested message. Both may be written if both are set; neither is required.
+    /// </summary>
+    private static void Write(Result<MessageBatch> obj, ProtoWriter dest)
+    {
+        var tmp1 = obj.Body;
+        // A null Body writes no field 1 at all, so the reader leaves Body as it was; absent and
+        // null are indistinguishable on the wire.
+        if(tmp1 != null)
+        {
+            ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
+            // The sub-item token frames the nested message with a length prefix; Write and
+            // EndSubItem must run between StartSubItem and EndSubItem in this order or the prefix
+            // will not match the bytes written.
+            var tok = ProtoWriter.StartSubItem(tmp1, dest);
+            Write(tmp1, dest);
+            ProtoWriter.EndSubItem(tok, dest);
+        }
+        var tmp2 = obj.Error;
+        if(tmp2 != null)
+        {
+            ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
+            var tok = ProtoWriter.StartSubItem(tmp2, dest);
+            Write(tmp2, dest);
+            ProtoWriter.EndSubItem(tok, dest);
+        }
+    }
+    /// <summary>
+    /// Same merge-style read as the other Result wrappers, with field 1 mapped to Body and field 2
+    /// to Error.
+    /// </summary>
+    private static Result<MessageBatch> Read(Result<MessageBatch> obj, ProtoReader source)
+    {
+        int num;
+        while ((num = source.ReadFieldHeader()) > 0)
+        {
+            switch (num)
+            {
+                case 1:
+                    if (obj == null)
+                    {
+                        obj = (Result<MessageBatch>)BclHelpers.GetUninitializedObject(typeof(Result<MessageBatch>));
+                        ProtoReader.NoteObject(obj, source);
+                    }
+                    var tmp1 = obj.Body;
+                    SubItemToken tok1 = ProtoReader.StartSubItem(source);
+                    var tmp2 = Read(tmp1, source);
+                    ProtoReader.EndSubItem(tok1, source);
+                    if (tmp2 != null) obj.Body = tmp2;
+                    break;
+                case 2:
+                    if (obj == null)
+                    {
+                        obj = (Result<MessageBatch>)BclHelpers.GetUninitializedObject(typeof(Result<MessageBatch>));
+                        ProtoReader.NoteObject(obj, source);
+                    }
+                    var tmp3 = obj.Error;
+                    SubItemToken tok2 = ProtoReader.StartSubItem(source);
+                    var tmp4 = Read(tmp3, source);
+                    ProtoReader.EndSubItem(tok2, source);
+                    if (tmp4 != null) obj.Error = tmp4;
+                    break;
+                default:
+                    if (obj == null)
+                    {
+                        obj = (Result<MessageBatch>)BclHelpers.GetUninitializedObject(typeof(Result<MessageBatch>));
+                        ProtoReader.NoteObject(obj, source);
+                    }
+                    source.SkipField();
+                    break;
+            }
+        }
+        if (obj == null)
+        {
+            obj = (Result<MessageBatch>)BclHelpers.GetUninitializedObject(typeof(Result<MessageBatch>));
+            ProtoReader.NoteObject(obj, source);
+        }
+        return obj;
+    }
+    /// <summary>
+    /// The Error type here is written through the same nested-message framing as any other body
+    /// type.
+    /// </summary>
+    private static void Write(Result<ErrorDescription> obj, ProtoWriter dest)
+    {
+        var tmp1 = obj.Body;
+        if(tmp1 != null)
+        {
+            ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
+            var tok = ProtoWriter.StartSubItem(tmp1, dest);
+            Write(tmp1, dest);
+            ProtoWriter.EndSubItem(tok, dest);
+        }
+        var tmp2 = obj.Error;
+        if(tmp2 != null)
+        {
+            ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
+            var tok = ProtoWriter.StartSubItem(tmp2, dest);
+            Write(tmp2, dest);
+            ProtoWriter.EndSubItem(tok, dest);
+        }
+    }
+    private static Result<ErrorDescription> Read(Result<ErrorDescription> obj, ProtoReader source)
+    {
+        int num;
+        while ((num = source.ReadFieldHeader()) > 0)
+        {
+            switch (num)
+            {
+                case 1:
+                    if (obj == null)
+                    {
+                        obj = (Result<ErrorDescription>)BclHelpers.GetUninitializedObject(typeof(Result<ErrorDescription>));
+                        ProtoReader.NoteObject(obj, source);
+                    }
+                    var tmp1 = obj.Body;
+                    SubItemToken tok1 = ProtoReader.StartSubItem(source);
+                    var tmp2 = Read(tmp1, source);
+                    ProtoReader.EndSubItem(tok1, source);
+                    if (tmp2 != null) obj.Body = tmp2;
+                    break;
+                case 2:
+                    if (obj == null)
+                    {
+                        obj = (Result<ErrorDescription>)BclHelpers.GetUninitializedObject(typeof(Result<ErrorDescription>));
+                        ProtoReader.NoteObject(obj, source);
+                    }
+                    var tmp3 = obj.Error;
+                    SubItemToken tok2 = ProtoReader.StartSubItem(source);
+                    var tmp4 = Read(tmp3, source);
+                    ProtoReader.EndSubItem(tok2, source);
+                    if (tmp4 != null) obj.Error = tmp4;
+                    break;
+                default:
+                    if (obj == null)
+                    {
+                        obj = (Result<ErrorDescription>)BclHelpers.GetUninitializedObject(typeof(Result<ErrorDescription>));
+                        ProtoReader.NoteObject(obj, source);
+                    }
+                    source.SkipField();
+                    break;
+            }
+        }
+        if (obj == null)
+        {
+            obj = (Result<ErrorDescription>)BclHelpers.GetUninitializedObject(typeof(Result<ErrorDescription>));
+            ProtoReader.NoteObject(obj, source);
+        }
+        return obj;
+    }
+    /// <summary>
+    /// Identical layout to the other Result wrappers, differing only in the body type.
+    /// </summary>
+    private static void Write(Result<ErrorDetails> obj, ProtoWriter dest)
+    {
+        var tmp1 = obj.Body;
+        if(tmp1 != null)
+        {
+            ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
+            var tok = ProtoWriter.StartSubItem(tmp1, dest);
+            Write(tmp1, dest);
+            ProtoWriter.EndSubItem(tok, dest);
+        }
+        var tmp2 = obj.Error;
+        if(tmp2 != null)
+        {
+            ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
+            var tok = ProtoWriter.StartSubItem(tmp2, dest);
+            Write(tmp2, dest);
+            ProtoWriter.EndSubItem(tok, dest);
+        }
+    }
+    private static Result<ErrorDetails> Read(Result<ErrorDetails> obj, ProtoReader source)
+    {
+        int num;
+        while ((num = source.ReadFieldHeader()) > 0)
+        {
+            switch (num)
+            {
+                case 1:
+                    if (obj == null)
+                    {
+                        obj = (Result<ErrorDetails>)BclHelpers.GetUninitializedObject(typeof(Result<ErrorDetails>));
+                        ProtoReader.NoteObject(obj, source);
+                    }
+                    var tmp1 = obj.Body;
+                    SubItemToken tok1 = ProtoReader.StartSubItem(source);
+                    var tmp2 = Read(tmp1, source);
+                    ProtoReader.EndSubItem(tok1, source);
+                    if (tmp2 != null) obj.Body = tmp2;
+                    break;
+                case 2:
+                    if (obj == null)
+                    {
+                        obj = (Result<ErrorDetails>)BclHelpers.GetUninitializedObject(typeof(Result<ErrorDetails>));
+                        ProtoReader.NoteObject(obj, source);
+                    }
+                    var tmp3 = obj.Error;
+                    SubItemToken tok2 = ProtoReader.StartSubItem(source);
+                    var tmp4 = Read(tmp3, source);
+                    ProtoReader.EndSubItem(tok2, source);
+                    if (tmp4 != null) obj.Error = tmp4;
+                    break;
+                default:
+                    if (obj == null)
+                    {
+                        obj = (Result<ErrorDetails>)BclHelpers.GetUninitializedObject(typeof(Result<ErrorDetails>));
+                        ProtoReader.NoteObject(obj, source);
+                    }
+                    source.SkipField();
+                    break;
+            }
+        }
+        if (obj == null)
+        {
+            obj = (Result<ErrorDetails>)BclHelpers.GetUninitializedObject(typeof(Result<ErrorDetails>));
+            ProtoReader.NoteObject(obj, source);
+        }
+        return obj;
+    }
+    /// <summary>
+    /// Writes the login request: token, content etag and protocol version as strings in fields 1 to
+    /// 3, then the continue-session flag in field 4.
+    /// </summary>
+    private static void Write(AuthenticationRequest obj, ProtoWriter dest)
+    {
+        // Only the exact type is accepted; a derived instance throws instead of being silently
+        // written with the base type's fields only.
+        if (((object)obj).GetType() != typeof(AuthenticationRequest)) TypeModel.ThrowUnexpectedSubtype(typeof(AuthenticationRequest), ((object)obj).GetType());
+        var tmp1 = obj.Token;
+        // A null string is omitted entirely, so the receiver keeps its own default for that field.
+        if(tmp1 != null)
+        {
+            ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
+            ProtoWriter.WriteString(tmp1, dest);
+        }
+        var tmp2 = obj.ContentEtag;
+        if(tmp2 != null)
+        {
+            ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
+            ProtoWriter.WriteString(tmp2, dest);
+        }
+        var tmp3 = obj.ProtocolVersion;
+        if(tmp3 != null)
+        {
+            ProtoWriter.WriteFieldHeader(3, WireType.String, dest);
+            ProtoWriter.WriteString(tmp3, dest);
+        }
+        var tmp4 = obj.ContinueSession;
+        // The flag is written unconditionally, so false is sent explicitly as a one-byte varint of
+        // 0 rather than being left out.
+        ProtoWriter.WriteFieldHeader(4, WireType.Varint, dest);
+            ProtoWriter.WriteBoolean(tmp4, dest);
+    }
+    /// <summary>
+    /// Reads the login request field by field; fields may arrive in any order and a repeated field
+    /// overwrites the earlier value.
+    /// </summary>
+    private static AuthenticationRequest Read(AuthenticationRequest obj, ProtoReader source)
+    {
+        int num;
+        while ((num = source.ReadFieldHeader()) > 0)
+        {
+            switch (num)
+            {
+                case 1:
+                    if(obj == null)
+                    {
+                        obj = (AuthenticationRequest)BclHelpers.GetUninitializedObject(typeof(AuthenticationRequest));
+                        ProtoReader.NoteObject(obj, source);
+                    }
+                    var tmp1 = source.ReadString();
+                    // A null string never clears a value already present on the object.
+                    if (tmp1 != null) obj.Token = tmp1;
+                    break;
+                case 2:
+                    if(obj == null)
+                    {
+                        obj = (AuthenticationRequest)BclHelpers.GetUninitializedObject(typeof(AuthenticationRequest));
+                        ProtoReader.NoteObject(obj, source);
+                    }
+                    var tmp2 = source.ReadString();
+                    if (tmp2 != null) obj.ContentEtag = tmp2;
+                    break;
+                case 3:
+                    if(obj == null)
+                    {
+                        obj = (AuthenticationRequest)BclHelpers.GetUninitializedObject(typeof(AuthenticationRequest));
+                        ProtoReader.NoteObject(obj, source);
+                    }
+                    var tmp3 = source.ReadString();
+                    if (tmp3 != null) obj.ProtocolVersion = tmp3;
+                    break;
+                case 4:
+                    if(obj == null)
+                    {
+                        obj = (AuthenticationRequest)BclHelpers.GetUninitializedObject(typeof(AuthenticationRequest));
+                        ProtoReader.NoteObject(obj, source);
+                    }
+                    var tmp4 = source.ReadBoolean();
+                    // The boolean is assigned without a null check because a value type cannot be
+                    // null; a repeated field 4 takes the last value seen.
+                    obj.ContinueSession = tmp4;
+                    break;
+                default:
+                    if(obj == null)
+                    {
+                        obj = (AuthenticationRequest)BclHelpers.GetUninitializedObject(typeof(AuthenticationRequest));
+                        ProtoReader.NoteObject(obj, source);
+                    }
+                    source.SkipField();
+                    break;
+            }
+        }
+        if (obj == null)
+        {
+            obj = (AuthenticationRequest)BclHelpers.GetUninitializedObject(typeof(AuthenticationRequest));
+            ProtoReader.NoteObject(obj, source);
+        }
+        return obj;
+    }
+    /// <summary>
+    /// Writes the message envelope around a login request; the only field is the body in field 1.
+    /// </summary>
+    private static void Write(Message<AuthenticationRequest> obj, ProtoWriter dest)
+    {
+        if (((object)obj).GetType() != typeof(Message<AuthenticationRequest>)) TypeModel.ThrowUnexpectedSubtype(typeof(Message<AuthenticationRequest>), ((object)obj).GetType());
+        var tmp1 = obj.Body;
+        if(tmp1 != null)
+        {
+            ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
+            var tok = ProtoWriter.StartSubItem(tmp1, dest);
+            Write(tmp1, dest);
+            ProtoWriter.EndSubItem(tok, dest);
+        }
+    }
+    /// <summary>
+    /// Reading the envelope passes any existing Body to the nested read so repeated body fields
+    /// merge rather than replace.
+    /// </summary>
+    private static Message<AuthenticationRequest> Read(Message<AuthenticationRequest> obj, ProtoReader source)
+    {
+        int num;
+        while ((num = source.ReadFieldHeader()) > 0)
+        {
+            switch (num)
+            {
+                case 1:
+                    if(obj == null)
+                    {
+                        obj = (Message<AuthenticationRequest>)BclHelpers.GetUninitializedObject(typeof(Message<AuthenticationRequest>));
+                        ProtoReader.NoteObject(obj, source);
+                    }
+                    var tmp1 = obj.Body;
+                    SubItemToken tok1 = ProtoReader.StartSubItem(source);
+                    var tmp2 = Read(tmp1, source);
+                    ProtoReader.EndSubItem(tok1, source);
+                    if (tmp2 != null) obj.Body = tmp2;
+                    break;
+                default:
+                    if(obj == null)
+                    {
+                        obj = (Message<AuthenticationRequest>)BclHelpers.GetUninitializedObject(typeof(Message<AuthenticationRequest>));
+                        ProtoReader.NoteObject(obj, source);
+                    }
+                    source.SkipField();
+                    break;
+            }
+        }
+        if (obj == null)
+        {
+            obj = (Message<AuthenticationRequest>)BclHelpers.GetUninitializedObject(typeof(Message<AuthenticationRequest>));
+            ProtoReader.NoteObject(obj, source);
+        }
+        return obj;
+    }
+    /// <summary>
+    /// Writes the login response, whose only field is the user id string in field 1; a null id
+    /// writes nothing.
+    /// </summary>
+    private static void Write(AuthenticationResponse obj, ProtoWriter dest)
+    {
+        if (((object)obj).GetType() != typeof(AuthenticationResponse)) TypeModel.ThrowUnexpectedSubtype(typeof(AuthenticationResponse), ((object)obj).GetType());
+        var tmp1 = obj.UserId;
+        if(tmp1 != null)
+        {
+            ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
+            ProtoWriter.WriteString(tmp1, dest);
+        }
+    }
+    /// <summary>
+    /// A response with no field 1 still produces an instance, with UserId left at whatever the
+    /// uninitialized object holds.
+    /// </summary>
+    private static AuthenticationResponse Read(AuthenticationResponse obj, ProtoReader source)
+    {
+        int num;
+        while ((num = source.ReadFieldHeader()) > 0)
+        {
+            switch (num)
+            {
+                case 1:
+                    if(obj == null)
+                    {
+                        obj = (AuthenticationResponse)BclHelpers.GetUninitializedObject(typeof(AuthenticationResponse));
+                        ProtoReader.NoteObject(obj, source);
+                    }
+                    var tmp1 = source.ReadString();
+                    if (tmp1 != null) obj.UserId = tmp1;
+                    break;
+                default:
+                    if(obj == null)
+                    {
+                        obj = (AuthenticationResponse)BclHelpers.GetUninitializedObject(typeof(AuthenticationResponse));
+                        ProtoReader.NoteObject(obj, source);
+                    }
+                    source.SkipField();
+                    break;
+            }
+        }
+        if (obj == null)
+        {
+            obj = (AuthenticationResponse)BclHelpers.GetUninitializedObject(typeof(AuthenticationResponse));
+            ProtoReader.NoteObject(obj, source);
+        }
+        return obj;
+    }
+    /// <summary>
+    /// Envelope for the login response; same exact-type check and single body field as the request
+    /// envelope.
+    /// </summary>
+    private static void Write(Message<AuthenticationResponse> obj, ProtoWriter dest)
+    {
+        if (((object)obj).GetType() != typeof(Message<AuthenticationResponse>)) TypeModel.ThrowUnexpectedSubtype(typeof(Message<AuthenticationResponse>), ((object)obj).GetType());
+        var tmp1 = obj.Body;
+        if(tmp1 != null)
+        {
+            ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
+            var tok = ProtoWriter.StartSubItem(tmp1, dest);
+            Write(tmp1, dest);
+            ProtoWriter.EndSubItem(tok, dest);
+        }
+    }
+    private static Message<AuthenticationResponse> Read(Message<AuthenticationResponse> obj, ProtoReader source)
+    {
+        int num;
+        while ((num = source.ReadFieldHeader()) > 0)
+        {
+            switch (num)
+            {
+                case 1:
+                    if(obj == null)
+                    {
+                        obj = (Message<AuthenticationResponse>)BclHelpers.GetUninitializedObject(typeof(Message<AuthenticationResponse>));
+                        ProtoReader.NoteObject(obj, source);
+                    }
+                    var tmp1 = obj.Body;
+                    SubItemToken tok1 = ProtoReader.StartSubItem(source);
+                    var tmp2 = Read(tmp1, source);
+                    ProtoReader.EndSubItem(tok1, source);
+                    if (tmp2 != null) obj.Body = tmp2;
+                    break;
+                default:
+                    if(obj == null)
+                    {
+                        obj = (Message<AuthenticationResponse>)BclHelpers.GetUninitializedObject(typeof(Message<AuthenticationResponse>));
+                        ProtoReader.NoteObject(obj, source);
+                    }
+                    source.SkipField();
+                    break;
+            }
+        }
+        if (obj == null)
+        {
+            obj = (Message<AuthenticationResponse>)BclHelpers.GetUninitializedObject(typeof(Message<AuthenticationResponse>));
+            ProtoReader.NoteObject(obj, source);
+        }
+        return obj;
+    }
+    /// <summary>
+    /// Writes the content update notice: URL and version strings in fields 1 and 2, the upgrade
+    /// flag in field 3 and the etag string in field 4.
+    /// </summary>
+    private static void Write(ContentUpdateNotification obj, ProtoWriter dest)
+    {
+        if (((object)obj).GetType() != typeof(ContentUpdateNotification)) TypeModel.ThrowUnexpectedSubtype(typeof(ContentUpdateNotification), ((object)obj).GetType());
+        var tmp1 = obj.ContentUrl;
+        if(tmp1 != null)
+        {
+            ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
+            ProtoWriter.WriteString(tmp1, dest);
+        }
+        var tmp2 = obj.ContentVersion;
+        if(tmp2 != null)
+        {
+            ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
+            ProtoWriter.WriteString(tmp2, dest);
+        }
+        var tmp3 = obj.ForceClientUpgrade;
+        // The upgrade flag is always written, even when false, unlike the string fields, which are
+        // skipped when null.
+        ProtoWriter.WriteFieldHeader(3, WireType.Varint, dest);
+            ProtoWriter.WriteBoolean(tmp3, dest);
+        // The etag is written after the flag to keep field numbers ascending, which is the order
+        // protobuf writers conventionally use though readers accept any order.
+        var tmp4 = obj.ContentEtag;
+        if(tmp4 != null)
+        {
+            ProtoWriter.WriteFieldHeader(4, WireType.String, dest);
+            ProtoWriter.WriteString(tmp4, dest);
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace EvsaRa.Common {
+    /// <summary>
+    /// Presence updates are ignored.
+    /// </summary>
+    public class DefaultRichPresence : IRichPresence
+    {
+        public void SetPresenceData(string messageId)
+        {
+            
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace FG.Common.CMS
+{
+	public enum CMSLoaderState
+	{
+		/// <summary>
+		/// NotInit is the default value, so a freshly created field reads as not initialised.
+		/// </summary>
+		NotInit,
+		Loading,
+		Ready,
+	}
+}

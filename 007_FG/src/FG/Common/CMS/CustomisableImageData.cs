@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace FG.Common.CMS
+{
+    /// <summary>
+    /// Customisable images keyed by group.
+    /// </summary>
+    public class CustomisableImageData : Dictionary<string, CMSStoreSymphonyCustomisableImageSchema>
+    {
+    }
+}

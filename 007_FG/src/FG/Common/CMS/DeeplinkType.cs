@@ -1,0 +1,8 @@
+namespace FG.Common.CMS
+{
+    public enum DeeplinkType
+    {
+        Local,
+        Url
+    }
+}

@@ -1,0 +1,7 @@
+namespace FG.Common.CMS
+{
+	public enum LayoutElement
+	{
+		dive,  grab, jump
+	}
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace FG.Common.CMS
+{
+	/// <summary>
+	/// Matchmaking bucket records keyed by item id.
+	/// </summary>
+	public class MatchmakingBucketsData : Dictionary<string, MatchmakingBucket>
+	{
+	}
+}

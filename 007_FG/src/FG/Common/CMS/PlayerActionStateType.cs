@@ -1,0 +1,11 @@
+namespace FG.Common.CMS
+{
+    public enum PlayerActionStateType
+    {
+        Running,
+        Jumping,
+        Diving,
+        Falling,
+        Sliding
+    }
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace FG.Common.CMS
+{
+    /// <summary>
+    /// Rarity definitions keyed by group.
+    /// </summary>
+    public class RaritiesData : Dictionary<string, CMSRaritySchema>
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace FG.Common.CMS
+{
+	/// <summary>
+	/// Round records keyed by item id.
+	/// </summary>
+	public class RoundsData : Dictionary<string, Round>
+	{
+	}
+}

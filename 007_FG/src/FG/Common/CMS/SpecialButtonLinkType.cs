@@ -1,0 +1,12 @@
+namespace FG.Common.CMS
+{
+    public enum SpecialButtonLinkType
+    {
+        None,
+        Shop,
+        Customization,
+        Seasons,
+        Settings,
+        Url
+    }
+}

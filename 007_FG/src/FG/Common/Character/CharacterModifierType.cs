@@ -1,0 +1,8 @@
+namespace FG.Common.Character
+{
+    public enum CharacterModifierType
+    {
+        Timed,
+        Perpetual,
+    }
+}

@@ -1,0 +1,11 @@
+namespace FG.Common.Character
+{
+	public struct OnLocalPlayerGrab : Events.IEvent
+	{
+		public FallGuysCharacterController Self;
+		/// <summary>
+		/// Self is the grabber and Target is the grabbed player.
+		/// </summary>
+		public FallGuysCharacterController Target;
+	}	
+}

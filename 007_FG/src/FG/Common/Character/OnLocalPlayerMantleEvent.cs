@@ -1,0 +1,7 @@
+namespace FG.Common.Character
+{
+	public struct OnLocalPlayerMantleEvent : Events.IEvent
+	{
+		public GrabTarget Target;
+	}
+}

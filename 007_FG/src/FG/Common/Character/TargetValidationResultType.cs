@@ -1,0 +1,9 @@
+namespace FG.Common.Character
+{
+    public enum TargetValidationResultType
+    {
+        Success,
+        TargetIsTooFar,
+        TargetAngleIsTooWide
+    }
+}

@@ -1,0 +1,8 @@
+namespace FG.Common.Fraggle
+{
+	public enum SaveLevelOrigin
+	{
+		PartyMode,
+		LevelEditor
+	}
+}

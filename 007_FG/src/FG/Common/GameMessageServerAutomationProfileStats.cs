@@ -1,0 +1,38 @@
+using UnityEngine.Networking;
+
+namespace FG.Common
+{
+    /// <summary>
+    /// Carries a JSON string as one string field; its content is not checked here.
+    /// </summary>
+    public class GameMessageServerAutomationProfileStats : GameMessageBase, ICopyable<GameMessageServerAutomationProfileStats> {
+        public string JsonMessage;
+        
+        public GameMessageServerAutomationProfileStats() : base(EnumGameMessageType.GMT_SERVER_AUTOMATION_PROFILE_STATS) { }
+        
+        public void CopyFrom(GameMessageServerAutomationProfileStats original) {
+            JsonMessage = original.JsonMessage;
+        }
+        
+        public override void Refurbish() {
+            // Null after refurbish; it must be set before Serialize if the writer does not accept
+            // null.
+            JsonMessage = null;
+        }
+
+        /// <summary>
+        /// Read order must mirror Serialize.
+        /// </summary>
+        public override void Deserialize(NetworkReader reader) {
+            base.Deserialize(reader);
+            JsonMessage = reader.ReadString();
+            SanityCheckReader(reader);
+        }
+
+        public override void Serialize(NetworkWriter writer) {
+            base.Serialize(writer);
+            writer.Write(JsonMessage);
+            SanityCheckWriter(writer);
+        }
+    }
+}

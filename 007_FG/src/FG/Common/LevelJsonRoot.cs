@@ -1,0 +1,25 @@
+using TMPro;
+using UnityEngine;
+using Newtonsoft.Json;
+using System;
+using System.Net.Http;
+using FallGuys.Theme;
+using FG.Utils;
+
+namespace FG.Common
+{
+    [Serializable]
+    public class LevelJsonRoot : CreativeModeJSONObject<LevelJsonRoot>
+    {
+        /// <summary>
+        /// Unity serializes this private field; JSON uses the property below.
+        /// </summary>
+        [SerializeField]
+        LevelInfoDto _level;
+        /// <summary>
+        /// Renaming this key breaks reading previously saved level JSON.
+        /// </summary>
+        [JsonProperty(PropertyName = "level")]
+        public LevelInfoDto Level { get => _level; set => _level = value; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace FG.Common.Logging
+{
+	public enum ProcessRole
+	{
+		Server, Client
+	}
+}

@@ -1,0 +1,32 @@
+using Events;
+
+namespace FG.Common
+{
+	/// <summary>
+	/// Why a lobby update event was raised; None means no specific cause.
+	/// </summary>
+	public enum LobbyUpdatedReason
+	{
+		None,
+		MemberJoined,
+		MemberLeft,
+		MemberKicked,
+		ShowSelectionChanged,
+		EpisodeStarted,
+		HostStartedMatchmaking,
+		HostCancelledMatchmaking,
+		HostUnlockedLobby,
+		JoinedLobby,
+		LobbyStillConnected,
+		LobbyCleared
+	}
+	
+    public struct PrivateLobbyUpdatedEvent : IEvent
+    {
+        public LobbyUpdatedReason UpdateReason;
+        /// <summary>
+        /// The member the update concerns, for join, leave and kick reasons.
+        /// </summary>
+        public string AffectedMemberId;
+    }
+}

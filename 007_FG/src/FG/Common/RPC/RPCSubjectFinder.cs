@@ -1,0 +1,4 @@
+namespace FG.Common.RPC
+{
+	public delegate IRPCCallable RPCSubjectFinder(RPCSubjectId subjectId);
+}

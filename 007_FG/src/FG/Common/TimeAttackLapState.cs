@@ -1,0 +1,9 @@
+namespace FG.Common
+{
+	public enum TimeAttackLapState
+	{
+		NotStarted,
+		InProgress,
+		Finished
+	}
+}

@@ -1,0 +1,4 @@
+namespace FG.Common.UGCNetworking
+{
+    public delegate void ResponseHandler(ResponseHandlerObject value);
+}

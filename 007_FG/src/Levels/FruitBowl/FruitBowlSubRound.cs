@@ -1,0 +1,7 @@
+namespace Levels.FruitBowl
+{
+	public enum FruitBowlSubRound
+	{
+		RoundIntermission, SpawnFruit, ClimbToTiles, RaiseSlime, QuizPlayers, VanishIncorrectTiles, LowerSlime
+	}
+}

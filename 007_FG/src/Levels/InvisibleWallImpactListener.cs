@@ -1,0 +1,28 @@
+using MIVAREX.Utility;
+using UnityEngine;
+using FG.Common;
+using FG.Common.LODs;
+
+namespace Levels
+{
+    /// <summary>
+    /// Plays a pooled impact effect where certain layers hit this object, except on a standalone
+    /// server.
+    /// </summary>
+    public class InvisibleWallImpactListener : MonoBehaviour
+    {
+        [SerializeField] private ParticleSystemPool _impactInvisibleWallLargeVFXPoolPrefab;
+
+        private void OnCollisionEnter(Collision collision)
+        {
+            if (GameStateView.Instance != null && GameStateView.Instance.IsStandaloneServer)
+                return;
+
+            if (collision.collider.gameObject.layer == 12 || collision.collider.gameObject.layer == 9)
+            {
+                // Spawns at the first contact point, facing along that contact's normal.
+                ObjectPoolManager.Instance.PlayOneShotAndReturn(_impactInvisibleWallLargeVFXPoolPrefab, collision.GetContact(0).point, Quaternion.LookRotation(collision.GetContact(0).normal, Vector3.up), LodLevel.BEST);
+            }
+        }
+    }
+}

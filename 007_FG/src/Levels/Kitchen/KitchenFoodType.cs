@@ -1,0 +1,10 @@
+using System;
+
+namespace Levels.Kitchen
+{
+    [Serializable]
+    public enum KitchenFoodType
+    {
+        Cheese, Lettuce, Meat, Tomato
+    }
+}

@@ -1,0 +1,11 @@
+namespace Levels.Obstacles
+{
+    public enum ObstacleKnockbackDirection
+    {
+        OppositeOfObjectForwardVelocity,
+        OutwardRelativeToObstacleCentre,
+        ForwardRelativeToObstacleOrientation,
+        BackwardRelativeToObstacleOrientation,
+        ConstantGlobalDirection
+    }
+}

@@ -1,0 +1,7 @@
+namespace Levels.Obstacles
+{
+	public enum RespawningTileState
+	{
+		Primed, Despawning, Broken, Tell, Respawning
+	}
+}

@@ -1,0 +1,7 @@
+namespace Levels.PixelPerfect
+{
+	public enum Difficulty
+	{
+		Easy, Medium, Hard
+	}
+}

@@ -1,0 +1,9 @@
+namespace Levels.ScoreZone
+{
+    public interface ICollectableVFX
+    {
+        void Hide();
+        void Spawn();
+        void Collect();
+    }
+}

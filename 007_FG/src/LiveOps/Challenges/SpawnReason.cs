@@ -1,0 +1,6 @@
+namespace LiveOps.Challenges {
+    public enum SpawnReason: short {
+        None,
+        Respawn
+    }
+}

@@ -1,0 +1,7 @@
+namespace LiveOps.Collections
+{
+	public struct CollectableDataLoaded : Events.IEvent
+	{
+		public CollectableData CollectableData;
+	}
+}

@@ -1,0 +1,9 @@
+namespace LiveOps.TimeAttack
+{
+    public enum TimeAttackDifficulty
+        {
+            Easy,
+            Medium,
+            Hard
+        }
+}

@@ -1,0 +1,7 @@
+namespace Rennelor.Tools.MVVM
+{
+	public enum TimeUnit
+	{
+		Hours, Minutes, Seconds
+	}
+}

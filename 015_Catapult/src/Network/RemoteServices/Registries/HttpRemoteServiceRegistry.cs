@@ -1,0 +1,9 @@
+namespace Catapult.Network.RemoteServices.Registries
+{
+    /// <summary>
+    /// Registry for services that make web calls.
+    /// </summary>
+    public class HttpRemoteServiceRegistry : BaseRemoteServiceRegistry<IHttpRemoteService>
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using FG.Common.CatapultPlayer;
+
+namespace BrisaRa.Customiser
+{
+    /// <summary>
+    /// Uses the base sub screen behaviour unchanged.
+    /// </summary>
+    public class OutfitMenuFocusableViewModel : CustomiserSubScreenViewModel
+    {
+    }
+}

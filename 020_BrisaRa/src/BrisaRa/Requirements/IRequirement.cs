@@ -1,0 +1,10 @@
+namespace BrisaRa.Requirements
+{
+    /// <summary>
+    /// A single condition checked by IsFulfilled.
+    /// </summary>
+    public interface IRequirement
+    {
+        bool IsFulfilled();
+    }
+}

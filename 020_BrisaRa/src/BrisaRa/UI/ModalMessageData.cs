@@ -1,0 +1,19 @@
+using System;
+using UnityEngine;
+using static UIModalMessage;
+
+namespace BrisaRa.UI
+{
+    public class ModalMessageData : ModalMessageBaseData
+    {
+        /// <summary>
+        /// Blocking modals use the checkout popup type; every other type uses the plain message
+        /// popup.
+        /// </summary>
+        public override PopupMessage.Types PopupType => ModalType == ModalType.MT_BLOCKING ? PopupMessage.Types.ModalUICheckoutModal : PopupMessage.Types.ModalUIMessage;
+        public ModalType ModalType;
+        public OKButtonType OkButtonType = OKButtonType.Default;
+        public bool ShowExternalLinkIcon = false;
+        public Action<bool> OnCloseButtonPressed;
+    }
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// How the virtual keyboard was closed.
+/// </summary>
+public enum VirtualKeyboardStatus
+{
+	Submitted,
+	Cancelled
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityEngine.UI;
+using ViewModel;
+
+namespace Rennelor.Tools.MVVM
+{
+    /// <summary>
+    /// Drives Button.interactable from a bool property.
+    /// </summary>
+    public class EnableButtonBinding : SpecialisedBinding<Button>
+    {
+        protected override string MemberName
+        {
+            get { return "interactable"; }
+        }
+    }
+}

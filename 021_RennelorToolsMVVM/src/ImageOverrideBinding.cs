@@ -1,0 +1,18 @@
+using UnityEngine;
+using UnityEngine.UI;
+using ViewModel;
+
+namespace Rennelor.Tools.MVVM
+{
+	/// <summary>
+	/// Drives Image.overrideSprite, leaving the base sprite unchanged.
+	/// </summary>
+	[RequireComponent(typeof(Image))]
+	public class ImageOverrideBinding : SpecialisedBinding<Image>
+	{
+		protected override string MemberName
+		{
+			get { return "overrideSprite"; }
+		}
+	}
+}

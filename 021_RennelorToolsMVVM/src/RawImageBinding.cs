@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityEngine.UI;
+using ViewModel;
+
+namespace Rennelor.Tools.MVVM
+{
+    /// <summary>
+    /// Drives RawImage.texture.
+    /// </summary>
+    public class RawImageBinding : SpecialisedBinding<RawImage>
+    {
+        protected override string MemberName
+        {
+            get { return "texture"; }
+        }
+    }
+}

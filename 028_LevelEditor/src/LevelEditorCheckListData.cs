@@ -1,0 +1,4 @@
+public struct LevelEditorCheckListData
+{
+    public LevelEditorCheckListItemData[] CompletionCriteria;
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Shape type only; all behaviour comes from the block base.
+/// </summary>
+public class LevelEditorCommonBlock_HardRamp : LevelEditorCommonBlock
+{
+}

@@ -1,0 +1,5 @@
+public struct LevelEditorIntroCamOverlayData
+{
+    public string LevelName;
+    public string LevelGoal;
+}

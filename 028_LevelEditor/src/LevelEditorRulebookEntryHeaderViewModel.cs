@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Title row with no value; uses base behaviour only.
+/// </summary>
+public class LevelEditorRulebookEntryHeaderViewModel : LevelEditorRulebookEntryBaseViewModel<RulebookMenuContentHeader>
+{
+}

@@ -1,0 +1,8 @@
+using Events;
+
+/// <summary>
+/// Event with no payload; the type itself is the signal.
+/// </summary>
+public class LoadPreviousLevelEditorEvent : IEvent
+{
+}

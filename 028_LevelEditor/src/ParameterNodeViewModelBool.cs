@@ -1,0 +1,4 @@
+/// <summary>
+/// Row whose options are on and off values.
+/// </summary>
+public class ParameterNodeViewModelBool : ParameterNodeViewModel<bool> { }

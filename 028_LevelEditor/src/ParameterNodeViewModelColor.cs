@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Row whose options are colours.
+/// </summary>
+public class ParameterNodeViewModelColor : ParameterNodeViewModel<Color> { }
