@@ -1,0 +1,75 @@
+// Stand-in for the engine's Resources and JsonUtility. The project ships no engine assets, so a load answers
+// as the engine does for a missing asset (null). JsonUtility writes public and [SerializeField] fields.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Serialization;
+
+namespace UnityEngine
+{
+    public class ResourceRequest : AsyncOperation
+    {
+        public Object asset => null;
+        internal ResourceRequest() { Complete(); }
+    }
+
+    public static partial class Resources
+    {
+        public static Object Load(string path) => null;
+        public static T Load<T>(string path) where T : Object => null;
+        public static Object Load(string path, Type systemTypeInstance) => null;
+        public static T[] LoadAll<T>(string path) where T : Object => Array.Empty<T>();
+        public static Object[] LoadAll(string path) => Array.Empty<Object>();
+        public static ResourceRequest LoadAsync(string path) => new ResourceRequest();
+        public static ResourceRequest LoadAsync<T>(string path) where T : Object => new ResourceRequest();
+        public static void UnloadAsset(Object assetToUnload) { }
+        public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
+        public static T[] FindObjectsOfTypeAll<T>() where T : Object => Object.FindObjectsOfType(typeof(T), true).Cast<T>().ToArray();
+    }
+
+    public static class JsonUtility
+    {
+        private sealed class FieldsOnly : DefaultContractResolver
+        {
+            protected override List<MemberInfo> GetSerializableMembers(Type objectType)
+            {
+                var members = new List<MemberInfo>();
+                for (Type t = objectType; t != null && t != typeof(object) && t != typeof(Object); t = t.BaseType)
+                {
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    {
+                        if (f.IsNotSerialized || f.IsInitOnly) continue;
+                        if (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) members.Insert(0, f);
+                    }
+                }
+                return members;
+            }
+
+            protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
+            {
+                JsonProperty p = base.CreateProperty(member, memberSerialization);
+                p.Readable = true;
+                p.Writable = true;
+                return p;
+            }
+        }
+
+        private static readonly JsonSerializerSettings s_Settings = new JsonSerializerSettings
+        {
+            ContractResolver = new FieldsOnly(),
+            ReferenceLoopHandling = ReferenceLoopHandling.Ignore,
+            ObjectCreationHandling = ObjectCreationHandling.Replace
+        };
+
+        public static string ToJson(object obj) => ToJson(obj, false);
+        public static string ToJson(object obj, bool prettyPrint)
+            => obj == null ? string.Empty : JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, s_Settings);
+        public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
+        public static object FromJson(string json, Type type)
+            => string.IsNullOrEmpty(json) ? null : JsonConvert.DeserializeObject(json, type, s_Settings);
+        public static void FromJsonOverwrite(string json, object objectToOverwrite)
+            => JsonConvert.PopulateObject(json, objectToOverwrite, s_Settings);
+    }
+}
