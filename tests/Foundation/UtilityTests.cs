@@ -1,0 +1,68 @@
+using System.Collections.Generic;
+using MIVAREX.Utility;
+using Rennelor.Pooling;
+using UnityEngine;
+using UnityEngine.Networking;
+using Xunit;
+
+namespace Tests.Foundation
+{
+    public class UtilityTests
+    {
+        [Fact]
+        public void FreeListHandsOutClearedListsAndReusesThem()
+        {
+            List<int> list = FreeList.Instance.GetList<int>(4);
+            list.Add(9);
+            FreeList.Instance.Return(list);
+
+            List<int> again = FreeList.Instance.GetList<int>(32);
+            Assert.Same(list, again);
+            Assert.Empty(again);
+            Assert.True(again.Capacity >= 32);
+            Assert.NotSame(again, FreeList.Instance.GetList<int>(4));
+        }
+
+        [Fact]
+        public void RingbufferKeepsTheNewest()
+        {
+            var ring = new Ringbuffer<int>(3);
+            Assert.Throws<System.IndexOutOfRangeException>(() => ring.First);
+            for (int i = 1; i <= 5; i++) ring.Push(i);
+            Assert.Equal(3u, ring.Count);
+            Assert.Equal(3, ring.First);
+            Assert.Equal(5, ring.Last);
+        }
+
+        [Theory]
+        [InlineData(0.1f, 0.2f, 0.3f, 0.927f)]
+        [InlineData(-0.7f, 0.1f, 0.1f, 0.7f)]
+        [InlineData(0f, 1f, 0f, 0f)]
+        public void QuaternionCompressionRoundTripsWithinPrecision(float x, float y, float z, float w)
+        {
+            Quaternion q = new Quaternion(x, y, z, w).normalized;
+            var writer = new NetworkWriter();
+            writer.WriteCompressedQuaternion(q);
+            Quaternion back = new NetworkReader(writer.ToArray()).ReadCompressedQuaternion();
+            Assert.True(Quaternion.Angle(q, back) < 0.1f, $"{q} came back as {back}");
+        }
+
+        [Fact]
+        public void ZeroQuaternionIsRefused()
+        {
+            Assert.Throws<System.ArgumentException>(() => new NetworkWriter().WriteCompressedQuaternion(new Quaternion(0, 0, 0, 0)));
+        }
+
+        [Fact]
+        public void StatisticSamplerFiguresMatchItsSamples()
+        {
+            var sampler = new StatisticSampler<int>(10) { RejectIf = s => s < 0 };
+            Assert.Throws<System.ArithmeticException>(() => sampler.Median);
+            foreach (int s in new[] { 7, -1, 3, 9, 1, 5 }) sampler.Record(s);
+            Assert.Equal(5, sampler.Count);
+            Assert.Equal(1, sampler.Min);
+            Assert.Equal(5, sampler.Median);
+            Assert.Equal(9, sampler.Max);
+        }
+    }
+}
