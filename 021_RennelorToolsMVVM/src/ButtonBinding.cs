@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using ViewModel;
 
 namespace Rennelor.Tools.MVVM
 {

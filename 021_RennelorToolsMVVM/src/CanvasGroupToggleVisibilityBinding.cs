@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using ViewModel;
 using System.Reflection;
 
 namespace Rennelor.Tools.MVVM
@@ -20,7 +19,7 @@ namespace Rennelor.Tools.MVVM
         private bool? _wasBlockingRaycasts;
         private bool? _wasInteractable;
 
-        protected override ViewModel.PropertyChangedHandler GeneratePropertyChangedHandler (ViewModel.ViewModel sourceViewModel, PropertyInfo sourcePropertyInfo)
+        protected override ViewModel.PropertyChangedHandler GeneratePropertyChangedHandler (ViewModel sourceViewModel, PropertyInfo sourcePropertyInfo)
         {
             // Falls back to the CanvasGroup on this object when no destination is set or the
             // destination is of another type.

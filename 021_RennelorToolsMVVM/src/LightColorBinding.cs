@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Reflection;
-using ViewModel;
 
 namespace Rennelor.Tools.MVVM
 {
@@ -17,7 +16,7 @@ namespace Rennelor.Tools.MVVM
 
         private Light _light;
 
-        protected override ViewModel.PropertyChangedHandler GeneratePropertyChangedHandler(ViewModel.ViewModel sourceViewModel, PropertyInfo sourcePropertyInfo)
+        protected override ViewModel.PropertyChangedHandler GeneratePropertyChangedHandler(ViewModel sourceViewModel, PropertyInfo sourcePropertyInfo)
         {
             if (_destination.instance == null || !(_destination.instance is Light))
             {

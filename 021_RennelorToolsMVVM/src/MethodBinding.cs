@@ -16,7 +16,7 @@ namespace Rennelor.Tools.MVVM
 		}
 
 		[SerializeField]
-		[ViewModel.ViewModelMember(ViewModel.ViewModelMemberAttribute.Type.Method)]
+		[ViewModelMember(ViewModelMemberAttribute.Type.Method)]
 		protected string _methodName;
 
 		private ViewModel _bound;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using ViewModel;
 
 namespace Rennelor.Tools.MVVM
 {

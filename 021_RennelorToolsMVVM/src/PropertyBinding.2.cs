@@ -8,7 +8,7 @@ namespace Rennelor.Tools.MVVM
     /// </summary>
     public abstract class PropertyBinding<T> : PropertyBinding
     {
-        protected override ViewModel.PropertyChangedHandler GeneratePropertyChangedHandler(ViewModel.ViewModel sourceViewModel, PropertyInfo sourcePropertyInfo)
+        protected override ViewModel.PropertyChangedHandler GeneratePropertyChangedHandler(ViewModel sourceViewModel, PropertyInfo sourcePropertyInfo)
         {
             BindingUtils.ValidateType(sourcePropertyInfo, typeof(T), _dataAdapterWrapper, this.gameObject);
             return HandleValueChanged;

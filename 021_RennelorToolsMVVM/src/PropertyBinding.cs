@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Reflection;
-using ViewModel;
 
 namespace Rennelor.Tools.MVVM
 {
@@ -24,11 +23,11 @@ namespace Rennelor.Tools.MVVM
         [ViewModelMember(ViewModelMemberAttribute.Type.Property)]
         protected string _sourcePropertyName;
 
-        private ViewModel.ViewModel _bound = null;
+        private ViewModel _bound = null;
         private MethodInfo _setMethod;
         private ViewModel.PropertyChangedHandler _handlerToApplyToDataAdapters = null;
 
-        protected abstract ViewModel.PropertyChangedHandler GeneratePropertyChangedHandler(ViewModel.ViewModel sourceViewModel, PropertyInfo sourcePropertyInfo);
+        protected abstract ViewModel.PropertyChangedHandler GeneratePropertyChangedHandler(ViewModel sourceViewModel, PropertyInfo sourcePropertyInfo);
 
         protected override void OnDestroy()
         {
@@ -96,7 +95,7 @@ namespace Rennelor.Tools.MVVM
 
         private struct ToBindData
         {
-            public ViewModel.ViewModel sourceViewModel;
+            public ViewModel sourceViewModel;
             public PropertyInfo sourcePropertyInfo;
             public ViewModel.PropertyChangedHandler handler;
         }
@@ -108,7 +107,7 @@ namespace Rennelor.Tools.MVVM
         /// <param name="currentTransform">Current transform to search from.</param>
         /// <param name="sourcePropertyName">Name of the property currently being searched for.</param>
         /// <param name="sourcePropertyInfo">Returns the property info on the found ViewModel.</param>
-        public static ViewModel.ViewModel GetSourceViewModel(Transform currentTransform, string sourcePropertyName, out PropertyInfo sourcePropertyInfo)
+        public static ViewModel GetSourceViewModel(Transform currentTransform, string sourcePropertyName, out PropertyInfo sourcePropertyInfo)
         {
             // Walks from this transform up through its parents. The first view model exposing a
             // public instance property with the exact name wins, so a nearer one shadows any

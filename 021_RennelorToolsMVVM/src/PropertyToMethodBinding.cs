@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Reflection;
 using System.Collections.Generic;
 using System.Linq;
-using ViewModel;
 
 namespace Rennelor.Tools.MVVM
 {
@@ -31,7 +30,7 @@ namespace Rennelor.Tools.MVVM
             _methodInfo = null;
         }
 
-        protected override ViewModel.PropertyChangedHandler GeneratePropertyChangedHandler(ViewModel.ViewModel sourceViewModel, PropertyInfo sourcePropertyInfo)
+        protected override ViewModel.PropertyChangedHandler GeneratePropertyChangedHandler(ViewModel sourceViewModel, PropertyInfo sourcePropertyInfo)
         {
             _methodInfo = GetMethodInfo(_destination.instance, _destination.member);
 

@@ -3,7 +3,6 @@ using System;
 using System.Reflection;
 using System.Collections.Generic;
 using System.Linq;
-using ViewModel;
 
 namespace Rennelor.Tools.MVVM
 {
@@ -55,7 +54,7 @@ namespace Rennelor.Tools.MVVM
             }
         }
 
-        protected override ViewModel.PropertyChangedHandler GeneratePropertyChangedHandler(ViewModel.ViewModel sourceViewModel, PropertyInfo sourcePropertyInfo)
+        protected override ViewModel.PropertyChangedHandler GeneratePropertyChangedHandler(ViewModel sourceViewModel, PropertyInfo sourcePropertyInfo)
         {
             GetParticlePropertyInfo(_destination.moduleMember, _destination.member);
 
@@ -70,7 +69,7 @@ namespace Rennelor.Tools.MVVM
 
             // This runs only after the null checks above, which throw, so the property info is
             // non-null here.
-            Binding.BindingUtils.ValidateType(sourcePropertyInfo, _propertyInfoCache.PropertyType, _dataAdapterWrapper, this.gameObject);
+            BindingUtils.ValidateType(sourcePropertyInfo, _propertyInfoCache.PropertyType, _dataAdapterWrapper, this.gameObject);
 
             return HandlePropertyChanged;
         }

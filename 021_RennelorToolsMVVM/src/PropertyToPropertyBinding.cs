@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Reflection;
 using System.Collections.Generic;
 using System.Linq;
-using ViewModel;
 
 namespace Rennelor.Tools.MVVM
 {
@@ -29,7 +28,7 @@ namespace Rennelor.Tools.MVVM
             }
         }
 
-        protected override ViewModel.PropertyChangedHandler GeneratePropertyChangedHandler(ViewModel.ViewModel sourceViewModel, PropertyInfo sourcePropertyInfo)
+        protected override ViewModel.PropertyChangedHandler GeneratePropertyChangedHandler(ViewModel sourceViewModel, PropertyInfo sourcePropertyInfo)
         {
             // Find destination property and set up the listeners
             if (_destination.instance == null)

@@ -2,7 +2,6 @@ using System.Collections;
 using UnityEngine;
 using System.Reflection;
 
-using ViewModel;
 
 namespace Rennelor.Tools.MVVM
 {
@@ -20,7 +19,7 @@ namespace Rennelor.Tools.MVVM
         private Coroutine _coroutine;
         private PropertyInfo _destinationPropertyInfo;
 
-        protected override ViewModel.PropertyChangedHandler GeneratePropertyChangedHandler(ViewModel.ViewModel sourceViewModel, PropertyInfo sourcePropertyInfo)
+        protected override ViewModel.PropertyChangedHandler GeneratePropertyChangedHandler(ViewModel sourceViewModel, PropertyInfo sourcePropertyInfo)
         {
             // Find destination property and set up the listeners
             if (_destination.instance == null)

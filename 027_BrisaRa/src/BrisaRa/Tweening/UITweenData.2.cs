@@ -1,7 +1,5 @@
 using System;
 using DG.Tweening;
-using MyDllNamespace;
-using EvsaRa.FGCommon;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Serialization;

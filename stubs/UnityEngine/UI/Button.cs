@@ -1,0 +1,27 @@
+// Stand-in for the engine's UI Button: its click event; a click comes from the pointer or from Press().
+using System;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public partial class Button : Selectable, IPointerClickHandler
+    {
+        [Serializable]
+        public class ButtonClickedEvent : UnityEvent { }
+
+        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (eventData.button != PointerEventData.InputButton.Left) return;
+            Press();
+        }
+
+        internal void Press()
+        {
+            if (!IsActive() || !interactable) return;
+            onClick.Invoke();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the engine's UI RawImage: the texture it shows, kept as set.
+namespace UnityEngine.UI
+{
+    public partial class RawImage : MaskableGraphic
+    {
+        public Texture texture { get; set; }
+        public Rect uvRect { get; set; } = new Rect(0f, 0f, 1f, 1f);
+    }
+}
