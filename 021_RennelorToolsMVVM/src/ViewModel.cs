@@ -24,8 +24,8 @@ namespace Rennelor.Tools.MVVM
 		private readonly List<string> _deferred = new List<string>();
 
 		/// <summary>
-		/// Adds a listener for the property. It gets the last raised value at once, or the default
-		/// value when nothing was raised yet and a default is given.
+		/// Adds a listener for the property and hands it the current value at once: the last one
+		/// raised, else what the getter returns; the default value stands in for a null.
 		/// </summary>
 		public void RegisterPropertyListener(string propertyName, PropertyInfo propertyInfo, PropertyChangedHandler handler, object defaultValue)
 		{
@@ -36,14 +36,12 @@ namespace Rennelor.Tools.MVVM
 			}
 			list.Add(new Listener { propertyInfo = propertyInfo, handler = handler });
 
-			if (_lastValues.TryGetValue(propertyName, out var last))
+			object value = null;
+			if (!_lastValues.TryGetValue(propertyName, out value) && propertyInfo != null && propertyInfo.CanRead)
 			{
-				handler(last);
+				value = propertyInfo.GetValue(this, null);
 			}
-			else if (defaultValue != null)
-			{
-				handler(defaultValue);
-			}
+			handler(value ?? defaultValue);
 		}
 
 		/// <summary>

@@ -12,6 +12,9 @@ namespace Tests.UI
             private int _score;
             public int Score { get => _score; set { _score = value; RaisePropertyChanged(nameof(Score)); } }
 
+            // Like the game's view models, data handed over before the bindings start raises nothing.
+            public override void SetData(object data) => _score = (int)data;
+
             private float _progress;
             public float Progress { get => _progress; set { _progress = value; RaisePropertyChanged(nameof(Progress), value); } }
 
@@ -51,7 +54,7 @@ namespace Tests.UI
         {
             var root = new GameObject("card");
             var vm = root.AddComponent<PlayerCardViewModel>();
-            vm.Score = 3;
+            vm.SetData(3);
 
             var format = ScriptableObject.CreateInstance<ToStringWithFormatDataAdapter>();
             format.format = "{0} pts";
@@ -64,7 +67,7 @@ namespace Tests.UI
             group.interactable = true;
 
             EngineLoop.RunFrames(1);
-            // Bound at Start: the value raised before it arrives at once.
+            // Bound at Start: each binding gets the current value at once.
             Assert.Equal("3 pts", text.text);
 
             vm.Score = 12;
@@ -95,7 +98,7 @@ namespace Tests.UI
 
             vm.Title = "first";
             vm.Title = "second";
-            Assert.Equal("", text.text);
+            Assert.Null(text.text);
             EngineLoop.RunFrames(1);
             Assert.Equal("second", text.text);
         }

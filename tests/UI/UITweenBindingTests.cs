@@ -75,14 +75,14 @@ namespace Tests.UI
         [Fact]
         public void IntBindingComparesWithTheStoredValueOnTheLeft()
         {
-            // Greater plays when the stored value is greater than the new one.
-            var (vm, button) = BuildMenu<UITweenIntBinding>(nameof(MenuViewModel.Stars), CompareType.Greater, 5, 0.1f);
+            // Lesser plays when the stored value is less than the new one; binding hands over 0 first.
+            var (vm, button) = BuildMenu<UITweenIntBinding>(nameof(MenuViewModel.Stars), CompareType.Lesser, 5, 0.1f);
 
-            vm.Stars = 8;
+            vm.Stars = 3;
             EngineLoop.RunFrames(12);
             Assert.Equal(Vector3.one, button.localScale);
 
-            vm.Stars = 3;
+            vm.Stars = 8;
             EngineLoop.RunFrames(12);
             Assert.Equal(new Vector3(2f, 2f, 2f), button.localScale);
         }
