@@ -19,10 +19,6 @@ namespace DG.Tweening
         internal bool active = true;
         internal TweenCallback onUpdate, onStepComplete, onComplete;
 
-        public bool IsActive() => active;
-        public bool IsPlaying() => active && isPlaying;
-        public bool IsComplete() => isComplete;
-
         // Writes the value for the current position and loop.
         internal abstract void Apply();
 

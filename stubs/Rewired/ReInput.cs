@@ -18,7 +18,6 @@ namespace Rewired
 
             public Keyboard Keyboard { get; } = new Keyboard();
             public Mouse Mouse { get; } = new Mouse();
-            public IList<Joystick> Joysticks => _joysticks.AsReadOnly();
 
             internal Joystick AddJoystick(string name, Guid hardwareTypeGuid)
             {

@@ -12,10 +12,5 @@ namespace UnityEngine
         public void SetFloat(string name, float value) => m_Parameters[name] = value;
         public void SetBool(string name, bool value) => m_Parameters[name] = value;
         public void SetTrigger(string name) => m_Triggers.Add(name);
-        public void ResetTrigger(string name) => m_Triggers.Remove(name);
-
-        public int GetInteger(string name) => m_Parameters.TryGetValue(name, out var v) && v is int i ? i : 0;
-        public float GetFloat(string name) => m_Parameters.TryGetValue(name, out var v) && v is float f ? f : 0f;
-        public bool GetBool(string name) => m_Parameters.TryGetValue(name, out var v) && v is bool b && b;
     }
 }

@@ -1,10 +1,7 @@
-// Stand-in for the engine's Texture assets: no pixels ship, a texture holds only its size.
+// Stand-in for the engine's Texture asset: no pixels ship.
 namespace UnityEngine
 {
     public partial class Texture : Object
     {
-        public virtual int width { get; set; }
-        public virtual int height { get; set; }
     }
-
 }

@@ -6,12 +6,9 @@ namespace UnityEngine.UI
     public abstract partial class Graphic : UIBehaviour
     {
         public virtual Color color { get; set; } = Color.white;
-        public bool raycastTarget { get; set; } = true;
-        public RectTransform rectTransform => transform as RectTransform;
     }
 
     public abstract partial class MaskableGraphic : Graphic
     {
-        public bool maskable { get; set; } = true;
     }
 }

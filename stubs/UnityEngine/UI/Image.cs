@@ -3,13 +3,10 @@ namespace UnityEngine.UI
 {
     public partial class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-
         private float m_FillAmount = 1f;
 
         public Sprite sprite { get; set; }
         public Sprite overrideSprite { get; set; }
-        public Type type { get; set; }
         public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
     }
 }

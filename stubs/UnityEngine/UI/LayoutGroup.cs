@@ -12,8 +12,6 @@ namespace UnityEngine.UI
         public enum Constraint { Flexible = 0, FixedColumnCount = 1, FixedRowCount = 2 }
 
         public Vector2 cellSize { get; set; } = new Vector2(100f, 100f);
-        public Vector2 spacing { get; set; }
         public Constraint constraint { get; set; }
-        public int constraintCount { get; set; } = 2;
     }
 }

@@ -4,6 +4,5 @@ namespace UnityEngine.UI
     public partial class RawImage : MaskableGraphic
     {
         public Texture texture { get; set; }
-        public Rect uvRect { get; set; } = new Rect(0f, 0f, 1f, 1f);
     }
 }
