@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using Catapult.Protocol;
-using LorroRo.Player.Protocol.Client.Rewards;
-using LorroRo.Player.Protocol.Client.SeasonPasses;
-using LorroRo.Player.Protocol.Client.Seasons;
+using FallGuys.Player.Protocol.Client.Rewards;
+using FallGuys.Player.Protocol.Client.SeasonPasses;
+using FallGuys.Player.Protocol.Client.Seasons;
 using ProtoBuf;
 using ProtoBuf.Meta;
 

@@ -9,7 +9,6 @@ using Anonymous4 = Catapult.Services.Login.Protocol.Client;
 using Anonymous5 = FallGuys.Common.Targeting.Protocol.Client;
 using Anonymous6 = FallGuys.Gateway.Protocol.Client;
 using Anonymous7 = FallGuys.Lobby.Protocol.Client;
-using Anonymous8 = FallGuys.Lobby.Protocol.Common.Item;
 using Anonymous9 = FallGuys.Match.Protocol.Client;
 using Anonymous10 = FallGuys.Player.Protocol.Client;
 using Anonymous11 = FallGuys.Store.Protocol.Client;

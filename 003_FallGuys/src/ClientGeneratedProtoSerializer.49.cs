@@ -15,16 +15,8 @@ using Catapult.Services.Gateway.Protocol.Client;
 using FallGuys.Store.Protocol.Client;
 
 using Catapult.Services.Login.Protocol.Client;
-using Catapult.Protocol.Utils;
-using FallGuys.Player.Protocol.Client.UpdateRankedProfile;
-using FallGuys.Player.Protocol.Client.CreateCrew;
-using FallGuys.Match.Protocol.Client.RankedMatchShowSequence;
 using FallGuys.Lobby.Protocol.Client.CreateLobby.Modes.Private.Show.CmsShow;
 using FallGuys.Lobby.Protocol.Client.CreateLobby.Modes.Private.Show.Playlist;
-using FallGuys.Lobby.Protocol.Client.SendClientReady;
-using FallGuys.Player.Protocol.Client.JoinCrew;
-using FallGuys.Player.Protocol.Client.UpdateRankedPlayerData;
-using Catapult.Modules.Items.Protocol.SetItemStateInfo;
 
 
 

@@ -1,8 +1,8 @@
 using Catapult.Protocol;
 using Catapult.Protocol.Internal;
-using LorroRo.Lobby.Protocol.Client.Lobbies;
-using LorroRo.Lobby.Protocol.Client.Matchmaking;
-using LorroRo.Lobby.Protocol.Client.Notifications;
+using FallGuys.Lobby.Protocol.Client.Lobbies;
+using FallGuys.Lobby.Protocol.Client.Matchmaking;
+using FallGuys.Lobby.Protocol.Client.Notifications;
 
 public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeModel {
     /// <summary>

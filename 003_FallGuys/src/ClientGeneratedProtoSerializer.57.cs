@@ -24,37 +24,22 @@ using global::FallGuys.Store.Protocol.Client.Dtos;
 
 using global::FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos;
 
-using global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyDtos;
 
-using global::FallGuys.Store.Protocol.Client.Dtos.Symphony.VirtualCurrencyDtos;
 
-using global::FallGuys.Store.Protocol.Client.Dtos.Symphony.FGAdapter;
 
-using global::FallGuys.Store.Protocol.Client.Dtos.Symphony.Common.DiscountDtos;
 
-using global::FallGuys.Store.Protocol.Client.Dtos.Symphony.Common.StockDtos;
 
-using global::FallGuys.Store.Protocol.Client.Dtos.Symphony.Common;
 
-using global::FallGuys.Store.Protocol.Client.Dtos.Symphony.Common.Sales;
 
-using global::FallGuys.Store.Protocol.Client.Dtos.Symphony.Common.Skus;
 
-using global::FallGuys.Store.Protocol.Client.Dtos.FreePrizeWheelDtos;
 
-using global::FallGuys.Store.Protocol.Client.Dtos.OfferDiscountDtos;
 
-using global::FallGuys.Store.Protocol.Client.Dtos.Offline;
 
-using global::FallGuys.Store.Protocol.Client.Dtos.PartnerDtos;
 
-using global::FallGuys.Store.Protocol.Client.Dtos.StoreAnalytics;
 
-using global::FallGuys.Store.Protocol.Client.Dtos.StorefrontQuests;
 
 using global::FallGuys.Store.Protocol.Client.Commands.Retrieve;
 
-using global::FallGuys.Store.Protocol.Client.Events;
 
 using global::FallGuys.Store.Protocol.Client.Commands.Purchase;
 

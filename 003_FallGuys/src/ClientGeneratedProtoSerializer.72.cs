@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using ProtoBuf;
 using ProtoBuf.Meta;
 using Catapult.Protocol;
-using LorroRo.Match.Protocol.Client.Matches;
+using FallGuys.Match.Protocol.Client.Matches;
 
 public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 {

@@ -8,7 +8,7 @@ using System;
 /// static type, so each Result&lt;T&gt; pair and the header writer must keep the field numbers the
 /// other side expects.
 /// </summary>
-public sealed class ClientGeneratedProtoSerializer : global::ProtoBuf.Meta.TypeModel {
+public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Meta.TypeModel {
 	
 	 /// <summary>
 	 /// Reads a Result of AdminRemoveIdentityRequest, merging into obj when it is not null. Field 1

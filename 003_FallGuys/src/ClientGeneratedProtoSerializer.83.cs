@@ -9,8 +9,6 @@ using FallGuys.Gateway.Protocol.Client;
 using FallGuys.Store.Protocol.Client;
 using FallGuys.Lobby.Protocol.Client;
 using FallGuys.Lobby.Protocol.Common;
-using FallGuys.Lobby.Protocol.PartyLeaderSelectRules;
-using FallGuys.Lobby.Protocol.PartyTaskTypes;
 using FallGuys.Player.Protocol.Client;
 using FallGuys.Match.Protocol.Client;
 using FallGuys.Common.Targeting;

@@ -9,7 +9,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// A value of any other type throws InvalidCastException before anything is written, so the
 	/// caller must pass the value together with the key it was registered under.
 	/// </summary>
-	protected internal override void Serialize(int key, object value, ProtoWriter dest)
+	protected override void Serialize(int key, object value, ProtoWriter dest)
 	{
 		// Local copy of key. The switches below only read it.
 		int num = key;

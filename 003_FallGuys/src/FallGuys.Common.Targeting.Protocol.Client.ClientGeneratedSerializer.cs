@@ -3,7 +3,6 @@ using ProtoBuf;
 using ProtoBuf.Meta;
 using ProtoBuf.Serializers;
 using FallGuys.Common.Targeting.Protocol.Client;
-using Catapult.Protocol.Client.Common;
 using FallGuys.Common.Targeting.Protocol;
 
 public sealed partial class ClientGeneratedProtoSerializer : TypeModel

@@ -124,7 +124,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         // -1 marks a type this model does not handle.
         return -1;
     }
-    protected internal override bool SerializeDateTimeKind() {
+    protected override bool SerializeDateTimeKind() {
         return false;
     }
 }

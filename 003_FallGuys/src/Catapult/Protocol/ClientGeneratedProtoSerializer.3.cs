@@ -3,10 +3,7 @@ using System.Collections.Generic;
 using ProtoBuf;
 using ProtoBuf.Meta;
 using Catapult.Protocol;
-using Catapult.Protocol.Messages;
-using Catapult.Services.Gateway.Protocol.Client.Requests;
 using Catapult.Services.Login.Protocol.Client.Requests;
-using Catapult.Services.Gateway.Protocol.Client.Responses;
 using Catapult.Services.Login.Protocol.Client.Responses;
 using Catapult.Protocol.Internal;
 

@@ -1,5 +1,4 @@
 using Catapult.Protocol;
-using FallGuys.Gateway.Protocol.Client.Services;
 using FallGuys.Player.Protocol.Client.Metrics;
 using FallGuys.Player.Protocol.Client.PlayerBoot;
 using FallGuys.Player.Protocol.Client.PlayerLevel;

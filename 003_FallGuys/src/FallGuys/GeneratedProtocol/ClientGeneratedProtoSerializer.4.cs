@@ -2,9 +2,7 @@ namespace FallGuys.GeneratedProtocol
 {
     using System;
     using System.Collections.Generic;
-    using FallGuys.Lobby.Protocol.Common.MarksAndSkills;
     using FallGuys.Store.Protocol;
-    using FallGuys.Store.Protocol.Dtos;
     using FallGuys.Common.Targeting.Protocol.Client;
     using Catapult.Modules.Items.Protocol;
     using Catapult.Services.Gateway.Protocol;

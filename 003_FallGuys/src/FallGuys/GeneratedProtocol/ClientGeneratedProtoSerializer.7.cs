@@ -6,27 +6,14 @@ using ProtoBuf.Serializers;
 using System.Runtime.CompilerServices;
 using System.CodeDom.Compiler;
 using Catapult.Protocol;
-using FallGuys.Common.Targeting.Protocol.Client.Game.GameMode;
-using FallGuys.Gateway.Protocol.Client.Game.Matchmaking;
 using FallGuys.Gateway.Protocol.Client;
-using FallGuys.Gateway.Protocol.Client.Party;
-using FallGuys.Player.Protocol.Client.Customisation;
 using FallGuys.Player.Protocol.Client.ShowSelector;
 using FallGuys.Player.Protocol.Client;
-using FallGuys.Lobby.Protocol.Client.Discovery;
 using FallGuys.Lobby.Protocol.Client;
-using FallGuys.Lobby.Protocol.Client.LobbySelector;
-using FallGuys.Lobby.Protocol.Common.Vip;
-using FallGuys.Store.Protocol.Client.Catalog;
 using FallGuys.Store.Protocol.Client;
-using FallGuys.Match.Protocol.Client.Event.Readiness;
 using FallGuys.Match.Protocol.Client;
-using FallGuys.Player.Protocol.Common.Cosmetic;
 using Catapult.Services.Login.Protocol.Client;
-using Catapult.Services.Gateway.Protocol.Client.BlockedResource;
-using Catapult.Services.Login.Protocol.Client.GameplayConfig;
 using Catapult.Services.Gateway.Protocol.Client;
-using Catapult.Modules.Items.Protocol.Notification;
 using FallGuys.Player.Protocol.Client.Settings;
 namespace FallGuys.GeneratedProtocol
 {

@@ -12,21 +12,10 @@ using FallGuys.Lobby.Protocol.Client;
 using FallGuys.Lobby.Protocol.Common;
 using FallGuys.Match.Protocol.Client;
 using FallGuys.Player.Protocol.Client;
-using FallGuys.Player.Protocol.Client.CustomShowCase;
-using FallGuys.Player.Protocol.Client.CustomShowCase.Dtos;
-using FallGuys.Player.Protocol.Client.EnumTypes;
-using FallGuys.Player.Protocol.Client.Inventory;
-using FallGuys.Player.Protocol.Client.OfflineMode;
-using FallGuys.Player.Protocol.Client.OfflineMode.Dtos;
-using FallGuys.Player.Protocol.Client.Party;
 using FallGuys.Player.Protocol.Client.Profile;
 using FallGuys.Player.Protocol.Client.RankedMode;
-using FallGuys.Player.Protocol.Client.RankedMode.Entities;
 using FallGuys.Player.Protocol.Client.Rewards;
-using FallGuys.Player.Protocol.Client.Rewards.Entities;
 using FallGuys.Store.Protocol.Client;
-using FallGuys.Store.Protocol.Client.CustomShowCase;
-using FallGuys.Store.Protocol.Client.TrueSight;
 
 #pragma warning disable CS1591
 

@@ -1,9 +1,6 @@
 using System;
 using Catapult.Modules.Items.Protocol;
 using FallGuys.Player.Protocol.Client.Episodes;
-using FallGuys.Player.Protocol.Client.Items;
-using FallGuys.Player.Protocol.Client.Players;
-using FallGuys.Player.Protocol.Client.Profiles;
 using ProtoBuf;
 using ProtoBuf.Meta;
 

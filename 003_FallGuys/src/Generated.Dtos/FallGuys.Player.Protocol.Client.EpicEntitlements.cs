@@ -1,0 +1,12 @@
+// Written from the generated serializers that read and write these types (fields, numbers and types as they use them).
+using System;
+using System.Collections.Generic;
+using ProtoBuf;
+
+namespace FallGuys.Player.Protocol.Client.EpicEntitlements
+{
+    [ProtoContract]
+    public class ProcessPendingEgsDlcPurchasesCommand
+    {
+    }
+}

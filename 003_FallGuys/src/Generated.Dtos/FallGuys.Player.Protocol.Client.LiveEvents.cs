@@ -1,0 +1,149 @@
+// Written from the generated serializers that read and write these types (fields, numbers and types as they use them).
+using System;
+using System.Collections.Generic;
+using ProtoBuf;
+
+namespace FallGuys.Player.Protocol.Client.LiveEvents
+{
+    [ProtoContract]
+    public class ClaimPendingLiveEventRewardsCommand
+    {
+        [ProtoMember(2)]
+        public int? MilestoneXp { get; set; }
+
+        public string LiveEventId { get; set; }
+    }
+
+    [ProtoContract]
+    public class DebugCompleteLiveEventChallengeCommand
+    {
+        public string GoalId { get; set; }
+    }
+
+    [ProtoContract]
+    public class DebugCompleteLiveEventCommand
+    {
+        [ProtoMember(1)]
+        public string LiveEventId { get; set; }
+    }
+
+    [ProtoContract]
+    public class DebugProgressLiveEventChallengeCommand
+    {
+        [ProtoMember(1)]
+        public string GoalId { get; set; }
+
+        [ProtoMember(2)]
+        public int Progress { get; set; }
+    }
+
+    [ProtoContract]
+    public class DebugResetLiveEventChallengeCommand
+    {
+        [ProtoMember(1)]
+        public string GoalId { get; set; }
+    }
+
+    [ProtoContract]
+    public class DebugResetLiveEventCommand
+    {
+        [ProtoMember(1)]
+        public string LiveEventId { get; set; }
+    }
+
+    [ProtoContract]
+    public class GetLiveEventsQuery
+    {
+    }
+
+    [ProtoContract]
+    public class LiveEventChallengeDto
+    {
+        [ProtoMember(1)]
+        public string Id { get; set; }
+
+        [ProtoMember(2)]
+        public int Progress { get; set; }
+
+        [ProtoMember(3)]
+        public bool IsUnlocked { get; set; }
+
+        [ProtoMember(4)]
+        public List<string> UnlockConditionGoalIds { get; set; }
+
+        [ProtoMember(5)]
+        public System.DateTime LockedUntil { get; set; }
+    }
+
+    [ProtoContract]
+    public class LiveEventClaimResultDto
+    {
+        [ProtoMember(1)]
+        public global::FallGuys.Player.Protocol.Client.LiveEvents.LiveEventDto LiveEvent { get; set; }
+
+        [ProtoMember(2)]
+        public List<global::Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto> ItemsEarned { get; set; }
+
+        [ProtoMember(3)]
+        public global::FallGuys.Player.Protocol.Client.LiveEvents.LiveEventsDto LiveEvents { get; set; }
+    }
+
+    [ProtoContract]
+    public class LiveEventDto
+    {
+        [ProtoMember(1)]
+        public string ContentId { get; set; }
+
+        [ProtoMember(2)]
+        public string StartsAt { get; set; }
+
+        [ProtoMember(3)]
+        public string EndsAt { get; set; }
+
+        [ProtoMember(4)]
+        public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.LiveEvents.LiveEventChallengeDto> Goals { get; set; }
+
+        [ProtoMember(5)]
+        public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.LiveEvents.LiveEventMilestoneDto> Milestones { get; set; }
+
+        [ProtoMember(6)]
+        public string IsCompleted { get; set; }
+
+        [ProtoMember(7)]
+        public string Id { get; set; }
+    }
+
+    [ProtoContract]
+    public class LiveEventMilestoneDto
+    {
+        [ProtoMember(1)]
+        public int XpRequired { get; set; }
+
+        [ProtoMember(2)]
+        public bool IsClaimed { get; set; }
+
+        [ProtoMember(3)]
+        public string RewardItemId { get; set; }
+
+        [ProtoMember(4)]
+        public bool IsUnlocked { get; set; }
+
+        [ProtoMember(5)]
+        public int Index { get; set; }
+    }
+
+    [ProtoContract]
+    public class LiveEventsDto
+    {
+        [ProtoMember(1)]
+        public global::FallGuys.Player.Protocol.Client.LiveEvents.LiveEventDto CurrentLiveEvent { get; set; }
+
+        [ProtoMember(2)]
+        public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.LiveEvents.LiveEventDto> LiveEventsWithUnclaimedRewards { get; set; }
+    }
+
+    [ProtoContract]
+    public class TryRefreshLiveEventCommand
+    {
+    }
+}

@@ -1,0 +1,28 @@
+// Written from the generated serializers that read and write these types (fields, numbers and types as they use them).
+using System;
+using System.Collections.Generic;
+using ProtoBuf;
+
+namespace FallGuys.Player.Protocol.Client.Stats
+{
+    [ProtoContract]
+    public class GetPlayersStatsQuery
+    {
+    }
+
+    [ProtoContract]
+    public class PlayerStatDto
+    {
+        [ProtoMember(1)]
+        public string ContentId { get; set; }
+
+        [ProtoMember(3)]
+        public string TrackedFrom { get; set; }
+    }
+
+    [ProtoContract]
+    public class PlayerStatsDto
+    {
+        public List<global::FallGuys.Player.Protocol.Client.Stats.PlayerStatDto> Stats { get; set; }
+    }
+}

@@ -1,0 +1,144 @@
+// Written from the generated serializers that read and write these types (fields, numbers and types as they use them).
+using System;
+using System.Collections.Generic;
+using ProtoBuf;
+
+namespace FallGuys.Store.Protocol.Client.Dtos
+{
+    [ProtoContract]
+    public class CompletedPurchaseDto
+    {
+    }
+
+    [ProtoContract]
+    public class CompletedPurchasesDto
+    {
+    }
+
+    [ProtoContract]
+    public class IapPaymentDto
+    {
+    }
+
+    [ProtoContract]
+    public class IapRegionPriceDto
+    {
+    }
+
+    [ProtoContract]
+    public class ItemPaymentDto
+    {
+    }
+
+    [ProtoContract]
+    public class ItemPaymentLineDto
+    {
+    }
+
+    [ProtoContract]
+    public class NoPaymentDto
+    {
+    }
+
+    [ProtoContract]
+    public class PaymentDto
+    {
+    }
+
+    [ProtoContract]
+    public class ProcessedDlcsDto
+    {
+        [ProtoMember(1)]
+        public List<global::Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto> ItemsAdded { get; set; }
+
+        [ProtoMember(2)]
+        public List<global::Catapult.Modules.Items.Protocol.Dtos.ItemRemovedDto> ItemsRemoved { get; set; }
+    }
+
+    [ProtoContract]
+    public class ProcessedRefundDto
+    {
+        [ProtoMember(1)]
+        public string TransactionId { get; set; }
+
+        [ProtoMember(2)]
+        public string Platform { get; set; }
+
+        [ProtoMember(3)]
+        public string ProductContentReference { get; set; }
+
+        [ProtoMember(4)]
+        public DateTime RefundedDate { get; set; }
+
+        [ProtoMember(5)]
+        public DateTime PurchaseDate { get; set; }
+    }
+
+    [ProtoContract]
+    public class ReceiptRecordDto
+    {
+    }
+
+    [ProtoContract]
+    public class ReceiptsDto
+    {
+    }
+
+    [ProtoContract]
+    public class StoreBundleDto
+    {
+    }
+
+    [ProtoContract]
+    public class StoreBundleItemDto
+    {
+        [ProtoMember(1)]
+        public string ContentType { get; set; }
+
+        [ProtoMember(2)]
+        public string ContentId { get; set; }
+
+        [ProtoMember(3)]
+        public int Quantity { get; set; }
+    }
+
+    [ProtoContract]
+    public class StoreBundleRewardDto
+    {
+        [ProtoMember(1)]
+        public System.Collections.Generic.List<global::FallGuys.Store.Protocol.Client.Dtos.StoreBundleItemDto> Items { get; set; }
+    }
+
+    [ProtoContract]
+    public class StoreDto
+    {
+        [ProtoMember(1)]
+        public string Sections { get; set; }
+
+        [ProtoMember(2)]
+        public string Id { get; set; }
+    }
+
+    [ProtoContract]
+    public class StoreSectionDto
+    {
+        [ProtoMember(1)]
+        public string Id { get; set; }
+
+        [ProtoMember(2)]
+        public string Name { get; set; }
+
+        [ProtoMember(3)]
+        public int Priority { get; set; }
+
+        [ProtoMember(4)]
+        public List<global::FallGuys.Store.Protocol.Client.Dtos.StoreBundleDto> Bundles { get; set; }
+    }
+
+    [ProtoContract]
+    public class StoresDto
+    {
+        [ProtoMember(1)]
+        public System.Collections.Generic.List<global::FallGuys.Store.Protocol.Client.Dtos.StoreDto> Stores { get; set; }
+    }
+}
