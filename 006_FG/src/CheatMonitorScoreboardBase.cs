@@ -114,7 +114,7 @@ public class CheatMonitorScoreboardBase
                     continue;
                 }
                 sb.Append((" * " + scoreboard.ScoreboardName + ": ").PadRight(maxNameLen));
-                scoreboard.ScoreCategories[categoryIdx].ToReportString(sb, aggregateScoreboard, categoryIdx, lenNumHitsString, lenMedianString: lenMaxMedianString, lenTotalString: lenMaxTotalString);
+                scoreboard.ScoreCategories[categoryIdx].ToReportString(sb, aggregateScoreboard, categoryIdx, lenNumHitsString, medianSectionWidth: lenMaxMedianString, totalSectionWidth: lenMaxTotalString);
                 sb.Append("\n");
             }
             sb.Append("\n");

@@ -18,5 +18,5 @@ public class PingRecorder
 
 	public float kMaxHistoryDuration;
 
-	public readonly List<PingTimePair> PingHistory;
+	public readonly List<PingTimePair> PingHistory = new List<PingTimePair>(kMaxPings);
 }
