@@ -1,0 +1,56 @@
+using System.ComponentModel;
+using Rennelor.RemoteDebugger;
+using Xunit;
+
+namespace Tests.Tools
+{
+    public class RemoteDebugTarget : IRemoteDebugger
+    {
+        [Category("Movement")]
+        [DisplayName("Run Speed")]
+        public float RunSpeed { get; set; } = 2.5f;
+
+        public string Label { get; set; } = "a";
+
+        public void Respawn() { }
+
+        public int Add(int value) => value;
+    }
+
+    public class RemoteDebuggerTests
+    {
+        [Fact]
+        public void Parse_BuildsCommandsWithTypedValues_AndBadValueFailsToParse()
+        {
+            Assert.True(CommandParser.Parse(out var interfaces, out var commands));
+            Assert.IsType<RemoteDebugTarget>(interfaces[typeof(RemoteDebugTarget).FullName]);
+
+            var speed = commands["Tests.Tools.RemoteDebugTarget.RunSpeed"];
+            Assert.Equal("Movement", speed.MetaData.Category);
+            Assert.Equal("Run Speed", speed.MetaData.DisplayName);
+            var property = Assert.IsType<PropertyCommand>(speed.Command);
+            Assert.Equal(PropertyValueType.Float, property.ValueType);
+            Assert.Equal(2.5f, property.Value);
+
+            var respawn = commands["Tests.Tools.RemoteDebugTarget.Respawn"];
+            Assert.Equal(CommandType.Method, respawn.Command.Type);
+            Assert.Equal("Default", respawn.MetaData.Category);
+            Assert.False(commands.ContainsKey("Tests.Tools.RemoteDebugTarget.Add"));
+
+            Assert.True(ParserUtils.TryParseValue("7.5", property.ValueType, out object parsed));
+            Assert.Equal(7.5f, parsed);
+            Assert.False(ParserUtils.TryParseValue("fast", property.ValueType, out parsed));
+            Assert.Null(parsed);
+        }
+
+        [Theory]
+        [InlineData("3000000000", PropertyValueType.Int)]
+        [InlineData("1", PropertyValueType.Bool)]
+        [InlineData("x", PropertyValueType.Undefined)]
+        public void TryParseValue_RejectsWhatItsTypeCannotHold(string text, PropertyValueType type)
+        {
+            Assert.False(ParserUtils.TryParseValue(text, type, out object parsed));
+            Assert.Null(parsed);
+        }
+    }
+}
