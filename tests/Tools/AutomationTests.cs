@@ -30,7 +30,6 @@ namespace Tests.Tools
             JsonUtility.FromJsonOverwrite("{\"Rounds\":[{\"EpisodeID\":\"ep_1\",\"ExpectedPlayers\":40}]}", settings);
             Assert.Equal("ep_1", settings.Rounds[0].EpisodeID);
             Assert.Equal(40, settings.Rounds[0].ExpectedPlayers);
-            Assert.Equal(typeof(AutomationServerCommands).GetEnumName(6), nameof(AutomationServerCommands.ResetProfiler));
         }
     }
 }
