@@ -1,6 +1,5 @@
 using Catapult.Protocol;
 using System;
-using Catapult.Source.NetClient.Connection;
 
 namespace Catapult.Network.Exceptions
 {

@@ -1,5 +1,4 @@
 using Catapult.Network.Connections;
-using Catapult.Network.Websockets;
 using System;
 using System.Diagnostics;
 using System.Net.WebSockets;

@@ -1,4 +1,5 @@
 using System;
+using Catapult.Network.Connections;
 using Catapult.Protocol;
 using UniRx;
 
@@ -18,9 +19,14 @@ namespace Catapult.Network.Requests
             Subject = new Subject<Message>();
         }
 
+        public void SubscribeToConnection(INetConnection connection)
+        {
+            _subscription?.Dispose();
+            _subscription = connection.OperationReceivedEvent.Subscribe(Subject);
+        }
+
         public void Dispose()
         {
-            // The subscription field is never assigned in this type, so this check normally skips.
             if(_subscription != null)
             {
                 _subscription.Dispose();

@@ -4,7 +4,7 @@ using Catapult.Logging;
 using Catapult.Network.Connections.Config;
 using Catapult.Network.RemoteServices;
 using Catapult.Network.RemoteServices.Registries;
-using Catapult.Network.Reporting.ConnectionStatusReporting;
+using static Catapult.Network.Reporting.ConnectionStatusReporting;
 using Catapult.Network.Serialization;
 
 namespace Catapult.Network.Connections.Decorator

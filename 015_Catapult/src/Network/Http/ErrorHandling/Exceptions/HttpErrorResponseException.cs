@@ -19,5 +19,15 @@ namespace Catapult.Network.Http.ErrorHandling.Exceptions
 		public HttpErrorResponseBody? ErrorResponseBody { get; }					// If the error returned from the server was able to be parsed into our error model
 
 		public string ResponseBodyJson { get; }
+
+		public HttpErrorResponseException(IHttpRequest request, int statusCode, Dictionary<string, string> responseHeaders, string responseBodyJson, HttpErrorResponseBody? errorResponseBody)
+			: base($"HTTP request to '{request.Endpoint}' failed with status {statusCode}: {responseBodyJson}")
+		{
+			Request = request;
+			StatusCode = statusCode;
+			_responseHeaders = responseHeaders;
+			ResponseBodyJson = responseBodyJson;
+			ErrorResponseBody = errorResponseBody;
+		}
 	}
 }

@@ -1,0 +1,32 @@
+using System;
+using UniRx;
+
+namespace Catapult.Utils
+{
+    public static class ObservableExtensions
+    {
+        /// <summary>
+        /// Subscribes for the error only; values and completion are ignored.
+        /// </summary>
+        public static IDisposable SubscribeWithOnError<T>(this IObservable<T> source, Action<Exception> onError)
+        {
+            return source.Subscribe(_ => { }, onError);
+        }
+
+        /// <summary>
+        /// Runs onError when the source fails and onCompleted when it completes, before passing either on.
+        /// </summary>
+        public static IObservable<T> DoOnTerminate<T>(this IObservable<T> source, Action<Exception> onError, Action onCompleted)
+        {
+            return Observable.Create<T>(observer => source.Subscribe(
+                observer.OnNext,
+                e => { onError(e); observer.OnError(e); },
+                () => { onCompleted(); observer.OnCompleted(); }));
+        }
+
+        public static float BytesToKilobytes(this int bytes)
+        {
+            return bytes / 1024f;
+        }
+    }
+}
