@@ -1,0 +1,5 @@
+// Stand-in for the engine's FontStyle enum.
+namespace UnityEngine
+{
+    public enum FontStyle { Normal = 0, Bold = 1, Italic = 2, BoldAndItalic = 3 }
+}
