@@ -6,7 +6,7 @@ using ProtoBuf;
 namespace Catapult.Protocol.Internal
 {
     [ProtoContract]
-    public class ErrorMessage
+    public partial class ErrorMessage : global::Catapult.Protocol.Message, global::Catapult.Protocol.IResult
     {
         [ProtoMember(1)]
         public global::Catapult.Protocol.Internal.ErrorDescription Error { get; set; }

@@ -28,14 +28,14 @@ namespace Catapult.Protocol
     }
 
     [ProtoContract]
-    public class DateTimeOffsetSurrogate
+    public partial class DateTimeOffsetSurrogate
     {
         [ProtoMember(1)]
         public string DateTimeOffsetString { get; set; }
     }
 
     [ProtoContract]
-    public class KeepAliveMessage
+    public class KeepAliveMessage : Message
     {
     }
 }

@@ -1,7 +1,7 @@
 using System;
 using UniRx;
 
-namespace Catapult.Utils
+namespace Catapult
 {
     public static class ObservableExtensions
     {
@@ -24,6 +24,13 @@ namespace Catapult.Utils
                 () => { onCompleted(); observer.OnCompleted(); }));
         }
 
+    }
+}
+
+namespace Catapult.Utils
+{
+    public static class ByteSizeExtensions
+    {
         public static float BytesToKilobytes(this int bytes)
         {
             return bytes / 1024f;

@@ -99,7 +99,7 @@ namespace Catapult.Analytics.Requests
             IReconnectConfig reconnectConfig = null) : base(
                 "analytics", 
                 networkHost,
-                authRequired: false,
+                requiresAuth: false,
                 config, 
                 reconnectConfig ?? DefaultReconnectConfig)
         {
@@ -137,7 +137,7 @@ namespace Catapult.Analytics.Requests
             // Do not disconnect the analytics connection if the gateway connection still has outstanding requests
             // because the analytics batcher might still send analytics events with those requests
             var hasOutstandingGatewayRequests = CatapultGatewayConnection.Instance != null &&
-                                                CatapultGatewayConnection.Instance.CurrentState != NetConnectionProviderState.Inactive;
+                                                CatapultGatewayConnection.Instance.CurrentState != CatapultGatewayConnection.State.Disconnected;
             if (hasOutstandingGatewayRequests)
             {
                 _inactivityTimer = 0f;

@@ -1,3 +1,4 @@
+using Catapult.Network.Connections.Decorator;
 using Catapult.Protocol;
 using System;
 

@@ -27,13 +27,13 @@ namespace Catapult.Network.Connections.Decorator
 		/// <summary>
 		/// A missing connection reports Idle, so callers never see a null state.
 		/// </summary>
-		public NetConnectionState State => (NetConnectionState?) _netConnection?.State ?? NetConnectionState.Idle;
+		public NetConnectionState State => (NetConnectionState?) _netConnection?.State ?? NetConnectionState.None;
 		public bool IsConnectionIdleOrClosed
 		{
 			get
 			{
 				var state = State;
-				return state == NetConnectionState.Idle || state == NetConnectionState.Closed;
+				return state == NetConnectionState.None || state == NetConnectionState.Closed;
 			}
 		}
 

@@ -20,8 +20,8 @@ namespace Catapult.Network.Gateway.States
 
             // Token-expiry and unauthenticated failures are added without throttling, so they are
             // handled at once instead of being spaced out like throttled steps.
-            errorPolicyBuilder.AddErrorHandlingStep(new SessionTokenExpiredStep(), useThrottling:false);
-            errorPolicyBuilder.AddErrorHandlingStep(new UnauthenticatedStep(), useThrottling:false);
+            errorPolicyBuilder.AddErrorHandlingStep(new SessionTokenExpiredStep(), warnIfAlreadyExists:false);
+            errorPolicyBuilder.AddErrorHandlingStep(new UnauthenticatedStep(), warnIfAlreadyExists:false);
 
             ErrorHandlingPolicy errorPolicy = ErrorHandlingPolicy.Create(errorPolicyBuilder);
 

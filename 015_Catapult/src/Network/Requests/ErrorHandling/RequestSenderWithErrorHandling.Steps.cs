@@ -1,0 +1,48 @@
+using System;
+using UniRx;
+
+namespace Catapult.Network.Requests.ErrorHandling
+{
+    using ErrorHandling.Exceptions;
+    using Protocol;
+
+    public partial class RequestSenderWithErrorHandling
+    {
+        /// <summary>
+        /// Waits for the step's verdict: a retry resends after the policy's delay while retries are
+        /// left; an abort, or running out of retries, fails the request.
+        /// </summary>
+        private void RunErrorHandlingStep(Message message, Guid activityId, RequestSenderConfig config,
+            Func<Message, IObservable<Message>> sendOperationSpawner, IObservable<ErrorHandlingResult> stepResult, Type stepType,
+            IObserver<Message> observer, int retryCount)
+        {
+            _stepSub?.Dispose();
+            _stepSub = stepResult.Subscribe(result =>
+            {
+                switch (result)
+                {
+                    case ErrorHandlingResult.RetryRequest:
+                        if (!_policy.CanRetry(retryCount))
+                        {
+                            observer.OnError(new RequestAbortedByErrorHandlingException(stepType,
+                                RequestAbortedByErrorHandlingException.AbortReason.RanOutOfRetries, $"retries: {retryCount}"));
+                            return;
+                        }
+
+                        _retryDelaySub?.Dispose();
+                        _retryDelaySub = Observable.Timer(_policy.GetRetryDelay(retryCount), Scheduler.MainThreadIgnoreTimeScale)
+                            .Subscribe(_ => SendRequestCore(message, activityId, config, sendOperationSpawner, observer, retryCount + 1));
+                        break;
+                    case ErrorHandlingResult.AbortRequest:
+                        observer.OnError(new RequestAbortedByErrorHandlingException(stepType,
+                            RequestAbortedByErrorHandlingException.AbortReason.AbortedByErrorHandlingStep, message.GetTypeName()));
+                        break;
+                    default:
+                        observer.OnError(new RequestAbortedByErrorHandlingException(stepType,
+                            RequestAbortedByErrorHandlingException.AbortReason.UnhandledErrorHandlingResult, result.ToString()));
+                        break;
+                }
+            }, observer.OnError);
+        }
+    }
+}
