@@ -1,6 +1,6 @@
+using Catapult.Network.Connections.Decorator;
 using Catapult.Protocol;
 using System;
-using Catapult.Source.NetClient.Connection;
 
 namespace Catapult.Network.Exceptions
 {

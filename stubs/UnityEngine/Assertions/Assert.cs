@@ -10,10 +10,9 @@ namespace UnityEngine.Assertions
 
     public static partial class Assert
     {
-        public static void IsTrue(bool condition, string message)
-        {
-            if (!condition) throw new AssertionException("Value was False", message);
-        }
+        public static void IsTrue(bool condition) => IsTrue(condition, null);
+        public static void IsTrue(bool condition, string message) { if (!condition) throw new AssertionException("Value was False", message); }
+        public static void IsNull(object value, string message) { if (value != null) throw new AssertionException("Value was not Null", message); }
 
         public static void IsNotNull<T>(T value, string message) where T : class
         {
