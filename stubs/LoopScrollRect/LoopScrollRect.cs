@@ -34,38 +34,49 @@ namespace UnityEngine.UI
 
         protected float NewItemAtEnd()
         {
-            if (content == null || itemPrefab == null || (totalCount >= 0 && itemTypeEnd >= totalCount)) return 0f;
-            var item = Instantiate(itemPrefab, content).transform as RectTransform;
-            itemTypeEnd++;
-            return item != null ? GetSize(item) : 0f;
+            if (totalCount >= 0 && itemTypeEnd >= totalCount) return 0f;
+            float size = AddItem(false);
+            if (size > 0f) itemTypeEnd++;
+            return size;
         }
 
         protected float NewItemAtStart()
         {
-            if (content == null || itemPrefab == null || (totalCount >= 0 && itemTypeStart <= 0)) return 0f;
-            var item = Instantiate(itemPrefab, content).transform as RectTransform;
-            item?.SetAsFirstSibling();
-            itemTypeStart--;
-            return item != null ? GetSize(item) : 0f;
+            if (totalCount >= 0 && itemTypeStart <= 0) return 0f;
+            float size = AddItem(true);
+            if (size > 0f) itemTypeStart--;
+            return size;
         }
 
         protected float DeleteItemAtEnd()
         {
-            if (content == null || content.childCount == 0) return 0f;
-            var item = content.GetChild(content.childCount - 1) as RectTransform;
-            float size = item != null ? GetSize(item) : 0f;
-            DestroyImmediate(content.GetChild(content.childCount - 1).gameObject);
-            itemTypeEnd--;
+            float size = RemoveItem(false);
+            if (size > 0f) itemTypeEnd--;
             return size;
         }
 
         protected float DeleteItemAtStart()
         {
+            float size = RemoveItem(true);
+            if (size > 0f) itemTypeStart++;
+            return size;
+        }
+
+        private float AddItem(bool atStart)
+        {
+            if (content == null || itemPrefab == null) return 0f;
+            var item = Instantiate(itemPrefab, content).transform as RectTransform;
+            if (item == null) return 0f;
+            if (atStart) item.SetAsFirstSibling();
+            return GetSize(item);
+        }
+
+        private float RemoveItem(bool atStart)
+        {
             if (content == null || content.childCount == 0) return 0f;
-            var item = content.GetChild(0) as RectTransform;
-            float size = item != null ? GetSize(item) : 0f;
-            DestroyImmediate(content.GetChild(0).gameObject);
-            itemTypeStart++;
+            var item = content.GetChild(atStart ? 0 : content.childCount - 1);
+            float size = item is RectTransform rect ? GetSize(rect) : 0f;
+            DestroyImmediate(item.gameObject);
             return size;
         }
     }
