@@ -63,7 +63,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             // Booleans are written even when false, so every record carries field 5 and a reader
             // always overwrites IsRefunded.
             var isRefunded = dto.IsRefunded;
-            ProtoWriter.WriteFieldHeader(5, WireType.Varint, writer);
+            ProtoWriter.WriteFieldHeader(5, WireType.Variant, writer);
             ProtoWriter.WriteBoolean(isRefunded, writer);
         }
 
@@ -317,7 +317,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             // UseCount is an unsigned varint and is always written, including zero; for example a
             // count of 300 takes two bytes on the wire.
             var useCount = dto.UseCount;
-            ProtoWriter.WriteFieldHeader(2, WireType.Varint, writer);
+            ProtoWriter.WriteFieldHeader(2, WireType.Variant, writer);
             ProtoWriter.WriteUInt64(useCount, writer);
         }
 
@@ -332,7 +332,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             // IsNonConsumable is written even when false, so readers always receive an explicit
             // value.
             var isNonConsumable = dto.IsNonConsumable;
-            ProtoWriter.WriteFieldHeader(4, WireType.Varint, writer);
+            ProtoWriter.WriteFieldHeader(4, WireType.Variant, writer);
             ProtoWriter.WriteBoolean(isNonConsumable, writer);
         }
 
@@ -348,7 +348,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
         {
             var isRefunded = dto.IsRefunded;
-            ProtoWriter.WriteFieldHeader(6, WireType.Varint, writer);
+            ProtoWriter.WriteFieldHeader(6, WireType.Variant, writer);
             ProtoWriter.WriteBoolean(isRefunded, writer);
         }
 

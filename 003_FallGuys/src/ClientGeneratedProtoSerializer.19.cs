@@ -79,10 +79,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         // fields 1 and 2. Negative values take the full ten-byte varint form that WriteInt32 uses
         // for negatives.
         int val = instance.OriginalScore;
-        ProtoWriter.WriteFieldHeader(1, WireType.Varint, writer);
+        ProtoWriter.WriteFieldHeader(1, WireType.Variant, writer);
         ProtoWriter.WriteInt32(val, writer);
         int val2 = instance.Progress;
-        ProtoWriter.WriteFieldHeader(2, WireType.Varint, writer);
+        ProtoWriter.WriteFieldHeader(2, WireType.Variant, writer);
         ProtoWriter.WriteInt32(val2, writer);
         // A null Chainkey writes no field 3 at all; on reading, the property keeps its existing
         // value, which for a freshly created object is its uninitialized state.
@@ -237,10 +237,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             ProtoWriter.WriteString(prop, writer);
         }
         int val = instance.HighScore;
-        ProtoWriter.WriteFieldHeader(2, WireType.Varint, writer);
+        ProtoWriter.WriteFieldHeader(2, WireType.Variant, writer);
         ProtoWriter.WriteInt32(val, writer);
         int val2 = instance.CurrentScore;
-        ProtoWriter.WriteFieldHeader(3, WireType.Varint, writer);
+        ProtoWriter.WriteFieldHeader(3, WireType.Variant, writer);
         ProtoWriter.WriteInt32(val2, writer);
         // Unlike the nullable RewardsClaimedAt below, StartedAt here is a plain DateTime and is
         // always written, even at its default value.
@@ -256,7 +256,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         // The flag is always written, so false is sent explicitly rather than being left to the
         // reader's default.
         bool val5 = instance.IsClaimable;
-        ProtoWriter.WriteFieldHeader(6, WireType.Varint, writer);
+        ProtoWriter.WriteFieldHeader(6, WireType.Variant, writer);
         ProtoWriter.WriteBoolean(val5, writer);
     }
 

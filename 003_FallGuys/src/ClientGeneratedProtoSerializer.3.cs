@@ -185,7 +185,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		// ServerPort is written even when it is 0, so the reader always sees an explicit value.
 		// For example, 7777 encodes as the header byte 0x10 followed by the two varint bytes 0xE1
 		// 0x3C.
-		ProtoWriter.WriteFieldHeader(2, WireType.Varint, dest);
+		ProtoWriter.WriteFieldHeader(2, WireType.Variant, dest);
 		ProtoWriter.WriteInt32(serverPort, dest);
 		List<string> companionIdentities = value.CompanionIdentities;
 		if (companionIdentities != null)
@@ -424,7 +424,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		bool crossPlayEnabled = value.CrossPlayEnabled;
 		// CrossPlayEnabled is always written, even when false, as the header byte 0x30 followed by
 		// 0 or 1, so the reader can tell false from a missing value.
-		ProtoWriter.WriteFieldHeader(6, WireType.Varint, dest);
+		ProtoWriter.WriteFieldHeader(6, WireType.Variant, dest);
 		ProtoWriter.WriteBoolean(crossPlayEnabled, dest);
 		string profile = value.Profile;
 		if (profile != null)

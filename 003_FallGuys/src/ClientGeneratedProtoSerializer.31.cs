@@ -35,7 +35,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		// field 2 uses WireType.String rather than a fixed-width type.
 		ProtoBuf.BclHelpers.WriteDateTime(earnedAt, writer);
 		bool isFavourite = instance.IsFavourite;
-		ProtoWriter.WriteFieldHeader(3, WireType.Varint, writer);
+		ProtoWriter.WriteFieldHeader(3, WireType.Variant, writer);
 		ProtoWriter.WriteBoolean(isFavourite, writer);
 	}
 	private static LowerCostumePieceDto Read(LowerCostumePieceDto instance, ProtoBuf.ProtoReader reader)
@@ -210,7 +210,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		ProtoWriter.WriteFieldHeader(2, WireType.String, writer);
 		ProtoBuf.BclHelpers.WriteDateTime(earnedAt, writer);
 		bool isFavourite = instance.IsFavourite;
-		ProtoWriter.WriteFieldHeader(3, WireType.Varint, writer);
+		ProtoWriter.WriteFieldHeader(3, WireType.Variant, writer);
 		ProtoWriter.WriteBoolean(isFavourite, writer);
 	}
 	private static MonolithicCostumeDto Read(MonolithicCostumeDto instance, ProtoBuf.ProtoReader reader)
@@ -364,10 +364,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		int trackedValue = instance.TrackedValue;
 		// The counter is written as a plain varint, not zigzag, so a negative value costs ten
 		// bytes on the wire; for example 5 takes one byte, -1 takes ten.
-		ProtoWriter.WriteFieldHeader(3, WireType.Varint, writer);
+		ProtoWriter.WriteFieldHeader(3, WireType.Variant, writer);
 		ProtoWriter.WriteInt32(trackedValue, writer);
 		bool isFavourite = instance.IsFavourite;
-		ProtoWriter.WriteFieldHeader(4, WireType.Varint, writer);
+		ProtoWriter.WriteFieldHeader(4, WireType.Variant, writer);
 		ProtoWriter.WriteBoolean(isFavourite, writer);
 	}
 	private static NameplateDto Read(NameplateDto instance, ProtoBuf.ProtoReader reader)
@@ -532,7 +532,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		ProtoWriter.WriteFieldHeader(2, WireType.String, writer);
 		ProtoBuf.BclHelpers.WriteDateTime(earnedAt, writer);
 		bool isFavourite = instance.IsFavourite;
-		ProtoWriter.WriteFieldHeader(3, WireType.Varint, writer);
+		ProtoWriter.WriteFieldHeader(3, WireType.Variant, writer);
 		ProtoWriter.WriteBoolean(isFavourite, writer);
 	}
 	private static NicknameDto Read(NicknameDto instance, ProtoBuf.ProtoReader reader)

@@ -87,7 +87,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         // SyncPoint is written unconditionally, even when it holds its zero value, unlike the
         // string fields, which are omitted when null. A reader therefore always sees field 9.
         FallGuys.Gateway.Protocol.Client.Entitlements.SyncPointType syncPointType = exTypedInstance.SyncPoint;
-        ProtoWriter.WriteFieldHeader(9, WireType.Varint, dest);
+        ProtoWriter.WriteFieldHeader(9, WireType.Variant, dest);
         ProtoWriter.WriteInt32((int) syncPointType, dest);
 
         if ((propValue9 = exTypedInstance.CostDisplayLocal) != null)
@@ -346,7 +346,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
       }
       // As in the Epic command, SyncPoint is always written, including its zero value.
       syncPointType = exTypedInstance.SyncPoint;
-      ProtoWriter.WriteFieldHeader(8, WireType.Varint, dest);
+      ProtoWriter.WriteFieldHeader(8, WireType.Variant, dest);
       ProtoWriter.WriteInt32((int) syncPointType, dest);
       if ((propValue8 = exTypedInstance.CostDisplayLocal) != null)
       {

@@ -411,13 +411,13 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             // OrderId, TransId and SteamId are value types written unconditionally, giving fields
             // 1, 2 and 3 in that order on every write.
             var orderId = value.OrderId;
-            ProtoWriter.WriteFieldHeader(1, WireType.Varint, dest);
+            ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
             ProtoWriter.WriteUInt64(orderId, dest);
         }
 
         {
             var transId = value.TransId;
-            ProtoWriter.WriteFieldHeader(2, WireType.Varint, dest);
+            ProtoWriter.WriteFieldHeader(2, WireType.Variant, dest);
             ProtoWriter.WriteUInt64(transId, dest);
         }
 
@@ -425,7 +425,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             // Written even when zero: proto3-style default omission is not applied here, so every
             // SteamPaymentOption always carries all three varint fields.
             var field = value.SteamId;
-            ProtoWriter.WriteFieldHeader(3, WireType.Varint, dest);
+            ProtoWriter.WriteFieldHeader(3, WireType.Variant, dest);
             ProtoWriter.WriteUInt64(field, dest);
         }
     }
@@ -586,13 +586,13 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             // Both ulong fields are always emitted, including zero, so a reader always sees fields
             // 1 and 2 for a SteamTransactionResult.
             var transactionId = value.TransactionId;
-            ProtoWriter.WriteFieldHeader(1, WireType.Varint, dest);
+            ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
             ProtoWriter.WriteUInt64(transactionId, dest);
         }
 
         {
             var orderId = value.OrderId;
-            ProtoWriter.WriteFieldHeader(2, WireType.Varint, dest);
+            ProtoWriter.WriteFieldHeader(2, WireType.Variant, dest);
             ProtoWriter.WriteUInt64(orderId, dest);
         }
     }

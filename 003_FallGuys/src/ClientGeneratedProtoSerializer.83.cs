@@ -335,7 +335,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         var tmp4 = obj.ContinueSession;
         // The flag is written unconditionally, so false is sent explicitly as a one-byte varint of
         // 0 rather than being left out.
-        ProtoWriter.WriteFieldHeader(4, WireType.Varint, dest);
+        ProtoWriter.WriteFieldHeader(4, WireType.Variant, dest);
             ProtoWriter.WriteBoolean(tmp4, dest);
     }
     /// <summary>
@@ -585,7 +585,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         var tmp3 = obj.ForceClientUpgrade;
         // The upgrade flag is always written, even when false, unlike the string fields, which are
         // skipped when null.
-        ProtoWriter.WriteFieldHeader(3, WireType.Varint, dest);
+        ProtoWriter.WriteFieldHeader(3, WireType.Variant, dest);
             ProtoWriter.WriteBoolean(tmp3, dest);
         // The etag is written after the flag to keep field numbers ascending, which is the order
         // protobuf writers conventionally use though readers accept any order.

@@ -498,7 +498,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.MatchmakingResult body = result.Body;
         // The enum goes out as a varint, not as a length-delimited message. The Read side
         // therefore reads the value directly with no sub-item.
-        ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Varint, writer);
+        ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
         // The enum is written as its underlying int. A negative value is encoded as a ten-byte
         // varint.
         ProtoBuf.ProtoWriter.WriteInt32((int)body, writer);

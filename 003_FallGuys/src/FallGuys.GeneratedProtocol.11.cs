@@ -371,7 +371,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	private static void Write(Result<MatchStatus> value, ProtoWriter dest)
 	{
 		MatchStatus body = value.Body;
-		ProtoWriter.WriteFieldHeader(1, WireType.Varint, dest);
+		ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
 		ProtoWriter.WriteInt32((int)body, dest);
 		ErrorDescription error = value.Error;
 		if (error != null)

@@ -169,7 +169,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto), ((object)obj).GetType());
 		}
 		UInt64 dlcId = obj.DlcId;
-		ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Varint, dest);
+		ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, dest);
 		ProtoBuf.ProtoWriter.WriteUInt64(dlcId, dest);
 		string steamId = obj.SteamId;
 		if (steamId == null) {
@@ -195,7 +195,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 			ProtoBuf.BclHelpers.WriteDateTime(value, dest);
 		}
 		bool isRefunded = obj.IsRefunded;
-		ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.Varint, dest);
+		ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.Variant, dest);
 		ProtoBuf.ProtoWriter.WriteBoolean(isRefunded, dest);
 		// ProcessedAt is not nullable, so DateTime.MinValue, the default, is still written and
 		// read back as a value.
@@ -329,15 +329,15 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto), ((object)obj).GetType());
 		}
 		UInt64 itemId = obj.ItemId;
-		ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Varint, dest);
+		ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, dest);
 		ProtoBuf.ProtoWriter.WriteUInt64(itemId, dest);
 		UInt64 orderId = obj.OrderId;
-		ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Varint, dest);
+		ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Variant, dest);
 		ProtoBuf.ProtoWriter.WriteUInt64(orderId, dest);
 		// Here SteamId is a UInt64 in field 3, whereas in the DLC receipt it is a string in field
 		// 2. The two layouts are not interchangeable.
 		UInt64 steamId = obj.SteamId;
-		ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Varint, dest);
+		ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Variant, dest);
 		ProtoBuf.ProtoWriter.WriteUInt64(steamId, dest);
 		DateTime? purchaseDate = obj.PurchaseDate;
 		if (purchaseDate != null) {
@@ -346,10 +346,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 			ProtoBuf.BclHelpers.WriteDateTime(value, dest);
 		}
 		UInt64 transactionId = obj.TransactionId;
-		ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.Varint, dest);
+		ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.Variant, dest);
 		ProtoBuf.ProtoWriter.WriteUInt64(transactionId, dest);
 		bool isRefunded = obj.IsRefunded;
-		ProtoBuf.ProtoWriter.WriteFieldHeader(6, ProtoBuf.WireType.Varint, dest);
+		ProtoBuf.ProtoWriter.WriteFieldHeader(6, ProtoBuf.WireType.Variant, dest);
 		ProtoBuf.ProtoWriter.WriteBoolean(isRefunded, dest);
 		DateTime processedAt = obj.ProcessedAt;
 		ProtoBuf.ProtoWriter.WriteFieldHeader(7, ProtoBuf.WireType.String, dest);

@@ -33,7 +33,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		LobbyType lobbyType = instance.LobbyType;
 		// LobbyType and CrossPlayEnabled are always written, even at their default, so the reader
 		// sees field 1 and field 5 on every message this method produces.
-		ProtoWriter.WriteFieldHeader(1, WireType.Varint, w);
+		ProtoWriter.WriteFieldHeader(1, WireType.Variant, w);
 		// The enum goes out as its underlying int; reordering or renumbering LobbyType members
 		// changes what the other side reads.
 		ProtoWriter.WriteInt32((int)lobbyType, w);
@@ -72,7 +72,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			ProtoWriter.WriteString(regionIdOverride, w);
 		}
 		bool crossPlayEnabled = instance.CrossPlayEnabled;
-		ProtoWriter.WriteFieldHeader(5, WireType.Varint, w);
+		ProtoWriter.WriteFieldHeader(5, WireType.Variant, w);
 		ProtoWriter.WriteBoolean(crossPlayEnabled, w);
 		string profileId = instance.ProfileId;
 		bool flag5 = profileId != null;
@@ -111,7 +111,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		bool useGuid = instance.UseGuid;
 		// UseGuid is always written last as field 10; the reader does not rely on this order
 		// because it dispatches on the field number.
-		ProtoWriter.WriteFieldHeader(10, WireType.Varint, w);
+		ProtoWriter.WriteFieldHeader(10, WireType.Variant, w);
 		ProtoWriter.WriteBoolean(useGuid, w);
 	}
 
@@ -457,7 +457,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		ProtoWriter.WriteSingle(packetLoss, w);
 		uint millisecondLatency = instance.MillisecondLatency;
 		// Latency is a varint, so small values stay short: 50 ms is one byte, 300 ms is two.
-		ProtoWriter.WriteFieldHeader(3, WireType.Varint, w);
+		ProtoWriter.WriteFieldHeader(3, WireType.Variant, w);
 		ProtoWriter.WriteUInt32(millisecondLatency, w);
 	}
 
@@ -608,7 +608,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		LobbyShowType showType = instance.ShowType;
 		// ShowType is always written, so the receiver can tell which show config to expect even
 		// when both configs are null.
-		ProtoWriter.WriteFieldHeader(1, WireType.Varint, w);
+		ProtoWriter.WriteFieldHeader(1, WireType.Variant, w);
 		ProtoWriter.WriteInt32((int)showType, w);
 		CmsShowConfigDto cmsShowConfig = instance.CmsShowConfig;
 		bool flag2 = cmsShowConfig != null;

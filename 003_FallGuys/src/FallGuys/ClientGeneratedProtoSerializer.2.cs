@@ -6,8 +6,6 @@ using FallGuys.Player.Protocol.Client.EpicEntitlements;
 using ProtoBuf;
 using ProtoBuf.Meta;
 
-namespace FallGuys
-{
     public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     {
         private static Result<UgcLevel> Read(Result<UgcLevel> a, ProtoReader b)
@@ -630,4 +628,3 @@ namespace FallGuys
             }
         }
     }
-}

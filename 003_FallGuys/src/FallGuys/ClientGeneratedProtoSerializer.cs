@@ -1,8 +1,6 @@
 using System;
 using ProtoBuf.Meta;
 
-namespace FallGuys
-{
 	public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	{
         //Matchmaking
@@ -605,4 +603,3 @@ namespace FallGuys
 			global::ProtoBuf.ProtoWriter.WriteUInt32(millisecondLatency, destination);
 		}
 	}
-}

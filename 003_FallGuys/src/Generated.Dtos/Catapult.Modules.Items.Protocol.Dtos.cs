@@ -8,6 +8,16 @@ namespace Catapult.Modules.Items.Protocol.Dtos
     [ProtoContract]
     public class ItemChangedDto
     {
+        [ProtoMember(1)]
         public global::Catapult.Modules.Items.Protocol.Dtos.ItemDto Item { get; set; }
+
+        [ProtoMember(2)]
+        public int DesiredQty { get; set; }
+
+        [ProtoMember(3)]
+        public int GivenQty { get; set; }
+
+        [ProtoMember(4)]
+        public int QtyAfterChange { get; set; }
     }
 }

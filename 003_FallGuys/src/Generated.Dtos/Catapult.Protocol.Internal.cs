@@ -6,14 +6,14 @@ using ProtoBuf;
 namespace Catapult.Protocol.Internal
 {
     [ProtoContract]
-    public class ErrorMessage
+    public class ErrorMessage : Message
     {
         [ProtoMember(1)]
         public global::Catapult.Protocol.Internal.ErrorDescription Error { get; set; }
     }
 
     [ProtoContract]
-    public class Heartbeat
+    public class Heartbeat : Message
     {
     }
 }

@@ -35,7 +35,15 @@ namespace Catapult.Protocol
     }
 
     [ProtoContract]
-    public class KeepAliveMessage
+    public class KeepAliveMessage : Message
     {
+    }
+
+    /// <summary>Several messages sent as one; each travels through the Message root.</summary>
+    [ProtoContract]
+    public class MessageBatch
+    {
+        [ProtoMember(1)]
+        public List<Message> Messages { get; set; }
     }
 }

@@ -182,6 +182,41 @@ namespace FallGuys.Gateway.Protocol.Client.Entitlements
     [ProtoContract]
     public class SyncEpicEntitlementsForThirdPartyPlatformCommand
     {
+        [ProtoMember(1)]
+        public string CurrencyCode { get; set; }
+
+        [ProtoMember(2)]
+        public string StoreId { get; set; }
+
+        [ProtoMember(3)]
+        public string StorefrontId { get; set; }
+
+        [ProtoMember(4)]
+        public string SectionId { get; set; }
+
+        [ProtoMember(5)]
+        public string IapId { get; set; }
+
+        [ProtoMember(6)]
+        public string StoreSessionId { get; set; }
+
+        [ProtoMember(7)]
+        public SyncPointType SyncPoint { get; set; }
+
+        [ProtoMember(8)]
+        public PlatformType PlatformType { get; set; }
+
+        [ProtoMember(9)]
+        public string CostDisplayLocal { get; set; }
+
+        [ProtoMember(10)]
+        public string CostUsd { get; set; }
+
+        [ProtoMember(11)]
+        public string CurrencyDisplayLocal { get; set; }
+
+        [ProtoMember(12)]
+        public string EntryPoint { get; set; }
     }
 
     public enum SyncPointType

@@ -58,6 +58,17 @@ namespace FallGuys.Player.Protocol.Client.Receipts
     [ProtoContract]
     public class ReceiptsDto
     {
+        [ProtoMember(1)]
+        public List<PsnReceiptDto> PsnReceipts { get; set; }
+
+        [ProtoMember(2)]
+        public List<SteamReceiptDto> SteamReceipts { get; set; }
+
+        [ProtoMember(3)]
+        public List<SteamDlcReceiptDto> SteamDlcReceipts { get; set; }
+
+        [ProtoMember(4)]
+        public List<AmazonEntitlementReceiptDto> AmazonEntitlementReceipts { get; set; }
     }
 
     [ProtoContract]

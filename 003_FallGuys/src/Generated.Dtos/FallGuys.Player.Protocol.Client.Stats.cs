@@ -17,7 +17,10 @@ namespace FallGuys.Player.Protocol.Client.Stats
         public string ContentId { get; set; }
 
         [ProtoMember(3)]
-        public string TrackedFrom { get; set; }
+        public DateTime? TrackedFrom { get; set; }
+
+        [ProtoMember(2)]
+        public int? Value { get; set; }
     }
 
     [ProtoContract]

@@ -77,16 +77,52 @@ namespace FallGuys.Store.Protocol.Client.Dtos
     [ProtoContract]
     public class ReceiptRecordDto
     {
+        [ProtoMember(1)]
+        public string Id { get; set; }
+
+        [ProtoMember(2)]
+        public string UserId { get; set; }
+
+        [ProtoMember(3)]
+        public DateTime TimeStamp { get; set; }
+
+        [ProtoMember(4)]
+        public byte[] ReceiptData { get; set; }
+
+        [ProtoMember(5)]
+        public bool IsRefunded { get; set; }
     }
 
     [ProtoContract]
     public class ReceiptsDto
     {
+        [ProtoMember(1)]
+        public List<ReceiptRecordDto> Receipts { get; set; }
     }
 
     [ProtoContract]
     public class StoreBundleDto
     {
+        [ProtoMember(1)]
+        public string Id { get; set; }
+
+        [ProtoMember(2)]
+        public List<PaymentDto> PaymentOptions { get; set; }
+
+        [ProtoMember(3)]
+        public StoreBundleRewardDto Reward { get; set; }
+
+        [ProtoMember(4)]
+        public string CategoryName { get; set; }
+
+        [ProtoMember(5)]
+        public int? Stock { get; set; }
+
+        [ProtoMember(6)]
+        public DateTime? AvailableTo { get; set; }
+
+        [ProtoMember(7)]
+        public IapRegionPriceDto IapRegionPrice { get; set; }
     }
 
     [ProtoContract]

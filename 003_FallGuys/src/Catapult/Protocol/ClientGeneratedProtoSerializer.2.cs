@@ -1,8 +1,7 @@
 using ProtoBuf;
 using ProtoBuf.Meta;
 using System;
-namespace Catapult.Protocol
-{
+using Catapult.Protocol;
     public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     {
         /// <summary>
@@ -600,4 +599,3 @@ namespace Catapult.Protocol
             }
         }
     }
-}

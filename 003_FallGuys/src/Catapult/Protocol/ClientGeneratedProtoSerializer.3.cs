@@ -7,7 +7,6 @@ using Catapult.Services.Login.Protocol.Client.Requests;
 using Catapult.Services.Login.Protocol.Client.Responses;
 using Catapult.Protocol.Internal;
 
-namespace Catapult.Protocol {
   public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
     /// <summary>
     /// Builds or fills an AdminUpdateAccountBucketRequest from the current sub-message. A passed-in
@@ -540,4 +539,3 @@ namespace Catapult.Protocol {
     }
 
   }
-}

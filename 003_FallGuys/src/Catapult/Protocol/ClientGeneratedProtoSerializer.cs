@@ -8,7 +8,7 @@ using ProtoWriter = ProtoBuf.ProtoWriter;
 using WireType = ProtoBuf.WireType;
 
 #pragma warning disable
-namespace Catapult.Protocol {
+using Catapult.Protocol;
 #pragma warning restore
     public sealed partial class ClientGeneratedProtoSerializer: TypeModel {
         #region Scala.ProtoBufIO
@@ -515,4 +515,3 @@ namespace Catapult.Protocol {
         #endregion
         #endregion        
     }
-}

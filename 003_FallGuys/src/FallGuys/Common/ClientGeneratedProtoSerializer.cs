@@ -16,8 +16,6 @@ using ProtoBuf.Meta;
 using System;
 using System.Collections.Generic;
 
-namespace FallGuys.Common
-{
 	public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	{
 		private static GetAchievementsQuery Read(GetAchievementsQuery a, global::ProtoBuf.ProtoReader b)
@@ -367,7 +365,7 @@ namespace FallGuys.Common
 			// The count is always written, including zero, so the value round-trips explicitly. A
 			// negative value is encoded as a ten-byte varint because int32 is sign-extended.
 			int newPointsHistoryCount = a.NewPointsHistoryCount;
-			global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Varint, b);
+			global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, b);
 			global::ProtoBuf.ProtoWriter.WriteInt32(newPointsHistoryCount, b);
 		}
 		private static DebugOverridePointsHistoryCommand Read(DebugOverridePointsHistoryCommand a, global::ProtoBuf.ProtoReader b)
@@ -563,4 +561,3 @@ namespace FallGuys.Common
 			}
 		}
 	}
-}

@@ -1,5 +1,3 @@
-namespace FallGuys.GeneratedProtocol
-{
     public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeModel
     {
         /// <summary>
@@ -694,4 +692,3 @@ namespace FallGuys.GeneratedProtocol
             return obj;
         }
     }
-}

@@ -4,8 +4,6 @@ using ProtoBuf;
 using ProtoBuf.Meta;
 using ProtoBuf.Serializers;
 
-namespace FallGuys.GeneratedProtocol
-{
     public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     {
             /// <summary>
@@ -240,7 +238,7 @@ namespace FallGuys.GeneratedProtocol
             // A false flag is still written and costs two bytes: tag 0x18 (field 3, varint) and
             // value 0.
             var oldVal_IsFavourite = obj.IsFavourite;
-            ProtoWriter.WriteFieldHeader(3, WireType.Varint, dest);
+            ProtoWriter.WriteFieldHeader(3, WireType.Variant, dest);
             ProtoWriter.WriteBoolean(oldVal_IsFavourite, dest);
         }       private static global::FallGuys.Player.Protocol.Client.Cosmetics.ColourSchemeDto Read(global::FallGuys.Player.Protocol.Client.Cosmetics.ColourSchemeDto obj, ProtoReader source)
         {
@@ -372,7 +370,7 @@ namespace FallGuys.GeneratedProtocol
                         // negative key is still written and takes ten bytes as an int32 varint.
                         if (key != default(int))
                         {
-                            ProtoWriter.WriteFieldHeader(1, WireType.Varint, dest);
+                            ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
                             ProtoWriter.WriteInt32(key, dest);
                         }
                         var value = entry.Value;
@@ -535,4 +533,3 @@ namespace FallGuys.GeneratedProtocol
             return obj;
         }
     }
-}

@@ -1,4 +1,3 @@
-namespace FallGuys.GeneratedProtocol {
     public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Meta.TypeModel {
         /// <summary>
         /// Rebuilds a CosmeticsCollectionDto from protobuf fields 1 to 11, each a repeated
@@ -589,4 +588,3 @@ namespace FallGuys.GeneratedProtocol {
             return message;
         }
     }
-}

@@ -9,8 +9,6 @@ using FallGuys.Store.Protocol.Client;
 using ProtoBuf;
 using ProtoBuf.Meta;
 
-namespace FallGuys.GeneratedProtocol
-{
   public sealed partial class ClientGeneratedProtoSerializer : TypeModel
   {
     /// <summary>
@@ -621,4 +619,3 @@ namespace FallGuys.GeneratedProtocol
       }
     }
   }
-}

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using ProtoBuf;
 using ProtoBuf.Meta;
 
-namespace FallGuys.GeneratedProtocol
-{
     public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     {
         /// <summary>
@@ -721,4 +719,3 @@ namespace FallGuys.GeneratedProtocol
             }
         }
     }
-}

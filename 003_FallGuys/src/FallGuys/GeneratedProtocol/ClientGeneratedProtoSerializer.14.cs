@@ -4,7 +4,7 @@ using ProtoBuf;
 using ProtoBuf.Meta;
 using Catapult.Protocol;
 
-namespace FallGuys.GeneratedProtocol {
+using Player = FallGuys.Player;
 	public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeModel {
 		/// <summary>
 		/// Each envelope Write has the same shape: check the exact type, then write Body nested
@@ -505,4 +505,3 @@ namespace FallGuys.GeneratedProtocol {
 			}
 		}
 	}
-}

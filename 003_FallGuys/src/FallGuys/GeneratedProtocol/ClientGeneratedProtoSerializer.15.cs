@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using ProtoBuf;
 using ProtoBuf.Meta;
 
-namespace FallGuys.GeneratedProtocol
-{
     public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     {
         private static Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.GetPlayerChallengeGroupsQuery> Read(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.GetPlayerChallengeGroupsQuery> obj, ProtoReader reader)
@@ -630,4 +628,3 @@ namespace FallGuys.GeneratedProtocol
             ProtoWriter.WriteInt32(__field_value3, writer);
         }
     }
-}

@@ -3,8 +3,6 @@ using ProtoBuf.Meta;
 using ProtoBuf.Serializers;
 using System;
 
-namespace FallGuys.GeneratedProtocol
-{
 	/// <summary>
 	/// ProtoBuf type model for serialization of protocol types.
 	/// </summary>
@@ -598,4 +596,3 @@ namespace FallGuys.GeneratedProtocol
 			}
 		}
 	}
-}

@@ -5,8 +5,6 @@ using ProtoBuf;
 using ProtoBuf.Meta;
 using Catapult.Protocol;
 using Catapult.Protocol.Internal;
-namespace FallGuys.GeneratedProtocol
-{
     
     public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     {
@@ -17,7 +15,7 @@ namespace FallGuys.GeneratedProtocol
             // The language is written unconditionally, with no null or default check. A zero value
             // still costs a header and one varint byte, and the reader then sees field 1 even when
             // no language was set.
-            ProtoWriter.WriteFieldHeader(1, WireType.Varint, writer);
+            ProtoWriter.WriteFieldHeader(1, WireType.Variant, writer);
             ProtoWriter.WriteInt32(((int)(body)), writer);
             ErrorDescription error = instance.Error;
             // A missing error is simply omitted. The reader leaves Error untouched in that case,
@@ -579,4 +577,3 @@ namespace FallGuys.GeneratedProtocol
             ProtoWriter.EndSubItem(st, writer);
         }
     }
-}

@@ -6,8 +6,6 @@ using System;
 using ProtoBuf;
 using ProtoBuf.Meta;
 
-namespace FallGuys.GeneratedProtocol
-{
     public sealed partial class ClientGeneratedProtoSerializer: TypeModel
     {
 
@@ -543,7 +541,7 @@ namespace FallGuys.GeneratedProtocol
             global::FallGuys.Player.Protocol.Client.Metrics.MetricContextType d = a.Body;
             {
                 // This block is unconditional; there is no null check to gate it.
-                global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Varint, b);
+                global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, b);
                 // The enum is cast to its underlying int and written as a varint; a reader must
                 // decode field 1 as an Int32 and cast back to MetricContextType.
                 global::ProtoBuf.ProtoWriter.WriteInt32((int)d, b);
@@ -559,4 +557,3 @@ namespace FallGuys.GeneratedProtocol
             }
         }
     }
-}

@@ -1,8 +1,6 @@
 using System;
 using ProtoBuf.Meta;
 
-namespace FallGuys.GeneratedProtocol
-{
 public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 {
 /// <summary>
@@ -691,6 +689,5 @@ if(error != null)
 Write(error, writer);
 ProtoBuf.ProtoWriter.EndSubItem(token, writer);
  }
-}
 }
 }

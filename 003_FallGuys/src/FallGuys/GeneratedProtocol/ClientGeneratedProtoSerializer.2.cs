@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using ProtoBuf;
 using ProtoBuf.Meta;
 
-namespace FallGuys.GeneratedProtocol
-{
 	public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	{
 		/// <summary>
@@ -520,4 +518,3 @@ namespace FallGuys.GeneratedProtocol
 			}
 		}
 	}
-}

@@ -17,8 +17,6 @@ using System;
 #pragma warning disable CS0169, IDE1006
 
 
-namespace FallGuys.GeneratedProtocol
-{
     /// <summary>
     /// Represents a type-model for a set of specified types
     /// </summary>
@@ -512,4 +510,3 @@ namespace FallGuys.GeneratedProtocol
         }
         #endregion
     }
-}

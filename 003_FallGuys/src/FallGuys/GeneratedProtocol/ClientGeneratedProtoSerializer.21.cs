@@ -5,8 +5,6 @@ using ProtoBuf.Meta;
 using System;
 using System.Linq;
 
-namespace FallGuys.GeneratedProtocol
-{
     public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeModel
     {
         /// <summary>
@@ -633,4 +631,3 @@ namespace FallGuys.GeneratedProtocol
             }
         }
     }
-}

@@ -4,8 +4,6 @@ using System.Collections.Concurrent;
 using System.Runtime.CompilerServices;
 using ProtoBuf;
 using ProtoBuf.Serializers;
-namespace FallGuys.GeneratedProtocol
-{
     public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeModel
     {
         private static void Write(global::FallGuys.Lobby.Protocol.Client.UnlockLobby.UnlockLobbyCommand value, ProtoBuf.ProtoWriter writer)
@@ -602,4 +600,3 @@ namespace FallGuys.GeneratedProtocol
             }
         }
     }
-}

@@ -2,8 +2,6 @@ using ProtoBuf;
 using ProtoBuf.Meta;
 using System;
 #pragma warning disable CS1591, CS0612, CS3021, IDE1006
-namespace FallGuys.GeneratedProtocol
-{
     public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     {
         /// <summary>
@@ -589,4 +587,3 @@ namespace FallGuys.GeneratedProtocol
 
         }
     }
-}

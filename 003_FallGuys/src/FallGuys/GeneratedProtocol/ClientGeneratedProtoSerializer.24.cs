@@ -1,5 +1,3 @@
-namespace FallGuys.GeneratedProtocol
-{
     using global::FallGuys.Lobby.Protocol.Client.CreateLobby.Modes.Preview;
     using global::FallGuys.Lobby.Protocol.Client.CreateLobby.Modes.Debug;
     using global::FallGuys.Lobby.Protocol.Client.CloseLobby;
@@ -436,4 +434,3 @@ namespace FallGuys.GeneratedProtocol
     }
 
 #pragma warning restore CS0612, CS1591, CS3021
-}

@@ -5,8 +5,6 @@ using ProtoBuf;
 using ProtoBuf.Meta;
 using System;
 
-namespace FallGuys.GeneratedProtocol
-{
     public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     {
 		private static Result<LobbyClearedNotificationDto> Read(Result<LobbyClearedNotificationDto> a, ProtoReader b)
@@ -42,7 +40,7 @@ namespace FallGuys.GeneratedProtocol
 					// EndSubItem must be called with the same token even when the inner reader
 					// stops early, or the outer loop would read body bytes as headers.
 					SubItemToken token = ProtoReader.StartSubItem(b);
-					LobbyClearedNotificationDto LobbyClearedNotificationDto = FallGuys.GeneratedProtocol.ClientGeneratedProtoSerializer.Read(obj, b);
+					LobbyClearedNotificationDto LobbyClearedNotificationDto = ClientGeneratedProtoSerializer.Read(obj, b);
 
 					ProtoReader.EndSubItem(token, b);
 					LobbyClearedNotificationDto LobbyClearedNotificationDto2 = LobbyClearedNotificationDto;
@@ -66,7 +64,7 @@ namespace FallGuys.GeneratedProtocol
 					// ErrorDescription.
 					ErrorDescription obj2 = a.Error;
 					SubItemToken token = ProtoReader.StartSubItem(b);
-					ErrorDescription errorDescription = FallGuys.GeneratedProtocol.ClientGeneratedProtoSerializer.Read(obj2, b);
+					ErrorDescription errorDescription = ClientGeneratedProtoSerializer.Read(obj2, b);
 					ProtoReader.EndSubItem(token, b);
 					ErrorDescription errorDescription2 = errorDescription;
 					if (errorDescription2 != null)
@@ -117,7 +115,7 @@ namespace FallGuys.GeneratedProtocol
 				// StartSubItem reserves the length prefix that EndSubItem back-fills, so the
 				// nested Write must sit between the two calls.
 				SubItemToken token = ProtoWriter.StartSubItem(obj, b);
-				FallGuys.GeneratedProtocol.ClientGeneratedProtoSerializer.Write(obj, b);
+				ClientGeneratedProtoSerializer.Write(obj, b);
 				ProtoWriter.EndSubItem(token, b);
 			}
 			// Error is written independently of Body, so if both are set both go on the wire and
@@ -127,7 +125,7 @@ namespace FallGuys.GeneratedProtocol
 			{
 				ProtoWriter.WriteFieldHeader(2, WireType.String, b);
 				SubItemToken token = ProtoWriter.StartSubItem(obj2, b);
-				FallGuys.GeneratedProtocol.ClientGeneratedProtoSerializer.Write(obj2, b);
+				ClientGeneratedProtoSerializer.Write(obj2, b);
 				ProtoWriter.EndSubItem(token, b);
 			}
 		}
@@ -152,7 +150,7 @@ namespace FallGuys.GeneratedProtocol
 					LobbyClosedNotificationDto obj = a.Body;
 
 					SubItemToken token = ProtoReader.StartSubItem(b);
-					LobbyClosedNotificationDto LobbyClosedNotificationDto = FallGuys.GeneratedProtocol.ClientGeneratedProtoSerializer.Read(obj, b);
+					LobbyClosedNotificationDto LobbyClosedNotificationDto = ClientGeneratedProtoSerializer.Read(obj, b);
 
 					ProtoReader.EndSubItem(token, b);
 					LobbyClosedNotificationDto LobbyClosedNotificationDto2 = LobbyClosedNotificationDto;
@@ -172,7 +170,7 @@ namespace FallGuys.GeneratedProtocol
 					}
 					ErrorDescription obj2 = a.Error;
 					SubItemToken token = ProtoReader.StartSubItem(b);
-					ErrorDescription errorDescription = FallGuys.GeneratedProtocol.ClientGeneratedProtoSerializer.Read(obj2, b);
+					ErrorDescription errorDescription = ClientGeneratedProtoSerializer.Read(obj2, b);
 					ProtoReader.EndSubItem(token, b);
 					ErrorDescription errorDescription2 = errorDescription;
 					if (errorDescription2 != null)
@@ -212,7 +210,7 @@ namespace FallGuys.GeneratedProtocol
 			{
 				ProtoWriter.WriteFieldHeader(1, WireType.String, b);
 				SubItemToken token = ProtoWriter.StartSubItem(obj, b);
-				FallGuys.GeneratedProtocol.ClientGeneratedProtoSerializer.Write(obj, b);
+				ClientGeneratedProtoSerializer.Write(obj, b);
 				ProtoWriter.EndSubItem(token, b);
 			}
 			ErrorDescription obj2 = a.Error;
@@ -220,7 +218,7 @@ namespace FallGuys.GeneratedProtocol
 			{
 				ProtoWriter.WriteFieldHeader(2, WireType.String, b);
 				SubItemToken token = ProtoWriter.StartSubItem(obj2, b);
-				FallGuys.GeneratedProtocol.ClientGeneratedProtoSerializer.Write(obj2, b);
+				ClientGeneratedProtoSerializer.Write(obj2, b);
 				ProtoWriter.EndSubItem(token, b);
 			}
 		}
@@ -246,7 +244,7 @@ namespace FallGuys.GeneratedProtocol
 					MemberJoinedNotificationDto obj = a.Body;
 
 					SubItemToken token = ProtoReader.StartSubItem(b);
-					MemberJoinedNotificationDto MemberJoinedNotificationDto = FallGuys.GeneratedProtocol.ClientGeneratedProtoSerializer.Read(obj, b);
+					MemberJoinedNotificationDto MemberJoinedNotificationDto = ClientGeneratedProtoSerializer.Read(obj, b);
 
 					ProtoReader.EndSubItem(token, b);
 					MemberJoinedNotificationDto MemberJoinedNotificationDto2 = MemberJoinedNotificationDto;
@@ -266,7 +264,7 @@ namespace FallGuys.GeneratedProtocol
 					}
 					ErrorDescription obj2 = a.Error;
 					SubItemToken token = ProtoReader.StartSubItem(b);
-					ErrorDescription errorDescription = FallGuys.GeneratedProtocol.ClientGeneratedProtoSerializer.Read(obj2, b);
+					ErrorDescription errorDescription = ClientGeneratedProtoSerializer.Read(obj2, b);
 					ProtoReader.EndSubItem(token, b);
 					ErrorDescription errorDescription2 = errorDescription;
 					if (errorDescription2 != null)
@@ -306,7 +304,7 @@ namespace FallGuys.GeneratedProtocol
 			{
 				ProtoWriter.WriteFieldHeader(1, WireType.String, b);
 				SubItemToken token = ProtoWriter.StartSubItem(obj, b);
-				FallGuys.GeneratedProtocol.ClientGeneratedProtoSerializer.Write(obj, b);
+				ClientGeneratedProtoSerializer.Write(obj, b);
 				ProtoWriter.EndSubItem(token, b);
 			}
 			ErrorDescription obj2 = a.Error;
@@ -314,7 +312,7 @@ namespace FallGuys.GeneratedProtocol
 			{
 				ProtoWriter.WriteFieldHeader(2, WireType.String, b);
 				SubItemToken token = ProtoWriter.StartSubItem(obj2, b);
-				FallGuys.GeneratedProtocol.ClientGeneratedProtoSerializer.Write(obj2, b);
+				ClientGeneratedProtoSerializer.Write(obj2, b);
 				ProtoWriter.EndSubItem(token, b);
 			}
 		}
@@ -340,7 +338,7 @@ namespace FallGuys.GeneratedProtocol
 					MemberKickedNotificationDto obj = a.Body;
 
 					SubItemToken token = ProtoReader.StartSubItem(b);
-					MemberKickedNotificationDto MemberKickedNotificationDto = FallGuys.GeneratedProtocol.ClientGeneratedProtoSerializer.Read(obj, b);
+					MemberKickedNotificationDto MemberKickedNotificationDto = ClientGeneratedProtoSerializer.Read(obj, b);
 
 					ProtoReader.EndSubItem(token, b);
 					MemberKickedNotificationDto MemberKickedNotificationDto2 = MemberKickedNotificationDto;
@@ -360,7 +358,7 @@ namespace FallGuys.GeneratedProtocol
 					}
 					ErrorDescription obj2 = a.Error;
 					SubItemToken token = ProtoReader.StartSubItem(b);
-					ErrorDescription errorDescription = FallGuys.GeneratedProtocol.ClientGeneratedProtoSerializer.Read(obj2, b);
+					ErrorDescription errorDescription = ClientGeneratedProtoSerializer.Read(obj2, b);
 					ProtoReader.EndSubItem(token, b);
 					ErrorDescription errorDescription2 = errorDescription;
 					if (errorDescription2 != null)
@@ -399,7 +397,7 @@ namespace FallGuys.GeneratedProtocol
 			{
 				ProtoWriter.WriteFieldHeader(1, WireType.String, b);
 				SubItemToken token = ProtoWriter.StartSubItem(obj, b);
-				FallGuys.GeneratedProtocol.ClientGeneratedProtoSerializer.Write(obj, b);
+				ClientGeneratedProtoSerializer.Write(obj, b);
 				ProtoWriter.EndSubItem(token, b);
 			}
 			ErrorDescription obj2 = a.Error;
@@ -407,7 +405,7 @@ namespace FallGuys.GeneratedProtocol
 			{
 				ProtoWriter.WriteFieldHeader(2, WireType.String, b);
 				SubItemToken token = ProtoWriter.StartSubItem(obj2, b);
-				FallGuys.GeneratedProtocol.ClientGeneratedProtoSerializer.Write(obj2, b);
+				ClientGeneratedProtoSerializer.Write(obj2, b);
 				ProtoWriter.EndSubItem(token, b);
 			}
 		}
@@ -430,7 +428,7 @@ namespace FallGuys.GeneratedProtocol
 					}
 					MemberLeftNotificationDto obj = a.Body;
 					SubItemToken token = ProtoReader.StartSubItem(b);
-					MemberLeftNotificationDto MemberLeftNotificationDto = FallGuys.GeneratedProtocol.ClientGeneratedProtoSerializer.Read(obj, b);
+					MemberLeftNotificationDto MemberLeftNotificationDto = ClientGeneratedProtoSerializer.Read(obj, b);
 					ProtoReader.EndSubItem(token, b);
 					MemberLeftNotificationDto MemberLeftNotificationDto2 = MemberLeftNotificationDto;
 					if (MemberLeftNotificationDto2 != null)
@@ -448,7 +446,7 @@ namespace FallGuys.GeneratedProtocol
 					}
 					ErrorDescription obj2 = a.Error;
 					SubItemToken token = ProtoReader.StartSubItem(b);
-					ErrorDescription errorDescription = FallGuys.GeneratedProtocol.ClientGeneratedProtoSerializer.Read(obj2, b);
+					ErrorDescription errorDescription = ClientGeneratedProtoSerializer.Read(obj2, b);
 					ProtoReader.EndSubItem(token, b);
 					ErrorDescription errorDescription2 = errorDescription;
 					if (errorDescription2 != null)
@@ -488,7 +486,7 @@ namespace FallGuys.GeneratedProtocol
 			{
 				ProtoWriter.WriteFieldHeader(1, WireType.String, b);
 				SubItemToken token = ProtoWriter.StartSubItem(obj, b);
-				FallGuys.GeneratedProtocol.ClientGeneratedProtoSerializer.Write(obj, b);
+				ClientGeneratedProtoSerializer.Write(obj, b);
 				ProtoWriter.EndSubItem(token, b);
 			}
 			ErrorDescription obj2 = a.Error;
@@ -496,7 +494,7 @@ namespace FallGuys.GeneratedProtocol
 			{
 				ProtoWriter.WriteFieldHeader(2, WireType.String, b);
 				SubItemToken token = ProtoWriter.StartSubItem(obj2, b);
-				FallGuys.GeneratedProtocol.ClientGeneratedProtoSerializer.Write(obj2, b);
+				ClientGeneratedProtoSerializer.Write(obj2, b);
 				ProtoWriter.EndSubItem(token, b);
 			}
 		}
@@ -521,7 +519,7 @@ namespace FallGuys.GeneratedProtocol
 					MemberStateChangedNotificationDto obj = a.Body;
 
 					SubItemToken token = ProtoReader.StartSubItem(b);
-					MemberStateChangedNotificationDto MemberStateChangedNotificationDto = FallGuys.GeneratedProtocol.ClientGeneratedProtoSerializer.Read(obj, b);
+					MemberStateChangedNotificationDto MemberStateChangedNotificationDto = ClientGeneratedProtoSerializer.Read(obj, b);
 
 					ProtoReader.EndSubItem(token, b);
 					MemberStateChangedNotificationDto MemberStateChangedNotificationDto2 = MemberStateChangedNotificationDto;
@@ -541,7 +539,7 @@ namespace FallGuys.GeneratedProtocol
 					}
 					ErrorDescription obj2 = a.Error;
 					SubItemToken token = ProtoReader.StartSubItem(b);
-					ErrorDescription errorDescription = FallGuys.GeneratedProtocol.ClientGeneratedProtoSerializer.Read(obj2, b);
+					ErrorDescription errorDescription = ClientGeneratedProtoSerializer.Read(obj2, b);
 					ProtoReader.EndSubItem(token, b);
 					ErrorDescription errorDescription2 = errorDescription;
 					if (errorDescription2 != null)
@@ -581,7 +579,7 @@ namespace FallGuys.GeneratedProtocol
 			{
 				ProtoWriter.WriteFieldHeader(1, WireType.String, b);
 				SubItemToken token = ProtoWriter.StartSubItem(obj, b);
-				FallGuys.GeneratedProtocol.ClientGeneratedProtoSerializer.Write(obj, b);
+				ClientGeneratedProtoSerializer.Write(obj, b);
 				ProtoWriter.EndSubItem(token, b);
 			}
 			ErrorDescription obj2 = a.Error;
@@ -589,9 +587,8 @@ namespace FallGuys.GeneratedProtocol
 			{
 				ProtoWriter.WriteFieldHeader(2, WireType.String, b);
 				SubItemToken token = ProtoWriter.StartSubItem(obj2, b);
-				FallGuys.GeneratedProtocol.ClientGeneratedProtoSerializer.Write(obj2, b);
+				ClientGeneratedProtoSerializer.Write(obj2, b);
 				ProtoWriter.EndSubItem(token, b);
 			}
 		}
 	}
-}

@@ -14,8 +14,6 @@ using FallGuys.Store.Protocol.Client;
 using ProtoBuf;
 using ProtoBuf.Meta;
 
-namespace FallGuys.GeneratedProtocol
-{
     public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     {
 	    
@@ -529,4 +527,3 @@ private static void Write(Result<PrivateLobbyConfigDto> value, ProtoWriter write
     }
 
 	}
-}

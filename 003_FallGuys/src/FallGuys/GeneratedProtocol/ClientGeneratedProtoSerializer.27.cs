@@ -5,8 +5,6 @@ using ProtoBuf.Serializers;
 using Catapult.Protocol;
 using Catapult.Protocol.Internal;
 #pragma warning disable 1591, 0612, 3021
-namespace FallGuys.GeneratedProtocol
-{
   public sealed partial class ClientGeneratedProtoSerializer : TypeModel
   {
     /// <summary>
@@ -490,4 +488,3 @@ namespace FallGuys.GeneratedProtocol
       ProtoWriter.EndSubItem(token: token1, writer: writer);
     }
   }
-}

@@ -1,5 +1,3 @@
-namespace FallGuys.GeneratedProtocol
-{
     public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeModel
     {
         /// <summary>
@@ -795,4 +793,3 @@ namespace FallGuys.GeneratedProtocol
             return instance;
         }
     }
-}

@@ -8,8 +8,6 @@ using FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos;
 using ProtoBuf;
 using ProtoBuf.Meta;
 
-namespace FallGuys.GeneratedProtocol
-{
 	public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	{
 		private static void Write(StoreSectionDto a, ProtoWriter b)
@@ -343,4 +341,3 @@ namespace FallGuys.GeneratedProtocol
 			}
 		}
 	}
-}

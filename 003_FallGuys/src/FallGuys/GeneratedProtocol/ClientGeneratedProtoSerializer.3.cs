@@ -5,8 +5,6 @@ using FallGuys.Gateway.Protocol.Client.Matchmaking.Fn;
 using ProtoBuf;
 using ProtoBuf.Meta;
 
-namespace FallGuys.GeneratedProtocol
-{
 	public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Meta.TypeModel
 	{
 		/// <summary>
@@ -607,4 +605,3 @@ namespace FallGuys.GeneratedProtocol
 			return value;
 		}
 	}
-}

@@ -8,8 +8,6 @@ using FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos;
 using ProtoBuf;
 using ProtoBuf.Meta;
 
-namespace FallGuys.GeneratedProtocol
-{
   public sealed partial class ClientGeneratedProtoSerializer : TypeModel
   {
     /// <summary>
@@ -501,4 +499,3 @@ namespace FallGuys.GeneratedProtocol
       ProtoWriter.EndSubItem(token, writer);
     }
   }
-}

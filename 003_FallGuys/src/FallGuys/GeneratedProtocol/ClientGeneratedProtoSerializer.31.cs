@@ -2,8 +2,6 @@ using System;
 using ProtoBuf.Meta;  
 using ProtoBuf;
        
-namespace FallGuys.GeneratedProtocol  
-{
     public sealed partial class ClientGeneratedProtoSerializer : TypeModel  
     {
         
@@ -53,7 +51,7 @@ namespace FallGuys.GeneratedProtocol
             // Only the exact type is written. A subclass would lose its extra fields silently, so
             // it throws instead.
             if(value.GetType() != typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.DiscountBundleDto)) TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.DiscountBundleDto), value.GetType());
-            { int tmpImp175 = value.Discount;  ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Varint, writer); ProtoBuf.ProtoWriter.WriteInt32(tmpImp175, writer); } ;
+            { int tmpImp175 = value.Discount;  ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer); ProtoBuf.ProtoWriter.WriteInt32(tmpImp175, writer); } ;
 
             var tmpItem176 = value.PurchaseOption;
             if (tmpItem176 != null)
@@ -92,7 +90,7 @@ namespace FallGuys.GeneratedProtocol
                     ProtoBuf.ProtoWriter.EndSubItem(tmpToken183, writer);
                 }
             }
-            { int tmpImp186 = value.CostWithoutDiscount;  ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.Varint, writer); ProtoBuf.ProtoWriter.WriteInt32(tmpImp186, writer); } ;
+            { int tmpImp186 = value.CostWithoutDiscount;  ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.Variant, writer); ProtoBuf.ProtoWriter.WriteInt32(tmpImp186, writer); } ;
         }
         
         /// <summary>
@@ -317,7 +315,7 @@ namespace FallGuys.GeneratedProtocol
         private static void Write(FallGuys.Store.Protocol.Client.Dtos.Symphony.RewardWithCostDto value, ProtoBuf.ProtoWriter writer)
         {
             if(value.GetType() != typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.RewardWithCostDto)) TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.RewardWithCostDto), value.GetType());
-            { int tmpImp205 = value.Cost;  ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Varint, writer); ProtoBuf.ProtoWriter.WriteInt32(tmpImp205, writer); } ;
+            { int tmpImp205 = value.Cost;  ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer); ProtoBuf.ProtoWriter.WriteInt32(tmpImp205, writer); } ;
 
             var tmpItem206 = value.Reward;
             if (tmpItem206 != null)
@@ -327,7 +325,7 @@ namespace FallGuys.GeneratedProtocol
                 Write(tmpItem206, writer);
                 ProtoBuf.ProtoWriter.EndSubItem(tmpToken207, writer);
             }
-            { bool tmpImp208 = value.AlreadyOwned;  ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Varint, writer); ProtoBuf.ProtoWriter.WriteBoolean(tmpImp208, writer); } ;
+            { bool tmpImp208 = value.AlreadyOwned;  ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Variant, writer); ProtoBuf.ProtoWriter.WriteBoolean(tmpImp208, writer); } ;
         }
         
         /// <summary>
@@ -391,4 +389,3 @@ namespace FallGuys.GeneratedProtocol
             }
         }
     }
-}

@@ -6,8 +6,6 @@ using ProtoBuf.Meta;
 using Catapult.Protocol;
 using Catapult.Modules.Items.Protocol.Dtos;
 using FallGuys.Store.Protocol.Client.Dtos.Symphony;
-namespace FallGuys.GeneratedProtocol
-{
     #pragma warning disable CS1591, CS0612, CS3021, IDE1006
     public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeModel
     {
@@ -310,4 +308,3 @@ namespace FallGuys.GeneratedProtocol
         }
     }
     #pragma warning restore CS1591, CS0612, CS3021, IDE1006
-}

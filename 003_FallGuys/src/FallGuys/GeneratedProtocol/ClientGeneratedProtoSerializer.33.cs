@@ -1,5 +1,3 @@
-namespace FallGuys.GeneratedProtocol
-{
     public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Meta.TypeModel
     {
         /// <summary>
@@ -127,7 +125,7 @@ namespace FallGuys.GeneratedProtocol
                 // StartSubItem and EndSubItem must bracket the nested write so the length prefix
                 // for field 1 is patched in; the tokens must be closed in order.
                 global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem(body, writer);
-                global::FallGuys.GeneratedProtocol.ClientGeneratedProtoSerializer.Write(body, writer);
+                ClientGeneratedProtoSerializer.Write(body, writer);
                 global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
             }
         }
@@ -164,7 +162,7 @@ namespace FallGuys.GeneratedProtocol
                     // The nested read must sit between StartSubItem and EndSubItem so it stops at
                     // the sub-item's length limit and does not consume the outer message's fields.
                     global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-                    global::FallGuys.Store.Protocol.Client.Commands.Purchase.ProcessPendingPsnDlcPurchasesAndRefundsCommand readBody = global::FallGuys.GeneratedProtocol.ClientGeneratedProtoSerializer.Read(body, reader);
+                    global::FallGuys.Store.Protocol.Client.Commands.Purchase.ProcessPendingPsnDlcPurchasesAndRefundsCommand readBody = ClientGeneratedProtoSerializer.Read(body, reader);
                     global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
                     // A null result leaves the previous body in place.
                     if (readBody != null)
@@ -371,7 +369,7 @@ namespace FallGuys.GeneratedProtocol
                 // The body is written through the PaymentOption writer rather than the
                 // PsnPaymentOption writer directly, so that writer decides how the subtype appears
                 // inside the envelope's field 1.
-                global::FallGuys.GeneratedProtocol.ClientGeneratedProtoSerializer.Write((global::FallGuys.Store.Protocol.Client.Commands.Purchase.PaymentOption)body, writer);
+                ClientGeneratedProtoSerializer.Write((global::FallGuys.Store.Protocol.Client.Commands.Purchase.PaymentOption)body, writer);
                 global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
             }
         }
@@ -408,7 +406,7 @@ namespace FallGuys.GeneratedProtocol
                     // The body is read through the PaymentOption reader and cast back to
                     // PsnPaymentOption; the cast throws InvalidCastException if the nested reader
                     // returns a different PaymentOption subtype for this envelope.
-                    global::FallGuys.Store.Protocol.Client.Commands.Purchase.PsnPaymentOption readBody = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.PsnPaymentOption)global::FallGuys.GeneratedProtocol.ClientGeneratedProtoSerializer.Read((global::FallGuys.Store.Protocol.Client.Commands.Purchase.PaymentOption)body, reader);
+                    global::FallGuys.Store.Protocol.Client.Commands.Purchase.PsnPaymentOption readBody = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.PsnPaymentOption)ClientGeneratedProtoSerializer.Read((global::FallGuys.Store.Protocol.Client.Commands.Purchase.PaymentOption)body, reader);
                     global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
                     if (readBody != null)
                     {
@@ -442,7 +440,7 @@ namespace FallGuys.GeneratedProtocol
                 global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem(payment, writer);
                 // Payment is declared as the base PaymentOption, so the call goes to that overload
                 // and whatever subtype handling it has, not straight to a subtype writer.
-                global::FallGuys.GeneratedProtocol.ClientGeneratedProtoSerializer.Write(payment, writer);
+                ClientGeneratedProtoSerializer.Write(payment, writer);
                 global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
             }
         }
@@ -479,7 +477,7 @@ namespace FallGuys.GeneratedProtocol
                     // Payment is read through the PaymentOption reader, which decides the concrete
                     // subtype; the existing Payment is passed in so a repeated field 1 merges into
                     // it instead of replacing it.
-                    global::FallGuys.Store.Protocol.Client.Commands.Purchase.PaymentOption readPayment = global::FallGuys.GeneratedProtocol.ClientGeneratedProtoSerializer.Read(payment, reader);
+                    global::FallGuys.Store.Protocol.Client.Commands.Purchase.PaymentOption readPayment = ClientGeneratedProtoSerializer.Read(payment, reader);
                     global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
                     // A null read result leaves any earlier Payment on the command untouched.
                     if (readPayment != null)
@@ -511,7 +509,7 @@ namespace FallGuys.GeneratedProtocol
             {
                 global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
                 global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem(body, writer);
-                global::FallGuys.GeneratedProtocol.ClientGeneratedProtoSerializer.Write(body, writer);
+                ClientGeneratedProtoSerializer.Write(body, writer);
                 global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
             }
         }
@@ -545,7 +543,7 @@ namespace FallGuys.GeneratedProtocol
                     }
                     global::FallGuys.Store.Protocol.Client.Commands.Purchase.PurchaseBundleCommand body = message.Body;
                     global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-                    global::FallGuys.Store.Protocol.Client.Commands.Purchase.PurchaseBundleCommand readBody = global::FallGuys.GeneratedProtocol.ClientGeneratedProtoSerializer.Read(body, reader);
+                    global::FallGuys.Store.Protocol.Client.Commands.Purchase.PurchaseBundleCommand readBody = ClientGeneratedProtoSerializer.Read(body, reader);
                     global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
                     if (readBody != null)
                     {
@@ -645,4 +643,3 @@ namespace FallGuys.GeneratedProtocol
             return price;
         }
     }
-}

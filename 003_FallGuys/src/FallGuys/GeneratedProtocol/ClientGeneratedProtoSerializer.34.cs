@@ -6,8 +6,6 @@ using FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos;
 using ProtoBuf;
 using ProtoBuf.Meta;
 
-namespace FallGuys.GeneratedProtocol
-{
 	public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	{
 		/// <summary>
@@ -548,4 +546,3 @@ namespace FallGuys.GeneratedProtocol
 			return value;
 		}
 	}
-}

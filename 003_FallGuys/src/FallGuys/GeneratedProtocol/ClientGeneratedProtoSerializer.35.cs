@@ -4,7 +4,6 @@ using ProtoBuf.Meta;
 using Catapult.Protocol;
 using FallGuys.Match.Protocol.Client.MatchStatus;
 using FallGuys.Match.Protocol.Client.Matches;
-namespace FallGuys.GeneratedProtocol;
 
 public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 {

@@ -4,8 +4,6 @@ using Catapult.Services.Login.Protocol.Client.Requests;
 using ProtoBuf;
 using ProtoBuf.Meta;
 
-namespace FallGuys.GeneratedProtocol
-{
     public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     {
         /// <summary>
@@ -648,4 +646,3 @@ namespace FallGuys.GeneratedProtocol
             return instance;
         }
     }
-}

@@ -15,8 +15,6 @@ using Catapult.Services.Gateway.Protocol.Client;
 
 
 
-namespace FallGuys.GeneratedProtocol
-{
 	/// <summary>
 	/// Contains a pre-generated protobuf-net serializer for a selected set of message types
 	/// </summary>
@@ -698,4 +696,3 @@ namespace FallGuys.GeneratedProtocol
 			ProtoWriter.WriteInt32((int)reason, dest_);
 		}
 	}
-}

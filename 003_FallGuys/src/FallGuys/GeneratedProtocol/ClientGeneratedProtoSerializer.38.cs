@@ -3,8 +3,6 @@ using Catapult.Protocol.Internal;
 using Catapult.Services.Gateway.Protocol.Client;
 using ProtoBuf;
 using ProtoBuf.Meta;
-namespace FallGuys.GeneratedProtocol
-{
     public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     {
         /// <summary>
@@ -467,4 +465,3 @@ namespace FallGuys.GeneratedProtocol
             return value;
         }
     }
-}

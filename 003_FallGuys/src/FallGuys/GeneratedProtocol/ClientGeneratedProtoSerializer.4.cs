@@ -1,5 +1,3 @@
-namespace FallGuys.GeneratedProtocol
-{
     using System;
     using System.Collections.Generic;
     using FallGuys.Store.Protocol;
@@ -33,7 +31,7 @@ namespace FallGuys.GeneratedProtocol
                 // environment writes no field and a present zero still writes field 2 with value
                 // 0.
                 System.Int32 val = ((System.Int32)item.PsnEnvironment);
-                ProtoWriter.WriteFieldHeader(2, WireType.Varint, dest);
+                ProtoWriter.WriteFieldHeader(2, WireType.Variant, dest);
                 ProtoWriter.WriteInt32(val, dest);
             }
         }
@@ -325,14 +323,14 @@ namespace FallGuys.GeneratedProtocol
             if ((object)item.GetType() != (object)typeof(FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto)) ThrowUnexpectedSubtype(typeof(FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto), item.GetType());
             {
                 System.Int32 val = item.TrophyId;
-                ProtoWriter.WriteFieldHeader(1, WireType.Varint, dest);
+                ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
                 // Negative ids are encoded by WriteInt32 as ten-byte varints, so -1 costs ten
                 // bytes while 1 costs one.
                 ProtoWriter.WriteInt32(val, dest);
             }
             {
                 System.Boolean val = item.Earned;
-                ProtoWriter.WriteFieldHeader(2, WireType.Varint, dest);
+                ProtoWriter.WriteFieldHeader(2, WireType.Variant, dest);
                 ProtoWriter.WriteBoolean(val, dest);
             }
             if ((item.TrophyType != null))
@@ -471,4 +469,3 @@ namespace FallGuys.GeneratedProtocol
             return (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto>)instance;
         }
     }
-}

@@ -4,8 +4,6 @@ using ProtoBuf;
 using ProtoBuf.Meta;
 using Catapult.Protocol;
 
-namespace FallGuys.GeneratedProtocol
-{
     public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Meta.TypeModel
     {
         #region Read/write methods
@@ -527,4 +525,3 @@ namespace FallGuys.GeneratedProtocol
 
         #endregion
     }
-}

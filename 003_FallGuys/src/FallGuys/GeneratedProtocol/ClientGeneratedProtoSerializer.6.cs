@@ -8,7 +8,6 @@ using Catapult.Protocol.Internal;
 using FallGuys.Gateway.Protocol.Client.Entitlements;
 using FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies;
 #pragma warning disable CS0612, CS0618, CS1591, CS3021
-namespace FallGuys.GeneratedProtocol {
   public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
     
     /// <summary>
@@ -411,5 +410,4 @@ namespace FallGuys.GeneratedProtocol {
       }
     }
   }
-}
 #pragma warning restore CS0612, CS0618, CS1591, CS3021

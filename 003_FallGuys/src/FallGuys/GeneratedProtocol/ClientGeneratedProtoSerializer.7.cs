@@ -15,8 +15,6 @@ using FallGuys.Match.Protocol.Client;
 using Catapult.Services.Login.Protocol.Client;
 using Catapult.Services.Gateway.Protocol.Client;
 using FallGuys.Player.Protocol.Client.Settings;
-namespace FallGuys.GeneratedProtocol
-{
     public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Meta.TypeModel
     {
         /// <summary>
@@ -714,4 +712,3 @@ namespace FallGuys.GeneratedProtocol
             }
         }
     }
-}

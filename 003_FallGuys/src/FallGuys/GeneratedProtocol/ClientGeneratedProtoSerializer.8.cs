@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-namespace FallGuys.GeneratedProtocol
-{
 	public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Meta.TypeModel
 	{
 		private static global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Metrics.GetMetricsQuery> Read(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Metrics.GetMetricsQuery> me, global::ProtoBuf.ProtoReader reader)
@@ -549,4 +547,3 @@ namespace FallGuys.GeneratedProtocol
 			}
 		}
 	}
-}

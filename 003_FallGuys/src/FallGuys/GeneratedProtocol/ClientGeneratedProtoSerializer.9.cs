@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using ProtoBuf;
 using ProtoBuf.Meta;
 
-namespace FallGuys.GeneratedProtocol
-{
     using FallGuys.Player.Protocol.Client.Episodes;
 
     using FallGuys.Player.Protocol.Client.Metrics;
@@ -255,4 +253,3 @@ namespace FallGuys.GeneratedProtocol
             }
         }
     }
-}

@@ -8,8 +8,6 @@ using FallGuys.Gateway.Protocol.Client.Matchmaking.Identity;
 using System.CodeDom.Compiler;
 using TypeModel = ProtoBuf.Meta.TypeModel;
 
-namespace FallGuys.GeneratedProtocol
-{
     public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     {
         /// <summary>
@@ -533,4 +531,3 @@ namespace FallGuys.GeneratedProtocol
             }
         }
     }
-}

@@ -1,6 +1,4 @@
 #pragma warning disable CS1591, CS0612, CS3021, IDE1006
-namespace FallGuys.GeneratedProtocol
-{
 
     public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Meta.TypeModel
     {
@@ -498,6 +496,5 @@ namespace FallGuys.GeneratedProtocol
         }
     }
 
-}
 
 #pragma warning restore CS1591, CS0612, CS3021, IDE1006

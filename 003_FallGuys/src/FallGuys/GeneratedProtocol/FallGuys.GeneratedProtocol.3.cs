@@ -1,7 +1,5 @@
 using System;
 
-namespace FallGuys.GeneratedProtocol
-{
     public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeModel
     {
         #region Helper methods
@@ -595,4 +593,3 @@ ProtoBuf.ProtoWriter.EndSubItem(sub, dest);
 #pragma warning restore CS0612, CS0618, CS0628, CS1573, CS1591, CS3021
 #endregion
     }
-}

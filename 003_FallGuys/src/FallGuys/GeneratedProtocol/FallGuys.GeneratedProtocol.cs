@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ProtoBuf.Meta;
-namespace FallGuys.GeneratedProtocol {
 	public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 {
 	// Catapult.Protocol.Message`1[FallGuys.Player.Protocol.Client.Rewards.BulkClaimRewardsCommand]
@@ -394,5 +393,4 @@ namespace FallGuys.GeneratedProtocol {
 			ProtoBuf.ProtoWriter.EndSubItem(tokenProto2, writer);
 		}
 	}
-}
 }

@@ -13,7 +13,6 @@ using global::FallGuys.Store.Protocol;
 using global::FallGuys.Match.Protocol;
 using global::Catapult.Services.Login.Protocol;
 using global::Catapult.Protocol;
-namespace FallGuys.GeneratedProtocol{
 	public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	{
 		/// <summary>
@@ -35,7 +34,7 @@ namespace FallGuys.GeneratedProtocol{
 						global::Catapult.Services.Login.Protocol.Client.Responses.AccountResponse item = enumerator.Current;
 						ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
 						SubItemToken token = ProtoWriter.StartSubItem(item, writer);
-						global::FallGuys.GeneratedProtocol.ClientGeneratedProtoSerializer.Write(item, writer);
+						ClientGeneratedProtoSerializer.Write(item, writer);
 						ProtoWriter.EndSubItem(token, writer);
 					}
 				}
@@ -84,7 +83,7 @@ namespace FallGuys.GeneratedProtocol{
 							SubItemToken token = ProtoReader.StartSubItem(reader);
 							// Each element is read with a null target, so every entry becomes a
 							// fresh AccountResponse rather than merging into an existing one.
-							global::Catapult.Services.Login.Protocol.Client.Responses.AccountResponse element = global::FallGuys.GeneratedProtocol.ClientGeneratedProtoSerializer.Read(null, reader);
+							global::Catapult.Services.Login.Protocol.Client.Responses.AccountResponse element = ClientGeneratedProtoSerializer.Read(null, reader);
 							ProtoReader.EndSubItem(token, reader);
 							list.Add(element);
 						}
@@ -143,7 +142,7 @@ namespace FallGuys.GeneratedProtocol{
 			{
 				ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
 				SubItemToken token = ProtoWriter.StartSubItem(body, writer);
-				global::FallGuys.GeneratedProtocol.ClientGeneratedProtoSerializer.Write(body, writer);
+				ClientGeneratedProtoSerializer.Write(body, writer);
 				ProtoWriter.EndSubItem(token, writer);
 			}
 		}
@@ -168,7 +167,7 @@ namespace FallGuys.GeneratedProtocol{
 						}
 						global::Catapult.Services.Login.Protocol.Client.Responses.AccountsResponse body = instance.Body;
 						SubItemToken token = ProtoReader.StartSubItem(reader);
-						global::Catapult.Services.Login.Protocol.Client.Responses.AccountsResponse read = global::FallGuys.GeneratedProtocol.ClientGeneratedProtoSerializer.Read(body, reader);
+						global::Catapult.Services.Login.Protocol.Client.Responses.AccountsResponse read = ClientGeneratedProtoSerializer.Read(body, reader);
 						ProtoReader.EndSubItem(token, reader);
 						global::Catapult.Services.Login.Protocol.Client.Responses.AccountsResponse value = read;
 						// The body Read always returns an instance, so this check never skips the
@@ -237,7 +236,7 @@ namespace FallGuys.GeneratedProtocol{
 			{
 				ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
 				SubItemToken token = ProtoWriter.StartSubItem(body, writer);
-				global::FallGuys.GeneratedProtocol.ClientGeneratedProtoSerializer.Write(body, writer);
+				ClientGeneratedProtoSerializer.Write(body, writer);
 				ProtoWriter.EndSubItem(token, writer);
 			}
 		}
@@ -257,7 +256,7 @@ namespace FallGuys.GeneratedProtocol{
 						}
 						global::Catapult.Services.Login.Protocol.Client.Responses.ForgetAccountResponse body = instance.Body;
 						SubItemToken token = ProtoReader.StartSubItem(reader);
-						global::Catapult.Services.Login.Protocol.Client.Responses.ForgetAccountResponse read = global::FallGuys.GeneratedProtocol.ClientGeneratedProtoSerializer.Read(body, reader);
+						global::Catapult.Services.Login.Protocol.Client.Responses.ForgetAccountResponse read = ClientGeneratedProtoSerializer.Read(body, reader);
 						ProtoReader.EndSubItem(token, reader);
 						global::Catapult.Services.Login.Protocol.Client.Responses.ForgetAccountResponse value = read;
 						if (value != null)
@@ -299,7 +298,7 @@ namespace FallGuys.GeneratedProtocol{
 						global::Catapult.Services.Login.Protocol.Client.Responses.IdentityResponse item = enumerator.Current;
 						ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
 						SubItemToken token = ProtoWriter.StartSubItem(item, writer);
-						global::FallGuys.GeneratedProtocol.ClientGeneratedProtoSerializer.Write(item, writer);
+						ClientGeneratedProtoSerializer.Write(item, writer);
 						ProtoWriter.EndSubItem(token, writer);
 					}
 				}
@@ -332,7 +331,7 @@ namespace FallGuys.GeneratedProtocol{
 						{
 							List<global::Catapult.Services.Login.Protocol.Client.Responses.IdentityResponse> list = identities;
 							SubItemToken token = ProtoReader.StartSubItem(reader);
-							global::Catapult.Services.Login.Protocol.Client.Responses.IdentityResponse element = global::FallGuys.GeneratedProtocol.ClientGeneratedProtoSerializer.Read(null, reader);
+							global::Catapult.Services.Login.Protocol.Client.Responses.IdentityResponse element = ClientGeneratedProtoSerializer.Read(null, reader);
 							ProtoReader.EndSubItem(token, reader);
 							list.Add(element);
 						}
@@ -373,7 +372,7 @@ namespace FallGuys.GeneratedProtocol{
 			{
 				ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
 				SubItemToken token = ProtoWriter.StartSubItem(body, writer);
-				global::FallGuys.GeneratedProtocol.ClientGeneratedProtoSerializer.Write(body, writer);
+				ClientGeneratedProtoSerializer.Write(body, writer);
 				ProtoWriter.EndSubItem(token, writer);
 			}
 		}
@@ -393,7 +392,7 @@ namespace FallGuys.GeneratedProtocol{
 						}
 						global::Catapult.Services.Login.Protocol.Client.Responses.IdentitiesResponse body = instance.Body;
 						SubItemToken token = ProtoReader.StartSubItem(reader);
-						global::Catapult.Services.Login.Protocol.Client.Responses.IdentitiesResponse read = global::FallGuys.GeneratedProtocol.ClientGeneratedProtoSerializer.Read(body, reader);
+						global::Catapult.Services.Login.Protocol.Client.Responses.IdentitiesResponse read = ClientGeneratedProtoSerializer.Read(body, reader);
 						ProtoReader.EndSubItem(token, reader);
 						global::Catapult.Services.Login.Protocol.Client.Responses.IdentitiesResponse value = read;
 						if (value != null)
@@ -547,7 +546,7 @@ namespace FallGuys.GeneratedProtocol{
 			{
 				ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
 				SubItemToken token = ProtoWriter.StartSubItem(body, writer);
-				global::FallGuys.GeneratedProtocol.ClientGeneratedProtoSerializer.Write(body, writer);
+				ClientGeneratedProtoSerializer.Write(body, writer);
 				ProtoWriter.EndSubItem(token, writer);
 			}
 		}
@@ -571,7 +570,7 @@ namespace FallGuys.GeneratedProtocol{
 						}
 						global::Catapult.Services.Login.Protocol.Client.Responses.IdentityResponse body = instance.Body;
 						SubItemToken token = ProtoReader.StartSubItem(reader);
-						global::Catapult.Services.Login.Protocol.Client.Responses.IdentityResponse read = global::FallGuys.GeneratedProtocol.ClientGeneratedProtoSerializer.Read(body, reader);
+						global::Catapult.Services.Login.Protocol.Client.Responses.IdentityResponse read = ClientGeneratedProtoSerializer.Read(body, reader);
 						ProtoReader.EndSubItem(token, reader);
 						global::Catapult.Services.Login.Protocol.Client.Responses.IdentityResponse value = read;
 						if (value != null)
@@ -616,4 +615,3 @@ namespace FallGuys.GeneratedProtocol{
 			}
 		}
 	}
-}

@@ -10,8 +10,6 @@ using FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Debug;
 using FallGuys.Lobby.Protocol.Client;
 using FallGuys.Lobby.Protocol.Client.Matchmaking;
 #pragma warning disable CS0612, CS1591
-namespace ProtoBuf.Meta
-{
 	public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	{
 		private static MemberLeftNotificationDto Read(MemberLeftNotificationDto value, ProtoReader source)
@@ -479,5 +477,4 @@ namespace ProtoBuf.Meta
 			}
 		}
 	}
-}
 #pragma warning restore CS0612, CS1591

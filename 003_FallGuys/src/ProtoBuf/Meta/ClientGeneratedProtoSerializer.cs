@@ -1,4 +1,3 @@
-namespace ProtoBuf.Meta {
     public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeModel {
         /// <summary>
         /// Only the exact envelope type is accepted; a derived type throws before anything is
@@ -519,4 +518,3 @@ namespace ProtoBuf.Meta {
             }
         }
     }
-}

@@ -5,9 +5,6 @@ using Catapult.Protocol;
 using Catapult.Protocol.Internal;
 using FallGuys.Store.Protocol.Client.Commands.Purchase;
 using ClientProtocol = FallGuys.Gateway.Protocol.Client;
-using LoginProtocol = Catapult.Services.Login.Protocol.Client.Model;
-namespace Catapult.Core.Generated
-{
 	public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeModel
 	{
 		/// <summary>
@@ -563,4 +560,3 @@ namespace Catapult.Core.Generated
 			}
 		}
 	}
-}

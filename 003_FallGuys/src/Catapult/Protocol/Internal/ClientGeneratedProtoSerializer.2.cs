@@ -2,8 +2,8 @@ using Catapult.Services.Login.Protocol.Client.Requests;
 using ProtoBuf;
 using ProtoBuf.Meta;
 
-namespace Catapult.Protocol.Internal
-{
+using Catapult.Protocol;
+using Catapult.Protocol.Internal;
 	public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	{
 		/// <summary>
@@ -573,4 +573,3 @@ namespace Catapult.Protocol.Internal
 			}
 		}
 	}
-}

@@ -1,4 +1,3 @@
-namespace Catapult.Protocol.Internal {
     using System;
     using ProtoBuf;
     
@@ -573,4 +572,3 @@ namespace Catapult.Protocol.Internal {
             ProtoBuf.ProtoWriter.EndSubItem(token, dest);
         }
     }
-}

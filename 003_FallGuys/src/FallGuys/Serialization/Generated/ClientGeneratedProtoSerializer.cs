@@ -7,7 +7,6 @@ using ProtoBuf;
 using ProtoBuf.Meta;
 using System;
 
-namespace FallGuys.Serialization.Generated {
     public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
         /// <summary>
         /// Reads a Result envelope for TryRefreshChallengesCommand: field 1 is the body, field 2
@@ -481,4 +480,3 @@ namespace FallGuys.Serialization.Generated {
             }
         }
     }
-}

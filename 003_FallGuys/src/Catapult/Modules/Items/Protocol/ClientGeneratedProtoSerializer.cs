@@ -6,8 +6,6 @@ using Catapult.Protocol.Internal;
 using ProtoBuf;
 using ProtoBuf.Meta;
 
-namespace Catapult.Modules.Items.Protocol
-{
 public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeModel
 {
 	private static void Write(Message<DateTimeOffsetSurrogate> message, ProtoWriter writer)
@@ -773,5 +771,4 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 			ProtoWriter.EndSubItem(token2, writer);
 		}
 	}
-}
 }

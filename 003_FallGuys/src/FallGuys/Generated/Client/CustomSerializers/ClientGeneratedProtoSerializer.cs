@@ -2,7 +2,6 @@ using System;
 using System.Collections.Concurrent;
 using Catapult.Protocol;
 using FallGuys.Common.Targeting.Protocol.Client;
-using FallGuys.Generated.Client.CustomSerializers;
 using FallGuys.Gateway.Protocol.Client;
 using FallGuys.Lobby.Protocol.Client;
 using FallGuys.Lobby.Protocol.Client.Lobbies;
@@ -19,8 +18,6 @@ using ProtoBuf;
 using ProtoBuf.Meta;
 using Matchmaking = FallGuys.Lobby.Protocol.Client.Matchmaking;
 
-namespace FallGuys.Generated.Client.CustomSerializers
-{
 	public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	{
 		/// <summary>
@@ -630,4 +627,3 @@ namespace FallGuys.Generated.Client.CustomSerializers
 			return obj;
 		}
 	}
-}

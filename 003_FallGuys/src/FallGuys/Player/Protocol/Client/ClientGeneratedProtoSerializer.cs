@@ -19,7 +19,6 @@ using FallGuys.Store.Protocol.Client;
 
 #pragma warning disable CS1591
 
-namespace FallGuys.Player.Protocol.Client {
 	public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 		
 		/// <summary>
@@ -555,6 +554,5 @@ namespace FallGuys.Player.Protocol.Client {
 			return obj;
 		}
 	}
-}
 
 #pragma warning restore CS1591

@@ -4,8 +4,6 @@ using FallGuys.Player.Protocol.Client.Episodes;
 using ProtoBuf;
 using ProtoBuf.Meta;
 
-namespace FallGuys.Player.Protocol.Client
-{
     public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeModel
     {
         /// <summary>
@@ -50,7 +48,7 @@ namespace FallGuys.Player.Protocol.Client
                     // StartSubItem limits the nested Read to this field's length prefix. It must
                     // be paired with the EndSubItem below, using the same token.
                     SubItemToken token = ProtoReader.StartSubItem(reader);
-                    FallGuys.Player.Protocol.Client.Episodes.PlayedUgcLevelDto newVal = FallGuys.Player.Protocol.Client.ClientGeneratedProtoSerializer.Read(Body, reader);
+                    FallGuys.Player.Protocol.Client.Episodes.PlayedUgcLevelDto newVal = ClientGeneratedProtoSerializer.Read(Body, reader);
                     ProtoReader.EndSubItem(token, reader);
                     // A null from the nested Read leaves the current Body in place instead of
                     // clearing it.
@@ -97,7 +95,7 @@ namespace FallGuys.Player.Protocol.Client
                 // StartSubItem reserves the length prefix for the body. EndSubItem fills it in, so
                 // the two must stay paired around the nested Write.
                 SubItemToken token = ProtoWriter.StartSubItem(valBody, writer);
-                FallGuys.Player.Protocol.Client.ClientGeneratedProtoSerializer.Write(valBody, writer);
+                ClientGeneratedProtoSerializer.Write(valBody, writer);
                 ProtoWriter.EndSubItem(token, writer);
             }
             Catapult.Protocol.Internal.ErrorDescription valError;
@@ -142,7 +140,7 @@ namespace FallGuys.Player.Protocol.Client
                     // overwrite.
                     FallGuys.Player.Protocol.Client.Episodes.PlayedUgcLevelsResponse Body = obj.Body;
                     SubItemToken token = ProtoReader.StartSubItem(reader);
-                    FallGuys.Player.Protocol.Client.Episodes.PlayedUgcLevelsResponse newVal = FallGuys.Player.Protocol.Client.ClientGeneratedProtoSerializer.Read(Body, reader);
+                    FallGuys.Player.Protocol.Client.Episodes.PlayedUgcLevelsResponse newVal = ClientGeneratedProtoSerializer.Read(Body, reader);
                     ProtoReader.EndSubItem(token, reader);
                     if(newVal != null) obj.Body = newVal;
                     break;
@@ -180,7 +178,7 @@ namespace FallGuys.Player.Protocol.Client
                 // Must stay in step with case 1 of the level-progress Read.
                 ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
                 SubItemToken token = ProtoWriter.StartSubItem(valBody, writer);
-                FallGuys.Player.Protocol.Client.ClientGeneratedProtoSerializer.Write(valBody, writer);
+                ClientGeneratedProtoSerializer.Write(valBody, writer);
                 ProtoWriter.EndSubItem(token, writer);
             }
             Catapult.Protocol.Internal.ErrorDescription valError;
@@ -220,7 +218,7 @@ namespace FallGuys.Player.Protocol.Client
                         }
                     FallGuys.Player.Protocol.Client.Episodes.PlayerLevelProgressDto Body = obj.Body;
                     SubItemToken token = ProtoReader.StartSubItem(reader);
-                    FallGuys.Player.Protocol.Client.Episodes.PlayerLevelProgressDto newVal = FallGuys.Player.Protocol.Client.ClientGeneratedProtoSerializer.Read(Body, reader);
+                    FallGuys.Player.Protocol.Client.Episodes.PlayerLevelProgressDto newVal = ClientGeneratedProtoSerializer.Read(Body, reader);
                     ProtoReader.EndSubItem(token, reader);
                     // Keeps the existing body when the nested Read yields null.
                     if(newVal != null) obj.Body = newVal;
@@ -259,7 +257,7 @@ namespace FallGuys.Player.Protocol.Client
                 // Body as field 1, length-delimited, to match the Read below.
                 ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
                 SubItemToken token = ProtoWriter.StartSubItem(valBody, writer);
-                FallGuys.Player.Protocol.Client.ClientGeneratedProtoSerializer.Write(valBody, writer);
+                ClientGeneratedProtoSerializer.Write(valBody, writer);
                 ProtoWriter.EndSubItem(token, writer);
             }
             Catapult.Protocol.Internal.ErrorDescription valError;
@@ -299,7 +297,7 @@ namespace FallGuys.Player.Protocol.Client
                         }
                     FallGuys.Player.Protocol.Client.Episodes.ProcessCompletedRoundCommand Body = obj.Body;
                     SubItemToken token = ProtoReader.StartSubItem(reader);
-                    FallGuys.Player.Protocol.Client.Episodes.ProcessCompletedRoundCommand newVal = FallGuys.Player.Protocol.Client.ClientGeneratedProtoSerializer.Read(Body, reader);
+                    FallGuys.Player.Protocol.Client.Episodes.ProcessCompletedRoundCommand newVal = ClientGeneratedProtoSerializer.Read(Body, reader);
                     ProtoReader.EndSubItem(token, reader);
                     // A null nested result does not clear a body read earlier.
                     if(newVal != null) obj.Body = newVal;
@@ -338,7 +336,7 @@ namespace FallGuys.Player.Protocol.Client
                 // Field number and wire type must match case 1 in the round-report Read.
                 ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
                 SubItemToken token = ProtoWriter.StartSubItem(valBody, writer);
-                FallGuys.Player.Protocol.Client.ClientGeneratedProtoSerializer.Write(valBody, writer);
+                ClientGeneratedProtoSerializer.Write(valBody, writer);
                 ProtoWriter.EndSubItem(token, writer);
             }
             Catapult.Protocol.Internal.ErrorDescription valError;
@@ -377,7 +375,7 @@ namespace FallGuys.Player.Protocol.Client
                         }
                     FallGuys.Player.Protocol.Client.Episodes.RoundReportDto Body = obj.Body;
                     SubItemToken token = ProtoReader.StartSubItem(reader);
-                    FallGuys.Player.Protocol.Client.Episodes.RoundReportDto newVal = FallGuys.Player.Protocol.Client.ClientGeneratedProtoSerializer.Read(Body, reader);
+                    FallGuys.Player.Protocol.Client.Episodes.RoundReportDto newVal = ClientGeneratedProtoSerializer.Read(Body, reader);
                     ProtoReader.EndSubItem(token, reader);
                     // Only a non-null nested result replaces the body.
                     if(newVal != null) obj.Body = newVal;
@@ -416,7 +414,7 @@ namespace FallGuys.Player.Protocol.Client
                 // Must match case 1 of the season-progress Read.
                 ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
                 SubItemToken token = ProtoWriter.StartSubItem(valBody, writer);
-                FallGuys.Player.Protocol.Client.ClientGeneratedProtoSerializer.Write(valBody, writer);
+                ClientGeneratedProtoSerializer.Write(valBody, writer);
                 ProtoWriter.EndSubItem(token, writer);
             }
             Catapult.Protocol.Internal.ErrorDescription valError;
@@ -456,7 +454,7 @@ namespace FallGuys.Player.Protocol.Client
                         }
                     FallGuys.Player.Protocol.Client.Episodes.SeasonProgressDto Body = obj.Body;
                     SubItemToken token = ProtoReader.StartSubItem(reader);
-                    FallGuys.Player.Protocol.Client.Episodes.SeasonProgressDto newVal = FallGuys.Player.Protocol.Client.ClientGeneratedProtoSerializer.Read(Body, reader);
+                    FallGuys.Player.Protocol.Client.Episodes.SeasonProgressDto newVal = ClientGeneratedProtoSerializer.Read(Body, reader);
                     ProtoReader.EndSubItem(token, reader);
                     // Only a non-null nested result replaces the body.
                     if(newVal != null) obj.Body = newVal;
@@ -495,7 +493,7 @@ namespace FallGuys.Player.Protocol.Client
                 // Field 1, length-delimited, as the Result readers in this class expect.
                 ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
                 SubItemToken token = ProtoWriter.StartSubItem(valBody, writer);
-                FallGuys.Player.Protocol.Client.ClientGeneratedProtoSerializer.Write(valBody, writer);
+                ClientGeneratedProtoSerializer.Write(valBody, writer);
                 ProtoWriter.EndSubItem(token, writer);
             }
             Catapult.Protocol.Internal.ErrorDescription valError;
@@ -509,4 +507,3 @@ namespace FallGuys.Player.Protocol.Client
             }
         }
     }
-}

@@ -4,8 +4,6 @@ using FallGuys.Store.Protocol.Client.Dtos;
 using ProtoBuf;
 using ProtoBuf.Meta;
 
-namespace FallGuys.Store.Protocol.Client
-{
     public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     {
         /// <summary>
@@ -711,4 +709,3 @@ namespace FallGuys.Store.Protocol.Client
 			return result;
 		}
 	}
-}

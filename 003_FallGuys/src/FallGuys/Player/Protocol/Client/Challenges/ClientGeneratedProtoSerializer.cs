@@ -9,8 +9,6 @@ using FallGuys.Player.Protocol.Client.Challenges;
 #pragma warning disable CS1591, CS0612, CS0618, CS0169, IDE1006, SA1204, SA1400
 #nullable disable annotations
 #nullable disable warnings
-namespace FallGuys.Player.Protocol.Client.Challenges
-{
     public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Meta.TypeModel
     {
         /// <summary>
@@ -510,5 +508,4 @@ namespace FallGuys.Player.Protocol.Client.Challenges
         }
     }
 
-}
 #pragma warning restore CS1591, CS0612, CS0618, CS0169, IDE1006, SA1204, SA1400

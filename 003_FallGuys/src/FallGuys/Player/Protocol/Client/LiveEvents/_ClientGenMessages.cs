@@ -1,6 +1,4 @@
 #pragma warning disable 1591, 0612, 3021, 8019, 8981
-namespace FallGuys.Player.Protocol.Client.LiveEvents
-{
     using global::System;
     using Catapult.Protocol;
     using global::System.Collections.Generic;
@@ -106,16 +104,8 @@ namespace FallGuys.Player.Protocol.Client.LiveEvents
             return x;
         }
     }
-}
 #pragma warning restore 1591, 0612, 3021, 8019, 8981
 #pragma warning disable 1591, 0612, 3021, 8019, 8981
-namespace FallGuys.Player.Protocol.Client.LiveEvents
-{
-    using global::System;
-    using Catapult.Protocol;
-    using global::System.Collections.Generic;
-    using global::ProtoBuf;
-    using global::System.Linq;
 
     public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Meta.TypeModel
     {
@@ -327,16 +317,8 @@ namespace FallGuys.Player.Protocol.Client.LiveEvents
             return x;
         }
     }
-}
 #pragma warning restore 1591, 0612, 3021, 8019, 8981
 #pragma warning disable 1591, 0612, 3021, 8019, 8981
-namespace FallGuys.Player.Protocol.Client.LiveEvents
-{
-    using global::System;
-    using Catapult.Protocol;
-    using global::System.Collections.Generic;
-    using global::ProtoBuf;
-    using global::System.Linq;
 
     public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Meta.TypeModel
     {
@@ -533,16 +515,8 @@ namespace FallGuys.Player.Protocol.Client.LiveEvents
             return x;
         }
     }
-}
 #pragma warning restore 1591, 0612, 3021, 8019, 8981
 #pragma warning disable 1591, 0612, 3021, 8019, 8981
-namespace FallGuys.Player.Protocol.Client.LiveEvents
-{
-    using global::System;
-    using Catapult.Protocol;
-    using global::System.Collections.Generic;
-    using global::ProtoBuf;
-    using global::System.Linq;
 
     public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Meta.TypeModel
     {
@@ -615,5 +589,4 @@ namespace FallGuys.Player.Protocol.Client.LiveEvents
             }
         }
     }
-}
 #pragma warning restore 1591, 0612, 3021, 8019, 8981
