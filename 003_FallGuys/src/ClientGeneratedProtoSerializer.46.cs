@@ -9,7 +9,6 @@ using FallGuys.Lobby.Protocol.Client;
 using FallGuys.Lobby.Protocol.Client.CreateLobby.Modes.Private.Show.CmsShow;
 using FallGuys.Lobby.Protocol.Client.Lobbies;
 using FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Private;
-using FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Private.Show.CmsShow;
 using FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Private.Show.Playlist;
 using FallGuys.Lobby.Protocol.Common;
 using FallGuys.Lobby.Protocol.Common.Lobbies;

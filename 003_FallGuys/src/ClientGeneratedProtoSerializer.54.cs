@@ -122,7 +122,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					SubItemToken token = ProtoReader.StartSubItem(reader);
 					// Each element is read with null, so every entry is a fresh object and never
 					// merges into an earlier one.
-					Symphony.SeasonPassOptionDto seasonPassOptionDto = Read(null, reader);
+					Symphony.SeasonPassOptionDto seasonPassOptionDto = Read((Symphony.SeasonPassOptionDto)null, reader);
 					ProtoReader.EndSubItem(token, reader);
 					list2.Add(seasonPassOptionDto);
 				}
@@ -294,7 +294,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					// Otherwise the cast or Add throws on the first field-2 entry.
 					ICollection<Symphony.SymphonyStoreBundleItemDto> collection = (ICollection<Symphony.SymphonyStoreBundleItemDto>)items;
 					SubItemToken token = ProtoReader.StartSubItem(reader);
-					Symphony.SymphonyStoreBundleItemDto symphonyStoreBundleItemDto = Read(null, reader);
+					Symphony.SymphonyStoreBundleItemDto symphonyStoreBundleItemDto = Read((Symphony.SymphonyStoreBundleItemDto)null, reader);
 					ProtoReader.EndSubItem(token, reader);
 					collection.Add(symphonyStoreBundleItemDto);
 				}

@@ -135,7 +135,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         SubItemToken token = ProtoReader.StartSubItem(source);
                         // Each reward is read into a new object (null target), so entries never
                         // share state with each other or with earlier list items.
-                        global::Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto item = Read(null, source);
+                        global::Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto item = Read((global::Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto)null, source);
                         ProtoReader.EndSubItem(token, source);
                         list.Add(item);
                     } while(source.TryReadFieldHeader(field));

@@ -86,7 +86,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				{
 					List<FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto> mod5 = Levels;
 					var subItem6_f32ef3ed = ProtoBuf.ProtoReader.StartSubItem(reader);
-					FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto val6_f32ef3ed = Read(null, reader);
+					FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto val6_f32ef3ed = Read((FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto)null, reader);
 					ProtoBuf.ProtoReader.EndSubItem(subItem6_f32ef3ed, reader);
 					mod5.Add(val6_f32ef3ed);
 				} while(reader.TryReadFieldHeader(num5));

@@ -146,7 +146,7 @@ namespace Catapult.Services.Login.Protocol.Client.Requests
         public System.String IdentityToken { get; set; }
 
         [ProtoMember(3)]
-        public System.Collections.Generic.IDictionary<System.String,System.String> IdentityProperties { get; set; }
+        public System.Collections.Generic.Dictionary<string,string> IdentityProperties { get; set; }
 
         [ProtoMember(4)]
         public System.String IdentityTypeToRemove { get; set; }

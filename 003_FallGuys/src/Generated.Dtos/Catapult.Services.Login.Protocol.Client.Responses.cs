@@ -27,7 +27,7 @@ namespace Catapult.Services.Login.Protocol.Client.Responses
         public global::Catapult.Services.Login.Protocol.Client.Responses.AccountDeletionReasonResponse? DeletionReason { get; set; }
 
         [ProtoMember(7)]
-        public System.DateTime DeletionDate { get; set; }
+        public System.DateTime? DeletionDate { get; set; }
 
         [ProtoMember(8)]
         public int? Bucket { get; set; }

@@ -63,16 +63,16 @@ namespace FallGuys.Player.Protocol.Client.LiveEvents
         public string Id { get; set; }
 
         [ProtoMember(2)]
-        public int Progress { get; set; }
+        public int? Progress { get; set; }
 
         [ProtoMember(3)]
         public bool IsUnlocked { get; set; }
 
         [ProtoMember(4)]
-        public List<string> UnlockConditionGoalIds { get; set; }
+        public string[] UnlockConditionGoalIds { get; set; }
 
         [ProtoMember(5)]
-        public System.DateTime LockedUntil { get; set; }
+        public DateTime? LockedUntil { get; set; }
     }
 
     [ProtoContract]
@@ -95,10 +95,10 @@ namespace FallGuys.Player.Protocol.Client.LiveEvents
         public string ContentId { get; set; }
 
         [ProtoMember(2)]
-        public string StartsAt { get; set; }
+        public DateTime? StartsAt { get; set; }
 
         [ProtoMember(3)]
-        public string EndsAt { get; set; }
+        public DateTime? EndsAt { get; set; }
 
         [ProtoMember(4)]
         public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.LiveEvents.LiveEventChallengeDto> Goals { get; set; }
@@ -107,7 +107,7 @@ namespace FallGuys.Player.Protocol.Client.LiveEvents
         public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.LiveEvents.LiveEventMilestoneDto> Milestones { get; set; }
 
         [ProtoMember(6)]
-        public string IsCompleted { get; set; }
+        public bool IsCompleted { get; set; }
 
         [ProtoMember(7)]
         public string Id { get; set; }

@@ -9,16 +9,16 @@ namespace FallGuys.Player.Protocol.Client.Receipts
     public class AmazonEntitlementReceiptDto
     {
         [ProtoMember(1)]
-        public bool Id { get; set; }
+        public string Id { get; set; }
 
         [ProtoMember(2)]
-        public bool EntitlementId { get; set; }
+        public string EntitlementId { get; set; }
 
         [ProtoMember(3)]
-        public bool AccountId { get; set; }
+        public string AccountId { get; set; }
 
         [ProtoMember(4)]
-        public bool PurchaseDate { get; set; }
+        public DateTime? PurchaseDate { get; set; }
 
         [ProtoMember(5)]
         public bool IsRefunded { get; set; }
@@ -43,7 +43,7 @@ namespace FallGuys.Player.Protocol.Client.Receipts
         public bool IsNonConsumable { get; set; }
 
         [ProtoMember(5)]
-        public string PurchaseDate { get; set; }
+        public DateTime? PurchaseDate { get; set; }
 
         [ProtoMember(6)]
         public bool IsRefunded { get; set; }

@@ -12,6 +12,6 @@ namespace FallGuys.Player.Protocol.Client.SkillScores
         public int? ScoreOverride { get; set; }
 
         [ProtoMember(2)]
-        public int EpisodesCompletedOverride { get; set; }
+        public int? EpisodesCompletedOverride { get; set; }
     }
 }

@@ -31,7 +31,7 @@ namespace FallGuys.Player.Protocol.Client.SymphonyRewards
         public int ConversionRatio { get; set; }
 
         [ProtoMember(5)]
-        public System.DateTime HappenedAt { get; set; }
+        public System.DateTime? HappenedAt { get; set; }
     }
 
     [ProtoContract]

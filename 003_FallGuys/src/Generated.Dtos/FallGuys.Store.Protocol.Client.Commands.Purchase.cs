@@ -142,7 +142,7 @@ namespace FallGuys.Store.Protocol.Client.Commands.Purchase
     public class PurchaseSymphonyBundleCommand
     {
         [ProtoMember(1)]
-        public string Payment { get; set; }
+        public PaymentOption Payment { get; set; }
 
         [ProtoMember(2)]
         public string StoreSessionId { get; set; }

@@ -71,6 +71,9 @@ namespace FallGuys.Store.Protocol.Client.Dtos.Symphony
 
         [ProtoMember(3)]
         public bool AlreadyOwned { get; set; }
+
+        [ProtoMember(2)]
+        public SymphonyStoreBundleRewardDto Reward { get; set; }
     }
 
     [ProtoContract]
@@ -136,7 +139,7 @@ namespace FallGuys.Store.Protocol.Client.Dtos.Symphony
 
         public DateTime? StartDate { get; set; }
 
-        public DateTime? Stock { get; set; }
+        public int? Stock { get; set; }
 
         public global::FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto TargetingResult { get; set; }
     }

@@ -16,7 +16,7 @@ namespace FallGuys.Store.Protocol.Client.Dtos
     }
 
     [ProtoContract]
-    public class IapPaymentDto
+    public class IapPaymentDto : PaymentDto
     {
     }
 
@@ -26,7 +26,7 @@ namespace FallGuys.Store.Protocol.Client.Dtos
     }
 
     [ProtoContract]
-    public class ItemPaymentDto
+    public class ItemPaymentDto : PaymentDto
     {
     }
 
@@ -36,7 +36,7 @@ namespace FallGuys.Store.Protocol.Client.Dtos
     }
 
     [ProtoContract]
-    public class NoPaymentDto
+    public class NoPaymentDto : PaymentDto
     {
     }
 
@@ -149,7 +149,7 @@ namespace FallGuys.Store.Protocol.Client.Dtos
     public class StoreDto
     {
         [ProtoMember(1)]
-        public string Sections { get; set; }
+        public List<StoreSectionDto> Sections { get; set; }
 
         [ProtoMember(2)]
         public string Id { get; set; }

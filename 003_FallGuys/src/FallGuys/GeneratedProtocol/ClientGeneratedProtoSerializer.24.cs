@@ -27,12 +27,12 @@
                         // still created first, so a message made only of unknown fields is not
                         // null.
                         if (instance == null)
-                            instance = (Message<PreviewLobbyConfigDto>)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(Message<PreviewLobbyConfigDto>)), source);
+                            ProtoReader.NoteObject(instance = (Message<PreviewLobbyConfigDto>)BclHelpers.GetUninitializedObject(typeof(Message<PreviewLobbyConfigDto>)), source);
                         source.SkipField();
                         break;
                     case 1:
                         if (instance == null)
-                            instance = (Message<PreviewLobbyConfigDto>)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(Message<PreviewLobbyConfigDto>)), source);
+                            ProtoReader.NoteObject(instance = (Message<PreviewLobbyConfigDto>)BclHelpers.GetUninitializedObject(typeof(Message<PreviewLobbyConfigDto>)), source);
                         {
                             var obj = instance.Body;
                             // StartSubItem limits the nested Read to the length-prefixed body, so
@@ -52,7 +52,7 @@
             // An empty input still yields an instance: no field headers means the loop never runs,
             // so a bare object is created here. It is registered with NoteObject like every other
             // creation path.
-            return instance ?? (Message<PreviewLobbyConfigDto>)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(Message<PreviewLobbyConfigDto>)), source);
+            if (instance == null) ProtoReader.NoteObject(instance = (Message<PreviewLobbyConfigDto>)BclHelpers.GetUninitializedObject(typeof(Message<PreviewLobbyConfigDto>)), source); return instance;
         }
         private static void Write(DebugLobbyConfigDto instance, ProtoWriter dest)
         {
@@ -119,12 +119,12 @@
                 {
                     default:
                         if (instance == null)
-                            instance = (DebugLobbyConfigDto)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(DebugLobbyConfigDto)), source);
+                            ProtoReader.NoteObject(instance = (DebugLobbyConfigDto)BclHelpers.GetUninitializedObject(typeof(DebugLobbyConfigDto)), source);
                         source.SkipField();
                         break;
                     case 1:
                         if (instance == null)
-                            instance = (DebugLobbyConfigDto)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(DebugLobbyConfigDto)), source);
+                            ProtoReader.NoteObject(instance = (DebugLobbyConfigDto)BclHelpers.GetUninitializedObject(typeof(DebugLobbyConfigDto)), source);
                         // The value is read as a plain Int32 and assigned to the nullable
                         // property, so any field present gives a non-null count. Only a missing
                         // field leaves it null.
@@ -132,17 +132,17 @@
                         break;
                     case 2:
                         if (instance == null)
-                            instance = (DebugLobbyConfigDto)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(DebugLobbyConfigDto)), source);
+                            ProtoReader.NoteObject(instance = (DebugLobbyConfigDto)BclHelpers.GetUninitializedObject(typeof(DebugLobbyConfigDto)), source);
                         instance.MaxPlayerCount = source.ReadInt32();
                         break;
                     case 3:
                         if (instance == null)
-                            instance = (DebugLobbyConfigDto)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(DebugLobbyConfigDto)), source);
+                            ProtoReader.NoteObject(instance = (DebugLobbyConfigDto)BclHelpers.GetUninitializedObject(typeof(DebugLobbyConfigDto)), source);
                         instance.BotCount = source.ReadInt32();
                         break;
                     case 4:
                         if (instance == null)
-                            instance = (DebugLobbyConfigDto)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(DebugLobbyConfigDto)), source);
+                            ProtoReader.NoteObject(instance = (DebugLobbyConfigDto)BclHelpers.GetUninitializedObject(typeof(DebugLobbyConfigDto)), source);
                         {
                             var val = source.ReadString();
                             if (val != null)
@@ -150,7 +150,7 @@
                         }
                         break;
                 }
-            return instance ?? (DebugLobbyConfigDto)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(DebugLobbyConfigDto)), source);
+            if (instance == null) ProtoReader.NoteObject(instance = (DebugLobbyConfigDto)BclHelpers.GetUninitializedObject(typeof(DebugLobbyConfigDto)), source); return instance;
         }
         /// <summary>
         /// The envelope carries its body as field 1, wire type String, which means length-prefixed.
@@ -181,12 +181,12 @@
                 {
                     default:
                         if (instance == null)
-                            instance = (Message<DebugLobbyConfigDto>)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(Message<DebugLobbyConfigDto>)), source);
+                            ProtoReader.NoteObject(instance = (Message<DebugLobbyConfigDto>)BclHelpers.GetUninitializedObject(typeof(Message<DebugLobbyConfigDto>)), source);
                         source.SkipField();
                         break;
                     case 1:
                         if (instance == null)
-                            instance = (Message<DebugLobbyConfigDto>)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(Message<DebugLobbyConfigDto>)), source);
+                            ProtoReader.NoteObject(instance = (Message<DebugLobbyConfigDto>)BclHelpers.GetUninitializedObject(typeof(Message<DebugLobbyConfigDto>)), source);
                         {
                             var obj = instance.Body;
                             var token = ProtoReader.StartSubItem(source);
@@ -199,7 +199,7 @@
                         }
                         break;
                 }
-            return instance ?? (Message<DebugLobbyConfigDto>)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(Message<DebugLobbyConfigDto>)), source);
+            if (instance == null) ProtoReader.NoteObject(instance = (Message<DebugLobbyConfigDto>)BclHelpers.GetUninitializedObject(typeof(Message<DebugLobbyConfigDto>)), source); return instance;
         }
         /// <summary>
         /// LobbyId is the only field. A null id produces an empty message, which reads back as a
@@ -227,12 +227,12 @@
                 {
                     default:
                         if (instance == null)
-                            instance = (CloseLobbyCommand)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(CloseLobbyCommand)), source);
+                            ProtoReader.NoteObject(instance = (CloseLobbyCommand)BclHelpers.GetUninitializedObject(typeof(CloseLobbyCommand)), source);
                         source.SkipField();
                         break;
                     case 1:
                         if (instance == null)
-                            instance = (CloseLobbyCommand)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(CloseLobbyCommand)), source);
+                            ProtoReader.NoteObject(instance = (CloseLobbyCommand)BclHelpers.GetUninitializedObject(typeof(CloseLobbyCommand)), source);
                         {
                             var val = source.ReadString();
                             if (val != null)
@@ -240,7 +240,7 @@
                         }
                         break;
                 }
-            return instance ?? (CloseLobbyCommand)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(CloseLobbyCommand)), source);
+            if (instance == null) ProtoReader.NoteObject(instance = (CloseLobbyCommand)BclHelpers.GetUninitializedObject(typeof(CloseLobbyCommand)), source); return instance;
         }
         private static void Write(Message<CloseLobbyCommand> instance, ProtoWriter dest)
         {
@@ -264,12 +264,12 @@
                 {
                     default:
                         if (instance == null)
-                            instance = (Message<CloseLobbyCommand>)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(Message<CloseLobbyCommand>)), source);
+                            ProtoReader.NoteObject(instance = (Message<CloseLobbyCommand>)BclHelpers.GetUninitializedObject(typeof(Message<CloseLobbyCommand>)), source);
                         source.SkipField();
                         break;
                     case 1:
                         if (instance == null)
-                            instance = (Message<CloseLobbyCommand>)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(Message<CloseLobbyCommand>)), source);
+                            ProtoReader.NoteObject(instance = (Message<CloseLobbyCommand>)BclHelpers.GetUninitializedObject(typeof(Message<CloseLobbyCommand>)), source);
                         {
                             var obj = instance.Body;
                             var token = ProtoReader.StartSubItem(source);
@@ -280,7 +280,7 @@
                         }
                         break;
                 }
-            return instance ?? (Message<CloseLobbyCommand>)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(Message<CloseLobbyCommand>)), source);
+            if (instance == null) ProtoReader.NoteObject(instance = (Message<CloseLobbyCommand>)BclHelpers.GetUninitializedObject(typeof(Message<CloseLobbyCommand>)), source); return instance;
         }
         /// <summary>
         /// This has the same layout as CloseLobbyCommand: LobbyId in field 1. The two differ only
@@ -308,12 +308,12 @@
                 {
                     default:
                         if (instance == null)
-                            instance = (ClearLobbyCommand)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(ClearLobbyCommand)), source);
+                            ProtoReader.NoteObject(instance = (ClearLobbyCommand)BclHelpers.GetUninitializedObject(typeof(ClearLobbyCommand)), source);
                         source.SkipField();
                         break;
                     case 1:
                         if (instance == null)
-                            instance = (ClearLobbyCommand)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(ClearLobbyCommand)), source);
+                            ProtoReader.NoteObject(instance = (ClearLobbyCommand)BclHelpers.GetUninitializedObject(typeof(ClearLobbyCommand)), source);
                         {
                             var val = source.ReadString();
                             if (val != null)
@@ -321,7 +321,7 @@
                         }
                         break;
                 }
-            return instance ?? (ClearLobbyCommand)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(ClearLobbyCommand)), source);
+            if (instance == null) ProtoReader.NoteObject(instance = (ClearLobbyCommand)BclHelpers.GetUninitializedObject(typeof(ClearLobbyCommand)), source); return instance;
         }
         private static void Write(Message<ClearLobbyCommand> instance, ProtoWriter dest)
         {
@@ -345,12 +345,12 @@
                 {
                     default:
                         if (instance == null)
-                            instance = (Message<ClearLobbyCommand>)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(Message<ClearLobbyCommand>)), source);
+                            ProtoReader.NoteObject(instance = (Message<ClearLobbyCommand>)BclHelpers.GetUninitializedObject(typeof(Message<ClearLobbyCommand>)), source);
                         source.SkipField();
                         break;
                     case 1:
                         if (instance == null)
-                            instance = (Message<ClearLobbyCommand>)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(Message<ClearLobbyCommand>)), source);
+                            ProtoReader.NoteObject(instance = (Message<ClearLobbyCommand>)BclHelpers.GetUninitializedObject(typeof(Message<ClearLobbyCommand>)), source);
                         {
                             var obj = instance.Body;
                             var token = ProtoReader.StartSubItem(source);
@@ -361,7 +361,7 @@
                         }
                         break;
                 }
-            return instance ?? (Message<ClearLobbyCommand>)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(Message<ClearLobbyCommand>)), source);
+            if (instance == null) ProtoReader.NoteObject(instance = (Message<ClearLobbyCommand>)BclHelpers.GetUninitializedObject(typeof(Message<ClearLobbyCommand>)), source); return instance;
         }
         private static void Write(ChangeMemberStatusCommand instance, ProtoWriter dest)
         {
@@ -396,12 +396,12 @@
                 {
                     default:
                         if (instance == null)
-                            instance = (ChangeMemberStatusCommand)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(ChangeMemberStatusCommand)), source);
+                            ProtoReader.NoteObject(instance = (ChangeMemberStatusCommand)BclHelpers.GetUninitializedObject(typeof(ChangeMemberStatusCommand)), source);
                         source.SkipField();
                         break;
                     case 1:
                         if (instance == null)
-                            instance = (ChangeMemberStatusCommand)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(ChangeMemberStatusCommand)), source);
+                            ProtoReader.NoteObject(instance = (ChangeMemberStatusCommand)BclHelpers.GetUninitializedObject(typeof(ChangeMemberStatusCommand)), source);
                         {
                             var val = source.ReadString();
                             if (val != null)
@@ -410,13 +410,13 @@
                         break;
                     case 2:
                         if (instance == null)
-                            instance = (ChangeMemberStatusCommand)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(ChangeMemberStatusCommand)), source);
+                            ProtoReader.NoteObject(instance = (ChangeMemberStatusCommand)BclHelpers.GetUninitializedObject(typeof(ChangeMemberStatusCommand)), source);
                         // The int is cast back to LobbyMemberStatus without a range check, so a
                         // number with no named member is stored as-is.
                         instance.NewStatus = (global::FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberStatus)source.ReadInt32();
                         break;
                 }
-            return instance ?? (ChangeMemberStatusCommand)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(ChangeMemberStatusCommand)), source);
+            if (instance == null) ProtoReader.NoteObject(instance = (ChangeMemberStatusCommand)BclHelpers.GetUninitializedObject(typeof(ChangeMemberStatusCommand)), source); return instance;
         }
         private static void Write(Message<ChangeMemberStatusCommand> instance, ProtoWriter dest)
         {

@@ -25,7 +25,7 @@ using Catapult.Protocol.Internal;
         // StartSubItem and EndSubItem, and EndSubItem takes this same token so the length covers
         // exactly the bytes of the payload.
         SubItemToken token = ProtoWriter.StartSubItem(instance: obj.Body, writer: writer);
-        ClientGeneratedProtoSerializer.Write(obj: obj.Body, writer: writer);
+        ClientGeneratedProtoSerializer.Write(obj.Body, writer);
         ProtoWriter.EndSubItem(token: token, writer: writer);
       }
       if (obj.Error != null)
@@ -34,7 +34,7 @@ using Catapult.Protocol.Internal;
         // holds both a body and an error sends both, and the reader keeps both.
         ProtoWriter.WriteFieldHeader(fieldNumber: 2, wireType: WireType.String, writer: writer);
         SubItemToken token = ProtoWriter.StartSubItem(instance: obj.Error, writer: writer);
-        ClientGeneratedProtoSerializer.Write(obj: obj.Error, writer: writer);
+        ClientGeneratedProtoSerializer.Write(obj.Error, writer);
         ProtoWriter.EndSubItem(token: token, writer: writer);
       }
     }
@@ -67,7 +67,7 @@ using Catapult.Protocol.Internal;
             // must be paired with EndSubItem even when the nested message is empty, or the
             // reader's position and nesting state go out of step.
             SubItemToken token1 = ProtoReader.StartSubItem(reader: reader);
-            global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand kickMemberCommand = ClientGeneratedProtoSerializer.Read(obj: body, reader: reader);
+            global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand kickMemberCommand = ClientGeneratedProtoSerializer.Read(body, reader);
             ProtoReader.EndSubItem(token: token1, reader: reader);
             global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand instance1 = kickMemberCommand;
             // A null result from the nested read leaves the earlier Body in place rather than
@@ -85,7 +85,7 @@ using Catapult.Protocol.Internal;
             // in further.
             ErrorDescription error = obj.Error;
             SubItemToken token2 = ProtoReader.StartSubItem(reader: reader);
-            ErrorDescription errorDescription = ClientGeneratedProtoSerializer.Read(obj: error, reader: reader);
+            ErrorDescription errorDescription = ClientGeneratedProtoSerializer.Read(error, reader);
             ProtoReader.EndSubItem(token: token2, reader: reader);
             ErrorDescription instance2 = errorDescription;
             // A null result leaves any Error already read untouched.
@@ -124,14 +124,14 @@ using Catapult.Protocol.Internal;
       {
         ProtoWriter.WriteFieldHeader(fieldNumber: 1, wireType: WireType.String, writer: writer);
         SubItemToken token = ProtoWriter.StartSubItem(instance: obj.Body, writer: writer);
-        ClientGeneratedProtoSerializer.Write(obj: obj.Body, writer: writer);
+        ClientGeneratedProtoSerializer.Write(obj.Body, writer);
         ProtoWriter.EndSubItem(token: token, writer: writer);
       }
       if (obj.Error != null)
       {
         ProtoWriter.WriteFieldHeader(fieldNumber: 2, wireType: WireType.String, writer: writer);
         SubItemToken token = ProtoWriter.StartSubItem(instance: obj.Error, writer: writer);
-        ClientGeneratedProtoSerializer.Write(obj: obj.Error, writer: writer);
+        ClientGeneratedProtoSerializer.Write(obj.Error, writer);
         ProtoWriter.EndSubItem(token: token, writer: writer);
       }
     }
@@ -150,7 +150,7 @@ using Catapult.Protocol.Internal;
               ProtoReader.NoteObject(value: (object) (obj = (Result<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>))), reader: reader);
             global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand body = obj.Body;
             SubItemToken token1 = ProtoReader.StartSubItem(reader: reader);
-            global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand joinLobbyCommand = ClientGeneratedProtoSerializer.Read(obj: body, reader: reader);
+            global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand joinLobbyCommand = ClientGeneratedProtoSerializer.Read(body, reader);
             ProtoReader.EndSubItem(token: token1, reader: reader);
             global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand instance1 = joinLobbyCommand;
             if (instance1 != null)
@@ -164,7 +164,7 @@ using Catapult.Protocol.Internal;
               ProtoReader.NoteObject(value: (object) (obj = (Result<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>))), reader: reader);
             ErrorDescription error = obj.Error;
             SubItemToken token2 = ProtoReader.StartSubItem(reader: reader);
-            ErrorDescription errorDescription = ClientGeneratedProtoSerializer.Read(obj: error, reader: reader);
+            ErrorDescription errorDescription = ClientGeneratedProtoSerializer.Read(error, reader);
             ProtoReader.EndSubItem(token: token2, reader: reader);
             ErrorDescription instance2 = errorDescription;
             if (instance2 != null)
@@ -194,14 +194,14 @@ using Catapult.Protocol.Internal;
       {
         ProtoWriter.WriteFieldHeader(fieldNumber: 1, wireType: WireType.String, writer: writer);
         SubItemToken token = ProtoWriter.StartSubItem(instance: obj.Body, writer: writer);
-        ClientGeneratedProtoSerializer.Write(obj: obj.Body, writer: writer);
+        ClientGeneratedProtoSerializer.Write(obj.Body, writer);
         ProtoWriter.EndSubItem(token: token, writer: writer);
       }
       if (obj.Error != null)
       {
         ProtoWriter.WriteFieldHeader(fieldNumber: 2, wireType: WireType.String, writer: writer);
         SubItemToken token = ProtoWriter.StartSubItem(instance: obj.Error, writer: writer);
-        ClientGeneratedProtoSerializer.Write(obj: obj.Error, writer: writer);
+        ClientGeneratedProtoSerializer.Write(obj.Error, writer);
         ProtoWriter.EndSubItem(token: token, writer: writer);
       }
     }
@@ -220,7 +220,7 @@ using Catapult.Protocol.Internal;
               ProtoReader.NoteObject(value: (object) (obj = (Result<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>))), reader: reader);
             global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery body = obj.Body;
             SubItemToken token1 = ProtoReader.StartSubItem(reader: reader);
-            global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery getLobbyQuery = ClientGeneratedProtoSerializer.Read(obj: body, reader: reader);
+            global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery getLobbyQuery = ClientGeneratedProtoSerializer.Read(body, reader);
             ProtoReader.EndSubItem(token: token1, reader: reader);
             global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery instance1 = getLobbyQuery;
             if (instance1 != null)
@@ -234,7 +234,7 @@ using Catapult.Protocol.Internal;
               ProtoReader.NoteObject(value: (object) (obj = (Result<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>))), reader: reader);
             ErrorDescription error = obj.Error;
             SubItemToken token2 = ProtoReader.StartSubItem(reader: reader);
-            ErrorDescription errorDescription = ClientGeneratedProtoSerializer.Read(obj: error, reader: reader);
+            ErrorDescription errorDescription = ClientGeneratedProtoSerializer.Read(error, reader);
             ProtoReader.EndSubItem(token: token2, reader: reader);
             ErrorDescription instance2 = errorDescription;
             if (instance2 != null)
@@ -264,14 +264,14 @@ using Catapult.Protocol.Internal;
       {
         ProtoWriter.WriteFieldHeader(fieldNumber: 1, wireType: WireType.String, writer: writer);
         SubItemToken token = ProtoWriter.StartSubItem(instance: obj.Body, writer: writer);
-        ClientGeneratedProtoSerializer.Write(obj: obj.Body, writer: writer);
+        ClientGeneratedProtoSerializer.Write(obj.Body, writer);
         ProtoWriter.EndSubItem(token: token, writer: writer);
       }
       if (obj.Error != null)
       {
         ProtoWriter.WriteFieldHeader(fieldNumber: 2, wireType: WireType.String, writer: writer);
         SubItemToken token = ProtoWriter.StartSubItem(instance: obj.Error, writer: writer);
-        ClientGeneratedProtoSerializer.Write(obj: obj.Error, writer: writer);
+        ClientGeneratedProtoSerializer.Write(obj.Error, writer);
         ProtoWriter.EndSubItem(token: token, writer: writer);
       }
     }
@@ -290,7 +290,7 @@ using Catapult.Protocol.Internal;
               ProtoReader.NoteObject(value: (object) (obj = (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.CreateLobbyCommand>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.CreateLobbyCommand>))), reader: reader);
             global::FallGuys.Lobby.Protocol.Client.CreateLobby.CreateLobbyCommand body = obj.Body;
             SubItemToken token1 = ProtoReader.StartSubItem(reader: reader);
-            global::FallGuys.Lobby.Protocol.Client.CreateLobby.CreateLobbyCommand createLobbyCommand = ClientGeneratedProtoSerializer.Read(obj: body, reader: reader);
+            global::FallGuys.Lobby.Protocol.Client.CreateLobby.CreateLobbyCommand createLobbyCommand = ClientGeneratedProtoSerializer.Read(body, reader);
             ProtoReader.EndSubItem(token: token1, reader: reader);
             global::FallGuys.Lobby.Protocol.Client.CreateLobby.CreateLobbyCommand instance1 = createLobbyCommand;
             if (instance1 != null)
@@ -304,7 +304,7 @@ using Catapult.Protocol.Internal;
               ProtoReader.NoteObject(value: (object) (obj = (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.CreateLobbyCommand>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.CreateLobbyCommand>))), reader: reader);
             ErrorDescription error = obj.Error;
             SubItemToken token2 = ProtoReader.StartSubItem(reader: reader);
-            ErrorDescription errorDescription = ClientGeneratedProtoSerializer.Read(obj: error, reader: reader);
+            ErrorDescription errorDescription = ClientGeneratedProtoSerializer.Read(error, reader);
             ProtoReader.EndSubItem(token: token2, reader: reader);
             ErrorDescription instance2 = errorDescription;
             if (instance2 != null)
@@ -334,14 +334,14 @@ using Catapult.Protocol.Internal;
       {
         ProtoWriter.WriteFieldHeader(fieldNumber: 1, wireType: WireType.String, writer: writer);
         SubItemToken token = ProtoWriter.StartSubItem(instance: obj.Body, writer: writer);
-        ClientGeneratedProtoSerializer.Write(obj: obj.Body, writer: writer);
+        ClientGeneratedProtoSerializer.Write(obj.Body, writer);
         ProtoWriter.EndSubItem(token: token, writer: writer);
       }
       if (obj.Error != null)
       {
         ProtoWriter.WriteFieldHeader(fieldNumber: 2, wireType: WireType.String, writer: writer);
         SubItemToken token = ProtoWriter.StartSubItem(instance: obj.Error, writer: writer);
-        ClientGeneratedProtoSerializer.Write(obj: obj.Error, writer: writer);
+        ClientGeneratedProtoSerializer.Write(obj.Error, writer);
         ProtoWriter.EndSubItem(token: token, writer: writer);
       }
     }
@@ -360,7 +360,7 @@ using Catapult.Protocol.Internal;
               ProtoReader.NoteObject(value: (object) (obj = (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.QosResultDto>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.QosResultDto>))), reader: reader);
             global::FallGuys.Lobby.Protocol.Client.CreateLobby.QosResultDto body = obj.Body;
             SubItemToken token1 = ProtoReader.StartSubItem(reader: reader);
-            global::FallGuys.Lobby.Protocol.Client.CreateLobby.QosResultDto qosResultDto = ClientGeneratedProtoSerializer.Read(obj: body, reader: reader);
+            global::FallGuys.Lobby.Protocol.Client.CreateLobby.QosResultDto qosResultDto = ClientGeneratedProtoSerializer.Read(body, reader);
             ProtoReader.EndSubItem(token: token1, reader: reader);
             global::FallGuys.Lobby.Protocol.Client.CreateLobby.QosResultDto instance1 = qosResultDto;
             if (instance1 != null)
@@ -374,7 +374,7 @@ using Catapult.Protocol.Internal;
               ProtoReader.NoteObject(value: (object) (obj = (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.QosResultDto>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.QosResultDto>))), reader: reader);
             ErrorDescription error = obj.Error;
             SubItemToken token2 = ProtoReader.StartSubItem(reader: reader);
-            ErrorDescription errorDescription = ClientGeneratedProtoSerializer.Read(obj: error, reader: reader);
+            ErrorDescription errorDescription = ClientGeneratedProtoSerializer.Read(error, reader);
             ProtoReader.EndSubItem(token: token2, reader: reader);
             ErrorDescription instance2 = errorDescription;
             if (instance2 != null)
@@ -403,14 +403,14 @@ using Catapult.Protocol.Internal;
       {
         ProtoWriter.WriteFieldHeader(fieldNumber: 1, wireType: WireType.String, writer: writer);
         SubItemToken token = ProtoWriter.StartSubItem(instance: obj.Body, writer: writer);
-        ClientGeneratedProtoSerializer.Write(obj: obj.Body, writer: writer);
+        ClientGeneratedProtoSerializer.Write(obj.Body, writer);
         ProtoWriter.EndSubItem(token: token, writer: writer);
       }
       if (obj.Error != null)
       {
         ProtoWriter.WriteFieldHeader(fieldNumber: 2, wireType: WireType.String, writer: writer);
         SubItemToken token = ProtoWriter.StartSubItem(instance: obj.Error, writer: writer);
-        ClientGeneratedProtoSerializer.Write(obj: obj.Error, writer: writer);
+        ClientGeneratedProtoSerializer.Write(obj.Error, writer);
         ProtoWriter.EndSubItem(token: token, writer: writer);
       }
     }
@@ -429,7 +429,7 @@ using Catapult.Protocol.Internal;
               ProtoReader.NoteObject(value: (object) (obj = (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.Modes.Private.PrivateLobbyConfigDto>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.Modes.Private.PrivateLobbyConfigDto>))), reader: reader);
             global::FallGuys.Lobby.Protocol.Client.CreateLobby.Modes.Private.PrivateLobbyConfigDto body = obj.Body;
             SubItemToken token1 = ProtoReader.StartSubItem(reader: reader);
-            global::FallGuys.Lobby.Protocol.Client.CreateLobby.Modes.Private.PrivateLobbyConfigDto lobbyConfigDto = ClientGeneratedProtoSerializer.Read(obj: body, reader: reader);
+            global::FallGuys.Lobby.Protocol.Client.CreateLobby.Modes.Private.PrivateLobbyConfigDto lobbyConfigDto = ClientGeneratedProtoSerializer.Read(body, reader);
             ProtoReader.EndSubItem(token: token1, reader: reader);
             global::FallGuys.Lobby.Protocol.Client.CreateLobby.Modes.Private.PrivateLobbyConfigDto instance1 = lobbyConfigDto;
             if (instance1 != null)
@@ -443,7 +443,7 @@ using Catapult.Protocol.Internal;
               ProtoReader.NoteObject(value: (object) (obj = (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.Modes.Private.PrivateLobbyConfigDto>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.Modes.Private.PrivateLobbyConfigDto>))), reader: reader);
             ErrorDescription error = obj.Error;
             SubItemToken token2 = ProtoReader.StartSubItem(reader: reader);
-            ErrorDescription errorDescription = ClientGeneratedProtoSerializer.Read(obj: error, reader: reader);
+            ErrorDescription errorDescription = ClientGeneratedProtoSerializer.Read(error, reader);
             ProtoReader.EndSubItem(token: token2, reader: reader);
             ErrorDescription instance2 = errorDescription;
             if (instance2 != null)
@@ -473,7 +473,7 @@ using Catapult.Protocol.Internal;
       {
         ProtoWriter.WriteFieldHeader(fieldNumber: 1, wireType: WireType.String, writer: writer);
         SubItemToken token = ProtoWriter.StartSubItem(instance: obj.Body, writer: writer);
-        ClientGeneratedProtoSerializer.Write(obj: obj.Body, writer: writer);
+        ClientGeneratedProtoSerializer.Write(obj.Body, writer);
         ProtoWriter.EndSubItem(token: token, writer: writer);
       }
       // With no error present, nothing further is written, so a Result holding only a body encodes
@@ -484,7 +484,7 @@ using Catapult.Protocol.Internal;
       // The token must reach the matching EndSubItem so the length prefix of field 2 can be filled
       // in.
       SubItemToken token1 = ProtoWriter.StartSubItem(instance: obj.Error, writer: writer);
-      ClientGeneratedProtoSerializer.Write(obj: obj.Error, writer: writer);
+      ClientGeneratedProtoSerializer.Write(obj.Error, writer);
       ProtoWriter.EndSubItem(token: token1, writer: writer);
     }
   }

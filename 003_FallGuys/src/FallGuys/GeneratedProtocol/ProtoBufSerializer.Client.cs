@@ -83,7 +83,7 @@ using global::Catapult.Protocol;
 							SubItemToken token = ProtoReader.StartSubItem(reader);
 							// Each element is read with a null target, so every entry becomes a
 							// fresh AccountResponse rather than merging into an existing one.
-							global::Catapult.Services.Login.Protocol.Client.Responses.AccountResponse element = ClientGeneratedProtoSerializer.Read(null, reader);
+							global::Catapult.Services.Login.Protocol.Client.Responses.AccountResponse element = ClientGeneratedProtoSerializer.Read((global::Catapult.Services.Login.Protocol.Client.Responses.AccountResponse)null, reader);
 							ProtoReader.EndSubItem(token, reader);
 							list.Add(element);
 						}
@@ -331,7 +331,7 @@ using global::Catapult.Protocol;
 						{
 							List<global::Catapult.Services.Login.Protocol.Client.Responses.IdentityResponse> list = identities;
 							SubItemToken token = ProtoReader.StartSubItem(reader);
-							global::Catapult.Services.Login.Protocol.Client.Responses.IdentityResponse element = ClientGeneratedProtoSerializer.Read(null, reader);
+							global::Catapult.Services.Login.Protocol.Client.Responses.IdentityResponse element = ClientGeneratedProtoSerializer.Read((global::Catapult.Services.Login.Protocol.Client.Responses.IdentityResponse)null, reader);
 							ProtoReader.EndSubItem(token, reader);
 							list.Add(element);
 						}
