@@ -158,116 +158,27 @@ namespace FallGuys.Player.Protocol.Client.Episodes
         public string RewardContentId { get; set; }
     }
 
+    /// <summary>No serializer or caller names its fields; whatever arrives is kept as extension data.</summary>
     [ProtoContract]
-    public class ProcessCompletedRoundCommand
+    public partial class BadgeGainDto : ProtoBuf.IExtensible
     {
-        [ProtoMember(1)]
-        public string EpisodeId { get; set; }
+        private ProtoBuf.IExtension extensionObject;
 
-        [ProtoMember(2)]
-        public int RoundIndex { get; set; }
-
-        [ProtoMember(3)]
-        public int? TeamScore { get; set; }
-
-        [ProtoMember(4)]
-        public int? Position { get; set; }
-
-        [ProtoMember(5)]
-        public bool Qualified { get; set; }
-
-        [ProtoMember(6)]
-        public bool IsFinalRound { get; set; }
-
-        [ProtoMember(7)]
-        public string PlayerId { get; set; }
-
-        [ProtoMember(8)]
-        public string ContentVersion { get; set; }
-
-        [ProtoMember(9)]
-        public Dictionary<string, global::FallGuys.Player.Protocol.Client.Metrics.PlayerMetricUpdateDto> MetricUpdates { get; set; }
-
-        [ProtoMember(10)]
-        public string LevelId { get; set; }
-
-        [ProtoMember(11)]
-        public int? Possession { get; set; }
-
-        [ProtoMember(12)]
-        public int? TeamPosition { get; set; }
-
-        [ProtoMember(13)]
-        public int? FinishedInPositionBracket { get; set; }
-
-        [ProtoMember(14)]
-        public bool WentIntoOvertime { get; set; }
-
-        [ProtoMember(15)]
-        public int PartySize { get; set; }
-
-        [ProtoMember(16)]
-        public global::FallGuys.Player.Protocol.Client.Reputation.InfractionsSummaryDto InfractionsSummary { get; set; }
-
-        [ProtoMember(17)]
-        public string ShowId { get; set; }
-
-        [ProtoMember(18)]
-        public bool IsPrivateLobby { get; set; }
-
-        [ProtoMember(19)]
-        public int NumberOfQualifiedPlayers { get; set; }
-
-        [ProtoMember(20)]
-        public string TeamId { get; set; }
-
-        [ProtoMember(21)]
-        public int? SoloScore { get; set; }
-
-        [ProtoMember(22)]
-        public bool IsInSquad { get; set; }
-
-        [ProtoMember(23)]
-        public string PlayerActionState { get; set; }
-
-        [ProtoMember(24)]
-        public int? PlayerRespawnCount { get; set; }
-
-        [ProtoMember(25)]
-        public bool FellInSlime { get; set; }
-
-        [ProtoMember(26)]
-        public int? QualifyTime { get; set; }
-
-        [ProtoMember(27)]
-        public int? TeamGoalsScored { get; set; }
-
-        [ProtoMember(28)]
-        public int? HoopsDivedThrough { get; set; }
-
-        [ProtoMember(29)]
-        public int? TimeSurvived { get; set; }
-
-        [ProtoMember(30)]
-        public List<global::FallGuys.Player.Protocol.Client.Metrics.MetricUpdateCollection> MetricUpdateCollections { get; set; }
-
-        [ProtoMember(31)]
-        public UgcLevel UgcLevel { get; set; }
+        ProtoBuf.IExtension ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
+        {
+            return ProtoBuf.Extensible.GetExtensionObject(ref this.extensionObject, createIfMissing);
+        }
     }
 
+    /// <summary>No serializer or caller names its fields; whatever arrives is kept as extension data.</summary>
     [ProtoContract]
-    public class RoundReportDto
+    public partial class NewBadgeDto : ProtoBuf.IExtensible
     {
-        [ProtoMember(1)]
-        public int RoundIndex { get; set; }
+        private ProtoBuf.IExtension extensionObject;
 
-        [ProtoMember(2)]
-        public string BadgeId { get; set; }
-
-        [ProtoMember(3)]
-        public string LevelId { get; set; }
-
-        [ProtoMember(4)]
-        public int? BonusTierIndex { get; set; }
+        ProtoBuf.IExtension ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
+        {
+            return ProtoBuf.Extensible.GetExtensionObject(ref this.extensionObject, createIfMissing);
+        }
     }
 }
