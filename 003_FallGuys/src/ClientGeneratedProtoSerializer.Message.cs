@@ -9,30 +9,54 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// The Message root. Every Message subtype shares key 738 in the type-to-key table, so a
     /// message is written and read through here: the subtype goes as a length-delimited sub-item
     /// under field (its Serialize key + 1), and the reader picks the concrete type from that number.
+    /// The headers, members of the Message base, follow under HeadersField, one sub-item each,
+    /// through the MessageHeader root.
     /// </summary>
     private static readonly ClientGeneratedProtoSerializer messageModel = new ClientGeneratedProtoSerializer();
+
+    private const int HeadersField = 2000;
 
     private static void Write(Catapult.Protocol.Message value, ProtoWriter writer)
     {
         Type type = value.GetType();
-        // A plain Message writes no fields at all.
-        if (type == typeof(Catapult.Protocol.Message)) return;
-        int key;
-        if (!messageSubtypeKeys.TryGetValue(type, out key))
+        SubItemToken token;
+        // A plain Message carries its headers only.
+        if (type != typeof(Catapult.Protocol.Message))
         {
-            ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message), type);
+            int key;
+            if (!messageSubtypeKeys.TryGetValue(type, out key))
+            {
+                ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message), type);
+            }
+            ProtoWriter.WriteFieldHeader(key + 1, WireType.String, writer);
+            token = ProtoWriter.StartSubItem(value, writer);
+            messageModel.Serialize(key, value, writer);
+            ProtoWriter.EndSubItem(token, writer);
         }
-        ProtoWriter.WriteFieldHeader(key + 1, WireType.String, writer);
-        SubItemToken token = ProtoWriter.StartSubItem(value, writer);
-        messageModel.Serialize(key, value, writer);
-        ProtoWriter.EndSubItem(token, writer);
+        foreach (Catapult.Protocol.MessageHeader header in value.Headers)
+        {
+            ProtoWriter.WriteFieldHeader(HeadersField, WireType.String, writer);
+            token = ProtoWriter.StartSubItem(null, writer);
+            Write(header, writer);
+            ProtoWriter.EndSubItem(token, writer);
+        }
     }
 
     private static Catapult.Protocol.Message Read(Catapult.Protocol.Message value, ProtoReader reader)
     {
         int num;
+        List<Catapult.Protocol.MessageHeader> headers = null;
         while ((num = reader.ReadFieldHeader()) > 0)
         {
+            SubItemToken token;
+            if (num == HeadersField)
+            {
+                token = ProtoReader.StartSubItem(reader);
+                Catapult.Protocol.MessageHeader header = Read((Catapult.Protocol.MessageHeader)null, reader);
+                ProtoReader.EndSubItem(token, reader);
+                (headers ??= new List<Catapult.Protocol.MessageHeader>()).Add(header);
+                continue;
+            }
             Type type;
             // A field that names no known subtype is skipped.
             if (!messageSubtypeTypes.TryGetValue(num - 1, out type))
@@ -40,7 +64,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                 reader.SkipField();
                 continue;
             }
-            SubItemToken token = ProtoReader.StartSubItem(reader);
+            token = ProtoReader.StartSubItem(reader);
             object existing = value != null && value.GetType() == type ? value : null;
             value = (Catapult.Protocol.Message)messageModel.Deserialize(num - 1, existing, reader);
             ProtoReader.EndSubItem(token, reader);
@@ -49,6 +73,11 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         {
             value = (Catapult.Protocol.Message)BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message));
             ProtoReader.NoteObject(value, reader);
+        }
+        // Headers are attached once the message's type is known, whatever order they came in.
+        if (headers != null)
+        {
+            foreach (Catapult.Protocol.MessageHeader header in headers) value.AttachHeader(header);
         }
         return value;
     }

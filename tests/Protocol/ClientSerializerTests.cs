@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
 using Catapult.Protocol;
+using Catapult.Protocol.Headers;
 using Catapult.Protocol.Internal;
 using FallGuys.Lobby.Protocol.Client;
 using FallGuys.Lobby.Protocol.Client.CreateLobby;
@@ -53,8 +54,15 @@ namespace Tests.Protocol
         public void LobbyCommandAndPlayerResultReadBackEqual()
         {
             var command = new Message<CreateLobbyCommand>(Command());
+            Guid requestId = Guid.NewGuid(), activityId = Guid.NewGuid();
+            command.AttachHeader(new OperationHeader(requestId, OperationType.Request));
+            command.AttachHeader(new CorrelationHeader(activityId));
             var read = Assert.IsType<Message<CreateLobbyCommand>>(Read(Write(command)));
             Assert.Equal(JsonSerializer.Serialize(command.Body), JsonSerializer.Serialize(read.Body));
+            // The headers travel with the message: replies are paired with requests by them.
+            Assert.Equal(requestId, read.GetRequestId());
+            Assert.Equal(OperationType.Request, read.GetHeader<OperationHeader>().Type);
+            Assert.Equal(activityId, read.GetCorrelationId());
 
             var progress = new Result<SeasonProgressDto>(new SeasonProgressDto
             {

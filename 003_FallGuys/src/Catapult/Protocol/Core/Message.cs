@@ -9,21 +9,25 @@ namespace Catapult.Protocol
     /// </summary>
     public class Message
     {
-        private readonly List<MessageHeader> _headers = new List<MessageHeader>();
+        // Created on first use: the serializer builds messages without running constructors or
+        // field initializers.
+        private List<MessageHeader> _headerList;
 
-        public IReadOnlyList<MessageHeader> Headers => _headers;
+        private List<MessageHeader> HeaderList => _headerList ??= new List<MessageHeader>();
+
+        public IReadOnlyList<MessageHeader> Headers => HeaderList;
 
         /// <summary>Attaches the header, replacing any header of the same type.</summary>
         public void AttachHeader(MessageHeader header)
         {
             if (header == null) throw new ArgumentNullException(nameof(header));
-            _headers.RemoveAll(h => h.GetType() == header.GetType());
-            _headers.Add(header);
+            HeaderList.RemoveAll(h => h.GetType() == header.GetType());
+            HeaderList.Add(header);
         }
 
         public T GetHeader<T>() where T : MessageHeader
         {
-            foreach (var header in _headers)
+            foreach (var header in HeaderList)
             {
                 if (header is T match) return match;
             }
@@ -38,7 +42,7 @@ namespace Catapult.Protocol
 
         public void RemoveHeader<T>() where T : MessageHeader
         {
-            _headers.RemoveAll(h => h is T);
+            HeaderList.RemoveAll(h => h is T);
         }
 
         /// <summary>The name of the carried type (the body's type for a wrapper), for logs.</summary>
