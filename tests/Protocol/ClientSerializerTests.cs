@@ -128,5 +128,23 @@ namespace Tests.Protocol
             Assert.Equal("NotFound", read.Error.ErrorString);
             Assert.Equal(17, read.Error.Details.ServerCode);
         }
+
+        [Fact]
+        public void BatchResultCarriesEachInnerMessageAsItsOwnType()
+        {
+            var inner = new Result<SeasonProgressDto>(new SeasonProgressDto { SeasonId = "s9" });
+            inner.AttachHeader(new OperationHeader(Guid.NewGuid(), OperationType.Response));
+            var batch = new Result<MessageBatch>(new MessageBatch
+            {
+                Messages = new List<Message> { new Message<CreateLobbyCommand>(Command()), inner }
+            });
+
+            var read = Assert.IsType<Result<MessageBatch>>(Read(Write(batch)));
+            Assert.Equal(2, read.Body.Messages.Count);
+            Assert.Equal("show-7", Assert.IsType<Message<CreateLobbyCommand>>(read.Body.Messages[0]).Body.ShowId);
+            var second = Assert.IsType<Result<SeasonProgressDto>>(read.Body.Messages[1]);
+            Assert.Equal("s9", second.Body.SeasonId);
+            Assert.Equal(inner.GetRequestId(), second.GetRequestId());
+        }
     }
 }
