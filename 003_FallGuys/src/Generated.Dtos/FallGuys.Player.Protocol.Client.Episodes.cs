@@ -157,4 +157,28 @@ namespace FallGuys.Player.Protocol.Client.Episodes
         [ProtoMember(3)]
         public string RewardContentId { get; set; }
     }
+
+    /// <summary>No serializer or caller names its fields; whatever arrives is kept as extension data.</summary>
+    [ProtoContract]
+    public partial class BadgeGainDto : ProtoBuf.IExtensible
+    {
+        private ProtoBuf.IExtension extensionObject;
+
+        ProtoBuf.IExtension ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
+        {
+            return ProtoBuf.Extensible.GetExtensionObject(ref this.extensionObject, createIfMissing);
+        }
+    }
+
+    /// <summary>No serializer or caller names its fields; whatever arrives is kept as extension data.</summary>
+    [ProtoContract]
+    public partial class NewBadgeDto : ProtoBuf.IExtensible
+    {
+        private ProtoBuf.IExtension extensionObject;
+
+        ProtoBuf.IExtension ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
+        {
+            return ProtoBuf.Extensible.GetExtensionObject(ref this.extensionObject, createIfMissing);
+        }
+    }
 }

@@ -1,5 +1,3 @@
-namespace FallGuys.GeneratedProtocol
-{
     using global::FallGuys.Lobby.Protocol.Client.CreateLobby.Modes.Preview;
     using global::FallGuys.Lobby.Protocol.Client.CreateLobby.Modes.Debug;
     using global::FallGuys.Lobby.Protocol.Client.CloseLobby;
@@ -29,12 +27,12 @@ namespace FallGuys.GeneratedProtocol
                         // still created first, so a message made only of unknown fields is not
                         // null.
                         if (instance == null)
-                            instance = (Message<PreviewLobbyConfigDto>)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(Message<PreviewLobbyConfigDto>)), source);
+                            ProtoReader.NoteObject(instance = (Message<PreviewLobbyConfigDto>)BclHelpers.GetUninitializedObject(typeof(Message<PreviewLobbyConfigDto>)), source);
                         source.SkipField();
                         break;
                     case 1:
                         if (instance == null)
-                            instance = (Message<PreviewLobbyConfigDto>)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(Message<PreviewLobbyConfigDto>)), source);
+                            ProtoReader.NoteObject(instance = (Message<PreviewLobbyConfigDto>)BclHelpers.GetUninitializedObject(typeof(Message<PreviewLobbyConfigDto>)), source);
                         {
                             var obj = instance.Body;
                             // StartSubItem limits the nested Read to the length-prefixed body, so
@@ -54,7 +52,7 @@ namespace FallGuys.GeneratedProtocol
             // An empty input still yields an instance: no field headers means the loop never runs,
             // so a bare object is created here. It is registered with NoteObject like every other
             // creation path.
-            return instance ?? (Message<PreviewLobbyConfigDto>)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(Message<PreviewLobbyConfigDto>)), source);
+            if (instance == null) ProtoReader.NoteObject(instance = (Message<PreviewLobbyConfigDto>)BclHelpers.GetUninitializedObject(typeof(Message<PreviewLobbyConfigDto>)), source); return instance;
         }
         private static void Write(DebugLobbyConfigDto instance, ProtoWriter dest)
         {
@@ -121,12 +119,12 @@ namespace FallGuys.GeneratedProtocol
                 {
                     default:
                         if (instance == null)
-                            instance = (DebugLobbyConfigDto)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(DebugLobbyConfigDto)), source);
+                            ProtoReader.NoteObject(instance = (DebugLobbyConfigDto)BclHelpers.GetUninitializedObject(typeof(DebugLobbyConfigDto)), source);
                         source.SkipField();
                         break;
                     case 1:
                         if (instance == null)
-                            instance = (DebugLobbyConfigDto)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(DebugLobbyConfigDto)), source);
+                            ProtoReader.NoteObject(instance = (DebugLobbyConfigDto)BclHelpers.GetUninitializedObject(typeof(DebugLobbyConfigDto)), source);
                         // The value is read as a plain Int32 and assigned to the nullable
                         // property, so any field present gives a non-null count. Only a missing
                         // field leaves it null.
@@ -134,17 +132,17 @@ namespace FallGuys.GeneratedProtocol
                         break;
                     case 2:
                         if (instance == null)
-                            instance = (DebugLobbyConfigDto)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(DebugLobbyConfigDto)), source);
+                            ProtoReader.NoteObject(instance = (DebugLobbyConfigDto)BclHelpers.GetUninitializedObject(typeof(DebugLobbyConfigDto)), source);
                         instance.MaxPlayerCount = source.ReadInt32();
                         break;
                     case 3:
                         if (instance == null)
-                            instance = (DebugLobbyConfigDto)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(DebugLobbyConfigDto)), source);
+                            ProtoReader.NoteObject(instance = (DebugLobbyConfigDto)BclHelpers.GetUninitializedObject(typeof(DebugLobbyConfigDto)), source);
                         instance.BotCount = source.ReadInt32();
                         break;
                     case 4:
                         if (instance == null)
-                            instance = (DebugLobbyConfigDto)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(DebugLobbyConfigDto)), source);
+                            ProtoReader.NoteObject(instance = (DebugLobbyConfigDto)BclHelpers.GetUninitializedObject(typeof(DebugLobbyConfigDto)), source);
                         {
                             var val = source.ReadString();
                             if (val != null)
@@ -152,7 +150,7 @@ namespace FallGuys.GeneratedProtocol
                         }
                         break;
                 }
-            return instance ?? (DebugLobbyConfigDto)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(DebugLobbyConfigDto)), source);
+            if (instance == null) ProtoReader.NoteObject(instance = (DebugLobbyConfigDto)BclHelpers.GetUninitializedObject(typeof(DebugLobbyConfigDto)), source); return instance;
         }
         /// <summary>
         /// The envelope carries its body as field 1, wire type String, which means length-prefixed.
@@ -183,12 +181,12 @@ namespace FallGuys.GeneratedProtocol
                 {
                     default:
                         if (instance == null)
-                            instance = (Message<DebugLobbyConfigDto>)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(Message<DebugLobbyConfigDto>)), source);
+                            ProtoReader.NoteObject(instance = (Message<DebugLobbyConfigDto>)BclHelpers.GetUninitializedObject(typeof(Message<DebugLobbyConfigDto>)), source);
                         source.SkipField();
                         break;
                     case 1:
                         if (instance == null)
-                            instance = (Message<DebugLobbyConfigDto>)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(Message<DebugLobbyConfigDto>)), source);
+                            ProtoReader.NoteObject(instance = (Message<DebugLobbyConfigDto>)BclHelpers.GetUninitializedObject(typeof(Message<DebugLobbyConfigDto>)), source);
                         {
                             var obj = instance.Body;
                             var token = ProtoReader.StartSubItem(source);
@@ -201,7 +199,7 @@ namespace FallGuys.GeneratedProtocol
                         }
                         break;
                 }
-            return instance ?? (Message<DebugLobbyConfigDto>)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(Message<DebugLobbyConfigDto>)), source);
+            if (instance == null) ProtoReader.NoteObject(instance = (Message<DebugLobbyConfigDto>)BclHelpers.GetUninitializedObject(typeof(Message<DebugLobbyConfigDto>)), source); return instance;
         }
         /// <summary>
         /// LobbyId is the only field. A null id produces an empty message, which reads back as a
@@ -229,12 +227,12 @@ namespace FallGuys.GeneratedProtocol
                 {
                     default:
                         if (instance == null)
-                            instance = (CloseLobbyCommand)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(CloseLobbyCommand)), source);
+                            ProtoReader.NoteObject(instance = (CloseLobbyCommand)BclHelpers.GetUninitializedObject(typeof(CloseLobbyCommand)), source);
                         source.SkipField();
                         break;
                     case 1:
                         if (instance == null)
-                            instance = (CloseLobbyCommand)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(CloseLobbyCommand)), source);
+                            ProtoReader.NoteObject(instance = (CloseLobbyCommand)BclHelpers.GetUninitializedObject(typeof(CloseLobbyCommand)), source);
                         {
                             var val = source.ReadString();
                             if (val != null)
@@ -242,7 +240,7 @@ namespace FallGuys.GeneratedProtocol
                         }
                         break;
                 }
-            return instance ?? (CloseLobbyCommand)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(CloseLobbyCommand)), source);
+            if (instance == null) ProtoReader.NoteObject(instance = (CloseLobbyCommand)BclHelpers.GetUninitializedObject(typeof(CloseLobbyCommand)), source); return instance;
         }
         private static void Write(Message<CloseLobbyCommand> instance, ProtoWriter dest)
         {
@@ -266,12 +264,12 @@ namespace FallGuys.GeneratedProtocol
                 {
                     default:
                         if (instance == null)
-                            instance = (Message<CloseLobbyCommand>)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(Message<CloseLobbyCommand>)), source);
+                            ProtoReader.NoteObject(instance = (Message<CloseLobbyCommand>)BclHelpers.GetUninitializedObject(typeof(Message<CloseLobbyCommand>)), source);
                         source.SkipField();
                         break;
                     case 1:
                         if (instance == null)
-                            instance = (Message<CloseLobbyCommand>)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(Message<CloseLobbyCommand>)), source);
+                            ProtoReader.NoteObject(instance = (Message<CloseLobbyCommand>)BclHelpers.GetUninitializedObject(typeof(Message<CloseLobbyCommand>)), source);
                         {
                             var obj = instance.Body;
                             var token = ProtoReader.StartSubItem(source);
@@ -282,7 +280,7 @@ namespace FallGuys.GeneratedProtocol
                         }
                         break;
                 }
-            return instance ?? (Message<CloseLobbyCommand>)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(Message<CloseLobbyCommand>)), source);
+            if (instance == null) ProtoReader.NoteObject(instance = (Message<CloseLobbyCommand>)BclHelpers.GetUninitializedObject(typeof(Message<CloseLobbyCommand>)), source); return instance;
         }
         /// <summary>
         /// This has the same layout as CloseLobbyCommand: LobbyId in field 1. The two differ only
@@ -310,12 +308,12 @@ namespace FallGuys.GeneratedProtocol
                 {
                     default:
                         if (instance == null)
-                            instance = (ClearLobbyCommand)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(ClearLobbyCommand)), source);
+                            ProtoReader.NoteObject(instance = (ClearLobbyCommand)BclHelpers.GetUninitializedObject(typeof(ClearLobbyCommand)), source);
                         source.SkipField();
                         break;
                     case 1:
                         if (instance == null)
-                            instance = (ClearLobbyCommand)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(ClearLobbyCommand)), source);
+                            ProtoReader.NoteObject(instance = (ClearLobbyCommand)BclHelpers.GetUninitializedObject(typeof(ClearLobbyCommand)), source);
                         {
                             var val = source.ReadString();
                             if (val != null)
@@ -323,7 +321,7 @@ namespace FallGuys.GeneratedProtocol
                         }
                         break;
                 }
-            return instance ?? (ClearLobbyCommand)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(ClearLobbyCommand)), source);
+            if (instance == null) ProtoReader.NoteObject(instance = (ClearLobbyCommand)BclHelpers.GetUninitializedObject(typeof(ClearLobbyCommand)), source); return instance;
         }
         private static void Write(Message<ClearLobbyCommand> instance, ProtoWriter dest)
         {
@@ -347,12 +345,12 @@ namespace FallGuys.GeneratedProtocol
                 {
                     default:
                         if (instance == null)
-                            instance = (Message<ClearLobbyCommand>)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(Message<ClearLobbyCommand>)), source);
+                            ProtoReader.NoteObject(instance = (Message<ClearLobbyCommand>)BclHelpers.GetUninitializedObject(typeof(Message<ClearLobbyCommand>)), source);
                         source.SkipField();
                         break;
                     case 1:
                         if (instance == null)
-                            instance = (Message<ClearLobbyCommand>)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(Message<ClearLobbyCommand>)), source);
+                            ProtoReader.NoteObject(instance = (Message<ClearLobbyCommand>)BclHelpers.GetUninitializedObject(typeof(Message<ClearLobbyCommand>)), source);
                         {
                             var obj = instance.Body;
                             var token = ProtoReader.StartSubItem(source);
@@ -363,7 +361,7 @@ namespace FallGuys.GeneratedProtocol
                         }
                         break;
                 }
-            return instance ?? (Message<ClearLobbyCommand>)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(Message<ClearLobbyCommand>)), source);
+            if (instance == null) ProtoReader.NoteObject(instance = (Message<ClearLobbyCommand>)BclHelpers.GetUninitializedObject(typeof(Message<ClearLobbyCommand>)), source); return instance;
         }
         private static void Write(ChangeMemberStatusCommand instance, ProtoWriter dest)
         {
@@ -398,12 +396,12 @@ namespace FallGuys.GeneratedProtocol
                 {
                     default:
                         if (instance == null)
-                            instance = (ChangeMemberStatusCommand)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(ChangeMemberStatusCommand)), source);
+                            ProtoReader.NoteObject(instance = (ChangeMemberStatusCommand)BclHelpers.GetUninitializedObject(typeof(ChangeMemberStatusCommand)), source);
                         source.SkipField();
                         break;
                     case 1:
                         if (instance == null)
-                            instance = (ChangeMemberStatusCommand)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(ChangeMemberStatusCommand)), source);
+                            ProtoReader.NoteObject(instance = (ChangeMemberStatusCommand)BclHelpers.GetUninitializedObject(typeof(ChangeMemberStatusCommand)), source);
                         {
                             var val = source.ReadString();
                             if (val != null)
@@ -412,13 +410,13 @@ namespace FallGuys.GeneratedProtocol
                         break;
                     case 2:
                         if (instance == null)
-                            instance = (ChangeMemberStatusCommand)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(ChangeMemberStatusCommand)), source);
+                            ProtoReader.NoteObject(instance = (ChangeMemberStatusCommand)BclHelpers.GetUninitializedObject(typeof(ChangeMemberStatusCommand)), source);
                         // The int is cast back to LobbyMemberStatus without a range check, so a
                         // number with no named member is stored as-is.
                         instance.NewStatus = (global::FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberStatus)source.ReadInt32();
                         break;
                 }
-            return instance ?? (ChangeMemberStatusCommand)ProtoReader.NoteObject(BclHelpers.GetUninitializedObject(typeof(ChangeMemberStatusCommand)), source);
+            if (instance == null) ProtoReader.NoteObject(instance = (ChangeMemberStatusCommand)BclHelpers.GetUninitializedObject(typeof(ChangeMemberStatusCommand)), source); return instance;
         }
         private static void Write(Message<ChangeMemberStatusCommand> instance, ProtoWriter dest)
         {
@@ -436,4 +434,3 @@ namespace FallGuys.GeneratedProtocol
     }
 
 #pragma warning restore CS0612, CS1591, CS3021
-}
