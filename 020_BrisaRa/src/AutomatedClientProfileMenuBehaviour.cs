@@ -16,7 +16,6 @@ using MIVAREX.Utility;
 using Levels;
 using Levels.ScoreZone;
 
-using EvsaRa.Utility;
 using EvsaRa.Cameras;
 
 using FG.Common;

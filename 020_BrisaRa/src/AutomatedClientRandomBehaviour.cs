@@ -12,7 +12,6 @@ using Levels.Mechanics;
 
 using MIVAREX.Utility;
 
-using EvsaRa.Utility;
 /// <summary>
 /// Moves in a random direction and does a random jump, dive or grab toggle every few match ticks.
 /// </summary>

@@ -10,7 +10,6 @@ using FG.Common.Input;
 
 using MIVAREX.Utility;
 
-using EvsaRa.Utility;
 
 public class AutomatedClientRepeatedActionBehaviour : IAutomatedClientBehaviour
 {

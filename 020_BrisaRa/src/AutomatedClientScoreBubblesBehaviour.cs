@@ -10,7 +10,6 @@ using Levels.ScoreZone;
 
 using MIVAREX.Utility;
 
-using EvsaRa.Utility;
 
 using UnityEngine;
 

@@ -20,7 +20,6 @@ using BrisaRa.MainMenu;
 using BrisaRa.Profiles;
 using BrisaRa.Cosmetic;
 
-using EvsaRa.Utility;
 
 
 public class AutomatedClientStoreBehaviour : IAutomatedClientBehaviour

@@ -12,7 +12,6 @@ using FG.Common.Input;
 
 using MIVAREX.Utility;
 
-using EvsaRa.Utility;
 
 public class AutomatedClientTeleportBehaviour : IAutomatedClientBehaviour
 {

@@ -4,7 +4,6 @@ using BrisaRa.CatapultServices;
 using BrisaRa.Race;
 using EvsaRa.ExceptionHandling;
 using EvsaRa.MIVAREXErrorHandling.Coordinators;
-using EvsaRa.Utility.RewiredManager;
 
 public static class BacktraceClientSetup
 {

@@ -4,7 +4,6 @@ using MIVAREX.Utility;
 using Rewired;
 using System;
 using System.IO;
-using EvsaRa.Utility.RewiredManager;
 using UnityEngine;
 
 public class CaptureToolsInputHandler : MonoBehaviour

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-using EvsaRa.Utility;
 
 [CreateAssetMenu(fileName = "Fake Client Build Settings", menuName = "Automation/Fake Client Build Settings")]
 public class FakeClientBuildSettings : ScriptableObject

@@ -3,7 +3,6 @@ using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-using EvsaRa.Utility;
 
 using FG.Common;
 using FG.Common.MatchDetails;

@@ -2,7 +2,6 @@ using Events;
 using BrisaRa;
 using MIVAREX.Utility;
 using Rewired;
-using EvsaRa.Utility.RewiredManager;
 using UnityEngine;
 
 public class GreenScreenCaptureToolsRewiredInput : MonoBehaviour

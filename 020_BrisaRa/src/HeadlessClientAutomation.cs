@@ -9,7 +9,6 @@ using Rennelor.Automation.Utility.ClientLogging;
 using Rewired;
 using FG.Common;
 using MIVAREX.Utility;
-using EvsaRa.Utility.RewiredManager;
 using CommonShowSelection = FG.Common.ShowSelection;
 using ClientShowSelection = BrisaRa.ShowSelection;
 using EvsaRa.Input;

@@ -2,7 +2,6 @@ using Cinemachine;
 using BrisaRa;
 using MIVAREX.Utility;
 using Rewired;
-using EvsaRa.Utility.RewiredManager;
 using UnityEngine;
 
 public class MainMenuCaptureToolsRewiredInput : MonoBehaviour

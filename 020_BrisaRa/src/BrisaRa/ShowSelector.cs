@@ -5,7 +5,6 @@ using FG.Common;
 using System;
 using System.Collections.Generic;
 using FG.Common.CMS;
-using EvsaRa.Utilities;
 
 namespace BrisaRa
 {

@@ -10,7 +10,6 @@ using UnityEngine;
 using FG.Common;
 using BrisaRa.UI;
 using static SROptions;
-using EvsaRa.Utilities;
 using FG.Common.CMS;
 using FG.Common.ShowSchedule;
 

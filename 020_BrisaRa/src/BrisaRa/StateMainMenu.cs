@@ -17,7 +17,6 @@ using FG.Common;
 using FG.Common.CMS;
 using FallGuys.Common.ServerConfig;
 using FG.Common.Config;
-using FallGuys.Scheduling.Protocol.Client;
 using Rennelor.Logging;
 using Catapult.Network.Gateway;
 using Catapult.Network.Time;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using FallGuys.Match.Protocol.Client.Messages;
-using FallGuys.Scheduling.Resolution.Protocol.Client;
 using FG.Common;
 using FG.Common.CMS;
 using FG.Common.Loadables;
@@ -14,7 +13,6 @@ using System.Collections.Generic;
 using Cinemachine;
 using DG.Tweening;
 using FallGuys.Match.Protocol.Client.Messages;
-using FallGuys.Scheduling.Resolution.Protocol.Client;
 using FG.Common;
 using FG.Common.Character;
 using FG.Common.CMS;

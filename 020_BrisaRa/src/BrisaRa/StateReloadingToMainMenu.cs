@@ -1,6 +1,5 @@
 using System.Runtime.CompilerServices;
 using FallGuys.Match.Protocol.Client.Messages;
-using FallGuys.Scheduling.Resolution.Protocol.Client.Messages;
 using FG.Common;
 using FG.Common.CMS;
 using FG.Common.Loadables;

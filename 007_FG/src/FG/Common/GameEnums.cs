@@ -78,7 +78,11 @@ namespace FG.Common
         /// <summary>
         /// Last member, so any new reason goes after this one.
         /// </summary>
-        TimeOutWaitingForLevelDetails 
+        TimeOutWaitingForLevelDetails,
+        Client_Exited,
+        Client_ExitedGame,
+        Client_NetworkFailed,
+        Client_SelfDestructTimerElapsed
     }
 
     /// <summary>

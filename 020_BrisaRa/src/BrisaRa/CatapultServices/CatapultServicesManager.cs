@@ -40,8 +40,8 @@ namespace BrisaRa.CatapultServices
     using FG.Benchmarking.MainMenuLoad;
     using ParsingUtils_Runtime;
     using PlayEveryWare.EpicOnlineServices;
-    using FG.Benchmarking.MainMenuLoad.Login;
-    using FG.Benchmarking.MainMenuLoad.Login.Convenience;
+    using static FG.Benchmarking.MainMenuLoad.Login;
+    using static FG.Benchmarking.MainMenuLoad.Login.Convenience;
     using FG.Common.CatapultAnalyticsService.Config;
 
     /// <summary>

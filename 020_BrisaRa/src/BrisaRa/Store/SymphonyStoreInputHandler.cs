@@ -6,7 +6,6 @@ using FallGuys.Store.Protocol.Client.Dtos.Roadrunner;
 using FallGuys.Store.Protocol.Client.Dtos.Symphony;
 using BrisaRa.CatapultServices;
 using Rennelor.Logging;
-using EvsaRa.Utility.Utils;
 using UniRx;
 using UnityEngine;
 using UnityEngine.EventSystems;

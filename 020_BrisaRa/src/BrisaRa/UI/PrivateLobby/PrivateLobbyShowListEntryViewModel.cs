@@ -1,5 +1,4 @@
 using Events;
-using FallGuys.Scheduling.Config.Dto;
 using Rennelor.Tools.MVVM;
 using System;
 using UnityEngine;
