@@ -8,7 +8,7 @@ namespace UnityEngine
         private Bounds? m_Bounds;
         public Bounds bounds
         {
-            get => m_Bounds ?? new Bounds(transform != null ? transform.position : Vector3.zero, Vector3.zero);
+            get => m_Bounds ?? ShapeBounds ?? new Bounds(transform != null ? transform.position : Vector3.zero, Vector3.zero);
             set => m_Bounds = value;
         }
     }

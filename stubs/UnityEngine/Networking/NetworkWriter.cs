@@ -21,7 +21,7 @@ namespace UnityEngine.Networking
 
     public partial class NetworkReader
     {
-        private readonly BinaryReader m_Reader;
+        private BinaryReader m_Reader;
 
         public NetworkReader(byte[] buffer) { m_Reader = new BinaryReader(new MemoryStream(buffer)); }
 

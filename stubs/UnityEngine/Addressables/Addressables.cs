@@ -1,0 +1,93 @@
+// Stand-in for the addressables system: no content catalog ships, so every asset key is unknown and its load fails
+// with InvalidKeyException, as in the engine; location lookups find nothing. Scenes load through the SceneManager
+// stand-in (an empty scene of that name), so the game's scene flow goes on.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine.ResourceManagement.AsyncOperations;
+using UnityEngine.ResourceManagement.ResourceLocations;
+using UnityEngine.ResourceManagement.ResourceProviders;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine.AddressableAssets
+{
+    public class InvalidKeyException : Exception
+    {
+        public object Key { get; }
+        public Type Type { get; }
+        public InvalidKeyException(object key) : this(key, typeof(object)) { }
+        public InvalidKeyException(object key, Type type) : base($"No Location found for Key={key}, Type={type}") { Key = key; Type = type; }
+    }
+
+    public static partial class Addressables
+    {
+        public enum MergeMode { None = 0, UseFirst = 0, Union = 1, Intersection = 2 }
+
+        private static AsyncOperationHandle<T> Failed<T>(object key, string name)
+        {
+            var op = new AsyncOp { DebugName = name };
+            op.Finish(AsyncOperationStatus.Failed, null, new InvalidKeyException(key, typeof(T)));
+            return new AsyncOperationHandle<T>(op);
+        }
+
+        private static AsyncOperationHandle<T> Succeeded<T>(T result, string name)
+        {
+            var op = new AsyncOp { DebugName = name };
+            op.Finish(AsyncOperationStatus.Succeeded, result, null);
+            return new AsyncOperationHandle<T>(op);
+        }
+
+        public static AsyncOperationHandle<IResourceLocator> InitializeAsync() => Succeeded<IResourceLocator>(null, "InitializationOperation");
+
+        public static AsyncOperationHandle<TObject> LoadAssetAsync<TObject>(object key) => Failed<TObject>(RuntimeKeyOf(key), "LoadAssetAsync");
+        public static AsyncOperationHandle<IList<TObject>> LoadAssetsAsync<TObject>(object key, Action<TObject> callback) => Failed<IList<TObject>>(RuntimeKeyOf(key), "LoadAssetsAsync");
+        public static AsyncOperationHandle<IList<TObject>> LoadAssetsAsync<TObject>(object key, Action<TObject> callback, bool releaseDependenciesOnFailure) => LoadAssetsAsync(key, callback);
+        public static AsyncOperationHandle<IList<TObject>> LoadAssetsAsync<TObject>(IEnumerable keys, Action<TObject> callback, MergeMode mode) => Failed<IList<TObject>>(keys, "LoadAssetsAsync");
+        public static AsyncOperationHandle<IList<TObject>> LoadAssetsAsync<TObject>(IEnumerable keys, Action<TObject> callback, MergeMode mode, bool releaseDependenciesOnFailure) => LoadAssetsAsync(keys, callback, mode);
+        public static AsyncOperationHandle<IList<IResourceLocation>> LoadResourceLocationsAsync(object key, Type type = null)
+            => Succeeded<IList<IResourceLocation>>(new List<IResourceLocation>(), "LoadResourceLocationsAsync");
+        public static AsyncOperationHandle<GameObject> InstantiateAsync(object key, Transform parent = null, bool instantiateInWorldSpace = false, bool trackHandle = true)
+            => Failed<GameObject>(RuntimeKeyOf(key), "InstantiateAsync");
+        public static AsyncOperationHandle<GameObject> InstantiateAsync(object key, Vector3 position, Quaternion rotation, Transform parent = null, bool trackHandle = true)
+            => Failed<GameObject>(RuntimeKeyOf(key), "InstantiateAsync");
+
+        public static AsyncOperationHandle<SceneInstance> LoadSceneAsync(object key, LoadSceneMode loadMode = LoadSceneMode.Single, bool activateOnLoad = true, int priority = 100)
+        {
+            string name = RuntimeKeyOf(key)?.ToString();
+            AsyncOperation load = SceneManager.LoadSceneAsync(name, loadMode);
+            load.priority = priority;
+            load.allowSceneActivation = activateOnLoad;
+            var op = new AsyncOp { DebugName = "Scene " + name };
+            var instance = new SceneInstance { m_Name = name, m_Operation = load };
+            if (activateOnLoad) load.completed += _ => op.Finish(AsyncOperationStatus.Succeeded, instance, null);
+            else op.Finish(AsyncOperationStatus.Succeeded, instance, null);
+            return new AsyncOperationHandle<SceneInstance>(op);
+        }
+        public static AsyncOperationHandle<SceneInstance> UnloadSceneAsync(SceneInstance scene, bool autoReleaseHandle = true)
+        {
+            AsyncOperation unload = SceneManager.UnloadSceneAsync(scene.Scene);
+            var op = new AsyncOp { DebugName = "UnloadScene" };
+            unload.completed += _ => op.Finish(AsyncOperationStatus.Succeeded, scene, null);
+            return new AsyncOperationHandle<SceneInstance>(op);
+        }
+
+        public static void Release<TObject>(TObject obj) { }
+        public static void Release(AsyncOperationHandle handle) { if (handle.m_Op != null) handle.m_Op.Released = true; }
+        public static void Release<TObject>(AsyncOperationHandle<TObject> handle) => Release((AsyncOperationHandle)handle);
+        public static bool ReleaseInstance(GameObject instance) => false;
+        public static bool ReleaseInstance(AsyncOperationHandle handle) { Release(handle); return true; }
+
+        private static object RuntimeKeyOf(object key) => key is IKeyEvaluator k ? k.RuntimeKey : key;
+    }
+
+    public interface IKeyEvaluator
+    {
+        object RuntimeKey { get; }
+        bool RuntimeKeyIsValid();
+    }
+
+    public interface IResourceLocator
+    {
+        string LocatorId { get; }
+    }
+}
