@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Catapult.Analytics;
-using FG.Common.CatapultAnalyticsService;
+using static FG.Common.CatapultAnalyticsService;
 using MIVAREX.Utility;
 
 // Build Context Event

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Catapult.Analytics;
-using FG.Common.CatapultAnalyticsService;
+using static FG.Common.CatapultAnalyticsService;
 
 // Build Context Event
 public struct LevelEditorAnalyticDeleteLevel : IEvent, IAnalyticsEvent

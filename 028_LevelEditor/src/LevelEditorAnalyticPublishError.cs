@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Catapult.Analytics;
 using FG.Common;
-using FG.Common.CatapultAnalyticsService;
+using static FG.Common.CatapultAnalyticsService;
 
 // Build Context Event
 public struct LevelEditorAnalyticPublishError : IEvent, IAnalyticsEvent

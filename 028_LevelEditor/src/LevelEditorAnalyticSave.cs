@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Catapult.CommonSdkClientWrapper.Service;
 using FG.Common;
-using FG.Common.CatapultAnalyticsService;
+using static FG.Common.CatapultAnalyticsService;
 using Albenia.Framework;
 
 /// <summary>

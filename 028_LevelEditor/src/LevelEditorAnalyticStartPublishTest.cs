@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Catapult.CommonSdkClientWrapper.Service;
-using FG.Common.CatapultAnalyticsService;
+using static FG.Common.CatapultAnalyticsService;
 
 public struct LevelEditorAnalyticStartPublishTest : IEvent
 {

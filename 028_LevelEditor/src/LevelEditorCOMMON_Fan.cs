@@ -6,7 +6,7 @@ using Albenia.Framework;
 using Levels.Obstacles;
 using RewiredConsts;
 using FG.Common.Character;
-using FG.Common.CarryObject;
+using static FG.Common.CarryObject;
 using Events;
 using UnityEngine.Serialization;
 using FallGuyRollingBallStateChanged = FG.Common.Character.MotorFunctionRollingBallStateBase.FallGuyRollingBallStateChanged;

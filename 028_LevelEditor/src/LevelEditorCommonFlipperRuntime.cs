@@ -9,7 +9,7 @@ using FallGuy.Utilities;
 using FG.Common.Fraggle;
 using FG.Common.LODs;
 using FG.Common.Network;
-using Levels.Obstacles.COMMON_Flipper;
+using static Levels.Obstacles.COMMON_Flipper;
 
 /// <summary>
 /// Flipper obstacle that tilts by _flipAngle toward one of four directions, runs RETURNED -&gt;

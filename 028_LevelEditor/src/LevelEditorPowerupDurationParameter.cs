@@ -1,5 +1,5 @@
 using FG.Common;
-using ScriptableObjects.PlaceableObjectData;
+using static ScriptableObjects.PlaceableObjectData;
 using UnityEngine;
 
 /// <summary>

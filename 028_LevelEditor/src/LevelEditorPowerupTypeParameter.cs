@@ -3,7 +3,7 @@ using FG.Common;
 using FG.Common.LevelEditor.Serialization;
 using FG.Common.Character;
 using MIVAREX.Utility;
-using ScriptableObjects.PlaceableObjectData;
+using static ScriptableObjects.PlaceableObjectData;
 using System;
 using UnityEngine;
 using Albenia.Framework;

@@ -1,6 +1,6 @@
 using FG.Common;
 using FG.Common.CharacterEmail;
-using ScriptableObjects.PlaceableObjectData;
+using static ScriptableObjects.PlaceableObjectData;
 using UnityEngine;
 
 [DisallowMultipleComponent]

@@ -1,6 +1,6 @@
 using FG.Common;
 using LevelOptionsDataParsers;
-using LevelOptionsDataParsers.LevelEditorOptionsDataParserGatherer;
+using static LevelOptionsDataParsers.LevelEditorOptionsDataParserGatherer;
 using Albenia.Framework;
 using UnityEngine;
 

@@ -1,6 +1,6 @@
 using FG.Common;
 using LevelOptionsDataParsers;
-using LevelOptionsDataParsers.LevelEditorOptionsDataParserGatherer;
+using static LevelOptionsDataParsers.LevelEditorOptionsDataParserGatherer;
 using Rennelor.Tools.Utils;
 using UnityEngine;
 using UnityEngine.EventSystems;

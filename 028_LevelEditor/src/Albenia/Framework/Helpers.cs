@@ -11,19 +11,19 @@ public static class Helpers {
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     [ContractAnnotation("o:null=>true")]
-    public static bool IsNull(Object o) => ReferenceEquals(o, null) || !o;
+    public static bool IsNull(this Object o) => ReferenceEquals(o, null) || !o;
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     [ContractAnnotation("o:null=>false")]
-    public static bool IsNotNull(Object o) => !ReferenceEquals(o, null) && o;
+    public static bool IsNotNull(this Object o) => !ReferenceEquals(o, null) && o;
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     [ContractAnnotation("o:null=>true")]
-    public static bool IsNull(object o) => o == null;
+    public static bool IsNull(this object o) => o == null;
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     [ContractAnnotation("o:null=>false")]
-    public static bool IsNotNull(object o) => o != null;
+    public static bool IsNotNull(this object o) => o != null;
 
     public static void Swap<T>(ref T a, ref T b) {
         var temp = a;

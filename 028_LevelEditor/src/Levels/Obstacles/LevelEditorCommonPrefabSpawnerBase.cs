@@ -5,7 +5,7 @@ using UnityEngine.Serialization;
 using Albenia.Framework;
 using DG.Tweening;
 using FG.Common;
-using FG.Common.CommonEvents;
+using static FG.Common.CommonEvents;
 using FG.Common.Fraggle;
 using FG.Common.LevelEditor.Serialization;
 using MIVAREX.Utility;

@@ -1,7 +1,5 @@
 using System;
-using Albenia.LevelEditor.GameFramework;
 using Newtonsoft.Json;
-using TMPro;
 using UnityEngine;
 
 namespace FG.Common.LevelEditor.Serialization

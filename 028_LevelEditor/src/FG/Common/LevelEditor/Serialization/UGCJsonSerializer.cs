@@ -1,5 +1,5 @@
 using Exceptions = FG.Common.LevelEditor.Serialization.Exceptions;
-using LevelIO;
+using static LevelIO;
 using MIVAREX.Utility;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

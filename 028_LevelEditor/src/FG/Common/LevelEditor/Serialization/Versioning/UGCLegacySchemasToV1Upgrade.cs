@@ -1,7 +1,7 @@
 using Exceptions = FG.Common.LevelEditor.Serialization.Exceptions;
 using System.Collections.Generic;
 using System.Linq;
-using LevelIO;
+using static LevelIO;
 using MIVAREX.Utility;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
