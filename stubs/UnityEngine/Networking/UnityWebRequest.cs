@@ -51,7 +51,8 @@ namespace UnityEngine.Networking
             using var cts = timeout > 0 ? new CancellationTokenSource(TimeSpan.FromSeconds(timeout)) : new CancellationTokenSource();
             try
             {
-                using var message = new HttpRequestMessage(new HttpMethod(method), url);
+                // As the engine does, a URL without a scheme is taken as http.
+                using var message = new HttpRequestMessage(new HttpMethod(method), url.Contains("://") ? url : "http://" + url);
                 if (uploadHandler?.data != null) message.Content = new ByteArrayContent(uploadHandler.data);
                 foreach (var header in _requestHeaders)
                 {
