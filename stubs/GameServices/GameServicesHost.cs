@@ -37,6 +37,7 @@ namespace GameServices
         private sealed class Client
         {
             public WebSocket Socket;
+            public HttpListenerResponse Response;
             public Session Session;
             public readonly SemaphoreSlim SendLock = new SemaphoreSlim(1, 1);
         }
@@ -149,7 +150,11 @@ namespace GameServices
         {
             Client[] clients;
             lock (_lock) clients = _clients.ToArray();
-            foreach (Client client in clients) client.Socket.Abort();
+            foreach (Client client in clients)
+            {
+                client.Socket.Abort();
+                client.Response.Abort(); // closes the TCP connection under the socket
+            }
         }
 
         public void Dispose()
@@ -257,7 +262,7 @@ namespace GameServices
                 return;
             }
             HttpListenerWebSocketContext ws = await context.AcceptWebSocketAsync(null);
-            var client = new Client { Socket = ws.WebSocket };
+            var client = new Client { Socket = ws.WebSocket, Response = context.Response };
             lock (_lock) _clients.Add(client);
             try
             {
