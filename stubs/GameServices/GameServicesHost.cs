@@ -287,6 +287,13 @@ namespace GameServices
             catch (Exception e) when (e is WebSocketException || e is ObjectDisposedException || e is OperationCanceledException)
             {
             }
+            catch (Exception e)
+            {
+                // The connection is a WebSocket now: a fault ends it, no HTTP reply goes out.
+                Log("gateway connection failed: " + e);
+                client.Socket.Abort();
+                client.Response.Abort();
+            }
             finally
             {
                 lock (_lock)

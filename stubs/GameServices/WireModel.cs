@@ -1,6 +1,7 @@
-// Stand-in: the protobuf layout the game services stand-in and its clients share while the
-// project's generated serializer (ClientGeneratedProtoSerializer) is not built; a protobuf-net
-// RuntimeTypeModel over the protocol's own message, header and body types.
+// Stand-in: the protobuf layout the game services stand-in and its clients share, a protobuf-net
+// RuntimeTypeModel over the protocol's own message, header and body types. The project's generated
+// serializer (ClientGeneratedProtoSerializer) writes no message headers, so replies can't be paired
+// with their requests through it yet.
 using System;
 using Catapult.Protocol;
 using Catapult.Protocol.Headers;

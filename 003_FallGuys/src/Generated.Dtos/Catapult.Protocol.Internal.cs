@@ -13,7 +13,7 @@ namespace Catapult.Protocol.Internal
     }
 
     [ProtoContract]
-    public class Heartbeat
+    public class Heartbeat : Message
     {
     }
 }

@@ -16,7 +16,7 @@ namespace FallGuys.Store.Protocol.Client.Dtos
     }
 
     [ProtoContract]
-    public class IapPaymentDto
+    public class IapPaymentDto : PaymentDto
     {
     }
 
@@ -26,7 +26,7 @@ namespace FallGuys.Store.Protocol.Client.Dtos
     }
 
     [ProtoContract]
-    public class ItemPaymentDto
+    public class ItemPaymentDto : PaymentDto
     {
     }
 
@@ -36,7 +36,7 @@ namespace FallGuys.Store.Protocol.Client.Dtos
     }
 
     [ProtoContract]
-    public class NoPaymentDto
+    public class NoPaymentDto : PaymentDto
     {
     }
 
@@ -77,16 +77,52 @@ namespace FallGuys.Store.Protocol.Client.Dtos
     [ProtoContract]
     public class ReceiptRecordDto
     {
+        [ProtoMember(1)]
+        public string Id { get; set; }
+
+        [ProtoMember(2)]
+        public string UserId { get; set; }
+
+        [ProtoMember(3)]
+        public DateTime TimeStamp { get; set; }
+
+        [ProtoMember(4)]
+        public byte[] ReceiptData { get; set; }
+
+        [ProtoMember(5)]
+        public bool IsRefunded { get; set; }
     }
 
     [ProtoContract]
     public class ReceiptsDto
     {
+        [ProtoMember(1)]
+        public List<ReceiptRecordDto> Receipts { get; set; }
     }
 
     [ProtoContract]
     public class StoreBundleDto
     {
+        [ProtoMember(1)]
+        public string Id { get; set; }
+
+        [ProtoMember(2)]
+        public List<PaymentDto> PaymentOptions { get; set; }
+
+        [ProtoMember(3)]
+        public StoreBundleRewardDto Reward { get; set; }
+
+        [ProtoMember(4)]
+        public string CategoryName { get; set; }
+
+        [ProtoMember(5)]
+        public int? Stock { get; set; }
+
+        [ProtoMember(6)]
+        public DateTime? AvailableTo { get; set; }
+
+        [ProtoMember(7)]
+        public IapRegionPriceDto IapRegionPrice { get; set; }
     }
 
     [ProtoContract]
@@ -113,7 +149,7 @@ namespace FallGuys.Store.Protocol.Client.Dtos
     public class StoreDto
     {
         [ProtoMember(1)]
-        public string Sections { get; set; }
+        public List<StoreSectionDto> Sections { get; set; }
 
         [ProtoMember(2)]
         public string Id { get; set; }

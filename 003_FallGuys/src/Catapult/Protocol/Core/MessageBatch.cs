@@ -4,14 +4,6 @@ using System.Globalization;
 
 namespace Catapult.Protocol
 {
-    /// <summary>
-    /// Several messages the server sends as one reply.
-    /// </summary>
-    public class MessageBatch
-    {
-        public List<Message> Messages { get; set; } = new List<Message>();
-    }
-
     public partial class DateTimeOffsetSurrogate
     {
         public static implicit operator DateTimeOffsetSurrogate(DateTimeOffset value)
