@@ -145,6 +145,12 @@ namespace GameServices
             }
         }
 
+        /// <summary>Forgets every session without telling its connections, as after a restart of the login service.</summary>
+        public void ExpireSessions()
+        {
+            lock (_lock) _sessions.Clear();
+        }
+
         /// <summary>Cuts every WebSocket connection without a close message, as a lost network does.</summary>
         public void DropConnections()
         {

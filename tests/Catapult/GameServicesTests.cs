@@ -219,6 +219,35 @@ namespace Tests.Catapult
             Assert.Equal(token, Gateway.SessionToken);
         }
 
+        [Fact]
+        public void ReconnectWithATokenTheServerNoLongerKnowsLogsInAgain()
+        {
+            ConnectGateway();
+            string token = Gateway.SessionToken;
+
+            _server.ExpireSessions();
+            _server.DropConnections();
+
+            // The kept token is refused, the unauthenticated step clears it, and the retry logs in afresh.
+            Assert.True(RunUntil(() => Gateway.CurrentState == State.Connected && Gateway.SessionToken != null && Gateway.SessionToken != token, 15));
+            Assert.Equal(1, _server.ConnectionCount(Gateway.SessionToken));
+        }
+
+        [Fact]
+        public void PushedContentUpdateIsRaisedOnlyForANewVersion()
+        {
+            ConnectGateway();
+            var updates = new List<string>();
+            _manager.OnContentUpdateAvailable = n => updates.Add(n.ContentVersion);
+
+            _server.Push(Gateway.SessionToken, new Message<ContentUpdateNotification>(new ContentUpdateNotification { ContentVersion = _server.ContentVersion })).Wait();
+            _server.Push(Gateway.SessionToken, new Message<ContentUpdateNotification>(new ContentUpdateNotification { ContentVersion = "2", ContentUrl = "u2" })).Wait();
+
+            Assert.True(RunUntil(() => updates.Count > 0));
+            RunUntil(() => false, 0.2);
+            Assert.Equal(new[] { "2" }, updates);
+        }
+
         private sealed class TestEvent : IAnalyticsEvent
         {
             public TestEvent(string type, int score) { EventType = type; Score = score; }
