@@ -240,9 +240,11 @@ namespace GameServices
                     case "POST login/refresh":
                     {
                         string token = authorization != null && authorization.StartsWith("Bearer ") ? authorization.Substring(7) : null;
-                        if (token == null || !_sessions.Remove(token, out Session old)) return (401, HttpError(401, "no such session"));
+                        if (token == null || !_sessions.TryGetValue(token, out Session old)) return (401, HttpError(401, "no such session"));
+                        // A refresh for content older than the current one is answered with the current version.
                         string requested = (string)json["contentVersion"];
                         if (requested != null && requested != ContentVersion) return (471, new { contentVersion = ContentVersion });
+                        _sessions.Remove(token);
                         return (200, NewSession(old.AccountId));
                     }
                     default:

@@ -234,6 +234,29 @@ namespace Tests.Catapult
         }
 
         [Fact]
+        public void ReconnectForAContentUpdateRefreshesTheSessionWithTheKeptToken()
+        {
+            ConnectGateway();
+            string token = Gateway.SessionToken;
+            Gateway.Disconnect("content update");
+            Assert.True(RunUntil(() => Gateway.CurrentState == State.Disconnected));
+
+            // The notice names version 2, but the services have moved on to 3: the refresh is retried with 3.
+            _server.ContentVersion = "3";
+            var requests = new System.Collections.Concurrent.ConcurrentQueue<string>();
+            _server.Log = requests.Enqueue;
+            _manager.ResetAndReconnect(new ContentUpdateNotification { ContentVersion = "2", ContentUrl = "elsewhere" });
+
+            Assert.True(RunUntil(() => Gateway.CurrentState == State.Connected));
+            Assert.NotEqual(token, Gateway.SessionToken);
+            Assert.False(_server.HasSession(token));
+            Assert.Equal(_server.ContentUrl, _game.DownloadedUrl);
+            Assert.Equal("3", Gateway.ContentVersion);
+            Assert.Equal(new[] { "POST /login/refresh", "POST /login/refresh" }, requests.ToArray()[..2]);
+            Assert.DoesNotContain("POST /login", requests);
+        }
+
+        [Fact]
         public void PushedContentUpdateIsRaisedOnlyForANewVersion()
         {
             ConnectGateway();
