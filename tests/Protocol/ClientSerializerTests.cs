@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
 using Catapult.Protocol;
+using Catapult.Protocol.Headers;
 using Catapult.Protocol.Internal;
 using FallGuys.Lobby.Protocol.Client;
 using FallGuys.Lobby.Protocol.Client.CreateLobby;
@@ -53,8 +54,15 @@ namespace Tests.Protocol
         public void LobbyCommandAndPlayerResultReadBackEqual()
         {
             var command = new Message<CreateLobbyCommand>(Command());
+            Guid requestId = Guid.NewGuid(), activityId = Guid.NewGuid();
+            command.AttachHeader(new OperationHeader(requestId, OperationType.Request));
+            command.AttachHeader(new CorrelationHeader(activityId));
             var read = Assert.IsType<Message<CreateLobbyCommand>>(Read(Write(command)));
             Assert.Equal(JsonSerializer.Serialize(command.Body), JsonSerializer.Serialize(read.Body));
+            // The headers travel with the message: replies are paired with requests by them.
+            Assert.Equal(requestId, read.GetRequestId());
+            Assert.Equal(OperationType.Request, read.GetHeader<OperationHeader>().Type);
+            Assert.Equal(activityId, read.GetCorrelationId());
 
             var progress = new Result<SeasonProgressDto>(new SeasonProgressDto
             {
@@ -119,6 +127,24 @@ namespace Tests.Protocol
             Assert.Equal(404, read.GetErrorCode());
             Assert.Equal("NotFound", read.Error.ErrorString);
             Assert.Equal(17, read.Error.Details.ServerCode);
+        }
+
+        [Fact]
+        public void BatchResultCarriesEachInnerMessageAsItsOwnType()
+        {
+            var inner = new Result<SeasonProgressDto>(new SeasonProgressDto { SeasonId = "s9" });
+            inner.AttachHeader(new OperationHeader(Guid.NewGuid(), OperationType.Response));
+            var batch = new Result<MessageBatch>(new MessageBatch
+            {
+                Messages = new List<Message> { new Message<CreateLobbyCommand>(Command()), inner }
+            });
+
+            var read = Assert.IsType<Result<MessageBatch>>(Read(Write(batch)));
+            Assert.Equal(2, read.Body.Messages.Count);
+            Assert.Equal("show-7", Assert.IsType<Message<CreateLobbyCommand>>(read.Body.Messages[0]).Body.ShowId);
+            var second = Assert.IsType<Result<SeasonProgressDto>>(read.Body.Messages[1]);
+            Assert.Equal("s9", second.Body.SeasonId);
+            Assert.Equal(inner.GetRequestId(), second.GetRequestId());
         }
     }
 }
