@@ -42,6 +42,9 @@ namespace GameServices
             public readonly SemaphoreSlim SendLock = new SemaphoreSlim(1, 1);
         }
 
+        // The protocol's own wire format, the generated serializer the client uses too.
+        private static readonly ClientGeneratedProtoSerializer s_Wire = new ClientGeneratedProtoSerializer();
+
         private readonly object _lock = new object();
         private readonly HttpListener _listener;
         private readonly Dictionary<string, string> _accounts = new Dictionary<string, string>();  // "type:token" -> account id
@@ -287,7 +290,7 @@ namespace GameServices
                     frame.Write(buffer, 0, result.Count);
                     if (!result.EndOfMessage) continue;
                     frame.Position = 0;
-                    var message = (Message)WireModel.Model.Deserialize(frame, null, typeof(Message));
+                    var message = (Message)s_Wire.Deserialize(frame, null, typeof(Message));
                     frame.SetLength(0);
                     await Handle(client, message);
                 }
@@ -385,7 +388,7 @@ namespace GameServices
             byte[] bytes;
             using (var ms = new MemoryStream())
             {
-                WireModel.Model.Serialize(ms, message);
+                s_Wire.Serialize(ms, message);
                 bytes = ms.ToArray();
             }
             await client.SendLock.WaitAsync();

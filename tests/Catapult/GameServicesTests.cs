@@ -48,7 +48,7 @@ namespace Tests.Catapult
 
         private ConnectionConfig ConnectionConfig() => new ConnectionConfig
         {
-            SerializerProvider = () => new ProtobufMessageSerializer(WireModel.Model),
+            SerializerProvider = () => new ProtobufMessageSerializer(new ClientGeneratedProtoSerializer()),
         };
 
         private void ConnectGateway()
