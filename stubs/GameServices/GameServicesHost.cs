@@ -63,7 +63,7 @@ namespace GameServices
         /// <summary>While set, every gateway request is answered with the maintenance error.</summary>
         public bool MaintenanceMode { get; set; }
 
-        /// <summary>While set, WebSocket connections are refused (503), as a gateway that is down.</summary>
+        /// <summary>While set, the services are down: HTTP requests and WebSocket connections get 503.</summary>
         public bool RefuseConnections { get; set; }
 
         public Action<string> Log { get; set; } = _ => { };
@@ -195,21 +195,31 @@ namespace GameServices
                     await HandleWebSocket(context);
                     return;
                 }
+                if (RefuseConnections)
+                {
+                    await Reply(context, 503, HttpError(503, "service unavailable"));
+                    return;
+                }
                 string body;
                 using (var reader = new StreamReader(request.InputStream, Encoding.UTF8)) body = await reader.ReadToEndAsync();
                 (int status, object reply) = HandleHttp(request.HttpMethod, path, body, request.Headers["Authorization"]);
-                byte[] bytes = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(reply));
-                context.Response.StatusCode = status;
-                context.Response.ContentType = "application/json";
-                context.Response.ContentLength64 = bytes.Length;
-                await context.Response.OutputStream.WriteAsync(bytes, 0, bytes.Length);
-                context.Response.Close();
+                await Reply(context, status, reply);
             }
             catch (Exception e)
             {
                 Log("request failed: " + e);
                 try { context.Response.StatusCode = 500; context.Response.Close(); } catch { }
             }
+        }
+
+        private static async Task Reply(HttpListenerContext context, int status, object reply)
+        {
+            byte[] bytes = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(reply));
+            context.Response.StatusCode = status;
+            context.Response.ContentType = "application/json";
+            context.Response.ContentLength64 = bytes.Length;
+            await context.Response.OutputStream.WriteAsync(bytes, 0, bytes.Length);
+            context.Response.Close();
         }
 
         private static object HttpError(int code, string message) => new { errorCode = code, message };

@@ -53,6 +53,12 @@ namespace Tests.Catapult
 
         private void ConnectGateway()
         {
+            StartGateway();
+            Assert.True(RunUntil(() => Gateway.CurrentState == State.Connected), "gateway state: " + Gateway.CurrentState + " " + string.Join(";", _disconnects.ConvertAll(d => d.Error?.ToString())));
+        }
+
+        private void StartGateway()
+        {
             var config = new CatapultGatewayConnection.Config
             {
                 ClientVersion = "1.0", Platform = "test", ProtocolVersion = "1.0.0", EventSource = "tests",
@@ -65,7 +71,6 @@ namespace Tests.Catapult
             CatapultGatewayConnection.CreateInstance(config, _game, _game, _game, new BasicCredentialProvider(credential));
             _manager = new GameObject("gateway").AddComponent<CatapultGatewayConnectionManager>();
             _manager.Init();
-            Assert.True(RunUntil(() => Gateway.CurrentState == State.Connected), "gateway state: " + Gateway.CurrentState + " " + string.Join(";", _disconnects.ConvertAll(d => d.Error?.ToString())));
         }
 
         /// <summary>Runs engine frames in real time until the condition holds or the time is up.</summary>
@@ -104,6 +109,21 @@ namespace Tests.Catapult
             // The new content was fetched and its tag stored, as the login asked for.
             Assert.Equal(_server.ContentUrl, _game.DownloadedUrl);
             Assert.True(_game.TryGetValue(DetailType.ETag, out ContentDetail etag) && etag.Value == _server.ContentETag);
+        }
+
+        [Fact]
+        public void LoginServiceUnavailableIsReportedAndNotRetried()
+        {
+            _server.RefuseConnections = true;
+            bool reported = false;
+            StartGateway();
+            _manager.OnServiceUnavailable = () => reported = true;
+
+            Assert.True(RunUntil(() => reported));
+            var disconnect = Assert.Single(_disconnects);
+            Assert.IsType<ServiceUnavailableException>(disconnect.Error);
+            Assert.False(disconnect.WillReconnect);
+            Assert.Equal(State.Disconnected, Gateway.CurrentState);
         }
 
         [Fact]
