@@ -4,7 +4,6 @@ using FG.Common;
 using FG.Common.Audio;
 using FMODUnity;
 using UnityEngine;
-using MIVAREXNetworking;
 using MIVAREX.Utility;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using FG.Common.CharacterMovement;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.Serialization;

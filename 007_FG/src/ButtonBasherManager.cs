@@ -4,9 +4,7 @@ using FG.Common.LODs;
 using MIVAREX.Utility;
 using UnityEngine;
 using UnityEngine.Networking;
-using MIVAREXNetworking;
 using FallGuys.Player.Protocol;
-using FGNetworking;
 using UnityEngine.Serialization;
 using Events;
 

@@ -5,7 +5,7 @@ using FG.Common;
 using FG.Common.LODs;
 using FG.Common.Network;
 using LiveOps.Challenges;
-using Rennelor.Tools.Utils.CoroutineUtils;
+using static Rennelor.Tools.Utils.CoroutineUtils;
 using MIVAREX.Utility;
 using UnityEngine;
 using UnityEngine.Serialization;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using FG.Common;
-using FG.Common.VsGroup;
+using static FG.Common.VsGroup;
 using UnityEngine;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using FG.Common.CharacterMovement;
 using Levels.Obstacles;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.Assertions;
-using Rennelor.Tools.VersionSpecificTools;
 using System.Runtime.CompilerServices;
 
 public static class CrossPlatformMemberIDExtensions

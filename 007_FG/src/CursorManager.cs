@@ -2,7 +2,6 @@ using Events;
 using MIVAREX.Utility;
 using Rennelor.Tools.Utils;
 using Rennelor.Tools;
-using Rennelor.Tools.Platform.Unity;
 using System.Collections;
 using UnityEngine;
 using Rewired;

@@ -1,5 +1,4 @@
 using FG.Common;
-using FG.Common.MatchMaking;
 using FG.Common.Utils;
 using System;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using FG.Common.Loadables;
 using FMODUnity;
 using MIVAREX.Utility;
-using MIVAREX.Utility.GameConfig;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AddressableAssets;

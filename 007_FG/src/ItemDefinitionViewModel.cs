@@ -1,12 +1,10 @@
 using FG.Common.Loadables;
 using FG.Common.Loadables.Utils;
-using FG.Common.Loadables.Folies.Utils;
 using Rennelor.Tools.MVVM;
 using Rennelor.Tools.Utils;
 using MIVAREX.Utility;
 using TonicSounds.Utility;
 using UnityEngine;
-using Lobby;
 
 // --------
 // VIEW-MODEL

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using DarkTonic.MasterAudio.TinyJSON;
 using Levels;
 using Rennelor;
-using Rennelor.Assets;
 using MIVAREX.Utility;
 using UnityEngine;
 using UnityEngine.Events;

@@ -1,14 +1,11 @@
 using System;
 using Cinemachine;
-using Rennelor.Tools.DeviceIO;
 using Rewired;
 using Rewired.ControllerExtensions;
 using Rewired.Integration.UnityUI;
 using UnityEngine;
 using UnityEngine.UI;
 using Rewired.UI;
-using Rennelor.FGCommon;
-using FG.Common.Accessibility;
 using static FG.Common.Accessibility.CameraAccessibilitySettings;
 using Events = Rennelor.Event.Common;
 using FG.Common;

@@ -1,7 +1,7 @@
 using Events;
 using FG.Common;
 using MIVAREX.Utility;
-using MIVAREX.Utility.Keys;
+using static MIVAREX.Utility.Keys;
 using UnityEngine;
 
 /// <summary>

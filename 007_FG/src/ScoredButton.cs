@@ -1,5 +1,4 @@
 using FG.Common;
-using MIVAREXNetworking;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Networking;

@@ -5,17 +5,10 @@ using FG.Common.CMS;
 using Rewired;
 using UnityEngine;
 using MIVAREX.Utility;
-using Core.PartyManagement;
 using Events;
-using FallGuys.Customisation.Runtime.Extensions;
-using FallGuys.Customisation.Runtime.Schema;
-using FallGuys.OEBIF.Common;
-using FallGuys.Player.Api;
 using FallGuys.Player.Protocol.Client;
 using FallGuys.Player.Protocol.Client.Episodes;
 using FallGuys.Player.Protocol.Client.Rewards;
-using FallGuys.Utils;
-using OEBIF.Common;
 using BrisaRa;
 using Rennelor;
 

@@ -1,9 +1,6 @@
 using System.Linq;
-using Rennelor.Logs;
 using Rennelor.Tools.Utils;
-using MTLog;
 using UnityEngine;
-using Rennelor.Tools.Utils.UI;
 using MIVAREX.Utility;
 
 namespace FGDebug

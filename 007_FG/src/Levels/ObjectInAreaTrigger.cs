@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.Events;
-using MIVAREX.Common.Debugging; 
 using MIVAREX.Utility; 
 using FG.Common; 
 

@@ -1,5 +1,4 @@
 using FG.Common;
-using MIVAREX.Common.Debugging; 
 using MIVAREX.Utility;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,6 +1,5 @@
 using MIVAREX.Utility;
 using UnityEngine;
-using MIVAREX.Common.Debugging;
 
 namespace Levels
 {

@@ -1,5 +1,4 @@
 using System;
-using FallGuys.ScheduledBehaviours;
 using UnityEngine;
 
 namespace EvsaRa.Common

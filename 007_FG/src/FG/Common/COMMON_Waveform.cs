@@ -1,5 +1,4 @@
 using MIVAREX.Utility;
-using Rennelor.Tools.Attributes;
 using System;
 using UnityEngine;
 #if UNITY_EDITOR

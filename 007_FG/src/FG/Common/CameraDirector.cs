@@ -9,9 +9,7 @@ using Rennelor.Tools.Utils;
 using MIVAREX.Utility;
 using System;
 using FG.Common.LODs;
-using MIVAREX.PlayerSpectatorScriptable;
 using FGDebug;
-using LiveOps.Cosmetics.CosmeticTrail;
 using LiveOps.Collections;
 using System.Runtime.CompilerServices;
 

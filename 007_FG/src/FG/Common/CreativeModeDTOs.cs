@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using FallGuys.Level.Protocol.AuthTokens;
 using MIVAREX.Utility;
 using Newtonsoft.Json;
 using UnityEngine;

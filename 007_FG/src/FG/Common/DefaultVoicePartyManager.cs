@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using MIVAREX.CAT;
 using MIVAREX.Utility;
 
 namespace FG.Common

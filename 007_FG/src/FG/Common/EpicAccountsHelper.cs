@@ -8,8 +8,6 @@ using Catapult.Network.RemoteServices.HttpRequests;
 using Epic.OnlineServices;
 using Epic.OnlineServices.Auth;
 using FG.Benchmarking;
-using FG.Benchmarking.EOSFallGuysAccountChecks;
-using FG.Benchmarking.EOSLogin;
 using MIVAREX.Utility;
 using PlayEveryWare.EpicOnlineServices;
 using UniRx;

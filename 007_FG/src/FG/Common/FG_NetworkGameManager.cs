@@ -5,13 +5,8 @@ using UnityEngine.Networking;
 using MIVAREX.Utility;
 using UnityEngine;
 using System.Text;
-using FallGuys.Analytics;
-using MTLog;
-using MTLog.LogReport;
 using FallGuys.Player.Protocol;
-using Rennelor.Utils;
 using FallGuys.Player.Protocol.Client;
-using MIVAREX.Streaming;
 
 namespace FG.Common
 {

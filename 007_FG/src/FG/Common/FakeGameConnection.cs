@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Lobby.Client.Protocol;
 
 namespace FG.Common
 {

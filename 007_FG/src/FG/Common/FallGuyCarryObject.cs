@@ -1,6 +1,5 @@
 namespace FG.Common
 {
-	using FallGuysUtility;
 	using global::Events;
 	using UnityEngine;
 

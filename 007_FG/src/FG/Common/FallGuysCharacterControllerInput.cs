@@ -5,9 +5,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using FallGuysMessages;
-using MIVAREXNet;
-using MIVAREXNet.Mover;
 using Common.Input.Vibration;
 
 namespace FG.Common

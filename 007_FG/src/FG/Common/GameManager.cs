@@ -5,10 +5,7 @@ using Events;
 using FG.Common.Character;
 using FG.Common.Loadables;
 using FG.Common.RPC;
-using FG.Common.Scheduling;
 using MIVAREX.Utility;
-using ParsingUtils.Protobuf;
-using ParsingUtils.Serialization;
 using UnityEngine;
 
 namespace FG.Common

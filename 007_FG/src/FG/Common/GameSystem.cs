@@ -1,5 +1,4 @@
 using MIVAREX.Utility;
-using MIVAREX.Utility.Extensions;
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;

@@ -7,7 +7,6 @@ using Catapult.Sdk.Runtime.SolenoidFetcher;
 using Catapult.Sdk.Runtime.SystemMessage;
 using Catapult.Sdk.Runtime.User;
 using FG.Common.CMS;
-using FG.MIVAREXPlatformHelpers;
 using I2.Loc;
 using UnityEngine;
 using Newtonsoft.Json;

@@ -1,4 +1,4 @@
-using PlatformServices;
+using static FG.Common.PlatformServices;
 using System;
 
 namespace FG.Common

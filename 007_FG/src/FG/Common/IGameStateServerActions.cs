@@ -1,8 +1,5 @@
-using FG.Common.JumbotronDataTypes;
 using FG.Common.Loadables;
 using FG.Common.Network;
-using FG.Common.ServerSimulation;
-using FG.Common.Team;
 using GameBrands;
 using I2.Loc;
 using LiveOps.Challenges;

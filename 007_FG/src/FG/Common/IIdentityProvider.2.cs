@@ -1,6 +1,6 @@
 using System;
 using Epic.OnlineServices.Auth;
-using PlatformServices;
+using static FG.Common.PlatformServices;
 using Catapult.Network.Credentials;
 
 namespace FG.Common

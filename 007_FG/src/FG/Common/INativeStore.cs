@@ -1,10 +1,9 @@
 using System;
 using System.Globalization;
 using FallGuys.Gateway.Protocol.Client.Entitlements;
-using PlatformServices;
+using static FG.Common.PlatformServices;
 using UniRx;
 #if !(UNITY_PS5 || UNITY_SWITCH)
-using FallGuys.Rewired;
 #endif
 
 namespace FG.Common

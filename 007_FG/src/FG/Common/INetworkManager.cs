@@ -1,4 +1,3 @@
-using FallGuys.Netcode;
 
 namespace FG.Common
 {

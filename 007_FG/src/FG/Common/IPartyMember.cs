@@ -1,4 +1,3 @@
-using FG.Common.MatchmakingRules;
 using UnityEngine;
 using UnityEngine.Networking;
 

@@ -1,5 +1,5 @@
 using UniRx;
-using PlatformServices;
+using static FG.Common.PlatformServices;
 
 namespace FG.Common
 {

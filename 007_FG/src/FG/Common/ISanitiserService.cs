@@ -1,5 +1,5 @@
 using System;
-using PlatformServices;
+using static FG.Common.PlatformServices;
 
 namespace FG.Common
 {

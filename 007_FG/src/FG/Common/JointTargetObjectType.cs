@@ -1,7 +1,6 @@
 #if !UNITY_SERVER
 using UnityEngine;
 #endif
-using FallGuys.Netcode;
 using UnityEngine.Networking;
 
 namespace FG.Common

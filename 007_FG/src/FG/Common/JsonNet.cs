@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using System;
-using FallGuys.Level.Protocol.AuthTokens;
 using UnityEngine;
 
 namespace FG.Common

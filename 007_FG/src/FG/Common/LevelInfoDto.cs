@@ -1,4 +1,3 @@
-using FallGuys.Level.Protocol.AuthTokens;
 using System.Collections.Generic;
 using UnityEngine;
 using Newtonsoft.Json;

@@ -3,8 +3,6 @@ using UnityEngine;
 using Newtonsoft.Json;
 using System;
 using System.Net.Http;
-using FallGuys.Theme;
-using FG.Utils;
 
 namespace FG.Common
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Events;
 using FG.Common.CMS;
 using FG.Common.Character;
-using FG.Common.LiveOps.UI.Common;
 using FG.Common.Network;
 using Rennelor.Tools.Utils;
 using MIVAREX.Utility;

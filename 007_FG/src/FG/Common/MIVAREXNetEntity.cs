@@ -2,10 +2,8 @@ using System;
 using System.Diagnostics;
 
 using Cinemachine;
-using FG.Common.Debug;
 using FG.Common.LODs;
 using FG.Common.Network;
-using FG.Common.Network.Serialize;
 using MIVAREX.Utility;
 using UnityEngine;
 using Debug = UnityEngine.Debug;

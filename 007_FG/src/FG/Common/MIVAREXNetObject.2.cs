@@ -1,4 +1,3 @@
-using FallGuys.Netcode;
 using UnityEngine;
 using UnityEngine.Networking;
 

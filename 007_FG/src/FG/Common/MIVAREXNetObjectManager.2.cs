@@ -1,4 +1,3 @@
-using FallGuys.Netcode;
 #if !UNITY_SERVER
 using UnityEngine;
 #endif

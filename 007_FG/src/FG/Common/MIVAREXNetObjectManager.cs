@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using FG.Common.Network;
 using FG.Common.LODs;
-using FG.Utility;
 using JetBrains.Annotations;
 using Rennelor.Strings;
 using MIVAREX.Utility;

@@ -1,5 +1,4 @@
 using System;
-using Rennelor.Utility;
 using MIVAREX.Utility;
 using UnityEngine;
 

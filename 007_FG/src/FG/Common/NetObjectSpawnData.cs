@@ -6,10 +6,8 @@ using FG.Common.LODs;
 using Rennelor.Strings;
 using System;
 
-using FG.Common.Flags;
 using FG.Common.Network;
 
-using FG.Common.Spawning;
 
 namespace FG.Common
 {

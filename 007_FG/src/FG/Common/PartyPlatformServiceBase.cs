@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using PlatformServices;
+using static FG.Common.PlatformServices;
 using UnityEngine;
 
 namespace FG.Common

@@ -1,4 +1,3 @@
-using FG.Common.Scheduling;
 using UnityEngine;
 
 namespace FG.Common

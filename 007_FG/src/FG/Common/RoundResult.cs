@@ -1,4 +1,3 @@
-using Serialisable;
 
 namespace FG.Common
 {

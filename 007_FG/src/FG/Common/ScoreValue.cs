@@ -1,4 +1,3 @@
-using Serialisable;
 using UnityEngine;
 using UnityEngine.Networking;
 

@@ -1,5 +1,4 @@
 using MIVAREX.Utility;
-using Serialisable;
 using System;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using BrisaRa;
-using Serialisable;
 using UIExtensions;
 using UnityEngine;
 using UnityEngine.Networking;

@@ -1,7 +1,6 @@
 using FG.Common;
 using Levels.Animations;
 using FMOD.Studio;
-using MIVAREX.FMOD.Runtime;
 using MIVAREX.Utility;
 using UnityEngine;
 

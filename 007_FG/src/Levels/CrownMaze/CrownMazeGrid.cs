@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using FG.Common;
-using Levels.ProceduralGeneration.AStar;
+using static Levels.ProceduralGeneration.AStar;
 using MIVAREX.Utility;
 using UnityEngine;
 

@@ -1,5 +1,5 @@
 using FG.Common;
-using Levels.ProceduralGeneration.AStar;
+using static Levels.ProceduralGeneration.AStar;
 using MIVAREX.Utility;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using FG.Common.LODs;
 using UnityEngine;
 using FG.Common;
 using Events;
-using FG.Common.TeamMatch.Events;
 using MIVAREX.Utility;
 using TonicAudio;
 

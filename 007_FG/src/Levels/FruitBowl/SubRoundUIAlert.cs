@@ -1,13 +1,9 @@
 using Cinemachine.Utility;
 using FG.Common.CMS;
-using FG.Common.CMS.Data;
-using FG.Common.Localisation;
-using FG.Common.ShowFlow;
 using MIVAREX.Utility;
 using Rennelor.Tools;
 using Rennelor.Tools.Utils;
 using TMPro;
-using UI.Dynamic;
 using UnityEngine;
 using UnityEngine.UI;
 using UIElementConfig = UI.Dynamic.UIElementConfig;

@@ -1,6 +1,5 @@
 using FG.Common;
 using FG.Common.CMS;
-using FG.Levels.Hoops.Visuals;
 using Rennelor;
 using Rennelor.Tools.Utils;
 using UnityEngine;

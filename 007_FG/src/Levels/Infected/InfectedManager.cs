@@ -7,8 +7,6 @@ using UnityEngine;
 // ReSharper disable once CheckNamespace
 namespace Levels.Infected
 {
-    using FG.Common.MgsMatchStatsAttributes;
-    using FG.Common.Party;
     using MgsAnalytics;
 
     /// <summary>

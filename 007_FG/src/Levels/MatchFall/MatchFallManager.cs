@@ -3,7 +3,7 @@ using FG.Common;
 using UnityEngine;
 using UnityEngine.Serialization;
 using Events;
-using FG.Common.CommonEvents;
+using static FG.Common.CommonEvents;
 using Levels.Obstacles;
 using Random = UnityEngine.Random;
 using System.Text;

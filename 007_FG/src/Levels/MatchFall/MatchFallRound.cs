@@ -2,10 +2,9 @@ using System;
 using System.Collections.Generic;
 using Events;
 using FG.Common;
-using FG.Common.CommonEvents;
+using static FG.Common.CommonEvents;
 using UnityEngine;
 using UnityEngine.UI;
-using Utils;
 
 namespace Levels.MatchFall
 {

@@ -1,6 +1,6 @@
 using System.Collections;
 using DG.Tweening;
-using Rennelor.Tools.Utils.CoroutineUtils;
+using static Rennelor.Tools.Utils.CoroutineUtils;
 using FG.Common;
 using FG.Common.Network;
 using MIVAREX.Utility;

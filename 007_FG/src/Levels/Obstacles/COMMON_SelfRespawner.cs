@@ -8,7 +8,6 @@ using Rennelor.Tools.Utils;
 using MIVAREX.Utility;
 using UnityEngine;
 using UnityEngine.Serialization;
-using Utility;
 
 namespace Levels.Obstacles
 {

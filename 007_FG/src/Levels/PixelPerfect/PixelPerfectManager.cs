@@ -1,7 +1,5 @@
 using FG.Common;
 using FG.Common.CMS;
-using FG.Common.Timing;
-using FG.Level.Base.Server;
 using Rennelor.Tools.Utils;
 using MIVAREX.Utility;
 using System.Collections.Generic;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using FG.Common;
 using FG.Common.Character;
-using FG.Common.Loadout;
 using LiveOps.Challenges;
 using Rennelor.Strings;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using FallGuys.Character;
 using FG.Common;
 using UnityEngine;
 

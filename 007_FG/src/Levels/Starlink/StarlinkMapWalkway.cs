@@ -1,4 +1,3 @@
-using FG.Common.MVVM;
 using FG.Common;
 using FG.Common.Network;
 using Rennelor.Tools.Utils;

@@ -1,6 +1,6 @@
 using FG.Common;
-using FGDebug.GlobalDebug;
-using Levels.ProceduralGeneration.AStar;
+using static Levels.ProceduralGeneration.AStar;
+using static FGDebug.GlobalDebug;
 using MIVAREX.Utility;
 using UnityEngine;
 

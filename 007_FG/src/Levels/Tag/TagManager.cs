@@ -1,6 +1,5 @@
 using MIVAREX.Utility;
 using UnityEngine;
-using MIVAREX.Utility.Linq;
 using FG.Common;
 using FG;
 

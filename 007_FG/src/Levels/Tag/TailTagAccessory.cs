@@ -1,8 +1,5 @@
 using UnityEngine;
 using MIVAREX.Utility;
-using MIVAREX.Utility.Async;
-using MIVAREX.Gameplay.Network.GamePlay.Core;
-using MIVAREX.Utility.Coroutines;
 using System.Collections;
 using Rennelor.Tools.Utils;
 

@@ -3,7 +3,6 @@ using FG.Common;
 using MIVAREX.Utility;
 using System;
 using System.Linq;
-using PlayerController;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

@@ -11,8 +11,7 @@ namespace Levels.VolleyFall
     using UnityEngine;
     using UnityEngine.SceneManagement;
     using Rennelor.Tools.Utils;
-    using MIVAREX.CMS;
-    using FG.Common.VsGroup;
+    using static FG.Common.VsGroup;
     using FG.Common.LODs;
 
     /// <summary>

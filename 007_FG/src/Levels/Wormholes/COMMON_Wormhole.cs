@@ -1,12 +1,10 @@
 using Events;
 using FG.Common;
 using FG.Common.Character;
-using FG.Common.Character.Motor;
 using FG.Common.LODs;
 using FG.Common.Network;
 using FMODUnity;
 using MIVAREX.Utility;
-using MTLog;
 using Rennelor.Tools.Utils;
 using System.Collections;
 using System.Collections.Generic;

@@ -2,13 +2,11 @@ using FG.Common;
 using FG.Common.CMS;
 using LiveOps.Collections;
 using MIVAREX.Utility;
-using Player;
 using System.Collections;
 using FG.Common.Loadables;
 using FG.Common.Loadables.Utils;
 using FG.Common.LODs;
 using Rennelor.Tools.Utils;
-using Settings;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
 

@@ -1,6 +1,6 @@
 namespace LiveOps.Collections
 {
-    using Events;
+    using global::Events;
     using UnityEngine;
 
     /// <summary>

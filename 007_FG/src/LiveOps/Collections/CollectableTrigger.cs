@@ -1,6 +1,5 @@
 using UnityEngine;
 using Levels;
-using LiveOps.Progression;
 
 namespace LiveOps.Collections
 {

@@ -1,6 +1,5 @@
 using FG.Common;
 using FG.Common.CMS;
-using Items;
 using Levels;
 using MIVAREX.Utility;
 using System.Collections.Generic;

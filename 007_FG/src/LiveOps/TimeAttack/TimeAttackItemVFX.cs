@@ -1,6 +1,5 @@
 using FG.Common;
 using UnityEngine;
-using Gameplay.VFX;
 using MIVAREX.Utility;
 using FG.Common.LODs;
 using Levels;

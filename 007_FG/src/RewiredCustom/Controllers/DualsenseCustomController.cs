@@ -1,4 +1,3 @@
-using MTLog;
 using UnityEngine;
 
 namespace RewiredCustom.Controllers

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Levels.BlockParty.COMMON_ScrollingSceneRandomiser;
+using static Levels.BlockParty.COMMON_ScrollingSceneRandomiser;
 using UnityEngine;
 
 namespace FG.Common.AI

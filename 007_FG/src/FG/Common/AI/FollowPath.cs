@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using BrisaRa;
-using BrisaRa.Networking;
 using UnityEngine;
 
 namespace FG.Common.AI

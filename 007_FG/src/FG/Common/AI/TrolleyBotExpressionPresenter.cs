@@ -1,5 +1,4 @@
 using System.Collections;
-using FG.Common.Multiplayer;
 using FG.Common.Network;
 using FG.Common.Audio;
 using UnityEngine;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using FG.Common.Character;
 using FG.Common.FSM;
 using FG.Common.LODs;
-using FG.Common.ParticleSystemPool;
+using static FG.Common.ParticleSystemPool;
 using Levels.Obstacles;
 using MIVAREX.Utility;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using Rennelor.Tools.ParsingUtils;
-using Rennelor.Tools.ColouredLogging;
 using System.Collections.Generic;
 
 namespace FG.Common.CMS

@@ -1,5 +1,4 @@
 using FG.Common.CMS;
-using Rennelor.Tools.ColouredLogging;
 using Rennelor.Tools.ParsingUtils;
 using System;
 using System.Collections.Generic;

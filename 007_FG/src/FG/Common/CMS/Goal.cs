@@ -1,6 +1,5 @@
 using Rennelor.Tools.ParsingUtils;
 using System.Collections.Generic;
-using Rennelor.Shared.Telemetry;
 
 namespace FG.Common.CMS
 {

@@ -1,5 +1,4 @@
 using System;
-using Rennelor.Tools.ColouredLogging;
 using Rennelor.Tools.ParsingUtils;
 using System.Collections.Generic;
 using UnityEngine;

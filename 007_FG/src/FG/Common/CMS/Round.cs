@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using FG.Common.Utilities;
 using Rennelor.Tools.ParsingUtils;
 using MIVAREX.Utility;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using Catapult.Analytics.Batching;
-using FG.Client.Services.AnalyticsWrapper.Publisher;
 using Rennelor.Tools.ParsingUtils;
 using SC.DataManagement.CatapultAdaptor;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using BrisaRa;
-using BrisaRa.CMSSchema;
 using Rennelor.Tools.ParsingUtils;
 using UnityEngine;
 

@@ -6,7 +6,6 @@ using FG.Common;
 using FG.Common.VFX;
 using Levels.Obstacles;
 using MIVAREX.Utility;
-using MIVAREX.Utility.ObjectPooling;
 using Rennelor.Tools.Utils;
 using SRF;
 using TonicTools;

@@ -1,10 +1,8 @@
-using FallGuysCharacterControllerNS;
 using FallGuysIK;
 using FG.Common.LODs;
 using MIVAREX.Utility;
 using UnityEngine;
 using UnityEngine.Serialization;
-using Utility;
 
 namespace FG.Common.Character {
     /// <summary>

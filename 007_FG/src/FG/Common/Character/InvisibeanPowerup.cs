@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Attributes;
 using Levels.Invisibeans;
 using UnityEngine;
 

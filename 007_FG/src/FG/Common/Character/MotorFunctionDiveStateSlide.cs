@@ -1,7 +1,5 @@
 using FG.Common.Audio;
-using FG.Common.Character.CompositeFunctions;
 using FG.Common.Character.MotorSystem;
-using MIVAREX.FGCommon.Events;
 using MIVAREX.Utility;
 using sc.fgworld;
 using UnityEngine;

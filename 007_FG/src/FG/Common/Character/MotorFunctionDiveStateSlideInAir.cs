@@ -1,5 +1,4 @@
 using FG.Common.Audio;
-using FG.Common.Character.CompositeFunctions;
 using FG.Common.Character.MotorSystem;
 using MIVAREX.Utility;
 using UnityEngine;

@@ -1,6 +1,4 @@
 using FG.Common.Character.MotorSystem;
-using BrisaRa.CustomEvents;
-using BrisaRa.CustomInspector;
 using MIVAREX.Utility;
 using System;
 using UnityEngine;

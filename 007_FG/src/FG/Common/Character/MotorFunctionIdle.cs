@@ -1,4 +1,3 @@
-using FallGuysRuntimeCMS;
 using Rennelor.Tools;
 using Rennelor.Tools.Utils;
 using MIVAREX.Utility;

@@ -1,5 +1,4 @@
 using System;
-using FallGuysRuntimeCMS;
 using Rennelor.Tools;
 using Rennelor.Tools.Utils;
 using MIVAREX.Utility;

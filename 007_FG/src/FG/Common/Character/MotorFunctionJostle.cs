@@ -1,6 +1,5 @@
 namespace FG.Common.Character
 {
-    using MotorSystem;
 
     public sealed class MotorFunctionJostle : MotorFunction
     {

@@ -1,11 +1,9 @@
 using FG.Common.CMS;
 using MIVAREX.Utility;
-using MIVAREX.Utility.MVVM;
 using UnityEngine;
 
 namespace FG.Common.Character
 {
-    using MotorSystem;
 
     public sealed class MotorFunctionJostleStateActive : MotorFunctionState
     {

@@ -1,6 +1,5 @@
 namespace FG.Common.Character
 {
-    using MotorSystem;
     using UnityEngine;
 
     public sealed class MotorFunctionJostleStateInactive : MotorFunctionState

@@ -1,10 +1,8 @@
 using UnityEngine;
 using MIVAREX.Utility;
-using MIVAREX.Utility.MVVM;
 
 namespace FG.Common.Character
 {
-    using MotorSystem;
 
     public sealed class MotorFunctionJump : MotorFunction
     {

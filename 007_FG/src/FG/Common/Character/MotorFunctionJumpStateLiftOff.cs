@@ -1,10 +1,7 @@
 using UnityEngine;
-using MIVAREX.Utility.Audio;
-using MIVAREX.Utility.MVVM;
 
 namespace FG.Common.Character
 {
-    using MotorSystem;
 
     public sealed class MotorFunctionJumpStateLiftOff : MotorFunctionExitAfterAnim
     {

@@ -1,6 +1,5 @@
 using System;
 using FG.Common.Character.MotorSystem;
-using FG.Common.Utility;
 using MIVAREX.Utility;
 
 namespace FG.Common.Character

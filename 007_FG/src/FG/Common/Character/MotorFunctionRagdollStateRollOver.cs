@@ -1,5 +1,4 @@
 using FG.Common.Character.MotorSystem;
-using FG.Utility;
 using UnityEngine;
 using MIVAREX.Utility;
 

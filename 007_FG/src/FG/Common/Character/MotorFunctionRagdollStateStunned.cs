@@ -1,7 +1,5 @@
-using FG.AI.Blackboard;
 using FG.Common.Audio;
 using FG.Common.Character.MotorSystem;
-using FG.Utility;
 using FMOD.Studio;
 using FMODUnity;
 using UnityEngine;

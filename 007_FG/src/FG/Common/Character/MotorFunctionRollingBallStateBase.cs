@@ -1,6 +1,5 @@
 using FG.Common.Character;
 using FG.Common.Character.MotorSystem;
-using FG.Common.Cosmetics;
 using Rennelor.Strings;
 using MIVAREX.Utility;
 using Rewired;

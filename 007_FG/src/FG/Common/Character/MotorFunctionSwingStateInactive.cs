@@ -1,6 +1,4 @@
 using FG.Common.Character.MotorSystem;
-using MIVAREX.Event;
-using MIVAREX.Networking;
 using UnityEngine;
 
 namespace FG.Common.Character;

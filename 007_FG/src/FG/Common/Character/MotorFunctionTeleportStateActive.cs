@@ -1,6 +1,4 @@
 using Events;
-using FGHelpers;
-using MIVAREX.Networking;
 using UnityEngine;
 using FG.Common.Character.MotorSystem;
 

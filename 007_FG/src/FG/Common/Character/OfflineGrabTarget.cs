@@ -1,5 +1,4 @@
 using FG.Common;
-using MIVAREX.Networking;
 using UnityEngine;
 
 namespace FG.Common.Character

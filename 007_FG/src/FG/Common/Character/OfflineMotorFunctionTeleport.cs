@@ -1,5 +1,4 @@
 using FG.Common.Character.MotorSystem;
-using MIVAREX.Networking;
 using UnityEngine;
 
 namespace FG.Common.Character

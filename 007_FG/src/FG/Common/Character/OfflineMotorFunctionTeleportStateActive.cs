@@ -1,4 +1,3 @@
-using MIVAREX.Networking;
 using UnityEngine;
 
 namespace FG.Common.Character

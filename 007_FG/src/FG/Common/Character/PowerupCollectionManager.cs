@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using MIVAREX.Utility;
-using MIVAREX.Utility.Pool;
 using UnityEngine;
 
 namespace FG.Common.Character

@@ -1,7 +1,6 @@
 using System;
 using FG.Common.Character.MotorSystem;
 using SRF;
-using MIVAREX.Networking;
 using UnityEngine.Networking;
 
 namespace FG.Common.Character;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.Networking;
 using MIVAREX.Utility;
-using MIVAREX.Utility.Pool;
 
 namespace FG.Common.Character;
 /// <summary>

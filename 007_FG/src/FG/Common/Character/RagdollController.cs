@@ -6,7 +6,6 @@ using FG.Common.Character.MotorSystem;
 using FG.Common.LODs;
 using MIVAREX.Utility;
 using UnityEngine;
-using Utility;
 
 namespace FG.Common.Character
 {

@@ -1,4 +1,3 @@
-using FallGuys.Customization;
 
 namespace FG.Common.Character
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using MIVAREX.CMS;
 
 namespace FG.Common.Deeplink
 {

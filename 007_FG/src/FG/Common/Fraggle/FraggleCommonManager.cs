@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using FG.Common.CMS;
-using FGDebug.GlobalDebug;
+using static FGDebug.GlobalDebug;
 using MIVAREX.Utility;
 using UnityEngine;
 using UnityEngine.SceneManagement;

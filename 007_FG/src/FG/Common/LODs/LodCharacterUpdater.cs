@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using FallGuys.Utility;
 using UnityEngine;
 
 namespace FG.Common.LODs

@@ -1,6 +1,5 @@
 using System;
 using FG.Common.Providers;
-using Rennelor.FastDebug;
 using UnityEngine;
 
 namespace FG.Common.LODs

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using FG.Benchmarking;
-using FG.Benchmarking.AddressableAssets;
 using Rennelor.Pooling;
 using MIVAREX.Utility;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Rennelor.MycoApi.Gateway;
 using MIVAREX.Utility;
 using System;
 using UnityEngine.Networking;

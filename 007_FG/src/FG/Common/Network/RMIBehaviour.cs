@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using MIVAREX.Utility;
 using UnityEngine;
 using Rennelor.Strings;
-using Rennelor.FallGuys.Protocol;
 using UnityEngine.Networking;
 
 namespace FG.Common.Network {

@@ -9,7 +9,6 @@ using System.Text;
 using FG.Common.CatapultServices;
 using FG.Common.CMS;
 using JetBrains.Annotations;
-using Rennelor.Remote.Debugger.Library;
 using MIVAREX.Utility;
 using Newtonsoft.Json;
 using UGC;

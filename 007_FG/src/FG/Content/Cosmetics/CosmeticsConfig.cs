@@ -8,7 +8,6 @@ using UnityEngine.AddressableAssets;
 using UnityEngine.ResourceManagement.AsyncOperations;
 using MIVAREX.Utility;
 using FG.Benchmarking;
-using FG.Benchmarking.AddressableAssets;
 
 namespace FG.Content.Cosmetics
 {

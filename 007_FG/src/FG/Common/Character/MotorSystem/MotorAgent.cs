@@ -1,10 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using FG.Common.CharacterMovement;
-using FG.Common.Character.Effects;
-using FG.Common.TweakWindows;
-using FG.Performance;
 using MIVAREX.Utility;
 using UnityEngine;
 using UnityEngine.Profiling;

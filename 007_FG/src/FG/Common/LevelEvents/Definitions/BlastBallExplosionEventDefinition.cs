@@ -1,5 +1,4 @@
 using FG.Common.Fraggle;
-using FG.Common.Levels.Obstacles;
 using LiveOps.Challenges;
 using MIVAREX.Utility;
 using UnityEngine;

@@ -1,6 +1,6 @@
 using System;
 using FG.Common.LevelEvents.Definitions;
-using FG.Common.Network.RMIBehaviourManager;
+using static FG.Common.Network.RMIBehaviourManager;
 
 namespace FG.Common.LevelEvents.Handlers
 {

@@ -1,4 +1,4 @@
-using FG.Common.Network.RMIBehaviourManager;
+using static FG.Common.Network.RMIBehaviourManager;
 
 namespace FG.Common.LevelEvents.Handlers
 {
