@@ -1,4 +1,3 @@
-using DG.Tweening.Plugins;
 using Rennelor.Tools.Utils;
 using TMPro;
 using UnityEngine;

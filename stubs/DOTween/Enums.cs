@@ -1,4 +1,4 @@
-// Stand-in for DOTween's ease and loop kinds.
+// Stand-in for DOTween's ease, loop, update and rotation kinds.
 namespace DG.Tweening
 {
     public enum Ease
@@ -17,4 +17,9 @@ namespace DG.Tweening
     }
 
     public enum LoopType { Restart, Yoyo, Incremental }
+
+    public enum UpdateType { Normal, Late, Fixed, Manual }
+
+    /// <summary>Fast: the shortest way to the end angles; FastBeyond360 and WorldAxisAdd/LocalAxisAdd: the angles as given.</summary>
+    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
 }

@@ -5,7 +5,10 @@ namespace UnityEngine.EventSystems
     {
         protected virtual void Awake() { }
         protected virtual void OnEnable() { }
+        protected virtual void Start() { }
         protected virtual void OnDisable() { }
+        protected virtual void OnDestroy() { }
+        protected virtual void OnRectTransformDimensionsChange() { }
         public virtual bool IsActive() => isActiveAndEnabled;
     }
 }

@@ -1,11 +1,11 @@
-// Stand-in for the engine's UI Button: its click event; a click comes from the pointer or from Press().
+// Stand-in for the engine's UI Button: its click event; a click comes from the pointer, a submit or Press().
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public partial class Button : Selectable, IPointerClickHandler
+    public partial class Button : Selectable, IPointerClickHandler, ISubmitHandler
     {
         [Serializable]
         public class ButtonClickedEvent : UnityEvent { }
@@ -18,9 +18,11 @@ namespace UnityEngine.UI
             Press();
         }
 
+        public virtual void OnSubmit(BaseEventData eventData) => Press();
+
         internal void Press()
         {
-            if (!IsActive() || !interactable) return;
+            if (!IsActive() || !IsInteractable()) return;
             onClick.Invoke();
         }
     }
