@@ -1,6 +1,5 @@
 using FG.Common;
 using UnityEngine;
-using Rewired.UI.ControlMapper;
 
 	/// <summary>
 	/// This class has no members of its own; all behaviour comes from the Singleton base.

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using FG.Common;
 using MIVAREX.GchoSubSystem;
 using MIVAREX.Utility;
-using Rewired.UI;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -6,7 +6,6 @@ using Events;
 using MIVAREX.Utility;
 using Rewired;
 using Rewired.Integration.UnityUI;
-using Rewired.Internal;
 using Rewired.ComponentControls;
 using FG.Common;
 using BrisaRa;

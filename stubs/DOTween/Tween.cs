@@ -28,7 +28,7 @@ namespace DG.Tweening
         internal Sequence sequenceParent;
         internal object target;
         internal object id;
-        internal TweenCallback onUpdate, onStepComplete, onComplete;
+        public TweenCallback onUpdate, onStepComplete, onComplete;
 
         // Reads the start value (called once, when the tween first leaves its delay).
         internal virtual void Startup() { }

@@ -1,12 +1,18 @@
-// Stand-in for the input library's controllers: a device with its kind, hardware guid and element identifiers.
+// Stand-in for the input library's controllers: a device with its kind, hardware guid and element identifiers, and
+// the values its elements hold now and held at the end of the last frame (nothing is read from hardware, so values
+// are those written to it, as custom controllers are written to).
 using System;
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace Rewired
 {
     public abstract class Controller
     {
         private readonly List<ControllerElementIdentifier> _elements = new List<ControllerElementIdentifier>();
+        private Dictionary<int, float> _values = new Dictionary<int, float>();
+        private Dictionary<int, float> _previous = new Dictionary<int, float>();
+        private int _frame = -1;
 
         protected Controller(int id, string name, string hardwareName, ControllerType type, Guid hardwareTypeGuid)
         {
@@ -19,7 +25,9 @@ namespace Rewired
         public ControllerType type { get; }
         public Guid hardwareTypeGuid { get; }
         public bool isConnected { get; internal set; } = true;
+        public bool enabled { get; set; } = true;
         public IList<ControllerElementIdentifier> ElementIdentifiers => _elements.AsReadOnly();
+        internal float lastTimeActive { get; private set; } = -1f;
 
         internal ControllerElementIdentifier AddElement(int elementId, string elementName)
         {
@@ -27,6 +35,34 @@ namespace Rewired
             _elements.Add(element);
             return element;
         }
+
+        // At the first touch in a new frame, the values so far become last frame's.
+        private void Roll()
+        {
+            if (_frame == Time.frameCount) return;
+            _frame = Time.frameCount;
+            _previous = new Dictionary<int, float>(_values);
+        }
+
+        internal float GetValue(int elementId, bool previousFrame = false)
+        {
+            Roll();
+            var values = previousFrame ? _previous : _values;
+            return enabled && values.TryGetValue(elementId, out float v) ? v : 0f;
+        }
+
+        internal void SetValue(int elementId, float value)
+        {
+            Roll();
+            if (value != 0f)
+            {
+                lastTimeActive = Time.unscaledTime;
+                ReInput.controllers.NoteActive(this);
+            }
+            _values[elementId] = value;
+        }
+
+        public float GetLastTimeActive() => lastTimeActive < 0f ? 0f : lastTimeActive;
     }
 
     public sealed class Keyboard : Controller
@@ -48,10 +84,38 @@ namespace Rewired
             string[] names = { "Mouse Horizontal", "Mouse Vertical", "Mouse Wheel", "Left Mouse Button", "Right Mouse Button", "Mouse Button 3" };
             for (int i = 0; i < names.Length; i++) AddElement(i, names[i]);
         }
+
+        // Buttons follow the three axes.
+        private const int FirstButton = 3;
+
+        public bool GetButton(int button) => GetValue(FirstButton + button) != 0f;
+        public bool GetButtonDown(int button) => GetValue(FirstButton + button) != 0f && GetValue(FirstButton + button, true) == 0f;
     }
 
     public sealed class Joystick : Controller
     {
         internal Joystick(int id, string name, Guid hardwareTypeGuid) : base(id, name, name, ControllerType.Joystick, hardwareTypeGuid) { }
+    }
+
+    /// <summary>A controller the game writes its element values to: buttons and axes by element id or by index
+    /// (the index among the ids it was made with, or the id itself when made with none).</summary>
+    public sealed class CustomController : Controller
+    {
+        private readonly int[] _axisIds;
+        private readonly int[] _buttonIds;
+
+        internal CustomController(int id, string name, int[] axisIds, int[] buttonIds) : base(id, name, name, ControllerType.Custom, Guid.Empty)
+        {
+            _axisIds = axisIds ?? new int[0];
+            _buttonIds = buttonIds ?? new int[0];
+        }
+
+        private static int IdAt(int[] ids, int index) => index >= 0 && index < ids.Length ? ids[index] : index;
+
+        public void SetButtonValueById(int elementId, bool value) => SetValue(elementId, value ? 1f : 0f);
+        public void ClearButtonValueById(int elementId) => SetValue(elementId, 0f);
+        public void SetButtonValue(int index, bool value) => SetButtonValueById(IdAt(_buttonIds, index), value);
+        public void SetAxisValueById(int elementId, float value) => SetValue(elementId, Mathf.Clamp(value, -1f, 1f));
+        public void ClearAxisValue(int index) => SetValue(IdAt(_axisIds, index), 0f);
     }
 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using BrisaRa.UI;
 using MIVAREX.Utility;
-using Rewired.UI.ControlMapper;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -2,7 +2,6 @@ using DG.Tweening;
 using FG.Common;
 using FG.Common.LevelEditor;
 using MIVAREX.Utility;
-using Rewired.Utils;
 using ScriptableObjects;
 using UnityEngine;
 using Utility;

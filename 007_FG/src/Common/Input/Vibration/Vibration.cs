@@ -1,6 +1,5 @@
 using MIVAREX.Utility;
 using Rewired;
-using Rewired.Platforms;
 using UnityEngine;
 
 namespace Common.Input.Vibration
