@@ -9,16 +9,16 @@ namespace FallGuys.Player.Protocol.Client.Receipts
     public class AmazonEntitlementReceiptDto
     {
         [ProtoMember(1)]
-        public bool Id { get; set; }
+        public string Id { get; set; }
 
         [ProtoMember(2)]
-        public bool EntitlementId { get; set; }
+        public string EntitlementId { get; set; }
 
         [ProtoMember(3)]
-        public bool AccountId { get; set; }
+        public string AccountId { get; set; }
 
         [ProtoMember(4)]
-        public bool PurchaseDate { get; set; }
+        public DateTime? PurchaseDate { get; set; }
 
         [ProtoMember(5)]
         public bool IsRefunded { get; set; }
@@ -43,7 +43,7 @@ namespace FallGuys.Player.Protocol.Client.Receipts
         public bool IsNonConsumable { get; set; }
 
         [ProtoMember(5)]
-        public string PurchaseDate { get; set; }
+        public DateTime? PurchaseDate { get; set; }
 
         [ProtoMember(6)]
         public bool IsRefunded { get; set; }
@@ -58,6 +58,17 @@ namespace FallGuys.Player.Protocol.Client.Receipts
     [ProtoContract]
     public class ReceiptsDto
     {
+        [ProtoMember(1)]
+        public List<PsnReceiptDto> PsnReceipts { get; set; }
+
+        [ProtoMember(2)]
+        public List<SteamReceiptDto> SteamReceipts { get; set; }
+
+        [ProtoMember(3)]
+        public List<SteamDlcReceiptDto> SteamDlcReceipts { get; set; }
+
+        [ProtoMember(4)]
+        public List<AmazonEntitlementReceiptDto> AmazonEntitlementReceipts { get; set; }
     }
 
     [ProtoContract]
