@@ -13,6 +13,8 @@ namespace UnityEngine
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
         public float scaleFactor { get; set; } = 1f;
+        public Camera worldCamera { get; set; }
+        public float planeDistance { get; set; } = 100f;
 
         public static void ForceUpdateCanvases() { }
     }

@@ -56,11 +56,6 @@ namespace UnityEngine.EventSystems
         public Vector2 scrollDelta { get; set; }
         public bool dragging { get; set; }
         public RaycastResult pointerCurrentRaycast { get; set; }
-        public RaycastResult pointerPressRaycast { get; set; }
-        public GameObject pointerPress { get; set; }
-        public GameObject pointerDrag { get; set; }
-        public GameObject pointerEnter { get; set; }
-        public int clickCount { get; set; }
-        public float clickTime { get; set; }
+        public Camera pressEventCamera { get; set; }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the engine's UI Graphic: its colour and raycast flag, kept as set; nothing is drawn, so a mesh is
+// Stand-in for the engine's UI Graphic: its colour, material and raycast flag, kept as set; nothing is drawn, so a mesh is
 // never built and cross-fades land at once.
 using UnityEngine.EventSystems;
 
@@ -8,6 +8,8 @@ namespace UnityEngine.UI
     {
         public virtual Color color { get; set; } = Color.white;
         public virtual bool raycastTarget { get; set; } = true;
+        public virtual Material material { get; set; }
+        public virtual Material materialForRendering => material;
         public RectTransform rectTransform => transform as RectTransform;
         public Canvas canvas => GetComponentInParent<Canvas>();
 
