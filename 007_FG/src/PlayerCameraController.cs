@@ -1,7 +1,6 @@
 using System;
 using Cinemachine;
 using Rewired;
-using Rewired.ControllerExtensions;
 using Rewired.Integration.UnityUI;
 using UnityEngine;
 using UnityEngine.UI;
