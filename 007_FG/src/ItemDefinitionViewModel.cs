@@ -4,7 +4,6 @@ using FG.Common.Loadables.Folies.Utils;
 using Rennelor.Tools.MVVM;
 using Rennelor.Tools.Utils;
 using MIVAREX.Utility;
-using TonicSounds.Utility;
 using UnityEngine;
 using Lobby;
 

@@ -19,7 +19,6 @@ using UnityEngine.SceneManagement;
 using Random = System.Random;
 using FGAutomation;
 using MTLog;
-using TonicTools;
 
 public partial class CatapultAnalyticsClient
 {

@@ -10,7 +10,6 @@ using System.Linq;
 using FG.Common;
 using Tweaking;
 using System;
-using TonicTools.EventSystem;
 using Newtonsoft.Json;
 
 public partial class CatapultAnalyticsClient

@@ -5,7 +5,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using I2.Loc;
 using MIVAREX.Utility;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using FG.Common;
-using QoSToolkit;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

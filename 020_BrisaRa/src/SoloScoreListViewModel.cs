@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using FG.Common;
 using BrisaRa.Tweening;
-using QoSToolkit;
 using UnityEngine;
 
 /// <summary>

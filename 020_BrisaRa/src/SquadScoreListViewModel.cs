@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using BrisaRa.Tweening;
 using FGDebug;
-using QoSToolkit;
 using UnityEngine;
 
 /// <summary>

@@ -6,8 +6,6 @@ using BrisaRa.UI;
 using BrisaRa.UI.Core;
 using Rennelor.Tools.Utils;
 using MIVAREX.Utility;
-using TonicAudio;
-using TonicUI;
 using UniRx;
 using UnityEngine;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using FG.Common;
 using BrisaRa.UI;
 using BrisaRa.UI.Core;
-using TonicTools;
 using UnityEngine;
 
 namespace BrisaRa

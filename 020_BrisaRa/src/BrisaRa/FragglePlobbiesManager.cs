@@ -22,7 +22,6 @@ using BrisaRa.Fraggle.Permissions;
 using UniRx;
 using UnityEngine;
 using MIVAREX;
-using TonicSounds;
 
 namespace BrisaRa
 {

@@ -12,7 +12,6 @@ using BrisaRa.UI;
 using LiveOps.Collections;
 using Rennelor.Tools.Utils;
 using MIVAREX.Utility;
-using TonicTools;
 using UnityEngine;
 
 namespace BrisaRa

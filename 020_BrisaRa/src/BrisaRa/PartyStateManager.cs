@@ -16,7 +16,6 @@ using static FG.Common.PartyService;
 using Events;
 using Galaxy.Shared;
 using BrisaRa.System.Logging;
-using TonicTools;
 using FG.Common.GameStateMachine;
 using BrisaRa.CatapultServices;
 using BrisaRa.UI;

@@ -7,7 +7,6 @@ using FG.Common.CMS;
 using BrisaRa.CatapultServices;
 using BrisaRa.UI.Core;
 using MIVAREX.Utility;
-using TonicJson;
 using UnityEngine;
 using Rennelor.Tools.MVVM;
 using UnityEngine.UI;

@@ -8,7 +8,6 @@ using BrisaRa.UI;
 using LobbyUI.UnityUI.Core;
 using MIVAREX.Utility;
 using System;
-using TonicTools.Party;
 using UnityEngine.AddressableAssets;
 using UnityEngine.ResourceManagement.AsyncOperations;
 using UnityEngine.ResourceManagement.ResourceProviders;

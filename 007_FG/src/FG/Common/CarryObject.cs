@@ -7,7 +7,6 @@ using MIVAREX.Utility;
 using Rewired;
 using SmartLocalization;
 using TMPro;
-using TonicEvents;
 using UnityEngine;
 using UnityEngine.Serialization;
 

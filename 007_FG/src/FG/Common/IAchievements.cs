@@ -8,7 +8,6 @@ using Catapult.Sdk.Runtime.SystemMessage;
 using Catapult.Sdk.Runtime.User;
 using FG.Common.CMS;
 using FG.MIVAREXPlatformHelpers;
-using I2.Loc;
 using UnityEngine;
 using Newtonsoft.Json;
 

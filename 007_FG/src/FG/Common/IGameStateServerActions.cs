@@ -4,7 +4,6 @@ using FG.Common.Network;
 using FG.Common.ServerSimulation;
 using FG.Common.Team;
 using GameBrands;
-using I2.Loc;
 using LiveOps.Challenges;
 using UnityEngine;
 

@@ -4,7 +4,6 @@ using FG.Common;
 using Events;
 using FG.Common.TeamMatch.Events;
 using MIVAREX.Utility;
-using TonicAudio;
 
 namespace Levels.FallBall
 {

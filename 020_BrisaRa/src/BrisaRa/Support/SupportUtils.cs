@@ -10,7 +10,6 @@ using Rennelor.Automation.FallGuys;
 using Rennelor.Catapult.Log;
 using Rennelor.Client;
 using Rennelor.Gateway.Client;
-using TonicTools.Api.Platform;
 using UnityEngine;
 
 namespace BrisaRa.Support

@@ -5,7 +5,6 @@ using MIVAREX.Utility;
 using Rewired;
 
 using TMPro;
-using TonicSounds;
 
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -9,7 +9,6 @@ using MIVAREX.Utility;
 using MIVAREX.Utility.ObjectPooling;
 using Rennelor.Tools.Utils;
 using SRF;
-using TonicTools;
 using UnityEngine;
 using UnityEngine.Serialization;
 

@@ -1,5 +1,4 @@
 using Cinemachine;
-using CMF;
 using UnityEngine;
 using FG.Common.Character.MotorSystem;
 using static FG.Common.Character.FallGuysCharacterController;

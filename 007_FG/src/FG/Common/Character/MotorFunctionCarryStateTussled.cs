@@ -1,4 +1,3 @@
-using CMF;
 using UnityEngine;
 using FG.Common.Character.MotorSystem;
 using Hazards;

@@ -1,5 +1,4 @@
 using Cinemachine;
-using CMF;
 using UnityEngine;
 
 namespace FG.Common.Character

@@ -1,6 +1,5 @@
 using UnityEngine;
 using MIVAREX.Utility;
-using TonicSounds;
 
 namespace FG.Common.Audio
 {

@@ -1,0 +1,34 @@
+// Stand-in for Epic Online Services' platform: hands out one instance of each service.
+namespace Epic.OnlineServices.Platform
+{
+    public sealed class PlatformInterface
+    {
+        private readonly Auth.AuthInterface _auth = new Auth.AuthInterface();
+        private readonly Connect.ConnectInterface _connect = new Connect.ConnectInterface();
+        private readonly Friends.FriendsInterface _friends = new Friends.FriendsInterface();
+        private readonly Presence.PresenceInterface _presence = new Presence.PresenceInterface();
+        private readonly UserInfo.UserInfoInterface _userInfo = new UserInfo.UserInfoInterface();
+        private readonly Ecom.EcomInterface _ecom = new Ecom.EcomInterface();
+        private readonly UI.UIInterface _ui = new UI.UIInterface();
+        private readonly Achievements.AchievementsInterface _achievements = new Achievements.AchievementsInterface();
+        private readonly Stats.StatsInterface _stats = new Stats.StatsInterface();
+
+        public string OverrideLocaleCode { get; private set; }
+
+        public Auth.AuthInterface GetAuthInterface() => _auth;
+        public Connect.ConnectInterface GetConnectInterface() => _connect;
+        public Friends.FriendsInterface GetFriendsInterface() => _friends;
+        public Presence.PresenceInterface GetPresenceInterface() => _presence;
+        public UserInfo.UserInfoInterface GetUserInfoInterface() => _userInfo;
+        public Ecom.EcomInterface GetEcomInterface() => _ecom;
+        public UI.UIInterface GetUIInterface() => _ui;
+        public Achievements.AchievementsInterface GetAchievementsInterface() => _achievements;
+        public Stats.StatsInterface GetStatsInterface() => _stats;
+
+        public Result SetOverrideLocaleCode(Utf8String localeCode)
+        {
+            OverrideLocaleCode = localeCode;
+            return Result.Success;
+        }
+    }
+}
