@@ -9,7 +9,6 @@ using UniRx;
 using UnityEngine;
 using MIVAREX.Utility;
 using Epic.OnlineServices.UI;
-using Epic.OnlineServices.Mods;
 using FallGuys.Gateway.Protocol.Client.Entitlements;
 using FallGuys.Store.Protocol.Client.Dtos.Symphony;
 

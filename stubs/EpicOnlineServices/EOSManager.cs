@@ -30,6 +30,7 @@ namespace PlayEveryWare.EpicOnlineServices
         public Epic.OnlineServices.UI.UIInterface GetEOSUIInterface() => _platform.GetUIInterface();
         public Epic.OnlineServices.Achievements.AchievementsInterface GetEOSAchievementInterface() => _platform.GetAchievementsInterface();
         public Epic.OnlineServices.Stats.StatsInterface GetEOSStatsInterface() => _platform.GetStatsInterface();
+        public Epic.OnlineServices.Lobby.LobbyInterface GetEOSLobbyInterface() => _platform.GetLobbyInterface();
 
         public EpicAccountId GetLocalUserId() => _localUserId;
         public ProductUserId GetProductUserId() => _localProductUserId;

@@ -12,6 +12,7 @@ namespace Epic.OnlineServices.Platform
         private readonly UI.UIInterface _ui = new UI.UIInterface();
         private readonly Achievements.AchievementsInterface _achievements = new Achievements.AchievementsInterface();
         private readonly Stats.StatsInterface _stats = new Stats.StatsInterface();
+        private readonly Lobby.LobbyInterface _lobby = new Lobby.LobbyInterface();
 
         public string OverrideLocaleCode { get; private set; }
 
@@ -24,6 +25,7 @@ namespace Epic.OnlineServices.Platform
         public UI.UIInterface GetUIInterface() => _ui;
         public Achievements.AchievementsInterface GetAchievementsInterface() => _achievements;
         public Stats.StatsInterface GetStatsInterface() => _stats;
+        public Lobby.LobbyInterface GetLobbyInterface() => _lobby;
 
         public Result SetOverrideLocaleCode(Utf8String localeCode)
         {
