@@ -26,7 +26,6 @@ using LiveOps.Collections;
 using LiveOps.EnvironmentEvents;
 using MIVAREX.Utility;
 using Rennelor.RemoteDebugger;
-using Fenranex.CrashReporting;
 using Newtonsoft.Json;
 using SRDebugger;
 using SRDebugger.Services;

@@ -21,7 +21,6 @@ using Catapult;
 using Catapult.Network.Gateway;
 using TMPro;
 using System.Linq;
-using Epic.OnlineServices.ProgressionSnapshot;
 using UnityEngine.SceneManagement;
 using CatapultAnalytics.EOSAccount;
 using UnityEngine.UIElements;
@@ -30,7 +29,6 @@ using static SROptions;
 using static BrisaRa.StoreClient;
 using static BrisaRa.UI.UIPerkSwitch;
 using UniRx.Triggers;
-using Epic.OnlineServices.Sanctions;
 
 
 /// <summary>

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Events;
 using BrisaRa;
 using MIVAREX.Utility;
-using Serilog.Extensions;
 using UnityEngine;
 /// <summary>
 /// Handles the notification queue for Friends Coming Online & Notifications

@@ -1,7 +1,6 @@
 using BrisaRa;
 using System.Collections.Generic;
 using UnityEngine;
-using RG.Ingame.UI.DebugScreens;
 
 public class ClientDebugMenuManagerImplementation : BrisaRa.ClientDebugMenuManager
 {

@@ -28,7 +28,6 @@ using FG.Common.Input;
 using FallGuys.Store.Protocol.Client;
 using FallGuys.Common.Targeting.Protocol.Generated;
 using FallGuys.Common.Targeting.Protocol;
-using MTRemote;
 using Rennelor.Benchmarking;
 
 using BrisaRa;

@@ -1,7 +1,6 @@
 using BindingsCreation;
 using UnityEngine;
 using UnityEngine.UI;
-using Utilities;
 using MIVAREX.Utility;
 using Rennelor.Tools.Utils;
 

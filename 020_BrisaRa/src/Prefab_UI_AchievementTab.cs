@@ -1,4 +1,3 @@
-using fg.PlatformServices;
 using FG.Common;
 using FG.Common.CMS;
 using TMPro;

@@ -1,5 +1,4 @@
 using FG.Common;
-using MediaLibrary;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -1,9 +1,7 @@
-using blu.proto.Messages;
 using DG.Tweening;
 using FG.Common;
 using FG.Common.CMS;
 using TMPro;
-using UIComponents;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;

@@ -31,6 +31,7 @@ namespace PlayEveryWare.EpicOnlineServices
         public Epic.OnlineServices.Achievements.AchievementsInterface GetEOSAchievementInterface() => _platform.GetAchievementsInterface();
         public Epic.OnlineServices.Stats.StatsInterface GetEOSStatsInterface() => _platform.GetStatsInterface();
         public Epic.OnlineServices.Lobby.LobbyInterface GetEOSLobbyInterface() => _platform.GetLobbyInterface();
+        public Epic.OnlineServices.RTC.RTCInterface GetEOSRTCInterface() => _platform.GetRTCInterface();
 
         public EpicAccountId GetLocalUserId() => _localUserId;
         public ProductUserId GetProductUserId() => _localProductUserId;

@@ -451,6 +451,10 @@ namespace Epic.OnlineServices.Lobby
         public ulong AddNotifyLeaveLobbyRequested(ref AddNotifyLeaveLobbyRequestedOptions options, object clientData, OnLeaveLobbyRequestedCallback notificationFn) => AddListener(notificationFn);
         public ulong AddNotifySendLobbyNativeInviteRequested(ref AddNotifySendLobbyNativeInviteRequestedOptions options, object clientData, OnSendLobbyNativeInviteRequestedCallback notificationFn) => AddListener(notificationFn);
 
+        /// <summary>No voice room ever connects here, so the listener is never called.</summary>
+        public ulong AddNotifyRTCRoomConnectionChanged(ref AddNotifyRTCRoomConnectionChangedOptions options, object clientData, OnRTCRoomConnectionChangedCallback notificationFn) => AddListener(notificationFn);
+        public void RemoveNotifyRTCRoomConnectionChanged(ulong inId) => RemoveListener(inId);
+
         public void RemoveNotifyLobbyUpdateReceived(ulong inId) => RemoveListener(inId);
         public void RemoveNotifyLobbyMemberUpdateReceived(ulong inId) => RemoveListener(inId);
         public void RemoveNotifyLobbyMemberStatusReceived(ulong inId) => RemoveListener(inId);

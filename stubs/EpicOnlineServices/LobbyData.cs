@@ -296,6 +296,15 @@ namespace Epic.OnlineServices.Lobby
     public struct AddNotifyJoinLobbyAcceptedOptions { }
     public struct AddNotifyLeaveLobbyRequestedOptions { }
     public struct AddNotifySendLobbyNativeInviteRequestedOptions { }
+    public struct AddNotifyRTCRoomConnectionChangedOptions { }
+
+    public struct RTCRoomConnectionChangedCallbackInfo
+    {
+        public object ClientData { get; set; }
+        public Utf8String LobbyId { get; set; }
+        public ProductUserId LocalUserId { get; set; }
+        public bool IsConnected { get; set; }
+    }
 
     public struct LobbyUpdateReceivedCallbackInfo
     {
@@ -375,5 +384,6 @@ namespace Epic.OnlineServices.Lobby
     public delegate void OnLobbyInviteAcceptedCallback(ref LobbyInviteAcceptedCallbackInfo data);
     public delegate void OnJoinLobbyAcceptedCallback(ref JoinLobbyAcceptedCallbackInfo data);
     public delegate void OnLeaveLobbyRequestedCallback(ref LeaveLobbyRequestedCallbackInfo data);
+    public delegate void OnRTCRoomConnectionChangedCallback(ref RTCRoomConnectionChangedCallbackInfo data);
     public delegate void OnSendLobbyNativeInviteRequestedCallback(ref SendLobbyNativeInviteRequestedCallbackInfo data);
 }

@@ -13,6 +13,7 @@ namespace Epic.OnlineServices.Platform
         private readonly Achievements.AchievementsInterface _achievements = new Achievements.AchievementsInterface();
         private readonly Stats.StatsInterface _stats = new Stats.StatsInterface();
         private readonly Lobby.LobbyInterface _lobby = new Lobby.LobbyInterface();
+        private readonly RTC.RTCInterface _rtc = new RTC.RTCInterface();
 
         public string OverrideLocaleCode { get; private set; }
 
@@ -26,6 +27,7 @@ namespace Epic.OnlineServices.Platform
         public Achievements.AchievementsInterface GetAchievementsInterface() => _achievements;
         public Stats.StatsInterface GetStatsInterface() => _stats;
         public Lobby.LobbyInterface GetLobbyInterface() => _lobby;
+        public RTC.RTCInterface GetRTCInterface() => _rtc;
 
         public Result SetOverrideLocaleCode(Utf8String localeCode)
         {

@@ -5,7 +5,6 @@ using FG.Common.CMS;
 using Rewired;
 using UnityEngine;
 using MIVAREX.Utility;
-using Core.PartyManagement;
 using Events;
 using FallGuys.Customisation.Runtime.Extensions;
 using FallGuys.Customisation.Runtime.Schema;
@@ -15,7 +14,6 @@ using FallGuys.Player.Protocol.Client;
 using FallGuys.Player.Protocol.Client.Episodes;
 using FallGuys.Player.Protocol.Client.Rewards;
 using FallGuys.Utils;
-using OEBIF.Common;
 using BrisaRa;
 using Rennelor;
 

@@ -1,4 +1,3 @@
-using DevionGames.UIWidgets;
 using Events;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -12,7 +12,6 @@ using BrisaRa.UI.Screenshake;
 using BrisaRa.UI.Theming;
 using BrisaRa.UI.VFX;
 using MIVAREX.Utility;
-using TFBGames;
 using UnityEngine;
 
 namespace BrisaRa

@@ -7,8 +7,6 @@ using FG.Common.UI.Screens;
 using BrisaRa.UI;
 using BrisaRa.UI.UiNotification;
 using Rennelor.Tools.Utils;
-using Spine.Unity;
-using TFBGames;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

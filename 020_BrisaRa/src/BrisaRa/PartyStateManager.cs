@@ -14,7 +14,6 @@ using FG.Common.CMS;
 using static FG.Common.PartyService;
 
 using Events;
-using Galaxy.Shared;
 using BrisaRa.System.Logging;
 using FG.Common.GameStateMachine;
 using BrisaRa.CatapultServices;

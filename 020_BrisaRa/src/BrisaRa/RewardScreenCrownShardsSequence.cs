@@ -9,7 +9,6 @@ using FMOD.Studio;
 using FMODUnity;
 using Rennelor.Tools.Utils;
 using MIVAREX.Utility;
-using UI.System;
 using UnityEngine;
 
 namespace BrisaRa

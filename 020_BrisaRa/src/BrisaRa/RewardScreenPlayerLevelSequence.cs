@@ -12,7 +12,6 @@ using BrisaRa.PlayerLevel.UI;
 using FMOD.Studio;
 using Rennelor.Tools.Utils;
 using MIVAREX.Utility;
-using UI.System;
 using UnityEngine;
 
 namespace BrisaRa

@@ -1,5 +1,4 @@
 using System.Linq;
-using DevionGames.UIWidgets;
 using FallGuys.Player.Protocol.Client.Rewards;
 using FallGuys.Player.Protocol.Client.Seasons;
 using UnityEngine;

@@ -26,7 +26,6 @@ using UI.Store;
 using Catapult.Network.Time;
 using FallGuys.Tutorial;
 using BrisaRa.Store;
-using TweenTool;
 
 namespace BrisaRa
 {

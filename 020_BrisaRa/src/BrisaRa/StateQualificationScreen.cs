@@ -25,7 +25,6 @@ using BrisaRa.UI.Core;
 using MIVAREX.Utility;
 using Rewired;
 using Rewired.ConfigVars;
-using TGP.Automation;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

@@ -7,7 +7,6 @@ using FG.Common.Loadables;
 using BrisaRa.UI;
 using BrisaRa.UI.Core;
 using MIVAREX.Utility;
-using TGP.Automation;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

@@ -18,7 +18,6 @@ using UnityEngine;
 using UnityEngine.AddressableAssets;
 using UnityEngine.SceneManagement;
 using BrisaRa.UI;
-using FmodGeneratedSounds;
 using Debug = UnityEngine.Debug;
 
 namespace BrisaRa

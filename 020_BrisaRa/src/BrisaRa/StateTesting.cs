@@ -1,10 +1,8 @@
 using UniRx;
 using FG.Common;
 using Gameplay;
-using MTUnity.MatchQOSTelemetry;
 using BrisaRa.UI;
 using BrisaRa.UI.GalacticCupGameUI;
-using MT.FGCommonUI;
 using Rennelor.Catapult.ClientSdk;
 using Rennelor.Catapult.ClientSdk.Unity;
 

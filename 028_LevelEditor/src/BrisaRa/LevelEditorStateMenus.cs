@@ -1,4 +1,3 @@
-using URF.UI;
 using UnityEngine;
 using Albenia.Framework;
 using MIVAREX.Utility;
@@ -8,7 +7,6 @@ using BrisaRa.UI.Core;
 using BrisaRa.UI;
 using Events;
 using FG.Common;
-using URF.CameraSystem;
 
 
 namespace BrisaRa

@@ -4,7 +4,6 @@ using Events;
 using FG.Common;
 using FG.Common.CMS;
 using FG.Common.Loadables;
-using Fmod.Core;
 using LevelEditor;
 using Levels.Obstacles;
 using MIVAREX.Utility;

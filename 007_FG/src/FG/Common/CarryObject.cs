@@ -5,7 +5,6 @@ using FMODUnity;
 using LiveOps.Challenges;
 using MIVAREX.Utility;
 using Rewired;
-using SmartLocalization;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Serialization;

@@ -1,6 +1,5 @@
 using FallGuys.Player.Protocol.Client.Cosmetics;
 using FG.Common.CMS;
-using LobbyScripts;
 using MIVAREX.Utility;
 using UnityEngine;
 using UnityEngine.Networking;

@@ -1,5 +1,4 @@
 using System;
-using RootMotion;
 using UnityEngine;
 
 namespace Levels.Obstacles

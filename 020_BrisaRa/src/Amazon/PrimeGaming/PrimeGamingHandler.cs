@@ -1,6 +1,4 @@
 using UnityEngine;
-using Amazon.Model;
-using Amazon.User;
 
 namespace Amazon.PrimeGaming
 {

@@ -8,7 +8,6 @@ using Catapult.Network.RemoteServices;
 using Catapult.Protocol;
 using Catapult.Network.Exceptions;
 
-using TMG.FallGuys.TrackedEvents;
 
 using Events;
 

@@ -9,7 +9,6 @@ using BrisaRa.CatapultServices;
 using FG.Common;
 using Events;
 using CatapultAnalytics;
-using DevUtils.Debugging;
 
 namespace BrisaRa.Customiser { 
 

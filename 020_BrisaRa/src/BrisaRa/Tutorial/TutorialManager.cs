@@ -8,7 +8,6 @@ using FMODUnity;
 using Rennelor.Tools.Utils;
 using MIVAREX.Utility;
 using Rewired;
-using Spine.Unity;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

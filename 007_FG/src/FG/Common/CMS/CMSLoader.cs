@@ -20,7 +20,6 @@ using TextAsset = UnityEngine.TextAsset;
 using Rennelor.Tools.Utils;
 using Events;
 using FG.Utility.Extensions;
-using SuperBlur;
 using Localisation;
 using TMPro;
 

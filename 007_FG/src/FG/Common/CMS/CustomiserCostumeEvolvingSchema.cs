@@ -1,6 +1,5 @@
 using Rennelor.Tools.ParsingUtils;
 using FG.Common.CMS;
-using Backtrace.Unity.Model;
 
 namespace FG.Common.CMS
 {

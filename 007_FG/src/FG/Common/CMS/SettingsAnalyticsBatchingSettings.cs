@@ -1,7 +1,6 @@
 using Catapult.Analytics.Batching;
 using FG.Client.Services.AnalyticsWrapper.Publisher;
 using Rennelor.Tools.ParsingUtils;
-using SC.DataManagement.CatapultAdaptor;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
 

@@ -3,7 +3,6 @@ using FG.Common.Character.CompositeFunctions;
 using FG.Common.Character.MotorSystem;
 using MIVAREX.FGCommon.Events;
 using MIVAREX.Utility;
-using sc.fgworld;
 using UnityEngine;
 using Time = UnityEngine.Time;
 
