@@ -1,4 +1,5 @@
 using System;
+using RootMotion;
 using UnityEngine;
 
 namespace Levels.Obstacles
