@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Levels;
 using Rennelor;
-using Rennelor.Assets;
 using MIVAREX.Utility;
 using UnityEngine;
 using UnityEngine.Events;

@@ -38,4 +38,12 @@ namespace Catapult.Protocol
     public class KeepAliveMessage : Message
     {
     }
+
+    /// <summary>Several messages sent as one; each travels through the Message root.</summary>
+    [ProtoContract]
+    public class MessageBatch
+    {
+        [ProtoMember(1)]
+        public List<Message> Messages { get; set; }
+    }
 }

@@ -6,14 +6,9 @@ using Rewired;
 using UnityEngine;
 using MIVAREX.Utility;
 using Events;
-using FallGuys.Customisation.Runtime.Extensions;
-using FallGuys.Customisation.Runtime.Schema;
-using FallGuys.OEBIF.Common;
-using FallGuys.Player.Api;
 using FallGuys.Player.Protocol.Client;
 using FallGuys.Player.Protocol.Client.Episodes;
 using FallGuys.Player.Protocol.Client.Rewards;
-using FallGuys.Utils;
 using BrisaRa;
 using Rennelor;
 

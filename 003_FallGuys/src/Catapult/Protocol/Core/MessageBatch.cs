@@ -1,17 +1,8 @@
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 
 namespace Catapult.Protocol
 {
-    /// <summary>
-    /// Several messages the server sends as one reply.
-    /// </summary>
-    public class MessageBatch
-    {
-        public List<Message> Messages { get; set; } = new List<Message>();
-    }
-
     public partial class DateTimeOffsetSurrogate
     {
         public static implicit operator DateTimeOffsetSurrogate(DateTimeOffset value)

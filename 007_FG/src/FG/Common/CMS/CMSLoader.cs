@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using FG.Benchmarking;
-using FG.Benchmarking.Boot.PreLoad.LoadCMSAsset;
-using FG.Benchmarking.CMSLoading;
 using FG.Common.Definition;
 using FG.Common.Loadables;
 using MiniJSON;
@@ -19,7 +17,6 @@ using UnityEngine.ResourceManagement.AsyncOperations;
 using TextAsset = UnityEngine.TextAsset;
 using Rennelor.Tools.Utils;
 using Events;
-using FG.Utility.Extensions;
 using Localisation;
 using TMPro;
 
