@@ -462,5 +462,6 @@ namespace Epic.OnlineServices.Lobby
         public void RemoveNotifyLobbyInviteAccepted(ulong inId) => RemoveListener(inId);
         public void RemoveNotifyJoinLobbyAccepted(ulong inId) => RemoveListener(inId);
         public void RemoveNotifyLeaveLobbyRequested(ulong inId) => RemoveListener(inId);
+        public void RemoveNotifySendLobbyNativeInviteRequested(ulong inId) => RemoveListener(inId);
     }
 }

@@ -14,6 +14,12 @@ namespace Epic.OnlineServices.UI
 
     public struct IsSocialOverlayPausedOptions { }
 
+    public struct AcknowledgeEventIdOptions
+    {
+        public ulong UiEventId { get; set; }
+        public Result Result { get; set; }
+    }
+
     public struct PauseSocialOverlayOptions
     {
         public bool IsPaused { get; set; }
@@ -91,6 +97,9 @@ namespace Epic.OnlineServices.UI
         }
 
         public void RemoveNotifyDisplaySettingsUpdated(ulong id) => _listeners.Remove(id);
+
+        /// <summary>No overlay raises events here, so there is nothing pending to acknowledge.</summary>
+        public Result AcknowledgeEventId(ref AcknowledgeEventIdOptions options) => Result.NotFound;
 
         public bool IsSocialOverlayPaused(ref IsSocialOverlayPausedOptions options) => _paused;
 
