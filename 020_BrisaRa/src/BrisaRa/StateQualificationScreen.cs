@@ -21,7 +21,6 @@ using BrisaRa.UI;
 using BrisaRa.UI.Core;
 using MIVAREX.Utility;
 using Rewired;
-using TGP.Automation;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
