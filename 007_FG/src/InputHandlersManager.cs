@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Events;
 using MIVAREX.Utility;
-using TonicSounds.Utility;
 using Rennelor.Tools.Utils;
 
 /// <summary>

@@ -3,7 +3,6 @@ using FG.Common.Loadables.Utils;
 using Rennelor.Tools.MVVM;
 using Rennelor.Tools.Utils;
 using MIVAREX.Utility;
-using TonicSounds.Utility;
 using UnityEngine;
 
 // --------

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using MIVAREX.Utility;
-using TonicSounds.Utility;
 using UniRx;
 using UnityEngine;
 

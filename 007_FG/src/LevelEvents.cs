@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DarkTonic.MasterAudio.TinyJSON;
 using Levels;
 using Rennelor;
 using MIVAREX.Utility;

@@ -4,7 +4,6 @@ using Events;
 
 using Debug = UnityEngine.Debug;
 using Rewired;
-using TonicSounds.Utility;
 
 /// <summary>
 /// Sets a TMP text from a localisation key and refreshes it when the loaded strings change.

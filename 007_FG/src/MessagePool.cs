@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Reflection;
 using FG.Common;
-using MIVAREX.UI;
 using MIVAREX.Utility;
 using UnityEngine;
 

@@ -16,7 +16,6 @@ using Levels.TipToe;
 using LiveOps.Collections;
 using MIVAREX.Utility;
 using Rennelor.RemoteDebugger;
-using Fenranex.CrashReporting;
 using Newtonsoft.Json;
 using SRDebugger;
 using SRDebugger.Services;

@@ -2,7 +2,6 @@ using System.Collections;
 using FG.Common;
 using FG.Common.Loadables;
 using MIVAREX.Utility;
-using TonicAudio;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
 

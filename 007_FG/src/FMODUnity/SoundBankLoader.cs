@@ -1,6 +1,5 @@
 using AudioConsts;
 using Events;
-using Events.Controls;
 using MIVAREX.Utility;
 using Rewired;
 using UnityEngine;

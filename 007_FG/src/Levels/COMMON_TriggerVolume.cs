@@ -1,7 +1,6 @@
 using FG.Common;
 using UnityEngine;
 using UnityEngine.Events;
-using MIVAREX.Common.Debugging;
 using UnityEngine.Serialization;
 using static IsNullOrEmptyExtensions; 
 

@@ -4,7 +4,7 @@ using System.Linq;
 using FG.Common.CMS;
 using MIVAREX.Utility;
 using UnityEngine;
-using static FG.Common.IsNullOrEmptyExtensions;
+using static IsNullOrEmptyExtensions;
 
 namespace FG.Common
 {

@@ -1,5 +1,4 @@
 using System;
-using Catapult.Unity.Protocol.CINS;
 
 namespace FG.Common
 {

@@ -5,9 +5,7 @@ using FMODUnity;
 using LiveOps.Challenges;
 using MIVAREX.Utility;
 using Rewired;
-using SmartLocalization;
 using TMPro;
-using TonicEvents;
 using UnityEngine;
 using UnityEngine.Serialization;
 

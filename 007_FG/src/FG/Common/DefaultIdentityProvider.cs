@@ -1,4 +1,3 @@
-using Catapult.Network.Credentials.LoginCredential;
 using System;
 using UnityEngine;
 using UniRx;

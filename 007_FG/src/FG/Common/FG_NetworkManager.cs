@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Networking;
-using MIVAREX.Common;
 using MIVAREX.Utility;
 
 namespace FG.Common

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using MIVAREX.Utility;
-using UIBinding;
 using UnityEngine;
 using FG.Common.Rules;
 using UnityEngine.Serialization;

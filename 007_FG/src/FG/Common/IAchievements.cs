@@ -1,11 +1,4 @@
 using Catapult.SaveState;
-using Catapult.Sdk.Runtime.Api;
-using Catapult.Sdk.Runtime.Emote;
-using Catapult.Sdk.Runtime.Item;
-using Catapult.Sdk.Runtime.Session;
-using Catapult.Sdk.Runtime.SolenoidFetcher;
-using Catapult.Sdk.Runtime.SystemMessage;
-using Catapult.Sdk.Runtime.User;
 using FG.Common.CMS;
 using I2.Loc;
 using UnityEngine;

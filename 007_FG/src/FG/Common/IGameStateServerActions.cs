@@ -1,7 +1,5 @@
 using FG.Common.Loadables;
 using FG.Common.Network;
-using GameBrands;
-using I2.Loc;
 using LiveOps.Challenges;
 using UnityEngine;
 

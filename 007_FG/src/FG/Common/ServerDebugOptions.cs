@@ -1,5 +1,4 @@
 using BrisaRa;
-using UIExtensions;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;

@@ -1,7 +1,6 @@
 using FG.Common;
 using MIVAREX.Utility;
 using UnityEngine;
-using TonicAudio;
 using UnityEngine.Events;
 
 namespace Levels.DoorDash

@@ -3,7 +3,6 @@ using UnityEngine;
 using FG.Common;
 using Events;
 using MIVAREX.Utility;
-using TonicAudio;
 
 namespace Levels.FallBall
 {

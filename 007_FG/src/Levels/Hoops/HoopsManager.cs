@@ -2,7 +2,6 @@ using System;
 using Events;
 using FG.Common;
 using FG.Common.CMS;
-using forestutils;
 using Rennelor;
 using Rennelor.Tools.Utils;
 using MIVAREX.Utility;

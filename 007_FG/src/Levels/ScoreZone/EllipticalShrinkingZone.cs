@@ -1,7 +1,6 @@
 using System;
 using FG.Common;
 using MIVAREX.Utility;
-using TonicTools;
 using UnityEngine;
 
 namespace Levels.ScoreZone

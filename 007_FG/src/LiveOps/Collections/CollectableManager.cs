@@ -6,7 +6,6 @@ using Events;
 using FG.Common;
 using MIVAREX.Utility;
 using FG.Common.Loadables;
-using FG.Common.NetworkUI;
 using FG.Common.CMS;
 
 namespace LiveOps.Collections

@@ -1,6 +1,5 @@
 using FG.Common;
 using FG.Common.CMS;
-using FG.Utility;
 using Levels.ScoreZone;
 using UnityEngine;
 

@@ -17,7 +17,6 @@ using UnityEngine.ResourceManagement.AsyncOperations;
 using TextAsset = UnityEngine.TextAsset;
 using Rennelor.Tools.Utils;
 using Events;
-using SuperBlur;
 using Localisation;
 using TMPro;
 

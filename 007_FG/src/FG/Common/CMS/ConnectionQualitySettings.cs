@@ -1,5 +1,4 @@
 using Rennelor.Tools.ParsingUtils;
-using TonicTools;
 
 namespace FG.Common.CMS
 {

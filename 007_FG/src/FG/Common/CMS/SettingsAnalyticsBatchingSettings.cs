@@ -1,6 +1,5 @@
 using Catapult.Analytics.Batching;
 using Rennelor.Tools.ParsingUtils;
-using SC.DataManagement.CatapultAdaptor;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Rennelor.Tools.ParsingUtils;
-using SC.DataManagement.CatapultAdaptor;
 using UnityEngine;
 
 namespace FG.Common.CMS

@@ -4,7 +4,6 @@ using FG.Common.CMS;
 using BrisaRa;
 using Rennelor.Tools;
 using Rennelor.Tools.ParsingUtils;
-using SC.DataManagement.CatapultAdaptor;
 using UnityEngine;
 using UnityEngine.UI;
 

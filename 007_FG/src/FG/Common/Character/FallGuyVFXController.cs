@@ -8,7 +8,6 @@ using Levels.Obstacles;
 using MIVAREX.Utility;
 using Rennelor.Tools.Utils;
 using SRF;
-using TonicTools;
 using UnityEngine;
 using UnityEngine.Serialization;
 

@@ -1,7 +1,6 @@
 using Events;
 using FG.Common.Character.MotorSystem;
 using FMOD.Studio;
-using TonicSounds;
 using UnityEngine;
 
 namespace FG.Common.Character

@@ -1,7 +1,6 @@
 using CMF;
 using UnityEngine;
 using FG.Common.Character.MotorSystem;
-using Hazards;
 using static FG.Common.Character.FallGuysCharacterController;
 
 namespace FG.Common.Character

@@ -1,7 +1,6 @@
 using FG.Common.Audio;
 using FG.Common.Character.MotorSystem;
 using MIVAREX.Utility;
-using sc.fgworld;
 using UnityEngine;
 using Time = UnityEngine.Time;
 

@@ -1,4 +1,3 @@
-using DefaultNamespace;
 
 namespace FG.Common.Loadables
 {

@@ -1,4 +1,3 @@
-using Catapult.Protocol.Client;
 namespace FG.Common.UGCNetworking
 {
 	/// <summary>

@@ -11,7 +11,6 @@ using FG.Common.CMS;
 using JetBrains.Annotations;
 using MIVAREX.Utility;
 using Newtonsoft.Json;
-using UGC;
 using UnityEngine;
 using UnityEngine.Networking;
 using Debug = System.Diagnostics.Debug;

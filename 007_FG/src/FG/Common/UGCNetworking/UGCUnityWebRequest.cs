@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using JetBrains.Annotations;
-using TilesAndTowers;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.Scripting;

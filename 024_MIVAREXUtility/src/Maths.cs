@@ -1,0 +1,54 @@
+using System;
+using UnityEngine;
+
+namespace MIVAREX.Utility
+{
+    /// <summary>
+    /// Small numeric helpers: linear range mapping, byte quantisation, bit masks and rotation
+    /// comparison.
+    /// </summary>
+    public static class Maths
+    {
+        /// <summary>
+        /// Where value lies between min and max: 0 at min, 1 at max, not clamped.
+        /// </summary>
+        public static float ProportionOfRange(float value, float min, float max) => (value - min) / (max - min);
+
+        /// <summary>
+        /// Maps value linearly from [inMin, inMax] onto [outMin, outMax], not clamped.
+        /// </summary>
+        public static float Map(float value, float inMin, float inMax, float outMin, float outMax) =>
+            outMin + (outMax - outMin) * ProportionOfRange(value, inMin, inMax);
+
+        /// <summary>
+        /// Maps value linearly from [0, inMax] onto [outMin, outMax], not clamped.
+        /// </summary>
+        public static float Map(float value, float inMax, float outMin, float outMax) => Map(value, 0f, inMax, outMin, outMax);
+
+        /// <summary>
+        /// Quantises value in [min, max] to one of 256 steps; values outside are clamped.
+        /// </summary>
+        public static byte FloatToByte(float value, float min, float max) =>
+            (byte)Mathf.Round(Mathf.Clamp01(ProportionOfRange(value, min, max)) * byte.MaxValue);
+
+        public static float ByteToFloat(byte value, float min, float max) => Map(value, byte.MaxValue, min, max);
+
+        /// <summary>
+        /// A mask of bitCount set bits starting at bit startBit.
+        /// </summary>
+        public static ulong Create64BitMask(int startBit, int bitCount) =>
+            (bitCount >= 64 ? ulong.MaxValue : (1UL << bitCount) - 1UL) << startBit;
+
+        /// <summary>
+        /// The standard logistic function 1 / (1 + e^-x): 0.5 at 0, tending to 0 and 1.
+        /// </summary>
+        public static float Logistic(float x) => 1f / (1f + (float)Math.Exp(-x));
+
+        /// <summary>
+        /// True when the two rotations are within toleranceDegrees of each other (q and -q are the
+        /// same rotation).
+        /// </summary>
+        public static bool QuaternionsEquivalent(Quaternion a, Quaternion b, float toleranceDegrees) =>
+            Quaternion.Angle(a, b) <= toleranceDegrees;
+    }
+}
