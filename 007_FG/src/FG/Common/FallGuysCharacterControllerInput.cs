@@ -4,6 +4,7 @@ using Rewired;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using FG.Common.Character.MotorSystem;
 using UnityEngine;
 using Common.Input.Vibration;
 

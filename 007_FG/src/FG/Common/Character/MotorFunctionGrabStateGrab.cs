@@ -3,6 +3,7 @@ using Events;
 using FG.Common.CMS;
 using MIVAREX.Utility;
 using Rennelor.Tools;
+using FG.Common.Character.MotorSystem;
 using UnityEngine;
 
 namespace FG.Common.Character

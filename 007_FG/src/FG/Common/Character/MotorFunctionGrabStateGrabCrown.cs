@@ -1,6 +1,7 @@
 using System;
 using Rennelor.Tools;
 using MIVAREX.Utility;
+using FG.Common.Character.MotorSystem;
 using UnityEngine;
 
 namespace FG.Common.Character

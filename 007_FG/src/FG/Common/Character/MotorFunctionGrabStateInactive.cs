@@ -1,5 +1,6 @@
 using Rennelor.Tools;
 using System;
+using FG.Common.Character.MotorSystem;
 using UnityEngine;
 
 namespace FG.Common.Character

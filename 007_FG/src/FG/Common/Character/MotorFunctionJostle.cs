@@ -1,5 +1,6 @@
 namespace FG.Common.Character
 {
+    using MotorSystem;
 
     public sealed class MotorFunctionJostle : MotorFunction
     {

@@ -4,6 +4,7 @@ using UnityEngine;
 
 namespace FG.Common.Character
 {
+    using MotorSystem;
 
     public sealed class MotorFunctionJostleStateActive : MotorFunctionState
     {

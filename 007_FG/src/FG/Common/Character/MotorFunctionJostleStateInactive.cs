@@ -1,5 +1,6 @@
 namespace FG.Common.Character
 {
+    using MotorSystem;
     using UnityEngine;
 
     public sealed class MotorFunctionJostleStateInactive : MotorFunctionState

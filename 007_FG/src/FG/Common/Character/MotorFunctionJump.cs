@@ -3,6 +3,7 @@ using MIVAREX.Utility;
 
 namespace FG.Common.Character
 {
+    using MotorSystem;
 
     public sealed class MotorFunctionJump : MotorFunction
     {

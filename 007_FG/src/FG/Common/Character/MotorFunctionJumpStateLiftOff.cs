@@ -2,6 +2,7 @@ using UnityEngine;
 
 namespace FG.Common.Character
 {
+    using MotorSystem;
 
     public sealed class MotorFunctionJumpStateLiftOff : MotorFunctionExitAfterAnim
     {

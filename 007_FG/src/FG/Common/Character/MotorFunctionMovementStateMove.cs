@@ -1,3 +1,4 @@
+using FG.Common.Character.MotorSystem;
 using UnityEngine;
 
 namespace FG.Common.Character

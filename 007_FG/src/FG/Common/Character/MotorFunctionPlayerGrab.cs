@@ -1,4 +1,5 @@
 using MIVAREX.Utility;
+using FG.Common.Character.MotorSystem;
 using UnityEngine;
 using System;
 using static MIVAREX.Utility.Maths;
