@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using MathUtils = MIVAREX.Utility.Maths;
 using System.Runtime.CompilerServices;
 using FG.Common.ExtensionMethods;
 using UnityEngine;
@@ -8,6 +7,7 @@ using UnityEngine.Networking;
 
 namespace FG.Common
 {
+    using MathUtils = MIVAREX.Utility.Maths;
     /// <summary>
     /// compactly encodes position, rotation, velocity, and angular
     /// velocity of transforms.

@@ -1,0 +1,80 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using FG.Common.CMS;
+using FG.Common.Definition;
+using Newtonsoft.Json.Linq;
+using Rennelor.Tools.ParsingUtils;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Game
+{
+    public class CmsLocalisationTests
+    {
+        // The tables the pre-login and full CMS sets hold, under the game's own data types.
+        public class Content
+        {
+            public LocalisedStringData LocalisedStrings;
+            public RaritiesData Rarities;
+            public NicknamesData Nicknames;
+        }
+
+        class NullLogger : Rennelor.Tools.ParsingUtils.ILogger
+        {
+            public void Warning(object message) { }
+            public void WarningFormat(string format, params object[] args) { }
+            public void Error(object message) { }
+            public void ErrorFormat(string format, params object[] args) { }
+            public void ThrowException(Exception exception) { }
+        }
+
+        static object Plain(JToken token) => token switch
+        {
+            JObject o => o.Properties().ToDictionary(p => p.Name, p => Plain(p.Value)),
+            JArray a => a.Select(Plain).ToList(),
+            JValue v => v.Value,
+            _ => null
+        };
+
+        [Fact]
+        public void ContentIsParsedIntoDefinitions_AndStringsAreLookedUpWithFallback()
+        {
+            ParsingUtils.Init(new NullLogger(), new Unity3dParsingUtilsAssert());
+            var json = (Dictionary<string, object>)Plain(JObject.Parse(@"{
+                ""localised_strings"": { ""Nick_Speedy"": { ""text"": ""Speedy\\nBean"" }, ""rarity_rare"": { ""text"": ""Rare"" } },
+                ""rarities"": { ""rare"": { ""name"": ""rarity_rare"", ""level"": 2 } },
+                ""cosmetics_nicknames"": [ { ""id"": ""speedy"", ""name"": ""Nick_Speedy"", ""rarity"": ""rare"" } ]
+            }"));
+
+            var content = new Content();
+            var cache = new CMSReferenceCache();
+            Parsing.ParseDictionariesParallel(content, json, cache, () => Parsing.CrossReferenceAll(content, cache));
+            var result = new CMSValidationResult();
+            Parsing.ValidateDataDictionaries(content, result);
+            Assert.Empty(result);
+
+            var nicknames = ScriptableObject.CreateInstance<NicknamesSO>();
+            nicknames.Init(content.Nicknames);
+            Nickname speedy = nicknames.Nicknames["speedy"];
+            Assert.Equal("cosmetics_nicknames.speedy", speedy.FullItemId);
+            Assert.Same(content.LocalisedStrings["Nick_Speedy"], speedy.Name);
+            Assert.Equal(2, speedy.ItemRarity.RarityLevel);
+            Assert.Equal("Rare", (string)speedy.ItemRarity.Name);
+
+            var strings = ScriptableObject.CreateInstance<LocalisedStrings>();
+            string early = null;
+            strings.AssignWhenReady(s => early = s, "nick_speedy");
+            Assert.Null(early);
+            strings.Init(content.LocalisedStrings);
+
+            // Keys are case-insensitive, an escaped line break becomes a real one, and a missing
+            // key falls back to the key in brackets.
+            Assert.Equal("Speedy" + Environment.NewLine + "Bean", early);
+            Assert.Equal(early, strings.GetString(speedy.Name.Id));
+            Assert.Equal("[menu_play]", strings.GetString("menu_play"));
+            Assert.Equal(string.Empty, strings.GetString(""));
+            Assert.False(strings.ContainsString("menu_play"));
+        }
+    }
+}
