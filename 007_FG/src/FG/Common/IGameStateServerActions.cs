@@ -1,6 +1,5 @@
 using FG.Common.Loadables;
 using FG.Common.Network;
-using GameBrands;
 using LiveOps.Challenges;
 using UnityEngine;
 

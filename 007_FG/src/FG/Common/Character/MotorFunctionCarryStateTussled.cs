@@ -1,6 +1,5 @@
 using UnityEngine;
 using FG.Common.Character.MotorSystem;
-using Hazards;
 using static FG.Common.Character.FallGuysCharacterController;
 
 namespace FG.Common.Character
