@@ -1,5 +1,5 @@
-// Stand-in for the addressables system: no content catalog ships, so every asset key is unknown and its load fails
-// with InvalidKeyException, as in the engine; location lookups find nothing. Scenes load through the SceneManager
+// Stand-in for the addressables system: no built content catalog ships; a key registered in AddressableContent loads
+// (or instantiates) that asset, any other key is unknown and its load fails with InvalidKeyException, as in the engine. Scenes load through the SceneManager
 // stand-in (an empty scene of that name), so the game's scene flow goes on.
 using System;
 using System.Collections;
@@ -39,17 +39,18 @@ namespace UnityEngine.AddressableAssets
 
         public static AsyncOperationHandle<IResourceLocator> InitializeAsync() => Succeeded<IResourceLocator>(null, "InitializationOperation");
 
-        public static AsyncOperationHandle<TObject> LoadAssetAsync<TObject>(object key) => Failed<TObject>(RuntimeKeyOf(key), "LoadAssetAsync");
+        public static AsyncOperationHandle<TObject> LoadAssetAsync<TObject>(object key)
+            => AddressableContent.TryGet(RuntimeKeyOf(key), out TObject asset) ? Succeeded(asset, "LoadAssetAsync") : Failed<TObject>(RuntimeKeyOf(key), "LoadAssetAsync");
         public static AsyncOperationHandle<IList<TObject>> LoadAssetsAsync<TObject>(object key, Action<TObject> callback) => Failed<IList<TObject>>(RuntimeKeyOf(key), "LoadAssetsAsync");
         public static AsyncOperationHandle<IList<TObject>> LoadAssetsAsync<TObject>(object key, Action<TObject> callback, bool releaseDependenciesOnFailure) => LoadAssetsAsync(key, callback);
         public static AsyncOperationHandle<IList<TObject>> LoadAssetsAsync<TObject>(IEnumerable keys, Action<TObject> callback, MergeMode mode) => Failed<IList<TObject>>(keys, "LoadAssetsAsync");
         public static AsyncOperationHandle<IList<TObject>> LoadAssetsAsync<TObject>(IEnumerable keys, Action<TObject> callback, MergeMode mode, bool releaseDependenciesOnFailure) => LoadAssetsAsync(keys, callback, mode);
         public static AsyncOperationHandle<IList<IResourceLocation>> LoadResourceLocationsAsync(object key, Type type = null)
-            => Succeeded<IList<IResourceLocation>>(new List<IResourceLocation>(), "LoadResourceLocationsAsync");
+            => Succeeded(AddressableContent.Locate(RuntimeKeyOf(key), type), "LoadResourceLocationsAsync");
         public static AsyncOperationHandle<GameObject> InstantiateAsync(object key, Transform parent = null, bool instantiateInWorldSpace = false, bool trackHandle = true)
-            => Failed<GameObject>(RuntimeKeyOf(key), "InstantiateAsync");
+            => AddressableContent.TryGet(RuntimeKeyOf(key), out GameObject prefab) ? Succeeded(Object.Instantiate(prefab, parent, instantiateInWorldSpace), "InstantiateAsync") : Failed<GameObject>(RuntimeKeyOf(key), "InstantiateAsync");
         public static AsyncOperationHandle<GameObject> InstantiateAsync(object key, Vector3 position, Quaternion rotation, Transform parent = null, bool trackHandle = true)
-            => Failed<GameObject>(RuntimeKeyOf(key), "InstantiateAsync");
+            => AddressableContent.TryGet(RuntimeKeyOf(key), out GameObject prefab) ? Succeeded(Object.Instantiate(prefab, position, rotation, parent), "InstantiateAsync") : Failed<GameObject>(RuntimeKeyOf(key), "InstantiateAsync");
 
         public static AsyncOperationHandle<SceneInstance> LoadSceneAsync(object key, LoadSceneMode loadMode = LoadSceneMode.Single, bool activateOnLoad = true, int priority = 100)
         {
