@@ -4,7 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using FG.Common;
-using FG.Common.GameStateMachine;
+using static FG.Common.GameStateMachine;
 using FG.Common.Messages;
 using FG.Common.UI;
 using Rennelor.Tools.Network;

@@ -1,7 +1,7 @@
 using System.Collections;
 using Events;
 using FG.Common;
-using FG.Common.CommonEvents;
+using static FG.Common.CommonEvents;
 using BrisaRa.UI;
 using BrisaRa.UI.Core;
 using Rennelor.Tools.Utils;

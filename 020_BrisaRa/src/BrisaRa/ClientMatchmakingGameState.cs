@@ -3,7 +3,7 @@ using Events;
 using FG.ClientModel;
 using FG.Common;
 using FG.Common.AnalyticsEventTimeTracker;
-using FG.Common.GameStateMachine;
+using static FG.Common.GameStateMachine;
 using FG.Common.PartyService;
 using BrisaRa.CatapultServices;
 using BrisaRa.UI;

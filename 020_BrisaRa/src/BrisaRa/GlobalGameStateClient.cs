@@ -28,7 +28,7 @@ using FallGuys.Client.Store;
 using FG.Common;
 using FG.Common.CMS;
 using FG.Common.Character;
-using FG.Common.CommonEvents;
+using static FG.Common.CommonEvents;
 using FG.Common.Logging;
 using FG.Common.Messages;
 using FG.Common.PlayerNaming;
@@ -507,13 +507,13 @@ namespace BrisaRa
 			_roundTimerPaused = false;
 			Broadcaster.Instance.Register<SROptions.DebugReloadGameEvent>(Debug_HandleReloadGameEvent);
 
-			GDbg.assert(clientNetworkMode == MIVAREXNetObjectManager.NetworkMode.NetworkServerClient || clientNetworkMode == MIVAREXNetObjectManager.NetworkMode.NetworkClientOnly, "Attempted to start a Client with an invalid network mode!");
+			GDbg.assert(clientNetworkMode == MIVAREXNetObjectManager.NetworkMode.ComboClient || clientNetworkMode == MIVAREXNetObjectManager.NetworkMode.StandaloneClient, "Attempted to start a Client with an invalid network mode!");
 			// Only the two client modes are valid. Server-client mode means this client runs
 			// inside the server process.
-			_isInServerProcess = clientNetworkMode == MIVAREXNetObjectManager.NetworkMode.NetworkServerClient;
+			_isInServerProcess = clientNetworkMode == MIVAREXNetObjectManager.NetworkMode.ComboClient;
 
 			// Create our net object manager
-			var networkMode = _isInServerProcess ? MIVAREXNetObjectManager.NetworkMode.NetworkServerClient : MIVAREXNetObjectManager.NetworkMode.NetworkClientOnly;
+			var networkMode = _isInServerProcess ? MIVAREXNetObjectManager.NetworkMode.ComboClient : MIVAREXNetObjectManager.NetworkMode.StandaloneClient;
 			_netObjectManager = new MIVAREXNetObjectManager(networkMode);
 
 			_netObjectManager.AssignTransformSenders(null, null);

@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using DG.Tweening;
 using FG.Common;
-using FG.Common.GameStateMachine;
+using static FG.Common.GameStateMachine;
 using BrisaRa.UI;
 using BrisaRa.UI.Core;
 using MIVAREX.Utility;

@@ -17,7 +17,7 @@ using Events;
 using Galaxy.Shared;
 using BrisaRa.System.Logging;
 using TonicTools;
-using FG.Common.GameStateMachine;
+using static FG.Common.GameStateMachine;
 using BrisaRa.CatapultServices;
 using BrisaRa.UI;
 using FG.Common.Fraggle;

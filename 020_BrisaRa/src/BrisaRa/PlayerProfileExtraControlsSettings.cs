@@ -1,4 +1,4 @@
-using FG.Common.GameStateMachine;
+using static FG.Common.GameStateMachine;
 using MIVAREX.Utility;
 using Keys = MIVAREX.Utility.Keys;
 

@@ -1,6 +1,6 @@
 using FG.Common;
 using FG.Common.CMS;
-using FG.Common.GameStateMachine;
+using static FG.Common.GameStateMachine;
 using MIVAREX.Utility;
 
 namespace BrisaRa

@@ -1,5 +1,5 @@
 using FG.Common;
-using FG.Common.GameStateMachine;
+using static FG.Common.GameStateMachine;
 using FGDebug;
 using MIVAREX.Utility;
 

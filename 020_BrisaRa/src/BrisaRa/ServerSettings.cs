@@ -30,8 +30,8 @@ namespace BrisaRa
 
         public void LoadDebugSettings()
         {
-            ServerAddress = PlayerPrefsSerializer.Load(Keys.Prefs.ServerAddress, (string)null);
-            ServerPort = PlayerPrefsSerializer.Load(Keys.Prefs.ServerPort, 0);
+            ServerAddress = PlayerPrefsSerializer.Load(Keys.Prefs.DebugServerSettings_LastServerAddress, (string)null);
+            ServerPort = PlayerPrefsSerializer.Load(Keys.Prefs.DebugServerSettings_LastServerPort, 0);
 
             // A missing address becomes an empty string, so callers never see null here.
             if (ServerAddress == null)
@@ -44,7 +44,7 @@ namespace BrisaRa
             if (ServerPort == 0)
             {
                 ServerPort = 15099;
-                PlayerPrefsSerializer.Set(Keys.Prefs.ServerPort, ServerPort, true);
+                PlayerPrefsSerializer.Set(Keys.Prefs.DebugServerSettings_LastServerPort, ServerPort, true);
             }
 
             //Environment loading/checking logic ---------------
@@ -53,7 +53,7 @@ namespace BrisaRa
                 // If the cast throws, MatchmakingEnv keeps its current value.
                 try
                 {
-                    MatchmakingEnv = (FG.Common.MatchmakingEnvironment) PlayerPrefsSerializer.Load<int>(Keys.Prefs.MatchmakingEnv, 0);
+                    MatchmakingEnv = (FG.Common.MatchmakingEnvironment) PlayerPrefsSerializer.Load<int>(Keys.Prefs.Core_LastMatchmakingEnvironment, 0);
                 }
                 catch (System.ArgumentException)
                 {
@@ -98,14 +98,14 @@ namespace BrisaRa
         {
             UnityEngine.Debug.Log("Saving player profile debug settings");
 
-            PlayerPrefsSerializer.Set(Keys.Prefs.ServerAddress, ServerAddress);
-            PlayerPrefsSerializer.Set(Keys.Prefs.ServerPort, ServerPort);
-            PlayerPrefsSerializer.Set(Keys.Prefs.MatchmakingEnv, MatchmakingEnv, true);
+            PlayerPrefsSerializer.Set(Keys.Prefs.DebugServerSettings_LastServerAddress, ServerAddress);
+            PlayerPrefsSerializer.Set(Keys.Prefs.DebugServerSettings_LastServerPort, ServerPort);
+            PlayerPrefsSerializer.Set(Keys.Prefs.Core_LastMatchmakingEnvironment, MatchmakingEnv, true);
         }
 
         public static bool HasSavedEnvironment()
         {
-            return PlayerPrefsWrapper.HasKey(Keys.Get(Keys.Prefs.MatchmakingEnv));
+            return PlayerPrefsWrapper.HasKey(Keys.Get(Keys.Prefs.Core_LastMatchmakingEnvironment));
         }
     }
 }

@@ -1,4 +1,4 @@
-using FG.Common.CommonEvents;
+using static FG.Common.CommonEvents;
 using UnityEngine;
 
 namespace BrisaRa.UI
