@@ -41,7 +41,13 @@ namespace UnityEngine.AddressableAssets
 
         public static AsyncOperationHandle<TObject> LoadAssetAsync<TObject>(object key)
             => AddressableContent.TryGet(RuntimeKeyOf(key), out TObject asset) ? Succeeded(asset, "LoadAssetAsync") : Failed<TObject>(RuntimeKeyOf(key), "LoadAssetAsync");
-        public static AsyncOperationHandle<IList<TObject>> LoadAssetsAsync<TObject>(object key, Action<TObject> callback) => Failed<IList<TObject>>(RuntimeKeyOf(key), "LoadAssetsAsync");
+        public static AsyncOperationHandle<IList<TObject>> LoadAssetsAsync<TObject>(object key, Action<TObject> callback)
+        {
+            List<TObject> assets = AddressableContent.All<TObject>(RuntimeKeyOf(key));
+            if (assets.Count == 0) return Failed<IList<TObject>>(RuntimeKeyOf(key), "LoadAssetsAsync");
+            foreach (TObject asset in assets) callback?.Invoke(asset);
+            return Succeeded<IList<TObject>>(assets, "LoadAssetsAsync");
+        }
         public static AsyncOperationHandle<IList<TObject>> LoadAssetsAsync<TObject>(object key, Action<TObject> callback, bool releaseDependenciesOnFailure) => LoadAssetsAsync(key, callback);
         public static AsyncOperationHandle<IList<TObject>> LoadAssetsAsync<TObject>(IEnumerable keys, Action<TObject> callback, MergeMode mode) => Failed<IList<TObject>>(keys, "LoadAssetsAsync");
         public static AsyncOperationHandle<IList<TObject>> LoadAssetsAsync<TObject>(IEnumerable keys, Action<TObject> callback, MergeMode mode, bool releaseDependenciesOnFailure) => LoadAssetsAsync(keys, callback, mode);
