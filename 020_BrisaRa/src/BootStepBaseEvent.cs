@@ -1,6 +1,6 @@
 using System.Collections.Generic;
  
-using FG.Common.CatapultAnalyticsService;
+using static FG.Common.CatapultAnalyticsService;
  
 /// <summary>
 /// Every subclass reports under the single boot:step type and differs only in its Step value and

@@ -4,7 +4,7 @@ using System.Linq;
 using FallGuys.Lobby.Protocol.Common;
 using BrisaRa;
 using FG.Common;
-using FG.Common.CatapultAnalyticsService;
+using static FG.Common.CatapultAnalyticsService;
 using UnityEngine;
 
 public partial class CatapultAnalyticsClient {

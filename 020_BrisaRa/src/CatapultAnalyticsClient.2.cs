@@ -1,6 +1,6 @@
 using Catapult.Analytics;
 using FallGuys.Common.Mediacontent.Protocol.Client;
-using FG.Common.CatapultAnalyticsService;
+using static FG.Common.CatapultAnalyticsService;
 using BrisaRa.LiveEvents;
 using System.Collections.Generic;
 

@@ -10,7 +10,7 @@ using Newtonsoft.Json;
 using EvsaRa.Server.ApiClient;
 using UnityEngine;
 using UnityEngine.Experimental.Rendering;
-using FG.Common.CatapultAnalyticsService;
+using static FG.Common.CatapultAnalyticsService;
 using DevBuild;
 using FallGuys.Match.Protocol.Client;
 using Unity.QualityAnalytics.Common;

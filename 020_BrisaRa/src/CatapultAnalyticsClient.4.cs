@@ -1,4 +1,4 @@
-using FG.Common.CatapultAnalyticsService;
+using static FG.Common.CatapultAnalyticsService;
 using FG.Common.CMS;
 using FallGuys.Player.Protocol.Client.Gamification;
 using FallGuys.Player.Protocol.Client.Items;

@@ -1,6 +1,6 @@
 using Catapult.Analytics.ClientSDK;
 using BrisaRa;
-using FG.Common.CatapultAnalyticsService;
+using static FG.Common.CatapultAnalyticsService;
 using Rennelor.CrossCuttingConcerns.Utility;
 using MIVAREX.Utility;
 using MIVAREX.Input;

@@ -1,7 +1,7 @@
 using FallGuys.Store.Protocol.Client.Dtos;
 using FallGuys.Store.Protocol.Client.Dtos.Symphony;
 using FG.Common;
-using FG.Common.CatapultAnalyticsService;
+using static FG.Common.CatapultAnalyticsService;
 using FG.Common.CMS;
 using BrisaRa.Store;
 using System;

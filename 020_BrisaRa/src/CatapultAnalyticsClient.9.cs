@@ -14,7 +14,7 @@ using Object = UnityEngine.Object;
 using Catapult.Modules.Items.Protocol.Dtos;
 using FallGuys.Store.Protocol.Client.Dtos;
 
-using FG.Common.CatapultAnalyticsService;
+using static FG.Common.CatapultAnalyticsService;
 
 public partial class CatapultAnalyticsClient
 {

@@ -5,7 +5,7 @@ using FallGuys.Player.Protocol.Client.Cosmetics;
 using FallGuys.Store.Protocol.Client.Dtos;
 using FG.Common;
 using FG.Common.CMS;
-using FG.Common.CatapultAnalyticsService;
+using static FG.Common.CatapultAnalyticsService;
 
 #pragma warning disable
 

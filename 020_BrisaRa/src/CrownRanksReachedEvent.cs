@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using FG.Common.CatapultAnalyticsService;
+using static FG.Common.CatapultAnalyticsService;
 using FG.Common.CMS;
 using FG.Common.Currency;
 

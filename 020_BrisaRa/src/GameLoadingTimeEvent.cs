@@ -1,4 +1,4 @@
-using FG.Common.CatapultAnalyticsService;
+using static FG.Common.CatapultAnalyticsService;
 
 /// <summary>
 /// Analytics event sent when the game loading is completed.

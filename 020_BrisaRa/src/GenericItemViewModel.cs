@@ -2,7 +2,7 @@ using System;
 using DG.Tweening;
 using FG.Common;
 using FG.Common.CMS;
-using FG.Common.PlayerDetailsService;
+using static FG.Common.PlayerDetailsService;
 using FG.Common.Utils;
 using BrisaRa;
 using BrisaRa.PlayerIdentification;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using FG.Common.CatapultAnalyticsService;
+using static FG.Common.CatapultAnalyticsService;
 using BrisaRa;
 
 /// <summary>

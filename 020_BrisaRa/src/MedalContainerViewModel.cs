@@ -1,4 +1,4 @@
-using FG.Common.CMS.RoundBonus;
+using static FG.Common.CMS.RoundBonus;
 using BrisaRa.UI.Core;
 using MIVAREX.Utility;
 using Rennelor.Tools;

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using FG.Common.CatapultAnalyticsService;
+using static FG.Common.CatapultAnalyticsService;
 
 /// <summary>
 /// Analytics event sent for a step in the onboarding process.

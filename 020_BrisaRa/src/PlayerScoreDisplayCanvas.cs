@@ -1,5 +1,5 @@
 using Rennelor.Tools.Utils;
-using SROptions;
+using static SROptions;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,6 @@
 using Events;
 using DG.Tweening;
-using SROptions;
+using static SROptions;
 using TMPro;
 using UnityEngine;
 

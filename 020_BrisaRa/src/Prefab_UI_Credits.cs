@@ -4,7 +4,7 @@ using BrisaRa;
 using Rewired;
 using UnityEngine;
 using Rennelor.Tools.ParsingUtils;
-using CatapultAnalytics;
+using static CatapultAnalytics;
 using Events;
 using System.Collections;
 using System.Collections.Generic;

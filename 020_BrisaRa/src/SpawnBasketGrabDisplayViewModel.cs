@@ -2,9 +2,9 @@ using MIVAREX.Utility;
 using Rennelor.Tools.MVVM;
 using UnityEngine;
 using Events;
-using GameStateEvents;
+using static GameStateEvents;
 using FG.Common;
-using FG.Common.CameraDirector;
+using static FG.Common.CameraDirector;
 using BrisaRa;
 
 /// <summary>

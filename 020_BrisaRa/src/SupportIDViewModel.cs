@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using BrisaRa;
 using BrisaRa.CatapultServices;
-using Catapult.Network.Credentials.LoginCredential;
+using static Catapult.Network.Credentials.LoginCredential;
 using Catapult.Network.Gateway;
 using Catapult.Network.Http;
 using Catapult.Network.Http.ErrorHandling;

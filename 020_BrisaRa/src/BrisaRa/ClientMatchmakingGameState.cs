@@ -4,7 +4,7 @@ using FG.ClientModel;
 using FG.Common;
 using FG.Common.AnalyticsEventTimeTracker;
 using static FG.Common.GameStateMachine;
-using FG.Common.PartyService;
+using static FG.Common.PartyService;
 using BrisaRa.CatapultServices;
 using BrisaRa.UI;
 using MIVAREX.Utility;

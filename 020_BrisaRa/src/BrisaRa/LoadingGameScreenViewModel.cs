@@ -1,7 +1,7 @@
 using Events;
 using FG.Common;
 using FG.Common.CMS;
-using FG.Common.CMS.RoundBonus;
+using static FG.Common.CMS.RoundBonus;
 using FG.Common.Loadables;
 using Rennelor.Tools.ParsingUtils;
 using MIVAREX.Utility;

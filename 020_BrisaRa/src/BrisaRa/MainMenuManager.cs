@@ -11,7 +11,7 @@ using FG.Common;
 using FG.Common.CMS;
 using FG.Common.Definition;
 using FG.Common.Loadables;
-using FG.Common.PartyService;
+using static FG.Common.PartyService;
 using FG.Common.UI;
 using FG.Common.Utils.Localisation;
 using FG.Match.PartyService;

@@ -5,7 +5,7 @@ using UnityEngine;
 using MIVAREX.Utility;
 using Rennelor.Tools.Utils;
 using System.Collections.Generic;
-using Rennelor.Tools.MVVM.PropertyBinding;
+using static Rennelor.Tools.MVVM.PropertyBinding;
 using FallGuys.Common.Analytics;
 using BrisaRa.ShowSelector;
 using BrisaRa.Store;
@@ -13,7 +13,7 @@ using BrisaRa.UI;
 using BrisaRa.Matches.Steps;
 using FG.Common;
 using FG.Common.UI;
-using FG.Common.PartyService;
+using static FG.Common.PartyService;
 using FG.Common.CMS;
 using FG.Common.ServiceLocator;
 

@@ -6,7 +6,7 @@ using FG.Common.CMS;
 using BrisaRa;
 using UnityEngine;
 using MIVAREX.Utility;
-using MIVAREX.Utility.Keys;
+using static MIVAREX.Utility.Keys;
 using FGDebug;
 using BrisaRa.CatapultServices;
 using UniRx;

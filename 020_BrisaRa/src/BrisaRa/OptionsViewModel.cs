@@ -1,4 +1,4 @@
-using CatapultAnalyticsClient;
+using static CatapultAnalyticsClient;
 using FG.Common.UI;
 using System.Collections.Generic;
 using UnityEngine;

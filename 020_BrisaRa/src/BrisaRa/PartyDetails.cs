@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using FG.Common;
 using FG.Common.CMS;
-using FG.Common.PartyService;
+using static FG.Common.PartyService;
 using BrisaRa.CatapultServices;
 using BrisaRa.ServicesEntitlements.Validation;
 using MIVAREX.Utility;

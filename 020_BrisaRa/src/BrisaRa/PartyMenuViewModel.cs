@@ -7,7 +7,7 @@ using static FG.Common.GameStateMachine;
 using BrisaRa.UI;
 using BrisaRa.UI.Core;
 using MIVAREX.Utility;
-using Rennelor.Tools.MVVM.PropertyBinding;
+using static Rennelor.Tools.MVVM.PropertyBinding;
 using PartyMenu;
 using PlayEveryWare.EpicOnlineServices;
 using Rewired;

@@ -3,7 +3,7 @@ using System.Diagnostics;
 using DG.Tweening;
 using FallGuys.Player.Protocol.Client.Episodes;
 using FG.Common.CMS;
-using FG.Common.Prefab_UI_RewardBase;
+using static FG.Common.Prefab_UI_RewardBase;
 using BrisaRa.LiveEvents;
 using FMOD.Studio;
 using FMODUnity;

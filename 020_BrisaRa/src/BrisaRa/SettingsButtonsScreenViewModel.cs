@@ -1,7 +1,7 @@
 using System;
 using Events;
 using FG.Common;
-using FG.Common.CatapultAnalyticsService;
+using static FG.Common.CatapultAnalyticsService;
 using FG.Common.CMS;
 using FG.Common.UI;
 using BrisaRa.UI.Core;

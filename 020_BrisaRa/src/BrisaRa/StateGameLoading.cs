@@ -6,7 +6,7 @@ using System.Linq;
 using MIVAREX.Utility;
 
 using CatapultAnalyticsClient.Performance;
-using CatapultAnalytics;
+using static CatapultAnalytics;
 
 using FG.Benchmarking;
 using FG.Common;

@@ -1,7 +1,7 @@
 using FG.Common;
 using FG.Common.Fraggle;
 using FG.Common.LODs;
-using FG.Common.PartyService;
+using static FG.Common.PartyService;
 using FG.Common.UGCNetworking;
 using BrisaRa;
 using BrisaRa.UI;

@@ -26,11 +26,11 @@ namespace BrisaRa.CatapultServices
     using Localisation;
     using FG.Common;
     using FG.Common.AnalyticsEventTimeTracker;
-    using FG.Common.CatapultAnalyticsService;
+    using static FG.Common.CatapultAnalyticsService;
     using FG.Common.CatapultServices;
     using FG.Common.CatapultServices.Logic;
     using FG.Common.UGCNetworking;
-    using Rennelor.Tools.Utils.CoroutineUtils;
+    using static Rennelor.Tools.Utils.CoroutineUtils;
     using Catapult.SaveState;
     using Events;
     using static SROptions;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Catapult.Network.RemoteServices;
 using Catapult.Network.RemoteServices.Exceptions;
 using Catapult.Protocol;
-using CatapultAnalyticsClient;
+using static CatapultAnalyticsClient;
 using CatapultAnalyticsClient.Store;
 using FallGuys.Store.Protocol.Client.Commands.Purchase;
 using FallGuys.Store.Protocol.Client.Dtos;

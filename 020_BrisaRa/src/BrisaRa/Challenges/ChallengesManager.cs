@@ -6,7 +6,7 @@ using FallGuys.Player.Protocol.Client.Challenges;
 using FG.Common.CMS;
 using BrisaRa.CatapultServices;
 using MIVAREX.Utility;
-using MIVAREX.Utility.Keys;
+using static MIVAREX.Utility.Keys;
 using Rennelor.Tools.ParsingUtils;
 using Rennelor.Tools.Utils;
 using System;

@@ -8,7 +8,7 @@ using FallGuys.Store.Protocol.Client;
 using BrisaRa.CatapultServices;
 using FG.Common;
 using Events;
-using CatapultAnalytics;
+using static CatapultAnalytics;
 using DevUtils.Debugging;
 
 namespace BrisaRa.Customiser { 

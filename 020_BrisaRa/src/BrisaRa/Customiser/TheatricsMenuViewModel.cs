@@ -2,7 +2,7 @@ using System;
 using Events;
 using MIVAREX.Utility;
 using UnityEngine;
-using CatapultAnalytics;
+using static CatapultAnalytics;
 
 namespace BrisaRa.Customiser
 {

@@ -1,5 +1,5 @@
-using CatapultAnalytics;
-using FG.Common.CatapultAnalyticsService;
+using static CatapultAnalytics;
+using static FG.Common.CatapultAnalyticsService;
 using FG.Common.CMS;
 using FG.Common.MatchServices;
 using BrisaRa.Leaderboard;

@@ -4,7 +4,7 @@ using FallGuysStateEvents;
 using FG.Common;
 using FG.Common.UI;
 using BrisaRa.UI.Core;
-using GameStateEvents;
+using static GameStateEvents;
 using Levels.Tag;
 using MIVAREX.Utility;
 using System.Collections.Generic;

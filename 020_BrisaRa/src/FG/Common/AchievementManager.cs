@@ -6,7 +6,7 @@ using AssetManifestSO.AssetReferenceTypes;
 using Events;
 using static Events.EventSystem;
 using FallGuys.Player.Protocol.Client.Achievements;
-using GameStateEvents;
+using static GameStateEvents;
 using BrisaRa;
 using MIVAREX.Utility;
 using FG.Common.Character;

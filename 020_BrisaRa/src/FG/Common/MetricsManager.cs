@@ -11,7 +11,7 @@ using FallGuys.Player.Protocol.Client.Metrics;
 using FG.Common.CMS;
 using FG.Common.Character;
 using FG.Common.LevelEvents.Definitions;
-using GameStateEvents;
+using static GameStateEvents;
 using LiveOps;
 using LiveOps.Challenges;
 using LiveOps.Collections;

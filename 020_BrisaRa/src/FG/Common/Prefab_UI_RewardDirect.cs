@@ -10,8 +10,8 @@ using BrisaRa.CatapultServices.Utils;
 using FG.Common;
 using FG.Common.CMS;
 using FG.Common.CMS.Cosmetics;
-using FG.Common.CMS.Config;
-using GameStateEvents;
+using static FG.Common.CMS.Config;
+using static GameStateEvents;
 using Camera = UnityEngine.Camera;
 using Events;
 

@@ -1,7 +1,7 @@
 using BrisaRa;
 using System.Collections.Generic;
 using Events;
-using GameStateEvents;
+using static GameStateEvents;
 using UnityEngine;
 namespace FG.Common
 {
