@@ -15,7 +15,7 @@ using static FG.Common.PartyService;
 
 using Events;
 using BrisaRa.System.Logging;
-using FG.Common.GameStateMachine;
+using static FG.Common.GameStateMachine;
 using BrisaRa.CatapultServices;
 using BrisaRa.UI;
 using FG.Common.Fraggle;
