@@ -1,4 +1,3 @@
-using Catapult.Core.Extensions;
 
 using UnityEngine;
 

@@ -4,7 +4,6 @@ using FG.Common.LevelEditor;
 using FG.Common.LevelEditor.Serialization;
 using BrisaRa;
 using Levels.DoorDash;
-using MIVAREX.Managers;
 using MIVAREX.Utility;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using FG.Common.Utilcode.Collections;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

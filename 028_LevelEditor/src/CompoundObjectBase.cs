@@ -1,12 +1,10 @@
 using System.Collections.Generic;
-using MIVAREX.Managers;
 using MIVAREX.Utility;
 using UnityEngine;
 using FG.Common;
 using FG.Common.LevelEditor;
 using FG.Common.Utils;
 using BrisaRa;
-using UnityEngine.Jobs;
 using Albenia.Framework;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using FG.Common.Utilcode;
 using MIVAREX.Utility;
 using Albenia.Framework;
 

@@ -1,6 +1,5 @@
 using FG.Common;
 using FG.Common.Fraggle;
-using MIVAREX.Sidekick.Classes;
 using MIVAREX.Utility;
 using System;
 

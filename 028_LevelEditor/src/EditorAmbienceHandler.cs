@@ -3,7 +3,6 @@ using UnityEngine;
 using Events;
 using Albenia.Framework;
 using FMODUnity;
-using FMOD.Studio;
 using Debug = UnityEngine.Debug;
 
 public class EditorAmbienceHandler : AmbienceHandler

@@ -4,7 +4,6 @@ using Events;
 using FG.Common.CMS;
 using FG.Common.Fraggle;
 using FGDebug;
-using MIVAREX.ParsingUtils_Runtime;
 using MIVAREX.Utility;
 
 using UnityEngine;

@@ -1,4 +1,3 @@
-using TonicBaseFramework.FrameworkMessage;
 using UnityEngine;
 
 /// <summary>

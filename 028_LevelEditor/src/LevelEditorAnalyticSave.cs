@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Catapult.CommonSdkClientWrapper.Service;
 using FG.Common;
 using static FG.Common.CatapultAnalyticsService;
 using Albenia.Framework;

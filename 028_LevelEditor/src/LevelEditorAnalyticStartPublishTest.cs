@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Catapult.CommonSdkClientWrapper.Service;
 using static FG.Common.CatapultAnalyticsService;
 
 public struct LevelEditorAnalyticStartPublishTest : IEvent

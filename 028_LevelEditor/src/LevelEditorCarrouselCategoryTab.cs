@@ -1,4 +1,3 @@
-using BrisaRa.LevelEditor.LevelToPlay;
 using TMPro;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using System;
-using BrisaRa.LevelEditor.LevelToPlay;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Serialization;

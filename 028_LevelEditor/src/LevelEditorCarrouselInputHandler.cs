@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using FG.Common;
 using FG.Common.UI;
-using BrisaRa.LevelEditor.LevelToPlay;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

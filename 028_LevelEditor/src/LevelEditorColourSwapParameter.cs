@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using FG.COMMON;
 using FG.Common;
 using FG.Common.LevelEditor;
 using FG.Common.LevelEditor.Serialization;

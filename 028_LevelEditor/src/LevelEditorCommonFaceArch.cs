@@ -1,6 +1,4 @@
-using FG.Common.FaceArch;
 using FG.Common;
-using TMPro;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using FG.Common;
 using System.Diagnostics;
-using EvsaRa.Utility;
 using UnityEngine;
 using Albenia.Framework;
 using Debug = UnityEngine.Debug;

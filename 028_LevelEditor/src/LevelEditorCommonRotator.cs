@@ -5,7 +5,6 @@ using FG.Common.Fraggle;
 using MIVAREX.Utility;
 using Albenia.Framework;
 using Levels.Obstacles;
-using MT.Levels.Obstacles;
 using RewiredConsts;
 
 

@@ -1,4 +1,3 @@
-using Fraggle;
 using Levels.Obstacles;
 using MIVAREX.Utility;
 using UnityEngine;

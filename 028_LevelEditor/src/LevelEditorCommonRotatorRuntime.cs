@@ -1,4 +1,3 @@
-using Fraggle;
 using FG.Common;
 using Levels.Obstacles;
 using MIVAREX.Utility;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using MIVAREX.Utility;
-using MIVAREX.LevelEditorShared;
 
 /// <summary>
 /// Keeps spawned carry items frozen at their spawn pose while building and hands them back their

@@ -1,5 +1,4 @@
 using System;
-using BrisaRa.LevelEditor.LevelToPlay;
 using MIVAREX.Utility;
 using UnityEngine;
 

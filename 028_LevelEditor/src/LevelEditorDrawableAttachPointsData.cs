@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using MIVAREX.Utility;
-using EvsaRa.Utility;
 using UnityEngine;
 using UnityEngine.Rendering;
 using Albenia.Framework;

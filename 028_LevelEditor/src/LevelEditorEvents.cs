@@ -1,9 +1,7 @@
 using System;
 using MIVAREX.Utility;
-using EvsaRa.FGCommon.ChallengeDefinition;
 using UnityEngine;
 using FG.Common;
-using FG.Common.Utility;
 
 public class LevelEditorPublishTestStartedEvent : Events.IEvent
 {

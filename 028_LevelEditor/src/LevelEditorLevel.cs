@@ -8,12 +8,8 @@ using FG.Common.Fraggle;
 using FG.Common.UGCNetworking;
 using static FG.Common.UGCNetworking.UGCNetworkAzure;
 using JetBrains.Annotations;
-using MIVAREX.BrisaRa;
-using MIVAREX.Logging;
-using MIVAREX.MiniGames;
 using MIVAREX.Utility;
 using UnityEngine;
-using Utility;
 using Albenia.Framework.ExtensionMethods;
 
 public class LevelEditorLevel

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using MIVAREX.Utility;
-using MIVAREX.Extensions;
 using Albenia.Framework;
 using Albenia.Framework.ExtensionMethods;
 using FG.Common;

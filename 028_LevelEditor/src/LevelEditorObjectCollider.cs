@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using FG.Client;
 using FG.Common;
 using FG.Common.Fraggle;
 using JetBrains.Annotations;

@@ -1,7 +1,6 @@
 using FG.Common;
 using FG.Common.LevelEditor.Serialization;
 using UnityEngine;
-using VFX;
 
 /// <summary>
 /// Links an existing obstacle behaviour to the editor lifecycle. The behaviour is enabled only

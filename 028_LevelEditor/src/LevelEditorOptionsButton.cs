@@ -1,5 +1,4 @@
 using System;
-using Cinemachine.Utility;
 using Events;
 using FMODUnity;
 using UnityEngine;

@@ -6,8 +6,6 @@ using BrisaRa;
 using BrisaRa.Fraggle.Permissions;
 using BrisaRa.UI;
 using BrisaRa.UI.Core;
-using BrisaRa.UI.Navigation;
-using BrisaRa.UI.Options;
 using MIVAREX.Utility;
 using Rennelor;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using FG.Common;
-using FG.Common.CharacterEmail;
 using static ScriptableObjects.PlaceableObjectData;
 using UnityEngine;
 

@@ -7,7 +7,6 @@ using static ScriptableObjects.PlaceableObjectData;
 using System;
 using UnityEngine;
 using Albenia.Framework;
-using FG.Common.CharacterEmail;
 
 /// <summary>
 /// Picks which powerup an object gives; a Random entry gives a pool of all non-random types.

@@ -2,7 +2,6 @@ using FG.Common.LevelEditor.Serialization;
 using Levels.Obstacles;
 using MIVAREX.Utility;
 using UnityEngine;
-using VFX;
 
 /// <summary>
 /// Returns a pressure plate to its untriggered state whenever the editor resets objects.

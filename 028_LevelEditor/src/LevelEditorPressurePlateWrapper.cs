@@ -1,7 +1,6 @@
 using FG.Common.LevelEditor.Serialization;
 using Levels.Obstacles;
 using UnityEngine;
-using VFX;
 
 /// <summary>
 /// Lets a pressure plate follow the editor's active and preview states, as set out in

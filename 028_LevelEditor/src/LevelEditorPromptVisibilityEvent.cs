@@ -1,4 +1,3 @@
-using MVVM;
 using System.Collections.Generic;
 using UnityEngine;
 using FG.Common;

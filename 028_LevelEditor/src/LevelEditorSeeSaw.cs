@@ -1,7 +1,6 @@
 using FG.Common.LevelEditor.Serialization;
 using Levels.Obstacles;
 using UnityEngine;
-using VFX;
 using Albenia.Framework;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using FG.Common.LevelEditor.Serialization;
-using FG.Common.LevelEditorInterface;
 using MIVAREX.Utility;
 using UnityEngine;
 using Albenia.Framework;

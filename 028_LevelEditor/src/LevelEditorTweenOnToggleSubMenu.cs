@@ -1,4 +1,3 @@
-using Rewired.UI.ControlMapper;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

@@ -3,7 +3,6 @@ using FG.Common;
 using ScriptableObjects;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using TMPro;
 using Albenia.Framework;
 
 

@@ -11,7 +11,6 @@ using FG.Common.CMS;
 using ScriptableObjects;
 using Albenia.Framework;
 using Object = UnityEngine.Object;
-using Albenia.Framework.Extensions;
 using Albenia.Framework.ExtensionMethods;
 using Levels.Obstacles;
 

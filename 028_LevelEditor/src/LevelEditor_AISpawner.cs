@@ -1,5 +1,4 @@
 using BrisaRa;
-using FGUI.LevelEditor;
 using UnityEngine;
 using UnityEngine.AI;
 using MIVAREX.Utility;

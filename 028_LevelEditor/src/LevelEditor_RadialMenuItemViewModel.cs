@@ -3,7 +3,6 @@ using Rennelor.Tools.MVVM;
 using Rennelor.Tools.Utils;
 using MIVAREX.Utility;
 using System.Collections;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Albenia.Framework;

@@ -2,7 +2,6 @@ using FG.Common;
 using DG.Tweening;
 using System;
 using System.Collections.Generic;
-using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
 

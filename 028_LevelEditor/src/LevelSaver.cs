@@ -14,7 +14,6 @@ using MIVAREX.Utility;
 using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.Rendering;
-using UnityEngine.Rendering.PostProcessing;
 using Framework.AsyncFileIO;
 
 /// <summary>

@@ -1,12 +1,8 @@
-using blu.proto.Messages;
 using DG.Tweening;
 using FG.Common;
 using FG.Common.CMS;
-using TMPro;
-using UIComponents;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 
 /// <summary>
 /// Each page carries both a literal title and text and localisation keys for them, so a page can be

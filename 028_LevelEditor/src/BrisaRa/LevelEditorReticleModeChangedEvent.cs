@@ -1,8 +1,5 @@
 using DG.Tweening;
 using BrisaRa.UI;
-using BrisaRa.UI.Third_Person_Hero_Game_Title.Scripts;
-using BrisaRa.UI.Utils;
-using UI.Utils;
 using UnityEngine;
 using UnityEngine.Serialization;
 

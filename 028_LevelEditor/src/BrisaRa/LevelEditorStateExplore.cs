@@ -2,13 +2,10 @@ using BrisaRa.UI;
 using MIVAREX.Utility;
 using System.Collections.Generic;
 using FG.Common.Fraggle;
-using FG.Common.Fraggle.EventSystem;
 using Albenia.Framework;
-using URF.UI;
 using BrisaRa.UI.Core;
 using UnityEngine;
 using UnityEngine.AI;
-using URF;
 using Rewired;
 
 namespace BrisaRa

@@ -1,14 +1,11 @@
-using URF.UI;
 using UnityEngine;
 using Albenia.Framework;
 using MIVAREX.Utility;
 using DG.Tweening;
-using Rewired.Integration.UnityUI;
 using BrisaRa.UI.Core;
 using BrisaRa.UI;
 using Events;
 using FG.Common;
-using URF.CameraSystem;
 
 
 namespace BrisaRa

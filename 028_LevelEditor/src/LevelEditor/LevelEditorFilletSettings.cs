@@ -4,7 +4,6 @@ using MIVAREX.Utility;
 using ScriptableObjects;
 using UnityEngine;
 using UnityEngine.Serialization;
-using Utility;
 using Albenia.Framework;
 
 namespace LevelEditor

@@ -10,11 +10,9 @@ using BrisaRa;
 using BrisaRa.UI.Core;
 using MIVAREX.Utility;
 using Newtonsoft.Json;
-using TMPro;
 using UnityEngine;
 using Albenia.Framework;
 using Albenia.Framework.ExtensionMethods;
-using Logger = MIVAREX.Utility.Logger;
 using IEnumeratorExtensions = Albenia.Framework.ExtensionMethods.IEnumeratorExtensions;
 
 namespace LevelEditor

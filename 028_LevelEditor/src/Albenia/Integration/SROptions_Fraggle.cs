@@ -7,13 +7,11 @@ namespace Albenia.Integration
     using BrisaRa;
     using JetBrains.Annotations;
     using MIVAREX.Utility;
-    using OdinSerializer.Utilities;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
     using System.Reflection;
     using System.Runtime.CompilerServices;
-    using System.Utils;
     using Albenia.Framework;
 
 

@@ -134,7 +134,7 @@ public class LevelEditorManager : MonoBehaviour
     {
         get
         {
-            LevelEditor.LevelEditorMultiSelectionHandler multiSelectHandler = GetMultiselectHandler();
+            global::LevelEditor.LevelEditorMultiSelectionHandler multiSelectHandler = GetMultiselectHandler();
             return Helpers.IsNotNull(multiSelectHandler) && multiSelectHandler.Enabled;
         }
     }
@@ -269,9 +269,9 @@ public class LevelEditorManager : MonoBehaviour
     [SerializeField] LevelEditorManagerGameMode             _levelEditorManagerGameMode = null;
     [SerializeField] LevelEditorManagerCamera               _levelEditorManagerCamera   = null;
     [SerializeField] LevelEditorCostManager                 _levelEditorCostManager     = null;
-    [SerializeField] LevelEditor.LevelEditorWallPool        _levelEditorWallPool        = null;
+    [SerializeField] global::LevelEditor.LevelEditorWallPool        _levelEditorWallPool        = null;
     
-    public LevelEditor.LevelEditorWallPool LevelEditorWallPool => _levelEditorWallPool;
+    public global::LevelEditor.LevelEditorWallPool LevelEditorWallPool => _levelEditorWallPool;
 
     // editor dragging can round object position to nearest 1 (can be 0.5 in certain contexts i.e. wall points) modulo divided by this.
     // positions are divided by this value, rounded then multiplied again to achieve the division
@@ -571,7 +571,7 @@ public class LevelEditorManager : MonoBehaviour
 
     HashSet<LevelEditorPlaceableObject> _persistentSelectedGameObjects = new HashSet<LevelEditorPlaceableObject>();
 
-    LevelEditor.LevelEditorRecordChanges _recordChanges = null;
+    global::LevelEditor.LevelEditorRecordChanges _recordChanges = null;
     
     public void SetStatePersistentSelectedObjects(HashSet<LevelEditorPlaceableObject> selectedGameObjects)
     {
@@ -890,8 +890,8 @@ public class LevelEditorManager : MonoBehaviour
 
             placeableObject.UnlinkReceiversFromTrasmitter();
 
-            if (LevelEditor.LevelEditorWallController.IsWallItem(placeableObject))
-                LevelEditor.LevelEditorWallController.DisableWallObject(placeableObject);
+            if (global::LevelEditor.LevelEditorWallController.IsWallItem(placeableObject))
+                global::LevelEditor.LevelEditorWallController.DisableWallObject(placeableObject);
 
             // The object goes to the undo pool rather than being destroyed, so it can be revived
             // by GUID.
@@ -1055,15 +1055,15 @@ public class LevelEditorManager : MonoBehaviour
 
         VolumeColliders.Clear();
         LevelEditorEndZone.ClearEndZoneColliders();
-        LevelEditor.LevelEditorWallControllerPreviewCollider.ClearCaches();
+        global::LevelEditor.LevelEditorWallControllerPreviewCollider.ClearCaches();
         LevelEditorPlaceableObject.ClearCaches();
         LevelEditorColourSwapObject.ClearCaches();
         LevelEditorObjectCollider.ClearCaches();
-        LevelEditor.LevelEditorWallAttachPoint.ClearCaches();
-        LevelEditor.LevelEditorFillet.ClearCaches();
-        LevelEditor.LevelEditorWallResizer.ClearIgnoreItems();
-        LevelEditor.LevelEditorWallData.ClearLookup();
-        LevelEditor.LevelEditorPillarData.ClearLookup();
+        global::LevelEditor.LevelEditorWallAttachPoint.ClearCaches();
+        global::LevelEditor.LevelEditorFillet.ClearCaches();
+        global::LevelEditor.LevelEditorWallResizer.ClearIgnoreItems();
+        global::LevelEditor.LevelEditorWallData.ClearLookup();
+        global::LevelEditor.LevelEditorPillarData.ClearLookup();
         LevelEditorHelper.Clear();
         LevelEditorCommonSpawnBasketResponder.ClearPools();
         Singleton<FraggleCommonManager>.Instance.ClearPlayerColliderMaps();
@@ -1943,7 +1943,7 @@ public class LevelEditorManager : MonoBehaviour
         }
 
         //will return the combined value of all selected objects
-        LevelEditor.LevelEditorMultiSelectionHandler multiSelectHandler = GetMultiselectHandler();
+        global::LevelEditor.LevelEditorMultiSelectionHandler multiSelectHandler = GetMultiselectHandler();
         if (Helpers.IsNotNull(multiSelectHandler) && multiSelectHandler.Enabled)
         {
             // With multi-select on, the whole selection is priced, and the single reticle object
@@ -2233,7 +2233,7 @@ public class LevelEditorManager : MonoBehaviour
         SetCompletionCriteriaValue(LevelEditorProgressionCriteria.SceneIsDirty, true);
     }
     
-    public void ObjectChange(LevelEditorPlaceableObject obj, int options, LevelEditor.RecordType type = LevelEditor.RecordType.Unset)
+    public void ObjectChange(LevelEditorPlaceableObject obj, int options, global::LevelEditor.RecordType type = global::LevelEditor.RecordType.Unset)
     {
         _recordChanges.RecordAction(obj, options, type);
         SetCompletionCriteriaValue(LevelEditorProgressionCriteria.SceneIsDirty, true);
@@ -2324,7 +2324,7 @@ public class LevelEditorManager : MonoBehaviour
         return _currentLevelEditorState as LevelEditorStateReticleBase;
     }
 
-    public LevelEditor.LevelEditorMultiSelectionHandler GetMultiselectHandler()
+    public global::LevelEditor.LevelEditorMultiSelectionHandler GetMultiselectHandler()
     {
         LevelEditorStateReticleBase reticleBase = GetReticleBase();
         return reticleBase != null ? reticleBase.MultiSelect : null;
@@ -2332,7 +2332,7 @@ public class LevelEditorManager : MonoBehaviour
 
     public bool IsMultiselectEnabled()
     {
-        LevelEditor.LevelEditorMultiSelectionHandler multiSelectHandler = GetMultiselectHandler();
+        global::LevelEditor.LevelEditorMultiSelectionHandler multiSelectHandler = GetMultiselectHandler();
         return Helpers.IsNotNull(multiSelectHandler) && multiSelectHandler.Enabled;
     }
 
@@ -2709,9 +2709,9 @@ public class LevelEditorManager : MonoBehaviour
         if (Helpers.IsNull(_levelEditorWallPool))
         {
             GDbg.DebugLogWarning("LevelEditorManager.InitialiseWallPool() - _levelEditorWallPool should ideally be pre-configured in the LevelEditorManager prefab", this);
-            if (!TryGetComponent<LevelEditor.LevelEditorWallPool>(out _levelEditorWallPool))
+            if (!TryGetComponent<global::LevelEditor.LevelEditorWallPool>(out _levelEditorWallPool))
             {
-                _levelEditorWallPool = gameObject.AddComponent<LevelEditor.LevelEditorWallPool>();
+                _levelEditorWallPool = gameObject.AddComponent<global::LevelEditor.LevelEditorWallPool>();
             }
             else
             {
@@ -2764,7 +2764,7 @@ public class LevelEditorManager : MonoBehaviour
 
         // The undo recorder is created here and reset by ClearObjects, so those calls need Start
         // to have run.
-        _recordChanges = new LevelEditor.LevelEditorRecordChanges();
+        _recordChanges = new global::LevelEditor.LevelEditorRecordChanges();
         Loading = StartCoroutine(StartLevel());
 
         // Mostly here for completeness. 
@@ -2859,7 +2859,7 @@ public class LevelEditorManager : MonoBehaviour
         LevelEditorEventController.Instance.RemoveAllModeChangeListeners();
         LevelEditorEventController.Cleanup();
         LevelEditorObjectCollider.ClearCaches();
-        LevelEditor.LevelEditorSnappableBase.Cleanup();
+        global::LevelEditor.LevelEditorSnappableBase.Cleanup();
 
         // The instance is cleared last, so teardown code above can still reach it.
         _instance = null;

@@ -5,7 +5,6 @@ using FG.Common.Fraggle;
 using FG.Common.LevelEditor;
 using FG.Common.LevelEditor.Serialization;
 using BrisaRa;
-using MIVAREX.Log;
 using UnityEngine;
 using UnityEngine.Serialization;
 using MIVAREX.Utility;

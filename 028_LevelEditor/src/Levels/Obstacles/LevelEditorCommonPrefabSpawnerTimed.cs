@@ -1,6 +1,5 @@
 using System;
 using FG.Common;
-using FG.Common.LevelStatGathering;
 using UnityEngine;
 using Util;
 

@@ -1,5 +1,4 @@
 using FG.Common;
-using FG.Common.LevelStatGathering;
 using MIVAREX.Utility;
 using UnityEngine;
 using UnityEngine.Networking;

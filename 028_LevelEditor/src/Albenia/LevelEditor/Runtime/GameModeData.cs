@@ -3,10 +3,9 @@ namespace Albenia.LevelEditor.Runtime
     using System.Collections.Generic;
     using FG.Common;
     using FG.Common.Fraggle;
-    using FG.Common.LevelOptionsDataParsers;
+    using LevelOptionsDataParsers;
     using MIVAREX.Utility;
     using Events;
-    using Rulebook;
     using UnityEngine;
     using Albenia.Framework;
 

@@ -1,6 +1,6 @@
 namespace Albenia.LevelEditor.Runtime
 {
-    using FG.Common.LevelOptionsDataParsers;
+    using LevelOptionsDataParsers;
     using MIVAREX.Utility;
     using UnityEngine;
     using Albenia.Framework;
