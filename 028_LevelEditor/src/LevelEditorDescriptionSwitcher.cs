@@ -1,4 +1,3 @@
-using MIVAREX.Utility.Attributes;
 using TMPro;
 using UnityEngine;
 using Albenia.Framework;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using MIVAREX.Utility.Logging;
 using TMPro;
 using UnityEngine;
 using Albenia.Framework;

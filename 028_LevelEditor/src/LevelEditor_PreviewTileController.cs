@@ -1,8 +1,6 @@
 using FG.Common;
 using Albenia.Framework;
-using Rennelor.Tools.UI;
 using UnityEngine;
-using Rennelor.Catapult.Common.DTO;
 using TMPro;
 using MIVAREX.Utility;
 using UnityEngine.UI; 

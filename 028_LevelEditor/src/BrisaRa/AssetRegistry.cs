@@ -1,4 +1,4 @@
-using System; using System.Collections; using System.Collections.Generic; using System.IO; using FG.Common; using FG.Common.Loadables; using FG.Common.LevelEditor.Serialization; using GlobalGameStateClient; using MIVAREX.Utility; using UnityEngine; using UnityEngine.AddressableAssets; using UnityEngine.ResourceManagement.AsyncOperations;
+using System; using System.Collections; using System.Collections.Generic; using System.IO; using FG.Common; using FG.Common.Loadables; using FG.Common.LevelEditor.Serialization; using MIVAREX.Utility; using UnityEngine; using UnityEngine.AddressableAssets; using UnityEngine.ResourceManagement.AsyncOperations;
 #pragma warning disable 436
 namespace BrisaRa { public class AssetRegistry { public struct Info { public Guid guid; public string path; public string objectName; } private Dictionary<string, Info> _registry = new Dictionary<string, Info>(defaultRegistrySize ); private List<Guid> _guids = new List<Guid>(defaultRegistrySize); private const int defaultRegistrySize = 1024; private static readonly AssetRegistry _instance = new AssetRegistry();
 
