@@ -4,7 +4,6 @@ using FG.Common.CMS;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 
 /// <summary>
 /// Each page carries both a literal title and text and localisation keys for them, so a page can be

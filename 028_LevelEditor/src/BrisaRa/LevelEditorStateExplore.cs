@@ -2,7 +2,6 @@ using BrisaRa.UI;
 using MIVAREX.Utility;
 using System.Collections.Generic;
 using FG.Common.Fraggle;
-using FG.Common.Fraggle.EventSystem;
 using Albenia.Framework;
 using BrisaRa.UI.Core;
 using UnityEngine;

@@ -2,7 +2,6 @@ using UnityEngine;
 using Albenia.Framework;
 using MIVAREX.Utility;
 using DG.Tweening;
-using Rewired.Integration.UnityUI;
 using BrisaRa.UI.Core;
 using BrisaRa.UI;
 using Events;
