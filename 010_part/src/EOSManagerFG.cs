@@ -24,7 +24,6 @@ using System.Linq;
 using Epic.OnlineServices.ProgressionSnapshot;
 using UnityEngine.SceneManagement;
 using CatapultAnalytics.EOSAccount;
-using UnityEngine.UIElements;
 using static MIVAREX.Utility.Singleton<RewiredManager>;
 using static SROptions;
 using static BrisaRa.StoreClient;

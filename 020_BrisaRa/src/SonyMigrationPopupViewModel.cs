@@ -4,7 +4,6 @@ using Rennelor.Strings;
 using Rennelor.Tools.MVVM;
 using BrisaRa.UI.Core;
 using UnityEngine;
-using UnityEngine.PlayerLoop;
 using Rennelor.Tools.Input;
 using UnityEngine.UI;
 using System.Security.Cryptography;

@@ -6,7 +6,6 @@ using FG.Common;
 using FG.Common.LevelEditor;
 using FG.Common.Utils;
 using BrisaRa;
-using UnityEngine.Jobs;
 using Albenia.Framework;
 
 /// <summary>

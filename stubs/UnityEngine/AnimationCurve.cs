@@ -8,7 +8,7 @@ namespace UnityEngine
     public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
 
     [Serializable]
-    public struct Keyframe
+    public partial struct Keyframe
     {
         [SerializeField] private float m_Time, m_Value, m_InTangent, m_OutTangent, m_InWeight, m_OutWeight;
 

@@ -2,7 +2,7 @@
 // so buttons and toggles are never clicked and keep their state, scroll views keep their position.
 namespace UnityEngine
 {
-    public class GUIStyle
+    public partial class GUIStyle
     {
         public GUIStyle() { }
         public GUIStyle(GUIStyle other)
@@ -11,6 +11,7 @@ namespace UnityEngine
             fontStyle = other.fontStyle;
             richText = other.richText;
             wordWrap = other.wordWrap;
+            normal = new GUIStyleState { background = other.normal.background, textColor = other.normal.textColor };
         }
         public int fontSize { get; set; }
         public FontStyle fontStyle { get; set; }

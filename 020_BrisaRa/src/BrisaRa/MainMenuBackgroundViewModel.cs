@@ -12,7 +12,6 @@ using TFBGames;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using UnityEngine.Video;
 using Events;
 
 namespace BrisaRa

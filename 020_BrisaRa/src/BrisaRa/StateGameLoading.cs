@@ -18,7 +18,6 @@ using FG.Common.ObjectPoolingSystem;
 
 using UnityEngine;
 using UnityEngine.AddressableAssets;
-using UnityEngine.Apple;
 using UnityEngine.ResourceManagement.AsyncOperations;
 using UnityEngine.ResourceManagement.ResourceProviders;
 using Rennelor.Tools.Utils;

@@ -8,7 +8,7 @@ namespace UnityEngine.Networking
     {
         public byte[] data { get; private set; }
         public string text => data == null ? null : Encoding.UTF8.GetString(data);
-        internal void SetData(byte[] bytes) => data = bytes;
+        internal virtual void SetData(byte[] bytes) => data = bytes;
         public void Dispose() { }
     }
 
@@ -17,6 +17,7 @@ namespace UnityEngine.Networking
     public abstract class UploadHandler : IDisposable
     {
         public byte[] data { get; protected set; }
+        public string contentType { get; set; }
         public void Dispose() { }
     }
 

@@ -11,6 +11,10 @@ namespace UnityEngine.Networking
         private Type m_ConnectionClass = typeof(NetworkConnection);
         private ConnectionConfig m_Config;
         private int m_HostId = -1;
+        private MessageTypeErrorDelegate m_TypeError;
+        private ReceivedMessageTypesDelegate m_ReceivedTypes;
+        private static readonly List<NetworkClient> s_Clients = new List<NetworkClient>();
+        private static readonly byte[] s_Buffer = new byte[ushort.MaxValue];
 
         public NetworkConnection connection { get; private set; }
         public HostTopology hostTopology { get; private set; }
@@ -28,6 +32,8 @@ namespace UnityEngine.Networking
             m_Handlers[msgType] = handler;
             connection?.RegisterHandler(msgType, handler);
         }
+        public void RegisterMessageTypeErrorHandler(MessageTypeErrorDelegate handler) => m_TypeError = handler;
+        public void RegisterReceivedMessageTypesHandler(ReceivedMessageTypesDelegate handler) => m_ReceivedTypes = handler;
         public void UnregisterHandler(byte msgType)
         {
             m_Handlers.Remove(msgType);
@@ -42,15 +48,49 @@ namespace UnityEngine.Networking
             if (!transport.IsStarted) transport.Init();
             hostTopology ??= new HostTopology(m_Config ?? new ConnectionConfig(), 8);
             m_HostId = transport.AddHost(hostTopology, 0, null);
+            int connectionId = transport.Connect(m_HostId, serverIp, serverPort, 0, out _);
             connection = (NetworkConnection)Activator.CreateInstance(m_ConnectionClass);
-            connection.Initialize(serverIp, m_HostId, -1, hostTopology);
+            connection.Initialize(serverIp, m_HostId, connectionId, hostTopology);
             connection.SetHandlers(m_Handlers);
+            connection.SetMessageTypeHandlers(m_TypeError, m_ReceivedTypes);
+            if (!s_Clients.Contains(this)) s_Clients.Add(this);
+        }
+
+        /// <summary>Takes every pending event off each connecting or connected client's host.</summary>
+        internal static void UpdateClients()
+        {
+            foreach (NetworkClient client in s_Clients.ToArray()) client.Update();
+        }
+
+        private void Update()
+        {
+            INetworkTransport transport = NetworkManager.activeTransport;
+            while (connection != null)
+            {
+                NetworkEventType ev = transport.ReceiveFromHost(m_HostId, out int connectionId, out int channelId, s_Buffer, s_Buffer.Length, out int received, out _);
+                if (ev == NetworkEventType.Nothing) return;
+                switch (ev)
+                {
+                    case NetworkEventType.ConnectEvent:
+                        isConnected = true;
+                        connection.InvokeHandlerNoData((byte)EnumSystemMessageType.Connect);
+                        break;
+                    case NetworkEventType.DataEvent:
+                        connection.TransportReceive(s_Buffer, received, channelId);
+                        break;
+                    case NetworkEventType.DisconnectEvent:
+                        isConnected = false;
+                        connection.InvokeHandlerNoData((byte)EnumSystemMessageType.Disconnect);
+                        break;
+                }
+            }
         }
         public void Disconnect()
         {
             isConnected = false;
             connection?.Disconnect();
             connection = null;
+            s_Clients.Remove(this);
         }
         public void Shutdown()
         {

@@ -29,6 +29,10 @@ namespace UnityEngine.Networking
         private readonly Dictionary<byte, NetworkMessageDelegate> m_Handlers = new Dictionary<byte, NetworkMessageDelegate>();
         private readonly NetworkWriter m_Writer = new NetworkWriter();
         private readonly NetworkMessage m_Message = new NetworkMessage();
+        private readonly List<byte> m_ReceivedTypeList = new List<byte>();
+        private MessageTypeErrorDelegate m_TypeError;
+        private ReceivedMessageTypesDelegate m_ReceivedTypes;
+        private byte m_LastKnownType;
 
         public int hostId = -1;
         public int connectionId = -1;
@@ -64,6 +68,11 @@ namespace UnityEngine.Networking
         {
             m_Handlers.Clear();
             foreach (var kv in handlers) m_Handlers[kv.Key] = kv.Value;
+        }
+        internal void SetMessageTypeHandlers(MessageTypeErrorDelegate typeError, ReceivedMessageTypesDelegate receivedTypes)
+        {
+            m_TypeError = typeError;
+            m_ReceivedTypes = receivedTypes;
         }
         public bool CheckHandler(byte msgType) => m_Handlers.ContainsKey(msgType);
 
@@ -115,8 +124,22 @@ namespace UnityEngine.Networking
         }
 
         /// <summary>Splits received bytes into framed messages and hands each to its handler.</summary>
+        /// <summary>The types of the packet's messages go to the received-types handler first; an unknown type goes to
+        /// the type-error handler (with the last known type) and ends the packet.</summary>
         protected virtual void HandleReader(NetworkReader reader, int receivedSize, int channelId)
         {
+            if (m_ReceivedTypes != null)
+            {
+                m_ReceivedTypeList.Clear();
+                while (reader.Position < receivedSize)
+                {
+                    ushort len = reader.ReadUInt16();
+                    m_ReceivedTypeList.Add(reader.ReadByte());
+                    reader.ReadBytes(len);
+                }
+                m_ReceivedTypes(new ArraySegment<byte>(m_ReceivedTypeList.ToArray()), connectionId);
+                reader.SeekZero();
+            }
             while (reader.Position < receivedSize)
             {
                 ushort sz = reader.ReadUInt16();
@@ -125,9 +148,11 @@ namespace UnityEngine.Networking
                 lastMessageTime = Time.time;
                 if (!InvokeHandler(msgType, new NetworkReader(body), channelId))
                 {
-                    Debug.LogError("Unknown message ID " + msgType + " connId:" + connectionId);
+                    if (m_TypeError != null) m_TypeError(connectionId, msgType, m_LastKnownType);
+                    else Debug.LogError("Unknown message ID " + msgType + " connId:" + connectionId);
                     break;
                 }
+                m_LastKnownType = msgType;
             }
         }
 

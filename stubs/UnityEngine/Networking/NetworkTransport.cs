@@ -18,6 +18,13 @@ namespace UnityEngine.Networking
         void Init();
         void Shutdown();
         int AddHost(HostTopology topology, int port, string ip);
+        /// <summary>Starts connecting the host to a server; the connect arrives later as a ConnectEvent. A transport
+        /// with no network refuses.</summary>
+        int Connect(int hostId, string address, int port, int exceptionConnectionId, out byte error)
+        {
+            error = (byte)NetworkError.WrongOperation;
+            return -1;
+        }
         bool Send(int hostId, int connectionId, int channelId, byte[] buffer, int size, out byte error);
         bool Disconnect(int hostId, int connectionId, out byte error);
         NetworkEventType ReceiveFromHost(int hostId, out int connectionId, out int channelId, byte[] buffer, int bufferSize, out int receivedSize, out byte error);

@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine.Networking
 {
-    public class UnityWebRequest : IDisposable
+    public partial class UnityWebRequest : IDisposable
     {
         public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
 
@@ -41,6 +41,7 @@ namespace UnityEngine.Networking
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
+            m_Sent = true;
             var op = new UnityWebRequestAsyncOperation(this);
             Task.Run(() => SendAsync(op));
             return op;
@@ -54,6 +55,7 @@ namespace UnityEngine.Networking
                 // As the engine does, a URL without a scheme is taken as http.
                 using var message = new HttpRequestMessage(new HttpMethod(method), url.Contains("://") ? url : "http://" + url);
                 if (uploadHandler?.data != null) message.Content = new ByteArrayContent(uploadHandler.data);
+                if (uploadHandler?.contentType != null && message.Content != null) message.Content.Headers.TryAddWithoutValidation("Content-Type", uploadHandler.contentType);
                 foreach (var header in _requestHeaders)
                 {
                     if (!message.Headers.TryAddWithoutValidation(header.Key, header.Value))
@@ -91,8 +93,9 @@ namespace UnityEngine.Networking
 
         public void Dispose()
         {
-            uploadHandler?.Dispose();
-            downloadHandler?.Dispose();
+            if (disposeUploadHandlerOnDispose) uploadHandler?.Dispose();
+            if (disposeDownloadHandlerOnDispose) downloadHandler?.Dispose();
+            if (disposeCertificateHandlerOnDispose) certificateHandler?.Dispose();
         }
     }
 

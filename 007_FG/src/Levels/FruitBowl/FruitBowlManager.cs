@@ -4,7 +4,6 @@ using Levels.MatchFall;
 using Levels.Obstacles;
 using Levels.Lava;
 using Newtonsoft.Json.Linq;
-using Unity.Collections.LowLevel.Unsafe;
 using UnityEngine;
 
 namespace Levels.FruitBowl

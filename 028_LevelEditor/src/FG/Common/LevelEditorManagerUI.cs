@@ -4,7 +4,6 @@ using BrisaRa.UI.Core;
 using Rennelor.Tools;
 using MIVAREX.Utility;
 using TMPro;
-using Unity.Profiling;
 using UnityEngine;
 using UnityEngine.Events;
 using Albenia.Framework;
