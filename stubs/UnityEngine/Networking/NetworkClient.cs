@@ -14,6 +14,12 @@ namespace UnityEngine.Networking
         private MessageTypeErrorDelegate m_TypeError;
         private ReceivedMessageTypesDelegate m_ReceivedTypes;
         private static readonly List<NetworkClient> s_Clients = new List<NetworkClient>();
+
+        /// <summary>Every client made and not yet shut down; a client is active while there is one.</summary>
+        public static List<NetworkClient> allClients => s_Clients;
+        public static bool active => s_Clients.Count > 0;
+
+        public NetworkClient() => s_Clients.Add(this);
         private static readonly byte[] s_Buffer = new byte[ushort.MaxValue];
 
         public NetworkConnection connection { get; private set; }
@@ -53,7 +59,6 @@ namespace UnityEngine.Networking
             connection.Initialize(serverIp, m_HostId, connectionId, hostTopology);
             connection.SetHandlers(m_Handlers);
             connection.SetMessageTypeHandlers(m_TypeError, m_ReceivedTypes);
-            if (!s_Clients.Contains(this)) s_Clients.Add(this);
         }
 
         /// <summary>Takes every pending event off each connecting or connected client's host.</summary>
@@ -90,12 +95,12 @@ namespace UnityEngine.Networking
             isConnected = false;
             connection?.Disconnect();
             connection = null;
-            s_Clients.Remove(this);
         }
         public void Shutdown()
         {
             Disconnect();
             m_HostId = -1;
+            s_Clients.Remove(this);
         }
         public int GetRTT()
         {

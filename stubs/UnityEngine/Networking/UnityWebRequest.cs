@@ -52,6 +52,16 @@ namespace UnityEngine.Networking
             using var cts = timeout > 0 ? new CancellationTokenSource(TimeSpan.FromSeconds(timeout)) : new CancellationTokenSource();
             try
             {
+                // A file URL is read from disk, as the engine does.
+                if (url.StartsWith("file:", StringComparison.OrdinalIgnoreCase))
+                {
+                    downloadHandler?.SetData(System.IO.File.ReadAllBytes(new Uri(url).LocalPath));
+                    _responseHeaders = new Dictionary<string, string>();
+                    result = Result.Success;
+                    isDone = true;
+                    op.Finish();
+                    return;
+                }
                 // As the engine does, a URL without a scheme is taken as http.
                 using var message = new HttpRequestMessage(new HttpMethod(method), url.Contains("://") ? url : "http://" + url);
                 if (uploadHandler?.data != null) message.Content = new ByteArrayContent(uploadHandler.data);
