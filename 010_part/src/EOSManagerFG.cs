@@ -23,7 +23,6 @@ using TMPro;
 using System.Linq;
 using UnityEngine.SceneManagement;
 using CatapultAnalytics.EOSAccount;
-using UnityEngine.UIElements;
 using static MIVAREX.Utility.Singleton<RewiredManager>;
 using static SROptions;
 using static BrisaRa.StoreClient;

@@ -10,7 +10,6 @@ using Rennelor.Tools.Utils;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using UnityEngine.Video;
 using Events;
 
 namespace BrisaRa
