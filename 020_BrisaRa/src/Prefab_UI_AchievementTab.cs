@@ -1,11 +1,9 @@
-using fg.PlatformServices;
 using FG.Common;
 using FG.Common.CMS;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using I2.Loc;
 using MIVAREX.Utility;
 
 /// <summary>
