@@ -1,8 +1,8 @@
 using System;
 using System.Text.RegularExpressions;
-using Catapult.Network.Credentials.LoginCredential;
+using static Catapult.Network.Credentials.LoginCredential;
 using Epic.OnlineServices.Auth;
-using FallGuys.Gateway.Protocol.Client.v4.Auth;
+using EvsaRa.FGCommon;
 using FG.Common;
 using UnityEngine;
 using UniRx;
@@ -93,7 +93,7 @@ public class EGSIdentityProvider : IIdentityProvider
     public Catapult.Network.Credentials.LoginCredential.ICredentialProvider CreateCredentialProvider()
 	{
 		Debug.Log($"[{ nameof(EGSIdentityProvider) }] Create credential called");
-		return new EOSBasicCredentialProvider();
+		return new EOSBasicCredentialProvider(null);
 	}
 
 	public void OnEOSLoginError(global::Epic.OnlineServices.Result result)

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Catapult;
-using CatapultAnalytics.EOSFriend;
+using static CatapultAnalytics.EOSFriend;
 using Epic.OnlineServices;
 using Epic.OnlineServices.Connect;
 using Epic.OnlineServices.Friends;

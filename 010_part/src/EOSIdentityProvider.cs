@@ -2,8 +2,9 @@ using System;
 using System.Collections.Generic;
 using Epic.OnlineServices;
 using Epic.OnlineServices.Auth;
+using EvsaRa.FGCommon;
 using FG.Common;
-using FG.Common.PlatformServices;
+using static FG.Common.PlatformServices;
 using UniRx;
 using UnityEngine;
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Threading.Tasks;
-using CatapultAnalyticsClient.Store;
+using static CatapultAnalyticsClient.Store;
 using Catapult.Network.Gateway;
 using Catapult.Protocol;
 using Events;

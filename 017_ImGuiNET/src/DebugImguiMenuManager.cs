@@ -246,7 +246,7 @@ public partial class DebugImguiMenuManager : Singleton<DebugImguiMenuManager> {
     /// Main menu for selecting available menus (meant for mobile)
     /// </summary>
     private void DrawMobileMenuSelector() {
-        var windowSize = new Vector2( ImGui.GetIO().DisplaySize.x, ImGui.GetIO().DisplaySize.y );
+        var windowSize = new Vector2( ImGui.GetIO().DisplaySize.X, ImGui.GetIO().DisplaySize.Y );
         // Despite the name, this is half the display size. It is used as the window size, centred
         // by the position below.
         var windowPosition = windowSize * 0.5f;
@@ -257,7 +257,7 @@ public partial class DebugImguiMenuManager : Singleton<DebugImguiMenuManager> {
 
         // Buttons split the window height among triggers plus Close, minus 40 per button for
         // padding.
-        var buttonSize = new Vector2( ImGui.GetContentRegionAvail().x, windowPosition.y / ( _menuTriggers.Length + 1 ) - 40f );
+        var buttonSize = new Vector2( ImGui.GetContentRegionAvail().X, windowPosition.y / ( _menuTriggers.Length + 1 ) - 40f );
         foreach ( var menuTrigger in _menuTriggers ) {
             if ( ImGui.Button( menuTrigger.Name, buttonSize ) ) {
                 // Picking a menu closes the selector, so only the chosen menu stays open.

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using FG.Common.CharacterStateRecorder;
+using static FG.Common.CharacterStateRecorder;
 
 namespace ImGuiNET
 {

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
-using FG.Common.CharacterStateRecorder;
+using static FG.Common.CharacterStateRecorder;
 
 namespace ImGuiNET
 {
