@@ -5,6 +5,7 @@ using System.Reflection;
 using FG.Common;
 using MIVAREX.Utility;
 using UnityEngine;
+using Debug = UnityEngine.Debug;
 
 /// <summary>
 /// One reusable pool per concrete GameMessageBase type, built up front by reflection.

@@ -35,7 +35,7 @@ namespace FG.Common.Audio
         private bool _speedBoostFXActive = false;
         private float _speedBoostPrevDuration = 0;
 
-        private StateMachine<SpeedBoostBaseState> _speedBoostFsm;
+        private FSM.StateMachine<SpeedBoostBaseState> _speedBoostFsm;
         public float AudioVisibilityModifier { get; set; } = 1.0f;
         public AudioMaterialType LastHitSurface { get; set; } = AudioMaterialType.None;
 
@@ -528,7 +528,7 @@ namespace FG.Common.Audio
 
         private void SetupSpeedBoostFsm()
         {
-            _speedBoostFsm = new StateMachine<SpeedBoostBaseState>();
+            _speedBoostFsm = new FSM.StateMachine<SpeedBoostBaseState>();
             var active = new SpeedBoostActiveState();
             active.Initialise(_speedBoostFsm, _characterController, _vfxController, this);
 
@@ -547,12 +547,12 @@ namespace FG.Common.Audio
         public abstract class SpeedBoostBaseState : State
         {
             private FallGuysCharacterController characterController;
-            protected StateMachine<SpeedBoostBaseState> stateMachine;
+            protected FSM.StateMachine<SpeedBoostBaseState> stateMachine;
             protected FallGuysCharacterFxController fxController;
             protected FallGuyVFXController VFXController;
 
 
-            public void Initialise(StateMachine<SpeedBoostBaseState> fsm, FallGuysCharacterController fgcc,
+            public void Initialise(FSM.StateMachine<SpeedBoostBaseState> fsm, FallGuysCharacterController fgcc,
                 FallGuyVFXController vfxController, FallGuysCharacterFxController characterFxController)
             {
                 stateMachine = fsm;
