@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -12,7 +11,7 @@ namespace UnityEngine
     public partial class Object
     {
         private static int s_NextInstanceId;
-        private readonly int m_InstanceId = System.Threading.Interlocked.Increment(ref s_NextInstanceId);
+        private int m_InstanceId = System.Threading.Interlocked.Increment(ref s_NextInstanceId);
         private string m_Name = string.Empty;
         internal bool m_Destroyed;
 
@@ -99,8 +98,7 @@ namespace UnityEngine
         internal object MemberwiseCloneObject()
         {
             var clone = (Object)MemberwiseClone();
-            typeof(Object).GetField(nameof(m_InstanceId), BindingFlags.Instance | BindingFlags.NonPublic)
-                .SetValue(clone, System.Threading.Interlocked.Increment(ref s_NextInstanceId));
+            clone.m_InstanceId = System.Threading.Interlocked.Increment(ref s_NextInstanceId);
             return clone;
         }
 
