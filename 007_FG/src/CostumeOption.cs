@@ -120,6 +120,12 @@ public class CostumeOption : ItemDefinitionSO, IAddressableLoadableAsset
         FreeList.Instance.Return(parallelRoutines);
     }
 
+    void IAddressableLoadableAsset.LoadBlocking()
+    {
+        // Only asynchronous loading is supported.
+        throw new NotSupportedException();
+    }
+
     void IAddressableLoadableAsset.Unload()
     {
         Singleton<AddressableAssetManager>.Instance.Release(costumePrefabReference);

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using Cinemachine.Utility;
 using FG.Common;
 using UnityEngine;
-using FG.Common.Monetisation;
-using FG.Common.ThirdParty.Rewired_TMG;
 using Levels.Obstacles;
 using MIVAREX.Utility;
 

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Events;
 using FG.Common;
 using FG.Common.VFX;
+using FG.Common.Audio;
 using Levels.Obstacles;
 using MIVAREX.Utility;
 using Rennelor.Tools.Utils;
