@@ -2,8 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Events;
 using FG.Common.LODs;
-using FG.Common.MultiPool;
-using FG.Common.Sidekick;
 using MIVAREX.Utility;
 using UnityEngine;
 using Albenia.Integration;

@@ -68,3 +68,38 @@ public struct StopDynamicItemPlacementAudioEvent : IEvent
         this.Confirmed = confirmed;
     }
 }
+
+/// <summary>
+/// Broadcast when a dragged object snaps onto another
+/// </summary>
+public struct AttachAudioEvent : IEvent
+{
+}
+
+/// <summary>
+/// Broadcast when a dragged object comes off what it was snapped to
+/// </summary>
+public struct DetachAudioEvent : IEvent
+{
+}
+
+/// <summary>
+/// Broadcast when a transmitter connection starts being drawn
+/// </summary>
+public struct StartTransmitterAudioEvent : IEvent
+{
+}
+
+/// <summary>
+/// Broadcast when a dynamic item starts being placed
+/// </summary>
+public struct StartDynamicItemPlacementAudioEvent : IEvent
+{
+}
+
+/// <summary>
+/// Broadcast when placed objects change, so the music layers they drive are recomputed
+/// </summary>
+public struct BerlinistParamChangedAudioEvent : IEvent
+{
+}

@@ -3,7 +3,6 @@ using BrisaRa;
 using MIVAREX.Utility;
 using Rewired;
 using UnityEngine;
-using Utility;
 using static BrisaRa.LevelEditorInputPriorityController;
 using UnityEngine.EventSystems;
 

@@ -6,7 +6,6 @@ using ScriptableObjects;
 using System;
 using System.Linq;
 using UnityEngine;
-using Utility;
 using Albenia.Framework;
 
 public class LevelEditorCarrouselItemViewModel : ViewModel

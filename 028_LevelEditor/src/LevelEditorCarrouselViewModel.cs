@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Events;
 using MIVAREX.Utility;
 using Rennelor.Tools.MVVM;
-using Rennelor.Communications;
 using Albenia.Framework;
 using BrisaRa.UI.Core;
 using Rewired;

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using Log = Catapult.Log;
-using Log_Level = Catapult.Log_Level;
 using Albenia.Framework;
 using MIVAREX.Utility;
 using Levels.Obstacles;

@@ -5,8 +5,6 @@ using FG.Common.Fraggle;
 using Levels.Obstacles;
 using UnityEngine;
 using MIVAREX.Utility;
-using VFX;
-using VFXActionID = Levels.Obstacles.VFXActionID;
 
 #pragma warning disable CS1591
 /// <summary>

@@ -2,8 +2,6 @@ using FG.Common.LevelEditor.Serialization;
 using Levels.Obstacles;
 using UnityEngine;
 using MIVAREX.Utility;
-using VFX;
-using VFXActionID = Levels.Obstacles.VFXActionID;
 using System.Collections.Generic;
 using Albenia.Framework;
 using Albenia.Framework.ExtensionMethods;

@@ -1,16 +1,11 @@
 using UnityEngine;
 using DG.Tweening;
 using MIVAREX.Utility;
-using MIVAREX.Verge;
 using static MIVAREX.Utility.GDbg;
 using Albenia.Framework;
 using Rewired;
-using FGRewired;
-using Albenia.ScoreManagement.API;
 using Albenia.Integration;
 using BrisaRa;
-using BrisaRa.FGTileScreenView;
-using FG.Common.LevelEditor.Dev;
 using Events;
 using BrisaRa.UI;
 using FG.Common;
@@ -24,7 +19,7 @@ using Framework.AsyncFileIO;
 using static FG.Common.LevelEditorManagerProxy;
 using System.IO;
 using System.Text;
-using static AudioConsts;
+using AudioConsts;
 
 /// <summary>
 /// Drives the level editor main menu: each screen has a GameObject and a matching bool, and the two

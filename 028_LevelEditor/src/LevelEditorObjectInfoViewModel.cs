@@ -12,7 +12,6 @@ using Events;
 using Rennelor.Tools.MVVM;
 using MIVAREX.Utility;
 using BrisaRa;
-using BrisaRa.UI.Options;
 using ScriptableObjects;
 using LevelEditor.Runtime.ScriptableObjects;
 

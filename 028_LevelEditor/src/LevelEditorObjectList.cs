@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Catapult.Core;
 using FG.Common;
 using MIVAREX.Utility;
 using TreeView;

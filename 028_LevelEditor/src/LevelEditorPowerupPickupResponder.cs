@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using FG.Common;
 using FG.Common.Character;
 using FG.Common.Fraggle;
-using Levels.Powerups;
 using MIVAREX.Utility;
 using UnityEngine;
 using Albenia.Framework;

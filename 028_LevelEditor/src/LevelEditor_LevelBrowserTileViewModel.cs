@@ -1,16 +1,12 @@
 using System.Collections;
 using Events;
 using FG.Common;
-using FG.Common.Coroutines.Extensions;
 using MIVAREX.Utility;
 using Rennelor.Tools.MVVM;
 using TMPro;
-using UI.ModeratedCustomizationScreen;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UI.ModeratedCustomizationScreen.ViewModel;
 using EventSystem = UnityEngine.EventSystems.EventSystem;
-using LevelBrowser = FG.Common.Content.LevelBrowser;
 
 /// <summary>
 /// Tile for one level browser slot; null data means the slot creates a new level instead of opening

@@ -13,7 +13,6 @@ using PlaceableVariant_SecondaryPrefab = ScriptableObjects.PlaceableVariant_Seco
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using Albenia.PlaceableObjects;
 
 // ReSharper disable InconsistentNaming
 public class LevelEditor_ObjectInfoController : ScriptableObjectGameEventListener

@@ -1,8 +1,6 @@
 using FMODUnity;
 using Rennelor.Tools.Utils;
 using MIVAREX.Utility;
-using MIVAREX.Utility.BetterEvents;
-using MIVAREX.Utility.Logging;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;

@@ -10,7 +10,6 @@ using FG.Common;
 using FG.Common.LevelEditor.Serialization;
 using FG.Common.LevelEditor.Serialization.Versioning;
 using FG.Common.Loadables;
-using FG.Common.Loadables.Components;
 using BrisaRa;
 using Framework.AsyncFileIO;
 using LevelEditor;
@@ -19,9 +18,9 @@ using ScriptableObjects;
 using UnityEngine;
 using Albenia.Framework;
 using static FG.Common.LevelEditor.Serialization.Versioning.UGCLegacySchemasToV1Upgrade;
-using static LevelEditor.LevelEditorParametersManager;
+using static LevelEditorParametersManager;
 using static Albenia.Framework.Helpers;
-using static extensions.IsNullOrEmptyExtensions;
+using static IsNullOrEmptyExtensions;
 
 /// <summary>LevelLoader is the data provider for all in-editor level data.</summary>
 /// <remarks>

@@ -1,4 +1,4 @@
-using System; using FG.Common; using FG.Common.AI; using FG.Common.LevelEditor.Data; using MIVAREX.Utility; using UnityEngine; using UnityEngine.AI; using LevelEditorManager = FG.Common.LevelEditorManager;
+using System; using FG.Common; using FG.Common.AI; using MIVAREX.Utility; using UnityEngine; using UnityEngine.AI; using LevelEditorManager = FG.Common.LevelEditorManager;
 #pragma warning disable 436
 namespace BrisaRa { public class LevelEditorAI : BotController { 
         [SerializeField] private float _jumpLookAheadTimeSeconds = 0.35f;

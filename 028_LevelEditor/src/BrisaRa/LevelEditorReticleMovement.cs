@@ -5,7 +5,6 @@ using System.Collections;
 using UnityEngine;
 using Albenia.Framework;
 using FMOD.Studio;
-using Framework.Gameplay;
 using Albenia.Framework.ExtensionMethods;
 using Levels.Obstacles;
 using LevelEditor;

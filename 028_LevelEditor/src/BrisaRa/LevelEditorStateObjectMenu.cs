@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using MIVAREX.Utility;
 using UnityEngine;
 using Albenia.Framework;
-using DataConst = BrisaRa.DataConst;
 
 namespace BrisaRa
 {

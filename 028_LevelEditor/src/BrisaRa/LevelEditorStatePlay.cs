@@ -1,6 +1,5 @@
 using FG.Common;
 using FG.Common.Fraggle;
-using FG.UI;
 using BrisaRa.Rendering.XRay;
 using JetBrains.Annotations;
 using MIVAREX.Utility;
@@ -10,7 +9,6 @@ using System;
 using System.Collections;
 using UnityEngine;
 using Albenia.Framework;
-using Albenia.Framework.Tools;
 
 namespace BrisaRa
 {

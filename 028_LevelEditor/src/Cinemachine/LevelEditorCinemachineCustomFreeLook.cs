@@ -1,6 +1,4 @@
-using Catapult.Core.ApplicationSpecific;
 using FG.Common.Character;
-using Framework.Catapult;
 using UnityEngine;
 
 namespace Cinemachine

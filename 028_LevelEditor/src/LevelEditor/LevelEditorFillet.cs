@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using FG.Common;
 using FG.Common.Fraggle;
-using FG.Common.LevelEditor.Meshes;
 using FG.Common.LevelEditor.Serialization;
 using FG.Common.LevelEditor.Undo;
 using FG.Common.LevelEditor.Undo.Serialization;

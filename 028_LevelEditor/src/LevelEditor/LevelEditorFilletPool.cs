@@ -4,7 +4,7 @@ using FG.Common.LevelEditor;
 using MIVAREX.Utility;
 using ScriptableObjects;
 using UnityEngine;
-using Utility;
+using FG.Common.VFX;
 using Albenia.Framework;
 
 namespace LevelEditor

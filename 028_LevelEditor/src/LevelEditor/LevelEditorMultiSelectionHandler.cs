@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using ExtensionMethods;
 using FG.Common;
 using BrisaRa;
 using MIVAREX.Utility;

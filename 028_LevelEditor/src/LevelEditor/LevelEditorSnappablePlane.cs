@@ -4,7 +4,6 @@ using MIVAREX.Utility;
 using UnityEngine;
 using Albenia.Framework;
 using Albenia.Framework.ExtensionMethods;
-using static Albenia.Framework.DebugDrawThreeJs;
 
 namespace LevelEditor
 {

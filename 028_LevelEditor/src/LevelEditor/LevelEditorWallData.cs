@@ -5,8 +5,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Serialization;
 using Albenia.Framework;
-using static LevelEditor.LevelIO;
-using static LevelEditor.LevelLoader;
+using static LevelIO;
+using static LevelLoader;
 
 namespace LevelEditor
 {

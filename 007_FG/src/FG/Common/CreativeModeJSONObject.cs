@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using MIVAREX.Utility;
+using Rennelor.Tools.Utils;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 using System.Text;

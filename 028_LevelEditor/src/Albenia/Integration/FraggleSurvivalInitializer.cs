@@ -4,7 +4,6 @@ namespace Albenia.Integration
     using FG.Common.CMS;
     using FG.Common.Fraggle;
     using MIVAREX.Utility;
-    using Albenia.Levels.Progression;
 
 
     /// <summary>

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Albenia.Framework;
-using Albenia.Runtime;
 
 namespace Levels.Obstacles
 {

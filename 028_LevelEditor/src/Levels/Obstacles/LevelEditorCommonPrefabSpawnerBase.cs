@@ -9,7 +9,6 @@ using static FG.Common.CommonEvents;
 using FG.Common.Fraggle;
 using FG.Common.LevelEditor.Serialization;
 using MIVAREX.Utility;
-using MTLog;
 using TMPro;
 using Events;
 

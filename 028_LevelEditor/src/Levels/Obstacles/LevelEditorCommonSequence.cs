@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using FG.Common;
-using FG.Common.NetworkedEvents;
 using MIVAREX.Utility;
 using UnityEngine;
 using UnityEngine.Events;
@@ -9,19 +8,6 @@ using UnityEngine.Serialization;
 using Albenia.Framework;
 using Levels.Obstacles;
 using Debug = System.Diagnostics.Debug;
-
-[Serializable]
-public class SequenceEvent
-{
-    #region Fields
-
-    public UnityEvent OnSequenceStepStart;
-    public UnityEvent<float> Event;
-    public UnityEvent OnSequenceStepEnd;
-    public float Duration;
-
-    #endregion
-}
 
 namespace Levels.Obstacles
 {

@@ -3,6 +3,11 @@ namespace FG.Common.Fraggle
 	public enum SaveLevelOrigin
 	{
 		PartyMode,
-		LevelEditor
+		LevelEditor,
+		Manual,
+		ManualSave,
+		LevelShutDown,
+		PublishFlow,
+		WriteAModal
 	}
 }
