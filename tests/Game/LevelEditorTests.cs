@@ -1,0 +1,33 @@
+using System.IO;
+using System.Threading;
+using BrisaRa;
+using Framework.AsyncFileIO;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Game
+{
+    // Loading a saved level reads its file through the editor's async file helper: the file's text,
+    // or empty when no such level was saved.
+    public class LevelEditorTests
+    {
+        [Fact]
+        public void ReadFile_GivesASavedLevelsText_AndEmptyForOneNeverSaved()
+        {
+            string dir = Path.Combine(Application.persistentDataPath, "editor-levels");
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "level.json"), "{\"objects\":[1,2]}");
+
+            var saved = AsyncFileHelper.ReadFile(MountPoint.SaveData, "editor-levels", "level.json");
+            var never = AsyncFileHelper.ReadFile(MountPoint.SaveData, "editor-levels", "none.json");
+            for (int i = 0; i < 1000 && (saved.Value == null || never.Value == null); i++)
+            {
+                EngineLoop.RunFrames(1);
+                Thread.Sleep(1);
+            }
+
+            Assert.Equal("{\"objects\":[1,2]}", saved.Value);
+            Assert.Equal(string.Empty, never.Value);
+        }
+    }
+}
