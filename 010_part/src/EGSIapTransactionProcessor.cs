@@ -1,5 +1,4 @@
 using System;
-using FallGuys.Gateway.Protocol.Client.StoreFront;
 using FallGuys.Store.Protocol.Client;
 using FallGuys.Store.Protocol.Client.Commands.Purchase;
 using FallGuys.Store.Protocol.Client.Dtos;
@@ -31,5 +30,18 @@ public partial class EGSIapTransactionProcessor : IStoreTransactionProcessor
         // Throws InvalidCastException if the service passed in does not implement
         // IEGSStoreRemoteService.
         _storeRemoteService = (IEGSStoreRemoteService)storeRemoteService;
+    }
+
+    public void Shutdown()
+    {
+    }
+
+    public IObservable<CompletedPurchaseDto> OnCompleteTransaction(CompletedPurchaseDto completedPurchaseDto)
+    {
+        return Observable.Return(completedPurchaseDto);
+    }
+
+    public void OnTransactionReportedDuplicateByRemoteService(FGProduct fgProduct)
+    {
     }
 }

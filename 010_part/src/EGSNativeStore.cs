@@ -62,6 +62,11 @@ public partial class EGSNativeStore : NativeStoreBase
 		Application.OpenURL("com.epicgames.launcher://store/all-dlc/borderlands-3");
 	}
 
+	public override void OpenOverlayToStoreCategory(StoreCategory category)
+	{
+		GDbg.DebugLog($"[EGSNativeStore] OpenOverlayToStoreCategory({category}): the EGS store has no category pages");
+	}
+
 	public override IObservable<Unit> RestorePurchases()
 	{
 		// EGS platform doesn't have a local purchases record to restore from.

@@ -20,7 +20,7 @@ public class EOSAchievements : IAchievements
     {
     }
 
-    public void UnlockAchievement(CMS.Achievement achievement)
+    public void UnlockAchievement(FG.Common.CMS.Achievement achievement)
     {
         // Interfaces and user id are fetched on the first unlock, not in Initialize, and then
         // cached for the object's lifetime. If no one was logged in then, UserId stays null and

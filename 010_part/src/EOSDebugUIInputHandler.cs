@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using FG.Common;
-using MIVAREX.GchoSubSystem;
 using MIVAREX.Utility;
 using TMPro;
 using UnityEngine;

@@ -22,12 +22,9 @@ using Catapult.Network.Gateway;
 using TMPro;
 using System.Linq;
 using UnityEngine.SceneManagement;
-using CatapultAnalytics.EOSAccount;
+using static CatapultAnalytics.EOSAccount;
 using static MIVAREX.Utility.Singleton<RewiredManager>;
 using static SROptions;
-using static BrisaRa.StoreClient;
-using static BrisaRa.UI.UIPerkSwitch;
-using UniRx.Triggers;
 
 
 /// <summary>

@@ -4,7 +4,6 @@ using Epic.OnlineServices;
 using Epic.OnlineServices.Auth;
 using Epic.OnlineServices.Platform;
 using Events;
-using MIVAREXVoice;
 using PlayEveryWare.EpicOnlineServices;
 using UnityEngine;
 using UnityEngine.Networking;

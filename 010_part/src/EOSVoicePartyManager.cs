@@ -6,7 +6,7 @@ using Epic.OnlineServices.RTCAudio;
 using Epic.OnlineServices.UI;
 using Events;
 using FG.Common;
-using FG.Common.PartyService;
+using static FG.Common.PartyService;
 using BrisaRa;
 using BrisaRa.UI;
 using MIVAREX.Utility;

@@ -1,6 +1,5 @@
 using Events;
 using FG.Common;
-using FG.Common.Configuration;
 using FG.Common.LODs;
 using FG.Content.Cosmetics;
 using BrisaRa;

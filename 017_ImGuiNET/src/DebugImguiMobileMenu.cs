@@ -1,12 +1,10 @@
 using FG.Common;
-using FG.Common.UIManager;
 using BrisaRa;
 using Hazel;
 using Hazel.DebugExtensions;
 using Hazel.Udp;
 using ImGuiNET;
 using MIVAREX.Utility;
-using RG;
 using System;
 using System.Collections.Generic;
 using System.Linq;

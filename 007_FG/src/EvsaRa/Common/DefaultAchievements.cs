@@ -1,4 +1,5 @@
 using FG.Common.CMS;
+using FG.Common;
 
 namespace EvsaRa.Common {
 

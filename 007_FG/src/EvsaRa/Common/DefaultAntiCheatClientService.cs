@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using FG.Common;
 
 namespace EvsaRa.Common
 {

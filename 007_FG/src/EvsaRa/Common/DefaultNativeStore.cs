@@ -3,6 +3,7 @@ using MIVAREX.Utility;
 using System;
 using System.Globalization;
 using UniRx;
+using FG.Common;
 
 namespace EvsaRa.Common {
     /// <summary>

@@ -1,4 +1,5 @@
 using MIVAREX.Utility;
+using FG.Common;
 
 namespace EvsaRa.Common {
     /// <summary>

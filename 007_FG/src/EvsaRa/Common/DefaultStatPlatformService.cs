@@ -1,3 +1,4 @@
+using FG.Common;
 namespace EvsaRa.Common 
 {
     /// <summary>

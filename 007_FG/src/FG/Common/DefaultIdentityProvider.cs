@@ -44,7 +44,7 @@ namespace FG.Common
             PlayerPrefsWrapper.Save();
         }
 
-        public ICredentialProvider CreateCredentialProvider()
+        public Catapult.Network.Credentials.LoginCredential.ICredentialProvider CreateCredentialProvider()
         {
             var stateStore = new PlayerPrefsWrapperSaveStateStore();
             string index = CommandLineUtils.GetCommandLineValue("-catapultprefsindex");

@@ -1,6 +1,7 @@
 using MIVAREX.Utility;
 using System;
 using UnityEngine;
+using EvsaRa.Common;
 
 namespace FG.Common
 {
