@@ -1,0 +1,9 @@
+using Events;
+
+/// <summary>
+/// Raised when a toast notification is shown (IsShowing true) or hidden (false).
+/// </summary>
+public struct OnToastNotificationDisplay : IEvent
+{
+    public bool IsShowing;
+}
