@@ -123,7 +123,7 @@ namespace UnityEngine.Networking
             HandleReader(reader, numBytes, channelId);
         }
 
-        /// <summary>Splits received bytes into framed messages and hands each to its handler.</summary>
+        /// <summary>A packet is one message: its type byte, then the body to the end of the packet.</summary>
         /// <summary>The types of the packet's messages go to the received-types handler first; an unknown type goes to
         /// the type-error handler (with the last known type) and ends the packet.</summary>
         protected virtual void HandleReader(NetworkReader reader, int receivedSize, int channelId)
@@ -131,20 +131,14 @@ namespace UnityEngine.Networking
             if (m_ReceivedTypes != null)
             {
                 m_ReceivedTypeList.Clear();
-                while (reader.Position < receivedSize)
-                {
-                    ushort len = reader.ReadUInt16();
-                    m_ReceivedTypeList.Add(reader.ReadByte());
-                    reader.ReadBytes(len);
-                }
+                if (reader.Position < receivedSize) m_ReceivedTypeList.Add(reader.ReadByte());
                 m_ReceivedTypes(new ArraySegment<byte>(m_ReceivedTypeList.ToArray()), connectionId);
                 reader.SeekZero();
             }
             while (reader.Position < receivedSize)
             {
-                ushort sz = reader.ReadUInt16();
                 byte msgType = reader.ReadByte();
-                byte[] body = reader.ReadBytes(sz);
+                byte[] body = reader.ReadBytes(receivedSize - (int)reader.Position);
                 lastMessageTime = Time.time;
                 if (!InvokeHandler(msgType, new NetworkReader(body), channelId))
                 {

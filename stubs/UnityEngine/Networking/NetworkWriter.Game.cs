@@ -15,13 +15,13 @@ namespace UnityEngine.Networking
         public byte[] AsArray() => ToArray();
         public ArraySegment<byte> AsArraySegment() => new ArraySegment<byte>(m_Stream.GetBuffer(), 0, (int)m_Stream.Position);
 
-        /// <summary>Starts a message: a two-byte size (filled in by FinishMessage) then the message type.</summary>
+        /// <summary>Starts a game message: its one-byte type comes first (the game reads the type from a packet's
+        /// first byte); a packet holds one such message, so it carries no size.</summary>
         public void StartMessage(byte msgType)
         {
             SeekZero();
-            m_Writer.Write((ushort)0);
             m_Writer.Write(msgType);
-            m_MessageStart = (int)m_Stream.Position;
+            m_MessageStart = -1;
         }
         public void StartMessage(short msgType)
         {

@@ -514,8 +514,8 @@ namespace FG.Common
             }   
             case EnumGameMessageType.GMT_SERVER_ENABLE_TAG_ACCESSORY:
             {
-               var clone = AllocateMessage<GameMessageServerUntagPlayer>();
-               clone.CopyFrom((GameMessageServerUntagPlayer)original);
+               var clone = AllocateMessage<GameMessageServerEnableTagAccessory>();
+               clone.CopyFrom((GameMessageServerEnableTagAccessory)original);
                return clone;
             }
             case EnumGameMessageType.GMT_SERVER_EXECUTE_RPC:

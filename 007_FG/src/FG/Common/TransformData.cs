@@ -7,7 +7,6 @@ using UnityEngine.Networking;
 
 namespace FG.Common
 {
-    using MathUtils = MIVAREX.Utility.Maths;
     /// <summary>
     /// compactly encodes position, rotation, velocity, and angular
     /// velocity of transforms.
@@ -102,7 +101,7 @@ namespace FG.Common
         {
             // Every field is compared exactly. The rotation check also has a tolerance of 0.
             return position == other.position &&
-                   MathUtils.QuaternionsEquivalent(rotation, other.rotation, 0f) &&
+                   MIVAREX.Utility.Maths.QuaternionsEquivalent(rotation, other.rotation, 0f) &&
                    velocity == other.velocity &&
                    angularVelocity == other.angularVelocity &&
                    scale == other.scale;

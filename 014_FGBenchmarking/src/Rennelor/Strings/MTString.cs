@@ -21,6 +21,19 @@ namespace Rennelor.Strings
       return new MTStringBuilder();
     }
 
+    /// <summary>
+    /// Formats through a pooled builder; text with no arguments (often already interpolated) is
+    /// returned as it is, so braces in it are not read as format items.
+    /// </summary>
+    public static string Format(string format, params object[] args)
+    {
+      if (args.Length == 0)
+        return format;
+      MTStringBuilder sb = GetBuilderFromPool();
+      sb.Builder.AppendFormat(format, args);
+      return sb.ToStringAndReturnToPool(ref sb);
+    }
+
     internal static void ReturnToPool(MTStringBuilder sb)
     {
       sb.Builder.Clear();

@@ -1,0 +1,59 @@
+using System;
+using FG.Common;
+using FG.Common.Messages;
+using UnityEngine;
+using UnityEngine.Networking;
+using Xunit;
+
+namespace Tests.Game
+{
+    public class NetworkTests
+    {
+        [Fact]
+        public void GenericPayloadSendsOnlyTheFieldsSetAndItsArgumentsComeBackTyped()
+        {
+            var sent = new GameMessageGenericPayload
+            {
+                IntParam1 = -1,
+                StrParam2 = "hoop",
+                MivarexNetId = new MIVAREXNetID(7),
+                ObjectArray = new object[] { 3, true, "set", new ArraySegment<byte>(new byte[] { 9, 8, 7 }, 1, 2), null },
+            };
+            var writer = new NetworkWriter();
+            sent.Serialize(writer);
+
+            var read = new GameMessageGenericPayload();
+            read.Deserialize(new NetworkReader(writer));
+
+            Assert.Equal((-1, 0, (string)null, "hoop", new MIVAREXNetID(7)),
+                (read.IntParam1, read.IntParam2, read.StrParam1, read.StrParam2, read.MivarexNetId));
+            // A byte segment (an RMI's serialised state) arrives as the byte array the receiver expects.
+            Assert.Equal(new object[] { 3, true, "set", new byte[] { 8, 7 }, null }, read.ObjectArray);
+        }
+
+        [Fact]
+        public void TransformCrossesTheNetworkCompactedWithinItsQuantisation()
+        {
+            var sent = new TransformData
+            {
+                position = new Vector3(12.5f, -3f, 100f),
+                rotation = Quaternion.Euler(0f, 90f, 0f),
+                velocity = new Vector3(1f, 0.05f, -2f),
+                angularVelocity = Vector3.zero,
+                scale = new Vector3(2f, 2f, 2f),
+            };
+            var writer = new NetworkWriter();
+            sent.Serialize(writer, TransformFlags.IncludeScale);
+
+            var read = new TransformData();
+            read.Deserialize(new NetworkReader(writer), TransformFlags.IncludeScale);
+
+            Assert.True(Vector3.Distance(sent.position, read.position) < 0.05f);
+            Assert.True(Quaternion.Angle(sent.rotation, read.rotation) < 0.1f);
+            // Horizontal velocity travels in 12 bits per axis; a vertical speed under 0.08 is not sent.
+            Assert.True(Mathf.Abs(read.velocity.x - 1f) < 0.05f && Mathf.Abs(read.velocity.z + 2f) < 0.05f);
+            Assert.Equal(0f, read.velocity.y);
+            Assert.Equal(new Vector3(2f, 2f, 2f), read.scale);
+        }
+    }
+}
