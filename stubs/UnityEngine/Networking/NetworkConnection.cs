@@ -24,7 +24,7 @@ namespace UnityEngine.Networking
         public void ReadMessage<TMsg>(TMsg msg) where TMsg : MessageBase => msg.Deserialize(reader);
     }
 
-    public class NetworkConnection : IDisposable
+    public partial class NetworkConnection : IDisposable
     {
         private readonly Dictionary<byte, NetworkMessageDelegate> m_Handlers = new Dictionary<byte, NetworkMessageDelegate>();
         private readonly NetworkWriter m_Writer = new NetworkWriter();
@@ -111,7 +111,9 @@ namespace UnityEngine.Networking
             if (arraySegment.Count <= 0) { Debug.LogError("NetworkConnection:SendBytes cannot send zero bytes"); return false; }
             byte[] bytes = new byte[arraySegment.Count];
             Array.Copy(arraySegment.Array, arraySegment.Offset, bytes, 0, arraySegment.Count);
-            return TransportSend(bytes, bytes.Length, channelId, out _);
+            bool sent = TransportSend(bytes, bytes.Length, channelId, out byte error);
+            lastError = (NetworkError)error;
+            return sent;
         }
 
         public virtual bool TransportSend(byte[] bytes, int numBytes, int channelId, out byte error)

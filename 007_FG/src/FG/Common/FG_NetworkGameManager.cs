@@ -32,7 +32,7 @@ namespace FG.Common
             try
             {
                 networkManager.CreateNetworkStats(true);
-                networkManager.NetMsgHandler = new UnityNetworkMessageHandler(bIsServer: true, null, msgProc, networkManager._networkMessageStats);
+                networkManager.NetMsgHandler = new UnityNetworkMessageHandler(isHost: true, null, msgProc, networkManager._networkMessageStats);
                 networkRequest = new FG_NetworkManager.NetworkRequest(networkManager);
             }
             catch (Exception e)

@@ -62,6 +62,8 @@ namespace FG.Common
 
 		public override void SendUnreliable(ArraySegment<byte> msg) {}
 
+		public override void IncrementMessageExcludedFromBroadcast() {}
+
 		public override void SubscribeTo(MIVAREXNetID netObjectId)
 		{
 			if (!IsSubscribedTo(netObjectId))

@@ -155,6 +155,8 @@ namespace FG.Common
         NPC,
         OBJECT,
         NUM_TYPES,
+        Player = PLAYER,
+        GameObject = OBJECT,
     }
 
     public enum EpisodeProgressStatus

@@ -681,15 +681,13 @@ namespace FG.Common
             return false;
          }
             
-         // Only the connection handshake and teardown messages may be tolerated when they fail to
+         // Only the connection handshake messages may be tolerated when they fail to
          // read. Any other type returns false, and the caller is left to treat that failure as
          // fatal.
          switch (gmt)
          {
             case EnumGameMessageType.GMT_CLIENT_CONNECT_INITIAL:
             case EnumGameMessageType.GMT_SERVER_CONNECT_INITIAL:
-            case EnumGameMessageType.GMT_REFUSE_CONNECTION:
-            case EnumGameMessageType.GMT_DISCONNECT:
                return true;
             default: return false;
          }

@@ -263,8 +263,8 @@ namespace FG.Common
 
             // Read and reset every call so a force request is only sent once.
             _forceApplyTransform = motorAgent.ReadAndResetForceApplyTransform();
-            // Raises to Urgent but never lowers a change that is already Crucial.
-            if (_forceApplyTransform && changes < SnapshotChange.Crucial)
+            // Raises to Urgent but never lowers a change that is already Urgent.
+            if (_forceApplyTransform && changes < SnapshotChange.Urgent)
             {
                 changes = SnapshotChange.Urgent;
             }

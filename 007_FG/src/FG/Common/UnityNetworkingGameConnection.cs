@@ -229,7 +229,7 @@ namespace FG.Common
 		/// </summary>
 		public override void SendReliable(ArraySegment<byte> message)
 		{
-			GDbg.assert(_connectionState >= GameConnection.ConnectionState.Connected);
+			GDbg.assert(_connectionState >= GameConnection.ConnectionState.Unauthenticated);
 			GDbg.assert(message.Count != 0, "Trying to send an empty byte array");
 
 			// if we are disconnecting, do nothing -- no problem
@@ -260,7 +260,7 @@ namespace FG.Common
 
 		public override void SendUnreliable(ArraySegment<byte> message)
 		{
-			GDbg.assert(_connectionState >= GameConnection.ConnectionState.Connected);
+			GDbg.assert(_connectionState >= GameConnection.ConnectionState.Unauthenticated);
 			GDbg.assert(message.Count != 0, "Trying to send an empty byte array");
 
 			// if we are disconnecting, do nothing -- no problem
