@@ -3,7 +3,6 @@ using Events;
 using MIVAREX.Utility;
 using Rewired;
 using UnityEngine;
-using Logger = Rennelor.Logs.Logger;
 
 namespace FMODUnity
 {

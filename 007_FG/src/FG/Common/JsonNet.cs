@@ -106,7 +106,7 @@ namespace FG.Common
         /// The argument is dereferenced without a null check, so a null badge throws here; only its
         /// Names dictionary may be null.
         /// </summary>
-        public PlayerBadgeDto(FallGuys.Level.Protocol.AuthTokens.PlayerBadgeDto authTokenPlayerBadgeDto)
+        public PlayerBadgeDto(LorroRo.Level.Protocol.AuthTokens.PlayerBadgeDto authTokenPlayerBadgeDto)
         {
             _nicknameId = authTokenPlayerBadgeDto.NickName;
             _nameplateId = authTokenPlayerBadgeDto.NamePlate;
@@ -127,7 +127,7 @@ namespace FG.Common
         public string PlaylistId;
 
         public PlaylistDto() { }
-        public PlaylistDto(FallGuys.Level.Protocol.AuthTokens.PlaylistDto authTokenPlaylistDto)
+        public PlaylistDto(LorroRo.Level.Protocol.AuthTokens.PlaylistDto authTokenPlaylistDto)
         {
             // Levels is never null after this constructor, even when the token has no levels, so
             // callers only need to check Count.
@@ -137,8 +137,8 @@ namespace FG.Common
             {
                 // The token's levels are copied into a new list first, and each is converted to a
                 // LevelInfoDto in the same order.
-                List<FallGuys.Level.Protocol.AuthTokens.LevelMetadataDto> levels = new List<FallGuys.Level.Protocol.AuthTokens.LevelMetadataDto>(authTokenPlaylistDto.Levels);
-                foreach (FallGuys.Level.Protocol.AuthTokens.LevelMetadataDto level in levels)
+                List<LorroRo.Level.Protocol.AuthTokens.LevelMetadataDto> levels = new List<LorroRo.Level.Protocol.AuthTokens.LevelMetadataDto>(authTokenPlaylistDto.Levels);
+                foreach (LorroRo.Level.Protocol.AuthTokens.LevelMetadataDto level in levels)
                 {
                     this.Levels.Add(new LevelInfoDto(level));
                 }
@@ -156,7 +156,7 @@ namespace FG.Common
             // A null result from DeserializeObject (for example on the text "null") reaches the
             // PlaylistDto constructor, which reads Identifier from it and throws instead of
             // returning false.
-            var authTokenPlaylist = JsonConvert.DeserializeObject<FallGuys.Level.Protocol.AuthTokens.PlaylistDto>(jsonPlaylist);
+            var authTokenPlaylist = JsonConvert.DeserializeObject<LorroRo.Level.Protocol.AuthTokens.PlaylistDto>(jsonPlaylist);
             PlaylistDto playlistDto = new PlaylistDto(authTokenPlaylist);
 
             // playlistDto can't be null after a constructor call, so in practice only the level

@@ -7,7 +7,6 @@ using MIVAREX.Utility;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Serialization;
-using Events = MIVAREX.Utility.Events;
 using Random = UnityEngine.Random;
 
 namespace Levels.Obstacles

@@ -85,7 +85,7 @@ namespace LiveOps.Collections
                 var position = transform.position;
                 ToggleControlObject(false);
                 
-                Events.Broadcaster.Instance.Broadcast(new CollectableCollectedEvent(CollectableSOEntry.Name, _collectableIconSprite, 1, _zoneId, position, false));
+                global::Events.Broadcaster.Instance.Broadcast(new CollectableCollectedEvent(CollectableSOEntry.Name, _collectableIconSprite, 1, _zoneId, position, false));
                 AudioManager.PlayOneShot(CollectableSOEntry.SoundName, position);
 
                 PlayVFX();

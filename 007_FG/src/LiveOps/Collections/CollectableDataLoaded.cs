@@ -1,6 +1,6 @@
 namespace LiveOps.Collections
 {
-	public struct CollectableDataLoaded : Events.IEvent
+	public struct CollectableDataLoaded : global::Events.IEvent
 	{
 		public CollectableData CollectableData;
 	}

@@ -3,7 +3,7 @@ using FG.Common.CMS;
 
 namespace LiveOps.Collections
 {
-	public struct CollectablesInitEvent : Events.IEvent
+	public struct CollectablesInitEvent : global::Events.IEvent
 	{
 		public CollectableSpawnSchema CollectableSpawnSchema;
 		/// <summary>

@@ -9,7 +9,7 @@ namespace LiveOps.TimeAttack
     /// Raised locally when this client collects an item, carrying the zone and difficulty for
     /// listeners to report.
     /// </summary>
-    public struct TimeAttackLocalItemCollectedEvent : Events.IEvent
+    public struct TimeAttackLocalItemCollectedEvent : global::Events.IEvent
     {
         public string Name { get; private set; }
         public Sprite Icon { get; private set; }
@@ -28,7 +28,7 @@ namespace LiveOps.TimeAttack
     /// <summary>
     /// Pairs a player's network id with an item's score value.
     /// </summary>
-    public struct TimeAttackItemTriggeredEvent : Events.IEvent
+    public struct TimeAttackItemTriggeredEvent : global::Events.IEvent
     {
         public MIVAREXNetID NetId { get; private set; }
         public int Value { get; private set; }
@@ -136,7 +136,7 @@ namespace LiveOps.TimeAttack
                 if(!string.IsNullOrEmpty(_audioOnCollect))
                     AudioManager.PlayOneShot(_audioOnCollect, transform.position);
 
-                Events.Broadcaster.Instance.Broadcast(new TimeAttackLocalItemCollectedEvent("TEMP", null, ZoneId, _timeAttackDifficulty));
+                global::Events.Broadcaster.Instance.Broadcast(new TimeAttackLocalItemCollectedEvent("TEMP", null, ZoneId, _timeAttackDifficulty));
             }
         }
 

@@ -31,7 +31,7 @@ namespace LiveOps.TimeAttack
         [SerializeField]
         private TimeAttackItemZoneMapping[] _timeAttackItemZones;
 
-        private LinkedList<Events.EventSystem.Handle> _broadcastHandles;
+        private LinkedList<global::Events.EventSystem.Handle> _broadcastHandles;
 
         public TimeAttackItemZoneMapping[] TimeAttackItemZones => _timeAttackItemZones;
         public FG.Common.MIVAREXNetObject LocalPlayer { get; set; }
@@ -43,15 +43,15 @@ namespace LiveOps.TimeAttack
         /// </summary>
         private void Awake()
         {
-            _broadcastHandles = new LinkedList<Events.EventSystem.Handle>();
-            _broadcastHandles.AddLast(Events.Broadcaster.Instance.Register<TimeAttackItemsHideEvent>(OnTimeAttackItemsHideEvent));
+            _broadcastHandles = new LinkedList<global::Events.EventSystem.Handle>();
+            _broadcastHandles.AddLast(global::Events.Broadcaster.Instance.Register<TimeAttackItemsHideEvent>(OnTimeAttackItemsHideEvent));
         }
 
         private void OnDestroy()
         {
-            foreach (Events.EventSystem.Handle handle in _broadcastHandles)
+            foreach (global::Events.EventSystem.Handle handle in _broadcastHandles)
             {
-                Events.Broadcaster.Instance.Deregister(handle);
+                global::Events.Broadcaster.Instance.Deregister(handle);
             }
 
             _broadcastHandles.Clear();
