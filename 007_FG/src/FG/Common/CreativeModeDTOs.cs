@@ -529,7 +529,7 @@ namespace FG.Common
         {
             LocalLevelMetaDataJSONObject levelMetaDataObj;
             // Text that fails to parse counts as not latest, and an error is written.
-            if (!DeserializeObject(JSONString, out levelMetaDataObj, writeErrIfDeserializeFail: true))
+            if (!DeserializeObject(JSONString, out levelMetaDataObj, logErrors: true))
                 return false;
 
             return levelMetaDataObj.IsLatestVersion();

@@ -5,6 +5,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 using System.Text;
 using UnityEngine;
+using Rennelor.Tools.Utils;
 
 namespace FG.Common
 {
