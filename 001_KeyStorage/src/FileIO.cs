@@ -27,7 +27,9 @@ public static class FileIO
     {
         Cache,
         Host,
-        Save
+        Save,
+        PERSISTENT_DATA,
+        PersistentDataPath
     }
 
     public static void Initialise()
@@ -67,6 +69,10 @@ public static class FileIO
                 break;
             case StorageType.Save:
                 mountPath = SaveMountName;
+                break;
+            case StorageType.PERSISTENT_DATA:
+            case StorageType.PersistentDataPath:
+                mountPath = PersistentDataPath.Location;
                 break;
             default:
                 throw new Exception($"GetMountPath storageType is invalid: {storageType}");

@@ -4,7 +4,6 @@ using Backtrace.Unity;
 using Backtrace.Unity.Interfaces;
 using Backtrace.Unity.Model;
 using Backtrace.Unity.Model.Breadcrumbs;
-using BacktraceErrorReporting;
 using Catapult.Network.Exceptions;
 using Catapult.Protocol;
 using FG.Common;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using BacktraceErrorReporting;
 
 /// <summary>
 /// Adds the current level's mode, round and player count to report attributes.

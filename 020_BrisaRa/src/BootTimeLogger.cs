@@ -1,7 +1,5 @@
-using FallGuys.Common.Protocol.Events;
 using BrisaRa;
 using BrisaRa.UI;
-using BrisaRa.UI.View;
 using UnityEngine;
 using MIVAREX.Utility;
 using DG.Tweening;

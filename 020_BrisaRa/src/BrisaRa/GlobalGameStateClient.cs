@@ -1,4 +1,3 @@
-using FallGuys.Client.Matchmaking;
 using FallGuys.Player.Protocol.Client.Episodes;
 using BrisaRa.CatapultServices;
 using BrisaRa.UI;
@@ -18,31 +17,24 @@ using System.Linq;
 using Catapult;
 using Catapult.Network.Gateway;
 using Catapult.Network.RemoteServices;
-using FallGuys.Client.CrewSizeVote;
-using FallGuys.Common.CustomisableVariant.Protocol.Client;
 using FallGuys.Common.Targeting.Protocol.Client;
-using FallGuys.Common.Targeting.Protocol.Common;
 using BrisaRa.Qos;
 using System.Security.Cryptography;
-using FallGuys.Client.Store;
 using FG.Common;
 using FG.Common.CMS;
 using FG.Common.Character;
 using static FG.Common.CommonEvents;
 using FG.Common.Logging;
 using FG.Common.Messages;
-using FG.Common.PlayerNaming;
 using FGDebug;
 using static FGDebug.GlobalDebug;
 using Debug = UnityEngine.Debug;
 using Definition = FG.Common.Definition;
 using Broadcaster = Events.Broadcaster;
 using FG.Common.Fraggle;
-using MIVAREX.CatapultAnalytics;
 using Rennelor.Tools;
 using FallGuys.Lobby.Protocol.Client;
 using Rennelor.Strings;
-using Rennelor.Unity.ClientSdk.Data;
 
 namespace BrisaRa
 {
@@ -65,6 +57,8 @@ namespace BrisaRa
 		{
 			public bool WasFinalRound { get; set; }
 		}
+
+		public struct ForceUnloadAllSingletonScriptableObjectsEvent : Events.IEvent { }
 
 		public struct LoginDetails
 		{

@@ -2,18 +2,12 @@ using MIVAREX.Utility;
 using FG.Common;
 using UnityEngine;
 using FG.Common.CMS;
-using FG.Common.Switches;
-using FG.Common.Telemetry;
-using FG.Common.Benchmarking;
 using FG.Common.AnalyticsEventTimeTracker;
 using FG_UnityInternetNetworkManager = FG.Common.FG_UnityInternetNetworkManager;
 using GameMessageFactory = FG.Common.GameMessageFactory;
 using Events;
 using FGDebug;
-using FGPerformanceMetrics;
-using CatapultAnalyticsClient.Networking;
 using BrisaRa.Qos;
-using FG.Common.Benchmarking.RuntimeMetaData;
 using BrisaRa.UI;
 
 namespace BrisaRa

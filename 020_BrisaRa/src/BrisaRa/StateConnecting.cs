@@ -5,7 +5,6 @@ using BrisaRa.UI;
 using UniRx;
 using StateInfo = UnityEngine.ResourceManagement.ResourceProviders.SceneInstance;
 using UnityEngine.ResourceManagement.ResourceProviders;
-using static MIVAREX.Utility.FilteredLogger;
 
 namespace BrisaRa
 {

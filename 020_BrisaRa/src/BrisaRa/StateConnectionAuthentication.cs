@@ -1,14 +1,11 @@
-using Rennelor.ClientNetworkCommon;
 using MIVAREX.Utility;
 using FG.Common;
 using MIVAREX.Utility;
-using MIVAREX.UI;
 using UnityEngine;
 using Events;
 using FG.Common.AnalyticsEventTimeTracker;
 using BrisaRa.UI;
 using BrisaRa.UI.Core;
-using FG.Common.Multiplay;
 
 namespace BrisaRa
 {

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using MIVAREX.Utility;
 
-using CatapultAnalyticsClient.Performance;
 using static CatapultAnalytics;
 
 using FG.Benchmarking;
@@ -14,7 +13,6 @@ using FG.Common.AnalyticsEventTimeTracker;
 using FG.Common.CMS;
 using FG.Common.Fraggle;
 using FG.Common.Loadables;
-using FG.Common.ObjectPoolingSystem;
 
 using UnityEngine;
 using UnityEngine.AddressableAssets;
@@ -25,7 +23,6 @@ using UnityEngine.SceneManagement;
 using CatapultAnalyticsClient.UI;
 using MIVAREX.Utility;
 
-using Catapult.Modules.SeasonPass;
 using UnityEngine.Rendering.PostProcessing;
 using LiveOps.Collections;
 using LiveOps.TimeAttack;

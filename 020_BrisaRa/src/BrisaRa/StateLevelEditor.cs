@@ -5,7 +5,6 @@ using static FG.Common.PartyService;
 using FG.Common.UGCNetworking;
 using BrisaRa;
 using BrisaRa.UI;
-using LobbyUI.UnityUI.Core;
 using MIVAREX.Utility;
 using System;
 using UnityEngine.AddressableAssets;

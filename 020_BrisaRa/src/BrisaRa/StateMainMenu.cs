@@ -15,13 +15,10 @@ using FGDebug;
 
 using FG.Common;
 using FG.Common.CMS;
-using FallGuys.Common.ServerConfig;
-using FG.Common.Config;
 using Rennelor.Logging;
 using Catapult.Network.Gateway;
 using Catapult.Network.Time;
 using FallGuys.Player.Protocol.Client.Profile;
-using Catapult.Protocol.Entities.Gateway;
 using BrisaRa.CatapultServices;
 
 namespace BrisaRa

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using FallGuys.Match.Protocol.Client.Messages;
 using FG.Common;
 using FG.Common.CMS;
 using FG.Common.Loadables;
@@ -11,11 +10,9 @@ using System;
 using System.Collections.Generic;
 using Cinemachine;
 using DG.Tweening;
-using FallGuys.Match.Protocol.Client.Messages;
 using FG.Common;
 using FG.Common.Character;
 using FG.Common.CMS;
-using FG.Common.CMS.ShowSettings.Progression;
 using FG.Common.Loadables;
 using BrisaRa.UI;
 using BrisaRa.UI.Core;

@@ -1,5 +1,4 @@
 using System.Runtime.CompilerServices;
-using FallGuys.Match.Protocol.Client.Messages;
 using FG.Common;
 using FG.Common.CMS;
 using FG.Common.Loadables;

@@ -5,19 +5,16 @@ using Catapult.Modules.Items.Protocol;
 using Catapult.Services.Gateway.Protocol.Client;
 using Events;
 using FallGuys.Player.Protocol.Client.Episodes;
-using FallGuys.Player.Protocol.Client.Player;
 using FG.Common;
 using FMOD.Studio;
 using FMODUnity;
 using BrisaRa.UI;
 using BrisaRa.UI.Core;
-using MIVAREX.Telemetry;
 using MIVAREX.Utility;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
 using UnityEngine.ResourceManagement.AsyncOperations;
 using UnityEngine.SceneManagement;
-using UserSegmentationGenerated;
 
 namespace BrisaRa
 {

@@ -1,10 +1,6 @@
 using UniRx;
 using FG.Common;
-using Gameplay;
 using BrisaRa.UI;
-using BrisaRa.UI.GalacticCupGameUI;
-using Rennelor.Catapult.ClientSdk;
-using Rennelor.Catapult.ClientSdk.Unity;
 
 
 namespace BrisaRa

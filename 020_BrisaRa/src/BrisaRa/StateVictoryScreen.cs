@@ -1,8 +1,6 @@
 using Events;
 using FG.Common;
-using FG.Common.VersionCheck;
 using BrisaRa.UI.Core;
-using BrisaRa.UI.Utils;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
 using UnityEngine.SceneManagement;

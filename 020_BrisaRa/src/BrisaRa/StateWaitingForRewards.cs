@@ -8,7 +8,6 @@ using BrisaRa.UI;
 using BrisaRa.UI.Core;
 using MIVAREX.Utility;
 using UnityEngine;
-using UserSegmentationGenerated;
 using Debug = UnityEngine.Debug;
 
 namespace BrisaRa

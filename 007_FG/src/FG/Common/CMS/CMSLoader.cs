@@ -539,10 +539,10 @@ namespace FG.Common.CMS
 
         #endregion Shared Pools
 
-        public override ParsingUtils.CMSValidationResult Validate()
+        public override CMSValidationResult Validate()
         {
-            var result = new ParsingUtils.CMSValidationResult();
-            ParsingUtils.Parsing.ValidateDataDictionaries(this, result);
+            var result = new CMSValidationResult();
+            Parsing.ValidateDataDictionaries(this, result);
 
             return result;
         }

@@ -1,0 +1,53 @@
+using Events;
+
+namespace FGDebug
+{
+    public partial class GlobalDebug
+    {
+        #region Events
+
+        public struct DebugAddPlobbiesFakePlayers : IEvent { }
+        public struct DebugAwardWildcardsToAutomatedClients : IEvent { }
+        public struct DebugAwardWildcardsToRegularClients : IEvent { }
+        public struct DebugDestroyAllCrownMazeDoors : IEvent { }
+        public struct DebugDestroyAllRealDoors : IEvent { }
+        public struct DebugFakeCatapultContentUpdate : IEvent { }
+        public struct DebugFakeCatapultSessionClosed : IEvent { }
+        public struct DebugForceClearArrays : IEvent { }
+        public struct DebugForceCloseCatapultConnectionSilently : IEvent { }
+        public struct DebugForceSingleCatapultDisconnect : IEvent { }
+        public struct DebugIsUGCRoundEvent : IEvent { }
+        public struct DebugKillNetworkConnectionEvent : IEvent { }
+        public struct DebugLoadOfflinePlayground : IEvent { }
+        public struct DebugMakePlayerFast : IEvent { }
+        public struct DebugMakePlayerSlow : IEvent { }
+        public struct DebugRecordPerformanceData : IEvent { }
+        public struct DebugRemovePlobbiesFakePlayers : IEvent { }
+        public struct DebugResetPlayerTutorial : IEvent { }
+        public struct DebugShowRegionSelectionPopupEvent : IEvent { }
+        public struct DebugShowStarlinkRoute : IEvent { }
+        public struct DebugShowVictoryScreen : IEvent { }
+        public struct DebugStartRecordPerformanceData : IEvent { }
+        public struct DebugStopRecordPerformanceData : IEvent { }
+        public struct DebugToggleBackground : IEvent { }
+        public struct DebugToggleCharacterDebugUI : IEvent { }
+        public struct DebugToggleCharacterSlideDebugUI : IEvent { }
+        public struct DebugToggleConnectionQualityShowLogs : IEvent { }
+        public struct DebugToggleEliminationZone : IEvent { }
+        public struct DebugToggleEnvironmentalParticles : IEvent { }
+        public struct DebugToggleFPSCounter : IEvent { }
+        public struct DebugToggleGeneratedMeshes : IEvent { }
+        public struct DebugToggleMinimalisticFPSCounter : IEvent { }
+        public struct DebugTogglePhysics : IEvent { }
+        public struct DebugToggleRemotePlayers : IEvent { }
+        public struct DebugUnlockAllCustomiserItems : IEvent { }
+        public struct InstantlyQualifyCurrentPlayer : IEvent { }
+        public struct InstantlyQualifySomeAutomatedClients : IEvent { }
+        public struct InstantlyQualifySomeRegularClients : IEvent { }
+        public struct TestSanitiserBatchingLimits : IEvent { }
+        public struct TestSanitiserBatchingMultiline : IEvent { }
+        public struct TestSanitiserForceError : IEvent { }
+
+        #endregion
+    }
+}
