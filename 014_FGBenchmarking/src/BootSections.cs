@@ -12,8 +12,6 @@ namespace FG.Benchmarking.Boot
     public class InstantiatePreInitAssets : IRuntimeProfilerSection { }
   }
 
-  public class Load : IRuntimeProfilerSection { }
-
   public class PostLoad : IRuntimeProfilerSection
   {
     public class LoadPlayerProfileAsset : IRuntimeProfilerSection { }
