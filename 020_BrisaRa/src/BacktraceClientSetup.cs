@@ -1,9 +1,5 @@
 using Backtrace.Unity.Model;
-using BrisaRa.CaptureTools;
 using BrisaRa.CatapultServices;
-using BrisaRa.Race;
-using EvsaRa.ExceptionHandling;
-using EvsaRa.MIVAREXErrorHandling.Coordinators;
 
 public static class BacktraceClientSetup
 {
