@@ -68,7 +68,7 @@ public static class LobbyDtoExtensions
         for (int i = 0, count = lobbyMembers.Count; i < count; ++i)
         {
             LobbyMemberDto candidateMemberDto = lobbyMembers[i];
-            if (candidateMemberDto.Role == LobbyMemberRole.HOST)
+            if (candidateMemberDto.Role == LobbyMemberRole.Host)
             {
                 memberDto = candidateMemberDto;
                 return true;

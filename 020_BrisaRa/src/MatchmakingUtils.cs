@@ -7,7 +7,6 @@ using FallGuys.Gateway.Protocol.Client.Matchmaking;
 using FallGuys.Lobby.Protocol.Client.CreateLobby;
 using BrisaRa.Qos;
 using FG.Common.CMS;
-using FallGuys.Gateway.Protocol.Client.Dtos;
 
 public static class MatchmakingUtils
 {

@@ -20,7 +20,7 @@ using Newtonsoft.Json.Linq;
 
 namespace GameServices
 {
-    public sealed class GameServicesHost : IDisposable
+    public sealed partial class GameServicesHost : IDisposable
     {
         // Codes the client's error handling steps act on.
         public const int UnauthenticatedServerCode = 109000002;
@@ -355,6 +355,11 @@ namespace GameServices
             else if (message is Message<TimestampRequest>)
             {
                 reply = new Result<TimestampResponse>(new TimestampResponse { Utc = DateTime.UtcNow });
+            }
+            else if (TryAnswerGame(client, message, out reply, out Func<Task> notify))
+            {
+                reply.AttachHeader(new OperationHeader(operation.RequestId, OperationType.Response));
+                return Send(client, reply).ContinueWith(_ => notify()).Unwrap();
             }
             else
             {

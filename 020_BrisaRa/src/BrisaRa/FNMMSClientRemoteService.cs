@@ -9,7 +9,6 @@ using Events;
 using FG.Common;
 using FG.Common.AnalyticsEventTimeTracker;
 using FG.Common.CatapultServices;
-using FG.Common.Matchmaking;
 using BrisaRa.CatapultServices;
 using MIVAREX.Utility;
 using Newtonsoft.Json;

@@ -1,4 +1,3 @@
-using FG.Common.LME;
 using System;
 using System.Collections.Generic;
 

@@ -1,6 +1,5 @@
 using System;
 using FG.Common.CMS;
-using Rennelor.FGDPBackEnd;
 using Rennelor.Tools.ParsingUtils;
 
 namespace BrisaRa

@@ -11,7 +11,7 @@ using GameMessageFactory = FG.Common.GameMessageFactory;
 using Events;
 using FGDebug;
 using FGPerformanceMetrics;
-using CatapultAnalyticsClient.Networking;
+using static CatapultAnalyticsClient.Networking;
 using BrisaRa.Qos;
 using FG.Common.Benchmarking.RuntimeMetaData;
 using BrisaRa.UI;

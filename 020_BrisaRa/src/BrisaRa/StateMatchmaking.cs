@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using CatapultAnalyticsClient.Matchmaking;
+using static CatapultAnalyticsClient.Matchmaking;
 using Events;
 using FG.Common;
 using FG.Common.AnalyticsEventTimeTracker;

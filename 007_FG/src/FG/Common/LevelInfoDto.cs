@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Newtonsoft.Json;
 using MIVAREX.Utility;
+using LorroRo.Level.Protocol.AuthTokens;
 
 namespace FG.Common
 {

@@ -21,6 +21,16 @@ namespace Rennelor.Strings
       return new MTStringBuilder();
     }
 
+    /// <summary>
+    /// Formats through a pooled builder, as string.Format does.
+    /// </summary>
+    public static string Format(string format, params object[] args)
+    {
+      MTStringBuilder sb = GetBuilderFromPool();
+      sb.Builder.AppendFormat(format, args);
+      return sb.ToStringAndReturnToPool(ref sb);
+    }
+
     internal static void ReturnToPool(MTStringBuilder sb)
     {
       sb.Builder.Clear();
@@ -65,6 +75,12 @@ namespace Rennelor.Strings
     public MTStringBuilder AppendFormat(string format, object arg0)
     {
       Builder.AppendFormat(format, arg0);
+      return this;
+    }
+
+    public MTStringBuilder AppendFormat(string format, params object[] args)
+    {
+      Builder.AppendFormat(format, args);
       return this;
     }
 

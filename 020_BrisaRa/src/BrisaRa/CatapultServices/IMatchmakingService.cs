@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Catapult.Network.RemoteServices;
-using Catapult.Network.ServiceOperations;
 using Catapult.Protocol;
 using FallGuys.Gateway.Protocol.Client.Matchmaking;
 using FallGuys.Gateway.Protocol.Client.Matchmaking.Fn;
@@ -37,6 +36,6 @@ namespace BrisaRa.CatapultServices
          MatchmakingResult matchmakingResult,
          TimeSpan? timeToSession,
          SessionStartResult? sessionStartResult,
-         AnalyticsEventTimeTracker.IAnalyticsEventTimeTrackerData eventTracker);
+         FG.Common.AnalyticsEventTimeTracker.IAnalyticsEventTimeTrackerData eventTracker);
    }
 }

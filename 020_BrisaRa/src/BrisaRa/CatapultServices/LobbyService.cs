@@ -64,7 +64,7 @@ namespace BrisaRa.CatapultServices
     private bool ShouldPollToCheckIfEpisodeStarted
     {
       // Polling stops once the lobby reaches Starting or a later state.
-      get { return IsInLobby && CanSendRequests && Lobby.State < LobbyState.Starting; }
+      get { return IsInLobby && CanSendRequests && Lobby.State < LobbyState.EpisodeInProgress; }
     }
 
     private int _nextNotificationId = 0;
@@ -115,7 +115,7 @@ namespace BrisaRa.CatapultServices
       }
 
       // Loading always drops any leftover lobby from an earlier session.
-      CheckToClearLobbyState(FG.Common.LeaveLobbyReason.ResetState);
+      CheckToClearLobbyState(FG.Common.LeaveLobbyReason.LoggingInToCatapult);
 
       return Observable.ReturnUnit();
     }
@@ -125,7 +125,7 @@ namespace BrisaRa.CatapultServices
       base.OnDisconnected();
 
       // A lost connection ends the local lobby state.
-      CheckToClearLobbyState(FG.Common.LeaveLobbyReason.ClientDisconnected);
+      CheckToClearLobbyState(FG.Common.LeaveLobbyReason.DisconnectedFromCatapult);
     }
     #endregion
 
@@ -271,7 +271,7 @@ namespace BrisaRa.CatapultServices
       }
 
       // This changes only the local copy; the next server update replaces it.
-      Lobby.State = LobbyState.Waiting;
+      Lobby.State = LobbyState.Populating;
     }
 
     public IObservable<Result> LeaveLobby(LeaveLobbyReason reason)
@@ -396,7 +396,7 @@ namespace BrisaRa.CatapultServices
       // single member.
       if (_localPlayer != null && _localPlayer.Id == kickedMemberId)
       {
-        CheckToClearLobbyState(FG.Common.LeaveLobbyReason.LocalPlayerRemovedByHost);
+        CheckToClearLobbyState(FG.Common.LeaveLobbyReason.KickedFromLobby);
       }
       else
       {
@@ -461,7 +461,7 @@ namespace BrisaRa.CatapultServices
       OnNotificationReceivedFromServer(notification.NotificationId, message);
 
       Lobby.Episode = notification.Episode;
-      Lobby.State = LobbyState.Starting;
+      Lobby.State = LobbyState.EpisodeInProgress;
 
       // Same token guard as the poll path: one dispatch per server entry token.
       if (Lobby.Episode.ServerEntryToken != _lastServerEntryToken)
@@ -562,11 +562,11 @@ namespace BrisaRa.CatapultServices
     {
       Debug.LogError("[LobbyService] Error while retrieving level metadata");
 
-      AnalyticsEventTimeTracker.TrackFlowUpdateEvent("show_start_flow", "private_lobby_error", null, true, FinalState.Failed, "ugc_metadata_request_error");
+      AnalyticsEventTimeTracker.TrackFlowUpdateEvent("show_start_flow", "private_lobby_error", null, true, FinalState.Error, "ugc_metadata_request_error");
 
       LeavePrivateLobbyEvent leavePrivateLobbyEvent = new LeavePrivateLobbyEvent()
       {
-        Reason = LeaveLobbyReason.UGCMetadataRetrieveFail
+        Reason = LeaveLobbyReason.ErrorGettingUGCLevelData
       };
       Events.Broadcaster.Instance.Broadcast(leavePrivateLobbyEvent);
     }
@@ -602,7 +602,7 @@ namespace BrisaRa.CatapultServices
       else
       {
         //We aren't the host, so instead clear our lobby state so we return back (temp client workaround)
-        CheckToClearLobbyState(FG.Common.LeaveLobbyReason.CleanedBeforeDisconnect);
+        CheckToClearLobbyState(FG.Common.LeaveLobbyReason.LobbyMembersCleared);
       }
     }
     #endregion Notification helpers
@@ -665,7 +665,7 @@ namespace BrisaRa.CatapultServices
       {
         return;
       }
-      else if (result.Body.State == LobbyState.Caceled || result.Body.State == LobbyState.Unknown)
+      else if (result.Body.State == LobbyState.Closed || result.Body.State == LobbyState.Unknown)
       {
         CheckToClearLobbyState(FG.Common.LeaveLobbyReason.LobbyClosed);
       }
@@ -683,7 +683,7 @@ namespace BrisaRa.CatapultServices
         UpdateLastServerUpdateDateTime(result);
 
         //Note: Should only get here if we loaded after the lobby has started
-        if (Lobby.State == LobbyState.Starting && Lobby.Episode != null && Lobby.Episode.ServerEntryToken != _lastServerEntryToken)
+        if (Lobby.State == LobbyState.EpisodeInProgress && Lobby.Episode != null && Lobby.Episode.ServerEntryToken != _lastServerEntryToken)
         {
           DispatchEpisodeStartingEvent();
         }
@@ -823,7 +823,7 @@ namespace BrisaRa.CatapultServices
 
         if (_numSequentialFailedLobbyUpdates > MaxSequentialFailedLobbyUpdates)
         {
-          LeaveLobby(FG.Common.LeaveLobbyReason.ServerUpdateFailed)
+          LeaveLobby(FG.Common.LeaveLobbyReason.RepeatedErrorsPollingForUpdates)
             .SubscribeWithOnError(HandleLeaveLobbyRequestFailed);
         }
       }

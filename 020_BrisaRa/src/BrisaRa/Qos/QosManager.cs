@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.Threading;
 using Catapult.Modules.MultiplayRegion.Protocol;
-using CatapultAnalyticsClient.Matchmaking;
+using static CatapultAnalyticsClient.Matchmaking;
 using UnityEngine;
 
 namespace BrisaRa.Qos
