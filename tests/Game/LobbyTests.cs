@@ -1,0 +1,50 @@
+using System.Collections.Generic;
+using FallGuys.Lobby.Protocol.Client.Lobbies;
+using FG.Common.AnalyticsEventTimeTracker;
+using Xunit;
+
+namespace Tests.Game
+{
+    /// <summary>The rules the lobby and matchmaking flows rest on (the services themselves are still left out of the build).</summary>
+    public class LobbyTests
+    {
+        [Fact]
+        public void ShowStartFlowKeepsItsStepsAndTheFailureReason()
+        {
+            var tracker = new AnalyticsEventTimeTracker(FlowsTracked.ShowStartFlowId);
+            List<string> stepsAtEnd = null;
+            tracker.OnTrackingFinished = () => stepsAtEnd = tracker.Steps.ConvertAll(s => s.StepID + (s.IsFinal ? "!" : ""));
+            tracker.StartTracking();
+
+            AnalyticsEventTimeTracker.TrackFlowUpdateEvent(FlowsTracked.ShowStartFlowId, StepsTracked.MatchmakingStart);
+            AnalyticsEventTimeTracker.TrackFlowUpdateEvent("another_flow", StepsTracked.MatchmakingConnected);
+            AnalyticsEventTimeTracker.TrackFlowUpdateEvent(FlowsTracked.ShowStartFlowId, StepsTracked.MatchmakingAuthTokenReceived, UIScreenIDs.FallingConnectingToMatchmaker);
+            AnalyticsEventTimeTracker.TrackFlowUpdateEvent(FlowsTracked.ShowStartFlowId, StepsTracked.MatchmakingError, null, true, FinalState.Error, TrackingStepsErrorReasons.JoinMatchmakingFailed);
+
+            Assert.Equal(new[] { "mm_start", "mm_auth_token_received", "matchmaking_error!" }, stepsAtEnd);
+            Assert.Equal(FinalState.Error, tracker.FlowFinalState);
+            Assert.Equal("fnmms_connection_failed", tracker.ErrorReason);
+            // Finished flows stop listening and forget their steps.
+            Assert.False(tracker.IsTracking);
+            AnalyticsEventTimeTracker.TrackFlowUpdateEvent(FlowsTracked.ShowStartFlowId, StepsTracked.MatchmakingStart);
+            Assert.Empty(tracker.Steps);
+        }
+
+        [Fact]
+        public void LobbyMembersAreFoundByIdAndTheHostByRole()
+        {
+            var lobby = new LobbyDto
+            {
+                Members = { new LobbyMemberDto { Id = "guest", Role = LobbyMemberRole.Participant }, new LobbyMemberDto { Id = "host", Role = LobbyMemberRole.Host } }
+            };
+
+            Assert.Equal(1, lobby.TryGetMemberIndex("host"));
+            Assert.Equal(-1, lobby.TryGetMemberIndex("gone"));
+            Assert.Equal(-1, ((LobbyDto)null).TryGetMemberIndex("host"));
+            Assert.True(lobby.TryGetHostMemberDto(out LobbyMemberDto host));
+            Assert.Equal("host", host.Id);
+            lobby.Members.RemoveAt(1);
+            Assert.False(lobby.TryGetHostMemberDto(out host));
+        }
+    }
+}
