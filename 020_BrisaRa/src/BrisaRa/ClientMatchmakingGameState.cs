@@ -1,6 +1,5 @@
 using Catapult.Services.Gateway.Protocol.Client;
 using Events;
-using FG.ClientModel;
 using FG.Common;
 using FG.Common.AnalyticsEventTimeTracker;
 using static FG.Common.GameStateMachine;
@@ -129,7 +128,7 @@ namespace BrisaRa
             LeaveLobbySilentlyIfNecessaryEvent leaveEvent = new LeaveLobbySilentlyIfNecessaryEvent("ClientMatchmakingGameState_OnCancelMatchmaking", LeaveLobbyReason.MatchmakingCancelled);
             Broadcaster.Instance.Broadcast(leaveEvent);
 
-            AnalyticsEventTimeTracker.TrackFlowUpdateEvent("show_start_flow", "matchmaking_cancelled", null, true, AnalyticsEventTimeTracker.FinalState.SUCCESS);
+            AnalyticsEventTimeTracker.TrackFlowUpdateEvent("show_start_flow", "matchmaking_cancelled", null, true, FinalState.Success);
 
             // This replaces the current state with the disconnect state. The callback returns to
             // the main menu only after the disconnect finishes, with no popup.

@@ -1,7 +1,6 @@
 using System;
 using Catapult.Network.Exceptions;
 using Catapult.Network.Requests.ErrorHandling.Exceptions;
-using FG.Common.Party;
 using FG.Common.Network.Matchmaking.Messages;
 
 namespace BrisaRa

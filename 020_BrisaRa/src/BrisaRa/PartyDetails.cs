@@ -4,7 +4,6 @@ using FG.Common;
 using FG.Common.CMS;
 using static FG.Common.PartyService;
 using BrisaRa.CatapultServices;
-using BrisaRa.ServicesEntitlements.Validation;
 using MIVAREX.Utility;
 using Newtonsoft.Json;
 using UnityEngine;

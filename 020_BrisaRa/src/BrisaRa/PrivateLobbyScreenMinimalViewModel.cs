@@ -1,5 +1,4 @@
 using FG.Common;
-using FG.Common.DebugCommands;
 using BrisaRa.UI.Core;
 using BrisaRa.UI.PrivateLobby;
 using Logging;

@@ -202,7 +202,7 @@ namespace BrisaRa
                     true,
                     true
                 );
-                AnalyticsEventTimeTracker.TrackFlowUpdateEvent("show_start_flow", "game_server_connection_error", null, true, AnalyticsEventTimeTracker.FinalState.Error, DefaultConnectionErrorMessage);
+                AnalyticsEventTimeTracker.TrackFlowUpdateEvent("show_start_flow", "game_server_connection_error", null, true, FinalState.Error, DefaultConnectionErrorMessage);
                 PopupManager.Instance.Show(
                     PopupInteractionType.Error,
                     new BrisaRa.UI.ModalMessageData()

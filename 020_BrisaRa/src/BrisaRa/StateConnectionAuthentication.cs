@@ -1,4 +1,3 @@
-using Rennelor.ClientNetworkCommon;
 using MIVAREX.Utility;
 using FG.Common;
 using MIVAREX.Utility;
@@ -267,7 +266,7 @@ namespace BrisaRa
                 }
                 else
                 {
-                    AnalyticsEventTimeTracker.TrackFlowUpdateEvent("show_start_flow", "game_server_connection_error", null, true, AnalyticsEventTimeTracker.FinalState.Error, analyticsReason);
+                    AnalyticsEventTimeTracker.TrackFlowUpdateEvent("show_start_flow", "game_server_connection_error", null, true, FinalState.Error, analyticsReason);
                     Events.Broadcaster.Instance.Broadcast(new SessionStatusUpdateEvent(SessionStatusUpdateEvent.Status.ClientError));
                     // The count is reset here so the next matchmaking attempt gets its full set of
                     // retries.

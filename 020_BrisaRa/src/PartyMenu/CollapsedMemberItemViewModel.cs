@@ -6,7 +6,6 @@ using Rennelor.Tools.MVVM;
 using System;
 using MIVAREX.Utility;
 using FG.Common.Loadables.Utils;
-using FG.Common.Loadables.MonoBehaviours;
 using Object = UnityEngine.Object;
 
 namespace PartyMenu

@@ -6,7 +6,6 @@ using FG.Common;
 using Rennelor.Tools.MVVM;
 using MIVAREX.Utility;
 using FG.Common.Loadables.Utils;
-using FG.Common.Loadables.MonoBehaviours;
 
 namespace PartyMenu
 {

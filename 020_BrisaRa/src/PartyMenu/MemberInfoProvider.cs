@@ -1,7 +1,6 @@
 using System;
 using FG.Common;
 using FG.Common.Loadables;
-using FG.Common.Loadables.MonoBehaviours;
 using FG.Common.Loadables.Utils;
 using MIVAREX.Utility;
 using UnityEngine;

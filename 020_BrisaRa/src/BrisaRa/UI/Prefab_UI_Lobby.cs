@@ -4,7 +4,6 @@ using MIVAREX.Utility;
 using BrisaRa.UI.Core;
 using UnityEngine;
 using TMPro;
-using BrisaRa.UI.Matchmaking;
 using BrisaRa.UI.PrivateLobby;
 using FG.Common;
 using FG.Common.UI;
