@@ -81,6 +81,12 @@ namespace Rennelor.Strings
       return this;
     }
 
+    public MTStringBuilder AppendFormat(string format, params object[] args)
+    {
+      Builder.AppendFormat(format, args);
+      return this;
+    }
+
     public override string ToString()
     {
       return Builder.ToString();
