@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
 using MIVAREX.Utility;
-using Rennelor.Tools.Utils;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 using System.Text;
 using UnityEngine;
+using Rennelor.Tools.Utils;
 
 namespace FG.Common
 {
