@@ -98,7 +98,7 @@ namespace BrisaRa
         /// <summary>
         /// Multi-select container.
         /// </summary>
-        protected readonly LevelEditor.LevelEditorMultiSelectionHandler _multiSelect = new LevelEditor.LevelEditorMultiSelectionHandler();
+        protected readonly global::LevelEditor.LevelEditorMultiSelectionHandler _multiSelect = new global::LevelEditor.LevelEditorMultiSelectionHandler();
 
         private float _audioPrevUpdown = 0F;
         private QueuedDrawableAction _queuedAction = QueuedDrawableAction.NONE;
