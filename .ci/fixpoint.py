@@ -11,7 +11,7 @@ begin,end='<!-- fixpoint:begin -->','<!-- fixpoint:end -->'
 pre,rest=text.split(begin); block,post=rest.split(end)
 removed={}
 if keep:
-    for m in re.finditer(r'<Compile Remove="([^"]+)" />\s*<!-- (.*?) -->',block): removed[m.group(1)]=m.group(2)
+    for m in re.finditer(r'<Compile Remove="([^"]+)" />\s*<!-- (.*?) -->',block): removed[m.group(1)]=html.unescape(m.group(2))
 pat=re.compile(r"^(/.*?\.cs)\(\d+,\d+\): error (CS\d+): (.*?) \[(.*?)\]$")
 def write():
     lines=''.join(f'\n    <Compile Remove="{f}" /> <!-- {html.escape(r,quote=False).replace("--","- -")} -->' for f,r in sorted(removed.items()))
