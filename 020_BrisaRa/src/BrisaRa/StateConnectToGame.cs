@@ -2,18 +2,13 @@ using MIVAREX.Utility;
 using FG.Common;
 using UnityEngine;
 using FG.Common.CMS;
-using FG.Common.Switches;
-using FG.Common.Telemetry;
-using FG.Common.Benchmarking;
 using FG.Common.AnalyticsEventTimeTracker;
 using FG_UnityInternetNetworkManager = FG.Common.FG_UnityInternetNetworkManager;
 using GameMessageFactory = FG.Common.GameMessageFactory;
 using Events;
 using FGDebug;
-using FGPerformanceMetrics;
-using CatapultAnalyticsClient.Networking;
+using static CatapultAnalyticsClient.Networking;
 using BrisaRa.Qos;
-using FG.Common.Benchmarking.RuntimeMetaData;
 using BrisaRa.UI;
 
 namespace BrisaRa
@@ -202,7 +197,7 @@ namespace BrisaRa
                     true,
                     true
                 );
-                AnalyticsEventTimeTracker.TrackFlowUpdateEvent("show_start_flow", "game_server_connection_error", null, true, AnalyticsEventTimeTracker.FinalState.Error, DefaultConnectionErrorMessage);
+                AnalyticsEventTimeTracker.TrackFlowUpdateEvent("show_start_flow", "game_server_connection_error", null, true, FinalState.Error, DefaultConnectionErrorMessage);
                 PopupManager.Instance.Show(
                     PopupInteractionType.Error,
                     new BrisaRa.UI.ModalMessageData()

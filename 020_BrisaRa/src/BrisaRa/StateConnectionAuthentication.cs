@@ -1,14 +1,11 @@
-using Rennelor.ClientNetworkCommon;
 using MIVAREX.Utility;
 using FG.Common;
 using MIVAREX.Utility;
-using MIVAREX.UI;
 using UnityEngine;
 using Events;
 using FG.Common.AnalyticsEventTimeTracker;
 using BrisaRa.UI;
 using BrisaRa.UI.Core;
-using FG.Common.Multiplay;
 
 namespace BrisaRa
 {
@@ -267,7 +264,7 @@ namespace BrisaRa
                 }
                 else
                 {
-                    AnalyticsEventTimeTracker.TrackFlowUpdateEvent("show_start_flow", "game_server_connection_error", null, true, AnalyticsEventTimeTracker.FinalState.Error, analyticsReason);
+                    AnalyticsEventTimeTracker.TrackFlowUpdateEvent("show_start_flow", "game_server_connection_error", null, true, FinalState.Error, analyticsReason);
                     Events.Broadcaster.Instance.Broadcast(new SessionStatusUpdateEvent(SessionStatusUpdateEvent.Status.ClientError));
                     // The count is reset here so the next matchmaking attempt gets its full set of
                     // retries.
