@@ -514,8 +514,8 @@ namespace FG.Common
             }   
             case EnumGameMessageType.GMT_SERVER_ENABLE_TAG_ACCESSORY:
             {
-               var clone = AllocateMessage<GameMessageServerUntagPlayer>();
-               clone.CopyFrom((GameMessageServerUntagPlayer)original);
+               var clone = AllocateMessage<GameMessageServerEnableTagAccessory>();
+               clone.CopyFrom((GameMessageServerEnableTagAccessory)original);
                return clone;
             }
             case EnumGameMessageType.GMT_SERVER_EXECUTE_RPC:
@@ -681,15 +681,13 @@ namespace FG.Common
             return false;
          }
             
-         // Only the connection handshake and teardown messages may be tolerated when they fail to
+         // Only the connection handshake messages may be tolerated when they fail to
          // read. Any other type returns false, and the caller is left to treat that failure as
          // fatal.
          switch (gmt)
          {
             case EnumGameMessageType.GMT_CLIENT_CONNECT_INITIAL:
             case EnumGameMessageType.GMT_SERVER_CONNECT_INITIAL:
-            case EnumGameMessageType.GMT_REFUSE_CONNECTION:
-            case EnumGameMessageType.GMT_DISCONNECT:
                return true;
             default: return false;
          }

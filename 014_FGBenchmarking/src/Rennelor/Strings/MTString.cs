@@ -22,10 +22,13 @@ namespace Rennelor.Strings
     }
 
     /// <summary>
-    /// Formats through a pooled builder, as string.Format does.
+    /// Formats through a pooled builder; text with no arguments (often already interpolated) is
+    /// returned as it is, so braces in it are not read as format items.
     /// </summary>
     public static string Format(string format, params object[] args)
     {
+      if (args.Length == 0)
+        return format;
       MTStringBuilder sb = GetBuilderFromPool();
       sb.Builder.AppendFormat(format, args);
       return sb.ToStringAndReturnToPool(ref sb);
