@@ -12,7 +12,7 @@ pre,rest=text.split(begin); block,post=rest.split(end)
 removed={}
 if keep:
     for m in re.finditer(r'<Compile Remove="([^"]+)" />\s*<!-- (.*?) -->',block): removed[m.group(1)]=html.unescape(m.group(2))
-pat=re.compile(r"^(/.*?\.cs)\(\d+,\d+\): error (CS\d+): (.*?) \[(.*?)\]$")
+pat=re.compile(r"^(/.*?\.cs)\(\d+,\d+\): error (CS\d+): (.*) \[([^\[\]]*\.csproj)\]$")
 def write():
     lines=''.join(f'\n    <Compile Remove="{f}" /> <!-- {html.escape(r,quote=False).replace("--","- -")} -->' for f,r in sorted(removed.items()))
     body=f'\n  <ItemGroup>{lines}\n  </ItemGroup>\n  ' if removed else '\n  '
