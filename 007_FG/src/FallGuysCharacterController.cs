@@ -2979,7 +2979,7 @@ public sealed class FallGuysCharacterController : FGBehaviour, ITransformProvide
     /// </summary>
     public void GetGenericActivationRequests(ActivationRequestCollection activationRequests, ref SnapshotChange currentImportance)
     {
-        SnapshotChange myActivityImportance = _genericActivationRequests.Count > 0 ? SnapshotChange.Major : SnapshotChange.None;
+        SnapshotChange myActivityImportance = _genericActivationRequests.Count > 0 ? SnapshotChange.Important : SnapshotChange.None;
         if (myActivityImportance > currentImportance)
         {
             currentImportance = myActivityImportance;

@@ -28,10 +28,10 @@ namespace MIVAREX.Utility
         /// <summary>
         /// Quantises value in [min, max] to one of 256 steps; values outside are clamped.
         /// </summary>
-        public static byte FloatToByte(float value, float min, float max) =>
+        public static byte FloatToByte(this float value, float min, float max) =>
             (byte)Mathf.Round(Mathf.Clamp01(ProportionOfRange(value, min, max)) * byte.MaxValue);
 
-        public static float ByteToFloat(byte value, float min, float max) => Map(value, byte.MaxValue, min, max);
+        public static float ByteToFloat(this byte value, float min, float max) => Map(value, byte.MaxValue, min, max);
 
         /// <summary>
         /// A mask of bitCount set bits starting at bit startBit.
@@ -50,5 +50,10 @@ namespace MIVAREX.Utility
         /// </summary>
         public static bool QuaternionsEquivalent(Quaternion a, Quaternion b, float toleranceDegrees) =>
             Quaternion.Angle(a, b) <= toleranceDegrees;
+
+        /// <summary>
+        /// Equal within the physics float epsilon (1e-3), as the game's MathUtils compares rigidbody values.
+        /// </summary>
+        public static bool PhysicsApproximately(float a, float b) => Math.Abs(b - a) < 1e-3f;
     }
 }

@@ -8,7 +8,7 @@ using UnityEngine;
 
 namespace Rewired
 {
-    public class Player
+    public partial class Player
     {
         internal Player(int id, string name)
         {
@@ -53,7 +53,7 @@ namespace Rewired
         public void StopVibration() => _vibration.Clear();
         private readonly Dictionary<int, float> _vibration = new Dictionary<int, float>();
 
-        public sealed class ControllerHelper
+        public sealed partial class ControllerHelper
         {
             private readonly List<Controller> _controllers = new List<Controller>();
 

@@ -1,7 +1,7 @@
 using MIVAREX.Utility;
 using Unity.Mathematics;
 using UnityEngine;
-using static FG.Common.FallGuysCharacterController;
+using static FallGuysCharacterController;
 
 namespace FG.Common
 {

@@ -10,7 +10,6 @@ using FG.Common.CMS;
 using Rennelor.Tools.Utils;
 using RewiredConsts;
 using UnityEngine.Serialization;
-using PopupManager = FG.Common.PopupManager;
 
 // ReSharper disable once CheckNamespace
 namespace Levels.Invisibeans

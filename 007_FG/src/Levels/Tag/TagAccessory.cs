@@ -1,4 +1,5 @@
 using UnityEngine;
+using FG.Common;
 
 namespace Levels.Tag
 {

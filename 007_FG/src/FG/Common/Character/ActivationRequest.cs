@@ -1,3 +1,4 @@
+using FG.Common.ExtensionMethods;
 using UnityEngine.Networking;
 
 namespace FG.Common.Character

@@ -839,7 +839,7 @@ namespace FG.Common.Character
         public void GetChangesAndReconsiderImportanceLevel(ActivationRequestCollection activationRequests, ref SnapshotChange currentImportance, bool overrideExistingData = true)
         {            
             //We only ever send pending requests to the server, and not to other clients.
-            SnapshotChange myImpotrance = (_pendingModifierRequestsToServer.Count > 0) ? SnapshotChange.StandardChange : SnapshotChange.None;
+            SnapshotChange myImpotrance = (_pendingModifierRequestsToServer.Count > 0) ? SnapshotChange.Important : SnapshotChange.None;
 
             // Importance only ever rises, so a change found at any scope keeps the snapshot marked
             // for sending.

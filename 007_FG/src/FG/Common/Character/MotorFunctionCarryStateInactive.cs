@@ -1,7 +1,7 @@
 using Cinemachine;
 using UnityEngine;
 using FG.Common.Character.MotorSystem;
-using static FG.Common.Character.FallGuysCharacterController;
+using static FallGuysCharacterController;
 
 namespace FG.Common.Character
 {

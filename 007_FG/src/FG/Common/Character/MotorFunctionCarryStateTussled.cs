@@ -1,6 +1,6 @@
 using UnityEngine;
 using FG.Common.Character.MotorSystem;
-using static FG.Common.Character.FallGuysCharacterController;
+using static FallGuysCharacterController;
 
 namespace FG.Common.Character
 {

@@ -125,7 +125,7 @@ namespace FG.Common.Character
         public void GetChangesAndReconsiderImportanceLevel(ActivationRequestCollection activationRequests, ref SnapshotChange currentImportance, bool overrideExistingData = true)
         {
             // see if we have any pending requests and update the importance level
-            SnapshotChange localImportance = _pendingSpeedBoostRequestsToServer.Count > 0 ? SnapshotChange.High : SnapshotChange.None;
+            SnapshotChange localImportance = _pendingSpeedBoostRequestsToServer.Count > 0 ? SnapshotChange.Important : SnapshotChange.None;
             // Importance is only ever raised, never lowered, because other systems share the same
             // value.
             if (localImportance > currentImportance)

@@ -37,7 +37,7 @@ namespace FG.Common.ExtensionMethods {
 		/// decodes to a different number.
 		/// </summary>
 		public static float ReadClampedFloat(this NetworkReader reader, float min, float max,
-			FloatCompression compression) {
+			FloatCompression compression = FloatCompression.Bit16) {
 			switch (compression) {
 				case FloatCompression.Bit8:
 					return reader.ReadFloat8(min, max);
@@ -48,7 +48,7 @@ namespace FG.Common.ExtensionMethods {
 		}
 
 		public static void WriteClamped(this NetworkWriter writer, float input, float min, float max,
-			FloatCompression compression) {
+			FloatCompression compression = FloatCompression.Bit16) {
 			// Clamping first keeps the proportion in 0..1 so the cast to byte or ushort never
 			// wraps.
 			input = Mathf.Clamp(input, min, max);
