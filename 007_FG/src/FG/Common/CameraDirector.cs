@@ -1527,6 +1527,13 @@ namespace FG.Common
             public Transform CameraTarget;
             public CameraTargetChangedEvent(Transform target) => CameraTarget = target;
         }
+
+        /// <summary>
+        /// Broadcast when a player reaches the end zone; the director plays the confetti.
+        /// </summary>
+        public struct ConfettiTimeEvent : Events.IEvent
+        {
+        }
         #endregion
 
         private class CameraTarget

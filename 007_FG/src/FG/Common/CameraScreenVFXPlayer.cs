@@ -39,11 +39,11 @@ namespace FG.Common
             }
         }
 
-        protected void TogglePostProcessScript(bool enabled)
+        protected void TogglePostProcessScript(bool on)
         {
             if (_postProcessScript != null)
             {
-                _postProcessScript.enabled = enabled;
+                _postProcessScript.enabled = on;
             }
         }
     }
