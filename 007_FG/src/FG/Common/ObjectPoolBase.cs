@@ -3,8 +3,8 @@ using UnityEngine;
 namespace FG.Common
 {
 	/// <summary>
-	/// Untyped base of the object pools, so a pool prefab can be referenced, instantiated and
-	/// shared (see ObjectPoolManager) without knowing what it holds.
+	/// Common base of the component pools, so pools of any element type can be shared and
+	/// reference counted by ObjectPoolManager.
 	/// </summary>
 	public abstract class ObjectPoolBase : MonoBehaviour
 	{

@@ -1,4 +1,4 @@
-// Stand-in for the engine's Vector3Int: its components by index (0 x, 1 y, 2 z).
+// Stand-in for the engine's Vector3Int component indexer: 0, 1, 2 are x, y, z.
 using System;
 
 namespace UnityEngine
@@ -7,7 +7,7 @@ namespace UnityEngine
     {
         public int this[int index]
         {
-            get => index switch { 0 => x, 1 => y, 2 => z, _ => throw new IndexOutOfRangeException("Invalid Vector3Int index!") };
+            get => index switch { 0 => x, 1 => y, 2 => z, _ => throw new IndexOutOfRangeException("Invalid Vector3Int index addressed: " + index + "!") };
             set
             {
                 switch (index)
@@ -15,7 +15,7 @@ namespace UnityEngine
                     case 0: x = value; break;
                     case 1: y = value; break;
                     case 2: z = value; break;
-                    default: throw new IndexOutOfRangeException("Invalid Vector3Int index!");
+                    default: throw new IndexOutOfRangeException("Invalid Vector3Int index addressed: " + index + "!");
                 }
             }
         }
