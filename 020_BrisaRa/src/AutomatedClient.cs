@@ -10,8 +10,6 @@ using FG.Common;
 using FG.Common.CatapultServices;
 using MIVAREX.Utility;
 using UnityEngine;
-using Rennelor.Utility;
-using static Rennelor.Utility.UserPreferences;
 
 /// <summary>
 /// Base for automated test clients; subclasses supply the main loop, and the chosen behaviour

@@ -6,7 +6,6 @@ using System.Linq;
 using FG.Common;
 using BrisaRa;
 using FGDebug;
-using Rennelor.Automation.Logging;
 using MIVAREX.Utility;
 using UnityEngine;
 

@@ -8,7 +8,6 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 using Rennelor;
-using Rennelor.CommandLineUtils;
 using Rennelor.Tools.ParsingUtils;
 
 using MIVAREX.Utility;
@@ -16,26 +15,15 @@ using MIVAREX.Utility;
 using Levels;
 using Levels.ScoreZone;
 
-using EvsaRa.Cameras;
 
 using FG.Common;
 using FG.Common.UI;
-using FG.Common.LobbySystem;
-using FG.Common.LobbySystem.UI;
-using FG.Common.Input;
 
 using FallGuys.Store.Protocol.Client;
-using FallGuys.Common.Targeting.Protocol.Generated;
 using FallGuys.Common.Targeting.Protocol;
-using Rennelor.Benchmarking;
 
 using BrisaRa;
 using BrisaRa.Store;
-using BrisaRa.Customization;
-using BrisaRa.Achievement;
-using BrisaRa.MainMenu;
-using BrisaRa.Profiles;
-using BrisaRa.Cosmetic;
 using BrisaRa.UI;
 
 

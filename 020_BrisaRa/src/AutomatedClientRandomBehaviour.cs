@@ -5,10 +5,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using FG.Common;
-using FG.Common.Input;
 
 using Levels;
-using Levels.Mechanics;
 
 using MIVAREX.Utility;
 

@@ -2,11 +2,9 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Levels;
-using Levels.Mechanics;
 using UnityEngine;
 
 using FG.Common;
-using FG.Common.Input;
 
 using MIVAREX.Utility;
 

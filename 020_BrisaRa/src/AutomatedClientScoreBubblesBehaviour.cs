@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using FG.Common;
-using FG.Common.Input;
 
 using Levels;
 using Levels.ScoreZone;

@@ -7,18 +7,10 @@ using Levels.ScoreZone;
 using UnityEngine;
 
 using FG.Common;
-using FG.Common.Input;
-using FG.Common.LobbySystem;
-using FG.Common.LobbySystem.UI;
 using FG.Common.UI;
 
 using MIVAREX.Utility;
 using BrisaRa.Store;
-using BrisaRa.Customization;
-using BrisaRa.Achievement;
-using BrisaRa.MainMenu;
-using BrisaRa.Profiles;
-using BrisaRa.Cosmetic;
 
 
 

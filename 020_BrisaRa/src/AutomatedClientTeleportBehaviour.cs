@@ -8,7 +8,6 @@ using Levels;
 using Levels.Progression;
 
 using FG.Common;
-using FG.Common.Input;
 
 using MIVAREX.Utility;
 

@@ -1,5 +1,4 @@
 using FG.Common.CMS;
-using FG.Common.CMS.Cosmetics;
 using FgcameraEffects;
 using BrisaRa;
 using BrisaRa.UI.Core;

@@ -1,7 +1,6 @@
 using MIVAREX.Utility;
 using System.Collections.Generic;
 using static FG.Common.CatapultAnalyticsService;
-using FG.Common.RoundScoring;
 using FG.Common.Utils;
 
 /// <summary>

@@ -1,6 +1,4 @@
 using Rennelor.Tools.MVVM;
-using BrisaRa.Cinematics;
-using BrisaRa.Season;
 using MIVAREX.Utility;
 using FallGuys.Player.Protocol.Client.Episodes;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using static FG.Common.CatapultAnalyticsService;
 using FG.Common.CMS;
-using FG.Common.Currency;
 
 /// <summary>
 /// Pooled event for reaching a crown rank. The static constructor pre-creates 2 instances, and

@@ -3,7 +3,6 @@ using BrisaRa;
 using Rennelor.Tools.MVVM;
 using Rennelor.Tools.Utils;
 using MIVAREX.Utility;
-using MTLog;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Catapult;
-using FallGuys.UI.Builder;
 using FG.Common;
 using FG.Common.CMS;
 using MIVAREX.Utility;

@@ -5,7 +5,6 @@ using FG.Common.CMS;
 using static FG.Common.PlayerDetailsService;
 using FG.Common.Utils;
 using BrisaRa;
-using BrisaRa.PlayerIdentification;
 using MIVAREX.Utility;
 using UniRx;
 using UnityEngine;

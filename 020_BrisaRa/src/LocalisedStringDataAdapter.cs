@@ -1,6 +1,5 @@
 using Rennelor.Tools.MVVM;
 using UnityEngine;
-using BrisaRa.Utils.Attributes;
 using Rennelor.Strings;
 
 

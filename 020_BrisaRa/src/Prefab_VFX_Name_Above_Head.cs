@@ -1,5 +1,4 @@
 using FG.Common;
-using FG.Common.Loadables.MonoBehaviours;
 using MIVAREX.Utility;
 using Rewired;
 using TMPro;

@@ -1,7 +1,5 @@
 using Rennelor.Tools.MVVM;
 using BrisaRa;
-using BrisaRa.Cinematics;
-using BrisaRa.Season;
 using MIVAREX.Utility;
 using FallGuys.Player.Protocol.Client.Episodes;
 using UnityEngine;

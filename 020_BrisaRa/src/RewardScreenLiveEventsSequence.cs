@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
 using BrisaRa;
-using BrisaRa.Analytics;
 using BrisaRa.Challenges;
 using BrisaRa.LiveEvents;
 using Rennelor.Tools.Utils;

@@ -2,7 +2,6 @@ using FG.Common;
 using BrisaRa;
 using BrisaRa.UI.Core;
 using Rennelor.Tools.Utils;
-using MTLog;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,6 +1,4 @@
-using Rennelor.Automation.Fallguys;
 using Rennelor.Automation.Utility;
-using Rennelor.Automation.Utility.ClientLogging;
 using MIVAREX.Utility;
 using System.Collections;
 using UnityEngine;

@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace DG.Tweening
 {
-    public static class TweenSettingsExtensions
+    public static partial class TweenSettingsExtensions
     {
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.easeType = ease; t.easeCurve = null; return t; }
 

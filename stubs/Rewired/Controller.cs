@@ -7,7 +7,7 @@ using UnityEngine;
 
 namespace Rewired
 {
-    public abstract class Controller
+    public abstract partial class Controller
     {
         private readonly List<ControllerElementIdentifier> _elements = new List<ControllerElementIdentifier>();
         private Dictionary<int, float> _values = new Dictionary<int, float>();
@@ -82,7 +82,7 @@ namespace Rewired
         internal Mouse() : base(0, "Mouse", "Mouse", ControllerType.Mouse, Guid.Empty)
         {
             string[] names = { "Mouse Horizontal", "Mouse Vertical", "Mouse Wheel", "Left Mouse Button", "Right Mouse Button", "Mouse Button 3" };
-            for (int i = 0; i < names.Length; i++) AddElement(i, names[i]);
+            for (int i = 0; i < names.Length; i++) AddElement(i, names[i]).elementType = i < FirstButton ? ControllerElementType.Axis : ControllerElementType.Button;
         }
 
         // Buttons follow the three axes.

@@ -18,6 +18,9 @@ namespace Rewired
     {
         public int id { get; }
         public string name { get; }
+        public string positiveName => name;
+        public string negativeName => name;
+        public ControllerElementType elementType { get; internal set; } = ControllerElementType.Button;
 
         internal ControllerElementIdentifier(int id, string name)
         {

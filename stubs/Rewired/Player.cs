@@ -8,7 +8,7 @@ using UnityEngine;
 
 namespace Rewired
 {
-    public class Player
+    public partial class Player
     {
         internal Player(int id, string name)
         {

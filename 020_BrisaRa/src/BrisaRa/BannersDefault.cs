@@ -5,7 +5,6 @@ using Rennelor;
 using Rennelor.Tools.Utils;
 
 using FG.Common;
-using FG.Common.TwitchLogin;
 using BrisaRa;
 using BrisaRa.UI;
 using MIVAREX.Utility;

@@ -6,7 +6,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
-using LocalisationKeys;
 using FG.Common;
 using FG.Common.Fraggle;
 using FG.Common.UI;

@@ -1,6 +1,5 @@
 using System.Collections;
 using JetBrains.Annotations;
-using LocalisationKeys;
 using Rennelor.Tools.MVVM;
 using Rennelor.Tools.Utils;
 using UnityEngine;

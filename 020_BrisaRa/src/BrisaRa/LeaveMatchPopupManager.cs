@@ -5,7 +5,6 @@ using System.Linq;
 using Events;
 using FG.Common;
 using FG.Common.CMS;
-using FG.Common.CMS.Helpers;
 using FG.Common.Loadables;
 using FG.Common.Loadables.Utils;
 using BrisaRa.UI;

@@ -2,16 +2,8 @@ using DG.Tweening;
 using Events;
 using BrisaRa.LiveEvents;
 using BrisaRa.UI;
-using BrisaRa.UI.Antlers;
-using BrisaRa.UI.Outfits;
-using BrisaRa.UI.Platform;
-using BrisaRa.UI.Platform.Cutscenes;
-using BrisaRa.UI.Platform.Palmopolis;
-using BrisaRa.UI.Platform.PrivateLobby;
-using BrisaRa.UI.Screenshake;
-using BrisaRa.UI.Theming;
-using BrisaRa.UI.VFX;
 using MIVAREX.Utility;
+using Rennelor.Tools.MVVM;
 using UnityEngine;
 
 namespace BrisaRa

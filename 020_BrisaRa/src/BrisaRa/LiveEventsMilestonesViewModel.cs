@@ -4,6 +4,7 @@ using System.Linq;
 using BrisaRa.LiveEvents;
 using MIVAREX.Utility;
 using Rennelor.Tools.Utils;
+using Rennelor.Tools.MVVM;
 using UnityEngine;
 
 namespace BrisaRa

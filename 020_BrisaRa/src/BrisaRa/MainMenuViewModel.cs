@@ -1,16 +1,13 @@
 using Events;
-using FallGuys.UI;
 using System;
 using UnityEngine;
 using MIVAREX.Utility;
 using Rennelor.Tools.Utils;
 using System.Collections.Generic;
 using static Rennelor.Tools.MVVM.PropertyBinding;
-using FallGuys.Common.Analytics;
 using BrisaRa.ShowSelector;
 using BrisaRa.Store;
 using BrisaRa.UI;
-using BrisaRa.Matches.Steps;
 using FG.Common;
 using FG.Common.UI;
 using static FG.Common.PartyService;

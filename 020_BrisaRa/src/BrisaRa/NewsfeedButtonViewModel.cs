@@ -1,6 +1,5 @@
 using Events;
 using FG.Common.CMS;
-using BrisaRa.Login;
 using MIVAREX.Utility;
 using Rennelor.Tools.MVVM;
 using UnityEngine;

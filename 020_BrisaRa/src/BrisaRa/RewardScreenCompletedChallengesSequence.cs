@@ -10,7 +10,6 @@ using BrisaRa.LiveEvents;
 using FMOD.Studio;
 using FallGuys.Player.Protocol.Client.LiveEvents;
 using MIVAREX.Utility;
-using Rennelor.Tools.Logger;
 using Rennelor.Tools.Utils;
 using UnityEngine;
 

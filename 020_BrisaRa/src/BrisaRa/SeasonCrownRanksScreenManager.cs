@@ -3,7 +3,6 @@ using BrisaRa;
 using BrisaRa.CatapultServices;
 using BrisaRa.UI.Core;
 using FG.Common.UI;
-using MIVAREX.UI.Core;
 using MIVAREX.Utility;
 using Rewired;
 using UnityEngine;

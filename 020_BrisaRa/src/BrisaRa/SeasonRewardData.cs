@@ -1,7 +1,6 @@
 using FallGuys.Player.Protocol.Client.Seasons;
 using FG.Common.CMS;
 using FG.Common;
-using FG.Common.Config;
 using FG.Common.Definition;
 
 namespace BrisaRa

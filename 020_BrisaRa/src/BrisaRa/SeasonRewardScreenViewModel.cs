@@ -13,7 +13,6 @@ using BrisaRa.UI;
 using Rennelor.Tools.MVVM;
 using Rennelor.Tools.Utils;
 using UnityEngine;
-using Utility;
 
 namespace BrisaRa
 {

@@ -1,6 +1,5 @@
 using DG.Tweening;
 using MIVAREX.Utility;
-using MTLog;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -12,7 +11,6 @@ using UI;
 using UnityEngine;
 using FG.Common;
 using FG.Common.UI;
-using FallGuys.Header;
 using static BrisaRa.Analytics.ClientFunnelAnalyticsUtility;
 using FallGuys.Player.Protocol.Client.Cosmetics;
 using Catapult;
@@ -22,9 +20,7 @@ using BrisaRa.UI.Core;
 using FallGuys.Match.Protocol.Client;
 using Rennelor.Tools.Utils;
 using Catapult.Protocol;
-using UI.Store;
 using Catapult.Network.Time;
-using FallGuys.Tutorial;
 using BrisaRa.Store;
 
 namespace BrisaRa

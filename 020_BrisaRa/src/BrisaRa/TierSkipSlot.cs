@@ -4,15 +4,12 @@ using BrisaRa.CatapultServices;
 using BrisaRa.UI;
 using UnityEngine;
 using FG.Common.CMS;
-using BrisaRa.Events;
 using Localisation;
 using Rennelor.Tools.MVVM;
 using MIVAREX.Utility;
-using Rennelor.TweenTool;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using System.Linq;
-using Rennelor.MTLog;
 
 namespace BrisaRa
 {

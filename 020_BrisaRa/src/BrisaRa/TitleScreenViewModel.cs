@@ -13,7 +13,6 @@ namespace BrisaRa
     using FG.Common.Definition;
     using FG.Benchmarking;
     using Rennelor.Tools.Utils;
-    using Rennelor.Utils;
     using MIVAREX.Utility;
     using Rewired;
     using UniRx;

@@ -1,4 +1,3 @@
-using FG.Common.Integration.Rewired;
 using Rennelor.Logging;
 using Rewired.ComponentControls;
 using UnityEngine;

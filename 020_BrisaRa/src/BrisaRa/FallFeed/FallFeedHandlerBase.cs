@@ -1,7 +1,6 @@
 using FG.Common;
 using FG.Common.CMS;
 using FG.Common.Definition;
-using FG.Common.Localisation;
 using MIVAREX.Utility;
 using UnityEngine;
 

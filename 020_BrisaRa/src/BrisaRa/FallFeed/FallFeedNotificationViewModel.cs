@@ -1,7 +1,6 @@
 using System;
 using DG.Tweening;
 using FG.Common;
-using FG.Common.Localisation;
 using MIVAREX.Utility;
 using Rennelor.Tools.MVVM;
 using TMPro;

@@ -1,6 +1,5 @@
 using FG.Common;
 using FG.Common.CMS;
-using FG.Common.Localisation;
 using MIVAREX.Utility;
 using UnityEngine;
 

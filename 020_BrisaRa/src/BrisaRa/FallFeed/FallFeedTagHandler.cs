@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Events;
 using FG.Common;
 using FG.Common.CMS;
-using Gameplay;
 using static BrisaRa.FallFeed.FallFeedManager;
 
 namespace BrisaRa.FallFeed {

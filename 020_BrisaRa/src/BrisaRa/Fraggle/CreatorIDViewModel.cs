@@ -3,7 +3,6 @@ using FG.Common.CMS;
 using FG.Common.Fraggle;
 using MIVAREX.Utility;
 using Rennelor.Tools.MVVM;
-using Rennelor.Tools.Extensions;
 using UnityEngine;
 using System;
 

@@ -1,5 +1,4 @@
 using System.Collections;
-using BrisaRa.MVVMBindings;
 using Rennelor.Tools.Utils;
 using Rennelor.Tools.MVVM;
 using UnityEngine.UI;

@@ -3,7 +3,6 @@ using Rennelor.Tools.Utils;
 using TMPro;
 using UnityEngine;
 using DG.Tweening;
-using Gameplay;
 using UnityEngine.UI;
 
 namespace BrisaRa.Tweening

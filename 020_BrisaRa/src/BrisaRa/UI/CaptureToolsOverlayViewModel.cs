@@ -1,5 +1,4 @@
 using UnityEngine;
-using Rennelor.Utility;
 using Events;
 using MIVAREX.Utility;
 using FGDebug;

@@ -1,5 +1,4 @@
 using BrisaRa.UI.Core;
-using EvsaRa.MPSessions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

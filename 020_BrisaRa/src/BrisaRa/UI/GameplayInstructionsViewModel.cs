@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Events;
 using FG.Common;
-using EvsaRa.MPSessions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

@@ -7,11 +7,8 @@ using MIVAREX.Utility;
 using UnityEngine;
 using Events;
 using FG.Common.Utils;
-using MIVAREX.CGM;
 using Rennelor.Tools.Utils;
 using BrisaRa.UI;
-using MIVAREX.UserSettings.UIBindings;
-using MIVAREX.Utility.MonoBehaviourState;
 
 
 namespace BrisaRa.UI

@@ -1,6 +1,5 @@
 using DG.Tweening;
 using Events;
-using FallGuysStateEvents;
 using FG.Common;
 using FG.Common.UI;
 using BrisaRa.UI.Core;

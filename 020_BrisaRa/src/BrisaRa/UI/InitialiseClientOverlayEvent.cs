@@ -1,6 +1,5 @@
 using System;
 using Events;
-using EvsaRa.MPSessions;
 using UnityEngine;
 
 namespace BrisaRa.UI {

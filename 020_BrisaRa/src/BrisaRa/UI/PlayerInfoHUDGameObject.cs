@@ -1,4 +1,3 @@
-using EvsaRa.MPSessions;
 using UnityEngine;
 
 namespace BrisaRa.UI {

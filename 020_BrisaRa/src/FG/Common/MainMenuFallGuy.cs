@@ -1,10 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 using System;
 using DG.Tweening;
-using FallGuys.Common.Scripts.Items;
-using FallGuys.Scripts.UI.HubDisplay;
-using FallGuys.Scripts.UI.Navigation.SelectionStates;
-using FallGuys.ThirdPartyContent;
 using JetBrains.Annotations;
 using MIVAREX.Utility;
 using BrisaRa.UI;

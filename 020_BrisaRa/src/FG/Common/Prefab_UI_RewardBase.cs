@@ -9,7 +9,6 @@ using BrisaRa.UI.Core;
 using BrisaRa.CatapultServices.Utils;
 using FG.Common;
 using FG.Common.CMS;
-using FG.Common.CMS.Cosmetics;
 using static FG.Common.CMS.Config;
 using static GameStateEvents;
 using Camera = UnityEngine.Camera;
