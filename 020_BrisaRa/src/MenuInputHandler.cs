@@ -85,6 +85,15 @@ public class MenuInputHandler : MonoBehaviour
             }
         }
 
+        UpdateInput();
+    }
+
+    /// <summary>
+    /// One frame of input: navigation, then the misc buttons. Subclasses add their own input after
+    /// the base call.
+    /// </summary>
+    protected virtual void UpdateInput()
+    {
         UpdateNavigationInput();
         UpdateMiscInput();
     }
