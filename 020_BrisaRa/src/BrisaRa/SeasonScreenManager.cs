@@ -17,6 +17,8 @@ namespace BrisaRa
             SkipTier,
             ComingSoon,
         }
+
+        public struct ReturnToMainSeasonScreenEvent : Events.IEvent { }
         
         [SerializeField] 
         private SwitchableView _switchableView;
