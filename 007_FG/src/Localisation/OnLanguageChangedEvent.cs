@@ -3,7 +3,9 @@ using Events;
 namespace Localisation
 {
     /// <summary>
-    /// Raised once the language and locale overrides have been stored.
+    /// Broadcast after the language and locale have been changed and saved.
     /// </summary>
-    public struct OnLanguageChangedEvent : IEvent { }
+    public struct OnLanguageChangedEvent : IEvent
+    {
+    }
 }

@@ -7,6 +7,7 @@ using FG_UnityInternetNetworkManager = FG.Common.FG_UnityInternetNetworkManager;
 using GameMessageFactory = FG.Common.GameMessageFactory;
 using Events;
 using FGDebug;
+using static CatapultAnalyticsClient.Networking;
 using BrisaRa.Qos;
 using BrisaRa.UI;
 
@@ -196,7 +197,7 @@ namespace BrisaRa
                     true,
                     true
                 );
-                AnalyticsEventTimeTracker.TrackFlowUpdateEvent("show_start_flow", "game_server_connection_error", null, true, AnalyticsEventTimeTracker.FinalState.Error, DefaultConnectionErrorMessage);
+                AnalyticsEventTimeTracker.TrackFlowUpdateEvent("show_start_flow", "game_server_connection_error", null, true, FinalState.Error, DefaultConnectionErrorMessage);
                 PopupManager.Instance.Show(
                     PopupInteractionType.Error,
                     new BrisaRa.UI.ModalMessageData()

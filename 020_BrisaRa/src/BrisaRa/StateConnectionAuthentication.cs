@@ -264,7 +264,7 @@ namespace BrisaRa
                 }
                 else
                 {
-                    AnalyticsEventTimeTracker.TrackFlowUpdateEvent("show_start_flow", "game_server_connection_error", null, true, AnalyticsEventTimeTracker.FinalState.Error, analyticsReason);
+                    AnalyticsEventTimeTracker.TrackFlowUpdateEvent("show_start_flow", "game_server_connection_error", null, true, FinalState.Error, analyticsReason);
                     Events.Broadcaster.Instance.Broadcast(new SessionStatusUpdateEvent(SessionStatusUpdateEvent.Status.ClientError));
                     // The count is reset here so the next matchmaking attempt gets its full set of
                     // retries.
