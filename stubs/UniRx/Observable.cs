@@ -6,7 +6,7 @@ using Rx = System.Reactive.Linq.Observable;
 
 namespace UniRx
 {
-    public static class Observable
+    public static partial class Observable
     {
         public static IObservable<T> Create<T>(Func<IObserver<T>, IDisposable> subscribe) => Rx.Create(subscribe);
         public static IObservable<T> Throw<T>(Exception error) => Rx.Throw<T>(error);

@@ -6,7 +6,7 @@ using ProtoBuf;
 namespace FallGuys.Player.Protocol.Client.Cosmetics
 {
     [ProtoContract]
-    public class ColourSchemeDto
+    public class ColourSchemeDto : IOwnedCosmeticDto
     {
         [ProtoMember(1)]
         public global::Catapult.Modules.Items.Protocol.Dtos.ItemDto Item { get; set; }
@@ -93,7 +93,7 @@ namespace FallGuys.Player.Protocol.Client.Cosmetics
     }
 
     [ProtoContract]
-    public class EmoteDto
+    public class EmoteDto : IOwnedCosmeticDto
     {
         [ProtoMember(1)]
         public global::Catapult.Modules.Items.Protocol.Dtos.ItemDto Item { get; set; }
@@ -106,7 +106,7 @@ namespace FallGuys.Player.Protocol.Client.Cosmetics
     }
 
     [ProtoContract]
-    public class FaceplateDto
+    public class FaceplateDto : IOwnedCosmeticDto
     {
         [ProtoMember(1)]
         public global::Catapult.Modules.Items.Protocol.Dtos.ItemDto Item { get; set; }
@@ -183,7 +183,7 @@ namespace FallGuys.Player.Protocol.Client.Cosmetics
     }
 
     [ProtoContract]
-    public class LowerCostumePieceDto
+    public class LowerCostumePieceDto : IOwnedCosmeticDto
     {
         [ProtoMember(1)]
         public global::Catapult.Modules.Items.Protocol.Dtos.ItemDto Item { get; set; }
@@ -196,7 +196,7 @@ namespace FallGuys.Player.Protocol.Client.Cosmetics
     }
 
     [ProtoContract]
-    public class MonolithicCostumeDto
+    public class MonolithicCostumeDto : IOwnedCosmeticDto
     {
         [ProtoMember(1)]
         public global::Catapult.Modules.Items.Protocol.Dtos.ItemDto Item { get; set; }
@@ -209,7 +209,7 @@ namespace FallGuys.Player.Protocol.Client.Cosmetics
     }
 
     [ProtoContract]
-    public class NameplateDto
+    public class NameplateDto : IOwnedCosmeticDto
     {
         [ProtoMember(1)]
         public global::Catapult.Modules.Items.Protocol.Dtos.ItemDto Item { get; set; }
@@ -225,7 +225,7 @@ namespace FallGuys.Player.Protocol.Client.Cosmetics
     }
 
     [ProtoContract]
-    public class NicknameDto
+    public class NicknameDto : IOwnedCosmeticDto
     {
         [ProtoMember(1)]
         public global::Catapult.Modules.Items.Protocol.Dtos.ItemDto Item { get; set; }
@@ -238,7 +238,7 @@ namespace FallGuys.Player.Protocol.Client.Cosmetics
     }
 
     [ProtoContract]
-    public class PatternDto
+    public class PatternDto : IOwnedCosmeticDto
     {
         [ProtoMember(1)]
         public global::Catapult.Modules.Items.Protocol.Dtos.ItemDto Item { get; set; }
@@ -251,7 +251,7 @@ namespace FallGuys.Player.Protocol.Client.Cosmetics
     }
 
     [ProtoContract]
-    public class PlinthDto
+    public class PlinthDto : IOwnedCosmeticDto
     {
         [ProtoMember(1)]
         public global::Catapult.Modules.Items.Protocol.Dtos.ItemDto Item { get; set; }
@@ -264,7 +264,7 @@ namespace FallGuys.Player.Protocol.Client.Cosmetics
     }
 
     [ProtoContract]
-    public class PunchlineDto
+    public class PunchlineDto : IOwnedCosmeticDto
     {
         [ProtoMember(1)]
         public global::Catapult.Modules.Items.Protocol.Dtos.ItemDto Item { get; set; }
@@ -287,7 +287,7 @@ namespace FallGuys.Player.Protocol.Client.Cosmetics
     }
 
     [ProtoContract]
-    public class UpperCostumePieceDto
+    public class UpperCostumePieceDto : IOwnedCosmeticDto
     {
         [ProtoMember(1)]
         public global::Catapult.Modules.Items.Protocol.Dtos.ItemDto Item { get; set; }

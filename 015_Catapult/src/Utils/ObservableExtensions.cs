@@ -6,6 +6,13 @@ namespace Catapult
     public static class ObservableExtensions
     {
         /// <summary>
+        /// An onNext that drops the value, for subscriptions that only care about the error.
+        /// </summary>
+        public static void Ignore<T>(T value)
+        {
+        }
+
+        /// <summary>
         /// Subscribes for the error only; values and completion are ignored.
         /// </summary>
         public static IDisposable SubscribeWithOnError<T>(this IObservable<T> source, Action<Exception> onError)

@@ -1,5 +1,3 @@
-namespace BrisaRa
-{
     using Cinemachine;
     using FallGuys.Lobby.Protocol.Client.Profiles;
     using FallGuys.Player.Protocol.Client.Seasons;
@@ -856,4 +854,3 @@ namespace BrisaRa
             }
         }
     }
-}

@@ -7,7 +7,6 @@ using FallGuys.Player.Protocol.Client.Achievements;
 using System;
 using System.Collections.Generic;
 using UniRx;
-using Log = MIVAREX.Log;
 
 namespace BrisaRa.CatapultServices
 {

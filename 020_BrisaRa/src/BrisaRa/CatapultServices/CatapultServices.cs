@@ -4,10 +4,8 @@ using Catapult.Network.RemoteServices;
 using FallGuys.Store.Protocol.Client.Dtos;
 using FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos;
 using BrisaRa;
-using BrisaRa.CatapultServices.Tobii;
 using UniRx;
 using UnityEngine;
-using NoPaymentTransactionProcessor = Catapult.Network.RemoteServices.NoPaymentTransactionProcessor;
 
 namespace BrisaRa.CatapultServices
 {

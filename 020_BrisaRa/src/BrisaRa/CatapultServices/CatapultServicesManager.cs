@@ -6,7 +6,6 @@ namespace BrisaRa.CatapultServices
     using Rennelor.Tools.ParsingUtils;
     using UnityEngine;
     using FG.Common.CMS;
-    using FG.Utility;
     using UniRx;
     using Catapult.Network.Connections;
     using Catapult.Network.Connections.Decorator;
@@ -16,7 +15,6 @@ namespace BrisaRa.CatapultServices
     using Catapult.Network.Requests;
     using Catapult.Network.Requests.ErrorHandling;
     using Catapult.Network.Requests.ErrorHandling.Exceptions;
-    using Catapult.Network.Requests.ErrorHandling.HandlerSteps;
     using Catapult.Protocol;
     using Catapult.Services.Gateway.Protocol.Client;
     using FallGuys.Gateway.Protocol.Client.Debug;
@@ -28,7 +26,6 @@ namespace BrisaRa.CatapultServices
     using FG.Common.AnalyticsEventTimeTracker;
     using static FG.Common.CatapultAnalyticsService;
     using FG.Common.CatapultServices;
-    using FG.Common.CatapultServices.Logic;
     using FG.Common.UGCNetworking;
     using static Rennelor.Tools.Utils.CoroutineUtils;
     using Catapult.SaveState;
@@ -38,11 +35,9 @@ namespace BrisaRa.CatapultServices
     using MIVAREX.Utility;
     using FG.Benchmarking;
     using FG.Benchmarking.MainMenuLoad;
-    using ParsingUtils_Runtime;
     using PlayEveryWare.EpicOnlineServices;
     using static FG.Benchmarking.MainMenuLoad.Login;
     using static FG.Benchmarking.MainMenuLoad.Login.Convenience;
-    using FG.Common.CatapultAnalyticsService.Config;
 
     /// <summary>
     ///     Responsible for loading the Catapult Services Environment and then initialising the

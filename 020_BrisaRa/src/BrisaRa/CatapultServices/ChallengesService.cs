@@ -11,7 +11,6 @@ using Catapult.Network.Exceptions;
 
 using Events;
 
-using FGDebug.DebugTools;
 
 using UniRx;
 

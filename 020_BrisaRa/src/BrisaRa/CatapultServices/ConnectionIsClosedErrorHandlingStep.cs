@@ -1,10 +1,8 @@
 using System;
-using Catapult.Network.Connections.Exceptions.ErrorHandling;
 using Catapult.Network.Exceptions;
 using Catapult.Network.Requests.ErrorHandling;
 using Catapult.Network.Requests.ErrorHandling.Steps;
 using Catapult.Protocol;
-using MIVAREX.Localisation;
 using MIVAREX.Utility;
 using UniRx;
 

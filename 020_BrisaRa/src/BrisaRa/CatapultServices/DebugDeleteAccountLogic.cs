@@ -10,7 +10,6 @@ using Catapult.Network.RemoteServices;
 using Catapult.Network.RemoteServices.HttpRequests;
 using Catapult.Network.RemoteServices.Registries;
 using Catapult.Protocol;
-using Catapult.Protocol.Json.Converters;
 using Catapult.Utils;
 using BrisaRa.UI;
 using MIVAREX.Utility;

@@ -1,6 +1,6 @@
 using System;
-using CatapultAnalyticsClient.Account;
-using CatapultAnalyticsClient.RewardAnalyticsData;
+using static CatapultAnalyticsClient.Account;
+using static CatapultAnalyticsClient.RewardAnalyticsData;
 using Catapult.Modules.Items.Protocol.Dtos;
 using Catapult.Network;
 using Catapult.Network.Requests;

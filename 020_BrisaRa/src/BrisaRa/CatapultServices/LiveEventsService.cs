@@ -1,9 +1,7 @@
 using System;
 using System.Collections;
 using Catapult.Network;
-using Catapult.Network.Events;
 using Catapult.Network.Exceptions;
-using Catapult.Network.Extensions;
 using Catapult.Network.RemoteServices;
 using Catapult.Network.Requests;
 using Catapult.Protocol;

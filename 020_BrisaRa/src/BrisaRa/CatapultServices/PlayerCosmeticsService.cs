@@ -4,7 +4,7 @@ using Catapult.Network.RemoteServices;
 using Catapult.Network.Requests;
 using Catapult.Network.Requests.ErrorHandling;
 using Catapult.Protocol;
-using CatapultAnalyticsClient.Avatar;
+using static CatapultAnalyticsClient.Avatar;
 using FallGuys.Player.Protocol.Client.Cosmetics;
 using UniRx;
 using Debug = UnityEngine.Debug;

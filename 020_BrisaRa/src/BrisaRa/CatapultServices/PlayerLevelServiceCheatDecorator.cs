@@ -3,7 +3,7 @@ using Catapult.Network;
 using Catapult.Protocol;
 using Events;
 using FallGuys.Player.Protocol.Client.Episodes;
-using FGDebug.GlobalDebug.PlayerLevel;
+using static FGDebug.GlobalDebug.PlayerLevel;
 using UniRx;
 using UnityEngine;
 

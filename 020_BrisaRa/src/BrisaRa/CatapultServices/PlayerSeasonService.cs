@@ -16,7 +16,6 @@ using FallGuys.Player.Protocol.Client.Rewards;
 using FallGuys.Player.Protocol.Client.Seasons;
 using FallGuys.Player.Protocol.Client.SeasonPasses;
 using BrisaRa.CatapultServices.Utils;
-using FGConstants;
 using FGDebug;
 using JetBrains.Annotations;
 using UniRx;

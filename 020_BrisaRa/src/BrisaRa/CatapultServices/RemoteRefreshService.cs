@@ -2,7 +2,6 @@ using Catapult.Network;
 using Catapult.Network.Gateway;
 using Catapult.Network.RemoteServices;
 using Catapult.Network.Time;
-using Catapult.Network.Utility;
 using System;
 using System.Collections;
 using UnityEngine;

@@ -1,11 +1,9 @@
-using Catapult.Dtos;
 using Catapult.Modules.Items.Protocol.Dtos;
 using Catapult.Network;
 using Catapult.Network.RemoteServices;
 using Catapult.Network.Requests;
 using Catapult.Network.Requests.ErrorHandling;
 using Catapult.Protocol;
-using Catapult.Protocol.Modules.ItemsHandling;
 using Events;
 using MIVAREX.Utility;
 using FallGuys.Player.Protocol.Client.Rewards;

@@ -1,4 +1,3 @@
-using Catapult.Dtos;
 using Catapult.Modules.Items.Protocol.Dtos;
 using FallGuys.Player.Protocol.Client.Rewards;
 using FallGuys.Store.Protocol.Client.Commands.Purchase;

@@ -1,10 +1,9 @@
 using System;
 using System.Collections.Generic;
 using Catapult.Network.RemoteServices;
-using Catapult.Network.RemoteServices.Exceptions;
 using Catapult.Protocol;
 using static CatapultAnalyticsClient;
-using CatapultAnalyticsClient.Store;
+using static CatapultAnalyticsClient.Store;
 using FallGuys.Store.Protocol.Client.Commands.Purchase;
 using FallGuys.Store.Protocol.Client.Dtos;
 using BrisaRa.CatapultServices.Exceptions;

@@ -1,14 +1,9 @@
 using Catapult.Network.Gateway;
-using Catapult.Protocol.Client;
-using Catapult.Protocol.Exceptions;
-using Catapult.Services.Gateway.Protocol.Client.Common.Exceptions;
-using FallGuys.Gateway.Protocol.Client.Dtos;
 using FallGuys.Gateway.Protocol.Client.Entitlements;
 using FallGuys.Player.Protocol.Client.Models.ItemHandlers;
 using FallGuys.Store.Protocol.Client.Commands.Purchase;
 using FallGuys.Store.Protocol.Client.Dtos.Symphony;
 using FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos;
-using FallGuys.Store.Protocol.Client.Exceptions;
 using FG.Common;
 using FG.Common.CMS;
 using BrisaRa.CatapultServices.Exceptions;

@@ -1,6 +1,4 @@
 using System;
-using Catapult.Protocol.Exceptions;
-using FallGuys.Store.Protocol.Client.Exceptions;
 
 namespace BrisaRa.CatapultServices.Exceptions
 {

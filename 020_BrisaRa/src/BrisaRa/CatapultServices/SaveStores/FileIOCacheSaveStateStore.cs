@@ -22,12 +22,12 @@ namespace BrisaRa.CatapultServices.SaveStores
         public FileIOCacheSaveStateStore()
         {
             // With no file yet, the store starts empty rather than failing.
-            if( FileIO.FileExists( FileIO.StorageType.PersistentDataPath, SaveStoreFileName ) )
+            if( FileIO.FileExists( FileIO.StorageType.Cache, SaveStoreFileName ) )
             {
                 try
                 {
                     byte[] data = null;
-                    FileIO.ReadAllBytes( FileIO.StorageType.PersistentDataPath, SaveStoreFileName, ref data );
+                    FileIO.ReadAllBytes( FileIO.StorageType.Cache, SaveStoreFileName, ref data );
                     _store = JsonConvert.DeserializeObject<Dictionary<string, string>>( Encoding.UTF8.GetString( data ) );
                 }
                 catch( Exception e )
@@ -36,7 +36,7 @@ namespace BrisaRa.CatapultServices.SaveStores
                     // save writes a fresh file instead of failing on the bad one again.
                     GDbg.DebugLogError( TAG + "Error loading statestore, will use blank: " + e.Message + "\n" + e.StackTrace );
                     
-                    FileIO.DeleteFile( FileIO.StorageType.PersistentDataPath, SaveStoreFileName );
+                    FileIO.DeleteFile( FileIO.StorageType.Cache, SaveStoreFileName );
 
                     _store = new Dictionary<string, string>( 2 );
                 }
@@ -81,7 +81,7 @@ namespace BrisaRa.CatapultServices.SaveStores
 
         public void Save()
         {
-            FileIO.WriteAllBytes( FileIO.StorageType.PersistentDataPath, SaveStoreFileName, Encoding.UTF8.GetBytes( JsonConvert.SerializeObject( _store ) ) );
+            FileIO.WriteAllBytes( FileIO.StorageType.Cache, SaveStoreFileName, Encoding.UTF8.GetBytes( JsonConvert.SerializeObject( _store ) ) );
         }
     }
 }
