@@ -246,6 +246,14 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     private static void Write(global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentDto value, ProtoWriter writer)
     {
         if (value.GetType() != typeof(global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentDto)) ThrowUnexpectedSubtype(typeof(global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentDto), value.GetType());
+        if (value.Items != null)
+        {
+            foreach (var line in value.Items)
+            {
+                if (line == null) continue;
+                ProtoWriter.WriteFieldHeader(1, WireType.String, writer); SubItemToken token = ProtoWriter.StartSubItem(null, writer); Write(line, writer); ProtoWriter.EndSubItem(token, writer);
+            }
+        }
     }
     private static global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentDto Read(global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentDto value, ProtoReader reader)
     {
@@ -255,6 +263,14 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             if (value == null) { value = (global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentDto)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentDto)); ProtoReader.NoteObject(value, reader); }
             switch (field)
             {
+                case 1:
+                {
+                    SubItemToken token = ProtoReader.StartSubItem(reader);
+                    var line = Read((global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentLineDto)null, reader);
+                    ProtoReader.EndSubItem(token, reader);
+                    (value.Items ??= new System.Collections.Generic.List<global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentLineDto>()).Add(line);
+                    continue;
+                }
             }
             reader.SkipField();
         }
@@ -318,6 +334,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     private static void Write(global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentLineDto value, ProtoWriter writer)
     {
         if (value.GetType() != typeof(global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentLineDto)) ThrowUnexpectedSubtype(typeof(global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentLineDto), value.GetType());
+        if (value.Type != null) { ProtoWriter.WriteFieldHeader(1, WireType.String, writer); ProtoWriter.WriteString(value.Type, writer); }
+        if (value.Id != null) { ProtoWriter.WriteFieldHeader(2, WireType.String, writer); ProtoWriter.WriteString(value.Id, writer); }
+        ProtoWriter.WriteFieldHeader(3, WireType.Variant, writer); ProtoWriter.WriteInt32(value.Quantity, writer);
     }
     private static global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentLineDto Read(global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentLineDto value, ProtoReader reader)
     {
@@ -327,6 +346,21 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             if (value == null) { value = (global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentLineDto)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentLineDto)); ProtoReader.NoteObject(value, reader); }
             switch (field)
             {
+                case 1:
+                {
+                    string t = reader.ReadString(); if (t != null) value.Type = t;
+                    continue;
+                }
+                case 2:
+                {
+                    string id = reader.ReadString(); if (id != null) value.Id = id;
+                    continue;
+                }
+                case 3:
+                {
+                    value.Quantity = reader.ReadInt32();
+                    continue;
+                }
             }
             reader.SkipField();
         }

@@ -1,7 +1,6 @@
 using FallGuys.Player.Protocol.Client.Cosmetics;
 using Catapult.Modules.Items.Protocol.Dtos;
 using FallGuys.Player.Protocol.Client.Rewards;
-using FallGuys.Player.Protocol.Client.Savegame;
 using System.Collections.Generic;
 using FallGuys.Common.Targeting.Protocol.Client;
 using FG.Common;

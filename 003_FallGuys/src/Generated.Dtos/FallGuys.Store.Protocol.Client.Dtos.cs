@@ -28,11 +28,21 @@ namespace FallGuys.Store.Protocol.Client.Dtos
     [ProtoContract]
     public class ItemPaymentDto : PaymentDto
     {
+        [ProtoMember(1)]
+        public List<global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentLineDto> Items { get; set; }
     }
 
     [ProtoContract]
     public class ItemPaymentLineDto
     {
+        [ProtoMember(1)]
+        public string Type { get; set; }
+
+        [ProtoMember(2)]
+        public string Id { get; set; }
+
+        [ProtoMember(3)]
+        public int Quantity { get; set; }
     }
 
     [ProtoContract]

@@ -1,5 +1,4 @@
 using FallGuys.Player.Protocol.Client.Cosmetics;
-using BrisaRa.Catapult;
 using BrisaRa.Customiser;
 using Rennelor.Tools.MVVM;
 

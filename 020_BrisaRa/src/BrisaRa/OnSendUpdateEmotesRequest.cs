@@ -4,7 +4,6 @@ using FallGuys.Player.Protocol.Client.Cosmetics;
 using FG.Common;
 using BrisaRa.Customiser;
 using Events;
-using BrisaRa.Catapult;
 
 namespace BrisaRa
 {

@@ -5,7 +5,7 @@ using MIVAREX.Utility;
 using FG.Common.CMS;
 using Catapult.Network.Gateway;
 using FG.Common.Definition;
-using CatapultAnalyticsClient.Settings;
+using static CatapultAnalyticsClient.Settings;
 using Amazon.PrimeGaming;
 using Events;
 

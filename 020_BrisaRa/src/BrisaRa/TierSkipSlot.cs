@@ -4,7 +4,6 @@ using BrisaRa.CatapultServices;
 using BrisaRa.UI;
 using UnityEngine;
 using FG.Common.CMS;
-using BrisaRa.Events;
 using Localisation;
 using Rennelor.Tools.MVVM;
 using MIVAREX.Utility;

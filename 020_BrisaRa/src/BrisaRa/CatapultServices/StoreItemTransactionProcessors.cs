@@ -3,6 +3,7 @@ using FallGuys.Player.Protocol.Client.Rewards;
 using FallGuys.Store.Protocol.Client.Commands.Purchase;
 using FallGuys.Store.Protocol.Client.Dtos;
 using FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos;
+using NoPaymentDto = FallGuys.Store.Protocol.Client.Dtos.NoPaymentDto;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,7 +1,6 @@
 using FallGuys.Player.Protocol.Client.Cosmetics;
 
 using FG.Common;
-using FG.Common.CatapultPlayer.Outfit;
 
 using System.Collections.Generic;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using FG.Common;
 using FallGuys.Player.Protocol.Client.Cosmetics;
 using Events;
-using BrisaRa.Events;
 
 namespace BrisaRa.Customiser
 {

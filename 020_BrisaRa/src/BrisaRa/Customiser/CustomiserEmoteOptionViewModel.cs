@@ -1,7 +1,6 @@
 using System;
 using FG.Common;
 using Events;
-using Events.Customiser;
 using UnityEngine;
 
 namespace BrisaRa.Customiser

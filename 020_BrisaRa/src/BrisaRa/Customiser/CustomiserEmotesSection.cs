@@ -4,7 +4,6 @@ using FallGuys.Player.Protocol.Client.Cosmetics;
 using Events;
 using Rennelor.Logging;
 using BrisaRa.UI.Core;
-using BrisaRa.Events;
 using System.Linq;
 using UnityEngine;
 using BrisaRa;

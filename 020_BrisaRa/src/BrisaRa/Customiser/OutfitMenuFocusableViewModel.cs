@@ -1,4 +1,3 @@
-using FG.Common.CatapultPlayer;
 
 namespace BrisaRa.Customiser
 {
