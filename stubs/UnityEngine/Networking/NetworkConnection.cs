@@ -24,7 +24,7 @@ namespace UnityEngine.Networking
         public void ReadMessage<TMsg>(TMsg msg) where TMsg : MessageBase => msg.Deserialize(reader);
     }
 
-    public class NetworkConnection : IDisposable
+    public partial class NetworkConnection : IDisposable
     {
         private readonly Dictionary<byte, NetworkMessageDelegate> m_Handlers = new Dictionary<byte, NetworkMessageDelegate>();
         private readonly NetworkWriter m_Writer = new NetworkWriter();
@@ -111,7 +111,9 @@ namespace UnityEngine.Networking
             if (arraySegment.Count <= 0) { Debug.LogError("NetworkConnection:SendBytes cannot send zero bytes"); return false; }
             byte[] bytes = new byte[arraySegment.Count];
             Array.Copy(arraySegment.Array, arraySegment.Offset, bytes, 0, arraySegment.Count);
-            return TransportSend(bytes, bytes.Length, channelId, out _);
+            bool sent = TransportSend(bytes, bytes.Length, channelId, out byte error);
+            lastError = (NetworkError)error;
+            return sent;
         }
 
         public virtual bool TransportSend(byte[] bytes, int numBytes, int channelId, out byte error)
@@ -123,7 +125,7 @@ namespace UnityEngine.Networking
             HandleReader(reader, numBytes, channelId);
         }
 
-        /// <summary>Splits received bytes into framed messages and hands each to its handler.</summary>
+        /// <summary>A packet is one message: its type byte, then the body to the end of the packet.</summary>
         /// <summary>The types of the packet's messages go to the received-types handler first; an unknown type goes to
         /// the type-error handler (with the last known type) and ends the packet.</summary>
         protected virtual void HandleReader(NetworkReader reader, int receivedSize, int channelId)
@@ -131,20 +133,14 @@ namespace UnityEngine.Networking
             if (m_ReceivedTypes != null)
             {
                 m_ReceivedTypeList.Clear();
-                while (reader.Position < receivedSize)
-                {
-                    ushort len = reader.ReadUInt16();
-                    m_ReceivedTypeList.Add(reader.ReadByte());
-                    reader.ReadBytes(len);
-                }
+                if (reader.Position < receivedSize) m_ReceivedTypeList.Add(reader.ReadByte());
                 m_ReceivedTypes(new ArraySegment<byte>(m_ReceivedTypeList.ToArray()), connectionId);
                 reader.SeekZero();
             }
             while (reader.Position < receivedSize)
             {
-                ushort sz = reader.ReadUInt16();
                 byte msgType = reader.ReadByte();
-                byte[] body = reader.ReadBytes(sz);
+                byte[] body = reader.ReadBytes(receivedSize - (int)reader.Position);
                 lastMessageTime = Time.time;
                 if (!InvokeHandler(msgType, new NetworkReader(body), channelId))
                 {
