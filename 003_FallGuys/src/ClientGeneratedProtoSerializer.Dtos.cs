@@ -336,7 +336,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         if (value.GetType() != typeof(global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentLineDto)) ThrowUnexpectedSubtype(typeof(global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentLineDto), value.GetType());
         if (value.Type != null) { ProtoWriter.WriteFieldHeader(1, WireType.String, writer); ProtoWriter.WriteString(value.Type, writer); }
         if (value.Id != null) { ProtoWriter.WriteFieldHeader(2, WireType.String, writer); ProtoWriter.WriteString(value.Id, writer); }
-        ProtoWriter.WriteFieldHeader(3, WireType.Variant, writer); ProtoWriter.WriteInt32(value.Quantity, writer);
+        if (value.Quantity != null) { ProtoWriter.WriteFieldHeader(3, WireType.Variant, writer); ProtoWriter.WriteInt32(value.Quantity.Value, writer); }
     }
     private static global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentLineDto Read(global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentLineDto value, ProtoReader reader)
     {

@@ -42,7 +42,7 @@ namespace FallGuys.Store.Protocol.Client.Dtos
         public string Id { get; set; }
 
         [ProtoMember(3)]
-        public int Quantity { get; set; }
+        public int? Quantity { get; set; }
     }
 
     [ProtoContract]
