@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using FG.Common.CMS;
 using MIVAREX.Utility;
 using UnityEngine;
 using Application = UnityEngine.Application;
