@@ -4,9 +4,6 @@ using Rewired;
 using Rewired.Integration.UnityUI;
 using UnityEngine;
 using UnityEngine.UI;
-using Rewired.UI;
-using static FG.Common.Accessibility.CameraAccessibilitySettings;
-using Events = Rennelor.Event.Common;
 using FG.Common;
 
 public class ResetPlayerCameraInput : Events.IEvent { }

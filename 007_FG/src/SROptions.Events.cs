@@ -1,5 +1,7 @@
 public partial class SROptions
 {
+    public struct DebugCatapultAddPlatformIdentityEvent : Events.IEvent { }
+    public struct DebugDeleteCatapultAccountEvent : Events.IEvent { }
     public struct DebugSymphonyStoreForceRefreshEvent : Events.IEvent { }
     public struct DebugToggleRoundTimerPause : Events.IEvent { }
     public struct ForceSetGameStateToMatchmaking : Events.IEvent { }

@@ -20,6 +20,15 @@ namespace MIVAREX.Utility
         /// </summary>
         public LogLevel logLevel = LogLevel.Warning;
 
+        private Transform _cachedTransform;
+        private GameObject _cachedGameObject;
+
+        /// <summary>
+        /// The component's transform and game object, looked up once.
+        /// </summary>
+        public Transform CachedTransform => _cachedTransform ??= transform;
+        public GameObject CachedGameObject => _cachedGameObject ??= gameObject;
+
         public void LogDebug(string message)
         {
             if (logLevel <= LogLevel.Debug)

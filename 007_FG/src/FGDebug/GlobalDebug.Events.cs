@@ -23,6 +23,7 @@ namespace FGDebug
         public struct DebugMakePlayerSlow : IEvent { }
         public struct DebugRecordPerformanceData : IEvent { }
         public struct DebugRemovePlobbiesFakePlayers : IEvent { }
+        public struct DebugReplayTutorial : IEvent { }
         public struct DebugResetPlayerTutorial : IEvent { }
         public struct DebugShowRegionSelectionPopupEvent : IEvent { }
         public struct DebugShowStarlinkRoute : IEvent { }

@@ -16,7 +16,10 @@ namespace FG.Common.Logging
 			Date,
 			Platform,
 			Environment,
-			UploadReason
+			UploadReason,
+			Intent,
+			ErrorCrash,
+			OS
 		};
 
 		/// <summary>
