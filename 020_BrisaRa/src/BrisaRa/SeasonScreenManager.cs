@@ -17,8 +17,6 @@ namespace BrisaRa
             SkipTier,
             ComingSoon,
         }
-
-        public struct ReturnToMainSeasonScreenEvent : Events.IEvent { }
         
         [SerializeField] 
         private SwitchableView _switchableView;
