@@ -21,7 +21,7 @@ public static class CollisionExtensions
     /// strict, so an angle exactly equal to the allowance fails. A collision with no contacts logs
     /// a warning and returns false.
     /// </summary>
-    public static bool AreContactNormalsApproximatelyInDirection(Collision col, Vector3 direction, float angleDeviationAllowance = DefaultAngleDeviationAllowance)
+    public static bool AreContactNormalsApproximatelyInDirection(this Collision col, Vector3 direction, float angleDeviationAllowance = DefaultAngleDeviationAllowance)
     {
         var normalSum = Vector3.zero;
         var collCount = col.contacts.Length;
@@ -42,7 +42,7 @@ public static class CollisionExtensions
         return Vector3.Angle(normalSum, direction) < angleDeviationAllowance;
     }
 
-    public static bool CanRigidbodyReceiveForce(Collider other, out Rigidbody rb, out GameObject go)
+    public static bool CanRigidbodyReceiveForce(this Collider other, out Rigidbody rb, out GameObject go)
     {
         rb = other.attachedRigidbody;
         go = other.gameObject;
@@ -54,7 +54,7 @@ public static class CollisionExtensions
                (!rb.isKinematic || go.CompareTag("CarryObject"));
     }
 
-    public static bool CanRigidbodyExitForce(Collider other, out Rigidbody rb, out GameObject go)
+    public static bool CanRigidbodyExitForce(this Collider other, out Rigidbody rb, out GameObject go)
     {
         rb = other.attachedRigidbody;
         go = other.gameObject;

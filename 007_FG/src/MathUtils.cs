@@ -112,14 +112,14 @@ public static class MathUtils
         return inclusive ? (lower <= value && value <= upper) : (lower < value && value < upper);
     }
 
-    public static float LeastPositiveResidueMod(float f, float mod)
+    public static float LeastPositiveResidueMod(this float f, float mod)
     {
         // Adding |f*mod| shifts negatives up by a multiple of mod before taking %, e.g. f = -1,
         // mod = 360 gives (360 - 1) % 360 = 359.
         return (Math.Abs(f * mod) + f) % mod;
     }
 
-    public static int LeastPositiveResidueMod(int i, int mod)
+    public static int LeastPositiveResidueMod(this int i, int mod)
     {
         // i * mod can overflow int for large inputs.
         return (Math.Abs(i * mod) + i) % mod;

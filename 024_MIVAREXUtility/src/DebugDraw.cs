@@ -28,5 +28,20 @@ namespace MIVAREX.Utility
                 }
             }
         }
+
+        /// <summary>
+        /// A circle in the horizontal plane around the centre, drawn as line segments.
+        /// </summary>
+        public static void CircleXZ(Vector3 centre, float radius, Color colour, int segments = 16)
+        {
+            float step = Mathf.PI * 2f / segments;
+            Vector3 previous = centre + new Vector3(radius, 0f, 0f);
+            for (int i = 1; i <= segments; ++i)
+            {
+                Vector3 next = centre + new Vector3(Mathf.Cos(step * i) * radius, 0f, Mathf.Sin(step * i) * radius);
+                Debug.DrawLine(previous, next, colour);
+                previous = next;
+            }
+        }
     }
 }

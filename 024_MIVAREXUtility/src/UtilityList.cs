@@ -13,12 +13,12 @@ namespace MIVAREX.Utility
         /// <summary>
         /// A random element of the whole list.
         /// </summary>
-        public static T Choice<T>(IList<T> list) => Choice(list, list.Count - 1);
+        public static T Choice<T>(this IList<T> list) => Choice(list, list.Count - 1);
 
         /// <summary>
         /// A random element from index 0 up to and including lastIndex.
         /// </summary>
-        public static T Choice<T>(IList<T> list, int lastIndex) => list[Random.Range(0, lastIndex + 1)];
+        public static T Choice<T>(this IList<T> list, int lastIndex) => list[Random.Range(0, lastIndex + 1)];
 
         public static void Shuffle<T>(this IList<T> list) => PartialShuffle(list, 0, list.Count);
 

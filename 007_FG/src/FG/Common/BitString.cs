@@ -96,6 +96,23 @@ namespace FG.Common
             return hash;
         }
 
+        /// <summary>
+        /// A new bit string of the same length with every bit flipped.
+        /// </summary>
+        public static BitString operator ~(BitString a)
+        {
+            var result = new BitString(a.NumBits);
+            for (int i = 0; i < a.NumBits; i++)
+            {
+                if (!a.ReadBitAsBoolAtPosition(i))
+                {
+                    result.ToggleBitAtPosition(i);
+                }
+            }
+
+            return result;
+        }
+
         public static bool operator ==(BitString a, BitString b) => ReferenceEquals(a, b) || (!ReferenceEquals(a, null) && a.Equals(b));
 
         public static bool operator !=(BitString a, BitString b) => !(a == b);

@@ -168,7 +168,7 @@ namespace FG.Common
 		/// <summary>
 		/// A plain false maps to Unknown, because the boolean carries no specific failure reason.
 		/// </summary>
-		protected void RaiseSendInviteToPlayerResult(ulong uiEventId, bool succeeded) => OnSendInviteToPlayerResult?.Invoke(uiEventId, succeeded ? CorePartyInviteHookService.Result.Success : CorePartyInviteHookService.Result.Unknown);
+		protected void RaiseSendInviteToPlayerResult(ulong uiEventId, bool succeeded) => OnSendInviteToPlayerResult?.Invoke(uiEventId, succeeded ? CorePartyInviteHookService.Result.Success : CorePartyInviteHookService.Result.Failure);
 		// Raising events
 		protected virtual void Reset(string reason) => Debug.Log($"[{_classLoggingTag}] Reset, reason: {reason}");
 

@@ -368,7 +368,7 @@ namespace FG.Common
             // The join gate is checked before anything else, so a refused join leaves the current
             // party untouched.
             var canJoinPartyResult = _canJoinPartyDelegate();
-            if (canJoinPartyResult != PartyService.CanJoinPartyResult.Success)
+            if (canJoinPartyResult != PartyService.CanJoinPartyResult.Yes)
             {
                 Debug.LogWarning($"[{nameof(TestPartyPlatformService)}] Unable to join party currently");
                 return;

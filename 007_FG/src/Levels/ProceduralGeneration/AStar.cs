@@ -29,7 +29,7 @@ namespace Levels.ProceduralGeneration
             NorthWest = 7,
         }
 
-        public static Direction GetOppositeDirection(Direction direction)
+        public static Direction GetOppositeDirection(this Direction direction)
         {
             // Adding half of the 8 directions gives the opposite. For example, NorthEast (1)
             // becomes SouthWest (5), and West (6) becomes (10 % 8) = 2, which is East.
