@@ -159,7 +159,7 @@ public class CustomisationManager : Singleton<CustomisationManager>
         controller.SetEmoteOptions(emoteOptions);
     }
 
-    public void ApplyCustomisationsToFallGuy(GameObject fallGuyObject, CustomisationSelections customisations, int teamId)
+    public void ApplyCustomisationsToFallGuy(GameObject fallGuyObject, CustomisationSelections customisations, int teamId = PlayerTeamManager.NoTeam)
     {
         if (customisations == null)
             return;

@@ -60,7 +60,7 @@ public class PerformanceTool : MonoBehaviour
             switch (character._characterController.Lod_ReadOnly)
             {
                 // Both disabled levels count as off.
-                case FG.Common.LODs.LodLevel.DISABLED:
+                case FG.Common.LODs.LodLevel.Disabled:
                 case FG.Common.LODs.LodLevel.TWO_DISABLED:
                     numOff++;
                     break;

@@ -13,6 +13,7 @@ public class DisableOnMultiplePlatforms : MonoBehaviour
     [Flags]
     public enum Platform
     {
+        None       = 0,
         PC         = 1 << 0,
         Mobile     = 1 << 1,
         PS4        = 1 << 2,

@@ -84,7 +84,7 @@ public class FocusableGridOption : GridOption
 		// steal focus.
 		if (Cursor.visible)
 		{
-			_focusable.SetFocus();
+			_focusable.SetFocus(true);
 		}
 
 		base.OnPointerEnter(eventData);
@@ -99,7 +99,7 @@ public class FocusableGridOption : GridOption
 
 		if (Cursor.visible)
 		{
-			_focusable.SetFocus();
+			_focusable.SetFocus(true);
 		}
 		
 		base.OnPointerClick(eventData);

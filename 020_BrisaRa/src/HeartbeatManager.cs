@@ -1,6 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using CatapultAnalyticsClient.Heartbeat;
+using static CatapultAnalyticsClient.Heartbeat;
 using Events;
 using FG.Common.AntiRacism;
 using FG.Common.CrossServicesChangeNotifications;

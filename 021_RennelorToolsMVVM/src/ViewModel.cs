@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 
 namespace Rennelor.Tools.MVVM
@@ -48,7 +49,12 @@ namespace Rennelor.Tools.MVVM
 		/// Sends the property's value to its listeners: the given value when there is one (or
 		/// useValue says a null is meant), else the value its getter returns.
 		/// </summary>
-		protected void RaisePropertyChanged(string propertyName, object value = null, bool useValue = false)
+		protected void RaisePropertyChanged(object propertyValue, [CallerMemberName] string propertyName = null)
+		{
+			RaisePropertyChanged(propertyName, propertyValue, true);
+		}
+
+		protected void RaisePropertyChanged([CallerMemberName] string propertyName = null, object value = null, bool useValue = false)
 		{
 			if (!useValue && value == null)
 			{

@@ -50,6 +50,15 @@ namespace Events
             }
         }
 
+        /// <summary>
+        /// Deregisters the handle and clears the field holding it, so a second call does nothing.
+        /// </summary>
+        public void Deregister(ref Handle? handle)
+        {
+            Deregister(handle);
+            handle = null;
+        }
+
         public void Deregister(Handle handle)
         {
             Deregister(handle.Handler, handle.Type);
@@ -77,6 +86,11 @@ namespace Events
             {
                 _handlersByType[type] = newHandlers;
             }
+        }
+
+        public void RaiseEvent<T>() where T : IEvent, new()
+        {
+            RaiseEvent(new T());
         }
 
         public void RaiseEvent<T>(T evt) where T : IEvent

@@ -16,6 +16,7 @@ namespace FGDebug
         public struct DebugForceClearArrays : IEvent { }
         public struct DebugForceCloseCatapultConnectionSilently : IEvent { }
         public struct DebugForceSingleCatapultDisconnect : IEvent { }
+        public struct DebugForceTargetsUpdatedEvent : IEvent { }
         public struct DebugIsUGCRoundEvent : IEvent { }
         public struct DebugKillNetworkConnectionEvent : IEvent { }
         public struct DebugLoadOfflinePlayground : IEvent { }
@@ -50,5 +51,10 @@ namespace FGDebug
         public struct TestSanitiserForceError : IEvent { }
 
         #endregion
+
+        public static partial class Season
+        {
+            public struct DebugSeasonRestoreStateEvent : IEvent { }
+        }
     }
 }

@@ -15,7 +15,7 @@ namespace BrisaRa
         /// NONE only matches events sent with Id ALL. ALL makes this handler react to every preview
         /// event.
         /// </summary>
-        [SerializeField] protected PreviewEventId _previewId = PreviewEventId.NONE;
+        [SerializeField] protected PreviewEventId _previewId = PreviewEventId.Default;
 
         protected abstract void OnPreviewItemInternal(PreviewItemEvent evt);
         protected abstract void OnCancelPreviewItemInternal(CancelPreviewItemEvent evt);

@@ -10,7 +10,7 @@ namespace BrisaRa
     /// </summary>
     public class ItemPreviewHandler : ItemDefinitionViewModel
     {
-        [SerializeField] PreviewEventId _previewId = PreviewEventId.NONE;
+        [SerializeField] PreviewEventId _previewId = PreviewEventId.Default;
 
         private string _displayNameWithQuantity;
         public string DisplayNameWithQuantity

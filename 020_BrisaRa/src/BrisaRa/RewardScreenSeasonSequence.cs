@@ -1,4 +1,4 @@
-using CatapultAnalyticsClient.Season;
+using static CatapultAnalyticsClient.Season;
 using DG.Tweening;
 using FallGuys.Player.Protocol.Client.Episodes;
 using FallGuys.Player.Protocol.Client.Seasons;

@@ -11,7 +11,7 @@ using FallGuys.Store.Protocol.Client.Dtos.Symphony;
 using FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos;
 using BrisaRa.Store;
 using BrisaRa.CatapultServices;
-using CatapultAnalyticsClient.Season;
+using static CatapultAnalyticsClient.Season;
 using static CatapultAnalyticsClient.Season.SeasonReachTierEvent;
 using MIVAREX.Utility;
 using CatapultAnalyticsClient.Shared;

@@ -19,7 +19,7 @@ namespace BrisaRa
     using UnityEngine;
     using UnityEngine.EventSystems;
     using UnityEngine.UI;
-    using CatapultAnalyticsClient.Boot;
+    using static CatapultAnalyticsClient.Boot;
     using Scripts.Util.Attributes;
 
     /// <summary>

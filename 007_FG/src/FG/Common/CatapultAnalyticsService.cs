@@ -426,7 +426,11 @@ namespace FG.Common
 		public enum EventPriority
 		{
 			Low,
-			High
+			High,
+			Default = Low,
+			NORMAL = Low,
+			Beacon = High,
+			PERSIST = High
 		}
 	}
 }

@@ -1,4 +1,4 @@
-using CatapultAnalyticsClient.Challenge;
+using static CatapultAnalyticsClient.Challenge;
 using Catapult.Protocol;
 using Events;
 using FallGuys.Common.Targeting.Protocol.Client;

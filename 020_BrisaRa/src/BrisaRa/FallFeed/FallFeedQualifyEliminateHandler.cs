@@ -31,15 +31,15 @@ namespace BrisaRa.FallFeed
         {
             foreach (FallFeedHook fallFeedHook in fallFeedData.Hooks)
             {
-                if (fallFeedHook.HookType == FallFeedHook.Hook.First)
+                if (fallFeedHook.HookType == FallFeedHook.Hook.qualification_first)
                 {
                     _onlyFirstQualification = true;
                 }
-                else if (fallFeedHook.HookType == FallFeedHook.Hook.RoundQualification)
+                else if (fallFeedHook.HookType == FallFeedHook.Hook.qualification)
                 {
                     _roundQualificationEnabled = true;
                 }
-                else if (fallFeedHook.HookType == FallFeedHook.Hook.Eliminated)
+                else if (fallFeedHook.HookType == FallFeedHook.Hook.elimination)
                 {
                     _eliminationEnabled = true;
                 }

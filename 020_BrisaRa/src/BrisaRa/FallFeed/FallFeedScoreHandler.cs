@@ -39,7 +39,7 @@ namespace BrisaRa.FallFeed
         {
             foreach (FallFeedHook fallFeedHook in fallFeedData.Hooks)
             {
-                if (fallFeedHook.HookType == FallFeedHook.Hook.FallBallScored || fallFeedHook.HookType == FallFeedHook.Hook.HoopScored)
+                if (fallFeedHook.HookType == FallFeedHook.Hook.special_score_fallball || fallFeedHook.HookType == FallFeedHook.Hook.special_score_hoop)
                 {
                     _isFallFeedEnabled = true;
                     // Only the first matching hook is kept; its type picks the icon and the hoop
@@ -91,7 +91,7 @@ namespace BrisaRa.FallFeed
             }
 
             // Check if we're in multiteams and if we should notify a golden hoop since we don't have its score packet
-            if (_hook == FallFeedHook.Hook.HoopScored && difference < kGoldenHoopScore)
+            if (_hook == FallFeedHook.Hook.special_score_hoop && difference < kGoldenHoopScore)
             {
                 _soloScore[netId] = score;
                 return;
@@ -134,7 +134,7 @@ namespace BrisaRa.FallFeed
             }
             
             // Check if we're in multiteams and if we should notify a golden hoop since we don't have its score packet
-            if (_hook == FallFeedHook.Hook.HoopScored && difference < kGoldenHoopScore)
+            if (_hook == FallFeedHook.Hook.special_score_hoop && difference < kGoldenHoopScore)
             {
                 _teamsScore[teamId] = score;
                 return;
@@ -159,7 +159,7 @@ namespace BrisaRa.FallFeed
 
         private string GetScoreIcon(int team = -1)
         {
-            if (_hook == FallFeedHook.Hook.FallBallScored)
+            if (_hook == FallFeedHook.Hook.special_score_fallball)
             {
                 // Team 1 gets the blue suffix; every other id, including the -1 default for solo,
                 // gets yellow.

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using CatapultAnalyticsClient.LiveEvent;
+using static CatapultAnalyticsClient.LiveEvent;
 using Events;
 using FallGuys.Common.Targeting.Protocol.Client;
 using FallGuys.Player.Protocol.Client.LiveEvents;

@@ -205,7 +205,7 @@ namespace BrisaRa.UI
         {
             if (_optionalTweening != null && _enableTweenClick)
             {
-                _optionalTweening.PlayAnimations(UITweenTriggerType.OnClick);
+                _optionalTweening.PlayAnimations(UITweenTriggerType.PointerClick);
             }
             
             // Clicking goes through the base interactable check and single-fire rules, so the

@@ -161,7 +161,7 @@ namespace BrisaRa.UI
                 
             if (_optionalTweening != null && _enableTweenClick)
             {
-                _optionalTweening.PlayAnimations(UITweenTriggerType.OnClick);
+                _optionalTweening.PlayAnimations(UITweenTriggerType.PointerClick);
             }
 
             InvokeComponent();

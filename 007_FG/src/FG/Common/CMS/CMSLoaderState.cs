@@ -8,5 +8,7 @@ namespace FG.Common.CMS
 		NotInit,
 		Loading,
 		Ready,
+		Loaded = Ready,
+		LOADED = Ready,
 	}
 }
