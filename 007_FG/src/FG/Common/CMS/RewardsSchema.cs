@@ -79,6 +79,7 @@ namespace FG.Common.CMS
 			costumes_patterns,
 			costumes_upper,
 			currencies,
+			progression,
 			rewards,
 		}
 
