@@ -7,7 +7,7 @@ namespace Cinemachine
     {
     }
 
-    public class CinemachineCustomFreeLook : CinemachineFreeLook
+    public partial class CinemachineCustomFreeLook : CinemachineFreeLook
     {
         /// <summary>Sets the horizontal axis at once, wrapped into [-180, 180].</summary>
         public void ForceXAxis(float value)

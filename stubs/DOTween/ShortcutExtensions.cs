@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace DG.Tweening
 {
-    public static class ShortcutExtensions
+    public static partial class ShortcutExtensions
     {
         private static Tweener On(Tweener tween, object target) => DOTween.Add(tween.SetTarget(target));
 

@@ -120,7 +120,7 @@ namespace DG.Tweening
         }
     }
 
-    public abstract class Tweener : Tween
+    public abstract partial class Tweener : Tween
     {
     }
 }

@@ -81,7 +81,7 @@ namespace Epic.OnlineServices
     }
 
     /// <summary>The id of an Epic account (the Auth service's id).</summary>
-    public sealed class EpicAccountId : Handle
+    public sealed partial class EpicAccountId : Handle
     {
         public EpicAccountId(string value) : base(value) { }
 

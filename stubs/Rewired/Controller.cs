@@ -65,7 +65,7 @@ namespace Rewired
         public float GetLastTimeActive() => lastTimeActive < 0f ? 0f : lastTimeActive;
     }
 
-    public sealed class Keyboard : Controller
+    public sealed partial class Keyboard : Controller
     {
         internal Keyboard() : base(0, "Keyboard", "Keyboard", ControllerType.Keyboard, Guid.Empty)
         {
@@ -92,7 +92,7 @@ namespace Rewired
         public bool GetButtonDown(int button) => GetValue(FirstButton + button) != 0f && GetValue(FirstButton + button, true) == 0f;
     }
 
-    public sealed class Joystick : Controller
+    public sealed partial class Joystick : Controller
     {
         internal Joystick(int id, string name, Guid hardwareTypeGuid) : base(id, name, name, ControllerType.Joystick, hardwareTypeGuid) { }
     }

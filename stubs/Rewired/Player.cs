@@ -77,7 +77,7 @@ namespace Rewired
             public Controller GetLastActiveController() =>
                 _controllers.Where(c => c.lastTimeActive >= 0f).OrderByDescending(c => c.lastTimeActive).FirstOrDefault();
 
-            public sealed class MapHelper
+            public sealed partial class MapHelper
             {
                 private readonly List<(Controller controller, ControllerMap map)> _maps = new List<(Controller, ControllerMap)>();
 

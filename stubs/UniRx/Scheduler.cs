@@ -36,7 +36,7 @@ namespace UniRx
     }
 
     /// <summary>Runs posted work on the engine loop's thread, once per frame.</summary>
-    public sealed class MainThreadDispatcher : MonoBehaviour
+    public sealed partial class MainThreadDispatcher : MonoBehaviour
     {
         private static readonly ConcurrentQueue<Action> s_Queue = new ConcurrentQueue<Action>();
         private static MainThreadDispatcher s_Instance;
@@ -70,8 +70,11 @@ namespace UniRx
             if (s_Instance != null && routine != null) ((MonoBehaviour)s_Instance).StopCoroutine(routine);
         }
 
+        partial void OnUpdateFrame();
+
         private void Update()
         {
+            OnUpdateFrame();
             int count = s_Queue.Count;
             for (int i = 0; i < count && s_Queue.TryDequeue(out Action action); i++)
             {

@@ -8,7 +8,7 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode { Single, Additive }
 
-    public struct Scene : IEquatable<Scene>
+    public partial struct Scene : IEquatable<Scene>
     {
         internal int m_Handle;
         internal string m_Name;

@@ -9,7 +9,7 @@ namespace UnityEngine.EventSystems
     {
     }
 
-    public class StandaloneInputModule : PointerInputModule
+    public partial class StandaloneInputModule : PointerInputModule
     {
     }
 }

@@ -50,6 +50,7 @@ namespace UnityEngine.Networking
         private async Task SendAsync(UnityWebRequestAsyncOperation op)
         {
             using var cts = timeout > 0 ? new CancellationTokenSource(TimeSpan.FromSeconds(timeout)) : new CancellationTokenSource();
+            using var abortLink = m_Abort.Token.Register(cts.Cancel);
             try
             {
                 // A file URL is read from disk, as the engine does.
@@ -94,7 +95,7 @@ namespace UnityEngine.Networking
             catch (Exception e)
             {
                 result = Result.ConnectionError;
-                error = e is OperationCanceledException ? "Request timeout" : e.Message;
+                error = m_Abort.IsCancellationRequested ? "Request aborted" : e is OperationCanceledException ? "Request timeout" : e.Message;
                 _responseHeaders = new Dictionary<string, string>();
             }
             isDone = true;
