@@ -1508,7 +1508,7 @@ public sealed class FallGuysCharacterController : FGBehaviour, ITransformProvide
 
         // Spreads networked floor checks across frames by id. For example, NetID 23 gives slot 3,
         // so that character checks on fixed frames 3, 13, 23 and so on.
-        _floorCheckUpdateFrame = (int)_pNetObject.NetID % NetworkedClientFloorRaycastFrameDivisions;
+        _floorCheckUpdateFrame = _pNetObject.NetID % NetworkedClientFloorRaycastFrameDivisions;
     }
 
     public void SetupOnClient(MIVAREXNetObjectManager netObjectManager, MIVAREXNetObject netObject)
@@ -1520,7 +1520,7 @@ public sealed class FallGuysCharacterController : FGBehaviour, ITransformProvide
         PlayerTargetDescription.objectIdentifier = NetObject.NetID;
         PlayerTargetDescription.objectType = JointTargetObjectType.Dynamic;
 
-        _floorCheckUpdateFrame = (int)_pNetObject.NetID % NetworkedClientFloorRaycastFrameDivisions;
+        _floorCheckUpdateFrame = _pNetObject.NetID % NetworkedClientFloorRaycastFrameDivisions;
         // Only the local player's rigidbody is published through the static field.
         if (!IsRemoteCharacterOnClient && IsLocalPlayer)
         {
@@ -1591,7 +1591,7 @@ public sealed class FallGuysCharacterController : FGBehaviour, ITransformProvide
         SpeedBoostManager.OnManagedUpdate(simulationTime);
         if (_netMotorTasks != null)
         {
-            _netMotorTasks.Update(fixedSimulationTime);
+            _netMotorTasks.Update(fixedSimulationTime, false);
         }
         // Queued task requests are cleared last, after the motor agent and network tasks have
         // consumed them.
@@ -2607,7 +2607,7 @@ public sealed class FallGuysCharacterController : FGBehaviour, ITransformProvide
         _ragdollController.IgnoreCollision(collider, shouldIgnore);
     }
 
-    public void SetVelocity(Vector3 velocity, Vector3 contact, GameObject exertingObject, bool shouldRagdoll)
+    public void SetVelocity(Vector3 velocity, Vector3 contact, GameObject exertingObject, bool shouldRagdoll = false)
     {
         _ragdollController.SetDesiredVelocity(velocity);
         // The effects receive momentum: the target velocity times the total ragdoll mass.
@@ -2627,13 +2627,13 @@ public sealed class FallGuysCharacterController : FGBehaviour, ITransformProvide
         ApplyExternalForceEffects(normalized, impulse, contact, exertingObject, shouldRagdoll);
     }
 
-    public void ApplyExternalForce(Vector3 contactNormal, Vector3 impactForce, Vector3 contact, GameObject exertingObject, bool shouldRagdoll, ForceMode forceMode = ForceMode.Force, bool affectAtUnpinned = false)
+    public void ApplyExternalForce(Vector3 contactNormal, Vector3 impactForce, Vector3 contact, GameObject exertingObject, bool shouldRagdoll = false, ForceMode forceMode = ForceMode.Force, bool affectAtUnpinned = false)
     {
         _rigidbody.AddForceMT(impactForce, forceMode);
         ApplyExternalForceEffects(contactNormal, impactForce, contact, exertingObject, shouldRagdoll, affectAtUnpinned);
     }
 
-    public void ApplyExternalForceEffects(Vector3 contactNormal, Vector3 impactForce, Vector3 contact, GameObject exertingObject, bool shouldRagdoll, bool affectAtUnpinned = false)
+    public void ApplyExternalForceEffects(Vector3 contactNormal, Vector3 impactForce, Vector3 contact, GameObject exertingObject, bool shouldRagdoll = false, bool affectAtUnpinned = false)
     {
         var magnitude = impactForce.magnitude;
         OnImpact?.Invoke(magnitude, _pNetObject == null ? null : _pNetObject.NetID, false, shouldRagdoll, true);

@@ -111,7 +111,7 @@ public class FallGuyIkController : MonoBehaviour
         }
 
         if (_characterController.GrabMotorFunction?.IsPerformingGrabAction == false) {
-            EnableIK((int)newLOD < (int)LodLevel.Lod2);
+            EnableIK((int)newLOD < (int)LodLevel.Low);
         }
     }
 

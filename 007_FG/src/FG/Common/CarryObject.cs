@@ -320,7 +320,7 @@ namespace FG.Common
 		{
 			// We need to check for dropper in case it was unspawned
 			if
-				((netObject.spawnObjectType() == EnumSpawnObjectType.PLAY|| netObject.spawnObjectType() == EnumSpawnObjectType.NPC)
+				((netObject.spawnObjectType() == EnumSpawnObjectType.PLAYER || netObject.spawnObjectType() == EnumSpawnObjectType.NPC)
 				&& netObject.FGCharacterController != null
 				&& _recentDropper != null)
 			{

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using FG.Common.Character;
 using FG.Common.Character.MotorSystem;

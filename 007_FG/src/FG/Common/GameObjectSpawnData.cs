@@ -123,7 +123,7 @@ namespace FG.Common
             if (!areAnimationNetworkControlled)
             {
                 // Remove authoritative anim flags
-                _blip &= ~(NASType.AuthorityAnimation | NASType.AuthorityAnimator);
+                _blip &= ~(NASType.Animation | NASType.Animator);
             }
 
             // Get all other anon components we want to export via this system

@@ -56,7 +56,7 @@ namespace FG.Common {
         {
             // The assert inside this branch can never fail, since the branch is only entered when
             // the type is not NUM_TYPES.
-            if (SpawnObjectType() != MIVAREXNetObjectBase.EnumSpawnObjectType.NUM_TYPES)
+            if (SpawnObjectType() != EnumSpawnObjectType.NUM_TYPES)
             {
                 GDbg.assert(SpawnObjectType() != EnumSpawnObjectType.NUM_TYPES, "Bad spawn object type on " + name);
             }

@@ -639,8 +639,8 @@ namespace FG.Common
             }
             
             //Read modifiers and speedboosts from modifier manager manually
-            motorAgent.ModifierManager.CopyChangesToModifiersSnapshot(_activeModifiers);
-            motorAgent.SpeedBoostManager.CopyChangesToSpeedBoostSnapshot(_activeSpeedBoost);
+            motorAgent.ModifierManager.CopyChangesToModifiersSnapshot(_activeModifiers, false);
+            motorAgent.SpeedBoostManager.CopyChangesToSpeedBoostSnapshot(_activeSpeedBoost, false);
 
             //Check for any changes in these
             if (_activeModifiers.IsValid)
@@ -684,7 +684,7 @@ namespace FG.Common
                         // Only functions whose state differs are changed, so matching functions
                         // are not re-entered.
                         if (stateIndex != motorFunction.CurrentStateIndex)
-                            motorFunction.ApplyStateSnapshot(this, stateIndex, passive: true);
+                            motorFunction.ApplyStateSnapshot(this, stateIndex, shouldForceStateChange: true);
                     }
                 }
                 

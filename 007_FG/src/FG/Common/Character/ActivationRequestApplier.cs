@@ -100,7 +100,7 @@ namespace FG.Common.Character
                 req = _toBeActivated[i];
                 if (req.activationTarget.objectType == JointTargetObjectType.Modifier)
                 {
-                    CharacterModifierSO modifier = Singleton<CharacterModifierSOCollection>.Instance.GetCharacterModifierById(req.activationTarget.objectIdentifier);
+                    CharacterModifierSO modifier = Singleton<CharacterModifierSOCollection>.Instance.GetCharacterModifierById((uint)req.activationTarget.objectIdentifier);
                     if (modifier != null)
                     {
                         CharacterModifierManager manager = _fgcc.ModifierManager;

@@ -46,7 +46,7 @@ namespace FG.Common.Character
         {
             // The set check comes before the team check, so characters this zone never admitted
             // raise no onExit.
-            if (netObject.spawnObjectType() == SpawnObjectType.FALLGUY &&
+            if (netObject.spawnObjectType() == EnumSpawnObjectType.PLAYER &&
                 _characters.Contains(netObject.FGCharacterController) && netObject.FGCharacterController != null)
             {
                 if (_requiredTeamID == -1 || netObject.FGCharacterController.TeamID == _requiredTeamID)

@@ -477,7 +477,7 @@ public sealed class FallGuyVFXController : MonoBehaviour
             if (instance != null)
             {
                 // Positions and rotations are local, so the offset is relative to the tracker.
-                instance.transform.Reparent(_vfxCharacterTracker.transform, offset, Quaternion.identity, newPosIsLocal: true, newRotIsLocal: true);
+                instance.transform.Reparent(_vfxCharacterTracker.transform, offset, Quaternion.identity, isPositionLocal: true, isRotationLocal: true);
             }
             else
             {

@@ -80,7 +80,7 @@ namespace FG.Common.Character
             grabTarget.Clear();
             if (MotorAgent.IsControlledLocally)
             {
-                _grabTask.LocalPlayerTryToReassignTarget(GrabTarget.None, GrabTarget.Type.Grab, Time.frameCount, forceReplace: false, DetailedLogs);
+                _grabTask.LocalPlayerTryToReassignTarget(GrabTarget.None, GrabTarget.Type.Grab, Time.frameCount, force: false, DetailedLogs);
             }
         }
 
@@ -259,7 +259,7 @@ namespace FG.Common.Character
 
                 // The grab event is broadcast only when the task accepts the new target and it has
                 // an object.
-                if (_grabTask.LocalPlayerTryToReassignTarget(grabTarget, GrabTarget.Type.Grab, Time.frameCount, forceReplace: false, DetailedLogs))
+                if (_grabTask.LocalPlayerTryToReassignTarget(grabTarget, GrabTarget.Type.Grab, Time.frameCount, force: false, DetailedLogs))
                 {
                     if (grabTarget.TargetGameObject != null)
                     {

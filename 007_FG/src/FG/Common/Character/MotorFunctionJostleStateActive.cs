@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using FG.Common.CMS;
 using MIVAREX.Utility;
 using UnityEngine;
@@ -43,8 +44,10 @@ namespace FG.Common.Character
             // Reset every update so forces from earlier frames don't build up.
             _separationForce = Vector3.zero;
 
-            foreach (var otherCharacter in MotorAgent.CharacterTriggerTracker.Characters)
+            HashSet<FallGuysCharacterController>.Enumerator characters = MotorAgent.CharacterTriggerTracker.Characters;
+            while (characters.MoveNext())
             {
+                var otherCharacter = characters.Current;
                 if (otherCharacter == null) continue;
                 _separationForce += CalculateSeparationForce(otherCharacter);
             }

@@ -56,7 +56,7 @@ namespace FG.Common.Character
             // The jump request is cleared through the queue so a held press doesn't start another
             // jump.
             MotorAgent.QueueClearMotorTaskRequest(_jumpTask);
-            MotorAgent.CharacterEventSystem.RaiseEvent(FGEventFactory.GetVfxJumpEvent(isJump: true));
+            MotorAgent.CharacterEventSystem.RaiseEvent(FGEventFactory.GetVfxJumpEvent(playSFX: true));
 
             MotorAgent.Animator.SetTrigger(isJumpParamIndex);
 

@@ -400,7 +400,7 @@ namespace FG.Common.Character
 			return pendingRequest != null;
 		}
 		
-		public static void OverrideSpeeds(MotorSystem.MotorFunctionState overrider, float maxSpeed, float turnSpeed)
+		public static void OverrideSpeeds(MotorSystem.MotorFunctionState overrider, float maxSpeed, float turnSpeed = -1f)
 		{
 			MotorFunctionMovement moveMotorFunction = overrider.GetOtherMotorFunction<MotorFunctionMovement>();
 			// A new override cancels any fade in progress, and the values must already be in the
@@ -428,7 +428,7 @@ namespace FG.Common.Character
 				moveMotorFunction.MaxRotationAngleOverrides.Add(overrider, maxRotationAngle);
 		}
 
-		public static void UpdateSpeedOverrides(MotorSystem.MotorFunctionState overrider, float maxSpeed, float turnSpeed)
+		public static void UpdateSpeedOverrides(MotorSystem.MotorFunctionState overrider, float maxSpeed, float turnSpeed = -1f)
 		{
 			MotorFunctionMovement moveMotorFunction = overrider.GetOtherMotorFunction<MotorFunctionMovement>();
 			if (maxSpeed >= 0)

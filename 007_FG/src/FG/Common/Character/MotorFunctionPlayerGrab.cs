@@ -94,7 +94,7 @@ namespace FG.Common.Character
                             grabTarget,
                             GrabTarget.Type.Player,
                             Time.frameCount,
-                            overwriteNewerPriorities: false,
+                            force: false,
                             DetailedLogs);
             }
             else if (MotorAgent.IsGameServer) {
@@ -503,7 +503,7 @@ namespace FG.Common.Character
                             GrabTarget.None,
                             GrabTarget.Type.Player,
                             Time.frameCount,
-                            overwriteNewerPriorities: false,
+                            force: false,
                             DetailedLogs);
             }
         }

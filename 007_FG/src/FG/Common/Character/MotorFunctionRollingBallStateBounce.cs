@@ -176,7 +176,7 @@ namespace FG.Common.Character
                 VibrateOnBounce(_bounceData, finalVelocity);
             }
 
-            MotorAgent.CharacterEventSystem.RaiseEvent(FGEventFactory.GetVfxJumpEvent());
+            MotorAgent.CharacterEventSystem.RaiseEvent(FGEventFactory.GetVfxJumpEvent(false));
             BounceSFX(finalVelocity, bounceMaxSpeed);
         }
 

@@ -11,13 +11,13 @@ namespace FG.Common.Character
 
         private static readonly ID[] StateRequiredResources =
         {
-            ID.UpperBody,
-            ID.Airborne,
-            ID.Movement,
-            ID.Jostle,
-            ID.Dive,
-            ID.Stop,
-            ID.BeingGrabbed
+            MotorResource.ID.UpperBody,
+            MotorResource.ID.Airborne,
+            MotorResource.ID.Movement,
+            MotorResource.ID.Jostle,
+            MotorResource.ID.Dive,
+            MotorResource.ID.Stop,
+            MotorResource.ID.BeingGrabbed
         };
 
         public override float MaxBaseSpeed => _rollingBallData.RollingBallMaxAerialSpeed;

@@ -12,7 +12,7 @@ namespace FG.Common.Character
 
         private static readonly ID[] StateRequiredResources =
         {
-            ID.UpperBody
+            MotorResource.ID.UpperBody
         };
         
         protected override string AnimLayerName => "UpperBody";

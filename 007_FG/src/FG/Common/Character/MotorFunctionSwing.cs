@@ -114,7 +114,7 @@ namespace FG.Common.Character
 		private bool ServerCheckIfTargetIsOutOfReach()
 		{
 			TargetValidationResult targetValidationResult = TargetValidator(MotorAgent.Character, WorldSpaceSwingPosition, WorldSpaceSwingRotation);
-			if(targetValidationResult.result != TargetValidationResult.ValidationResult.Success)
+			if(targetValidationResult.result != TargetValidationResultType.Success)
             {
 				MIVAREX.Utility.GDbg.DebugLog($"{MotorAgent.Character.name} failed to swing {_targetTransform.name} on server: {targetValidationResult.result} {targetValidationResult.reason}");
 				return true;

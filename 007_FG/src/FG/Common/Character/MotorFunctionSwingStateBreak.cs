@@ -40,7 +40,7 @@ namespace FG.Common.Character
 			if (MotorAgent.IsLocalPlayer)
 			{
 				MotorAgent.CharacterEventSystem.RaiseEvent(FGEventFactory.GetVfxMantleGrabBreakEvent());
-				MotorAgent.Character.RequestVibration(MotorAgent.CharacterData.swingAutoDropVibration);
+				FallGuysCharacterControllerInput.RequestVibration(MotorAgent.Character, MotorAgent.CharacterData.swingAutoDropVibration);
 			}
 			
 			MotorFunctionSwing motorFunction = this.GetMotorFunction<MotorFunctionSwing>();

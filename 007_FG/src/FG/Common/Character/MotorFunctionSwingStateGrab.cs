@@ -131,7 +131,7 @@ namespace FG.Common.Character
 
             if (reachedEnd && MotorAgent.IsControlledLocally)
             {
-                MotorAgent.Character.RequestVibration(MotorAgent.CharacterData.mantleGrabVibration);
+                FallGuysCharacterControllerInput.RequestVibration(MotorAgent.Character, MotorAgent.CharacterData.mantleGrabVibration);
             }
             
             // Before auto-drop we will start a buildup effect
@@ -152,7 +152,7 @@ namespace FG.Common.Character
                     
                     float vibration = MotorAgent.CharacterData.playerGrabBreakVibrationCurve.Evaluate(progress);
                     
-                    MotorAgent.Character.RequestVibration(vibration);
+                    FallGuysCharacterControllerInput.RequestVibration(MotorAgent.Character, vibration);
                 }
             }
         }

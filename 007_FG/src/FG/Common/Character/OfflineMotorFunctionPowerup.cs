@@ -8,7 +8,7 @@ namespace FG.Common.Character
     {
         public OfflineMotorFunctionPowerup()
         {
-            _originalStates = new[] {
+            _originalStates = new MotorSystem.MotorFunctionState[] {
                 new MotorFunctionPowerupStateInactive(),
                 
                 new MotorFunctionPowerupStateEquipped(),
