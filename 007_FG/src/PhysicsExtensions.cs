@@ -17,7 +17,7 @@ public static class PhysicsExtensions
     /// bypassTriggerCheck is set. Collider types other than these four also return 0. The queries
     /// themselves always ignore triggers.
     /// </summary>
-    public static int FindCollidersCollisionsByMask(Collider collider, Transform root, Vector3 position, Quaternion rotation, LayerMask layerMask, ref Collider[] collidingObjectsBuffer, bool bypassTriggerCheck = false)
+    public static int FindCollidersCollisionsByMask(this Collider collider, Transform root, Vector3 position, Quaternion rotation, LayerMask layerMask, ref Collider[] collidingObjectsBuffer, bool bypassTriggerCheck = false)
     {
         var numColliders = 0;
         if (!collider.isTrigger || bypassTriggerCheck)
