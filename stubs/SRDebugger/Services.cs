@@ -6,7 +6,17 @@ using UnityEngine;
 
 namespace SRDebugger.Services
 {
-    public interface IDebugService { }
+    public interface IDebugService
+    {
+        bool IsDebugPanelVisible { get; }
+        event Action<bool> PanelVisibilityChanged;
+        void ShowDebugPanel(bool requireEntryCode = true);
+        void HideDebugPanel();
+        void AddOptionContainer(object container);
+        void RemoveOptionContainer(object container);
+        void PinAllOptions(string category);
+        void UnpinAllOptions(string category);
+    }
 
     public interface IDebugPanelService { }
 
