@@ -2656,7 +2656,7 @@ public sealed class FallGuysCharacterController : FGBehaviour, ITransformProvide
             _fxController.HandleObjectCollisionAudio(exertingObject, contactNormal, 0, contact);
         }
 
-        CharacterEventSystem.RaiseEvent(FGEventFactory.GetVfxImpactEvent(exertingObject, magnitude, Vector3.zero, impactForce.normalized, contact, null, shouldRagdoll ? VfxImpactEvent.ImpactType.Ragdoll : VfxImpactEvent.ImpactType.Collision));
+        CharacterEventSystem.RaiseEvent(FGEventFactory.GetVfxImpactEvent(exertingObject, magnitude, Vector3.zero, impactForce.normalized, contact, null, shouldRagdoll ? VfxImpactEvent.ImpactType.Stun : VfxImpactEvent.ImpactType.Normal));
     }
 
     public void NotifyExternalForceApplied()
@@ -2879,7 +2879,7 @@ public sealed class FallGuysCharacterController : FGBehaviour, ITransformProvide
         }
         else
         {
-            CharacterEventSystem.RaiseEvent(FGEventFactory.GetVfxImpactEvent(collision.gameObject, impactStrength, collision.relativeVelocity, collision.GetContact(0).normal, collision.GetContact(0).point, incomingCollider, willStun ? VfxImpactEvent.ImpactType.Ragdoll : VfxImpactEvent.ImpactType.Collision, surfaceModifier));
+            CharacterEventSystem.RaiseEvent(FGEventFactory.GetVfxImpactEvent(collision.gameObject, impactStrength, collision.relativeVelocity, collision.GetContact(0).normal, collision.GetContact(0).point, incomingCollider, willStun ? VfxImpactEvent.ImpactType.Stun : VfxImpactEvent.ImpactType.Normal, surfaceModifier));
         }
     }
 

@@ -27,6 +27,7 @@ namespace FGDebug
         public struct DebugReplayTutorial : IEvent { }
         public struct DebugResetPlayerTutorial : IEvent { }
         public struct DebugShowRegionSelectionPopupEvent : IEvent { }
+        public struct DebugShowRewardSequence : IEvent { }
         public struct DebugShowStarlinkRoute : IEvent { }
         public struct DebugShowVictoryScreen : IEvent { }
         public struct DebugStartRecordPerformanceData : IEvent { }
