@@ -15,7 +15,6 @@ using MIVAREX.Utility;
 using Rewired;
 using UnityEngine;
 using UnityEngine.Events;
-using ServiceLocator = FG.Common.ServiceLocator;
 
 namespace BrisaRa
 {

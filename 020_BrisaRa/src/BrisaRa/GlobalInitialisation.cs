@@ -319,8 +319,8 @@ namespace BrisaRa
 
             // Queues the default upper costume and skin pattern so the first character render does
             // not stall.
-            GenericLoadAssetRequest upperReq = new GenericLoadAssetRequest(this, CMSDatabaseSO.GetDefaultItemForGroup<CostumeOption>("costumes_upper"));
-            GenericLoadAssetRequest patternReq = new GenericLoadAssetRequest(this, CMSDatabaseSO.GetDefaultItemForGroup<SkinPatternOption>("costumes_patterns"));
+            GenericLoadAssetRequest upperReq = new GenericLoadAssetRequest(this, CMSDatabaseSO.GetDefaultItemForGroup<CostumeOption>("costumes_upper"), null);
+            GenericLoadAssetRequest patternReq = new GenericLoadAssetRequest(this, CMSDatabaseSO.GetDefaultItemForGroup<SkinPatternOption>("costumes_patterns"), null);
 
             Singleton<LoadableAssetManager>.Instance.EnqueueRequest(upperReq);
             Singleton<LoadableAssetManager>.Instance.EnqueueRequest(patternReq);

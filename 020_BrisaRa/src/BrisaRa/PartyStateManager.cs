@@ -1,5 +1,3 @@
-using MIVAREX.Extensions;
-using MIVAREX.Scripting.New.Custom.DefaultToFirstInstanceAttribute_;
 using MIVAREX.Utility;
 using System;
 using System.Collections;
@@ -14,12 +12,11 @@ using FG.Common.CMS;
 using static FG.Common.PartyService;
 
 using Events;
-using BrisaRa.System.Logging;
 using static FG.Common.GameStateMachine;
 using BrisaRa.CatapultServices;
 using BrisaRa.UI;
 using FG.Common.Fraggle;
-using static PlatformAccountInfoService;
+using static BrisaRa.PlatformAccountInfoService;
 using static FG.Common.CorePartyInviteHookService;
 using Rennelor.Tools.Utils;
 using static FG.Common.PlatformServices;

@@ -7,7 +7,7 @@ namespace Unity.Networking.QoS
     public enum DiscoveryState { NotStarted, Running, Done, Failed }
 
     [Serializable]
-    public struct QosServer
+    public partial struct QosServer
     {
         public string ipv4;
         public ushort port;

@@ -18,7 +18,17 @@ namespace FG.Common
 		HostUnlockedLobby,
 		JoinedLobby,
 		LobbyStillConnected,
-		LobbyCleared
+		LobbyCleared,
+		ServerUpdateRequest,
+		Joined = MemberJoined,
+		LobbyMembersUpdated = MemberJoined,
+		Left = MemberLeft,
+		Kicked = MemberKicked,
+		ShowsSelected = ShowSelectionChanged,
+		EpisodeStarting = EpisodeStarted,
+		MatchmakingStarted = HostStartedMatchmaking,
+		LobbyUnlocked = HostUnlockedLobby,
+		LocalUserJoined = JoinedLobby
 	}
 	
     public struct PrivateLobbyUpdatedEvent : IEvent

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Threading;
-using Catapult.Modules.MultiplayRegion.Protocol;
 using static CatapultAnalyticsClient.Matchmaking;
 using UnityEngine;
 

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using static UIModalMessage;
+using static BrisaRa.UI.UIModalMessage;
 
 namespace BrisaRa.UI
 {

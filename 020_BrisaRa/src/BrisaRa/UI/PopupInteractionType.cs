@@ -8,6 +8,17 @@ namespace BrisaRa.UI
         Error,
         Warning,
         Info,
-        Query
+        Query,
+        None,
+        OneButton,
+        Standard,
+        Immediate,
+        Never,
+        Exclusive,
+        Exclusive_DismissesWhenShown,
+        DoesNotDismissOtherPopups,
+        NonInteractive,
+        Blocking_UserPrompt,
+        Priority_Short
     }
 }
