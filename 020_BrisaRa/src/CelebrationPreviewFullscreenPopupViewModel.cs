@@ -1,5 +1,4 @@
 using FG.Common.CMS;
-using FgcameraEffects;
 using BrisaRa;
 using BrisaRa.UI.Core;
 using Rennelor.Tools.Utils;

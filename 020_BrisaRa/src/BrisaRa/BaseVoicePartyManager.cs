@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using FG.Common;
-using Rennelor.Analytics;
 
 namespace BrisaRa {
     /// <summary>

@@ -1,7 +1,6 @@
 using FG.Common;
 using BrisaRa.UI.Core;
 using BrisaRa.UI.PrivateLobby;
-using Logging;
 using MIVAREX.Utility;
 using UnityEngine;
 

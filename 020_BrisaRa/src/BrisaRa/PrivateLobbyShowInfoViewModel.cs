@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using FG.Common.CMS;
 using FG.Common.UI;
-using MenuModalMessages;
 using Rennelor.Tools.MVVM;
 using MIVAREX.Utility;
 using UnityEngine;

@@ -20,7 +20,7 @@ using UnityEngine.ResourceManagement.AsyncOperations;
 using UnityEngine.ResourceManagement.ResourceProviders;
 using Rennelor.Tools.Utils;
 using UnityEngine.SceneManagement;
-using CatapultAnalyticsClient.UI;
+using CMS = FG.Common.CMS;
 using MIVAREX.Utility;
 
 using UnityEngine.Rendering.PostProcessing;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using FallGuys.Scheduling.Resolution;
 using FG.Common;
-using BrisaRa.Phoenix;
 
 namespace BrisaRa.UI.PrivateLobby
 { 
