@@ -239,6 +239,10 @@ namespace FG.Common
 			Playing,
 			SpectatingEliminated,
 			SpectatingQualified,
+			CancellingMatchmaking = Matchmaking_RequestCancel_UserInitiated,
+			GoingBackToLobby = Matchmaking_RequestCancel_PartyStatusChanged,
+			ErrorGoingBackToLobby = Matchmaking_RequestCancel_Error,
+			ErrorReturningToLobby = Matchmaking_ReturningToLobby_Error,
 		}
         
 		public enum CanJoinPartyResult

@@ -41,7 +41,7 @@ namespace BrisaRa.CatapultServices
             {
                 // The failure result is emitted before the popup, so the request fails even if
                 // showing the popup throws.
-                observer.OnNext(ErrorHandlingResult.Fail);
+                observer.OnNext(ErrorHandlingResult.AbortRequest);
                 observer.OnCompleted();
                 Singleton<CatapultServicesManager>.Instance.ShowGaveUpTryingToReconnectPopup("catapult_connection_error_title", "catapult_connection_error_description");
                 return Disposable.Empty;

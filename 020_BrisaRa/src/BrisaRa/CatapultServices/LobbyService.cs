@@ -306,7 +306,7 @@ namespace BrisaRa.CatapultServices
       if (PlatformServices.Current != null && PlatformServices.Current.PlayerDetailsService != null)
       {
         PlatformServices.Current.PlayerDetailsService.AddOrUpdatePlayer(
-          PlayerDetailsService.NameSource.Gamertag, 
+          PlayerDetailsService.NameSource.PrivateLobby, 
           notification.Member.PlatformId,
           notification.Member.ExternalAccountName, 
           notification.Member.InternalAccountName.PlayerName,
@@ -641,7 +641,7 @@ namespace BrisaRa.CatapultServices
             if (PlatformServices.Current != null && !PlatformServices.Current.PlayerDetailsService.ContainsPlayerWithKey(playerKey))
             {
               PlatformServices.Current.PlayerDetailsService.AddOrUpdatePlayer(
-                PlayerDetailsService.NameSource.Gamertag,
+                PlayerDetailsService.NameSource.PrivateLobby,
                 lobbyMember.PlatformId,
                 lobbyMember.ExternalAccountName,
                 lobbyMember.InternalAccountName.PlayerName,

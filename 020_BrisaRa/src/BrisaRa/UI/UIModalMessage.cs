@@ -78,6 +78,8 @@ namespace BrisaRa.UI
             MT_BLOCKING,
             MT_WAIT_FOR_EVENT,
             MT_NO_BUTTONS,
+            Error = MT_OK,
+            Status = MT_NO_BUTTONS,
         }
 
         public enum OKButtonType
