@@ -21,6 +21,14 @@ namespace Catapult
         }
 
         /// <summary>
+        /// Subscribes for the end only: onError when the source fails, onCompleted when it completes; values are ignored.
+        /// </summary>
+        public static IDisposable SubscribeWithOnTerminate<T>(this IObservable<T> source, Action<Exception> onError, Action onCompleted)
+        {
+            return source.Subscribe(_ => { }, onError, onCompleted);
+        }
+
+        /// <summary>
         /// Runs onError when the source fails and onCompleted when it completes, before passing either on.
         /// </summary>
         public static IObservable<T> DoOnTerminate<T>(this IObservable<T> source, Action<Exception> onError, Action onCompleted)

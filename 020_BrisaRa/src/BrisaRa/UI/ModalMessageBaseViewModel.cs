@@ -69,7 +69,7 @@ namespace BrisaRa.UI
         /// </summary>
         protected virtual void HandleButtonOK()
         {
-            AudioManager.Instance.PlayOneShot(AudioManager.EventMasterData.GenericAccept);           
+            AudioManager.PlayOneShot(AudioManager.EventMasterData.GenericAccept);           
         }
 
         protected virtual void HandleButtonCancel()
@@ -78,7 +78,7 @@ namespace BrisaRa.UI
             // on an OK-only popup.
             if (_buttonCancel == null || !_buttonCancel.gameObject.activeSelf) { return; }
             
-            AudioManager.Instance.PlayOneShot(AudioManager.EventMasterData.GenericCancel);
+            AudioManager.PlayOneShot(AudioManager.EventMasterData.GenericCancel);
             // Both buttons are disabled so a second press cannot happen during the fade out.
             DisableButtons(true);
             Close(false);

@@ -1,5 +1,6 @@
 using FG.Common;
 using Rennelor.Tools.MVVM;
+using System;
 using UniRx;
 using UnityEngine;
 
