@@ -3,7 +3,6 @@ using FG.Common;
 using FG.Common.Character;
 using BrisaRa.CatapultServices;
 using UnityEngine;
-using DebugOptions = FG.Common.DebugOptions;
 using Rennelor.Strings;
 using MIVAREX.Utility;
 using UnityEngine.SceneManagement;
