@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using FG.Common;
 
 /// <summary>
 /// Makes objects between the target and this transform see-through, and restores them once they

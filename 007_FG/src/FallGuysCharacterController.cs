@@ -2984,7 +2984,7 @@ public sealed class FallGuysCharacterController : FGBehaviour, ITransformProvide
         {
             currentImportance = myActivityImportance;
         }
-        activationRequests.AddDataToCollection(_genericActivationRequests);
+        activationRequests.AddDataToCollection(_genericActivationRequests, false);
         _genericActivationRequests.Clear();
     }
 

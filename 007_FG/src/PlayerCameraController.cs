@@ -239,8 +239,8 @@ public class PlayerCameraController : MonoBehaviour
         else
         {
             //check for input from the camera axis first
-            bool cameraXInput = rewiredPlayer.GetAxis(RewiredConsts.Action.Player_CameraX_Axis) != 0;
-            bool cameraYInput = rewiredPlayer.GetAxis(RewiredConsts.Action.Player_CameraY_Axis) != 0;
+            bool cameraXInput = rewiredPlayer.GetAxis(RewiredConsts.Action.Default_Look_Horizontal) != 0;
+            bool cameraYInput = rewiredPlayer.GetAxis(RewiredConsts.Action.Default_Look_Vertical) != 0;
 
             //if none, there is nothing to do here
             if (!(cameraXInput || cameraYInput))
@@ -248,8 +248,8 @@ public class PlayerCameraController : MonoBehaviour
                 return;
             }
 
-            AxisCoordinateMode cameraXAxisCoordMode = rewiredPlayer.GetAxisCoordinateMode(RewiredConsts.Action.Player_CameraX_Axis);
-            AxisCoordinateMode cameraYAxisCoordMode = rewiredPlayer.GetAxisCoordinateMode(RewiredConsts.Action.Player_CameraY_Axis);
+            AxisCoordinateMode cameraXAxisCoordMode = rewiredPlayer.GetAxisCoordinateMode(RewiredConsts.Action.Default_Look_Horizontal);
+            AxisCoordinateMode cameraYAxisCoordMode = rewiredPlayer.GetAxisCoordinateMode(RewiredConsts.Action.Default_Look_Vertical);
 
             // Absolute input is checked first, so when both kinds arrive in one frame, stick
             // control wins.
@@ -300,7 +300,7 @@ public class PlayerCameraController : MonoBehaviour
 
     private void HandleCameraModes(Player rewiredPlayer)
     {
-        if (rewiredPlayer.GetButtonDown(RewiredConsts.Action.Player_LockCamera))
+        if (rewiredPlayer.GetButtonDown(RewiredConsts.Action.Default_Toggle_Camera))
         {
             _cameraDirector.ToggleCloseCameraBindingMode();
         }
@@ -320,11 +320,11 @@ public class PlayerCameraController : MonoBehaviour
         {
             return false;
         }
-        else if (RewiredManager.ShouldUseTouchControls() && rewiredPlayer.GetButtonDoublePressDown(RewiredConsts.Action.Player_PlayerTouchpadButton))
+        else if (RewiredManager.ShouldUseTouchControls() && rewiredPlayer.GetButtonDoublePressDown(RewiredConsts.Action.DefaultTouch_Touch_Recenter_Camera))
         {
             return true;
         }
-        else if (rewiredPlayer.GetButtonDown(RewiredConsts.Action.Player_Recenter))
+        else if (rewiredPlayer.GetButtonDown(RewiredConsts.Action.Default_Recenter_Camera))
         {
             return true;
         }
@@ -343,7 +343,7 @@ public class PlayerCameraController : MonoBehaviour
         {
             // Sensitivity is applied before the recenter threshold and the dead zone, so both
             // compare against scaled input.
-            Vector2 lookInput = rewiredPlayer.GetAxis2D(RewiredConsts.Action.Player_CameraX_Axis, RewiredConsts.Action.Player_CameraY_Axis) * CalculateSensitivity(_usingController);
+            Vector2 lookInput = rewiredPlayer.GetAxis2D(RewiredConsts.Action.Default_Look_Horizontal, RewiredConsts.Action.Default_Look_Vertical) * CalculateSensitivity(_usingController);
 
             // During a recenter, small horizontal input is dropped so it does not fight the
             // recenter. Only input past the threshold cancels it.

@@ -316,6 +316,28 @@ public class RewiredManager : Singleton<RewiredManager>
     }
 
     /// <summary>
+    /// Single-category form of SetActiveMaps: only this category (and the permanent ones) stays on.
+    /// </summary>
+    public void SetActiveMap(int map, int playerIndex = 0, bool overrideCurrentMap = false, bool isOverlay = false)
+    {
+        EnableMapsInternalSaveState(true, playerIndex, catIdx => catIdx == map, overrideCurrentMap, isOverlay);
+    }
+
+    public void EnableMap(int map, int playerIndex = 0, bool overrideCurrentMap = false)
+    {
+        EnableMapsInternalSaveState(false, playerIndex, catIdx => catIdx == map, overrideCurrentMap);
+    }
+
+    /// <summary>
+    /// Undoes EnablePermanentMap: the category loses its shield and is switched off.
+    /// </summary>
+    public void DisablePermanentMap(int mapIndex, int playerIndex = 0)
+    {
+        _permanentRewiredMaps[playerIndex, mapIndex] = false;
+        SetMapState(playerIndex, mapIndex, false);
+    }
+
+    /// <summary>
     /// Pushes a history node before changing anything, so RestorePreviousMapState can step back to
     /// the state as it was before this call.
     /// </summary>

@@ -3,7 +3,7 @@ using Rewired;
 
 public static class RewiredUtility
 {
-	public static Controller GetActiveControllerOrAssigned(Player p)
+	public static Controller GetActiveControllerOrAssigned(this Player p)
 	{
 		// Any player's last used controller wins; the player's own controllers are used only when
 		// none has been active.

@@ -17,7 +17,7 @@ namespace MIVAREX.Utility
         /// <summary>
         /// Maps value linearly from [inMin, inMax] onto [outMin, outMax], not clamped.
         /// </summary>
-        public static float Map(float value, float inMin, float inMax, float outMin, float outMax) =>
+        public static float Map(this float value, float inMin, float inMax, float outMin, float outMax) =>
             outMin + (outMax - outMin) * ProportionOfRange(value, inMin, inMax);
 
         /// <summary>
@@ -55,5 +55,22 @@ namespace MIVAREX.Utility
         /// Equal within the physics float epsilon (1e-3), as the game's MathUtils compares rigidbody values.
         /// </summary>
         public static bool PhysicsApproximately(float a, float b) => Math.Abs(b - a) < 1e-3f;
+
+        /// <summary>
+        /// Closest point of approach of two points moving at constant velocity: the distance
+        /// between them at the time in [minTime, maxTime] where they are nearest, with where each
+        /// is at that time.
+        /// </summary>
+        public static float CPADistance(Vector3 positionA, Vector3 velocityA, Vector3 positionB, Vector3 velocityB, float minTime, float maxTime, out Vector3 closestPointA, out Vector3 closestPointB)
+        {
+            Vector3 relativeVelocity = velocityA - velocityB;
+            float speedSqr = relativeVelocity.sqrMagnitude;
+            // Parallel paths keep their distance, so the start of the window is as near as any.
+            float time = speedSqr > 0f ? -Vector3.Dot(positionA - positionB, relativeVelocity) / speedSqr : minTime;
+            time = Mathf.Clamp(time, minTime, maxTime);
+            closestPointA = positionA + velocityA * time;
+            closestPointB = positionB + velocityB * time;
+            return Vector3.Distance(closestPointA, closestPointB);
+        }
     }
 }

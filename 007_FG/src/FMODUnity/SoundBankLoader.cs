@@ -109,7 +109,7 @@ namespace FMODUnity
         public readonly string[] BanksToLoad;
         public readonly bool PreloadSamples;
 
-        public LoadSoundBanksEvent(string[] banksToLoad, bool preloadSamples)
+        public LoadSoundBanksEvent(string[] banksToLoad, bool preloadSamples = false)
         {
             BanksToLoad = banksToLoad;
             PreloadSamples = preloadSamples;

@@ -40,103 +40,103 @@ namespace BrisaRa
       // handler may be passed null.
       switch (msg.getGameMessageType())
       {
-        case EnumGameMessageType.Pong:
+        case EnumGameMessageType.GMT_PONG:
           CGMDespatcher.process(msg as GameMessagePong);
           break;
-        case EnumGameMessageType.SetDebugOptions:
+        case EnumGameMessageType.GMT_SET_DEBUG_OPTIONS:
           CGMDespatcher.process(msg as GameMessageSetDebugOptions);
           break;
-        case EnumGameMessageType.ServerEventGeneric:
+        case EnumGameMessageType.GMT_SERVER_EVENT_GENERIC:
           CGMDespatcher.process(msg as GameMessageServerEventGeneric);
           break;
-        case EnumGameMessageType.ServerConnectInitial:
+        case EnumGameMessageType.GMT_SERVER_CONNECT_INITIAL:
           CGMDespatcher.process(msg as GameMessageServerConnectInitial);
           break;
-        case EnumGameMessageType.ServerConnectedClient:
+        case EnumGameMessageType.GMT_SERVER_CONNECTED_CLIENT:
           CGMDespatcher.process(msg as GameMessageServerConnectedClient);
           break;
-        case EnumGameMessageType.ServerGameDataOptions:
+        case EnumGameMessageType.GMT_SERVER_GAME_DATA_OPTIONS:
           // This is the only handler that also gets the sending connection.
           CGMDespatcher.process(msg as GameMessageServerGameDataOptions, sender);
           break;
-        case EnumGameMessageType.ServerStartLoadingLevel:
+        case EnumGameMessageType.GMT_SERVER_START_LOADING_LEVEL:
           CGMDespatcher.process(msg as GameMessageServerStartLoadingLevel);
           break;
-        case EnumGameMessageType.ServerReadyRoundResponse:
+        case EnumGameMessageType.GMT_SERVER_READY_ROUND_RESPONSE:
           CGMDespatcher.process(msg as GameMessageServerReadyRoundResponse);
           break;
-        case EnumGameMessageType.ServerSpawnObject:
+        case EnumGameMessageType.GMT_SERVER_SPAWN_OBJECT:
           CGMDespatcher.process(msg as GameMessageServerSpawnObject);
           break;
-        case EnumGameMessageType.ServerUnspawnObject:
+        case EnumGameMessageType.GMT_SERVER_UNSPAWN_OBJECT:
           CGMDespatcher.process(msg as GameMessageServerUnspawnObject);
           break;
-        case EnumGameMessageType.ServerObjectTransform:
+        case EnumGameMessageType.GMT_SERVER_OBJECT_TRANSFORM:
           CGMDespatcher.process(msg as GameMessageServerObjectTransform);
           break;
-        case EnumGameMessageType.ServerObjectTransformCompact:
+        case EnumGameMessageType.GMT_SERVER_OBJECT_TRANSFORM_COMPACT:
           CGMDespatcher.process(msg as GameMessageServerObjectTransformCompact);
           break;
-        case EnumGameMessageType.ServerStartGame:
+        case EnumGameMessageType.GMT_SERVER_START_GAME:
           CGMDespatcher.process(msg as GameMessageServerStartGame);
           break;
-        case EnumGameMessageType.ServerEndRound:
+        case EnumGameMessageType.GMT_SERVER_END_ROUND:
           CGMDespatcher.process(msg as GameMessageServerEndRound);
           break;
-        case EnumGameMessageType.ServerPlayerProgress:
+        case EnumGameMessageType.GMT_SERVER_PLAYER_PROGRESS:
           CGMDespatcher.process(msg as GameMessageServerPlayerProgress);
           break;
-        case EnumGameMessageType.ServerRoundResults:
+        case EnumGameMessageType.GMT_SERVER_ROUND_RESULTS:
           CGMDespatcher.process(msg as GameMessageServerRoundResults);
           break;
-        case EnumGameMessageType.ServerQualificationProgressUpdated:
+        case EnumGameMessageType.GMT_SERVER_QUALIFICATION_PROGRESS_UPDATED:
           CGMDespatcher.process(msg as GameMessageServerQualificationProgressUpdated);
           break;
-        case EnumGameMessageType.ServerTeamDynamicScoreTargetsSet:
+        case EnumGameMessageType.GMT_SERVER_TEAM_DYNAMIC_SCORE_TARGETS_SET:
           CGMDespatcher.process(msg as GameMessageServerTeamDynamicScoreTargetsSet);
           break;
-        case EnumGameMessageType.ServerTagPlayer:
+        case EnumGameMessageType.GMT_SERVER_TAG_PLAYER:
           CGMDespatcher.process(msg as GameMessageServerTagPlayer);
           break;
-        case EnumGameMessageType.ServerUntagPlayer:
+        case EnumGameMessageType.GMT_SERVER_UNTAG_PLAYER:
           CGMDespatcher.process(msg as GameMessageServerUntagPlayer);
           break;
-        case EnumGameMessageType.ServerEnableTagAccessory:
+        case EnumGameMessageType.GMT_SERVER_ENABLE_TAG_ACCESSORY:
           CGMDespatcher.process(msg as GameMessageServerEnableTagAccessory);
           break;
-        case EnumGameMessageType.ServerExecuteRPC:
+        case EnumGameMessageType.GMT_SERVER_EXECUTE_RPC:
           CGMDespatcher.process(msg as GameMessageServerExecuteRPC);
           break;
-        case EnumGameMessageType.ServerDebugInstruction:
+        case EnumGameMessageType.GMT_SERVER_DEBUG_INSTRUCTION:
           CGMDespatcher.process(msg as GameMessageServerDebugInstruction);
           break;
-        case EnumGameMessageType.ServerAutomationProfileStats:
+        case EnumGameMessageType.GMT_SERVER_AUTOMATION_PROFILE_STATS:
           CGMDespatcher.process(msg as GameMessageServerAutomationProfileStats);
           break;
-        case EnumGameMessageType.ServerAutomationLevelLoadingStats:
+        case EnumGameMessageType.GMT_SERVER_AUTOMATION_LEVEL_LOADING_STATS:
           CGMDespatcher.process(msg as GameMessageServerAutomationLevelLoadingStats);
           break;
-        case EnumGameMessageType.ServerMinesweeperUpdate:
+        case EnumGameMessageType.GMT_SERVER_MINESWEEPER_UPDATE:
           // These two messages go through processGeneric rather than process, so a new case must
           // pick the matching entry point.
           CGMDespatcher.processGeneric(msg as GameMessageServerMinesweeperUpdate);
           break;
-        case EnumGameMessageType.ServerScheduleExplosion:
+        case EnumGameMessageType.GMT_SERVER_SCHEDULE_EXPLOSION:
           CGMDespatcher.processGeneric(msg as GameMessageServerScheduleExplosion);
           break;
-        case EnumGameMessageType.ServerMotorTasks:
+        case EnumGameMessageType.GMT_SERVER_MOTORTASKS:
           CGMDespatcher.process(msg as GameMessageServerMotorTasks);
           break;
-        case EnumGameMessageType.ServerMotorAgentState:
+        case EnumGameMessageType.GMT_SERVER_MOTORAGENT_STATE:
           CGMDespatcher.process(msg as GameMessageServerMotorAgentState);
           break;
-        case EnumGameMessageType.ServerEAC:
+        case EnumGameMessageType.GMT_SERVER_EAC_MESSAGE:
           CGMDespatcher.process(msg as GameMessageEACServer);
           break;
-        case EnumGameMessageType.ServerTimeAttackRegistered:
+        case EnumGameMessageType.GMT_SERVER_TIMEATTACK_REGISTERED:
           CGMDespatcher.process(msg as GameMessageServerTimeAttackRegistered);
           break;
-        case EnumGameMessageType.ServerUpdateSpectateCounter:
+        case EnumGameMessageType.GMT_SERVER_UPDATE_SPECTATE_COUNTER:
           CGMDespatcher.process(msg as GameMessageServerUpdateSpectateCounter);
           break;
         // An unlisted type is logged and asserted on but not thrown, so processing goes on with

@@ -38,7 +38,7 @@ namespace UnityEngine.Networking
         int GetOutgoingPacketNetworkLossPercent(int hostId, int connectionId, ref byte error);
         int GetJitteringPacketCount(int hostId, int connectionId, ref byte error);
         int GetAckBufferCount(int hostId, int connectionId, ref byte error);
-        uint GetMaxAllowedBandwidth(int hostId, int connectionId, out byte error);
+        int GetMaxAllowedBandwidth(int hostId, int connectionId, out byte error);
         int GetIncomingMessageQueueSize(int hostId, out byte error);
         int GetOutgoingMessageQueueSize(int hostId, out byte error);
         int GetOutgoingPacketCount();
@@ -89,7 +89,7 @@ namespace UnityEngine.Networking
         public int GetOutgoingPacketNetworkLossPercent(int hostId, int connectionId, ref byte error) { Unknown(out error); return 0; }
         public int GetJitteringPacketCount(int hostId, int connectionId, ref byte error) { Unknown(out error); return 0; }
         public int GetAckBufferCount(int hostId, int connectionId, ref byte error) { Unknown(out error); return 0; }
-        public uint GetMaxAllowedBandwidth(int hostId, int connectionId, out byte error) { Unknown(out error); return 0; }
+        public int GetMaxAllowedBandwidth(int hostId, int connectionId, out byte error) { Unknown(out error); return 0; }
         public int GetIncomingMessageQueueSize(int hostId, out byte error) { error = 0; return 0; }
         public int GetOutgoingMessageQueueSize(int hostId, out byte error) { error = 0; return 0; }
         public int GetOutgoingPacketCount() => m_Sent;

@@ -11,6 +11,30 @@ namespace FG.Common
     /// </summary>
     public abstract class AbstractSpectatorCameraController : MonoBehaviour
     {
+        /// <summary>
+        /// The input actions the spectator cameras read, as ids of the input configuration's
+        /// actions (RewiredConsts.Action).
+        /// </summary>
+        protected enum Action
+        {
+            move_x = RewiredConsts.Action.Default_Move_Horizontal,
+            move_y = RewiredConsts.Action.Default_Move_Vertical,
+            camera_x = RewiredConsts.Action.Default_Look_Horizontal,
+            camera_y = RewiredConsts.Action.Default_Look_Vertical,
+            up_down = RewiredConsts.Action.CaptureTools_Depth,
+            camera_zoom = RewiredConsts.Action.CaptureTools_Zoom,
+            camera_cycle_left = RewiredConsts.Action.Spectator_Cycle_Camera_Left,
+            camera_cycle_right = RewiredConsts.Action.Spectator_Cycle_Camera_Right,
+            camera_increase_base_speed = RewiredConsts.Action.CaptureTools_Increase_Camera_Speed,
+            camera_decrease_base_speed = RewiredConsts.Action.CaptureTools_Decrease_Camera_Speed,
+            camera_increase_axis_speed = RewiredConsts.Action.CaptureTools_Increase_Camera_Rot_Speed,
+            camera_decrease_axis_speed = RewiredConsts.Action.CaptureTools_Decrease_Camera_Rot_Speed,
+            camera_sprint = RewiredConsts.Action.CaptureTools_Camera_Sprint,
+            camera_tilt_left = RewiredConsts.Action.CaptureTools_Camera_Tilt_Left,
+            camera_tilt_right = RewiredConsts.Action.CaptureTools_Camera_Tilt_Right,
+            camera_lock = RewiredConsts.Action.CaptureTools_Lock_Spectator_Camera_Rotation,
+        }
+
         [SerializeField]
         protected CameraDirector _cameraDirector;
 

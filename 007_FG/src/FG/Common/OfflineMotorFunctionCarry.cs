@@ -1,6 +1,7 @@
 using FG.Common.Character;
 using UnityEngine;
 using UnityEngine.AI;
+using MotorSystem = FG.Common.Character.MotorSystem;
 
 namespace FG.Common
 {

@@ -1,4 +1,5 @@
 using Events;
+using FG.Common.Audio;
 using FG.Common.Character.MotorSystem;
 using FMOD.Studio;
 using UnityEngine;

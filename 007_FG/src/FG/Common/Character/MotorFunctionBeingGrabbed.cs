@@ -10,8 +10,8 @@ namespace FG.Common.Character
     /// </summary>
     public sealed class MotorFunctionBeingGrabbed : MotorFunction
     {
-        private static readonly int beingGrabbedActiveStateId = GetID<MotorFunctionBeingGrabbedStateActive>();
-        private static readonly int grabStateActiveStateId = GetID<MotorFunctionPlayerGrabStateActive>();
+        private static readonly int beingGrabbedActiveStateId = MotorFunctionState.GetID<MotorFunctionBeingGrabbedStateActive>();
+        private static readonly int grabStateActiveStateId = MotorFunctionState.GetID<MotorFunctionPlayerGrabStateActive>();
 
         private readonly MotorFunctionState[] _originalStates = new MotorFunctionState[]
         {

@@ -113,7 +113,7 @@ namespace FG.Common.Character
 
         // Public Methods
 
-        public MotorFunctionDiveStateSlide() : base(exitable: false, mustSimulateOrientation: true, mustSimulatePosition: true, applyRootMotion: true, calculateRootMotion: false) { }
+        public MotorFunctionDiveStateSlide() : base(false, true, true, true, false) { }
 
         // Protected Methods
 
@@ -174,7 +174,7 @@ namespace FG.Common.Character
                 rigidbody.velocity = rigidbody.velocity.normalized * _characterData.slideMinSpeed;
             }
 
-            MotorAgent.GrabController.IKController.EnableIK(isEnabled: false);
+            MotorAgent.GrabController.IKController.EnableIK(onOff: false);
             MotorAgent.Animator.SetBool(slideAnimParam, true);
             MotorFunctionMovement.OverrideSpeeds(this, _characterData.slideMaxSpeed);
             _character.AnimatedPlayerVelocity = rigidbody.velocity;
@@ -197,7 +197,7 @@ namespace FG.Common.Character
                 _character.CharacterEventSystem.RaiseEvent<VfxContinuousSurfaceEvent>(
                     FGEventFactory.GetVfxContinuousSurfaceEvent(
                         surface,
-                        enable: true));
+                        state: true));
 
                 _character.CharacterEventSystem.RaiseEvent<VfxSplashSurfaceEvent>(
                     FGEventFactory.GetVfxSplashSurfaceEvent(
@@ -225,7 +225,7 @@ namespace FG.Common.Character
         {
             base.End(nextState);
 
-            MotorAgent.GrabController.IKController.EnableIK(isEnabled: true);
+            MotorAgent.GrabController.IKController.EnableIK(onOff: true);
             _character.ClearRaycastToFloorOffset();
             MotorAgent.Animator.SetBool(slideAnimParam, false);
             // The anim blend values are reset so the next slide starts its turn and speed blends
@@ -253,7 +253,7 @@ namespace FG.Common.Character
                 _character.CharacterEventSystem.RaiseEvent<VfxContinuousSurfaceEvent>(
                     FGEventFactory.GetVfxContinuousSurfaceEvent(
                         _currentVFXSurfaceModifier,
-                        enable: false));
+                        state: false));
 
                 _currentVFXSurfaceModifier = null;
 
@@ -340,7 +340,7 @@ namespace FG.Common.Character
                         _character.CharacterEventSystem.RaiseEvent<VfxContinuousSurfaceEvent>(
                             FGEventFactory.GetVfxContinuousSurfaceEvent(
                                 _currentVFXSurfaceModifier,
-                                enable: false));
+                                state: false));
                     }
 
                     updateVfx = newSurface.PlaySlidingVFX
@@ -351,7 +351,7 @@ namespace FG.Common.Character
                         _character.CharacterEventSystem.RaiseEvent<VfxContinuousSurfaceEvent>(
                             FGEventFactory.GetVfxContinuousSurfaceEvent(
                                 newSurface,
-                                enable: true));
+                                state: true));
                     }
 
                     _currentVFXSurfaceModifier = newSurface;

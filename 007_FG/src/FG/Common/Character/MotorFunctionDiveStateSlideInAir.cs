@@ -38,7 +38,7 @@ namespace FG.Common.Character
         public bool HasPlayedFallingVOSound { get; set; }
         public FMOD.Studio.EventInstance FallEventInstance { get; set; }
 
-        public MotorFunctionDiveStateSlideInAir() : base(exitable: false, mustSimulateOrientation: true, mustSimulatePosition: true, applyRootMotion: false, calculateRootMotion: false) { }
+        public MotorFunctionDiveStateSlideInAir() : base(false, true, true, false, false) { }
 
         protected override void Init()
         {

@@ -20,8 +20,8 @@ namespace FG.Common.Character
         private readonly MotorFunctionState[] _originalStates = new MotorFunctionState[]
             { new MotorFunctionJumpStateInactive() , new MotorFunctionJumpStateLiftOff()};
 
-        private readonly int _jumpLiftOffStateID = GetID<MotorFunctionJumpStateLiftOff>();
-        private static readonly int jumpStateId = GetID<MotorFunctionJumpStateLiftOff>();
+        private readonly int _jumpLiftOffStateID = MotorFunctionState.GetID<MotorFunctionJumpStateLiftOff>();
+        private static readonly int jumpStateId = MotorFunctionState.GetID<MotorFunctionJumpStateLiftOff>();
         private FallGuysCharacterController _character;
         private CharacterControllerData _characterData;
         private float _lastJumpRecordedTime = 0f;

@@ -45,7 +45,7 @@ namespace FG.Common.Character
             supportManagedUpdateLocal: true,
             supportManagedFixedUpdateLocal: false,
             supportManagedUpdateRemote: true,
-            loopAnimation: false)
+            supportServerStateChangedCallback: false)
         {
 
         }

@@ -17,11 +17,11 @@ namespace FG.Common.Character
 		private float _speedThreshold = 0f;
 
 		public MotorFunctionMovementStateInactive() : base(
-			canUseInposeAndOutpose:		false, 
-			canUseInCutscene:			false, 
-			canUseInTimeout:			true, 
-			canUseInStop:				false, 
-			canUseInInvulnerable:		false)
+			isServerOnlyUpdateState:		false, 
+			supportManagedUpdateLocal:			false, 
+			supportManagedFixedUpdateLocal:			true, 
+			supportManagedUpdateRemote:				false, 
+			supportServerStateChangedCallback:		false)
 		{}
 
 		protected override void Init()

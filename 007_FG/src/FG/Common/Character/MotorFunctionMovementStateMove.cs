@@ -34,11 +34,11 @@ namespace FG.Common.Character
 		private float _previousLeanFactor = 0f;
 
 		public MotorFunctionMovementStateMove() : base(
-			canUseInposeAndOutpose:		false, 
-			canUseInCutscene:			true, 
-			canUseInTimeout:			true, 
-			canUseInStop:				false, 
-			canUseInInvulnerable:		false)
+			isServerOnlyUpdateState:		false, 
+			supportManagedUpdateLocal:			true, 
+			supportManagedFixedUpdateLocal:			true, 
+			supportManagedUpdateRemote:				false, 
+			supportServerStateChangedCallback:		false)
 		{}
 
 		protected override void Init()

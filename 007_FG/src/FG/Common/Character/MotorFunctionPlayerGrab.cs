@@ -14,10 +14,10 @@ namespace FG.Common.Character
         /// </summary>
         public static Func<FallGuysCharacterController, FallGuysCharacterController, bool, bool> TargetValidator = (a,b,c) => true;
 
-        private static readonly int attemptGrabStateId = GetID<MotorFunctionPlayerGrabStateAttemptGrab>();
-        private static readonly int grabActiveStateId = GetID<MotorFunctionPlayerGrabStateActive>();
-        private static readonly int grabBreakStateId = GetID<MotorFunctionPlayerGrabStateBreak>();
-        private static readonly int tagGrabStateId = GetID<MotorFunctionPlayerGrabStateTag>();
+        private static readonly int attemptGrabStateId = MotorFunctionState.GetID<MotorFunctionPlayerGrabStateAttemptGrab>();
+        private static readonly int grabActiveStateId = MotorFunctionState.GetID<MotorFunctionPlayerGrabStateActive>();
+        private static readonly int grabBreakStateId = MotorFunctionState.GetID<MotorFunctionPlayerGrabStateBreak>();
+        private static readonly int tagGrabStateId = MotorFunctionState.GetID<MotorFunctionPlayerGrabStateTag>();
         
         private MotorTaskGrab _grabTask;
         private readonly MotorSystem.MotorFunctionState[] _originalStates =
@@ -126,8 +126,10 @@ namespace FG.Common.Character
 
             FallGuysCharacterController chosenTarget = null;
 
-            foreach (FallGuysCharacterController targetCandidate in MotorAgent.CharacterTriggerTracker.Characters)
+            System.Collections.Generic.HashSet<FallGuysCharacterController>.Enumerator candidates = MotorAgent.CharacterTriggerTracker.Characters;
+            while (candidates.MoveNext())
             {
+                FallGuysCharacterController targetCandidate = candidates.Current;
                 if (targetCandidate == null)
                     continue;
 

@@ -8,4 +8,11 @@ namespace FG.Common.Character
 		/// </summary>
 		public FallGuysCharacterController Target;
 	}	
+
+	/// <summary>
+	/// Sent when the local player lets go of the player it was grabbing.
+	/// </summary>
+	public struct OnLocalPlayerStopGrab : Events.IEvent
+	{
+	}
 }

@@ -48,4 +48,11 @@ namespace FG.Common.Character
             this.distance = distance;
         }
     }
+
+    /// <summary>
+    /// Sent once per slide when the local player's slide reaches its top speed.
+    /// </summary>
+    public struct LocalPlayerSlideTopSpeedEvent : IEvent
+    {
+    }
 }
