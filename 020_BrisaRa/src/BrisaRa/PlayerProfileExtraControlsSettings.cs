@@ -1,4 +1,5 @@
 using static FG.Common.GameStateMachine;
+using FG.Common;
 using MIVAREX.Utility;
 using Keys = MIVAREX.Utility.Keys;
 

@@ -330,7 +330,7 @@ namespace BrisaRa
             // the connection is forced closed, then the network manager is shut down.
             GlobalGameStateClient.Instance.SendGracefulDisconnectToServer(reason);
 
-            GlobalGameStateClient.Instance.NetworkManager.ConnectionToServer.Disconnect(EnumDisconnectReasonForced.ClientRequestedDisconnectAfterNotStarted);
+            GlobalGameStateClient.Instance.NetworkManager.ConnectionToServer.Disconnect(EnumDisconnectReasonForced.ClientDisconnectingGracefully);
 
             GlobalGameStateClient.Instance.ShutdownNetworkManager();
         }

@@ -1050,7 +1050,7 @@ namespace FG.Common
         {
             MirrorConnectionManager.CreateMirrorClients(ownerConnectionID, hostID, _networkMessageStats, NetworkServer.hostTopology);
 
-            List<UnityNetworkingGameConnection> mirrors = MirrorConnectionManager.GetMirrorClients(ownerConnectionID);
+            List<GameConnection> mirrors = MirrorConnectionManager.GetMirrorClients(ownerConnectionID);
 
             foreach (UnityNetworkingGameConnection mirror in mirrors)
             {
@@ -1100,7 +1100,7 @@ namespace FG.Common
 
         public void DisconnectMirrorClients(int ownerConnectionID)
         {
-            List<UnityNetworkingGameConnection> mirrors = MirrorConnectionManager.GetMirrorClients(ownerConnectionID);
+            List<GameConnection> mirrors = MirrorConnectionManager.GetMirrorClients(ownerConnectionID);
 
             foreach (UnityNetworkingGameConnection mirror in mirrors)
             {

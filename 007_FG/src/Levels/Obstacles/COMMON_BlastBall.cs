@@ -4,6 +4,7 @@ using System.Collections;
 
 using FG.Common;
 using FG.Common.Character;
+using FG.Common.Character.MotorSystem;
 using FG.Common.Fraggle;
 using FG.Common.LevelEvents;
 using FG.Common.LevelEvents.Definitions;

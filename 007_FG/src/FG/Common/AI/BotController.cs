@@ -1,6 +1,7 @@
 using System.Collections;
 using FG.Common;
 using FG.Common.Character;
+using FG.Common.Character.MotorSystem;
 using UnityEngine;
 
 namespace FG.Common.AI
