@@ -14,6 +14,7 @@ using MIVAREX.Utility;
 using SelvaLio;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
+using Settings = FMODUnity.Settings;
 
 /// <summary>
 /// Singleton that maps sound event names to FMOD GUIDs, plays one-off and character sounds, and

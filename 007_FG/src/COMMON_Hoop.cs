@@ -223,7 +223,7 @@ public class COMMON_Hoop : COMMON_NetworkTriggerVolume, INetworkedSerialisableCo
             _teamColourVFXPools[teamID], 
             vfxSpawn.position, 
             vfxSpawn.rotation, 
-            LodLevel.MINIMUM
+            LodLevel.Low
         );
     }
 
@@ -248,7 +248,7 @@ public class COMMON_Hoop : COMMON_NetworkTriggerVolume, INetworkedSerialisableCo
             goldActive ? _goldColourVFXPool : _soloColourVFXPool, 
             vfxSpawn.position,
             vfxSpawn.rotation,
-            LodLevel.MINIMUM);
+            LodLevel.Low);
     }
 
     protected override void OnEnterSensor(SensorData sensorData)

@@ -197,35 +197,35 @@ public class CustomisationManager : Singleton<CustomisationManager>
         customisationHandler.UpdateFaceplateColours(customisations.FaceplateOption);
     }
 
-    public ColourOption GetColourOptionWithId(string itemId, bool returnDefaultIfAssetNotFound)
+    public ColourOption GetColourOptionWithId(string itemId, bool returnDefaultIfAssetNotFound = false)
     {
         // A team id of -1 means no team, which makes this a plain CMS lookup.
         return GetColourOptionWithId(itemId, -1, returnDefaultIfAssetNotFound);
     }
 
-    public ColourOption GetColourOptionWithId(string itemId, int teamID, bool returnDefaultIfAssetNotFound)
+    public ColourOption GetColourOptionWithId(string itemId, int teamId, bool returnDefaultIfAssetNotFound = false)
     {
         // Team ids must be below the configured team colour count. For example, team 3 needs 4
         // entries.
-        GDbg.assert(_commonConfig.teamColourOptions?.Count > teamID, $"Please ensure there are enough team constumes configured for {teamID + 1} teams in the CommonConfig.");
+        GDbg.assert(_commonConfig.teamColourOptions?.Count > teamId, $"Please ensure there are enough team constumes configured for {teamId + 1} teams in the CommonConfig.");
         // An empty id returns null only without a team. With a team, the id is ignored and the
         // team colour is returned.
-        if (teamID == -1 && string.IsNullOrEmpty(itemId))
+        if (teamId == -1 && string.IsNullOrEmpty(itemId))
         {
             return null;
         }
         // CMS items are keyed by the CRC32 of their string id, which all the string overloads
         // below share.
-        return GetColourOptionWithId(Crc32.Calc(itemId), returnDefaultIfAssetNotFound, teamID);
+        return GetColourOptionWithId(Crc32.Calc(itemId), returnDefaultIfAssetNotFound, teamId);
     }
 
-    public ColourOption GetColourOptionWithId(uint itemId, bool returnDefaultIfAssetNotFound, int teamID = -1)
+    public ColourOption GetColourOptionWithId(uint itemId, bool returnDefaultIfAssetNotFound = false, int teamId = -1)
     {
-        GDbg.assert(_commonConfig.teamColourOptions?.Count > teamID, $"Please ensure there are enough team costumes configured for {teamID + 1} teams in the CommonConfig.");
+        GDbg.assert(_commonConfig.teamColourOptions?.Count > teamId, $"Please ensure there are enough team costumes configured for {teamId + 1} teams in the CommonConfig.");
         // The team colour from CommonConfig overrides any CMS item id.
-        if (teamID != -1)
+        if (teamId != -1)
         {
-            return _commonConfig.GetTeamColourAssetWithId(teamID);
+            return _commonConfig.GetTeamColourAssetWithId(teamId);
         }
 
         return CMSDatabaseSO.GetAssetWithId<ColourOption>("costumes_colour_schemes", itemId, returnDefaultIfAssetNotFound);
@@ -242,7 +242,7 @@ public class CustomisationManager : Singleton<CustomisationManager>
         return CMSDatabaseSO.GetDefaultItemForGroup<ColourOption>("costumes_colour_schemes");
     }
 
-    public SkinPatternOption GetSkinPatternOptionWithId(string itemId, bool returnDefaultIfAssetNotFound)
+    public SkinPatternOption GetSkinPatternOptionWithId(string itemId, bool returnDefaultIfAssetNotFound = false)
     {
         if (string.IsNullOrEmpty(itemId))
         {
@@ -251,12 +251,12 @@ public class CustomisationManager : Singleton<CustomisationManager>
         return GetSkinPatternOptionWithId(Crc32.Calc(itemId), returnDefaultIfAssetNotFound);
     }
 
-    public SkinPatternOption GetSkinPatternOptionWithId(uint hashedItemId, bool returnDefaultIfAssetNotFound)
+    public SkinPatternOption GetSkinPatternOptionWithId(uint hashedItemId, bool returnDefaultIfAssetNotFound = false)
     {
         return CMSDatabaseSO.GetAssetWithId<SkinPatternOption>("costumes_patterns", hashedItemId, returnDefaultIfAssetNotFound);
     }
 
-    public CostumeOption GetUpperCostumeWithId(string itemId, bool returnDefaultIfAssetNotFound)
+    public CostumeOption GetUpperCostumeWithId(string itemId, bool returnDefaultIfAssetNotFound = false)
     {
         if (string.IsNullOrEmpty(itemId))
         {
@@ -265,12 +265,12 @@ public class CustomisationManager : Singleton<CustomisationManager>
         return GetUpperCostumeWithId(Crc32.Calc(itemId), returnDefaultIfAssetNotFound);
     }
 
-    public CostumeOption GetUpperCostumeWithId(uint itemId, bool returnDefaultIfAssetNotFound)
+    public CostumeOption GetUpperCostumeWithId(uint itemId, bool returnDefaultIfAssetNotFound = false)
     {
         return CMSDatabaseSO.GetAssetWithId<CostumeOption>("costumes_upper", itemId, returnDefaultIfAssetNotFound);
     }
 
-    public CostumeOption GetLowerCostumeWithId(string itemId, bool returnDefaultIfAssetNotFound)
+    public CostumeOption GetLowerCostumeWithId(string itemId, bool returnDefaultIfAssetNotFound = false)
     {
         if (string.IsNullOrEmpty(itemId))
         {
@@ -279,12 +279,12 @@ public class CustomisationManager : Singleton<CustomisationManager>
         return GetLowerCostumeWithId(Crc32.Calc(itemId), returnDefaultIfAssetNotFound);
     }
 
-    public CostumeOption GetLowerCostumeWithId(uint itemId, bool returnDefaultIfAssetNotFound)
+    public CostumeOption GetLowerCostumeWithId(uint itemId, bool returnDefaultIfAssetNotFound = false)
     {
         return CMSDatabaseSO.GetAssetWithId<CostumeOption>("costumes_lower", itemId, returnDefaultIfAssetNotFound);
     }
 
-    public CostumeOption GetFullCostumeWithId(string itemId, bool returnDefaultIfAssetNotFound)
+    public CostumeOption GetFullCostumeWithId(string itemId, bool returnDefaultIfAssetNotFound = false)
     {
         if (string.IsNullOrEmpty(itemId))
         {
@@ -293,12 +293,12 @@ public class CustomisationManager : Singleton<CustomisationManager>
         return GetFullCostumeWithId(Crc32.Calc(itemId), returnDefaultIfAssetNotFound);
     }
 
-    public CostumeOption GetFullCostumeWithId(uint itemId, bool returnDefaultIfAssetNotFound)
+    public CostumeOption GetFullCostumeWithId(uint itemId, bool returnDefaultIfAssetNotFound = false)
     {
         return CMSDatabaseSO.GetAssetWithId<CostumeOption>("costumes_monolithic", itemId, returnDefaultIfAssetNotFound);
     }
 
-    public EmotesOption GetEmoteOptionWithId(string itemId, bool returnDefaultIfAssetNotFound)
+    public EmotesOption GetEmoteOptionWithId(string itemId, bool returnDefaultIfAssetNotFound = false)
     {
         if (string.IsNullOrEmpty(itemId))
         {
@@ -307,12 +307,12 @@ public class CustomisationManager : Singleton<CustomisationManager>
         return GetEmoteOptionsWithId(Crc32.Calc(itemId), returnDefaultIfAssetNotFound);
     }
 
-    public EmotesOption GetEmoteOptionsWithId(uint emoteId, bool returnDefaultIfAssetNotFound)
+    public EmotesOption GetEmoteOptionsWithId(uint emoteId, bool returnDefaultIfAssetNotFound = false)
     {
         return CMSDatabaseSO.GetAssetWithId<EmotesOption>("cosmetics_emotes", emoteId, returnDefaultIfAssetNotFound);
     }
 
-    public FaceplateOption GetFaceplateOptionWithId(string itemId, bool returnDefaultIfAssetNotFound)
+    public FaceplateOption GetFaceplateOptionWithId(string itemId, bool returnDefaultIfAssetNotFound = false)
     {
         if (string.IsNullOrEmpty(itemId))
         {
@@ -321,12 +321,12 @@ public class CustomisationManager : Singleton<CustomisationManager>
         return GetFaceplateOptionWithId(Crc32.Calc(itemId), returnDefaultIfAssetNotFound);
     }
 
-    public FaceplateOption GetFaceplateOptionWithId(uint itemId, bool returnDefaultIfAssetNotFound)
+    public FaceplateOption GetFaceplateOptionWithId(uint itemId, bool returnDefaultIfAssetNotFound = false)
     {
         return CMSDatabaseSO.GetAssetWithId<FaceplateOption>("costumes_faceplates", itemId, returnDefaultIfAssetNotFound);
     }
 
-    public VictoryOption GetVictoryOptionWithId(string itemId, bool returnDefaultIfAssetNotFound)
+    public VictoryOption GetVictoryOptionWithId(string itemId, bool returnDefaultIfAssetNotFound = false)
     {
         if (string.IsNullOrEmpty(itemId))
         {
@@ -335,12 +335,12 @@ public class CustomisationManager : Singleton<CustomisationManager>
         return GetVictoryOptionWithId(Crc32.Calc(itemId), returnDefaultIfAssetNotFound);
     }
 
-    public VictoryOption GetVictoryOptionWithId(uint itemId, bool returnDefaultIfAssetNotFound)
+    public VictoryOption GetVictoryOptionWithId(uint itemId, bool returnDefaultIfAssetNotFound = false)
     {
         return CMSDatabaseSO.GetAssetWithId<VictoryOption>("cosmetics_punchlines", itemId, returnDefaultIfAssetNotFound);
     }
 
-    public NicknameOption GetNicknameOptionWithId(string itemId, bool returnDefaultIfAssetNotFound)
+    public NicknameOption GetNicknameOptionWithId(string itemId, bool returnDefaultIfAssetNotFound = false)
     {
         if (string.IsNullOrEmpty(itemId))
         {
@@ -349,7 +349,7 @@ public class CustomisationManager : Singleton<CustomisationManager>
         return GetNicknameOptionWithId(Crc32.Calc(itemId), returnDefaultIfAssetNotFound);
     }
 
-    public NicknameOption GetNicknameOptionWithId(uint itemId, bool returnDefaultIfAssetNotFound)
+    public NicknameOption GetNicknameOptionWithId(uint itemId, bool returnDefaultIfAssetNotFound = false)
     {
         return CMSDatabaseSO.GetAssetWithId<NicknameOption>("cosmetics_nicknames", itemId, returnDefaultIfAssetNotFound);
     }
@@ -372,7 +372,7 @@ public class CustomisationManager : Singleton<CustomisationManager>
         return CMSDatabaseSO.GetAssetWithId<NicknameOption>("cosmetics_nicknames", _initialLoadout.DefaultNickname.Id, true);
     }
 
-    public NameplateOption GetNameplateOptionWithId(string itemId, bool returnDefaultIfAssetNotFound)
+    public NameplateOption GetNameplateOptionWithId(string itemId, bool returnDefaultIfAssetNotFound = false)
     {
         if (string.IsNullOrEmpty(itemId))
         {
@@ -381,7 +381,7 @@ public class CustomisationManager : Singleton<CustomisationManager>
         return GetNameplateOptionWithId(Crc32.Calc(itemId), returnDefaultIfAssetNotFound);
     }
 
-    public NameplateOption GetNameplateOptionWithId(uint itemId, bool returnDefaultIfAssetNotFound)
+    public NameplateOption GetNameplateOptionWithId(uint itemId, bool returnDefaultIfAssetNotFound = false)
     {
         return CMSDatabaseSO.GetAssetWithId<NameplateOption>("cosmetics_nameplates", itemId, returnDefaultIfAssetNotFound);
     }

@@ -373,7 +373,7 @@ public class SentryWrapper : ReportToolWrapper
         CaptureEvent(CreateSentryEvent(exceptionForReporting), attributes);
     }
 
-    public override void SendForFailedEOSRequest(string tag, FG.Common.EOSException exception)
+    public override void SendForFailedEOSRequest(string tag, EOSException exception)
     {
         // Results on the blacklist are never reported.
         if (EOSResultBlacklist.Contains(exception.EOSResult)) return;

@@ -17,7 +17,6 @@ public class SetSwitcher : FGBehaviour
         [HideInInspector]
         public float weight;
 
-        [HideInInspector]
         public float Weight
         {
             get => weight;

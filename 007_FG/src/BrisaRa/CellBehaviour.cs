@@ -220,7 +220,7 @@ namespace BrisaRa
 		public void Qualified()
 		{
 			Singleton<ObjectPoolManager>.Instance.PlayOneShotAndReturn(QualifiedVFXPool, transform.position,
-				Quaternion.Euler(0, 180f, 0), LodLevel.LOD_3);
+				Quaternion.Euler(0, 180f, 0), LodLevel.Off);
 			// The rim outline uses _colorQualified, the same colour the cell is given next.
 			ChangeFallGuyMaterialForBacklight();
 

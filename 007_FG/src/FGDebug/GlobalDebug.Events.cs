@@ -11,6 +11,8 @@ namespace FGDebug
         public struct DebugAwardWildcardsToRegularClients : IEvent { }
         public struct DebugDestroyAllCrownMazeDoors : IEvent { }
         public struct DebugDestroyAllRealDoors : IEvent { }
+        public struct DebugEndEpisode : IEvent { }
+        public struct DebugEndRound : IEvent { }
         public struct DebugFakeCatapultContentUpdate : IEvent { }
         public struct DebugFakeCatapultSessionClosed : IEvent { }
         public struct DebugForceClearArrays : IEvent { }
@@ -47,6 +49,7 @@ namespace FGDebug
         public struct InstantlyQualifyCurrentPlayer : IEvent { }
         public struct InstantlyQualifySomeAutomatedClients : IEvent { }
         public struct InstantlyQualifySomeRegularClients : IEvent { }
+        public struct LoginWithAmazonEvent : IEvent { }
         public struct TestSanitiserBatchingLimits : IEvent { }
         public struct TestSanitiserBatchingMultiline : IEvent { }
         public struct TestSanitiserForceError : IEvent { }

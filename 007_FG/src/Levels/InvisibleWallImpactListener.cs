@@ -21,7 +21,7 @@ namespace Levels
             if (collision.collider.gameObject.layer == 12 || collision.collider.gameObject.layer == 9)
             {
                 // Spawns at the first contact point, facing along that contact's normal.
-                ObjectPoolManager.Instance.PlayOneShotAndReturn(_impactInvisibleWallLargeVFXPoolPrefab, collision.GetContact(0).point, Quaternion.LookRotation(collision.GetContact(0).normal, Vector3.up), LodLevel.BEST);
+                ObjectPoolManager.Instance.PlayOneShotAndReturn(_impactInvisibleWallLargeVFXPoolPrefab, collision.GetContact(0).point, Quaternion.LookRotation(collision.GetContact(0).normal, Vector3.up), LodLevel.High);
             }
         }
     }

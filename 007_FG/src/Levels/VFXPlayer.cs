@@ -15,7 +15,7 @@ namespace Levels
         /// </summary>
         public void PlayVFX()
         {
-            ObjectPoolManager.Instance.PlayOneShotAndReturn(_vfx, _offset, Quaternion.identity, transform, true, true, LodLevel.BEST);
+            ObjectPoolManager.Instance.PlayOneShotAndReturn(_vfx, _offset, Quaternion.identity, transform, true, true, LodLevel.High);
         }
     }
 }

@@ -322,7 +322,7 @@ namespace FG.Common
         {
             if (!AddressableAssetManager.Instance.TryGetLoadedAsset(assetReference, out GameObject loaded))
             {
-                yield return AddressableAssetManager.Instance.LoadAssetAsync(assetReference,
+                yield return AddressableAssetManager.Instance.LoadAssetAsync<GameObject>(assetReference,
                     (loadedGameObject) => { loaded = loadedGameObject; });
             }
 

@@ -57,7 +57,7 @@ namespace FG.Common
 
             if (_vfxParent != null)
             {
-                ObjectPoolManager.Instance.PlayOneShotAndReturn(_teamVFXPools[teamId], Vector3.zero, Quaternion.identity, _vfxParent, true, true, LodLevel.Hidden);
+                ObjectPoolManager.Instance.PlayOneShotAndReturn(_teamVFXPools[teamId], Vector3.zero, Quaternion.identity, _vfxParent, true, true, LodLevel.Off);
             }
 
             if (_teamColourRenderer != null)

@@ -10,6 +10,7 @@ namespace FG.Common
 	[Serializable]
 	public class ParticleSystemPool : UnityObjectPool<ParticleSystem>
 	{
+		private static IGameStateView GameState => GameStateView.Instance;
 
 		private struct ParticleReturnData
 		{

@@ -33,7 +33,7 @@ namespace Levels.FallBall
 			{
 				AudioManager.PlayOneShot(AudioManager. EventMasterData.BallScore, default);
 				Singleton<ObjectPoolManager>.Instance.PlayOneShotAndReturn(_goalCelebrationVFXPoolPrefab, transform.position,
-					transform.rotation, LodLevel.Lod2);
+					transform.rotation, LodLevel.Low);
 				_lastUpdateScore = evt.score;
 			}
 		}

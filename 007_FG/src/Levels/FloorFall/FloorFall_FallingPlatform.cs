@@ -199,7 +199,7 @@ namespace Levels.FloorFall
 
 			AudioManager.PlayOneShot(AudioManager.EventMasterData.FloorFall, transform.position);
 
-			_tileBreakVfxPoolInstance.PlayOneShotAndReturn(transform.position, transform.rotation, LodLevel.Ultra);
+			_tileBreakVfxPoolInstance.PlayOneShotAndReturn(transform.position, transform.rotation, LodLevel.High);
 			
 			// The current property block is cleared and applied so the fade material's own color
 			// shows instead of any per-renderer overrides.

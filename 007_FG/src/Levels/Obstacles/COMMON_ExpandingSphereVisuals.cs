@@ -93,7 +93,7 @@ namespace Levels.Obstacles
             {
                 burstVfx.SetScale(_sizeMultiplier);
             }
-            _vfxPoolInstance.PlayOneShotWithInstance(vfx, true, true, _vfxTransform.position, _vfxTransform.rotation, true, LodLevel.MEDIUM, false, null);
+            _vfxPoolInstance.PlayOneShotWithInstance(vfx, true, true, _vfxTransform.position, _vfxTransform.rotation, true, LodLevel.Medium, false, null);
         }
     }
 }

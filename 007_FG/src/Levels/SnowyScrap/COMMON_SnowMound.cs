@@ -154,7 +154,7 @@ namespace Levels.SnowyScrap
                 if (!firstRun)
                 {
                     AudioManager.PlayOneShot(AudioManager.EventMasterData.SnowMoundVanish, transform.position);
-                    ObjectPoolManager.Instance.PlayOneShotAndReturn(_vFXPool, Vector3.zero, Quaternion.identity, _vfxParent, true, true, LodLevel.Minimal);
+                    ObjectPoolManager.Instance.PlayOneShotAndReturn(_vFXPool, Vector3.zero, Quaternion.identity, _vfxParent, true, true, LodLevel.Low);
                 }
             }
         }

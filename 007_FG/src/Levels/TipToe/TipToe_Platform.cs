@@ -419,7 +419,7 @@ namespace Levels.TipToe
             // A tile falls once only, even if several triggers or broadcasts reach it.
             if (!_hasTriggered)
             {
-                Singleton<ObjectPoolManager>.Instance.PlayOneShotAndReturn(_tipToeVFXPool, transform.position, Quaternion.identity, LodLevel.DefaultLod);
+                Singleton<ObjectPoolManager>.Instance.PlayOneShotAndReturn(_tipToeVFXPool, transform.position, Quaternion.identity, LodLevel.Off);
                 AudioManager.PlayOneShot(AudioManager.EventMasterData.FloorTileFake, CachedTransform.position);
                 // Deactivating the tile stops its coroutines and hides it, and the tile is never
                 // reactivated.

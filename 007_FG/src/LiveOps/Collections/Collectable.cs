@@ -102,7 +102,7 @@ namespace LiveOps.Collections
         {
             if (_vfxPoolInstance != null)
             {
-                _vfxPoolInstance.PlayOneShotWithInstance(_vfxPoolInstance.Get(), true, true, transform.position, transform.rotation, true, LodLevel.Sphere2, false, null);
+                _vfxPoolInstance.PlayOneShotWithInstance(_vfxPoolInstance.Get(), true, true, transform.position, transform.rotation, true, LodLevel.High, false, null);
             }
         }
 

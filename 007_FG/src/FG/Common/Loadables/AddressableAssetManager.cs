@@ -131,7 +131,7 @@ namespace FG.Common.Loadables
             // but no callback.
             if (request.Status != AsyncOperationStatus.Succeeded)
             {
-                FG.Common.FGReporting.SendReportForAddressablesFailedToLoad(assetReference.AssetGUID, request.Status);
+                FGReporting.SendReportForAddressablesFailedToLoad(assetReference.AssetGUID, request.Status);
             }
         }
 
