@@ -36,7 +36,7 @@ public static class AnalyticsUtils
         return onGetLevelDetails?.Invoke() ?? default;
     }
 
-    public static long ConvertToUnixTimestamp(DateTime date)
+    public static long ConvertToUnixTimestamp(this DateTime date)
     {
         // Local times are converted to UTC first. Unspecified kinds are treated as already being
         // UTC. The result is in milliseconds.

@@ -228,7 +228,7 @@ public class BacktraceClientWrapper : ReportToolWrapper, IBacktraceClient
         if (errorResultException != null)
         {
             attributes["catapult.request.request_type"] = errorResultException.Request?.GetTypeName();
-            attributes["catapult.request.request_id"] = errorResultException.Request?.GetRequestId();
+            attributes["catapult.request.request_id"] = errorResultException.Request?.GetRequestId()?.ToString();
             attributes["catapult.request.error_code"] = errorResultException.ErrorCode.ToString();
             attributes["catapult.request.server_code"] = errorResultException.ServerCode.HasValue ? errorResultException.ServerCode.ToString() : null;
 

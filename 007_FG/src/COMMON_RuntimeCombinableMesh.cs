@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using FG.Common;
 using Rennelor.Tools.Utils;
 using MIVAREX.Utility;
 using UnityEngine;

@@ -70,6 +70,6 @@ public class PlayVFXOnNetObjectDespawn : FGBehaviour
     /// </summary>
     public void PlayImmediately()
     {
-        _despawnVfxPoolInstance.PlayOneShotAndReturn(CachedTransform.position, CachedTransform.rotation, LodLevel.High, playOnExistingPool: true);
+        _despawnVfxPoolInstance.PlayOneShotAndReturn(CachedTransform.position, CachedTransform.rotation, LodLevel.High, forcePlay: true);
     }
 }

@@ -192,7 +192,7 @@ public class SentryWrapper : ReportToolWrapper
             if (exception != null)
             {
                 sentryEvent.SetTag("catapult.request.request_type", exception.Request?.GetTypeName());
-                sentryEvent.SetTag("catapult.request.request_id", exception.Request?.GetRequestId());
+                sentryEvent.SetTag("catapult.request.request_id", exception.Request?.GetRequestId()?.ToString());
                 sentryEvent.SetTag("catapult.request.error_code", exception.ErrorCode.ToString());
                 // A missing server code is written as null rather than the string "null".
                 sentryEvent.SetTag("catapult.request.server_code", exception.ServerCode.HasValue ? exception.ServerCode.ToString() : null);

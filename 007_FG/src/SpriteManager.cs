@@ -52,7 +52,7 @@ public class SpriteManager : Singleton<SpriteManager>
             // The glyph lookup writes any problem into _issueMessage. A non-blank message triggers
             // a report.
             var glyphReturnedInfo = _controllerGlyphs.GetActionControllerSprite(player, activeController, RewiredManager.FallbackControllerGuid, actionId, joystickLayoutId, isJoystick,
-                    axisContribution, preferenceAxisGlyph, out _issueMessage);
+                    axisContribution, preferenceAxisGlyph, ref _issueMessage);
 
             if (!string.IsNullOrWhiteSpace(_issueMessage))
             {

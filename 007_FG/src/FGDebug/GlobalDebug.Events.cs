@@ -21,6 +21,7 @@ namespace FGDebug
         public struct DebugForceTargetsUpdatedEvent : IEvent { }
         public struct DebugIsUGCRoundEvent : IEvent { }
         public struct DebugKillNetworkConnectionEvent : IEvent { }
+        public struct DebugLogPS5Auth : IEvent { }
         public struct DebugLoadOfflinePlayground : IEvent { }
         public struct DebugMakePlayerFast : IEvent { }
         public struct DebugMakePlayerSlow : IEvent { }
@@ -56,9 +57,38 @@ namespace FGDebug
 
         #endregion
 
+        /// <summary>
+        /// The features the debug menu can gate on and off, by name.
+        /// </summary>
+        public enum FeatureGates
+        {
+            AFKUtil,
+            Challenges,
+            CrownShards,
+            CustomiserFavourites,
+            LiveEvents,
+            PlayerLevel,
+            Season,
+            SeasonPass,
+            Store,
+            SymStore,
+            SymphonyRewardsEnabled
+        }
+
         public static partial class Season
         {
             public struct DebugSeasonRestoreStateEvent : IEvent { }
+        }
+
+        public static partial class Store
+        {
+            public struct DebugRestoreStoreEvent : IEvent { }
+            public struct DebugSetStoreRandomSlots : IEvent { }
+        }
+
+        public static partial class PlayerLevel
+        {
+            public struct DebugDisablePlayerLevelOverrideEvent : IEvent { }
         }
     }
 }

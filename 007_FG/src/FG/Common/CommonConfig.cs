@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using FG.Benchmarking;
+using FG.Benchmarking.LoadLevel;
 using FG.Common.Definition;
 using MIVAREX.Utility;
 using UnityEngine;

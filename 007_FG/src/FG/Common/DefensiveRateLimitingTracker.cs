@@ -45,7 +45,7 @@ namespace FG.Common
         {
             if (IsRateLimitActive)
             {
-                Debug.LogError($"[{nameof(SpecificTimeRateLimitingTracker)}] Rate limiting is active, you should not be sending requests!");
+                Debug.LogError($"[{nameof(DefensiveRateLimitingTracker)}] Rate limiting is active, you should not be sending requests!");
                 return;
             }
 

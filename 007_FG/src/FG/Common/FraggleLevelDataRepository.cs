@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.IO;
 using FG.Benchmarking;
+using LoadLevel = FG.Benchmarking.LoadLevel;
 using FG.Common.CMS;
 using FG.Common.Fraggle;
 using FG.Common.UGCNetworking;

@@ -7,7 +7,7 @@ namespace FG.Common
         public string ShareCode;
         public int? Version;
 
-        public LevelLookupKey(string shareCode, int? version)
+        public LevelLookupKey(string shareCode, int? version = null)
         {
             ShareCode = shareCode;
             // A version of 0 is stored as null, so keys made with 0 and with null are equal.

@@ -6,6 +6,7 @@ using FG.Common.LODs;
 using MIVAREX.Utility;
 using UnityEngine;
 using CoroutineUtils = Rennelor.Tools.Utils.CoroutineUtils;
+using Debug = UnityEngine.Debug;
 
 namespace Levels.FloorFall
 {

@@ -443,7 +443,7 @@ namespace Levels.Invisibeans
         /// </summary>
         private void OnObjectDespawned(MIVAREXNetObject netObject)
         {
-            if (netObject.spawnObjectType() == SpawnObjectType.FallGuy)
+            if (netObject.spawnObjectType() == EnumSpawnObjectType.Player)
             {
                 if (_seekers.Contains(netObject.FGCharacterController))
                 {

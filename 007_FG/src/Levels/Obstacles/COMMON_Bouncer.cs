@@ -158,7 +158,7 @@ namespace Levels.Obstacles
             rb.SetProjectedVelocity(vel);
             HandleAudioOnBounce(rb, fgcc);
             _drumBounceTween.ActivateDotween();
-            LODs.LodLevel lod = fgcc!=null ? fgcc.Lod_ReadOnly : LODs.LodLevel.High;
+            FG.Common.LODs.LodLevel lod = fgcc!=null ? fgcc.Lod_ReadOnly : FG.Common.LODs.LodLevel.High;
             _vfxPoolInstance.PlayOneShotAndReturn(_vfxTransform.position, _vfxTransform.rotation, lod);
             // Added after the bounce so the same contact's Stay callbacks are ignored until exit
             // plus cooldown.

@@ -206,7 +206,7 @@ namespace Levels.Obstacles
             {
                 // VFX spawn 1.2 units above the pivot in world Y, whatever the tile's rotation.
                 Vector3 pos = new Vector3(transform.position.x, transform.position.y + 1.2f, transform.position.z);
-                ObjectPoolManager.Instance.PlayOneShotAndReturn(iceStage.crackVFXPool, pos, Quaternion.identity, LODs.LodLevel.High);
+                ObjectPoolManager.Instance.PlayOneShotAndReturn(iceStage.crackVFXPool, pos, Quaternion.identity, FG.Common.LODs.LodLevel.High);
             }
         }
         

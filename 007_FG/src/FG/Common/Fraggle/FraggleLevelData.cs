@@ -13,7 +13,7 @@ public class FraggleLevelData
     public LevelInfoDto LevelInfoDto { get; private set; }
     public DlcLevelsSchema LevelCMSData { get; private set; }
 
-    public FraggleLevelData(LevelInfoDto levelInfoDto, DlcLevelsSchema levelCMSData)
+    public FraggleLevelData(LevelInfoDto levelInfoDto, DlcLevelsSchema levelCMSData = null)
     {
         LevelInfoDto = levelInfoDto;
         LevelCMSData = levelCMSData;

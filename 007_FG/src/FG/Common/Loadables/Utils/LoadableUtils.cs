@@ -5,7 +5,7 @@ namespace FG.Common.Loadables.Utils
         /// <summary>
         /// Always clears the caller's field, even when the manager has no instance left.
         /// </summary>
-        public static void ReleaseReference(ref LoadableReference? loadableReference)
+        public static void ReleaseReference(this ref LoadableReference? loadableReference)
         {
             if (LoadableAssetManager.HasInstance)
             {
