@@ -176,7 +176,7 @@ public class BacktraceManager : ReportToolManager
 	protected override bool IsReporterLimited(int limiterValue, bool toolEnabled)
 	{
 		// A local override forces reporting on, whatever the limiter or enabled values say.
-		if (PlayerPrefsSerializer.Load(Keys.Prefs.BacktraceOverride, false))
+		if (PlayerPrefsSerializer.Load(Keys.Prefs.ForceEnableBacktrace, false))
 		{
 			return false;
 		}

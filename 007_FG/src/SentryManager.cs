@@ -116,7 +116,7 @@ public class SentryManager : ReportToolManager
         float sentrySamp = 1f;
         sentrySamp = CMSGlobalSettings.SentrySampling;
 
-        PlayerPrefsSerializer.Set(Keys.Prefs.SENTRY_SAMPLING, sentrySamp, false);
+        PlayerPrefsSerializer.Set(Keys.Prefs.SentrySamplingRate, sentrySamp, false);
     }
 
     protected override void OnLoginSuccessful(LoginSuccessfulEvent evt)
@@ -144,7 +144,7 @@ public class SentryManager : ReportToolManager
     protected override bool IsReporterLimited(int limiterValue, bool toolEnabled)
     {
         // A locally saved force flag overrides all server limiting.
-        var forceEnabled = PlayerPrefsSerializer.Load<bool>(Keys.Prefs.SENTRY_FORCE_ENABLED, false, false);
+        var forceEnabled = PlayerPrefsSerializer.Load<bool>(Keys.Prefs.ForceEnableSentry, false, false);
         if (forceEnabled == true)
             return false;
         return base.IsReporterLimited(limiterValue, toolEnabled);

@@ -25,59 +25,59 @@ namespace MIVAREX.Utility
         public enum Prefs
         {
             // Audio
-            [KeyName("MasterVolume")] Audio_MasterVolume,
-            [KeyName("MusicVolume")] Audio_MusicVolume,
-            [KeyName("SFXVolume")] Audio_SFXVolume,
-            [KeyName("MuteAudioOnFocusLost")] Audio_MuteOnFocusLost,
-            [KeyName("SpectatorMusic")] Audio_SpectatorMusic,
-            [KeyName("AudioFormat")] Audio_Format,
-            [KeyName("AudioSurroundMode")] Audio_SurroundMode,
-            [KeyName("AudioPan")] Audio_Pan,
+            [KeyName("MasterVolume")] MasterVolume,
+            [KeyName("MusicVolume")] MusicVolume,
+            [KeyName("SFXVolume")] SfxVolume,
+            [KeyName("MuteAudioOnFocusLost")] MuteAudioOnFocusLost,
+            [KeyName("SpectatorMusic")] SpectatorMusic,
+            [KeyName("AudioFormat")] AudioFormat,
+            [KeyName("AudioSurroundMode")] AudioSurroundMode,
+            [KeyName("AudioPan")] AudioPan,
 
             // Voice chat
-            [KeyName("VoiceChatVolume")] VoiceChat_Volume,
-            [KeyName("VoiceChatInputVolume")] VoiceChat_InputVolume,
-            [KeyName("VoiceChatTalkMode")] VoiceChat_TalkMode,
-            [KeyName("VoiceChatInputDevice")] VoiceChat_InputDevice,
+            [KeyName("VoiceChatVolume")] VoiceChatVolume,
+            [KeyName("VoiceChatInputVolume")] VoiceChatInputVolume,
+            [KeyName("VoiceChatTalkMode")] VoiceChatTalkMode,
+            [KeyName("VoiceChatInputDevice")] VoiceChatInputDevice,
 
             // Graphics
-            [KeyName("GraphicPreset")] Graphics_Preset,
-            [KeyName("ResolutionW")] Graphics_ResolutionW,
-            [KeyName("ResolutionH")] Graphics_ResolutionH,
-            [KeyName("ResolutionHz")] Graphics_ResolutionHz,
-            [KeyName("Windowed")] Graphics_Windowed,
-            [KeyName("Vsync")] Graphics_Vsync,
-            [KeyName("TargetFrameRate")] Graphics_TargetFrameRate,
-            [KeyName("TextureQuality")] Graphics_TextureQuality,
-            [KeyName("ShadowsQuality")] Graphics_ShadowsQuality,
-            [KeyName("ShadowsEnabled")] Graphics_ShadowsEnabled,
-            [KeyName("MotionBlur")] Graphics_MotionBlur,
-            [KeyName("Bloom")] Graphics_Bloom,
-            [KeyName("DepthOfField")] Graphics_DepthOfField,
-            [KeyName("AmbientOcclusion")] Graphics_AmbientOcclusion,
-            [KeyName("Antialiasing")] Graphics_Antialiasing,
-            [KeyName("AnisotropicFiltering")] Graphics_AnisotropicFiltering,
-            [KeyName("ScreenSpaceReflections")] Graphics_ScreenSpaceReflections,
-            [KeyName("Menu3DBackground")] Graphics_3DMenuBackground,
-            [KeyName("StaticMenuBackground")] Graphics_StaticMenuBackground,
+            [KeyName("GraphicPreset")] GraphicPreset,
+            [KeyName("ResolutionW")] ResolutionW,
+            [KeyName("ResolutionH")] ResolutionH,
+            [KeyName("ResolutionHz")] ResolutionHz,
+            [KeyName("Windowed")] Windowed,
+            [KeyName("Vsync")] VSync,
+            [KeyName("TargetFrameRate")] TargetFrameRate,
+            [KeyName("TextureQuality")] TextureQuality,
+            [KeyName("ShadowsQuality")] ShadowsQuality,
+            [KeyName("ShadowsEnabled")] ShadowsEnabled,
+            [KeyName("MotionBlur")] MotionBlur,
+            [KeyName("Bloom")] Bloom,
+            [KeyName("DepthOfField")] DepthOfField,
+            [KeyName("AmbientOcclusion")] AmbientOcclusion,
+            [KeyName("Antialiasing")] Antialiasing,
+            [KeyName("AnisotropicFiltering")] AnisotropicFiltering,
+            [KeyName("ScreenSpaceReflections")] ScreenSpaceReflections,
+            [KeyName("Menu3DBackground")] Enable3DMenuBackground,
+            [KeyName("StaticMenuBackground")] StaticMenuBackground,
 
             // Gameplay
-            [KeyName("CrossplayMatchmaking")] Gameplay_CrossplayMatchmaking,
-            [KeyName("FallFeed")] Gameplay_FallFeed,
-            [KeyName("FallFeedFontSize")] Gameplay_FallFeedFontSize,
-            [KeyName("SquadLeaderboard")] Gameplay_SquadLeaderboard,
-            [KeyName("AutoHang")] Gameplay_AutoHang,
-            [KeyName("CrownPrompt")] Gameplay_ShowCrownPrompt,
-            [KeyName("SpectatorCount")] Gameplay_ShowSpectatorCount,
+            [KeyName("CrossplayMatchmaking")] CrossplayMatchmaking,
+            [KeyName("FallFeed")] FallFeed,
+            [KeyName("FallFeedFontSize")] FallFeedFontSize,
+            [KeyName("SquadLeaderboard")] ShowSquadLeaderboard,
+            [KeyName("AutoHang")] AutoHang,
+            [KeyName("CrownPrompt")] CrownPrompt,
+            [KeyName("SpectatorCount")] SpectatorCount,
 
             // Server region
-            [KeyName("ServerRegion")] Region_ServerRegionCms,
+            [KeyName("ServerRegion")] ServerRegionId,
 
             // Notifications
-            [KeyName("OnlineToastNotificationEnabled")] Notifications_FriendOnlineToast,
+            [KeyName("OnlineToastNotificationEnabled")] OnlineNotificationEnabled,
 
             //  License
-            [KeyName("LicensedMusic")] StreamerMode_LicensedMusic,
+            [KeyName("LicensedMusic")] LicensedMusic,
 
             // Mobile
             [KeyName("DefaultOverrides")] Mobile_PrefsIdDefaultOverrides,
@@ -85,24 +85,24 @@ namespace MIVAREX.Utility
             [KeyName("ResolutionScale")] Mobile_ResolutionScale,
             [KeyName("PostProcessPreset")] Mobile_PostProcessPreset,
             [KeyName("FPSPreset")] Mobile_FPSPreset,
-            [KeyName("TouchCameraSensitivityX")] Mobile_TouchCameraSensitivityX,
-            [KeyName("TouchCameraSensitivityY")] Mobile_TouchCameraSensitivityY,
-            [KeyName("EnableCameraAssist")] Mobile_EnableCameraAssist,
-            [KeyName("EnableDynamicJoystick")] Mobile_EnableDynamicJoystick,
-            [KeyName("TouchJumpDiveControlScheme")] Mobile_TouchJumpDiveControlScheme,
-            [KeyName("ShowPlayerNames")] Mobile_ShowPlayerNames,
-            [KeyName("EnableGrabAssist")] Mobile_EnableGrabAssist,
+            [KeyName("TouchCameraSensitivityX")] TouchCameraSensitivityX,
+            [KeyName("TouchCameraSensitivityY")] TouchCameraSensitivityY,
+            [KeyName("EnableCameraAssist")] EnableCameraAssist,
+            [KeyName("EnableDynamicJoystick")] EnableDynamicJoystick,
+            [KeyName("TouchJumpDiveControlScheme")] TouchJumpDiveControlScheme,
+            [KeyName("ShowPlayerNames")] ShowPlayerNames,
+            [KeyName("EnableGrabAssist")] EnableGrabAssist,
             [KeyName("HapticsEnabled")] Gameplay_HapticsEnabled,
             [KeyName("PushNotificationsEnabled")] Gameplay_PushNotificationsEnabled,
 
             // Input
-            [KeyName("SensitivityMouse")] Input_SensitivityMouse,
-            [KeyName("SensitivityJoystick")] Input_SensitivityJoystick,
-            [KeyName("SensitivityMouseX")] Input_SensitivityMouseX,
-            [KeyName("SensitivityMouseY")] Input_SensitivityMouseY,
-            [KeyName("SensitivityJoystickX")] Input_SensitivityJoystickX,
-            [KeyName("SensitivityJoystickY")] Input_SensitivityJoystickY,
-            [KeyName("Rumble")] Input_Rumble,
+            [KeyName("SensitivityMouse")] CameraSensitivity,
+            [KeyName("SensitivityJoystick")] JoystickSensitivity,
+            [KeyName("SensitivityMouseX")] CameraSensitivityMouseX,
+            [KeyName("SensitivityMouseY")] CameraSensitivityMouseY,
+            [KeyName("SensitivityJoystickX")] CameraSensitivityJoystickX,
+            [KeyName("SensitivityJoystickY")] CameraSensitivityJoystickY,
+            [KeyName("Rumble")] Rumble,
 
             // DebugServerSettings
             [KeyName("LastServerAddress")] DebugServerSettings_LastServerAddress,
@@ -110,35 +110,35 @@ namespace MIVAREX.Utility
             [KeyName("LastServerPort")] DebugServerSettings_LastServerPort,
 
             // LIVE_EVENT
-            [KeyName("ActiveLiveEvent")] LiveEvents_ActiveEvent,
-            [KeyName("StartedLiveEvent")] LiveEvents_StartedEvent,
-            [KeyName("CompletedLiveEventChallenges")] LiveEvents_CompletedChallenges,
-            [KeyName("CompletedLiveEventMilestones")] LiveEvents_CompletedMilestones,
+            [KeyName("ActiveLiveEvent")] CurrentActiveLiveEvent,
+            [KeyName("StartedLiveEvent")] CurrentLiveEventNotification,
+            [KeyName("CompletedLiveEventChallenges")] CompletedChallenges,
+            [KeyName("CompletedLiveEventMilestones")] ClaimedMilestones,
 
             [KeyName("LastMatchmakingEnvironment")] Core_LastMatchmakingEnvironment, // MIVAREXEnv
 
-            [KeyName("NewsfeedArticlesRead")]     Newsfeed_ArticlesRead,
+            [KeyName("NewsfeedArticlesRead")]     NEWSFEED,
 
             /// <summary>
             /// Key strings are used exactly as written, including their case.
             /// </summary>
-            [KeyName("startedChallenges")] Challenges_Started,
+            [KeyName("startedChallenges")] AnalyticsStartedChallenges,
 
-            [KeyName("completedChallenges")] Challenges_Completed,
+            [KeyName("completedChallenges")] AnalyticsCompletedChallenges,
 
-            [KeyName("private_lobbies_favourite_shows")] PrivateLobbies_FavouriteShows,
+            [KeyName("private_lobbies_favourite_shows")] FraggleShowList,
 
             //Plugins
-            [KeyName("BacktraceManagerLastLimiterValue")] Backtrace_LastLimiterValue,
-            [KeyName("BacktraceEnabledValue")] BacktraceEnabledValue,
-            [KeyName("SentryEnabledValue")] SentryEnabledValue,
-            [KeyName("SentryLimiterValue")] SentryLimiterValue,
-            [KeyName("SentrySamplingValue")] SentrySamplingValue,
-            [KeyName("ForceSentryValue")] Debug_ForceSentryValue,
-            [KeyName("ForceBackedValue")] Debug_ForceBacktraceValue,
+            [KeyName("BacktraceManagerLastLimiterValue")] BacktraceUuid,
+            [KeyName("BacktraceEnabledValue")] BacktraceEnabled,
+            [KeyName("SentryEnabledValue")] SENTRY_REPORT_TOOL_ENABLED_VALUE,
+            [KeyName("SentryLimiterValue")] SENTRY_REPORT_LIMITER_VALUE,
+            [KeyName("SentrySamplingValue")] SentrySamplingRate,
+            [KeyName("ForceSentryValue")] ForceEnableSentry,
+            [KeyName("ForceBackedValue")] ForceEnableBacktrace,
 
             // show selections
-            [KeyName("ShowSelectorSeenPips")] ShowSelector_SeenPips,
+            [KeyName("ShowSelectorSeenPips")] ShowSelectorSeenShows,
 
             // fmodgraphy
             [KeyName("GraphyFMODBus")] Graphy_FMODBusIndex,

@@ -28,7 +28,7 @@ namespace Tests.Foundation
         [Fact]
         public void BinaryKeyIsUpgradedToJsonAndMissingKeyGivesDefault()
         {
-            string key = Keys.Get(Keys.Prefs.Audio_MasterVolume);
+            string key = Keys.Get(Keys.Prefs.MasterVolume);
             using (var stream = new MemoryStream())
             {
 #pragma warning disable SYSLIB0011
@@ -37,12 +37,12 @@ namespace Tests.Foundation
                 PlayerPrefsWrapper.SetString(key, Convert.ToBase64String(stream.ToArray()));
             }
             PlayerPrefsWrapper.DeleteKey("PlayerPrefVersion");
-            PlayerPrefsWrapper.DeleteKey(Keys.Get(Keys.Prefs.Audio_MusicVolume));
+            PlayerPrefsWrapper.DeleteKey(Keys.Get(Keys.Prefs.MusicVolume));
 
-            Assert.Equal(0.75f, PlayerPrefsSerializer.Load(Keys.Prefs.Audio_MasterVolume, 1f));
+            Assert.Equal(0.75f, PlayerPrefsSerializer.Load(Keys.Prefs.MasterVolume, 1f));
             Assert.Equal("0.75", PlayerPrefsWrapper.GetString(key));
             Assert.Equal(KeyVersion.Json, PlayerPrefsWrapper.GetInt("PlayerPrefVersion"));
-            Assert.Equal(0.5f, PlayerPrefsSerializer.Load(Keys.Prefs.Audio_MusicVolume, 0.5f));
+            Assert.Equal(0.5f, PlayerPrefsSerializer.Load(Keys.Prefs.MusicVolume, 0.5f));
         }
 
         [Fact]
