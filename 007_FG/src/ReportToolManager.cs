@@ -32,20 +32,20 @@ public abstract class ReportToolManager : MonoBehaviour
     /// </summary>
     protected void SaveReportToolReferences(int limiterValue, bool toolEnabled, Prefs limiterPrefsKey, Prefs toolEnabledPrefsKey)
     {
-        PlayerPrefsSerializer.Set(limiterPrefsKey, limiterValue, savePlayerPrefs: false);
-        PlayerPrefsSerializer.Set(toolEnabledPrefsKey, toolEnabled, savePlayerPrefs: false);
+        PlayerPrefsSerializer.Set(limiterPrefsKey, limiterValue, save: false);
+        PlayerPrefsSerializer.Set(toolEnabledPrefsKey, toolEnabled, save: false);
     }
 
     protected int GetSavedLimiterValue()
     {
         // -1 means no value is stored, so a stored -1 also falls back to the default of 50.
-        var prefLimiterVal = PlayerPrefsSerializer.Load(LimiterValuePrefsKey, -1, savePlayerPrefs: false);
+        var prefLimiterVal = PlayerPrefsSerializer.Load(LimiterValuePrefsKey, -1);
         return prefLimiterVal == -1 ? DefaultLimiterValue : prefLimiterVal;
     }
 
     protected bool GetSavedToolEnabledValue()
     {
-        var toolEnabled = PlayerPrefsSerializer.Load(ToolEnabledValuePrefsKey, false, savePlayerPrefs: false);
+        var toolEnabled = PlayerPrefsSerializer.Load(ToolEnabledValuePrefsKey, false);
         return toolEnabled;
     }
 

@@ -782,7 +782,7 @@ public partial class SROptions : IRemoteDebugger
     {
         get
         {
-            return PlayerPrefsSerializer.Load(Keys.Prefs.ForceEnableSentry, defaultValue: false);
+            return PlayerPrefsSerializer.Load(Keys.Prefs.ForceEnableSentry, defaultReturnValue: false);
         }
         set
         {
@@ -796,7 +796,7 @@ public partial class SROptions : IRemoteDebugger
     {
         get
         {
-            return PlayerPrefsSerializer.Load(Keys.Prefs.ForceEnableBacktrace, defaultValue: false);
+            return PlayerPrefsSerializer.Load(Keys.Prefs.ForceEnableBacktrace, defaultReturnValue: false);
         }
         set
         {

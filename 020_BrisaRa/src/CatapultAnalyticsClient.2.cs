@@ -1,5 +1,4 @@
 using Catapult.Analytics;
-using FallGuys.Common.Mediacontent.Protocol.Client;
 using static FG.Common.CatapultAnalyticsService;
 using BrisaRa.LiveEvents;
 using System.Collections.Generic;

@@ -3,22 +3,15 @@ using System.Collections.Generic;
 using BrisaRa;
 using MIVAREX.Utility;
 using Catapult.Analytics;
-using Catapult.Analytics.Extensions;
 using Catapult.Protocol;
 using FallGuys.Player.Protocol.Client.Episodes;
 using Newtonsoft.Json;
-using EvsaRa.Server.ApiClient;
 using UnityEngine;
-using UnityEngine.Experimental.Rendering;
 using static FG.Common.CatapultAnalyticsService;
-using DevBuild;
 using FallGuys.Match.Protocol.Client;
-using Unity.QualityAnalytics.Common;
 using System.Linq;
 using UnityEngine.SceneManagement;
 using Random = System.Random;
-using FGAutomation;
-using MTLog;
 
 public partial class CatapultAnalyticsClient
 {

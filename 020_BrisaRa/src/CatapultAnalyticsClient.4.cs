@@ -1,7 +1,5 @@
 using static FG.Common.CatapultAnalyticsService;
 using FG.Common.CMS;
-using FallGuys.Player.Protocol.Client.Gamification;
-using FallGuys.Player.Protocol.Client.Items;
 using System;
 using System.Collections.Generic;
 

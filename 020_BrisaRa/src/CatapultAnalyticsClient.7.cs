@@ -1,14 +1,10 @@
-using Catapult.Analytics.ClientSDK;
 using BrisaRa;
 using static FG.Common.CatapultAnalyticsService;
-using Rennelor.CrossCuttingConcerns.Utility;
 using MIVAREX.Utility;
-using MIVAREX.Input;
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 using FG.Common;
-using Tweaking;
 using System;
 using Newtonsoft.Json;
 

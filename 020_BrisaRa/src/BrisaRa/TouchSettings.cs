@@ -74,7 +74,7 @@ namespace BrisaRa
                 // world-space binding.
                 Broadcaster.Instance.RaiseEvent(new OverrideCloseCameraBindingModeEvent(PlayerCameraController.EnableCameraAssist
                     ? CinemachineTransposer.BindingMode.SimpleFollowWithWorldUp
-                    : CinemachineTransposer.BindingMode.WorldSpace));
+                    : CinemachineTransposer.BindingMode.WorldSpace, false));
             }
         }
 
