@@ -38,6 +38,12 @@ namespace Tests.Foundation
             }
             PlayerPrefsWrapper.DeleteKey("PlayerPrefVersion");
             PlayerPrefsWrapper.DeleteKey(Keys.Get(Keys.Prefs.MusicVolume));
+            // The serializer upgrades once per run, on first use (which another test may have made):
+            // run that upgrade here as it does.
+            var upgrader = new PlayerPrefsKeyUpgrader();
+            Assert.True(upgrader.IsRequired());
+            foreach (string name in Keys.KeyNames) upgrader.Upgrade(name);
+            upgrader.MarkComplete();
 
             Assert.Equal(0.75f, PlayerPrefsSerializer.Load(Keys.Prefs.MasterVolume, 1f));
             Assert.Equal("0.75", PlayerPrefsWrapper.GetString(key));
