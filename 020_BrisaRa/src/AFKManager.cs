@@ -1,7 +1,5 @@
 using System.Diagnostics;
 using Catapult.Events;
-using Catapult.Network.GameEvents;
-using Catapult.Tools.Events;
 using Events;
 using FG.Common.CMS;
 using BrisaRa;

@@ -1,7 +1,6 @@
 using FG.Common;
 using BrisaRa;
 using MIVAREX.Utility;
-using FallGuys.Common.Scripting.MatchLogic.CoreLogic.Interfaces;
 using BrisaRa.UI;
 
 /// <summary>

@@ -5,7 +5,6 @@ using UnityEngine.SceneManagement;
 
 
 using FG.Common;
-using FG.Common.MatchDetails;
 
 [CreateAssetMenu(fileName = "Fake Client Editor Settings", menuName = "Automation/Fake Client Editor Settings")]
 public class FakeClientEditorSettings : ScriptableObject

@@ -1,7 +1,6 @@
 using FallGuys.Scheduling.Resolution;
 using FG.Common.CMS;
 using BrisaRa;
-using Rennelor.Tools.Configuration;
 using Rennelor.Tools.ParsingUtils;
 using System.Collections.Generic;
 using System.Linq;

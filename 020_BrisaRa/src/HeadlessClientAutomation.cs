@@ -3,23 +3,18 @@ using System.Collections;
 using System.IO;
 using Rennelor.Automation.Utility;
 using Newtonsoft.Json;
-using Rennelor.ClientTests.Profiling;
 using Rennelor.Automation.Utility.Profiling;
-using Rennelor.Automation.Utility.ClientLogging;
 using Rewired;
 using FG.Common;
 using MIVAREX.Utility;
 using CommonShowSelection = FG.Common.ShowSelection;
 using ClientShowSelection = BrisaRa.ShowSelection;
-using EvsaRa.Input;
 using BrisaRa;
 using Events;
 using System;
 using System.Collections.Generic;
 using PlayEveryWare.EpicOnlineServices;
 using Epic.OnlineServices;
-using Rennelor.Automation.Fallguys;
-using FG.Common.Environments;
 
 /// <summary>
 /// Bot that drives the first local player through the front end: environment pick, login, optional

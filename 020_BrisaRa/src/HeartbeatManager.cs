@@ -2,18 +2,12 @@ using System.Collections;
 using System.Collections.Generic;
 using static CatapultAnalyticsClient.Heartbeat;
 using Events;
-using FG.Common.AntiRacism;
-using FG.Common.CrossServicesChangeNotifications;
-using FG.Common.Kinc;
-using BrisaRa.Social;
-using BrisaRa.UISystem;
 using Rennelor.Logging;
 using Rennelor.Tools.Utils;
 using MIVAREX.Utility;
 using UnityEngine;
 using ContextLocation = CatapultAnalyticsClient.Heartbeat.ContextLocation;
 using BrisaRa;
-using BrisaRa.UserSystem;
 using FG.Common;
 
 /// <summary>

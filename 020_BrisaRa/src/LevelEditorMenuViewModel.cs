@@ -9,7 +9,6 @@ using static FG.Common.UGCNetworking.NetworkingError;
 using FG.Common.UI;
 using BrisaRa;
 using BrisaRa.Fraggle.Permissions;
-using BrisaRa.PartyServiceEvents;
 using Events;
 using BrisaRa.UI;
 using BrisaRa.UI.Core;

@@ -1,6 +1,4 @@
 using UnityEngine;
-using MIVAREX.Localization;
-using DefaultNamespace;
 using UnityEngine.EventSystems;
 using FG.Common.Fraggle;
 using BrisaRa;

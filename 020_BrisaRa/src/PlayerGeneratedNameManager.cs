@@ -7,7 +7,6 @@ using Catapult.Protocol;
 using Events;
 using BrisaRa;
 using Rennelor.Tools.Utils;
-using BrisaRa.Snackbar;
 using BrisaRa.UI;
 using MIVAREX.Utility;
 using FallGuys.Player.Protocol.Client.Profile;

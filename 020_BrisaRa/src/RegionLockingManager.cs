@@ -2,7 +2,6 @@ using BrisaRa;
 using MIVAREX.Utility;
 using UnityEngine;
 using Events;
-using BrisaRa.Cinematics;
 using System;
 using Epic.OnlineServices;
 using Epic.OnlineServices.UI;

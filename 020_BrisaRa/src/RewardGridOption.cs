@@ -1,5 +1,4 @@
 using BrisaRa;
-using BrisaRa.LandingPageTiles;
 using UnityEngine;
 
 public class RewardGridOption : GridOption

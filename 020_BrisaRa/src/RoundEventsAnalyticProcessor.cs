@@ -4,7 +4,6 @@ using Catapult;
 using Catapult.Network.RemoteServices;
 using Cinemachine.Utility;
 using FallGuys.Gateway.Protocol.Client.Matchmaking.Fn;
-using FallGuys.Match.Protocol.Client.Video;
 using FG.Common;
 using FG.Common.AnalyticsEventTimeTracker;
 using FG.Common.CatapultServices;

@@ -1,5 +1,4 @@
 using System.Collections;
-using FG.Common.Player;
 using Rennelor.Tools.Utils;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using FG.Common;
 using FG.Common.Audio;
-using FG.Common.LevelZones;
 using FMODUnity;
 using Levels.Wormholes;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using System.Collections;
 using FG.Common;
 using FG.Common.Fraggle;
-using FG.Common.MPD;
 using UnityEngine;
 
 namespace BrisaRa

@@ -2,8 +2,6 @@ using Events;
 using FG.Common;
 using FG.Common.AnalyticsEventTimeTracker;
 using FG.Common.Character.MotorSystem;
-using FG.Common.Online;
-using BrisaRa.Analytics;
 using BrisaRa.UI;
 using MIVAREX.Utility;
 using System;

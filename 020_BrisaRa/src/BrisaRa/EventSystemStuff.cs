@@ -1,13 +1,7 @@
 using FG.Common;
 using FG.Common.CMS;
-using FG.Common.Introspection;
-using FG.Common.Member_Components;
 using BrisaRa.CatapultServices;
-using BrisaRa.CatapultServices.API;
 using BrisaRa.UI.Core;
-using Rennelor.Benchmarking;
-using MIVAREX.Networking;
-using MIVAREX.Networking.Interfaces;
 using UnityEngine;
 
 namespace BrisaRa

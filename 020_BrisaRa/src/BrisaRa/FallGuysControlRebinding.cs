@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Rennelor.Tools.ControllerGlyphs;
 using Rennelor.Tools.Utils;
-using MIVAREX.Localisation;
 using MIVAREX.Utility;
 using Rewired;
 using Rewired.InputMapper;

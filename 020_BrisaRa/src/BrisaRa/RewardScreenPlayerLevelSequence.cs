@@ -4,7 +4,6 @@ using DG.Tweening;
 using FallGuys.Player.Protocol.Client.Episodes;
 using FG.Common.CMS;
 using static FG.Common.Prefab_UI_RewardBase;
-using FG.Common.SharedResources.Runtime;
 using BrisaRa.CatapultServices;
 using BrisaRa.LiveEvents;
 using BrisaRa.PlayerLevel;

@@ -11,7 +11,6 @@ using FG.Common;
 using BrisaRa.UI;
 using static SROptions;
 using FG.Common.CMS;
-using FG.Common.ShowSchedule;
 
 namespace BrisaRa
 {

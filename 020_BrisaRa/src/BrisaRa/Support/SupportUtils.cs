@@ -1,15 +1,8 @@
 using static CatapultAnalytics;
 using static FG.Common.CatapultAnalyticsService;
 using FG.Common.CMS;
-using FG.Common.MatchServices;
-using BrisaRa.Leaderboard;
-using BrisaRa.MatchDisplay;
 using JetBrains.Annotations;
 using Rennelor;
-using Rennelor.Automation.FallGuys;
-using Rennelor.Catapult.Log;
-using Rennelor.Client;
-using Rennelor.Gateway.Client;
 using UnityEngine;
 
 namespace BrisaRa.Support

@@ -14,7 +14,6 @@ using FG.Common.CMS;
 using BrisaRa.CatapultServices;
 using FG.Common.Fraggle;
 using MIVAREX;
-using Rennelor.Localization;
 using Rennelor.Tools.ParsingUtils;
 using Rennelor.Tools.Utils;
 using UniRx;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Events;
-using FallGuys.Scripts.UI.Movement.Cameras;
 using BrisaRa;
 using MIVAREX.Utility;
 using Rewired;
