@@ -7,7 +7,6 @@ using Catapult.Protocol;
 using FallGuys.Player.Protocol.Client.Episodes;
 using Newtonsoft.Json;
 using UnityEngine;
-using UnityEngine.Experimental.Rendering;
 using static FG.Common.CatapultAnalyticsService;
 using FallGuys.Match.Protocol.Client;
 using System.Linq;

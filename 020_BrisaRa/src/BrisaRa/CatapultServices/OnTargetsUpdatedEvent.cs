@@ -1,3 +1,4 @@
+<<<<<<< HEAD
 namespace BrisaRa.CatapultServices
 {
 	using Events;
@@ -9,4 +10,16 @@ namespace BrisaRa.CatapultServices
 	public class OnTargetsUpdatedEvent : IEvent
 	{
 	}
+=======
+using Events;
+
+namespace BrisaRa.CatapultServices
+{
+    /// <summary>
+    /// Raised when the player's targeting settings have been fetched again.
+    /// </summary>
+    public struct OnTargetsUpdatedEvent : IEvent
+    {
+    }
+>>>>>>> menus
 }
