@@ -60,7 +60,7 @@ public class MenuInputHandler : MonoBehaviour
         }
     }
 
-    public void InFocusUpdate()
+    public virtual void InFocusUpdate()
     {
         if (!enabled)
         {

@@ -96,7 +96,7 @@ public class LevelEditorGeometryHashUtils
             }
             else
             {
-                var t = g != null ? g : GeometryHashUtils.GetGeometryHashID(o);
+                var t = g != null ? g : o.GetComponent<GeometryHashID>();
                 if (t != null)
                     allGeometries.Add(t);
                 else

@@ -3,7 +3,6 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Albenia.Framework;
-using static EmitterBoundariesUI;
 
 using Events;
 

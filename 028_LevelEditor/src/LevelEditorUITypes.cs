@@ -71,5 +71,8 @@ public enum RulebookNodeType
     Slider = 3,
     TickBox = 4,
     SliderWithEvents = 5,
-    Skybox = 6
+    Skybox = 6,
+    SubheadingScreen = 7,
+    BasicNavigationButton = 8,
+    PublishPopup = 9
 }

@@ -353,7 +353,7 @@ public abstract class LevelEditorStateReticleInputHandler : LevelEditorStateReti
             HandleEnterExploreMode();
             HandleOpenOptionsMenu();
             Handle2DReticleSelection();
-            HandleDeleteObject(null, false, LevelEditor.RecordFlags.FadeOut);
+            HandleDeleteObject(null, false, RecordFlags.FadeOut);
 
             break;
 
@@ -364,7 +364,7 @@ public abstract class LevelEditorStateReticleInputHandler : LevelEditorStateReti
             HandleEnterExploreMode();
             HandleOpenOptionsMenu();
             HandleParameters();
-            HandleDeleteObject(null, false, LevelEditor.RecordFlags.FadeOut | LevelEditor.RecordFlags.Initial);
+            HandleDeleteObject(null, false, RecordFlags.FadeOut | RecordFlags.Initial);
             HandleCloneObject(null);
             HandleLinkObject();
             HandleSelectObject();
@@ -480,7 +480,7 @@ public abstract class LevelEditorStateReticleInputHandler : LevelEditorStateReti
                 HandleOpenOptionsMenu();
 
                 Handle2DReticleSelection();
-                HandleDeleteObject(null, false, LevelEditor.RecordFlags.FadeOut);
+                HandleDeleteObject(null, false, RecordFlags.FadeOut);
           break;
 
             case ReticleMode.Undo:
@@ -644,10 +644,10 @@ public abstract class LevelEditorStateReticleInputHandler : LevelEditorStateReti
                         {
                             // The receiver is recorded before and after linking, so undo has both
                             // the unlinked and the linked state.
-                            levelEditorManager.ObjectChange(_objectCurrentlyIn2DReticle, LevelEditor.RecordFlags.Initial | LevelEditor.RecordFlags.Deleted, LevelEditor.RecordType.TriggerLinked);
+                            levelEditorManager.ObjectChange(_objectCurrentlyIn2DReticle, RecordFlags.Initial | RecordFlags.Deleted, RecordType.TriggerLinked);
                             _transmitterObject.LinkReceiver(_objectCurrentlyIn2DReticle.AllActiveObjects);
                             levelEditorManager.UI.DisplayHudMessage("Trigger Linked");
-                            levelEditorManager.ObjectChange(_objectCurrentlyIn2DReticle, LevelEditor.RecordFlags.FadeOut | 4);
+                            levelEditorManager.ObjectChange(_objectCurrentlyIn2DReticle, RecordFlags.FadeOut | 4);
                             // The temporaries are cleared before the cancel call, so the colour
                             // change on the linked marker is not reverted.
                             _tempUIActiveObjectBase = null;
@@ -1120,7 +1120,7 @@ public abstract class LevelEditorStateReticleInputHandler : LevelEditorStateReti
     }
 
     // objToDel is only used for multiselect right now.
-    public void HandleDeleteObject(LevelEditorPlaceableObject objToDel = null, bool multiSelectDelete = false, int options = LevelEditor.RecordFlags.FadeOut)
+    public void HandleDeleteObject(LevelEditorPlaceableObject objToDel = null, bool multiSelectDelete = false, int options = RecordFlags.FadeOut)
     {
         bool controllerDownCheckDelete = Singleton<LevelEditorInputPriorityController>.Instance.GetButtonTimedPress(_rewiredPlayer, Rewired.RewiredConsts.Action.Delete, 0, LevelEditorInputPriorityController.Classification.CreateAndDestroy);
 
@@ -1184,11 +1184,11 @@ public abstract class LevelEditorStateReticleInputHandler : LevelEditorStateReti
                     {
                         // In multiselect, the Initial flag is kept only if the caller passed it. A
                         // single delete always starts a new record.
-                        levelEditorManager.ObjectChange(objToDel, LevelEditor.RecordFlags.Deleted | 
-                                                                  (multiSelectDelete ? options & LevelEditor.RecordFlags.Initial : LevelEditor.RecordFlags.Initial) | LevelEditor.RecordFlags.OutlineManaged,
-                                                        LevelEditor.RecordType.Deleted);
+                        levelEditorManager.ObjectChange(objToDel, RecordFlags.Deleted | 
+                                                                  (multiSelectDelete ? options & RecordFlags.Initial : RecordFlags.Initial) | RecordFlags.OutlineManaged,
+                                                        RecordType.Deleted);
 
-                        objToDel.gameObject.GetComponent<LevelEditorObjectInteraction>().RecordPeriphery(LevelEditor.RecordFlags.Deleted);
+                        objToDel.gameObject.GetComponent<LevelEditorObjectInteraction>().RecordPeriphery(RecordFlags.Deleted);
 
                         // Remove any connected floor items
                         if(objToDel.ParentObject.ObjectGroup.IsNotNull())
@@ -1196,8 +1196,8 @@ public abstract class LevelEditorStateReticleInputHandler : LevelEditorStateReti
                             var floorItem = objToDel.ParentObject.ObjectGroup.GetMainPlaceableObject();
                             if(floorItem.IsNotNull())
                             {
-                                levelEditorManager.ObjectChange(floorItem, LevelEditor.RecordFlags.Transformed | LevelEditor.RecordFlags.Deleted);
-                                levelEditorManager.ObjectChange(floorItem.ParentObject, LevelEditor.RecordFlags.OutlineManaged | LevelEditor.RecordFlags.Deleted | (options & (LevelEditor.RecordFlags.FadeOut | 128)));
+                                levelEditorManager.ObjectChange(floorItem, RecordFlags.Transformed | RecordFlags.Deleted);
+                                levelEditorManager.ObjectChange(floorItem.ParentObject, RecordFlags.OutlineManaged | RecordFlags.Deleted | (options & (RecordFlags.FadeOut | 128)));
                             }
                         }
 
@@ -1215,17 +1215,17 @@ public abstract class LevelEditorStateReticleInputHandler : LevelEditorStateReti
                             {
                                 if(multiSelectDelete)
                                 {
-                                    levelEditorManager.ObjectChange(receivers[currentTransmitter]._placeableObject, (options & ~LevelEditor.RecordFlags.FadeOut) | LevelEditor.RecordFlags.Deleted | LevelEditor.RecordFlags.Infectious, LevelEditor.RecordType.Deleted);
+                                    levelEditorManager.ObjectChange(receivers[currentTransmitter]._placeableObject, (options & ~RecordFlags.FadeOut) | RecordFlags.Deleted | RecordFlags.Infectious, RecordType.Deleted);
                                 }
                                 else
                                 {
                                     // In a single delete, only the first receiver opens the undo
                                     // record. Later ones join it.
                                     levelEditorManager.ObjectChange(receivers[currentTransmitter]._placeableObject,
-                                                                    (currentTransmitter == 0 ? LevelEditor.RecordFlags.Initial : 0) |
-                                                                    LevelEditor.RecordFlags.Deleted |
-                                                                    LevelEditor.RecordFlags.OutlineManaged |
-                                                                    LevelEditor.RecordFlags.Infectious);
+                                                                    (currentTransmitter == 0 ? RecordFlags.Initial : 0) |
+                                                                    RecordFlags.Deleted |
+                                                                    RecordFlags.OutlineManaged |
+                                                                    RecordFlags.Infectious);
                                 }
                             }
 
@@ -1233,21 +1233,21 @@ public abstract class LevelEditorStateReticleInputHandler : LevelEditorStateReti
                             {
                                 // first link outline will get destroyed with the placeable, all others wont.
                                 // as such, we have to make sure the placeable doesnt do the mana. handling.
-                                options |= LevelEditor.RecordFlags.OutlineManaged;
-                                options &= ~LevelEditor.RecordFlags.Initial;
+                                options |= RecordFlags.OutlineManaged;
+                                options &= ~RecordFlags.Initial;
                             }
                         }
 
                         // With no receivers recorded, the deleted object itself opens the record.
                         if(!multiSelectDelete && currentTransmitter == 0)
-                            options |= LevelEditor.RecordFlags.Initial;
+                            options |= RecordFlags.Initial;
 
                         // Fillets have their own record type and delete path, with the poof
                         // effect. The delete sound is skipped in multiselect so a batch does not
                         // play it once per object.
                         if(LevelEditorFillet.AsFillet(objToDel, out LevelEditorFillet fillet))
                         {
-                            levelEditorManager.ObjectChange(objToDel, options | LevelEditor.RecordFlags.Deleted, LevelEditor.RecordType.DeleteFillet);
+                            levelEditorManager.ObjectChange(objToDel, options | RecordFlags.Deleted, RecordType.DeleteFillet);
                             
                             levelEditorManager.PlayPoofVFX(fillet.gameObject);
                             if(!multiSelectDelete)
@@ -1259,16 +1259,16 @@ public abstract class LevelEditorStateReticleInputHandler : LevelEditorStateReti
                         }
                         else
                         {
-                            levelEditorManager.ObjectChange(objToDel, options | LevelEditor.RecordFlags.Deleted, LevelEditor.RecordType.Deleted);
+                            levelEditorManager.ObjectChange(objToDel, options | RecordFlags.Deleted, RecordType.Deleted);
                             // notify is off in multiselect, leaving notification to the batch.
-                            levelEditorManager.DisableObject(objToDel, notify : !multiSelectDelete);
+                            levelEditorManager.DisableObject(objToDel, playSFX : !multiSelectDelete);
                         }
                         _RetestReticleSelection = true;
                         HighlightObject(null);
                     }
-                    else if(multiSelectDelete && (options & LevelEditor.RecordFlags.FadeOut) > 0)
+                    else if(multiSelectDelete && (options & RecordFlags.FadeOut) > 0)
                     {
-                        levelEditorManager.ObjectChange(null, LevelEditor.RecordFlags.FadeOut);
+                        levelEditorManager.ObjectChange(null, RecordFlags.FadeOut);
                     }
 
                     // A single delete always drops the reticle back to empty space, even if the
@@ -1295,10 +1295,10 @@ public abstract class LevelEditorStateReticleInputHandler : LevelEditorStateReti
                             LevelEditorPlaceableObject lpoToSetRecords = WorldSpaceUIIn2DReticle.Receiver._placeableObject;
                             // The receiver is recorded before and after the link removal. This
                             // gives undo both states of the unlinked receiver.
-                            levelEditorManager.ObjectChange(lpoToSetRecords, LevelEditor.RecordFlags.Initial | LevelEditor.RecordFlags.Deleted);
+                            levelEditorManager.ObjectChange(lpoToSetRecords, RecordFlags.Initial | RecordFlags.Deleted);
                                 
                             LevelEditorWorldSpaceUIManager.Instance.RemoveTransmitterReceiverLink(WorldSpaceUIIn2DReticle);
-                            levelEditorManager.ObjectChange(lpoToSetRecords, LevelEditor.RecordFlags.FadeOut | 4, LevelEditor.RecordType.TriggerUnlinked);
+                            levelEditorManager.ObjectChange(lpoToSetRecords, RecordFlags.FadeOut | 4, RecordType.TriggerUnlinked);
 
                             WorldSpaceUIIn2DReticle = null;
                             CurrentReticleMode = ReticleMode.EmptySpace;
@@ -1306,7 +1306,7 @@ public abstract class LevelEditorStateReticleInputHandler : LevelEditorStateReti
                         case LevelEditorWorldSpaceUI.WorldSpaceUIType.TriggerMarker:
                         case LevelEditorWorldSpaceUI.WorldSpaceUIType.TriggerCappedMarker:
                             objToDel = WorldSpaceUIIn2DReticle.Transmitter.placeableObject;
-                            levelEditorManager.ObjectChange(objToDel, options | LevelEditor.RecordFlags.Deleted | LevelEditor.RecordFlags.Initial | LevelEditor.RecordFlags.FadeOut, LevelEditor.RecordType.TriggerUnlinked);
+                            levelEditorManager.ObjectChange(objToDel, options | RecordFlags.Deleted | RecordFlags.Initial | RecordFlags.FadeOut, RecordType.TriggerUnlinked);
                             levelEditorManager.DisableObject(objToDel);
                             ResetReticleHoverHeight();
                             HighlightObject(null);
@@ -1319,7 +1319,7 @@ public abstract class LevelEditorStateReticleInputHandler : LevelEditorStateReti
                             // Delete the Placeable, which will make the WSUI disappear
                             objToDel = WorldSpaceUIIn2DReticle.Receiver._placeableObject;
                             levelEditorManager.RemoveCameraVolume();
-                            levelEditorManager.ObjectChange(objToDel, options | LevelEditor.RecordFlags.Deleted | LevelEditor.RecordFlags.Initial | LevelEditor.RecordFlags.FadeOut, LevelEditor.RecordType.Deleted);
+                            levelEditorManager.ObjectChange(objToDel, options | RecordFlags.Deleted | RecordFlags.Initial | RecordFlags.FadeOut, RecordType.Deleted);
                             levelEditorManager.DisableObject(objToDel);
                             ResetReticleHoverHeight();
                             HighlightObject(null);
@@ -1459,7 +1459,7 @@ public abstract class LevelEditorStateReticleInputHandler : LevelEditorStateReti
 
                 // A single clone is recorded as one new Cloned change. The clone is already
                 // selected at this point.
-                levelEditorManager.ObjectChange(placeableObject, LevelEditor.RecordFlags.Initial | LevelEditor.RecordFlags.Transformed, LevelEditor.RecordType.Cloned);
+                levelEditorManager.ObjectChange(placeableObject, RecordFlags.Initial | RecordFlags.Transformed, RecordType.Cloned);
                 objectToClone.SetOutlined(false, LevelEditorOutlineManager.Instance.ColorInHandAndValid);
             }
 
@@ -2113,7 +2113,7 @@ public abstract class LevelEditorStateReticleInputHandler : LevelEditorStateReti
             Singleton<LevelEditorInputPriorityController>.Instance.Consume(LevelEditorInputPriorityController.Classification.CreateAndDestroy);
 
             LevelEditorPlaceableObject obj = objToPlace;
-            PlaceObject(objToPlace, false, false, false, true, LevelEditor.RecordFlags.FadeOut);
+            PlaceObject(objToPlace, false, false, false, true, RecordFlags.FadeOut);
 
             // A moving platform enters the rail painter. The one-frame wait keeps this frame's
             // click from also being read by the painter.
@@ -2339,7 +2339,7 @@ public abstract class LevelEditorStateReticleInputHandler : LevelEditorStateReti
 
                     if(!_objectCurrentlyIn2DReticle.IsWallItem())
                     {
-                        levelEditor.ObjectChange(record, LevelEditor.RecordFlags.Initial | LevelEditor.RecordFlags.Deleted, LevelEditor.RecordType.Transformed);
+                        levelEditor.ObjectChange(record, RecordFlags.Initial | RecordFlags.Deleted, RecordType.Transformed);
 
                     }
                 }
@@ -2658,7 +2658,7 @@ public abstract class LevelEditorStateReticleInputHandler : LevelEditorStateReti
         if(isEnabled)
         {
             _radialMultiselectOn = false;
-            _multiSelect.ClearSelection(LevelEditor.RecordFlags.FadeOut);
+            _multiSelect.ClearSelection(RecordFlags.FadeOut);
             RadialPostState = ReticleMode.EmptySpace;
         }
         else
@@ -3036,7 +3036,7 @@ public abstract class LevelEditorStateReticleInputHandler : LevelEditorStateReti
 
                 // For some reason we need to manually change record states if we want to get the rail info to save
                 LevelEditorManager lem = LevelEditorManager.Instance;
-                lem.ObjectChange(_currentMovingPlatform._placeableObject, LevelEditor.RecordFlags.FadeOut | 128);
+                lem.ObjectChange(_currentMovingPlatform._placeableObject, RecordFlags.FadeOut | 128);
 
 
 

@@ -2077,7 +2077,7 @@ namespace LevelEditor
                             // Only the first object's record carries PreMovementApplied, so the
                             // movement undo is opened once for the whole group.
                             options |= (i == 0 ? (int)RecordObjectOptions.PreMovementApplied : 0); // only apply movement for premovement on first object
-                            LevelEditorManager.Instance.ObjectChange(multiObj, options, startedClone ? RecordType.Clone : RecordType.Movement);
+                            LevelEditorManager.Instance.ObjectChange(multiObj, options, startedClone ? RecordType.Cloned : RecordType.Transformed);
                             multiObj.OnSelectInGameEditor();
                         }
 

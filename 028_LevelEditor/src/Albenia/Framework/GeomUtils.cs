@@ -602,7 +602,7 @@ namespace Albenia.Framework
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
-        public static Vector3 FastClampMagnitude(Vector3 vector, double maxLength)
+        public static Vector3 FastClampMagnitude(this Vector3 vector, double maxLength)
         {
             // Compares squared lengths, so the sqrt is only taken when the vector must be
             // shortened. Working in double keeps maxLength * maxLength from overflowing float.

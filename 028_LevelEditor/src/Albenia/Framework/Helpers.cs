@@ -31,7 +31,7 @@ public static class Helpers {
         b = temp;
     }
 
-    public static void SafeDestroy(Object obj) {
+    public static void SafeDestroy(this Object obj) {
         if (IsNotNull(obj)) {
             if (Application.isPlaying) {
                 // Destroy is deferred to the end of the frame and only works in play mode, so edit

@@ -758,8 +758,8 @@ namespace FG.Common
                 // When an object is already selected it is unset first, so the new selection is
                 // recorded as an edited-parameters change.
                 if (lemgr.GetReticleBase().CurrentReticleMode == BrisaRa.LevelEditorStateReticleBase.ReticleMode.ObjectSelected)
-                    lemgr.ObjectChange(SelectionObj, LE_Change.Unset, RecordType.Unset);
-                lemgr.ObjectChange(SelectionObj, LE_Change.Selected, RecordType.EditedParameters);
+                    lemgr.ObjectChange(SelectionObj, ChangeType.Unset, RecordType.Unset);
+                lemgr.ObjectChange(SelectionObj, ChangeType.Selected, RecordType.EditedParameters);
 
                 AudioManager.PlayOneShot(AudioManager.EventMasterData.CreativeModeItemParamsEnter);
 

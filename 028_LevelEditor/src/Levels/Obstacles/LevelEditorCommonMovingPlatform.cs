@@ -1317,7 +1317,7 @@ namespace Levels.Obstacles
 
                 if (reticle != null)
                 {
-                    LevelEditorManager.Instance.ObjectChange(_placeableObject, PlaceableChangeType.Resized, RecordType.Resized);
+                    LevelEditorManager.Instance.ObjectChange(_placeableObject, ChangeType.Resized, RecordType.Resized);
                     reticle.CurrentMovingPlatform = this;
                     _placeableObject.SelectObject();
                     reticle.SetReticleMode(LevelEditorStateReticle.ReticleMode.MovingPlatformPainter);

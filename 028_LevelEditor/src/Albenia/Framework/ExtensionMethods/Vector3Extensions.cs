@@ -15,9 +15,17 @@ namespace Albenia.Framework.ExtensionMethods
         }
 
         /// <summary>
+        /// Component-wise Mathf.Approximately.
+        /// </summary>
+        public static bool Approximately(this Vector3 a, Vector3 b)
+        {
+            return Mathf.Approximately(a.x, b.x) && Mathf.Approximately(a.y, b.y) && Mathf.Approximately(a.z, b.z);
+        }
+
+        /// <summary>
         /// The unit vector along v, handing back v's length as well.
         /// </summary>
-        public static Vector3 normalized(Vector3 v, out float magnitude)
+        public static Vector3 normalized(this Vector3 v, out float magnitude)
         {
             magnitude = v.magnitude;
             return magnitude > Vector3.kEpsilon ? v / magnitude : Vector3.zero;
