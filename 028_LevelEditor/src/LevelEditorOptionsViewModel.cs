@@ -215,9 +215,9 @@ public class LevelEditorOptionsViewModel : ScreenViewModel
 
     private void OnActiveRequestsStateChanged(UGCNRequestManager.EActiveRequestsState newState)
     {
-        if(newState == UGCNRequestManager.EActiveRequestsState.Busy)
+        if(newState == UGCNRequestManager.EActiveRequestsState.BlockingRequestsActive)
         {
-            // Each Busy state shows a new spinner and overwrites _spinningVM, and the reference is
+            // Each blocking state shows a new spinner and overwrites _spinningVM, and the reference is
             // kept after hiding.
             _spinningVM = UIManager.Instance.ShowScreen<LoadingSpinnerScreenViewModel>(new ScreenMetaData
             {
@@ -235,7 +235,7 @@ public class LevelEditorOptionsViewModel : ScreenViewModel
     {
         // evt is dereferenced here before the null check below, so that check cannot catch a null
         // event.
-        IsLevelSaved = evt.Results == LevelEditorSavedEvent.Result.Success;
+        IsLevelSaved = evt.Results == LevelEditorSavedEvent.Result.No_Error;
 
         // If we recieved a thumbnail from executing save, lets use that one
         if(Helpers.IsNotNull(evt))

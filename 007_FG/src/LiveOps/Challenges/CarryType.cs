@@ -18,6 +18,15 @@ namespace LiveOps.Challenges {
         Fan_Forward,
         Puncher_Upward,
         Puncher_Forward,
-        FallGuyBall
+        FallGuyBall,
+        Sausage,
+        Slug,
+        MysteryTV,
+        KaosCrown,
+        Bullseye,
+        Astronaut,
+        Chicken,
+        Shark,
+        Roadrunner
     }
 }

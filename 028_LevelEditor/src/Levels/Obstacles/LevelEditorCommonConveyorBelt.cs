@@ -416,9 +416,9 @@ namespace Levels.Obstacles
 				PhysicsVisualization.DrawBox(
 					influencedBounds.size.FastMultiply(CorrectDeltaExtentsScaleFactor),
 					influencedBounds.center.FastAdd(deltaPosDir.FastMultiply(boxCastDist)), Quaternion.identity,
-					Time.fixedDeltaTime, Color.red, PhysicsVisualization.VisualizationTag.Conveyor);
+					Time.fixedDeltaTime, Color.red, PhysicsVisualization.VisualizationTag.ConveyorPhysics);
 				PhysicsVisualization.DrawBox(influencedBounds.size, influencedBounds.center, Quaternion.identity,
-					Time.fixedDeltaTime, Color.green, PhysicsVisualization.VisualizationTag.Conveyor);
+					Time.fixedDeltaTime, Color.green, PhysicsVisualization.VisualizationTag.ConveyorPhysics);
 
 				// Ignores hits on this body and on anything under the belt's root, so the belt and
 				// its own parts never block the movement.
@@ -448,7 +448,7 @@ namespace Levels.Obstacles
 						       .FastAdd(_rigidbody.position);
 
 					PhysicsVisualization.DrawBox(new Vector3(0.2f, 0.2f, 0.2f), exitPointWithRBPosYAxisProj,
-						Quaternion.identity, Time.fixedDeltaTime, Color.grey, PhysicsVisualization.VisualizationTag.Conveyor);
+						Quaternion.identity, Time.fixedDeltaTime, Color.grey, PhysicsVisualization.VisualizationTag.ConveyorPhysics);
 
 					// Compares distances along the move direction only: a hit projected nearer
 					// than the body's own leading face means the two already overlap.
@@ -470,10 +470,10 @@ namespace Levels.Obstacles
 					}
 
 					PhysicsVisualization.DrawBox(new Vector3(0.2f, 0.2f, 0.2f), hitPointWithRBPosYAxisProj,
-						Quaternion.identity, Time.fixedDeltaTime, Color.blue, PhysicsVisualization.VisualizationTag.Conveyor);
+						Quaternion.identity, Time.fixedDeltaTime, Color.blue, PhysicsVisualization.VisualizationTag.ConveyorPhysics);
 					PhysicsVisualization.DrawBox(new Vector3(0.1f, 0.1f, 0.1f),
 						_rigidbody.position.FastAdd(deltaPos), Quaternion.identity,
-						Time.fixedDeltaTime, Color.yellow, PhysicsVisualization.VisualizationTag.Conveyor);
+						Time.fixedDeltaTime, Color.yellow, PhysicsVisualization.VisualizationTag.ConveyorPhysics);
 				}
 				else
 				{
@@ -485,7 +485,7 @@ namespace Levels.Obstacles
 						_correctDeltaPositionForCollisionReusableArray, colliderExitDist,
 						Physics.DefaultRaycastLayers, QueryTriggerInteraction.Ignore);
 					PhysicsVisualization.DrawRaycast(new Ray(influencedBounds.center, deltaPosDir),
-						colliderExitDist, Time.fixedDeltaTime, Color.white, PhysicsVisualization.VisualizationTag.Conveyor);
+						colliderExitDist, Time.fixedDeltaTime, Color.white, PhysicsVisualization.VisualizationTag.ConveyorPhysics);
 					nearestHit = FindFirstInfluencingHit(_correctDeltaPositionForCollisionReusableArray, hits);
 					if(!nearestHit.HasValue)
 					{

@@ -67,7 +67,7 @@ namespace BrisaRa.Fraggle.Permissions
         /// Reads the cached result without starting a new check; gives false if no check has
         /// finished yet.
         /// </summary>
-        public static bool CheckPermission(bool showPermissionPopup)
+        public static bool CheckPermission(bool showPermissionPopup = true)
         {
             if(HasPermission != null)
             {
