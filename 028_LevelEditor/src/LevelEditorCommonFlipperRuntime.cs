@@ -1,11 +1,9 @@
-using Fraggle;
 using FG.Common;
 using Levels.Obstacles;
 using MIVAREX.Utility;
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using FallGuy.Utilities;
 using FG.Common.Fraggle;
 using FG.Common.LODs;
 using FG.Common.Network;
@@ -31,7 +29,7 @@ public class LevelEditorCommonFlipperRuntime : RMIBehaviour, IParameterStartDela
 	[SerializeField] private float _extendedStateDuration;
 	[SerializeField] private float _returningStateDuration;
 	[SerializeField] private float _launchForce;
-	private CardinalDirection _defaultFlipDirection = CardinalDirection.NORTH;
+	private CardinalDirection _defaultFlipDirection = CardinalDirection.North;
 	private bool _isPrimedToFlip = false;
 	[SerializeField] public GameObject StaticGeometryHashIDObject;
 	private Quaternion _returnLocalRotation;
@@ -151,10 +149,10 @@ public class LevelEditorCommonFlipperRuntime : RMIBehaviour, IParameterStartDela
 	private void CreateFlipDirectionList()
 	{
 		_potentialFlipDirections = new List<CardinalDirection>();
-		_potentialFlipDirections.Add(CardinalDirection.NORTH);
-		_potentialFlipDirections.Add(CardinalDirection.EAST);
-		_potentialFlipDirections.Add(CardinalDirection.SOUTH);
-		_potentialFlipDirections.Add(CardinalDirection.WEST);
+		_potentialFlipDirections.Add(CardinalDirection.North);
+		_potentialFlipDirections.Add(CardinalDirection.East);
+		_potentialFlipDirections.Add(CardinalDirection.South);
+		_potentialFlipDirections.Add(CardinalDirection.West);
 
 		_potentialFlipDirectionCount = _potentialFlipDirections.Count;
 	}
@@ -185,21 +183,21 @@ public class LevelEditorCommonFlipperRuntime : RMIBehaviour, IParameterStartDela
 		float yAngle = 0;
 		switch (_levelEditorCommonFlipperEditor.NextFlipDirection)
 		{
-			case CardinalDirection.EAST:
+			case CardinalDirection.East:
 				yAngle = 0;
 				// Blend shape indices do not follow the enum order; each direction has its own
 				// shape slot on the mesh.
 				_flipDirectionBlendshapeIndex = 2;
 				break;
-			case CardinalDirection.NORTH:
+			case CardinalDirection.North:
 				yAngle = 90f;
 				_flipDirectionBlendshapeIndex = 1;
 				break;
-			case CardinalDirection.WEST:
+			case CardinalDirection.West:
 				yAngle = 180f;
 				_flipDirectionBlendshapeIndex = 3;
 				break;
-			case CardinalDirection.SOUTH:
+			case CardinalDirection.South:
 				yAngle = 270f;
 				_flipDirectionBlendshapeIndex = 0;
 				break;

@@ -107,7 +107,7 @@ namespace LevelEditor
 				_previewWall.UpdatePreview(reticlePos, Vector3.up);
 			}
 
-			if (input.GetButtonDown(player, Rewired.RewiredConsts.Action.Back, LevelEditorInputPriorityController.Classification.CancelOperation))
+			if (input.GetButtonDown(player, global::RewiredConsts.Action.LevelEditorReticle_Cancel_Action, LevelEditorInputPriorityController.Classification.CancelOperation))
 			{
 				if (_startPillar.IsNull())
 					return false;
