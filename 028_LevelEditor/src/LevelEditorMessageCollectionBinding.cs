@@ -6,6 +6,7 @@ using Rennelor.Tools.MVVM;
 using MIVAREX.Utility;
 using UnityEngine;
 using Albenia.Framework;
+using Events;
 
 /// <summary>
 /// Message list binding that keeps panel order matching the incoming array, reuses removed panels
