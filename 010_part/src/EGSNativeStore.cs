@@ -8,6 +8,7 @@ using PlayEveryWare.EpicOnlineServices;
 using UniRx;
 using UnityEngine;
 using MIVAREX.Utility;
+using FG.Common;
 using Epic.OnlineServices.UI;
 using FallGuys.Gateway.Protocol.Client.Entitlements;
 using FallGuys.Store.Protocol.Client.Dtos.Symphony;

@@ -65,7 +65,7 @@ public static class RewardDtoUtils
     }
 
     // For now we'll just look at the first reward
-    public static IItemDefinition GetFirstItemDefinition(StoreBundleDto storeBundle, RewardsSO rewards)
+    public static IItemDefinition GetFirstItemDefinition(this StoreBundleDto storeBundle, RewardsSO rewards)
     {
         // Only the first item of the bundle is considered.
         var item = storeBundle?.Reward?.Items?.FirstOrDefault();

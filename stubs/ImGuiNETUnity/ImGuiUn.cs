@@ -1,7 +1,7 @@
 // Stand-in for the engine binding's ImGuiUn: the Layout event the debug windows hook into.
 using System;
 
-namespace ImGuiNET.Unity
+namespace ImGuiNET
 {
     public static class ImGuiUn
     {

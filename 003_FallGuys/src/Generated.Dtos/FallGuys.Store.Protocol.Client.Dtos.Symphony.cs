@@ -154,7 +154,7 @@ namespace FallGuys.Store.Protocol.Client.Dtos.Symphony
         public bool? DoesPlayerOwnItem { get; set; }
 
         [ProtoMember(5)]
-        public int Cost { get; set; }
+        public int? Cost { get; set; }
 
         [ProtoMember(7)]
         public bool IsOwned { get; set; }

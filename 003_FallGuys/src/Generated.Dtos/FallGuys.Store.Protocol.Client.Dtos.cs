@@ -8,6 +8,8 @@ namespace FallGuys.Store.Protocol.Client.Dtos
     [ProtoContract]
     public class CompletedPurchaseDto
     {
+        // Read by the store's transaction processors; no serializer here reads or writes it.
+        public List<StoreBundleDto> PurchasedBundles { get; set; }
     }
 
     [ProtoContract]
@@ -23,6 +25,10 @@ namespace FallGuys.Store.Protocol.Client.Dtos
     [ProtoContract]
     public class IapRegionPriceDto
     {
+        // Read by the store's bundle data for the platform price; no serializer here reads or writes them.
+        public string CurrencyIsoCode { get; set; }
+
+        public float Amount { get; set; }
     }
 
     [ProtoContract]

@@ -9,7 +9,6 @@ using BrisaRa.ShowSelector;
 using Rennelor.Tools.MVVM;
 using MIVAREX.Utility;
 using Rewired;
-using EvsaRa.RemoteImages.Backend;
 using UnityEngine;
 
 namespace BrisaRa

@@ -3,7 +3,6 @@ using Events;
 using Rennelor.Logging;
 using System.Collections.Generic;
 using BrisaRa.UI.Core;
-using BrisaRa.Input;
 using UnityEngine;
 
 namespace BrisaRa.Customiser

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using FG.Common;
 using FG.Common.UI;
-using BrisaRa.Customiser.CustomiserUpdateLoadout;
 using BrisaRa.Support;
 using UnityEngine;
 

@@ -5,7 +5,6 @@ using FG.Common.CMS;
 
 using UnityEngine;
 
-using Events = MIVAREX.Events;
 
 namespace BrisaRa.Customiser
 {

@@ -2,7 +2,6 @@ using System;
 
 using UnityEngine;
 
-using Events = MIVAREX.Events;
 
 namespace BrisaRa.Customiser
 {

@@ -1,7 +1,6 @@
 using System;
 using FG.Common.Definition;
 using FallGuys.Store.Protocol.Client.Dtos;
-using BrisaRa.CatapultServices.Services.Inventory;
 
 namespace BrisaRa.Store
 {

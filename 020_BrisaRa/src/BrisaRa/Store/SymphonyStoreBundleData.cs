@@ -4,6 +4,7 @@ using Catapult.Modules.Items.Protocol.Dtos;
 using FallGuys.Store.Protocol.Client.Dtos;
 using FallGuys.Store.Protocol.Client.Dtos.Symphony;
 using FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos;
+using NoPaymentDto = FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto;
 using FG.Common;
 using FG.Common.CMS;
 using MIVAREX.Utility;

@@ -1,0 +1,9 @@
+namespace BrisaRa.Store
+{
+    /// <summary>
+    /// Raised when a store transaction has finished, whatever its result.
+    /// </summary>
+    public struct StoreTransactionCompletedEvent : Events.IEvent
+    {
+    }
+}
