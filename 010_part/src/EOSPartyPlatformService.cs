@@ -216,7 +216,7 @@ public class EOSPartyPlatformService : PartyPlatformServiceBase
         }
         if (IsInParty())
         {
-            PartyService.CreateFailedReason failedReason = IsPartyLeader() ? PartyService.CreateFailedReason.AlreadyPartyLeader : PartyService.CreateFailedReason.AlreadyInParty;
+            PartyService.CreateFailedReason failedReason = IsPartyLeader() ? PartyService.CreateFailedReason.PartyAlreadyCreated : PartyService.CreateFailedReason.AlreadyInOtherParty;
             base.RaiseCreatePartyError(source, failedReason, failedReason.ToString(), null);
             TriggerLobbyErrorAnalyticsEvent(failedReason.ToString(), failedReason.ToString());
             return;
@@ -292,7 +292,7 @@ public class EOSPartyPlatformService : PartyPlatformServiceBase
         if (lobbyInterface == null)
         {
             MTLog.Release.LogError(Category.Party, "Unable to join lobby, failed to get a valid lobby interface");
-            PartyService.JoinFailedReason failedReason = PartyService.JoinFailedReason.NoLobbyInterface;
+            PartyService.JoinFailedReason failedReason = PartyService.JoinFailedReason.Eos_NoLobbyInterface;
             base.RaiseJoinPartyError(failedReason, failedReason.ToString(), null);
             TriggerLobbyErrorAnalyticsEvent(failedReason.ToString(), failedReason.ToString());
         }
@@ -301,7 +301,7 @@ public class EOSPartyPlatformService : PartyPlatformServiceBase
             // Joining the lobby we are already in is reported as an error, not treated as a no-op.
             if (lobbyId == CurrentPartyId)
             {
-                PartyService.JoinFailedReason failedReason = PartyService.JoinFailedReason.AlreadyInParty;
+                PartyService.JoinFailedReason failedReason = PartyService.JoinFailedReason.AlreadyInThisParty;
                 base.RaiseJoinPartyError(failedReason, failedReason.ToString(), null);
                 TriggerLobbyErrorAnalyticsEvent(failedReason.ToString(), failedReason.ToString());
             }
@@ -311,7 +311,7 @@ public class EOSPartyPlatformService : PartyPlatformServiceBase
                 // left first. OnLobbyLeft then performs the join.
                 _cachedLobbyInvite = invite;
                 _cachedLobbyId = lobbyId;
-                LeaveParty(PartyService.LeaveReason.JoiningAnotherParty);
+                LeaveParty(PartyService.LeaveReason.JoiningOrCreatingDifferentParty);
                 MTLog.Release.Log(Category.Party, "Invite Accepted while in a lobby, leaving now");
             }
         }
@@ -335,16 +335,16 @@ public class EOSPartyPlatformService : PartyPlatformServiceBase
 
     private bool CheckCanJoinLobby(string lobbyId, EOSLobby.LobbyInvite invite = null)
     {
-        // Stale queued joins are cleared first. Only a NotNow answer stores the new id and invite,
+        // Stale queued joins are cleared first. Only a No_StoreInviteForLater answer stores the new id and invite,
         // which JoinLaunchInvite or a later leave can pick up.
         _cachedLobbyId = null;
         _cachedLobbyInvite = null;
         PartyService.CanJoinPartyResult canJoinResult = _canJoinPartyDelegate();
         switch (canJoinResult)
         {
-            case PartyService.CanJoinPartyResult.CanJoin:
+            case PartyService.CanJoinPartyResult.Yes:
                 return true;
-            case PartyService.CanJoinPartyResult.NotNow:
+            case PartyService.CanJoinPartyResult.No_StoreInviteForLater:
                 MTLog.Release.Log(Category.Party, "Unable to join a party currently, store the invite/lobby id to try it later");
                 _cachedLobbyId = lobbyId;
                 _cachedLobbyInvite = invite;

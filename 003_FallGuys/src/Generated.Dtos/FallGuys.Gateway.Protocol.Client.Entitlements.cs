@@ -66,6 +66,8 @@ namespace FallGuys.Gateway.Protocol.Client.Entitlements
 
     public enum PlatformType
     {
+        // The one value the store's entitlement sync sends; its wire number is not known here.
+        Epic
     }
 
     [ProtoContract]
@@ -180,7 +182,7 @@ namespace FallGuys.Gateway.Protocol.Client.Entitlements
     }
 
     [ProtoContract]
-    public class SyncEpicEntitlementsForThirdPartyPlatformCommand
+    public class SyncEpicEntitlementsForThirdPartyPlatformCommand : ISyncEntitlementsCommand
     {
         [ProtoMember(1)]
         public string CurrencyCode { get; set; }
@@ -221,5 +223,24 @@ namespace FallGuys.Gateway.Protocol.Client.Entitlements
 
     public enum SyncPointType
     {
+        // The sync points the stores name; their wire numbers are not known here.
+        FrontEndStartup,
+        PlatformStoreSyncPoint,
+        IapCompletion,
+        OverlayClosed
+    }
+
+    /// <summary>
+    /// The product fields an entitlement sync command carries, so the store can fill them the same
+    /// way for each command.
+    /// </summary>
+    public interface ISyncEntitlementsCommand
+    {
+        string StoreId { get; set; }
+        string CurrencyCode { get; set; }
+        string StorefrontId { get; set; }
+        string SectionId { get; set; }
+        string IapId { get; set; }
+        string StoreSessionId { get; set; }
     }
 }

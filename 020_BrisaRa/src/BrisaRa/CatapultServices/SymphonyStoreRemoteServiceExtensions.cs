@@ -1,4 +1,3 @@
-using Catapult.Protocol.Client.Dtos;
 using FallGuys.Gateway.Protocol.Client.Entitlements;
 using FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos;
 
