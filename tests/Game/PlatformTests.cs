@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests.Game
 {
-    /// <summary>The platform parts: remote images.</summary>
+    /// <summary>The platform parts: remote images and their cache.</summary>
     public class PlatformTests
     {
         private static bool RunUntil(Func<bool> condition, double seconds = 10)
@@ -80,6 +80,37 @@ namespace Tests.Game
             manager.DeregisterHandle(handle2);
             manager.DeregisterHandle(handle3);
             listener.Stop();
+        }
+    
+
+        [Fact]
+        public void UnusedTexturesAreEvictedOldestFirstOverTheLimitAndTexturesInUseNever()
+        {
+            var cache = new RuntimeMemoryTextureCache(new TextureCacheSettings { MaxCachedTextureCount = 2, MaxUnusedTextureCount = 2 });
+            var a = new Texture2D(1, 1);
+            cache.SaveToCache("a", a);
+            cache.SaveToCache("b", new Texture2D(1, 1));
+            cache.MarkTextureAsUnused("b");
+            cache.MarkTextureAsUnused("a");
+            Assert.Equal(2, cache.CachedTextureCount);
+
+            // Over the limit: the texture unused longest goes first, and only until the limit holds.
+            cache.SaveToCache("c", new Texture2D(1, 1));
+            Assert.False(cache.TryGetFromCache("b", out _));
+            Assert.Equal(new[] { "a" }, cache.NotUsedTextures);
+
+            // A cache hit takes a texture back into use, and textures in use are never evicted,
+            // even over the limit.
+            Assert.True(cache.TryGetFromCache("a", out var hit));
+            Assert.Same(a, hit);
+            cache.SaveToCache("d", new Texture2D(1, 1));
+            Assert.Equal(3, cache.CachedTextureCount);
+            Assert.Empty(cache.NotUsedTextures);
+
+            // Marked unused while over the limit, a texture goes at once.
+            cache.MarkTextureAsUnused("c");
+            Assert.False(cache.TryGetFromCache("c", out _));
+            Assert.True(cache.TryGetFromCache("a", out _));
         }
     }
 }
