@@ -1,3 +1,4 @@
+<<<<<<< HEAD
 namespace BrisaRa.CatapultServices
 {
 	using Events;
@@ -8,4 +9,16 @@ namespace BrisaRa.CatapultServices
 	public class InitializeCatapultServicesEvent : IEvent
 	{
 	}
+=======
+using Events;
+
+namespace BrisaRa.CatapultServices
+{
+    /// <summary>
+    /// Broadcast by CatapultServices once every service, the stores included, has been created.
+    /// </summary>
+    public struct InitializeCatapultServicesEvent : IEvent
+    {
+    }
+>>>>>>> shop
 }
