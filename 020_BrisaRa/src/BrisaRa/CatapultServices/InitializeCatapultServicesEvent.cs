@@ -1,15 +1,3 @@
-<<<<<<< HEAD
-namespace BrisaRa.CatapultServices
-{
-	using Events;
-
-	/// <summary>
-	/// Raised once the game services and their services have been created; it carries no data.
-	/// </summary>
-	public class InitializeCatapultServicesEvent : IEvent
-	{
-	}
-=======
 using Events;
 
 namespace BrisaRa.CatapultServices
@@ -20,5 +8,4 @@ namespace BrisaRa.CatapultServices
     public struct InitializeCatapultServicesEvent : IEvent
     {
     }
->>>>>>> shop
 }

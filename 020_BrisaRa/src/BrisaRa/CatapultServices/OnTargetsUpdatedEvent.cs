@@ -1,16 +1,3 @@
-<<<<<<< HEAD
-namespace BrisaRa.CatapultServices
-{
-	using Events;
-
-	/// <summary>
-	/// Raised when the player's targeting settings have been refreshed from the services; it
-	/// carries no data.
-	/// </summary>
-	public class OnTargetsUpdatedEvent : IEvent
-	{
-	}
-=======
 using Events;
 
 namespace BrisaRa.CatapultServices
@@ -21,5 +8,4 @@ namespace BrisaRa.CatapultServices
     public struct OnTargetsUpdatedEvent : IEvent
     {
     }
->>>>>>> menus
 }
