@@ -11,6 +11,8 @@ namespace FGDebug
         public struct DebugAwardWildcardsToRegularClients : IEvent { }
         public struct DebugDestroyAllCrownMazeDoors : IEvent { }
         public struct DebugDestroyAllRealDoors : IEvent { }
+        public struct DebugEndEpisode : IEvent { }
+        public struct DebugEndRound : IEvent { }
         public struct DebugFakeCatapultContentUpdate : IEvent { }
         public struct DebugFakeCatapultSessionClosed : IEvent { }
         public struct DebugForceClearArrays : IEvent { }
@@ -19,6 +21,7 @@ namespace FGDebug
         public struct DebugForceTargetsUpdatedEvent : IEvent { }
         public struct DebugIsUGCRoundEvent : IEvent { }
         public struct DebugKillNetworkConnectionEvent : IEvent { }
+        public struct DebugLogPS5Auth : IEvent { }
         public struct DebugLoadOfflinePlayground : IEvent { }
         public struct DebugMakePlayerFast : IEvent { }
         public struct DebugMakePlayerSlow : IEvent { }
@@ -47,15 +50,45 @@ namespace FGDebug
         public struct InstantlyQualifyCurrentPlayer : IEvent { }
         public struct InstantlyQualifySomeAutomatedClients : IEvent { }
         public struct InstantlyQualifySomeRegularClients : IEvent { }
+        public struct LoginWithAmazonEvent : IEvent { }
         public struct TestSanitiserBatchingLimits : IEvent { }
         public struct TestSanitiserBatchingMultiline : IEvent { }
         public struct TestSanitiserForceError : IEvent { }
 
         #endregion
 
+        /// <summary>
+        /// The features the debug menu can gate on and off, by name.
+        /// </summary>
+        public enum FeatureGates
+        {
+            AFKUtil,
+            Challenges,
+            CrownShards,
+            CustomiserFavourites,
+            LiveEvents,
+            PlayerLevel,
+            Season,
+            SeasonPass,
+            Store,
+            SymStore,
+            SymphonyRewardsEnabled
+        }
+
         public static partial class Season
         {
             public struct DebugSeasonRestoreStateEvent : IEvent { }
+        }
+
+        public static partial class Store
+        {
+            public struct DebugRestoreStoreEvent : IEvent { }
+            public struct DebugSetStoreRandomSlots : IEvent { }
+        }
+
+        public static partial class PlayerLevel
+        {
+            public struct DebugDisablePlayerLevelOverrideEvent : IEvent { }
         }
     }
 }
