@@ -4,8 +4,8 @@ namespace BrisaRa
 {
     public class PartyMember : IPartyMember
     {
-        public CrossPlatformMemberID Id { get; set; } = null;
-        public CrossPlatformMemberID PlatformAccountId { get; set; } = null;
+        public CrossPlatformMemberID Id { get; set; } = CrossPlatformMemberID.Unknown;
+        public CrossPlatformMemberID PlatformAccountId { get; set; } = CrossPlatformMemberID.Unknown;
         public bool Initialized { get; set; } = false;
         public bool IsLocal { get; set; } = false;
         public string NameKey { get; set; }
@@ -37,7 +37,7 @@ namespace BrisaRa
         /// </summary>
         public bool DisplayAsMuted => IsMutedLocally || IsMutedSelf || IsBlocked;
 
-        internal CrossPlatformMemberID InternalProvidedPlatformAccountId { get; set; } = null;
+        internal CrossPlatformMemberID InternalProvidedPlatformAccountId { get; set; } = CrossPlatformMemberID.Unknown;
 
         /// <summary>
         /// A member is shown only once the name lookup has ended, whether it succeeded or failed,

@@ -12,7 +12,13 @@ namespace FG.Common
 		NotStarted,
 		Retrieving,
 		Done,
-		Error
+		Error,
+		Unset = NotStarted,
+		Unknown = NotStarted,
+		Waiting = Retrieving,
+		Set = Done,
+		Valid = Done,
+		Failed = Error
 	}
 
 	/// <summary>
