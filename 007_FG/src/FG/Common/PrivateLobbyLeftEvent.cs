@@ -23,7 +23,10 @@ namespace FG.Common
 		DisconnectedFromGame,
 		MainMenuNotEnteringLobby,
 		EnteredParty,
-		ErrorGettingUGCLevelData
+		ErrorGettingUGCLevelData,
+		EmailChange,
+		UserDisconnect = DisconnectedFromCatapult,
+		Authentication = LoggingInToCatapult
 	}
 	
 	/// <summary>
