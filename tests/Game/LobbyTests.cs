@@ -31,6 +31,15 @@ namespace Tests.Game
         }
 
         [Fact]
+        public void LobbyLeftOnALostConnectionOrALoginCountsAsADisconnect()
+        {
+            // The reasons the lobby service clears its lobby with when the connection drops and when it logs in again.
+            Assert.True(LobbyUtils.LeftLobbyDueToDisconnect(FG.Common.LeaveLobbyReason.DisconnectedFromCatapult));
+            Assert.True(LobbyUtils.LeftLobbyDueToDisconnect(FG.Common.LeaveLobbyReason.LoggingInToCatapult));
+            Assert.False(LobbyUtils.LeftLobbyDueToDisconnect(FG.Common.LeaveLobbyReason.KickedFromLobby));
+        }
+
+        [Fact]
         public void LobbyMembersAreFoundByIdAndTheHostByRole()
         {
             var lobby = new LobbyDto
