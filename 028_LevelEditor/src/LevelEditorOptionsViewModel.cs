@@ -235,7 +235,7 @@ public class LevelEditorOptionsViewModel : ScreenViewModel
     {
         // evt is dereferenced here before the null check below, so that check cannot catch a null
         // event.
-        IsLevelSaved = evt.Results == LevelEditorSavedEvent.Result.No_Error;
+        IsLevelSaved = evt.Results == LevelEditorSavedEvent.Result.Success;
 
         // If we recieved a thumbnail from executing save, lets use that one
         if(Helpers.IsNotNull(evt))
