@@ -8,4 +8,11 @@ public partial class SeasonRewardBackgroundSpawner
     public struct OnSeasonRewardsScreenShown : IEvent
     {
     }
+
+    /// <summary>
+    /// Raised by the season rewards screen when a reward's celebration effect should play.
+    /// </summary>
+    public struct OnPlayCelebrationVFX : IEvent
+    {
+    }
 }
