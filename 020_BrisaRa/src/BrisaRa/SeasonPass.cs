@@ -123,10 +123,11 @@ namespace BrisaRa
             _seasonProgressUpdatedHandle = Broadcaster.Instance.Register<PlayerSeasonProgressUpdateEvent>(OnSeasonProgressUpdated);
         }
 
-        private void OnDestroy()
+        protected override void OnDestroy()
         {
             Broadcaster.Instance.Deregister(_seasonPassesUpdatedHandle);
             Broadcaster.Instance.Deregister(_seasonProgressUpdatedHandle);
+            base.OnDestroy();
         }
 
         private void OnSeasonPassesUpdated(PlayerSeasonPassesUpdateEvent evt)
