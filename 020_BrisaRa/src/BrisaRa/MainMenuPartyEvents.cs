@@ -3,13 +3,6 @@ using Events;
 namespace BrisaRa
 {
     /// <summary>
-    /// Broadcast when the main menu loses focus to another screen.
-    /// </summary>
-    public struct MainMenuLoseFocusEvent : IEvent
-    {
-    }
-
-    /// <summary>
     /// Broadcast when a party invitation arrives from a platform friend.
     /// </summary>
     public struct OnInvitationReceived : IEvent
