@@ -6,6 +6,7 @@ using FG.Common.LODs;
 using MIVAREX.Utility;
 using UnityEngine;
 using CoroutineUtils = Rennelor.Tools.Utils.CoroutineUtils;
+using Debug = UnityEngine.Debug;
 
 namespace Levels.FloorFall
 {
@@ -199,7 +200,7 @@ namespace Levels.FloorFall
 
 			AudioManager.PlayOneShot(AudioManager.EventMasterData.FloorFall, transform.position);
 
-			_tileBreakVfxPoolInstance.PlayOneShotAndReturn(transform.position, transform.rotation, LodLevel.Ultra);
+			_tileBreakVfxPoolInstance.PlayOneShotAndReturn(transform.position, transform.rotation, LodLevel.High);
 			
 			// The current property block is cleared and applied so the fade material's own color
 			// shows instead of any per-renderer overrides.
