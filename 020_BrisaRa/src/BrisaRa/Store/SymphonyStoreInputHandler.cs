@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using DG.Tweening;
 using Events;
-using FallGuys.Store.Protocol.Client.Dtos.Roadrunner;
 using FallGuys.Store.Protocol.Client.Dtos.Symphony;
 using BrisaRa.CatapultServices;
 using Rennelor.Logging;
