@@ -31,7 +31,7 @@ public class SelfRespawnerFX : FGBehaviour, IPostSpawnListener, IPreUnspawnListe
     {
         if (string.IsNullOrEmpty(_respawnSFX))
         {
-            _respawnSFX = AudioManager.EventMasterData.Respawn.GetAudioEvent();
+            _respawnSFX = AudioManager.EventMasterData.Respawn.GetAudioEvent(false);
         }
 
         _renderers = GetComponentsInChildren<Renderer>();
@@ -150,7 +150,7 @@ public class SelfRespawnerFX : FGBehaviour, IPostSpawnListener, IPreUnspawnListe
 
         // Any carrier is forced to drop the object on both hide and show.
         if (_carryObject != null)
-            _carryObject.StopCarryImmediately(_carryObject.CarriedByCharacter);
+            _carryObject.StopCarryImmediately(_carryObject.CarriedByCharacter, Vector3.zero, false, 0f);
     }
 
     public void OnSpawnFinished(MIVAREXNetObject netObject)

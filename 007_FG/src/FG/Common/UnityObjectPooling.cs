@@ -279,13 +279,13 @@ namespace FG.Common
 		}
 
 		public void PlayOneShotWithInstance(ParticleSystem particle, bool interrupt, bool returnOnComplete, Vector3 position, 
-			Quaternion rotation, bool useLimit, LodLevel lodLevel = LodLevel.High, bool forcePlay = false, Action<ParticleSystem> onReturnToPool = null)
+			Quaternion rotation = default, bool useLimit = true, LodLevel lodLevel = LodLevel.High, bool forcePlay = false, Action<ParticleSystem> onReturnToPool = null)
 		{
 			PlayOneShotWithInstance(particle, interrupt, returnOnComplete, position, rotation, null, useLimit, false, false, lodLevel, forcePlay, onReturnToPool);
 		}
 
 		public void PlayOneShotWithInstance(ParticleSystem particle, bool interrupt, bool returnOnComplete, Vector3 position, 
-			Quaternion rotation, Transform parentForParticleLifetime, bool useLimit, bool isPositionLocal = false, 
+			Quaternion rotation, Transform parentForParticleLifetime, bool useLimit = true, bool isPositionLocal = false, 
 			bool isRotationLocal = false, LodLevel lodLevel = LodLevel.High, bool forcePlay = false, Action<ParticleSystem> onReturnToPool = null)
 		{
 			if (!forcePlay)
