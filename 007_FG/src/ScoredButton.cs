@@ -1,4 +1,5 @@
 using FG.Common;
+using MIVAREX.Utility;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Networking;

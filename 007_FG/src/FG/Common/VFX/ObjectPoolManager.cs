@@ -5,7 +5,7 @@ using FG.Common.VFX;
 using MIVAREX.Utility;
 using UnityEngine;
 
-namespace FG.Common.VFX
+namespace FG.Common
 {
     /// <summary>
     /// Shares one live instance of each pool prefab among many users and destroys it when the last
