@@ -402,6 +402,11 @@ public class RewiredManager : Singleton<RewiredManager>
         DisableMapsInternalSaveState(playerIndex, maps.Contains);
     }
 
+    public void DisableMap(int map, int playerIndex = 0)
+    {
+        DisableMapsInternalSaveState(playerIndex, catIdx => catIdx == map);
+    }
+
     void DisableMapsInternalSaveState(int playerIndex, Func<int, bool> disableCriteria, bool storePreviousState = true)
     {
         if (storePreviousState)
