@@ -3,8 +3,8 @@ using Events;
 namespace BrisaRa
 {
     /// <summary>
-    /// Raised with the input axis value that turns the menu's character; senders keep one
-    /// instance and update its value before each broadcast.
+    /// Asks the menu character to turn by the rotate axis (-1..1, 0 to stop). Input handlers keep
+    /// one instance and send it again with a new AxisValue each frame.
     /// </summary>
     public class MainMenuCharacterRotateEvent : IEvent
     {
