@@ -15,7 +15,7 @@ namespace Rewired
         public ControllerType controllerType => controller.type;
     }
 
-    public static class ReInput
+    public static partial class ReInput
     {
         public static bool isReady => true;
         public static PlayerHelper players { get; } = new PlayerHelper();
