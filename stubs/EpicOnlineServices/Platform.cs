@@ -34,5 +34,12 @@ namespace Epic.OnlineServices.Platform
             OverrideLocaleCode = localeCode;
             return Result.Success;
         }
+
+        // No account service here, so no country is known for any user.
+        public Result GetActiveCountryCode(EpicAccountId localUserId, out Utf8String countryCode)
+        {
+            countryCode = null;
+            return Result.NotFound;
+        }
     }
 }

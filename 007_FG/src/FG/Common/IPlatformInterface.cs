@@ -18,7 +18,8 @@ namespace FG.Common
 	{
 		Multiplayer,
 		Crossplay,
-		Network
+		Network,
+		CrossPlatformFriends
 	}
 	public interface IPlatformInterface
 	{

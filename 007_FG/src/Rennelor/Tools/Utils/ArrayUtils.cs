@@ -57,5 +57,11 @@ namespace Rennelor.Tools.Utils
         {
             return minutes * 60f;
         }
+
+        // Text from the content service carries its line breaks as "\n" escapes.
+        public static string PrepareTextForUI(string text)
+        {
+            return text?.Replace("\\n", "\n");
+        }
     }
 }
