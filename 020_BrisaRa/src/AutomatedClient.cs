@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using Events;
-using FallGuysCommon.RemoteImages.Framework;
 using BrisaRa;
 using FG.Common;
 using FG.Common.CatapultServices;
