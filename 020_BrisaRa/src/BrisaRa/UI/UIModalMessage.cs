@@ -80,6 +80,8 @@ namespace BrisaRa.UI
             MT_NO_BUTTONS,
             Error = MT_OK,
             Status = MT_NO_BUTTONS,
+            Single = MT_OK,
+            Double = MT_OK_CANCEL,
         }
 
         public enum OKButtonType
@@ -87,7 +89,8 @@ namespace BrisaRa.UI
             Default,
             Disruptive,
             Positive,
-            CallToAction
+            CallToAction,
+            RetryBack = Default
         }
 
         private const string OkTextId = "ok";
