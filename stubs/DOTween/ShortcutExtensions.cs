@@ -60,7 +60,15 @@ namespace DG.Tweening
 
         /// <summary>Position jumps about its start by up to strength (randomness in degrees off the last direction),
         /// fading out when asked, and ends back at the start.</summary>
-        public static Tweener DOShakePosition(this Transform target, float duration, float strength = 1f, int vibrato = 10, float randomness = 90f, bool snapping = false, bool fadeOut = true)
+        public static Tweener DOShakePosition(this Transform target, float duration, float strength = 1f, int vibrato = 10, float randomness = 90f, bool snapping = false, bool fadeOut = true) =>
+            target.Shake(duration, vibrato, randomness, snapping, fadeOut, (rad, size) => new Vector3((float)Math.Cos(rad), (float)Math.Sin(rad), 0f) * (strength * size));
+
+        /// <summary>A shake of unit strength (in the plane, and at random along z), stretched by strength on each axis.</summary>
+        public static Tweener DOShakePosition(this Transform target, float duration, Vector3 strength, int vibrato = 10, float randomness = 90f, bool snapping = false, bool fadeOut = true) =>
+            target.Shake(duration, vibrato, randomness, snapping, fadeOut, (rad, size) =>
+                Vector3.Scale(new Vector3((float)Math.Cos(rad), (float)Math.Sin(rad), UnityEngine.Random.Range(-1f, 1f)) * size, strength));
+
+        private static Tweener Shake(this Transform target, float duration, int vibrato, float randomness, bool snapping, bool fadeOut, Func<float, float, Vector3> offsetAt)
         {
             int steps = Math.Max(1, (int)(vibrato * duration));
             var offsets = new Vector3[steps];
@@ -68,10 +76,8 @@ namespace DG.Tweening
             for (int i = 0; i < steps; i++)
             {
                 angle += UnityEngine.Random.Range(-randomness, randomness) + 180f;
-                float size = fadeOut ? strength * (1f - (float)i / steps) : strength;
-                float rad = angle * Mathf.Deg2Rad;
-                offsets[i] = new Vector3((float)Math.Cos(rad), (float)Math.Sin(rad), 0f) * size;
-                if (snapping) offsets[i] = new Vector3(Mathf.Round(offsets[i].x), Mathf.Round(offsets[i].y), 0f);
+                offsets[i] = offsetAt(angle * Mathf.Deg2Rad, fadeOut ? 1f - (float)i / steps : 1f);
+                if (snapping) offsets[i] = new Vector3(Mathf.Round(offsets[i].x), Mathf.Round(offsets[i].y), Mathf.Round(offsets[i].z));
             }
             var tween = new VibrateTweener(() => target.localPosition, v => target.localPosition = v, duration,
                 t => offsets[Math.Min(steps - 1, (int)(t * steps))]);
