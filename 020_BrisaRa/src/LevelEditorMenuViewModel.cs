@@ -400,7 +400,7 @@ public class LevelEditorMenuViewModel : FocusableViewModel
 			if (webResponse.success)
 			{
 				string text = webResponse.text;
-				if (!CreativeModeJSONObject<GetLevelsResponse>.DeserializeObject(text, ref Singleton<LevelEditorOptionsSingleton>.Instance.levelsResponse))
+				if (!CreativeModeJSONObject<GetLevelsResponse>.DeserializeObject(text, out Singleton<LevelEditorOptionsSingleton>.Instance.levelsResponse))
 				{
 					GDbg.DebugLogError("unable to parse as webResponse json.\n" + text);
 				}

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using MIVAREX.Utility;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
@@ -107,8 +108,11 @@ namespace FG.Common
 
     public abstract class CreativeModeJSONObject<TDerivedType> : CreativeModeJSONObjectBase where TDerivedType : CreativeModeJSONObject<TDerivedType>
     {
-        public static TDerivedType DeserializeObject(string JSONString, bool logErrors = true)
+        public static TDerivedType DeserializeObject(string JSONString, bool logErrors = true, bool includeCommonWrapper = false)
         {
+            // The common wrapper is a root object whose one member holds the payload.
+            if (includeCommonWrapper)
+                JSONString = Newtonsoft.Json.Linq.JObject.Parse(JSONString).Properties().FirstOrDefault()?.Value.ToString(Formatting.None);
             CreativeModeJSONObject<TDerivedType>.DeserializeObject(JSONString, out TDerivedType result, logErrors);
             return result;
         }

@@ -18,7 +18,7 @@ namespace FG.Common
 		private const string DefaultShowTemplateID = "wle_lobby_template";
 		private const string ValidationShowTemplateID = "wle_lobby_template_validation";
 
-		public void CreateAndCache(LevelInfoDto levelInfoDto, ShowType showType)
+		public void CreateAndCache(LevelInfoDto levelInfoDto, ShowType showType = ShowType.Default)
 		{
 			if (TryGetTemplateFromShowType(showType, out Show template))
 			{

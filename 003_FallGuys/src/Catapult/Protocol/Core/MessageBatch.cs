@@ -16,6 +16,10 @@ namespace Catapult.Protocol.Internal
 {
     public partial class ErrorMessage
     {
+        public ErrorMessage() { }
+
+        public ErrorMessage(ErrorDescription error) { Error = error; }
+
         public bool IsSuccess => Error == null;
 
         public int GetErrorCode() => Error?.ErrorCode ?? 0;
