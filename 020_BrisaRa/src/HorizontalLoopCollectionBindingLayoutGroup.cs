@@ -1,4 +1,3 @@
-using BindingsCreation;
 using UnityEngine;
 using UnityEngine.UI;
 using MIVAREX.Utility;

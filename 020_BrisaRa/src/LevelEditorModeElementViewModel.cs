@@ -207,6 +207,6 @@ public class LevelEditorModeElementViewModel : ViewModel
 
 	private void GoToLevelEditorCreateNew(string selection, LevelEditorElementType elementType)
 	{
-		LevelEditorScreenViewModel.GoToLevelEditor(LevelEditorOptionsSingleton.StartModeType.CreateNewLevel, selection, elementType);
+		LevelEditorScreenViewModel.GoToLevelEditor(LevelEditorOptionsSingleton.StartModeType.Create, selection, elementType);
 	}
 }

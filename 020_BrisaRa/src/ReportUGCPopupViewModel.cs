@@ -11,7 +11,6 @@ using MIVAREX.Utility;
 using System;
 using Localisation;
 using FG.Common.CMS;
-using UI.LevelSelect.MultipleLevelSelect;
 
 public struct ReportUGCPopupViewModelData
 {

@@ -21,7 +21,7 @@ namespace Rewired
         public ControllerMap controllerMap { get; internal set; }
     }
 
-    public class ControllerMap
+    public partial class ControllerMap
     {
         private readonly List<ActionElementMap> _maps = new List<ActionElementMap>();
 

@@ -44,10 +44,10 @@ namespace UnityEngine.UI
     public abstract partial class HorizontalOrVerticalLayoutGroup : LayoutGroup
     {
         public float spacing { get; set; }
-        public bool childForceExpandWidth { get; set; } = true;
-        public bool childForceExpandHeight { get; set; } = true;
-        public bool childControlWidth { get; set; } = true;
-        public bool childControlHeight { get; set; } = true;
+        public bool childForceExpandWidth { get => m_ChildForceExpandWidth; set => m_ChildForceExpandWidth = value; }
+        public bool childForceExpandHeight { get => m_ChildForceExpandHeight; set => m_ChildForceExpandHeight = value; }
+        public bool childControlWidth { get => m_ChildControlWidth; set => m_ChildControlWidth = value; }
+        public bool childControlHeight { get => m_ChildControlHeight; set => m_ChildControlHeight = value; }
     }
 
     public partial class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }

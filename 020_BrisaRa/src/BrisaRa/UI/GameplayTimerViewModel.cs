@@ -1,7 +1,6 @@
 using Events;
 using FG.Common;
 using MIVAREX.Utility;
-using New.MatchStateManagement;
 using System.Collections;
 using TMPro;
 using UnityEngine;

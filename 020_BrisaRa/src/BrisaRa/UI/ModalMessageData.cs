@@ -10,7 +10,7 @@ namespace BrisaRa.UI
         /// Blocking modals use the checkout popup type; every other type uses the plain message
         /// popup.
         /// </summary>
-        public override PopupMessage.Types PopupType => ModalType == ModalType.MT_BLOCKING ? PopupMessage.Types.ModalUICheckoutModal : PopupMessage.Types.ModalUIMessage;
+        public override PopupMessage.Types PopupType => ModalType == ModalType.MT_BLOCKING ? PopupMessage.Types.Blocking : PopupMessage.Types.Regular;
         public ModalType ModalType;
         public OKButtonType OkButtonType = OKButtonType.Default;
         public bool ShowExternalLinkIcon = false;

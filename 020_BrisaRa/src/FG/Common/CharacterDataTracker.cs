@@ -7,7 +7,8 @@ using System;
 using System.Text;
 using System.Collections.Generic;
 using UnityEngine;
-using CarryObject = FallGuysCharacterController.CarryObjectHandler.CarryObject;
+using CarryObject = FG.Common.CarryObject;
+using MotorSystem = FG.Common.Character.MotorSystem;
 
 namespace FG.Common
 {

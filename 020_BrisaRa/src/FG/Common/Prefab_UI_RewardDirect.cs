@@ -47,7 +47,7 @@ namespace FG.Common
             get
             {
                 // Quantity is shown only for currency rewards; other items get an empty string.
-                if (_rewardItem != null && _rewardItem.GroupId == CMS.RewardItem.RewardItemGroup.Currency)
+                if (_rewardItem != null && _rewardItem.GroupId == CMS.RewardItem.RewardItemGroup.currencies)
                 {
                     return _rewardItem.Quantity.ToString();
                 }

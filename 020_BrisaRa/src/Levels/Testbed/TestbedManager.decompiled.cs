@@ -94,8 +94,8 @@ namespace Levels.Testbed {
         }
 
         public void TeleportToSpecificStep(int section, int spawnIndex,
-            TestbedSO.TestbedEnum id = TestbedSO.TestbedEnum.None) {
-            if (id != TestbedSO.TestbedEnum.None) { SwitchToTestbed(id); }
+            TestbedSO.TestbedEnum id = TestbedSO.TestbedEnum.NewEntry) {
+            if (id != TestbedSO.TestbedEnum.NewEntry) { SwitchToTestbed(id); }
 
             Teleport(CurrentTestbedEntry.GetSpecificStepPosition(section, spawnIndex));
         }
