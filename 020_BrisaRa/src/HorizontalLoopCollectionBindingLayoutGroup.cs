@@ -34,7 +34,7 @@ public class HorizontalLoopCollectionBindingLayoutGroup : HorizontalOrVerticalLo
         StartCoroutine(CoroutineUtils.ExecuteAfterPredicate(() => IsCollectionReady, () =>
         {
             // The elements are repositioned only when scrolling changed which items are shown.
-            if (TryUpdateElements(delta))
+            if (TryUpdateElements(delta, 0))
             {
                 SetLayoutHorizontal();
             }
