@@ -94,7 +94,7 @@ namespace FG.Common.Audio
                 float impactStrength = character.RagdollController.CalculateImpactStrength(collision, 
                                                                                            collision.gameObject, 
                                                                                            character.RigidBody.mass, 
-                                                                                           ref impactResult);
+                                                                                           out impactResult);
                 if(_vacuumStartAudio.IsPlayerInVacuum == true)
                 {
                     character.FXController.PlayImpactAudio(contactPoint, AudioConsts.AudioMaterialType.None, impactStrength);
