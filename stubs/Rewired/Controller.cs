@@ -99,7 +99,7 @@ namespace Rewired
 
     /// <summary>A controller the game writes its element values to: buttons and axes by element id or by index
     /// (the index among the ids it was made with, or the id itself when made with none).</summary>
-    public sealed class CustomController : Controller
+    public sealed partial class CustomController : Controller
     {
         private readonly int[] _axisIds;
         private readonly int[] _buttonIds;

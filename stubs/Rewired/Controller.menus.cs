@@ -6,7 +6,7 @@ namespace Rewired
 {
     public abstract partial class Controller
     {
-        public abstract class Element
+        public abstract partial class Element
         {
             protected readonly Controller _controller;
             protected readonly int _id;

@@ -46,7 +46,7 @@ namespace Rewired
             public IList<Player> GetPlayers(bool includeSystemPlayer = false) => Players;
         }
 
-        public sealed class ControllerHelper
+        public sealed partial class ControllerHelper
         {
             private readonly List<Joystick> _joysticks = new List<Joystick>();
             private readonly List<CustomController> _customControllers = new List<CustomController>();
@@ -110,7 +110,7 @@ namespace Rewired
             public string name { get; }
         }
 
-        public sealed class MappingHelper
+        public sealed partial class MappingHelper
         {
             private readonly List<InputMapCategory> _categories = new List<InputMapCategory>();
             private readonly List<InputAction> _actions = new List<InputAction>();
