@@ -22,10 +22,8 @@ using BrisaRa.CatapultServices;
 using FG.Common.AnalyticsEventTimeTracker;
 using FallGuys.Player.Protocol.Client.Seasons;
 using Catapult.Network.Gateway;
-using VoiceChatController = BrisaRa.UI.VoiceChatController;
 using VoiceChatPermissionsHandler = BrisaRa.UI.VoiceChatPermissionsHandler;
-using SoundResourceIDs = FG.SoundResourceIDs;
-using CatapultEosVoice;
+using StoreVanityDeal = CatapultAnalyticsClient.Store.StoreVanityDeal;
 using ShowsPositionData = BrisaRa.ShowsPositionData;
 
 /// <summary>

@@ -7,8 +7,6 @@ using Rennelor.Automation.Utility.Profiling;
 using Rewired;
 using FG.Common;
 using MIVAREX.Utility;
-using CommonShowSelection = FG.Common.ShowSelection;
-using ClientShowSelection = BrisaRa.ShowSelection;
 using BrisaRa;
 using Events;
 using System;
@@ -47,7 +45,7 @@ public class PlayerOneAutomatedClient : AutomatedClient
         base.Awake();
 
         // Register for Debug Event so we know what Client Settings to apply
-        Broadcaster.Instance.Register<FG.Common.PlayerProfileSettingsLoadedEvent>(LoadAudioSetting);
+        Broadcaster.Instance.Register<PlayerProfileSettingsLoadedEvent>(LoadAudioSetting);
         _environment = LoadEnvironmentSetting();
         _showToSelect = TryLoadSelectedShowParam();
         _outfitSelected = LoadChooseRandomOutfitSetting();
@@ -80,7 +78,7 @@ public class PlayerOneAutomatedClient : AutomatedClient
 
     private void OnDestroy()
     {
-        Broadcaster.Instance.Deregister<FG.Common.PlayerProfileSettingsLoadedEvent>(LoadAudioSetting);
+        Broadcaster.Instance.Deregister<PlayerProfileSettingsLoadedEvent>(LoadAudioSetting);
     }
 
     private bool _running = true;
@@ -127,7 +125,7 @@ public class PlayerOneAutomatedClient : AutomatedClient
     /// Runs when profile settings load, because earlier changes to the volume would be overwritten
     /// by the loaded profile.
     /// </summary>
-    private void LoadAudioSetting(FG.Common.PlayerProfileSettingsLoadedEvent evt)
+    private void LoadAudioSetting(PlayerProfileSettingsLoadedEvent evt)
     {
         if (CommandLineUtils.HasCommandLineArg(_noAudioCommandLineParam))
         {

@@ -9,7 +9,7 @@ using Catapult.Network.Http;
 using Catapult.Network.Identities;
 using Catapult.Network.RemoteServices.HttpRequests;
 using Catapult.Protocol;
-using CatapultAnalyticsClient.Account;
+using static CatapultAnalyticsClient.Account;
 using Events;
 using FGDebug;
 using BrisaRa;

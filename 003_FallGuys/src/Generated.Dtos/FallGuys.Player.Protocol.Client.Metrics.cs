@@ -22,6 +22,7 @@ namespace FallGuys.Player.Protocol.Client.Metrics
 
     public enum MetricContextType
     {
+        PrivateLobby,
     }
 
     [ProtoContract]

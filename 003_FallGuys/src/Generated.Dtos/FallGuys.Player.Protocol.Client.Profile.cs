@@ -38,6 +38,7 @@ namespace FallGuys.Player.Protocol.Client.Profile
 
     public enum PlayerNameLanguage
     {
+        English,
     }
 
     [ProtoContract]

@@ -46,10 +46,10 @@ namespace BrisaRa
         }
 
         /// <summary>
-        /// Round time is only meaningful up to AwaitingResults; the cast compares enum order, so
-        /// any state declared after AwaitingResults reads 0.
+        /// Round time is only meaningful up to GameOver; the cast compares enum order, so
+        /// any state declared after GameOver reads 0.
         /// </summary>
-        public override float SimulationTimeRound { get => (int)CurrentSessionState <= (int)SessionState.AwaitingResults ? _networkTimeManager.EstimatedRemoteTimeNow : 0f; }
+        public override float SimulationTimeRound { get => (int)CurrentSessionState <= (int)SessionState.GameOver ? _networkTimeManager.EstimatedRemoteTimeNow : 0f; }
         /// <summary>
         /// Reads 0 outside play and game over so consumers never see extrapolated time before the
         /// round starts.
@@ -82,11 +82,11 @@ namespace BrisaRa
         {
             _animatorComponentTracker = spawnedComponentTracker;
             _motorAgentTracker = motorAgentTracker;
-            EventSystem.Handle sessionStatTrackingStunnedHandle = _sessionStatTracker.TrackEvent<Common.Character.MotorFunctionRagdollStateStunned.LocalPlayerStunnedEvent>();
-            EventSystem.Handle sessionStatTrackingBumpedHandle = _sessionStatTracker.TrackEvent<Common.Character.LocalPlayerBumpedEvent>();
-            EventSystem.Handle sessionStatTrackingEmoteHandle = _sessionStatTracker.TrackEvent<Common.Character.OnLocalPlayerEmote>();
-            EventSystem.Handle sessionStatTrackingDiveHandle = _sessionStatTracker.TrackEvent<Common.Character.OnLocalPlayerDived>();
-            EventSystem.Handle sessionStatTrackingJumpHandle = _sessionStatTracker.TrackEvent<Common.Character.OnLocalPlayerJumped>();
+            EventSystem.Handle sessionStatTrackingStunnedHandle = _sessionStatTracker.TrackEvent<FG.Common.Character.MotorFunctionRagdollStateStunned.LocalPlayerStunnedEvent>();
+            EventSystem.Handle sessionStatTrackingBumpedHandle = _sessionStatTracker.TrackEvent<FG.Common.Character.LocalPlayerBumpedEvent>();
+            EventSystem.Handle sessionStatTrackingEmoteHandle = _sessionStatTracker.TrackEvent<FG.Common.Character.OnLocalPlayerEmote>();
+            EventSystem.Handle sessionStatTrackingDiveHandle = _sessionStatTracker.TrackEvent<FG.Common.Character.OnLocalPlayerDived>();
+            EventSystem.Handle sessionStatTrackingJumpHandle = _sessionStatTracker.TrackEvent<FG.Common.Character.OnLocalPlayerJumped>();
 
             _statTrackerEventHandles.Add(sessionStatTrackingStunnedHandle);
             _statTrackerEventHandles.Add(sessionStatTrackingBumpedHandle);
@@ -111,14 +111,14 @@ namespace BrisaRa
         }
 
         /// <summary>
-        /// On ViewingResults the stat subscriptions are dropped and the list cleared, so a second
-        /// ViewingResults change finds nothing to deregister.
+        /// On Results the stat subscriptions are dropped and the list cleared, so a second
+        /// Results change finds nothing to deregister.
         /// </summary>
         protected override void HandleSessionStateChanged(SessionState newState)
         {
             base.HandleSessionStateChanged(newState);
 
-            if (newState == SessionState.ViewingResults)
+            if (newState == SessionState.Results)
             {
                 foreach (EventSystem.Handle handle in _statTrackerEventHandles)
                 {
@@ -129,7 +129,7 @@ namespace BrisaRa
 
             // Entering play starts the time monitor and reports the start exactly on this state
             // change.
-            if (newState == SessionState.GamePlayingFP)
+            if (newState == SessionState.Playing)
             {
                 _timeMonitor.Running = true;
                 ReportStartedPlaying();
@@ -152,12 +152,12 @@ namespace BrisaRa
         }
 
         /// <summary>
-        /// Order matters: the state becomes AwaitingResults before the completion event, so
+        /// Order matters: the state becomes GameOver before the completion event, so
         /// listeners already see the round as over.
         /// </summary>
         public void SwitchToGameOverState(GameMessageServerEndRound msg)
         {
-            SetSessionState(SessionState.AwaitingResults);
+            SetSessionState(SessionState.GameOver);
 
             Events.Broadcaster.Instance.Broadcast(new ClientGameSessionCompleteEvent());
 
@@ -191,7 +191,7 @@ namespace BrisaRa
 
             Debug.Log("[ClientGameSession].SwitchToResultsState, replay is disabled, going to results");
 
-            SetSessionState(SessionState.ViewingResults);
+            SetSessionState(SessionState.Results);
         }
 
         public void HandleNumPlayersAchievingObjective(int numPlayers)
@@ -218,7 +218,7 @@ namespace BrisaRa
 
         /// <summary>
         /// Base Update and the time monitor run every frame; simulation time only advances in
-        /// Countdown and GamePlayingFP.
+        /// Countdown and Playing.
         /// </summary>
         void UpdateState(float deltaTime)
         {
@@ -240,7 +240,7 @@ namespace BrisaRa
                     }
                     _lastCountdownTime = StartCountdownTimeRemaining;
                     break;
-                case SessionState.GamePlayingFP:
+                case SessionState.Playing:
                     _networkTimeManager.UpdateSimulationTime(deltaTime);
                     break;
             }
@@ -252,7 +252,7 @@ namespace BrisaRa
         public void FixedUpdateState(float fixedDeltaTime)
         {
             FixedUpdate(fixedDeltaTime);
-            if (CurrentSessionState == SessionState.GamePlayingFP)
+            if (CurrentSessionState == SessionState.Playing)
             {
                 _networkFixedTimeManager.UpdateSimulationTime(fixedDeltaTime);
             }

@@ -99,9 +99,9 @@ namespace BrisaRa
         public List<PlayerLobbiesData> ShowData => FindShowsForCurrentTab();
         public IEnumerable<int> ShowDataIndex => Enumerable.Range(0, FindShowsForCurrentTab().Count);
         public bool IsShowDataNullOrEmpty => FindShowsForCurrentTab().IsNullOrEmpty();
-        public string ShowName => _currentHighlightedShow.ShowName();
+        public string ShowName => _currentHighlightedShow.ShowName;
         public string ShowDescription => _currentHighlightedShow.ShowDescription();
-        public string ShowId => _currentHighlightedShow.ShowId();
+        public string ShowId => _currentHighlightedShow.ShowId;
         public string ShareCode => _currentHighlightedShow.ShowShareCode();
         public string PlayersRequirementText => _currentHighlightedShow.PlayersRequirementText();
         public string ShowImage => _currentHighlightedShow.ShowImageCMS();

@@ -36,6 +36,29 @@ namespace FG.Common
         Unspecified,
         PlayerAFK,
         HazelInternalError,
+        // Reasons named by the client's disconnect handling and by the game-services disconnect
+        // notification (its error code is cast to this enum).
+        GameStarting,
+        MaxLagExceeded,
+        IdleServer,
+        SERVER_AFK,
+        GLOBAL_REQUEST,
+        NOT_READY_TO_PLAY,
+        TOO_MUCH_LAG,
+        READY_TO_PLAY_TOO_LATE,
+        TOO_MANY_PLAYERS_IN_LOBBY,
+        NOT_LOGGED_IN,
+        TIMEOUT_INACTIVITY,
+        EPISODE_IN_PROGRESS,
+        GAME_IN_PROGRESS,
+        SERVER_NOT_READY,
+        PLAYER_ALREADY_CONNECTED,
+        WRONG_PROTOCOL_VERSION,
+        MAINTENANCE_MODE,
+        UNSPECIFIED,
+        KICKED,
+        SHUTDOWN_GAME_SERVER,
+        AFK,
     }
 
     /// <summary>

@@ -516,7 +516,7 @@ namespace BrisaRa.CatapultServices
       // HandleMetadataFailure.
       if (Lobby.LobbyType == LobbyType.Private && Lobby.PrivateLobbyConfig != null && Lobby.PrivateLobbyConfig.ShowType == LobbyShowType.Playlist)
       {
-        if (PlaylistDto.TryGetLevelFromAuthTokenPlaylistJson(Lobby.PrivateLobbyConfig.PlaylistShowConfig?.PlaylistJson?.Value, ref level))
+        if (PlaylistDto.TryGetLevelFromAuthTokenPlaylistJson(Lobby.PrivateLobbyConfig.PlaylistShowConfig?.PlaylistJson?.Value, out level))
         {
           LevelLookupKey request = new LevelLookupKey(level.ShareCode, level.Version);
           MIVAREX.Utility.Singleton<FraggleCommonManager>.Instance.FraggleLevelRepository.RequestFraggleLevelData(request, OnLevelMetadataRetrieved, OnLevelMetadataRetrieveFailed);
@@ -552,7 +552,7 @@ namespace BrisaRa.CatapultServices
       
       //Cache the level metadata so we can use it as a template
       FG.Common.LevelInfoDto levelInfoDto = levelData.LevelInfoDto;
-      _ugcTemplateManager.CreateAndCache(levelInfoDto, FG.Common.UGCTemplateManager.ShowType.PrivatePlaylist);
+      _ugcTemplateManager.CreateAndCache(levelInfoDto, FG.Common.UGCTemplateManager.ShowType.Default);
 
       FG.Common.LobbyEpisodeStartingEvent episodeStarting = new FG.Common.LobbyEpisodeStartingEvent(Lobby.Episode, serverPort);
       Events.Broadcaster.Instance.Broadcast(episodeStarting);

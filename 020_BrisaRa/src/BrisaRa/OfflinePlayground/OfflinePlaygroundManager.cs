@@ -1,8 +1,6 @@
 using UnityEngine;
 using Rewired;
-using Fraggle;
 using MIVAREX.Utility;
-using Networking;
 using FG.Common.LODs;
 using FG.Common;
 using Events;

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using AssetManifestSO.AssetReferenceTypes;
 using Events;
 using static Events.EventSystem;
 using FallGuys.Player.Protocol.Client.Achievements;

@@ -42,7 +42,46 @@ namespace FG.Common.Messages
 			DevRequestToggleBotPadding,
 			DevRequestBotProfiling,
 			DevSubmitKey,
-			DevSetBlockInstantQualifications
+			DevSetBlockInstantQualifications,
+			// Automated clients' match-side debug requests (IntParam1 picks the action, e.g. 2 teleport, 10 trapeze drop timer).
+			MatchRequest,
+
+			// The names the client's debug and automation code sends the requests above under.
+			Custom = MatchRequest,
+			SendAutomationData = AutomationRequest,
+			DevEndRoundEarly = DevChangeRoundTimer,
+			InstantlyQualifyAutomatedClients = DevQualifyAutomatedClients,
+			InstantlyQualifyRegularClients = DevQualifyRegularClients,
+			InstantlyQualifyCurrentPlayer = DevQualifyCurrentPlayer,
+			RequestEpisode = DevStartNamedEpisode,
+			DebugSetEpisode = DevStartNamedEpisode,
+			RequestGeneratedEpisode = DevStartGeneratedEpisode,
+			DebugSetRound = DevStartGeneratedEpisode,
+			RequestGameStart = DevForceGameStart,
+			SpecialAwardWildcardAutomatedClients = DevAwardWildcardsToAutomatedClients,
+			SpecialAwardWildcardRegularClients = DevAwardWildcardsToRegularClients,
+			DisableProfiling = DisableProfiler,
+			DebugWriteServerProfile = DisableProfiler,
+			EnableProfiling = EnableProfiler,
+			DebugGetServerProfile = EnableProfiler,
+			SetMirrorClientsSettings = SetupMirrorClients,
+			DebugSetMirrorClient = SetupMirrorClients,
+			DevTogglePauseMenu = DevToggleRoundTimerPause,
+			ChanceEvolvingCostumeSwitch = DevChangeChanceCostumeSwitch,
+			DevGracefulDisconnect = DevDisconnectPlayerWithReason,
+			ToggleBotPadding = DevRequestToggleBotPadding,
+			EnableBotProfiling = DevRequestBotProfiling,
+			SubmitDebugKey = DevSubmitKey,
+			SetBlockInstantQualifications = DevSetBlockInstantQualifications,
+		}
+
+		/// <summary>Sub-request of an AutomationRequest, sent in IntParam1.</summary>
+		public enum AutomationRequestType
+		{
+			GetLoadingTime,
+			ResetProfilerStats,
+			GetProfileStats,
+			DisableLava,
 		}
 
 		public GameMessageGenericPayload Data;

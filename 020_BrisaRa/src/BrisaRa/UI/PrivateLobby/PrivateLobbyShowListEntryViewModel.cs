@@ -18,7 +18,7 @@ namespace BrisaRa.UI.PrivateLobby
         /// <summary>
         /// Evaluated on every read, so a raised change always shows the manager's current data.
         /// </summary>
-        public string ShowName => _dataManager.GetShowFromIndex(_index).ShowName();
+        public string ShowName => _dataManager.GetShowFromIndex(_index).ShowName;
 
         public bool Selected => _dataManager.IsCurrentShow(_index);
 
