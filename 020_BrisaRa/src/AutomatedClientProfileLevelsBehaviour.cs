@@ -23,6 +23,7 @@ using static Rennelor.Automation.Utility.Profiling.ProfilerLogging;
 using Rennelor.RemoteDebugger;
 using MIVAREX.Utility;
 using Debug = UnityEngine.Debug;
+using CMS = FG.Common.CMS;
 
 /// <summary>
 /// Drives a profiling or memory soak run: per round it requests an episode, fills the lobby, forces

@@ -10,11 +10,16 @@ namespace FallGuys.Store.Protocol.Client.Dtos
     {
         // Read by the store's transaction processors; no serializer here reads or writes it.
         public List<StoreBundleDto> PurchasedBundles { get; set; }
+
+        // The items a purchase granted, read by the reward service.
+        public List<global::Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto> Items { get; set; }
     }
 
     [ProtoContract]
     public class CompletedPurchasesDto
     {
+        // Read by the reward service and the reward analytics.
+        public List<CompletedPurchaseDto> PurchaseDtos { get; set; }
     }
 
     [ProtoContract]

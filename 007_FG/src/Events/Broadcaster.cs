@@ -33,5 +33,8 @@ namespace Events
             // Dispatch is left to the base EventSystem, and nothing comes back to the caller.
             RaiseEvent(e);
         }
+
+        /// <summary>Broadcasts a fresh event of a type that carries no data.</summary>
+        public void Broadcast<T>() where T : IEvent, new() => RaiseEvent(new T());
     }
 }

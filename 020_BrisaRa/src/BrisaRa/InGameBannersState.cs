@@ -1,5 +1,6 @@
 using FG.Common;
 using Events;
+using BrisaRa.UI;
 using MIVAREX.Utility;
 
 namespace BrisaRa

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Events;
+using BrisaRa.UI;
 using FG.Common;
 using MIVAREX.Utility;
 using UnityEngine;

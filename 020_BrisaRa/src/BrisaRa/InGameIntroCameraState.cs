@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using Events;
+using BrisaRa.UI;
 using FG.Common;
 using FG.Common.CMS;
 using FG.Common.Definition;

@@ -26,6 +26,7 @@ using UnityEngine.ResourceManagement.AsyncOperations;
 using FMOD.Studio;
 using UniRx;
 using EVENT = AudioManager.EventMasterData;
+using Levels;
 
 namespace BrisaRa
 {

@@ -198,5 +198,16 @@ namespace FG.Common
         Player,
         Spectator,
         Unassigned,
+        // Offline play (no game server): neither a networked participant nor a spectator.
+        NonPlaying,
+
+        // The names the client's states and managers use for the permissions above.
+        Participant = Player,
+        Entitled = Player,
+        Host = Player,
+        GAME_CONTROLLER_HOST = Player,
+        Multiplayer = Player,
+        NotEntitled = Spectator,
+        Pending = Unassigned,
     }
 }

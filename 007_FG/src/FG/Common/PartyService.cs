@@ -243,6 +243,30 @@ namespace FG.Common
 			GoingBackToLobby = Matchmaking_RequestCancel_PartyStatusChanged,
 			ErrorGoingBackToLobby = Matchmaking_RequestCancel_Error,
 			ErrorReturningToLobby = Matchmaking_ReturningToLobby_Error,
+			// Reported by members through a private lobby's ready check and game lobby.
+			ReadyCheck,
+			InGameLobby,
+
+			// The names the client's party, matchmaking and game states use for the states above.
+			Idle = NotReady,
+			SelectingAnOption = NotReady,
+			WaitingInLobby = NotReady,
+			InMenuOutsideAParty = NotReady,
+			InMenuInParty = NotReady,
+			ReadyToStart = Ready,
+			CommittedToGame = Ready,
+			JoiningParty = Joining,
+			Loading = Joining,
+			Queued = Matchmaking,
+			WaitingForMatchmaking = Matchmaking,
+			MatchmakingError = Matchmaking_RequestCancel_Error,
+			ReturningToLobby = Matchmaking_ReturningToLobby,
+			InGame = Playing,
+			InEpisode = Playing,
+			PlayingRound = Playing,
+			Spectating = SpectatingQualified,
+			Eliminated = SpectatingEliminated,
+			EliminatedFromARound = SpectatingEliminated,
 		}
         
 		public enum CanJoinPartyResult

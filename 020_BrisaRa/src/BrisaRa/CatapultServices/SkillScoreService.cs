@@ -1,5 +1,6 @@
 using Catapult.Network;
 using Catapult.Network.Requests;
+using Catapult.Protocol;
 using FallGuys.Player.Protocol.Client.SkillScores;
 using System;
 using UniRx;
