@@ -5,9 +5,24 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
+using BrisaRa.CatapultServices;
 using BrisaRa.Qos;
+using Catapult.Network.Connections.Config;
+using Catapult.Network.Connections.Decorator;
+using Catapult.Network.Content;
+using Catapult.Network.Credentials;
+using Catapult.Network.Gateway;
+using Catapult.Network.Http;
+using Catapult.Network.Serialization;
+using Catapult.Protocol;
 using FallGuys.Gateway.Protocol.Client.Matchmaking;
+using FallGuys.Gateway.Protocol.Client.PlayerDisconnected;
+using FG.Common;
+using FG.Common.CatapultServices;
+using GameServices;
+using UniRx;
 using Unity.Networking.QoS;
+using UnityEngine;
 using Xunit;
 
 namespace Tests.Game
@@ -47,6 +62,78 @@ namespace Tests.Game
             Assert.Equal(0f, results[1].PacketLoss);
             var forMatchmaking = new QosResultsDto { QoSResults = results.Select(r => r.ToMatchmakingQosResultDto()).ToList() };
             Assert.Equal("us-echo", forMatchmaking.GetBestRegionToPlayIn());
+        }
+
+        [Fact]
+        public void ForcedDisconnectFromTheGameServicesGivesTheReasonKeptAndTheErrorToShow()
+        {
+            using GameServicesHost server = GameServicesHost.Start();
+            var disconnectService = new PlayerDisconnectedService();
+            var reasons = new List<PlayerDisconnectedReasonEvent>();
+            var handle = Events.Broadcaster.Instance.Register<PlayerDisconnectedReasonEvent>(reasons.Add);
+            var config = new CatapultGatewayConnection.Config
+            {
+                ClientVersion = "1.0", Platform = "test", ProtocolVersion = "1.0.0", EventSource = "tests",
+                LoginServerHost = new HttpNetworkHost(server.Address, server.Port),
+                GatewayServerHost = new WebSocketNetworkHost(server.Address, server.Port, false),
+                ConnectionConfig = new ConnectionConfig { SerializerProvider = () => new ProtobufMessageSerializer(new ClientGeneratedProtoSerializer()) },
+                HttpConfig = new HttpConfig { AuthProvider = new HttpAuthProvider() },
+            };
+            var services = new Services(disconnectService);
+            var credential = new LoginCredential { CredentialTypeId = LoginCredential.DeviceIdCredentialTypeId, Value = Guid.NewGuid().ToString() };
+            CatapultGatewayConnection.CreateInstance(config, services, new ContentDetailsStore(new BrisaRa.CatapultServices.SaveStores.FileIOCacheSaveStateStore()), services, new BasicCredentialProvider(credential));
+            var manager = new GameObject("gateway").AddComponent<CatapultGatewayConnectionManager>();
+            try
+            {
+                manager.Init();
+                Assert.True(RunFramesUntil(() => CatapultGatewayConnection.Instance.CurrentState == CatapultGatewayConnection.State.Connected));
+
+                // The game server had the services tell this player it was dropped for lag.
+                server.Push(CatapultGatewayConnection.Instance.SessionToken, new Message<GameServerDisconnectNotification>(new GameServerDisconnectNotification
+                {
+                    PlayerId = "player", EpisodeId = "episode-7", ErrorCode = (int)EnumDisconnectReasonForced.TOO_MUCH_LAG, TimeStamp = DateTime.UtcNow,
+                })).Wait();
+                Assert.True(RunFramesUntil(() => reasons.Count > 0));
+
+                PlayerDisconnectedReasonEvent reason = Assert.Single(reasons);
+                Assert.Equal(EnumDisconnectReasonForced.TOO_MUCH_LAG, reason.ErrorCode);
+                Assert.Equal("episode-7", reason.EpisodeId);
+                // Kept for the next session's main menu, which shows the error.
+                Assert.Equal((int)EnumDisconnectReasonForced.TOO_MUCH_LAG, PlayerPrefsWrapper.GetInt("DisconnectionReason"));
+                Assert.Equal("episode-7", PlayerPrefsWrapper.GetString("DisconnectionReasonEpisodeId"));
+                Assert.Equal("connection_error_too_much_lag", disconnectService.GetErrorMessage(reason.ErrorCode));
+                // Some reasons are only logged; a reason with no message of its own gets the generic one.
+                Assert.Null(disconnectService.GetErrorMessage(EnumDisconnectReasonForced.GLOBAL_REQUEST));
+                Assert.Equal("connection_error_something_went_wrong", disconnectService.GetErrorMessage(EnumDisconnectReasonForced.NotReadyToPlay));
+            }
+            finally
+            {
+                Events.Broadcaster.Instance.Deregister(handle);
+                UnityEngine.Object.DestroyImmediate(manager.gameObject);
+                CatapultGatewayConnection.Instance?.Dispose();
+            }
+        }
+
+        private static bool RunFramesUntil(Func<bool> condition)
+        {
+            for (DateTime end = DateTime.UtcNow.AddSeconds(10); !condition(); Thread.Sleep(5))
+            {
+                if (DateTime.UtcNow > end) return false;
+                EngineLoop.RunFrame();
+            }
+            return true;
+        }
+
+        /// <summary>The services the login loads (here only the client's disconnect service), and content that is already there.</summary>
+        private sealed class Services : IGameServicesLoader, IContentService
+        {
+            private readonly PlayerDisconnectedService _disconnectService;
+            public Services(PlayerDisconnectedService disconnectService) => _disconnectService = disconnectService;
+            public void CreateServices() { }
+            public void RegisterServices(NetConnectionDecorator connection) => connection.RegisterService(_disconnectService);
+            public IObservable<Unit> LoadServices() => Observable.ReturnUnit();
+            public IObservable<Unit> DownloadContent(string url, string contentVersion, CancellationToken token = default) => Observable.ReturnUnit();
+            public void Dispose() { }
         }
     }
 }
