@@ -361,7 +361,7 @@ public partial class CatapultAnalyticsClient
             /// <summary>
             /// Builds and sends the match start event from the current client state.
             /// </summary>
-            public static void TrackEvent(CustomisationSelections customisationSelections,
+            public static void TrackEvent(FG.Common.CustomisationSelections customisationSelections,
                 double secondsSinceMatchmakingStart,
                 string eosLobbyType)
             {

@@ -337,7 +337,7 @@ public partial class CatapultAnalyticsClient
             /// describe one show-start attempt, while the other fields reflect client state at the
             /// moment of sending.
             /// </summary>
-            public static void TrackEvent(AnalyticsEventTimeTracker.IAnalyticsEventTimeTrackerData showStartTracker)
+            public static void TrackEvent(FG.Common.AnalyticsEventTimeTracker.IAnalyticsEventTimeTrackerData showStartTracker)
             {
                 ShowStartTimeEvent pooledEvent = CatapultAnalytics.EventPools.Get<ShowStartTimeEvent>();
                 
