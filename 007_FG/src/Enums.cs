@@ -39,7 +39,9 @@ public enum GameManagerSpawnTypes
     TailTag,
     Infected,
     Bubble,
-    TimeAttack
+    TimeAttack,
+
+    Timed = TimeAttack,
 }
 
 public interface IActionGlyphToSpriteKeyMap

@@ -3,6 +3,7 @@ using System.Collections;
 using BrisaRa;
 using BrisaRa.CatapultServices;
 using static Catapult.Network.Credentials.LoginCredential;
+using Catapult.Network.Credentials;
 using Catapult.Network.Gateway;
 using Catapult.Network.Http;
 using Catapult.Network.Http.ErrorHandling;

@@ -59,6 +59,8 @@ namespace FG.Common
         KICKED,
         SHUTDOWN_GAME_SERVER,
         AFK,
+        // The main menu's fallback when no stored reason belongs to the last match.
+        LeaveGame,
     }
 
     /// <summary>
@@ -105,7 +107,43 @@ namespace FG.Common
         Client_Exited,
         Client_ExitedGame,
         Client_NetworkFailed,
-        Client_SelfDestructTimerElapsed
+        Client_SelfDestructTimerElapsed,
+        // Reasons the client's states and managers leave a game for that have no name above.
+        Abandon,
+        AndroidMemory,
+        ClientRequestedDisconnect,
+        Client_MatchMakingDisconnectError,
+        Disconnected,
+        EndOfGame_QualificationNoContinue,
+        FRONTEND,
+        HostContractSuccess,
+        ImplicitAbandon,
+        InvalidResultsServerResponse,
+        MATCH_STILL_PROCESSING,
+        NORMAL,
+        PARTY_LEADER_LEFT,
+        PARTY_LEADER_LEFT_USE_HUD,
+        QualificationScreenPartyRoomOnTimeout,
+        RewardScreenCorrupt,
+        SUCCESSFUL,
+        TamperedWithCharacterData,
+        UhcClosed,
+        UhcOpen,
+        UserCancel,
+
+        // The names the client's states use for the reasons above.
+        INVALID = NoReason,
+        AFK_KICK = PlayerAFK,
+        AWAIT_LEVEL_INFO_FAILED = TimeOutWaitingForLevelDetails,
+        UGC_LEVEL_LOAD_FAILED = UGCFailedToLoad,
+        START_LOADING_NO_CLIENT_GAME_MANAGER = NoGameManagerDuringLoading,
+        GameNotStarted = QuitWhileWaitingForGameToStart,
+        LOST_CONNECTION = Client_NetworkFailed,
+        EndOfGame_AllLocalPlayersEliminated = AllLocalPlayersEliminated,
+        DisconnectedCatapult = CatapultSessionClosed,
+        QualificationScreenTimeout = TimedOutOfQualificationScreen,
+        QualificationScreenPlayerCancel = QuitFromQualification,
+        StopSpectating = PlayerQuitFromSpectatorMode,
     }
 
     /// <summary>
@@ -188,6 +226,8 @@ namespace FG.Common
         ProgressToNextStage,
         Complete,
         NotApplicable,
+
+        ContinueToNextRoundInCurrentEpisode = ProgressToNextStage,
     }
 
     /// <summary>

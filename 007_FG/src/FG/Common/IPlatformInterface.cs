@@ -11,7 +11,9 @@ namespace FG.Common
 	{
 		Allowed,
 		Declined,
-		Error
+		Error,
+
+		Granted = Allowed,
 	}
 	public delegate void OnResolvePermissionFinished(ResolvePermissionResult result);
 	public enum PlatformPermissions
@@ -19,7 +21,11 @@ namespace FG.Common
 		Multiplayer,
 		Crossplay,
 		Network,
-		CrossPlatformFriends
+		CrossPlatformFriends,
+
+		// The names the client asks for cross-platform play and communication under.
+		Crossplatform = Crossplay,
+		CrossplayCommunication = Crossplay,
 	}
 	public interface IPlatformInterface
 	{

@@ -11,7 +11,10 @@ namespace FG.Common
 		NotParticipating,
 		Playing,
 		Succeeded,
-		Failed
+		Failed,
+
+		// Still in the round (neither qualified nor eliminated).
+		Alive = Playing,
 	}
 
 	/// <summary>
@@ -25,7 +28,12 @@ namespace FG.Common
 		ObjectsSpawned,
 		IntroPlaying,
 		IntroComplete,
-		ReadyToPlay
+		ReadyToPlay,
+
+		// The names the client's loading state reports its steps under.
+		LOADING_GAME = ReceivedLevelDetails,
+		ALL_OBJECTS_SPAWNED = ObjectsSpawned,
+		WAITING_FOR_LEVEL_TO_END = ReadyToPlay,
 	}
 
 	/// <summary>

@@ -26,5 +26,7 @@ namespace FG.Common
         Production = 12,
         MobileQA = 13,
         Porting = 14,
+
+        Prod = Production,
     }
 }

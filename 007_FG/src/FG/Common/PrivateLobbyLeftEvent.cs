@@ -26,7 +26,34 @@ namespace FG.Common
 		ErrorGettingUGCLevelData,
 		EmailChange,
 		UserDisconnect = DisconnectedFromCatapult,
-		Authentication = LoggingInToCatapult
+		Authentication = LoggingInToCatapult,
+
+		// Reasons the main menu, lobby states and party code leave a lobby for that have no name above.
+		CannotConnectToServer,
+		ClientStateChanged,
+		ClientSwitchedPlatform,
+		DisconnectFromMatch,
+		EnterMatchSuccess,
+		HostOffline,
+		HostOfflineMigrating,
+		KickedFromParty,
+		LocalPartyChanged,
+		MatchmakingCancelled,
+		[System.Obsolete]
+		OldLobbyClosedWhilstInIt,
+		PlayerAbandonedRound,
+		SynchronisedLeaveLobby,
+		UnknownError,
+		Unspecified,
+		UserInitiated,
+
+		// The names those callers use for the reasons above.
+		HostIsClosing = LobbyClosed,
+		LobbyDeleted = LobbyClosed,
+		IN_GAME_QUIT = QuitFromGame,
+		IN_GAME_EXIT_FAILURE = DisconnectedFromGame,
+		JoinPartyRequested = EnteredParty,
+		RepeatedPollFailures = RepeatedErrorsPollingForUpdates,
 	}
 	
 	/// <summary>

@@ -1,4 +1,3 @@
-using Attributes;
 using UnityEngine;
 
 namespace BrisaRa.Tutorial

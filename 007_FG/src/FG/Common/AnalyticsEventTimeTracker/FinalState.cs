@@ -7,7 +7,12 @@ namespace FG.Common.AnalyticsEventTimeTracker
 	{
 		Success,
 		Cancelled,
-		Error
+		Error,
+
+		// The names the client's states report errors under.
+		Failure = Error,
+		NETWORK_ERROR = Error,
+		GAME_CLIENT_RESTART_REQUIRED = Error,
 	}
 	
 	public static class FlowsTracked
