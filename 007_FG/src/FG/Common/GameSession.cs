@@ -34,6 +34,15 @@ namespace FG.Common
             GameOver, // Round completed, waiting for results
             Results, // Results popups showing, preparing to transition to next flow step
             Finished, // Everything is done, this session has completed
+            // Replay steps after a round (replay is disabled in this client, so nothing enters them).
+            PostGamePreReplayInit,
+            NetworkReplayInit,
+            PostGamePostReplay,
+
+            // The names the client's game manager compares the session state with.
+            GameLoaded = Precountdown,
+            ResultsState = Results,
+            GameResults = Results,
         }
 
         // Use this to prevent timer running down (ex: while debugging)

@@ -14,6 +14,8 @@ namespace FG.Common
 		Error,
 
 		Granted = Allowed,
+		Success = Allowed,
+		NotAllowed = Declined,
 	}
 	public delegate void OnResolvePermissionFinished(ResolvePermissionResult result);
 	public enum PlatformPermissions
@@ -26,6 +28,7 @@ namespace FG.Common
 		// The names the client asks for cross-platform play and communication under.
 		Crossplatform = Crossplay,
 		CrossplayCommunication = Crossplay,
+		CrossplayMatchmaking = Crossplay,
 	}
 	public interface IPlatformInterface
 	{

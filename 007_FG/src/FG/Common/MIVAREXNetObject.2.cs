@@ -15,6 +15,8 @@ namespace FG.Common
 
 		// Still in the round (neither qualified nor eliminated).
 		Alive = Playing,
+		Unknown = NotParticipating,
+		Victorious = Succeeded,
 	}
 
 	/// <summary>
@@ -34,6 +36,9 @@ namespace FG.Common
 		LOADING_GAME = ReceivedLevelDetails,
 		ALL_OBJECTS_SPAWNED = ObjectsSpawned,
 		WAITING_FOR_LEVEL_TO_END = ReadyToPlay,
+		StartingGameLevelLoad = NotReady,
+		GameLevelPrefabsLoaded = LevelLoaded,
+		GameIntroCamerasPlaying = IntroPlaying,
 	}
 
 	/// <summary>

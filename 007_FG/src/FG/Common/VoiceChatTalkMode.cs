@@ -8,5 +8,6 @@ namespace FG.Common
 		OpenMic,    // The default voice chat mode, just leave mic open when not muted
 		PushToTalk, // Use PTT button to talk alongside the mic
 		LobbyMuted, // No voice party: nobody in the lobby can be heard
+		OpenMicrophone = OpenMic,
 	}
 }

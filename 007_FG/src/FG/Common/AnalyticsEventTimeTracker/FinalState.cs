@@ -11,6 +11,7 @@ namespace FG.Common.AnalyticsEventTimeTracker
 
 		// The names the client's states report errors under.
 		Failure = Error,
+		Aborted = Cancelled,
 		NETWORK_ERROR = Error,
 		GAME_CLIENT_RESTART_REQUIRED = Error,
 	}
