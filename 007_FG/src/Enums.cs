@@ -489,6 +489,8 @@ public enum ScoreDisplayModes
     Percentage,
     Fraction,
     Lap,
+    // The analytics' default score type when a round names none.
+    Solos,
 }
 
 public enum StartGameMessageTrigger

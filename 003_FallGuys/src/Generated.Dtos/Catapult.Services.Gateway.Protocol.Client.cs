@@ -97,6 +97,8 @@ namespace Catapult.Services.Gateway.Protocol.Client
 
     public enum SessionClosedReason
     {
+        Unknown,
+        LoggedInElsewhere,
     }
 
     [ProtoContract]

@@ -45,6 +45,10 @@ namespace FallGuys.Gateway.Protocol.Client.Matchmaking.Fn
 
     public enum MatchmakingResult
     {
+        Unknown,
+        Success,
+        Fail,
+        Abort,
     }
 
     [ProtoContract]
@@ -97,5 +101,8 @@ namespace FallGuys.Gateway.Protocol.Client.Matchmaking.Fn
 
     public enum SessionStartResult
     {
+        Success,
+        Fail,
+        Abort,
     }
 }

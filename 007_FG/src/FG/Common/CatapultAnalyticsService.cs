@@ -430,7 +430,19 @@ namespace FG.Common
 			Default = Low,
 			NORMAL = Low,
 			Beacon = High,
-			PERSIST = High
+			PERSIST = High,
+			// The analytics client's events name their priority these ways too.
+			low = Low,
+			normal = Low,
+			Normal = Low,
+			Medium = Low,
+			OnlyBuffer = Low,
+			HIGH = High,
+			important = High,
+			critical = High,
+			Immediate = High,
+			MustSend = High,
+			UserAction = High,
 		}
 	}
 }

@@ -23,6 +23,12 @@ namespace FG.Common
         Eos_Party = 201,
         Eos_ReportPlayer = 202,
         Eos_Logout = 203,
+
+        // The areas the client's login and server-connection errors are reported under.
+        ServerConnection = Internal_WaitingForGameToStart,
+        CatapultGeneric = Internal_Login,
+        CatapultEOS = Eos_Login,
+        Client = Unknown,
     }
 
     public static class CorePartyInviteHookService

@@ -218,6 +218,7 @@ namespace FG.Common
         NUM_TYPES,
         Player = PLAYER,
         GameObject = OBJECT,
+        AIBot = NPC,
     }
 
     public enum EpisodeProgressStatus

@@ -47,6 +47,7 @@ namespace FG.Common
 	public enum NetObjectCreationMode
 	{
 		Spawn,
-		Possess
+		Possess,
+		Real = Spawn,
 	}
 }

@@ -142,6 +142,14 @@ namespace FG.Common
 			CreateNativeParty, // A native party was created first, this is when we subsequently create our own core/backend party to match
 			Psn_MultiplayerActivityStarted,
 			Psn_NativePartyJoinedFirst,
+			// Sources the client's party manager creates parties for that have no name above.
+			Leader,
+			NativeLeaderRestart,
+			DirectParty,
+
+			Manual = ManualCreatePartyRequest,
+			Background = BackgroundCreatePartyRequest,
+			Native = CreateNativeParty,
 		}
 
 		public enum CreateFailedReason
@@ -152,7 +160,10 @@ namespace FG.Common
 			ErrorReturnedByPlatform,
 			Psn_PermissionsCheckFailed,
 			Psn_UserNotRegisteredWithSessionsManager,
-			DebugCheat
+			DebugCheat,
+			CreateLobbyFailed,
+
+			Other = Unknown,
 		}
 
 		public enum JoinFailedReason
@@ -172,12 +183,24 @@ namespace FG.Common
 			Eos_NoLobbyInterface,
 			Eos_FailedToLeaveOtherParty,
 			Psn_NotPermittedToJoinSession,
+			// Failures the client's party manager tells apart that have no name above.
+			PartyIdNotFound,
+			PartyNotYetJoinableCheckAgainSoon,
+			PartyCreationError,
+			PartyServiceUnavailable,
+
+			PartyIsFull = PartyFull,
 		}
 
 		public enum RemoteMemberLoginState
 		{
 			Joined,
 			Left,
+			Disconnected,
+
+			Login = Joined,
+			LoggedIn = Joined,
+			LoggedOut = Left,
 		}
 
 		public enum LeaveReason
@@ -323,7 +346,10 @@ namespace FG.Common
 			/// <summary>
 			/// The invite is kept and acted on later rather than refused outright.
 			/// </summary>
-			No_StoreInviteForLater
+			No_StoreInviteForLater,
+
+			CanJoin = Yes,
+			RetryInFewSeconds = No_StoreInviteForLater,
 		}
     }
 }

@@ -4,6 +4,7 @@ namespace LiveOps.TimeAttack
         {
             Easy,
             Medium,
-            Hard
+            Hard,
+            Low = Easy,
         }
 }

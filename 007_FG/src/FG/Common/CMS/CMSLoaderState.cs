@@ -10,5 +10,11 @@ namespace FG.Common.CMS
 		Ready,
 		Loaded = Ready,
 		LOADED = Ready,
+		// The names the client's managers wait for the loaded content under.
+		Active = Ready,
+		Complete = Ready,
+		FromServer = Ready,
+		FullyLoadedWithCMS = Ready,
+		LoadFinished = Ready,
 	}
 }

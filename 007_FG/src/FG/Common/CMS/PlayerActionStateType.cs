@@ -6,6 +6,7 @@ namespace FG.Common.CMS
         Jumping,
         Diving,
         Falling,
-        Sliding
+        Sliding,
+        Moving = Running,
     }
 }
