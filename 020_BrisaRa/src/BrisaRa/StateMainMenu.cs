@@ -140,7 +140,7 @@ namespace BrisaRa
 		}
 
 		// ensure that we're complete disconnected from catapult to prevent bugs (Need to do it now rather than when we attempt to login when coming from second screen)
-		if (!skipSplashScreen && CatapultGatewayConnection.Instance != null && CatapultGatewayConnection.Instance.CurrentState != CatapultGatewayConnection.CatapultConnectionState.Disconnected)
+		if (!skipSplashScreen && CatapultGatewayConnection.Instance != null && CatapultGatewayConnection.Instance.CurrentState != CatapultGatewayConnection.State.Disconnected)
 		{
 			Debug.Log("[StateMainMenu] Returning to the splash and Catapult was not disconnected, disconnecting now");
 			CatapultGatewayConnection.Instance.Disconnect("StateMainMenu_ReturnToSplash");

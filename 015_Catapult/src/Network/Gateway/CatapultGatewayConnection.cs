@@ -67,7 +67,11 @@ namespace Catapult.Network.Gateway
             /// <summary>
             /// Fixed at 99 so new intermediate states can be added without renumbering Connected.
             /// </summary>
-            Connected = 99
+            Connected = 99,
+            // States the game's client checks for: playing without a network (cabin mode) and
+            // waiting in the matchmaking queue.
+            NoNetwork,
+            InMatchmakingQueue,
         }
 
         public struct StateChange
