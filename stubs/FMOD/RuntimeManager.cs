@@ -6,7 +6,7 @@ using UnityEngine;
 
 namespace FMODUnity
 {
-    public static class RuntimeManager
+    public class RuntimeManager : MonoBehaviour
     {
         private static readonly List<EventInstance> _instances = new List<EventInstance>();
         private static readonly Dictionary<string, int> _banks = new Dictionary<string, int>();

@@ -158,7 +158,7 @@ namespace Localisation
         /// <param name="newLanguage">Language to force the game into</param>
         /// <param name="newLocale">Locale to force the game into</param>
         /// <param name="savePrefs">Optional parameter to save to device</param>
-        public static void OverrideDeviceLanguage(string newLanguage, string newLocale, bool savePrefs)
+        public static void OverrideDeviceLanguage(string newLanguage, string newLocale, bool savePrefs = false)
         {
             LanguageLocaleDict[kUserLanguageOverride] = newLanguage;
             LanguageLocaleDict[kUserLocaleOverride] = newLocale;

@@ -1,4 +1,5 @@
 using Rennelor.Strings;
+using System;
 using System.Collections;
 using TMPro;
 using UniRx;

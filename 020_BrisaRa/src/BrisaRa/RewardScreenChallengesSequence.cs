@@ -193,7 +193,7 @@ namespace BrisaRa
                 if (rewardContentsCMS != null)
                 {
                     // Right now just look for the known items
-                    if (rewardContentsCMS.Type == FG.Common.CMS.RewardContents.RewardType.Item)
+                    if (rewardContentsCMS.Type == FG.Common.CMS.RewardContents.RewardType.Direct)
                     {
                         // Quantities are read for the three known currency ids only. Any other
                         // items in the reward are not tallied here.

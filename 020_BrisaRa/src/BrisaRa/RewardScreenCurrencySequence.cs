@@ -14,7 +14,6 @@ using Rennelor.Tools.Utils;
 using MIVAREX.Utility;
 using UnityEngine;
 using UnityEngine.Events;
-using static FG.Common.Prefab_UI_RewardBase.ModalRewardUI;
 
 namespace BrisaRa
 {

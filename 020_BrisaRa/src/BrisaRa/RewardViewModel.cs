@@ -89,7 +89,7 @@ namespace BrisaRa
 			{
 				switch (reward.Type)
 				{
-					case RewardContents.RewardType.Items:
+					case RewardContents.RewardType.Direct:
 						// Only Items[0] is ever shown, so only it must be present.
 						return reward.Items != null && reward.Items.Length > 0 && reward.Items[0] != null;
 					case RewardContents.RewardType.Fame:
@@ -122,7 +122,7 @@ namespace BrisaRa
 		{
 			switch (rewardContents.Type)
 			{
-				case RewardContents.RewardType.Items:
+				case RewardContents.RewardType.Direct:
 					return rewardContents.Items[0];
 				case RewardContents.RewardType.Fame:
 					// Fame can map to a fallback item instead of its own item form.

@@ -11,7 +11,6 @@ using UI;
 using UnityEngine;
 using FG.Common;
 using FG.Common.UI;
-using static BrisaRa.Analytics.ClientFunnelAnalyticsUtility;
 using FallGuys.Player.Protocol.Client.Cosmetics;
 using Catapult;
 using BrisaRa.CatapultServices;
@@ -22,6 +21,7 @@ using Rennelor.Tools.Utils;
 using Catapult.Protocol;
 using Catapult.Network.Time;
 using BrisaRa.Store;
+using Deeplink = FG.Common.Deeplink;
 
 namespace BrisaRa
 {
@@ -92,7 +92,7 @@ namespace BrisaRa
 
         [Header("References"), SerializeField, DefaultToFirstInstance(typeof(PlayerProfile))]
         private PlayerProfile _playerProfile;
-        [SerializeField, DefaultToFirstInstance(typeof(RewardsSO))] private RewardsSO _rewardsSO;
+        [SerializeField, DefaultToFirstInstance(typeof(FG.Common.Definition.RewardsSO))] private FG.Common.Definition.RewardsSO _rewardsSO;
 
         [SerializeField] Rennelor.Tools.MVVM.CollectionBinding _fameRewardsCollectionBinding;
 

@@ -248,7 +248,7 @@ namespace FG.Common
         /// <param name="itemId">Id of the asset to potentially retrieve</param>
         /// <param name="returnDefaultIfAssetNotFound">Returns the first asset with this groupName by default</param>
         /// <param name="group">Id of the group with which the asset was intialzed NOT the group set through "SetGroup". This is as long it does not match "SetGroup", it should be unified in the developmen branch.</param>
-        public static IItemDefinition GetAssetWithId(string group, string itemId, bool returnDefaultIfAssetNotFound)
+        public static IItemDefinition GetAssetWithId(string group, string itemId, bool returnDefaultIfAssetNotFound = false)
         {
             if (string.IsNullOrEmpty(group) || string.IsNullOrEmpty(itemId))
                 return null;

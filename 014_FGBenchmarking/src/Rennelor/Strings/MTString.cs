@@ -75,6 +75,18 @@ namespace Rennelor.Strings
       return this;
     }
 
+    public MTStringBuilder AppendLine(string value)
+    {
+      Builder.AppendLine(value);
+      return this;
+    }
+
+    public MTStringBuilder Clear()
+    {
+      Builder.Clear();
+      return this;
+    }
+
     public MTStringBuilder AppendFormat(string format, object arg0)
     {
       Builder.AppendFormat(format, arg0);

@@ -1,8 +1,6 @@
 using DG.Tweening;
 using FG.Common.CMS;
 using Rennelor.Tools.MVVM;
-using Scripts.UI.ConnectionState;
-using Scripts.UI.OnboardingModalModel;
 using Scripts.UI.RewardScreen;
 using UnityEngine;
 using UnityEngine.Events;
