@@ -8,7 +8,7 @@ namespace Spine.Unity
     {
     }
 
-    public class SkeletonGraphic : MaskableGraphic
+    public partial class SkeletonGraphic : MaskableGraphic
     {
         public string startingAnimation;
         public bool startingLoop;

@@ -173,19 +173,19 @@ namespace BrisaRa
         {
             switch (_round.Bonus.Type)
             {
-                case BonusType.Position:
+                case BonusType.position:
                     _bonusMedals = _round.Bonus.PositionTiers;
                     break;
-                case BonusType.TeamPosition:
+                case BonusType.team_position:
                     _bonusMedals = _round.Bonus.TeamPositionTiers;
                     break;
-                case BonusType.TeamScore:
+                case BonusType.team_score:
                     _bonusMedals = _round.Bonus.TeamScoreTiers;
                     break;
-                case BonusType.Possession:
+                case BonusType.possession:
                     _bonusMedals = _round.Bonus.PossessionTiers;
                     break;
-                case BonusType.SurvivalQualification:
+                case BonusType.qualification:
                     // Survival qualification has a single tier, wrapped in a one-element array so
                     // the loop below treats it like the others.
                     _bonusMedals = new[] {_round.Bonus.QualificationTier };

@@ -14,7 +14,6 @@ using BrisaRa.CatapultServices;
 using static CatapultAnalyticsClient.Season;
 using static CatapultAnalyticsClient.Season.SeasonReachTierEvent;
 using MIVAREX.Utility;
-using CatapultAnalyticsClient.Shared;
 
 namespace BrisaRa
 {

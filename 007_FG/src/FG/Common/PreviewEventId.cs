@@ -1,13 +1,15 @@
 namespace FG.Common
 {	
 	/// <summary>
-	/// All covers every preview event category.
+	/// ALL covers every preview event category.
 	/// </summary>
 	public enum PreviewEventId
 	{
 		Default,
-		Seasons,
-		Store,
-		All
+		SeasonPass,
+		ShopMenu,
+		ALL,
+		Reward,
+		AppCosmeticsPreview
 	}
 }

@@ -27,6 +27,7 @@ namespace LiveOps.Challenges {
         Astronaut,
         Chicken,
         Shark,
-        Roadrunner
+        Roadrunner,
+        PickUp
     }
 }

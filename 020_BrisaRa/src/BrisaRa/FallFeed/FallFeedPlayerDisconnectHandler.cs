@@ -49,7 +49,7 @@ namespace BrisaRa.FallFeed
         {
             foreach (FallFeedHook fallFeedHook in fallFeedData.Hooks)
             {
-                if (fallFeedHook.HookType == FallFeedHook.Hook.Disconnect)
+                if (fallFeedHook.HookType == FallFeedHook.Hook.disconnect)
                 {
                     _isFallFeedEnabled = true;
                     SubscribeToEvents();

@@ -52,8 +52,7 @@ namespace BrisaRa.LiveEvents
         
         private void OnRespawnCollectablesEvent(SROptions.RespawnCollectablesEvent evt)
         {
-            // One SpawnData is shared by ref across all zones so each zone's Init sees the state
-            // left by the previous ones.
+            // Each zone's Init writes its own spawn data out into this one variable.
             var spawnData = new CollectableZone.SpawnData();
 
             if (CollectableManager.CollectableSpawnSchema != null && CollectableManager.CollectableZones != null)
@@ -68,7 +67,7 @@ namespace BrisaRa.LiveEvents
                             // Existing collectables are disabled before Init so a respawn does not
                             // stack onto the old ones.
                             zoneMapping.Zone.DisableAllCollectables();
-                            zoneMapping.Zone.Init(CollectableManager, CollectableManager, cmsZone, ref spawnData);
+                            zoneMapping.Zone.Init(CollectableManager, CollectableManager, cmsZone, out spawnData);
                         }
                     }
                 }

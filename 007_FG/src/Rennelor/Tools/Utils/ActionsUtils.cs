@@ -9,7 +9,7 @@ namespace Rennelor.Tools.Utils
     /// </summary>
     public static class ActionsUtils
     {
-        public static Coroutine PerformAction(MonoBehaviour owner, float delaySeconds, Action action)
+        public static Coroutine PerformAction(this MonoBehaviour owner, float delaySeconds, Action action)
         {
             return owner.StartCoroutine(CoroutineUtils.ExecuteAfterXSeconds(delaySeconds, action));
         }
