@@ -134,12 +134,20 @@ public interface IItemDefinition
     void GetMenuDisplaySpriteWhenReady(Object owner, System.Action<Sprite, FG.Common.Loadables.LoadableReference?> whenSpriteIsReady);
 }
 
+/// <summary>
+/// None (also Null) is what the reward previews set when nothing is previewed; VictoryOption is
+/// the celebration kind under the name the live event previews use.
+/// </summary>
 public enum ItemType
 {
     Costume,
     Emote,
     Interface,
     Currency,
+    Celebration,
+    None,
+    VictoryOption = Celebration,
+    Null = None,
 }
 
 public interface ILodChangedEventHandler

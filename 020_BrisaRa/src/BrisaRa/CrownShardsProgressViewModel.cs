@@ -26,7 +26,7 @@ namespace BrisaRa
 		{
 			// Reads settings now if they already loaded; otherwise the parsed event delivers them
 			// later.
-			if (CMSLoader.Instance != null && CMSLoader.Instance.State == CMSLoaderState.LOADED)
+			if (CMSLoader.Instance != null && CMSLoader.Instance.State == CMSLoaderState.Loaded)
 			{
 				ReadCMSData(CMSLoader.Instance.CMSData);
 			}

@@ -72,7 +72,7 @@ namespace BrisaRa
             // Only this trigger and format are shown here; other triggers come through
             // TryShowStartGameTextEvent.
             if (_clientGameManager.GameRules.StartGameMessageTrigger == StartGameMessageTrigger.OnLoadingScreenClose && 
-                _clientGameManager.GameRules.StartGameMessageFormat == UIOverlayMessageFormat.Default)
+                _clientGameManager.GameRules.StartGameMessageFormat == UIOverlayMessageFormat.Popup)
             {
                 StartCoroutine(TryShowStartGameMessagePopup());
             }
@@ -99,7 +99,7 @@ namespace BrisaRa
             // appears before the player is initialised.
             yield return CoroutineUtils.WaitForSeconds.Get(3.5f);
             yield return CoroutineUtils.WaitUntil(() => _localPlayerInitialised);
-            ShowStartGameText(UIOverlayMessageFormat.Default, 6f);
+            ShowStartGameText(UIOverlayMessageFormat.Popup, 6f);
         }
         
         private void TryShowStartGameText(TryShowStartGameTextEvent evt)

@@ -194,7 +194,7 @@ namespace BrisaRa
 
             switch (descParameterType)
             {
-                case DescriptionParameter.ParameterType.LocalisedString:
+                case DescriptionParameter.ParameterType.Localised:
                     return descParameter.LocalisedString.Text;
                 case DescriptionParameter.ParameterType.Numeric:
                     return descParameter.NumericValue.ToString();

@@ -168,7 +168,7 @@ namespace BrisaRa
             {
                 // Page path example: article "abc" on page 2 gives "newsfeed/abc/2". A page with
                 // no deeplink still reports "external", because the null comparison is false.
-                AnalyticsUtilsClient.SendNewsfeedAnalyticsEvent($"newsfeed/{_articles[CurrentArticleIndex].Id}/{System.Convert.ToString(CurrentPageIndex)}", CurrentPage?.Deeplink?.Id, CurrentPage?.Deeplink?.Link == DeeplinkType.Internal ? "internal" : "external", deepLinkClicked);
+                AnalyticsUtilsClient.SendNewsfeedAnalyticsEvent($"newsfeed/{_articles[CurrentArticleIndex].Id}/{System.Convert.ToString(CurrentPageIndex)}", CurrentPage?.Deeplink?.Id, CurrentPage?.Deeplink?.Link == DeeplinkType.Local ? "internal" : "external", deepLinkClicked);
             }
         }
 
