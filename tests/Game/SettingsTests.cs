@@ -3,6 +3,7 @@ using System.Reflection;
 using BrisaRa;
 using DeviceIO.KeyStorage;
 using FG.Common;
+using Localisation;
 using MIVAREX.Utility;
 using UnityEngine;
 using Xunit;
@@ -41,6 +42,30 @@ namespace Tests.Game
             Assert.Equal(15099, settings.ServerPort);
             PlayerPrefs.Reload();
             Assert.Equal(15099, PlayerPrefsSerializer.Load(Keys.Prefs.DebugServerSettings_LastServerPort, 0));
+        }
+
+        [Fact]
+        public void LanguageChosenInOptionsIsKeptAndReadBackAfterRestart()
+        {
+            string previousLanguage = LocalisationUtils.LanguageCode, previousLocale = LocalisationUtils.LocaleCode;
+            try
+            {
+                // The options' language setting sets the codes unsaved; the options save then saves
+                // the prefs (GraphicsSettings.Save).
+                LocalisationUtils.OverrideDeviceLanguage("fr", "fr-FR");
+                PlayerPrefsWrapper.Save();
+                PlayerPrefs.Reload();
+
+                // On the next run the class loads the language again (its static constructor's loader).
+                typeof(LocalisationUtils).GetMethod("LoadLanguageAndLocale", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+
+                Assert.Equal("fr", LocalisationUtils.LanguageCode);
+                Assert.Equal("fr-FR", LocalisationUtils.LocaleCode);
+            }
+            finally
+            {
+                LocalisationUtils.OverrideDeviceLanguage(previousLanguage, previousLocale, true);
+            }
         }
 
         [Fact]
