@@ -709,7 +709,7 @@ public class EOSPartyPlatformService : PartyPlatformServiceBase
         else if (string.IsNullOrWhiteSpace(_cachedLobbyId))
         {
             MTLog.Release.LogWarning(Category.Party, "Unable to join launch invite, no cached lobby id exists");
-            PartyService.JoinFailedReason failedReason = PartyService.JoinFailedReason.NoLaunchInvite;
+            PartyService.JoinFailedReason failedReason = PartyService.JoinFailedReason.InvalidId;
             ErrorPopupInfo popupInfo = new ErrorPopupInfo(failedReason);
             base.RaiseJoinPartyError(failedReason, "NoLaunchLobbyIdSet", popupInfo);
             TriggerLobbyErrorAnalyticsEvent(failedReason.ToString(), "NoLaunchLobbyIdSet");
@@ -753,7 +753,7 @@ public class EOSPartyPlatformService : PartyPlatformServiceBase
         if (_instance != null && _instance.LobbyID != instance.LobbyID)
         {
             MTLog.Release.LogWarning(Category.Party, "Entered two different EOS lobbies!!! Quietly leaving the second one...");
-            EOSLobby.LeaveLobby(EOSManager.Instance.GetEOSLobbyInterface(), instance, _currentUser.Value.ProductUserId, PartyService.LeaveReason.DuplicateLobby,
+            EOSLobby.LeaveLobby(EOSManager.Instance.GetEOSLobbyInterface(), instance, _currentUser.Value.ProductUserId, PartyService.LeaveReason.LimitToSingleParty,
                 (leaveReason, leaveResult) => MTLog.Release.Log(Category.Party, "Quietly Leaving Second Lobby Result: {0}, Reason: {1}", leaveResult, leaveReason));
             return;
         }
@@ -768,8 +768,8 @@ public class EOSPartyPlatformService : PartyPlatformServiceBase
         }
         if (res != Result.Success)
         {
-            PartyService.CreateFailedReason failedReason = PartyService.CreateFailedReason.CreateLobbyFailed;
-            base.RaiseCreatePartyError(source, failedReason, res.ToString(), new ErrorPopupInfo(ErrorArea.EOSLobby, res));
+            PartyService.CreateFailedReason failedReason = PartyService.CreateFailedReason.ErrorReturnedByPlatform;
+            base.RaiseCreatePartyError(source, failedReason, res.ToString(), new ErrorPopupInfo(ErrorArea.Eos_Party, res));
             TriggerLobbyErrorAnalyticsEvent(res.ToString(), failedReason.ToString());
             // NoConnection also triggers an auth refresh, so that a later create attempt can
             // succeed.
@@ -792,7 +792,7 @@ public class EOSPartyPlatformService : PartyPlatformServiceBase
         // NotFound counts as left, since the lobby is already gone for us. A LoggedOut leave
         // counts as left whatever the result, because the session that owned the membership has
         // ended.
-        bool leftLobby = result == Result.Success || result == Result.NotFound || reason == PartyService.LeaveReason.LoggedOut;
+        bool leftLobby = result == Result.Success || result == Result.NotFound || reason == PartyService.LeaveReason.EOS_UserLoggedOut;
         if (leftLobby)
         {
             _currentCanceledLeavePartyRetries = 0;
@@ -837,8 +837,8 @@ public class EOSPartyPlatformService : PartyPlatformServiceBase
             // failure is therefore reported as a failed join, and the pending join is dropped.
             if (!string.IsNullOrEmpty(_cachedLobbyId) || _cachedLobbyInvite != null)
             {
-                ErrorPopupInfo popupInfo = new ErrorPopupInfo(ErrorArea.EOSLobby, result);
-                base.RaiseJoinPartyError(PartyService.JoinFailedReason.LeaveCurrentPartyFailed, result.ToString(), popupInfo);
+                ErrorPopupInfo popupInfo = new ErrorPopupInfo(ErrorArea.Eos_Party, result);
+                base.RaiseJoinPartyError(PartyService.JoinFailedReason.Eos_FailedToLeaveOtherParty, result.ToString(), popupInfo);
             }
             _cachedLobbyId = null;
             _cachedLobbyInvite = null;
@@ -1032,7 +1032,7 @@ public class EOSPartyPlatformService : PartyPlatformServiceBase
         }
         else
         {
-            LeaveParty(PartyService.LeaveReason.LeftViaOverlay);
+            LeaveParty(PartyService.LeaveReason.EOS_RequestedByOverlay);
         }
     }
 
@@ -1045,10 +1045,10 @@ public class EOSPartyPlatformService : PartyPlatformServiceBase
                 OnMemberPromoted(data);
                 break;
             case LobbyMemberStatus.Joined:
-                OnMemberEnteredOrLeft(data, PartyService.RemoteMemberLoginState.LoggedIn);
+                OnMemberEnteredOrLeft(data, PartyService.RemoteMemberLoginState.Joined);
                 break;
             case LobbyMemberStatus.Left:
-                OnMemberEnteredOrLeft(data, PartyService.RemoteMemberLoginState.LoggedOut);
+                OnMemberEnteredOrLeft(data, PartyService.RemoteMemberLoginState.Left);
                 break;
             case LobbyMemberStatus.Closed:
                 OnLobbyClosed();
@@ -1063,7 +1063,7 @@ public class EOSPartyPlatformService : PartyPlatformServiceBase
                 }
                 else
                 {
-                    OnMemberEnteredOrLeft(data, PartyService.RemoteMemberLoginState.LoggedOut);
+                    OnMemberEnteredOrLeft(data, PartyService.RemoteMemberLoginState.Left);
                 }
                 break;
             default:
@@ -1096,7 +1096,7 @@ public class EOSPartyPlatformService : PartyPlatformServiceBase
 
     private void OnMemberEnteredOrLeft(LobbyMemberStatusReceivedCallbackInfo data, PartyService.RemoteMemberLoginState state)
     {
-        if (state == PartyService.RemoteMemberLoginState.LoggedIn)
+        if (state == PartyService.RemoteMemberLoginState.Joined)
         {
             OnLobbyMemberJoined(data.TargetUserId);
         }
@@ -1125,7 +1125,7 @@ public class EOSPartyPlatformService : PartyPlatformServiceBase
         }
         CrossPlatformMemberID memberId = ConvertProductIDToMemberID(data.TargetUserId);
         base.RaiseRemoteMemberLoginStateUpdated(memberId, state);
-        if (state == PartyService.RemoteMemberLoginState.LoggedIn)
+        if (state == PartyService.RemoteMemberLoginState.Joined)
         {
             base.RaiseRemoteMemberDataUpdated(memberId);
         }
@@ -1135,7 +1135,7 @@ public class EOSPartyPlatformService : PartyPlatformServiceBase
     {
         // A closed lobby goes through the normal leave path as a success. Listeners get PartyLeft,
         // and any queued join still resumes.
-        OnLobbyLeft(PartyService.LeaveReason.LobbyClosed, Result.Success);
+        OnLobbyLeft(PartyService.LeaveReason.NativePartyLeft, Result.Success);
         Reset("LobbyClosed");
     }
 
@@ -1200,9 +1200,9 @@ public class EOSPartyPlatformService : PartyPlatformServiceBase
             }
             else
             {
-                ErrorPopupInfo popupInfo = new ErrorPopupInfo(ErrorArea.EOSLobby, result);
-                base.RaiseJoinPartyError(PartyService.JoinFailedReason.JoinLobbyFailed, result.ToString(), popupInfo);
-                TriggerLobbyErrorAnalyticsEvent(result.ToString(), PartyService.JoinFailedReason.JoinLobbyFailed.ToString());
+                ErrorPopupInfo popupInfo = new ErrorPopupInfo(ErrorArea.Eos_Party, result);
+                base.RaiseJoinPartyError(PartyService.JoinFailedReason.ErrorReturnedByPlatform, result.ToString(), popupInfo);
+                TriggerLobbyErrorAnalyticsEvent(result.ToString(), PartyService.JoinFailedReason.ErrorReturnedByPlatform.ToString());
             }
         }
         else
@@ -1274,7 +1274,7 @@ public class EOSPartyPlatformService : PartyPlatformServiceBase
         }
         else if (data.PreviousStatus != data.CurrentStatus && data.CurrentStatus == LoginStatus.NotLoggedIn)
         {
-            LeaveParty(PartyService.LeaveReason.LoggedOut);
+            LeaveParty(PartyService.LeaveReason.EOS_UserLoggedOut);
         }
     }
 

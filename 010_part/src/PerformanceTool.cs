@@ -61,18 +61,18 @@ public class PerformanceTool : MonoBehaviour
             {
                 // Both disabled levels count as off.
                 case FG.Common.LODs.LodLevel.Disabled:
-                case FG.Common.LODs.LodLevel.TWO_DISABLED:
+                case FG.Common.LODs.LodLevel.Off:
                     numOff++;
                     break;
-                case FG.Common.LODs.LodLevel.TWO:
+                case FG.Common.LODs.LodLevel.Low:
                     numLow++;
                     break;
-                case FG.Common.LODs.LodLevel.ONE:
+                case FG.Common.LODs.LodLevel.Medium:
                     numMed++;
                     break;
-                case FG.Common.LODs.LodLevel.ZERO:
-                // A forced full level counts as high detail, together with ZERO.
-                case FG.Common.LODs.LodLevel.ONE_FORCED_FULL:
+                case FG.Common.LODs.LodLevel.High:
+                // A forced full level counts as high detail, together with High.
+                case FG.Common.LODs.LodLevel.Default:
                     numHigh++;
                     break;
                 default:

@@ -130,7 +130,7 @@ public class DebugImguiReplayMenu : DebugImguiMenuBase
         ImGui.PushID("SnapshotTimeline");
         // Leaves 40 px for the < and > buttons, which are drawn on the same line only when markers
         // exist.
-        ImGui.SetNextItemWidth(TimelineMarkers.Count == 0 ? ImGui.GetContentRegionAvail().x : ImGui.GetContentRegionAvail().x - 40);
+        ImGui.SetNextItemWidth(TimelineMarkers.Count == 0 ? ImGui.GetContentRegionAvail().X : ImGui.GetContentRegionAvail().X - 40);
         ImGui.SliderFloat("", ref playbackNormalizedTime, 0, CharacterStateRecorder.SnapshotTimestampDuration);
         ImGui.PopID();
         // This must follow the slider directly, since IsItemActive reports the last submitted
@@ -154,7 +154,7 @@ public class DebugImguiReplayMenu : DebugImguiMenuBase
 
             // The grab centre cannot reach the slider's edges, so this width is excluded from the
             // track length.
-            float gmsXOffset = ImGui.GetStyle().GrabMinSize + ImGui.GetStyle().ItemInnerSpacing.x;
+            float gmsXOffset = ImGui.GetStyle().GrabMinSize + ImGui.GetStyle().ItemInnerSpacing.X;
 
             foreach (var marker in TimelineMarkers)
             {
@@ -173,7 +173,7 @@ public class DebugImguiReplayMenu : DebugImguiMenuBase
                 var colSphereProximity = Color.white;
                 // This is the inverse of the marker mapping and turns the mouse x into a recording
                 // time.
-                var t = dataFirstTime + (ImGui.GetMousePos().x - (padMin.x +(gmsXOffset/2))) * (dataLastTime-dataFirstTime) / (padMax.x - padMin.x - gmsXOffset);
+                var t = dataFirstTime + (ImGui.GetMousePos().X - (padMin.x +(gmsXOffset/2))) * (dataLastTime-dataFirstTime) / (padMax.x - padMin.x - gmsXOffset);
                 if (CharacterStateRecorder.StateSnapshots.TryFindPointsAtCustomTime(t, a => a.Timestamp._timestamp, out var foundIndexA, out var foundIndexB, out var lerp))
                 {
                     DrawDebugSphere(Vector3.Lerp(CharacterStateRecorder.StateSnapshots[foundIndexA].TransformData.position,
@@ -299,7 +299,7 @@ public class DebugImguiReplayMenu : DebugImguiMenuBase
         if (ImGui.CollapsingHeader("Save/Load"))
         {
             //Load from Archive dropdown
-            ImGui.SetNextItemWidth(ImGui.GetContentRegionAvail().x);
+            ImGui.SetNextItemWidth(ImGui.GetContentRegionAvail().X);
             ImGui.PushID("LoadArchiveDropdown");
             if (ImGui.BeginCombo("", "Load from Archive..."))
             {

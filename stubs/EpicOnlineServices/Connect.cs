@@ -114,7 +114,7 @@ namespace Epic.OnlineServices.Connect
     /// </summary>
     public sealed class ConnectInterface
     {
-        private readonly List<(object, OnLoginStatusChangedCallback)> _statusListeners = new List<(object, OnLoginStatusChangedCallback)>();
+        private readonly Dictionary<ulong, (object, OnLoginStatusChangedCallback)> _statusListeners = new Dictionary<ulong, (object, OnLoginStatusChangedCallback)>();
         private ulong _nextId = 1;
 
         internal static ProductUserId ProductUserIdFor(string epicAccountId) => new ProductUserId("puid-" + epicAccountId);
@@ -143,9 +143,11 @@ namespace Epic.OnlineServices.Connect
 
         public ulong AddNotifyLoginStatusChanged(ref AddNotifyLoginStatusChangedOptions options, object clientData, OnLoginStatusChangedCallback notification)
         {
-            _statusListeners.Add((clientData, notification));
+            _statusListeners.Add(_nextId, (clientData, notification));
             return _nextId++;
         }
+
+        public void RemoveNotifyLoginStatusChanged(ulong inId) => _statusListeners.Remove(inId);
 
         public ulong AddNotifyAuthExpiration(ref AddNotifyAuthExpirationOptions options, object clientData, OnAuthExpirationCallback notification)
         {

@@ -5,5 +5,6 @@ namespace UnityEngine
     public static class AnimatorUtility
     {
         public static void OptimizeTransformHierarchy(GameObject go, string[] exposedTransforms) { }
+        public static void DeoptimizeTransformHierarchy(GameObject go) { }
     }
 }

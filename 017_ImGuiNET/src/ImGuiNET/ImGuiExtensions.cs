@@ -253,8 +253,8 @@ namespace ImGuiNET
 			totalDisplaySize.y *= fontScale;
 
 			float highLabelWidth = Mathf.Max(
-				ImGui.CalcTextSize( $"{valueMin:F1}" ).x + 16.0f,
-				ImGui.CalcTextSize( $"{valueMax:F1}" ).x );
+				ImGui.CalcTextSize( $"{valueMin:F1}" ).X + 16.0f,
+				ImGui.CalcTextSize( $"{valueMax:F1}" ).X );
 		
 			//clipped to not include the time labels along the bottom, if they're going to be added
 			Vector2 graphDisplaySize = totalDisplaySize - new Vector2( highLabelWidth, ImGui.GetTextLineHeightWithSpacing() * 2.0f );
@@ -358,7 +358,7 @@ namespace ImGuiNET
 						{
 							string highlightzone1 = $"{value:F1}";
 							Vector2 highlight1Size = ImGui.CalcTextSize( highlightzone1 );
-							Vector2 highlight1Coord = ImGui.GetMousePos() + new Vector2( -highlight1Size.x - 8.0f, ImGui.GetTextLineHeight() * currentState.ActiveLineIndex );
+							Vector2 highlight1Coord = (Vector2)ImGui.GetMousePos() + new Vector2( -highlight1Size.x - 8.0f, ImGui.GetTextLineHeight() * currentState.ActiveLineIndex );
 
 							drawList.AddLine( new Vector2( newPosition.x, currentState.GraphScreenPosition.y ), new Vector2( newPosition.x, currentState.GraphScreenPosition.y + currentState.GraphDisplaySize.y), ImGuiColors.White, currentState.LineThickness );
 							drawList.AddRectFilled( highlight1Coord, highlight1Coord + highlight1Size, ImGuiColors.MidGrey );
@@ -555,8 +555,8 @@ namespace ImGuiNET
 			}
 			
 			float highLabelWidth = Mathf.Max(
-				ImGui.CalcTextSize( string.Format( "{0:F1}", currentState.ValueMin ) ).x + 16.0f,
-				ImGui.CalcTextSize( string.Format( "{0:F1}", currentState.ValueMax ) ).x );
+				ImGui.CalcTextSize( string.Format( "{0:F1}", currentState.ValueMin ) ).X + 16.0f,
+				ImGui.CalcTextSize( string.Format( "{0:F1}", currentState.ValueMax ) ).X );
 			
 			bool lockedTime = currentState.IsTimeRangeLocked;
 			bool lockedValues = currentState.IsValueRangeLocked;
@@ -580,12 +580,12 @@ namespace ImGuiNET
 			else
 			{
 				ImGui.PushID( "MinTimeEditor" );
-				ImGui.SetNextItemWidth( ImGui.CalcTextSize( timeMin.ToString( "F1" ) ).x );
+				ImGui.SetNextItemWidth( ImGui.CalcTextSize( timeMin.ToString( "F1" ) ).X );
 				// With v_min and v_max both 0, ImGui applies no clamping to the drag.
 				ImGui.DragFloat( "", ref timeMin, v_speed: 0.1f, v_min: 0.0f, v_max: 0.0f, format: "%.01f" );
 				ImGui.PopID();
 			}
-			ImGui.SetCursorPos( currentState.GraphCursorPosition + new Vector2( currentState.GraphDisplaySize.x - ImGui.CalcTextSize( currentState.TimeMax.ToString( "N1" ) ).x, currentState.GraphDisplaySize.y ) );
+			ImGui.SetCursorPos( currentState.GraphCursorPosition + new Vector2( currentState.GraphDisplaySize.x - ImGui.CalcTextSize( currentState.TimeMax.ToString( "N1" ) ).X, currentState.GraphDisplaySize.y ) );
 			if ( !lockedTime )
 			{
 				ImGui.Text( currentState.TimeMax.ToString( "F1" ) );
@@ -593,7 +593,7 @@ namespace ImGuiNET
 			else
 			{
 				ImGui.PushID( "MaxTimeEditor" );
-				ImGui.SetNextItemWidth( ImGui.CalcTextSize( timeMax.ToString( "F1" ) ).x );
+				ImGui.SetNextItemWidth( ImGui.CalcTextSize( timeMax.ToString( "F1" ) ).X );
 				ImGui.DragFloat( "", ref timeMax, v_speed: 0.1f, v_min: 0.0f, v_max: 0.0f, format: "%.01f" );
 				ImGui.PopID();
 			}
@@ -910,7 +910,7 @@ namespace ImGuiNET
 			else if ( field.FieldType == typeof( Vector3 ) )
 			{
 				Vector3 value = ( Vector3 )field.GetValue( target );
-				if ( DrawLabelled( displayHeader, () => ImGui.InputFloat3( "", ref value ) ) )
+				if ( DrawLabelled( displayHeader, () => { System.Numerics.Vector3 input = new System.Numerics.Vector3( value.x, value.y, value.z ); bool changed = ImGui.InputFloat3( "", ref input ); value = new Vector3( input.X, input.Y, input.Z ); return changed; } ) )
 				{
 					field.SetValue( target, value );
 					returnValue = true;

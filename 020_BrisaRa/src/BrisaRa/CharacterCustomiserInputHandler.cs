@@ -82,7 +82,7 @@ namespace BrisaRa
         private void HandleCharacterRotation()
         {
             // The axis is negated so that the stick direction matches the way the character turns.
-            float characterRotateAxis = -_rewiredPlayer.GetAxis((int)FallGuysInputManager.GameAction.MainMenu_RotateCameraX);
+            float characterRotateAxis = -_rewiredPlayer.GetAxis(RewiredConsts.Action.Menu_RotatePlinth);
 
             // This is because we have our own deadzone, we wanted a larger one in this case
             if (Mathf.Abs(characterRotateAxis) < 0.1f)

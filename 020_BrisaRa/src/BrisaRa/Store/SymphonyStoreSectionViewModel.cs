@@ -22,7 +22,7 @@ namespace BrisaRa.Store
 
 		[Header("References")]
 		[SerializeField]
-		private StoreRemainingTimeViewModel _nextRefreshTimeViewModel;
+		private RemainingTimeViewModel _nextRefreshTimeViewModel;
 		[SerializeField]
 		private Transform _bundleItemTilesParent;
 		[SerializeField]
