@@ -255,7 +255,7 @@ namespace BrisaRa.CatapultServices
 
             // Bundles with no currency and real-money purchases skip the wallet check, because the
             // platform handles payment.
-            if (bundleData.Currency == SymphonyStoreBundleData.CurrencyType.NONE ||
+            if (bundleData.Currency == SymphonyStoreBundleData.CurrencyType.None ||
                 bundleData.Currency == SymphonyStoreBundleData.CurrencyType.InAppPurchase ||
                 CheckIfEnoughCurrency(bundleData, itemDtos))
             {
@@ -421,7 +421,7 @@ namespace BrisaRa.CatapultServices
         public static bool CheckIfEnoughCurrency(SymphonyStoreBundleData bundleData, List<SymphonyStoreBundleItemDto> itemDtos)
         {
             bool hasEnoughCurrency = true;
-            if (bundleData.Currency != SymphonyStoreBundleData.CurrencyType.NONE &&
+            if (bundleData.Currency != SymphonyStoreBundleData.CurrencyType.None &&
                 bundleData.PurchaseOptionPayment != null)
             {
                 IPlayerWalletService playerWalletService = CatapultServices.Instance.PlayerWalletService;

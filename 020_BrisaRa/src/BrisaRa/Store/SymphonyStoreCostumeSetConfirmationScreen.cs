@@ -165,7 +165,7 @@ namespace BrisaRa.Store
         {
             // A free bundle and a missing cost both show the localised free text; otherwise the
             // number is shown as is, for example 800 gives "800".
-            if(_bundleData.Currency == SymphonyStoreBundleData.BundleCurrency.Free || !price.HasValue)
+            if(_bundleData.Currency == SymphonyStoreBundleData.CurrencyType.None || !price.HasValue)
             {
                 return _localisedStrings.GetString(_freeStringId);
             }
