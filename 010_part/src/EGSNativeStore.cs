@@ -215,7 +215,7 @@ public partial class EGSNativeStore : NativeStoreBase
 		{
 			// Closing the overlay is treated as a possible end of purchase, so entitlements are
 			// resynced without throwing on failure.
-			TryRestorePurchases(SyncPointType.OverlayClosed, throwException: false);
+			TryRestorePurchases(SyncPointType.OverlayClosed);
 		}
 	}
 }
