@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using BrisaRa.CatapultServices;
 using Rennelor.Tools.MVVM;
