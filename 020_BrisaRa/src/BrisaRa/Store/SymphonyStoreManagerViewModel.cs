@@ -810,7 +810,7 @@ namespace BrisaRa.Store
 
                 if (HasLoadedStore)
                 {
-                    _inputHandler.HighlightCurrentBundle(updateNav: false, animate: false);
+                    _inputHandler.HighlightCurrentBundle(tween: false, playSFX: false);
                 }
             }
 
