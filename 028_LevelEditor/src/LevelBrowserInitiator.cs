@@ -77,7 +77,7 @@ public class LevelBrowserInitiator : MonoBehaviour
 		//start loading timer
 		_loadingSpinner = Singleton<UIManager>.Instance.ShowScreen<LoadingSpinnerScreenViewModel>(new ScreenMetaData()
 		{
-		   ScreenStack = ScreenStackType.System,
+		   ScreenStack = ScreenStackType.Overlay,
 		   UseScrim = true,
 		});
                 

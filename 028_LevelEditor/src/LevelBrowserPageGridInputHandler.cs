@@ -157,7 +157,7 @@ public class LevelBrowserPageGridInputHandler : GridCarrouselInputHandler
 		
 		LevelEditor_LevelBrowserScreenViewModel.CloseScreen(false);
 
-		var vm = Singleton<UIManager>.Instance.GetScreen<MainMenuBuilder>(ScreenStackType.Primary).LevelEditorScreen;
+		var vm = Singleton<UIManager>.Instance.GetScreen<MainMenuBuilder>(ScreenStackType.Default).LevelEditorScreen;
 		if (vm)
 		{
 			vm.BackToLevelEditorMenu(true);

@@ -20,7 +20,7 @@ public class LevelEditorHUDMessageManager : MonoBehaviour
   /// </summary>
   [SerializeField, Range(2, 20)] private int _maxMessages = 6;
 
-  [SerializeField] private ScreenStackType _panelScreenStack = ScreenStackType.Notification;
+  [SerializeField] private ScreenStackType _panelScreenStack = ScreenStackType.Default;
 
   /// <summary>
   /// Kept sorted by priority after each change: top message first, then untimed messages, then

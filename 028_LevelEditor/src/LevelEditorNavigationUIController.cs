@@ -681,12 +681,12 @@ public class LevelEditorNavigationUIController : MonoBehaviour {
             if (_levelEditorPrompts != null)
             {
                 _levelEditorPrompts.SetData(_promptData);
-                UIManager.Instance.ShowCachedScreen<LevelEditorContextTooltipContainerScreenViewModel>(ScreenStackType.LevelEditor);
+                UIManager.Instance.ShowCachedScreen<LevelEditorContextTooltipContainerScreenViewModel>(ScreenStackType.Default);
             }
             else
             {
                 _levelEditorPrompts = UIManager.Instance.ShowScreen<LevelEditorContextTooltipContainerScreenViewModel>(new ScreenMetaData {
-                    Data = _promptData, ScreenStack = ScreenStackType.LevelEditor, CacheDontDestroyOnPop = true});
+                    Data = _promptData, ScreenStack = ScreenStackType.Default, CacheDontDestroyOnPop = true});
             }
 
             // Applied to the screen whether it was created or reused. The default is true.

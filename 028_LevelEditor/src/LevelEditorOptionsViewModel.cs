@@ -221,7 +221,7 @@ public class LevelEditorOptionsViewModel : ScreenViewModel
             // kept after hiding.
             _spinningVM = UIManager.Instance.ShowScreen<LoadingSpinnerScreenViewModel>(new ScreenMetaData
             {
-                ScreenStack = ScreenStackType.Dialog,
+                ScreenStack = ScreenStackType.Popup,
                 UseScrim = true
             });
         }
@@ -235,7 +235,7 @@ public class LevelEditorOptionsViewModel : ScreenViewModel
     {
         // evt is dereferenced here before the null check below, so that check cannot catch a null
         // event.
-        IsLevelSaved = evt.Results == LevelEditorSavedEvent.Result.Success;
+        IsLevelSaved = evt.Results == LevelEditorSavedEvent.Result.No_Error;
 
         // If we recieved a thumbnail from executing save, lets use that one
         if(Helpers.IsNotNull(evt))

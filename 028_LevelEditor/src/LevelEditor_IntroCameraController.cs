@@ -79,7 +79,7 @@ public class LevelEditor_IntroCameraController : MonoBehaviour
             new BrisaRa.UI.Core.ScreenMetaData
             {
                 Data = data,
-                ScreenStack = BrisaRa.UI.Core.ScreenStackType.GameScreen
+                ScreenStack = BrisaRa.UI.Core.ScreenStackType.Default
         }) ;
     }
 
@@ -103,9 +103,9 @@ public class LevelEditor_IntroCameraController : MonoBehaviour
         var UiManager = MIVAREX.Utility.Singleton<BrisaRa.UI.Core.UIManager>.Instance;
 
         // Hidden only if the overlay is still on the game screen stack.
-        if (UiManager.GetScreen<LevelEditorIntroCamOverlayViewModel>(BrisaRa.UI.Core.ScreenStackType.GameScreen))
+        if (UiManager.GetScreen<LevelEditorIntroCamOverlayViewModel>(BrisaRa.UI.Core.ScreenStackType.Default))
         {
-            UiManager.HideScreen<LevelEditorIntroCamOverlayViewModel>(BrisaRa.UI.Core.ScreenStackType.GameScreen);
+            UiManager.HideScreen<LevelEditorIntroCamOverlayViewModel>(BrisaRa.UI.Core.ScreenStackType.Default);
         }
     }
 }

@@ -72,7 +72,7 @@ public class LevelEditor_RadialMenuViewModel : ScreenViewModel
 		});
 	}
 
-	public static void CloseRadialMenu()=> Singleton<UIManager>.Instance.HideScreen<LevelEditor_RadialMenuViewModel>(ScreenStackType.Primary);
+	public static void CloseRadialMenu()=> Singleton<UIManager>.Instance.HideScreen<LevelEditor_RadialMenuViewModel>(ScreenStackType.Default);
 
 	/// <summary>
 	/// Reapplies data to the screen already open, for example to refresh toggle suffixes. Does

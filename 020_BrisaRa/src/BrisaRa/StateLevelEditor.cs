@@ -14,11 +14,11 @@ using UnityEngine.SceneManagement;
 
 namespace BrisaRa
 {
-    public class LevelEditorExitEvent : FG.Common.Events.IEvent { }
+    public class LevelEditorExitEvent : Events.IEvent { }
 
-    public class LevelEditorBuildNavigationSetupComplete : FG.Common.Events.IEvent { }
+    public class LevelEditorBuildNavigationSetupComplete : Events.IEvent { }
 
-    public class LevelEditorLoadBuildScene : FG.Common.Events.IEvent { }
+    public class LevelEditorLoadBuildScene : Events.IEvent { }
 
     /// <summary>
     /// Game state for the level editor. While it is active, joining a party with other players asks
@@ -223,7 +223,7 @@ namespace BrisaRa
             // handlers never pile up.
             Events.Broadcaster.Instance.Deregister(_onSaveHandle);
 
-            if (evt.Results == LevelEditorSavedEvent.Result.Success)
+            if (evt.Results == LevelEditorSavedEvent.Result.No_Error)
             {
                 Events.Broadcaster.Instance.RaiseEvent(new UGCExitLevelEditorEvent());
             }

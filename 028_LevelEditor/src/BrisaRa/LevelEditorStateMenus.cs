@@ -149,7 +149,7 @@ namespace BrisaRa
             };
             UIManager.Instance.ShowScreen<LevelEditorOptionsViewModel>(new ScreenMetaData()
             {
-                ScreenStack = ScreenStackType.Menus,
+                ScreenStack = ScreenStackType.Overlay,
                 Data = levelEditorSettingPageData,
                 RewiredMap = 20,
             });
@@ -159,7 +159,7 @@ namespace BrisaRa
         {
             // Returns at once if the settings screen is not showing, so callers may invoke it
             // unconditionally.
-            if (UIManager.Instance.GetScreen<LevelEditorOptionsViewModel>(ScreenStackType.Menus))
+            if (UIManager.Instance.GetScreen<LevelEditorOptionsViewModel>(ScreenStackType.Overlay))
             {
                 // Callers pass false when another screen or state takes over at once, which
                 // suppresses the cancel sound and the music resume.
@@ -180,7 +180,7 @@ namespace BrisaRa
                 }
 
 
-                UIManager.Instance.HideScreen<LevelEditorOptionsViewModel>(ScreenStackType.Menus);
+                UIManager.Instance.HideScreen<LevelEditorOptionsViewModel>(ScreenStackType.Overlay);
 
             }
         }
@@ -305,7 +305,7 @@ namespace BrisaRa
             ScreenMetaData settingsScreenData = new ScreenMetaData
             {
                 ScreenStack = ScreenStackType.Popup,
-                Transition = ScreenTransitionType.Animation,
+                Transition = ScreenTransitionType.FadeInAndOut,
                 TransitionTime = 0.3f,
                 UseScrim = true,
                 Data = menuData,

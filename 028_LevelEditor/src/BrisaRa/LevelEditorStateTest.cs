@@ -178,7 +178,7 @@ namespace BrisaRa
 
             AudioManager.PlayOneShot(AudioConsts.LevelEditorEvents.LevelEditorAccept, Vector3.zero);
 
-            Singleton<UIManager>.Instance.HideScreen<LevelEditorExitPopupViewModel>(ScreenStackType.Popup_TopLayer);
+            Singleton<UIManager>.Instance.HideScreen<LevelEditorExitPopupViewModel>(ScreenStackType.Popup);
 
             // go to an intermediate setting page state before gettting back to build mode
             levelEditorManager.ReturnToSettings();
@@ -200,12 +200,12 @@ namespace BrisaRa
         {
             FG.Common.LevelEditorManager.Instance.HideSkipTestPrompt();
 
-            if (Helpers.IsNotNull(Singleton<UIManager>.Instance.GetScreen<LevelEditorExitPopupViewModel>(ScreenStackType.Popup_TopLayer)))
+            if (Helpers.IsNotNull(Singleton<UIManager>.Instance.GetScreen<LevelEditorExitPopupViewModel>(ScreenStackType.Popup)))
             {
                 AudioManager.PlayOneShot(AudioConsts.LevelEditorEvents.LevelEditorCancel, Vector3.zero);
 
                 DeregisterPopupListeners();
-                Singleton<UIManager>.Instance.HideScreen<LevelEditorExitPopupViewModel>(ScreenStackType.Popup_TopLayer);
+                Singleton<UIManager>.Instance.HideScreen<LevelEditorExitPopupViewModel>(ScreenStackType.Popup);
                 // Restores the test-mode input map; the popup switched to map 5 while it was open.
                 Singleton<RewiredManager>.Instance.SetActiveMap(0, 0, false, false);
 
@@ -270,7 +270,7 @@ namespace BrisaRa
 
                 Singleton<UIManager>.Instance.ShowScreen<LevelEditorExitPopupViewModel>(new ScreenMetaData()
                 {
-                    ScreenStack = ScreenStackType.Popup_TopLayer,
+                    ScreenStack = ScreenStackType.Popup,
                     RewiredMap = 5,
                     UseScrim = true,
                     TransitionTime = 0f,
@@ -284,11 +284,11 @@ namespace BrisaRa
             if (_rewiredPlayer.GetButtonDown(239))
             {
                 // don't allow publish shortcut to work if the publish popup is up
-                if (Helpers.IsNotNull(Singleton<UIManager>.Instance.GetScreen<LevelEditorPublishPopupViewModel>(ScreenStackType.Popup_TopLayer)))
+                if (Helpers.IsNotNull(Singleton<UIManager>.Instance.GetScreen<LevelEditorPublishPopupViewModel>(ScreenStackType.Popup)))
                     return;
 
                 // exit popup is open
-                if (Helpers.IsNotNull(Singleton<UIManager>.Instance.GetScreen<LevelEditorExitPopupViewModel>(ScreenStackType.Popup_TopLayer)))
+                if (Helpers.IsNotNull(Singleton<UIManager>.Instance.GetScreen<LevelEditorExitPopupViewModel>(ScreenStackType.Popup)))
                 {
                     // The exit popup is closed first, so the publish popup does not stack on top
                     // of it.

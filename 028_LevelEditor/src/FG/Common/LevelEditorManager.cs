@@ -1260,7 +1260,7 @@ public class LevelEditorManager : MonoBehaviour
     private float minPublishingTime = 8f;
     
     private LevelEditorSavedEvent.Result _uploadSaveResult
-        = LevelEditorSavedEvent.Result.LevelSavedSuccess;
+        = LevelEditorSavedEvent.Result.No_Error;
         
     private bool _publishSuccessful = false;
     
@@ -1439,7 +1439,7 @@ public class LevelEditorManager : MonoBehaviour
         Singleton<FraggleCommonManager>.Instance.IsInPublishFlow = true;
         Singleton<UIManager>.Instance.ShowScreen<LevelEditorPublishPopupViewModel>(new ScreenMetaData
         {
-            ScreenStack = ScreenStackType.Modal,
+            ScreenStack = ScreenStackType.ModalMessage,
             UseScrim = true,
             Data = popupData,
             RewiredMap = 5,
@@ -1468,14 +1468,14 @@ public class LevelEditorManager : MonoBehaviour
     private void ClosePublishPopup()
     {
         Singleton<FraggleCommonManager>.Instance.IsInPublishFlow = false;
-        var screenVewModel = Singleton<UIManager>.Instance.GetScreen<LevelEditorPublishPopupViewModel>(ScreenStackType.Modal);
+        var screenVewModel = Singleton<UIManager>.Instance.GetScreen<LevelEditorPublishPopupViewModel>(ScreenStackType.ModalMessage);
         if (screenVewModel)
         {
             Broadcaster.Instance.Deregister(ref _confirmPublishEventHandler);
             Broadcaster.Instance.Deregister(ref _cancelPublishEventHandler);
             Broadcaster.Instance.Deregister(ref _cancelSkipTestEventHandler);
             Broadcaster.Instance.Deregister(ref _shareCodeConfirmedEventHandle);
-            Singleton<UIManager>.Instance.HideScreen<LevelEditorPublishPopupViewModel>(ScreenStackType.Modal);
+            Singleton<UIManager>.Instance.HideScreen<LevelEditorPublishPopupViewModel>(ScreenStackType.ModalMessage);
         }
     }
 
@@ -1513,7 +1513,7 @@ public class LevelEditorManager : MonoBehaviour
         bool levelIdExists = false;
         // The upload result is reset before saving so that a failure from an earlier attempt
         // cannot block this one.
-        _uploadSaveResult = LevelEditorSavedEvent.Result.LevelSavedSuccess;
+        _uploadSaveResult = LevelEditorSavedEvent.Result.No_Error;
 
         if (CatapultGatewayConnection.Instance != null && Helpers.IsNotNull(_levelEditorManagerUI.PublishOverlay))
         {
@@ -1523,7 +1523,7 @@ public class LevelEditorManager : MonoBehaviour
             Broadcaster.Instance.Deregister(ref _cancelPublishEventHandler);
             if (!retry)
             {
-                Singleton<UIManager>.Instance.HideScreen<LevelEditorPublishPopupViewModel>(ScreenStackType.Modal);
+                Singleton<UIManager>.Instance.HideScreen<LevelEditorPublishPopupViewModel>(ScreenStackType.ModalMessage);
             }
 
             _levelEditorManagerUI.EnablePublishOverlay();
@@ -1544,7 +1544,7 @@ public class LevelEditorManager : MonoBehaviour
             // The level is published only if the saved file reads back non-empty and the upload
             // result, written by OnLevelUpload during the save, is still success.
             levelIdExists = !string.IsNullOrEmpty(loadFileCoroutine.Value)
-                            && _uploadSaveResult == LevelEditorSavedEvent.Result.LevelSavedSuccess;
+                            && _uploadSaveResult == LevelEditorSavedEvent.Result.No_Error;
 
             if (levelIdExists)
             {
@@ -1633,7 +1633,7 @@ public class LevelEditorManager : MonoBehaviour
                         Singleton<UIManager>.Instance.ShowScreen<LevelEditorPublishSuccessViewModel>(
                             new ScreenMetaData
                             {
-                                ScreenStack = ScreenStackType.Modal, RewiredMap = 5,
+                                ScreenStack = ScreenStackType.ModalMessage, RewiredMap = 5,
                                 Data = new LevelEditorPublishCodeData()
                                 {
                                     LevelCode = levelCode,
@@ -1707,7 +1707,7 @@ public class LevelEditorManager : MonoBehaviour
         Singleton<UIManager>.Instance.ShowScreen<LevelEditorPublishErrorPopupViewModel>(
             new ScreenMetaData
             {
-                ScreenStack = ScreenStackType.Modal,
+                ScreenStack = ScreenStackType.ModalMessage,
                 UseScrim = true,
                 RewiredMap = 5,
             });
@@ -1884,28 +1884,28 @@ public class LevelEditorManager : MonoBehaviour
             Singleton<UIManager>.Instance.HideScreen<LevelEditorTestOverlayViewModel>(ScreenStackType.Overlay);
         }
 
-        if (Singleton<UIManager>.Instance.GetScreen<LevelEditorPublishPopupViewModel>(ScreenStackType.Modal))
+        if (Singleton<UIManager>.Instance.GetScreen<LevelEditorPublishPopupViewModel>(ScreenStackType.ModalMessage))
         {
             Broadcaster.Instance.Deregister(ref _confirmPublishEventHandler);
             Broadcaster.Instance.Deregister(ref _cancelPublishEventHandler);
             Broadcaster.Instance.Deregister(ref _shareCodeConfirmedEventHandle);
-            Singleton<UIManager>.Instance.HideScreen<LevelEditorPublishPopupViewModel>(ScreenStackType.Modal);
+            Singleton<UIManager>.Instance.HideScreen<LevelEditorPublishPopupViewModel>(ScreenStackType.ModalMessage);
         }
 
-        if (Singleton<UIManager>.Instance.GetScreen<LevelEditorPublishErrorPopupViewModel>(ScreenStackType.Modal))
+        if (Singleton<UIManager>.Instance.GetScreen<LevelEditorPublishErrorPopupViewModel>(ScreenStackType.ModalMessage))
         {
             Broadcaster.Instance.Deregister(ref _publishErrorEventHandler);
             Broadcaster.Instance.Deregister(ref _shareCodeConfirmedEventHandle);
-            Singleton<UIManager>.Instance.HideScreen<LevelEditorPublishErrorPopupViewModel>(ScreenStackType.Modal);
+            Singleton<UIManager>.Instance.HideScreen<LevelEditorPublishErrorPopupViewModel>(ScreenStackType.ModalMessage);
         }
 
-        if (Singleton<UIManager>.Instance.GetScreen<LevelEditorPublishSuccessViewModel>(ScreenStackType.Modal))
+        if (Singleton<UIManager>.Instance.GetScreen<LevelEditorPublishSuccessViewModel>(ScreenStackType.ModalMessage))
         {
             // The success screen is hidden only while the share-code handle is still registered.
             if (Helpers.IsNotNull(_shareCodeConfirmedEventHandle))
             {
                 Broadcaster.Instance.Deregister(ref _shareCodeConfirmedEventHandle);
-                Singleton<UIManager>.Instance.HideScreen<LevelEditorPublishSuccessViewModel>(ScreenStackType.Modal);
+                Singleton<UIManager>.Instance.HideScreen<LevelEditorPublishSuccessViewModel>(ScreenStackType.ModalMessage);
             }
         }
 

@@ -546,7 +546,7 @@ namespace FG.Common
                 GDbg.DebugLogError($"LevelEditorManagerIO.SaveLevelCoroutine.HandleDraftHandlerClientInjectedError() - detected {injectedError}");
                 if (injectedError.CheckForNewVersionFailure)
                 {
-                    _saveEventResult = LevelEditorSavedEvent.Result.ServerError_VersionCheckFailed;
+                    _saveEventResult = LevelEditorSavedEvent.Result.ClientServerDataMismatch;
                 }
             }
             
@@ -561,7 +561,7 @@ namespace FG.Common
                 {
                     if (responseHandler.Response is UGCNetworkAzure.WebResponse successWebResponse && successWebResponse.success)
                     {
-                        Broadcaster.Instance.RaiseEvent(new LevelEditorUploadResultEvent(levelName, _levelThumbnail, LevelEditorSavedEvent.Result.Success));
+                        Broadcaster.Instance.RaiseEvent(new LevelEditorUploadResultEvent(levelName, _levelThumbnail, LevelEditorSavedEvent.Result.No_Error));
                         return;  // Success
                     }
                 }
@@ -574,7 +574,7 @@ namespace FG.Common
                         {
                             if (webResponse.networkingError.Value.ErrorCode == NetworkingError.WebResponseErrorCode.CurationRuleError_TitleDuplicated)
                             {
-                                Broadcaster.Instance.RaiseEvent(new LevelEditorUploadResultEvent(levelName, LevelThumbnail, LevelEditorSavedEvent.Result.ServerError_DuplicateName));
+                                Broadcaster.Instance.RaiseEvent(new LevelEditorUploadResultEvent(levelName, LevelThumbnail, LevelEditorSavedEvent.Result.Duplicate_Name_Error));
                                 return;
                             }
                         }
@@ -586,14 +586,14 @@ namespace FG.Common
                     }
                 }
 
-                Broadcaster.Instance.RaiseEvent(new LevelEditorUploadResultEvent(levelName, _levelThumbnail, LevelEditorSavedEvent.Result.GenericFailure));
+                Broadcaster.Instance.RaiseEvent(new LevelEditorUploadResultEvent(levelName, _levelThumbnail, LevelEditorSavedEvent.Result.File_Upload_Failed));
             }
 
             LevelEditorSavingOverlayViewModel savingOverlayScreen = 
                 Singleton<UIManager>.Instance.ShowScreen<LevelEditorSavingOverlayViewModel>
             (new ScreenMetaData
             {
-                ScreenStack = ScreenStackType.NonBlockingOverlay
+                ScreenStack = ScreenStackType.Overlay
             });
 
             uploadFinished = false;
@@ -601,7 +601,7 @@ namespace FG.Common
             // Reset before the steps below, which may only overwrite it with a failure. The upload
             // handler can also set it through a broadcast LevelEditorUploadResultEvent, so the
             // final check sees the upload outcome.
-            _saveEventResult = LevelEditorSavedEvent.Result.Success;
+            _saveEventResult = LevelEditorSavedEvent.Result.No_Error;
 
             Coroutine<UGCLevelDataSchema> saveNode;
             // A memory save still writes to file when it is an autosave, because this test sends
@@ -616,14 +616,14 @@ namespace FG.Common
             }
             yield return saveNode.Routine;
 
-            // A null schema means the saver failed. The failure is reported as Aborted for an
-            // autosave and GenericFailure otherwise, and the overlay and the running-save flag are
-            // cleared here because the rest of the coroutine is skipped.
+            // A null schema means the saver failed. The failure is reported as a serialisation
+            // failure, and the overlay and the running-save flag are cleared here because the rest
+            // of the coroutine is skipped.
             if (saveNode.Value == null)
             {
                 // Save failed
                 Broadcaster.Instance.RaiseEvent(new LevelEditorLevelSavedEvent(
-                   levelName, null, isAutoSave, isAutoSave? LevelEditorSavedEvent.Result.Aborted : LevelEditorSavedEvent.Result.GenericFailure, origin));
+                   levelName, null, isAutoSave, LevelEditorSavedEvent.Result.JSON_Serialisation_Failed, origin));
                         
                 Singleton<UIManager>.Instance.HideScreen(savingOverlayScreen);
                 _saveLevelCR = null;
@@ -674,7 +674,7 @@ namespace FG.Common
                             {
                                 // Adding the level failed, so no draft is uploaded and the save is
                                 // reported as a post failure.
-                                _saveEventResult = LevelEditorSavedEvent.Result.ServerError_PostFailed;
+                                _saveEventResult = LevelEditorSavedEvent.Result.File_Upload_Failed;
                             }
                         }
                         else
@@ -703,19 +703,19 @@ namespace FG.Common
                 {
                     // Without a thumbnail the level is neither added nor uploaded, and the save
                     // reports a thumbnail failure.
-                    _saveEventResult = LevelEditorSavedEvent.Result.ServerError_ThumbnailGenerationFailed;
+                    _saveEventResult = LevelEditorSavedEvent.Result.Thumbnail_Save_Failed;
                 }
             }
                 
             // Only a fully successful save clears the dirty flag and sends the thumbnail; a
             // failure sends a null thumbnail.
-            if (_saveEventResult == LevelEditorSavedEvent.Result.Success)
+            if (_saveEventResult == LevelEditorSavedEvent.Result.No_Error)
             {
                 LevelEditorManager.Instance.SetCompletionCriteriaValue(
                     LevelEditorManager.LevelEditorProgressionCriteria.SceneIsDirty, false);
                     
                 Broadcaster.Instance.RaiseEvent(new LevelEditorLevelSavedEvent(
-                    levelName, LevelThumbnail, isAutoSave, LevelEditorSavedEvent.Result.Success, origin));
+                    levelName, LevelThumbnail, isAutoSave, LevelEditorSavedEvent.Result.No_Error, origin));
             }
             else
             {
@@ -777,7 +777,7 @@ namespace FG.Common
                 else
                 {
                     Broadcaster.Instance.RaiseEvent(new LevelEditorLevelSavedEvent(saver.Name, null, false,
-                        LevelEditorSavedEvent.Result.GenericFailure, SaveLevelOrigin.Manual));
+                        LevelEditorSavedEvent.Result.JSON_Serialisation_Failed, SaveLevelOrigin.Manual));
                 }
 
                 // return empty data in that case

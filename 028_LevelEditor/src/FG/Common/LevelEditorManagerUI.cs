@@ -496,7 +496,7 @@ namespace FG.Common
 
             Singleton<UIManager>.Instance.ShowScreen<LevelEditorHowToScreenViewModel>(new ScreenMetaData
             {
-                ScreenStack = ScreenStackType.FTUE,
+                ScreenStack = ScreenStackType.Overlay,
                 RewiredMap = 20,
                 Data = _howToMenuData,
             });
@@ -512,7 +512,7 @@ namespace FG.Common
             // Clearing the flag before the build setup means the tutorial is marked as seen even
             // if a later step fails.
             IsFTUE = false;
-            Singleton<UIManager>.Instance.HideScreen<LevelEditorHowToScreenViewModel>(ScreenStackType.FTUE);
+            Singleton<UIManager>.Instance.HideScreen<LevelEditorHowToScreenViewModel>(ScreenStackType.Overlay);
             SetupBuildNavigation();
         }
 
@@ -1028,12 +1028,12 @@ namespace FG.Common
             // to the generic save-failed popup below.
             switch (evt.Results)
             {
-                case LevelEditorUploadResultEvent.Result.Success:
+                case LevelEditorUploadResultEvent.Result.No_Error:
                     return;
-                case LevelEditorUploadResultEvent.Result.PlatformServerSpaceLimit:
+                case LevelEditorUploadResultEvent.Result.No_Slots_Remaining_Error:
                     ShowServerSpaceFailedPopup();
                     return;
-                case LevelEditorUploadResultEvent.Result.DuplicateName:
+                case LevelEditorUploadResultEvent.Result.Duplicate_Name_Error:
                     {
                         LevelValidationErrorType errorType = LevelValidationErrorType.DuplicateName;
                         // A duplicate name gets a single-button popup whose close callback raises
@@ -1065,15 +1065,15 @@ namespace FG.Common
 
             switch (saveLevelEvent.Results)
             {
-                case LevelEditorLevelSavedEvent.Result.Success:
+                case LevelEditorLevelSavedEvent.Result.No_Error:
                     return;
-                case LevelEditorLevelSavedEvent.Result.DuplicateName:
+                case LevelEditorLevelSavedEvent.Result.Duplicate_Name_Error:
                     // We're not going to alert the user of this - if the local level doesn't exist, it will be overwritten and we don't suspect users care to know
                     return;
-                case LevelEditorLevelSavedEvent.Result.PlatformServerSpaceLimit:
+                case LevelEditorLevelSavedEvent.Result.No_Slots_Remaining_Error:
                     ShowServerSpaceFailedPopup();
                     return;
-                case LevelEditorLevelSavedEvent.Result.PlatformSaveFailedDataMissmatch:
+                case LevelEditorLevelSavedEvent.Result.ClientServerDataMismatch:
                     // A data mismatch cannot be retried, so this popup only offers to leave the
                     // editor, and its strings are localised.
                     ShowExitLevelEditorPopup("wle_forced_exit_creative_mode_title", "wle_forced_exit_creative_data_mismatch", "wle_forced_exit_creative_mode_ok_button", true);
