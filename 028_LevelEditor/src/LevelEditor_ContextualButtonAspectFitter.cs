@@ -32,7 +32,7 @@ public class LevelEditor_ContextualButtonAspectFitter : MonoBehaviour
     {
         // Handles are kept so OnDisable can deregister exactly these registrations; a disabled
         // fitter gets no events.
-        _levelEditorContextualDataEventHandle = Events.Broadcaster.Instance.Register<LevelEditorContextualDataEvent>((LevelEditorContextualDataEvent evt) => OnDataChanged());
+        _levelEditorContextualDataEventHandle = Events.Broadcaster.Instance.Register<LevelEditorPromptVisibilityEvent>((LevelEditorPromptVisibilityEvent evt) => OnDataChanged());
         _activeControllerChangedEventHandler = Events.Broadcaster.Instance.Register<ActiveControllerChangedEvent>(OnControllerChange);
     }
 

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Albenia.Framework;
+using FG.Common;
 
 /// <summary>
 /// Both components are required on the same object because Start fetches them with GetComponent and
