@@ -265,7 +265,7 @@ namespace BrisaRa { public class AssetRegistry { public struct Info { public Gui
             Events.EventSystem.Handle? onForceUnloadAssetsHandle = null;
             // The handle is declared before this call so the lambda can capture it and deregister
             // itself.
-            onForceUnloadAssetsHandle = Events.Broadcaster.Instance.Register<ForceUnloadAllSingletonScriptableObjectsEvent>((evt) =>
+            onForceUnloadAssetsHandle = Events.Broadcaster.Instance.Register<GlobalGameStateClient.ForceUnloadAllSingletonScriptableObjectsEvent>((evt) =>
             {
                 if (loadHandleAssets.IsValid())
                 {
