@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace FG.Common
 {
-    public class LevelEditorAutoSave : MonoBehaviour
+    public partial class LevelEditorAutoSave : MonoBehaviour
     {
         [SerializeField] private string _directory = "AutoSave";
         [SerializeField] private int _intervalInSeconds = 60;
