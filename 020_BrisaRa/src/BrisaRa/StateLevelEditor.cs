@@ -223,7 +223,7 @@ namespace BrisaRa
             // handlers never pile up.
             Events.Broadcaster.Instance.Deregister(_onSaveHandle);
 
-            if (evt.Results == LevelEditorSavedEvent.Result.Success)
+            if (evt.Results == LevelEditorSavedEvent.Result.No_Error)
             {
                 Events.Broadcaster.Instance.RaiseEvent(new UGCExitLevelEditorEvent());
             }
