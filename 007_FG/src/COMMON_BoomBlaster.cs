@@ -152,7 +152,7 @@ public class COMMON_BoomBlaster : FGBehaviour, IButtonActivatable, IParameterPow
             return;
 
         // If other is requestable, and it's not already received the pulse this cycle.
-        if (other.IsForceReceptivePlayerOrRagdollCollider(out FallGuysCharacterController ffc) && !_groupStateMachine.CheckRigidbodyAffectedThisCycle(ffc.RigidBody))
+        if (GameState.IsForceReceptivePlayerOrRagdollCollider(other, out FallGuysCharacterController ffc) && !_groupStateMachine.CheckRigidbodyAffectedThisCycle(ffc.RigidBody))
         {
             var velocity = CalculateResultantVelocity(ffc.RigidBody);
             // Players take velocity through their controller rather than the rigidbody, together
@@ -179,7 +179,7 @@ public class COMMON_BoomBlaster : FGBehaviour, IButtonActivatable, IParameterPow
         if (other.attachedRigidbody == null || other.isTrigger)
             return;
 
-        if (other.IsForceReceptivePlayerOrRagdollCollider(out FallGuysCharacterController ffc))
+        if (GameState.IsForceReceptivePlayerOrRagdollCollider(other, out FallGuysCharacterController ffc))
         {
             // Clearing on exit lets the sound play again the next time this player enters.
             if (_bouncedFallGuys.Contains(ffc))

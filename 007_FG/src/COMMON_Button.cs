@@ -6,6 +6,7 @@ using FG.Common.LODs;
 using FG.Common.Network;
 using LiveOps.Challenges;
 using static Rennelor.Tools.Utils.CoroutineUtils;
+using Rennelor.Tools.Utils;
 using MIVAREX.Utility;
 using UnityEngine;
 using UnityEngine.Serialization;

@@ -1,3 +1,4 @@
+using FG.Common;
 using Levels.Obstacles;
 using UnityEngine;
 

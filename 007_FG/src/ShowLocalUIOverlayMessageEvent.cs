@@ -21,6 +21,15 @@ public struct ShowLocalUIOverlayMessageEvent : Events.IEvent
     }
 
     /// <summary>
+    /// A title-only message in already-readable text (not a localisation key). Nothing on the
+    /// overlay shakes, so a shake request shows the message plainly.
+    /// </summary>
+    public ShowLocalUIOverlayMessageEvent(string title, float duration = 3f, bool shake = false, UIOverlayMessageFormat format = UIOverlayMessageFormat.Popup)
+        : this(title, null, string.Empty, duration, false, format)
+    {
+    }
+
+    /// <summary>
     /// Rebuilds the event from a server message; IntParam1 == 1 means localise, IntParam2 is the
     /// format enum. The title colour is not sent and is always null.
     /// </summary>

@@ -21,6 +21,6 @@ namespace Rennelor.Tools.CMS
 				/// <summary>
 				/// Marks data that is full data, loaded later rather than at startup.
 				/// </summary>
-				protected class FullCMSData : System.Attribute {}
+				public class FullCMSData : System.Attribute {}
 		}
 }

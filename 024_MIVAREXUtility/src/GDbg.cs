@@ -76,9 +76,15 @@ namespace MIVAREX.Utility
             Debug.LogError(message, context);
         }
 
+        /// <summary>
+        /// The error-report client the Backtrace manager hands over once it exists (null before and after).
+        /// </summary>
+        public static Backtrace.Unity.Interfaces.IBacktraceClient _backtraceClient;
+
         public static void DebugLogErrorWithBacktraceReporting(object message, Object context = null)
         {
             Debug.LogError(message, context);
+            _backtraceClient?.Send(message?.ToString());
         }
 
         private static bool IsFinite(float f) => !float.IsNaN(f) && !float.IsInfinity(f);

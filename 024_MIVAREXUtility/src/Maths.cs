@@ -40,6 +40,20 @@ namespace MIVAREX.Utility
             (bitCount >= 64 ? ulong.MaxValue : (1UL << bitCount) - 1UL) << startBit;
 
         /// <summary>
+        /// Fills the first <paramref name="count"/> weights as a falling series: the first is 1 and
+        /// each next one is the one before times <paramref name="ratio"/>.
+        /// </summary>
+        public static void FillWeights(float[] weights, int count, float ratio)
+        {
+            float weight = 1f;
+            for (int i = 0; i < count; i++)
+            {
+                weights[i] = weight;
+                weight *= ratio;
+            }
+        }
+
+        /// <summary>
         /// The standard logistic function 1 / (1 + e^-x): 0.5 at 0, tending to 0 and 1.
         /// </summary>
         public static float Logistic(float x) => 1f / (1f + (float)Math.Exp(-x));

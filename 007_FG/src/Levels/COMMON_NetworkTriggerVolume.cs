@@ -1,3 +1,4 @@
+using FG.Common;
 using FG.Common.Network;
 using UnityEngine;
 using UnityEngine.Events;

@@ -26,7 +26,7 @@ namespace FG.Common
         {
             _rateLimitingTracker = rateLimitingTracker;
             _separator = separator;
-            _stringBatching = new StringConcatBatching(this, separator, batchLifetimeMs);
+            _stringBatching = new StringConcatBatching(BatchMaxByteCount, separator, batchLifetimeMs);
         }
 
         public void Update()

@@ -48,5 +48,29 @@ namespace FG.Common
             }
             return entries[entries.Count - 1];
         }
+
+        /// <summary>
+        /// Weighted pick among the first <paramref name="count"/> entries, entry i drawn in
+        /// proportion to weights[i].
+        /// </summary>
+        public static T WeightedRandomChoice<T>(this IList<T> entries, IList<float> weights, int count)
+        {
+            float total = 0f;
+            for (int i = 0; i < count; ++i)
+            {
+                total += weights[i];
+            }
+            float target = UnityEngine.Random.value * total;
+            float running = 0f;
+            for (int i = 0; i < count; ++i)
+            {
+                running += weights[i];
+                if (target < running)
+                {
+                    return entries[i];
+                }
+            }
+            return count > 0 ? entries[count - 1] : default;
+        }
     }
 }

@@ -118,7 +118,6 @@ namespace Levels.BlockParty
 
                 LogVerbose(
                     $"Prefab: {prefab != null} " +
-                    $", SpawnPoint: {_spawnPoints != null}" +
                     $", Rigid: {rigid != null}" +
                     $", Transform: {transform != null}");
                 var newPrefab = Instantiate(prefab, pos, rigid.rotation, transform);

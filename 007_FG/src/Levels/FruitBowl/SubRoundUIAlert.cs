@@ -6,7 +6,6 @@ using Rennelor.Tools.Utils;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using UIElementConfig = UI.Dynamic.UIElementConfig;
 
 namespace Levels.FruitBowl
 {

@@ -7,7 +7,6 @@ using UnityEngine;
 // ReSharper disable once CheckNamespace
 namespace Levels.Infected
 {
-    using MgsAnalytics;
 
     /// <summary>
     /// Infection tag mode: a tag passes the accessory on, so the infected group grows rather than

@@ -1,6 +1,5 @@
 namespace Levels.VolleyFall
 {
-    using CMSData = MIVAREX.CMS.Generated;
     using FG.Common;
     using FG.Common.Network;
     using MIVAREX.Utility;

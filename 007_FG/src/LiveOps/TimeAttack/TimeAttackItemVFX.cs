@@ -10,7 +10,7 @@ namespace LiveOps.TimeAttack
     /// Pooled particle effects for a time attack item: an idle loop while shown and a burst when
     /// collected.
     /// </summary>
-    public class TimeAttackItemVFX : MonoBehaviour, ScoreZone.ICollectableVFX
+    public class TimeAttackItemVFX : MonoBehaviour, Levels.ScoreZone.ICollectableVFX
     {
         [SerializeField] ParticleSystemPool _vfxPool;
         [SerializeField] ParticleSystemPool _burstVfxPool;

@@ -106,7 +106,7 @@ namespace FG.Common.UI
 				return;
 			}
 			
-			_switchableView.SetView(index, isAnimated: true, ignoreIsInteractable: false);
+			_switchableView.SetView(index, isAnimated: true);
 			
 		}
 

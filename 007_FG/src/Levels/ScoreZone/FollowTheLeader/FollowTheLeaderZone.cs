@@ -1,5 +1,6 @@
 using System;
 using FG.Common;
+using MIVAREX.Utility;
 using UnityEngine;
 
 namespace Levels.ScoreZone.FollowTheLeader
