@@ -16,9 +16,4 @@ namespace BrisaRa
     public struct OnPlayerProfileChangedEvent : IEvent
     {
     }
-
-    /// <summary>Raised when the round may show its start-game text.</summary>
-    public class TryShowStartGameTextEvent : IEvent
-    {
-    }
 }
