@@ -22,6 +22,9 @@ namespace Tests.Tools
         [Fact]
         public void Parse_BuildsCommandsWithTypedValues_AndBadValueFailsToParse()
         {
+            // The parse reads every loaded debugger's options, and the game's read the debug object of the scene.
+            if (UnityEngine.Object.FindObjectOfType<FGDebug.GlobalDebug>() == null)
+                new UnityEngine.GameObject("GlobalDebug").AddComponent<FGDebug.GlobalDebug>();
             Assert.True(CommandParser.Parse(out var interfaces, out var commands));
             Assert.IsType<RemoteDebugTarget>(interfaces[typeof(RemoteDebugTarget).FullName]);
 
