@@ -64,7 +64,7 @@ public class LevelEditorColourSwapParameter : LevelEditorPlaceableParameterHandl
         LevelEditorColourSwapParameter originalSwapParam = null;
         // For platforms the parameter may be on a child, so the search widens to the children.
         if (originalObject.ObjectGroupType ==
-            LevelEditorObjectGroupType.Platform) //LEO may only have this param on its children
+            LevelEditorPlaceableObject.GroupType.FloorGroup) //LEO may only have this param on its children
         {
             originalSwapParam = originalObject.GetComponentInChildren<LevelEditorColourSwapParameter>();
         }

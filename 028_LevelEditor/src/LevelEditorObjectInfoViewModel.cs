@@ -451,7 +451,7 @@ public class LevelEditorObjectInfoViewModel : ViewModel
         {
             // A grouped piece is described through its group's main piece, and the recursion sets
             // _prevCost.
-            if (lepo.ObjectGroupType != EObjectGroupType.None)
+            if (lepo.ObjectGroupType != LevelEditorPlaceableObject.GroupType.None)
             {
                 SetObjectDescription(lepo.ObjectGroup.GetMainPlaceableObject(), showParams);
                 return;

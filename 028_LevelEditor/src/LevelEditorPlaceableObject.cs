@@ -355,7 +355,7 @@ public class LevelEditorPlaceableObject : MonoBehaviour
     /// <summary>
     /// Calculate the cost of our ScriptableObject 'Owner', which is not this placeable, but the placeable it inherits from.
     /// </summary>
-    public int GetCost(bool includeCostOfGroupObjects, bool forClone = false)
+    public int GetCost(bool includeCostOfGroupObjects = false, bool forClone = false)
     {
         ScriptableObjects.PlaceableObjectCostHandler costHandler = GetCostHandler(includeCostOfGroupObjects);
 
@@ -542,7 +542,7 @@ public class LevelEditorPlaceableObject : MonoBehaviour
     /// <summary>
     /// Clear the snappedWith list of our object.
     /// </summary>
-    public void ClearSnappedWith(bool removeFromOthers)
+    public void ClearSnappedWith(bool removeFromOthers = false)
     {
         if (removeFromOthers)
         {
@@ -2008,7 +2008,7 @@ public class LevelEditorPlaceableObject : MonoBehaviour
         }
     }
 
-    public void SetOutlined(bool enableOutline, Color col, bool checkParent = true, bool fadeParentColour = true)
+    public void SetOutlined(bool enableOutline, Color col = default, bool checkParent = true, bool fadeParentColour = true)
     {
         // While a PreventSetOutline scope is open, all outline calls are ignored. The flag is
         // static, so nested scopes clear it when the first one is disposed.

@@ -218,7 +218,7 @@ public class LevelEditor_ObjectInfoController : ScriptableObjectGameEventListene
     {
         if (placeable.IsNotNull())
         {
-            if (placeable.ObjectGroupType != PlaceableObjectGroupType.Singles)
+            if (placeable.ObjectGroupType != LevelEditorPlaceableObject.GroupType.None)
             {
                 SetObjectDescription(placeable.ObjectGroup.GetMainPlaceableObject(), showParameters);
             }

@@ -308,10 +308,10 @@ public class LevelLoader : LevelIO
             _cameraController.ApplyTransforms();
         }
 
-        if (IsNotNull(LevelEditorManager.Instance))
+        if (Helpers.IsNotNull(LevelEditorManager.Instance))
         {
             var levelEditorShadowProjector = LevelEditorManager.Instance.ShadowProjector;
-            if (IsNotNull(levelEditorShadowProjector))
+            if (Helpers.IsNotNull(levelEditorShadowProjector))
             {
                 levelEditorShadowProjector.ClearPivotObject();
             }
@@ -373,7 +373,7 @@ public class LevelLoader : LevelIO
             UGCObjectDataSchema schema = schemas[i];
             GameObject obj = LoadObject(schema, true);
 
-            if (IsNotNull(obj))
+            if (Helpers.IsNotNull(obj))
             {
                 AddReadWriteComponent(obj, schema);
             }
@@ -478,7 +478,7 @@ public class LevelLoader : LevelIO
         TestModeCompleted = LevelSchema.TestModeCompleted.Value;
 
         UGCCameraDataSchema camera = LevelSchema.Camera;
-        if (camera != null && IsNotNull(_cameraController))
+        if (camera != null && Helpers.IsNotNull(_cameraController))
         {
             if (!camera.Position.IsNullOrEmpty() && !camera.PitchAndYaw.IsNullOrEmpty() &&
                 camera.Distance.HasValue)
@@ -544,7 +544,7 @@ public class LevelLoader : LevelIO
         else
         {
             GameModeData data = GameModeManager.GetAvailableGameMode(LevelSchema.GameModeID);
-            if (IsNotNull(data))
+            if (Helpers.IsNotNull(data))
             {
                 data.SetGameModeRulebookValues();
             }
@@ -557,7 +557,7 @@ public class LevelLoader : LevelIO
 
         // set skybox
         SkyboxDefinitionList skyboxList = GameModeManager.CurrentGameModeData.SkyboxDefinitions;
-        if (IsNotNull(LevelSchema.SkyboxID))
+        if (Helpers.IsNotNull(LevelSchema.SkyboxID))
         {
             options.CurrentSkyboxOption = skyboxList.GetSkyboxSetting(LevelSchema.SkyboxID);
         }
@@ -677,7 +677,7 @@ public class LevelLoader : LevelIO
                 // The comparison with the string "null" catches Unity objects that have been
                 // destroyed but are still referenced through the interface, where a plain null
                 // check on the interface misses them.
-                if (IsNull(node) || node.ToString() == "null")
+                if (Helpers.IsNull(node) || node.ToString() == "null")
                 {
                     continue;
                 }
@@ -751,12 +751,12 @@ public class LevelLoader : LevelIO
     {
         var asset = loadable.Asset as PlaceableVariant_Prefab;
         
-        if (IsNotNull(asset))
+        if (Helpers.IsNotNull(asset))
         {
             // Wall variants are taken from the editor's wall pool when the pool can supply them. A
             // pooled instance is returned without any further instantiation.
-            var pool = IsNull(LevelEditorManager.Instance) ? null : LevelEditorManager.Instance.LevelEditorWallPool;
-            if (IsNotNull(pool) && pool.CanGet(asset))
+            var pool = Helpers.IsNull(LevelEditorManager.Instance) ? null : LevelEditorManager.Instance.LevelEditorWallPool;
+            if (Helpers.IsNotNull(pool) && pool.CanGet(asset))
             {
                 return pool.Get(asset);
             }
@@ -764,7 +764,7 @@ public class LevelLoader : LevelIO
         
         // Loadables that are not placeable variants are expected to hold the GameObject prefab
         // directly.
-        var prefab = IsNotNull(asset) && IsNotNull(asset.Prefab) ? asset.Prefab : loadable.Asset as GameObject;      
+        var prefab = Helpers.IsNotNull(asset) && Helpers.IsNotNull(asset.Prefab) ? asset.Prefab : loadable.Asset as GameObject;      
         if (prefab != null)
         {
             return UnityEngine.Object.Instantiate(prefab);
@@ -793,16 +793,16 @@ public class LevelLoader : LevelIO
                                                                       true);
 
         // This covers level_version = 8 and above in the event the object fails to load from the GUID - if GUID is null, an exception is thrown inside the node instantiation which obfuscates the input name.
-        if (IsNull(loadableObject))
+        if (Helpers.IsNull(loadableObject))
         {
             loadableObject = (AddressableLoadableAsset)AssetRegistry.Instance.LoadAsset(dotlessName);
         }
 
-        if (IsNotNull(loadableObject?.Asset))
+        if (Helpers.IsNotNull(loadableObject?.Asset))
         {
             gameObj = InstantiateObject(loadableObject);
 
-            if (IsNull(gameObj))
+            if (Helpers.IsNull(gameObj))
             {
                 GDbg.DebugLogError($"ERROR! object prefab named {loadableObject.Name} cannot be instantiated!");
             }
@@ -818,7 +818,7 @@ public class LevelLoader : LevelIO
             }
         }
 
-        if (IsNotNull(gameObj))
+        if (Helpers.IsNotNull(gameObj))
         {
             // apply GUID from level file, if available
             var lepo = gameObj.GetComponent<LevelEditorPlaceableObject>();
@@ -858,10 +858,10 @@ public class LevelLoader : LevelIO
 
     private static void LoadObjectFromNodePart1(UGCObjectDataSchema schema, GameObject newObj, bool levelLoading)
     {
-        if (IsNull(newObj)) return;
+        if (Helpers.IsNull(newObj)) return;
 
         var lepo = newObj.GetComponent<LevelEditorPlaceableObject>();
-        GDbg.assert(IsNotNull(lepo), "Missing LevelEditorPlaceableObject component in LoadFromNode.");
+        GDbg.assert(Helpers.IsNotNull(lepo), "Missing LevelEditorPlaceableObject component in LoadFromNode.");
 
         // Despite its name, this flag is true only for fillets loaded outside a level load. For
         // those, the transform and parameter handlers are not applied from the schema.
@@ -901,7 +901,7 @@ public class LevelLoader : LevelIO
         LevelEditorTextureSwapData textureSwap;
 
         textureSwap = newObj.GetComponent<LevelEditorTextureSwapData>();
-        if (IsNotNull(textureSwap))
+        if (Helpers.IsNotNull(textureSwap))
         {
             textureSwap.ParameterTextureIndex = schema.ParameterTextureIndex ?? textureSwap.ParameterTextureIndex;
             textureSwap.ApplyTextureOnLoad();
@@ -914,7 +914,7 @@ public class LevelLoader : LevelIO
 
     private static IEnumerator LoadObjectFromNode2Coroutine(LevelEditorPlaceableObject placeableObject, UGCObjectDataSchema schema, bool includeIDs, bool skipWalls)
     {
-        if (IsNotNull(placeableObject) &&
+        if (Helpers.IsNotNull(placeableObject) &&
             placeableObject.ObjectGroupType != LevelEditorPlaceableObject.GroupType.None)
         {
             if (!skipWalls)
@@ -930,7 +930,7 @@ public class LevelLoader : LevelIO
 
     private static void LoadObjectFromNodePart2(LevelEditorPlaceableObject placeableObject, UGCObjectDataSchema schema, bool includeIDs)
     {
-        if (IsNotNull(placeableObject) &&
+        if (Helpers.IsNotNull(placeableObject) &&
             placeableObject.ObjectGroupType != LevelEditorPlaceableObject.GroupType.None)
         {
             LoadChildren(schema, placeableObject, includeIDs);
@@ -940,18 +940,18 @@ public class LevelLoader : LevelIO
 
     private static void LoadObjectFromNodePart3(GameObject newObj, UGCObjectDataSchema schema, bool levelLoading)
     {
-        if (IsNull(newObj)) return;
+        if (Helpers.IsNull(newObj)) return;
 
         // Are we a Tilterable
         var tilterableComponent = newObj.GetComponent<ITiltInterface>();
-        if (IsNotNull(tilterableComponent))
+        if (Helpers.IsNotNull(tilterableComponent))
         {
             tilterableComponent.TiltObject(false);
         }
 
         // Port from GroupComponent
         var placeableObject = newObj.GetComponent<LevelEditorPlaceableObject>();
-        if (IsNull(placeableObject))
+        if (Helpers.IsNull(placeableObject))
         {
             return;
         }
@@ -984,7 +984,7 @@ public class LevelLoader : LevelIO
 
     public static IEnumerator LoadObjectFromNodeCoroutine(UGCObjectDataSchema schema, GameObject newObj, bool levelLoading, bool skipWalls, bool includeIDs)
     {
-        if (IsNull(newObj)) yield break;
+        if (Helpers.IsNull(newObj)) yield break;
 
         LoadObjectFromNodePart1(schema, newObj, levelLoading);
 
@@ -997,7 +997,7 @@ public class LevelLoader : LevelIO
     
     public static void LoadObjectFromNode(UGCObjectDataSchema schema, GameObject newObj, bool levelLoading, bool skipWalls, bool includeIDs)
     {
-        if (IsNull(newObj)) return;
+        if (Helpers.IsNull(newObj)) return;
 
         LoadObjectFromNodePart1(schema, newObj, levelLoading);
 
@@ -1018,7 +1018,7 @@ public class LevelLoader : LevelIO
         foreach (UGCObjectDataSchema childSchema in schema.Children)
         {
             LevelEditorPlaceableObject lepo = GetOrCreateObject(childSchema, includeIDs, placeableObj);
-            if (IsNotNull(lepo))
+            if (Helpers.IsNotNull(lepo))
             {
                 DataList.Add(new Pair<GameObject, UGCObjectDataSchema>(lepo.gameObject, childSchema));
             }
@@ -1076,14 +1076,14 @@ public class LevelLoader : LevelIO
     {
         GameObject obj = LoadObject(childSchema, includeIDs);
         
-        if (IsNull(obj)) return null;
+        if (Helpers.IsNull(obj)) return null;
         
         LevelEditorPlaceableObject lepo = obj.GetComponent<LevelEditorPlaceableObject>();
         // Ensure that all children are parented after being deserialized.
-        if (IsNotNull(lepo) && LevelEditorWallController.IsFloorItem(lepo))
+        if (Helpers.IsNotNull(lepo) && LevelEditorWallController.IsFloorItem(lepo))
         {          
             IReadWriteNodeInterface rwInterface = obj.GetComponentInChildren<IReadWriteNodeInterface>();
-            if (IsNotNull(rwInterface))
+            if (Helpers.IsNotNull(rwInterface))
             {
                 rwInterface.Read(childSchema);
             }
@@ -1114,7 +1114,7 @@ public class LevelLoader : LevelIO
         for (; i < count; ++i)
         {
             var placeableAndData = DataList[i];
-            if (IsNotNull(placeableAndData.First))
+            if (Helpers.IsNotNull(placeableAndData.First))
             {
                 ConfigureIndividualObjectPostLoad(placeableAndData.First, floorLEPO, placeableAndData.Second);
             }
@@ -1124,7 +1124,7 @@ public class LevelLoader : LevelIO
         for (; i < count; ++i)
         {
             var placeableAndData = DataList[i];
-            if (IsNotNull(placeableAndData.First) && placeableAndData.First.TryGetComponent(out LevelEditorPlaceableObject childLepo))
+            if (Helpers.IsNotNull(placeableAndData.First) && placeableAndData.First.TryGetComponent(out LevelEditorPlaceableObject childLepo))
             {
                 // re-update wall visual data
                 LevelEditorWallController.UpdateConnectedWallItems(childLepo);
@@ -1150,7 +1150,7 @@ public class LevelLoader : LevelIO
         LevelEditorManager levelEditorManager = LevelEditorManager.Instance;
 
         GameObject obj = null;
-        if (IsNotNull(levelEditorManager))
+        if (Helpers.IsNotNull(levelEditorManager))
         {
             // A previously removed object with the same GUID is revived first. The ID lookups come
             // next, and a fresh instantiation only happens when neither finds an object.
@@ -1160,20 +1160,20 @@ public class LevelLoader : LevelIO
         // The schema ID is dereferenced without a check, so a schema with no ID throws at this
         // line.
         int index = schema.ID.Value;
-        if (includeIDs && IsNull(obj))
+        if (includeIDs && Helpers.IsNull(obj))
         {
             obj = GetGameObject(index);
-            if (IsNull(obj))
+            if (Helpers.IsNull(obj))
             {
                 obj = GetGameObject(guid);
             }
         }
 
-        if (IsNull(obj))
+        if (Helpers.IsNull(obj))
         {
             obj = InstantiateFromJSON(schema, includeIDs);
 
-            if (IsNull(obj))
+            if (Helpers.IsNull(obj))
             {
                 GDbg.DebugLogError("LevelLoader.LoadObject() failed to instantiate from JSON");
                 return null;
@@ -1206,7 +1206,7 @@ public class LevelLoader : LevelIO
         LoadObjectVars vars)
     {
         // Make a map for object id's for identifying stage walls and connecting them later
-        if (IsNotNull(_fileIDtoHashCode))
+        if (Helpers.IsNotNull(_fileIDtoHashCode))
         {
             UniqueSceneIdFGBehaviour[] uniqueIds = vars.gameObject.GetComponentsInChildren<UniqueSceneIdFGBehaviour>(true);
 
@@ -1303,19 +1303,19 @@ public class LevelLoader : LevelIO
     {
         // In the editor scene this returns early while the editor manager does not exist. Outside
         // the editor the method always continues.
-        if (IsNull(LevelEditorManager.Instance) && Singleton<FG.Common.Fraggle.FraggleCommonManager>.Instance.IsInLevelEditor)
+        if (Helpers.IsNull(LevelEditorManager.Instance) && Singleton<FG.Common.Fraggle.FraggleCommonManager>.Instance.IsInLevelEditor)
         {
             // Don't do anything when the level editor doesn't exist.
             return;
         }
 
-        if (IsNull(gameObj))
+        if (Helpers.IsNull(gameObj))
         {
             return;
         }
 
-        LevelEditorPlaceableObject placeableObject = IsNotNull(lepoHint) ? lepoHint : gameObj.GetComponent<LevelEditorPlaceableObject>();
-        if (IsNull(placeableObject))
+        LevelEditorPlaceableObject placeableObject = Helpers.IsNotNull(lepoHint) ? lepoHint : gameObj.GetComponent<LevelEditorPlaceableObject>();
+        if (Helpers.IsNull(placeableObject))
         {
             return;
         }
@@ -1338,7 +1338,7 @@ public class LevelLoader : LevelIO
             // child of itself, because we have the component when it is a segment
             if (placeableObject.ObjectSemantic == LevelEditorPlaceableObject.Semantic.Wall_Segment)
             {
-                if (IsNull(gameObj.GetComponent<LevelEditorWallData>()))
+                if (Helpers.IsNull(gameObj.GetComponent<LevelEditorWallData>()))
                 {
                     gameObj.AddComponent<LevelEditorWallData>();
                 }
@@ -1346,14 +1346,14 @@ public class LevelLoader : LevelIO
 
             if (placeableObject.ObjectSemantic == LevelEditorPlaceableObject.Semantic.Wall_Pillar)
             {
-                if (IsNull(gameObj.GetComponent<LevelEditorPillarData>()))
+                if (Helpers.IsNull(gameObj.GetComponent<LevelEditorPillarData>()))
                 {
                     gameObj.AddComponent<LevelEditorPillarData>();
                 }
             }
 
             // link the floor item to the associated floor tile. Need to do this after load, as floor items should already exist.
-            if (IsNotNull(floorLepo))
+            if (Helpers.IsNotNull(floorLepo))
             {
                 if (!gameObj.TryGetComponent(out LevelEditorWallItemFloorData floorData))
                 {
@@ -1372,7 +1372,7 @@ public class LevelLoader : LevelIO
         for (int i = 0; i < rwInterfaces.Length; i++)
         {
             var node = rwInterfaces[i];
-            if (IsNull(node) || node.ToString() == "null")
+            if (Helpers.IsNull(node) || node.ToString() == "null")
             {
                 continue;
             }
@@ -1389,7 +1389,7 @@ public class LevelLoader : LevelIO
         Rigidbody rb = newObj.GetComponentInChildren<Rigidbody>();
         // Loaded objects start kinematic, so physics does not move them before the level is
         // played.
-        if (IsNotNull(rb)) rb.isKinematic = true;
+        if (Helpers.IsNotNull(rb)) rb.isKinematic = true;
 
         switch (lepo.ObjectSemantic)
         {
@@ -1402,7 +1402,7 @@ public class LevelLoader : LevelIO
             case LevelEditorPlaceableObject.Semantic.Turnstile:
             {
                 HingeJoint joint = lepo.GetComponentInChildren<HingeJoint>();
-                if (IsNotNull(joint))
+                if (Helpers.IsNotNull(joint))
                 {
                     // The hinge anchor is moved to the turnstile's new X and Z while its existing
                     // Y is kept, and the axis is reset to vertical so the turnstile spins about
@@ -1430,7 +1430,7 @@ public class LevelLoader : LevelIO
     {
         // IDs with no mapping are returned unchanged, so callers can use the result directly
         // whether or not a lookup is active.
-        return (IsNotNull(_objectIDLookUp) && _objectIDLookUp.TryGetValue(ID, out int sceneID)) ? sceneID : ID;
+        return (Helpers.IsNotNull(_objectIDLookUp) && _objectIDLookUp.TryGetValue(ID, out int sceneID)) ? sceneID : ID;
     }
 
     public static int? GetStaticIDFromHashcode(int hashCode)
@@ -1494,7 +1494,7 @@ public class LevelLoader : LevelIO
     public static LevelEditorPlaceableObject GetPlaceableFromGuid(Guid guid)
     {
         GameObject obj = GetGameObject(guid);
-        return IsNotNull(obj) ? obj.GetComponent<LevelEditorPlaceableObject>() : null;
+        return Helpers.IsNotNull(obj) ? obj.GetComponent<LevelEditorPlaceableObject>() : null;
     }
 
     public static GameObject GetObjectFromGUID(Guid? guid, ResourceFunction resource, bool optional)
@@ -1514,7 +1514,7 @@ public class LevelLoader : LevelIO
     public static LevelEditorPlaceableObject GetPlaceableFromGUID(Guid? guid)
     {
         GameObject go = GetObjectFromGUID(guid, GetGameObject, false);
-        return IsNotNull(go) ? go.GetComponent<LevelEditorPlaceableObject>() : null;
+        return Helpers.IsNotNull(go) ? go.GetComponent<LevelEditorPlaceableObject>() : null;
     }
 
     public static bool ContainsGUID(Guid compareGuid, List<UGCObjectDataSchema> schemas)
@@ -1571,7 +1571,7 @@ public class LevelLoader : LevelIO
             {
                 var guid = _schema.SnappedWith[i].Guid;
                 LevelEditorPlaceableObject placeable = GetPlaceableFromGuid(guid);
-                if (IsNotNull(placeable))
+                if (Helpers.IsNotNull(placeable))
                 {
                     _placeable.AddToSnappedWith(placeable);
                     placeable.AddToSnappedWith(_placeable);
@@ -1612,7 +1612,7 @@ public class LevelLoader : LevelIO
             {
                 var guid = _schema.SnapExceptions[i].Guid;
                 LevelEditorPlaceableObject placeable = GetPlaceableFromGuid(guid);
-                if (IsNotNull(placeable))
+                if (Helpers.IsNotNull(placeable))
                 {
                     _placeable.AddSnapExceptions(placeable);
                 }

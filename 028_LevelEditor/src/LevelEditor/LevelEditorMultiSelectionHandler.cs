@@ -503,7 +503,7 @@ namespace LevelEditor
             //update attached fillets because selection happens before explore mode entered so the fillets won't be setup properly
             foreach (LevelEditorPlaceableObject placeableObject in _selectedGameObjects)
             {
-                if (placeableObject.ObjectGroupType != ObjectGroupType.NO_GROUP)
+                if (placeableObject.ObjectGroupType != LevelEditorPlaceableObject.GroupType.None)
                 {
                     _selectedGameObjectsGroupMembers.UnionWith(placeableObject.GetAllObjectsInGroup());
                 }
@@ -570,7 +570,7 @@ namespace LevelEditor
             
             this._selectedGameObjects.Add(obj);
 
-            if (obj.ObjectGroupType != ObjectGroupType.NO_GROUP)
+            if (obj.ObjectGroupType != LevelEditorPlaceableObject.GroupType.None)
             {
                 _selectedGameObjectsGroupMembers.UnionWith(obj.GetAllObjectsInGroup());
             }
@@ -615,7 +615,7 @@ namespace LevelEditor
             
             this._selectedGameObjects.Remove(obj);
             
-            if (obj.ObjectGroupType != ObjectGroupType.NO_GROUP)
+            if (obj.ObjectGroupType != LevelEditorPlaceableObject.GroupType.None)
             {
                 _selectedGameObjectsGroupMembers.ExceptWith(obj.GetAllObjectsInGroup());
             }
@@ -2571,7 +2571,7 @@ namespace LevelEditor
         /// </summary>
         static IEnumerator<LevelEditorObjectCollider> ObjectCollidersForPlaceable(LevelEditorPlaceableObject po)
         {
-            using var it = po.ObjectGroupType == ObjectGroupType.NO_GROUP ? po.ObjectColliders.GetEnumerator() : po.ObjectCollidersWhenGroup.GetEnumerator();
+            using var it = po.ObjectGroupType == LevelEditorPlaceableObject.GroupType.None ? po.ObjectColliders.GetEnumerator() : po.ObjectCollidersWhenGroup.GetEnumerator();
             while (it.MoveNext())
             {
                 yield return it.Current;

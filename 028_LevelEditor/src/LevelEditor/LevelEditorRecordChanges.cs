@@ -446,7 +446,7 @@ namespace LevelEditor
                 
                 // For groups with changed children the position is taken from the selected object
                 // instead, when one exists.
-                if (LevelEditorPlaceableObject.GroupType.EmptyGroup != lepo.ObjectGroupType && (options & BIT_CHILDREN_CHANGED) != 0)
+                if (LevelEditorPlaceableObject.GroupType.None != lepo.ObjectGroupType && (options & BIT_CHILDREN_CHANGED) != 0)
                 {
                     if (manager.SelectedObject.IsNotNull())
                     {
@@ -998,7 +998,7 @@ namespace LevelEditor
         /// </summary>
         private IEnumerator<LevelEditorPlaceableObject> FindColliders(LevelEditorPlaceableObject lepo)
         {
-            IEnumerable<LevelEditorObjectCollider> lepoObjectColliders = lepo.ObjectGroupType == LevelEditorPlaceableObject.GroupType.EmptyGroup
+            IEnumerable<LevelEditorObjectCollider> lepoObjectColliders = lepo.ObjectGroupType == LevelEditorPlaceableObject.GroupType.None
                                                                                 ? lepo.ObjectColliders
                                                                                 : lepo.ObjectCollidersWhenGroup;
                                                                                 
@@ -1654,7 +1654,7 @@ namespace LevelEditor
 				GDbg.assert(obj.GUID != null, "LevelEditorRecordChanges.InstantiateFromArray() - obj.GUID is null [1]");
 				var guid = obj.GUID ?? default;
 				LevelEditorPlaceableObject.GroupType groupType = EnumHelpers.GetEnumFromString<LevelEditorPlaceableObject.GroupType>(obj.GroupType);
-                if (groupType != LevelEditorPlaceableObject.GroupType.EmptyGroup && wallLepo.IsNotNull())
+                if (groupType != LevelEditorPlaceableObject.GroupType.None && wallLepo.IsNotNull())
                 {
                     groupGuid = guid;
                     break;
@@ -1736,7 +1736,7 @@ namespace LevelEditor
                     Renderer[] renderers = lepo.OutlineRenderers;
                 }
                 
-                if (lepo.ObjectGroupType != LevelEditorPlaceableObject.GroupType.EmptyGroup)
+                if (lepo.ObjectGroupType != LevelEditorPlaceableObject.GroupType.None)
                 {
                     if (lepo.ObjectGroupType == LevelEditorPlaceableObject.GroupType.FloorGroup)
                     {
@@ -1793,7 +1793,7 @@ namespace LevelEditor
         /// </summary>
         private bool HasPrefabChanged(UGCObjectDataSchema to, UGCObjectDataSchema from)
         {
-	        if (LevelEditorPlaceableObject.GroupType.EmptyGroup != EnumHelpers.GetEnumFromString<LevelEditorPlaceableObject.GroupType>(to.GroupType) || LevelEditorPlaceableObject.GroupType.EmptyGroup != EnumHelpers.GetEnumFromString<LevelEditorPlaceableObject.GroupType>(from.GroupType))
+	        if (LevelEditorPlaceableObject.GroupType.None != EnumHelpers.GetEnumFromString<LevelEditorPlaceableObject.GroupType>(to.GroupType) || LevelEditorPlaceableObject.GroupType.None != EnumHelpers.GetEnumFromString<LevelEditorPlaceableObject.GroupType>(from.GroupType))
 	        {
 		        return false;
 	        }
@@ -1843,7 +1843,7 @@ namespace LevelEditor
                 GDbg.DebugLogError("Other node is null");
                 return false;
             }
-            if (LevelEditorPlaceableObject.GroupType.EmptyGroup != EnumHelpers.GetEnumFromString<LevelEditorPlaceableObject.GroupType>(otherSchema.GroupType))
+            if (LevelEditorPlaceableObject.GroupType.None != EnumHelpers.GetEnumFromString<LevelEditorPlaceableObject.GroupType>(otherSchema.GroupType))
             {
                 return true;
             }
@@ -1852,7 +1852,7 @@ namespace LevelEditor
                 GDbg.DebugLogError("Detail node is null");
                 return false;
             }
-            if (LevelEditorPlaceableObject.GroupType.EmptyGroup != EnumHelpers.GetEnumFromString<LevelEditorPlaceableObject.GroupType>(detailSchema.GroupType))
+            if (LevelEditorPlaceableObject.GroupType.None != EnumHelpers.GetEnumFromString<LevelEditorPlaceableObject.GroupType>(detailSchema.GroupType))
             {
                 return true;
             }

@@ -109,7 +109,7 @@ namespace FG.Common
         /// </summary>
         void OnSaveLevelEvent(LevelEditorSaveLevelEvent saveLevelEvent)
         {
-            if (IsNull(_saveLevelCR))
+            if (Helpers.IsNull(_saveLevelCR))
             {
                 ActualSave();
             }
@@ -122,13 +122,13 @@ namespace FG.Common
         /// </summary>
         public IObservable<SanitiserResult> DoPlatformStringSanitisation(string toSanitise)
         {
-            if (IsNull(PlatformServices.Current))
+            if (Helpers.IsNull(PlatformServices.Current))
             {
                 GDbg.DebugLogError("Current platform service is null - cannot continue");
                 return null;
             }
                 
-            if (IsNull(PlatformServices.Current.SanitiserService))
+            if (Helpers.IsNull(PlatformServices.Current.SanitiserService))
             {
                 GDbg.DebugLogError("Sanitiser service service is null - cannot continue");
                 return null;
@@ -384,7 +384,7 @@ namespace FG.Common
 
         void SetSceneDirty()
         {
-            if (IsNotNull(LevelEditorManager.Instance))
+            if (Helpers.IsNotNull(LevelEditorManager.Instance))
             {
                 LevelEditorManager.Instance.SetCompletionCriteriaValue(
                     LevelEditorManager.LevelEditorProgressionCriteria.SceneIsDirty, true);
@@ -502,7 +502,7 @@ namespace FG.Common
 
         public void ClearThumbnail()
         {
-            if (IsNotNull(_levelThumbnail))
+            if (Helpers.IsNotNull(_levelThumbnail))
             {
                 Destroy(_levelThumbnail);
                 _levelThumbnail = null;
@@ -520,7 +520,7 @@ namespace FG.Common
                 return;
             }
 
-            if (IsNotNull(_levelThumbnail))
+            if (Helpers.IsNotNull(_levelThumbnail))
             {
                 Destroy(_levelThumbnail);
             }
@@ -656,7 +656,7 @@ namespace FG.Common
             if (levelLoader != null)
             {
                 var thumbnailTexture = LevelSaver.CaptureThumbnailAsTexture(false);
-                if (IsNotNull(thumbnailTexture))
+                if (Helpers.IsNotNull(thumbnailTexture))
                 {
                     SetThumbnail(thumbnailTexture);
 
@@ -732,7 +732,7 @@ namespace FG.Common
         LevelSaver InstantiateLeverSaver()
         {
             LevelEditorManager lvlDesignerMgr = LevelEditorManager.Instance;
-            GDbg.assert((IsNotNull(lvlDesignerMgr)), "Calling InstantiateLeverSaver() before dependencies are available.");
+            GDbg.assert((Helpers.IsNotNull(lvlDesignerMgr)), "Calling InstantiateLeverSaver() before dependencies are available.");
 
             // Replaces a null description with an empty one so the saver never receives null.
             if (LevelDescription == null)
