@@ -155,7 +155,7 @@ public class LevelSaver : LevelIO
         return fileBytes;
     }
 
-    public static Texture2D CaptureThumbnailAsTexture(bool isAutoSave)
+    public static Texture2D CaptureThumbnailAsTexture(bool isAutoSave = false)
     {
         Texture2D thumbnail = null;
         byte[] thumbBytes = CaptureThumbnail(isAutoSave);

@@ -232,7 +232,7 @@ namespace BrisaRa
         /// A null newObject is accepted for the mode and record steps, but with drawable painting
         /// enabled, the DrawableData access here throws on null.
         /// </summary>
-        public override void PassNewObject(LevelEditorPlaceableObject newObject, bool bounceSpawn)
+        public override void PassNewObject(LevelEditorPlaceableObject newObject, bool bounceSpawn = false)
         {
             if(newObject != null) 
                 _objectPlacementContext = ObjectPlacementContext.PlacingNewObject;

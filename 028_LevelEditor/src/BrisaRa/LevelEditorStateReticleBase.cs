@@ -202,7 +202,7 @@ namespace BrisaRa
         {
         }
 
-        public virtual void PassNewObject(LevelEditorPlaceableObject newObject, bool bounceSpawn)
+        public virtual void PassNewObject(LevelEditorPlaceableObject newObject, bool bounceSpawn = false)
         {
         }
 

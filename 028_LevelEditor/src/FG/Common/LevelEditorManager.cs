@@ -337,7 +337,7 @@ public class LevelEditorManager : MonoBehaviour
     {
         get => Helpers.IsNotNull(_reticleSelectionSubMode)
             ? (LevelEditorStateReticleInputHandler.ReticleSelectionSubMode) _reticleSelectionSubMode.RuntimeValue
-            : LevelEditorStateReticleInputHandler.ReticleSelectionSubMode.None;
+            : LevelEditorStateReticleInputHandler.ReticleSelectionSubMode.Normal;
          set
         {
             if (Helpers.IsNotNull(_reticleSelectionSubMode) 
@@ -353,7 +353,7 @@ public class LevelEditorManager : MonoBehaviour
     {
         get => Helpers.IsNotNull(_reticleMode)
             ? (LevelEditorStateReticleBase.ReticleMode) _reticleMode.RuntimeValue
-            : LevelEditorStateReticleBase.ReticleMode.Object;
+            : LevelEditorStateReticleBase.ReticleMode.ObjectSelected;
         set
         {
             if (Helpers.IsNotNull(_reticleMode)
@@ -2420,23 +2420,23 @@ public class LevelEditorManager : MonoBehaviour
                 var criteria = Singleton<LevelEditorOptionsSingleton>.Instance.CompletionCriteria[i];
                 SetObjectiveCompletionCriteriaValue(criteria, false);
                 
-                if (criteria == LevelEditorOptionsSingleton.Criteria.FinishLineContained)
+                if (criteria == LevelEditorOptionsSingleton.Criteria.FinishLine)
                 {
                     Broadcaster.Instance.RaiseEvent(new OnFinishLineRemoved());
                     
                     Singleton<LevelEditorOptionsSingleton>.Instance.LevelHasFinishLine = false;
                 }
-                else if (criteria == LevelEditorOptionsSingleton.Criteria.StartLineContained)
+                else if (criteria == LevelEditorOptionsSingleton.Criteria.StartLine)
                 {
                     Broadcaster.Instance.RaiseEvent(new OnStartLineRemoved());
                     Singleton<LevelEditorOptionsSingleton>.Instance.LevelHasStartLine = false;
                 }
-                else if (criteria == LevelEditorOptionsSingleton.Criteria.TestModeCompletionObjectContained)
+                else if (criteria == LevelEditorOptionsSingleton.Criteria.HexSpawnPoints)
                 {
                     Broadcaster.Instance.RaiseEvent(new OnHexSpawnPointsRemoved());
                     Singleton<LevelEditorOptionsSingleton>.Instance.LevelHasSpawnPoints = false;
                 }
-                else if (criteria == LevelEditorOptionsSingleton.Criteria.ObstacleObjectContained)
+                else if (criteria == LevelEditorOptionsSingleton.Criteria.PlacedObstacle)
                 {
                     Broadcaster.Instance.RaiseEvent(new OnObstacleRemoved());
                 }
@@ -2457,30 +2457,30 @@ public class LevelEditorManager : MonoBehaviour
             // sets StartLineContained if that criterion is configured, and only otherwise
             // TestModeCompletionObjectContained.
             if (objectData == finishPOD &&
-                _completionCriteria.ContainsKey(LevelEditorOptionsSingleton.Criteria.FinishLineContained))
+                _completionCriteria.ContainsKey(LevelEditorOptionsSingleton.Criteria.FinishLine))
             {
-                SetObjectiveCompletionCriteriaValue(LevelEditorOptionsSingleton.Criteria.FinishLineContained, true);
+                SetObjectiveCompletionCriteriaValue(LevelEditorOptionsSingleton.Criteria.FinishLine, true);
                 Broadcaster.Instance.RaiseEvent(new OnFinishLinePlaced());
                 Singleton<LevelEditorOptionsSingleton>.Instance.LevelHasFinishLine = true;
             }
             else if (objectData == startPOD &&
-                     _completionCriteria.ContainsKey(LevelEditorOptionsSingleton.Criteria.StartLineContained))
+                     _completionCriteria.ContainsKey(LevelEditorOptionsSingleton.Criteria.StartLine))
             {
-                SetObjectiveCompletionCriteriaValue(LevelEditorOptionsSingleton.Criteria.StartLineContained, true);
+                SetObjectiveCompletionCriteriaValue(LevelEditorOptionsSingleton.Criteria.StartLine, true);
                 Broadcaster.Instance.RaiseEvent(new OnStartLinePlaced());
                 Singleton<LevelEditorOptionsSingleton>.Instance.LevelHasStartLine = true;
             }
             else if (objectData == startPOD &&
-                     _completionCriteria.ContainsKey(LevelEditorOptionsSingleton.Criteria.TestModeCompletionObjectContained))
+                     _completionCriteria.ContainsKey(LevelEditorOptionsSingleton.Criteria.HexSpawnPoints))
             {
-                SetObjectiveCompletionCriteriaValue(LevelEditorOptionsSingleton.Criteria.TestModeCompletionObjectContained, true);
+                SetObjectiveCompletionCriteriaValue(LevelEditorOptionsSingleton.Criteria.HexSpawnPoints, true);
                 Broadcaster.Instance.RaiseEvent(new OnHexSpawnPointsPlaced());
                 Singleton<LevelEditorOptionsSingleton>.Instance.LevelHasSpawnPoints = true;
             }
             else if (objectData.Category == LevelEditorPlaceableObject.Category.Obstacles &&
-                     _completionCriteria.ContainsKey(LevelEditorOptionsSingleton.Criteria.ObstacleObjectContained))
+                     _completionCriteria.ContainsKey(LevelEditorOptionsSingleton.Criteria.PlacedObstacle))
             {
-                SetObjectiveCompletionCriteriaValue(LevelEditorOptionsSingleton.Criteria.ObstacleObjectContained, true);
+                SetObjectiveCompletionCriteriaValue(LevelEditorOptionsSingleton.Criteria.PlacedObstacle, true);
                 Broadcaster.Instance.RaiseEvent(new OnObstaclePlaced());
             }
         }
@@ -2575,11 +2575,11 @@ public class LevelEditorManager : MonoBehaviour
         _levelLoading = true;
 
         // if we are trying to load a level, loading will load both the theme and the objects for that theme.
-        if (Singleton<LevelEditorOptionsSingleton>.Instance.LaunchContext == LevelEditorOptionsSingleton.LevelEditorLaunchContext.LoadExistingLevel)
+        if (Singleton<LevelEditorOptionsSingleton>.Instance.LaunchContext == LevelEditorOptionsSingleton.LevelEditorLaunchContext.LoadLocalLevel)
         {
             if (LevelEditorManagerProxy.CurrentLevel == null)
             {
-                Singleton<LevelEditorOptionsSingleton>.Instance.LaunchContext = LevelEditorOptionsSingleton.LevelEditorLaunchContext.ReturnFromError;
+                Singleton<LevelEditorOptionsSingleton>.Instance.LaunchContext = LevelEditorOptionsSingleton.LevelEditorLaunchContext.ReturnLoadFailure;
                 UI.ExitToMainMenu(false);
                 yield break;
             }
@@ -2597,7 +2597,7 @@ public class LevelEditorManager : MonoBehaviour
 
                 if (!levelLoaded)
                 {
-                    Singleton<LevelEditorOptionsSingleton>.Instance.LaunchContext = LevelEditorOptionsSingleton.LevelEditorLaunchContext.ReturnFromError;
+                    Singleton<LevelEditorOptionsSingleton>.Instance.LaunchContext = LevelEditorOptionsSingleton.LevelEditorLaunchContext.ReturnLoadFailure;
                     UI.ExitToMainMenu(false);
                     _levelLoading = false;
                     yield break;
@@ -2615,7 +2615,7 @@ public class LevelEditorManager : MonoBehaviour
         }
 
         // The start gantry is created only for new levels. Loaded levels already contain one.
-        if (Singleton<LevelEditorOptionsSingleton>.Instance.LaunchContext == LevelEditorOptionsSingleton.LevelEditorLaunchContext.NewLevel)
+        if (Singleton<LevelEditorOptionsSingleton>.Instance.LaunchContext == LevelEditorOptionsSingleton.LevelEditorLaunchContext.StartCleanLevel)
         {
             // Don't instantiate one when loading one, as the loaded level will always have one saved
             InstantiateStartGantry();
@@ -2626,11 +2626,11 @@ public class LevelEditorManager : MonoBehaviour
 
         _levelLoading = false;
 
-        if (Singleton<LevelEditorOptionsSingleton>.Instance.LaunchContext == LevelEditorOptionsSingleton.LevelEditorLaunchContext.LoadExistingLevel)
+        if (Singleton<LevelEditorOptionsSingleton>.Instance.LaunchContext == LevelEditorOptionsSingleton.LevelEditorLaunchContext.LoadLocalLevel)
         {
             Broadcaster.Instance.Broadcast(new LevelEditorLevelLoadedEvent());
         }
-        else if (Singleton<LevelEditorOptionsSingleton>.Instance.LaunchContext == LevelEditorOptionsSingleton.LevelEditorLaunchContext.NewLevel)
+        else if (Singleton<LevelEditorOptionsSingleton>.Instance.LaunchContext == LevelEditorOptionsSingleton.LevelEditorLaunchContext.StartCleanLevel)
         {
             Broadcaster.Instance.Broadcast(new LevelEditorNewLevelCreatedEvent());
         }

@@ -146,12 +146,12 @@ namespace FG.Common
 			// default level if clicked "Create Level"
 			if (currentLevel is null)
 			{
-				Singleton<LevelEditorOptionsSingleton>.Instance.LaunchContext = LevelEditorOptionsSingleton.LevelEditorLaunchContext.EDIT_NEW;
+				Singleton<LevelEditorOptionsSingleton>.Instance.LaunchContext = LevelEditorOptionsSingleton.LevelEditorLaunchContext.StartCleanLevel;
 			}
 			// custom level if clicked "Edit"
 			else
 			{
-				Singleton<LevelEditorOptionsSingleton>.Instance.LaunchContext = LevelEditorOptionsSingleton.LevelEditorLaunchContext.EDIT_EXISTING;
+				Singleton<LevelEditorOptionsSingleton>.Instance.LaunchContext = LevelEditorOptionsSingleton.LevelEditorLaunchContext.LoadLocalLevel;
 			}
 			Singleton<LevelEditorOptionsSingleton>.Instance.ShowSplashScreenAtMainMenu = false;
 
@@ -222,7 +222,7 @@ namespace FG.Common
 		{
 			// LEVEL_CORRUPTED is read by LoadMenuSceneAsync to show the error popup once the menu
 			// is up.
-			Singleton<LevelEditorOptionsSingleton>.Instance.LaunchContext = LevelEditorOptionsSingleton.LevelEditorLaunchContext.LEVEL_CORRUPTED;
+			Singleton<LevelEditorOptionsSingleton>.Instance.LaunchContext = LevelEditorOptionsSingleton.LevelEditorLaunchContext.ReturnLoadFailure;
 			_loadingLocks.Clear();
 			LoadMenuScene();
 		}
@@ -245,7 +245,7 @@ namespace FG.Common
 
 			try
 			{
-				LevelEditorLevel level = Singleton<LevelEditorOptionsSingleton>.Instance.LaunchContext == LevelEditorOptionsSingleton.LevelEditorLaunchContext.EDIT_EXISTING ? LevelEditorLevels.CurrentLevel : LevelEditorLevels.PopulateCurrentLevelWithFreshLevel();
+				LevelEditorLevel level = Singleton<LevelEditorOptionsSingleton>.Instance.LaunchContext == LevelEditorOptionsSingleton.LevelEditorLaunchContext.LoadLocalLevel ? LevelEditorLevels.CurrentLevel : LevelEditorLevels.PopulateCurrentLevelWithFreshLevel();
 
 				ThemeData theme = level.GetTheme();
 				GameModeData gameMode = level.GetGameMode();
@@ -360,7 +360,7 @@ namespace FG.Common
 
 			HideLoadingScreen();
 
-			if (Singleton<LevelEditorOptionsSingleton>.Instance.LaunchContext == LevelEditorOptionsSingleton.LevelEditorLaunchContext.LEVEL_CORRUPTED)
+			if (Singleton<LevelEditorOptionsSingleton>.Instance.LaunchContext == LevelEditorOptionsSingleton.LevelEditorLaunchContext.ReturnLoadFailure)
 			{
 				// Show pop up warning
 				PopupUtils.ShowErrorPopup("wle_load_error_title", "wle_load_error_corrupted", new string[] { LevelEditorLevels.CurrentLevel.Name });

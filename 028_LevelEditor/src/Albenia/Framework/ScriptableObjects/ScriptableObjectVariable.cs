@@ -10,23 +10,15 @@ namespace Albenia.Framework.ScriptableObjects.Variable
     {
         [SerializeField] private T _initialValue;
 
-        private bool _runtimeValueSet;
-        private T _runtimeValue;
-
-        public T RuntimeValue
-        {
-            get { return _runtimeValueSet ? _runtimeValue : _initialValue; }
-            set
-            {
-                _runtimeValue = value;
-                _runtimeValueSet = true;
-            }
-        }
+        /// <summary>
+        /// A field, so callers can also hand it out by reference; it starts as the asset's value each time the
+        /// asset is enabled.
+        /// </summary>
+        public T RuntimeValue;
 
         protected virtual void OnEnable()
         {
-            _runtimeValueSet = false;
-            _runtimeValue = default;
+            RuntimeValue = _initialValue;
         }
     }
 }
