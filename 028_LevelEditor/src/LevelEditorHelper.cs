@@ -90,20 +90,48 @@ public class LevelEditorHelper : MonoBehaviour
 
     public void HideGizmosForObject()
     {
+        SetGizmosActive(false);
+    }
+
+    private void SetGizmosActive(bool active)
+    {
         if (_gizmos != null)
         {
             foreach (GameObject gizmo in _gizmos)
             {
                 if (gizmo != null)
                 {
-                    gizmo.SetActive(false);
+                    gizmo.SetActive(active);
                 }
             }
         }
         if (_projectileGizmo != null)
         {
-            _projectileGizmo.SetActive(false);
+            _projectileGizmo.SetActive(active);
         }
+    }
+
+    public void ShowGizmosForObject()
+    {
+        SetGizmosActive(true);
+    }
+
+    /// <summary>
+    /// Whether any of this object's gizmos is showing.
+    /// </summary>
+    public bool CurrentlyHasHelper()
+    {
+        if (_gizmos != null)
+        {
+            foreach (GameObject gizmo in _gizmos)
+            {
+                if (gizmo != null && gizmo.activeSelf)
+                {
+                    return true;
+                }
+            }
+        }
+        return _projectileGizmo != null && _projectileGizmo.activeSelf;
     }
 
     /// <summary>
