@@ -1,3 +1,4 @@
+using FG.Common;
 using System.Collections;
 using FG.Common.LevelEditor;
 using BrisaRa;

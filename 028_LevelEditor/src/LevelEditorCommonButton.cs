@@ -1,3 +1,4 @@
+using FG.Common.Fraggle;
 using FG.Common;
 using FG.Common.LODs;
 using MIVAREX.Utility;

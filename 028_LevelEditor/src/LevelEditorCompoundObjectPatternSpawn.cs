@@ -1,3 +1,4 @@
+using FG.Common;
 using UnityEngine;
 using System.Collections.Generic;
 using Albenia.Framework;

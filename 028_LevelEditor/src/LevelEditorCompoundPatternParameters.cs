@@ -1,3 +1,4 @@
+using FG.Common;
 using FG.Common.LevelEditor.Serialization;
 using System;
 using System.Collections.Generic;

@@ -1,3 +1,4 @@
+using FG.Common;
 using Albenia.Framework;
 using UnityEngine;
 

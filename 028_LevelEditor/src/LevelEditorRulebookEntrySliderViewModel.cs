@@ -1,3 +1,4 @@
+using MIVAREX.Utility;
 using FG.Common;
 using LevelOptionsDataParsers;
 using static LevelOptionsDataParsers.LevelEditorOptionsDataParserGatherer;

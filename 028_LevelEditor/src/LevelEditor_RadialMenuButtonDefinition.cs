@@ -1,3 +1,4 @@
+using FG.Common;
 using UnityEngine;
 
 public readonly struct LevelEditor_RadialMenuButtonEvent : Events.IEvent
