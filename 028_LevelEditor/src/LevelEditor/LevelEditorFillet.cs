@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using FG.Common;
 using FG.Common.Fraggle;
 using FG.Common.LevelEditor.Serialization;
