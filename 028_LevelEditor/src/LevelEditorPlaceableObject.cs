@@ -2,6 +2,7 @@
 
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Collections.ObjectModel;
 using System.Diagnostics;
 using Levels.Obstacles;
@@ -355,7 +356,7 @@ public class LevelEditorPlaceableObject : MonoBehaviour
     /// <summary>
     /// Calculate the cost of our ScriptableObject 'Owner', which is not this placeable, but the placeable it inherits from.
     /// </summary>
-    public int GetCost(bool includeCostOfGroupObjects, bool forClone = false)
+    public int GetCost(bool includeCostOfGroupObjects = false, bool forClone = false)
     {
         ScriptableObjects.PlaceableObjectCostHandler costHandler = GetCostHandler(includeCostOfGroupObjects);
 
@@ -542,7 +543,7 @@ public class LevelEditorPlaceableObject : MonoBehaviour
     /// <summary>
     /// Clear the snappedWith list of our object.
     /// </summary>
-    public void ClearSnappedWith(bool removeFromOthers)
+    public void ClearSnappedWith(bool removeFromOthers = false)
     {
         if (removeFromOthers)
         {
@@ -2008,7 +2009,7 @@ public class LevelEditorPlaceableObject : MonoBehaviour
         }
     }
 
-    public void SetOutlined(bool enableOutline, Color col, bool checkParent = true, bool fadeParentColour = true)
+    public void SetOutlined(bool enableOutline, Color col = default, bool checkParent = true, bool fadeParentColour = true)
     {
         // While a PreventSetOutline scope is open, all outline calls are ignored. The flag is
         // static, so nested scopes clear it when the first one is disposed.
