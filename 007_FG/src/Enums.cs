@@ -39,7 +39,9 @@ public enum GameManagerSpawnTypes
     TailTag,
     Infected,
     Bubble,
-    TimeAttack
+    TimeAttack,
+
+    Timed = TimeAttack,
 }
 
 public interface IActionGlyphToSpriteKeyMap
@@ -495,6 +497,8 @@ public enum ScoreDisplayModes
     Percentage,
     Fraction,
     Lap,
+    // The analytics' default score type when a round names none.
+    Solos,
 }
 
 public enum StartGameMessageTrigger

@@ -36,6 +36,31 @@ namespace FG.Common
         Unspecified,
         PlayerAFK,
         HazelInternalError,
+        // Reasons named by the client's disconnect handling and by the game-services disconnect
+        // notification (its error code is cast to this enum).
+        GameStarting,
+        MaxLagExceeded,
+        IdleServer,
+        SERVER_AFK,
+        GLOBAL_REQUEST,
+        NOT_READY_TO_PLAY,
+        TOO_MUCH_LAG,
+        READY_TO_PLAY_TOO_LATE,
+        TOO_MANY_PLAYERS_IN_LOBBY,
+        NOT_LOGGED_IN,
+        TIMEOUT_INACTIVITY,
+        EPISODE_IN_PROGRESS,
+        GAME_IN_PROGRESS,
+        SERVER_NOT_READY,
+        PLAYER_ALREADY_CONNECTED,
+        WRONG_PROTOCOL_VERSION,
+        MAINTENANCE_MODE,
+        UNSPECIFIED,
+        KICKED,
+        SHUTDOWN_GAME_SERVER,
+        AFK,
+        // The main menu's fallback when no stored reason belongs to the last match.
+        LeaveGame,
     }
 
     /// <summary>
@@ -82,7 +107,43 @@ namespace FG.Common
         Client_Exited,
         Client_ExitedGame,
         Client_NetworkFailed,
-        Client_SelfDestructTimerElapsed
+        Client_SelfDestructTimerElapsed,
+        // Reasons the client's states and managers leave a game for that have no name above.
+        Abandon,
+        AndroidMemory,
+        ClientRequestedDisconnect,
+        Client_MatchMakingDisconnectError,
+        Disconnected,
+        EndOfGame_QualificationNoContinue,
+        FRONTEND,
+        HostContractSuccess,
+        ImplicitAbandon,
+        InvalidResultsServerResponse,
+        MATCH_STILL_PROCESSING,
+        NORMAL,
+        PARTY_LEADER_LEFT,
+        PARTY_LEADER_LEFT_USE_HUD,
+        QualificationScreenPartyRoomOnTimeout,
+        RewardScreenCorrupt,
+        SUCCESSFUL,
+        TamperedWithCharacterData,
+        UhcClosed,
+        UhcOpen,
+        UserCancel,
+
+        // The names the client's states use for the reasons above.
+        INVALID = NoReason,
+        AFK_KICK = PlayerAFK,
+        AWAIT_LEVEL_INFO_FAILED = TimeOutWaitingForLevelDetails,
+        UGC_LEVEL_LOAD_FAILED = UGCFailedToLoad,
+        START_LOADING_NO_CLIENT_GAME_MANAGER = NoGameManagerDuringLoading,
+        GameNotStarted = QuitWhileWaitingForGameToStart,
+        LOST_CONNECTION = Client_NetworkFailed,
+        EndOfGame_AllLocalPlayersEliminated = AllLocalPlayersEliminated,
+        DisconnectedCatapult = CatapultSessionClosed,
+        QualificationScreenTimeout = TimedOutOfQualificationScreen,
+        QualificationScreenPlayerCancel = QuitFromQualification,
+        StopSpectating = PlayerQuitFromSpectatorMode,
     }
 
     /// <summary>
@@ -157,6 +218,7 @@ namespace FG.Common
         NUM_TYPES,
         Player = PLAYER,
         GameObject = OBJECT,
+        AIBot = NPC,
     }
 
     public enum EpisodeProgressStatus
@@ -165,6 +227,8 @@ namespace FG.Common
         ProgressToNextStage,
         Complete,
         NotApplicable,
+
+        ContinueToNextRoundInCurrentEpisode = ProgressToNextStage,
     }
 
     /// <summary>
@@ -175,5 +239,16 @@ namespace FG.Common
         Player,
         Spectator,
         Unassigned,
+        // Offline play (no game server): neither a networked participant nor a spectator.
+        NonPlaying,
+
+        // The names the client's states and managers use for the permissions above.
+        Participant = Player,
+        Entitled = Player,
+        Host = Player,
+        GAME_CONTROLLER_HOST = Player,
+        Multiplayer = Player,
+        NotEntitled = Spectator,
+        Pending = Unassigned,
     }
 }

@@ -11,7 +11,11 @@ namespace FG.Common
 	{
 		Allowed,
 		Declined,
-		Error
+		Error,
+
+		Granted = Allowed,
+		Success = Allowed,
+		NotAllowed = Declined,
 	}
 	public delegate void OnResolvePermissionFinished(ResolvePermissionResult result);
 	public enum PlatformPermissions
@@ -19,7 +23,12 @@ namespace FG.Common
 		Multiplayer,
 		Crossplay,
 		Network,
-		CrossPlatformFriends
+		CrossPlatformFriends,
+
+		// The names the client asks for cross-platform play and communication under.
+		Crossplatform = Crossplay,
+		CrossplayCommunication = Crossplay,
+		CrossplayMatchmaking = Crossplay,
 	}
 	public interface IPlatformInterface
 	{

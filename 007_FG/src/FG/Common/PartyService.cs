@@ -142,6 +142,14 @@ namespace FG.Common
 			CreateNativeParty, // A native party was created first, this is when we subsequently create our own core/backend party to match
 			Psn_MultiplayerActivityStarted,
 			Psn_NativePartyJoinedFirst,
+			// Sources the client's party manager creates parties for that have no name above.
+			Leader,
+			NativeLeaderRestart,
+			DirectParty,
+
+			Manual = ManualCreatePartyRequest,
+			Background = BackgroundCreatePartyRequest,
+			Native = CreateNativeParty,
 		}
 
 		public enum CreateFailedReason
@@ -152,7 +160,10 @@ namespace FG.Common
 			ErrorReturnedByPlatform,
 			Psn_PermissionsCheckFailed,
 			Psn_UserNotRegisteredWithSessionsManager,
-			DebugCheat
+			DebugCheat,
+			CreateLobbyFailed,
+
+			Other = Unknown,
 		}
 
 		public enum JoinFailedReason
@@ -172,12 +183,24 @@ namespace FG.Common
 			Eos_NoLobbyInterface,
 			Eos_FailedToLeaveOtherParty,
 			Psn_NotPermittedToJoinSession,
+			// Failures the client's party manager tells apart that have no name above.
+			PartyIdNotFound,
+			PartyNotYetJoinableCheckAgainSoon,
+			PartyCreationError,
+			PartyServiceUnavailable,
+
+			PartyIsFull = PartyFull,
 		}
 
 		public enum RemoteMemberLoginState
 		{
 			Joined,
 			Left,
+			Disconnected,
+
+			Login = Joined,
+			LoggedIn = Joined,
+			LoggedOut = Left,
 		}
 
 		public enum LeaveReason
@@ -222,6 +245,53 @@ namespace FG.Common
 			EOS_UserLoggedOut,
 			EOS_RequestedByOverlay,
 			LimitToSingleParty,
+			// Reasons the client's party, lobby, editor and voice code leave a party for that have no name above.
+			AbortEditor,
+			ActiveLeave,
+			DuplicateLobby,
+			LeaderDisbandsAndChangesParty,
+			LeaderLostConnection,
+			LeaveManual,
+			LeftLevelEditor,
+			LobbyClosed,
+			LocalLeave,
+			OtherLeavesAndLeaderSkipsUi,
+			PartyDisbanded,
+			ReloadingGame,
+			SelfLeaves_SteamQuit,
+			SelfLeaves_ToPrivateLobby,
+			SelfLeaves_Internal_CouldBeNativePartyPlatformFailure,
+			SelfLeaves_Internal_NativePartyPartyPlatformFailure,
+			SelfLeaves_Internal_OriginalPartyPartyFinished,
+			SelfLeaves_Internal_RestartIdlePartyOnMainMenu,
+			SelfLeaves_Internal_SwitchToSolo,
+			UserLeft,
+
+			// The names those callers use for the reasons above.
+			SelfLeaves = UserInitiated,
+			ApplicationQuits = Shutdown,
+			KickedFromParty = RemovedFromParty,
+			LoggedOut = EOS_UserLoggedOut,
+			SelfLeaves_Internal_LoggedOut = EOS_UserLoggedOut,
+			LeftViaOverlay = EOS_RequestedByOverlay,
+			SelfLeaves_Internal_JoiningNewParty = JoiningOrCreatingDifferentParty,
+			SelfLeaves_Internal_WasntNativePartyLeader = NoLongerLeaderInNativePartyInfo,
+			SelfLeaves_Internal_WasntNativePartyDesignatedParty = NativePartyIdDoesntMatchNativePartyInfo,
+			SelfLeaves_AppVersionLeaderNewer = AppVersion_PartyIsNewer,
+			SelfLeaves_AppVersionLeaderOlder = AppVersion_PartyIsOlder,
+			SelfLeaves_Internal_AppVersionNotSet = AppVersion_NotSetOnParty,
+			SelfLeaves_Internal_AppVersionUnhandledCase = AppVersion_UnknownComparisonResult,
+			SelfLeaves_ContentVersionMismatch = ContentVersion_Mismatch,
+			SelfLeaves_Internal_ContentVersionNotSet = ContentVersion_NotSetOnParty,
+			SelfLeaves_Internal_CrossplayError = Crossplay_ErrorReturnedByPlatform,
+			SelfLeaves_Internal_CrossplayOptOut = Crossplay_UserRefusedToEnable,
+			SelfLeaves_Internal_CrossplayPopupFailedToShow = Crossplay_EnablePopupFailedToShow,
+			SelfLeaves_Internal_PartyCrossplayNotSet = Crossplay_FlagNotSetOnParty,
+			SelfLeaves_Internal_CrossplayKillswitched = Crossplay_FlagSetOnPartyButKillswitchedLocally,
+			SelfLeaves_CrossplayMismatch = Crossplay_PlatformCheck_PlatformGroupMismatch,
+			SelfLeaves_Internal_CrossplayNotSet = Crossplay_PlatformCheck_CrossplayFlagNotSetOnParty,
+			SelfLeaves_Internal_CrossplayNoLeaderFound = Crossplay_PlatformCheck_NoLeaderFound,
+			SelfLeaves_Internal_CrossplayLeaderPlatformUnset = Crossplay_PlatformCheck_LeaderHasNoPlatformIdSet,
 		}
 
 		// Client Specific Game State - split between multiple fields
@@ -243,6 +313,31 @@ namespace FG.Common
 			GoingBackToLobby = Matchmaking_RequestCancel_PartyStatusChanged,
 			ErrorGoingBackToLobby = Matchmaking_RequestCancel_Error,
 			ErrorReturningToLobby = Matchmaking_ReturningToLobby_Error,
+			// Reported by members through a private lobby's ready check and game lobby.
+			ReadyCheck,
+			InGameLobby,
+
+			// The names the client's party, matchmaking and game states use for the states above.
+			Idle = NotReady,
+			SelectingAnOption = NotReady,
+			WaitingInLobby = NotReady,
+			InMenuOutsideAParty = NotReady,
+			InMenuInParty = NotReady,
+			ReadyToStart = Ready,
+			CommittedToGame = Ready,
+			JoiningParty = Joining,
+			Loading = Joining,
+			Queued = Matchmaking,
+			WaitingForMatchmaking = Matchmaking,
+			WaitingForFull = Matchmaking,
+			MatchmakingError = Matchmaking_RequestCancel_Error,
+			ReturningToLobby = Matchmaking_ReturningToLobby,
+			InGame = Playing,
+			InEpisode = Playing,
+			PlayingRound = Playing,
+			Spectating = SpectatingQualified,
+			Eliminated = SpectatingEliminated,
+			EliminatedFromARound = SpectatingEliminated,
 		}
         
 		public enum CanJoinPartyResult
@@ -251,7 +346,10 @@ namespace FG.Common
 			/// <summary>
 			/// The invite is kept and acted on later rather than refused outright.
 			/// </summary>
-			No_StoreInviteForLater
+			No_StoreInviteForLater,
+
+			CanJoin = Yes,
+			RetryInFewSeconds = No_StoreInviteForLater,
 		}
     }
 }
