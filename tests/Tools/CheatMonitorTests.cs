@@ -1,6 +1,9 @@
 using System.Collections.Generic;
 using FallGuys.CheatMonitor;
+using FG.Common;
 using FG.Common.CheatMonitoring;
+using Levels.Obstacles;
+using UnityEngine;
 using Xunit;
 
 namespace Tests.Tools
@@ -39,6 +42,76 @@ namespace Tests.Tools
             Assert.Contains("[Major] Speedhack Above 105% (ping method)", board);
             Assert.Contains("Median: 110.0%", board);
             Assert.DoesNotContain("Long Teleport", board);
+        }
+
+        // Snapshots as the recorder is fed them (snapshot timestamp = local time), moving along x at the given speed.
+        static CharacterStateRecorder Run(float speed, float claimedSpeed, float step, float duration, float jumpAtEnd = 0f)
+        {
+            var recorder = new CharacterStateRecorder();
+            for (float t = 0f; t <= duration; t += step)
+            {
+                var snapshot = new NetMotorAgentStateSnapshot(t);
+                snapshot.TransformData.position = new Vector3(speed * t + (t >= duration ? jumpAtEnd : 0f), 0f, 0f);
+                snapshot.TransformData.velocity = new Vector3(claimedSpeed, 0f, 0f);
+                Assert.True(recorder.TryAddStateSnapshot(snapshot, t));
+            }
+            return recorder;
+        }
+
+        [Fact]
+        public void Teleport_FlagsAJumpFarBeyondTheClaimedSpeed_AndNotAnOrdinaryRun()
+        {
+            var inputs = TeleportAnalysisModule.Inputs.Recommended();
+            // 0.125 s apart: a 10 m jump at a claimed 5 m/s is 85 m/s effective.
+            var jump = TeleportAnalysisModule.Analyze(inputs, Run(5f, 5f, 0.125f, 1f, 10f), null, 1f);
+            Assert.True(jump.HasSuspectedTeleport);
+            Assert.Equal(10.625f, jump.DistanceTravelled, 3);
+            Assert.Equal(85f, jump.EffectiveVelocity, 2);
+            Assert.False(jump.WasInObstacleRegion);
+
+            var run = TeleportAnalysisModule.Analyze(inputs, Run(5f, 5f, 0.125f, 1f), null, 1f);
+            Assert.False(run.HasSuspectedTeleport);
+            Assert.Equal(5f, run.EffectiveVelocity, 2);
+        }
+
+        [Fact]
+        public void SteadyRun_FlagsRunningOverMaxSpeed_UnlessAConveyorUnderfootAllowsIt()
+        {
+            var inputs = SteadyRunSpeedAnalysisModule.Inputs.Recommended();
+            var data = ScriptableObject.CreateInstance<CharacterControllerData>();
+            data.normalMaxSpeed = 9.5f;
+
+            var fast = SteadyRunSpeedAnalysisModule.Analyze(inputs, Run(12f, 12f, 0.125f, 2f), null, data, 2f);
+            Assert.Equal(SteadyRunSpeedAnalysisModule.ResultConclusion.Success, fast.Conclusion);
+            Assert.True(fast.IsSuspectedTooFast);
+            Assert.Equal(12f, fast.MinDetectedSpeed, 2);
+
+            var normal = SteadyRunSpeedAnalysisModule.Analyze(inputs, Run(9f, 9f, 0.125f, 2f), null, data, 2f);
+            Assert.Equal(SteadyRunSpeedAnalysisModule.ResultConclusion.Success, normal.Conclusion);
+            Assert.False(normal.IsSuspectedTooFast);
+
+            // A 5 m/s belt covering the run: the monitor finds it in the scene and adds its speed to the limit.
+            var belt = new GameObject("belt");
+            belt.AddComponent<BoxCollider>().size = new Vector3(100f, 1f, 100f);
+            belt.AddComponent<COMMON_ConveyorBelt>().SetSpeed(5f);
+            try
+            {
+                var monitor = new ObstacleMonitor();
+                monitor.Initialize();
+                Assert.Equal(5f, monitor.GetAggregateModifiersAffectingPlayer(Vector3.zero).HorizontalSpeed);
+                var onBelt = SteadyRunSpeedAnalysisModule.Analyze(inputs, Run(12f, 12f, 0.125f, 2f), monitor, data, 2f);
+                Assert.Equal(14.5f, onBelt.EffectiveMaxSpeedThreshold);
+                Assert.False(onBelt.IsSuspectedTooFast);
+
+                // A jump made while standing on the belt is still flagged, and noted as in an obstacle region.
+                var jump = TeleportAnalysisModule.Analyze(TeleportAnalysisModule.Inputs.Recommended(), Run(5f, 5f, 0.125f, 1f, 10f), monitor, 1f);
+                Assert.True(jump.HasSuspectedTeleport);
+                Assert.True(jump.WasInObstacleRegion);
+            }
+            finally
+            {
+                Object.DestroyImmediate(belt);
+            }
         }
 
         [Fact]
