@@ -1013,6 +1013,18 @@ namespace BrisaRa
 			MatchmakingRegionId = string.Empty;
 		}
 
+		/// <summary>
+		/// Takes over the connection the connect state opened to the game server, and keeps where it
+		/// went and the entry token used, so a reconnect goes back to the same server.
+		/// </summary>
+		public void SetNetworkManager(FG_NetworkManager networkManager, string entryToken)
+		{
+			_networkManager = networkManager;
+			LastConnectedServerAddress = networkManager.HostIPAddr;
+			LastConnectedServerPort = networkManager.HostPortNo;
+			LastConnectedEntryToken = entryToken;
+		}
+
 		public void InitializeConnectionToServer(bool wantsToSpectate, GameMessageClientConnectClient.ClientType clientType, ClientGameStateData gameStateData, int numLocalPlayers, string entryToken)
 		{
 			_loginDetails = new LoginDetails()
