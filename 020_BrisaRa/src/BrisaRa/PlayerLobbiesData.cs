@@ -62,6 +62,8 @@ namespace BrisaRa
         // A level is known to the lobby by its share code.
         public override string ShowId => LevelInfo.ShareCode;
         public override string ShowName => LevelInfo.Title;
+        public string ShareCode => LevelInfo.ShareCode;
+        public int Version => LevelInfo.Version;
     }
 
     public static class PlayerLobbiesDataExtension
