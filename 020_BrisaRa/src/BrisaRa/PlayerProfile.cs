@@ -77,7 +77,7 @@ namespace BrisaRa
 
         public void LoadCustomisationSelections()
         {
-            CustomisationSelections = CustomisationSelections.FromLoadoutDto(CatapultServices.CatapultServices.Instance.PlayerCosmeticsService.Loadout);
+            CustomisationSelections = CustomisationSelections.FromLoadoutDto(CatapultServices.CatapultServices.Instance.PlayerCosmeticsService.Loadout, -1);
         }
 
         public void LoadSettings()
