@@ -30,7 +30,7 @@ namespace BrisaRa
         /// <summary>
         /// Throws if ShowType is null, because the property reads ShowType.Type with no check.
         /// </summary>
-        public bool IsSquadShow { get => ShowType.Type == ShowTypeSwitch.ShowType.Squads; }
+        public bool IsSquadShow { get => ShowType.Type == ShowTypeSwitch.ShowType.Squad; }
         public DateTime StartDate { get; set; }
         /// <summary>
         /// Nullable, though the constructor always sets it from a non-null closesAt.
