@@ -11,7 +11,12 @@ namespace FG.Common
 		NotParticipating,
 		Playing,
 		Succeeded,
-		Failed
+		Failed,
+
+		// Still in the round (neither qualified nor eliminated).
+		Alive = Playing,
+		Unknown = NotParticipating,
+		Victorious = Succeeded,
 	}
 
 	/// <summary>
@@ -25,7 +30,15 @@ namespace FG.Common
 		ObjectsSpawned,
 		IntroPlaying,
 		IntroComplete,
-		ReadyToPlay
+		ReadyToPlay,
+
+		// The names the client's loading state reports its steps under.
+		LOADING_GAME = ReceivedLevelDetails,
+		ALL_OBJECTS_SPAWNED = ObjectsSpawned,
+		WAITING_FOR_LEVEL_TO_END = ReadyToPlay,
+		StartingGameLevelLoad = NotReady,
+		GameLevelPrefabsLoaded = LevelLoaded,
+		GameIntroCamerasPlaying = IntroPlaying,
 	}
 
 	/// <summary>
@@ -34,6 +47,7 @@ namespace FG.Common
 	public enum NetObjectCreationMode
 	{
 		Spawn,
-		Possess
+		Possess,
+		Real = Spawn,
 	}
 }
