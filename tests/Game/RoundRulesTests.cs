@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using FG.Common;
 using Levels.Progression;
 using UnityEngine;
 using Xunit;
@@ -46,6 +47,34 @@ namespace Tests.Game
             teamObject.SetData(zone, false, false, false, null);
 
             Assert.Equal(1f, teamObject.GetProgressPercentage());
+        }
+
+        // The round's end follows its rules: a race ends once its quota has finished, a survival round once no more
+        // than its quota remain, a team survival round once no more teams remain than qualify.
+        [Fact]
+        public void RoundEndsWhenItsQualificationRuleIsMet()
+        {
+            var race = new GameRules(new NetworkGameOptions { TeamMode = TeamModes.Solo, RoundEndCondition = RoundEndCondition.SuccessQuota, QualificationPercentage = 60 });
+            for (uint id = 1; id <= 5; id++)
+                race.RecordSuccessfulPlayer(new NetworkPlayerDataCommon { remotePlayerID = id }, null);
+            Assert.False(race.CheckConditions(10, 10, 0, 0));
+            race.RecordSuccessfulPlayer(new NetworkPlayerDataCommon { remotePlayerID = 6 }, null);
+            Assert.True(race.CheckConditions(10, 10, 0, 0));
+
+            var survival = new GameRules(new NetworkGameOptions { TeamMode = TeamModes.Solo, RoundEndCondition = RoundEndCondition.EliminatedQuota, QualificationPercentage = 50 });
+            for (uint id = 1; id <= 3; id++)
+                survival.RecordEliminatedPlayer(new NetworkPlayerDataCommon { remotePlayerID = id }, null);
+            Assert.False(survival.CheckConditions(8, 8, 0, 0));
+            survival.RecordEliminatedPlayer(new NetworkPlayerDataCommon { remotePlayerID = 4 }, null);
+            Assert.True(survival.CheckConditions(8, 8, 0, 0));
+            Assert.True(survival.IsPlayerEliminated(4));
+
+            var teams = new GameRules(new NetworkGameOptions { TeamMode = TeamModes.Teams, TeamCount = 4, RequiredTeamEliminations = 1, RoundEndCondition = RoundEndCondition.EliminatedQuota });
+            Assert.False(teams.CheckConditions(8, 8, 4, 0));
+            teams.MarkTeamAsEliminated(2);
+            Assert.True(teams.CheckConditions(8, 8, 4, 0));
+            Assert.True(teams.IsTeamInQualifyingPosition(3, 4));
+            Assert.False(teams.IsTeamInQualifyingPosition(4, 4));
         }
     }
 }

@@ -691,7 +691,7 @@ namespace FG.Common
 
                     // Compares teams not yet eliminated against the number of qualifying places,
                     // using GetNumQualifyingTeams.
-                    if (nonEliminatedTeamsCount >= numTeamsToQualify)
+                    if (nonEliminatedTeamsCount <= numTeamsToQualify)
                     {
                         if (!_roundEndLeniencyTriggered)
                         {
