@@ -54,7 +54,7 @@ namespace FG.Common.LevelEvents
                 var collisionVelocity = _rb.velocity.normalized;
                 fgcc.ApplyExternalForce(collisionVelocity,
                     _balloonVelocityMultiplier * collisionVelocity + _additionalUpwardForce * Vector3.up,
-                    rbPos, null, true, ForceMode.VelocityChange, hasUpwardPush:true);
+                    rbPos, null, true, ForceMode.VelocityChange, true);
             }
         }
 

@@ -1,6 +1,7 @@
 using FG.Common.Fraggle;
 using LiveOps.Challenges;
 using MIVAREX.Utility;
+using Levels.Obstacles;
 using UnityEngine;
 
 namespace FG.Common.LevelEvents.Definitions

@@ -167,7 +167,7 @@ namespace FG.Common.LevelEvents.Definitions
                             _recentHitData.Add(new ExplosionHitData() { FGCC = fgcc, Timestamp = gameState.GameplayTimeElapsed });
                         }
 
-                        fgcc.ApplyExternalForce(direction, force, targetPosition, matchAnimDirection: true, forceMode: ForceMode.Impulse);
+                        fgcc.ApplyExternalForce(direction, force, targetPosition, null, true, ForceMode.Impulse);
                         _charactersHit.Add(fgcc);
 
                         if (fgcc.IsLocalPlayer)
