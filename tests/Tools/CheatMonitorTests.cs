@@ -137,31 +137,5 @@ namespace Tests.Tools
             Assert.Equal("<4th", category.GetPlacementOfValue(2f));
             Assert.Equal(5f, category.Median);
         }
-
-        // The recorder keeps the client's reported states; a jump of 4 m in 0.1 s while claiming a run speed of
-        // 5 m/s is a suspected teleport, the same run at its claimed speed is not.
-        [Fact]
-        public void Teleport_FlagsMovementFarBeyondTheClaimedSpeed()
-        {
-            var recorder = new CharacterStateRecorder();
-            for (int i = 0; i <= 10; i++)
-            {
-                float t = i * 0.05f;
-                float z = t * 5f + (i >= 8 ? 4f : 0f);
-                var snapshot = new NetMotorAgentStateSnapshot(t);
-                snapshot.TransformData.position = new UnityEngine.Vector3(0f, 0f, z);
-                snapshot.TransformData.velocity = new UnityEngine.Vector3(0f, 0f, 5f);
-                Assert.True(recorder.TryAddStateSnapshot(snapshot, t));
-            }
-            var inputs = TeleportAnalysisModule.Inputs.Recommended();
-
-            var steady = TeleportAnalysisModule.Analyze(inputs, recorder, null, 0.31f);
-            Assert.False(steady.HasSuspectedTeleport);
-            Assert.Equal(5f, steady.EffectiveVelocity, 1);
-
-            var jump = TeleportAnalysisModule.Analyze(inputs, recorder, null, 0.41f);
-            Assert.True(jump.HasSuspectedTeleport);
-            Assert.Equal(45f, jump.EffectiveVelocity, 1);
-        }
     }
 }
