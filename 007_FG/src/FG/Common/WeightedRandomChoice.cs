@@ -31,22 +31,7 @@ namespace FG.Common
             {
                 return default;
             }
-            float total = 0f;
-            for (int i = 0; i < entries.Count; ++i)
-            {
-                total += entries[i].Weight;
-            }
-            float target = random01 * total;
-            float running = 0f;
-            for (int i = 0; i < entries.Count; ++i)
-            {
-                running += entries[i].Weight;
-                if (target < running)
-                {
-                    return entries[i];
-                }
-            }
-            return entries[entries.Count - 1];
+            return entries[PickIndex(entries.Count, i => entries[i].Weight, random01)];
         }
 
         /// <summary>
@@ -55,22 +40,31 @@ namespace FG.Common
         /// </summary>
         public static T WeightedRandomChoice<T>(this IList<T> entries, IList<float> weights, int count)
         {
+            return count > 0 ? entries[PickIndex(count, i => weights[i], UnityEngine.Random.value)] : default;
+        }
+
+        /// <summary>
+        /// Index of the first of <paramref name="count"/> weights whose running total passes the
+        /// draw's share of the whole; the last index when none does.
+        /// </summary>
+        private static int PickIndex(int count, System.Func<int, float> weightAt, float random01)
+        {
             float total = 0f;
             for (int i = 0; i < count; ++i)
             {
-                total += weights[i];
+                total += weightAt(i);
             }
-            float target = UnityEngine.Random.value * total;
+            float target = random01 * total;
             float running = 0f;
             for (int i = 0; i < count; ++i)
             {
-                running += weights[i];
+                running += weightAt(i);
                 if (target < running)
                 {
-                    return entries[i];
+                    return i;
                 }
             }
-            return count > 0 ? entries[count - 1] : default;
+            return count - 1;
         }
     }
 }
