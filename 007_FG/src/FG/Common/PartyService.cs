@@ -161,7 +161,6 @@ namespace FG.Common
 			Psn_PermissionsCheckFailed,
 			Psn_UserNotRegisteredWithSessionsManager,
 			DebugCheat,
-			CreateLobbyFailed,
 
 			Other = Unknown,
 		}
@@ -248,12 +247,10 @@ namespace FG.Common
 			// Reasons the client's party, lobby, editor and voice code leave a party for that have no name above.
 			AbortEditor,
 			ActiveLeave,
-			DuplicateLobby,
 			LeaderDisbandsAndChangesParty,
 			LeaderLostConnection,
 			LeaveManual,
 			LeftLevelEditor,
-			LobbyClosed,
 			LocalLeave,
 			OtherLeavesAndLeaderSkipsUi,
 			PartyDisbanded,
@@ -271,9 +268,7 @@ namespace FG.Common
 			SelfLeaves = UserInitiated,
 			ApplicationQuits = Shutdown,
 			KickedFromParty = RemovedFromParty,
-			LoggedOut = EOS_UserLoggedOut,
 			SelfLeaves_Internal_LoggedOut = EOS_UserLoggedOut,
-			LeftViaOverlay = EOS_RequestedByOverlay,
 			SelfLeaves_Internal_JoiningNewParty = JoiningOrCreatingDifferentParty,
 			SelfLeaves_Internal_WasntNativePartyLeader = NoLongerLeaderInNativePartyInfo,
 			SelfLeaves_Internal_WasntNativePartyDesignatedParty = NativePartyIdDoesntMatchNativePartyInfo,
