@@ -146,7 +146,7 @@ namespace BrisaRa
                 RaisePropertyChanged(nameof(UnlockedRewardsVisualised), UnlockedRewardsVisualised);
             });
             _rewardSelectedHandle = Broadcaster.Instance.Register<SeasonScreenRewardGridPreviewEvent>(PreviewReward);
-            _seasonPassDataUpdatedEventHandler = Broadcaster.Instance.Register<SeasonPassDataUpdatedEvent>((_) => TryRefreshView());
+            _seasonPassDataUpdatedEventHandler = Broadcaster.Instance.Register<BrisaRa.CatapultServices.PlayerSeasonPassesUpdateEvent>((_) => TryRefreshView());
             // A season update refreshes the scroll first; Initialize then runs once the refresh
             // has set CanInitialize, so it never reads stale tiers.
             _playerSeasonUpdateEventHandler = Broadcaster.Instance.Register<BrisaRa.CatapultServices.PlayerSeasonUpdateEvent>((_) => {

@@ -261,7 +261,7 @@ namespace BrisaRa.UI
             }
 
             _variantValuesForSelectedRound = new Dictionary<string, string[]>();
-            foreach (SetSwitcher setSwitcher in _selectedGeneratedEpisode.Round.SetSwitchers)
+            foreach (FG.Common.CMS.SetSwitcher setSwitcher in _selectedGeneratedEpisode.Round.SetSwitchers)
             {
                 // Each switcher maps to its weighting keys in their original order. A duplicate
                 // key overwrites the earlier one.

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Events;
 using MIVAREX.Utility;
 using BrisaRa.UI.Core;
 using UnityEngine;
