@@ -60,6 +60,9 @@ namespace GameServices
         public string ContentETag => "\"content-" + ContentVersion + "\"";
         public string ContentUrl => $"http://{Address}:{Port}/content/{ContentVersion}";
 
+        /// <summary>The content document served at ContentUrl (JSON).</summary>
+        public string ContentDocument { get; set; } = "{}";
+
         /// <summary>While set, every gateway request is answered with the maintenance error.</summary>
         public bool MaintenanceMode { get; set; }
 
@@ -260,6 +263,8 @@ namespace GameServices
                         _sessions.Remove(token);
                         return (200, NewSession(old.AccountId));
                     }
+                    case var get when get == "GET content/" + ContentVersion:
+                        return (200, new JRaw(ContentDocument));
                     default:
                         return (404, HttpError(404, $"no endpoint {method} /{path}"));
                 }
@@ -355,6 +360,9 @@ namespace GameServices
             else if (message is Message<TimestampRequest>)
             {
                 reply = new Result<TimestampResponse>(new TimestampResponse { Utc = DateTime.UtcNow });
+            }
+            else if (TryAnswerPlayer(client, message, out reply))
+            {
             }
             else if (TryAnswerGame(client, message, out reply, out Func<Task> notify))
             {
