@@ -7,6 +7,7 @@ using Catapult.Network.Identities;
 using Catapult.Network.RemoteServices.HttpRequests;
 using Epic.OnlineServices;
 using Epic.OnlineServices.Auth;
+using EvsaRa.FGCommon;
 using FG.Benchmarking;
 using MIVAREX.Utility;
 using PlayEveryWare.EpicOnlineServices;

@@ -34,7 +34,7 @@ namespace BrisaRa.Customiser
         /// </summary>
         protected override void PreviewOptionImplementation(ColourOption option)
         {
-            MIVAREX.Events.Broadcaster.Instance.Broadcast(new OnColourOptionSelected(option));
+            Events.Broadcaster.Instance.Broadcast(new OnColourOptionSelected(option));
         }
 
         /// <summary>
@@ -44,8 +44,8 @@ namespace BrisaRa.Customiser
         protected override void EquipOptionImplementation(ColourOption option)
         {
             _playerProfile.CustomisationSelections.ColourOption = option;
-            MIVAREX.Events.Broadcaster.Instance.Broadcast(new OnColourOptionSelected(option));
-            MIVAREX.Events.Broadcaster.Instance.Broadcast(new RefreshPatternColours());
+            Events.Broadcaster.Instance.Broadcast(new OnColourOptionSelected(option));
+            Events.Broadcaster.Instance.Broadcast(new RefreshPatternColours());
         }
 
         /// <summary>

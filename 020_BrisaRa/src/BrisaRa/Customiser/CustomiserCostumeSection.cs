@@ -36,8 +36,8 @@ namespace BrisaRa.Customiser
         protected override void PreviewOptionImplementation(CostumeOption option)
         {
             bool isFullCostume = option.CostumeType == CostumeType.Full;
-            bool isTopCostume = option.CostumeType == CostumeType.Upper;
-            bool isBottomCostume = option.CostumeType == CostumeType.Lower;
+            bool isTopCostume = option.CostumeType == CostumeType.Top;
+            bool isBottomCostume = option.CostumeType == CostumeType.Bottom;
 
             if (isFullCostume)
             {
@@ -59,8 +59,8 @@ namespace BrisaRa.Customiser
         /// </summary>
         protected override void EquipOptionImplementation(CostumeOption option)
         {
-            bool isTopCostume = option.CostumeType == CostumeType.Upper;
-            bool isBottomCostume = option.CostumeType == CostumeType.Lower;
+            bool isTopCostume = option.CostumeType == CostumeType.Top;
+            bool isBottomCostume = option.CostumeType == CostumeType.Bottom;
             bool isFullCostume = option.CostumeType == CostumeType.Full;
 
             if (isTopCostume)

@@ -214,7 +214,7 @@ namespace BrisaRa.Customiser
             // Only the outfits screen offers randomising; the interface screen puts the plinth in
             // its non-character state.
             SubmenuSupportsRandomize = (option == CustomiserScreens.Outfits);
-            _plinthController.SetState(option == CustomiserScreens.Interface ? PlinthController.State.Other : PlinthController.State.Character);
+            _plinthController.SetState(option == CustomiserScreens.Interface ? PlinthController.State.None : PlinthController.State.Character);
             var defaultViewIndex = (int)option;
             _switchableView.SetView(defaultViewIndex);
         }

@@ -74,7 +74,7 @@ namespace BrisaRa.Customiser
             // favourites are turned off.
             if (PlayerTargetSettings.CosmeticFavouritesEnabled && !isNoneOption)
             {
-                navOptions.Add(isFavourite ? NavPrompt.FavouriteFilled : NavPrompt.FavouriteUnFilled,
+                navOptions.Add(isFavourite ? NavPrompt.Favourite : NavPrompt.Unfavourite,
                     RaiseCustomiserFavouriteToggleEvent);
             }
 

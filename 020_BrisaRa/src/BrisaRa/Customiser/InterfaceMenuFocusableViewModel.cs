@@ -20,7 +20,7 @@ namespace BrisaRa.Customiser
 
             if (PlayerTargetSettings.CosmeticFavouritesEnabled && !isNoneOption)
             {
-                navPrompts.Add((isFavourite) ? NavPrompt.PinToggleYes : NavPrompt.PinToggleNo, new Action(RaiseCustomiserFavouriteToggleEvent));
+                navPrompts.Add((isFavourite) ? NavPrompt.Favourite : NavPrompt.Unfavourite, new Action(RaiseCustomiserFavouriteToggleEvent));
             }
 
             navPrompts.Add(NavPrompt.SupportReturns, new Action(() => Support.SupportUtils.OpenSupportReturn("customiser")));
@@ -29,7 +29,7 @@ namespace BrisaRa.Customiser
             navPrompts.Add(NavPrompt.Back, new Action(_customiserScreenViewModel.ExitSubMenu));
             navPrompts.Add(NavPrompt.TouchBack, new Action(_customiserScreenViewModel.ExitSubMenu));
 
-            MIVAREX.Events.Broadcaster.Instance.RaiseEvent(new NavPromptChanged(navPrompts));
+            Events.Broadcaster.Instance.RaiseEvent(new NavPromptChanged(navPrompts));
         }
     }
 }

@@ -23,7 +23,7 @@ namespace BrisaRa.Customiser
             };
 
             if (PlayerTargetSettings.CosmeticFavouritesEnabled && !isNoneOption)
-                navActions.Add(isFavourite ? NavPrompt.Favorite : NavPrompt.Unfavorite, RaiseCustomiserFavouriteToggleEvent);
+                navActions.Add(isFavourite ? NavPrompt.Favourite : NavPrompt.Unfavourite, RaiseCustomiserFavouriteToggleEvent);
 
             navActions.Add(NavPrompt.SupportReturns, () =>
                 BrisaRa.Support.SupportUtils.OpenSupportReturn("customiser"));

@@ -737,8 +737,8 @@ namespace BrisaRa.Store
         {
             // The confirmation screens are closed through OnCancel, so each goes through its own
             // cancel path. The null-conditionals let this run during teardown.
-            UIManager.Instance?.GetScreen<SymphonyStoreDefaultConfirmationScreen>(ScreenStackType.Default)?.OnCancel(ignoreScreenFocusLoading: true, shouldWaitForScreenToHide: true);
-            UIManager.Instance?.GetScreen<SymphonyStoreCostumeSetConfirmationScreen>(ScreenStackType.Default)?.OnCancel(ignoreScreenFocusLoading: true, shouldWaitForScreenToHide: true);
+            UIManager.Instance?.GetScreen<SymphonyStoreDefaultConfirmationScreen>(ScreenStackType.Default)?.OnCancel();
+            UIManager.Instance?.GetScreen<SymphonyStoreCostumeSetConfirmationScreen>(ScreenStackType.Default)?.OnCancel();
             UIManager.Instance?.GetScreen<SymphonyStoreCurrencyScreenViewModel>(ScreenStackType.Popup)?.OnCancel();
             UIManager.Instance?.GetScreen<PurchaseConfirmationScreenViewModel>(ScreenStackType.Popup)?.OnCancel();
         }
