@@ -7,6 +7,10 @@ using UnityEngine;
 [CreateAssetMenu]
 public class LocalisedStrings : ScriptableObject
 {
+    // Keys of the popup shown when a player name cannot be generated or confirmed.
+    public const string ErrorTitleGenerateName = "generate_name_error_title";
+    public const string ErrorMessageGenerateName = "generate_name_error_message";
+
     private Dictionary<string, string> _localisedStrings;
 
     public bool IsReady => _localisedStrings != null;
