@@ -11,7 +11,7 @@ using Rennelor.Tools.Utils;
 public class InputHandlersManager : Singleton<InputHandlersManager>
 {
     /// <summary>
-    /// Values are spaced in blocks (0-3, 10-11, 20, 500) so related menus share a range; None is
+    /// Values are spaced in blocks (0-3, 10-12, 20, 500) so related menus share a range; None is
     /// never registered.
     /// </summary>
     public enum InputHandlerType
@@ -22,6 +22,7 @@ public class InputHandlersManager : Singleton<InputHandlersManager>
         SeasonPassConfirmationPopup         = 3,
         SymphonyStore                       = 10,
         SymphonyStoreConfirmationScreen     = 11,
+        SymphonyStoreCurrencyPopup          = 12,
         ChallengesTab                       = 20,
         InsufficientFundsPopup              = 500,
     }

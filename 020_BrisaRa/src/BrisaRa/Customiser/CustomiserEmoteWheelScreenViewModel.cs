@@ -38,8 +38,8 @@ namespace BrisaRa.Customiser
 
             HashSet<int> mapsToAdd = new HashSet<int>
             {
-                (int)RewiredManager.PlayerId.CustomizerWheel,
-                (int)RewiredManager.PlayerId.System
+                RewiredConsts.Category.Customiser,
+                RewiredConsts.Category.Default
             };
 
             // Only wheel and system input maps stay active while the wheel has focus, so the

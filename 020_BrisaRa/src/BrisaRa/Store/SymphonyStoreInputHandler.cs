@@ -109,7 +109,7 @@ namespace BrisaRa.Store
             {
                 _storefrontsData = GetComponent<SymphonyStoreManagerViewModel>().Storefronts;
             }
-            else if (InputHandlerType == InputHandlersManager.InputHandlerType.StoreCurrencyScreen)
+            else if (InputHandlerType == InputHandlersManager.InputHandlerType.SymphonyStoreCurrencyPopup)
             {
                 // The currency screen has a single storefront, so all of its indices use
                 // storefront 0.

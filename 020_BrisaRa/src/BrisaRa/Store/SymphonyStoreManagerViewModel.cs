@@ -804,7 +804,7 @@ namespace BrisaRa.Store
 
             if (_canvasGroup.interactable && !_symphonyStoreService.RemoteService.IsUpdating)
             {
-                Broadcaster.Instance.RaiseEvent(new InputHandlersManager.FocusInputHandlerEvent(InputHandlersManager.InputHandlerType.StoreInputHandler));
+                Broadcaster.Instance.RaiseEvent(new InputHandlersManager.FocusInputHandlerEvent(InputHandlersManager.InputHandlerType.SymphonyStore));
                 HandleNavPrompts();
                 Broadcaster.Instance.RaiseEvent(new SymphonyStoreOnGainFocusEvent());
 
