@@ -98,8 +98,8 @@ public class LevelBrowserInitiator : MonoBehaviour
 				{
 					Title = "catapult_connection_error_title",
 					Message = "catapult_connection_error_description",
-					ModalType = UIModalMessage.ModalType.Acknowledge,
-					Priority = PopupMessagePriority.Critical,
+					ModalType = UIModalMessage.ModalType.MT_OK,
+					Priority = PopupMessagePriority.ReturnToSplash,
 					OnCloseButtonPressed = _ =>
 					{
 						LevelEditor_LevelBrowserScreenViewModel.CloseScreen(false);

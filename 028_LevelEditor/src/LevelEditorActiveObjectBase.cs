@@ -81,7 +81,7 @@ public class LevelEditorActiveObjectBase : LevelEditorActiveObjectCommonBase, IR
         LevelEditorWorldSpaceUIManager levelEditorUIManager = LevelEditorWorldSpaceUIManager.Instance;
         if (Helpers.IsNotNull(levelEditorUIManager))
         {
-            levelEditorUIManager.RemoveWorldSpaceUIForObject(activeObject: this);
+            levelEditorUIManager.RemoveWorldSpaceUIForObject(null, this);
         }
     }
 
@@ -238,7 +238,7 @@ public class LevelEditorActiveObjectBase : LevelEditorActiveObjectCommonBase, IR
         }
         else if (!AlwaysShowWSUI && _linkedTransmitters.Count == 0)
         {
-            LevelEditorWorldSpaceUIManager.Instance.RemoveWorldSpaceUIForObject(activeObject: this, alwaysShowUI: _placeableObject.alwaysShowUIType);
+            LevelEditorWorldSpaceUIManager.Instance.RemoveWorldSpaceUIForObject(null, this, _placeableObject.alwaysShowUIType);
         }
     }
 
@@ -413,7 +413,7 @@ public class LevelEditorActiveObjectBase : LevelEditorActiveObjectCommonBase, IR
 
             if (desiredUI == LevelEditorWorldSpaceUI.WorldSpaceUIType.None)
             {
-                LevelEditorWorldSpaceUIManager.Instance.RemoveWorldSpaceUIForObject(activeObject: this, alwaysShowUI: _placeableObject.alwaysShowUIType);
+                LevelEditorWorldSpaceUIManager.Instance.RemoveWorldSpaceUIForObject(null, this, _placeableObject.alwaysShowUIType);
                 return true;
             }
 
@@ -450,7 +450,7 @@ public class LevelEditorActiveObjectBase : LevelEditorActiveObjectCommonBase, IR
             }
             else if (desiredUI != LevelEditorWorldSpaceUI.WorldSpaceUIType.None && (noTriggersAndActive || hasTriggers))
             {
-                LevelEditorWorldSpaceUIManager.Instance.CreateObjectWorldSpaceUI(desiredUI, activeObject: this, position: Vector3.zero);
+                LevelEditorWorldSpaceUIManager.Instance.CreateObjectWorldSpaceUI(desiredUI, null, this, Vector3.zero);
                 return true;
             }
         }

@@ -349,8 +349,8 @@ public class LevelEditorAnalyticsProcessor : IAnalyticProcessor
 		// renaming an enum value changes the reported condition.
 		LevelEditorOptionsSingleton.Criteria[] criteriaArray = new[]
 		{
-			LevelEditorOptionsSingleton.Criteria.Boost,
-			LevelEditorOptionsSingleton.Criteria.FetchPersonalBest,
+			LevelEditorOptionsSingleton.Criteria.StartLine,
+			LevelEditorOptionsSingleton.Criteria.FinishLine,
 		};
 
 		for (int i = 0; i < criteriaArray.Length; ++i)

@@ -53,7 +53,7 @@ public static class LevelEditorAnalyticsUtils
 		{
 			return AnalyticLevelStatus.Published;
 		}
-		else if (level.Dto.LatestVersion.Status == EModerationLevelStatus.Banned)
+		else if (level.Dto.LatestVersion.Status == LevelVersionMetadataDto.EStatus.Banned)
 		{
 			return AnalyticLevelStatus.Banned;
 		}

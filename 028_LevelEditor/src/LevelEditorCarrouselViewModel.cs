@@ -193,7 +193,7 @@ public class LevelEditorCarrouselViewModel : ScreenViewModel
 
 		// Runs on both paths so a freshly created screen and a cached one are brought up the same
 		// way.
-		UIManager.Instance.ShowCachedScreen<LevelEditorCarrouselViewModel>();
+		UIManager.Instance.ShowCachedScreen<LevelEditorCarrouselViewModel>(ScreenStackType.Default);
 	}
 
 	public static void HideCarrousel()
@@ -264,7 +264,7 @@ public class LevelEditorCarrouselViewModel : ScreenViewModel
 		SelectedObjectIndex = _carrouselData.SelectedObjectIndex;
 
 		//switch tabs
-		if (!(_carrouselData.ObjectLists.Equal(previousData.ObjectLists) && _carrouselData.GameMode == previousData.GameMode) ||
+		if (!(System.Linq.Enumerable.SequenceEqual(_carrouselData.ObjectLists, previousData.ObjectLists) && _carrouselData.GameMode == previousData.GameMode) ||
 		    _carrouselData.TabModel != previousData.TabModel || refreshCarousel)
 		{
 			// Tabs and items are rebuilt only when the lists, game mode, tab model or category

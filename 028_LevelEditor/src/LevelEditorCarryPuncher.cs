@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using MIVAREX.Utility;
+using FG.Common;
 using FG.Common.Fraggle;
 using FMOD.Studio;
 
@@ -301,7 +302,7 @@ public class LevelEditorCarryPuncher : ActivableCarryObjectController
         }
 
         // Bodies flagged to ignore forces are recorded once so later contacts return early.
-        if (Singleton<PhysicsManager>.Instance.RigidbodyHasFlag(punchedRigidbody, RigidbodyPhysicsSettings.RigidbodyPhysicsFlags.IgnorePhysicalForces))
+        if (Singleton<PhysicsManager>.Instance.RigidbodyHasFlag(punchedRigidbody, RigidbodyPhysicsSettings.RigidbodyPhysicsFlags.CarryPuncherIgnore))
         {
             TrackRigidbody(punchedRigidbody);
             TrackAndIgnoreCollider(punchedCollider);

@@ -387,7 +387,7 @@ public class LevelEditorDrawableAttachPointsData: MonoBehaviour, IParameterColou
             }
 
             _attachPointSurfaceHeightLocator = attachPointSurfaceHeightLocatorParent.transform;
-            GDbg.DebugLogWarning($"{nameof(LevelEditorFloorData)}.{nameof(GenerateWallNodes)} - attachPointSurfaceHeightLocator not specified, using a generated one ('{attachPointSurfaceHeightLocatorParent.name}') instead.", this);
+            GDbg.DebugLogWarning($"{nameof(LevelEditorDrawableAttachPointsData)}.{nameof(GenerateWallNodes)} - attachPointSurfaceHeightLocator not specified, using a generated one ('{attachPointSurfaceHeightLocatorParent.name}') instead.", this);
         }
 
         #endregion Retrieve/Validate Required AttachPoint Data

@@ -1,3 +1,4 @@
+using Albenia.Framework;
 using Albenia.Framework.ExtensionMethods;
 using UnityEngine;
 using Levels.Obstacles;

@@ -6,7 +6,7 @@ using UnityEngine;
 /// snaps it onto the axes of the other objects' helpers that are close enough, and remembers those links so the
 /// helper lines can be shown and cleared again.
 /// </summary>
-public class LevelEditorHelper : MonoBehaviour
+public partial class LevelEditorHelper : MonoBehaviour
 {
     public enum RotationDirection
     {

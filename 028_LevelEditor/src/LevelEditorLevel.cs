@@ -35,7 +35,7 @@ public class LevelEditorLevel
                 {
                     Title = levelLoader.Name,
                     Description = levelLoader.LevelDescription,
-                    Status = LevelVersionMetadataDto.EStatus.Local
+                    Status = LevelVersionMetadataDto.EStatus.Fresh
                 }
             }
         };
@@ -211,7 +211,7 @@ public class LevelEditorLevel
             GDbg.DebugLogError("Cannot update level state, shareCode or version has not been set");
             customHandler?.Invoke(ResponseHandlerObject.CreateResponseHandlerObjectForWebRequestFormationError(
                 "Cannot update level state, shareCode or version has not been set",
-                UGCClientInjectedError.ClientInjectedErrorCode.None));
+                UGCClientInjectedError.ClientInjectedErrorCode.Unspecified));
             return;
         }
 
@@ -256,7 +256,7 @@ public class LevelEditorLevel
             GDbg.DebugLogError("[gs_api_request] Cannot update a fresh level, you must upload it first.");
             onCompleteCallBack?.Invoke(ResponseHandlerObject.CreateResponseHandlerObjectForWebRequestFormationError(
                 "Cannot update a fresh level, you must upload it first.",
-                UGCClientInjectedError.ClientInjectedErrorCode.UpdateDraftWhenLevelIsFresh));
+                UGCClientInjectedError.ClientInjectedErrorCode.UpdateDraftFreshLevel));
 
             return;
         }
@@ -266,7 +266,7 @@ public class LevelEditorLevel
             GDbg.DebugLogError("[gs_api_request] Cannot update a draft without a share code");
             onCompleteCallBack?.Invoke(ResponseHandlerObject.CreateResponseHandlerObjectForWebRequestFormationError(
                 "Cannot update a draft without a share code",
-                UGCClientInjectedError.ClientInjectedErrorCode.MissingShareCodeForUpdateDraft));
+                UGCClientInjectedError.ClientInjectedErrorCode.UpdateDraftCouldNoShareCode));
             return;
         }
 
@@ -275,7 +275,7 @@ public class LevelEditorLevel
             GDbg.DebugLogError("[gs_api_request] Cannot upload a draft with no name");
             onCompleteCallBack?.Invoke(ResponseHandlerObject.CreateResponseHandlerObjectForWebRequestFormationError(
                 "Cannot upload a draft with no name",
-                UGCClientInjectedError.ClientInjectedErrorCode.MissingNameForUpdateDraft));
+                UGCClientInjectedError.ClientInjectedErrorCode.UpdateDraftNoName));
             return;
         }
 
@@ -284,7 +284,7 @@ public class LevelEditorLevel
             GDbg.DebugLogError("[gs_api_request] Cannot upload a draft with no json");
             onCompleteCallBack?.Invoke(ResponseHandlerObject.CreateResponseHandlerObjectForWebRequestFormationError(
                 "Cannot upload a draft with no json",
-                UGCClientInjectedError.ClientInjectedErrorCode.MissingJsonForUploadDraft));
+                UGCClientInjectedError.ClientInjectedErrorCode.UpdateDraftNoJSON));
             return;
         }
 
@@ -305,7 +305,7 @@ public class LevelEditorLevel
                     GDbg.DebugLogError(
                         "[gs_api_request] LevelEditorLevel.UpdateDraft().UpdateDraftHandler() - Could not parse JSON");
                     response.clientInjectedError = new UGCClientInjectedError(
-                        UGCClientInjectedError.ClientInjectedErrorCode.MalformedJsonUpdateDraft);
+                        UGCClientInjectedError.ClientInjectedErrorCode.UpdateDraftCouldNotParseJSON);
                     onCompleteCallBack?.Invoke(response);
                     return;
                 }
@@ -317,12 +317,12 @@ public class LevelEditorLevel
                         if (value.Failed)
                         {
                             UGCClientInjectedError clientInjectedError = default;
-                            response = new ResponseHandlerObject(webResponse, ResponseOutcomeValue.ProcessingRequestError)
+                            response = new ResponseHandlerObject(webResponse, ResponseOutcomeValue.Error)
                             {
-                                clientInjectedError = value.HasClientInjectedError(ref clientInjectedError)
+                                clientInjectedError = value.HasClientInjectedError(out clientInjectedError)
                                     ? clientInjectedError
                                     : new UGCClientInjectedError(
-                                        UGCClientInjectedError.ClientInjectedErrorCode.UpdateDraftFailure)
+                                        UGCClientInjectedError.ClientInjectedErrorCode.UpdateDraftFailed)
                             };
                         }
 
@@ -361,7 +361,7 @@ public class LevelEditorLevel
             if (!succeeded)
             {               
                 GDbg.DebugLogWarning($"[gs_api_request] Draft uploaded successfully, but could not fetch latest version of level. Things may be out of sync");
-                response = new ResponseHandlerObject(response.Response as WebResponse, ResponseOutcomeValue.ProcessingRequestError)
+                response = new ResponseHandlerObject(response.Response as WebResponse, ResponseOutcomeValue.Error)
                 {
                     clientInjectedError = new UGCClientInjectedError(failureReason)
                 };
@@ -371,8 +371,7 @@ public class LevelEditorLevel
             onCompleteCallBack?.Invoke(response);
             
         },
-        includeSubsequentAuthRequestIfNeeded: true,
-        customForcedErrorWarning: true);
+        isLoginRequired: true);
     }
 
     private void UploadInitialDraft(ResponseHandler onCompleteCallBack = null)
@@ -382,7 +381,7 @@ public class LevelEditorLevel
             GDbg.DebugLogError("[gs_api_request] Cannot upload an initial draft for an existing level");
             onCompleteCallBack?.Invoke(ResponseHandlerObject.CreateResponseHandlerObjectForWebRequestFormationError(
                 "Cannot upload an initial draft for an existing level",
-                UGCClientInjectedError.ClientInjectedErrorCode.UploadDraftWhenLevelAlreadyHasShareCode));
+                UGCClientInjectedError.ClientInjectedErrorCode.UploadInitialDraftHasShareCode));
             return;
         }
 
@@ -393,7 +392,7 @@ public class LevelEditorLevel
                 if (!(response.Response is WebResponse webResponse) || !webResponse.success)
                 {
                     GDbg.DebugLogError("[gs_api_request] Uploading draft failed.");
-                    response.clientInjectedError = new UGCClientInjectedError(UGCClientInjectedError.ClientInjectedErrorCode.UploadDraftFailure);
+                    response.clientInjectedError = new UGCClientInjectedError(UGCClientInjectedError.ClientInjectedErrorCode.UploadInitialDraftFailed);
 
                     onCompleteCallBack?.Invoke(response);
                     return;
@@ -403,9 +402,9 @@ public class LevelEditorLevel
                 {
                     GDbg.DebugLogError(
                         "[gs_api_request] LevelEditorLevel.UploadInitialDraft().UpdateDraftHandler() - Could not parse JSON");
-                    response = new ResponseHandlerObject(webResponse, ResponseOutcomeValue.ProcessingRequestError)
+                    response = new ResponseHandlerObject(webResponse, ResponseOutcomeValue.Error)
                     {
-                        clientInjectedError = new UGCClientInjectedError(UGCClientInjectedError.ClientInjectedErrorCode.MalformedJsonUploadInitialDraft)
+                        clientInjectedError = new UGCClientInjectedError(UGCClientInjectedError.ClientInjectedErrorCode.UploadInitialDraftCouldNotParseJSON)
                     };
                     onCompleteCallBack?.Invoke(response);
                     return;
@@ -420,12 +419,12 @@ public class LevelEditorLevel
                         if (value.Failed)
                         {
                             UGCClientInjectedError clientInjectedError = default;
-                            response = new ResponseHandlerObject(webResponse, ResponseOutcomeValue.ProcessingRequestError)
+                            response = new ResponseHandlerObject(webResponse, ResponseOutcomeValue.Error)
                             {
-                                clientInjectedError = value.HasClientInjectedError(ref clientInjectedError)
+                                clientInjectedError = value.HasClientInjectedError(out clientInjectedError)
                                     ? clientInjectedError
                                     : new UGCClientInjectedError(
-                                        UGCClientInjectedError.ClientInjectedErrorCode.UpdateDraftFailure)
+                                        UGCClientInjectedError.ClientInjectedErrorCode.UpdateDraftFailed)
                             };
                         }
 
@@ -440,7 +439,7 @@ public class LevelEditorLevel
         {
             if (CMSGlobalSettings.UGCPreviewPicturesUploadEnabled && tryUploadThumbnail)
             {
-                byte[] imageData = LevelSaver.CaptureThumbnail(saveLocally: false);
+                byte[] imageData = LevelSaver.CaptureThumbnail(isAutoSave: false);
                 UploadPreviewImageParameters requestParameters = new UploadPreviewImageParameters(ShareCode, imageData);
 
                 CreateUGCNRequest<UploadPreviewImageParameters>(UGCNetworkRequests.CreateUploadPreviewImageRequest, requestParameters, (ResponseHandlerObject result) =>
@@ -455,12 +454,12 @@ public class LevelEditorLevel
                         }
                     }
 
-                    UpdateLevelState(LevelStateRequestEnum.To_Published, customHandler);
+                    UpdateLevelState(LevelStateRequestEnum.Published, customHandler);
                 });
             }
             else
             {
-                UpdateLevelState(LevelStateRequestEnum.To_Published, customHandler);
+                UpdateLevelState(LevelStateRequestEnum.Published, customHandler);
             }
         }
         else
@@ -468,7 +467,7 @@ public class LevelEditorLevel
             GDbg.DebugLogError("Cannot publish the level it is not a draft");
             customHandler?.Invoke(ResponseHandlerObject.CreateResponseHandlerObjectForWebRequestFormationError(
                 "Cannot publish the level it is not a draft",
-                UGCClientInjectedError.ClientInjectedErrorCode.None));
+                UGCClientInjectedError.ClientInjectedErrorCode.Unspecified));
         }
     }
 
@@ -477,7 +476,7 @@ public class LevelEditorLevel
     {
         if (Dto.LatestVersion.IsVersionPublished)
         {
-            UpdateLevelState(LevelStateRequestEnum.To_Unpublished, (response) =>
+            UpdateLevelState(LevelStateRequestEnum.Unpublished, (response) =>
             {
                 if (response.Response is WebResponse webResponse && webResponse.success)
                 {
@@ -485,11 +484,11 @@ public class LevelEditorLevel
                     {
                         case LevelVersionMetadataDto.EStatus.Published:
                             //Unpublished but no version has been created or this might be an rapid state change
-                            Dto.LatestVersion.Status = LevelVersionMetadataDto.EStatus.Unpublished;
+                            Dto.LatestVersion.Status = LevelVersionMetadataDto.EStatus.Depublished;
                             break;
-                        case LevelVersionMetadataDto.EStatus.Draft:
+                        case LevelVersionMetadataDto.EStatus.Drafted:
                             //Unpublished a new version without edits, should be a edge case. 
-                            Dto.LatestVersion.Status = LevelVersionMetadataDto.EStatus.Invalido;
+                            Dto.LatestVersion.Status = LevelVersionMetadataDto.EStatus.None;
                             break;
                         default:
                             GDbg.DebugLogWarning("Transitioning to unpublished from an unexpected state.");
@@ -505,7 +504,7 @@ public class LevelEditorLevel
             GDbg.DebugLogError("Cannot unlist the level it is a draft");
             customHandler?.Invoke(ResponseHandlerObject.CreateResponseHandlerObjectForWebRequestFormationError(
                 "Cannot unlist the level it is a draft",
-                UGCClientInjectedError.ClientInjectedErrorCode.None));
+                UGCClientInjectedError.ClientInjectedErrorCode.Unspecified));
         }
     }
 
@@ -513,7 +512,7 @@ public class LevelEditorLevel
     {
         if (Dto.LatestVersion.IsVersionArchivable)
         {
-            UpdateLevelState(LevelStateRequestEnum.To_Archived, response =>
+            UpdateLevelState(LevelStateRequestEnum.Archived, response =>
             {
                 if (_parentListReference != null)
                 {
@@ -531,7 +530,7 @@ public class LevelEditorLevel
             GDbg.DebugLogError("Cannot Archive the level it is not a draft");
             customHandler?.Invoke(ResponseHandlerObject.CreateResponseHandlerObjectForWebRequestFormationError(
                 "Cannot Archive the level it is not a draft",
-                UGCClientInjectedError.ClientInjectedErrorCode.None));
+                UGCClientInjectedError.ClientInjectedErrorCode.Unspecified));
         }
     }
 

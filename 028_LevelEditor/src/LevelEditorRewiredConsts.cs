@@ -30,4 +30,15 @@ namespace Rewired.RewiredConsts
         public const int Free_Camera_Strafe = global::RewiredConsts.Action.LevelEditorReticle_Tilt_Left;
         public const int Free_Camera_Pedestal = global::RewiredConsts.Action.LevelEditorReticle_Tilt_Right;
     }
+
+    /// <summary>
+    /// The input maps the editor switches between, as the map categories' ids: the build map, the UI
+    /// navigation map (cancelling out of a menu, the undo list).
+    /// </summary>
+    public static class ActionCategoryMap
+    {
+        public const int LevelEditor_Main = global::RewiredConsts.Category.LevelEditorReticle;
+        public const int CANCEL_FROM_UI = global::RewiredConsts.Category.LevelEditorUINavigation;
+        public const int UndoRedo = global::RewiredConsts.Category.LevelEditorUINavigation;
+    }
 }

@@ -51,7 +51,7 @@ public class LevelEditorScreenPromptList : ScriptableObject
 		
 		// Listeners hear about the list twice, first with isEditable false before the cache is
 		// built, then with true after it is done.
-		Events.Broadcaster.Instance.RaiseEvent(new LevelEditorNavigationUIController.OnSendCurrentLevelEditorScreenPromptsEvent(isEditable: false, _prompts));
+		Events.Broadcaster.Instance.RaiseEvent(new LevelEditorNavigationUIController.OnSendCurrentLevelEditorScreenPromptsEvent(isAlreadyBeenPopulated: false, _prompts));
 		
 		// Cache off static prompts for all modes to prevent runtime garbage collection
 		foreach (var prompt in _prompts)
@@ -91,7 +91,7 @@ public class LevelEditorScreenPromptList : ScriptableObject
 			}
 		}
 		
-		Events.Broadcaster.Instance.RaiseEvent(new LevelEditorNavigationUIController.OnSendCurrentLevelEditorScreenPromptsEvent(isEditable: true, _prompts));
+		Events.Broadcaster.Instance.RaiseEvent(new LevelEditorNavigationUIController.OnSendCurrentLevelEditorScreenPromptsEvent(isAlreadyBeenPopulated: true, _prompts));
 	}
 
 	public Dictionary<NavPrompt, Action> GetPrompts(LE_ScreenMode mode)

@@ -124,7 +124,7 @@ public class LevelEditorTransmitter : RMIBehaviour, IReadWriteNodeInterface
             UnlinkReceiver(_receivers, true);
 
             // Destroy UI
-            LevelEditorWorldSpaceUIManager.Instance.RemoveWorldSpaceUIForObject(this);
+            LevelEditorWorldSpaceUIManager.Instance.RemoveWorldSpaceUIForObject(this, null);
         }
     }
 
@@ -266,8 +266,8 @@ public class LevelEditorTransmitter : RMIBehaviour, IReadWriteNodeInterface
         var outlineManager = LevelEditorOutlineManager.Instance;
         // Example: cap 10 and 10 linked gives remaining 0, so the no-link marker is shown.
         var desiredUIType = GetRemainingReceiverCapacity() > 0
-            ? LevelEditorWorldSpaceUI.WorldSpaceUIType.TransmitterMarker
-            : LevelEditorWorldSpaceUI.WorldSpaceUIType.TransmitterNoLinkMarker;
+            ? LevelEditorWorldSpaceUI.WorldSpaceUIType.ObjectLinkMarker
+            : LevelEditorWorldSpaceUI.WorldSpaceUIType.ObjectNoLinkMarker;
 
         TryReplaceCurrentWorldSpaceUI(desiredUIType);
 
@@ -293,7 +293,7 @@ public class LevelEditorTransmitter : RMIBehaviour, IReadWriteNodeInterface
         if (_uiWidget == null || _uiWidget.CurrentType != desiredUIType)
         {
             var levelEditorWorldSpaceUIManager = LevelEditorWorldSpaceUIManager.Instance;
-            levelEditorWorldSpaceUIManager.RemoveWorldSpaceUIForObject(this);
+            levelEditorWorldSpaceUIManager.RemoveWorldSpaceUIForObject(this, null);
             _uiWidget = levelEditorWorldSpaceUIManager.CreateObjectWorldSpaceUI(desiredUIType, this, null, placeableObject.GetTransmitterOffset(), true);
         }
     }

@@ -536,12 +536,12 @@ public static class LevelEditor_LevelBrowserScreenViewModel_DummyData
                 $"Level {template} test description: {loremIpsum}",
                 "", 
                 null, 
-                published: flags[0], 
-                selectedTile: flags[1],
-                startSelected: flags[2], 
-                showLockIcon: flags[3],
-                tagData: i % 2 == 0 ? tagData[0] : tagData[1]
-                );
+                isPublished: flags[0], 
+                hasChanges: flags[1],
+                underModeration: flags[3], 
+                delisted: flags[3],
+                tileTags: i % 2 == 0 ? tagData[0] : tagData[1]
+                ) { StartSelected = flags[2] };
         }).ToArray();
     }
 }

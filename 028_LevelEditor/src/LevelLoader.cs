@@ -10,6 +10,7 @@ using FG.Common;
 using FG.Common.LevelEditor.Serialization;
 using FG.Common.LevelEditor.Serialization.Versioning;
 using FG.Common.Loadables;
+using FG.Common.Loadables.Components;
 using BrisaRa;
 using Framework.AsyncFileIO;
 using LevelEditor;

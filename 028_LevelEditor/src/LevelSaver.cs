@@ -14,6 +14,7 @@ using MIVAREX.Utility;
 using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.Rendering;
+using UnityEngine.Rendering.PostProcessing;
 using Framework.AsyncFileIO;
 
 /// <summary>
@@ -262,8 +263,7 @@ public class LevelSaver : LevelIO
                     floorList.Add(obj);
                     continue;
                 // Start and spawn pads are left out of all three object lists.
-                case LevelEditorPlaceableObject.Semantic.StartPad:
-                case LevelEditorPlaceableObject.Semantic.SpawnPad:
+                case LevelEditorPlaceableObject.Semantic.Explore_Spawnpoint:
                     continue;
             }
 

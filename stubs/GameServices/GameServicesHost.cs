@@ -1,4 +1,4 @@
-// Stand-in for the game services: the login service (HTTP: account, login, login/refresh) and the
+// Stand-in for the game services: the login service (HTTP: account, login, login/refresh; levels in GameServicesHost.Levels.cs) and the
 // gateway (WebSocket at /ws) on one loopback address. It keeps accounts and sessions in memory and
 // answers each request from what it was sent and what it holds.
 using System;
@@ -202,6 +202,7 @@ namespace GameServices
                 }
                 string body;
                 using (var reader = new StreamReader(request.InputStream, Encoding.UTF8)) body = await reader.ReadToEndAsync();
+                if (TryHandleLevel(request, body, out int levelStatus, out object levelReply)) { await Reply(context, levelStatus, levelReply); return; }
                 (int status, object reply) = HandleHttp(request.HttpMethod, path, body, request.Headers["Authorization"]);
                 await Reply(context, status, reply);
             }

@@ -48,5 +48,11 @@ namespace Rewired
             _nextRepeat[actionId] = next + RepeatInterval;
             return true;
         }
+
+        /// <summary>How long the axis has been away from zero, or 0 while it rests.</summary>
+        public float GetAxisTimeActive(int actionId) => HeldFor(actionId, out float held) ? held : 0f;
+
+        /// <summary>The axis went to its negative side this frame.</summary>
+        public bool GetNegativeButtonDown(int actionId) => ActionValue(actionId, false) < 0f && ActionValue(actionId, true) >= 0f;
     }
 }

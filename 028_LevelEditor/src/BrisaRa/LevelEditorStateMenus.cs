@@ -134,7 +134,7 @@ namespace BrisaRa
 
             levelEditorManager.GameMode.PauseSlimeMovement(true);
 
-            levelEditorManager.NavigationUIController.ShowContextualPrompts(LE_PromptMode.Empty);
+            levelEditorManager.NavigationUIController.ShowContextualPrompts(LE_PromptMode.Empty, null);
             levelEditorManager.NavigationUIController.ShowScreenPrompts(LE_ScreenMode.Submenu, false);
 
             LevelEditorSettingPageData levelEditorSettingPageData = new LevelEditorSettingPageData

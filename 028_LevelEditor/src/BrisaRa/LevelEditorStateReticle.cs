@@ -300,7 +300,7 @@ namespace BrisaRa
             levelEditor.UI.SetUIModeToBuild();
             if (Helpers.IsNotNull(levelEditor.NavigationUIController))
             {
-                LevelEditorNavigationUIController.Mode mode = (CurrentReticleMode == ReticleMode.Hovering) ? LevelEditorNavigationUIController.Mode.Hovering : LevelEditorNavigationUIController.Mode.DefaultBrowsing;
+                LevelEditorNavigationUIController.Mode mode = (CurrentReticleMode == ReticleMode.Hovering) ? LevelEditorNavigationUIController.Mode.Hovering : LevelEditorNavigationUIController.Mode.EmptySpace;
 
                 if (_multiSelect.Enabled)
                 {
@@ -1111,7 +1111,7 @@ namespace BrisaRa
             {
                 // The handler does not mark the rotation dirty here; instead the scene is flagged
                 // dirty and a test pass is required again.
-                Vector3 xyzRotation = _selectedObject.RotationHandler.Rotate(_selectedObject.RotationData, direction, handleOwnRotationDirty: false);
+                Vector3 xyzRotation = _selectedObject.RotationHandler.Rotate(_selectedObject.RotationData, direction);
                 
                 LevelEditorManager.Instance.SetCompletionCriteriaValue(LevelEditorManager.LevelEditorProgressionCriteria.SceneIsDirty, true);
                 LevelEditorManager.Instance.SetCompletionCriteriaValue(LevelEditorManager.LevelEditorProgressionCriteria.TestModeCompleted, false);
@@ -1132,7 +1132,7 @@ namespace BrisaRa
         protected override void SetReticleSelectionSubMode(LevelEditorPlaceableObject obj)
         {
             // Group objects and a null object always use the Normal sub-mode.
-            if(Helpers.IsNull(obj) || obj.ObjectGroupType != LevelEditorPlaceableObject.Type.Normal)
+            if(Helpers.IsNull(obj) || obj.ObjectGroupType != LevelEditorPlaceableObject.GroupType.None)
             {
                 _selSubMode = ReticleSelectionSubMode.Normal;
             }

@@ -1247,7 +1247,7 @@ namespace BrisaRa
                             levelEditor.DrawableShowObjectInfo = false;
                             
                             _selectedObject.transform.rotation = _drawablePainterGrid.transform.rotation;
-                            _selectedObject.RotationData.SetRotation(_selectedObject.transform.rotation.eulerAngles);
+                            ScriptableObjects.PlaceableObjectRotationHandler.SetRotation(_selectedObject.RotationData, _selectedObject.transform.rotation.eulerAngles);
                             // Checkpoint floors keep their scale. Other floors reset to a single
                             // cell.
                             if(_selectedObject.DrawableData.FloorType != LevelEditorDrawableData.DrawableSemantic.CheckpointFloor) ApplyScaleToFloorObject(Vector3.one);
@@ -1554,7 +1554,7 @@ namespace BrisaRa
                         {
                             if (_moveUpDownAudioEvent.isValid())
                             {
-                                AudioManager.StopAudioEvent(ref _moveUpDownAudioEvent, stopInstantly: true);
+                                AudioManager.StopAudioEvent(ref _moveUpDownAudioEvent, immediate: true);
                             }
                         }
                         
@@ -1932,7 +1932,7 @@ namespace BrisaRa
                         }
                         else
                         {
-                            levelEditor.NavigationUIController.UpdateHints(LevelEditorNavigationUIController.Mode.FloorPaintNonPlacement);
+                            levelEditor.NavigationUIController.UpdateHints(LevelEditorNavigationUIController.Mode.FloorPaintPlacement);
                         }
                     }
 
@@ -2372,7 +2372,7 @@ namespace BrisaRa
         {
             if (_moveUpDownAudioEvent.isValid())
             {
-                AudioManager.StopAudioEvent(ref _moveUpDownAudioEvent, stopInstantly: true);
+                AudioManager.StopAudioEvent(ref _moveUpDownAudioEvent, immediate: true);
             }
         }
     }

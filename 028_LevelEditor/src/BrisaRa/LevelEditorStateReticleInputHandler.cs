@@ -411,7 +411,7 @@ public abstract class LevelEditorStateReticleInputHandler : LevelEditorStateReti
                 break;
 
               case ReticleSelectionSubMode.Wall:
-                if(!_wallController.ProcessWallInput(this, _camera))
+                if(!_wallController.ProcessWallInput(this, _camera.GetComponent<Camera>()))
                 {
                         DoCancel();
                 }
@@ -553,7 +553,7 @@ public abstract class LevelEditorStateReticleInputHandler : LevelEditorStateReti
             // the assignments of the input between multiple functions is valid. (Green/enterMultiselect).
             if(Singleton<LevelEditorInputPriorityController>.Instance.GetButtonTimedPress(_rewiredPlayer, Rewired.RewiredConsts.Action.Enter_Multiselect, 0, LevelEditorInputPriorityController.Classification.SelectAndDeselect))
             {
-                if(LevelEditorManager.Instance.NavigationUIController.UpdateInputTimerForAction(Rewired.RewiredConsts.Action.Enter_Multiselect))
+                if(LevelEditorManager.Instance.NavigationUIController.UpdateInputTimerForAction(Rewired.RewiredConsts.Action.Enter_Multiselect, Time.deltaTime, true))
                 {
                     Singleton<LevelEditorInputPriorityController>.Instance.Consume(LevelEditorInputPriorityController.Classification.SelectAndDeselect);
                     CurrentReticleMode = ReticleMode.MultiSelect;
@@ -836,14 +836,14 @@ public abstract class LevelEditorStateReticleInputHandler : LevelEditorStateReti
                                 {
                                     case LevelEditorWorldSpaceUI.WorldSpaceUIType.TriggerMarker:
                                         levelEditorManager.UI.DisplayHudMessage("Trigger Highlight", true);
-                                        levelEditorManager.NavigationUIController.ShowContextualPrompts(LE_PromptMode.WorldSpaceUI_Link);
+                                        levelEditorManager.NavigationUIController.ShowContextualPrompts(LE_PromptMode.WorldSpaceUI_Link, null);
                                         break;
                                     case LevelEditorWorldSpaceUI.WorldSpaceUIType.TriggerCappedMarker:
                                         levelEditorManager.UI.DisplayHudMessage("Trigger Link Limit Reached");
-                                        levelEditorManager.NavigationUIController.ShowContextualPrompts(LE_PromptMode.WorldSpaceUI_LinkCapped);
+                                        levelEditorManager.NavigationUIController.ShowContextualPrompts(LE_PromptMode.WorldSpaceUI_LinkCapped, null);
                                         break;
                                     case LevelEditorWorldSpaceUI.WorldSpaceUIType.Resize:
-                                        levelEditorManager.NavigationUIController.ShowContextualPrompts(LE_PromptMode.WorldSpaceUI_Resize);
+                                        levelEditorManager.NavigationUIController.ShowContextualPrompts(LE_PromptMode.WorldSpaceUI_Resize, null);
                                         break;
                                 }
                             }
@@ -1141,7 +1141,7 @@ public abstract class LevelEditorStateReticleInputHandler : LevelEditorStateReti
             LevelEditorManager levelEditorManager = LevelEditorManager.Instance;
             if(objToDel.IsNotNull())
             {
-                bool updateCard = levelEditorManager.NavigationUIController.UpdateInputTimerForAction(Rewired.RewiredConsts.Action.Delete);
+                bool updateCard = levelEditorManager.NavigationUIController.UpdateInputTimerForAction(Rewired.RewiredConsts.Action.Delete, Time.deltaTime, true);
 
                 // The start is guarded by the in-progress flag, so holding starts the process
                 // audio once rather than every frame.
@@ -1282,7 +1282,7 @@ public abstract class LevelEditorStateReticleInputHandler : LevelEditorStateReti
             }
             else if((CurrentReticleMode == ReticleMode.WorldSpaceUI || CurrentReticleMode == ReticleMode.Hovering) && WorldSpaceUIIn2DReticle != null)
             {
-                if(levelEditorManager.NavigationUIController.UpdateInputTimerForAction(Rewired.RewiredConsts.Action.Delete))
+                if(levelEditorManager.NavigationUIController.UpdateInputTimerForAction(Rewired.RewiredConsts.Action.Delete, Time.deltaTime, true))
                 {
                     Singleton<LevelEditorInputPriorityController>.Instance.Consume(LevelEditorInputPriorityController.Classification.CreateAndDestroy);
 
@@ -1407,7 +1407,7 @@ public abstract class LevelEditorStateReticleInputHandler : LevelEditorStateReti
         LevelEditorPlaceableObject originalObjectForUIRemoval = objectToClone;
         objectToClone = multiCloneParent ? objectToClone : objectToClone.ParentObject.IsNotNull() ? objectToClone.ParentObject : objectToClone;
 
-        LevelEditorCostManager.ObjectAffordability affordability = levelEditorManager.CanAffordObjectCostAndStock(objectToClone);
+        LevelEditorCostManager.ObjectAffordability affordability = levelEditorManager.CanAffordObjectCostAndStock(objectToClone, true, true);
 
         LevelEditorPlaceableObject clonedObject = null;
 
@@ -1497,7 +1497,7 @@ public abstract class LevelEditorStateReticleInputHandler : LevelEditorStateReti
 
                 // The clone offset is clamped so the selection stays inside the map bounds. The
                 // clamped value is then used for the reticle, camera focus and selected object.
-                Vector3 move = _reticleMovement.KeepReticleInMapBounds(cloneOffset, CurrentReticleMode, selectionBounds, out _, multiClone: true);
+                Vector3 move = _reticleMovement.KeepReticleInMapBounds(cloneOffset, CurrentReticleMode, selectionBounds, out _);
 
                 Vector3 focusPosition = move + clonedObject.transform.position;
 
@@ -1734,7 +1734,7 @@ public abstract class LevelEditorStateReticleInputHandler : LevelEditorStateReti
                         break;
 
                     case ReticleSelectionSubMode.Wall:
-                        levelEditorManager.NavigationUIController.UpdateHints(LevelEditorNavigationUIController.Mode.WallPlacement, hidePromptSubTitle : true);
+                        levelEditorManager.NavigationUIController.UpdateHints(LevelEditorNavigationUIController.Mode.WallPlacement, true);
                         break;
                 }
                 break;
@@ -2090,7 +2090,7 @@ public abstract class LevelEditorStateReticleInputHandler : LevelEditorStateReti
                 {
                     _currentMovingPlatform._placeableObject.PlaceObject();
                     _currentMovingPlatform.PlaceEndPointAndCalculateSpeed();
-                    _currentMovingPlatform.PositionAndScaleRail();
+                    _currentMovingPlatform.PositionAndScaleRail(false);
                 }
                 _currentMovingPlatform = null;
             }
@@ -2250,7 +2250,7 @@ public abstract class LevelEditorStateReticleInputHandler : LevelEditorStateReti
 
                 _selectedObject.Helper.ShowRotationGizmo(_selectedObject.RotationData);
                 // The current rotation is pushed, so a cancel can revert to it.
-                _selectedObject.RotationData.AddRotationToPrevious();
+                _selectedObject.RotationData.AddRotationToPrevious(false);
 
                 CurrentReticleMode = ReticleMode.AdvancedRotate;
 
@@ -2309,14 +2309,14 @@ public abstract class LevelEditorStateReticleInputHandler : LevelEditorStateReti
                             case LevelEditorPlaceableObject.GroupType.FloorGroup:
                                 // In a floor group, the group is selected if the object above is a
                                 // floor item, and otherwise the tile itself.
-                                SetSelectedObject(_objectCurrentlyAbove.IsFloorItem() ? _objectCurrentlyIn2DReticle.ParentObject : _objectCurrentlyIn2DReticle, true);
+                                SetSelectedObject(LevelEditorWallController.IsFloorItem(_objectCurrentlyAbove) ? _objectCurrentlyIn2DReticle.ParentObject : _objectCurrentlyIn2DReticle, true);
                                 break;
                             default:
                                 SetSelectedObject(_objectCurrentlyIn2DReticle, true);
                                 break;
                         }
 
-                        if(_selectedObject.IsWallItem() || levelEditor.GetAdvancedConfig().CentreSelectOn)
+                        if(LevelEditorWallController.IsWallItem(_selectedObject) || levelEditor.GetAdvancedConfig().CentreSelectOn)
                         {
                             ReticlePosition = _objectCurrentlyAbove.GetCenteredPosition();
                             _cameraController.SetFocusPosition(ReticlePosition, LevelEditorManager.Instance.ReticleLerpTime);
@@ -2337,7 +2337,7 @@ public abstract class LevelEditorStateReticleInputHandler : LevelEditorStateReti
                         }
                     }
 
-                    if(!_objectCurrentlyIn2DReticle.IsWallItem())
+                    if(!LevelEditorWallController.IsWallItem(_objectCurrentlyIn2DReticle))
                     {
                         levelEditor.ObjectChange(record, RecordFlags.Initial | RecordFlags.Deleted, RecordType.Transformed);
 
@@ -3031,7 +3031,7 @@ public abstract class LevelEditorStateReticleInputHandler : LevelEditorStateReti
                 _currentMovingPlatform._placeableObject.PlaceObject();
                 _currentMovingPlatform._placeableObject.ResetLayerForThisAndChildren();
                 _currentMovingPlatform.PlaceEndPointAndCalculateSpeed();
-                _currentMovingPlatform.PositionAndScaleRail();
+                _currentMovingPlatform.PositionAndScaleRail(false);
                 _currentMovingPlatform.FirstTimePlacement = false;
 
                 // For some reason we need to manually change record states if we want to get the rail info to save

@@ -358,7 +358,7 @@ namespace BrisaRa
 
         public void SnapCameraToFallGuy()
         {
-            FG.Common.LevelEditorManager.Instance.Camera.Director.AddCloseCameraTarget(_characterController.CachedGameObject);
+            FG.Common.LevelEditorManager.Instance.Camera.Director.AddCloseCameraTarget(_characterController.CachedGameObject, true);
             FG.Common.LevelEditorManager.Instance.Camera.TeleportPlayerCamera();
         }
     }

@@ -148,12 +148,12 @@ namespace LevelEditor
                     if(value)
                     {
                         LevelEditorManager.Instance.UI.DisplayHudMessage("WallDeletion");
-                        LevelEditorManager.Instance.UI.RemoveHudMessage("Multiselect");
+                        LevelEditorManager.Instance.UI.RemoveHudMessage("Multiselect", true);
                     }
                     else
                     {
                         LevelEditorManager.Instance.UI.DisplayHudMessage("Multiselect");
-                        LevelEditorManager.Instance.UI.RemoveHudMessage("WallDeletion");
+                        LevelEditorManager.Instance.UI.RemoveHudMessage("WallDeletion", true);
                     }
                 }
                 
@@ -244,7 +244,7 @@ namespace LevelEditor
 
             bool wasEmptySelection = GetSelectionCount() == 0;
 
-            LevelEditorNavigationUIController.Mode mode = CanSelectMore ? LevelEditorNavigationUIController.Mode.MultiSelectUnselected : LevelEditorNavigationUIController.Mode.MultiSelectCannotSelectMore;
+            LevelEditorNavigationUIController.Mode mode = CanSelectMore ? LevelEditorNavigationUIController.Mode.MultiSelectHoveringUnselected : LevelEditorNavigationUIController.Mode.MultiSelectAtCapacity;
             
             if (WallDeletionMode)
             {
@@ -275,7 +275,7 @@ namespace LevelEditor
             }
             else if (hoverIsUnselected)
             {
-                mode = CanSelectMore ? LevelEditorNavigationUIController.Mode.MultiSelectHoveringUnselected : LevelEditorNavigationUIController.Mode.MultiSelectCannotSelectMore;
+                mode = CanSelectMore ? LevelEditorNavigationUIController.Mode.MultiSelectHoveringUnselected : LevelEditorNavigationUIController.Mode.MultiSelectAtCapacity;
             }
             else if (wasEmptySelection)
             {
@@ -286,7 +286,7 @@ namespace LevelEditor
             // null used above, so a destroyed Unity object also counts as no hover.
             if (wasEmptySelection || this._currentValidMultiselectObject.IsNull())
             {
-                LevelEditorManager.Instance.UI.RemoveHudMessage("Disabled Object");
+                LevelEditorManager.Instance.UI.RemoveHudMessage("Disabled Object", true);
             }
             LevelEditorManager.Instance.NavigationUIController.UpdateHints(mode);
         }
@@ -1212,7 +1212,7 @@ namespace LevelEditor
         {
             this._selectionPivot.transform.position = this._selectionPivotStartPos;
 
-            LevelEditorManager.Instance.DoUndo();
+            LevelEditorManager.Instance.DoUndo(true);
             
             foreach (var obj in this._selectedGameObjects)
             {
@@ -1243,7 +1243,7 @@ namespace LevelEditor
             _attachedFilletsInSelection.Clear();
             
             this._coreBehaviours.SetSelectedObject(null);
-            LevelEditorManager.Instance.DoUndo();
+            LevelEditorManager.Instance.DoUndo(true);
         }
 
         private bool HandleDeleteMultiSelection()

@@ -822,7 +822,7 @@ namespace LevelEditor
                             {
                                 return;
                             }
-                            LevelLoader.LoadObjectFromNode(detailSchema, change.placeableObjects[firstLEPOGuid].gameObject, shouldFreezePhysics: false, skipWalls: false, restoring: true);
+                            LevelLoader.LoadObjectFromNode(detailSchema, change.placeableObjects[firstLEPOGuid].gameObject, levelLoading: false, skipWalls: false, includeIDs: true);
                             LevelEditorPlaceableObject wall = change.placeableObjects[firstLEPOGuid];
                             LevelEditorWallController.UpdateConnectedWallItems(wall);
                             LevelLoader.ConfigureIndividualObjectPostLoad(change.placeableObjects[firstLEPOGuid].gameObject, null, detailSchema);
@@ -871,7 +871,7 @@ namespace LevelEditor
 					            LevelEditorPlaceableObject placeable = change.placeableObjects[firstLEPOGuid];
 					            if (placeable.IsNotNull())
 					            {
-						            LevelLoader.LoadObjectFromNode(detailSchema, placeable.gameObject, shouldFreezePhysics: false, skipWalls: false, restoring: true);
+						            LevelLoader.LoadObjectFromNode(detailSchema, placeable.gameObject, levelLoading: false, skipWalls: false, includeIDs: true);
 					            }
                             }
                         }
@@ -977,7 +977,7 @@ namespace LevelEditor
                     default:
                         if (wallCount == 0)
                         {
-                            LevelEditorManager.Instance.DisableObject(subject, shouldDestroy: false, doRecord: !_lotsOfRecords, doFX: (!_userPerformedUndoRedo && (!_lotsOfRecords)), trueDarkness: true);
+                            LevelEditorManager.Instance.DisableObject(subject, resized: false, displayDeleteVFX: (!_userPerformedUndoRedo && (!_lotsOfRecords)), playSFX: (!_userPerformedUndoRedo && (!_lotsOfRecords)));
                             if (_cancelledCurrentAction)
                             {
                                 PurgeObject(subject);
@@ -1020,7 +1020,7 @@ namespace LevelEditor
             // Sphere radius is the length of the world-space extents, enclosing the bounds'
             // corners.
             float radius = useBoxCast ? 0 : localToWorldMatrix.MultiplyVector(bounds.extents).magnitude;
-            Vector3 boxSize = useBoxCast ? LevelEditorSnappableBase.ExpandedWorldSpaceAxisAlignedBounds(lepo.transform, lepo.ColliderBounds).size : Vector3.one;
+            Vector3 boxSize = useBoxCast ? LevelEditorSnappableBase.ExpandedWorldSpaceAxisAlignedBounds(lepo.transform, lepo.ColliderBounds, 0).size : Vector3.one;
 
             // The non-alloc query result is truncated when the buffer fills, so the buffer grows
             // by 8 and the query repeats until the count is below its length; e.g. 32 hits on a 32
@@ -1402,7 +1402,7 @@ namespace LevelEditor
             else
             {
                 _disabledObjectPool.Remove(guid);
-                LevelEditorManager.Instance.RegisterObject(lepo, recordRegister: false, undo: true);
+                LevelEditorManager.Instance.RegisterObject(lepo, clone: true, assignReticlePosition: false, playSFX: false);
                 return lepo.gameObject;
             }
         }
@@ -1433,7 +1433,7 @@ namespace LevelEditor
                     {
                         _disabledObjectPool.Remove(lepo.GetGuid());
                         lepo.SetActiveTo(true);
-                        LevelEditorManager.Instance.RegisterObject(lepo, recordRegister: false, undo: false);
+                        LevelEditorManager.Instance.RegisterObject(lepo, clone: true, assignReticlePosition: false, playSFX: false);
 
                         return lepo;
                     }
@@ -1461,7 +1461,7 @@ namespace LevelEditor
 
             if (LevelIO.GetPlaceableObject(placeableObject.GetGuid()).IsNotNull())
             {
-                LevelEditorManager.Instance.DisableObject(placeableObject, shouldDestroy: false, doRecord: true, doFX: true, trueDarkness: true);
+                LevelEditorManager.Instance.DisableObject(placeableObject, resized: false, displayDeleteVFX: true, playSFX: true);
             }
 
             if (placeableObject.ObjectGroupType == LevelEditorPlaceableObject.GroupType.FloorGroup)
@@ -1521,12 +1521,12 @@ namespace LevelEditor
 
             LevelEditorPlaceableObject lepo = obj.GetComponent<LevelEditorPlaceableObject>();
             lepo.BuildColliderBounds();
-            LevelLoader.LoadObjectFromNode(schema, obj, shouldFreezePhysics: false, skipWalls: false, restoring: true);
+            LevelLoader.LoadObjectFromNode(schema, obj, levelLoading: false, skipWalls: false, includeIDs: true);
             
             ApplyReinstantiatedObjects(lepo);
             
             Renderer[] renderers = lepo.OutlineRenderers;
-            LevelEditorManager.Instance.RegisterObject(lepo, shouldDisplayName: true, recordRegister: true, undo: true);
+            LevelEditorManager.Instance.RegisterObject(lepo, clone: true, assignReticlePosition: false, playSFX: true);
 
             if (instantiated)
             {
@@ -1711,7 +1711,7 @@ namespace LevelEditor
                     lepo = LevelIO.GetPlaceableObject(guid);
                 }
                 
-                LevelLoader.LoadObjectFromNode(objs[i], lepo.gameObject, shouldFreezePhysics: false, skipWalls: skipWalls, restoring: true);
+                LevelLoader.LoadObjectFromNode(objs[i], lepo.gameObject, levelLoading: false, skipWalls: skipWalls, includeIDs: true);
                 if (CheckExpensiveObjectOperations())
                 {
                     floorLepo = GetFloor(floorLepo, objs, change);
@@ -1867,7 +1867,7 @@ namespace LevelEditor
         {
             LevelEditorPlaceableObject lepo = LevelLoader.GetPlaceableFromGUID(otherSchema.GUID);
             GDbg.assert(lepo.IsNotNull(), "No LEPO to delete in swap restoration.");
-            LevelEditorManager.Instance.DisableObject(lepo, shouldDestroy: false, doRecord: true, doFX: true, trueDarkness: false);
+            LevelEditorManager.Instance.DisableObject(lepo, resized: true, displayDeleteVFX: true, playSFX: true);
 
             if (lepo.ObjectGroupType == LevelEditorPlaceableObject.GroupType.FloorGroup &&
                 CurrentSnapshot.type != RecordType.Resized)

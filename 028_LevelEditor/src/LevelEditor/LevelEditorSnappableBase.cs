@@ -8,6 +8,7 @@ using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.Assertions;
 using Albenia.Framework;
+using Albenia.Framework.ExtensionMethods;
 using Object = UnityEngine.Object;
 
 namespace LevelEditor
@@ -319,7 +320,7 @@ namespace LevelEditor
 		{
 			DebugDraw.DrawLine(start, end, c);
 			float m;
-			Vector3 fwd = (end - start).normalized(out m);
+			Vector3 fwd = Vector3Extensions.normalized(end - start, out m);
 			// The up vector switches to right when the arrow points almost straight up or down
 			// relative to right, so the LookAt basis never degenerates.
 			float forwardDotRight = Vector3.Dot(fwd, Vector3.right) ;

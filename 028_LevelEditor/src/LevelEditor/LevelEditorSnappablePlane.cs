@@ -4,6 +4,8 @@ using MIVAREX.Utility;
 using UnityEngine;
 using Albenia.Framework;
 using Albenia.Framework.ExtensionMethods;
+using static Albenia.Framework.DebugDrawThreeJs;
+using DebugDraw = Albenia.Framework.DebugDraw;
 
 namespace LevelEditor
 {

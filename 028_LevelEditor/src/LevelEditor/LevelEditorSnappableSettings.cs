@@ -200,6 +200,19 @@ namespace LevelEditor
                         return _abandonAfterM as T ?? defaultValue;
                 }
             }
+
+            public T Value<T>(OverrideValue overriding, T defaultValue) where T : struct
+            {
+                switch (overriding)
+                {
+                    default:
+                        throw new ArgumentOutOfRangeException(nameof(overriding), overriding, null);
+                    case OverrideValue.GoodEnoughAfterN:
+                        return _goodEnoughAfterN is T goodEnough ? goodEnough : defaultValue;
+                    case OverrideValue.AbandonAfterM:
+                        return _abandonAfterM is T abandon ? abandon : defaultValue;
+                }
+            }
         }
         
         /// <summary>

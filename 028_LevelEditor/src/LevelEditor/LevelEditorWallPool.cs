@@ -134,7 +134,7 @@ namespace LevelEditor
 
 			_stashes.Clear();
 
-			SafeDestroy(_poolRoot.gameObject);
+			_poolRoot.gameObject.SafeDestroy();
 		}
 
 		class Stash
@@ -220,7 +220,7 @@ namespace LevelEditor
 				{
 					if (go.IsNotNull())
 					{
-						SafeDestroy(go);
+						go.SafeDestroy();
 					}
 				}
 

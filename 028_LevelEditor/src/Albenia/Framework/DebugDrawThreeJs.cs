@@ -58,6 +58,59 @@ namespace Albenia.Framework
             return BuildMesh("DebugSphere", vertices, normals, uvs, triangles);
         }
 
+        /// <summary>
+        /// A box with rounded edges and corners: each face is a grid of (segments * 2 + 1) cells a
+        /// side, and every vertex is pulled onto the rounded surface, i.e. clamped to the inner box
+        /// (half size less the radius) and pushed out from it by the radius.
+        /// </summary>
+        public static Mesh RoundedBoxGeometry(float width, float height, float depth, int segments, float radius)
+        {
+            int cells = Mathf.Max(1, segments) * 2 + 1;
+            radius = Mathf.Min(radius, Mathf.Min(width, Mathf.Min(height, depth)) * 0.5f);
+            var half = new Vector3(width, height, depth) * 0.5f;
+            var inner = half - Vector3.one * radius;
+
+            var vertices = new List<Vector3>();
+            var normals = new List<Vector3>();
+            var uvs = new List<Vector2>();
+            var triangles = new List<int>();
+            Vector3[] faceNormals = { Vector3.right, Vector3.left, Vector3.up, Vector3.down, Vector3.forward, Vector3.back };
+
+            foreach (Vector3 normal in faceNormals)
+            {
+                Vector3 axisU = Mathf.Abs(normal.y) > 0.5f ? Vector3.right : Vector3.Cross(Vector3.up, normal);
+                Vector3 axisV = Vector3.Cross(normal, axisU);
+                int first = vertices.Count;
+                for (int iv = 0; iv <= cells; iv++)
+                {
+                    for (int iu = 0; iu <= cells; iu++)
+                    {
+                        float u = iu / (float)cells, v = iv / (float)cells;
+                        Vector3 onBox = Vector3.Scale(normal + axisU * (u * 2f - 1f) + axisV * (v * 2f - 1f), half);
+                        Vector3 core = Vector3.Min(Vector3.Max(onBox, -inner), inner);
+                        Vector3 outward = (onBox - core).normalized;
+                        vertices.Add(core + outward * radius);
+                        normals.Add(outward);
+                        uvs.Add(new Vector2(u, v));
+                    }
+                }
+
+                for (int iv = 0; iv < cells; iv++)
+                {
+                    for (int iu = 0; iu < cells; iu++)
+                    {
+                        int a = first + iv * (cells + 1) + iu;
+                        int b = a + 1;
+                        int c = a + cells + 1;
+                        int d = c + 1;
+                        triangles.AddRange(new[] { a, c, b, b, c, d });
+                    }
+                }
+            }
+
+            return BuildMesh("DebugRoundedBox", vertices, normals, uvs, triangles);
+        }
+
         /// <summary>A capsule along Y: a side of the given length capped by two hemispheres.</summary>
         public static Mesh CapsuleGeometry(float radius, float length, int capSegments, int radialSegments)
         {

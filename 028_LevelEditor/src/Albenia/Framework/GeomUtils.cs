@@ -67,7 +67,7 @@ namespace Albenia.Framework
         /// falls outside the polygon, the point is snapped to the nearest edge. Faces with fewer
         /// than three vertices return positiveInfinity.
         /// </summary>
-        public static Vector3 ClosestPointInFaceToPoint(System.Collections.Generic.IReadOnlyList<Vector3> faceVerts, Vector3 position)
+        public static Vector3 ClosestPointInFaceToPoint(this System.Collections.Generic.IReadOnlyList<Vector3> faceVerts, Vector3 position)
         {
             int verticesCount = faceVerts.Count;
             if (verticesCount < 3) return Vector3.positiveInfinity;

@@ -3,6 +3,7 @@ namespace Albenia.Integration
 	using FG.Common;
 	using FG.Common.CMS;
 	using FG.Common.Fraggle;
+	using Levels.Progression;
 	using MIVAREX.Utility;
 
 

@@ -18,7 +18,7 @@ namespace Albenia.Integration
         public override void InitGameModeData()
         {
             // The round ends once the qualifying percentage of players has finished.
-            SetGameModeData(RoundEndCondition.FIRST_PLAYERS, _round.GameRules.QualificationPercentage);
+            SetGameModeData(RoundEndCondition.SuccessQuota, _round.GameRules.QualificationPercentage);
         }
 
         public override void InitCheckpointCollisionVolume()

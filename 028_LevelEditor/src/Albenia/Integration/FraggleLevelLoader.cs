@@ -16,7 +16,7 @@ using MIVAREX.Utility;
 using UnityEngine;
 using UnityEngine.Rendering;
 using Object = UnityEngine.Object;
-using LevelLoaderProfiler = FG.Benchmarking.LoadLevel.UGC.LevelLoader;
+using LevelLoaderProfiler = FG.Benchmarking.LoadLevel.UGC.LevelLoaderProfiler;
 
 namespace Albenia.Integration
 {

@@ -100,10 +100,10 @@ namespace Albenia.Integration
 
             fraggleCommonManager.IsBootstrapSceneInitialized = true;
             // Missing timestamps are recorded as 0.
-            fraggleCommonManager.levelAnalyticsData.CreatedAt = (long)(_levelLoader.LevelSchema.LevelCreationTimestamp ?? 0L);
-            fraggleCommonManager.levelAnalyticsData.SavedAt = (long)(_levelLoader.LevelSchema.LevelSavedAtTimestamp ?? 0L);
-            fraggleCommonManager.levelAnalyticsData.LastModifiedAt = (long)(_levelLoader.LevelSchema.LevelLastModifiedAtTimestamp ?? 0L);
-            fraggleCommonManager.levelAnalyticsData.PublishedAt = (long)(_levelLoader.LevelSchema.LevelPublishedAtTimestamp ?? 0L);
+            fraggleCommonManager.levelAnalyticsData.CreatedAt = (ulong)(_levelLoader.LevelSchema.LevelCreationTimestamp ?? 0L);
+            fraggleCommonManager.levelAnalyticsData.SavedAt = (ulong)(_levelLoader.LevelSchema.LevelSavedAtTimestamp ?? 0L);
+            fraggleCommonManager.levelAnalyticsData.LastModifiedAt = (ulong)(_levelLoader.LevelSchema.LevelLastModifiedAtTimestamp ?? 0L);
+            fraggleCommonManager.levelAnalyticsData.PublishedAt = (ulong)(_levelLoader.LevelSchema.LevelPublishedAtTimestamp ?? 0L);
             fraggleCommonManager.levelAnalyticsData.SkyboxId = _levelLoader.LevelSchema.SkyboxID;
         }
 

@@ -3,6 +3,7 @@ namespace Albenia.Integration
     using FG.Common;
     using FG.Common.CMS;
     using FG.Common.Fraggle;
+    using Levels.Progression;
     using MIVAREX.Utility;
 
 
@@ -23,7 +24,7 @@ namespace Albenia.Integration
         {
             // Keeps the round's current qualification percentage and only forces the end condition
             // to Survival.
-            SetGameModeData(RoundEndCondition.Survival, _round.GameRules.QualificationPercentage);
+            SetGameModeData(RoundEndCondition.EliminatedQuota, _round.GameRules.QualificationPercentage);
         }
 
         public override void InitCheckpointCollisionVolume()

@@ -1565,7 +1565,7 @@ public class LevelEditorManager : MonoBehaviour
             OnLevelPublishedResponseReceived(
                 ResponseHandlerObject.CreateResponseHandlerObjectForWebRequestFormationError(
                     "Could not publish level",
-                    UGCClientInjectedError.ClientInjectedErrorCode.PublishProcessFailed
+                    UGCClientInjectedError.ClientInjectedErrorCode.PublishDraftCouldNotPublish
                 )
             );
         }
@@ -1657,7 +1657,7 @@ public class LevelEditorManager : MonoBehaviour
                         errorString = "Failed to deserialize response";
                     }
                 }
-                else if (webResponse.HasNetworkingError(ref error))
+                else if (webResponse.HasNetworkingError(out error))
                 {
                     errorCode = error.CatapultProblemDetails.ErrorCode;
                     errorString = error.CatapultProblemDetails.Title;
@@ -1703,6 +1703,8 @@ public class LevelEditorManager : MonoBehaviour
     private void TriggerPublishError()
     {
         _levelEditorManagerUI.DisablePublishOverlay();
+        Broadcaster.Instance.Deregister(ref _publishErrorEventHandler);
+        _publishErrorEventHandler = Broadcaster.Instance.Register<LevelEditorPublishErrorEvent>(evt => OnPublishError(evt.Retry));
         
         Singleton<UIManager>.Instance.ShowScreen<LevelEditorPublishErrorPopupViewModel>(
             new ScreenMetaData
@@ -2684,7 +2686,7 @@ public class LevelEditorManager : MonoBehaviour
         }
 
         _levelModifierManager = new FG.Common.Character.CharacterModifierManager(
-            FG.Common.Character.CharacterModifierManager.CharacterModifierManagerScope.LocalOnly, true);
+            FG.Common.Character.CharacterModifierManager.CharacterModifierManagerScope.Level, true);
 
         MakeBean();
 
@@ -3131,6 +3133,18 @@ public class LevelEditorManager : MonoBehaviour
     MaterialPropertyBlock _editorBoundsMaterialPropertyBlock;
 
     private bool _isInCountdown = false;
+
+    /// <summary>
+    /// A camera volume was deleted: the play camera drops the distance cap a volume gave it.
+    /// </summary>
+    public void RemoveCameraVolume()
+    {
+        LevelEditorCameraAvoidance cameraAvoidance = Camera.TryGetOrFindFallGuysCameraAvoidanceComponent();
+        if (Helpers.IsNotNull(cameraAvoidance))
+        {
+            cameraAvoidance.ResetSettings();
+        }
+    }
 
     public bool ObjectOverlappingEnabled => BrisaRa.PlayerTargetSettings.GeometryClippingEnabled && GetAdvancedConfig()?.GeometryClipping == true;
     public bool ObjectOverlappingEnabledOnEntry => _objectOverlappingEnabledOnStart;

@@ -247,13 +247,13 @@ namespace FG.Common
 
             switch (webResponse.networkingError.Value.ErrorCode)
             {
-                case NetworkingError.WebResponseErrorCode.CurationRuleError_TitleDuplicated:
+                case NetworkingError.WebResponseErrorCode.Storage_RepeatedLevelName:
                     type = LevelEditorManagerUI.LevelValidationErrorType.DuplicateName;
                     break;
-                case NetworkingError.WebResponseErrorCode.SanitisingTitleToxic:
+                case NetworkingError.WebResponseErrorCode.LevelTitleIsToxic:
                     type = LevelEditorManagerUI.LevelValidationErrorType.ToxicName;
                     break;
-                case NetworkingError.WebResponseErrorCode.SanitisingDescriptionToxic:
+                case NetworkingError.WebResponseErrorCode.LevelDescriptionIsToxic:
                     type = LevelEditorManagerUI.LevelValidationErrorType.ToxicDescription;
                     break;
             }
@@ -318,7 +318,7 @@ namespace FG.Common
                 if (!configRow.Value.IsRequired)
                     continue;
 
-                if (configRow.Value.CreativeEditorValuesType.Type == CreativeEditorValuesTypeSwitch.CreativeEditorValuesType.Database)
+                if (configRow.Value.CreativeEditorValuesType.Type == CreativeEditorValuesTypeSwitch.CreativeEditorValuesType.Reference)
                 {
                     // Config contains list of possible values.
                     object value = null;
@@ -344,7 +344,7 @@ namespace FG.Common
                     // Dictionary.Add throws if a key is repeated.
                     config.Add(configRow.Key, value);
                 }
-                if (configRow.Value.CreativeEditorValuesType.Type == CreativeEditorValuesTypeSwitch.CreativeEditorValuesType.Value)
+                if (configRow.Value.CreativeEditorValuesType.Type == CreativeEditorValuesTypeSwitch.CreativeEditorValuesType.Number)
                 {
                     // Config contains a default value
                     config.Add(configRow.Key, configRow.Value.CreativeEditorValuesType.Default);
@@ -366,7 +366,7 @@ namespace FG.Common
         /// </summary>
         public bool TrySetLevelDescription(string newDescription)
         {
-            if (newDescription == null || newDescription.StringOnlyWhitespace())
+            if (newDescription == null || Helpers.StringOnlyWhitespace(newDescription))
             {
                 return false;
             }
@@ -485,7 +485,7 @@ namespace FG.Common
                 {
                     placeableObject.MakeGroupOutline();
                 }
-                placeableObject.SetOutlined(false, Color.white, true, ignoreIfLocked: true);
+                placeableObject.SetOutlined(false, Color.white, true, true);
             }
             
             lvlDesignerMgr.SetCompletionCriteriaValue(
@@ -572,7 +572,7 @@ namespace FG.Common
                     {
                         if(webResponse.networkingError.HasValue)
                         {
-                            if (webResponse.networkingError.Value.ErrorCode == NetworkingError.WebResponseErrorCode.CurationRuleError_TitleDuplicated)
+                            if (webResponse.networkingError.Value.ErrorCode == NetworkingError.WebResponseErrorCode.Storage_RepeatedLevelName)
                             {
                                 Broadcaster.Instance.RaiseEvent(new LevelEditorUploadResultEvent(levelName, LevelThumbnail, LevelEditorSavedEvent.Result.Duplicate_Name_Error));
                                 return;

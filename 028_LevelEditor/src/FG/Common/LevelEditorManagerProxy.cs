@@ -80,7 +80,7 @@ namespace FG.Common
 		private void OnLoadBuildSceneEvent(LevelEditorLoadBuildScene evt)
 		{
 			// In PLAY_ALONE the current level is reset before loading the build scene.
-			if (Singleton<LevelEditorOptionsSingleton>.Instance.StartMode == LevelEditorOptionsSingleton.StartModeType.PLAY_ALONE)
+			if (Singleton<LevelEditorOptionsSingleton>.Instance.StartMode == LevelEditorOptionsSingleton.StartModeType.Create)
 			{
 				LevelEditorLevels.ResetCurrentLevel();
 			}

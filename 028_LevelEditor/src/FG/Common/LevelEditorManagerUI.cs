@@ -253,7 +253,7 @@ namespace FG.Common
                     {
                         EnableFTUE();
                     }
-                    else if (MIVAREX.Utility.Singleton<LevelEditorOptionsSingleton>.Instance.LaunchContext == LevelEditorOptionsSingleton.LevelEditorLaunchContext.EditorFromGame)
+                    else if (MIVAREX.Utility.Singleton<LevelEditorOptionsSingleton>.Instance.LaunchContext == LevelEditorOptionsSingleton.LevelEditorLaunchContext.ReturnSuccess)
                     {
                         SetupBuildNavigation();
                     }
@@ -1138,13 +1138,13 @@ namespace FG.Common
                 {
                     Title = title,
                     Message = message,
-                    LocaliseTitle = UIModalMessage.LocaliseOption.Yes,
-                    LocaliseMessage = UIModalMessage.LocaliseOption.Yes,
+                    LocaliseTitle = UIModalMessage.LocaliseOption.Localised,
+                    LocaliseMessage = UIModalMessage.LocaliseOption.Localised,
                     ModalType = modelType,
                     OnCloseButtonPressed = callback,
                     OkButtonType = okButtonType,
                     OkTextOverrideId = okButtonText,
-                    Priority = PopupMessagePriority.Medium
+                    Priority = PopupMessagePriority.Default
                 });
             }
             else
@@ -1153,14 +1153,14 @@ namespace FG.Common
                 {
                     Title = title,
                     Message = message,
-                    LocaliseTitle = UIModalMessage.LocaliseOption.Yes,
-                    LocaliseMessage = UIModalMessage.LocaliseOption.Yes,
+                    LocaliseTitle = UIModalMessage.LocaliseOption.Localised,
+                    LocaliseMessage = UIModalMessage.LocaliseOption.Localised,
                     ModalType = modelType,
                     OnCloseButtonPressed = callback,
                     OkButtonType = okButtonType,
                     OkTextOverrideId = okButtonText,
-                    Priority = PopupMessagePriority.Medium,
-                    ImageType = ModalMessageImagePopupViewModel.ImageType.Top
+                    Priority = PopupMessagePriority.Default,
+                    ImageType = ModalMessageImagePopupViewModel.ImageType.LevelEditorFallGuy
                 });
             }
         }
@@ -1183,14 +1183,14 @@ namespace FG.Common
                     AudioManager.PlayOneShot(AudioConsts.LevelEditorEvents.LevelEditorAccept);
                     Broadcaster.Instance.RaiseEvent(new LevelEditorExitEditorEvent(true));
                 },
-                OkButtonType = UIModalMessage.OKButtonType.OK,
+                OkButtonType = UIModalMessage.OKButtonType.Default,
                 OkTextOverrideId = okButtonText,
-                Priority = PopupMessagePriority.Medium
+                Priority = PopupMessagePriority.Default
             };
             if (!localiseStrings)
             {
-                data.LocaliseTitle = UIModalMessage.LocaliseOption.No;
-                data.LocaliseMessage = UIModalMessage.LocaliseOption.No;
+                data.LocaliseTitle = UIModalMessage.LocaliseOption.NotLocalised;
+                data.LocaliseMessage = UIModalMessage.LocaliseOption.NotLocalised;
             }
             
             Singleton<PopupManager>.Instance.Show(PopupInteractionType.Priority_Short, data);

@@ -15,6 +15,22 @@ namespace Albenia.Framework.ExtensionMethods
         }
 
         /// <summary>
+        /// True when the two directions lie on one line and point opposite ways.
+        /// </summary>
+        public static bool Opposite(this Vector3 a, Vector3 b)
+        {
+            return Parallel(a, b) && Vector3.Dot(a, b) < 0f;
+        }
+
+        /// <summary>
+        /// The vector with every component made positive.
+        /// </summary>
+        public static Vector3 Abs(this Vector3 v)
+        {
+            return new Vector3(Mathf.Abs(v.x), Mathf.Abs(v.y), Mathf.Abs(v.z));
+        }
+
+        /// <summary>
         /// Component-wise Mathf.Approximately.
         /// </summary>
         public static bool Approximately(this Vector3 a, Vector3 b)
