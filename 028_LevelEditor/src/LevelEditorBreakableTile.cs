@@ -224,7 +224,7 @@ public class LevelEditorBreakableTile : LevelEditorActiveObjectBase,
         if (iceStage.crackVFXPool != null)
         {
             Vector3 vfxSpawnPos = new Vector3(transform.position.x, transform.position.y + 1.2f, transform.position.z);
-            Singleton<ObjectPoolManager>.Instance.PlayOneShotAndReturn(iceStage.crackVFXPool, vfxSpawnPos, Quaternion.identity, LodLevel.Lod3);
+            Singleton<ObjectPoolManager>.Instance.PlayOneShotAndReturn(iceStage.crackVFXPool, vfxSpawnPos, Quaternion.identity, LodLevel.Low);
         }
     }
 

@@ -517,8 +517,8 @@ public class LevelEditorCOMMON_Fan : LevelEditorActiveObjectBase, IParameterPowe
 
     public void SetPower(float powerMultiplier, ParameterVariable variable, int powerIndex)
     {
-        if (variable == ParameterVariable.PowerLevel
-            || variable == ParameterVariable.FanVelocity)
+        if (variable == ParameterVariable.Power
+            || variable == ParameterVariable.Force)
         {
             // Zero or negative power is ignored and the previous force kept. Until SetPower is
             // called, the fan force is zero.

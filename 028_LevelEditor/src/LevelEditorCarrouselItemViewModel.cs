@@ -160,7 +160,7 @@ public class LevelEditorCarrouselItemViewModel : ViewModel
             PlaceableVariant_SecondaryPrefab variant = lepo.ObjectData.Owner.GetVariant<PlaceableVariant_SecondaryPrefab>();
             if (variant != null)
             {
-                cost = variant.Owner.GetCostHandler().GetCalculatedCost(lepo.SecondaryPlaceableObject, checkOverrides: true, overridesOnly: false);
+                cost = variant.Owner.GetCostHandler().GetCalculatedCost(lepo.SecondaryPlaceableObject);
             }
         }
         if ((Cost == 0 && cost != 0) || overrideCost)

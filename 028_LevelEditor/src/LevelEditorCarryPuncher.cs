@@ -639,8 +639,8 @@ public class LevelEditorCarryPuncher : ActivableCarryObjectController
     }
     private void StopAudioEvents(bool fadeoutRetractSFX = false)
     {
-        AudioManager.StopAudioEvent(ref _audioEvtExtend, stopImmediate: true);
+        AudioManager.StopAudioEvent(ref _audioEvtExtend, immediate: true);
         // Extend sound always stops at once; retract sound can fade out when the glove is dropped.
-        AudioManager.StopAudioEvent(ref _audioEvtRetract, stopImmediate: !fadeoutRetractSFX);
+        AudioManager.StopAudioEvent(ref _audioEvtRetract, immediate: !fadeoutRetractSFX);
     }
 }

@@ -10,8 +10,8 @@ using FG.Common.Network;
 using static Levels.Obstacles.COMMON_Flipper;
 
 /// <summary>
-/// Flipper obstacle that tilts by _flipAngle toward one of four directions, runs RETURNED -&gt;
-/// EXTENDING -&gt; EXTENDED -&gt; RESETTING -&gt; RETURNED, and launches players it touches while
+/// Flipper obstacle that tilts by _flipAngle toward one of four directions, runs Ready -&gt;
+/// Flipping -&gt; Extended -&gt; Returning -&gt; Ready, and launches players it touches while
 /// extending.
 /// </summary>
 public class LevelEditorCommonFlipperRuntime : RMIBehaviour, IParameterStartDelayResponder, IParameterRandomDirection, IParameterPreviewResponder
@@ -20,7 +20,7 @@ public class LevelEditorCommonFlipperRuntime : RMIBehaviour, IParameterStartDela
 	[SerializeField] private Transform _flipperTransform;
 	[SerializeField] private Transform _vfxTransform;
 	[SerializeField] private ParticleSystemPool _flipperVfxPool;
-	[SerializeField] private ActivationCondition _activationCondition = ActivationCondition.OnOnTouch;
+	[SerializeField] private ActivationCondition _activationCondition = ActivationCondition.Pressure;
 	[SerializeField] private bool _hasRandomizedFlip = false;
 	private ParticleSystemPool _flipperVfxPoolInstance;
 	private HashSet<FallGuysCharacterController> _fallGuysBeingFlipped = new HashSet<FallGuysCharacterController>();
@@ -67,7 +67,7 @@ public class LevelEditorCommonFlipperRuntime : RMIBehaviour, IParameterStartDela
 		// The extended pose is the rest pose turned by _flipAngle about local Z; both are cached
 		// once, so changing _flipAngle later has no effect on the rotation.
 		_extendedLocalRotation = _returnLocalRotation * Quaternion.Euler(0f, 0f, _flipAngle);
-		_currentFlipState = FlipState.RETURNED;
+		_currentFlipState = FlipState.Ready;
 		_flipperVfxPoolInstance = Singleton<ObjectPoolManager>.Instance.GetPool<ParticleSystemPool>(_flipperVfxPool);
 
 		// The list must exist before CreateFlipDirection indexes into it.
@@ -113,9 +113,9 @@ public class LevelEditorCommonFlipperRuntime : RMIBehaviour, IParameterStartDela
 		ResetDelay();
 		// In while-active mode the flipper starts extending straight away instead of waiting for a
 		// touch.
-		if (_activationCondition == ActivationCondition.OnWhileActive && _currentFlipState == FlipState.RETURNED)
+		if (_activationCondition == ActivationCondition.ButtonOnly && _currentFlipState == FlipState.Ready)
 		{
-			MoveToNextState(FlipState.EXTENDING, _elapsedStateDuration);
+			MoveToNextState(FlipState.Flipping, _elapsedStateDuration);
 		}
 
 	}
@@ -124,9 +124,9 @@ public class LevelEditorCommonFlipperRuntime : RMIBehaviour, IParameterStartDela
 	{
 		_levelEditorCommonFlipperEditor.DisableActiveObject();
 		// The null check guards calls that arrive before Awake has built the direction list.
-		if (_potentialFlipDirections != null && _activationCondition == ActivationCondition.OnWhileActive && _currentFlipState == FlipState.RETURNED)
+		if (_potentialFlipDirections != null && _activationCondition == ActivationCondition.ButtonOnly && _currentFlipState == FlipState.Ready)
 		{
-			MoveToNextState(FlipState.EXTENDING, _elapsedStateDuration);
+			MoveToNextState(FlipState.Flipping, _elapsedStateDuration);
 		}
 	}
 
@@ -210,10 +210,10 @@ public class LevelEditorCommonFlipperRuntime : RMIBehaviour, IParameterStartDela
 
 	private void OnCollisionEnter(Collision collision)
 	{
-		if (_currentFlipState == FlipState.RETURNED)
+		if (_currentFlipState == FlipState.Ready)
 		{
-			if (_activationCondition == ActivationCondition.OnOnTouch
-				|| (_activationCondition == ActivationCondition.OnPressurePlate && _isPrimedToFlip))
+			if (_activationCondition == ActivationCondition.Pressure
+				|| (_activationCondition == ActivationCondition.ButtonPrimed && _isPrimedToFlip))
 			{
 				HandlePressureActivatedFlipperCollision(collision);
 				// A pressure-plate prime is spent on the first touch, whether or not a player was
@@ -242,9 +242,9 @@ public class LevelEditorCommonFlipperRuntime : RMIBehaviour, IParameterStartDela
 
 	private void OnCollisionStay(Collision collision)
 	{
-		if (_activationCondition == ActivationCondition.OnWithCooldown || _activationCondition == ActivationCondition.OnWhileActive)
+		if (_activationCondition == ActivationCondition.Timed || _activationCondition == ActivationCondition.ButtonOnly)
 		{
-			if (_currentFlipState == FlipState.EXTENDING)
+			if (_currentFlipState == FlipState.Flipping)
 			{
 				if (GetPlayer(collision, out FallGuysCharacterController fgcc))
 				{
@@ -252,7 +252,7 @@ public class LevelEditorCommonFlipperRuntime : RMIBehaviour, IParameterStartDela
 				}
 			}
 		}
-		else if (_currentFlipState == FlipState.RETURNED && _activationCondition == ActivationCondition.OnPressurePlate && _isPrimedToFlip)
+		else if (_currentFlipState == FlipState.Ready && _activationCondition == ActivationCondition.ButtonPrimed && _isPrimedToFlip)
 		{
 			// Stay events cover a player who was already standing on the flipper when it became
 			// primed.
@@ -276,7 +276,7 @@ public class LevelEditorCommonFlipperRuntime : RMIBehaviour, IParameterStartDela
 
 	private void ServerHandlePlayerCollision(FallGuysCharacterController fgcc)
 	{
-		if (_currentFlipState == FlipState.RETURNED)
+		if (_currentFlipState == FlipState.Ready)
 		{
 			ServerStartFlip();
 		}
@@ -304,7 +304,7 @@ public class LevelEditorCommonFlipperRuntime : RMIBehaviour, IParameterStartDela
 
 	private void HandlePlayerCollision(FallGuysCharacterController fgcc)
 	{
-		if (_currentFlipState == FlipState.RETURNED)
+		if (_currentFlipState == FlipState.Ready)
 		{
 			StartFlip();
 		}
@@ -314,7 +314,7 @@ public class LevelEditorCommonFlipperRuntime : RMIBehaviour, IParameterStartDela
 
 	private void HandleCollisionCommon(FallGuysCharacterController fgcc)
 	{
-		if (_currentFlipState == FlipState.EXTENDING)
+		if (_currentFlipState == FlipState.Flipping)
 		{
 			ApplyForceToPlayer(fgcc);
 		}
@@ -324,9 +324,9 @@ public class LevelEditorCommonFlipperRuntime : RMIBehaviour, IParameterStartDela
 	{
 		// A flip may also interrupt the return, in which case the pending direction is applied
 		// before restarting.
-		if (_currentFlipState == FlipState.RETURNED || _currentFlipState == FlipState.RESETTING)
+		if (_currentFlipState == FlipState.Ready || _currentFlipState == FlipState.Returning)
 		{
-			if (_currentFlipState == FlipState.RESETTING)
+			if (_currentFlipState == FlipState.Returning)
 			{
 				RefreshFlipDirection();
 			}
@@ -341,20 +341,20 @@ public class LevelEditorCommonFlipperRuntime : RMIBehaviour, IParameterStartDela
 	public void StartFlip()
 	{
 		AudioManager.PlayOneShot(AudioManager.EventMasterData.FlipperActivated, transform.position);
-		_flipperVfxPoolInstance.PlayOneShotAndReturn(Vector3.zero, Quaternion.identity, _vfxTransform, true, true, true, LodLevel.Full, false);
-		// Snapping to the rest pose lets a flip that interrupts RESETTING start from a known
+		_flipperVfxPoolInstance.PlayOneShotAndReturn(Vector3.zero, Quaternion.identity, _vfxTransform, true, true, true, LodLevel.High, false);
+		// Snapping to the rest pose lets a flip that interrupts Returning start from a known
 		// rotation.
 		_flipperTransform.localRotation = _returnLocalRotation;
 		ZeroBlendShapeWeights();
 
 		// HACK: _elapsedStateDuration might be slightly higher than one fixed timestep - using this to overload and smooth rotation
 		float timeFromCollisionToSimulationStep = _elapsedStateDuration - GameState.SimulationFixedDeltaTime;
-		MoveToNextState(FlipState.EXTENDING, timeFromCollisionToSimulationStep);
+		MoveToNextState(FlipState.Flipping, timeFromCollisionToSimulationStep);
 	}
 
 	public void PrimeFlipper(bool primed)
 	{
-		if (_activationCondition == ActivationCondition.OnPressurePlate)
+		if (_activationCondition == ActivationCondition.ButtonPrimed)
 		{
 			_isPrimedToFlip = primed;
 		}
@@ -385,7 +385,7 @@ public class LevelEditorCommonFlipperRuntime : RMIBehaviour, IParameterStartDela
 				&& (_levelEditorCommonFlipperEditor.StartDelay <= 0 || _elapsedDelay <= 0f);
 
 		bool updateEditorFlipper = isInLevelEditor
-				&& _currentFlipState != FlipState.RETURNED
+				&& _currentFlipState != FlipState.Ready
 				&& LevelEditorManager.Instance.IsInPlayState();
 
 		if (updateRuntimeFlipper || updateEditorFlipper)
@@ -398,13 +398,13 @@ public class LevelEditorCommonFlipperRuntime : RMIBehaviour, IParameterStartDela
 	private void HandleState()
 	{
 		// An inactive flipper still finishes a flip in progress, but will not begin a new one from
-		// RETURNED.
-		if (_levelEditorCommonFlipperEditor.IsObjectCurrentlyActive() || (int)_currentFlipState != (int)FlipState.RETURNED)
+		// Ready.
+		if (_levelEditorCommonFlipperEditor.IsObjectCurrentlyActive() || (int)_currentFlipState != (int)FlipState.Ready)
 		{
 			switch (_currentFlipState)
 			{
-				case FlipState.RETURNED:
-					if (_activationCondition == ActivationCondition.OnWithCooldown)
+				case FlipState.Ready:
+					if (_activationCondition == ActivationCondition.Timed)
 					{
 						float currentTimeBetweenFlips = _levelEditorCommonFlipperEditor.TimeBetweenFlips;
 						if (_levelEditorCommonFlipperEditor.RandomCooldown && !_hasRandomizedFlip)
@@ -428,14 +428,14 @@ public class LevelEditorCommonFlipperRuntime : RMIBehaviour, IParameterStartDela
 						}
 					}
 					break;
-				case FlipState.EXTENDING:
-					MoveToRotation(_returnLocalRotation, _extendedLocalRotation, _flipStateDuration, FlipState.EXTENDED, HandleExtendComplete);
+				case FlipState.Flipping:
+					MoveToRotation(_returnLocalRotation, _extendedLocalRotation, _flipStateDuration, FlipState.Extended, HandleExtendComplete);
 					break;
-				case FlipState.EXTENDED:
-					WaitForDelayThenChangeState(_extendedStateDuration, FlipState.RESETTING);
+				case FlipState.Extended:
+					WaitForDelayThenChangeState(_extendedStateDuration, FlipState.Returning);
 					break;
-				case FlipState.RESETTING:
-					MoveToRotation(_extendedLocalRotation, _returnLocalRotation, _returningStateDuration, FlipState.RETURNED, RefreshFlipDirection);
+				case FlipState.Returning:
+					MoveToRotation(_extendedLocalRotation, _returnLocalRotation, _returningStateDuration, FlipState.Ready, RefreshFlipDirection);
 					break;
 			}
 		}
@@ -482,11 +482,11 @@ public class LevelEditorCommonFlipperRuntime : RMIBehaviour, IParameterStartDela
 		float blendedShapeProgress = 0f;
 		switch (_currentFlipState)
 		{
-			case FlipState.EXTENDING:
+			case FlipState.Flipping:
 				// Example: a 45 degree flip at half progress gives 0.5 * 45 * 10/9 = 25 weight.
 				blendedShapeProgress = progress * _flipAngle * AngleToBlendShapeFactor;
 				break;
-			case FlipState.RESETTING:
+			case FlipState.Returning:
 				blendedShapeProgress = (1f - progress) * _flipAngle * AngleToBlendShapeFactor;
 				break;
 		}
@@ -528,7 +528,7 @@ public class LevelEditorCommonFlipperRuntime : RMIBehaviour, IParameterStartDela
 	{
 		ZeroBlendShapeWeights();
 		// Passing the full elapsed time resets the state clock to zero.
-		MoveToNextState(FlipState.RETURNED, _elapsedStateDuration);
+		MoveToNextState(FlipState.Ready, _elapsedStateDuration);
 		_flipperTransform.localRotation = _returnLocalRotation;
 	}
 

@@ -205,7 +205,7 @@ public class LevelEditorCommonRotator : LevelEditorActiveObjectBase, IButtonActi
     {
         // Seeded from the instance id, so each object gets the same random setup on every editor
         // play.
-        CreateObjectRotation(FGRandom.Create((uint)gameObject.GetInstanceID(), (uint)0), true);
+        CreateObjectRotation(FGRandom.Create((uint)gameObject.GetInstanceID(), 0), true);
     }
 
     public void CreateObjectRotation(FGRandom random, bool shouldResetDelay)

@@ -81,7 +81,7 @@ public class LevelEditorCompoundObjectPatternSpawn : CompoundObjectBase
             // collider change is skipped for it.
             if (hint != GenerateHint.Soft)
             {
-                levelEditorManager.OnSelectedObjectUpdated(colliderChanged: true);
+                levelEditorManager.OnSelectedObjectUpdated(updateShadows: true);
             }
 
             // Outside the in-game editor, returns before reselecting the object.

@@ -336,7 +336,7 @@ public class LevelEditorLevel
         _ugcnRequestManager.CreateManagedUGCNRequest(this, UGCNetworkRequests.CreateLevelListRequest, response =>
         {
             bool succeeded = false;
-            UGCClientInjectedError.ClientInjectedErrorCode failureReason = UGCClientInjectedError.ClientInjectedErrorCode.None;
+            UGCClientInjectedError.ClientInjectedErrorCode failureReason = UGCClientInjectedError.ClientInjectedErrorCode.Unspecified;
             
             if (LevelEditorLevelUtility.ProcessGetLevelsResponse(response, out GetLevelsResponse levelsResponse))
             {
@@ -350,12 +350,12 @@ public class LevelEditorLevel
                 }
                 else
                 {
-                    failureReason = UGCClientInjectedError.ClientInjectedErrorCode.UnableToMatchShareCodeForCheckForNewVersion;
+                    failureReason = UGCClientInjectedError.ClientInjectedErrorCode.CheckForNewVersionMissingLevel;
                 }
             }
             else
             {
-                failureReason = UGCClientInjectedError.ClientInjectedErrorCode.FailureToFetchLevelListForCheckForNewVersion;
+                failureReason = UGCClientInjectedError.ClientInjectedErrorCode.CheckForNewVersionGetLevelsFailed;
             }
             
             if (!succeeded)

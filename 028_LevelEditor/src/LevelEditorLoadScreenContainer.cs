@@ -428,7 +428,7 @@ public class LevelEditorLoadScreenContainer : MonoBehaviour {
         CreatePages();
         // On returning to the editor, the last page navigated to is shown; otherwise the current
         // page number is used, which OnDisable resets to 0.
-        GoToPage(LevelEditorOptionsSingleton.Instance.LaunchContext == LevelEditorOptionsSingleton.LevelEditorLaunchContext.Return ? _resumePageNumber : currentPageNum);
+        GoToPage(LevelEditorOptionsSingleton.Instance.LaunchContext == LevelEditorOptionsSingleton.LevelEditorLaunchContext.ReturnSuccess ? _resumePageNumber : currentPageNum);
     }
     /// <summary>
     /// Check to see if new pages need to be added or destroyed after updating the pages.

@@ -124,7 +124,7 @@ public class LevelEditorParameterOrderItemLegacy : LevelEditorParameterOrderItem
             // The last argument is true when the size variants differ in cost.
             return ParameterUtils.CreateSingleStringEntryArray("wle_size", currentIndex, new System.Collections.ArrayList(sizeNames), ParameterWrapMode.Wrap,
                                                                setSize,
-                                                               disableIfSingleOption: !ParameterUtils.SizeVariantsHaveSameCost(obj));
+                                                               hasDifferingCost: !ParameterUtils.SizeVariantsHaveSameCost(obj));
         }
         else
         {
@@ -251,7 +251,7 @@ public class LevelEditorParameterOrderItemLegacy : LevelEditorParameterOrderItem
                                                            groupNames.ToArray(),
                                                            ParameterWrapMode.Wrap,
                                                            (i) => UpdateCompoundObstacleIndex(obj, i, groups, currentIndex, range, rangeIndex),
-                                                           counterLabel: "G"));
+                                                           numberFormat: "G"));
                 }
 
                 if (range.IsNumbered && !isEmptyIndex)
@@ -272,7 +272,7 @@ public class LevelEditorParameterOrderItemLegacy : LevelEditorParameterOrderItem
                                                            numberStrings,
                                                            ParameterWrapMode.Wrap,
                                                            (i) => UpdateNumber(obj, i, rangeIndex),
-                                                           counterLabel: "G"));
+                                                           numberFormat: "G"));
                 }
             }
         }

@@ -15,7 +15,7 @@ using Albenia.Framework;
 public class LevelEditorPowerParameter : LevelEditorPlaceableParameterHandler, ILevelEditorOnlyComponent
 {
     [SerializeField]
-    private ParameterVariable _parameterType = ParameterVariable.PowerForceOrSpeed;
+    private ParameterVariable _parameterType = ParameterVariable.Legacy;
 
     [SerializeField, ReadOnly]
     [Tooltip("LEGACY - Name is now derived from Parameter Type")]
@@ -72,8 +72,8 @@ public class LevelEditorPowerParameter : LevelEditorPlaceableParameterHandler, I
     {
         switch (variable)
         {
-            case ParameterVariable.PowerForceOrSpeed:
-                // PowerForceOrSpeed keeps the older name field as its key, and an unknown name is
+            case ParameterVariable.Legacy:
+                // Legacy keeps the older name field as its key, and an unknown name is
                 // used as-is.
                 switch (_powerEditorName.ToLower())
                 {

@@ -205,7 +205,7 @@ public class LevelEditorResourceBar : ScriptableObjectGameEventListener
         foreach (var placeableObject in placeableObjects)
         {
             if(Helpers.IsNotNull(placeableObject))
-                totalResources += placeableObject.GetCost(includeParameterCost: false, allowMultiplication: false);
+                totalResources += placeableObject.GetCost();
         }
 
         SetUsedResources(UsedBuildPoints);

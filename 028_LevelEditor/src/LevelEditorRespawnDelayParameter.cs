@@ -97,7 +97,7 @@ public class LevelEditorRespawnDelayParameter : LevelEditorPlaceableParameterHan
             _timeIncrement,
             ParameterWrapMode.Wrap,
             value => SetRespawnDelay(value),
-            unitsStringFormat: "{0}");
+            stringFormat: "{0}");
 
         return respawnDelayVarientsInfo;
     }

@@ -3,6 +3,7 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Albenia.Framework;
+using MIVAREX.Utility;
 
 using Events;
 

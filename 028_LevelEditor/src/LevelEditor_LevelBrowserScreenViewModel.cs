@@ -205,15 +205,17 @@ public class LevelEditor_LevelBrowserScreenViewModel : ScreenViewModel
         Broadcaster.Instance.Broadcast(new LevelBrowserCodeChangeFilterEvent(FilterType));
     }
 
-    private void OnEnable()
+    protected override void OnEnable()
     {
+        base.OnEnable();
         _eventHandles.Add(Broadcaster.Instance.Register<LevelBrowserFilterEvent>(OnFilterEvent));
         _eventHandles.Add(Broadcaster.Instance.Register<LevelBrowserPageEvent>(OnPageEvent));
         _eventHandles.Add(Broadcaster.Instance.Register<LevelBrowserHighlightEvent>(OnHighlightEvent));
     }
 
-    private void OnDisable()
+    protected override void OnDisable()
     {
+        base.OnDisable();
         foreach (var handle in _eventHandles)
         {
             Broadcaster.Instance.Deregister(handle);

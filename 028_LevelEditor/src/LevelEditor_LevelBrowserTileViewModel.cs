@@ -135,28 +135,28 @@ public class LevelEditor_LevelBrowserTileViewModel : ViewModel, IDeselectHandler
 
     private void UpdatePrompts()
     {
-        // Published levels get Horizontal_Select in place of Pause_Button; the other prompts and
-        // Cancel stay the same.
+        // Published levels get the select prompt in place of the delete prompt; the other prompts
+        // and back stay the same.
         if (ShowPublishedChangesIcon)
         {
             Broadcaster.Instance.Broadcast(new NavPromptChanged(new()
             {
-                { NavPrompt.Directions_Arrow, null },
-                { NavPrompt.Down_Arrow, null },
-                { NavPrompt.Up_Arrow, null },
-                { NavPrompt.Horizontal_Select, null },
-                { NavPrompt.Cancel_Button, ReturnToMainMenu }
+                { NavPrompt.LE_Move, null },
+                { NavPrompt.LE_Down, null },
+                { NavPrompt.LE_Up, null },
+                { NavPrompt.LE_Select, null },
+                { NavPrompt.LE_Back, ReturnToMainMenu }
             }));
             return;
         }
 
         Broadcaster.Instance.Broadcast(new NavPromptChanged(new()
         {
-            { NavPrompt.Directions_Arrow, null },
-            { NavPrompt.Down_Arrow, null },
-            { NavPrompt.Up_Arrow, null },
-            { NavPrompt.Pause_Button, null },
-            { NavPrompt.Cancel_Button, ReturnToMainMenu }
+            { NavPrompt.LE_Move, null },
+            { NavPrompt.LE_Down, null },
+            { NavPrompt.LE_Up, null },
+            { NavPrompt.LE_Delete, null },
+            { NavPrompt.LE_Back, ReturnToMainMenu }
         }));
     }
 

@@ -37,6 +37,20 @@ public class ObjectCarrouselCollectionBinding : InputHandlerCollectionBinding
 		}
 	}
 
+	/// <summary>
+	/// Unticks the current entries' toggles, so no old entry stays selected while the list is rebuilt.
+	/// </summary>
+	private void DisableToggles()
+	{
+		foreach (var viewmod in _instances)
+		{
+			if (Helpers.IsNotNull(viewmod) && viewmod.TryGetComponent(out Toggle toggle))
+			{
+				toggle.isOn = false;
+			}
+		}
+	}
+
 	private void ApplyChange(IEnumerable value)
 	{
 		DisableToggles();

@@ -692,7 +692,7 @@ public static class ParameterUtils
         // cacheActiveObjects is false because the active parameters were already copied onto the
         // new object above.
         reticle.SetSelectedObject(revivedObject,
-            autoChangeUI:true, cacheActiveObjects:false);
+            setSelSubMode: true, newlyCreated: false);
 
         lem.SetHighlightedObject(revivedObject, false);
         lem.ForceRaiseSelectionChangedEvent();

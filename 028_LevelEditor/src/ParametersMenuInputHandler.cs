@@ -122,12 +122,12 @@ public class ParametersMenuInputHandler : SimpleCarrouselInputHandler
             // input.
             if (_clickState == ClickState.ClickRight)
             {
-                OnMoveRight();
+                OnRight();
                 didChangeSelectedOption = true;
             }
             else if (_clickState == ClickState.ClickLeft)
             {
-                OnMoveLeft();
+                OnLeft();
                 didChangeSelectedOption = true;
             }
 

@@ -7,6 +7,7 @@ using System;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using EventSystem = UnityEngine.EventSystems.EventSystem;
 using Albenia.Framework;
 
 /// <summary>

@@ -49,6 +49,15 @@ public class SkyboxDefinitionList : ScriptableObject
 		return _defaultSkybox != null ? _defaultSkybox : (_skyboxes.Length > 0 ? _skyboxes[0] : null);
 	}
 
+	/// <summary>
+	/// The prefab of the skybox with the id (else of the default one).
+	/// </summary>
+	public UnityEngine.AddressableAssets.AssetReference GetSkyboxPrefab(string skyboxId)
+	{
+		SkyboxDefinition skybox = GetSkyboxDefinition(skyboxId);
+		return skybox != null ? skybox.SkyboxPrefab : null;
+	}
+
 	public LevelEditorOptionsSingleton.SkyboxSetting GetSkyboxSetting(string skyboxId)
 	{
 		SkyboxDefinition skybox = GetSkyboxDefinition(skyboxId);

@@ -493,6 +493,42 @@ namespace LevelEditor
             LevelEditorManager.Instance.UI.ClearHudMessages();
         }
 
+        /// <summary>
+        /// Selected objects move together, so their colliders do not count as overlapping each other:
+        /// the given objects (the whole selection when null) and the selection excuse each other.
+        /// </summary>
+        private void AddColliderExceptions(IEnumerable<LevelEditorPlaceableObject> objects)
+        {
+            List<LevelEditorObjectCollider> selection = CollidersOf(this._selectedGameObjects);
+            List<LevelEditorObjectCollider> changed = objects == null ? selection : CollidersOf(objects);
+            foreach (LevelEditorObjectCollider objectCollider in selection) objectCollider.AddExceptions(changed);
+            foreach (LevelEditorObjectCollider objectCollider in changed) objectCollider.AddExceptions(selection);
+        }
+
+        /// <summary>
+        /// The given objects (the whole selection when null) and the selection stop excusing each other.
+        /// </summary>
+        private void RemoveColliderExceptions(IEnumerable<LevelEditorPlaceableObject> objects)
+        {
+            List<LevelEditorObjectCollider> selection = CollidersOf(this._selectedGameObjects);
+            List<LevelEditorObjectCollider> changed = objects == null ? selection : CollidersOf(objects);
+            foreach (LevelEditorObjectCollider objectCollider in selection) objectCollider.RemoveExceptions(changed);
+            foreach (LevelEditorObjectCollider objectCollider in changed) objectCollider.RemoveExceptions(selection);
+        }
+
+        private static List<LevelEditorObjectCollider> CollidersOf(IEnumerable<LevelEditorPlaceableObject> objects)
+        {
+            var colliders = new List<LevelEditorObjectCollider>();
+            foreach (LevelEditorPlaceableObject placeableObject in objects)
+            {
+                if (placeableObject.IsNotNull() && placeableObject.ObjectColliders != null)
+                {
+                    colliders.AddRange(placeableObject.ObjectColliders);
+                }
+            }
+            return colliders;
+        }
+
         public void PostExploreMode()
         {
             RemoveColliderExceptions(null);

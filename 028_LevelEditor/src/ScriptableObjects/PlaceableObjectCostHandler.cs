@@ -146,7 +146,7 @@ namespace ScriptableObjects
                 {
                     // Returns the first keyed entry with a matching key; later duplicates are
                     // ignored.
-                    if (cost.Type == CostType.BaseKeyed && cost.Key == key)
+                    if (cost.Type == CostType.Additive && cost.Key == key)
                     {
                         extraCost = cost.Amount;
                         return true;

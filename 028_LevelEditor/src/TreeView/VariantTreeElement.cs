@@ -34,9 +34,26 @@ namespace TreeView
     public class VariantTreeElement : TreeElement
     {
         [SerializeField] private PlaceableVariant_Base m_Variant;
+        [SerializeField] private string m_VariantGuid;
         [NonSerialized] private int m_SelectedIndex;
 
-        public PlaceableVariant_Base Variant { get => m_Variant; set => m_Variant = value; }
+        /// <summary>Setting a variant also records its Guid, so the entry can find it again by Guid.</summary>
+        public PlaceableVariant_Base Variant
+        {
+            get => m_Variant;
+            set
+            {
+                m_Variant = value;
+                if (value != null) m_VariantGuid = value.Guid.ToString();
+            }
+        }
+
+        /// <summary>The Guid of the variant this entry holds (empty when none was recorded).</summary>
+        public Guid Guid
+        {
+            get => System.Guid.TryParse(m_VariantGuid, out System.Guid guid) ? guid : System.Guid.Empty;
+            set => m_VariantGuid = value.ToString();
+        }
 
         public VariantTreeElement Selected =>
             hasChildren ? (VariantTreeElement)children[Mathf.Clamp(m_SelectedIndex, 0, children.Count - 1)] : this;

@@ -7,6 +7,7 @@ namespace Albenia.Integration
     using BrisaRa;
     using JetBrains.Annotations;
     using MIVAREX.Utility;
+    using Rennelor.Tools.Utils;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;

@@ -33,7 +33,7 @@ namespace FG.Common {
             if (!test && !levelEditorManager.IsPreviousLevelEditorState<BrisaRa.LevelEditorStateTest>())
                 return;
 
-            other.GetComponent<FallGuysCharacterController>().RequestVibration(1.0f);
+            other.GetComponent<FallGuysCharacterControllerInput>().RequestVibration(1.0f);
 
             // Confetti is delayed by half a second after the vibration instead of firing on
             // contact.

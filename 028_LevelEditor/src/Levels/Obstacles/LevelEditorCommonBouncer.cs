@@ -135,7 +135,7 @@ namespace Levels.Obstacles
             rb.SetProjectedVelocity(BounceVector);
             HandleAudioOnBounce(fgcc);
             _drumBounceTween.ActivateDotween();
-            _vfxPoolInstance.PlayOneShotAndReturn(_vfxTransform.position, _vfxTransform.rotation, FG.Common.LODs.LodLevel.Max, true);
+            _vfxPoolInstance.PlayOneShotAndReturn(_vfxTransform.position, _vfxTransform.rotation, FG.Common.LODs.LodLevel.High, true);
             // Player state is reset so the bounce starts a clean airborne arc.
             if (fgcc != null)
             {

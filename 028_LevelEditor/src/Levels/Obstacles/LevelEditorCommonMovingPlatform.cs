@@ -626,7 +626,7 @@ namespace Levels.Obstacles
 
         public void SetPower(float power, ParameterVariable variable, int powerIndex)
         {
-            if (variable == ParameterVariable.Speed || variable == ParameterVariable.SpeedAndReturn)
+            if (variable == ParameterVariable.Speed || variable == ParameterVariable.DoorSpeed)
             {
                 // Durations depend on the multiplier, so they are recalculated at once.
                 _speedMultiplier = power;

@@ -381,7 +381,7 @@ namespace Levels.Obstacles
 		{
 			if (_sequence.IsNotNull())
 			{
-				_sequence.ApplySpeed(power);
+				_sequence.ApplySpeed(power, false);
 				
 				// See if we should be setting the power to be speed or angle based
 				if (_endRotation != _defaultEndRotation)

@@ -51,7 +51,7 @@ namespace Levels.Obstacles
         {
             switch (variable)
             {
-                case ParameterVariable.MoveSpeed:
+                case ParameterVariable.Speed:
                     _speedArch.SetMoveSpeedMultiplierOverride(power);
                     break;
                 case ParameterVariable.Duration:
