@@ -63,7 +63,7 @@ public class LevelEditorCircularBumperAmountParameter : LevelEditorStringStructP
         // are in the level editor and this is the selected object only.
         if (Helpers.IsNotNull(LevelEditorManager.Instance) && LevelEditorManager.Instance.SelectedObject == _placeableObject)
         {
-            _compound.ReloadFromParams(setActive: true); // Reloads our compound collider to be aligned with the serialized data
+            _compound.ReloadFromParams(); // Reloads our compound collider to be aligned with the serialized data
             _placeableObject.FindDefaultLayers();
             _placeableObject.FindDefaultLayers();
             // New bollards are moved onto the selection layer so they are selectable and

@@ -176,7 +176,7 @@ public class LevelEditorRulebookEntrySliderViewModel : LevelEditorRulebookEntryB
 			if (optionSetParserType == LevelEditorOptionsDataParserGatherer.OptionSetParserType.TimeLimitData)
 			{
 				// The override lookup still uses the parsed seconds, not the minutes text.
-				Value = UIUtils.ConvertSecondsToMinutes(Value);
+				Value = UIUtils.ConvertSecondsToMinutes(value).ToString();
 			}
 
 			// An override replaces the minutes text or the percent sign for that exact integer.

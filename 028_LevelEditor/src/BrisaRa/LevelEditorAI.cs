@@ -128,7 +128,7 @@ namespace BrisaRa { public class LevelEditorAI : BotController {
                 ConsiderJumping();
                 
                 // Consider whether we should grab
-                TryGrab();
+                TryGrab(false);
                 
                 // Consider whether we should move
                 var distanceToTarget = Vector3.Distance(_agent.nextPosition, _target);
