@@ -69,7 +69,9 @@ namespace UnityEngine
         public Vector3 velocity => Vector3.zero;
         public Vector3 rootPosition { get => transform.position; set => transform.position = value; }
         public Quaternion rootRotation { get => transform.rotation; set => transform.rotation = value; }
-        public int layerCount => 0;
+        // Layers are the controller's (its base layer first); with no controller there are none.
+        private string[] Layers => runtimeAnimatorController != null ? runtimeAnimatorController.m_Layers : RuntimeAnimatorController.s_BaseLayerOnly;
+        public int layerCount => runtimeAnimatorController != null ? Layers.Length : 0;
         public AnimatorControllerParameter[] parameters => new AnimatorControllerParameter[0];
         public int parameterCount => 0;
 
@@ -106,8 +108,8 @@ namespace UnityEngine
         public void ResetTrigger(int id) => m_Params[id] = false;
         public bool IsParameterControlledByCurve(string name) => false;
 
-        public int GetLayerIndex(string layerName) => layerName == "Base Layer" ? 0 : -1;
-        public string GetLayerName(int layerIndex) => layerIndex == 0 ? "Base Layer" : string.Empty;
+        public int GetLayerIndex(string layerName) => Array.IndexOf(Layers, layerName);
+        public string GetLayerName(int layerIndex) => layerIndex >= 0 && layerIndex < Layers.Length ? Layers[layerIndex] : string.Empty;
         public float GetLayerWeight(int layerIndex) => m_LayerWeights.TryGetValue(layerIndex, out float w) ? w : (layerIndex == 0 ? 1f : 0f);
         public void SetLayerWeight(int layerIndex, float weight) => m_LayerWeights[layerIndex] = weight;
 
