@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Reflection;
+using FG.Common.Character;
 using FG.Common;
 using Levels.Progression;
 using UnityEngine;
@@ -47,6 +49,34 @@ namespace Tests.Game
             teamObject.SetData(zone, false, false, false, null);
 
             Assert.Equal(1f, teamObject.GetProgressPercentage());
+        }
+
+        // A player falling out of the arena enters the kill volume under it: the client shows the elimination on the
+        // character and, for its own character, forces the next motor snapshot to carry the transform to the server.
+        [Fact]
+        public void PlayerFallingIntoTheEliminationVolumeIsShownEliminatedAndSendsItsPosition()
+        {
+            var character = MotorTests.MakeCharacter(out _);
+            var volume = new GameObject("kill volume");
+            volume.SetActive(false);
+            var box = volume.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = new Vector3(100f, 4f, 100f);
+            var elimination = volume.AddComponent<COMMON_PlayerEliminationVolume>();
+            typeof(COMMON_PlayerEliminationVolume).GetField("_collisionVolume", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(elimination, box);
+            volume.SetActive(true);
+            EngineLoop.RunFrames(2);
+            elimination.SetCollisionVolumeYPosition(-20f);
+            Assert.Equal(-22f, box.transform.position.y);
+
+            var shown = new List<Vector3>();
+            character.CharacterEventSystem.Register<VfxEliminationEvent>(e => shown.Add(e.ContactPoint));
+            character.transform.position = new Vector3(3f, -21f, 4f);
+            typeof(COMMON_PlayerEliminationVolume).GetMethod("OnTriggerEnter", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(elimination, new object[] { character.Collider });
+
+            Assert.Equal(new[] { new Vector3(3f, -21f, 4f) }, shown);
+            Assert.True(character.MotorAgent.ReadAndResetForceApplyTransform());
+            Assert.False(character.MotorAgent.ReadAndResetForceApplyTransform());
         }
 
         // The round's end follows its rules: a race ends once its quota has finished, a survival round once no more
