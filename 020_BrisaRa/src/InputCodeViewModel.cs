@@ -1,3 +1,4 @@
+using BrisaRa;
 using Rennelor.Tools.Utils;
 using Rewired;
 using System;

@@ -1,3 +1,4 @@
+using Events;
 using System.Collections;
 using FG.Common;
 using FG.Common.Fraggle;

@@ -1,3 +1,4 @@
+using Events;
 using System.Text;
 using FG.Common.CMS;
 using TMPro;

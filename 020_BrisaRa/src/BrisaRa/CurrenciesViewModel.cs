@@ -1,3 +1,4 @@
+using Events;
 using FallGuys.Player.Protocol.Client.Wallet;
 using FG.Common.CMS;
 using BrisaRa.CatapultServices;

@@ -8,17 +8,17 @@ namespace BrisaRa
     /// </summary>
     public class DesktopPlayerNameDisplayLogic : BasePlayerNameDisplayLogic
     {
-        private const PlayerNameType DesktopNameType = PlayerNameType.AccountEmailOrEpicName;
+        private const PlayerNameType DesktopNameType = PlayerNameType.PlatformAccountName;
         /// <summary>
         /// Not passed to the base constructor. Mobile slots use DesktopNameType, which has the same
         /// value.
         /// </summary>
-        private const PlayerNameType MobileNameType = PlayerNameType.AccountEmailOrEpicName;
+        private const PlayerNameType MobileNameType = PlayerNameType.PlatformAccountName;
 
         private PlayerProfile _playerProfile;
         
         public DesktopPlayerNameDisplayLogic(PlayerProfile playerProfile) : base(
-            PlayerNameType.Platform,
+            PlayerNameType.PlatformAccountName,
             DesktopNameType,
             DesktopNameType,
             DesktopNameType,

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Newsfeed;
 
 namespace BrisaRa
 {

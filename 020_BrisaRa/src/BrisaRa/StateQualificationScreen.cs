@@ -25,7 +25,6 @@ using UnityEngine.AddressableAssets;
 using UnityEngine.ResourceManagement.AsyncOperations;
 using FMOD.Studio;
 using UniRx;
-using EVENT = AudioManager.EventMasterData;
 using Levels;
 
 namespace BrisaRa
@@ -37,6 +36,7 @@ namespace BrisaRa
     /// </summary>
     internal class StateQualificationScreen : ClientGameState
     {
+        private static FG.Common.Audio.AudioEventMasterData EVENT => AudioManager.EventMasterData;
         private const float IntroTime = 0f;
         private const float IntroToStaticTime = 0f;
         private const float PreEliminationTime = 0.5f;

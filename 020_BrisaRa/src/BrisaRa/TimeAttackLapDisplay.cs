@@ -7,7 +7,7 @@ using Rennelor.Tools.Utils;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using TimeAttackUI;
+using static BrisaRa.TimeAttackUI;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -55,27 +55,27 @@ namespace BrisaRa.Requirements
             // short-circuit, so the second one is not always evaluated.
             switch (_operation)
             {
-                case BooleanOperation.Equal:
+                case BooleanOperation.equal:
                     return first.IsFulfilled() == second.IsFulfilled();
 
-                case BooleanOperation.NotEqual:
+                case BooleanOperation.not_equal:
                     return first.IsFulfilled() != second.IsFulfilled();
 
-                case BooleanOperation.FirstEqualsTrueSecondEqualsFalse:
+                case BooleanOperation.more:
                     return first.IsFulfilled() && !second.IsFulfilled();
 
-                case BooleanOperation.FirstEqualsFalseSecondEqualsTrue:
+                case BooleanOperation.less:
                     return !first.IsFulfilled() && second.IsFulfilled();
 
-                case BooleanOperation.And:
+                case BooleanOperation.and:
                     return first.IsFulfilled() && second.IsFulfilled();
 
-                case BooleanOperation.Or:
+                case BooleanOperation.or:
                     return first.IsFulfilled() || second.IsFulfilled();
 
                 // True only when both are unfulfilled. For example, false and false gives true,
                 // and false and true gives false.
-                case BooleanOperation.Nor:
+                case BooleanOperation.nor:
                     return !first.IsFulfilled() && !second.IsFulfilled();
 
                 default:

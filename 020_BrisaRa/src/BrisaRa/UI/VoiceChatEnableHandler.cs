@@ -1,5 +1,4 @@
 using System;
-using PartyManagers;
 using Events;
 using MIVAREX.Utility;
 
