@@ -54,7 +54,7 @@ namespace BrisaRa
 
         SeasonRewardViewModel[] _seasonRewardComponents;
 
-        private EventSystem.Handle _playerSeasonUpdateHandle = null;
+        private EventSystem.Handle? _playerSeasonUpdateHandle = null;
         private PlayerSeasonDto _lastSeason = null;
 
         private bool _isFameRewardsCollectionReady;
