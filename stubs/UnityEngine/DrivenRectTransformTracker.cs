@@ -2,7 +2,7 @@
 // none, so clearing has nothing to release.
 namespace UnityEngine
 {
-    public struct DrivenRectTransformTracker
+    public partial struct DrivenRectTransformTracker
     {
         public void Clear() { }
     }
