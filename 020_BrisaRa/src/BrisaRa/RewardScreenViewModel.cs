@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using FG.Common;
 using FG.Common.CMS;
 using UnityEngine.Events;
 using BrisaRa.UI.Core;
