@@ -125,7 +125,8 @@ namespace BrisaRa
         {
             Public,
             PrivateLobby,
-            PrivateLobbyMinimal
+            PrivateLobbyMinimal,
+            ChallengeMode
         }
 
         public GameMode SelectedGameMode { get; private set; } = GameMode.Public;

@@ -1,0 +1,45 @@
+// The start program: plays the engine's part for the client's boot scene. It creates the scene's objects
+// (GlobalInitialisation and what the boot finds or loads), finds the game-services stand-in at the address the
+// settings give (starting one there when nothing answers), then runs frames until Application.Quit or the frame
+// bound given as the first argument.
+using System;
+using System.IO;
+using System.Net.Sockets;
+using GameServices;
+using UnityEngine;
+
+namespace Start
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            int maxFrames = args.Length > 0 ? int.Parse(args[0]) : int.MaxValue;
+            StartSettings settings = StartSettings.Load(Path.Combine(AppContext.BaseDirectory, "settings"));
+
+            using GameServicesHost services = FindOrStartGameServices(settings);
+            BootScene.Create(settings);
+            int frames = EngineLoop.Run(maxFrames);
+            Console.WriteLine($"[Start] {frames} frames run{(EngineLoop.QuitRequested ? ", quit requested" : "")}");
+            return 0;
+        }
+
+        /// <summary>Null when a game-services program already listens at the address; else one started in-process there.</summary>
+        public static GameServicesHost FindOrStartGameServices(StartSettings settings)
+        {
+            try
+            {
+                using var probe = new TcpClient();
+                probe.Connect(settings.GameServicesAddress, settings.GameServicesPort);
+                Console.WriteLine($"[Start] game services found at {settings.GameServicesAddress}:{settings.GameServicesPort}");
+                return null;
+            }
+            catch (SocketException)
+            {
+                GameServicesHost host = GameServicesHost.Start(settings.GameServicesAddress, settings.GameServicesPort);
+                Console.WriteLine($"[Start] game services started at {host.Address}:{host.Port}");
+                return host;
+            }
+        }
+    }
+}

@@ -1,0 +1,25 @@
+// The start program's settings (settings/start.json): where the game services listen, and the boot's pre-login
+// content file.
+using System.IO;
+using Newtonsoft.Json;
+
+namespace Start
+{
+    public sealed class StartSettings
+    {
+        public string GameServicesAddress = "127.0.0.1";
+        public int GameServicesPort = 7350;
+        public string PreLoginContentFile = "prelogin_content.json";
+
+        [JsonIgnore] public string Folder;
+
+        public static StartSettings Load(string folder)
+        {
+            var settings = JsonConvert.DeserializeObject<StartSettings>(File.ReadAllText(Path.Combine(folder, "start.json")));
+            settings.Folder = folder;
+            return settings;
+        }
+
+        public string PreLoginContent => File.ReadAllText(Path.Combine(Folder, PreLoginContentFile));
+    }
+}
