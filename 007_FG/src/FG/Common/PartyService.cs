@@ -304,13 +304,13 @@ namespace FG.Common
 			Playing,
 			SpectatingEliminated,
 			SpectatingQualified,
+			// Reported by members through a private lobby's ready check and game lobby.
+			ReadyCheck,
+			InGameLobby,
 			CancellingMatchmaking = Matchmaking_RequestCancel_UserInitiated,
 			GoingBackToLobby = Matchmaking_RequestCancel_PartyStatusChanged,
 			ErrorGoingBackToLobby = Matchmaking_RequestCancel_Error,
 			ErrorReturningToLobby = Matchmaking_ReturningToLobby_Error,
-			// Reported by members through a private lobby's ready check and game lobby.
-			ReadyCheck,
-			InGameLobby,
 
 			// The names the client's party, matchmaking and game states use for the states above.
 			Idle = NotReady,

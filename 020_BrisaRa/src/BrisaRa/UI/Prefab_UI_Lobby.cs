@@ -76,7 +76,7 @@ namespace BrisaRa.UI
             {
                 var metaData = new ScreenMetaData
                 {
-                    RewiredMap = (int)RewiredConstants.MapCategory.UI,
+                    RewiredMap = RewiredConsts.Category.Menu,
                     Data = new LobbyScreenViewModel.Data
                     {
                         CurrentPlayersText = _currentPlayersDynText,
