@@ -1,4 +1,5 @@
 using FG.Common;
+using FG.Common.Fraggle;
 using Levels.Obstacles;
 using MIVAREX.Utility;
 using System;

@@ -71,20 +71,13 @@ public class LevelEditor_LevelBrowserScreenViewModel : ScreenViewModel
     public static bool IsScreenOpen() => _isOpen && _instance != null;
 
     /// <summary>
-    /// Creates the screen ahead of time and keeps it hidden in the UI cache, so opening it later
-    /// only shows it again.
+    /// Creates the screen ahead of time, hidden in the UI cache, so opening it later only shows it.
     /// </summary>
     public static void PreloadScreen()
     {
-        if (_instance != null)
+        if (_instance == null)
         {
-            return;
-        }
-
-        _instance = Singleton<UIManager>.Instance.ShowScreen<LevelEditor_LevelBrowserScreenViewModel>(CreateMetaData(null));
-        if (_instance != null)
-        {
-            _instance.ToggleScreenFromCache(false);
+            _instance = Singleton<UIManager>.Instance.ShowScreen<LevelEditor_LevelBrowserScreenViewModel>(CreateMetaData());
         }
     }
 
@@ -101,25 +94,16 @@ public class LevelEditor_LevelBrowserScreenViewModel : ScreenViewModel
 
     public static void OpenScreen(LevelBrowserData data)
     {
-        if (_instance != null && _instance.IsCached)
+        PreloadScreen();
+        if (_instance == null)
         {
-            _instance.ToggleScreenFromCache(true);
-            _instance.SetData(data);
-        }
-        else if (_instance == null || _instance.IsBeingRemoved)
-        {
-            _instance = Singleton<UIManager>.Instance.ShowScreen<LevelEditor_LevelBrowserScreenViewModel>(CreateMetaData(data));
-        }
-        else
-        {
-            _instance.SetData(data);
+            return;
         }
 
-        _isOpen = _instance != null;
-        if (_isOpen)
-        {
-            ServiceLocator.Service<LevelEditor_LevelBrowserScreenViewModel>.Register(_instance, true);
-        }
+        Singleton<UIManager>.Instance.ShowCachedScreen<LevelEditor_LevelBrowserScreenViewModel>(ScreenStackType.Default);
+        _instance.SetData(data);
+        _isOpen = true;
+        ServiceLocator.Service<LevelEditor_LevelBrowserScreenViewModel>.Register(_instance, true);
     }
 
     /// <summary>
@@ -139,16 +123,8 @@ public class LevelEditor_LevelBrowserScreenViewModel : ScreenViewModel
         }
 
         ServiceLocator.Service<LevelEditor_LevelBrowserScreenViewModel>.Unregister(_instance, false);
-        if (_instance.MetaData != null && _instance.MetaData.CacheDontDestroyOnPop)
-        {
-            _instance.ToggleScreenFromCache(false);
-        }
-        else
-        {
-            Singleton<UIManager>.Instance.HideScreen(_instance);
-            _instance = null;
-        }
-
+        // The screen fades out and goes back to the UI cache, ready to be opened again.
+        Singleton<UIManager>.Instance.HideScreen(_instance);
         return true;
     }
 
@@ -176,13 +152,12 @@ public class LevelEditor_LevelBrowserScreenViewModel : ScreenViewModel
         return new PageData(pageTiles, pageIndex, currentPageIndex);
     }
 
-    private static ScreenMetaData CreateMetaData(object data)
+    private static ScreenMetaData CreateMetaData()
     {
         return new ScreenMetaData
         {
             ScreenStack = ScreenStackType.Default,
             CacheDontDestroyOnPop = true,
-            Data = data,
         };
     }
 
