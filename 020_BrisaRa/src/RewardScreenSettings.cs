@@ -63,6 +63,9 @@ public class RewardScreenSettings : ScriptableObject
 	/// <summary> Complete reward of 100% progress will take this time. </summary>
 	public float timeToFillCrownShards = 1.5f;
 
+	/// <summary> Ease of the crown shards fill. </summary>
+	public DG.Tweening.Ease crownShardsTween = DG.Tweening.Ease.InOutSine;
+
 	[Header("Challenges")]
 	/// <summary> Complete reward of 100% progress will take this time. </summary>
 	public float timeToFillChallenges = 1f;

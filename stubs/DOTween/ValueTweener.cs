@@ -31,6 +31,7 @@ namespace DG.Tweening
             if (endAdjust != null) end = endAdjust(current, end);
             _startValue = current;
             _change = _subtract(end, _startValue);
+            ApplySpeedBased(_change);
         }
 
         internal override void Apply()

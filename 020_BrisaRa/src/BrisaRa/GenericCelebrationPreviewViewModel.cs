@@ -50,7 +50,7 @@ namespace BrisaRa
 			UIManager.Instance.ShowScreen<CelebrationPreviewFullscreenPopupViewModel>(new ScreenMetaData
 			{
 				ScreenStack = ScreenStackType.Popup,
-				RewiredMap = PlayerAction.UIMenu,
+				RewiredMap = RewiredConsts.Category.Menu,
 				UseScrim = true,
 				Transition = ScreenTransitionType.FadeInAndOut,
 				Data = new CelebrationPreviewFullscreenPopupData

@@ -207,7 +207,7 @@ namespace BrisaRa
                     if (challenge.ChallengeData.IsCompleted)
                     {
                         RewardContents reward = challenge?.ChallengeData?.DataCMS?.Reward?.Contents;
-                        if (reward != null && reward.Type == RewardContents.RewardType.Default)
+                        if (reward != null && reward.Type == RewardContents.RewardType.Direct)
                         {
                             // Only rewards with no kudos, crown shards or crowns go to the reward
                             // modal, because those currencies are tallied by the currency sequence
@@ -395,7 +395,7 @@ namespace BrisaRa
                     if (rewardContents != null)
                     {
                         StartGainingRewardsAudio();
-                        if (rewardContents.Type == RewardContents.RewardType.Default)
+                        if (rewardContents.Type == RewardContents.RewardType.Direct)
                         {
                             int crownsQty = rewardContents.GetItemQuantity(RewardItem.RewardItemGroup.Currency, "crowns");
                             int crownShardsQty = rewardContents.GetItemQuantity(RewardItem.RewardItemGroup.Currency, "crown_shards");

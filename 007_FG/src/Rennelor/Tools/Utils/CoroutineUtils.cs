@@ -104,6 +104,26 @@ namespace Rennelor.Tools.Utils
         }
 
         /// <summary>
+        /// Waits while the tween plays, or less if <paramref name="skip"/> turns true; a skipped
+        /// tween is completed at once when <paramref name="completeOnSkip"/> is set.
+        /// </summary>
+        public static IEnumerator WaitWhileSkippable(this DG.Tweening.Tween tween, Func<bool> skip, bool completeOnSkip = false)
+        {
+            while (DG.Tweening.TweenExtensions.IsActive(tween) && DG.Tweening.TweenExtensions.IsPlaying(tween))
+            {
+                if (skip())
+                {
+                    if (completeOnSkip)
+                    {
+                        DG.Tweening.TweenExtensions.Complete(tween);
+                    }
+                    yield break;
+                }
+                yield return null;
+            }
+        }
+
+        /// <summary>
         /// Stops the routine if it runs and clears the reference.
         /// </summary>
         public static void SafeStopCoroutine(MonoBehaviour owner, ref Coroutine routine)
