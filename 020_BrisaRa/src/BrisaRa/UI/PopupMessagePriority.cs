@@ -7,6 +7,7 @@ namespace BrisaRa.UI
     public enum PopupMessagePriority
     {
         Default = 0,
+        High = 50,
         PartyEnableCrossplay = 90,  //This should always show even if there are UI backgrounds that could shove it below in some case :D
         AntiAddictionPopup = 99,    //This should always show even if there are UI backgrounds that could shove it below in some case :D
         ReturnToMainMenu = 100,     //If we are trying to return to the main menu, we really want to do that no matter what.

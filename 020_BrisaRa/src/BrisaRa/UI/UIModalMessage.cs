@@ -82,6 +82,10 @@ namespace BrisaRa.UI
             Status = MT_NO_BUTTONS,
             Single = MT_OK,
             Double = MT_OK_CANCEL,
+            OK = MT_OK,
+            OK_Cancel = MT_OK_CANCEL,
+            TwoButton = MT_OK_CANCEL,
+            ToastMessage = MT_NO_BUTTONS,
         }
 
         public enum OKButtonType
