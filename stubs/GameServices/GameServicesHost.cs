@@ -1,4 +1,4 @@
-// Stand-in for the game services: the login service (HTTP: account, login, login/refresh) and the
+// Stand-in for the game services: the login service (HTTP: account, login, login/refresh; levels in GameServicesHost.Levels.cs) and the
 // gateway (WebSocket at /ws) on one loopback address. It keeps accounts and sessions in memory and
 // answers each request from what it was sent and what it holds.
 using System;
@@ -59,6 +59,9 @@ namespace GameServices
         public string ContentVersion { get; set; } = "1";
         public string ContentETag => "\"content-" + ContentVersion + "\"";
         public string ContentUrl => $"http://{Address}:{Port}/content/{ContentVersion}";
+
+        /// <summary>The content document served at ContentUrl (JSON).</summary>
+        public string ContentDocument { get; set; } = "{}";
 
         /// <summary>While set, every gateway request is answered with the maintenance error.</summary>
         public bool MaintenanceMode { get; set; }
@@ -202,6 +205,7 @@ namespace GameServices
                 }
                 string body;
                 using (var reader = new StreamReader(request.InputStream, Encoding.UTF8)) body = await reader.ReadToEndAsync();
+                if (TryHandleLevel(request, body, out int levelStatus, out object levelReply)) { await Reply(context, levelStatus, levelReply); return; }
                 (int status, object reply) = HandleHttp(request.HttpMethod, path, body, request.Headers["Authorization"]);
                 await Reply(context, status, reply);
             }
@@ -260,6 +264,8 @@ namespace GameServices
                         _sessions.Remove(token);
                         return (200, NewSession(old.AccountId));
                     }
+                    case var get when get == "GET content/" + ContentVersion:
+                        return (200, new JRaw(ContentDocument));
                     default:
                         return (404, HttpError(404, $"no endpoint {method} /{path}"));
                 }
@@ -355,6 +361,9 @@ namespace GameServices
             else if (message is Message<TimestampRequest>)
             {
                 reply = new Result<TimestampResponse>(new TimestampResponse { Utc = DateTime.UtcNow });
+            }
+            else if (TryAnswerPlayer(client, message, out reply))
+            {
             }
             else if (TryAnswerGame(client, message, out reply, out Func<Task> notify))
             {
