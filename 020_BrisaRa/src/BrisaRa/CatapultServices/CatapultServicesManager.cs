@@ -23,10 +23,12 @@ namespace BrisaRa.CatapultServices
     using FGDebug;
     using Localisation;
     using FG.Common;
+    using EOSNoExchangeCodeException = EvsaRa.FGCommon.EOSNoExchangeCodeException;
     using FG.Common.AnalyticsEventTimeTracker;
     using static FG.Common.CatapultAnalyticsService;
     using FG.Common.CatapultServices;
     using FG.Common.UGCNetworking;
+    using Rennelor.Tools.Utils;
     using static Rennelor.Tools.Utils.CoroutineUtils;
     using Catapult.SaveState;
     using Events;
@@ -571,9 +573,9 @@ namespace BrisaRa.CatapultServices
             string popupMessage = GaveUpTryingToReconnectPopupMessage)
         {
             GlobalGameStateClient.Instance.TrackMatchmakingExperienceV1Error();
-            AnalyticsEventTimeTracker.TrackFlowUpdateEvent("show_start_flow", "catapult_error", disconnectedFromServer: true,
+            AnalyticsEventTimeTracker.TrackFlowUpdateEvent("show_start_flow", "catapult_error", isFinal: true,
                                                            finalState: FinalState.Aborted,
-                                                           endFlowReason: "disconnected_from_catapult");
+                                                           errorReason: "disconnected_from_catapult");
             ShowReloadGamePopup(popupTitle, popupMessage, PopupMessagePriority.ReturnToSplash, false);
         }
 
@@ -763,9 +765,9 @@ namespace BrisaRa.CatapultServices
         {
             SessionClosedInfo = reason;
             GlobalGameStateClient.Instance.TrackMatchmakingExperienceV1Error();
-            AnalyticsEventTimeTracker.TrackFlowUpdateEvent("show_start_flow", "catapult_error", disconnectedFromServer: true,
+            AnalyticsEventTimeTracker.TrackFlowUpdateEvent("show_start_flow", "catapult_error", isFinal: true,
                                                            finalState: FinalState.Aborted,
-                                                           endFlowReason: "catapult_session_closed");
+                                                           errorReason: "catapult_session_closed");
 
             // During gameplay no popup is shown here. SessionClosedInfo stays set, so the popup
             // appears when the main menu is entered.
@@ -1002,7 +1004,7 @@ namespace BrisaRa.CatapultServices
             // The session is cleared so the next login reconnects from scratch instead of reusing
             // a connection whose content failed to parse.
             _contentService.OnParseCmsFailed();
-            CatapultGatewayConnection.Instance.DisconnectAndClearSession("ContentParsingFailed");
+            CatapultGatewayConnection.Instance.DisconnectAndClearSession("ContentParsingFailed", false);
             OnLoginFailed(wrappedError, popupTitle: "content_parsing_failed_error_title",
                           popupMessage: debugMessage, disableMessageLocalisation: isParsingException); 
         }

@@ -20,7 +20,7 @@ namespace BrisaRa.CatapultServices
         /// <summary>
         /// The flag tells an explicit player request apart from an automatic claim.
         /// </summary>
-        IObservable<Result<ClaimedRewardsDto>> ClaimAllUnclaimedRewards(bool calledExplicitly);
+        IObservable<Result<ClaimedRewardsDto>> ClaimAllUnclaimedRewards(bool calledExplicitly = false);
         IObservable<Unit> ClaimRewards(ICollection<RewardDto> rewards);
         IObservable<Result<RewardClaimedDto>> ClaimRewards(IEnumerable<string> rewards);
         IObservable<Result<RewardClaimedDto>> ClaimReward(ClaimRewardCommand command);

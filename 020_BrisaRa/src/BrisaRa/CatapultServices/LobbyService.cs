@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using Catapult;
 using Catapult.Network.Exceptions;
 using Catapult.Network.Gateway;
 using Catapult.Network.Requests;

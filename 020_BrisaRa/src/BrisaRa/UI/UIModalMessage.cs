@@ -90,7 +90,8 @@ namespace BrisaRa.UI
             Disruptive,
             Positive,
             CallToAction,
-            RetryBack = Default
+            RetryBack = Default,
+            Retry = RetryBack
         }
 
         private const string OkTextId = "ok";

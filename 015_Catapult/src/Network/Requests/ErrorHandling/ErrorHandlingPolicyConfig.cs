@@ -45,7 +45,7 @@ namespace Catapult.Network.Requests.ErrorHandling
         /// Duplicates are judged by exact runtime type. The first step of a type stays and later
         /// ones are dropped, with a warning unless warnIfAlreadyExists is false.
         /// </summary>
-        public ErrorHandlingPolicyConfigBuilder AddErrorHandlingStep(IErrorHandlingStep step, bool warnIfAlreadyExists = true)
+        public ErrorHandlingPolicyConfigBuilder AddErrorHandlingStep(IErrorHandlingStep step, bool warnIfAlreadyExists = true, bool highPriority = false)
         {
             if (_config.ErrorHandlingSteps == null)
             {
@@ -67,7 +67,8 @@ namespace Catapult.Network.Requests.ErrorHandling
                 }
             }
 
-            _config.ErrorHandlingSteps.Add(step);
+            // A high priority step goes ahead of the steps already added.
+            _config.ErrorHandlingSteps.Insert(highPriority ? 0 : _config.ErrorHandlingSteps.Count, step);
             return this;
         }
 

@@ -1,0 +1,46 @@
+using System.Collections;
+using Catapult.Network.Credentials;
+using Catapult.Network.Gateway;
+using Catapult.Network.RemoteServices;
+using Catapult.Network.RemoteServices.HttpRequests;
+using UniRx;
+using UnityEngine;
+
+namespace BrisaRa.CatapultServices
+{
+    /// <summary>
+    /// Debug cheat: links the platform's identity to the signed-in account through the login
+    /// service.
+    /// </summary>
+    public static class DebugAddPlatformIdentity
+    {
+        public static IEnumerator AddPlatformIdentityRoutine(LoginCredential.ICredentialProvider credentialProvider)
+        {
+            var credential = credentialProvider.GetCredential().ToYieldInstruction(false);
+            yield return credential;
+            if (credential.HasError)
+            {
+                Debug.LogWarning("[DebugAddPlatformIdentity] No platform credential: " + credential.Error.Message);
+                yield break;
+            }
+
+            var request = CatapultGatewayConnection.Instance.HttpRemoteServices.GetService<IIdentityRemoteService>()
+                .AddIdentity(new HttpAddIdentityRequest
+                {
+                    Type = credential.Result.CredentialTypeId,
+                    Token = credential.Result.Value,
+                    Properties = credential.Result.Properties
+                })
+                .ToYieldInstruction(false);
+            yield return request;
+            if (request.HasError)
+            {
+                Debug.LogWarning("[DebugAddPlatformIdentity] Adding the identity failed: " + request.Error.Message);
+            }
+            else
+            {
+                Debug.Log($"[DebugAddPlatformIdentity] Added a {credential.Result.CredentialTypeId} identity to the account");
+            }
+        }
+    }
+}
