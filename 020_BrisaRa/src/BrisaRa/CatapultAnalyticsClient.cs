@@ -168,7 +168,7 @@
                 /// </summary>
                 private static int GetPreviousTier()
                 {
-                    SeasonHistoryDto season = CatapultServices.CatapultServices.Instance?.PlayerSeasonService.PlayerSeason.CurrentSeason;
+                    SeasonHistoryDto season = CatapultServices.Instance?.PlayerSeasonService.PlayerSeason.CurrentSeason;
                     return season.GetLastUnlockedTierInfo()?.FameTierIndex ?? 0;
                 }
 

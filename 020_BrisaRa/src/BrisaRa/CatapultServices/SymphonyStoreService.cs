@@ -216,7 +216,7 @@ namespace BrisaRa.CatapultServices
             string previousView = AnalyticsUtilsClient.GetMainMenuAnalyticsTitle(
                 ServiceLocator.Service<MainMenuManager>.Get().PreviousNavigationView);
 
-            var _ = CatapultAnalyticsClient.Store.StoreItemsEvent.TrackEvent(
+            CatapultAnalyticsClient.Store.StoreItemsEvent.TrackEvent(
                         CurrentStore,
                         AnalyticsUtilsClient.StoreSessionId,                
                         SymphonyDataUtils.GetStorefronts(false, false),
@@ -449,7 +449,7 @@ namespace BrisaRa.CatapultServices
 
                 string previousView = AnalyticsUtilsClient.GetMainMenuAnalyticsTitle(previousScreen);
 
-                var _ = CatapultAnalyticsClient.Store.StoreItemsEvent.TrackEvent(
+                CatapultAnalyticsClient.Store.StoreItemsEvent.TrackEvent(
                             CurrentStore,
                             AnalyticsUtilsClient.StoreSessionId,
                             storefrontData,                            
