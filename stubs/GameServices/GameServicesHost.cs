@@ -60,7 +60,7 @@ namespace GameServices
         public string ContentETag => "\"content-" + ContentVersion + "\"";
         public string ContentUrl => $"http://{Address}:{Port}/content/{ContentVersion}";
 
-        /// <summary>The content document served at ContentUrl (JSON).</summary>
+        /// <summary>The content document served at ContentUrl (JSON); null while it is not there yet.</summary>
         public string ContentDocument { get; set; } = "{}";
 
         /// <summary>While set, every gateway request is answered with the maintenance error.</summary>
@@ -264,7 +264,7 @@ namespace GameServices
                         _sessions.Remove(token);
                         return (200, NewSession(old.AccountId));
                     }
-                    case var get when get == "GET content/" + ContentVersion:
+                    case var get when get == "GET content/" + ContentVersion && ContentDocument != null:
                         return (200, new JRaw(ContentDocument));
                     default:
                         return (404, HttpError(404, $"no endpoint {method} /{path}"));

@@ -1,6 +1,20 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Threading;
+using BrisaRa.CatapultServices;
 using BrisaRa.CatapultServices.SaveStores;
+using Catapult.Events;
+using Catapult.Network.Connections.Config;
+using Catapult.Network.Connections.Decorator;
 using Catapult.Network.Content;
+using Catapult.Network.Credentials;
+using Catapult.Network.Gateway;
+using Catapult.Network.Http;
+using Catapult.Network.Serialization;
+using GameServices;
+using UniRx;
+using UnityEngine;
 using Xunit;
 
 namespace Tests.Game
@@ -42,6 +56,110 @@ namespace Tests.Game
             Assert.False(File.Exists(StoreFile));
             store.SetValue("key", "value", save: true);
             Assert.Equal("value", new FileIOCacheSaveStateStore().GetValue("key", null));
+        }
+    }
+
+    /// <summary>
+    /// The sign-in's content step with the game's own content service against the game-services stand-in, joined as
+    /// the services manager joins it (the player services it loads next are still left out of the build).
+    /// </summary>
+    public sealed class ServicesSignInTests : IDisposable
+    {
+        private readonly GameServicesHost _server = GameServicesHost.Start();
+        private readonly List<GatewayDisconnectedEvent> _disconnects = new List<GatewayDisconnectedEvent>();
+        private readonly CatapultEvents.Handle _disconnectHandle;
+        private CatapultGatewayConnectionManager _manager;
+
+        private static CatapultGatewayConnection Gateway => CatapultGatewayConnection.Instance;
+        private static string StoredTag => new ContentDetailsStore(new FileIOCacheSaveStateStore()).TryGetValue(DetailType.ETag, out ContentDetail tag) ? tag.Value : null;
+
+        public ServicesSignInTests()
+        {
+            File.Delete(Path.Combine(PersistentDataPath.Location, "statestore"));
+            _disconnectHandle = CatapultEvents.Instance.Register<GatewayDisconnectedEvent>(_disconnects.Add);
+        }
+
+        /// <summary>Logs in with a new device, the content going through the game's content service.</summary>
+        private GamefuelContentService StartSignIn()
+        {
+            var config = new CatapultGatewayConnection.Config
+            {
+                ClientVersion = "1.0", Platform = "test", ProtocolVersion = "1.0.0", EventSource = "tests",
+                LoginServerHost = new HttpNetworkHost(_server.Address, _server.Port),
+                GatewayServerHost = new WebSocketNetworkHost(_server.Address, _server.Port, false),
+                ConnectionConfig = new ConnectionConfig { SerializerProvider = () => new ProtobufMessageSerializer(new ClientGeneratedProtoSerializer()) },
+                HttpConfig = new HttpConfig { AuthProvider = new HttpAuthProvider() },
+            };
+            var details = new ContentDetailsStore(new FileIOCacheSaveStateStore());
+            var content = new GamefuelContentService(details);
+            var credential = new LoginCredential { CredentialTypeId = LoginCredential.DeviceIdCredentialTypeId, Value = Guid.NewGuid().ToString() };
+            CatapultGatewayConnection.CreateInstance(config, content, details, new NoServices(), new BasicCredentialProvider(credential));
+            _manager = new GameObject("gateway").AddComponent<CatapultGatewayConnectionManager>();
+            _manager.Init();
+            return content;
+        }
+
+        private static bool RunFramesUntil(Func<bool> condition)
+        {
+            for (DateTime end = DateTime.UtcNow.AddSeconds(10); !condition(); Thread.Sleep(5))
+            {
+                if (DateTime.UtcNow > end) return false;
+                EngineLoop.RunFrame();
+            }
+            return true;
+        }
+
+        public void Dispose()
+        {
+            if (_manager != null) UnityEngine.Object.DestroyImmediate(_manager.gameObject);
+            Gateway?.Dispose();
+            CatapultEvents.Instance.Deregister(_disconnectHandle);
+            _server.Dispose();
+        }
+
+        [Fact]
+        public void SignInDownloadsTheContentTheServicesNameAndDropsItWithItsTagWhenItFailsToParse()
+        {
+            _server.ContentDocument = "{\"seasons\":{}}";
+            GamefuelContentService content = StartSignIn();
+
+            Assert.True(RunFramesUntil(() => Gateway.CurrentState == CatapultGatewayConnection.State.Connected), "gateway: " + Gateway.CurrentState);
+            string downloaded = null;
+            content.LoadCachedContent().Subscribe(c => downloaded = c);
+            Assert.Equal(_server.ContentDocument, downloaded);
+            Assert.Equal(_server.ContentVersion, content.ContentVersion);
+            Assert.Equal(_server.ContentETag, StoredTag);
+
+            // Content that fails to parse is dropped with its tag, so the next sign-in downloads it again.
+            content.OnParseCmsFailed();
+            Exception error = null;
+            content.LoadCachedContent().Subscribe(_ => { }, e => error = e);
+            Assert.IsType<InvalidOperationException>(error);
+            Assert.Null(StoredTag);
+        }
+
+        [Fact]
+        public void ContentTheServicesDoNotServeEndsTheSignInWithoutATag()
+        {
+            _server.ContentDocument = null;
+            StartSignIn();
+
+            Assert.True(RunFramesUntil(() => _disconnects.Count > 0));
+            Exception error = _disconnects[0].Error;
+            while (error != null && !(error is GamefuelContentDownloader.DownloadFailedException)) error = error.InnerException;
+            Assert.NotNull(error);
+            Assert.Contains("(404)", error.Message);
+            Assert.NotEqual(CatapultGatewayConnection.State.Connected, Gateway.CurrentState);
+            Assert.Null(StoredTag);
+        }
+
+        /// <summary>The player services the sign-in loads are left out of the build; the login runs without them.</summary>
+        private sealed class NoServices : IGameServicesLoader
+        {
+            public void CreateServices() { }
+            public void RegisterServices(NetConnectionDecorator connection) { }
+            public IObservable<UniRx.Unit> LoadServices() => Observable.ReturnUnit();
+            public void Dispose() { }
         }
     }
 }
