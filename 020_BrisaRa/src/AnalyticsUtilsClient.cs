@@ -464,7 +464,7 @@ public static class AnalyticsUtilsClient
         {
             switch (rewardData.Type)
             {
-                case RewardContents.RewardType.ItemReward:
+                case RewardContents.RewardType.Direct:
                     if (rewardData.Items != null)
                     {
                         foreach (var rewardItem in rewardData.Items)
@@ -474,7 +474,7 @@ public static class AnalyticsUtilsClient
                                 continue;
                             }
 
-                            if (rewardItem.GroupId == RewardItem.RewardItemGroup.Currency)
+                            if (rewardItem.GroupId == RewardItem.RewardItemGroup.currencies)
                             {
                                 // Currency ids are renamed so "crown_shards" is sent as
                                 // "crownShards", matching the key used elsewhere in these events.
@@ -501,7 +501,7 @@ public static class AnalyticsUtilsClient
                         }
                     }
                     break;
-                case RewardContents.RewardType.CurrencyReward:
+                case RewardContents.RewardType.Fame:
                     if (rewardData.Fame != null)
                     {
                         if (useFallbackRewards)
