@@ -34,8 +34,8 @@ namespace BrisaRa.CatapultServices
          string metaDataToken,
          TimeSpan timeToMatch,
          MatchmakingResult matchmakingResult,
-         TimeSpan? timeToSession,
-         SessionStartResult? sessionStartResult,
-         FG.Common.AnalyticsEventTimeTracker.IAnalyticsEventTimeTrackerData eventTracker);
+         TimeSpan? timeToSession = null,
+         SessionStartResult? sessionStartResult = null,
+         FG.Common.AnalyticsEventTimeTracker.IAnalyticsEventTimeTrackerData eventTracker = null);
    }
 }
