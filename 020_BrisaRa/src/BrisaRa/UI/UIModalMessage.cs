@@ -94,7 +94,8 @@ namespace BrisaRa.UI
             Disruptive,
             Positive,
             CallToAction,
-            RetryBack = Default
+            RetryBack = Default,
+            Retry = RetryBack
         }
 
         private const string OkTextId = "ok";
