@@ -114,7 +114,7 @@ namespace BrisaRa.Store
             {
                 // As we show the Unlock gear, we unlock separately in the preview
                 Broadcaster.Instance.Broadcast(new CancelPreviewItemEvent());
-                Broadcaster.Instance.Broadcast(new MainMenuPlinthRigSetStateEvent(show: true, isInfoState: false));
+                Broadcaster.Instance.Broadcast(new MainMenuPlinthRigSetStateEvent(true, false));
                 PlinthController.CreatePlinthSetStateEvent(PlinthController.State.Character);
 
                 // Both checks index the first two entries and read their Item; with fewer than
@@ -145,7 +145,7 @@ namespace BrisaRa.Store
             }
             else
             {
-                Broadcaster.Instance.Broadcast(new MainMenuPlinthRigSetStateEvent(show: false, isInfoState: false));
+                Broadcaster.Instance.Broadcast(new MainMenuPlinthRigSetStateEvent(false, false));
             }
             // Raised on both show and hide so that the ownership bindings are refreshed either
             // way.

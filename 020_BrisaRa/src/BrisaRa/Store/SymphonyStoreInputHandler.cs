@@ -606,7 +606,7 @@ namespace BrisaRa.Store
                 if (dist < closest)
                 {
                     closest = dist;
-                    candidateIndexData = bundleViewModel.UIIndexData;
+                    candidateIndexData = bundleViewModel.UIIndex;
                 }
             }
 

@@ -1,3 +1,4 @@
+using System;
 using Rennelor.Tools.MVVM;
 using MIVAREX.Utility;
 using Rewired;
