@@ -4,14 +4,74 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
+using Catapult.Network.Connections.Config;
+using Catapult.Network.Connections.Decorator;
+using Catapult.Network.Content;
+using Catapult.Network.Credentials;
+using Catapult.Network.Gateway;
+using Catapult.Network.Http;
+using Catapult.Network.Serialization;
+using Catapult.Protocol;
+using FG.Common;
+using GameServices;
+using PlayEveryWare.EpicOnlineServices;
+using UniRx;
 using UnityEngine;
 using Xunit;
 
 namespace Tests.Game
 {
-    /// <summary>The platform parts: remote images and their cache.</summary>
+    /// <summary>The platform parts: sign-in through the platform, remote images and their cache.</summary>
     public class PlatformTests
     {
+        /// <summary>The game's side of the game-services client: no content to fetch, no services of its own.</summary>
+        private sealed class NoServices : IGameServicesLoader, IContentService
+        {
+            public void CreateServices() { }
+            public void RegisterServices(NetConnectionDecorator connection) { }
+            public IObservable<Unit> LoadServices() => Observable.ReturnUnit();
+            public IObservable<Unit> DownloadContent(string url, string contentVersion, CancellationToken token = default) => Observable.ReturnUnit();
+            public void Dispose() { }
+        }
+
+        [Fact]
+        public void PlatformSignInFromTheIdentityProviderIsTheCredentialTheGameServicesLoginUses()
+        {
+            using GameServicesHost server = GameServicesHost.Start();
+            var config = new CatapultGatewayConnection.Config
+            {
+                ClientVersion = "1.0", Platform = "test", ProtocolVersion = "1.0.0", EventSource = "tests",
+                LoginServerHost = new HttpNetworkHost(server.Address, server.Port),
+                GatewayServerHost = new WebSocketNetworkHost(server.Address, server.Port, false),
+                ConnectionConfig = new ConnectionConfig { SerializerProvider = () => new ProtobufMessageSerializer(new ClientGeneratedProtoSerializer()) },
+                HttpConfig = new HttpConfig { AuthProvider = new HttpAuthProvider() },
+            };
+            var services = new NoServices();
+            // The credential provider the game's login uses: it signs in to the platform through the identity
+            // provider's native credentials, then hands on the platform's token.
+            var credentialProvider = new EpicAuthCredentialProvider(config, new DefaultIdentityProvider());
+            CatapultGatewayConnection.CreateInstance(config, services, new ContentDetailsStore(new BrisaRa.CatapultServices.SaveStores.FileIOCacheSaveStateStore()), services, credentialProvider);
+            var manager = new GameObject("gateway").AddComponent<CatapultGatewayConnectionManager>();
+            try
+            {
+                manager.Init();
+                Assert.True(RunUntil(() => CatapultGatewayConnection.Instance.CurrentState == CatapultGatewayConnection.State.Connected));
+
+                Assert.True(EOSUtils.IsLocalPlayerLoggedIn());
+                Assert.True(CatapultGatewayConnection.Instance.TryGetAccountId(out string accountId));
+                string platformToken = EOSManager.Instance.GetUserAuthTokenForAccountId(EOSManager.Instance.GetLocalUserId()).Value.AccessToken;
+                LoginCredential sent = null;
+                credentialProvider.GetCredential().Subscribe(c => sent = c);
+                Assert.Equal(EpicAccountsHelper.EOSCredentialTypeId, sent.CredentialTypeId);
+                Assert.Equal(platformToken, sent.Value);
+            }
+            finally
+            {
+                UnityEngine.Object.DestroyImmediate(manager.gameObject);
+                CatapultGatewayConnection.Instance?.Dispose();
+            }
+        }
+
         private static bool RunUntil(Func<bool> condition, double seconds = 10)
         {
             var clock = Stopwatch.StartNew();
