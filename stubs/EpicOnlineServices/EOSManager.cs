@@ -11,76 +11,81 @@ namespace PlayEveryWare.EpicOnlineServices
         void StartCoroutine(System.Collections.IEnumerator routine);
     }
 
-    public sealed class EOSManager
+    /// <summary>The plugin's component (the game adds it to its own object); the services are on the one EOSSingleton.</summary>
+    public sealed class EOSManager : UnityEngine.MonoBehaviour
     {
-        private static EOSManager _instance;
-        private readonly PlatformInterface _platform = new PlatformInterface();
-        private EpicAccountId _localUserId;
-        private ProductUserId _localProductUserId;
+        private static EOSSingleton _instance;
 
-        public static EOSManager Instance => _instance ??= new EOSManager();
+        public static EOSSingleton Instance => _instance ??= new EOSSingleton();
 
-        public PlatformInterface GetEOSPlatformInterface() => _platform;
-        public AuthInterface GetEOSAuthInterface() => _platform.GetAuthInterface();
-        public Epic.OnlineServices.Connect.ConnectInterface GetEOSConnectInterface() => _platform.GetConnectInterface();
-        public Epic.OnlineServices.Friends.FriendsInterface GetEOSFriendsInterface() => _platform.GetFriendsInterface();
-        public Epic.OnlineServices.Presence.PresenceInterface GetEOSPresenceInterface() => _platform.GetPresenceInterface();
-        public Epic.OnlineServices.UserInfo.UserInfoInterface GetEOSUserInfoInterface() => _platform.GetUserInfoInterface();
-        public Epic.OnlineServices.Ecom.EcomInterface GetEOSEcomInterface() => _platform.GetEcomInterface();
-        public Epic.OnlineServices.UI.UIInterface GetEOSUIInterface() => _platform.GetUIInterface();
-        public Epic.OnlineServices.Achievements.AchievementsInterface GetEOSAchievementInterface() => _platform.GetAchievementsInterface();
-        public Epic.OnlineServices.Stats.StatsInterface GetEOSStatsInterface() => _platform.GetStatsInterface();
-        public Epic.OnlineServices.Lobby.LobbyInterface GetEOSLobbyInterface() => _platform.GetLobbyInterface();
-        public Epic.OnlineServices.RTC.RTCInterface GetEOSRTCInterface() => _platform.GetRTCInterface();
-
-        public EpicAccountId GetLocalUserId() => _localUserId;
-        public ProductUserId GetProductUserId() => _localProductUserId;
-        public string GetSandboxId() => "local";
-
-        /// <summary>No overlay is ever shown.</summary>
-        public bool IsOverlayOpenWithExclusiveInput() => false;
-
-        public void RegisterForPlatformNotifications() { }
-
-        public Token? GetUserAuthTokenForAccountId(EpicAccountId accountId)
+        public sealed class EOSSingleton
         {
-            return _platform.GetAuthInterface().CopyUserAuthToken(accountId, out Token? token) == Result.Success ? token : null;
-        }
+            private readonly PlatformInterface _platform = new PlatformInterface();
+            private EpicAccountId _localUserId;
+            private ProductUserId _localProductUserId;
 
-        public void StartLoginWithLoginOptions(LoginOptions loginOptions, Action<LoginCallbackInfo> onLoginCallback)
-        {
-            _platform.GetAuthInterface().Login(ref loginOptions, null, (ref LoginCallbackInfo data) =>
+            public PlatformInterface GetEOSPlatformInterface() => _platform;
+            public AuthInterface GetEOSAuthInterface() => _platform.GetAuthInterface();
+            public Epic.OnlineServices.Connect.ConnectInterface GetEOSConnectInterface() => _platform.GetConnectInterface();
+            public Epic.OnlineServices.Friends.FriendsInterface GetEOSFriendsInterface() => _platform.GetFriendsInterface();
+            public Epic.OnlineServices.Presence.PresenceInterface GetEOSPresenceInterface() => _platform.GetPresenceInterface();
+            public Epic.OnlineServices.UserInfo.UserInfoInterface GetEOSUserInfoInterface() => _platform.GetUserInfoInterface();
+            public Epic.OnlineServices.Ecom.EcomInterface GetEOSEcomInterface() => _platform.GetEcomInterface();
+            public Epic.OnlineServices.UI.UIInterface GetEOSUIInterface() => _platform.GetUIInterface();
+            public Epic.OnlineServices.Achievements.AchievementsInterface GetEOSAchievementInterface() => _platform.GetAchievementsInterface();
+            public Epic.OnlineServices.Stats.StatsInterface GetEOSStatsInterface() => _platform.GetStatsInterface();
+            public Epic.OnlineServices.Lobby.LobbyInterface GetEOSLobbyInterface() => _platform.GetLobbyInterface();
+            public Epic.OnlineServices.RTC.RTCInterface GetEOSRTCInterface() => _platform.GetRTCInterface();
+
+            public EpicAccountId GetLocalUserId() => _localUserId;
+            public ProductUserId GetProductUserId() => _localProductUserId;
+            public string GetSandboxId() => "local";
+
+            /// <summary>No overlay is ever shown.</summary>
+            public bool IsOverlayOpenWithExclusiveInput() => false;
+
+            public void RegisterForPlatformNotifications() { }
+
+            public Token? GetUserAuthTokenForAccountId(EpicAccountId accountId)
             {
-                if (data.ResultCode == Result.Success)
-                {
-                    _localUserId = data.LocalUserId;
-                }
-                onLoginCallback?.Invoke(data);
-            });
-        }
+                return _platform.GetAuthInterface().CopyUserAuthToken(accountId, out Token? token) == Result.Success ? token : null;
+            }
 
-        public void StartConnectLoginWithOptions(Epic.OnlineServices.Connect.LoginOptions connectLoginOptions, Action<Epic.OnlineServices.Connect.LoginCallbackInfo> onConnectLoginCallback)
-        {
-            _platform.GetConnectInterface().Login(ref connectLoginOptions, null, (ref Epic.OnlineServices.Connect.LoginCallbackInfo data) =>
+            public void StartLoginWithLoginOptions(LoginOptions loginOptions, Action<LoginCallbackInfo> onLoginCallback)
             {
-                if (data.ResultCode == Result.Success)
+                _platform.GetAuthInterface().Login(ref loginOptions, null, (ref LoginCallbackInfo data) =>
                 {
-                    _localProductUserId = data.LocalUserId;
-                }
-                onConnectLoginCallback?.Invoke(data);
-            });
-        }
+                    if (data.ResultCode == Result.Success)
+                    {
+                        _localUserId = data.LocalUserId;
+                    }
+                    onLoginCallback?.Invoke(data);
+                });
+            }
 
-        /// <summary>Every signed-in Epic account already has its product user, so there is none to create.</summary>
-        public void CreateConnectUserWithContinuanceToken(ContinuanceToken token, Action<Epic.OnlineServices.Connect.CreateUserCallbackInfo> onCreateUserCallback)
-        {
-            onCreateUserCallback?.Invoke(new Epic.OnlineServices.Connect.CreateUserCallbackInfo { ResultCode = Result.NotFound });
-        }
+            public void StartConnectLoginWithOptions(Epic.OnlineServices.Connect.LoginOptions connectLoginOptions, Action<Epic.OnlineServices.Connect.LoginCallbackInfo> onConnectLoginCallback)
+            {
+                _platform.GetConnectInterface().Login(ref connectLoginOptions, null, (ref Epic.OnlineServices.Connect.LoginCallbackInfo data) =>
+                {
+                    if (data.ResultCode == Result.Success)
+                    {
+                        _localProductUserId = data.LocalUserId;
+                    }
+                    onConnectLoginCallback?.Invoke(data);
+                });
+            }
 
-        /// <summary>Sign-in never asks for a link, so there is no account waiting to be linked.</summary>
-        public void AuthLinkExternalAccountWithContinuanceToken(ContinuanceToken token, LinkAccountFlags linkAccountFlags, Action<LinkAccountCallbackInfo> callback)
-        {
-            callback?.Invoke(new LinkAccountCallbackInfo { ResultCode = Result.NotFound });
+            /// <summary>Every signed-in Epic account already has its product user, so there is none to create.</summary>
+            public void CreateConnectUserWithContinuanceToken(ContinuanceToken token, Action<Epic.OnlineServices.Connect.CreateUserCallbackInfo> onCreateUserCallback)
+            {
+                onCreateUserCallback?.Invoke(new Epic.OnlineServices.Connect.CreateUserCallbackInfo { ResultCode = Result.NotFound });
+            }
+
+            /// <summary>Sign-in never asks for a link, so there is no account waiting to be linked.</summary>
+            public void AuthLinkExternalAccountWithContinuanceToken(ContinuanceToken token, LinkAccountFlags linkAccountFlags, Action<LinkAccountCallbackInfo> callback)
+            {
+                callback?.Invoke(new LinkAccountCallbackInfo { ResultCode = Result.NotFound });
+            }
         }
     }
 
