@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using MIVAREX.Utility;
+using FG.Common;
 using FG.Common.Fraggle;
 using FMOD.Studio;
 
@@ -301,7 +302,7 @@ public class LevelEditorCarryPuncher : ActivableCarryObjectController
         }
 
         // Bodies flagged to ignore forces are recorded once so later contacts return early.
-        if (Singleton<PhysicsManager>.Instance.RigidbodyHasFlag(punchedRigidbody, RigidbodyPhysicsSettings.RigidbodyPhysicsFlags.IgnorePhysicalForces))
+        if (Singleton<PhysicsManager>.Instance.RigidbodyHasFlag(punchedRigidbody, RigidbodyPhysicsSettings.RigidbodyPhysicsFlags.CarryPuncherIgnore))
         {
             TrackRigidbody(punchedRigidbody);
             TrackAndIgnoreCollider(punchedCollider);
@@ -638,8 +639,8 @@ public class LevelEditorCarryPuncher : ActivableCarryObjectController
     }
     private void StopAudioEvents(bool fadeoutRetractSFX = false)
     {
-        AudioManager.StopAudioEvent(ref _audioEvtExtend, stopImmediate: true);
+        AudioManager.StopAudioEvent(ref _audioEvtExtend, immediate: true);
         // Extend sound always stops at once; retract sound can fade out when the glove is dropped.
-        AudioManager.StopAudioEvent(ref _audioEvtRetract, stopImmediate: !fadeoutRetractSFX);
+        AudioManager.StopAudioEvent(ref _audioEvtRetract, immediate: !fadeoutRetractSFX);
     }
 }
