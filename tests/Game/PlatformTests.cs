@@ -34,6 +34,37 @@ namespace Tests.Game
             public void Dispose() { }
         }
 
+        /// <summary>A store launcher's sign-in that came without its exchange code.</summary>
+        private sealed class ExchangeCodeWithoutCode : IIdentityProvider
+        {
+            public Epic.OnlineServices.Result? LoginError;
+            public string DisplayName { get; set; }
+            public LoginCredential.ICredentialProvider CreateCredentialProvider() => new EvsaRa.FGCommon.EOSBasicCredentialProvider(null);
+            public IObservable<Epic.OnlineServices.Auth.Credentials> GetNativeCredentials() =>
+                Observable.Return(new Epic.OnlineServices.Auth.Credentials { Type = Epic.OnlineServices.Auth.LoginCredentialType.ExchangeCode, Token = "" });
+            public void OnEOSLoginError(Epic.OnlineServices.Result result) => LoginError = result;
+            public void Shutdown() { }
+        }
+
+        [Fact]
+        public void AnExchangeCodeSignInWithoutItsCodeIsRefusedBeforeThePlatformIsAsked()
+        {
+            var signedIn = EOSManager.Instance.GetLocalUserId();
+            if (signedIn != null)
+            {
+                var logout = new Epic.OnlineServices.Auth.LogoutOptions { LocalUserId = signedIn };
+                EOSManager.Instance.GetEOSAuthInterface().Logout(ref logout, null, null);
+            }
+            var identity = new ExchangeCodeWithoutCode();
+            Exception error = null;
+            EpicAccountsHelper.CreateEpicAccountsHelper(new CatapultGatewayConnection.Config(), identity).CheckEpicAccountStatus().Subscribe(_ => { }, e => error = e);
+
+            Assert.True(RunUntil(() => error != null));
+            Assert.IsType<EvsaRa.FGCommon.EOSNoExchangeCodeException>(error);
+            Assert.Equal(Epic.OnlineServices.Result.UnexpectedError, identity.LoginError);
+            Assert.False(EOSUtils.IsLocalPlayerLoggedIn());
+        }
+
         [Fact]
         public void PlatformSignInFromTheIdentityProviderIsTheCredentialTheGameServicesLoginUses()
         {
