@@ -15,7 +15,7 @@ namespace BrisaRa
         private float _displayTimeSeconds = 5f;
 
         private float _timeRemaining;
-        private string _productUserId;
+        private ProductUserId _productUserId;
         private bool _isDebugNotification;
 
         public bool DisplayingNotification { get; private set; }
@@ -35,7 +35,7 @@ namespace BrisaRa
         /// <summary>
         /// A debug notification shows like any other but cannot send an invite.
         /// </summary>
-        public void ShowNotification(string displayName, string productUserId, bool isDebugNotification)
+        public void ShowNotification(string displayName, ProductUserId productUserId, bool isDebugNotification)
         {
             DisplayName = displayName;
             _productUserId = productUserId;
@@ -54,12 +54,12 @@ namespace BrisaRa
         /// </summary>
         public void SendInvite()
         {
-            if (!DisplayingNotification || _isDebugNotification || string.IsNullOrEmpty(_productUserId))
+            if (!DisplayingNotification || _isDebugNotification || _productUserId == null)
             {
                 return;
             }
 
-            Broadcaster.Instance.Broadcast(new OnToastInviteEvent { ProductUserID = ProductUserId.FromString(_productUserId) });
+            Broadcaster.Instance.Broadcast(new OnToastInviteEvent { ProductUserID = _productUserId });
             Hide();
         }
 
