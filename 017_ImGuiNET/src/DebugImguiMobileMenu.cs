@@ -260,7 +260,7 @@ public class DebugImguiMobileMenu : DebugImguiMenuBase
             ImGui.Text("Network Status");
             ImGui.ColorButton("NetworkIndicator", _isNetworkCurrentlyBlocked ? 
                 _networkedBlockedIndicatorColor :  _networkedUnblockedIndicatorColor, 
-                ImGuiColorEditFlags.NoPicker, new Vector2(ImGui.GetContentRegionAvail().x,40));
+                ImGuiColorEditFlags.NoPicker, new Vector2(ImGui.GetContentRegionAvail().X,40));
         }
 
 
@@ -454,7 +454,7 @@ public class DebugImguiMobileMenu : DebugImguiMenuBase
             {
                 if(connection.TryGetMetricNetworkConnection(out var metricNetworkClient))
                 {
-                    Vector2 graphDimensions = new Vector2(ImGui.GetContentRegionAvail().x, 80);
+                    Vector2 graphDimensions = new Vector2(ImGui.GetContentRegionAvail().X, 80);
                     ImGuiExtensions.GraphDimensions graphProperties = new ImGuiExtensions.GraphDimensions()
                     {
                         TimeMax = Time.realtimeSinceStartup,
