@@ -147,6 +147,14 @@ public static class Action {
     [Rewired.Dev.ActionIdFieldInfo(categoryName = "Menu", friendlyName = "SettingsReset")]
     public const int Menu_SettingsReset = 71;
     
+    // The title screen's content-branch override combo (both face buttons held); no input
+    // configuration ships, so they take the next free ids.
+    [Rewired.Dev.ActionIdFieldInfo(categoryName = "Menu", friendlyName = "Button_Left_Single_ContentBranchOverrideSquareSquare")]
+    public const int Menu_Button_Left_Single_ContentBranchOverrideSquareSquare = 241;
+    
+    [Rewired.Dev.ActionIdFieldInfo(categoryName = "Menu", friendlyName = "Button_Bottom_ContentBranchOverrideCrossX")]
+    public const int Menu_Button_Bottom_ContentBranchOverrideCrossX = 242;
+    
     [Rewired.Dev.ActionIdFieldInfo(categoryName = "Menu", friendlyName = "Rotates the plinth and the fall guy in menu")]
     public const int Menu_RotatePlinth = 72;
     

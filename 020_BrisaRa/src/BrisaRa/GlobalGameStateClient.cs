@@ -1163,7 +1163,7 @@ namespace BrisaRa
 			CatapultAnalyticsClient.Networking.DisconnectedFromServerEvent.TrackEvent();
 		}
 		
-		internal StateDisconnectingFromServer SwitchToDisconnectingState(EnumDisconnectReasonGraceful reason, float reconnectWaitPeriod, PostDisconnectState? nextStateOverride = null, bool autoProceedToNextState = true, bool skipSplashScreen = true, Action onReadyToProceedToNextState = null)
+		internal StateDisconnectingFromServer SwitchToDisconnectingState(EnumDisconnectReasonGraceful reason, float reconnectWaitPeriod = 0f, PostDisconnectState? nextStateOverride = null, bool autoProceedToNextState = true, bool skipSplashScreen = true, Action onReadyToProceedToNextState = null)
 		{
 			// A gateway in the NoNetwork state counts as cabin mode, and cabin mode always shows
 			// the splash screen whatever the caller passed.

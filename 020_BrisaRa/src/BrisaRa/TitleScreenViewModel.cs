@@ -215,7 +215,7 @@ namespace BrisaRa
                 Singleton<UIManager>.Instance.ShowScreen<TermsOfServicePopupViewModel>(new ScreenMetaData
                 {
                     ScreenStack = ScreenStackType.Popup,
-                    RewiredMap = RewiredConstants.MapEnum.UI,
+                    RewiredMap = RewiredConsts.Category.Menu,
                     UseScrim = true,
                 });
 
@@ -314,8 +314,8 @@ namespace BrisaRa
             bool zeroKeyDown = Input.GetKeyDown(KeyCode.Alpha0);
             // The 0 key, or both mapped face buttons held together; GetButton checks held state,
             // so the combo works in either press order.
-            return zeroKeyDown || (_rewiredPlayer.GetButton(RewiredConstants.Action.Menu_Button_Left_Single_ContentBranchOverrideSquareSquare)
-                && _rewiredPlayer.GetButton(RewiredConstants.Action.Menu_Button_Bottom_ContentBranchOverrideCrossX));
+            return zeroKeyDown || (_rewiredPlayer.GetButton(RewiredConsts.Action.Menu_Button_Left_Single_ContentBranchOverrideSquareSquare)
+                && _rewiredPlayer.GetButton(RewiredConsts.Action.Menu_Button_Bottom_ContentBranchOverrideCrossX));
         }
 
         public void TryShowContentBranchOverridePopup()

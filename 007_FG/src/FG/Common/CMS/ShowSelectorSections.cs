@@ -12,7 +12,10 @@ namespace FG.Common.CMS
         public enum ShowType
         {
             Individual,
-            Squad
+            Squad,
+            // The show kinds the matchmaking show pick sorts selected shows by.
+            FallGuysShow,
+            MTPlusOnlyShow
         }
 
         [UnityEngine.SerializeField] private ShowType _type;
