@@ -155,6 +155,12 @@ public static class Action {
     [Rewired.Dev.ActionIdFieldInfo(categoryName = "Menu", friendlyName = "Button_Bottom_ContentBranchOverrideCrossX")]
     public const int Menu_Button_Bottom_ContentBranchOverrideCrossX = 242;
     
+    // The select reads of RewiredPlayerExtensions: the editor reticle's confirm, the menu submit
+    // and the object menu's select.
+    public const int UISelect = LevelEditorReticle_Confirm_Action;
+    public const int UISelect2 = Menu_UISubmit;
+    public const int LevelSelected = LevelEditorObjectMenu_LevelEditorMenuSelectObject;
+    
     [Rewired.Dev.ActionIdFieldInfo(categoryName = "Menu", friendlyName = "Rotates the plinth and the fall guy in menu")]
     public const int Menu_RotatePlinth = 72;
     
