@@ -1,6 +1,7 @@
 // Stand-in for the input library's controllers: a device with its kind, hardware guid and element identifiers, and
-// the values its elements hold now and held at the end of the last frame (nothing is read from hardware, so values
-// are those written to it, as custom controllers are written to).
+// the values its elements hold now and held when the last frame first touched them (nothing is read from hardware, so
+// values are those written to it, as custom controllers are written to; a value written after the frame's reads is
+// new to the next frame).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -12,6 +13,7 @@ namespace Rewired
         private readonly List<ControllerElementIdentifier> _elements = new List<ControllerElementIdentifier>();
         private Dictionary<int, float> _values = new Dictionary<int, float>();
         private Dictionary<int, float> _previous = new Dictionary<int, float>();
+        private Dictionary<int, float> _sampled = new Dictionary<int, float>();
         private int _frame = -1;
 
         protected Controller(int id, string name, string hardwareName, ControllerType type, Guid hardwareTypeGuid)
@@ -36,12 +38,13 @@ namespace Rewired
             return element;
         }
 
-        // At the first touch in a new frame, the values so far become last frame's.
+        // At the first touch in a new frame, the values the last frame started with become last frame's.
         private void Roll()
         {
             if (_frame == Time.frameCount) return;
+            _previous = _frame == Time.frameCount - 1 ? _sampled : new Dictionary<int, float>(_values);
             _frame = Time.frameCount;
-            _previous = new Dictionary<int, float>(_values);
+            _sampled = new Dictionary<int, float>(_values);
         }
 
         internal float GetValue(int elementId, bool previousFrame = false)
