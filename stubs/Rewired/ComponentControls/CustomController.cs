@@ -23,6 +23,8 @@ namespace Rewired.ComponentControls
     /// <summary>The touch controller component: a custom controller fed by on-screen touch controls.</summary>
     public class TouchController : CustomController
     {
+        /// <summary>The scene's input manager the touch controls feed.</summary>
+        public InputManager rewiredInputManager { get; set; }
     }
 
     /// <summary>An on-screen area that passes on the pointer events it gets.</summary>
