@@ -23,31 +23,30 @@ namespace Catapult.Network.Identities
         }
 
         /// <summary>
-        /// Looks up the account the credential belongs to; an unknown credential fails with the
-        /// service's 404.
+        /// Asks which account, if any, the credential's identity belongs to.
         /// </summary>
         public IObservable<HttpResponse<HttpLookupAccountResponse>> SendLookupIdentityRequest(LoginCredential credential)
         {
-            var request = new HttpLookupAccountRequest
+            return _httpRemoteServices.GetService<IAccountRemoteService>().LookUpAccount(new HttpLookupAccountRequest
             {
                 Type = credential.CredentialTypeId,
                 Token = credential.Value,
                 Properties = credential.Properties
-            };
-            return _httpRemoteServices.GetService<IAccountRemoteService>().LookUpAccount(request);
+            });
         }
 
         /// <summary>
-        /// Adds the Epic identity to the account of the credential the provider gives.
+        /// Links the Epic identity to the account of this helper's (native) credential; the native
+        /// credential is fetched from the provider and both go in the one request.
         /// </summary>
         public IObservable<Unit> AddEpicIdentity(LoginCredential epicCredential)
         {
             return _credentialProvider.GetCredential()
-                .ContinueWith(credential => _httpRemoteServices.GetService<IIdentityRemoteService>().AddEpicIdentity(new HttpAddEpicIdentityRequest
+                .ContinueWith(nativeCredential => _httpRemoteServices.GetService<IIdentityRemoteService>().AddEpicIdentity(new HttpAddEpicIdentityRequest
                 {
-                    Type = credential.CredentialTypeId,
-                    Token = credential.Value,
-                    Properties = credential.Properties,
+                    Type = nativeCredential.CredentialTypeId,
+                    Token = nativeCredential.Value,
+                    Properties = nativeCredential.Properties,
                     EpicToken = epicCredential.Value,
                     EpicProperties = epicCredential.Properties
                 }))
