@@ -7,4 +7,6 @@ public struct OnEOSOverlayChangedEvent : IEvent
 {
     public bool isVisible;
     public bool isInputExclusive;
+
+    public bool isOverlayVisibleAndInputExclusive => isVisible && isInputExclusive;
 }
