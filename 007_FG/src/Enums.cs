@@ -16,6 +16,7 @@ public enum CostumeType
     Top,
     Bottom,
     Full,
+    Invalid,
 }
 
 public enum EliminationVolumeBehaviour

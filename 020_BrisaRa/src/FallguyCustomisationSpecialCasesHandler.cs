@@ -51,7 +51,7 @@ public class FallGuyCustomisationSpecialCasesHandler : MonoBehaviour
     /// The main menu screen itself and any lobby both count as places where cycling must stop.
     /// </summary>
     public bool MainMenuStopSwitchingCondition => (_mainMenuManager != null && _mainMenuManager.IsOnMainMenuScreen) 
-            || (CatapultServices.CatapultServices.Instance != null && CatapultServices.CatapultServices.Instance.LobbyService != null && CatapultServices.CatapultServices.Instance.LobbyService.IsInLobby);
+            || (BrisaRa.CatapultServices.CatapultServices.Instance != null && BrisaRa.CatapultServices.CatapultServices.Instance.LobbyService != null && BrisaRa.CatapultServices.CatapultServices.Instance.LobbyService.IsInLobby);
     /// <summary>
     /// Cycling also stops while the costume is hidden or the customiser shows its button selection
     /// screen.
@@ -223,11 +223,11 @@ public class FallGuyCustomisationSpecialCasesHandler : MonoBehaviour
         // variant is left as it is.
         if (_currentEvolvingCostumeTopData?.topCostumeNormal?.FullItemId == _currentPreviewedCostumeTop?.CostumeOption.FullItemId)
         {
-            costume = GetCostumeSpecial(_currentEvolvingCostumeTopData, CostumeType.TOP);
+            costume = GetCostumeSpecial(_currentEvolvingCostumeTopData, CostumeType.Top);
         }
         else if (_currentEvolvingCostumeTopData?.topCostumeSpecial?.FullItemId == _currentPreviewedCostumeTop?.CostumeOption.FullItemId)
         {
-            costume = GetCostumeNormal(_currentEvolvingCostumeTopData, CostumeType.TOP);
+            costume = GetCostumeNormal(_currentEvolvingCostumeTopData, CostumeType.Top);
         }
 
 
@@ -240,11 +240,11 @@ public class FallGuyCustomisationSpecialCasesHandler : MonoBehaviour
 
         if (_currentEvolvingCostumeBottomData?.bottomCostumeNormal?.FullItemId == _currentPreviewedCostumeBottom?.CostumeOption.FullItemId)
         {
-            costume = GetCostumeSpecial(_currentEvolvingCostumeBottomData, CostumeType.BOTTOM);
+            costume = GetCostumeSpecial(_currentEvolvingCostumeBottomData, CostumeType.Bottom);
         }
         else if (_currentEvolvingCostumeBottomData?.bottomCostumeSpecial?.FullItemId == _currentPreviewedCostumeBottom?.CostumeOption.FullItemId)
         {
-            costume = GetCostumeNormal(_currentEvolvingCostumeBottomData, CostumeType.BOTTOM);
+            costume = GetCostumeNormal(_currentEvolvingCostumeBottomData, CostumeType.Bottom);
         }
 
         if (costume != null)
@@ -263,13 +263,13 @@ public class FallGuyCustomisationSpecialCasesHandler : MonoBehaviour
 
     private CostumeOption GetCostumeNormal(CustomiserCostumeEvolvingSchema costumeData, CostumeType type)
     {
-        if (type == CostumeType.TOP)
+        if (type == CostumeType.Top)
         {
             // Takes the part after the first '.' of the full item id as the costume id; an id with
             // no '.' throws here.
             return CustomisationManager.Instance.GetUpperCostumeWithId(costumeData?.topCostumeNormal?.FullItemId.Split('.')[1]);
         }
-        else if (type == CostumeType.BOTTOM)
+        else if (type == CostumeType.Bottom)
         {
             return CustomisationManager.Instance.GetLowerCostumeWithId(costumeData?.bottomCostumeNormal?.FullItemId.Split('.')[1]);
         }
@@ -279,11 +279,11 @@ public class FallGuyCustomisationSpecialCasesHandler : MonoBehaviour
 
     private CostumeOption GetCostumeSpecial(CustomiserCostumeEvolvingSchema costumeData, CostumeType type)
     {
-        if (type == CostumeType.TOP)
+        if (type == CostumeType.Top)
         {
             return CustomisationManager.Instance.GetUpperCostumeWithId(costumeData?.topCostumeSpecial?.FullItemId.Split('.')[1]);
         }
-        else if (type == CostumeType.BOTTOM)
+        else if (type == CostumeType.Bottom)
         {
             return CustomisationManager.Instance.GetLowerCostumeWithId(costumeData?.bottomCostumeSpecial?.FullItemId.Split('.')[1]);
         }
@@ -303,7 +303,7 @@ public class FallGuyCustomisationSpecialCasesHandler : MonoBehaviour
 
             if (_currentEvolvingCostumeTopData != null)
             {
-                _customisationHandler.UpdateCostumeOption(GetCostumeNormal(_currentEvolvingCostumeTopData,CostumeType.TOP));
+                _customisationHandler.UpdateCostumeOption(GetCostumeNormal(_currentEvolvingCostumeTopData,CostumeType.Top));
                 _currentEvolvingCostumeTopData = null;
             }
             else
@@ -321,7 +321,7 @@ public class FallGuyCustomisationSpecialCasesHandler : MonoBehaviour
 
             if (_currentEvolvingCostumeTopData != null)
             {
-                _customisationHandler.UpdateCostumeOption(GetCostumeNormal(_currentEvolvingCostumeTopData, CostumeType.TOP));
+                _customisationHandler.UpdateCostumeOption(GetCostumeNormal(_currentEvolvingCostumeTopData, CostumeType.Top));
                 _currentEvolvingCostumeTopData = null;
             }
             else
@@ -338,7 +338,7 @@ public class FallGuyCustomisationSpecialCasesHandler : MonoBehaviour
 
             if (_currentEvolvingCostumeBottomData != null)
             {
-                _customisationHandler.UpdateCostumeOption(GetCostumeNormal(_currentEvolvingCostumeBottomData,CostumeType.BOTTOM));
+                _customisationHandler.UpdateCostumeOption(GetCostumeNormal(_currentEvolvingCostumeBottomData,CostumeType.Bottom));
                 _currentEvolvingCostumeBottomData = null;
             }
             else
@@ -354,7 +354,7 @@ public class FallGuyCustomisationSpecialCasesHandler : MonoBehaviour
 
             if (_currentEvolvingCostumeBottomData != null)
             {
-                _customisationHandler.UpdateCostumeOption(GetCostumeNormal(_currentEvolvingCostumeBottomData, CostumeType.BOTTOM));
+                _customisationHandler.UpdateCostumeOption(GetCostumeNormal(_currentEvolvingCostumeBottomData, CostumeType.Bottom));
                 _currentEvolvingCostumeBottomData = null;
             }
             else

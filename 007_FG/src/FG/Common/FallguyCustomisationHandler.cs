@@ -712,7 +712,7 @@ namespace FG.Common
 			Events.Broadcaster.Instance.Broadcast(new CostumeMovedToParentEvent { GeoRoot = root });
 		}
 	
-		public void UpdateCostumeOption(CostumeOption selectedCostumeOption, bool isTeamCostume)
+		public void UpdateCostumeOption(CostumeOption selectedCostumeOption, bool isTeamCostume = false)
 		{
 			if (!selectedCostumeOption)
 			{

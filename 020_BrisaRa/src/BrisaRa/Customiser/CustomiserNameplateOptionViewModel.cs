@@ -1,3 +1,4 @@
+using System;
 using Events;
 using FG.Common;
 using Rennelor.Tools.MVVM;

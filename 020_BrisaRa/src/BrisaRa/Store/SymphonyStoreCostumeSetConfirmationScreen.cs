@@ -83,13 +83,13 @@ namespace BrisaRa.Store
         /// Each affordability check builds a new list on every read, so these getters should not be
         /// polled per frame.
         /// </summary>
-        public bool AffordTopCostume => CatapultServices.SymphonyStoreService.CheckIfEnoughCurrency(_bundleData, new List<SymphonyStoreBundleItemDto> { _topItem.ItemDto });
-        public bool AffordBottomCostume => CatapultServices.SymphonyStoreService.CheckIfEnoughCurrency(_bundleData, new List<SymphonyStoreBundleItemDto> { _bottomItem.ItemDto });
+        public bool AffordTopCostume => SymphonyStoreService.CheckIfEnoughCurrency(_bundleData, new List<SymphonyStoreBundleItemDto> { _topItem.ItemDto });
+        public bool AffordBottomCostume => SymphonyStoreService.CheckIfEnoughCurrency(_bundleData, new List<SymphonyStoreBundleItemDto> { _bottomItem.ItemDto });
         /// <summary>
         /// Checks both parts together, so the full set can be unaffordable even when each part
         /// alone is affordable.
         /// </summary>
-        public bool AffordFullCostume => CatapultServices.SymphonyStoreService.CheckIfEnoughCurrency(_bundleData, new List<SymphonyStoreBundleItemDto> { _topItem.ItemDto, _bottomItem.ItemDto });
+        public bool AffordFullCostume => SymphonyStoreService.CheckIfEnoughCurrency(_bundleData, new List<SymphonyStoreBundleItemDto> { _topItem.ItemDto, _bottomItem.ItemDto });
 
         public string TopCostumeBttText => GetPurchaseButtonText(AffordTopCostume);
         public string BottomCostumeBttText => GetPurchaseButtonText(AffordBottomCostume);
@@ -291,7 +291,7 @@ namespace BrisaRa.Store
 
         private void PurchaseBundleItems(List<SymphonyStoreBundleItemDto> itemDtos)
         {
-            SymphonyStoreService SymphonyStoreService = CatapultServices.CatapultServices.Instance?.SymphonyStoreService;
+            SymphonyStoreService SymphonyStoreService = CatapultServices.Instance?.SymphonyStoreService;
             // All three purchase paths share these callbacks; only the item list passed in
             // differs.
             SymphonyStoreService.PurchaseBundle(_bundleData, OnTransactionBegin, GrantRewards, OnTransactionError, () => OnTransactionCompleted(_bundleData), itemDtos);

@@ -121,7 +121,7 @@ namespace BrisaRa.Store
             {
                 _data = currencyData;
                 // Always uses the first store in the list; this throws if the store list is empty.
-                _store = CatapultServices.CatapultServices.Instance.SymphonyStoreService.SymphonyStores.Stores[0];
+                _store = CatapultServices.Instance.SymphonyStoreService.SymphonyStores.Stores[0];
                 _currencyStoreCMS = GetCurrencyStoreCMS(_store.Id);
                 SetupTitleText();
                 

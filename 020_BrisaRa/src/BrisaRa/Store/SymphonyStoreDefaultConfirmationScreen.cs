@@ -31,7 +31,7 @@ namespace BrisaRa.Store
             // Checked again when the popup's callback fires, as the state may have changed meanwhile.
             if (!IsProcessing && !IsOwned && !PurchaseButtonStateDisabled)
             {
-                SymphonyStoreService symphonyStoreService = CatapultServices.CatapultServices.Instance?.SymphonyStoreService;
+                SymphonyStoreService symphonyStoreService = CatapultServices.Instance?.SymphonyStoreService;
                 symphonyStoreService?.PurchaseBundle(_bundleData, OnTransactionBegin, GrantRewards, OnTransactionError, () => OnTransactionCompleted(_bundleData));
             }
         }

@@ -6,7 +6,7 @@ namespace FG.Common.Utils
 {
 	public static class GameObjectUtils
 	{
-		public static void SetActiveIfNotNull(GameObject go, bool active)
+		public static void SetActiveIfNotNull(this GameObject go, bool active = true)
 		{
 			// Skips null objects and objects already in the wanted state, so SetActive and its
 			// enable/disable callbacks only run on a real change.
