@@ -1,3 +1,4 @@
+using BrisaRa;
 using TMPro;
 using UnityEngine;
 

@@ -943,7 +943,7 @@ public static class AnalyticsUtilsClient
         // The bucket type is fixed to "unknown"; only the bucket id comes from the current game
         // options, with null sent as empty.
         string bucketValue = NetworkGameData.currentGameOptions_._matchmakingBucketId ?? string.Empty;
-        return new AnalyticsMatchmakingConfig(AnalyticsMatchmakingConfig.MatchmakingTypes.standard, bucketType, bucketValue);
+        return new AnalyticsMatchmakingConfig(AnalyticsMatchmakingConfig.MatchmakingTypes.legacy, bucketType, bucketValue);
     }
 
     public static string GetMatchmakingAttemptId()

@@ -1,3 +1,4 @@
+using BrisaRa;
 using BrisaRa.UI;
 using BrisaRa.UI.Core;
 using UnityEngine;

@@ -32,7 +32,7 @@ public static class FallGuysCMSDataExtensions
         {
             // Only shows placed in a CMS shows section are found. An active gate missing from
             // every such section is ignored.
-            foreach (ShowSelectorSection section in cmsData.ShowSelectorSection.Values)
+            foreach (FG.Common.CMS.ShowSelectorSection section in cmsData.ShowSelectorSection.Values)
             {
                 if (section.Section.IsCMSShowsSection)
                 {

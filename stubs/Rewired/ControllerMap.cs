@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace Rewired
 {
-    public class ActionElementMap
+    public partial class ActionElementMap
     {
         internal ActionElementMap(int actionId, string actionDescriptiveName, int elementIdentifierId, ControllerElementType elementType, AxisRange axisRange, Pole axisContribution)
         {

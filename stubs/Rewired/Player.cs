@@ -29,7 +29,7 @@ namespace Rewired
                 {
                     if (element.actionId != actionId) continue;
                     float v = controller.GetValue(element.elementIdentifierId, previousFrame);
-                    sum += element.axisContribution == Pole.Negative ? -v : v;
+                    sum += (element.axisContribution == Pole.Negative) != element.invert ? -v : v;
                 }
             }
             return Mathf.Clamp(sum, -1f, 1f);

@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace TMPro
 {
-    public class TMP_FontAsset : ScriptableObject
+    public partial class TMP_FontAsset : ScriptableObject
     {
         public List<TMP_FontAsset> fallbackFontAssetTable = new List<TMP_FontAsset>();
 

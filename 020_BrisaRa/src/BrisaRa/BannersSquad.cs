@@ -137,7 +137,7 @@ namespace BrisaRa
             int score = ClientSquadManager.Instance.GetSquadPlayerScore(_playerFinished);
             
             State = BannerActive.BannerSquadPlayerQualified;
-            AudioManager.PlayGameplayEndAudio(success: true);
+            AudioManager.PlayGameplayEndAudio(isVictory: true);
             QualifiedSquadScreenViewModel.Show(score, OnSquadPlayerQualifiedBannerEnd);
         }
 
@@ -186,7 +186,7 @@ namespace BrisaRa
         {
             AudioManager.PlayOneShot(AudioManager.EventMasterData.RoundOver, Vector3.zero);
             State = BannerActive.EndRound;
-            RoundEndedScreenViewModel.Show(OnMessageRoundEnded, titleID: "round_over");
+            RoundEndedScreenViewModel.Show(OnMessageRoundEnded, titleText: "round_over");
         }
 
         private void OnMessageRoundEnded()
@@ -236,7 +236,7 @@ namespace BrisaRa
 
         private void CreateMessageTiedSquad()
         {
-            AudioManager.PlayGameplayEndAudio(success: true);
+            AudioManager.PlayGameplayEndAudio(isVictory: true);
 
             State = BannerActive.Tied;
             TiedSquadScreenViewModel.Show(ExitGame);
@@ -244,7 +244,7 @@ namespace BrisaRa
         
         private void CreateMessageQualifiedSquad()
         {
-            AudioManager.PlayGameplayEndAudio(success: true);
+            AudioManager.PlayGameplayEndAudio(isVictory: true);
             
             State = BannerActive.Qualified;
             global::BrisaRa.UI.QualifiedScreenViewModel.Show("qualified", ExitGame, null);
@@ -267,7 +267,7 @@ namespace BrisaRa
                 Singleton<UIManager>.Instance.GetScreen<EliminatedSquadScreenViewModel>(ScreenStackType.Default)?.Hide();
             }
             
-            AudioManager.PlayGameplayEndAudio(success: false);
+            AudioManager.PlayGameplayEndAudio(isVictory: false);
             
             State = BannerActive.Eliminated;
             
@@ -275,11 +275,11 @@ namespace BrisaRa
             // can qualify.
             if (_clientGameManager.NoNewTeamsCouldQualify)
             {
-                global::BrisaRa.UI.EliminatedSquadEarlyScreenViewModel.Show(SwitchToSpectator, ExitGame, 5);
+                global::BrisaRa.EliminatedSquadEarlyScreenViewModel.Show(SwitchToSpectator, ExitGame, 5);
             }
             else
             {
-                global::BrisaRa.UI.EliminatedScreenViewModel.Show("eliminated", SwitchToSpectator, ExitGame, null, 5);
+                global::BrisaRa.EliminatedScreenViewModel.Show("eliminated", SwitchToSpectator, ExitGame, null, 5);
             }
         }
         
@@ -302,7 +302,7 @@ namespace BrisaRa
         
         private void CreateMessageEpisodeWinSquad()
         {
-            AudioManager.PlayGameplayEndAudio(success: true);
+            AudioManager.PlayGameplayEndAudio(isVictory: true);
             
             State = BannerActive.EpisodeWin;
             // The winner banner continues to the results state rather than exiting the game.

@@ -189,7 +189,7 @@ namespace BrisaRa
 			// previews this screen sends.
 			const PreviewEventId PREVIEW_EVENT_ID = PreviewEventId.SeasonPass; //reuse the cancel preview item event from SeasonPass, it has proper cancellation logic
 			Events.Broadcaster.Instance.Broadcast(new CancelPreviewItemEvent().SetId(PREVIEW_EVENT_ID));
-			SetPreviewType(ItemType.Undefined);
+			SetPreviewType(ItemType.None);
 		}
 
 		void SetPreviewType(ItemType itemType, string itemId = "")
@@ -203,7 +203,7 @@ namespace BrisaRa
 						_plinthController.SetState(PlinthController.State.None);
 					}
 					break;
-				case ItemType.VirtualCurrency:
+				case ItemType.Currency:
 					{
 						// Currency ids other than kudos, crowns and gems leave the plinth in its
 						// current state.

@@ -1,3 +1,4 @@
+using Events;
 using Rewired;
 using System.Collections.Generic;
 using FG.Common;

@@ -131,7 +131,7 @@ namespace BrisaRa
             {
                 // Clearing _partyMenu after telling it the menu is closed stops later left moves
                 // from reaching a panel that has already been released.
-                _partyMenu.OnInGameMenuToggled(false);
+                _partyMenu.OnInGameMenuToggled(false, null);
                 _partyMenu = null;
             }
 

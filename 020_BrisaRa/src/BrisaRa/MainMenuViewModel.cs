@@ -123,7 +123,7 @@ namespace BrisaRa
             base.Awake();
 
             _mainMenuManager = Service<MainMenuManager>.Get();
-            GDbg.assert(_mainMenuManager != null, msgContext: this);
+            GDbg.assert(_mainMenuManager != null, context: this);
 
             _loginSuccessfully = Broadcaster.Instance.Register<LoginSuccessfulEvent>(_ => UpdateNicknameDisplay());
             _nameplateOptionSelectedHandle = Broadcaster.Instance.Register<OnNameplateOptionSelected>(OnNameplateChanged);
@@ -225,7 +225,7 @@ namespace BrisaRa
                         Title = "anticheat_error_title",
                         Message = antiCheat.ErrorMessage.Message,
                         ModalType = UIModalMessage.ModalType.MT_OK,
-                        LocaliseMessage = antiCheat.ErrorMessage.Localise ? UIModalMessage.LocaliseOption.Localise : UIModalMessage.LocaliseOption.DontLocalise
+                        LocaliseMessage = antiCheat.ErrorMessage.Localise ? UIModalMessage.LocaliseOption.Localised : UIModalMessage.LocaliseOption.NotLocalised
                     });
                 return;
             }

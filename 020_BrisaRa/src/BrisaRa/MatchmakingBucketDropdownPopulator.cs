@@ -17,7 +17,7 @@ namespace BrisaRa
         {
             var propertyInfo = typeof(Prefab_UI_DevMenu).GetProperty(nameof(Prefab_UI_DevMenu.MatchmakingBucketsIdList));
             // The listener is keyed by property name; the PropertyInfo comes from the same name.
-            _prefab_UI_DevMenu.RegisterPropertyListener(nameof(Prefab_UI_DevMenu.MatchmakingBucketsIdList), propertyInfo, _ => UpdateDropdownValues());
+            _prefab_UI_DevMenu.RegisterPropertyListener(nameof(Prefab_UI_DevMenu.MatchmakingBucketsIdList), propertyInfo, _ => UpdateDropdownValues(), null);
         }
 
         void UpdateDropdownValues()

@@ -72,7 +72,7 @@ namespace BrisaRa
             // No analytics event is sent when nothing changed.
             if (changedOptions.Count > 0)
             {
-                Settings.UpdatedSettingsEvent.TrackEvent(changedOptions);
+                CatapultAnalyticsClient.Settings.UpdatedSettingsEvent.TrackEvent(changedOptions);
             }
         }
     }

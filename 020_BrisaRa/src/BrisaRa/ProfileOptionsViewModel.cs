@@ -410,7 +410,7 @@ namespace BrisaRa
         {
             // Closes the submenu before the session is cleared and the reload event is sent.
             Close();
-            CatapultGatewayConnection.Instance.DisconnectAndClearSession("AmazonAccountLink");
+            CatapultGatewayConnection.Instance.DisconnectAndClearSession("AmazonAccountLink", false);
             Broadcaster.Instance.Broadcast(new ReloadGameEvent(false));
         }
     }

@@ -197,9 +197,9 @@ namespace BrisaRa
                     {
                         // Quantities are read for the three known currency ids only. Any other
                         // items in the reward are not tallied here.
-                        int crowns = rewardContentsCMS.GetItemQuantity(FG.Common.CMS.RewardItem.RewardItemGroup.CURRENCY, "crowns");
-                        int crownShards = rewardContentsCMS.GetItemQuantity(FG.Common.CMS.RewardItem.RewardItemGroup.CURRENCY, "crown_shards");
-                        int kudos = rewardContentsCMS.GetItemQuantity(FG.Common.CMS.RewardItem.RewardItemGroup.CURRENCY, "kudos");
+                        int crowns = rewardContentsCMS.GetItemQuantity(FG.Common.CMS.RewardItem.RewardItemGroup.currencies, "crowns");
+                        int crownShards = rewardContentsCMS.GetItemQuantity(FG.Common.CMS.RewardItem.RewardItemGroup.currencies, "crown_shards");
+                        int kudos = rewardContentsCMS.GetItemQuantity(FG.Common.CMS.RewardItem.RewardItemGroup.currencies, "kudos");
 
                         _rewardScreenCurrencySequence.CrownsEarned += crowns;
                         _rewardScreenCurrencySequence.CrownShardsEarned += crownShards;

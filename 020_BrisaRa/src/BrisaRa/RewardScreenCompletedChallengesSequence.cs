@@ -212,9 +212,9 @@ namespace BrisaRa
                             // Only rewards with no kudos, crown shards or crowns go to the reward
                             // modal, because those currencies are tallied by the currency sequence
                             // instead. Fame-type rewards never reach the modal from here.
-                            if (reward.GetItemQuantity(RewardItem.RewardItemGroup.Currency, "kudos") <= 0 &&
-                                reward.GetItemQuantity(RewardItem.RewardItemGroup.Currency, "crown_shards") <= 0 &&
-                                reward.GetItemQuantity(RewardItem.RewardItemGroup.Currency, "crowns") <= 0)
+                            if (reward.GetItemQuantity(RewardItem.RewardItemGroup.currencies, "kudos") <= 0 &&
+                                reward.GetItemQuantity(RewardItem.RewardItemGroup.currencies, "crown_shards") <= 0 &&
+                                reward.GetItemQuantity(RewardItem.RewardItemGroup.currencies, "crowns") <= 0)
                             {
                                 rewardContents.Add(reward);
                             }
@@ -397,9 +397,9 @@ namespace BrisaRa
                         StartGainingRewardsAudio();
                         if (rewardContents.Type == RewardContents.RewardType.Direct)
                         {
-                            int crownsQty = rewardContents.GetItemQuantity(RewardItem.RewardItemGroup.Currency, "crowns");
-                            int crownShardsQty = rewardContents.GetItemQuantity(RewardItem.RewardItemGroup.Currency, "crown_shards");
-                            int kudosQty = rewardContents.GetItemQuantity(RewardItem.RewardItemGroup.Currency, "kudos");
+                            int crownsQty = rewardContents.GetItemQuantity(RewardItem.RewardItemGroup.currencies, "crowns");
+                            int crownShardsQty = rewardContents.GetItemQuantity(RewardItem.RewardItemGroup.currencies, "crown_shards");
+                            int kudosQty = rewardContents.GetItemQuantity(RewardItem.RewardItemGroup.currencies, "kudos");
                             // Amounts are added rather than assigned because several completed
                             // challenges feed the same totals.
                             _rewardScreenCurrencySequence.CrownsEarned += crownsQty;

@@ -1,3 +1,4 @@
+using Events;
 using static CatapultAnalyticsClient.Season;
 using DG.Tweening;
 using FallGuys.Player.Protocol.Client.Episodes;

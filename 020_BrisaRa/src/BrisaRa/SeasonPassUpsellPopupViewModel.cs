@@ -1,3 +1,4 @@
+using FallGuys.Store.Protocol.Client.Dtos;
 using System;
 using System.Collections.Generic;
 using Events;

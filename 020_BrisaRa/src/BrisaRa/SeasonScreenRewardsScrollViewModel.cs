@@ -102,7 +102,7 @@ namespace BrisaRa
             ShowLoadingSpinner();
             // The spinner is hidden by time, not by the collection becoming ready, so it can close
             // before or after the list is rebuilt.
-            yield return WaitForSeconds.Get(2f);
+            yield return Rennelor.Tools.Utils.CoroutineUtils.WaitForSeconds.Get(2f);
             HideLoadingSpinner();
         }
 
@@ -238,7 +238,7 @@ namespace BrisaRa
         /// </summary>
         IEnumerator WaitTillNextFrameAndCollectionReady()
         {
-            yield return WaitForEndOfFrame;
+            yield return Rennelor.Tools.Utils.CoroutineUtils.WaitForEndOfFrame;
             yield return WaitUntil(() => IsFameRewardsCollectionReady);
             UpdateRewardsHierarchy();
         }

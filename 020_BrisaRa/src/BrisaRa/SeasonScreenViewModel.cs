@@ -637,7 +637,7 @@ namespace BrisaRa
             }
 
             SetPreviewType(item.ItemType, item.ItemId, victoryOption);
-            Broadcaster.Instance.Broadcast(new PreviewItemEvent(item, quantity).SetId().SetPremium(isPremium));
+            Broadcaster.Instance.Broadcast(new PreviewItemEvent(item, quantity).SetId(PreviewEventId.SeasonPass).SetPremium(isPremium));
         }
         
         private void UpdateSelectedIsEquippable(IItemDefinition itemDefinition)
@@ -724,7 +724,7 @@ namespace BrisaRa
             SelectedItemDefinition = null;
             RaisePropertyChanged(nameof(SelectedItemDefinition));
             
-            Broadcaster.Instance.Broadcast((new CancelPreviewItemEvent()).SetId());
+            Broadcaster.Instance.Broadcast((new CancelPreviewItemEvent()).SetId(PreviewEventId.SeasonPass));
             
             SetPreviewType(ItemType.None);
         }

@@ -47,7 +47,7 @@ namespace BrisaRa
 			GameMessageFactory.Initialize(true);
 			// Menu controls are activated for player index 0, because the selection scene is
 			// driven by menus.
-			Singleton<RewiredManager>.Instance.SetActiveMap(RewiredManager.MenuControlMap, 0, forceLobby: false, useSecondaryJoystick: false);
+			Singleton<RewiredManager>.Instance.SetActiveMap(RewiredManager.MenuControlMap, 0, false, false);
 
 			// Any EnvironmentSelectEvent, from whatever source, moves on to the main menu, since
 			// the event carries no data.

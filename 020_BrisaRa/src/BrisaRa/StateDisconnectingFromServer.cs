@@ -176,7 +176,7 @@ namespace BrisaRa
 						((StateWaitingForRewards)newState).SetMusicEvent(_rewardsMusicEvt);
 						break;
 					case PostDisconnectState.RewardScreen:
-						newState = new StateRewardScreen(_gsm, _gameStateData, Singleton<GlobalGameStateClient>.Instance.CachedCompleteEpisodeDto);
+						newState = new StateRewardScreen(_gsm, _gameStateData, Singleton<GlobalGameStateClient>.Instance.CachedCompleteEpisodeDto, false);
 						((StateRewardScreen)newState).SetMusicEvent(_rewardsMusicEvt);
 						break;
 					default:

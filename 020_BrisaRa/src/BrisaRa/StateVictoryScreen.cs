@@ -1,3 +1,4 @@
+using MIVAREX.Utility;
 using Events;
 using FG.Common;
 using BrisaRa.UI.Core;

@@ -279,7 +279,7 @@ namespace BrisaRa.Discovery
                 return showSelectorPage;
             }
 
-            UGCTemplateManager.TryGetTemplateFromShowType(UGCTemplateManager.ShowType.Player, out var templateShow);
+            UGCTemplateManager.TryGetTemplateFromShowType(UGCTemplateManager.ShowType.Default, out var templateShow);
             // We need a template show to go on the Show Selector UI button
             if (templateShow == null)
             {
@@ -325,7 +325,7 @@ namespace BrisaRa.Discovery
                 {
                     // For newly created UGC levels to be shown, we need a template show to put the new 
                     // UGC level info into and then pass the fabricated Show to ShowSelector 
-                    Show fabricatedShow = Show.CreateInstanceForUGC(level.LevelInfo, templateShow, UGCTemplateManager.ShowType.Player, false);
+                    Show fabricatedShow = Show.CreateInstanceForUGC(level.LevelInfo, templateShow, UGCTemplateManager.ShowType.Default, false);
                     // Each show closes when its pool is due to refresh.
                     fabricatedShow.ClosesAt = roundPool.RefreshTimeUtc;
                     var showData = new ShowData

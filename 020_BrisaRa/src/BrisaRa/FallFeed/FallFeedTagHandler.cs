@@ -42,7 +42,7 @@ namespace BrisaRa.FallFeed {
 		public override void EnableFallFeedIfNeeded(global::FG.Common.CMS.FallFeed fallFeedData) {
 			// The first Tail or Jinx hook wins; later hooks are ignored because of the break.
 			foreach (FallFeedHook fallFeedHook in fallFeedData.Hooks) {
-				if (fallFeedHook.HookType == FallFeedHook.Hook.PlayerTail) {
+				if (fallFeedHook.HookType == FallFeedHook.Hook.special_tail_tag) {
 					_isFallFeedEnabled = true;
 					_tagGameMode = TagGameMode.Tail;
 					
@@ -50,7 +50,7 @@ namespace BrisaRa.FallFeed {
 					break;
 				}
 				
-				if (fallFeedHook.HookType == FallFeedHook.Hook.PlayerJinx) {
+				if (fallFeedHook.HookType == FallFeedHook.Hook.special_jinx) {
 					_isFallFeedEnabled = true;
 					_tagGameMode = TagGameMode.Jinx;
 					

@@ -205,7 +205,7 @@ namespace BrisaRa.LiveEvents
                 UnclaimedRewardData.LiveEventData,
                 UnclaimedRewardData.XpRequired,
                 UnclaimedRewardData.MilestoneIndex,
-                showPopupOnComplete: false,
+                false,
                 TryShowNextReward,
                 ShowClaimRewardErrorPopup);
         }
@@ -216,7 +216,7 @@ namespace BrisaRa.LiveEvents
                 UnclaimedRewardData.LiveEventData,
                 UnclaimedRewardData.XpRequired,
                 UnclaimedRewardData.MilestoneIndex,
-                showPopupOnComplete: false,
+                false,
                 EquipAndTryShowNextReward,
                 ShowClaimRewardErrorPopup);
         }

@@ -179,7 +179,7 @@ namespace BrisaRa.Tutorial
 
 			public override void OnStepExit()
 			{
-				_prompt.SetActive(isActive: false);
+				_prompt.SetActive(enabled: false);
 				_tutorialManager._controlsViewModel.JoystickHotZoneActive = false;
 			}
 
@@ -209,7 +209,7 @@ namespace BrisaRa.Tutorial
 			protected override void ShowInstruction()
 			{
 				_tutorialManager._controlsViewModel.JoystickActive = true;
-				_prompt.SetActive(isActive: true);
+				_prompt.SetActive(enabled: true);
 				_tutorialManager.TrackAnalyticStep("ftue_greenroom_prompt_move");
 				AnalyticTrigger item = new AnalyticTrigger(IsUserMove, delegate
 				{
@@ -234,7 +234,7 @@ namespace BrisaRa.Tutorial
 
 			public override void OnStepExit()
 			{
-				_prompt.SetActive(isActive: false);
+				_prompt.SetActive(enabled: false);
 			}
 
 			public override void Update()
@@ -259,7 +259,7 @@ namespace BrisaRa.Tutorial
 			protected override void ShowInstruction()
 			{
 				_tutorialManager._controlsViewModel.JumpButtonActive = true;
-				_prompt.SetActive(isActive: true);
+				_prompt.SetActive(enabled: true);
 				_tutorialManager.TrackAnalyticStep("ftue_greenroom_prompt_jump");
 				AnalyticTrigger item = new AnalyticTrigger(IsUserJump, delegate
 				{
@@ -284,7 +284,7 @@ namespace BrisaRa.Tutorial
 
 			public override void OnStepExit()
 			{
-				_prompt.SetActive(isActive: false);
+				_prompt.SetActive(enabled: false);
 			}
 
 			public override void Update()
@@ -309,7 +309,7 @@ namespace BrisaRa.Tutorial
 			protected override void ShowInstruction()
 			{
 				_tutorialManager._controlsViewModel.DiveButtonActive = true;
-				_prompt.SetActive(isActive: true);
+				_prompt.SetActive(enabled: true);
 				_tutorialManager.TrackAnalyticStep("ftue_greenroom_prompt_dive");
 				AnalyticTrigger item = new AnalyticTrigger(IsUserDive, delegate
 				{
@@ -332,7 +332,7 @@ namespace BrisaRa.Tutorial
 
 			public override void OnStepExit()
 			{
-				_prompt.SetActive(isActive: false);
+				_prompt.SetActive(enabled: false);
 			}
 
 			public override void Update()
@@ -358,7 +358,7 @@ namespace BrisaRa.Tutorial
 			protected override void ShowInstruction()
 			{
 				_tutorialManager._controlsViewModel.GrabButtonActive = true;
-				_prompt.SetActive(isActive: true);
+				_prompt.SetActive(enabled: true);
 				_tutorialManager.TrackAnalyticStep("ftue_greenroom_prompt_grab");
 				AnalyticTrigger item = new AnalyticTrigger(IsUserGrab, delegate
 				{
@@ -397,7 +397,7 @@ namespace BrisaRa.Tutorial
 			public override void OnStepExit()
 			{
 				SetButtonsEnabled(enabled: true);
-				_prompt.SetActive(isActive: false);
+				_prompt.SetActive(enabled: false);
 			}
 
 			public override void Update()
@@ -444,7 +444,7 @@ namespace BrisaRa.Tutorial
 				// through SetButtonsEnabled(true).
 				SetButtonsEnabled(enabled: false);
 				_tutorialManager._controlsViewModel.LookPanelActive = true;
-				_prompt.SetActive(isActive: true);
+				_prompt.SetActive(enabled: true);
 				_tutorialManager.TrackAnalyticStep("ftue_greenroom_prompt_pan_cam");
 				AnalyticTrigger item = new AnalyticTrigger(IsUserPanCam, delegate
 				{
@@ -732,7 +732,7 @@ namespace BrisaRa.Tutorial
 			ShutdownAudio();
 			// Restores the input map when leaving, because OnCountdownFinished switched it to map
 			// 0.
-			Singleton<RewiredManager>.Instance.SetActiveMap(1, 0, externalControl: false, clearAxesAndButtons: false);
+			Singleton<RewiredManager>.Instance.SetActiveMap(1, 0, false, false);
 		}
 
 		private void Start()
@@ -863,7 +863,7 @@ namespace BrisaRa.Tutorial
 		[Conditional("FMOD_ENABLED")]
 		private void FinishPreparationPhaseAudio()
 		{
-			AudioManager.StopAudioEvent(ref _musicInstance, allowFadeOut: false);
+			AudioManager.StopAudioEvent(ref _musicInstance, immediate: true);
 			AudioManager.SetGlobalParam(AudioManager.EventMasterData.FoleyIdleParam, 0f);
 		}
 
@@ -884,8 +884,8 @@ namespace BrisaRa.Tutorial
 		[Conditional("FMOD_ENABLED")]
 		private void StopAudio()
 		{
-			AudioManager.StopAudioEvent(ref _musicInstance, allowFadeOut: false);
-			AudioManager.StopAudioEvent(ref _ambienceInstance, allowFadeOut: false);
+			AudioManager.StopAudioEvent(ref _musicInstance, immediate: true);
+			AudioManager.StopAudioEvent(ref _ambienceInstance, immediate: true);
 		}
 
 		[Conditional("FMOD_ENABLED")]
@@ -987,7 +987,7 @@ namespace BrisaRa.Tutorial
 			Broadcaster.Instance.Deregister<ExitTutorial>(OnExitTutorial);
 			if (e.Qualified)
 			{
-				AudioManager.PlayGameplayEndAudio(playVictoryStinger: true);
+				AudioManager.PlayGameplayEndAudio(isVictory: true);
 				CatapultAnalyticsClient.Onboarding.OnboardingComplete.TrackEvent("tutorial_01");
 			}
 			else

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Catapult.Protocol;
 using FG.Common;

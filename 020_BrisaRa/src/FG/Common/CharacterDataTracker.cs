@@ -636,7 +636,7 @@ namespace FG.Common
 				for (int i = 0; i < modifiers.Length; i++)
 				{
 					CharacterModifierInstance modifier = modifiers[i];
-					if (modifier.GetApplicationType() == CharacterModifierType.Local)
+					if (modifier.GetApplicationType() == CharacterModifierType.Timed)
 					{
 						float remainingTime = modifiers[i].GetEndTime() - time;
 						ModifierData.ModifierStatus += $"({remainingTime:0.#}){modifier}\n";

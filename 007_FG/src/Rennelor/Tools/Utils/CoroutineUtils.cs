@@ -8,7 +8,7 @@ namespace Rennelor.Tools.Utils
     /// <summary>
     /// Shared yield instructions and small coroutine helpers.
     /// </summary>
-    public static class CoroutineUtils
+    public static partial class CoroutineUtils
     {
         public static readonly UnityEngine.WaitForEndOfFrame WaitForEndOfFrame = new UnityEngine.WaitForEndOfFrame();
         public static readonly UnityEngine.WaitForFixedUpdate WaitForFixedUpdate = new UnityEngine.WaitForFixedUpdate();
