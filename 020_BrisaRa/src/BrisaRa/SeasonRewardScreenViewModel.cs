@@ -623,7 +623,7 @@ namespace BrisaRa
         private void ShouldShowItemType(ItemDefinitionViewModel selectedItemViewModel)
         {
             //Tempararilly used for DisplayName hiding Reward type if displayed rewarard is Crown(s) type.
-            bool shouldHideReward = selectedItemViewModel.ItemType == ItemType.Currency && CMSIdConstants.CurrencyId.CrownsId == selectedItemViewModel.ItemData.ItemId;
+            bool shouldHideReward = selectedItemViewModel.ItemType == ItemType.Currency && CMSConstants.Currencies.Crowns == selectedItemViewModel.ItemData.ItemId;
             SelectedShouldShowItemType = !shouldHideReward;
         }
         
@@ -643,7 +643,7 @@ namespace BrisaRa
             }
             else if (item.ItemType == ItemType.Currency)
             {
-                if (item.ItemId == CMSIdConstants.CurrencyId.GemsId)
+                if (item.ItemId == CMSConstants.Currencies.Gems)
                 {
                     PreviewHardCurrency(item);
                 }
@@ -703,12 +703,12 @@ namespace BrisaRa
 
         private void PreviewCurrency(IItemDefinition item)
         {
-            if (item.ItemId == CMSIdConstants.CurrencyId.CrownsId)
+            if (item.ItemId == CMSConstants.Currencies.Crowns)
             {
                 _crownPreviewTween?.Complete();
                 _crownPreviewTween = _plinthController.CrownRoot.transform.DOPunchScale(_currencyScalePunch * Vector3.one, _currencyScalePunchDuration);
             }
-            else if (item.ItemId == CMSIdConstants.CurrencyId.KudosId)
+            else if (item.ItemId == CMSConstants.Currencies.Kudos)
             {
                 _kudosPreviewTween?.Complete();
                 _kudosPreviewTween = _plinthController.KudosRoot.transform.DOPunchScale(_currencyScalePunch * Vector3.one, _currencyScalePunchDuration);
@@ -717,7 +717,7 @@ namespace BrisaRa
         
         private void PreviewHardCurrency(IItemDefinition item)
         {
-            if(item.ItemId == CMSIdConstants.CurrencyId.GemsId)
+            if(item.ItemId == CMSConstants.Currencies.Gems)
             {
                 _gemPreviewTween?.Complete();
                 _gemPreviewTween = _plinthController.GemRoot.transform.DOPunchScale(_currencyScalePunch * Vector3.one, _currencyScalePunchDuration);
@@ -758,15 +758,15 @@ namespace BrisaRa
                     break;
                 case ItemType.Currency:
                 {
-                    if (itemId == CMSIdConstants.CurrencyId.KudosId)
+                    if (itemId == CMSConstants.Currencies.Kudos)
                     {
                         _plinthController.SetState(PlinthController.State.Kudos);
                     }
-                    else if (itemId == CMSIdConstants.CurrencyId.CrownsId)
+                    else if (itemId == CMSConstants.Currencies.Crowns)
                     {
                         _plinthController.SetState(PlinthController.State.Crown);
                     }
-                    else if (itemId == CMSIdConstants.CurrencyId.GemsId)
+                    else if (itemId == CMSConstants.Currencies.Gems)
                     {
                         _plinthController.SetState(PlinthController.State.Gems);
                     }

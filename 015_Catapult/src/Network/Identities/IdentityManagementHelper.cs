@@ -11,7 +11,7 @@ namespace Catapult.Network.Identities
     /// <summary>
     /// Holds what identity management needs: the HTTP remote services and the credential provider.
     /// </summary>
-    public class IdentityManagementHelper
+    public partial class IdentityManagementHelper
     {
         private readonly HttpRemoteServiceRegistry _httpRemoteServices;
         private readonly LoginCredential.ICredentialProvider _credentialProvider;
