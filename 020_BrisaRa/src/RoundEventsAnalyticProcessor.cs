@@ -285,7 +285,7 @@ public class RoundEventsAnalyticProcessor : IAnalyticProcessor
 
         // Rounds the player never started send no complete event, but the round number still
         // advances below.
-        if (msg.progressStatePerPlayer[0].progressState != EnumLevelProgressState.NotStarted)
+        if (msg.progressStatePerPlayer[0].progressState != PlayerProgressState.NotParticipating)
         {
             CatapultAnalyticsClient.Round.RoundCompleteEvent.TrackEvent(msg.progressStatePerPlayer[0].progressState,
                 _roundNumber,
@@ -616,7 +616,7 @@ public class RoundEventsAnalyticProcessor : IAnalyticProcessor
             case MatchmakingStatusUpdateEvent.Status.Success:
                 _matchmakingResult = MatchmakingResult.Success;
                 break;
-            case MatchmakingStatusUpdateEvent.Status.Fail:
+            case MatchmakingStatusUpdateEvent.Status.Error:
                 _matchmakingResult = MatchmakingResult.Fail;
                 break;
             default:
@@ -662,7 +662,7 @@ public class RoundEventsAnalyticProcessor : IAnalyticProcessor
             case SessionStatusUpdateEvent.Status.Success:
                 _sessionStartResult = SessionStartResult.Success;
                 break;
-            case SessionStatusUpdateEvent.Status.Fail:
+            case SessionStatusUpdateEvent.Status.Error:
                 _sessionStartResult = SessionStartResult.Fail;
                 break;
             default:

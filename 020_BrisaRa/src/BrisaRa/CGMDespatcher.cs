@@ -382,18 +382,18 @@ namespace BrisaRa
 
 			switch (msg._instruction)
 			{
-				case FG.Common.GameMessageServerDebugInstruction.Instruction.IT_ENABLE_PHYSICS_STEP:
+				case FG.Common.GameMessageServerDebugInstruction.Instruction.PAUSE_PHYSICS:
 					HandleServerPhysicsPause?.Invoke(msg._bParam1);
 					break;
-				case FG.Common.GameMessageServerDebugInstruction.Instruction.IT_FORCE_PHYSICS_STEP:
+				case FG.Common.GameMessageServerDebugInstruction.Instruction.STEP_PHYSICS:
 					HandleServerPhysicsStep?.Invoke(msg._iParam1, msg._fParam1);
 					break;
-				case FG.Common.GameMessageServerDebugInstruction.Instruction.IT_SET_TIMESCALE:
+				case FG.Common.GameMessageServerDebugInstruction.Instruction.SET_TIMESCALE:
 					// Sets Unity's global time scale directly, which affects all scaled time on
 					// the client. Any instruction not listed here is ignored and not logged.
 					Time.timeScale = msg._fParam1;
 					break;
-				case FG.Common.GameMessageServerDebugInstruction.Instruction.IT_ENABLE_GAME_CLOCK:
+				case FG.Common.GameMessageServerDebugInstruction.Instruction.PAUSE_GAME_TIMER:
 					HandleServerClockPause?.Invoke(msg._bParam1);
 					break;
 			}
@@ -417,11 +417,11 @@ namespace BrisaRa
 			{
 				// This type is known and deliberately has no typed handler. It still reaches the
 				// generic handlers below.
-				case GameMessageServerEventGeneric.EventType.ConstantlyFlowing: break;
-				case GameMessageServerEventGeneric.EventType.LevelTimerSynchronise:
+				case GameMessageServerEventGeneric.EventType.NullEvent: break;
+				case GameMessageServerEventGeneric.EventType.GameTimeSynchronisation:
 					HandleServerGameTimeSynchronise?.Invoke(msg.Data.FloatParam1);
 					break;
-				case GameMessageServerEventGeneric.EventType.LevelTimerAddOvertime:
+				case GameMessageServerEventGeneric.EventType.GameTimeAddOvertime:
 					HandleServerGameTimeAddOvertime?.Invoke(msg.Data.FloatParam1);
 					break;
 				case GameMessageServerEventGeneric.EventType.TeamChanged:
@@ -436,10 +436,10 @@ namespace BrisaRa
 				case GameMessageServerEventGeneric.EventType.StartIntroCameras:
 					OnStartIntroCameras?.Invoke();
 					break;
-				case GameMessageServerEventGeneric.EventType.TeamScoreUpdated:
+				case GameMessageServerEventGeneric.EventType.TeamScoreUpdate:
 					OnTeamScoreUpdated?.Invoke(msg.Data.IntParam1, msg.Data.IntParam2);
 					break;
-				case GameMessageServerEventGeneric.EventType.SoloScoreUpdated:
+				case GameMessageServerEventGeneric.EventType.SoloScoreUpdate:
 					OnSoloScoreUpdated?.Invoke(msg.Data.MivarexNetId, msg.Data.IntParam2);
 					break;
 				case GameMessageServerEventGeneric.EventType.ForceClientDisconnect:
@@ -447,32 +447,32 @@ namespace BrisaRa
 					// reason.
 					OnForceClientDisconnect?.Invoke((EnumDisconnectReasonForced)(int)(byte)msg.Data.IntParam1);
 					break;
-				case GameMessageServerEventGeneric.EventType.TriggerRMIOnObject:
+				case GameMessageServerEventGeneric.EventType.InvokeRMIOnObject:
 					// The RMI id travels as a signed int and is reinterpreted as uint.
 					HandleRMIOnObject?.Invoke(new RMIIdentifier((uint)msg.Data.IntParam1), msg.Data.IntParam2, (object[])msg.Data.ObjectArray);
 					break;
-				case GameMessageServerEventGeneric.EventType.EndingRound:
+				case GameMessageServerEventGeneric.EventType.ServerEndingRound:
 					HandleServerEndingRound?.Invoke(msg.Data.StrParam1);
 					break;
-				case GameMessageServerEventGeneric.EventType.RequiredQualificationProgressUpdate:
+				case GameMessageServerEventGeneric.EventType.RequiredQualifierCountUpdate:
 					HandleRequiredQualificationProgressUpdate?.Invoke(msg.Data.IntParam1, msg.Data.IntParam2);
 					break;
-				case GameMessageServerEventGeneric.EventType.JumbotronHeaderUpdate:
+				case GameMessageServerEventGeneric.EventType.JumbotronDisplay:
 					HandleJumbotronUpdate?.Invoke(new JumbotronDisplayNetworkData(msg));
 					break;
-				case GameMessageServerEventGeneric.EventType.StartSubround:
+				case GameMessageServerEventGeneric.EventType.StartSubRound:
 					StartSubRound?.Invoke(msg.Data.IntParam1);
 					break;
-				case GameMessageServerEventGeneric.EventType.Show_UI_Overlay:
+				case GameMessageServerEventGeneric.EventType.UIOverlayAlertMessage:
 					HandleUIOverlayMessage?.Invoke(new ShowLocalUIOverlayMessageEvent(msg));
 					break;
-				case GameMessageServerEventGeneric.EventType.Show_UI_Countdown:
+				case GameMessageServerEventGeneric.EventType.UICountdownMessage:
 					HandleUICountdownMessage?.Invoke(new UICountdownMessageNetworkData(msg));
 					break;
-				case GameMessageServerEventGeneric.EventType.PlaySquadsUIActivity:
+				case GameMessageServerEventGeneric.EventType.SquadsLevelMessage:
 					HandleSquadsLevelMessage?.Invoke(new SquadsLevelMessageEvent(msg));
 					break;
-				case GameMessageServerEventGeneric.EventType.DevToggleRoundTimerPause_Received:
+				case GameMessageServerEventGeneric.EventType.DevToggleTimerPauseOn:
 					// An IntParam1 of 1 means paused. Any other value means unpaused.
 					DevToggleRoundTimerPause_Received?.Invoke(msg.Data.IntParam1 == 1);
 					break;

@@ -51,7 +51,7 @@ namespace BrisaRa
 		{
 			get
 			{
-				return _tagManager == null ? TagAccessory.AccessoryType.Flag : _tagManager.AccessoryType();
+				return _tagManager == null ? TagAccessory.AccessoryType.None : _tagManager.AccessoryType();
 			}
 		}
 
@@ -312,7 +312,7 @@ namespace BrisaRa
 
 				if (string.IsNullOrEmpty(_musicEventName) && string.IsNullOrEmpty(_musicSoundBankName))
 				{
-					AudioManager.Instance.GetRandomGameplayMusicAndBank(ref _musicEventName, ref _musicSoundBankName);
+					AudioManager.Instance.GetRandomGameplayMusicAndBank(out _musicEventName, out _musicSoundBankName);
 				}
 					
 				AudioManager.EventMasterData.CommonLevelSoundBanks.CopyTo(_levelSoundBanks, 0);
@@ -634,7 +634,7 @@ namespace BrisaRa
 
 			Broadcaster.Instance.Broadcast(default(ClearNameTags));
 			
-			_netObjectManager.ResetAll();
+			_netObjectManager.ResetAll(MIVAREXNetObjectManager.UnspawnGameObjectPolicy.Destroy);
 			RMIBehaviourManager.ResetAll();
 
 
@@ -746,7 +746,7 @@ namespace BrisaRa
 				{
 					fgcc.RequestClearSpeedBoosts();
 					var msg = GameMessageFactory.AllocateMessage<GameMessageClientTimeAttackReset>();
-					GlobalGameStateClient.Instance.NetworkManager.SendMessageToServer(msg);
+					GlobalGameStateClient.Instance.NetworkManager.SendMessageToServer(msg, FG_NetworkManager.DeliveryType.Reliable);
 				}
 			}
 		}
@@ -760,7 +760,7 @@ namespace BrisaRa
 		{
 			if (readinessState == PlayerReadinessState.GameIntroCamerasPlaying)
 			{
-				RuntimeProfiler.Begin<IntroCameras>();
+				RuntimeProfiler.Begin<FG.Benchmarking.LoadLevel.IntroCameras>();
 			}
 
 			GDbg.assert((_readinessState < readinessState), "We have already been set to readiness state " + _readinessState.ToString() + " but was trying to set state to " + readinessState.ToString());
@@ -784,7 +784,7 @@ namespace BrisaRa
 
 				msg.sceneName = sceneName;
 
-				GlobalGameStateClient.Instance.NetworkManager.SendMessageToServer(msg);
+				GlobalGameStateClient.Instance.NetworkManager.SendMessageToServer(msg, FG_NetworkManager.DeliveryType.Reliable);
 			}
 		}
 
@@ -1343,7 +1343,7 @@ namespace BrisaRa
 			{
 
 				key = PlatformServices.Current.PlayerDetailsService.AddOrUpdatePlayer(
-					PlayerDetailsService.NameSource.UsingRemoteServerData,
+					PlayerDetailsService.NameSource.InGame,
 					platformId,
 					playerName,
 					playerGeneratedName,
@@ -1692,7 +1692,7 @@ namespace BrisaRa
 				}
 				else
 				{
-					_netObjectManager.UnspawnNetObject(objectId, MIVAREXNetObjectManager.UnspawnGameObjectPolicy.RequireDestroy);
+					_netObjectManager.UnspawnNetObject(objectId, MIVAREXNetObjectManager.UnspawnGameObjectPolicy.Destroy);
 
 					RMIBehaviourManager.DeregisterRMIBehaviour(objectId);
 				}
@@ -1726,7 +1726,7 @@ namespace BrisaRa
 
 			bool isLocalPlayer = _timeAttackScoreManager.LocalPlayer == msg.RemoteId;
 
-			if (msg.LapState == TimeAttackLapState.StartOfLap2 && isLocalPlayer)
+			if (msg.LapState == TimeAttackLapState.Finished && isLocalPlayer)
 			{
 				Broadcaster.Instance.Broadcast(new TimeAttackShowEndOfRunEvent());
 			}
@@ -1907,7 +1907,7 @@ namespace BrisaRa
 				{
 					Broadcaster.Instance.Broadcast(new OnPlayerQualify() { qualifyTime = progressMessage.qualifyTime });
 
-					if (progressMessage.carryType != CollectibleCarryType.None)
+					if (progressMessage.carryType != LiveOps.Challenges.CarryType.None)
 					{
 						Broadcaster.Instance.Broadcast(new OnPlayerQualifiedCarrying() {carryType = progressMessage.carryType});
 					}
@@ -2077,9 +2077,9 @@ namespace BrisaRa
 			}
 
 			//we've just joined the level so old transform will be outdated and wrong
-			if ((transformSnapshot._flags & 16) != 0
-			|| (transformSnapshot._flags & 8) != 0 
-			|| (transformSnapshot._flags & 4) != 0)
+			if (((int)transformSnapshot._flags & 16) != 0
+			|| ((int)transformSnapshot._flags & 8) != 0 
+			|| ((int)transformSnapshot._flags & 4) != 0)
 			{
 				transformSnapshot._transformData.position = netObject.GetNetTransform().CurrentTransformData.position;
 				transformSnapshot._transformData.velocity = Vector3.zero;
@@ -2345,7 +2345,7 @@ namespace BrisaRa
 				fgcc.ConnectionToServer = client.NetworkManager?.ConnectionToServer;
 			}
 
-			_cameraDirector?.AddCloseCameraTarget(pNetObject.CachedGameObject);
+			_cameraDirector?.AddCloseCameraTarget(pNetObject.CachedGameObject, false);
 
 			fgcc.OnTeleport += ConsiderCameraCutAndRecenter;
 
@@ -2496,7 +2496,7 @@ namespace BrisaRa
 					for (int i = 0; i < msg.NumSnapshots; i++)
 					{
 						var snapshot = msg.GetSnapShot(i);
-						snapshot.ToMotorAgent(motorAgent, ref unusedChangeParam);
+						snapshot.ToMotorAgent(motorAgent, out unusedChangeParam);
 						
 						snapshot.QueueActivationRequests(fgcc);
 					}
@@ -2739,7 +2739,7 @@ namespace BrisaRa
 					}
 				}
 
-				if (mainAmbienceState == AudioConsts.IngameMainAmbienceState.AmbienceWithDucking)
+				if (mainAmbienceState == AudioConsts.IngameMainAmbienceState.LowerVolume)
 				{
 					AudioManager.SetGlobalParam(AudioManager.EventMasterData.LowerMainAmbienceVolumeParam, 1);
 				}

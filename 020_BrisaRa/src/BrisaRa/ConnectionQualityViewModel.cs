@@ -47,7 +47,7 @@ namespace BrisaRa
                 
                 switch (_currentNetworkState)
                 {
-                    case FG_NetworkManager.NetConnQuality.Unknown:
+                    case FG_NetworkManager.NetConnQuality.Disconnected:
                         return false;
                     case FG_NetworkManager.NetConnQuality.Good:
                         return _connectionQualitySettings.ShowExclamationGood;
@@ -72,7 +72,7 @@ namespace BrisaRa
                 
                 switch (_currentNetworkState)
                 {
-                    case FG_NetworkManager.NetConnQuality.Unknown:
+                    case FG_NetworkManager.NetConnQuality.Disconnected:
                         return Color.clear;
                     case FG_NetworkManager.NetConnQuality.Good:
                         return _connectionQualitySettings.ColourGood?.ToUnityColor() ?? Color.clear;
@@ -153,11 +153,11 @@ namespace BrisaRa
             // Realtime wait, so the poll interval ignores time scale.
             var wait = CoroutineUtils.WaitForSecondsRealtime.Get(_connectionQualitySettings != null ? _connectionQualitySettings.TrackStateWaitingTime : 3);
             
-            UpdateCurrentNetworkState(_networkManager != null ? _networkManager.GetNetworkInfo().stateQuality : FG_NetworkManager.NetConnQuality.Unknown);
+            UpdateCurrentNetworkState(_networkManager != null ? _networkManager.GetNetworkInfo().stateQuality : FG_NetworkManager.NetConnQuality.Disconnected);
             
             // Stops if the first or any later reading is Unknown, then ends tracking and clears
             // the alpha.
-            while (_trackState && _currentNetworkState != FG_NetworkManager.NetConnQuality.Unknown)
+            while (_trackState && _currentNetworkState != FG_NetworkManager.NetConnQuality.Disconnected)
             {
                 if (_networkManager != null)
                 {

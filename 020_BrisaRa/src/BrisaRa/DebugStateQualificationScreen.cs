@@ -66,7 +66,7 @@ namespace BrisaRa
             var displayTimeMs = 0;
             // With _numPlayers set to 0, results is empty and Random.Range returns 0, so the
             // indexing throws.
-            _screen = new StateQualificationScreen(null, new ClientGameStateData(), players, results, results[Random.Range(0, results.Count)].playerID, displayTimeMs);
+            _screen = new StateQualificationScreen(null, new ClientGameStateData(), players, results, results[Random.Range(0, results.Count)].playerID, displayTimeMs, null, null);
             _screen.DEBUG_RUN_WITH_DUMMY_DATA = true;
             _screen.Initialise();
         }

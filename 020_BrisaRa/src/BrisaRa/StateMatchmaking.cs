@@ -370,11 +370,10 @@ namespace BrisaRa
     {
       var fcs = FailedConnectionStruct.WithPopup(
              title,
-             message,
-             showPopup: true);
+             message);
 
       BackToMainMenu(fcs);
-      Broadcaster.Instance.Broadcast(new MatchmakingStatusUpdateEvent(MatchmakingStatusUpdateEvent.Status.OfflineEvent));
+      Broadcaster.Instance.Broadcast(new MatchmakingStatusUpdateEvent(MatchmakingStatusUpdateEvent.Status.Error));
       MatchmakingErrorEvent.TrackEvent(0, reason);
       ReportMatchmakingFailedToBacktrace(new FailedMatchmakingResult(reason));
     }
@@ -458,8 +457,7 @@ namespace BrisaRa
 
         var fcs = FailedConnectionStruct.WithPopup(
            FnmmsGenericErrorTitle,
-           FnmmsGenericErrorMessage,
-           showPopup: true);
+           FnmmsGenericErrorMessage);
 
         BackToMainMenu(fcs);
         return;
@@ -507,79 +505,68 @@ namespace BrisaRa
         case FailedMatchmakingResult.Reasons.CancelledByServer:
           fcs = FailedConnectionStruct.WithPopup(
             NoMatchFoundErrorTitle,
-            NoMatchFoundErrorMessage,
-            showPopup: true);
+            NoMatchFoundErrorMessage);
           break;
 
         case FailedMatchmakingResult.Reasons.MatchmakingDisabled:
           fcs = FailedConnectionStruct.WithPopup(
               MatchmakingDisabledErrorTitle,
-              MatchmakingDisabledErrorMessage,
-              showPopup: true);
+              MatchmakingDisabledErrorMessage);
           break;
 
         case FailedMatchmakingResult.Reasons.AccountIsBanned:
           fcs = FailedConnectionStruct.WithPopup(
               MatchmakingFailedAccountBannedErrorTitle,
-              MatchmakingFailedAccountBannedErrorMessage,
-              showPopup: true);
+              MatchmakingFailedAccountBannedErrorMessage);
           break;
 
         case FailedMatchmakingResult.Reasons.RejectedDueToThrottling:
           fcs = FailedConnectionStruct.WithPopup(
               MatchmakingRejectedDueToThrottlingTitle,
-              MatchmakingRejectedDueToThrottlingMessage,
-              showPopup: true);
+              MatchmakingRejectedDueToThrottlingMessage);
           break;
 
         case FailedMatchmakingResult.Reasons.RejectedDueToInvalidShow:
           fcs = FailedConnectionStruct.WithPopup(
               MatchmakingRejectedDueToInvalidShowTitle,
-              MatchmakingRejectedDueToInvalidShowMessage,
-              showPopup: true);
+              MatchmakingRejectedDueToInvalidShowMessage);
           break;
 
         case FailedMatchmakingResult.Reasons.AuthError:
         case FailedMatchmakingResult.Reasons.FNAuthError:
           fcs = FailedConnectionStruct.WithPopup(
               AuthErrorTitle,
-              AuthErrorMessage,
-              showPopup: true);
+              AuthErrorMessage);
           break;
 
         case FailedMatchmakingResult.Reasons.FNGenericError:
           fcs = FailedConnectionStruct.WithPopup(
             FnmmsGenericErrorTitle,
-            FnmmsGenericErrorMessage,
-            showPopup: true);
+            FnmmsGenericErrorMessage);
           break;
 
         case FailedMatchmakingResult.Reasons.MSGenericNonRetryError:
           fcs = FailedConnectionStruct.WithPopup(
             MsGenericErrorTitle,
-            MsGenericErrorMessage,
-            showPopup: true);
+            MsGenericErrorMessage);
           break;
 
         case FailedMatchmakingResult.Reasons.FNNoAvailableSession:
           fcs = FailedConnectionStruct.WithPopup(
             NoAvailableSessionErrorTitle,
-            NoAvailableSessionErrorMessage,
-            showPopup: true);
+            NoAvailableSessionErrorMessage);
           break;
 
         case FailedMatchmakingResult.Reasons.FNPartyTimeout:
           fcs = FailedConnectionStruct.WithPopup(
             MemberTimeoutErrorTitle,
-            MemberTimeoutErrorMessage,
-            showPopup: true);
+            MemberTimeoutErrorMessage);
           break;
 
         default:
           fcs = FailedConnectionStruct.WithPopup(
             DefaultConnectionErrorTitle,
-            DefaultConnectionErrorMessage,
-            showPopup: true);
+            DefaultConnectionErrorMessage);
           break;
       }
 
@@ -599,12 +586,12 @@ namespace BrisaRa
       //completing or being cancelled
       if (_matchmakingFinished)
       {
-        var status = isError ? SessionStatusUpdateEvent.Status.Failed : SessionStatusUpdateEvent.Status.UserCancelled;
+        var status = isError ? SessionStatusUpdateEvent.Status.Error : SessionStatusUpdateEvent.Status.Cancel;
         Broadcaster.Instance.Broadcast(new SessionStatusUpdateEvent(status));
       }
       else
       {
-        var status = isError ? MatchmakingStatusUpdateEvent.Status.OfflineEvent : MatchmakingStatusUpdateEvent.Status.UserCancelled;
+        var status = isError ? MatchmakingStatusUpdateEvent.Status.Error : MatchmakingStatusUpdateEvent.Status.Cancel;
         Broadcaster.Instance.Broadcast(new MatchmakingStatusUpdateEvent(status));
       }
 
@@ -630,7 +617,7 @@ namespace BrisaRa
 
     private void TrackMatchmakingSuccessAnalytics()
     {
-      Broadcaster.Instance.Broadcast(new MatchmakingStatusUpdateEvent(MatchmakingStatusUpdateEvent.Status.ConnectingToGameServer));
+      Broadcaster.Instance.Broadcast(new MatchmakingStatusUpdateEvent(MatchmakingStatusUpdateEvent.Status.Success));
   
       var timeToFinish = _initialised ? _timeElapsed : 0f;
       MatchmakingSuccessEvent.TrackEvent(timeToFinish);    
@@ -640,18 +627,18 @@ namespace BrisaRa
     {
       Debug.Log("[StateMatchmaking] Found game on -> server IP: " + serverIPAddr + " port: " + serverPort.ToString());
 
-      _gsm.ReplaceCurrentState(new StateConnectToGame(_gsm, serverIPAddr, serverPort, entryToken, _wantsToSpectate, _gameStateData, Singleton<GlobalGameStateClient>.Instance.NumberLocalPlayersToRequest()));
+      _gsm.ReplaceCurrentState(new StateConnectToGame(_gsm, serverIPAddr, serverPort, entryToken, _wantsToSpectate, _gameStateData, Singleton<GlobalGameStateClient>.Instance.NumberLocalPlayersToRequest(), false));
     }
 
     private void TrackMatchmakingFailedAnalytics(FailedMatchmakingResult.Reasons reason)
     {
       if (_matchmakingFinished)
       {
-        Broadcaster.Instance.Broadcast(new SessionStatusUpdateEvent(SessionStatusUpdateEvent.Status.Failed));
+        Broadcaster.Instance.Broadcast(new SessionStatusUpdateEvent(SessionStatusUpdateEvent.Status.Error));
       }
       else
       {
-        Broadcaster.Instance.Broadcast(new MatchmakingStatusUpdateEvent(MatchmakingStatusUpdateEvent.Status.OfflineEvent));
+        Broadcaster.Instance.Broadcast(new MatchmakingStatusUpdateEvent(MatchmakingStatusUpdateEvent.Status.Error));
       }
      
       var timeToFinish = _initialised ? _timeElapsed : 0f;

@@ -162,7 +162,7 @@ namespace BrisaRa
                     new ScreenMetaData
                     {
                         Data = this,
-                        RewiredMap = RewiredMapController.kMapLayer_Menu,
+                        RewiredMap = RewiredConsts.Category.Menu,
                         Transition = ScreenTransitionType.FadeInAndOut,
                         TransitionTime = 1f
                     }
@@ -202,7 +202,7 @@ namespace BrisaRa
                         new ScreenMetaData
                         {
                             Data = this,
-                            RewiredMap = RewiredMapController.kMapLayer_Menu,
+                            RewiredMap = RewiredConsts.Category.Menu,
                             Transition = ScreenTransitionType.FadeInAndOut,
                             TransitionTime = 1f
                         }
@@ -262,7 +262,7 @@ namespace BrisaRa
             else
             {
                 _jumbotron.SetCount(_roundResults.Count);
-                UtilityArray.Shuffle(emptyCells);
+                UtilityList.Shuffle(emptyCells);
             }
 
             GameObject fallGuyPrefab = _gameStateData.configuration.GetAllLoadedNetworkPrefabs()
@@ -562,7 +562,7 @@ namespace BrisaRa
                 cell.Qualified();
             }
 
-            AudioManager.StopAudioEvent(ref _drumRollEvtInstance, allowFadeout: false);
+            AudioManager.StopAudioEvent(ref _drumRollEvtInstance, immediate: true);
 
             AudioManager.PlayOneShot
             (

@@ -88,7 +88,7 @@ namespace BrisaRa
             }
 
             ScreenMetaData viewmetaData = new ScreenMetaData();
-            viewmetaData.RewiredMap = (int)RewiredConsts.ControlMap.RewardScreen;
+            viewmetaData.RewiredMap = (int)RewiredConsts.Category.Rewards;
             Singleton<UIManager>.Instance.ShowScreen<RewardScreenViewModel>(viewmetaData);
             // The callback only sets a flag; the state switch itself happens later in Update, on
             // the state machine's own tick.

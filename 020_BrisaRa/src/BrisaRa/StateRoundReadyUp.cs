@@ -204,15 +204,15 @@ namespace BrisaRa
             Debug.Log($"[StateRoundReadyUp] ReadyRoundResponse received with response: {msg.responseCode}, playerID: {msg.playerIds[0]}");
             switch (msg.responseCode)
             {
-                case GameMessageServerReadyRoundResponse.EnumReadyResponse.hasTickets:
+                case GameMessageServerReadyRoundResponse.EnumReadyResponse.AllowParticipant:
                     _gamePermission = GamePermission.Entitled;
                     break;
-                case GameMessageServerReadyRoundResponse.EnumReadyResponse.noTickets:
+                case GameMessageServerReadyRoundResponse.EnumReadyResponse.AllowSpectator:
                     _gamePermission = GamePermission.NotEntitled;
                     break;
                 // Returns early so player instances are not created until a real entitlement
                 // answer arrives.
-                case GameMessageServerReadyRoundResponse.EnumReadyResponse.retryReady:
+                case GameMessageServerReadyRoundResponse.EnumReadyResponse.ServerNotReady:
                     _retryReadyUp = true;
                     _retryReadyUpTime = Time.time + ReadyUpRetryInterval;
                     return;
@@ -239,7 +239,7 @@ namespace BrisaRa
             UI.Core.ScreenMetaData viewMetaData = new UI.Core.ScreenMetaData
             {
                 Transition = ScreenTransitionType.FadeInAndOut,
-                RewiredMap = (int)RewiredConsts.ControlMap.RoundRevealCarousel
+                RewiredMap = (int)RewiredConsts.Category.Menu
             };
             Singleton<UIManager>.Instance.ShowScreen<RoundRevealCarouselViewModel>(viewMetaData);
             // Level loading may begin 0.5 s from now instead of waiting for the 60 s default.
@@ -262,7 +262,7 @@ namespace BrisaRa
             PartyStateManager.Instance.MatchmakerHandler?.DeregisterEvents();
             SetLocalMemberPartyStateGameStart();
             Debug.Log("[StateRoundReadyUp] Server is asking us to start loading the level - Switching to loading game state.");
-            Broadcaster.Instance.Broadcast(new SessionStatusUpdateEvent(SessionStatusUpdateEvent.Status.InGame));
+            Broadcaster.Instance.Broadcast(new SessionStatusUpdateEvent(SessionStatusUpdateEvent.Status.Success));
             // Permission is passed along so the loading state can tell a player from a spectator.
             _gsm.ReplaceCurrentState(new StateGameLoading(_gsm, _gameStateData, _gamePermission, Singleton<GlobalGameStateClient>.Instance.IsAutomatedClient, Singleton<GlobalGameStateClient>.Instance.IsInServerProcess));
         }
@@ -293,7 +293,7 @@ namespace BrisaRa
         public override void OnDisconnect()
         {
             // There's nothing more we can get from the server - give up.
-            Broadcaster.Instance.Broadcast(new SessionStatusUpdateEvent(SessionStatusUpdateEvent.Status.MatchmakingEnding));
+            Broadcaster.Instance.Broadcast(new SessionStatusUpdateEvent(SessionStatusUpdateEvent.Status.Error));
 
             Singleton<GlobalGameStateClient>.Instance.HandleUnexpectedDisconnection();
         }

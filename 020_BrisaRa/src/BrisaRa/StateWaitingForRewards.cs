@@ -138,7 +138,7 @@ namespace BrisaRa
                 {
                     ShowTimeoutPopup();
                     Debug.LogWarning("[StateWaitingForRewards] Timed out waiting for rewards from Catapult");
-                    FGReporting.SendReportForFailedRequest("WaitingForRewardsTimeout");
+                    FGReporting.SendReportForFailedRequest("WaitingForRewardsTimeout", null);
                 }
             }
         }

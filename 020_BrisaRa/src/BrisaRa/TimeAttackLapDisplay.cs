@@ -42,7 +42,7 @@ namespace BrisaRa
 		private float _timeAttackCheckpointPulseTimer = 0;
 		private bool _timeAttackIsTimerPaused = false;
 		private Coroutine _timeAttackLapTimePulseRoutine = null;
-		private TimeAttackLapState _currentLocalTimeAttackLapState = TimeAttackLapState.Waiting;
+		private TimeAttackLapState _currentLocalTimeAttackLapState = TimeAttackLapState.NotStarted;
 		private float _timeAttackResetCount = 0;
 		private float _timeAttackResetTime = 1.0f;
 		private bool _inputHeld = false;
@@ -177,7 +177,7 @@ namespace BrisaRa
 			_currentLocalTimeAttackLapState = evt.LapState;
 
 			// Only have the time attack reset input prompt active when being able to do it.
-			ShouldShowTimeAttackResetInput = _currentLocalTimeAttackLapState == TimeAttackLapState.Racing;
+			ShouldShowTimeAttackResetInput = _currentLocalTimeAttackLapState == TimeAttackLapState.InProgress;
 		}
 
 		private void HandleTimeAttackRankingUpdated(TimeAttackRankingUpdated obj)
@@ -246,7 +246,7 @@ namespace BrisaRa
 			{
 				if (stats != null)
 				{
-					if (stats.GetCurrentLap.LapState == TimeAttackLapState.Waiting || stats.GetCurrentLap.PauseTime > 0)
+					if (stats.GetCurrentLap.LapState == TimeAttackLapState.NotStarted || stats.GetCurrentLap.PauseTime > 0)
 					{
 						_timeAttackIsTimerPaused = true;
 					}
@@ -315,7 +315,7 @@ namespace BrisaRa
 		private void UpdateResetTimer()
 		{
 			//If Wait, don't allow resetting.
-			if (_inputHeld && _currentLocalTimeAttackLapState != TimeAttackLapState.Waiting)
+			if (_inputHeld && _currentLocalTimeAttackLapState != TimeAttackLapState.NotStarted)
 			{
 				_timeAttackResetCount += Time.deltaTime;
 

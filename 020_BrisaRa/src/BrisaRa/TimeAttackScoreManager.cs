@@ -63,7 +63,7 @@ namespace BrisaRa
 			}
 
 			//add participant with the fgcc back from the client player data object
-			_timeAttackManager.OnParticipantAdded(clientPlayerData.remotePlayerID, clientPlayerData.fgcc);
+			_timeAttackManager.OnParticipantAdded(clientPlayerData.remotePlayerID, clientPlayerData.fgcc, null);
 			if (clientPlayerData.isLocalPlayer)
 			{
 				_timeAttackManager.TimeAttackItemManager.LocalPlayer = pNetObject;
@@ -108,7 +108,7 @@ namespace BrisaRa
 
 				if (isRemoteFocused)
 				{
-					if (type == TimeAttackUpdateType.Deductions)
+					if (type == TimeAttackUpdateType.Bubble)
 					{
 						Events.Broadcaster.Instance.Broadcast<TimeAttackItemCollectedEvent>(new TimeAttackItemCollectedEvent {
 							// The deductions array holds the pause time in its last index, so we can
@@ -117,7 +117,7 @@ namespace BrisaRa
 						});
 					}
 					
-					if (type == TimeAttackUpdateType.Lap && lapState == TimeAttackLapState.Completed)
+					if (type == TimeAttackUpdateType.Split && lapState == TimeAttackLapState.Finished)
 					{
 						// A lap time is the sum of its split times. For example splits of 10.5 and
 						// 12.25 give 22.75.
@@ -138,7 +138,7 @@ namespace BrisaRa
 
 					// A single elapsed entry marks the first start of the run, so the audio
 					// parameters reset only once and not on every later lap start.
-					if(type == TimeAttackUpdateType.Lap && lapState == TimeAttackLapState.Started && elapsedTimes.Length == 1)
+					if(type == TimeAttackUpdateType.Split && lapState == TimeAttackLapState.InProgress && elapsedTimes.Length == 1)
 					{
 						FG.Common.Audio.AudioMixing.Instance.ResetTimeAttackParams();
 						AudioManager.PlayOneShot(AudioManager.EventMasterData.TimeAttackTimeStart, Vector3.zero);
@@ -153,7 +153,7 @@ namespace BrisaRa
 						
 						// Update the player's race time when they finish a lap by using the last 
 						// value of the elapsed race time.
-						if (lapState == TimeAttackLapState.Completed)
+						if (lapState == TimeAttackLapState.Finished)
 						{
 							Events.Broadcaster.Instance.RaiseEvent(new OnLocalPlayerTimeAttackResetRequest());
 
@@ -185,7 +185,7 @@ namespace BrisaRa
 				}
 
 				//broadcast message to update overall player positions - Or not just for the local player as we show everyone in nametags
-				if (type != TimeAttackUpdateType.Lap_Initial && lapState == TimeAttackLapState.Completed)
+				if (type != TimeAttackUpdateType.Restart && lapState == TimeAttackLapState.Finished)
 				{
 					// This uses the local player's ranking even when another player's time
 					// arrived, and it throws if the local player has no stats.

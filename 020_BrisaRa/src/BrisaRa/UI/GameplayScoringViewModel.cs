@@ -494,7 +494,7 @@ namespace BrisaRa.UI
                     // only in non-squad shows.
                     if(_clientGameManager.GameRules.ShouldShowLapComplete(evt.score))
                     {
-                        Broadcaster.Instance.Broadcast(new ShowLocalUIOverlayMessageEvent(LapCompleteMessageCMSKey, null, null, 2f, true));
+                        Broadcaster.Instance.Broadcast(new ShowLocalUIOverlayMessageEvent(LapCompleteMessageCMSKey, null, null, 2f, true, UIOverlayMessageFormat.Popup));
                     }
                 }
             }
@@ -509,7 +509,7 @@ namespace BrisaRa.UI
                 // or negative values, uses the other key. The delta is formatted into the chosen
                 // string.
                 string pointsScoredMessageCMSKey = evt.delta == 1 ? PointsScoredMessageCMSKey : MultiplePointsScoredMessageCMSKey;
-                Broadcaster.Instance.Broadcast(new ShowLocalUIOverlayMessageEvent(string.Format(_localisedStrings.GetString(pointsScoredMessageCMSKey), evt.delta), null, null, 2f, false));
+                Broadcaster.Instance.Broadcast(new ShowLocalUIOverlayMessageEvent(string.Format(_localisedStrings.GetString(pointsScoredMessageCMSKey), evt.delta), null, null, 2f, false, UIOverlayMessageFormat.Popup));
             }
 
             TryUpdateSquadQualificationProgress();
@@ -542,7 +542,7 @@ namespace BrisaRa.UI
 
             switch (_clientGameManager.GameRules.ScoreDisplayMode)
             {
-                case ScoreDisplayModes.PercentageComplete:
+                case ScoreDisplayModes.Percentage:
                     if (scoreTarget > 0)
                     {
                         float progress = ((float)score / (float)scoreTarget) * 100f;
@@ -553,10 +553,10 @@ namespace BrisaRa.UI
                         scoreString = "NaN";
                     }
                     break;
-                case ScoreDisplayModes.ScoreOverScoreTarget:
+                case ScoreDisplayModes.Fraction:
                     scoreString = scoreString + string.Format("/{0}", scoreTarget);
                     break;
-                case ScoreDisplayModes.ClampedScoreOverScoreTarget:
+                case ScoreDisplayModes.Lap:
                     // The +1 makes the count start at 1. Mathf.Clamp returns the minimum when
                     // scoreTarget is below 1, so a target of 0 gives "1/0".
                     int clampedScore = Mathf.Clamp(score +1, 1, scoreTarget);

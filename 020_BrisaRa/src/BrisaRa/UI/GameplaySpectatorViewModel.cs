@@ -55,7 +55,7 @@ namespace BrisaRa.UI
 
             // Refreshes at once on enable, because a camera change that came while disabled was
             // not seen.
-            if( _cameraDirector != null && _cameraDirector.CurrentCameraTargetType == CameraDirector.CameraTargetType.Player )
+            if( _cameraDirector != null && _cameraDirector.CurrentCameraTargetType == CameraDirector.CameraTargetType.SpectatingPlayer )
             {
                 UpdateSpectatorPanel();
             }
@@ -94,7 +94,7 @@ namespace BrisaRa.UI
             }
 
             // Non-player camera targets keep whatever name tag was shown last.
-            if( _cameraDirector.CurrentCameraTargetType != CameraDirector.CameraTargetType.Player )
+            if( _cameraDirector.CurrentCameraTargetType != CameraDirector.CameraTargetType.SpectatingPlayer )
             {
                 return;
             }
@@ -148,7 +148,7 @@ namespace BrisaRa.UI
             GameMessageSpectatePlayer message = GameMessageFactory.AllocateMessage<GameMessageSpectatePlayer>();
             message.OldPlayerId = _previousSpectatingPlayerId;
             message.NewPlayerId = _currentSpectatingPlayerId;
-            GlobalGameStateClient.Instance.NetworkManager.SendMessageToServer( message, FG_NetworkManager.DeliveryType.ReliableOrdered );
+            GlobalGameStateClient.Instance.NetworkManager.SendMessageToServer( message, FG_NetworkManager.DeliveryType.Reliable );
 
             // Sending clears the pending flag and closes the window; OnSpectatorCounterDelayEnds
             // reopens it after SecondsToWaitBetweenSpectatorCounterUpdates.

@@ -459,7 +459,7 @@ namespace BrisaRa.UI
 
                     if( countDownString != string.Empty )
                     {
-                        Broadcaster.Instance.Broadcast( new ShowLocalUIOverlayMessageEvent( countDownString, null, null, 2f, false, UIOverlayMessageFormat.RightHalf ) );
+                        Broadcaster.Instance.Broadcast( new ShowLocalUIOverlayMessageEvent( countDownString, null, null, 2f, false, UIOverlayMessageFormat.Info ) );
                     }
 
                     // Whole minutes and seconds are taken by rounding down; 75.9 s is shown as

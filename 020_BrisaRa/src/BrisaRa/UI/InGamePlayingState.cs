@@ -40,11 +40,11 @@ namespace BrisaRa.UI
         private void ProcessInput()
         {
             // The menu takes priority; on a frame with both, no reset is raised.
-            if( _rewiredPlayer.GetButtonDown( RewiredConsts.Action.TouchMenu ) )
+            if( _rewiredPlayer.GetButtonDown( RewiredConsts.Action.Default_OpenInGameMenu ) )
             {
                 InGameOptionsMenuManager.Instance.ShowScreen();
             }
-            else if( _clientGameManager.GameRules.IsTimeAttackGameMode && _rewiredPlayer.GetButton( RewiredConsts.Action.ResetCheckpoint ) )
+            else if( _clientGameManager.GameRules.IsTimeAttackGameMode && _rewiredPlayer.GetButton( RewiredConsts.Action.Default_ResetRun ) )
             {
                 Events.Broadcaster.Instance.RaiseEvent( new OnTimeAttackResetInputPressed() );
             }

@@ -105,7 +105,7 @@ namespace BrisaRa.UI
 
         private void ProcessInput()
         {
-            if( _rewiredPlayer.GetButtonDown( RewiredConsts.Action.TouchMenu ) )
+            if( _rewiredPlayer.GetButtonDown( RewiredConsts.Action.Default_OpenInGameMenu ) )
             {
                 InGameOptionsMenuManager.Instance.ShowScreen();
             }

@@ -38,11 +38,11 @@ namespace BrisaRa.UI
 
         private void ProcessInput()
         {
-            if( _rewiredPlayer.GetButtonDown( RewiredConsts.Action.TouchMenu ) )
+            if( _rewiredPlayer.GetButtonDown( RewiredConsts.Action.Default_OpenInGameMenu ) )
             {
                 InGameOptionsMenuManager.Instance.ShowScreen();
             }
-            else if( _rewiredPlayer.GetButton( RewiredConsts.Action.ResetCheckpoint ) || _rewiredPlayer.GetButton( RewiredConsts.Action.MenuAccept) )
+            else if( _rewiredPlayer.GetButton( RewiredConsts.Action.Default_ResetRun ) || _rewiredPlayer.GetButton( RewiredConsts.Action.Menu_UISubmit) )
             {
                 Events.Broadcaster.Instance.Broadcast( new TimeAttackHideEndOfRunEvent() );
             }

@@ -277,7 +277,7 @@ namespace FG.Common
             if (ShowFallChallengeMetricsPopUps)
             {
                 string message = $"Fall: {_metricPlayerStats._fallTime:F2}s {_metricPlayerStats._fallDistance:F2}km";
-                Broadcaster.Instance.Broadcast(new PlayerHudScoreEvent(message));
+                Broadcaster.Instance.Broadcast(new PlayerHudScoreEvent(message, null));
             }
         }
 
@@ -288,7 +288,7 @@ namespace FG.Common
             if (ShowMoveChallengeMetricsPopUps)
             {
                 string message = $"Move: {_metricPlayerStats._moveTime:F2}s {_metricPlayerStats._moveDistance:F2}km";
-                Broadcaster.Instance.Broadcast(new PlayerHudScoreEvent(message));
+                Broadcaster.Instance.Broadcast(new PlayerHudScoreEvent(message, null));
             }
         }
 
@@ -299,7 +299,7 @@ namespace FG.Common
             if (ShowDiveChallengeMetricsPopUps)
             {
                 string message = $"Dive: {_metricPlayerStats._diveTime:F2}s {_metricPlayerStats._diveDistance:F2}km";
-                Broadcaster.Instance.Broadcast(new PlayerHudScoreEvent(message));
+                Broadcaster.Instance.Broadcast(new PlayerHudScoreEvent(message, null));
             }
         }
         
@@ -325,7 +325,7 @@ namespace FG.Common
             if (ShowCarryChallengeMetricsPopUps)
             {
                 string message = $"Carry: {eventData.carryType.ToString()} {_metricPlayerStats._carryTimes[eventData.carryType].ToString()}s {_metricPlayerStats._carryDistances[eventData.carryType].ToString()}km";
-                Broadcaster.Instance.Broadcast(new PlayerHudScoreEvent(message));
+                Broadcaster.Instance.Broadcast(new PlayerHudScoreEvent(message, null));
             }
         }
 
@@ -342,7 +342,7 @@ namespace FG.Common
             if (ShowThrowChallengeMetricsPopUps)
             {
                 string message = $"Throw: {eventData.CarryType.ToString()} {_metricPlayerStats._carryThrows[eventData.CarryType].ToString()}";
-                Broadcaster.Instance.Broadcast(new PlayerHudScoreEvent(message));
+                Broadcaster.Instance.Broadcast(new PlayerHudScoreEvent(message, null));
             }
         }
         
@@ -359,7 +359,7 @@ namespace FG.Common
             if (ShowButtonPressChallengeMetricsPopUps)
             {
                 string message = $"Button: {eventData.ButtonType.ToString()} {_metricPlayerStats._buttonPressMetric[eventData.ButtonType].ToString()}";
-                Broadcaster.Instance.Broadcast(new PlayerHudScoreEvent(message));
+                Broadcaster.Instance.Broadcast(new PlayerHudScoreEvent(message, null));
             }
         }
 
@@ -376,7 +376,7 @@ namespace FG.Common
             if (ShowHitByExplosionChallengeMetricsPopUps)
             {
                 string message = $"Explosion: {eventData.explosionType} {_metricPlayerStats._playerHitByExplosionMetric[eventData.explosionType]}";
-                Broadcaster.Instance.Broadcast(new PlayerHudScoreEvent(message));
+                Broadcaster.Instance.Broadcast(new PlayerHudScoreEvent(message, null));
             }
         }
 
@@ -396,7 +396,7 @@ namespace FG.Common
             if (ShowEnterWormholeChallengeVisuals)
             {
                 string message = $"Wormhole: {eventData.carryType} {eventData.playerActionStateType} {_metricPlayerStats._wormholeStateMetric[key]}";
-                Broadcaster.Instance.Broadcast(new PlayerHudScoreEvent(message));
+                Broadcaster.Instance.Broadcast(new PlayerHudScoreEvent(message, null));
             }
         }
 
@@ -407,7 +407,7 @@ namespace FG.Common
             if (ShowSlideChallengeVisuals)
             {
                 string message = $"Slide: {_metricPlayerStats._slideTime:F2}s {_metricPlayerStats._slideDistance:F2}km";
-                Broadcaster.Instance.Broadcast(new PlayerHudScoreEvent(message));
+                Broadcaster.Instance.Broadcast(new PlayerHudScoreEvent(message, null));
             }
         }
         
@@ -417,7 +417,7 @@ namespace FG.Common
             if (ShowTailStolenChallengeMetricsPopUps)
             {
                 string message = $"Tails: {_metricPlayerStats._playerTailStolenCount.ToString()}";
-                Broadcaster.Instance.Broadcast(new PlayerHudScoreEvent(message));
+                Broadcaster.Instance.Broadcast(new PlayerHudScoreEvent(message, null));
             }
         }
         
@@ -427,7 +427,7 @@ namespace FG.Common
             if (ShowInfectedChallengeMetricsPopUps)
             {
                 string message = $"Infected: {_metricPlayerStats._playersInfectedCount.ToString()}";
-                Broadcaster.Instance.Broadcast(new PlayerHudScoreEvent(message));
+                Broadcaster.Instance.Broadcast(new PlayerHudScoreEvent(message, null));
             }
         }
         
@@ -437,7 +437,7 @@ namespace FG.Common
             if (ShowInvisibleChallengeMetricsPopUps)
             {
                 string message = $"Invis: {_metricPlayerStats._timeInvisible.ToString()}s";
-                Broadcaster.Instance.Broadcast(new PlayerHudScoreEvent(message));
+                Broadcaster.Instance.Broadcast(new PlayerHudScoreEvent(message, null));
             }
         }
 
@@ -467,7 +467,7 @@ namespace FG.Common
             if (ShowReachTopSpeedVisuals)
             {
                 string message = $"TopSpeed: {playerActionState} {_metricPlayerStats._hitTopSpeedMetric[playerActionState].ToString()}";
-                Broadcaster.Instance.Broadcast(new PlayerHudScoreEvent(message));
+                Broadcaster.Instance.Broadcast(new PlayerHudScoreEvent(message, null));
             }
         }
        
@@ -487,7 +487,7 @@ namespace FG.Common
                     if (ShowGrabOtherTeamChallengeMetricsPopUps)
                     {
                         string message = $"Grab Other Team: {_metricPlayerStats._playerGrabbedOtherTeamCount.ToString()}";
-                        Broadcaster.Instance.Broadcast(new PlayerHudScoreEvent(message));
+                        Broadcaster.Instance.Broadcast(new PlayerHudScoreEvent(message, null));
                     }
                 }
 
@@ -542,7 +542,7 @@ namespace FG.Common
             if (ShowHitByChallengePopUps)
             {
                 string message = $"Hit: {evt.CollisionType} {_metricPlayerStats._playerHitMetric[evt.CollisionType]}";
-                Broadcaster.Instance.Broadcast(new PlayerHudScoreEvent(message));
+                Broadcaster.Instance.Broadcast(new PlayerHudScoreEvent(message, null));
             }
         }
 
@@ -622,7 +622,7 @@ namespace FG.Common
             if (ShowTimeAttackChallengeVisuals)
             {
                 string message = $"TA Item: {evt.Difficulty} {_metricPlayerStats._timeAttackItemCollectedMetric[evt.Difficulty]}";
-                Broadcaster.Instance.Broadcast(new PlayerHudScoreEvent(message));
+                Broadcaster.Instance.Broadcast(new PlayerHudScoreEvent(message, null));
             }
         }
 
@@ -638,7 +638,7 @@ namespace FG.Common
                 if (ShowPlayerRoundSoloScoreVisuals)
                 {
                     string message = $"SoloScore: {_metricPlayerStats._playerRoundSoloScore.ToString()}";
-                    Broadcaster.Instance.Broadcast(new PlayerHudScoreEvent(message));
+                    Broadcaster.Instance.Broadcast(new PlayerHudScoreEvent(message, null));
                 }
             }
         }
@@ -653,7 +653,7 @@ namespace FG.Common
                 if (ShowPlayerRoundTeamScoreVisuals)
                 {
                     string message = $"TeamScore: {_metricPlayerStats._playerRoundTeamScore.ToString()}";
-                    Broadcaster.Instance.Broadcast(new PlayerHudScoreEvent(message));
+                    Broadcaster.Instance.Broadcast(new PlayerHudScoreEvent(message, null));
                 }
             }
         }
@@ -798,26 +798,26 @@ namespace FG.Common
             // Distances and times are kept as floats and rounded only when reported. For example,
             // 12.6 becomes 13 and 12.4 becomes 12, so fractional parts collected during the round
             // are not lost along the way.
-            metricUpdateCollection.AddValue("distance_fallen", Mathf.RoundToInt(_metricPlayerStats._fallDistance));
-            metricUpdateCollection.AddValue("player_air_time", Mathf.RoundToInt(_metricPlayerStats._fallTime));
-            metricUpdateCollection.AddValue("distance_run", Mathf.RoundToInt(_metricPlayerStats._moveDistance));
-            metricUpdateCollection.AddValue("player_run_time", Mathf.RoundToInt(_metricPlayerStats._moveTime));
-            metricUpdateCollection.AddValue("distance_dived", Mathf.RoundToInt(_metricPlayerStats._diveDistance));
-            metricUpdateCollection.AddValue("player_dive_time", Mathf.RoundToInt(_metricPlayerStats._diveTime));
-            metricUpdateCollection.AddValue("player_bumped", sessionStats.GetStat<LocalPlayerBumpedEvent>());
-            metricUpdateCollection.AddValue("player_fell", sessionStats.GetStat<MotorFunctionRagdollStateStunned.LocalPlayerStunnedEvent>());
-            metricUpdateCollection.AddValue("player_dived", sessionStats.GetStat<OnLocalPlayerDived>());
-            metricUpdateCollection.AddValue("player_emoted", sessionStats.GetStat<OnLocalPlayerEmote>());
-            metricUpdateCollection.AddValue("player_jumped", sessionStats.GetStat<OnLocalPlayerJumped>());
-            metricUpdateCollection.AddValue("player_grabbed", _metricPlayerStats._playerGrabbedCount);
-            metricUpdateCollection.AddValue("player_hugged", _metricPlayerStats._playerHuggedCount);
-            metricUpdateCollection.AddValue("tails_stolen", _metricPlayerStats._playerTailStolenCount);
-            metricUpdateCollection.AddValue("players_infected", _metricPlayerStats._playersInfectedCount);
-            metricUpdateCollection.AddValue("time_invisible", Mathf.RoundToInt(_metricPlayerStats._timeInvisible));
-            metricUpdateCollection.AddValue("player_grabbed_other_team", _metricPlayerStats._playerGrabbedOtherTeamCount);
+            metricUpdateCollection.AddValue("distance_fallen", Mathf.RoundToInt(_metricPlayerStats._fallDistance), null);
+            metricUpdateCollection.AddValue("player_air_time", Mathf.RoundToInt(_metricPlayerStats._fallTime), null);
+            metricUpdateCollection.AddValue("distance_run", Mathf.RoundToInt(_metricPlayerStats._moveDistance), null);
+            metricUpdateCollection.AddValue("player_run_time", Mathf.RoundToInt(_metricPlayerStats._moveTime), null);
+            metricUpdateCollection.AddValue("distance_dived", Mathf.RoundToInt(_metricPlayerStats._diveDistance), null);
+            metricUpdateCollection.AddValue("player_dive_time", Mathf.RoundToInt(_metricPlayerStats._diveTime), null);
+            metricUpdateCollection.AddValue("player_bumped", sessionStats.GetStat<LocalPlayerBumpedEvent>(), null);
+            metricUpdateCollection.AddValue("player_fell", sessionStats.GetStat<MotorFunctionRagdollStateStunned.LocalPlayerStunnedEvent>(), null);
+            metricUpdateCollection.AddValue("player_dived", sessionStats.GetStat<OnLocalPlayerDived>(), null);
+            metricUpdateCollection.AddValue("player_emoted", sessionStats.GetStat<OnLocalPlayerEmote>(), null);
+            metricUpdateCollection.AddValue("player_jumped", sessionStats.GetStat<OnLocalPlayerJumped>(), null);
+            metricUpdateCollection.AddValue("player_grabbed", _metricPlayerStats._playerGrabbedCount, null);
+            metricUpdateCollection.AddValue("player_hugged", _metricPlayerStats._playerHuggedCount, null);
+            metricUpdateCollection.AddValue("tails_stolen", _metricPlayerStats._playerTailStolenCount, null);
+            metricUpdateCollection.AddValue("players_infected", _metricPlayerStats._playersInfectedCount, null);
+            metricUpdateCollection.AddValue("time_invisible", Mathf.RoundToInt(_metricPlayerStats._timeInvisible), null);
+            metricUpdateCollection.AddValue("player_grabbed_other_team", _metricPlayerStats._playerGrabbedOtherTeamCount, null);
 
-            metricUpdateCollection.AddValue("distance_slid", Mathf.RoundToInt(_metricPlayerStats._slideDistance));
-            metricUpdateCollection.AddValue("player_slide_time", Mathf.RoundToInt(_metricPlayerStats._slideTime));
+            metricUpdateCollection.AddValue("distance_slid", Mathf.RoundToInt(_metricPlayerStats._slideDistance), null);
+            metricUpdateCollection.AddValue("player_slide_time", Mathf.RoundToInt(_metricPlayerStats._slideTime), null);
 
             foreach (var metric in _metricPlayerStats._hitTopSpeedMetric)
             {
@@ -917,11 +917,11 @@ namespace FG.Common
             // these metrics.
             if (_metricPlayerStats._playerRoundSoloScore > 0)
             {
-                metricUpdateCollection.AddValue("player_round_solo_score", _metricPlayerStats._playerRoundSoloScore);
+                metricUpdateCollection.AddValue("player_round_solo_score", _metricPlayerStats._playerRoundSoloScore, null);
             }
             if (_metricPlayerStats._playerRoundTeamScore > 0)
             {
-                metricUpdateCollection.AddValue("player_round_team_score", _metricPlayerStats._playerRoundTeamScore);
+                metricUpdateCollection.AddValue("player_round_team_score", _metricPlayerStats._playerRoundTeamScore, null);
             }
 
             _metricUpdateCollections.Add(metricUpdateCollection);
@@ -958,7 +958,7 @@ namespace FG.Common
         
         private void SendMetrics()
         {
-            var metricsService = CatapultServices.Instance.MetricsService;
+            var metricsService = BrisaRa.CatapultServices.CatapultServices.Instance.MetricsService;
             // The flag is set before subscribing so that any stats or round-over event arriving
             // while the request is pending does not start a second send of the same collections.
             _metricsReportIsInProgress = true;
