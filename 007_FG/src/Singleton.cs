@@ -628,7 +628,10 @@ public class LevelEditorOptionsSingleton : Singleton<LevelEditorOptionsSingleton
         NotSet = 0,
         Create,
         Load,
-        Discover
+        Discover,
+        MainMenu,
+        LevelEditor,
+        LevelEditorFromLevelSelect
     }
 
     public enum LevelEditorLaunchContext
@@ -638,7 +641,10 @@ public class LevelEditorOptionsSingleton : Singleton<LevelEditorOptionsSingleton
         LoadLocalLevel,
         ReturnSuccess,
         ReturnLoadFailure,
-        StartingLevelBrowser
+        StartingLevelBrowser,
+        RestoreAutosave,
+        Unplayable,
+        UnPublishable
     }
 
     private readonly Dictionary<string, System.Tuple<object, System.Type>> _options = new Dictionary<string, System.Tuple<object, System.Type>>();

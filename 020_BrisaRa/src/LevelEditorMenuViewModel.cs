@@ -151,7 +151,7 @@ public class LevelEditorMenuViewModel : FocusableViewModel
 		IItemDefinition assetWithId2 = CMSDatabaseSO.GetAssetWithId("costumes_upper", "top_worker_01");
 		Broadcaster.Instance.Broadcast(new PreviewItemEvent(assetWithId2).SetId(PreviewEventId.ShopMenu).SetPremium(isPremium: false));
 		IItemDefinition assetWithId3 = CMSDatabaseSO.GetAssetWithId("costumes_colour_schemes", "colour_generic_023");
-		Broadcaster.Instance.Broadcast(new PreviewItemEvent(assetWithId3).SetId(PreviewEventId.ShopMenu).SetPremium(isPremium: false).SetForceShowCostume(forceCostume: true));
+		Broadcaster.Instance.Broadcast(new PreviewItemEvent(assetWithId3).SetId(PreviewEventId.ShopMenu).SetPremium(isPremium: false).SetForceShowCostume(showCostume: true));
 		// A cabined account without creative access returns early, so the editor flags below are
 		// left as they were.
 		if (CabinModeStatusHelper.IsUserInCabinMode() && !PlayerTargetSettings.CabinedCreativeEnabled)
@@ -362,7 +362,7 @@ public class LevelEditorMenuViewModel : FocusableViewModel
 				{
 					// The action runs through TryLeavePartyBeforeAction, so navigation waits on
 					// the leave attempt rather than running straight away.
-					PartyStateManager.Instance.TryLeavePartyBeforeAction(confirmLeaveParty, LeaveReason.LeftLevelEditor);
+					PartyStateManager.Instance.TryLeavePartyBeforeAction(confirmLeaveParty, LeaveReason.LeftLevelEditor, null);
 				}
 			}
 		}, null);

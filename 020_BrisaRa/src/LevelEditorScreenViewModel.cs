@@ -26,8 +26,8 @@ public class LevelEditorScreenViewModel : ScreenViewModel
     bool _gotoLoadScreen = false;
     LevelEditorScreenData.ScreenType _screenType;
 
-    private Events.EventSystem.Handle _selectEventHandle = null;
-    private Events.EventSystem.Handle _updateDescriptionTextEventHandle = null;
+    private Events.EventSystem.Handle? _selectEventHandle = null;
+    private Events.EventSystem.Handle? _updateDescriptionTextEventHandle = null;
 
     private MainMenuManager _mainMenuManager;
 
@@ -85,7 +85,7 @@ public class LevelEditorScreenViewModel : ScreenViewModel
         if (_gotoLoadScreen)
         {
             _gotoLoadScreen = false;
-            Singleton<LevelEditorOptionsSingleton>.Instance.LaunchContext = LevelEditorOptionsSingleton.LevelEditorLaunchContext.FromMainMenu;
+            Singleton<LevelEditorOptionsSingleton>.Instance.LaunchContext = LevelEditorOptionsSingleton.LevelEditorLaunchContext.StartingLevelBrowser;
             GoToLevelEditor(LevelEditorOptionsSingleton.StartModeType.Load);
         }
     }

@@ -68,8 +68,8 @@ public class LevelEditorLoadScreenManager : MonoBehaviour
     private void OnEnable()
     {
         HashSet<int> s = new HashSet<int>();
-        s.Add((int)Action.Rewired_FGLevelEditor_IsInMenu);
-        s.Add((int)Action.Rewired_GlobalGeneral_AnyMenu);
+        s.Add(RewiredConsts.Category.LevelEditorUINavigation);
+        s.Add(RewiredConsts.Category.Menu);
         // The active input maps are switched to the level editor menu maps every time this screen
         // is shown.
         Singleton<RewiredManager>.Instance.SetActiveMaps(s, 0);

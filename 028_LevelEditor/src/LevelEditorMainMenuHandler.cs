@@ -371,7 +371,7 @@ public class LevelEditorMainMenuHandler : MonoBehaviour
 			if (LevelEditorLevels.AtCapacity)
 			{
 				AudioManager.PlayOneShot(LevelEditorEvents.LevelEditorPopUp, Vector3.zero);
-				LevelEditorManagerUI.ShowGenericPopup("wle_server_space_popup_title", "wle_server_space_popup_subtitle", "wle_server_space_ok_button", null, UIModalMessage.OKButtonType.OK, null, UIModalMessage.ModalType.OKOnly, PopupInteractionType.Never);
+				LevelEditorManagerUI.ShowGenericPopup("wle_server_space_popup_title", "wle_server_space_popup_subtitle", "wle_server_space_ok_button", null, UIModalMessage.OKButtonType.Default, null, UIModalMessage.ModalType.MT_OK, PopupInteractionType.Never);
 			}
 			else
 			{

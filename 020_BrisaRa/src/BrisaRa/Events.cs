@@ -64,7 +64,8 @@ namespace BrisaRa
         Credits,
         Profile,
         Achievements,
-        Touch
+        Touch,
+        Generic
     }
     /// <summary>
     /// Menu screens that can be opened directly.

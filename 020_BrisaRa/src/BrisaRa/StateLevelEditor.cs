@@ -123,7 +123,7 @@ namespace BrisaRa
 
             // Broadcast last, after the level editor flag has been cleared and the LOD manager
             // re-enabled.
-            Events.Broadcaster.Instance.Broadcast(new global::LevelLoadEvents.GameLevelUnloadedEvent(reload: true));
+            Events.Broadcaster.Instance.Broadcast(new global::LevelLoadEvents.GameLevelUnloadedEvent(inWasLevelEditor: true));
         }
 
         private void HandlePartyCreated(CreatePartySource source)
@@ -140,12 +140,12 @@ namespace BrisaRa
         }
 
         /// <summary>
-        /// Any state other than AddOrUpdateRegularRequests counts as a request in progress. When
+        /// Any state other than NoRequestsActive counts as a request in progress. When
         /// the state returns to that value, a popup that was held back is shown.
         /// </summary>
         private void OnRequestStateChanged(UGCNRequestManager.EActiveRequestsState evt)
         {
-            if(evt != UGCNRequestManager.EActiveRequestsState.AddOrUpdateRegularRequests)
+            if(evt != UGCNRequestManager.EActiveRequestsState.NoRequestsActive)
             {
                 IsUGCNRequestRunning = true;
             }

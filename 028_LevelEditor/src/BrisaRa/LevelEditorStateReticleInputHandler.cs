@@ -28,7 +28,10 @@ public abstract class LevelEditorStateReticleInputHandler : LevelEditorStateReti
     {
         Normal, // returns to Hover UI when objects are selected
         Wall,   // returns to Wall Menu UI
-        Floor   // returns to Floor Menu grid selection
+        Floor,  // returns to Floor Menu grid selection
+        Rotation,
+        PlaceableProperties,
+        Undo
     }
 
     public LevelEditorWallController _wallController;

@@ -355,7 +355,7 @@ namespace FG.Common
 				yield return wait;
 
 				// Navigate to "Play" tab
-				mainMenuManager.NavigateToView(MainMenuViews.MainMenu_Party);
+				mainMenuManager.NavigateToView(MainMenuViews.Lobby);
 			}
 
 			HideLoadingScreen();
