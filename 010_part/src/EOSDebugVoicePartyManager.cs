@@ -3,6 +3,7 @@ using Epic.OnlineServices.RTC;
 using FG.Common;
 using UnityEngine;
 using Epic.OnlineServices.RTCAudio;
+using PlayEveryWare.EpicOnlineServices;
 
 /// <summary>
 /// This is an example to test basic voice chat elements.

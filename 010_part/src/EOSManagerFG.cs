@@ -25,6 +25,7 @@ using UnityEngine.SceneManagement;
 using static CatapultAnalytics.EOSAccount;
 using static MIVAREX.Utility.Singleton<RewiredManager>;
 using static SROptions;
+using Events;
 
 
 /// <summary>
@@ -204,8 +205,8 @@ public class EOSManagerFG : MonoBehaviour, IEOSCoroutineOwner
         {
             Title = "eos_account_logged_out_title",
             Message = "eos_account_logged_out_message",
-            ModalType = UIModalMessage.ModalType.OkOnly,
-            Priority = PopupMessagePriority.LogOutSplashPopUp,
+            ModalType = UIModalMessage.ModalType.MT_OK,
+            Priority = PopupMessagePriority.ReturnToSplash,
             OnCloseButtonPressed = HandleReturnToSplashAfterLogout,
         };
         Singleton<PopupManager>.Instance.Show(PopupInteractionType.Blocking_UserPrompt, msg);
@@ -223,7 +224,7 @@ public class EOSManagerFG : MonoBehaviour, IEOSCoroutineOwner
             Debug.Log("[EOS Manager FG] Handling EOS Logout - OK pressed: disconnect, clear session and load splash screen.");
             // The session is dropped before the reload is broadcast, so the title screen starts
             // without a live gateway session.
-            CatapultGatewayConnection.Instance.DisconnectAndClearSession("EOS Auth: Login Status Changed: Not Logged In");
+            CatapultGatewayConnection.Instance.DisconnectAndClearSession("EOS Auth: Login Status Changed: Not Logged In", false);
             Broadcaster.Instance.Broadcast(new ReloadGameEvent());
         }
     }
@@ -306,8 +307,8 @@ public class EOSManagerFG : MonoBehaviour, IEOSCoroutineOwner
         {
             Title = "missing_files_popup_title",
             Message = "missing_files_popup_message",
-            ModalType = UIModalMessage.ModalType.WarningOnly,
-            Priority = PopupMessagePriority.UnblockQueue,
+            ModalType = UIModalMessage.ModalType.MT_OK,
+            Priority = PopupMessagePriority.ExitGameOrReturnToSplash,
             OnCloseButtonPressed = (_) => ApplicationUtils.Quit(),
         };
         Singleton<PopupManager>.Instance.Show(PopupInteractionType.Immediate, msg);
@@ -352,7 +353,7 @@ public class EOSManagerFG : MonoBehaviour, IEOSCoroutineOwner
 
     void OnAccountLinkedAttempt(EOSAccountAttemptLinkEvent accountAttemptLinkData)
     {
-        EOSAccountAttemptLinkEvent.TrackEvent(ClientBuildDetails.Platform, accountAttemptLinkData.ProcessId, accountAttemptLinkData.EOSAccountAttemptLinkTimestamp);
+        CatapultAnalytics.EOSAccount.EOSAccountAttemptLinkEvent.TrackEvent(ClientBuildDetails.Platform, accountAttemptLinkData.ProcessId, accountAttemptLinkData.EOSAccountAttemptLinkTimestamp);
     }
 
     void ConnectServices()
@@ -695,7 +696,7 @@ public class EOSManagerFG : MonoBehaviour, IEOSCoroutineOwner
         // input; _overlayWasOpened keeps repeated callbacks from stacking map changes.
         if (data.IsVisible && !_overlayWasOpened && data.IsExclusiveInput)
         {
-            RewiredManager.Instance.SetActiveMap(FG.Common.RewiredMap.EOSOverlayOpen, 0, false, true);
+            RewiredManager.Instance.SetActiveMap(RewiredConsts.Category.EOSOverlay, 0, false, true);
             _overlayWasOpened = true;
         }
         else if (!data.IsVisible && _overlayWasOpened)

@@ -137,7 +137,7 @@ public class EOSOnlineFriends : Singleton<EOSOnlineFriends>
 
     private void OnToastInvite(OnToastInviteEvent evt)
     {
-        PartyStateManager.Instance?.SendCoreInviteToPlayer(evt.ProductUserID, "toaster");
+        PartyStateManager.Instance?.SendCoreInviteToPlayer((CrossPlatformMemberID)evt.ProductUserID.ToString(), "toaster");
     }
 
     private void UpdateOnlineFriendCount()

@@ -120,7 +120,7 @@ public class EOSVoicePartyManager : BaseVoicePartyManager
 
     public override bool CheckHasVoicePermission()
     {
-        bool hasPermission = VoiceChatPermissionsHandler.HasPermission();
+        bool hasPermission = VoiceChatPermissionsHandler.HasPermission(false);
         // Without permission, enabled voice is always turned off. Disabled voice is left alone,
         // and the result is returned either way.
         if (!hasPermission && IsVoiceChatEnabled())
@@ -461,7 +461,7 @@ public class EOSVoicePartyManager : BaseVoicePartyManager
             return;
         }
 
-        bool hasVoicePermissions = VoiceChatPermissionsHandler.HasPermission();
+        bool hasVoicePermissions = VoiceChatPermissionsHandler.HasPermission(false);
         bool isPartyLargerThanOne = _partyStateManager.IsInPartyWithOthers();
         bool shouldOptInToVoice = VoiceChatEnableHandler.ShouldDisplayOptIn();
         // Auto-enable applies only when the opt-in prompt would be shown, the player has never
@@ -808,7 +808,7 @@ public class EOSVoicePartyManager : BaseVoicePartyManager
                 case Result.Canceled:
                     return;
                 default:
-                    errorInfo = new ErrorPopupInfo(ErrorArea.EOSReportUser, result.Value);
+                    errorInfo = new ErrorPopupInfo(ErrorArea.Eos_ReportPlayer, (int)result.Value);
                     break;
            }
         }
@@ -817,8 +817,8 @@ public class EOSVoicePartyManager : BaseVoicePartyManager
         {
             Title = "report_failed_header",
             Message = "report_failed_body",
-            ModalType = UIModalMessage.ModalType.MainMenu,
-            OkButtonType = UIModalMessage.OKButtonType.OK,
+            ModalType = UIModalMessage.ModalType.MT_OK,
+            OkButtonType = UIModalMessage.OKButtonType.Default,
             ErrorInfo = errorInfo
         };
         Singleton<PopupManager>.Instance.Show(PopupInteractionType.Standard, modalMessageData);

@@ -3,7 +3,7 @@ using Events;
 /// <summary>
 /// Raised when the EOS social overlay is shown or hidden.
 /// </summary>
-public struct OnEOSOverlayChangedEvent : IEvent
+public partial struct OnEOSOverlayChangedEvent : IEvent
 {
     public bool isVisible;
     public bool isInputExclusive;

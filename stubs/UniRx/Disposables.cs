@@ -3,7 +3,7 @@ using System;
 
 namespace UniRx
 {
-    public sealed class CompositeDisposable : IDisposable
+    public sealed partial class CompositeDisposable : IDisposable
     {
         private readonly System.Reactive.Disposables.CompositeDisposable _inner = new System.Reactive.Disposables.CompositeDisposable();
         public int Count => _inner.Count;

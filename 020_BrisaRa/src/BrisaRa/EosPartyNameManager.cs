@@ -1,3 +1,4 @@
+using System;
 using FG.Common;
 using UniRx;
 

@@ -557,7 +557,7 @@ namespace BrisaRa
         {
             // Data is checked separately from the outcome, so a LevelInfoDto is still added even
             // when the outcome is not OK.
-            if (ResponseOutcome != ResponseOutcomeValue.OK)
+            if (ResponseOutcome != ResponseOutcomeValue.Success)
             {
                 FragglePopupUtil.ShowPopup(FragglePopupUtil.PopupType.FailedToDownloadLevel);
             }

@@ -286,7 +286,7 @@ namespace BrisaRa
                 {
                     // The placeholder names let the lookup find the player; UpdateMemberNameStatus
                     // replaces them once a valid name arrives.
-                    PlatformServices.Current.PlayerDetailsService.AddOrUpdatePlayerWithKey(member.NameKey, PlayerDetailsService.NameSource.RemotePlayer, member.PlatformId, "...", "...", member.IsLocal);
+                    PlatformServices.Current.PlayerDetailsService.AddOrUpdatePlayerWithKey(member.NameKey, PlayerDetailsService.NameSource.Party, member.PlatformId, "...", "...", member.IsLocal);
                 }
 
                 _nameManager.TryUpdatePartyMemberDisplayName(member, (string)member.InternalProvidedPlatformAccountId);
@@ -335,7 +335,7 @@ namespace BrisaRa
             if (PlatformServices.Current != null && PlatformServices.Current.PlayerDetailsService != null)
             {
                 var displaySubtitle = "...";
-                PlatformServices.Current.PlayerDetailsService.AddOrUpdatePlayerWithKey(member.NameKey, PlayerDetailsService.NameSource.RemotePlayer, member.PlatformId, name, displaySubtitle, member.IsLocal);
+                PlatformServices.Current.PlayerDetailsService.AddOrUpdatePlayerWithKey(member.NameKey, PlayerDetailsService.NameSource.Party, member.PlatformId, name, displaySubtitle, member.IsLocal);
             }
 
             OnMemberNameUpdated?.Invoke(member);

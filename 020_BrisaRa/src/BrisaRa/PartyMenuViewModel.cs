@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using DG.Tweening;
 using FG.Common;
+using FG.Common.Fraggle;
 using static FG.Common.GameStateMachine;
 using BrisaRa.UI;
 using BrisaRa.UI.Core;
@@ -1139,7 +1140,7 @@ namespace BrisaRa
             
             _selectedIndex = _navigationList.FindIndex((item) => item == newItem);
             _selectedItem = newItem;
-            _selectedItem.Select();
+            _selectedItem.Select(true);
         }
 
         public void DeselectItem(ISelectableItem item)

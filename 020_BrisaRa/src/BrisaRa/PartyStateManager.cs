@@ -1870,7 +1870,7 @@ namespace BrisaRa
             if (PlatformServices.Current != null && PlatformServices.Current.PlayerDetailsService != null)
             {
                 // Clear out cached player details that came from the party data
-                PlatformServices.Current.PlayerDetailsService.ClearEntries(PlayerDetailsService.NameSource.PartyData);
+                PlatformServices.Current.PlayerDetailsService.ClearEntries(PlayerDetailsService.NameSource.Party);
             }
 
             // The native party always follows the core party out.
@@ -2798,7 +2798,7 @@ namespace BrisaRa
             if (_nativePartyService == null)
             {
                 Debug.LogError($"[{nameof(PartyStateManager)}] _nativePartyService is null, we shouldn't be asked to send a native invite");
-                Native_HandleSendInviteToPlayerResult(uiEventId, CorePartyInviteHookService.Result.Failed);
+                Native_HandleSendInviteToPlayerResult(uiEventId, CorePartyInviteHookService.Result.Failure);
                 return;
             }
 
@@ -2807,14 +2807,14 @@ namespace BrisaRa
             if (!_corePartyService.IsInParty() || corePartyId != _corePartyService.CurrentPartyId)
             {
                 Debug.LogWarning($"[{nameof(PartyStateManager)}] Unable to send native invite to target user, no longer in core party");
-                Native_HandleSendInviteToPlayerResult(uiEventId, CorePartyInviteHookService.Result.Failed);
+                Native_HandleSendInviteToPlayerResult(uiEventId, CorePartyInviteHookService.Result.Failure);
                 return;
             }
 
             if (!_nativePartyService.CanSendInvite())
             {
                 Debug.LogWarning($"[{nameof(PartyStateManager)}] Unable to send native invite to target user, not in a native party");
-                Native_HandleSendInviteToPlayerResult(uiEventId, CorePartyInviteHookService.Result.Failed);
+                Native_HandleSendInviteToPlayerResult(uiEventId, CorePartyInviteHookService.Result.Failure);
                 return;
             }
 
@@ -3106,37 +3106,37 @@ namespace BrisaRa
             Debug.LogWarning($"[{nameof(PartyStateManager)}] Running test event: {evt}");
             switch (evt.Test)
             {
-                case SROptions.PartyTestEvent.TestType.LeavePartyIfAny:
+                case SROptions.PartyTestEvent.TestType.LeaveParties:
                     LeaveReason reason = (LeaveReason) evt.IntArg1;
                     LeaveParty(reason);
                     break;
 
-                case SROptions.PartyTestEvent.TestType.LeaveCoreOnly:
+                case SROptions.PartyTestEvent.TestType.LeaveCoreParty:
                     LeaveReason reasonCore = (LeaveReason) evt.IntArg1;
                     _corePartyService?.LeaveParty(reasonCore);
                     break;
 
-                case SROptions.PartyTestEvent.TestType.LeaveNativeOnly:
+                case SROptions.PartyTestEvent.TestType.LeaveNativeParty:
                     LeaveReason reasonNative = (LeaveReason) evt.IntArg1;
                     _nativePartyService?.LeaveParty(reasonNative);
                     break;
 
-                case SROptions.PartyTestEvent.TestType.LeaveVivoxCampfire:
+                case SROptions.PartyTestEvent.TestType.ShowLeavePartyConfirmationPopupForCM:
                     ShowLeavePartyConfirmationPopup("voice_leave_party", "party_codes_leave_lobby", (leave) =>
                 {
                     LeaveParty(LeaveReason.SelfLeaves_Internal_SwitchToSolo);
                 });
                     break;
 
-                case SROptions.PartyTestEvent.TestType.ToggleNativePartyServiceId:
+                case SROptions.PartyTestEvent.TestType.ToggleOverrideNativePartyServiceId:
                     Debug_ToggleOverrideNativePartyServiceId();
                     break;
 
-                case SROptions.PartyTestEvent.TestType.DebugJoinPartyPopup:
+                case SROptions.PartyTestEvent.TestType.CyclePartyJoinFailedReasonsPopup:
                     Debug_CycleJoinFailedPopups();
                     break;
 
-                case SROptions.PartyTestEvent.TestType.DebugSendNativeInviteToUserString:
+                case SROptions.PartyTestEvent.TestType.InviteNativeFriend:
                     var userID = evt.StringArg1;
                     _nativePartyService?.SendInviteToPlayer(0, (CrossPlatformMemberID)userID, _corePartyService.CurrentPartyId, "");
                     break;

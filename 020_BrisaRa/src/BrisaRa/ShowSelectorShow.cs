@@ -8,7 +8,7 @@ namespace BrisaRa
     /// Menu-side snapshot of a CMS show plus its scheduling window, image URL and the mode it was
     /// picked for; the constructor copies each field once.
     /// </summary>
-    public class ShowSelectorShow
+    public partial class ShowSelectorShow
     {
         public string Id { get; set; }
         public string ShowName { get; set; }

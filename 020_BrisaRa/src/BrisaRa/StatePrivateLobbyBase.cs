@@ -351,7 +351,7 @@ namespace BrisaRa
 		{
 			// RequestError carries the exception to map through ErrorPopups. Any other source
 			// means no match was found and gets a fixed message.
-			if ((evt.Source == FG.Common.StartMatchmakingFailedPrivateLobbyEvent.Sources.RequestError))
+			if ((evt.Source == FG.Common.StartMatchmakingFailedPrivateLobbyEvent.Sources.FailedRequest))
 			{
 				HandleError(
 					"StatePrivateLobby_HostStartEpisode",

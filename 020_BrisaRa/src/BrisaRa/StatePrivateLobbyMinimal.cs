@@ -52,12 +52,12 @@ namespace BrisaRa
 			bool crossplayMatchmakingSettingIsEnabled = GlobalGameStateClient.Instance.IsCrossplayMatchmakingEnabled();
 			string matchmakingEnvironmentProfile = GlobalGameStateClient.Instance.PlayerProfile.serverSettings.MatchmakingEnvironmentProfile;
 
-			LobbyType lobbyType = LobbyType.ShowPrivate;
+			LobbyType lobbyType = LobbyType.Private;
 
 			// Only the host path uses this UI-thread setting. The guest join in the base class
 			// passes false.
 			_createOrJoinSub =
-				_lobbyService.HostCreateLobby(lobbyType, _showShareCode, qosResults, qosResultsJson, crossplayMatchmakingSettingIsEnabled, matchmakingEnvironmentProfile, forceUseUIThread: true, _authCode)
+				_lobbyService.HostCreateLobby(lobbyType, _showShareCode, qosResults, qosResultsJson, crossplayMatchmakingSettingIsEnabled, matchmakingEnvironmentProfile, true, _authCode)
 					.SubscribeWithOnError(error => HandleHostCreateLobbyFailed(error));
 		}
 

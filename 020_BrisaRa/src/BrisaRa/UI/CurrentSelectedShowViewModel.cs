@@ -252,7 +252,7 @@ namespace BrisaRa.UI
                 {
                     switch (BrisaRa.CatapultServices.CatapultServices.Instance.LobbyService.Lobby.LobbyType)
                     {
-                        case FallGuys.Lobby.Protocol.Client.LobbyType.PrivateLobby:
+                        case FallGuys.Lobby.Protocol.Client.LobbyType.Private:
                             if (lobbyDto.PrivateLobbyConfig != null)
                             {
                                 _joinedPrivateLobby = true;
@@ -268,7 +268,7 @@ namespace BrisaRa.UI
                                     _cachedShowsData.Clear();
 
                                     LevelInfoDto levelInfoDto = null;
-                                    if (PlaylistDto.TryGetLevelFromAuthTokenPlaylistJson(lobbyDto.PrivateLobbyConfig.PlaylistShowConfig.PlaylistJson?.Value, ref levelInfoDto))
+                                    if (PlaylistDto.TryGetLevelFromAuthTokenPlaylistJson(lobbyDto.PrivateLobbyConfig.PlaylistShowConfig.PlaylistJson?.Value, out levelInfoDto))
                                     {
                                         if (levelInfoDto != null)
                                         {
@@ -287,7 +287,7 @@ namespace BrisaRa.UI
                                 UpdateSelectedShowText(_cachedShowsData);
                             }
                             break;
-                        case FallGuys.Lobby.Protocol.Client.LobbyType.Built_In:
+                        case FallGuys.Lobby.Protocol.Client.LobbyType.Debug:
                             if (lobbyDto.DebugLobbyConfig != null)
                             {
                                 DisplayShowNameFromIdsList(new List<string>() { lobbyDto.DebugLobbyConfig.ShowContentId });

@@ -1,3 +1,4 @@
+using System;
 using BrisaRa.CatapultServices;
 using FallGuys.Lobby.Protocol.Client.Lobbies;
 using MIVAREX.Utility;
@@ -68,7 +69,7 @@ namespace BrisaRa.UI.PrivateLobby
             string titleKey = _isClearingLobby ? "lobby_clear_request_active_title" : "lobby_clear_confirmation_title";
             string messageKey = _isClearingLobby ? "lobby_clear_request_active_message" : "lobby_clear_confirmation_message";
             var modalType = _isClearingLobby ? UIModalMessage.ModalType.OK : UIModalMessage.ModalType.OK_Cancel;
-            var okButtonType = _isClearingLobby ? UIModalMessage.OKButtonType.Continue : UIModalMessage.OKButtonType.Ok;
+            var okButtonType = _isClearingLobby ? UIModalMessage.OKButtonType.Positive : UIModalMessage.OKButtonType.Default;
             // While a clear is running, the popup is only a notice with no callback, so confirming
             // it cannot start a second request.
             var closeCallback = _isClearingLobby ? null : new System.Action<bool>(HandleClearLobbyPopupClosed);

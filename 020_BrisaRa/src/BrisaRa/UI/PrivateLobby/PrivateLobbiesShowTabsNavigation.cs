@@ -196,7 +196,7 @@ namespace BrisaRa.UI.PrivateLobby
       if (isOn)
       {
         _activeIndex = index;
-        FragglePlobbiesManager.Instance.SelectTab(_activeIndex, fromUser: true);
+        FragglePlobbiesManager.Instance.SelectTab(_activeIndex, playAudioEvent: true);
       }
 
     }

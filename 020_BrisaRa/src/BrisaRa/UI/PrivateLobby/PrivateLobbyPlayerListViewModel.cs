@@ -387,7 +387,7 @@ namespace BrisaRa.UI.PrivateLobby
             {
                 // Fake ids and names come from the running list count. With 2 entries, adding 3
                 // creates "2", "3" and "4". Fakes are never host.
-                var playerKey = PlatformServices.Current.PlayerDetailsService.AddOrUpdatePlayer(PlayerDetailsService.NameSource.PrivateLobby, ClientBuildDetails.Platform, PlayerList.Count.ToString(), Guid.NewGuid().ToString());
+                var playerKey = PlatformServices.Current.PlayerDetailsService.AddOrUpdatePlayer(PlayerDetailsService.NameSource.PrivateLobby, ClientBuildDetails.Platform, PlayerList.Count.ToString(), Guid.NewGuid().ToString(), false);
 
                 var playerData = new PrivateLobbyPlayerData
                 {
