@@ -18,7 +18,7 @@ using UnityEngine;
 /// Keeps the rewired configuration between scene loads and holds easy access to some important Rewired functions/information
 /// Please keep this class extremely stable, we don't want to edit Rewired.Manager config during gameplay.
 /// </summary>
-public class RewiredManager : Singleton<RewiredManager>
+public partial class RewiredManager : Singleton<RewiredManager>
 {
     [Conditional("REWIRED_MANAGER_VERBOSE_MODE")]
     void VerboseLog(string log)

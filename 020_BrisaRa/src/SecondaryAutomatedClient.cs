@@ -1,5 +1,6 @@
 using Rennelor.Automation.Utility;
 using MIVAREX.Utility;
+using BrisaRa;
 using System.Collections;
 using UnityEngine;
 

@@ -8,7 +8,7 @@ namespace MIVAREX.Utility
     /// <summary>
     /// Base behaviour of the game's components: logging filtered by the component's own log level.
     /// </summary>
-    public class MIVAREXMonoBehaviour : MonoBehaviour
+    public partial class MIVAREXMonoBehaviour : MonoBehaviour
     {
         public enum LogLevel
         {

@@ -636,25 +636,25 @@ namespace BrisaRa
         /// </summary>
         public string PlayerKeyForPlayerId(uint playerID)
         {
-            ClientPlayerData cpd = GlobalGameStateClient.Instance.GetClientPlayerDataForPlayerId(playerID);
+            NetworkPlayerDataClient cpd = GlobalGameStateClient.Instance.GetClientPlayerDataForPlayerId(playerID);
             return cpd?.playerKey;
         }
 
         public string PlayerPlatformForPlayerId(uint playerID)
         {
-            ClientPlayerData cpd = GlobalGameStateClient.Instance.GetClientPlayerDataForPlayerId(playerID);
+            NetworkPlayerDataClient cpd = GlobalGameStateClient.Instance.GetClientPlayerDataForPlayerId(playerID);
             return cpd?.platformID;
         }
 
         public string PlayerKeyForNetId(MIVAREXNetID netID)
         {
-            ClientPlayerData cpd = GlobalGameStateClient.Instance.GetClientPlayerDataForNetId(netID);
+            NetworkPlayerDataClient cpd = GlobalGameStateClient.Instance.GetClientPlayerDataForNetId(netID);
             return cpd?.playerKey;
         }
 
         public string PlayerPlatformForNetId(MIVAREXNetID netID)
         {
-            ClientPlayerData cpd = GlobalGameStateClient.Instance.GetClientPlayerDataForNetId(netID);
+            NetworkPlayerDataClient cpd = GlobalGameStateClient.Instance.GetClientPlayerDataForNetId(netID);
             return cpd?.platformID;
         }
 

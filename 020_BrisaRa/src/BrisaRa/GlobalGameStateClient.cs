@@ -311,22 +311,22 @@ namespace BrisaRa
 		/// </summary>
 		public void MarkPlayerAsSuccessful(MIVAREXNetObject playerNetObject)
 		{
-			GDbg.assert(false, $"[{nameof(ClientGlobalGameState)}.{nameof(MarkPlayerAsSuccessful)}] This cannot be called from the Client side.");
+			GDbg.assert(false, $"[{nameof(GlobalGameStateClient)}.{nameof(MarkPlayerAsSuccessful)}] This cannot be called from the Client side.");
 		}
 
 		public void EliminatePlayer(MIVAREXNetObject playerNetObject)
 		{
-			GDbg.assert(false, $"[{nameof(ClientGlobalGameState)}.{nameof(EliminatePlayer)}] This cannot be called from the Client side.");
+			GDbg.assert(false, $"[{nameof(GlobalGameStateClient)}.{nameof(EliminatePlayer)}] This cannot be called from the Client side.");
 		}
 
 		public void RequestDestroy(MIVAREXNetObject go)
 		{
-			GDbg.assert(false, $"[{nameof(ClientGlobalGameState)}.{nameof(RequestDestroy)}] This cannot be called from the Client side.");
+			GDbg.assert(false, $"[{nameof(GlobalGameStateClient)}.{nameof(RequestDestroy)}] This cannot be called from the Client side.");
 		}
 
 		public void PlayNetworkedEvent(string eventName)
 		{
-			GDbg.assert(false, $"[{nameof(ClientGlobalGameState)}.{nameof(PlayNetworkedEvent)}] This cannot be called from the Client side.");
+			GDbg.assert(false, $"[{nameof(GlobalGameStateClient)}.{nameof(PlayNetworkedEvent)}] This cannot be called from the Client side.");
 		}
 
 		public void BootstrapNetworkObject(MIVAREXNetObjectBootstrapper bootstrapper, Action<GameObject> fixupNewObject)
@@ -335,12 +335,12 @@ namespace BrisaRa
 
 		public void PossessNetworkObject(MIVAREXNetObjectPossessable possessable)
 		{
-			GDbg.assert(false, $"[{nameof(ClientGlobalGameState)}.{nameof(PossessNetworkObject)}] This cannot be called from the Client side.");
+			GDbg.assert(false, $"[{nameof(GlobalGameStateClient)}.{nameof(PossessNetworkObject)}] This cannot be called from the Client side.");
 		}
 
 		public void DoRelinquishTail(MIVAREXNetID victimNetId, MIVAREXNetID thiefNetId)
 		{
-			GDbg.assert(false, $"[{nameof(ClientGlobalGameState)}.{nameof(RequestDestroy)}] This cannot be called from the Client side.");
+			GDbg.assert(false, $"[{nameof(GlobalGameStateClient)}.{nameof(RequestDestroy)}] This cannot be called from the Client side.");
 		}
 
 		public FG_NetworkID GetLocalClientNetworkID()
@@ -368,7 +368,7 @@ namespace BrisaRa
 
 			var supportId = string.Empty;
 			Catapult.UserInfo.ExtraIdentity extraIdentity = default;
-			if (CatapultGatewayConnection.Instance.TryGetExtraIdentity("CatapultSupport", ref extraIdentity))
+			if (CatapultGatewayConnection.Instance.TryGetExtraIdentity("CatapultSupport", out extraIdentity))
 			{
 				supportId = extraIdentity.Value;
 			}
@@ -594,7 +594,7 @@ namespace BrisaRa
 
 		public void ResetGame()
 		{
-			_netObjectManager?.ResetAll(MIVAREXNetObjectManager.UnspawnGameObjectPolicy.UnspawnAll);
+			_netObjectManager?.ResetAll(MIVAREXNetObjectManager.UnspawnGameObjectPolicy.Destroy);
 
 			_clientPlayerManager.ClearAllPlayers();
 			_localPlayers.Clear();
@@ -705,12 +705,12 @@ namespace BrisaRa
 			else if (playerProfile?.ExternalAccountName != null)
 			{
 				return PlayerNameManager.Instance.GetNameToDisplayForPlayer(playerProfile.ExternalAccountName, automationPlayerName, ClientBuildDetails.Platform,
-					isCrossPlayEnabled, isDebug: true, _localClientNetworkID.ToString());
+					isCrossPlayEnabled, isLocalPlayer: true, _localClientNetworkID.ToString());
 			}
 			else
 			{
 				return PlayerNameManager.Instance.GetNameToDisplayForPlayer(_playerProfile.PlatformAccountName, automationPlayerName, ClientBuildDetails.Platform,
-					isCrossPlayEnabled, isDebug: true, _localClientNetworkID.ToString());
+					isCrossPlayEnabled, isLocalPlayer: true, _localClientNetworkID.ToString());
 			}
 		}
 
@@ -842,16 +842,16 @@ namespace BrisaRa
 			
 			// Only a plain Success counts as a participant; spectator logins still register local
 			// players but not as participants.
-			var isParticipant = evt.successMessage.ResponseCode == GameMessageServerConnectedClient.EnumConnectionResponse.Success;
+			var isParticipant = evt.successMessage.ResponseCode == GameMessageServerConnectedClient.EnumConnectionResponse.ECT_SUCCESSFUL_PARTICIPANT;
 
 			CreateLocalPlayerInstances(isParticipant, evt.successMessage.PlayerIds);
 
 			switch (evt.successMessage.ResponseCode)
 			{
-				case GameMessageServerConnectedClient.EnumConnectionResponse.Success:
+				case GameMessageServerConnectedClient.EnumConnectionResponse.ECT_SUCCESSFUL_PARTICIPANT:
 					NetworkManager.PingPeriod = .5f;
 					break;
-				case GameMessageServerConnectedClient.EnumConnectionResponse.SuccessAsSpectator:
+				case GameMessageServerConnectedClient.EnumConnectionResponse.ECT_SUCCESSFUL_SPECTATOR:
 					NetworkManager.PingPeriod = .5f;
 					break;
 			}
@@ -884,7 +884,7 @@ namespace BrisaRa
 			GameSessionId = GameMessageServerConnectedClientExtensions.GetSessionIdWithoutExtension(evt.successMessage);
 			Debug.LogFormat("[{0}] Session: {1}", nameof(HandleSuccessfulLogin), GameSessionId);
 
-			_logTags.AddTag(LogTags.TagType.ServerInfo, evt.successMessage.ServerId.ToString());
+			_logTags.AddTag(LogTags.TagType.ServerId, evt.successMessage.ServerId.ToString());
 			_logTags.AddTag(LogTags.TagType.SessionId, GameMessageServerConnectedClientExtensions.GetSessionIdWithoutExtension(evt.successMessage));
 			_logTags.AddTag(LogTags.TagType.Environment, MatchmakingEnv.ToString());
 			_logTags.AddTag(LogTags.TagType.Platform, ClientBuildDetails.Platform);
@@ -947,7 +947,7 @@ namespace BrisaRa
 				lobbyService
 					.LeaveLobby(evt.Reason)
 					.SubscribeWithOnError(
-						OnError: error =>
+						onError: error =>
 						{
 							HandleLeaveLobbyFailed(evt.Area, error);
 						}
@@ -1042,7 +1042,7 @@ namespace BrisaRa
 			
 			// The initial message stores the login details used later by SendLoginRequest. The
 			// network manager must already exist before this call.
-			_networkManager.SendMessageToServer(initial, FG_NetworkManager.DeliveryType.ReliableInOrder);
+			_networkManager.SendMessageToServer(initial, FG_NetworkManager.DeliveryType.Reliable);
 		}
 
 		public void SendLoginRequest(ulong serverKey)
@@ -1065,14 +1065,14 @@ namespace BrisaRa
 		    msg.commitHash = _loginDetails.gameStateData.configuration?.buildInfo?.commit;
 			msg.entryToken = _loginDetails.entryToken;
 			msg.isLobbyHost = CatapultServices.CatapultServices.Instance?.LobbyService?.IsLobbyHost ?? false;
-			_networkManager.SendMessageToServer(msg, FG_NetworkManager.DeliveryType.ReliableInOrder);
+			_networkManager.SendMessageToServer(msg, FG_NetworkManager.DeliveryType.Reliable);
 		}
 
 		internal void SendReadyForNextRound()
 		{
 			var msg = GameMessageFactory.AllocateMessage<GameMessageClientReadyRound>();
 			msg.playerNetworkID = GetLocalClientNetworkID();
-			_networkManager.SendMessageToServer(msg, FG_NetworkManager.DeliveryType.ReliableInOrder);
+			_networkManager.SendMessageToServer(msg, FG_NetworkManager.DeliveryType.Reliable);
 		}
 
 		internal void SendGracefulDisconnectToServer(EnumDisconnectReasonGraceful reason)
@@ -1083,7 +1083,7 @@ namespace BrisaRa
 				var msg = GameMessageFactory.AllocateMessage<GameMessageClientDisconnectPlayer>();
 				msg.clientNetworkID = GetLocalClientNetworkID();
 				msg.reason = reason;
-				_networkManager.SendMessageToServer(msg, FG_NetworkManager.DeliveryType.ReliableInOrder);
+				_networkManager.SendMessageToServer(msg, FG_NetworkManager.DeliveryType.Reliable);
 			}
 
 			Events.Broadcaster.Instance.Broadcast(new GvrFPS.SetConnectionInfoEvent(null));
@@ -1183,7 +1183,7 @@ namespace BrisaRa
 			// round's ID, so logs uploaded between rounds are still tagged.
 			var levelId = NetworkGameData.currentGameOptions_.IsInitialised ? NetworkGameData.currentGameOptions_._roundID : NetworkGameData.previousGameOptions_._roundID;
 
-			_logTags.AddTag(LogTags.TagType.RoundId, levelId);
+			_logTags.AddTag(LogTags.TagType.Round, levelId);
 			
 			UploadToAzure(levelId, true);
 			Broadcaster.Instance.RaiseEvent<SetAFKToolActiveEvent>(new SetAFKToolActiveEvent(false,false));
@@ -1243,7 +1243,7 @@ namespace BrisaRa
 			var msg = GameMessageFactory.AllocateMessage<GameMessageClientRequestGeneric>();
 			msg.Type = type;
 			msg.Data = data;
-			NetworkManager.SendMessageToServer(msg, FG_NetworkManager.DeliveryType.ReliableInOrder);
+			NetworkManager.SendMessageToServer(msg, FG_NetworkManager.DeliveryType.Reliable);
 		}
 
 		private void DevRequestEpisode(Episode episode, string matchmakingBucketId, bool botsAllowed, int minPlayers, int playerCountMultiplier)
@@ -1503,11 +1503,11 @@ namespace BrisaRa
 			{
 				if (IsInAnyMatchmakingState)
 				{
-					Broadcaster.Instance.Broadcast(new MatchmakingStatusUpdateEvent(MatchmakingStatusUpdateEvent.Status.LEFT));
+					Broadcaster.Instance.Broadcast(new MatchmakingStatusUpdateEvent(MatchmakingStatusUpdateEvent.Status.Cancel));
 				}
 				else
 				{
-					Broadcaster.Instance.Broadcast(new SessionStatusUpdateEvent(SessionStatusUpdateEvent.Status.LEFT));
+					Broadcaster.Instance.Broadcast(new SessionStatusUpdateEvent(SessionStatusUpdateEvent.Status.Cancel));
 				} 
 			}
 		}
@@ -1770,7 +1770,7 @@ namespace BrisaRa
 				PlatformServices.Current.OnApplicationQuit();
 			}
 
-			_logTags.ClearTag(LogTags.TagType.RoundId);
+			_logTags.ClearTag(LogTags.TagType.Round);
 			UploadToAzure("", false);
 
 			if (_gameStateMachine != null)
@@ -2044,7 +2044,7 @@ namespace BrisaRa
 			var options = evt.serverDebugOptions;
 			var message = GameMessageFactory.AllocateMessage<GameMessageSetDebugOptions>();
 			message.ServerDebugOptions = options;
-			_networkManager.SendMessageToServer(message, FG_NetworkManager.DeliveryType.ReliableInOrder);
+			_networkManager.SendMessageToServer(message, FG_NetworkManager.DeliveryType.Reliable);
 		}
 
 		IEnumerator Countdown(DebugFluctuatedFloodNetworkConnection evt)
@@ -2069,7 +2069,7 @@ namespace BrisaRa
 
 		void DebugSendMessages(int count, GlobalDebug.EnumFloodMessageType msgType)
 		{
-			if (msgType == GlobalDebug.EnumFloodMessageType.Random)
+			if (msgType == GlobalDebug.EnumFloodMessageType.FMT_ALL)
 			{
 				for (var i = 0; i < count; ++i)
 				{
@@ -2094,28 +2094,28 @@ namespace BrisaRa
 
 			switch (msgType)
 			{
-				case GlobalDebug.EnumFloodMessageType.Ping:
+				case GlobalDebug.EnumFloodMessageType.FMT_PING:
 					msg = GameMessageFactory.AllocateMessage<GameMessagePing>();
 					break;
-				case GlobalDebug.EnumFloodMessageType.RequestGeneric:
+				case GlobalDebug.EnumFloodMessageType.FMT_REQUEST_GENERIC:
 					msg = GameMessageFactory.AllocateMessage<GameMessageClientRequestGeneric>();
 					break;
-				case GlobalDebug.EnumFloodMessageType.ConnectClient:
+				case GlobalDebug.EnumFloodMessageType.FMT_CONNECT_CLIENT:
 					msg = GameMessageFactory.AllocateMessage<GameMessageClientConnectClient>();
 					break;
-				case GlobalDebug.EnumFloodMessageType.SetReady:
+				case GlobalDebug.EnumFloodMessageType.FMT_SET_READY:
 					msg = GameMessageFactory.AllocateMessage<GameMessageClientSetReady>();
 					break;
-				case GlobalDebug.EnumFloodMessageType.RequestSpawn:
+				case GlobalDebug.EnumFloodMessageType.FMT_REQUEST_SPAWN_PLAYER:
 					msg = GameMessageFactory.AllocateMessage<GameMessageClientRequestSpawnPlayer>();
 					break;
-				case GlobalDebug.EnumFloodMessageType.DisconnectPlayer:
+				case GlobalDebug.EnumFloodMessageType.FMT_DISCONNECT_PLAYER:
 					msg = GameMessageFactory.AllocateMessage<GameMessageClientDisconnectPlayer>();
 					break;
-				case GlobalDebug.EnumFloodMessageType.ObjectTransform:
+				case GlobalDebug.EnumFloodMessageType.FMT_OBJECT_TRANSFORM:
 					msg = GameMessageFactory.AllocateMessage<GameMessageClientObjectTransform>();
 					break;
-				case GlobalDebug.EnumFloodMessageType.MotorTasks:
+				case GlobalDebug.EnumFloodMessageType.FMT_MOTORTASKS:
 					msg = GameMessageFactory.AllocateMessage<GameMessageClientMotorTasks>();
 					break;
 				default:

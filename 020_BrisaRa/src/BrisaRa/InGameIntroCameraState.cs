@@ -72,7 +72,7 @@ namespace BrisaRa
             
             // Only this trigger and format are shown here; other triggers come through
             // TryShowStartGameTextEvent.
-            if (_clientGameManager.GameRules.StartGameMessageTrigger == StartGameMessageTrigger.OnLoadingScreenClose && 
+            if (_clientGameManager.GameRules.StartGameMessageTrigger == StartGameMessageTrigger.Intro && 
                 _clientGameManager.GameRules.StartGameMessageFormat == UIOverlayMessageFormat.Popup)
             {
                 StartCoroutine(TryShowStartGameMessagePopup());
@@ -106,7 +106,7 @@ namespace BrisaRa
         private void TryShowStartGameText(TryShowStartGameTextEvent evt)
         {
             // The spawn event is ignored unless the round uses the spawn trigger.
-            if (_clientGameManager.GameRules.StartGameMessageTrigger != StartGameMessageTrigger.OnPlayerSpawn)
+            if (_clientGameManager.GameRules.StartGameMessageTrigger != StartGameMessageTrigger.Start)
                 return;
 
             ShowStartGameText(_clientGameManager.GameRules.StartGameMessageFormat, 4f);

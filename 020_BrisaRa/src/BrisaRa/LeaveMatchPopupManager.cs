@@ -190,7 +190,7 @@ namespace BrisaRa
             _collectableImageOverrideFound = false;
             _useCollectables = false;
 
-            if (FallGuysCMSCommonData.Instance.Rounds.TryGetValue(NetworkGameData.currentGameOptions_._roundID,
+            if (CMSLoader.Instance.CMSCommonData.Rounds.TryGetValue(NetworkGameData.currentGameOptions_._roundID,
                     out Round r))
             {
                 if (CollectableManager.CollectablesEnabledInRound && r.CollectableSpawnData != null)

@@ -500,7 +500,7 @@ namespace BrisaRa
             RuntimeProfiler.Begin<LoadMenuUIAssets>();
             foreach (var assetReference in _menuUIAssetReferences)
             {
-                MIVAREX.Utility.Singleton<LoadableAssetManager>.Instance.EnqueueRequest(new GenericLoadAssetRequest(owner: this, asset: new SpriteAtlasLoadableAsset(assetReference), onCompletion: loadableAsset =>
+                MIVAREX.Utility.Singleton<LoadableAssetManager>.Instance.EnqueueRequest(new GenericLoadAssetRequest(owner: this, loadableAsset: new SpriteAtlasLoadableAsset(assetReference), onComplete: loadableAsset =>
                 {
                     
                     if (loadableAsset.IsLoaded == false)
@@ -575,7 +575,7 @@ namespace BrisaRa
 					eventStr = AudioManager.EventMasterData.MainMenuMusicFallbackSoundbank;
 
 				_menuMusicSoundbankArray[0] = eventStr;
-                Broadcaster.Instance.Broadcast(new LoadSoundBanksEvent(_menuMusicSoundbankArray, loadsampledata: true));
+                Broadcaster.Instance.Broadcast(new LoadSoundBanksEvent(_menuMusicSoundbankArray, preloadSamples: true));
                 RuntimeProfiler.End<LoadSoundBanks>();
 #endif
 			}
@@ -656,10 +656,10 @@ namespace BrisaRa
                 CatapultServicesManager.Instance.HandleEnteredMainMenu(out voicePromptSuccessful);
             }
 
-            Broadcaster.Instance.Broadcast(new TogglePeriodicQosChecks(shouldUpdate: true));
+            Broadcaster.Instance.Broadcast(new TogglePeriodicQosChecks(enabled: true));
             Broadcaster.Instance.Broadcast<OnMainMenuDisplayed>(new OnMainMenuDisplayed());
             
-            Broadcaster.Instance.RaiseEvent(new SetAFKToolActiveEvent(active: true));
+            Broadcaster.Instance.RaiseEvent(new SetAFKToolActiveEvent(isActive: true));
 
             if (PartyStateManager.Instance.IsInParty())
             {
@@ -709,15 +709,15 @@ namespace BrisaRa
 
             if (PlatformServices.Current != null && PlatformServices.Current.PlayerDetailsService != null)
             {
-                PlatformServices.Current.PlayerDetailsService.ClearEntries(PlayerDetailsService.NameSource.FromLobbyPartyMember);
+                PlatformServices.Current.PlayerDetailsService.ClearEntries(PlayerDetailsService.NameSource.Party);
                 if(!canAttemptLaunchInvite)
-                    PlatformServices.Current.PlayerDetailsService.ClearEntries(PlayerDetailsService.NameSource.FromLobbyPlayer);
+                    PlatformServices.Current.PlayerDetailsService.ClearEntries(PlayerDetailsService.NameSource.PrivateLobby);
             }
 
             if (fromSplashScreen)
             {
                 VoiceChatPermissionsHandler.CheckVoiceChatPermissionsAsync();
-                UGCPlatformPermissionsHandler.CheckPermissionAsync(triggerPopupOnError:true);
+                UGCPlatformPermissionsHandler.CheckPermissionAsync();
             }  
             if(!voicePromptSuccessful)
                 StartCoroutine(CheckPartyLaunchInviteRoutine());
@@ -1353,10 +1353,10 @@ namespace BrisaRa
                 PlatformServices.Current.PlayerDetailsService != null)
             {
                 PlatformServices.Current.PlayerDetailsService.AddOrUpdatePlayer(
-                    PlayerDetailsService.NameSource.FromLocalPlayerName,
+                    PlayerDetailsService.NameSource.LocalPlayer,
                     ClientBuildDetails.Platform,
                     MIVAREX.Utility.Singleton<GlobalGameStateClient>.Instance.GetLocalPlayerName(),
-                    MIVAREX.Utility.Singleton<PlayerGeneratedNameManager>.Instance.GeneratedName); 
+                    MIVAREX.Utility.Singleton<PlayerGeneratedNameManager>.Instance.GeneratedName, true); 
             }
         }
 

@@ -46,7 +46,7 @@ namespace BrisaRa
         ) : base(gsm, gameStateData)
         {
             var isAutomatedClient = GlobalGameStateClient.Instance.IsAutomatedClient;
-            var clientType = isAutomatedClient ? FG.Common.GameMessageClientConnectClient.ClientType.Automated : FG.Common.GameMessageClientConnectClient.ClientType.Normal;
+            var clientType = isAutomatedClient ? FG.Common.GameMessageClientConnectClient.ClientType.Automated : FG.Common.GameMessageClientConnectClient.ClientType.Regular;
 
             // Set here, before any connection attempt, so a round ending during this state sends
             // the player back to the menu.
@@ -184,7 +184,7 @@ namespace BrisaRa
                     PartyStateManager.Instance.MatchmakerHandler?.DeregisterEvents();
                 }
                 
-                Events.Broadcaster.Instance.Broadcast(new SessionStatusUpdateEvent(SessionStatusUpdateEvent.Status.ClientError));
+                Events.Broadcaster.Instance.Broadcast(new SessionStatusUpdateEvent(SessionStatusUpdateEvent.Status.Error));
                 // The state is replaced before the popup, and the disconnecting state is built now
                 // but entered only when OK is pressed.
                 _gsm.ReplaceCurrentState(new StateWaitingForUser(_gsm, _gameStateData));
@@ -220,12 +220,12 @@ namespace BrisaRa
             }
 
             // Runs on both paths, after a final failure as well as before a retry.
-            global::CGMDespatcher.disconnect();
+            global::BrisaRa.CGMDespatcher.disconnect();
         }
 
         protected override void OnCancelMatchmaking(bool skipSplash = true, bool isError = false)
         {
-            var sessionStatus = isError ? SessionStatusUpdateEvent.Status.ClientError : SessionStatusUpdateEvent.Status.StopMatchmaking;
+            var sessionStatus = isError ? SessionStatusUpdateEvent.Status.Error : SessionStatusUpdateEvent.Status.StopMatchmaking;
             Events.Broadcaster.Instance.Broadcast(new SessionStatusUpdateEvent(sessionStatus));
             base.OnCancelMatchmaking(skipSplash, isError);
         }

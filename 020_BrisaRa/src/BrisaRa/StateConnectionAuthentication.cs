@@ -88,7 +88,7 @@ namespace BrisaRa
 
         public override void OnDisconnect()
         {
-            Events.Broadcaster.Instance.Broadcast(new SessionStatusUpdateEvent(SessionStatusUpdateEvent.Status.ClientError));
+            Events.Broadcaster.Instance.Broadcast(new SessionStatusUpdateEvent(SessionStatusUpdateEvent.Status.Error));
             GlobalGameStateClient.Instance.HandleUnexpectedDisconnection();
         }
 
@@ -104,7 +104,7 @@ namespace BrisaRa
             ErrorPopupInfo errorInfo = null;
             switch(msg.ResponseCode)
             {
-                case GameMessageServerConnectedClient.EnumConnectionResponse.AcceptedAsParticipant:
+                case GameMessageServerConnectedClient.EnumConnectionResponse.ECT_SUCCESSFUL_PARTICIPANT:
                 {
                     Debug.Log($"[StateConnectionAuthentication] Server with id: {msg.ServerId} is allowing us to connect as a participant.");
                     Debug.Log($"[Multiplay Server ID] Server ID is: ${msg.ServerId}");
@@ -115,7 +115,7 @@ namespace BrisaRa
                     break;
                 }
 
-                case GameMessageServerConnectedClient.EnumConnectionResponse.AcceptedAsSpectator:
+                case GameMessageServerConnectedClient.EnumConnectionResponse.ECT_SUCCESSFUL_SPECTATOR:
                 {
                     Debug.Log($"[StateConnectionAuthentication] Server with id: {msg.ServerId} is allowing us to connect as a spectator");
                     Debug.Log($"[Multiplay Server ID] Server ID is: ${msg.ServerId}");
@@ -124,7 +124,7 @@ namespace BrisaRa
                     break;
                 }
 
-                case GameMessageServerConnectedClient.EnumConnectionResponse.ServerIsNotReady:
+                case GameMessageServerConnectedClient.EnumConnectionResponse.ECT_SERVER_NOT_READY:
                 {
                     Debug.Log($"[StateConnectionAuthentication] Server with id: {msg.ServerId} reports that it is not yet ready to accept connections.");
                     connectResult = ConnectResult.AttemptReconnect_CancelAndRematchmakeIfPersists;
@@ -133,7 +133,7 @@ namespace BrisaRa
                     break;
                 }
 
-                case GameMessageServerConnectedClient.EnumConnectionResponse.ServerIsInGame:
+                case GameMessageServerConnectedClient.EnumConnectionResponse.ECT_ONLINE_GAME_ALREADY_STARTED:
                 {
                     Debug.Log("[StateConnectionAuthentication] Server reports that it is already playing a game, and won't accept connections.");
                     connectResult = ConnectResult.CancelAndRematchmake;
@@ -142,7 +142,7 @@ namespace BrisaRa
                     break;
                 }
 
-                case GameMessageServerConnectedClient.EnumConnectionResponse.RefusedAccessToEpisode:
+                case GameMessageServerConnectedClient.EnumConnectionResponse.ECT_REFUSED_ACCESS_TO_EPISODE:
                 {
                     Debug.Log("[StateConnectionAuthentication] Sorry, a episode is in progress and we don't qualify for it. Forcing disconnect!");
                     connectResult = ConnectResult.Error;
@@ -151,7 +151,7 @@ namespace BrisaRa
                     break;
                 }
 
-                case GameMessageServerConnectedClient.EnumConnectionResponse.FailedPermissionsCheck:
+                case GameMessageServerConnectedClient.EnumConnectionResponse.ECT_FAILED_CHECK_1:
                 {
                     Debug.LogError("[StateConnectionAuthentication] Check 1 failed! Forcing disconnect!");
                     connectResult = ConnectResult.Error;
@@ -160,7 +160,7 @@ namespace BrisaRa
                     break;
                 }
 
-                case GameMessageServerConnectedClient.EnumConnectionResponse.FailedEligibilityCheck:
+                case GameMessageServerConnectedClient.EnumConnectionResponse.ECT_FAILED_CHECK_2:
                 {
                     Debug.LogError("[StateConnectionAuthentication] Check 2 failed! Forcing disconnect!");
                     connectResult = ConnectResult.Error;
@@ -169,7 +169,7 @@ namespace BrisaRa
                     break;
                 }
 
-                case GameMessageServerConnectedClient.EnumConnectionResponse.PlayerAlreadyConnected:
+                case GameMessageServerConnectedClient.EnumConnectionResponse.ECT_UNIQUE_ID_ALREADY_CONNECTED:
                 {
                     Debug.LogError("[StateConnectionAuthentication] Player with our UniqueID already connected! Forcing disconnect!");
                     connectResult = ConnectResult.CancelAndRematchmake;
@@ -189,7 +189,7 @@ namespace BrisaRa
                     break;
                 }
 
-                case GameMessageServerConnectedClient.EnumConnectionResponse.TicketCheckFailed:
+                case GameMessageServerConnectedClient.EnumConnectionResponse.ECT_TICKET_CHECK_FAILED:
                 {
                     Debug.LogWarning("[StateConnectionAuthentication] Error occurred checking Multiplay ticket! Forcing disconnect!");
                     connectResult = ConnectResult.AttemptReconnect_ErrorIfPersists;
@@ -265,7 +265,7 @@ namespace BrisaRa
                 else
                 {
                     AnalyticsEventTimeTracker.TrackFlowUpdateEvent("show_start_flow", "game_server_connection_error", null, true, FinalState.Error, analyticsReason);
-                    Events.Broadcaster.Instance.Broadcast(new SessionStatusUpdateEvent(SessionStatusUpdateEvent.Status.ClientError));
+                    Events.Broadcaster.Instance.Broadcast(new SessionStatusUpdateEvent(SessionStatusUpdateEvent.Status.Error));
                     // The count is reset here so the next matchmaking attempt gets its full set of
                     // retries.
                     GlobalGameStateClient.Instance.ResetUnsuccessfulLoginCount();
@@ -382,7 +382,7 @@ namespace BrisaRa
 
         protected override void OnCancelMatchmaking(bool skipSplash = true, bool isError = false)
         {
-            var sessionStatus = isError ? SessionStatusUpdateEvent.Status.ClientError : SessionStatusUpdateEvent.Status.StopMatchmaking;
+            var sessionStatus = isError ? SessionStatusUpdateEvent.Status.Error : SessionStatusUpdateEvent.Status.StopMatchmaking;
             Events.Broadcaster.Instance.Broadcast(new SessionStatusUpdateEvent(sessionStatus));
             base.OnCancelMatchmaking(skipSplash, isError);
         }
@@ -397,9 +397,9 @@ namespace BrisaRa
             switch (response)
             {
                 // all reasons to fail based on server state the player won't be able to do anything about
-                case GameMessageServerConnectedClient.EnumConnectionResponse.FailedPermissionsCheck:
-                case GameMessageServerConnectedClient.EnumConnectionResponse.FailedEligibilityCheck:
-                case GameMessageServerConnectedClient.EnumConnectionResponse.TicketCheckFailed:
+                case GameMessageServerConnectedClient.EnumConnectionResponse.ECT_FAILED_CHECK_1:
+                case GameMessageServerConnectedClient.EnumConnectionResponse.ECT_FAILED_CHECK_2:
+                case GameMessageServerConnectedClient.EnumConnectionResponse.ECT_TICKET_CHECK_FAILED:
                 case GameMessageServerConnectedClient.EnumConnectionResponse.LauncherVersionMismatch:
                 case GameMessageServerConnectedClient.EnumConnectionResponse.EventNotFound:
                 case GameMessageServerConnectedClient.EnumConnectionResponse.ParameterNotFound:

@@ -8,6 +8,8 @@ using MIVAREX.Utility;
 using static CatapultAnalytics;
 
 using FG.Benchmarking;
+using LoadLevel = FG.Benchmarking.LoadLevel;
+using static CatapultAnalyticsClient.Performance;
 using FG.Common;
 using FG.Common.AnalyticsEventTimeTracker;
 using FG.Common.CMS;
@@ -177,8 +179,8 @@ namespace BrisaRa
             else
             {
                 ErrorEvent.TrackEvent("critical_error_restart_required");
-                AnalyticsEventTimeTracker.TrackFlowUpdateEvent("show_start_flow", "critical_error_restart_required", null, isExitFlow: true, 
-                    FinalState.GAME_CLIENT_RESTART_REQUIRED, debugInfo1: "no_game_manager_during_loading");
+                AnalyticsEventTimeTracker.TrackFlowUpdateEvent("show_start_flow", "critical_error_restart_required", null, isFinal: true, 
+                    FinalState.GAME_CLIENT_RESTART_REQUIRED, errorReason: "no_game_manager_during_loading");
                 // This is bad, the client is going to hang around until the heat death of the universe waiting for this flag to be false
                 Debug.LogError("[StateGameLoading] THIS SHOULD _NEVER_ HAPPEN! An irreparable error has occured, the client will disconnect and the application neeed to be restarted for it to work properly again.");
                 GlobalGameStateClient.Instance.SwitchToDisconnectingState(EnumDisconnectReasonGraceful.START_LOADING_NO_CLIENT_GAME_MANAGER);
@@ -490,7 +492,7 @@ namespace BrisaRa
                     GlobalGameStateClient.Instance.StartCoroutine(LoadUGCBootstrapScene());
                 }, result =>
                 {
-                    AnalyticsEventTimeTracker.TrackFlowUpdateEvent("show_start_flow", "level_loading_error", null, isExitFlow: true, FinalState.NETWORK_ERROR, "ugc_json_request_error");
+                    AnalyticsEventTimeTracker.TrackFlowUpdateEvent("show_start_flow", "level_loading_error", null, isFinal: true, FinalState.NETWORK_ERROR, "ugc_json_request_error");
                     FragglePopupUtil.ShowPopup(FragglePopupUtil.PopupType.FailedToDownloadLevel);
                 }, true);
             }
@@ -683,7 +685,7 @@ namespace BrisaRa
             }
 
             GameLoadingTimeEvent.TrackEvent(loadTime, NetworkGameData.currentGameOptions_._roundID);
-            AnalyticsEventTimeTracker.TrackFlowUpdateEvent("show_start_flow", "first_level_loaded", "loading_screen", isExitFlow: false);
+            AnalyticsEventTimeTracker.TrackFlowUpdateEvent("show_start_flow", "first_level_loaded", "loading_screen", isFinal: false);
         }
         #endregion
 
@@ -744,7 +746,7 @@ namespace BrisaRa
 
             // Inform other systems that we're showing the intro cameras
             Events.Broadcaster.Instance.Broadcast(new GameStateEvents.IntroCameraSequenceStartedEvent());
-            AnalyticsEventTimeTracker.TrackFlowUpdateEvent("show_start_flow", "intro_cams_started", "in_game_intro_cameras", isExitFlow: false);
+            AnalyticsEventTimeTracker.TrackFlowUpdateEvent("show_start_flow", "intro_cams_started", "in_game_intro_cameras", isFinal: false);
 
             if (_clientGameManager.PlayerEliminated)
             {
@@ -935,7 +937,7 @@ namespace BrisaRa
 
             // #MP-1768 - NetworkLevelTimer and NetworkCheckpointTimer count from 3 not 4 on the initial spawn, this is why we wait for StartGame Here!
             Events.Broadcaster.Instance.Broadcast(new GameStateEvents.GameStartedEvent(_gamePermission));
-            AnalyticsEventTimeTracker.TrackFlowUpdateEvent("show_start_flow", "intro_cams_finished", "in_game_countdown", isExitFlow: false);
+            AnalyticsEventTimeTracker.TrackFlowUpdateEvent("show_start_flow", "intro_cams_finished", "in_game_countdown", isFinal: false);
             // Replacing the state runs this state's Teardown, which unsubscribes the events and
             // deregisters the UGC handles.
             _gsm.ReplaceCurrentState(new StateGameInProgress(_gsm, _gameStateData, oldClientGameManager, startGameMessage.StartRoundTime, startGameMessage.EndRoundTime));

@@ -28,7 +28,7 @@ namespace BrisaRa
         public override void Initialise()
         {
             // Client manager is required to contain auxiliary data such as player profiles
-            _clientGameManager = new ClientGameManager(GamePermission.NonPlaying, _gameStateData.clientPlayerManager, _gameStateData.configuration.VFXPrefabs, _gameStateData.netObjectManager);
+            _clientGameManager = new ClientGameManager(GamePermission.NonPlaying, _gameStateData.clientPlayerManager, _gameStateData.configuration.VFXPrefabs, _gameStateData.netObjectManager, false);
             GlobalGameStateClient.Instance.GameStateView.SetClientGameManager(_clientGameManager);
 
             Events.Broadcaster.Instance.Register<FGDebug.GlobalDebug.DebugLoadOfflinePlayground>(ProceedToNextState);

@@ -403,7 +403,7 @@ namespace BrisaRa
 
 	private void CheckToShowMatchmakingInactiveMessage()
 	{
-		CMSData cms = CMSLoader.Instance.CMSData;
+		FallGuysCMSData cms = CMSLoader.Instance.CMSData;
 		MatchmakingSchedule schedule;
 		// Only checked after the splash-screen login, and only when a "singleton" schedule exists
 		// in the CMS data. Server time is used rather than device time.
@@ -502,7 +502,7 @@ namespace BrisaRa
 	private void StartConnecting()
 	{
 		Broadcaster.Instance.Broadcast(new OnDisplayLobby());
-		Broadcaster.Instance.Broadcast(new OnServerStatusUpdate(loc_txt: "connecting_to_server"));
+		Broadcaster.Instance.Broadcast(new OnServerStatusUpdate(statusMessage: "connecting_to_server"));
 
 		bool fromPrivateLobbyCodeEntry = ShowsManager.Instance.CreatePrivateLobbyAsHost;
 		string partyEntryCode = ShowsManager.Instance.PrivateLobbyEntryCode;

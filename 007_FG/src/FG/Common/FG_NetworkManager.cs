@@ -11,7 +11,7 @@ namespace FG.Common
     /// Shared base for host and client managers; the message ID range, serialisation buffer and
     /// ping timing are fixed here.
     /// </summary>
-    public abstract class FG_NetworkManager : INetworkManager
+    public abstract partial class FG_NetworkManager : INetworkManager
     {
         public const int DefaultPortNumber = 15099;
         public const string DefaultMobileMatchmakingEntryCode = "9";

@@ -31,7 +31,7 @@ namespace BrisaRa.OfflinePlayground
             // them on startup treat this character as local.
             _fallGuysCharacter.IsControlledLocally = true;
             _fallGuysCharacter.IsLocalPlayer = true;
-            _fallGuysCharacter.SetLod(LodLevel.Lod0);
+            _fallGuysCharacter.SetLod(LodLevel.High);
         }
 
         private void OnDisable()
@@ -93,7 +93,7 @@ namespace BrisaRa.OfflinePlayground
 
         private void OnIntroCamerasComplete()
         {
-            _cameraDirector.AddCloseCameraTarget(_fallGuysCharacter.CachedGameObject);
+            _cameraDirector.AddCloseCameraTarget(_fallGuysCharacter.CachedGameObject, true);
             _cameraDirector.UseCloseShot();
 
             Events.Broadcaster.Instance.Broadcast(new GameStateEvents.IntroCameraSequenceEndedEvent());
