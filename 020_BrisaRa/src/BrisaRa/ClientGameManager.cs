@@ -746,7 +746,7 @@ namespace BrisaRa
 				{
 					fgcc.RequestClearSpeedBoosts();
 					var msg = GameMessageFactory.AllocateMessage<GameMessageClientTimeAttackReset>();
-					GlobalGameStateClient.Instance.NetworkManager.SendMessageToServer(msg, FG_NetworkManager.DeliveryType.Reliable);
+					GlobalGameStateClient.Instance.NetworkManager.SendMessageToServer(msg);
 				}
 			}
 		}
@@ -784,7 +784,7 @@ namespace BrisaRa
 
 				msg.sceneName = sceneName;
 
-				GlobalGameStateClient.Instance.NetworkManager.SendMessageToServer(msg, FG_NetworkManager.DeliveryType.Reliable);
+				GlobalGameStateClient.Instance.NetworkManager.SendMessageToServer(msg);
 			}
 		}
 

@@ -1,8 +1,6 @@
 using System.Collections;
 using Catapult.Network.Credentials;
 using Catapult.Network.Gateway;
-using Catapult.Network.RemoteServices;
-using Catapult.Network.RemoteServices.HttpRequests;
 using UniRx;
 using UnityEngine;
 
@@ -24,13 +22,8 @@ namespace BrisaRa.CatapultServices
                 yield break;
             }
 
-            var request = CatapultGatewayConnection.Instance.HttpRemoteServices.GetService<IIdentityRemoteService>()
-                .AddIdentity(new HttpAddIdentityRequest
-                {
-                    Type = credential.Result.CredentialTypeId,
-                    Token = credential.Result.Value,
-                    Properties = credential.Result.Properties
-                })
+            var request = CatapultGatewayConnection.Instance.CreateIdentityManagementHelper()
+                .AddIdentity(credential.Result.Value, credential.Result.CredentialTypeId, credential.Result.Properties)
                 .ToYieldInstruction(false);
             yield return request;
             if (request.HasError)
