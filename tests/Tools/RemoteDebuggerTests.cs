@@ -22,10 +22,13 @@ namespace Tests.Tools
         [Fact]
         public void Parse_BuildsCommandsWithTypedValues_AndBadValueFailsToParse()
         {
-            // The parse reads every loaded debugger's options, and the game's read the debug object of the scene.
-            if (UnityEngine.Object.FindObjectOfType<FGDebug.GlobalDebug>() == null)
-                new UnityEngine.GameObject("GlobalDebug").AddComponent<FGDebug.GlobalDebug>();
-            Assert.True(CommandParser.Parse(out var interfaces, out var commands));
+            // The parse reads every loaded debugger's options, and the game's read the debug object of the scene. The
+            // object goes again after the parse: each frame it runs, it reaches for the input manager, which later tests set up.
+            var globalDebug = new UnityEngine.GameObject("GlobalDebug");
+            globalDebug.AddComponent<FGDebug.GlobalDebug>();
+            bool parsed = CommandParser.Parse(out var interfaces, out var commands);
+            UnityEngine.Object.DestroyImmediate(globalDebug);
+            Assert.True(parsed);
             Assert.IsType<RemoteDebugTarget>(interfaces[typeof(RemoteDebugTarget).FullName]);
 
             var speed = commands["Tests.Tools.RemoteDebugTarget.RunSpeed"];
@@ -40,10 +43,10 @@ namespace Tests.Tools
             Assert.Equal("Default", respawn.MetaData.Category);
             Assert.False(commands.ContainsKey("Tests.Tools.RemoteDebugTarget.Add"));
 
-            Assert.True(ParserUtils.TryParseValue("7.5", property.ValueType, out object parsed));
-            Assert.Equal(7.5f, parsed);
-            Assert.False(ParserUtils.TryParseValue("fast", property.ValueType, out parsed));
-            Assert.Null(parsed);
+            Assert.True(ParserUtils.TryParseValue("7.5", property.ValueType, out object value));
+            Assert.Equal(7.5f, value);
+            Assert.False(ParserUtils.TryParseValue("fast", property.ValueType, out value));
+            Assert.Null(value);
         }
 
         [Theory]
