@@ -17,6 +17,7 @@ namespace FallGuys.Match.Protocol.Client.MatchStatus
         GetMatchStatusQuery,
         MatchStatus,
         MatchStatusDto,
+        Successful,
     }
 
     [ProtoContract]

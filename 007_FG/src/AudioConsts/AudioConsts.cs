@@ -14,6 +14,7 @@ namespace AudioConsts
         Water,
         FallGuy,
         MagicSpace,
+        Bone,
     }
 
     public enum IngameMainAmbienceState

@@ -15,6 +15,7 @@ namespace FakeableData
     {
       None,
       Fraggle,
+      Test,
     }
 
     /// <summary>

@@ -57,7 +57,7 @@ namespace BrisaRa
       var lobbyType = Singleton<ShowsManager>.Instance.DebugLobbyFlag ? LobbyType.Debug : LobbyType.Private;
 
       _createOrJoinSub = _lobbyService
-        .HostCreateLobby(lobbyType, currentMatchRegion, qosResults, clientMatchmakingOverrideRegionId, bUseCrossplay, MatchmakingEnvironmentProfileID)
+        .HostCreateLobby(lobbyType, currentMatchRegion, qosResults, clientMatchmakingOverrideRegionId, bUseCrossplay, MatchmakingEnvironmentProfileID, false)
         .SubscribeWithOnError(HandleHostCreateLobbyFailed);
     }    
   }

@@ -26,6 +26,7 @@ namespace FG.Common
 			ECT_ONLINE_GAME_ALREADY_STARTED = 10,
 			ECT_REFUSED_ACCESS_TO_EPISODE = 11,
 			ECT_SLOT_NOT_RESERVED = 12,
+			LauncherVersionMismatch = 13, EventNotFound = 14, ParameterNotFound = 15, PartyNotFound = 16,
 		};
 
 		/// <summary>This will be a success or some kind of failed code</summary>

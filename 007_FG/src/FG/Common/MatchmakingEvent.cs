@@ -55,7 +55,8 @@ namespace FG.Common
             Unknown,
             Cancel,
             Error,
-            Success
+            Success,
+            StopMatchmaking, DisableCancel
         }
 
         public Status SessionStatus = Status.Unknown;

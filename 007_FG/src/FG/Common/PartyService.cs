@@ -307,6 +307,7 @@ namespace FG.Common
 			// Reported by members through a private lobby's ready check and game lobby.
 			ReadyCheck,
 			InGameLobby,
+			PreRound, Programming, Round, RoundComplete, RaceComplete,
 			CancellingMatchmaking = Matchmaking_RequestCancel_UserInitiated,
 			GoingBackToLobby = Matchmaking_RequestCancel_PartyStatusChanged,
 			ErrorGoingBackToLobby = Matchmaking_RequestCancel_Error,
@@ -333,6 +334,7 @@ namespace FG.Common
 			Spectating = SpectatingQualified,
 			Eliminated = SpectatingEliminated,
 			EliminatedFromARound = SpectatingEliminated,
+			MatchMaking = Matchmaking, Spectator = SpectatingEliminated,
 		}
         
 		public enum CanJoinPartyResult

@@ -295,7 +295,8 @@ namespace FG.Common.CMS
         public enum ESizeSubType
         {
             Default,
-            Override
+            Override,
+            Party, Numeric, ExplicitMax
         }
 
         [SerializeField]
