@@ -634,7 +634,7 @@ public abstract class NativeStoreBase : INativeStore
 	{
 		// We take this opportunity once fully in the title menu to request the iap product prices and disclaimer text.
 		if (!GlobalGameStateClient.Instance.IsShowingLoadingScreen &&
-		    (evt.Screen == MainMenuViews.Landing || evt.Screen == MainMenuViews.OutfitSelection || evt.Screen == MainMenuViews.GauntletSelection))
+		    (evt.Screen == MainMenuViews.Lobby || evt.Screen == MainMenuViews.Customiser))
 		{
 			// The handler deregisters itself, so this runs once per game load. OnReloadGameEvent
 			// registers it again.

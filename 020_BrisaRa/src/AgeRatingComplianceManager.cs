@@ -69,9 +69,9 @@ public class AgeRatingComplianceManager : MonoBehaviour
             var activeView = _mainMenuManager.MainMenuBuilder.SwitchableView.CurrentViewIndex;
             var viewType = _mainMenuManager.GetViewType(activeView);
 
-            // The popup is shown only on the FallBall view in the main menu, so the notice never
+            // The popup is shown only on the lobby view in the main menu, so the notice never
             // interrupts other screens.
-            if (viewType == BrisaRa.MainMenuManager.MainMenuViewType.FallBall
+            if (viewType == MainMenuViews.Lobby
                 && GlobalGameStateClient.Instance.IsInMainMenu)
             {
                 ShowPopup();

@@ -76,7 +76,7 @@ public class AntiAddictionComplianceManager : MonoBehaviour
             var activeView = _mainMenuManager.MainMenuBuilder.SwitchableView.CurrentViewIndex;
             var viewType = _mainMenuManager.GetViewType(activeView);
 
-            if (viewType == BrisaRa.MainMenuManager.MainMenuViewType.FallBall
+            if (viewType == MainMenuViews.Lobby
                 && GlobalGameStateClient.Instance.IsInMainMenu)
             {
                 ShowToastPopup();

@@ -7,7 +7,7 @@ namespace BrisaRa
     /// Builds every main menu screen from config prefabs and registers each under its slot in the
     /// manager's ViewOrder, so the focus handler and switchable view stay indexed alike.
     /// </summary>
-    public class MainMenuBuilder : BrisaRa.UI.Core.ScreenViewModel
+    public partial class MainMenuBuilder : BrisaRa.UI.Core.ScreenViewModel
     {
         [Header("NAVIGATION REFERENCES")]
         [SerializeField] private Transform _screensParent;

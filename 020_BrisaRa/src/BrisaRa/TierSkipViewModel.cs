@@ -302,7 +302,7 @@ namespace BrisaRa
 
         private void ReturnFromPopup()
         {
-            ((EventSystem)Broadcaster.Instance).RaiseEvent(new InputHandlersManager.FocusInputHandlerEvent(InputHandlersManager.InputHandlerType.ViewModelController));
+            ((EventSystem)Broadcaster.Instance).RaiseEvent(new InputHandlersManager.FocusInputHandlerEvent(_inputHandler.InputHandlerType));
             _isPopupOpen = false;
 
             if (!_isTierSkipPurchaseStarted)

@@ -32,6 +32,9 @@ namespace FG.Common.CMS
         /// <summary>
         /// The wire string differs from the member name. Match on the string.
         /// </summary>
-        [EnumMember(Value = "fame_tier_skip")]                     TierSkip
+        [EnumMember(Value = "fame_tier_skip")]                     TierSkip,
+        Randomizer,
+        BoostBundle,
+        Conversion
     }
 }
