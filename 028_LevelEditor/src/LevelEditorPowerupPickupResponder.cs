@@ -80,11 +80,11 @@ public class LevelEditorPowerupPickupResponder : LevelEditorActiveObjectBase, IP
 		bool isOutlineEnabled = LevelEditorOutlineManager.Instance.IsOutlineEnabled(_placeableObject.gameObject, out outlineColor);
 		// Clearing the outline before re-caching makes the renderer cache reflect the pickup after
 		// its pool changed.
-		_placeableObject.SetOutlined(visible: false, default(Color), forceNoColor: true, playerOnly: true);
-		_placeableObject.CacheOutlineRenderersEnabledOnly(null);
+		_placeableObject.SetOutlined(false, default(Color), true, true);
+		_placeableObject.CacheOutlineRenderersEnabledOnly();
 		if (isOutlineEnabled)
 		{
-			_placeableObject.SetOutlined(visible: true, outlineColor, forceNoColor: true, playerOnly: true);
+			_placeableObject.SetOutlined(true, outlineColor, true, true);
 		}
 	}
 

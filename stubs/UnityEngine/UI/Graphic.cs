@@ -38,7 +38,7 @@ namespace UnityEngine.UI
     }
 
     /// <summary>The vertices a graphic would draw; nothing is drawn, so it only counts what is added.</summary>
-    public class VertexHelper
+    public partial class VertexHelper
     {
         public int currentVertCount { get; private set; }
         public void Clear() => currentVertCount = 0;
