@@ -230,7 +230,7 @@ public class FNMMSDebugInfoDisplay : ViewModel
     {
         // A double press is needed, and only on player 0, and only while the debug info is
         // enabled, so the toggle cannot fire before an auth token has arrived.
-        if (_isPanelEnabled && ReInput.players.GetPlayer(0).GetButtonDoublePressDown(KeyBindActions.system_debug_DebugMenuToggle))
+        if (_isPanelEnabled && ReInput.players.GetPlayer(0).GetButtonDoublePressDown(RewiredConsts.Action.Debug_DebugMenuToggle))
         {
             ToggleDebugPanel();
         }

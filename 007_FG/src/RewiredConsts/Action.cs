@@ -7,7 +7,7 @@ namespace RewiredConsts {
 /// keeps the old number. Ids are not contiguous and the fields are not in numeric order, so nothing
 /// here can be used as a dense range or an array index.
 /// </summary>
-public static class Action {
+public static partial class Action {
     
     // Default
     

@@ -3,7 +3,7 @@ namespace RewiredConsts {
 /// The map categories the in-game input states switch on, named for the state that uses them.
 /// Active maps are chosen by category id, so each entry is one of the Category ids.
 /// </summary>
-public static class Map {
+public static partial class Map {
     
     public const int InGameActivePlayer = Category.Default;
     

@@ -1644,7 +1644,7 @@ namespace BrisaRa
 			}
 			
 			var keyboard = ReInput.controllers.Keyboard;
-			if (keyboard.GetKeyDown(KeyCode.F8) || ReInput.players.GetPlayer(0).GetButtonDoublePressDown((int)ReInputActions.Console))
+			if (keyboard.GetKeyDown(KeyCode.F8) || ReInput.players.GetPlayer(0).GetButtonDoublePressDown(RewiredConsts.Action.Debug_DebugMenuToggle))
 			{
 				_devMenuManager.ShowDeveloperMenu = !_devMenuManager.ShowDeveloperMenu;
 			}

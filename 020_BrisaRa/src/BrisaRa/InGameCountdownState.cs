@@ -29,7 +29,7 @@ namespace BrisaRa
             base.OnGainFocus();
             
             // Switches to gameplay input, and the touch menu prompt opens the in-game options.
-            Singleton<RewiredManager>.Instance.SetActiveMap((int)ControllerMap.Game);
+            Singleton<RewiredManager>.Instance.SetActiveMap(RewiredConsts.Map.InGameActivePlayer);
             Broadcaster.Instance.RaiseEvent(new NavPromptChanged(new Dictionary<NavPrompt, Action> { { NavPrompt.TouchMenu, Singleton<InGameOptionsMenuManager>.Instance.ShowScreen } }));
         }
 
@@ -37,7 +37,7 @@ namespace BrisaRa
         {
             base.OnLoseFocus();
             // Restores the input map that was saved when focus was gained.
-            Singleton<RewiredManager>.Instance.RestorePreviousMapState((int)ControllerMap.Game);
+            Singleton<RewiredManager>.Instance.RestorePreviousMapState((int)RewiredConsts.Player.One);
         }
 
         public void EnableIntroOverlay()

@@ -84,14 +84,14 @@ namespace BrisaRa
             base.OnGainFocus();
             
             QuitAnywhere.ShowQuitButton();
-            Singleton<RewiredManager>.Instance.SetActiveMap((int)ControllerMap.RoundEndedTutorials);
+            Singleton<RewiredManager>.Instance.SetActiveMap(RewiredConsts.Map.InGameIntroCamera);
         }
 
         public override void OnLoseFocus()
         {
             base.OnLoseFocus();
             Broadcaster.Instance.RaiseEvent(new NavPromptChanged());
-            Singleton<RewiredManager>.Instance.RestorePreviousMapState((int)ControllerMap.Game);
+            Singleton<RewiredManager>.Instance.RestorePreviousMapState((int)RewiredConsts.Player.One);
         }
 
         private IEnumerator TryShowStartGameMessagePopup()

@@ -226,7 +226,7 @@ namespace BrisaRa
             
             if (RewiredManager.HasInstance)
             {
-                RewiredManager.Instance.EnablePermanentMap((int)RewiredActionCategory.TransparentUI);
+                RewiredManager.Instance.EnablePermanentMap(RewiredConsts.Category.PartyMenuPermanentShortcuts);
             }
         }
         
@@ -287,7 +287,7 @@ namespace BrisaRa
 
             if (RewiredManager.HasInstance)
             {
-                RewiredManager.Instance.DisablePermanentMap((int)RewiredActionCategory.TransparentUI);
+                RewiredManager.Instance.DisablePermanentMap(RewiredConsts.Category.PartyMenuPermanentShortcuts);
             }
             
             base.OnDestroy();
@@ -355,23 +355,23 @@ namespace BrisaRa
 
             // _updatingExpandedView latches the toggle until the button is released, so holding
             // the button toggles the menu only once.
-            if (!_updatingExpandedView && _player.GetButtonDown((int) RewiredActionID.ToggleQuickMenu))
+            if (!_updatingExpandedView && _player.GetButtonDown(RewiredConsts.Action.PartyMenuPermanentShortcuts_Party_Toggle))
             {
                 _updatingExpandedView = true;
                 OnPartyPromptPressed();
             }
-            else if (_player.GetButtonUp((int) RewiredActionID.ToggleQuickMenu))
+            else if (_player.GetButtonUp(RewiredConsts.Action.PartyMenuPermanentShortcuts_Party_Toggle))
             {
                 _updatingExpandedView = false;
             }
             
             // Push-to-talk is polled here, in Update rather than InFocusUpdate, so it works even
             // when this screen does not have focus.
-            if (_player.GetButtonDown((int) RewiredActionID.RegisterVoiceInput))
+            if (_player.GetButtonDown(RewiredConsts.Action.PartyMenuPermanentShortcuts_ActivateMic))
             {
                 _voicePartyManager.OnPushToTalkPressed(true);
             }
-            else if (_player.GetButtonUp((int) RewiredActionID.RegisterVoiceInput))
+            else if (_player.GetButtonUp(RewiredConsts.Action.PartyMenuPermanentShortcuts_ActivateMic))
             {
                 _voicePartyManager.OnPushToTalkPressed(false);
             }
@@ -386,7 +386,7 @@ namespace BrisaRa
                 return;
             }
 
-            if (_player.GetButtonDown((int) RewiredActionID.Back))
+            if (_player.GetButtonDown(RewiredConsts.Action.PartyMenu_Party_Cancel))
             {
                 if (_navigationProvider != null)
                 {
@@ -397,7 +397,7 @@ namespace BrisaRa
             // Panel visibility toggle is in the focus update so that it won't open while "editing" a frontend custom nameplate.
             if (!_isPlayingGame && CanAllowToggleInput())
             {
-                if (_player.GetButtonDown((int) RewiredActionID.TogglePartyMenu))
+                if (_player.GetButtonDown(RewiredConsts.Action.PartyMenuPermanentShortcuts_Party_Close))
                 {
                     SetVisibility(false);
                 }
@@ -406,7 +406,7 @@ namespace BrisaRa
 
         private bool CanAllowToggleInput()
         {
-            if (_player.GetButton((int) RewiredActionID.IngameMenu))
+            if (_player.GetButton(RewiredConsts.Action.Default_OpenInGameMenu))
             {
                 return false;
             }

@@ -48,12 +48,12 @@ namespace BrisaRa
             }
             bool hasInput = false;
             // Right wins when both tab buttons go down in the same frame.
-            if (_rewiredPlayer.GetButtonDown((int) InputAction.Tab_Right))
+            if (_rewiredPlayer.GetButtonDown(RewiredConsts.Action.Menu_UINextTab))
             {
                 hasInput = true;
                 onTabRight?.Invoke();
             }
-            else if(_rewiredPlayer.GetButtonDown((int) InputAction.Tab_Left))
+            else if(_rewiredPlayer.GetButtonDown(RewiredConsts.Action.Menu_UIPreviousTab))
             {
                 hasInput = true;
                 onTabLeft?.Invoke();
@@ -66,7 +66,7 @@ namespace BrisaRa
         {
             // Sign is inverted so the stick's direction maps onto the character's rotation; values
             // inside the dead zone send 0.
-            float characterRotation = -_rewiredPlayer.GetAxis((int) InputAction.RSHorizontal);
+            float characterRotation = -_rewiredPlayer.GetAxis(RewiredConsts.Action.Menu_RotatePlinth);
             if (Mathf.Abs(characterRotation) < 0.1f)
             {
                 characterRotation = 0;

@@ -115,7 +115,7 @@ namespace BrisaRa
                 UIManager.Instance.ShowScreen<WelcomeSlideAlbumViewModel>(new ScreenMetaData
                 {
                     ScreenStack = ScreenStackType.Popup,
-                    RewiredMap = RewiredManager.Map.Menu_Nav_Only,
+                    RewiredMap = RewiredConsts.Category.Menu,
                     Transition = ScreenTransitionType.FadeOut,
                     OnClosedAction = () =>
                     {
@@ -161,7 +161,7 @@ namespace BrisaRa
             }));
             // The System map is turned on while this screen has focus; OnLoseFocus restores the
             // earlier UI map state, so the two calls must stay paired.
-            RewiredManager.Instance.SetActiveMap(RewiredManager.Map.System, RewiredManager.Category.UI);
+            RewiredManager.Instance.SetActiveMap(RewiredConsts.Category.Menu);
         }
 
         public override void OnLoseFocus()
@@ -169,7 +169,7 @@ namespace BrisaRa
             base.OnLoseFocus();
             // Raising the event with no prompts clears the prompts this screen set on focus.
             Broadcaster.Instance.RaiseEvent(new NavPromptChanged());
-            RewiredManager.Instance.RestorePreviousMapState(RewiredManager.Category.UI);
+            RewiredManager.Instance.RestorePreviousMapState();
         }
 
         private void QuitGame()

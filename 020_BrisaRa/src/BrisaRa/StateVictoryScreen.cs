@@ -47,7 +47,7 @@ namespace BrisaRa
                 {
                     ScreenMetaData viewMetaData = new ScreenMetaData
                     {
-                        RewiredMap = (int)RewiredConsts.ControlMap.VictoryScreen
+                        RewiredMap = RewiredConsts.Category.Menu
                     };
                     _victoryScreenViewModel = Singleton<UIManager>.Instance.ShowScreen<VictoryScreenViewModel>(viewMetaData);
 

@@ -37,7 +37,7 @@ namespace BrisaRa.OfflinePlayground
         private void OnDisable()
         {
             // Switches the MISC action map off for player 0 when the scene goes away.
-            Singleton<RewiredManager>.Instance.SetActiveMap(RewiredManager.ActionCategory.MISC, 0, false);
+            Singleton<RewiredManager>.Instance.SetActiveMap(RewiredConsts.Category.Menu, 0, false);
         }
 
         private void Start()
@@ -105,7 +105,7 @@ namespace BrisaRa.OfflinePlayground
         private void OnCountdownFinished()
         {
             // Turns on gameplay controls for player 0 only once the intro is over.
-            Singleton<RewiredManager>.Instance.SetActiveMap(RewiredManager.ActionCategory.GAMEPLAY, 0, false);
+            Singleton<RewiredManager>.Instance.SetActiveMap(RewiredConsts.Category.Default, 0, false);
             _playerInput.SetPlayerIndex(0);
             _playerInput.AcceptInput = true;
 

@@ -100,7 +100,7 @@ namespace FG.Common
             // there too, so the flag also keeps the null player from being read.
             if(_canTrackInput)
             {
-                if (_rewiredPlayer.GetButtonDown((int)FGInputTypes.PrevPeek))
+                if (_rewiredPlayer.GetButtonDown(RewiredConsts.Action.Debug_DebugSelectCharacterDataUI))
                 {
                     // _cameraDirector is not null-checked on this path, unlike in LateUpdate.
                     Ray ray = _cameraDirector.MainNativeCam.ScreenPointToRay(Input.mousePosition);
@@ -300,7 +300,7 @@ namespace FG.Common
         private void HandleServerStartGame(GameMessageServerStartGame msg)
         {
             // The input player is looked up again each game start, not cached once at Start.
-            _rewiredPlayer = ReInput.players.GetPlayer((int)ControllerPlayerID.DevicePlayer);
+            _rewiredPlayer = ReInput.players.GetPlayer((int)RewiredConsts.Player.One);
             _canTrackInput = true;
         }
 

@@ -37,7 +37,7 @@ namespace BrisaRa.UI.PrivateLobby
 
         private void OnEnable()
         {
-            Singleton<RewiredManager>.Instance.SetActiveMap(RewiredManager.eKeyAssignmentTypes.System, RewiredManager.eKeyAssignmentTypes.PrivateLobby);
+            Singleton<RewiredManager>.Instance.SetActiveMaps(new System.Collections.Generic.HashSet<int> { RewiredConsts.Category.Menu, RewiredConsts.Category.PrivateLobbies });
         }
 
         private void OnDisable()

@@ -262,7 +262,7 @@ namespace BrisaRa.UI.PrivateLobby
                     ScreenStack = ScreenStackType.Default,
                     Transition = ScreenTransitionType.FadeInAndOut,
                     TransitionTime = 0.3f,
-                    RewiredMap = RewiredActionMapType.Popup,
+                    RewiredMap = RewiredConsts.Category.Popup,
                 };
 
                 _playerActionViewModel = UIManager.Instance.ShowScreen<PrivateLobbyPlayerActionViewModel>(screenMetaData);
@@ -288,7 +288,7 @@ namespace BrisaRa.UI.PrivateLobby
         private void HandleKickPlayerPopupClosed(bool wasOk, PrivateLobbyPlayerListEntryViewModel playerEntryViewModel)
         {
             // The menu input map is restored whichever button closed the popup.
-            RewiredManager.Instance.EnableMap(RewiredActionMapType.Menus);
+            RewiredManager.Instance.EnableMap(RewiredConsts.Category.Menu);
 
             if (wasOk)
             {
@@ -363,7 +363,7 @@ namespace BrisaRa.UI.PrivateLobby
                            Message = "lobby_kick_player_message",
                            ModalType = UIModalMessage.ModalType.MT_OK_CANCEL,
                            OkButtonType = UIModalMessage.OKButtonType.Disruptive,
-                           OnClosed = (value) => RewiredManager.Instance.EnableMap(RewiredActionMapType.Menus),
+                           OnClosed = (value) => RewiredManager.Instance.EnableMap(RewiredConsts.Category.Menu),
                            OnCloseButtonPressed = (wasOk) => HandleKickPlayerPopupClosed(wasOk, _selectedPlayer)
                        }
                     );
