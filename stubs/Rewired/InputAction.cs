@@ -1,7 +1,7 @@
 // Stand-in for the input library's action and element identifier: plain named ids.
 namespace Rewired
 {
-    public class InputAction
+    public partial class InputAction
     {
         public int id { get; }
         public string name { get; }

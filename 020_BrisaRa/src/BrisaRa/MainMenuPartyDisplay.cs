@@ -283,7 +283,7 @@ namespace BrisaRa
 
             if (emoteHandler.PreviewCoroutine == null)
             {
-                emoteHandler.PlayEmoteAnimation(emotesOption, playGenericIdle: false);
+                emoteHandler.PlayEmoteAnimation(emotesOption);
                 return true;
             }
 
@@ -324,7 +324,7 @@ namespace BrisaRa
                     yield return null;
                 }
 
-                request.emoteHandler.PlayEmoteAnimation(request.emotesOption, playGenericIdle: false);
+                request.emoteHandler.PlayEmoteAnimation(request.emotesOption);
             }
 
             // Cleared on a normal finish so that the next queued emote starts a new coroutine.
