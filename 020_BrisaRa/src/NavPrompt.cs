@@ -62,5 +62,7 @@ public enum NavPrompt
 	PlayEmote,
 	TouchMenu,
 	TouchConfirm,
-	NativeBack
+	NativeBack,
+	LeaveMatch,
+	AbandonMatch
 }

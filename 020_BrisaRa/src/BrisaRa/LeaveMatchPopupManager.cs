@@ -385,15 +385,12 @@ namespace BrisaRa
             {
                 GlobalGameStateClient.Instance.SwitchToDisconnectingState(disconnectReason,
                     0f,
-                    PostDisconnectState.WaitingForRewards,
-                    playSound: true,
-                    isPlayerInitiated: true);
+                    PostDisconnectState.WaitingForRewards);
             }
             else
             {
                 GlobalGameStateClient.Instance.SwitchToDisconnectingState(disconnectReason,
-                    0f,
-                    isPlayerInitiated: true);
+                    0f);
             }
 
             CloseScreen();

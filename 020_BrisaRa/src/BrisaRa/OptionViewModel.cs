@@ -7,7 +7,7 @@ namespace BrisaRa
     /// Base for one entry of a settings page. It edits a value of the player profile, tells its page
     /// whether the value changed and what to report for it, and writes the value back on Save.
     /// </summary>
-    public abstract class OptionViewModel : ViewModel
+    public abstract partial class OptionViewModel : ViewModel
     {
         [SerializeField, DefaultToFirstInstance(typeof(PlayerProfile))]
         protected PlayerProfile _playerProfile = null;

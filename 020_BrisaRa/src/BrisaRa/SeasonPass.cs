@@ -13,7 +13,7 @@ namespace BrisaRa
     /// player's fame has reached. The season screens read it; the purchase and reward flows set its
     /// flags.
     /// </summary>
-    public class SeasonPass : Singleton<SeasonPass>
+    public partial class SeasonPass : Singleton<SeasonPass>
     {
         private EventSystem.Handle? _seasonPassesUpdatedHandle;
         private EventSystem.Handle? _seasonProgressUpdatedHandle;
