@@ -10,17 +10,11 @@ namespace BrisaRa
     public partial class SeasonPass
     {
         /// <summary>
-        /// Where the player targets ask for it, the fame pass intro (legal) popup comes first and
-        /// the purchase starts only when it is confirmed; otherwise the purchase starts at once.
+        /// The fame pass intro popup is also the purchase confirmation: the purchase of the picked
+        /// option starts only when it is confirmed.
         /// </summary>
         public static void ShowFamePassIntroAndConfirmationPopup(SymphonySeasonPassPurchaseConfirmationData data)
         {
-            if (!PlayerTargetSettings.FamePassLegalPopupEnabled)
-            {
-                Instance.BeginSeasonPassPurchase(data);
-                return;
-            }
-
             UIManager.Instance.ShowScreen<FamePassIntroPopupViewModel>(new ScreenMetaData
             {
                 ScreenStack = ScreenStackType.Popup,
