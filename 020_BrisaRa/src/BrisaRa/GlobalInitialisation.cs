@@ -73,6 +73,8 @@ namespace BrisaRa
             RuntimeProfiler.Init();
             RuntimeProfiler.StartRecording();
             RuntimeProfiler.Begin<StartUp>();
+            // Scene objects read the game's state through GameStateView from their first Start.
+            FG.Common.GameStateView.Instance = GlobalGameStateClient.Instance.GameStateView;
         }
 
         IEnumerator Start()
