@@ -7,12 +7,12 @@ namespace BrisaRa.UI
 {
     /// <summary>
     /// Timed qualified banner: shows its title (a localisation key) and, in time attack, the player's result row,
-    /// then hides itself after _qualifiedMessageTime seconds and runs the caller's onClosed.
+    /// then hides itself after _messageTime seconds and runs the caller's onClosed. The winner banner is one too.
     /// </summary>
     public class QualifiedScreenViewModel : ScreenViewModel
     {
         #region Serialized Fields
-        [SerializeField] private float _qualifiedMessageTime = 3.5f;
+        [SerializeField] private float _messageTime = 3.5f;
         [SerializeField] private TimeAttackResultViewModel _timeAttackResultViewModel;
         #endregion
 
@@ -75,7 +75,7 @@ namespace BrisaRa.UI
         protected override void OnOpened()
         {
             AudioManager.SetGlobalParam(AudioManager.EventMasterData.InGameMessageParam, 1f);
-            Singleton<CoroutineRunner>.Instance.Invoke(HideScreen, _qualifiedMessageTime);
+            Singleton<CoroutineRunner>.Instance.Invoke(HideScreen, _messageTime);
         }
 
         protected override void OnClosed()

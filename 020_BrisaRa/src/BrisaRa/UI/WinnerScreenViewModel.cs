@@ -1,28 +1,19 @@
 using System;
 using BrisaRa.UI.Core;
-using MIVAREX.Utility;
-using UnityEngine;
 
 namespace BrisaRa.UI
 {
     /// <summary>
-    /// Timed winner banner: shows its title (a localisation key or a team's banner text), whether the show was won
-    /// (true) or only the round (false), and in time attack the player's result row; it hides itself after
-    /// _winnerMessageTime seconds and runs the caller's onClosed.
+    /// Timed winner banner: the qualified banner's title, result row and timing, and whether the show was won (true)
+    /// or only the round (false).
     /// </summary>
-    public class WinnerScreenViewModel : ScreenViewModel
+    public class WinnerScreenViewModel : QualifiedScreenViewModel
     {
-        #region Serialized Fields
-        [SerializeField] private float _winnerMessageTime = 3.5f;
-        [SerializeField] private TimeAttackResultViewModel _timeAttackResultViewModel;
-        #endregion
-
-        #region Static Methods
         public static void Show(string titleId, bool isEpisodeWin, Action onClosed, object timeAttackData = null)
         {
             UIManager.Instance.ShowScreen<WinnerScreenViewModel>(new ScreenMetaData
             {
-                Data = new Data
+                Data = new WinnerData
                 {
                     TitleId = titleId,
                     IsEpisodeWin = isEpisodeWin,
@@ -30,19 +21,6 @@ namespace BrisaRa.UI
                 },
                 OnClosedAction = onClosed
             });
-        }
-        #endregion
-
-        #region Properties
-        private string _titleId;
-        public string TitleId
-        {
-            get => _titleId;
-            set
-            {
-                _titleId = value;
-                RaisePropertyChanged(nameof(TitleId));
-            }
         }
 
         private bool _isEpisodeWin;
@@ -56,55 +34,15 @@ namespace BrisaRa.UI
             }
         }
 
-        private bool _showTimeAttackResult;
-        public bool ShowTimeAttackResult
-        {
-            get => _showTimeAttackResult;
-            set
-            {
-                _showTimeAttackResult = value;
-                RaisePropertyChanged(nameof(ShowTimeAttackResult), _showTimeAttackResult);
-            }
-        }
-        #endregion
-
-        #region ScreenViewModel Methods
         public override void SetData(object data)
         {
             base.SetData(data);
-
-            if (data is Data wData)
-            {
-                TitleId = wData.TitleId;
-                IsEpisodeWin = wData.IsEpisodeWin;
-                _timeAttackResultViewModel.SetData(wData.TimeAttackData);
-                ShowTimeAttackResult = wData.TimeAttackData != null;
-            }
-            else
-            {
-                ShowTimeAttackResult = false;
-            }
+            IsEpisodeWin = data is WinnerData winnerData && winnerData.IsEpisodeWin;
         }
 
-        protected override void OnOpened()
+        public class WinnerData : Data
         {
-            AudioManager.SetGlobalParam(AudioManager.EventMasterData.InGameMessageParam, 1f);
-            Singleton<CoroutineRunner>.Instance.Invoke(HideScreen, _winnerMessageTime);
-        }
-
-        protected override void OnClosed()
-        {
-            AudioManager.SetGlobalParam(AudioManager.EventMasterData.InGameMessageParam, 0f);
-        }
-        #endregion
-
-        public class Data
-        {
-            public string TitleId;
-
             public bool IsEpisodeWin;
-
-            public object TimeAttackData;
         }
     }
 }
