@@ -89,6 +89,9 @@ namespace GameServices
                     case Message<CreateGameEntryTokenCommand> entry:
                         reply = GameEntryToken(account, entry.Body);
                         return true;
+                    case Message<FallGuys.Match.Protocol.Client.MatchStatus.GetMatchStatusQuery> status:
+                        reply = MatchStatus(account, status.Body);
+                        return true;
                     case Message<ReportMatchmakingExperienceCommand> report:
                         _matchmakingReports.Add(report.Body);
                         reply = new Result();
@@ -259,21 +262,28 @@ namespace GameServices
         }
 
         /// <summary>
-        /// The token names the player and what it asked for; its connection string is the matchmaker's place on this
-        /// host, which the stand-in does not serve, so connecting to it fails as a matchmaker outage does.
+        /// The token names the player and what it asked for; its connection string is the matchmaker on this host
+        /// (GameServicesHost.match.cs), which takes the signed ticket once.
         /// </summary>
         private Message MatchmakingToken(string account, GetPlayerMatchmakingTokenQuery query)
         {
             if (query.ShowIds == null || query.ShowIds.Count == 0) return Error(400, "BadRequest", "no show to matchmake into", 0);
+            string signature = Guid.NewGuid().ToString("N");
             string payload = Newtonsoft.Json.JsonConvert.SerializeObject(new
             {
-                accountId = account, showIds = query.ShowIds, regionId = query.RegionId, poolId = query.PoolId, profileId = query.ProfileId,
-                crossplay = query.CrossplayEnabled, party = query.OtherPartyMemberIds ?? new List<string>()
+                playerId = account, partyPlayerIds = query.OtherPartyMemberIds ?? new List<string>(), bucketId = query.PoolId,
+                attributes = new Dictionary<string, string>
+                {
+                    ["player.preferredSubregion"] = query.RegionId, ["player.showIds"] = string.Join(",", query.ShowIds),
+                    ["player.profileId"] = query.ProfileId, ["player.crossplay"] = query.CrossplayEnabled.ToString(),
+                },
+                expireAt = DateTime.UtcNow.AddMinutes(5).ToString("o"), nonce = signature,
             });
+            _matchmakingTickets[signature] = account;
             return new Result<PlayerMatchmakingTokenDto>(new PlayerMatchmakingTokenDto
             {
                 Payload = Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(payload)),
-                Signature = Guid.NewGuid().ToString("N"),
+                Signature = signature,
                 ConnectionString = $"ws://{Address}:{Port}/matchmaker",
                 MetaDataToken = Guid.NewGuid().ToString("N"),
             });

@@ -198,6 +198,11 @@ namespace GameServices
                     await HandleWebSocket(context);
                     return;
                 }
+                if (path == "matchmaker")
+                {
+                    await HandleMatchmaker(context);
+                    return;
+                }
                 if (RefuseConnections)
                 {
                     await Reply(context, 503, HttpError(503, "service unavailable"));

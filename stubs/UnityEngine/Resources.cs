@@ -1,5 +1,6 @@
 // Stand-in for the engine's Resources and JsonUtility. The project ships no engine assets, so a load answers
-// as the engine does for a missing asset (null). JsonUtility writes public and [SerializeField] fields.
+// as the engine does for a missing asset (null) unless the program put one under that path (ResourceContent).
+// JsonUtility writes public and [SerializeField] fields.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,19 +12,19 @@ namespace UnityEngine
 {
     public class ResourceRequest : AsyncOperation
     {
-        public Object asset => null;
-        internal ResourceRequest() { Complete(); }
+        public Object asset { get; }
+        internal ResourceRequest(Object asset = null) { this.asset = asset; Complete(); }
     }
 
     public static partial class Resources
     {
-        public static Object Load(string path) => null;
-        public static T Load<T>(string path) where T : Object => null;
+        public static Object Load(string path) => ResourceContent.Find<Object>(path);
+        public static T Load<T>(string path) where T : Object => ResourceContent.Find<T>(path);
         public static Object Load(string path, Type systemTypeInstance) => null;
         public static T[] LoadAll<T>(string path) where T : Object => Array.Empty<T>();
         public static Object[] LoadAll(string path) => Array.Empty<Object>();
-        public static ResourceRequest LoadAsync(string path) => new ResourceRequest();
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object => new ResourceRequest();
+        public static ResourceRequest LoadAsync(string path) => new ResourceRequest(Load(path));
+        public static ResourceRequest LoadAsync<T>(string path) where T : Object => new ResourceRequest(Load<T>(path));
         public static void UnloadAsset(Object assetToUnload) { }
         public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
         public static T[] FindObjectsOfTypeAll<T>() where T : Object => Object.FindObjectsOfType(typeof(T), true).Cast<T>().ToArray();
