@@ -1,6 +1,6 @@
-// Stand-in for the engine's Resources and JsonUtility. The project ships no engine assets, so a load answers
-// as the engine does for a missing asset (null) unless the program put one under that path (ResourceContent).
-// JsonUtility writes public and [SerializeField] fields.
+// Stand-in for the engine's Resources and JsonUtility. The project ships no engine assets: a load finds what the
+// program that plays the engine's part registered under the path (Resources.Register), and otherwise answers as the
+// engine does for a missing asset (null). JsonUtility writes public and [SerializeField] fields.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,14 +13,19 @@ namespace UnityEngine
     public class ResourceRequest : AsyncOperation
     {
         public Object asset { get; }
-        internal ResourceRequest(Object asset = null) { this.asset = asset; Complete(); }
+        internal ResourceRequest(Object found = null) { asset = found; Complete(); }
     }
 
     public static partial class Resources
     {
-        public static Object Load(string path) => ResourceContent.Find<Object>(path);
-        public static T Load<T>(string path) where T : Object => ResourceContent.Find<T>(path);
-        public static Object Load(string path, Type systemTypeInstance) => null;
+        private static readonly Dictionary<string, Object> s_Assets = new Dictionary<string, Object>();
+
+        /// <summary>Stand-in only: puts an asset at a path under a Resources folder, as a build would hold it.</summary>
+        public static void Register(string path, Object asset) => s_Assets[path] = asset;
+
+        public static Object Load(string path) => s_Assets.TryGetValue(path, out Object found) ? found : null;
+        public static T Load<T>(string path) where T : Object => Load(path) as T;
+        public static Object Load(string path, Type systemTypeInstance) => systemTypeInstance.IsInstanceOfType(Load(path)) ? Load(path) : null;
         public static T[] LoadAll<T>(string path) where T : Object => Array.Empty<T>();
         public static Object[] LoadAll(string path) => Array.Empty<Object>();
         public static ResourceRequest LoadAsync(string path) => new ResourceRequest(Load(path));

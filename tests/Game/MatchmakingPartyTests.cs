@@ -8,6 +8,7 @@ using BrisaRa.CatapultServices.SaveStores;
 using Catapult.Network.Connections.Config;
 using Catapult.Network.Content;
 using Catapult.Network.Credentials;
+using Catapult.Network.Exceptions;
 using Catapult.Network.Gateway;
 using Catapult.Network.Http;
 using Catapult.Network.Serialization;
@@ -96,7 +97,7 @@ namespace Tests.Game
             }
             var environment = ScriptableObject.CreateInstance<ServicesEnvironment>();
             environment.MatchStatusPollingFrequencySeconds = 0;
-            ResourceContent.Register(ServicesEnvironmentLoader.GetPathForEnvironment(ClientServicesEnvironmentLoader.FolderName, global.PlayerProfile.serverSettings.MatchmakingEnv), environment);
+            Resources.Register(ServicesEnvironmentLoader.GetPathForEnvironment(ClientServicesEnvironmentLoader.FolderName, global.PlayerProfile.serverSettings.MatchmakingEnv), environment);
             _server.GameServerPort = 7790;
 
             (SuccessfulMatchmakingResult? Found, FailedMatchmakingResult? Failed) Matchmake()
@@ -151,6 +152,25 @@ namespace Tests.Game
             Await(lobbies.ParticipantJoinLobby(code, false));
             Await(lobbies.LeaveLobby(LeaveLobbyReason.QuitFromLobby));
             Assert.DoesNotContain(_server.GetLobbyState(code).Members, m => m.Id == me);
+        }
+
+        [Fact]
+        public void AJoinTheServicesRefuseLeavesTheClientFreeToJoinAnotherButOnlyOneAtATime()
+        {
+            SignIn();
+            ILobbyService lobbies = _services.LobbyService;
+
+            var refused = Assert.Throws<ErrorResultException>(() => Await(lobbies.ParticipantJoinLobby("NOSUCH", false)));
+            Assert.Equal(GameServicesHost.LobbyNotFoundServerCode, refused.ServerCode);
+            Assert.False(lobbies.IsInLobbyOrWaitingToCreateOrJoin);
+
+            string code = _server.CreateLobbyAs("host", LobbyType.Private);
+            Await(lobbies.ParticipantJoinLobby(code, false));
+            // In a lobby, joining another is refused before anything is sent.
+            string other = _server.CreateLobbyAs("other", LobbyType.Private);
+            Assert.ThrowsAny<Exception>(() => Await(lobbies.ParticipantJoinLobby(other, false)));
+            Assert.Equal(code, lobbies.Lobby.Id);
+            Assert.Single(_server.GetLobbyState(other).Members);
         }
     }
 }
