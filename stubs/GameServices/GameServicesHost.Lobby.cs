@@ -78,7 +78,7 @@ namespace GameServices
                         reply = KickMember(account, kick.Body, notes);
                         return true;
                     case Message<GetLobbyQuery> get:
-                        reply = FindMembership(account, get.Body.LobbyId, out LobbyDto lobby) ?? new Result<LobbyDto>(lobby);
+                        reply = FindMembership(account, get.Body.LobbyId, out LobbyDto lobby) ?? new Result<LobbyDto>(LobbyFor(lobby, account));
                         return true;
                     case Message<StartMatchmakingCommand> start:
                         reply = StartLobbyMatchmaking(account, start.Body, notes);
@@ -193,7 +193,7 @@ namespace GameServices
             return new Result<LobbyDto>(lobby);
         }
 
-        /// <summary>The match is made at once on the game server stand-in; every member is told the episode starts.</summary>
+        /// <summary>The match is made at once on the game server stand-in; every member is told the episode starts, with its own entry.</summary>
         private Message StartLobbyMatchmaking(string account, StartMatchmakingCommand command, List<(string, Message)> notes)
         {
             Message error = FindMembership(account, command.LobbyId, out LobbyDto lobby);
@@ -209,9 +209,12 @@ namespace GameServices
                 MaxSize = lobby.MaxSize, RegionId = lobby.RegionId, HostPlatformId = lobby.HostPlatformId, CrossPlayEnabled = lobby.CrossPlayEnabled,
                 LatestNotificationId = lobby.LatestNotificationId, ProfileId = lobby.ProfileId, PrivateLobbyConfig = lobby.PrivateLobbyConfig, DebugLobbyConfig = lobby.DebugLobbyConfig,
             });
-            lobby.Episode = new EpisodeDto { StartedAt = DateTime.UtcNow, ServerIp = GameServerAddress, ServerPort = GameServerPort.ToString(), ServerEntryToken = NewEntryToken(account) };
+            lobby.Episode = new EpisodeDto { StartedAt = DateTime.UtcNow, ServerIp = GameServerAddress, ServerPort = GameServerPort.ToString() };
             lobby.State = LobbyState.EpisodeInProgress;
-            Notify(lobby, notes, id => new EpisodeStartingNotificationDto { LobbyId = lobby.Id, Episode = lobby.Episode, NotificationId = id });
+            // Each member enters the game server with an entry token of its own.
+            int notificationId = ++lobby.LatestNotificationId;
+            foreach (LobbyMemberDto member in lobby.Members)
+                notes.Add((member.Id, new Message<EpisodeStartingNotificationDto>(new EpisodeStartingNotificationDto { LobbyId = lobby.Id, Episode = EpisodeFor(lobby, member.Id), NotificationId = notificationId })));
             return snapshot;
         }
 

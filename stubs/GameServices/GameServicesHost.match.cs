@@ -1,7 +1,7 @@
 // Stand-in for the game services' matchmaker (the WebSocket a matchmaking token points to) and the match status
 // query: a signed ticket is taken once, queued, then placed in a session on the game server stand-in at
 // GameServerAddress:GameServerPort, which the client polls for; with no game server (port 0) the matchmaker
-// answers that no session is available. A test may also act as other players in a lobby (create, join, kick):
+// answers that no session is available. A test may also act as other players in a lobby (create, join, kick, start):
 // their requests are answered and told to the members as a player's own are.
 using System;
 using System.Collections.Generic;
@@ -18,6 +18,7 @@ using FallGuys.Lobby.Protocol.Client.CreateLobby;
 using FallGuys.Lobby.Protocol.Client.JoinLobby;
 using FallGuys.Lobby.Protocol.Client.KickMember;
 using FallGuys.Lobby.Protocol.Client.Lobbies;
+using FallGuys.Lobby.Protocol.Client.Matchmaking;
 using FallGuys.Match.Protocol.Client.MatchStatus;
 using Newtonsoft.Json;
 
@@ -99,6 +100,24 @@ namespace GameServices
             });
         }
 
+        private readonly Dictionary<(string Lobby, string Account), string> _episodeEntryTokens = new Dictionary<(string, string), string>();
+
+        /// <summary>The lobby's episode as a member sees it: with that member's own game server entry token.</summary>
+        private EpisodeDto EpisodeFor(LobbyDto lobby, string account)
+        {
+            if (lobby.Episode == null) return null;
+            if (!_episodeEntryTokens.TryGetValue((lobby.Id, account), out string token)) _episodeEntryTokens[(lobby.Id, account)] = token = NewEntryToken(account);
+            return new EpisodeDto { StartedAt = lobby.Episode.StartedAt, ServerIp = lobby.Episode.ServerIp, ServerPort = lobby.Episode.ServerPort, ServerEntryToken = token };
+        }
+
+        private LobbyDto LobbyFor(LobbyDto lobby, string account)
+        {
+            if (lobby.Episode == null) return lobby;
+            LobbyDto copy = JsonConvert.DeserializeObject<LobbyDto>(JsonConvert.SerializeObject(lobby));
+            copy.Episode = EpisodeFor(lobby, account);
+            return copy;
+        }
+
         /// <summary>Another player creates a lobby; returns its entry code.</summary>
         public string CreateLobbyAs(string account, LobbyType type)
         {
@@ -106,6 +125,8 @@ namespace GameServices
         }
 
         public Task JoinLobbyAs(string account, string entryCode) => ActAs(notes => JoinLobby(account, new JoinLobbyCommand { EntryCode = entryCode }, notes));
+
+        public Task StartMatchmakingAs(string host, string lobbyId) => ActAs(notes => StartLobbyMatchmaking(host, new StartMatchmakingCommand { LobbyId = lobbyId }, notes));
 
         public Task KickAs(string host, string lobbyId, string memberId) => ActAs(notes => KickMember(host, new KickMemberCommand { LobbyId = lobbyId, MemberId = memberId }, notes));
 

@@ -155,6 +155,30 @@ namespace Tests.Game
         }
 
         [Fact]
+        public void WhenTheHostStartsTheLobbysMatchEachMemberIsSentToTheGameServerWithItsOwnEntry()
+        {
+            string me = SignIn();
+            string code = _server.CreateLobbyAs("host", LobbyType.Private);
+            Await(_services.LobbyService.ParticipantJoinLobby(code, false));
+            var starts = new System.Collections.Generic.List<LobbyEpisodeStartingEvent>();
+            var handle = Events.Broadcaster.Instance.Register<LobbyEpisodeStartingEvent>(starts.Add);
+            try
+            {
+                _server.GameServerPort = 7791;
+                _server.StartMatchmakingAs("host", code).Wait();
+
+                Assert.True(RunFramesUntil(() => starts.Count > 0));
+                LobbyEpisodeStartingEvent start = Assert.Single(starts);
+                Assert.Equal(("127.0.0.1", (int?)7791), (start.ServerIp, start.ServerPort));
+                Assert.Equal(me, _server.EntryTokenAccount(start.ServerEntryToken));
+            }
+            finally
+            {
+                Events.Broadcaster.Instance.Deregister(handle);
+            }
+        }
+
+        [Fact]
         public void AJoinTheServicesRefuseLeavesTheClientFreeToJoinAnotherButOnlyOneAtATime()
         {
             SignIn();
