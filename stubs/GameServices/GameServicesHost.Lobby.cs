@@ -78,7 +78,7 @@ namespace GameServices
                         reply = KickMember(account, kick.Body, notes);
                         return true;
                     case Message<GetLobbyQuery> get:
-                        reply = FindMembership(account, get.Body.LobbyId, out LobbyDto lobby) ?? new Result<LobbyDto>(lobby);
+                        reply = FindMembership(account, get.Body.LobbyId, out LobbyDto lobby) ?? new Result<LobbyDto>(LobbyFor(lobby, account));
                         return true;
                     case Message<StartMatchmakingCommand> start:
                         reply = StartLobbyMatchmaking(account, start.Body, notes);
@@ -88,6 +88,9 @@ namespace GameServices
                         return true;
                     case Message<CreateGameEntryTokenCommand> entry:
                         reply = GameEntryToken(account, entry.Body);
+                        return true;
+                    case Message<FallGuys.Match.Protocol.Client.MatchStatus.GetMatchStatusQuery> status:
+                        reply = MatchStatus(account, status.Body);
                         return true;
                     case Message<ReportMatchmakingExperienceCommand> report:
                         _matchmakingReports.Add(report.Body);
@@ -190,7 +193,7 @@ namespace GameServices
             return new Result<LobbyDto>(lobby);
         }
 
-        /// <summary>The match is made at once on the game server stand-in; every member is told the episode starts.</summary>
+        /// <summary>The match is made at once on the game server stand-in; every member is told the episode starts, with its own entry.</summary>
         private Message StartLobbyMatchmaking(string account, StartMatchmakingCommand command, List<(string, Message)> notes)
         {
             Message error = FindMembership(account, command.LobbyId, out LobbyDto lobby);
@@ -206,9 +209,12 @@ namespace GameServices
                 MaxSize = lobby.MaxSize, RegionId = lobby.RegionId, HostPlatformId = lobby.HostPlatformId, CrossPlayEnabled = lobby.CrossPlayEnabled,
                 LatestNotificationId = lobby.LatestNotificationId, ProfileId = lobby.ProfileId, PrivateLobbyConfig = lobby.PrivateLobbyConfig, DebugLobbyConfig = lobby.DebugLobbyConfig,
             });
-            lobby.Episode = new EpisodeDto { StartedAt = DateTime.UtcNow, ServerIp = GameServerAddress, ServerPort = GameServerPort.ToString(), ServerEntryToken = NewEntryToken(account) };
+            lobby.Episode = new EpisodeDto { StartedAt = DateTime.UtcNow, ServerIp = GameServerAddress, ServerPort = GameServerPort.ToString() };
             lobby.State = LobbyState.EpisodeInProgress;
-            Notify(lobby, notes, id => new EpisodeStartingNotificationDto { LobbyId = lobby.Id, Episode = lobby.Episode, NotificationId = id });
+            // Each member enters the game server with an entry token of its own.
+            int notificationId = ++lobby.LatestNotificationId;
+            foreach (LobbyMemberDto member in lobby.Members)
+                notes.Add((member.Id, new Message<EpisodeStartingNotificationDto>(new EpisodeStartingNotificationDto { LobbyId = lobby.Id, Episode = EpisodeFor(lobby, member.Id), NotificationId = notificationId })));
             return snapshot;
         }
 
@@ -259,21 +265,28 @@ namespace GameServices
         }
 
         /// <summary>
-        /// The token names the player and what it asked for; its connection string is the matchmaker's place on this
-        /// host, which the stand-in does not serve, so connecting to it fails as a matchmaker outage does.
+        /// The token names the player and what it asked for; its connection string is the matchmaker on this host
+        /// (GameServicesHost.match.cs), which takes the signed ticket once.
         /// </summary>
         private Message MatchmakingToken(string account, GetPlayerMatchmakingTokenQuery query)
         {
             if (query.ShowIds == null || query.ShowIds.Count == 0) return Error(400, "BadRequest", "no show to matchmake into", 0);
+            string signature = Guid.NewGuid().ToString("N");
             string payload = Newtonsoft.Json.JsonConvert.SerializeObject(new
             {
-                accountId = account, showIds = query.ShowIds, regionId = query.RegionId, poolId = query.PoolId, profileId = query.ProfileId,
-                crossplay = query.CrossplayEnabled, party = query.OtherPartyMemberIds ?? new List<string>()
+                playerId = account, partyPlayerIds = query.OtherPartyMemberIds ?? new List<string>(), bucketId = query.PoolId,
+                attributes = new Dictionary<string, string>
+                {
+                    ["player.preferredSubregion"] = query.RegionId, ["player.showIds"] = string.Join(",", query.ShowIds),
+                    ["player.profileId"] = query.ProfileId, ["player.crossplay"] = query.CrossplayEnabled.ToString(),
+                },
+                expireAt = DateTime.UtcNow.AddMinutes(5).ToString("o"), nonce = signature,
             });
+            _matchmakingTickets[signature] = account;
             return new Result<PlayerMatchmakingTokenDto>(new PlayerMatchmakingTokenDto
             {
                 Payload = Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(payload)),
-                Signature = Guid.NewGuid().ToString("N"),
+                Signature = signature,
                 ConnectionString = $"ws://{Address}:{Port}/matchmaker",
                 MetaDataToken = Guid.NewGuid().ToString("N"),
             });
