@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
+using System.Reflection;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -18,6 +21,7 @@ using PlayEveryWare.EpicOnlineServices;
 using UniRx;
 using UnityEngine;
 using Xunit;
+using Xunit.Abstractions;
 
 namespace Tests.Game
 {
@@ -100,6 +104,245 @@ namespace Tests.Game
             {
                 UnityEngine.Object.DestroyImmediate(manager.gameObject);
                 CatapultGatewayConnection.Instance?.Dispose();
+            }
+        }
+
+        private readonly ITestOutputHelper _output;
+
+        public PlatformTests(ITestOutputHelper output) => _output = output;
+
+        /// <summary>
+        /// The scene's platform manager (with its prefabs as the scene holds them), signed in to the platform:
+        /// the sign-in and its end are told as EpicAccountsHelper tells them (the gateway test above takes that path).
+        /// </summary>
+        private static EOSManagerFG SignedInPlatformManager()
+        {
+            var prefabs = new GameObject("prefabs");
+            prefabs.SetActive(false);
+            var permissions = new GameObject("permissions").AddComponent<EOSPartyPermissionsHandler>();
+            var onlineFriends = new GameObject("online friends").AddComponent<EOSOnlineFriends>();
+            permissions.transform.SetParent(prefabs.transform);
+            onlineFriends.transform.SetParent(prefabs.transform);
+            var holder = new GameObject("platform");
+            holder.SetActive(false);
+            var manager = holder.AddComponent<EOSManagerFG>();
+            typeof(EOSManagerFG).GetField("_eosPartyPermisionsPrefab", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(manager, permissions);
+            typeof(EOSManagerFG).GetField("_eosOnlineFriendsPrefab", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(manager, onlineFriends);
+            holder.SetActive(true);
+            // The party service's setup starts the friends service before sign-in.
+            new EOSPartyPlatformService().Setup(null, null);
+            EngineLoop.RunFrames(1);
+
+            var login = new Epic.OnlineServices.Auth.LoginOptions
+            {
+                Credentials = new Epic.OnlineServices.Auth.Credentials { Type = Epic.OnlineServices.Auth.LoginCredentialType.Developer, Token = "player-" + Guid.NewGuid().ToString("N") },
+            };
+            EOSManager.Instance.StartLoginWithLoginOptions(login, _ => { });
+            Events.Broadcaster.Instance.Broadcast(new OnEOSLoginCompleted());
+            Assert.True(RunUntil(() => EOSManagerFG.AccountID == EOSManager.Instance.GetLocalUserId() && EOSManagerFG.UserID != null && EOSManagerFG.UserID == EOSManager.Instance.GetProductUserId()));
+            return manager;
+        }
+
+        private static void Close(EOSManagerFG manager)
+        {
+            UnityEngine.Object.DestroyImmediate(manager.gameObject);
+            EOSManagerFG.Instance = null;
+        }
+
+        [Fact]
+        public void FriendsAndTheirPresenceComeThroughTheFriendsService()
+        {
+            var friends = EOSManager.Instance.GetEOSFriendsInterface();
+            var presence = EOSManager.Instance.GetEOSPresenceInterface();
+            var ally = new Epic.OnlineServices.EpicAccountId("epic-ally-" + Guid.NewGuid().ToString("N"));
+            var bo = new Epic.OnlineServices.EpicAccountId("epic-bo-" + Guid.NewGuid().ToString("N"));
+            friends.AddFriend(null, ally, "Ally");
+            friends.AddFriend(null, bo, "Bo");
+            presence.SetPresenceOf(ally, Epic.OnlineServices.Presence.Status.Online);
+
+            var manager = SignedInPlatformManager();
+            try
+            {
+                // The title screen tells of the game-services login; the online list is built from the friends service.
+                Events.Broadcaster.Instance.Broadcast(new LoginSuccessfulEvent("account", false));
+                var service = EOSFriendsService.Instance;
+                Assert.True(RunUntil(() => service.TryGetFriendByEpicAccountId(bo, out var f) && f.ProductUserId.Value != null));
+                Assert.True(service.TryGetFriendByEpicAccountId(ally, out var allyData));
+                Assert.Equal("Ally", (string)allyData.UserInfoData.DisplayName);
+                bool known = false;
+                service.IsKnownFriend(allyData.ProductUserId.Value).Subscribe(k => known = k);
+                Assert.True(known);
+
+                var online = manager.OnlineFriends;
+                Assert.True(RunUntil(() => online.AllFriends != null && online.AllFriends.ContainsKey(bo)));
+                Assert.Equal(new[] { "Ally" }, online.OnlineFriends.Select(f => f.DisplayName));
+                Assert.Equal(1, online.OnlineFriendCount);
+
+                // A friend coming online joins the list once ready for invites.
+                presence.SetPresenceOf(bo, Epic.OnlineServices.Presence.Status.Online, new Dictionary<string, string> { [EOSFriendPresence.IsReadyForInviteRecordKey] = "true" });
+                Assert.Equal(2, online.OnlineFriendCount);
+                Assert.True(online.AllFriends[bo].IsReadyForInvites);
+                presence.SetPresenceOf(ally, Epic.OnlineServices.Presence.Status.Offline);
+                Assert.Equal(new[] { "Bo" }, online.OnlineFriends.Select(f => f.DisplayName));
+            }
+            finally
+            {
+                Close(manager);
+            }
+        }
+
+        /// <summary>Records every call the store's remote service gets.</summary>
+        public class RemoteCalls : DispatchProxy
+        {
+            public readonly List<string> Calls = new List<string>();
+
+            protected override object Invoke(MethodInfo targetMethod, object[] args)
+            {
+                Calls.Add(targetMethod.Name);
+                return targetMethod.ReturnType.IsValueType && targetMethod.ReturnType != typeof(void) ? Activator.CreateInstance(targetMethod.ReturnType) : null;
+            }
+        }
+
+        private sealed class NoLog : Rennelor.Tools.ParsingUtils.ILogger
+        {
+            public void Warning(object message) { }
+            public void WarningFormat(string format, params object[] args) { }
+            public void Error(object message) { }
+            public void ErrorFormat(string format, params object[] args) { }
+            public void ThrowException(Exception exception) { }
+        }
+
+        public class IapContent
+        {
+            public FG.Common.CMS.IapsData Iaps;
+        }
+
+        [Fact]
+        public void NativeStoreListsThePlatformsOffersAndAnUnpaidPurchaseGrantsNothing()
+        {
+            // The content names each in-game purchase's offer on the platform store.
+            Rennelor.Tools.ParsingUtils.ParsingUtils.Init(new NoLog(), new Rennelor.Tools.ParsingUtils.Unity3dParsingUtilsAssert());
+            var json = new Dictionary<string, object> { ["iaps"] = new Dictionary<string, object> { ["coins_500"] = new Dictionary<string, object> { ["egs"] = new Dictionary<string, object> { ["product_id"] = "offer-500" } } } };
+            var content = new IapContent();
+            var cache = new Rennelor.Tools.ParsingUtils.CMSReferenceCache();
+            Rennelor.Tools.ParsingUtils.Parsing.ParseDictionariesParallel(content, json, cache, () => Rennelor.Tools.ParsingUtils.Parsing.CrossReferenceAll(content, cache));
+            var loaderObject = new GameObject("cms");
+            loaderObject.SetActive(false);
+            var loader = loaderObject.AddComponent<FG.Common.CMS.CMSLoader>();
+            typeof(FG.Common.CMS.CMSLoader).GetProperty("CMSData").SetValue(loader, new FG.Common.CMS.FallGuysCMSData { Iaps = content.Iaps });
+            typeof(FG.Common.CMS.CMSLoader).GetProperty("Instance").SetValue(null, loader);
+
+            var ecom = EOSManager.Instance.GetEOSEcomInterface();
+            ecom.AddOffer(new Epic.OnlineServices.Ecom.CatalogOffer { Id = "offer-500", TitleText = "500 coins", CurrencyCode = "USD", CurrentPrice64 = 499, DecimalPoint = 2 });
+            var manager = SignedInPlatformManager();
+            var platform = ScriptableObject.CreateInstance<PlatformServices>();
+            var store = new EGSNativeStore();
+            platform.Init(new DefaultIdentityProvider(), new EvsaRa.Common.DefaultAchievements(), store, new EvsaRa.Common.DefaultRichPresence(), new EvsaRa.Common.DefaultStatPlatformService(), null, null);
+            try
+            {
+                Assert.True(RunUntil(() => store.TryGetFormattedCurrencyPrice("USD", 1f, out _)));
+                store.RequestIapProductPricesFromPlatform();
+                Assert.True(store.IapProductPricesLoaded);
+                Assert.True(store.TryGetIapProductPrice("coins_500", out string price));
+                Assert.Contains("4.99", price);
+                Assert.Equal("USD", store.ISOCurrencyCode);
+
+                // The pass purchase goes through the platform's checkout, which nobody paid.
+                var remote = DispatchProxy.Create<BrisaRa.CatapultServices.ISymphonyStoreRemoteService, RemoteCalls>();
+                var symphony = new BrisaRa.CatapultServices.SymphonyStoreService(remote);
+                symphony.RegisterProcessor(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto), store.SymphonyIapTransactionProcessor);
+                var product = new BrisaRa.CatapultServices.SymphonyFGProduct("store", "front", "section", "slot", "bundle",
+                    new FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto { IapId = "coins_500" }, "coins_500");
+                Exception error = null;
+                int completed = 0;
+                symphony.BeginPassTransaction(product, 0).Subscribe(_ => completed++, e => error = e);
+                Assert.True(RunUntil(() => error != null));
+                Assert.IsType<BrisaRa.CatapultServices.Exceptions.TransactionCancelledException>(error);
+                Assert.Equal(0, completed);
+                // Neither an entitlement sync nor a purchase reached the game services.
+                Assert.Empty(((RemoteCalls)(object)remote).Calls);
+            }
+            finally
+            {
+                store.Shutdown();
+                Close(manager);
+                typeof(FG.Common.CMS.CMSLoader).GetProperty("Instance").SetValue(null, null);
+                UnityEngine.Object.DestroyImmediate(loaderObject);
+            }
+        }
+
+        [Fact]
+        public void DebugMenuManagerRegistersTheMenusAndAKeyComboOpensOne()
+        {
+            bool drawable;
+            try { ImGuiNET.ImGui.GetVersion(); drawable = true; }
+            catch (DllNotFoundException e) { drawable = false; _output.WriteLine($"ImGui's native library does not load on {System.Runtime.InteropServices.RuntimeInformation.ProcessArchitecture} ({e.Message}): the menus are registered and opened, their drawing is skipped."); }
+
+            var debug = new GameObject("debug menus");
+            debug.SetActive(false);
+            var imgui = debug.AddComponent<ImGuiNET.Unity.DearImGui>();
+            imgui.enabled = false;
+            var manager = debug.AddComponent<DebugImguiMenuManager>();
+            var replay = debug.AddComponent<DebugImguiReplayMenu>();
+            var mobile = debug.AddComponent<DebugImguiMobileMenu>();
+            // The scene's trigger list: Ctrl+R opens the replay menu, Ctrl+M the network one.
+            var triggerType = typeof(DebugImguiMenuManager).GetNestedType("MenuTrigger", BindingFlags.NonPublic);
+            var triggers = Array.CreateInstance(triggerType, 2);
+            foreach (var (i, menu, key) in new[] { (0, (DebugImguiMenuBase)replay, KeyCode.R), (1, mobile, KeyCode.M) })
+            {
+                object trigger = Activator.CreateInstance(triggerType);
+                triggerType.GetField("DebugMenu").SetValue(trigger, menu);
+                triggerType.GetField("KeyCodeA").SetValue(trigger, KeyCode.LeftControl);
+                triggerType.GetField("KeyCodeB").SetValue(trigger, key);
+                triggers.SetValue(trigger, i);
+            }
+            typeof(DebugImguiMenuManager).GetField("_menuTriggers", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(manager, triggers);
+            Camera camera = null;
+            if (drawable)
+            {
+                camera = new GameObject("main camera").AddComponent<Camera>();
+                camera.tag = "MainCamera";
+            }
+            debug.SetActive(true);
+            try
+            {
+                EngineLoop.RunFrames(1);
+                var registered = (List<DebugImguiMenuBase>)typeof(DebugImguiMenuManager).GetField("_existingDebugMenus", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+                Assert.Contains(replay, registered);
+                Assert.Contains(mobile, registered);
+                Assert.False(replay.IsVisible);
+
+                var keyboard = Rewired.ReInput.controllers.Keyboard;
+                int ctrl = keyboard.ElementIdentifiers.First(e => e.name == "Left Control").id;
+                int r = keyboard.ElementIdentifiers.First(e => e.name == "R").id;
+                keyboard.SetValue(ctrl, 1f);
+                EngineLoop.RunFrames(1);
+                void TapR() { keyboard.SetValue(r, 1f); EngineLoop.RunFrames(1); keyboard.SetValue(r, 0f); }
+                TapR();
+                Assert.True(replay.IsVisible);
+                Assert.False(mobile.IsVisible);
+                if (drawable)
+                {
+                    EngineLoop.RunFrames(2);
+                    Assert.True(imgui.enabled);
+                    Assert.True(ImGuiNET.ImGui.GetIO().MetricsRenderWindows > 0);
+                }
+
+                // The menu stays open until the combo is pressed again.
+                EngineLoop.RunFrames(2);
+                Assert.True(replay.IsVisible);
+                TapR();
+                Assert.False(replay.IsVisible);
+                keyboard.SetValue(ctrl, 0f);
+
+                // A disabled menu leaves the manager's list.
+                mobile.enabled = false;
+                Assert.DoesNotContain(mobile, registered);
+            }
+            finally
+            {
+                UnityEngine.Object.DestroyImmediate(debug);
+                if (camera != null) UnityEngine.Object.DestroyImmediate(camera.gameObject);
             }
         }
 
