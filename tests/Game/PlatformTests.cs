@@ -178,12 +178,19 @@ namespace Tests.Game
                 Assert.Equal(new[] { "Ally" }, online.OnlineFriends.Select(f => f.DisplayName));
                 Assert.Equal(1, online.OnlineFriendCount);
 
+                // A friend made during the session comes through the friends service's update.
+                var cy = new Epic.OnlineServices.EpicAccountId("epic-cy-" + Guid.NewGuid().ToString("N"));
+                presence.SetPresenceOf(cy, Epic.OnlineServices.Presence.Status.Away);
+                friends.AddFriend(EOSManager.Instance.GetLocalUserId(), cy, "Cy");
+                Assert.True(RunUntil(() => online.OnlineFriendCount == 2));
+                Assert.True(service.TryGetFriendByEpicAccountId(cy, out _));
+
                 // A friend coming online joins the list once ready for invites.
                 presence.SetPresenceOf(bo, Epic.OnlineServices.Presence.Status.Online, new Dictionary<string, string> { [EOSFriendPresence.IsReadyForInviteRecordKey] = "true" });
-                Assert.Equal(2, online.OnlineFriendCount);
+                Assert.Equal(3, online.OnlineFriendCount);
                 Assert.True(online.AllFriends[bo].IsReadyForInvites);
                 presence.SetPresenceOf(ally, Epic.OnlineServices.Presence.Status.Offline);
-                Assert.Equal(new[] { "Bo" }, online.OnlineFriends.Select(f => f.DisplayName));
+                Assert.Equal(new[] { "Cy", "Bo" }, online.OnlineFriends.Select(f => f.DisplayName));
             }
             finally
             {
