@@ -318,9 +318,6 @@ public class EOSFriendsService
 
 	private void HandleQueryExternalAccountMappingsCompleted(ref QueryExternalAccountMappingsCallbackInfo callbackInfo)
 	{
-		// Lowered before any checks so that every response balances its increment, including
-		// failed ones. Waiters in _TryGetFriendByProductUserId depend on this.
-		_pendingQueryPuidsResponseCount.Value--;
 		if (!(callbackInfo.ClientData is Utf8String[] array))
 		{
 			GDbg.DebugLogError("[EOSFriendsService] QueryExternalAccountMappings returned ClientData which was null or not the expected type");
@@ -338,6 +335,9 @@ public class EOSFriendsService
 				RetrieveProductUserIdForFriend(friendAccountId);
 			}
 		}
+		// Lowered on every path so that every response balances its increment, including failed
+		// ones, and only after the ids are stored, so waiters in _TryGetFriendByProductUserId find them.
+		_pendingQueryPuidsResponseCount.Value--;
 	}
 
 	private void RetrieveProductUserIdForFriend(Utf8String friendAccountId)

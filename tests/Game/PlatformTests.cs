@@ -182,6 +182,14 @@ namespace Tests.Game
                 var cy = new Epic.OnlineServices.EpicAccountId("epic-cy-" + Guid.NewGuid().ToString("N"));
                 presence.SetPresenceOf(cy, Epic.OnlineServices.Presence.Status.Away);
                 friends.AddFriend(EOSManager.Instance.GetLocalUserId(), cy, "Cy");
+                // Asked while its product id is still being looked up, the service waits for the lookup's answer
+                // and then finds the friend by it.
+                var mapping = new Epic.OnlineServices.Connect.GetExternalAccountMappingsOptions { AccountIdType = Epic.OnlineServices.ExternalAccountType.Epic, TargetExternalUserId = cy.ToString() };
+                bool? cyKnown = null;
+                service.IsKnownFriend(EOSManager.Instance.GetEOSConnectInterface().GetExternalAccountMapping(ref mapping)).Subscribe(k => cyKnown = k);
+                Assert.Null(cyKnown);
+                Assert.True(RunUntil(() => cyKnown != null));
+                Assert.True(cyKnown);
                 Assert.True(RunUntil(() => online.OnlineFriendCount == 2));
                 Assert.True(service.TryGetFriendByEpicAccountId(cy, out _));
 
