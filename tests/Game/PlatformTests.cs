@@ -312,12 +312,8 @@ namespace Tests.Game
                 triggers.SetValue(trigger, i);
             }
             typeof(DebugImguiMenuManager).GetField("_menuTriggers", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(manager, triggers);
-            Camera camera = null;
-            if (drawable)
-            {
-                camera = new GameObject("main camera").AddComponent<Camera>();
-                camera.tag = "MainCamera";
-            }
+            var camera = new GameObject("main camera").AddComponent<Camera>();
+            camera.tag = "MainCamera";
             debug.SetActive(true);
             try
             {
@@ -336,18 +332,22 @@ namespace Tests.Game
                 TapR();
                 Assert.True(replay.IsVisible);
                 Assert.False(mobile.IsVisible);
+                // An open menu turns ImGui on over the main camera and frees the cursor.
+                Assert.True(imgui.enabled);
+                Assert.Equal(CursorLockMode.None, Cursor.lockState);
                 if (drawable)
                 {
                     EngineLoop.RunFrames(2);
-                    Assert.True(imgui.enabled);
                     Assert.True(ImGuiNET.ImGui.GetIO().MetricsRenderWindows > 0);
                 }
 
-                // The menu stays open until the combo is pressed again.
+                // The menu stays open until the combo is pressed again; with none open, ImGui is off and the cursor locked again.
                 EngineLoop.RunFrames(2);
                 Assert.True(replay.IsVisible);
                 TapR();
                 Assert.False(replay.IsVisible);
+                Assert.False(imgui.enabled);
+                Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
                 keyboard.SetValue(ctrl, 0f);
 
                 // A disabled menu leaves the manager's list.
@@ -357,7 +357,9 @@ namespace Tests.Game
             finally
             {
                 UnityEngine.Object.DestroyImmediate(debug);
-                if (camera != null) UnityEngine.Object.DestroyImmediate(camera.gameObject);
+                UnityEngine.Object.DestroyImmediate(camera.gameObject);
+                Cursor.lockState = CursorLockMode.None;
+                Cursor.visible = true;
             }
         }
 
