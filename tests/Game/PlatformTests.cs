@@ -250,6 +250,7 @@ namespace Tests.Game
             var ecom = EOSManager.Instance.GetEOSEcomInterface();
             ecom.AddOffer(new Epic.OnlineServices.Ecom.CatalogOffer { Id = "offer-500", TitleText = "500 coins", CurrencyCode = "USD", CurrentPrice64 = 499, DecimalPoint = 2 });
             var manager = SignedInPlatformManager();
+            var previousPlatform = PlatformServices.Current;
             var platform = ScriptableObject.CreateInstance<PlatformServices>();
             var store = new EGSNativeStore();
             platform.Init(new DefaultIdentityProvider(), new EvsaRa.Common.DefaultAchievements(), store, new EvsaRa.Common.DefaultRichPresence(), new EvsaRa.Common.DefaultStatPlatformService(), null, null);
@@ -280,6 +281,7 @@ namespace Tests.Game
             finally
             {
                 store.Shutdown();
+                typeof(PlatformServices).GetProperty("Current").SetValue(null, previousPlatform);
                 Close(manager);
                 typeof(FG.Common.CMS.CMSLoader).GetProperty("Instance").SetValue(null, null);
                 UnityEngine.Object.DestroyImmediate(loaderObject);
