@@ -251,9 +251,8 @@ namespace GameServices
                     case Message<GetProfileQuery> _:
                         reply = new Result<ProfileDto>(new ProfileDto { Id = player.AccountId, PlayerName = player.Name, Tags = new List<string>() });
                         return true;
-                    case Message<ResolveTargetedItemsCommand> _:
-                        // The stand-in holds no targeting rules, so no content is targeted at anyone.
-                        reply = new Result<TargetingResultsDto>(new TargetingResultsDto());
+                    case Message<ResolveTargetedItemsCommand> resolve:
+                        reply = new Result<TargetingResultsDto>(Targeting(resolve.Body));
                         return true;
                     case Message<GetWalletQuery> _:
                         reply = new Result<WalletDto>(new WalletDto
@@ -266,7 +265,7 @@ namespace GameServices
                         reply = new Result<CosmeticsCollectionDto>(Collection(player));
                         return true;
                     case Message<GetLoadoutQuery> _:
-                        reply = new Result<LoadoutDto>(new LoadoutDto { Emotes = new Dictionary<int, EmoteDto>() });
+                        reply = new Result<LoadoutDto>(LoadoutOf(player.AccountId));
                         return true;
                     case Message<GetSeasonPassesQuery> _:
                         reply = new Result<SeasonPassesDto>(new SeasonPassesDto { SeasonPassIds = new HashSet<string>(player.SeasonPassIds) });

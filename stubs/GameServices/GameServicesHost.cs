@@ -362,7 +362,7 @@ namespace GameServices
             {
                 reply = new Result<TimestampResponse>(new TimestampResponse { Utc = DateTime.UtcNow });
             }
-            else if (TryAnswerPlayer(client, message, out reply))
+            else if (TryAnswerPlayer(client, message, out reply) || TryAnswerCustom(client, message, out reply))
             {
             }
             else if (TryAnswerGame(client, message, out reply, out Func<Task> notify))

@@ -1,0 +1,322 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using BrisaRa;
+using BrisaRa.CatapultServices;
+using BrisaRa.CatapultServices.SaveStores;
+using BrisaRa.Customiser;
+using BrisaRa.Store;
+using BrisaRa.UI;
+using Catapult.Network.Connections.Config;
+using Catapult.Network.Content;
+using Catapult.Network.Credentials;
+using Catapult.Network.Gateway;
+using Catapult.Network.Http;
+using Catapult.Network.Serialization;
+using FG.Common;
+using FG.Common.CMS;
+using FG.Common.UI;
+using FG.Content.Cosmetics;
+using FallGuys.Store.Protocol.Client.Dtos.Symphony;
+using GameServices;
+using Rennelor.Tools.ParsingUtils;
+using Tests.UI;
+using UnityEngine;
+using Xunit;
+using Grant = GameServices.GameServicesHost.Grant;
+
+namespace Tests.Game
+{
+    /// <summary>
+    /// The customiser and the store against the game-services stand-in, signed in as the services manager signs in
+    /// (the gateway login hands the services' loader to the connection).
+    /// </summary>
+    public sealed class CustomiserStoreTests : IDisposable
+    {
+        private readonly GameServicesHost _server = GameServicesHost.Start();
+        private readonly List<GameObject> _scene = new List<GameObject>();
+        private CatapultGatewayConnectionManager _manager;
+        private CatapultServices _services;
+
+        private static CatapultGatewayConnection Gateway => CatapultGatewayConnection.Instance;
+
+        public CustomiserStoreTests()
+        {
+            File.Delete(Path.Combine(PersistentDataPath.Location, "statestore"));
+        }
+
+        /// <summary>Logs in with a new device and waits until the services have loaded; returns the account.</summary>
+        private string SignIn()
+        {
+            var config = new CatapultGatewayConnection.Config
+            {
+                ClientVersion = "1.0", Platform = "test", ProtocolVersion = "1.0.0", EventSource = "tests",
+                LoginServerHost = new HttpNetworkHost(_server.Address, _server.Port),
+                GatewayServerHost = new WebSocketNetworkHost(_server.Address, _server.Port, false),
+                ConnectionConfig = new ConnectionConfig { SerializerProvider = () => new ProtobufMessageSerializer(new ClientGeneratedProtoSerializer()) },
+                HttpConfig = new HttpConfig { AuthProvider = new HttpAuthProvider() },
+            };
+            var details = new ContentDetailsStore(new FileIOCacheSaveStateStore());
+            _services = new CatapultServices();
+            var credential = new LoginCredential { CredentialTypeId = LoginCredential.DeviceIdCredentialTypeId, Value = Guid.NewGuid().ToString() };
+            CatapultGatewayConnection.CreateInstance(config, new GamefuelContentService(details), details, _services, new BasicCredentialProvider(credential));
+            _manager = new GameObject("gateway").AddComponent<CatapultGatewayConnectionManager>();
+            _manager.Init();
+            Assert.True(RunFramesUntil(() => Gateway.CurrentState == CatapultGatewayConnection.State.Connected), "gateway: " + Gateway.CurrentState);
+            Assert.True(Gateway.TryGetAccountId(out string account));
+            return account;
+        }
+
+        private static T Await<T>(IObservable<T> request)
+        {
+            T value = default;
+            Exception error = null;
+            bool done = false;
+            request.Subscribe(v => { value = v; done = true; }, e => { error = e; done = true; });
+            Assert.True(RunFramesUntil(() => done));
+            if (error != null) throw error;
+            return value;
+        }
+
+        private static bool RunFramesUntil(Func<bool> condition)
+        {
+            for (DateTime end = DateTime.UtcNow.AddSeconds(10); !condition(); Thread.Sleep(5))
+            {
+                if (DateTime.UtcNow > end) return false;
+                EngineLoop.RunFrame();
+            }
+            return true;
+        }
+
+        public void Dispose()
+        {
+            FG.Common.ServiceLocator.Service<MainMenuManager>.Unregister(null, true);
+            foreach (GameObject go in _scene) UnityEngine.Object.DestroyImmediate(go);
+            if (_manager != null) UnityEngine.Object.DestroyImmediate(_manager.gameObject);
+            Gateway?.Dispose();
+            _services?.Dispose();
+            _server.Dispose();
+        }
+
+        /// <summary>The cosmetics the game ships, listed in its cosmetics config as the asset lists them.</summary>
+        private static void ShipCosmetics(params ItemDefinitionSO[] items)
+        {
+            var config = ScriptableObject.CreateInstance<CosmeticsConfig>();
+            foreach (ItemDefinitionSO item in items)
+            {
+                switch (item)
+                {
+                    case CostumeOption costume: config.topCostumes.Add(costume); break;
+                    case ColourOption colour: config.colourOptions.Add(colour); break;
+                    case EmotesOption emote: config.emoteOptions.Add(emote); break;
+                }
+            }
+            config.BuildItemDatabaseUsingId();
+            // The scene's customisation manager looks the items up with the common config beside it.
+            Fields.Set(CustomisationManager.Instance, "_commonConfig", ScriptableObject.CreateInstance<CommonConfig>());
+        }
+
+        private static T Item<T>(string id) where T : ItemDefinitionSO
+        {
+            var item = ScriptableObject.CreateInstance<T>();
+            item.name = id;
+            Fields.Set(item, "_itemId", id);
+            // The asset's menu sprite references, empty as an item without a menu sprite holds them.
+            item.menuDisplaySpriteAtlasReference = new UnityEngine.AddressableAssets.AssetReferenceAtlasedSprite("");
+            item.menuDisplaySpriteReference = new UnityEngine.AddressableAssets.AssetReferenceSprite("");
+            return item;
+        }
+
+        private GameObject Inactive(string name, GameObject parent = null)
+        {
+            var go = new GameObject(name);
+            if (parent != null) go.transform.SetParent(parent.transform, false);
+            else _scene.Add(go);
+            go.SetActive(false);
+            return go;
+        }
+
+        /// <summary>A customiser menu with its tabs (one section view each, in tab order), as the customiser prefab holds it.</summary>
+        private TMenu Menu<TMenu>(GameObject screen, CustomiserScreenViewModel screenModel, PlayerProfile profile, out GameObject view, params Type[] sections)
+            where TMenu : CustomiserMenuViewModel
+        {
+            view = Inactive(typeof(TMenu).Name, screen);
+            var menu = view.AddComponent<TMenu>();
+            Fields.Set(menu, "_playerProfile", profile);
+            Fields.Set(menu, "_customiserScreenViewModel", screenModel);
+            var tabs = new GameObject("tabs").AddComponent<SwitchableView>();
+            tabs.transform.SetParent(view.transform, false);
+            var views = new List<GameObject>();
+            foreach (Type sectionType in sections)
+            {
+                GameObject sectionView = Inactive(sectionType.Name, tabs.gameObject);
+                var grid = sectionView.AddComponent<CustomiserGridOptionSelection>();
+                Fields.Set(grid, "_inputHandler", sectionView.AddComponent<MenuInputHandler>());
+                Fields.Set(grid, "_gridLayoutGroup", sectionView.AddComponent<UnityEngine.UI.GridLayoutGroup>());
+                var section = (Component)sectionView.AddComponent(sectionType);
+                Fields.Set(section, "_gridOptionSelection", grid);
+                Fields.Set(section, "_customiserMenu", menu);
+                Fields.Set(section, "_playerProfile", profile);
+                sectionView.SetActive(true);
+                views.Add(sectionView);
+            }
+            tabs.SetViews(views.ToArray());
+            return menu;
+        }
+
+        private static CustomiserGridOptionSelection Grid(Component section) => section.GetComponent<CustomiserGridOptionSelection>();
+
+        [Fact]
+        public void ChosenCostumePieceColourAndEmoteAreEquippedAndSavedToTheServices()
+        {
+            // A new account wears the first of its starter items.
+            foreach (string id in new[] { "upper_plain", "upper_knight" }) _server.StarterItems.Add(new Grant("costumes_upper", id));
+            foreach (string id in new[] { "colour_pink", "colour_mint" }) _server.StarterItems.Add(new Grant("costumes_colour_schemes", id));
+            _server.StarterItems.Add(new Grant("cosmetics_emotes", "emote_wave"));
+            CostumeOption plain = Item<CostumeOption>("upper_plain"), knight = Item<CostumeOption>("upper_knight");
+            plain.CostumeType = knight.CostumeType = CostumeType.Top;
+            ColourOption pink = Item<ColourOption>("colour_pink"), mint = Item<ColourOption>("colour_mint");
+            EmotesOption wave = Item<EmotesOption>("emote_wave");
+            ShipCosmetics(plain, knight, pink, mint, wave);
+            string account = SignIn();
+
+            // The customiser screen, its outfit and theatrics menus and their sections, wired as the customiser prefab wires them.
+            var profile = ScriptableObject.CreateInstance<PlayerProfile>();
+            profile.CustomisationSelections = CustomisationSelections.FromLoadoutDto(_services.PlayerCosmeticsService.Loadout, -1);
+            Assert.Same(plain, profile.CustomisationSelections.CostumeTopOption);
+            GameObject screenView = Inactive("customiser");
+            var screen = screenView.AddComponent<CustomiserScreenViewModel>();
+            Fields.Set(screen, "_playerProfile", profile);
+            var outfit = Menu<OutfitMenuViewModel>(screenView, screen, profile, out GameObject outfitView, typeof(CustomiserColourSection), typeof(CustomiserPatternsSection),
+                typeof(CustomiserFaceplateSection), typeof(CustomiserUpperCostumeSection), typeof(CustomiserLowerCostumeSection), typeof(CustomiserFullCostumeSection));
+            var outfitSections = outfitView.GetComponentsInChildren<CustomiserSectionBase>(true);
+            outfit.colourSection = (CustomiserColourSection)outfitSections[0];
+            outfit.patternSection = (CustomiserPatternsSection)outfitSections[1];
+            outfit.faceplateSection = (CustomiserFaceplateSection)outfitSections[2];
+            outfit.topCostumeSection = (CustomiserUpperCostumeSection)outfitSections[3];
+            outfit.bottomCostumeSection = (CustomiserLowerCostumeSection)outfitSections[4];
+            outfit.fullCostumeSection = (CustomiserFullCostumeSection)outfitSections[5];
+            var theatrics = Menu<TheatricsMenuViewModel>(screenView, screen, profile, out GameObject theatricsView, typeof(CustomiserEmotesSection), typeof(CustomiserVictorySection));
+            theatrics.emotesSection = theatricsView.GetComponentInChildren<CustomiserEmotesSection>(true);
+            theatrics.victorySection = theatricsView.GetComponentInChildren<CustomiserVictorySection>(true);
+            var wheel = Inactive("emote wheel", theatricsView).AddComponent<CustomiserEmoteWheelViewModel>();
+            Fields.Set(theatrics.emotesSection, "_customiserEmoteWheelViewModel", wheel);
+            var screenTabs = screenView.AddComponent<SwitchableView>();
+            screenTabs.SetViews(new[] { Inactive("select buttons", screenView), outfitView, theatricsView, Inactive("interface", screenView) });
+            Fields.Set(screen, "_switchableView", screenTabs);
+            Fields.Set(screen, "_outfitMenuViewModel", outfit);
+            Fields.Set(screen, "_theatricsMenuViewModel", theatrics);
+            Fields.Set(screen, "_emotesSection", theatrics.emotesSection);
+            Fields.Set(screen, "_menuInputHandler", screenView.AddComponent<TabsMenuInputHandler>());
+            if (!AudioManager.HasInstance)
+            {
+                GameObject audio = Inactive("audio");
+                var events = ScriptableObject.CreateInstance<FG.Common.Audio.AudioEventMasterData>();
+                events.MainMenuMusicParam = "MainMenuMusic";
+                Fields.Set(audio.AddComponent<AudioManager>(), "_eventMasterData", events);
+                audio.SetActive(true);
+            }
+            var character = new GameObject("character");
+            _scene.Add(character);
+            character.AddComponent<FallGuyPreviewEmoteHandler>();
+            screen.SetData(new CustomiserScreenData(screenView.AddComponent<PlinthController>(), character.AddComponent<Animator>(), Inactive("top bar")));
+            screenView.SetActive(true);
+            EngineLoop.RunFrames(1);
+
+            // Outfits: the colour tab, then the upper costume tab; the player picks the owned item in each grid.
+            screen.OpenCustomiserOption(CustomiserScreens.Outfits);
+            Grid(outfit.colourSection).OnGridOptionSelected.Invoke(outfit.colourSection.Options.IndexOf(mint));
+            outfit.MoveToPage((int)OutfitMenuViewModel.OutfitSections.Upper);
+            EngineLoop.RunFrames(1);
+            Grid(outfit.topCostumeSection).OnGridOptionSelected.Invoke(outfit.topCostumeSection.Options.IndexOf(knight));
+            Assert.True(outfit.IsAnOptionSelected());
+            // Leaving with "keep": the choices are equipped in the profile and saved.
+            screen.DoExitSubMenu(true);
+            Assert.Same(mint, profile.CustomisationSelections.ColourOption);
+            Assert.Same(knight, profile.CustomisationSelections.CostumeTopOption);
+            Assert.True(RunFramesUntil(() => _server.SavedLoadout(account).Upper.Item.ContentId == "upper_knight"));
+            Assert.Equal("colour_mint", _server.SavedLoadout(account).ColourScheme.Item.ContentId);
+
+            // Theatrics: the emote is bound to the wheel's top direction, then kept and saved.
+            screen.OpenCustomiserOption(CustomiserScreens.Theatrics);
+            EngineLoop.RunFrames(1);
+            wheel.SetData(new CustomiserEmoteWheelData(theatrics.emotesSection, wave, null));
+            wheel.OnEmote(DPadIconDirection.Top);
+            screen.DoExitSubMenu(true);
+            Assert.Same(wave, profile.CustomisationSelections.EmoteTopOption);
+            Assert.True(RunFramesUntil(() => _server.SavedLoadout(account).Emotes.ContainsKey(0)));
+            Assert.Equal("emote_wave", _server.SavedLoadout(account).Emotes[0].Item.ContentId);
+            // The services' answer becomes the client's loadout.
+            Assert.True(RunFramesUntil(() => _services.PlayerCosmeticsService.Loadout.Emotes != null && _services.PlayerCosmeticsService.Loadout.Emotes[0].Item.ContentId == "emote_wave"));
+        }
+
+        /// <summary>The store's content (sections' slots, bundles, currencies) as the content service hands it to the game.</summary>
+        private static void LoadStoreContent()
+        {
+            ParsingUtils.Init(new Unity3dParsingUtilsLogger(), new Unity3dParsingUtilsAssert());
+            var json = (Dictionary<string, object>)MiniJSON.Json.Deserialize(@"{
+                ""localised_strings"": { ""kudos"": { ""text"": ""Kudos"" } },
+                ""currencies"": [ { ""id"": ""kudos"", ""name"": ""kudos"" } ],
+                ""sym_store_sections"": [ { ""id"": ""daily"", ""name"": ""Daily"", ""bundle_slots"": [ { ""bundle_slot"": ""bundle_shards"", ""layout"": {} }, { ""bundle_slot"": ""bundle_gems"", ""layout"": {} } ] } ],
+                ""sym_store_bundles"": [
+                    { ""id"": ""bundle_shards"", ""has_stock"": false, ""bundle_type"": { ""bundle_type"": ""default"" }, ""show_ribbon_label"": false, ""show_corner_label"": false },
+                    { ""id"": ""bundle_gems"", ""has_stock"": false, ""bundle_type"": { ""bundle_type"": ""default"" }, ""show_ribbon_label"": false, ""show_corner_label"": false } ]
+            }");
+            var data = new FallGuysCMSData(json, new Unity3dParsingUtilsLogger(), new Unity3dParsingUtilsAssert(), null, false);
+            CMSLoader loader = CMSLoader.Instance;
+            if (loader == null)
+            {
+                var go = new GameObject("cms");
+                go.SetActive(false);
+                loader = go.AddComponent<CMSLoader>();
+                typeof(CMSLoader).GetProperty("Instance").SetValue(null, loader);
+            }
+            typeof(CMSLoader).GetProperty("CMSData").SetValue(loader, data);
+            typeof(CMSLoader).GetProperty("State").SetValue(loader, CMSLoaderState.Ready);
+        }
+
+        [Fact]
+        public void StorefrontIsListedFromTheServicesAndACurrencyBundleIsBoughtWithTheWallet()
+        {
+            _server.TargetsMet.Add("settings_global.sym_store_enabled");
+            _server.StarterItems.Add(new Grant(GameServicesHost.Currencies, "kudos", 300));
+            _server.AddStoreBundle("featured", "daily", "bundle_shards", "kudos", 200, new Grant(GameServicesHost.Currencies, "crown_shards", 5));
+            _server.AddStoreIapBundle("featured", "daily", "bundle_gems", "iap_gems", new Grant(GameServicesHost.Currencies, "gems", 500));
+            LoadStoreContent();
+            string account = SignIn();
+            // The main menu the store is opened from.
+            GameObject mainMenu = Inactive("main menu");
+            var menuManager = mainMenu.AddComponent<MainMenuManager>();
+            var builder = mainMenu.AddComponent<MainMenuBuilder>();
+            Fields.Set(builder, "_switchableView", mainMenu.AddComponent<SwitchableView>());
+            Fields.Set(menuManager, "_mainMenuBuilder", builder);
+            FG.Common.ServiceLocator.Service<MainMenuManager>.Register(menuManager);
+
+            // The storefront the services list, as the store screen lists it.
+            Await(_services.LoadSymphonyStoreService());
+            SymphonyStorefrontData front = Assert.Single(SymphonyDataUtils.GetStorefronts(false));
+            Assert.Equal("featured", front.StorefrontDto.Id);
+            List<SymphonyStoreBundleData> bundles = Assert.Single(front.Sections).Bundles;
+            Assert.Equal(new[] { "bundle_shards", "bundle_gems" }, bundles.Select(b => b.BundleDto.BundleId));
+            Assert.Equal(SymphonyStoreBundleData.CurrencyType.Kudos, bundles[0].Currency);
+            Assert.Equal(200, bundles[0].Price);
+
+            // Bought with kudos: the services take the price and give the bundle's items; the wallet shows what is left.
+            bool completed = false;
+            Exception error = null;
+            Assert.NotNull(_services.SymphonyStoreService.PurchaseBundle(bundles[0], null, _ => { }, e => error = e, () => completed = true));
+            Assert.True(RunFramesUntil(() => completed || error != null));
+            Assert.Null(error);
+            Assert.Equal(100, _server.WalletAmount(account, "kudos"));
+            Assert.Equal(5, _server.WalletAmount(account, "crown_shards"));
+            Assert.Equal(100, _services.PlayerWalletService.Wallet.Kudos);
+            Assert.Equal(5, _services.PlayerWalletService.Wallet.CrownShards);
+
+            // Not enough kudos left for a second one: no request is made and nothing changes.
+            Assert.Null(_services.SymphonyStoreService.PurchaseBundle(bundles[0], null, _ => { }, e => error = e, () => completed = true));
+            Assert.Equal(100, _server.WalletAmount(account, "kudos"));
+        }
+    }
+}
