@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using BrisaRa;
 using BrisaRa.CatapultServices;
@@ -39,6 +40,10 @@ namespace Tests.Game
         private readonly List<GameObject> _scene = new List<GameObject>();
         private CatapultGatewayConnectionManager _manager;
         private CatapultServices _services;
+        private GameObject _audio;
+
+        private static void AudioNotQuitting() =>
+            typeof(MIVAREX.Utility.Singleton<AudioManager>).GetField("s_ApplicationIsQuitting", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 
         private static CatapultGatewayConnection Gateway => CatapultGatewayConnection.Instance;
 
@@ -94,6 +99,11 @@ namespace Tests.Game
         {
             FG.Common.ServiceLocator.Service<MainMenuManager>.Unregister(null, true);
             foreach (GameObject go in _scene) UnityEngine.Object.DestroyImmediate(go);
+            if (_audio != null)
+            {
+                UnityEngine.Object.DestroyImmediate(_audio);
+                AudioNotQuitting();
+            }
             if (_manager != null) UnityEngine.Object.DestroyImmediate(_manager.gameObject);
             Gateway?.Dispose();
             _services?.Dispose();
@@ -210,9 +220,13 @@ namespace Tests.Game
             Fields.Set(screen, "_theatricsMenuViewModel", theatrics);
             Fields.Set(screen, "_emotesSection", theatrics.emotesSection);
             Fields.Set(screen, "_menuInputHandler", screenView.AddComponent<TabsMenuInputHandler>());
+            // The scene's audio manager (an earlier test's destroyed one has marked the application as quitting: this
+            // scene is a fresh start).
+            AudioNotQuitting();
             if (!AudioManager.HasInstance)
             {
-                GameObject audio = Inactive("audio");
+                GameObject audio = _audio = new GameObject("audio");
+                audio.SetActive(false);
                 var events = ScriptableObject.CreateInstance<FG.Common.Audio.AudioEventMasterData>();
                 events.MainMenuMusicParam = "MainMenuMusic";
                 Fields.Set(audio.AddComponent<AudioManager>(), "_eventMasterData", events);
@@ -252,10 +266,19 @@ namespace Tests.Game
             Assert.True(RunFramesUntil(() => _services.PlayerCosmeticsService.Loadout.Emotes != null && _services.PlayerCosmeticsService.Loadout.Emotes[0].Item.ContentId == "emote_wave"));
         }
 
+        private sealed class NoLog : ILogger
+        {
+            public void Warning(object message) { }
+            public void WarningFormat(string format, params object[] args) { }
+            public void Error(object message) { }
+            public void ErrorFormat(string format, params object[] args) { }
+            public void ThrowException(Exception exception) { }
+        }
+
         /// <summary>The store's content (sections' slots, bundles, currencies) as the content service hands it to the game.</summary>
         private static void LoadStoreContent()
         {
-            ParsingUtils.Init(new Unity3dParsingUtilsLogger(), new Unity3dParsingUtilsAssert());
+            ParsingUtils.Init(new NoLog(), new Unity3dParsingUtilsAssert());
             var json = (Dictionary<string, object>)MiniJSON.Json.Deserialize(@"{
                 ""localised_strings"": { ""kudos"": { ""text"": ""Kudos"" } },
                 ""currencies"": [ { ""id"": ""kudos"", ""name"": ""kudos"" } ],
@@ -264,7 +287,7 @@ namespace Tests.Game
                     { ""id"": ""bundle_shards"", ""has_stock"": false, ""bundle_type"": { ""bundle_type"": ""default"" }, ""show_ribbon_label"": false, ""show_corner_label"": false },
                     { ""id"": ""bundle_gems"", ""has_stock"": false, ""bundle_type"": { ""bundle_type"": ""default"" }, ""show_ribbon_label"": false, ""show_corner_label"": false } ]
             }");
-            var data = new FallGuysCMSData(json, new Unity3dParsingUtilsLogger(), new Unity3dParsingUtilsAssert(), null, false);
+            var data = new FallGuysCMSData(json, new NoLog(), new Unity3dParsingUtilsAssert(), null, false);
             CMSLoader loader = CMSLoader.Instance;
             if (loader == null)
             {
