@@ -7,6 +7,7 @@ using System.Linq;
 using Catapult.Modules.Items.Protocol.Dtos;
 using Catapult.Protocol;
 using FallGuys.Common.Targeting.Protocol.Client;
+using FallGuys.Gateway.Protocol.Client.Entitlements;
 using FallGuys.Player.Protocol.Client.Cosmetics;
 using FallGuys.Store.Protocol.Client.Commands.Purchase;
 using FallGuys.Store.Protocol.Client.Commands.Retrieve;
@@ -96,6 +97,10 @@ namespace GameServices
                         return true;
                     case Message<GetAllSymphonyStoresQuery> _:
                         reply = new Result<SymphonyStoresDto>(new SymphonyStoresDto { Stores = new List<SymphonyStoreDto> { StoreFor(player) } });
+                        return true;
+                    case Message<SyncEntitlementsForEpicCommand> _:
+                        // Nothing is ever paid on the platform's store here, so there are no entitlements to sync.
+                        reply = new Result<SyncEntitlementsResult>(new SyncEntitlementsResult { ItemsGained = new List<ItemAddedDto>(), ItemsLost = new List<ItemRemovedDto>() });
                         return true;
                     case Message<PurchaseSymphonyBundleCommand> purchase:
                         reply = Purchase(player, purchase.Body.Payment);

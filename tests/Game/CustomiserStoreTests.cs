@@ -10,6 +10,7 @@ using BrisaRa.CatapultServices.SaveStores;
 using BrisaRa.Customiser;
 using BrisaRa.Store;
 using BrisaRa.UI;
+using EvsaRa.Common;
 using Catapult.Network.Connections.Config;
 using Catapult.Network.Content;
 using Catapult.Network.Credentials;
@@ -41,6 +42,7 @@ namespace Tests.Game
         private CatapultGatewayConnectionManager _manager;
         private CatapultServices _services;
         private GameObject _audio;
+        private bool _ownsContent;
 
         private static void AudioNotQuitting() =>
             typeof(MIVAREX.Utility.Singleton<AudioManager>).GetField("s_ApplicationIsQuitting", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
@@ -98,6 +100,7 @@ namespace Tests.Game
         public void Dispose()
         {
             FG.Common.ServiceLocator.Service<MainMenuManager>.Unregister(null, true);
+            if (_ownsContent) typeof(CMSLoader).GetProperty("Instance").SetValue(null, null);
             foreach (GameObject go in _scene) UnityEngine.Object.DestroyImmediate(go);
             if (_audio != null)
             {
@@ -276,11 +279,12 @@ namespace Tests.Game
         }
 
         /// <summary>The store's content (sections' slots, bundles, currencies) as the content service hands it to the game.</summary>
-        private static void LoadStoreContent()
+        private void LoadStoreContent()
         {
             ParsingUtils.Init(new NoLog(), new Unity3dParsingUtilsAssert());
             var json = (Dictionary<string, object>)MiniJSON.Json.Deserialize(@"{
                 ""localised_strings"": { ""kudos"": { ""text"": ""Kudos"" } },
+                ""iaps"": { ""iap_gems"": { ""egs"": { ""product_id"": ""offer-gems"" } } },
                 ""currencies"": [ { ""id"": ""kudos"", ""name"": ""kudos"" } ],
                 ""sym_store_sections"": [ { ""id"": ""daily"", ""name"": ""Daily"", ""bundle_slots"": [ { ""bundle_slot"": ""bundle_shards"", ""layout"": {} }, { ""bundle_slot"": ""bundle_gems"", ""layout"": {} } ] } ],
                 ""sym_store_bundles"": [
@@ -291,8 +295,8 @@ namespace Tests.Game
             CMSLoader loader = CMSLoader.Instance;
             if (loader == null)
             {
-                var go = new GameObject("cms");
-                go.SetActive(false);
+                GameObject go = Inactive("cms");
+                _ownsContent = true;
                 loader = go.AddComponent<CMSLoader>();
                 typeof(CMSLoader).GetProperty("Instance").SetValue(null, loader);
             }
@@ -300,15 +304,18 @@ namespace Tests.Game
             typeof(CMSLoader).GetProperty("State").SetValue(loader, CMSLoaderState.Ready);
         }
 
-        [Fact]
-        public void StorefrontIsListedFromTheServicesAndACurrencyBundleIsBoughtWithTheWallet()
+        /// <summary>
+        /// Signs in to services that list one storefront (a kudos bundle and a real-money one) and opens the store from
+        /// the main menu; returns the account and the bundles as the store screen lists them.
+        /// </summary>
+        private List<SymphonyStoreBundleData> OpenStore(out string account)
         {
             _server.TargetsMet.Add("settings_global.sym_store_enabled");
             _server.StarterItems.Add(new Grant(GameServicesHost.Currencies, "kudos", 300));
             _server.AddStoreBundle("featured", "daily", "bundle_shards", "kudos", 200, new Grant(GameServicesHost.Currencies, "crown_shards", 5));
             _server.AddStoreIapBundle("featured", "daily", "bundle_gems", "iap_gems", new Grant(GameServicesHost.Currencies, "gems", 500));
             LoadStoreContent();
-            string account = SignIn();
+            account = SignIn();
             // The main menu the store is opened from.
             GameObject mainMenu = Inactive("main menu");
             var menuManager = mainMenu.AddComponent<MainMenuManager>();
@@ -317,11 +324,16 @@ namespace Tests.Game
             Fields.Set(menuManager, "_mainMenuBuilder", builder);
             FG.Common.ServiceLocator.Service<MainMenuManager>.Register(menuManager);
 
-            // The storefront the services list, as the store screen lists it.
             Await(_services.LoadSymphonyStoreService());
             SymphonyStorefrontData front = Assert.Single(SymphonyDataUtils.GetStorefronts(false));
             Assert.Equal("featured", front.StorefrontDto.Id);
-            List<SymphonyStoreBundleData> bundles = Assert.Single(front.Sections).Bundles;
+            return Assert.Single(front.Sections).Bundles;
+        }
+
+        [Fact]
+        public void StorefrontIsListedFromTheServicesAndACurrencyBundleIsBoughtWithTheWallet()
+        {
+            List<SymphonyStoreBundleData> bundles = OpenStore(out string account);
             Assert.Equal(new[] { "bundle_shards", "bundle_gems" }, bundles.Select(b => b.BundleDto.BundleId));
             Assert.Equal(SymphonyStoreBundleData.CurrencyType.Kudos, bundles[0].Currency);
             Assert.Equal(200, bundles[0].Price);
@@ -340,6 +352,37 @@ namespace Tests.Game
             // Not enough kudos left for a second one: no request is made and nothing changes.
             Assert.Null(_services.SymphonyStoreService.PurchaseBundle(bundles[0], null, _ => { }, e => error = e, () => completed = true));
             Assert.Equal(100, _server.WalletAmount(account, "kudos"));
+        }
+
+        [Fact]
+        public void RealMoneyBundleIsRefusedAsUnpaidAndGivesNothing()
+        {
+            // The platform's store, started by the platform services before the game services are created.
+            var platform = ScriptableObject.CreateInstance<PlatformServices>();
+            var nativeStore = new EGSNativeStore();
+            platform.Init(new DefaultIdentityProvider(), new DefaultAchievements(), nativeStore, new DefaultRichPresence(), new DefaultStatPlatformService(), null, null);
+            try
+            {
+                List<SymphonyStoreBundleData> bundles = OpenStore(out string account);
+                SymphonyStoreBundleData gems = bundles.Single(b => b.BundleDto.BundleId == "bundle_gems");
+                Assert.Equal(SymphonyStoreBundleData.CurrencyType.InAppPurchase, gems.Currency);
+
+                Exception error = null;
+                int delivered = 0;
+                Assert.NotNull(_services.SymphonyStoreService.PurchaseBundle(gems, null, _ => delivered++, e => error = e, () => { }));
+                Assert.True(RunFramesUntil(() => error != null));
+                // Nobody paid at the platform's checkout: the purchase is cancelled, nothing is given and no transaction stays open.
+                Assert.IsType<BrisaRa.CatapultServices.Exceptions.TransactionCancelledException>(error);
+                Assert.Equal(0, delivered);
+                Assert.False(_services.SymphonyStoreService.TransactionInProgress);
+                Assert.Equal(0, _server.WalletAmount(account, "gems"));
+                Assert.Equal(300, _server.WalletAmount(account, "kudos"));
+            }
+            finally
+            {
+                nativeStore.Shutdown();
+                typeof(PlatformServices).GetProperty("Current").SetValue(null, null);
+            }
         }
     }
 }
