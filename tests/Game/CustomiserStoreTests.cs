@@ -159,8 +159,7 @@ namespace Tests.Game
             var menu = view.AddComponent<TMenu>();
             Fields.Set(menu, "_playerProfile", profile);
             Fields.Set(menu, "_customiserScreenViewModel", screenModel);
-            var tabs = new GameObject("tabs").AddComponent<SwitchableView>();
-            tabs.transform.SetParent(view.transform, false);
+            var tabs = Inactive("tabs", view).AddComponent<SwitchableView>();
             var views = new List<GameObject>();
             foreach (Type sectionType in sections)
             {
@@ -176,6 +175,7 @@ namespace Tests.Game
                 views.Add(sectionView);
             }
             tabs.SetViews(views.ToArray());
+            tabs.gameObject.SetActive(true);
             return menu;
         }
 
