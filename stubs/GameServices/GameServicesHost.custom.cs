@@ -51,6 +51,12 @@ namespace GameServices
             lock (_lock) _storeBundles.Add(new StoreBundle { StorefrontId = storefrontId, SectionId = sectionId, BundleId = bundleId, IapId = iapId, Items = items.ToList() });
         }
 
+        /// <summary>Takes an owned cosmetic back from the account, as a refund does (the client hears of it on its next refresh).</summary>
+        public void Revoke(string accountId, string contentType, string contentId)
+        {
+            lock (_lock) PlayerOf(accountId).Cosmetics.RemoveAll(i => i.ContentType == contentType && i.ContentId == contentId);
+        }
+
         /// <summary>The loadout the account saved last (an empty one before any save).</summary>
         public LoadoutDto SavedLoadout(string accountId)
         {

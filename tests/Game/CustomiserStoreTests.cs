@@ -126,6 +126,7 @@ namespace Tests.Game
                     case EmotesOption emote: config.emoteOptions.Add(emote); break;
                 }
             }
+            CosmeticsConfig.ClearAllItemDatabaseUsingId();
             config.BuildItemDatabaseUsingId();
             // The scene's customisation manager looks the items up with the common config beside it.
             Fields.Set(CustomisationManager.Instance, "_commonConfig", ScriptableObject.CreateInstance<CommonConfig>());
@@ -181,28 +182,39 @@ namespace Tests.Game
 
         private static CustomiserGridOptionSelection Grid(Component section) => section.GetComponent<CustomiserGridOptionSelection>();
 
-        [Fact]
-        public void ChosenCostumePieceColourAndEmoteAreEquippedAndSavedToTheServices()
+        private CostumeOption _plain, _knight;
+        private ColourOption _pink, _mint;
+        private EmotesOption _wave;
+        private PlayerProfile _profile;
+        private CustomiserScreenViewModel _screen;
+        private OutfitMenuViewModel _outfit;
+        private TheatricsMenuViewModel _theatrics;
+        private CustomiserEmoteWheelViewModel _wheel;
+
+        /// <summary>Signs in with starter cosmetics the game ships and opens the customiser screen; returns the account.</summary>
+        private string OpenCustomiser()
         {
             // A new account wears the first of its starter items.
             foreach (string id in new[] { "upper_plain", "upper_knight" }) _server.StarterItems.Add(new Grant("costumes_upper", id));
             foreach (string id in new[] { "colour_pink", "colour_mint" }) _server.StarterItems.Add(new Grant("costumes_colour_schemes", id));
             _server.StarterItems.Add(new Grant("cosmetics_emotes", "emote_wave"));
-            CostumeOption plain = Item<CostumeOption>("upper_plain"), knight = Item<CostumeOption>("upper_knight");
-            plain.CostumeType = knight.CostumeType = CostumeType.Top;
-            ColourOption pink = Item<ColourOption>("colour_pink"), mint = Item<ColourOption>("colour_mint");
-            EmotesOption wave = Item<EmotesOption>("emote_wave");
-            ShipCosmetics(plain, knight, pink, mint, wave);
+            _plain = Item<CostumeOption>("upper_plain");
+            _knight = Item<CostumeOption>("upper_knight");
+            _plain.CostumeType = _knight.CostumeType = CostumeType.Top;
+            _pink = Item<ColourOption>("colour_pink");
+            _mint = Item<ColourOption>("colour_mint");
+            _wave = Item<EmotesOption>("emote_wave");
+            ShipCosmetics(_plain, _knight, _pink, _mint, _wave);
             string account = SignIn();
 
             // The customiser screen, its outfit and theatrics menus and their sections, wired as the customiser prefab wires them.
-            var profile = ScriptableObject.CreateInstance<PlayerProfile>();
+            PlayerProfile profile = _profile = ScriptableObject.CreateInstance<PlayerProfile>();
             profile.CustomisationSelections = CustomisationSelections.FromLoadoutDto(_services.PlayerCosmeticsService.Loadout, -1);
-            Assert.Same(plain, profile.CustomisationSelections.CostumeTopOption);
+            Assert.Same(_plain, profile.CustomisationSelections.CostumeTopOption);
             GameObject screenView = Inactive("customiser");
-            var screen = screenView.AddComponent<CustomiserScreenViewModel>();
+            CustomiserScreenViewModel screen = _screen = screenView.AddComponent<CustomiserScreenViewModel>();
             Fields.Set(screen, "_playerProfile", profile);
-            var outfit = Menu<OutfitMenuViewModel>(screenView, screen, profile, out GameObject outfitView, typeof(CustomiserColourSection), typeof(CustomiserPatternsSection),
+            OutfitMenuViewModel outfit = _outfit = Menu<OutfitMenuViewModel>(screenView, screen, profile, out GameObject outfitView, typeof(CustomiserColourSection), typeof(CustomiserPatternsSection),
                 typeof(CustomiserFaceplateSection), typeof(CustomiserUpperCostumeSection), typeof(CustomiserLowerCostumeSection), typeof(CustomiserFullCostumeSection));
             var outfitSections = outfitView.GetComponentsInChildren<CustomiserSectionBase>(true);
             outfit.colourSection = (CustomiserColourSection)outfitSections[0];
@@ -211,10 +223,10 @@ namespace Tests.Game
             outfit.topCostumeSection = (CustomiserUpperCostumeSection)outfitSections[3];
             outfit.bottomCostumeSection = (CustomiserLowerCostumeSection)outfitSections[4];
             outfit.fullCostumeSection = (CustomiserFullCostumeSection)outfitSections[5];
-            var theatrics = Menu<TheatricsMenuViewModel>(screenView, screen, profile, out GameObject theatricsView, typeof(CustomiserEmotesSection), typeof(CustomiserVictorySection));
+            TheatricsMenuViewModel theatrics = _theatrics = Menu<TheatricsMenuViewModel>(screenView, screen, profile, out GameObject theatricsView, typeof(CustomiserEmotesSection), typeof(CustomiserVictorySection));
             theatrics.emotesSection = theatricsView.GetComponentInChildren<CustomiserEmotesSection>(true);
             theatrics.victorySection = theatricsView.GetComponentInChildren<CustomiserVictorySection>(true);
-            var wheel = Inactive("emote wheel", theatricsView).AddComponent<CustomiserEmoteWheelViewModel>();
+            CustomiserEmoteWheelViewModel wheel = _wheel = Inactive("emote wheel", theatricsView).AddComponent<CustomiserEmoteWheelViewModel>();
             Fields.Set(theatrics.emotesSection, "_customiserEmoteWheelViewModel", wheel);
             var screenTabs = screenView.AddComponent<SwitchableView>();
             screenTabs.SetViews(new[] { Inactive("select buttons", screenView), outfitView, theatricsView, Inactive("interface", screenView) });
@@ -241,6 +253,19 @@ namespace Tests.Game
             screen.SetData(new CustomiserScreenData(screenView.AddComponent<PlinthController>(), character.AddComponent<Animator>(), Inactive("top bar")));
             screenView.SetActive(true);
             EngineLoop.RunFrames(1);
+            return account;
+        }
+
+        [Fact]
+        public void ChosenCostumePieceColourAndEmoteAreEquippedAndSavedToTheServices()
+        {
+            string account = OpenCustomiser();
+            CustomiserScreenViewModel screen = _screen;
+            OutfitMenuViewModel outfit = _outfit;
+            PlayerProfile profile = _profile;
+            ColourOption mint = _mint;
+            CostumeOption knight = _knight;
+            EmotesOption wave = _wave;
 
             // Outfits: the colour tab, then the upper costume tab; the player picks the owned item in each grid.
             screen.OpenCustomiserOption(CustomiserScreens.Outfits);
@@ -259,8 +284,8 @@ namespace Tests.Game
             // Theatrics: the emote is bound to the wheel's top direction, then kept and saved.
             screen.OpenCustomiserOption(CustomiserScreens.Theatrics);
             EngineLoop.RunFrames(1);
-            wheel.SetData(new CustomiserEmoteWheelData(theatrics.emotesSection, wave, null));
-            wheel.OnEmote(DPadIconDirection.Top);
+            _wheel.SetData(new CustomiserEmoteWheelData(_theatrics.emotesSection, wave, null));
+            _wheel.OnEmote(DPadIconDirection.Top);
             screen.DoExitSubMenu(true);
             Assert.Same(wave, profile.CustomisationSelections.EmoteTopOption);
             Assert.True(RunFramesUntil(() => _server.SavedLoadout(account).Emotes.ContainsKey(0)));
@@ -276,6 +301,24 @@ namespace Tests.Game
             public void Error(object message) { }
             public void ErrorFormat(string format, params object[] args) { }
             public void ThrowException(Exception exception) { }
+        }
+
+        [Fact]
+        public void ASaveTheServicesRefuseIsUndoneInTheProfile()
+        {
+            string account = OpenCustomiser();
+            // The mint colour is refunded after the client listed it.
+            _server.Revoke(account, "costumes_colour_schemes", "colour_mint");
+
+            _screen.OpenCustomiserOption(CustomiserScreens.Outfits);
+            Grid(_outfit.colourSection).OnGridOptionSelected.Invoke(_outfit.colourSection.Options.IndexOf(_mint));
+            _screen.DoExitSubMenu(true);
+            Assert.Same(_mint, _profile.CustomisationSelections.ColourOption);
+
+            // The services refuse the save: the profile goes back to what was worn, which is still what the services hold.
+            Assert.True(RunFramesUntil(() => _profile.CustomisationSelections.ColourOption == _pink));
+            Assert.Same(_plain, _profile.CustomisationSelections.CostumeTopOption);
+            Assert.Equal("colour_pink", _server.SavedLoadout(account).ColourScheme.Item.ContentId);
         }
 
         /// <summary>The store's content (sections' slots, bundles, currencies) as the content service hands it to the game.</summary>
