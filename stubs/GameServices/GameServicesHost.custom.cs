@@ -51,6 +51,12 @@ namespace GameServices
             lock (_lock) _storeBundles.Add(new StoreBundle { StorefrontId = storefrontId, SectionId = sectionId, BundleId = bundleId, IapId = iapId, Items = items.ToList() });
         }
 
+        /// <summary>Takes currency from the account's wallet, as spending it on another device does.</summary>
+        public void SpendElsewhere(string accountId, string currency, int amount)
+        {
+            lock (_lock) PlayerOf(accountId).Wallet[currency] -= amount;
+        }
+
         /// <summary>Takes an owned cosmetic back from the account, as a refund does (the client hears of it on its next refresh).</summary>
         public void Revoke(string accountId, string contentType, string contentId)
         {

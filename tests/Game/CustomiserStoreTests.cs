@@ -398,6 +398,24 @@ namespace Tests.Game
         }
 
         [Fact]
+        public void APurchaseTheServicesRefuseTakesNothingFromTheWallet()
+        {
+            List<SymphonyStoreBundleData> bundles = OpenStore(out string account);
+            // Kudos spent on another device since the wallet was loaded: the client still shows 300.
+            _server.SpendElsewhere(account, "kudos", 150);
+
+            Exception error = null;
+            bool completed = false;
+            Assert.NotNull(_services.SymphonyStoreService.PurchaseBundle(bundles[0], null, _ => { }, e => error = e, () => completed = true));
+            Assert.True(RunFramesUntil(() => error != null || completed));
+            Assert.Equal(GameServicesHost.NotEnoughCurrencyServerCode, Assert.IsType<global::Catapult.Network.Exceptions.ErrorResultException>(error).ServerCode);
+            Assert.False(_services.SymphonyStoreService.TransactionInProgress);
+            Assert.Equal(300, _services.PlayerWalletService.Wallet.Kudos);
+            Assert.Equal(150, _server.WalletAmount(account, "kudos"));
+            Assert.Equal(0, _server.WalletAmount(account, "crown_shards"));
+        }
+
+        [Fact]
         public void RealMoneyBundleIsRefusedAsUnpaidAndGivesNothing()
         {
             // The platform's store, started by the platform services before the game services are created.
