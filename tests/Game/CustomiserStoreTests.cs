@@ -260,34 +260,28 @@ namespace Tests.Game
         public void ChosenCostumePieceColourAndEmoteAreEquippedAndSavedToTheServices()
         {
             string account = OpenCustomiser();
-            CustomiserScreenViewModel screen = _screen;
-            OutfitMenuViewModel outfit = _outfit;
-            PlayerProfile profile = _profile;
-            ColourOption mint = _mint;
-            CostumeOption knight = _knight;
-            EmotesOption wave = _wave;
 
             // Outfits: the colour tab, then the upper costume tab; the player picks the owned item in each grid.
-            screen.OpenCustomiserOption(CustomiserScreens.Outfits);
-            Grid(outfit.colourSection).OnGridOptionSelected.Invoke(outfit.colourSection.Options.IndexOf(mint));
-            outfit.MoveToPage((int)OutfitMenuViewModel.OutfitSections.Upper);
+            _screen.OpenCustomiserOption(CustomiserScreens.Outfits);
+            Grid(_outfit.colourSection).OnGridOptionSelected.Invoke(_outfit.colourSection.Options.IndexOf(_mint));
+            _outfit.MoveToPage((int)OutfitMenuViewModel.OutfitSections.Upper);
             EngineLoop.RunFrames(1);
-            Grid(outfit.topCostumeSection).OnGridOptionSelected.Invoke(outfit.topCostumeSection.Options.IndexOf(knight));
-            Assert.True(outfit.IsAnOptionSelected());
+            Grid(_outfit.topCostumeSection).OnGridOptionSelected.Invoke(_outfit.topCostumeSection.Options.IndexOf(_knight));
+            Assert.True(_outfit.IsAnOptionSelected());
             // Leaving with "keep": the choices are equipped in the profile and saved.
-            screen.DoExitSubMenu(true);
-            Assert.Same(mint, profile.CustomisationSelections.ColourOption);
-            Assert.Same(knight, profile.CustomisationSelections.CostumeTopOption);
+            _screen.DoExitSubMenu(true);
+            Assert.Same(_mint, _profile.CustomisationSelections.ColourOption);
+            Assert.Same(_knight, _profile.CustomisationSelections.CostumeTopOption);
             Assert.True(RunFramesUntil(() => _server.SavedLoadout(account).Upper.Item.ContentId == "upper_knight"));
             Assert.Equal("colour_mint", _server.SavedLoadout(account).ColourScheme.Item.ContentId);
 
             // Theatrics: the emote is bound to the wheel's top direction, then kept and saved.
-            screen.OpenCustomiserOption(CustomiserScreens.Theatrics);
+            _screen.OpenCustomiserOption(CustomiserScreens.Theatrics);
             EngineLoop.RunFrames(1);
-            _wheel.SetData(new CustomiserEmoteWheelData(_theatrics.emotesSection, wave, null));
+            _wheel.SetData(new CustomiserEmoteWheelData(_theatrics.emotesSection, _wave, null));
             _wheel.OnEmote(DPadIconDirection.Top);
-            screen.DoExitSubMenu(true);
-            Assert.Same(wave, profile.CustomisationSelections.EmoteTopOption);
+            _screen.DoExitSubMenu(true);
+            Assert.Same(_wave, _profile.CustomisationSelections.EmoteTopOption);
             Assert.True(RunFramesUntil(() => _server.SavedLoadout(account).Emotes.ContainsKey(0)));
             Assert.Equal("emote_wave", _server.SavedLoadout(account).Emotes[0].Item.ContentId);
             // The services' answer becomes the client's loadout.
