@@ -1,0 +1,443 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using BrisaRa;
+using BrisaRa.CatapultServices;
+using BrisaRa.CatapultServices.SaveStores;
+using BrisaRa.Customiser;
+using BrisaRa.Store;
+using BrisaRa.UI;
+using EvsaRa.Common;
+using Catapult.Network.Connections.Config;
+using Catapult.Network.Content;
+using Catapult.Network.Credentials;
+using Catapult.Network.Gateway;
+using Catapult.Network.Http;
+using Catapult.Network.Serialization;
+using FG.Common;
+using FG.Common.CMS;
+using FG.Common.UI;
+using FG.Content.Cosmetics;
+using FallGuys.Store.Protocol.Client.Dtos.Symphony;
+using GameServices;
+using Rennelor.Tools.ParsingUtils;
+using Tests.UI;
+using UnityEngine;
+using Xunit;
+using Grant = GameServices.GameServicesHost.Grant;
+
+namespace Tests.Game
+{
+    /// <summary>
+    /// The customiser and the store against the game-services stand-in, signed in as the services manager signs in
+    /// (the gateway login hands the services' loader to the connection).
+    /// </summary>
+    public sealed class CustomiserStoreTests : IDisposable
+    {
+        private readonly GameServicesHost _server = GameServicesHost.Start();
+        private readonly List<GameObject> _scene = new List<GameObject>();
+        private CatapultGatewayConnectionManager _manager;
+        private CatapultServices _services;
+        private GameObject _audio;
+        private bool _ownsContent;
+
+        private static void AudioNotQuitting() =>
+            typeof(MIVAREX.Utility.Singleton<AudioManager>).GetField("s_ApplicationIsQuitting", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+
+        private static CatapultGatewayConnection Gateway => CatapultGatewayConnection.Instance;
+
+        public CustomiserStoreTests()
+        {
+            File.Delete(Path.Combine(PersistentDataPath.Location, "statestore"));
+        }
+
+        /// <summary>Logs in with a new device and waits until the services have loaded; returns the account.</summary>
+        private string SignIn()
+        {
+            var config = new CatapultGatewayConnection.Config
+            {
+                ClientVersion = "1.0", Platform = "test", ProtocolVersion = "1.0.0", EventSource = "tests",
+                LoginServerHost = new HttpNetworkHost(_server.Address, _server.Port),
+                GatewayServerHost = new WebSocketNetworkHost(_server.Address, _server.Port, false),
+                ConnectionConfig = new ConnectionConfig { SerializerProvider = () => new ProtobufMessageSerializer(new ClientGeneratedProtoSerializer()) },
+                HttpConfig = new HttpConfig { AuthProvider = new HttpAuthProvider() },
+            };
+            var details = new ContentDetailsStore(new FileIOCacheSaveStateStore());
+            _services = new CatapultServices();
+            var credential = new LoginCredential { CredentialTypeId = LoginCredential.DeviceIdCredentialTypeId, Value = Guid.NewGuid().ToString() };
+            CatapultGatewayConnection.CreateInstance(config, new GamefuelContentService(details), details, _services, new BasicCredentialProvider(credential));
+            _manager = new GameObject("gateway").AddComponent<CatapultGatewayConnectionManager>();
+            _manager.Init();
+            Assert.True(RunFramesUntil(() => Gateway.CurrentState == CatapultGatewayConnection.State.Connected), "gateway: " + Gateway.CurrentState);
+            Assert.True(Gateway.TryGetAccountId(out string account));
+            return account;
+        }
+
+        private static T Await<T>(IObservable<T> request)
+        {
+            T value = default;
+            Exception error = null;
+            bool done = false;
+            request.Subscribe(v => { value = v; done = true; }, e => { error = e; done = true; });
+            Assert.True(RunFramesUntil(() => done));
+            if (error != null) throw error;
+            return value;
+        }
+
+        private static bool RunFramesUntil(Func<bool> condition)
+        {
+            for (DateTime end = DateTime.UtcNow.AddSeconds(10); !condition(); Thread.Sleep(5))
+            {
+                if (DateTime.UtcNow > end) return false;
+                EngineLoop.RunFrame();
+            }
+            return true;
+        }
+
+        public void Dispose()
+        {
+            FG.Common.ServiceLocator.Service<MainMenuManager>.Unregister(null, true);
+            if (_ownsContent) typeof(CMSLoader).GetProperty("Instance").SetValue(null, null);
+            foreach (GameObject go in _scene) UnityEngine.Object.DestroyImmediate(go);
+            if (_audio != null)
+            {
+                UnityEngine.Object.DestroyImmediate(_audio);
+                AudioNotQuitting();
+            }
+            if (_manager != null) UnityEngine.Object.DestroyImmediate(_manager.gameObject);
+            Gateway?.Dispose();
+            _services?.Dispose();
+            _server.Dispose();
+        }
+
+        /// <summary>The cosmetics the game ships, listed in its cosmetics config as the asset lists them.</summary>
+        private static void ShipCosmetics(params ItemDefinitionSO[] items)
+        {
+            var config = ScriptableObject.CreateInstance<CosmeticsConfig>();
+            foreach (ItemDefinitionSO item in items)
+            {
+                switch (item)
+                {
+                    case CostumeOption costume: config.topCostumes.Add(costume); break;
+                    case ColourOption colour: config.colourOptions.Add(colour); break;
+                    case EmotesOption emote: config.emoteOptions.Add(emote); break;
+                }
+            }
+            CosmeticsConfig.ClearAllItemDatabaseUsingId();
+            config.BuildItemDatabaseUsingId();
+            // The scene's customisation manager looks the items up with the common config beside it.
+            Fields.Set(CustomisationManager.Instance, "_commonConfig", ScriptableObject.CreateInstance<CommonConfig>());
+        }
+
+        private static T Item<T>(string id) where T : ItemDefinitionSO
+        {
+            var item = ScriptableObject.CreateInstance<T>();
+            item.name = id;
+            Fields.Set(item, "_itemId", id);
+            // The asset's menu sprite references, empty as an item without a menu sprite holds them.
+            item.menuDisplaySpriteAtlasReference = new UnityEngine.AddressableAssets.AssetReferenceAtlasedSprite("");
+            item.menuDisplaySpriteReference = new UnityEngine.AddressableAssets.AssetReferenceSprite("");
+            return item;
+        }
+
+        private GameObject Inactive(string name, GameObject parent = null)
+        {
+            var go = new GameObject(name);
+            if (parent != null) go.transform.SetParent(parent.transform, false);
+            else _scene.Add(go);
+            go.SetActive(false);
+            return go;
+        }
+
+        /// <summary>A customiser menu with its tabs (one section view each, in tab order), as the customiser prefab holds it.</summary>
+        private TMenu Menu<TMenu>(GameObject screen, CustomiserScreenViewModel screenModel, PlayerProfile profile, out GameObject view, params Type[] sections)
+            where TMenu : CustomiserMenuViewModel
+        {
+            view = Inactive(typeof(TMenu).Name, screen);
+            var menu = view.AddComponent<TMenu>();
+            Fields.Set(menu, "_playerProfile", profile);
+            Fields.Set(menu, "_customiserScreenViewModel", screenModel);
+            var tabs = Inactive("tabs", view).AddComponent<SwitchableView>();
+            var views = new List<GameObject>();
+            foreach (Type sectionType in sections)
+            {
+                GameObject sectionView = Inactive(sectionType.Name, tabs.gameObject);
+                var grid = sectionView.AddComponent<CustomiserGridOptionSelection>();
+                Fields.Set(grid, "_inputHandler", sectionView.AddComponent<MenuInputHandler>());
+                Fields.Set(grid, "_gridLayoutGroup", sectionView.AddComponent<UnityEngine.UI.GridLayoutGroup>());
+                var section = (Component)sectionView.AddComponent(sectionType);
+                Fields.Set(section, "_gridOptionSelection", grid);
+                Fields.Set(section, "_customiserMenu", menu);
+                Fields.Set(section, "_playerProfile", profile);
+                sectionView.SetActive(true);
+                views.Add(sectionView);
+            }
+            tabs.SetViews(views.ToArray());
+            tabs.gameObject.SetActive(true);
+            return menu;
+        }
+
+        private static CustomiserGridOptionSelection Grid(Component section) => section.GetComponent<CustomiserGridOptionSelection>();
+
+        private CostumeOption _plain, _knight;
+        private ColourOption _pink, _mint;
+        private EmotesOption _wave;
+        private PlayerProfile _profile;
+        private CustomiserScreenViewModel _screen;
+        private OutfitMenuViewModel _outfit;
+        private TheatricsMenuViewModel _theatrics;
+        private CustomiserEmoteWheelViewModel _wheel;
+
+        /// <summary>Signs in with starter cosmetics the game ships and opens the customiser screen; returns the account.</summary>
+        private string OpenCustomiser()
+        {
+            // A new account wears the first of its starter items.
+            foreach (string id in new[] { "upper_plain", "upper_knight" }) _server.StarterItems.Add(new Grant("costumes_upper", id));
+            foreach (string id in new[] { "colour_pink", "colour_mint" }) _server.StarterItems.Add(new Grant("costumes_colour_schemes", id));
+            _server.StarterItems.Add(new Grant("cosmetics_emotes", "emote_wave"));
+            _plain = Item<CostumeOption>("upper_plain");
+            _knight = Item<CostumeOption>("upper_knight");
+            _plain.CostumeType = _knight.CostumeType = CostumeType.Top;
+            _pink = Item<ColourOption>("colour_pink");
+            _mint = Item<ColourOption>("colour_mint");
+            _wave = Item<EmotesOption>("emote_wave");
+            ShipCosmetics(_plain, _knight, _pink, _mint, _wave);
+            string account = SignIn();
+
+            // The customiser screen, its outfit and theatrics menus and their sections, wired as the customiser prefab wires them.
+            PlayerProfile profile = _profile = ScriptableObject.CreateInstance<PlayerProfile>();
+            profile.CustomisationSelections = CustomisationSelections.FromLoadoutDto(_services.PlayerCosmeticsService.Loadout, -1);
+            Assert.Same(_plain, profile.CustomisationSelections.CostumeTopOption);
+            GameObject screenView = Inactive("customiser");
+            CustomiserScreenViewModel screen = _screen = screenView.AddComponent<CustomiserScreenViewModel>();
+            Fields.Set(screen, "_playerProfile", profile);
+            OutfitMenuViewModel outfit = _outfit = Menu<OutfitMenuViewModel>(screenView, screen, profile, out GameObject outfitView, typeof(CustomiserColourSection), typeof(CustomiserPatternsSection),
+                typeof(CustomiserFaceplateSection), typeof(CustomiserUpperCostumeSection), typeof(CustomiserLowerCostumeSection), typeof(CustomiserFullCostumeSection));
+            var outfitSections = outfitView.GetComponentsInChildren<CustomiserSectionBase>(true);
+            outfit.colourSection = (CustomiserColourSection)outfitSections[0];
+            outfit.patternSection = (CustomiserPatternsSection)outfitSections[1];
+            outfit.faceplateSection = (CustomiserFaceplateSection)outfitSections[2];
+            outfit.topCostumeSection = (CustomiserUpperCostumeSection)outfitSections[3];
+            outfit.bottomCostumeSection = (CustomiserLowerCostumeSection)outfitSections[4];
+            outfit.fullCostumeSection = (CustomiserFullCostumeSection)outfitSections[5];
+            TheatricsMenuViewModel theatrics = _theatrics = Menu<TheatricsMenuViewModel>(screenView, screen, profile, out GameObject theatricsView, typeof(CustomiserEmotesSection), typeof(CustomiserVictorySection));
+            theatrics.emotesSection = theatricsView.GetComponentInChildren<CustomiserEmotesSection>(true);
+            theatrics.victorySection = theatricsView.GetComponentInChildren<CustomiserVictorySection>(true);
+            CustomiserEmoteWheelViewModel wheel = _wheel = Inactive("emote wheel", theatricsView).AddComponent<CustomiserEmoteWheelViewModel>();
+            Fields.Set(theatrics.emotesSection, "_customiserEmoteWheelViewModel", wheel);
+            var screenTabs = screenView.AddComponent<SwitchableView>();
+            screenTabs.SetViews(new[] { Inactive("select buttons", screenView), outfitView, theatricsView, Inactive("interface", screenView) });
+            Fields.Set(screen, "_switchableView", screenTabs);
+            Fields.Set(screen, "_outfitMenuViewModel", outfit);
+            Fields.Set(screen, "_theatricsMenuViewModel", theatrics);
+            Fields.Set(screen, "_emotesSection", theatrics.emotesSection);
+            Fields.Set(screen, "_menuInputHandler", screenView.AddComponent<TabsMenuInputHandler>());
+            // The scene's audio manager (an earlier test's destroyed one has marked the application as quitting: this
+            // scene is a fresh start).
+            AudioNotQuitting();
+            if (!AudioManager.HasInstance)
+            {
+                GameObject audio = _audio = new GameObject("audio");
+                audio.SetActive(false);
+                var events = ScriptableObject.CreateInstance<FG.Common.Audio.AudioEventMasterData>();
+                events.MainMenuMusicParam = "MainMenuMusic";
+                Fields.Set(audio.AddComponent<AudioManager>(), "_eventMasterData", events);
+                audio.SetActive(true);
+            }
+            var character = new GameObject("character");
+            _scene.Add(character);
+            character.AddComponent<FallGuyPreviewEmoteHandler>();
+            screen.SetData(new CustomiserScreenData(screenView.AddComponent<PlinthController>(), character.AddComponent<Animator>(), Inactive("top bar")));
+            screenView.SetActive(true);
+            EngineLoop.RunFrames(1);
+            return account;
+        }
+
+        [Fact]
+        public void ChosenCostumePieceColourAndEmoteAreEquippedAndSavedToTheServices()
+        {
+            string account = OpenCustomiser();
+
+            // Outfits: the colour tab, then the upper costume tab; the player picks the owned item in each grid.
+            _screen.OpenCustomiserOption(CustomiserScreens.Outfits);
+            Grid(_outfit.colourSection).OnGridOptionSelected.Invoke(_outfit.colourSection.Options.IndexOf(_mint));
+            _outfit.MoveToPage((int)OutfitMenuViewModel.OutfitSections.Upper);
+            EngineLoop.RunFrames(1);
+            Grid(_outfit.topCostumeSection).OnGridOptionSelected.Invoke(_outfit.topCostumeSection.Options.IndexOf(_knight));
+            Assert.True(_outfit.IsAnOptionSelected());
+            // Leaving with "keep": the choices are equipped in the profile and saved.
+            _screen.DoExitSubMenu(true);
+            Assert.Same(_mint, _profile.CustomisationSelections.ColourOption);
+            Assert.Same(_knight, _profile.CustomisationSelections.CostumeTopOption);
+            Assert.True(RunFramesUntil(() => _server.SavedLoadout(account).Upper.Item.ContentId == "upper_knight"));
+            Assert.Equal("colour_mint", _server.SavedLoadout(account).ColourScheme.Item.ContentId);
+
+            // Theatrics: the emote is bound to the wheel's top direction, then kept and saved.
+            _screen.OpenCustomiserOption(CustomiserScreens.Theatrics);
+            EngineLoop.RunFrames(1);
+            _wheel.SetData(new CustomiserEmoteWheelData(_theatrics.emotesSection, _wave, null));
+            _wheel.OnEmote(DPadIconDirection.Top);
+            _screen.DoExitSubMenu(true);
+            Assert.Same(_wave, _profile.CustomisationSelections.EmoteTopOption);
+            Assert.True(RunFramesUntil(() => _server.SavedLoadout(account).Emotes.ContainsKey(0)));
+            Assert.Equal("emote_wave", _server.SavedLoadout(account).Emotes[0].Item.ContentId);
+            // The services' answer becomes the client's loadout.
+            Assert.True(RunFramesUntil(() => _services.PlayerCosmeticsService.Loadout.Emotes != null && _services.PlayerCosmeticsService.Loadout.Emotes[0].Item.ContentId == "emote_wave"));
+        }
+
+        private sealed class NoLog : ILogger
+        {
+            public void Warning(object message) { }
+            public void WarningFormat(string format, params object[] args) { }
+            public void Error(object message) { }
+            public void ErrorFormat(string format, params object[] args) { }
+            public void ThrowException(Exception exception) { }
+        }
+
+        [Fact]
+        public void ASaveTheServicesRefuseIsUndoneInTheProfile()
+        {
+            string account = OpenCustomiser();
+            // The mint colour is refunded after the client listed it.
+            _server.Revoke(account, "costumes_colour_schemes", "colour_mint");
+
+            _screen.OpenCustomiserOption(CustomiserScreens.Outfits);
+            Grid(_outfit.colourSection).OnGridOptionSelected.Invoke(_outfit.colourSection.Options.IndexOf(_mint));
+            _screen.DoExitSubMenu(true);
+            Assert.Same(_mint, _profile.CustomisationSelections.ColourOption);
+
+            // The services refuse the save: the profile goes back to what was worn, which is still what the services hold.
+            Assert.True(RunFramesUntil(() => _profile.CustomisationSelections.ColourOption == _pink));
+            Assert.Same(_plain, _profile.CustomisationSelections.CostumeTopOption);
+            Assert.Equal("colour_pink", _server.SavedLoadout(account).ColourScheme.Item.ContentId);
+        }
+
+        /// <summary>The store's content (sections' slots, bundles, currencies) as the content service hands it to the game.</summary>
+        private void LoadStoreContent()
+        {
+            ParsingUtils.Init(new NoLog(), new Unity3dParsingUtilsAssert());
+            var json = (Dictionary<string, object>)MiniJSON.Json.Deserialize(@"{
+                ""localised_strings"": { ""kudos"": { ""text"": ""Kudos"" } },
+                ""iaps"": { ""iap_gems"": { ""egs"": { ""product_id"": ""offer-gems"" } } },
+                ""currencies"": [ { ""id"": ""kudos"", ""name"": ""kudos"" } ],
+                ""sym_store_sections"": [ { ""id"": ""daily"", ""name"": ""Daily"", ""bundle_slots"": [ { ""bundle_slot"": ""bundle_shards"", ""layout"": {} }, { ""bundle_slot"": ""bundle_gems"", ""layout"": {} } ] } ],
+                ""sym_store_bundles"": [
+                    { ""id"": ""bundle_shards"", ""has_stock"": false, ""bundle_type"": { ""bundle_type"": ""default"" }, ""show_ribbon_label"": false, ""show_corner_label"": false },
+                    { ""id"": ""bundle_gems"", ""has_stock"": false, ""bundle_type"": { ""bundle_type"": ""default"" }, ""show_ribbon_label"": false, ""show_corner_label"": false } ]
+            }");
+            var data = new FallGuysCMSData(json, new NoLog(), new Unity3dParsingUtilsAssert(), null, false);
+            CMSLoader loader = CMSLoader.Instance;
+            if (loader == null)
+            {
+                GameObject go = Inactive("cms");
+                _ownsContent = true;
+                loader = go.AddComponent<CMSLoader>();
+                typeof(CMSLoader).GetProperty("Instance").SetValue(null, loader);
+            }
+            typeof(CMSLoader).GetProperty("CMSData").SetValue(loader, data);
+            typeof(CMSLoader).GetProperty("State").SetValue(loader, CMSLoaderState.Ready);
+        }
+
+        /// <summary>
+        /// Signs in to services that list one storefront (a kudos bundle and a real-money one) and opens the store from
+        /// the main menu; returns the account and the bundles as the store screen lists them.
+        /// </summary>
+        private List<SymphonyStoreBundleData> OpenStore(out string account)
+        {
+            _server.TargetsMet.Add("settings_global.sym_store_enabled");
+            _server.StarterItems.Add(new Grant(GameServicesHost.Currencies, "kudos", 300));
+            _server.AddStoreBundle("featured", "daily", "bundle_shards", "kudos", 200, new Grant(GameServicesHost.Currencies, "crown_shards", 5));
+            _server.AddStoreIapBundle("featured", "daily", "bundle_gems", "iap_gems", new Grant(GameServicesHost.Currencies, "gems", 500));
+            LoadStoreContent();
+            account = SignIn();
+            // The main menu the store is opened from.
+            GameObject mainMenu = Inactive("main menu");
+            var menuManager = mainMenu.AddComponent<MainMenuManager>();
+            var builder = mainMenu.AddComponent<MainMenuBuilder>();
+            Fields.Set(builder, "_switchableView", mainMenu.AddComponent<SwitchableView>());
+            Fields.Set(menuManager, "_mainMenuBuilder", builder);
+            FG.Common.ServiceLocator.Service<MainMenuManager>.Register(menuManager);
+
+            Await(_services.LoadSymphonyStoreService());
+            SymphonyStorefrontData front = Assert.Single(SymphonyDataUtils.GetStorefronts(false));
+            Assert.Equal("featured", front.StorefrontDto.Id);
+            return Assert.Single(front.Sections).Bundles;
+        }
+
+        [Fact]
+        public void StorefrontIsListedFromTheServicesAndACurrencyBundleIsBoughtWithTheWallet()
+        {
+            List<SymphonyStoreBundleData> bundles = OpenStore(out string account);
+            Assert.Equal(new[] { "bundle_shards", "bundle_gems" }, bundles.Select(b => b.BundleDto.BundleId));
+            Assert.Equal(SymphonyStoreBundleData.CurrencyType.Kudos, bundles[0].Currency);
+            Assert.Equal(200, bundles[0].Price);
+
+            // Bought with kudos: the services take the price and give the bundle's items; the wallet shows what is left.
+            bool completed = false;
+            Exception error = null;
+            Assert.NotNull(_services.SymphonyStoreService.PurchaseBundle(bundles[0], null, _ => { }, e => error = e, () => completed = true));
+            Assert.True(RunFramesUntil(() => completed || error != null));
+            Assert.Null(error);
+            Assert.Equal(100, _server.WalletAmount(account, "kudos"));
+            Assert.Equal(5, _server.WalletAmount(account, "crown_shards"));
+            Assert.Equal(100, _services.PlayerWalletService.Wallet.Kudos);
+            Assert.Equal(5, _services.PlayerWalletService.Wallet.CrownShards);
+
+            // Not enough kudos left for a second one: no request is made and nothing changes.
+            Assert.Null(_services.SymphonyStoreService.PurchaseBundle(bundles[0], null, _ => { }, e => error = e, () => completed = true));
+            Assert.Equal(100, _server.WalletAmount(account, "kudos"));
+        }
+
+        [Fact]
+        public void APurchaseTheServicesRefuseTakesNothingFromTheWallet()
+        {
+            List<SymphonyStoreBundleData> bundles = OpenStore(out string account);
+            // Kudos spent on another device since the wallet was loaded: the client still shows 300.
+            _server.SpendElsewhere(account, "kudos", 150);
+
+            Exception error = null;
+            bool completed = false;
+            Assert.NotNull(_services.SymphonyStoreService.PurchaseBundle(bundles[0], null, _ => { }, e => error = e, () => completed = true));
+            Assert.True(RunFramesUntil(() => error != null || completed));
+            Assert.Equal(GameServicesHost.NotEnoughCurrencyServerCode, Assert.IsType<global::Catapult.Network.Exceptions.ErrorResultException>(error).ServerCode);
+            Assert.False(_services.SymphonyStoreService.TransactionInProgress);
+            Assert.Equal(300, _services.PlayerWalletService.Wallet.Kudos);
+            Assert.Equal(150, _server.WalletAmount(account, "kudos"));
+            Assert.Equal(0, _server.WalletAmount(account, "crown_shards"));
+        }
+
+        [Fact]
+        public void RealMoneyBundleIsRefusedAsUnpaidAndGivesNothing()
+        {
+            // The platform's store, started by the platform services before the game services are created.
+            var platform = ScriptableObject.CreateInstance<PlatformServices>();
+            var nativeStore = new EGSNativeStore();
+            platform.Init(new DefaultIdentityProvider(), new DefaultAchievements(), nativeStore, new DefaultRichPresence(), new DefaultStatPlatformService(), null, null);
+            try
+            {
+                List<SymphonyStoreBundleData> bundles = OpenStore(out string account);
+                SymphonyStoreBundleData gems = bundles.Single(b => b.BundleDto.BundleId == "bundle_gems");
+                Assert.Equal(SymphonyStoreBundleData.CurrencyType.InAppPurchase, gems.Currency);
+
+                Exception error = null;
+                int delivered = 0;
+                Assert.NotNull(_services.SymphonyStoreService.PurchaseBundle(gems, null, _ => delivered++, e => error = e, () => { }));
+                Assert.True(RunFramesUntil(() => error != null));
+                // Nobody paid at the platform's checkout: the purchase is cancelled, nothing is given and no transaction stays open.
+                Assert.IsType<BrisaRa.CatapultServices.Exceptions.TransactionCancelledException>(error);
+                Assert.Equal(0, delivered);
+                Assert.False(_services.SymphonyStoreService.TransactionInProgress);
+                Assert.Equal(0, _server.WalletAmount(account, "gems"));
+                Assert.Equal(300, _server.WalletAmount(account, "kudos"));
+            }
+            finally
+            {
+                nativeStore.Shutdown();
+                typeof(PlatformServices).GetProperty("Current").SetValue(null, null);
+            }
+        }
+    }
+}
