@@ -1,9 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// The navigation screen's data; the manager changes fields of the same instance and pushes it again.
+/// The navigation screen's data, a value: the manager changes fields of its copy and pushes it again, and sets the
+/// reticle type and colour even before the build navigation screen is first shown.
 /// </summary>
-public class LevelEditorNavScreenData
+public struct LevelEditorNavScreenData
 {
     public string PlayModeText;
     public ObjectInfoData ObjectInfoData;

@@ -613,7 +613,7 @@ public class LevelEditorManager : MonoBehaviour
                 fallguyCustomisationHandler.CheckAndUseOptimisedShadowShader(false);
             }
 
-            FallGuysCharacterController playerController = playerObject.GetComponentInChildren<FallGuysCharacterController>();
+            FallGuysCharacterController playerController = playerObject.GetComponentInChildren<FallGuysCharacterController>(true);
 
             Singleton<FraggleCommonManager>.Instance.AddPlayerColliders(playerController);
             

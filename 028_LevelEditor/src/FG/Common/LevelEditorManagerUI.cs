@@ -922,7 +922,6 @@ namespace FG.Common
         #region Reticle Updates
         public void ShowReticle(ReticleType mode)
         {
-            // Before SetupBuildNavigation runs, _navScreenData is null and this would throw.
             _navScreenData.RetType = mode;
             if (Helpers.IsNotNull(_navScreenViewModel))
             {
