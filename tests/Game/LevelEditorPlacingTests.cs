@@ -5,16 +5,30 @@ using ScriptableObjects;
 using Tests.UI;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Tests.Game
 {
     // The level editor scene as its prefab wires it: the manager with its UI, camera, game-mode and cost
     // parts, a theme, and one placeable object in the library.
-    public class LevelEditorPlacingTests
+    public class LevelEditorPlacingTests : IDisposable
     {
-        private readonly ITestOutputHelper _out;
-        public LevelEditorPlacingTests(ITestOutputHelper o) { _out = o; }
+        private readonly System.Collections.Generic.HashSet<GameObject> _before;
+
+        public LevelEditorPlacingTests()
+        {
+            StartGame();
+            _before = new System.Collections.Generic.HashSet<GameObject>(UnityEngine.Object.FindObjectsOfType<GameObject>(true));
+        }
+
+        // The editor scene is closed again; what the game had before it opened stays.
+        public void Dispose()
+        {
+            MIVAREX.Utility.Singleton<FG.Common.Fraggle.FraggleCommonManager>.Instance.IsInLevelEditor = false;
+            foreach (var go in UnityEngine.Object.FindObjectsOfType<GameObject>(true))
+                if (!_before.Contains(go) && go.transform.parent == null && !Array.Exists(go.GetComponents<MonoBehaviour>(), c => c.GetType().BaseType?.Name == "Singleton`1"))
+                    UnityEngine.Object.Destroy(go);
+            EngineLoop.RunFrames(1);
+        }
 
         private static T Asset<T>() where T : ScriptableObject => ScriptableObject.CreateInstance<T>();
 
@@ -44,8 +58,15 @@ namespace Tests.Game
             return go;
         }
 
-        private static LevelEditorManager OpenEditor(int cost, out GameObject prefab)
+        private static bool s_GameStarted;
+
+        // What the game has up before its level editor opens: game state, input, cursor, customisation,
+        // CMS settings, the editor's singleton assets, theme and mode lists, and the screen system with the
+        // editor's undo history screen.
+        private static void StartGame()
         {
+            if (s_GameStarted) return;
+            s_GameStarted = true;
             MotorTests.EnsureGameState();
             new GameObject("Cursor").AddComponent<CursorManager>();
             Fields.Set(MIVAREX.Utility.Singleton<CustomisationManager>.Instance, "_defaultEmoteOptions", new[] { Asset<EmotesOption>(), Asset<EmotesOption>(), Asset<EmotesOption>(), Asset<EmotesOption>() });
@@ -71,10 +92,7 @@ namespace Tests.Game
             CMSGlobalSettings.Load("pc", new FG.Common.CMS.FallGuysCMSData { Settings = new FG.Common.CMS.SettingsData() });
             _ = MIVAREX.Utility.Singleton<LevelEditorManagerProxy>.Instance;
 
-            MIVAREX.Utility.Singleton<FG.Common.Fraggle.FraggleCommonManager>.Instance.IsInLevelEditor = true; // as the menu's create button leaves it
             PlayerPrefsWrapper.SetBool("EditorFTUE", false); // the editor's tutorial was seen before
-            var uiRoot = new GameObject("----------------UI");
-            // The screen system with the editor's undo history screen.
             var screens = new GameObject("UIManager");
             screens.SetActive(false);
             var uiManager = screens.AddComponent<BrisaRa.UI.Core.UIManager>();
@@ -84,6 +102,12 @@ namespace Tests.Game
             var uiConfig = Asset<BrisaRa.UI.Core.UIConfig>();
             Fields.Set(uiConfig, "_screens", new System.Collections.Generic.List<BrisaRa.UI.Core.ScreenViewModel> { Prefab("UndoScreen", typeof(RectTransform)).AddComponent<LevelEditor_UndoScreenViewModel>() });
             uiManager.AddUIConfig(uiConfig, false);
+        }
+
+        private static LevelEditorManager OpenEditor(int cost, out GameObject prefab)
+        {
+            MIVAREX.Utility.Singleton<FG.Common.Fraggle.FraggleCommonManager>.Instance.IsInLevelEditor = true; // as the menu's create button leaves it
+            var uiRoot = new GameObject("----------------UI");
             new GameObject("WorldSpaceUI", typeof(Canvas)).AddComponent<LevelEditorWorldSpaceUIManager>();
             var mainCamera = new GameObject("Main Camera") { tag = "MainCamera" };
             mainCamera.AddComponent<Camera>();
@@ -106,6 +130,7 @@ namespace Tests.Game
             var mesh = new GameObject("Mesh", typeof(MeshFilter), typeof(MeshRenderer));
             mesh.transform.SetParent(prefab.transform);
             prefab.AddComponent<LevelEditorPlaceableObject>().Objects = new[] { mesh };
+            prefab.AddComponent<LevelEditorScaleParameter>();
             Loaded(prefab);
             var variant = Asset<PlaceableVariant_Prefab>();
             Fields.Set(variant, "prefab", prefab);
@@ -178,15 +203,94 @@ namespace Tests.Game
             return manager;
         }
 
+        // Job 1: a library object is placed from the reticle, moved, rotated and scaled through its scale
+        // parameter; the budget counts each placed object and refuses one that would pass its limit.
         [Fact]
-        public void PlacedObjects_CountAgainstTheBudget_AndOneOverItIsRefused()
+        public void PlacedObjects_MoveRotateScale_AndTheBudgetRefusesPastItsLimit()
         {
-            Application.logMessageReceived += (c, st, t) => { if (t == LogType.Exception || t == LogType.Error) _out.WriteLine(t + ": " + c + " RAW " + st.Substring(0, Math.Min(300, st.Length)) + "\n" + string.Join("\n", System.Linq.Enumerable.Take(System.Linq.Enumerable.Where(st.Split('\n'), l => l.Contains(" at ") && !l.Contains("stubs/UnityEngine") && !l.Contains("GDbg") && !l.Contains("System.")), 4))); };
             var manager = OpenEditor(400, out GameObject prefab);
             var placeable = prefab.GetComponent<LevelEditorPlaceableObject>();
+            var reticle = manager.GetCurrentState<BrisaRa.LevelEditorStateReticle>();
+
             Assert.True(manager.PlaceObjectFromLibrary(placeable));
+            var block = reticle.SelectedObject;
+            Assert.NotSame(placeable, block);
+            block.Position = new Vector3(10f, 0f, 5f);
+            block.RotationHandler.Rotate(block.RotationData, LevelEditorHelper.RotationDirection.RotateRight);
+            var scale = block.GetComponent<LevelEditorScaleParameter>().CreateParameterEntries(block)[3];
+            Assert.Equal("wle_scale", scale.NodeData.UnmodifiedParamName);
+            scale.NodeData.OnChangedIndex(7); // 0.25 + 7 x 0.25
+            reticle.PlaceSelectedObject();
             EngineLoop.RunFrames(3);
+
+            Assert.Null(reticle.SelectedObject);
+            Assert.Equal(new Vector3(10f, 0f, 5f), block.transform.position);
+            Assert.Equal(PlaceableObjectRotationHandler.RotationSteps, block.transform.eulerAngles.y, 3);
+            Assert.Equal(new Vector3(2f, 2f, 2f), block.transform.localScale);
             Assert.Equal(400, manager.CostManager.UsedBuildPoints);
+
+            Assert.True(manager.PlaceObjectFromLibrary(placeable));
+            reticle.PlaceSelectedObject();
+            EngineLoop.RunFrames(3);
+            Assert.Equal(800, manager.CostManager.UsedBuildPoints);
+
+            // 800 + 400 passes the 1000 limit: nothing is made and the count stays.
+            int objects = UnityEngine.Object.FindObjectsOfType<LevelEditorPlaceableObject>().Length;
+            Assert.False(manager.PlaceObjectFromLibrary(placeable));
+            EngineLoop.RunFrames(3);
+            Assert.Equal(objects, UnityEngine.Object.FindObjectsOfType<LevelEditorPlaceableObject>().Length);
+            Assert.Equal(800, manager.CostManager.UsedBuildPoints);
+        }
+
+        private static void Settle(LevelEditorManager manager)
+        {
+            EngineLoop.RunFrames(2);
+            Assert.True(EngineLoop.RunUntil(() => !manager.IsRestoring, 120));
+            EngineLoop.RunFrames(3);
+        }
+
+        // Job 2: undo steps a move back and then the placing itself (the object and its cost go); redo
+        // repeats each in turn.
+        [Fact]
+        public void UndoAndRedo_ReverseAndRepeatEachChange()
+        {
+            var manager = OpenEditor(400, out GameObject prefab);
+            var reticle = manager.GetCurrentState<BrisaRa.LevelEditorStateReticle>();
+            Assert.True(manager.PlaceObjectFromLibrary(prefab.GetComponent<LevelEditorPlaceableObject>()));
+            var block = reticle.SelectedObject;
+            block.Position = new Vector3(10f, 0f, 5f);
+            reticle.PlaceSelectedObject();
+            Settle(manager);
+
+            // Picked up as the select button does (its state before the change is recorded), moved, put down.
+            reticle.SetSelectedObject(block, true);
+            manager.ObjectChange(block, global::LevelEditor.RecordFlags.Initial | global::LevelEditor.RecordFlags.Deleted, global::LevelEditor.RecordType.Transformed);
+            block.Position = new Vector3(30f, 0f, 5f);
+            reticle.PlaceSelectedObject();
+            Settle(manager);
+            Assert.Equal(2, manager.GUIIndex);
+
+            manager.DoUndo(false, -1, true);
+            Settle(manager);
+            Assert.Equal(1, manager.GUIIndex);
+            Assert.Equal(new Vector3(10f, 0f, 5f), block.transform.position);
+
+            manager.DoUndo(false, -1, true);
+            Settle(manager);
+            Assert.Equal(0, manager.GUIIndex);
+            Assert.False(block.gameObject.activeInHierarchy);
+            Assert.Equal(0, manager.CostManager.UsedBuildPoints);
+
+            manager.DoRedo(-1, true);
+            Settle(manager);
+            Assert.True(block.gameObject.activeInHierarchy);
+            Assert.Equal(new Vector3(10f, 0f, 5f), block.transform.position);
+            Assert.Equal(400, manager.CostManager.UsedBuildPoints);
+
+            manager.DoRedo(-1, true);
+            Settle(manager);
+            Assert.Equal(2, manager.GUIIndex);
+            Assert.Equal(new Vector3(30f, 0f, 5f), block.transform.position);
         }
     }
 }
