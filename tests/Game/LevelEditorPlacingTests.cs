@@ -104,7 +104,7 @@ namespace Tests.Game
             uiManager.AddUIConfig(uiConfig, false);
         }
 
-        private static LevelEditorManager OpenEditor(int cost, out GameObject prefab)
+        private static LevelEditorManager OpenEditor(int cost, out GameObject prefab, int stock = 0)
         {
             MIVAREX.Utility.Singleton<FG.Common.Fraggle.FraggleCommonManager>.Instance.IsInLevelEditor = true; // as the menu's create button leaves it
             var uiRoot = new GameObject("----------------UI");
@@ -136,6 +136,8 @@ namespace Tests.Game
             Fields.Set(variant, "prefab", prefab);
             var costs = Asset<PlaceableObjectCostHandler>();
             Fields.Set(costs, "_baseCost", cost);
+            Fields.Set(costs, "_useStock", stock > 0);
+            Fields.Set(costs, "_stockCountAllowed", stock);
             var data = Asset<PlaceableObjectData>();
             Fields.Set(data, "objectVariants", new PlaceableVariant_Base[] { variant });
             Fields.Set(data, "defaultVariant", variant);
@@ -291,6 +293,24 @@ namespace Tests.Game
             Settle(manager);
             Assert.Equal(2, manager.GUIIndex);
             Assert.Equal(new Vector3(30f, 0f, 5f), block.transform.position);
+        }
+
+        // An object with a stock of one is refused a second time whatever the budget, and undoing the
+        // placing gives its stock back.
+        [Fact]
+        public void StockedObject_RefusedPastItsStock_UntilUndoTakesThePlacingBack()
+        {
+            var manager = OpenEditor(100, out GameObject prefab, stock: 1);
+            var reticle = manager.GetCurrentState<BrisaRa.LevelEditorStateReticle>();
+            var placeable = prefab.GetComponent<LevelEditorPlaceableObject>();
+            Assert.True(manager.PlaceObjectFromLibrary(placeable));
+            reticle.PlaceSelectedObject();
+            Settle(manager);
+
+            Assert.False(manager.PlaceObjectFromLibrary(placeable));
+            manager.DoUndo(false, -1, true);
+            Settle(manager);
+            Assert.True(manager.PlaceObjectFromLibrary(placeable));
         }
     }
 }
