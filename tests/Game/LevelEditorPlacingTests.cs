@@ -24,6 +24,7 @@ namespace Tests.Game
         public void Dispose()
         {
             MIVAREX.Utility.Singleton<FG.Common.Fraggle.FraggleCommonManager>.Instance.IsInLevelEditor = false;
+            RewiredManager.Instance.SetActiveMap(global::RewiredConsts.Category.Default); // gameplay input again
             foreach (var go in UnityEngine.Object.FindObjectsOfType<GameObject>(true))
                 if (!_before.Contains(go) && go.transform.parent == null && !Array.Exists(go.GetComponents<MonoBehaviour>(), c => c.GetType().BaseType?.Name == "Singleton`1"))
                     UnityEngine.Object.Destroy(go);
@@ -109,9 +110,8 @@ namespace Tests.Game
             MIVAREX.Utility.Singleton<FG.Common.Fraggle.FraggleCommonManager>.Instance.IsInLevelEditor = true; // as the menu's create button leaves it
             var uiRoot = new GameObject("----------------UI");
             new GameObject("WorldSpaceUI", typeof(Canvas)).AddComponent<LevelEditorWorldSpaceUIManager>();
-            var mainCamera = new GameObject("Main Camera") { tag = "MainCamera" };
-            mainCamera.AddComponent<Camera>();
-            mainCamera.AddComponent<Cinemachine.CinemachineBrain>();
+            var mainCamera = Camera.main != null ? Camera.main.gameObject : new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
+            if (mainCamera.GetComponent<Cinemachine.CinemachineBrain>() == null) mainCamera.AddComponent<Cinemachine.CinemachineBrain>();
 
             // The reticle with its camera rig and wall controller.
             var reticle = Prefab("Reticle");
