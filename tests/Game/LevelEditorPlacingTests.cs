@@ -101,7 +101,7 @@ namespace Tests.Game
             Fields.Set(uiManager, "_canvases", new[] { new BrisaRa.UI.Core.UIManager.UICanvasEntry { Name = "Client", CanvasPrefab = Prefab("Canvas").AddComponent<BrisaRa.UI.Core.UICanvas>() } });
             screens.SetActive(true);
             var uiConfig = Asset<BrisaRa.UI.Core.UIConfig>();
-            Fields.Set(uiConfig, "_screens", new System.Collections.Generic.List<BrisaRa.UI.Core.ScreenViewModel> { Prefab("UndoScreen", typeof(RectTransform)).AddComponent<LevelEditor_UndoScreenViewModel>() });
+            Fields.Set(uiConfig, "_screens", new System.Collections.Generic.List<BrisaRa.UI.Core.ScreenViewModel> { Prefab("UndoScreen", typeof(RectTransform)).AddComponent<LevelEditor_UndoScreenViewModel>(), Prefab("ParameterMenu", typeof(RectTransform)).AddComponent<LevelEditorParameterMenuViewModel>() });
             uiManager.AddUIConfig(uiConfig, false);
         }
 
@@ -131,6 +131,11 @@ namespace Tests.Game
             mesh.transform.SetParent(prefab.transform);
             prefab.AddComponent<LevelEditorPlaceableObject>().Objects = new[] { mesh };
             prefab.AddComponent<LevelEditorScaleParameter>();
+            var scaleItem = Asset<LevelEditorParameterOrderItemComponent>();
+            Fields.Set(scaleItem, "_parameterType", Enum.Parse(scaleItem.GetType().GetNestedType("OrderComponentTypes", System.Reflection.BindingFlags.NonPublic), "Scale"));
+            var orderList = Asset<LevelEditorParameterOrderList>();
+            Fields.Set(orderList, "_parameterOrderedItems", new LevelEditorParameterOrderItem[] { scaleItem });
+            Fields.Set(prefab.GetComponent<LevelEditorPlaceableObject>(), "_overrideOrderList", orderList);
             Loaded(prefab);
             var variant = Asset<PlaceableVariant_Prefab>();
             Fields.Set(variant, "prefab", prefab);
@@ -205,8 +210,9 @@ namespace Tests.Game
             return manager;
         }
 
-        // Job 1: a library object is placed from the reticle, moved, rotated and scaled through its scale
-        // parameter; the budget counts each placed object and refuses one that would pass its limit.
+        // Job 1: a library object is placed from the reticle, moved, rotated and scaled through the scale
+        // parameter of its parameters menu; the budget counts each placed object and refuses one that would
+        // pass its limit.
         [Fact]
         public void PlacedObjects_MoveRotateScale_AndTheBudgetRefusesPastItsLimit()
         {
@@ -219,9 +225,11 @@ namespace Tests.Game
             Assert.NotSame(placeable, block);
             block.Position = new Vector3(10f, 0f, 5f);
             block.RotationHandler.Rotate(block.RotationData, LevelEditorHelper.RotationDirection.RotateRight);
-            var scale = block.GetComponent<LevelEditorScaleParameter>().CreateParameterEntries(block)[3];
+            manager.UI.ShowParametersMenu(LevelEditorManager.ParamMenuContext.Show, block);
+            var scale = UnityEngine.Object.FindObjectOfType<LevelEditorParameterMenuViewModel>().ParameterEntries[3];
             Assert.Equal("wle_scale", scale.NodeData.UnmodifiedParamName);
             scale.NodeData.OnChangedIndex(7); // 0.25 + 7 x 0.25
+            reticle.OnCloseParams();
             reticle.PlaceSelectedObject();
             EngineLoop.RunFrames(3);
 
@@ -293,6 +301,21 @@ namespace Tests.Game
             Settle(manager);
             Assert.Equal(2, manager.GUIIndex);
             Assert.Equal(new Vector3(30f, 0f, 5f), block.transform.position);
+
+            // Picked up again, its scale parameter set to 2 in the parameters menu, put down; undo takes the
+            // scale back.
+            reticle.SetSelectedObject(block, true);
+            manager.ObjectChange(block, global::LevelEditor.RecordFlags.Initial | global::LevelEditor.RecordFlags.Deleted, global::LevelEditor.RecordType.Transformed);
+            manager.UI.ShowParametersMenu(LevelEditorManager.ParamMenuContext.Show, block);
+            var menu = UnityEngine.Object.FindObjectOfType<LevelEditorParameterMenuViewModel>();
+            menu.ParameterEntries[3].NodeData.OnChangedIndex(7);
+            reticle.OnCloseParams();
+            reticle.PlaceSelectedObject();
+            Settle(manager);
+            Assert.Equal(new Vector3(2f, 2f, 2f), block.transform.localScale);
+            manager.DoUndo(false, -1, true);
+            Settle(manager);
+            Assert.Equal(Vector3.one, block.transform.localScale);
         }
 
         // An object with a stock of one is refused a second time whatever the budget, and undoing the
