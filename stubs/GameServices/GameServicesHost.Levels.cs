@@ -155,6 +155,9 @@ namespace GameServices
             return $"{digits.Substring(0, 4)}-{digits.Substring(4, 4)}-{digits.Substring(8, 4)}";
         }
 
+        // The client reads the author as a player badge (names per platform, nickname, nameplate); accounts here have none.
+        private static readonly object AuthorBadge = new { name_per_platform = (object)null, nickname_content_id = (string)null, nameplate_content_id = (string)null };
+
         private object VersionMetadata(StoredLevel level, StoredVersion v) => new
         {
             version = v.Version, is_completed = v.IsCompleted, status = v.Status, title = v.Title, description = v.Description,
@@ -164,13 +167,13 @@ namespace GameServices
 
         private object Aggregate(StoredLevel level) => new
         {
-            share_code = level.ShareCode, author = level.Author, play_count = 0,
+            share_code = level.ShareCode, author = AuthorBadge, play_count = 0,
             version_history = level.Versions.Select(v => VersionMetadata(level, v)).ToArray(),
         };
 
         private object Snapshot(StoredLevel level, StoredVersion v) => new
         {
-            share_code = level.ShareCode, author = level.Author, play_count = 0, version_metadata = VersionMetadata(level, v),
+            share_code = level.ShareCode, author = AuthorBadge, play_count = 0, version_metadata = VersionMetadata(level, v),
         };
 
         private object ShareCodeAndVersion(StoredLevel level, StoredVersion v) => new

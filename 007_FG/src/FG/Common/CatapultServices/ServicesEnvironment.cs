@@ -40,6 +40,9 @@ namespace FG.Common.CatapultServices
         
         // Address and port info for connecting to the Gateway service.
         public Server GatewayServer = new Server { Address = string.Empty, Port = 0 };
+
+        // Full address of the level service (scheme, host, port); empty uses "https://level-" + the Gateway host.
+        public string LevelServiceUrl = string.Empty;
         
         // Address and port info for connecting to the Analytics service.
         public Server AnalyticsServer = new Server { Address = string.Empty, Port = 0 };

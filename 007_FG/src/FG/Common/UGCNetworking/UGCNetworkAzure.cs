@@ -470,6 +470,7 @@ namespace FG.Common.UGCNetworking
 
 		public static string GetConnectionIPAddress()
 		{
+			if (!string.IsNullOrEmpty(_servicesEnvironment?.LevelServiceUrl)) return _servicesEnvironment.LevelServiceUrl;
 			return "https://level-" + (_servicesEnvironment != null ? _servicesEnvironment.GatewayServer.Address : string.Empty);
 		}
 

@@ -1,0 +1,203 @@
+using System;
+using System.IO;
+using System.Net.Http;
+using System.Threading;
+using FG.Common;
+using FG.Common.CatapultServices;
+using FG.Common.Fraggle;
+using FG.Common.UGCNetworking;
+using GameServices;
+using LevelEditor.Runtime.ScriptableObjects;
+using Newtonsoft.Json.Linq;
+using ScriptableObjects;
+using Tests.UI;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Game
+{
+    // The level editor as its scene wires it (the manager with its IO, UI, camera, game-mode and cost parts, a theme and a
+    // game mode), signed in to the game-services stand-in, whose level service the environment's LevelServiceUrl names.
+    public sealed class LevelEditorSaveTests : IDisposable
+    {
+        private readonly GameServicesHost _server = GameServicesHost.Start();
+        private readonly HttpClient _http = new HttpClient();
+        private readonly string _token;
+
+        public LevelEditorSaveTests()
+        {
+            string device = "{\"type\":\"device\",\"token\":\"" + Guid.NewGuid() + "\"}";
+            _http.PutAsync(Url("account"), new StringContent(device)).Result.EnsureSuccessStatusCode();
+            _token = (string)JObject.Parse(_http.PostAsync(Url("login"), new StringContent(device)).Result.Content.ReadAsStringAsync().Result)["token"];
+            var environment = ScriptableObject.CreateInstance<ServicesEnvironment>();
+            environment.LevelServiceUrl = $"http://{_server.Address}:{_server.Port}";
+            UGCNetworkAzure.SetEnvironmentService(environment);
+            UGCNetworkAzure.SetSessionToken(_token);
+            if (LevelEditorManagerProxy.LevelEditorLevels?.CurrentLevel != null) LevelEditorManagerProxy.LevelEditorLevels.ResetCurrentLevel();
+        }
+
+        public void Dispose() => _server.Dispose();
+
+        private string Url(string path) => $"http://{_server.Address}:{_server.Port}/{path}";
+
+        private JObject GetLevel(string shareCode)
+        {
+            var request = new HttpRequestMessage(HttpMethod.Get, Url("Level/" + shareCode));
+            request.Headers.Add("Authorization", "Bearer " + _token);
+            return JObject.Parse(_http.SendAsync(request).Result.Content.ReadAsStringAsync().Result);
+        }
+
+        private static bool RunUntil(Func<bool> done)
+        {
+            for (int i = 0; i < 3000 && !done(); i++) { EngineLoop.RunFrame(); Thread.Sleep(1); }
+            return done();
+        }
+
+        private static T Asset<T>() where T : ScriptableObject => ScriptableObject.CreateInstance<T>();
+
+        private static LevelEditorManager OpenEditor(int cost, out GameObject prefab)
+        {
+            var theme = Asset<ThemeData>();
+            Fields.Set(theme, "id", "THEME_VANILLA");
+            Fields.Set(theme, "carouselItemData", new FG.Common.Fraggle.FraggleCommonManager.CarouselItemData());
+            Fields.Set(theme, "_skybox", Asset<SkyboxDefinition>());
+            ThemeManager.InitializeThemeData(new[] { theme });
+            ThemeManager.SetLevelTheme(theme);
+            var gameMode = Asset<Albenia.LevelEditor.Runtime.GameModeDataGauntlet>();
+            Fields.Set(gameMode, "id", "GAMEMODE_GAUNTLET");
+            Fields.Set(gameMode, "carouselItemData", new FG.Common.Fraggle.FraggleCommonManager.CarouselItemData());
+            Fields.Set(gameMode, "_skyboxDefinitions", Asset<SkyboxDefinitionList>());
+            GameModeManager.InitializeGameModeData(new Albenia.LevelEditor.Runtime.GameModeData[] { gameMode });
+            GameModeManager.SetGameMode(gameMode);
+
+            var cms = new FG.Common.CMS.FallGuysCMSData { Settings = new FG.Common.CMS.SettingsData(), FraggleRejectedLevelNamePairs = new FG.Common.CMS.FraggleRejectedLevelNamePairsData(), CreativeEditorValues = new FG.Common.CMS.CreativeEditorValuesData() };
+            CMSGlobalSettings.Load("pc", cms);
+            var cmsLoader = new GameObject("CMS");
+            cmsLoader.SetActive(false);
+            typeof(FG.Common.CMS.CMSLoader).GetProperty("Instance").SetValue(null, cmsLoader.AddComponent<FG.Common.CMS.CMSLoader>());
+            typeof(FG.Common.CMS.CMSLoader).GetProperty("CMSData").SetValue(FG.Common.CMS.CMSLoader.Instance, cms);
+            typeof(Albenia.Framework.UGCSingletonScriptableObject).GetMethod("AddCachedInstances", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static, null,
+                new[] { typeof(System.Collections.Generic.IList<Albenia.Framework.UGCSingletonScriptableObject>), typeof(UnityEngine.ResourceManagement.AsyncOperations.AsyncOperationHandle<System.Collections.Generic.IList<Albenia.Framework.UGCSingletonScriptableObject>>?) }, null)
+                .Invoke(null, new object[] { new Albenia.Framework.UGCSingletonScriptableObject[] { Asset<global::LevelEditor.LevelEditorSnappableSettings>() }, null });
+            Fields.Set(MIVAREX.Utility.Singleton<LevelEditorManagerProxy>.Instance, "_localisedStrings", Asset<LocalisedStrings>());
+
+            var uiRoot = new GameObject("----------------UI");
+            new GameObject("WorldSpaceUI").AddComponent<LevelEditorWorldSpaceUIManager>();
+            var mainCamera = new GameObject("Main Camera") { tag = "MainCamera" };
+            mainCamera.AddComponent<Camera>();
+            mainCamera.AddComponent<Cinemachine.CinemachineBrain>();
+
+            // The reticle with its camera rig and wall controller.
+            var reticle = new GameObject("Reticle");
+            reticle.SetActive(false);
+            var pivot = new GameObject("Pivot");
+            pivot.transform.SetParent(reticle.transform);
+            var rigCamera = new GameObject("Camera");
+            rigCamera.transform.SetParent(pivot.transform);
+            reticle.AddComponent<LevelEditorCameraController>()._camera = rigCamera.AddComponent<Camera>();
+            new GameObject("Walls").AddComponent<global::LevelEditor.LevelEditorWallController>().transform.SetParent(reticle.transform);
+
+            // A library item: its data, cost rule and prefab.
+            prefab = new GameObject("Block");
+            prefab.SetActive(false);
+            prefab.AddComponent<BoxCollider>();
+            prefab.AddComponent<LevelEditorPlaceableObject>();
+            var variant = Asset<PlaceableVariant_Prefab>();
+            Fields.Set(variant, "prefab", prefab);
+            var costs = Asset<PlaceableObjectCostHandler>();
+            Fields.Set(costs, "_baseCost", cost);
+            var data = Asset<PlaceableObjectData>();
+            Fields.Set(data, "objectVariants", new PlaceableVariant_Base[] { variant });
+            Fields.Set(data, "defaultVariant", variant);
+            Fields.Set(data, "costHandler", costs);
+            UnityEngine.Object.Instantiate(data);
+
+            var root = new GameObject("LevelEditorManager");
+            root.SetActive(false);
+            var costManager = root.AddComponent<LevelEditorCostManager>();
+            foreach (var f in new[] { "_usedBuildPoints", "_previewBuildPoints", "_highlightBuildPoints", "_totalBuildPoints" })
+                Fields.Set(costManager, f, Asset<IntVariable>());
+            var ui = root.AddComponent<LevelEditorManagerUI>();
+            var nav = new GameObject("Navigation").AddComponent<LevelEditorNavigationUIController>();
+            nav.transform.SetParent(uiRoot.transform);
+            nav.m_buttonTemplate = new GameObject("Button");
+            nav.m_timedButtonTemplate = new GameObject("Timed");
+            nav.m_timedButtonRoundTemplate = new GameObject("TimedRound");
+            nav.m_timedButtonSpaceTemplate = new GameObject("TimedSpace");
+            nav.m_messageManager = nav.gameObject.AddComponent<LevelEditorHUDMessageManager>();
+            Fields.Set(ui, "_navigationUIController", nav);
+            Fields.Set(ui, "_uiLibraryHint", new GameObject("LibraryHint"));
+            var camera = root.AddComponent<LevelEditorManagerCamera>();
+            Fields.Set(camera, "_cameraDirector", new GameObject("Director").AddComponent<CameraDirector>());
+            Fields.Set(camera, "TestIntroCameraPrefab", new GameObject("IntroCamera"));
+            var mode = root.AddComponent<LevelEditorManagerGameMode>();
+            mode.GameModeOptionTags = Asset<LevelEditorGameModeOptionsMenuTags>();
+            var manager = root.AddComponent<LevelEditorManager>();
+            Fields.Set(manager, "_levelEditorCostManager", costManager);
+            Fields.Set(manager, "_levelEditorManagerUI", ui);
+            Fields.Set(manager, "_levelEditorManagerCamera", camera);
+            Fields.Set(manager, "_levelEditorManagerGameMode", mode);
+            Fields.Set(manager, "_selectedObject", Asset<PlaceableObjectVariable>());
+            Fields.Set(manager, "_selectedObjects", Asset<PlaceableObjectArrayVariable>());
+            Fields.Set(manager, "_highlightedObject", Asset<PlaceableObjectVariable>());
+            var bean = new GameObject("Bean") { tag = "Player" };
+            bean.SetActive(false);
+            var fgcc = bean.AddComponent<FallGuysCharacterController>();
+            Fields.Set(fgcc, "_collider", bean.AddComponent<CapsuleCollider>());
+            Fields.Set(fgcc, "_rollingBallCollider", bean.AddComponent<SphereCollider>());
+            Fields.Set(fgcc, "additionalBodyColliders", new Collider[0]);
+            // Prefabs sit under an inactive holder: they wake only as clones.
+            var prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
+            var shadow = new GameObject("Shadow");
+            shadow.transform.SetParent(prefabs.transform);
+            shadow.AddComponent<LevelEditorShadowProjector>();
+            manager.ShadowProjectorPrefab = shadow;
+            manager.PlayerPrefab = bean;
+            manager.ReticlePrefab = reticle;
+            root.SetActive(true);
+            EngineLoop.RunFrames(3);
+            return manager;
+        }
+
+        [Fact]
+        public void SavedLevel_IsWrittenAndUploadedAsDraft_LoadsBack_AndAutoSavesOnItsSchedule()
+        {
+            LevelEditorManager manager = OpenEditor(100, out _);
+            Assert.True(manager.IO.TrySetLevelName("Hill Run"));
+            LevelEditorLevelSavedEvent saved = null;
+            var handle = Events.Broadcaster.Instance.Register<LevelEditorLevelSavedEvent>(e => saved = e);
+
+            Events.Broadcaster.Instance.Broadcast(new LevelEditorSaveLevelEvent(SaveLevelOrigin.Manual));
+            Assert.True(RunUntil(() => saved != null));
+            Events.Broadcaster.Instance.Deregister(handle);
+
+            Assert.Equal(LevelEditorSavedEvent.Result.No_Error, saved.Results);
+            Assert.False(manager.LevelDirty());
+            string file = File.ReadAllText(Path.Combine(Application.persistentDataPath, "Hill Run.json"));
+            LevelEditorLevel level = LevelEditorManagerProxy.CurrentLevel;
+            JObject draft = GetLevel(level.ShareCode);
+            Assert.Equal("Hill Run", (string)draft["version_metadata"]["title"]);
+            // The draft carries the saved level without its thumbnail.
+            JObject local = JObject.Parse(file), uploaded = JObject.Parse(_http.GetStringAsync((string)draft["version_metadata"]["scene_url"]).Result);
+            local.Remove("Button Thumbnail");
+            uploaded.Remove("Button Thumbnail");
+            Assert.True(JToken.DeepEquals(local, uploaded));
+
+            // Loaded back from its file, the level comes in clean and with its name.
+            var load = manager.IO.LoadLevelEditorLevel(level);
+            manager.StartCoroutine(load);
+            Assert.True(RunUntil(() => manager.IO.LevelLoaded));
+            Assert.Equal("Hill Run", manager.IO.FileName);
+
+            // The auto-save writes only while there are unsaved changes, once its interval has passed.
+            Fields.Set(new GameObject("AutoSave").AddComponent<LevelEditorAutoSave>(), "_intervalInSeconds", 1);
+            string autoSaved = Path.Combine(Application.persistentDataPath, "AutoSave", "Hill Run.json");
+            EngineLoop.RunFrames(90);
+            Assert.False(File.Exists(autoSaved));
+            manager.IO.TrySetLevelDescription("Up and over");
+            Assert.True(RunUntil(() => File.Exists(autoSaved)));
+            Assert.Equal("THEME_VANILLA", (string)JObject.Parse(File.ReadAllText(autoSaved))["Level Theme ID"]);
+        }
+    }
+}
