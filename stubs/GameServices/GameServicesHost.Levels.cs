@@ -132,7 +132,7 @@ namespace GameServices
                     IEnumerable<StoredVersion> visible = level.Author == account ? level.Versions : level.Versions.Where(v => v.Status == Published);
                     if (parts.Length == 3) visible = visible.Where(v => v.Version.ToString() == parts[2]);
                     StoredVersion version = visible.LastOrDefault();
-                    return version == null ? (404, HttpError(404, "no such level version")) : (200, Snapshot(level, version));
+                    return version == null ? (404, HttpError(404, "no such level version")) : (200, new { level = LevelInfo(level, version) });
                 }
                 case ("POST", 3) when parts[2] == "copies":
                 {
@@ -163,6 +163,14 @@ namespace GameServices
             version = v.Version, is_completed = v.IsCompleted, status = v.Status, title = v.Title, description = v.Description,
             max_player_count = v.MaxPlayers, scene_url = $"http://{Address}:{Port}/levels/{level.ShareCode}/{v.Version}/level.json",
             last_modified_date = v.LastModified, config = v.Config == null ? null : JToken.Parse(v.Config),
+        };
+
+        // A level as the download by share code answers it (the client reads it under "level").
+        private object LevelInfo(StoredLevel level, StoredVersion v) => new
+        {
+            player_badge = AuthorBadge, level_id = level.ShareCode, share_code = level.ShareCode, title = v.Title, description = v.Description,
+            version = v.Version, max_players = v.MaxPlayers, level_json_url = $"http://{Address}:{Port}/levels/{level.ShareCode}/{v.Version}/level.json",
+            play_count = 0, config = v.Config == null ? null : JToken.Parse(v.Config), is_completed = v.IsCompleted,
         };
 
         private object Aggregate(StoredLevel level) => new

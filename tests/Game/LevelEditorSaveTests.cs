@@ -6,6 +6,7 @@ using FG.Common;
 using FG.Common.CatapultServices;
 using FG.Common.Fraggle;
 using FG.Common.UGCNetworking;
+using MIVAREX.Utility;
 using GameServices;
 using LevelEditor.Runtime.ScriptableObjects;
 using Newtonsoft.Json.Linq;
@@ -44,7 +45,7 @@ namespace Tests.Game
         {
             var request = new HttpRequestMessage(HttpMethod.Get, Url("Level/" + shareCode));
             request.Headers.Add("Authorization", "Bearer " + _token);
-            return JObject.Parse(_http.SendAsync(request).Result.Content.ReadAsStringAsync().Result);
+            return (JObject)JObject.Parse(_http.SendAsync(request).Result.Content.ReadAsStringAsync().Result)["level"];
         }
 
         private static bool RunUntil(Func<bool> done)
@@ -160,26 +161,38 @@ namespace Tests.Game
             return manager;
         }
 
+        /// <summary>Names the level and saves it as the editor's save button does; the save's result.</summary>
+        private static LevelEditorSavedEvent.Result Save(LevelEditorManager manager, string name)
+        {
+            Assert.True(manager.IO.TrySetLevelName(name));
+            LevelEditorLevelSavedEvent saved = null;
+            var handle = Events.Broadcaster.Instance.Register<LevelEditorLevelSavedEvent>(e => saved = e);
+            Events.Broadcaster.Instance.Broadcast(new LevelEditorSaveLevelEvent(SaveLevelOrigin.Manual));
+            Assert.True(RunUntil(() => saved != null));
+            Events.Broadcaster.Instance.Deregister(handle);
+            return saved.Results;
+        }
+
+        private static UGCNetworkAzure.WebResponse Publish(LevelEditorLevel level)
+        {
+            ResponseHandlerObject published = null;
+            level.Publish(false, response => published = response);
+            Assert.True(RunUntil(() => published != null));
+            return (UGCNetworkAzure.WebResponse)published.Response;
+        }
+
         [Fact]
         public void SavedLevel_IsWrittenAndUploadedAsDraft_LoadsBack_AndAutoSavesOnItsSchedule()
         {
             LevelEditorManager manager = OpenEditor(100, out _);
-            Assert.True(manager.IO.TrySetLevelName("Hill Run"));
-            LevelEditorLevelSavedEvent saved = null;
-            var handle = Events.Broadcaster.Instance.Register<LevelEditorLevelSavedEvent>(e => saved = e);
-
-            Events.Broadcaster.Instance.Broadcast(new LevelEditorSaveLevelEvent(SaveLevelOrigin.Manual));
-            Assert.True(RunUntil(() => saved != null));
-            Events.Broadcaster.Instance.Deregister(handle);
-
-            Assert.Equal(LevelEditorSavedEvent.Result.No_Error, saved.Results);
+            Assert.Equal(LevelEditorSavedEvent.Result.No_Error, Save(manager, "Hill Run"));
             Assert.False(manager.LevelDirty());
             string file = File.ReadAllText(Path.Combine(Application.persistentDataPath, "Hill Run.json"));
             LevelEditorLevel level = LevelEditorManagerProxy.CurrentLevel;
             JObject draft = GetLevel(level.ShareCode);
-            Assert.Equal("Hill Run", (string)draft["version_metadata"]["title"]);
+            Assert.Equal("Hill Run", (string)draft["title"]);
             // The draft carries the saved level without its thumbnail.
-            JObject local = JObject.Parse(file), uploaded = JObject.Parse(_http.GetStringAsync((string)draft["version_metadata"]["scene_url"]).Result);
+            JObject local = JObject.Parse(file), uploaded = JObject.Parse(_http.GetStringAsync((string)draft["level_json_url"]).Result);
             local.Remove("Button Thumbnail");
             uploaded.Remove("Button Thumbnail");
             Assert.True(JToken.DeepEquals(local, uploaded));
@@ -198,6 +211,32 @@ namespace Tests.Game
             manager.IO.TrySetLevelDescription("Up and over");
             Assert.True(RunUntil(() => File.Exists(autoSaved)));
             Assert.Equal("THEME_VANILLA", (string)JObject.Parse(File.ReadAllText(autoSaved))["Level Theme ID"]);
+        }
+    
+        [Fact]
+        public void PublishedLevel_NeedsItsTestCompleted_GetsAShareCode_AndLoadsByCode()
+        {
+            LevelEditorManager manager = OpenEditor(100, out _);
+            Assert.Equal(LevelEditorSavedEvent.Result.No_Error, Save(manager, "Final Stretch"));
+            LevelEditorLevel level = LevelEditorManagerProxy.CurrentLevel;
+
+            // A level whose test run never reached the end zone is refused.
+            Assert.False(Publish(level).success);
+            Assert.False((bool)GetLevel(level.ShareCode)["is_completed"]);
+
+            // Reaching the end zone in test mode completes the level; then it goes out under its share code.
+            manager.CompleteCurrentLevel();
+            UGCNetworkAzure.WebResponse published = Publish(level);
+            Assert.True(published.success);
+            string shareCode = (string)JObject.Parse(published.text)["share_code"];
+            Assert.Equal(level.ShareCode, shareCode);
+
+            // Loaded by its code, as a player entering the code gets it.
+            Singleton<FraggleCommonManager>.Instance.InjectFraggleLevelDataRepository(new FraggleLevelDataRepository());
+            string json = null;
+            Singleton<FraggleCommonManager>.Instance.FraggleLevelRepository.RequestFraggleLevelJSON(new LevelLookupKey(shareCode), j => json = j, e => throw e);
+            Assert.True(RunUntil(() => json != null));
+            Assert.Equal("GAMEMODE_GAUNTLET", (string)JObject.Parse(json)["Game Mode ID"]);
         }
     }
 }
