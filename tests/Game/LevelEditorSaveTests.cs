@@ -10,7 +10,6 @@ using MIVAREX.Utility;
 using GameServices;
 using LevelEditor.Runtime.ScriptableObjects;
 using Newtonsoft.Json.Linq;
-using ScriptableObjects;
 using Tests.UI;
 using UnityEngine;
 using Xunit;
@@ -56,7 +55,7 @@ namespace Tests.Game
 
         private static T Asset<T>() where T : ScriptableObject => ScriptableObject.CreateInstance<T>();
 
-        private static LevelEditorManager OpenEditor(int cost, out GameObject prefab)
+        private static LevelEditorManager OpenEditor()
         {
             var theme = Asset<ThemeData>();
             Fields.Set(theme, "id", "THEME_VANILLA");
@@ -98,21 +97,6 @@ namespace Tests.Game
             reticle.AddComponent<LevelEditorCameraController>()._camera = rigCamera.AddComponent<Camera>();
             new GameObject("Walls").AddComponent<global::LevelEditor.LevelEditorWallController>().transform.SetParent(reticle.transform);
 
-            // A library item: its data, cost rule and prefab.
-            prefab = new GameObject("Block");
-            prefab.SetActive(false);
-            prefab.AddComponent<BoxCollider>();
-            prefab.AddComponent<LevelEditorPlaceableObject>();
-            var variant = Asset<PlaceableVariant_Prefab>();
-            Fields.Set(variant, "prefab", prefab);
-            var costs = Asset<PlaceableObjectCostHandler>();
-            Fields.Set(costs, "_baseCost", cost);
-            var data = Asset<PlaceableObjectData>();
-            Fields.Set(data, "objectVariants", new PlaceableVariant_Base[] { variant });
-            Fields.Set(data, "defaultVariant", variant);
-            Fields.Set(data, "costHandler", costs);
-            UnityEngine.Object.Instantiate(data);
-
             var root = new GameObject("LevelEditorManager");
             root.SetActive(false);
             var costManager = root.AddComponent<LevelEditorCostManager>();
@@ -143,10 +127,7 @@ namespace Tests.Game
             Fields.Set(manager, "_highlightedObject", Asset<PlaceableObjectVariable>());
             var bean = new GameObject("Bean") { tag = "Player" };
             bean.SetActive(false);
-            var fgcc = bean.AddComponent<FallGuysCharacterController>();
-            Fields.Set(fgcc, "_collider", bean.AddComponent<CapsuleCollider>());
-            Fields.Set(fgcc, "_rollingBallCollider", bean.AddComponent<SphereCollider>());
-            Fields.Set(fgcc, "additionalBodyColliders", new Collider[0]);
+            bean.AddComponent<CapsuleCollider>();
             // Prefabs sit under an inactive holder: they wake only as clones.
             var prefabs = new GameObject("Prefabs");
             prefabs.SetActive(false);
@@ -184,7 +165,7 @@ namespace Tests.Game
         [Fact]
         public void SavedLevel_IsWrittenAndUploadedAsDraft_LoadsBack_AndAutoSavesOnItsSchedule()
         {
-            LevelEditorManager manager = OpenEditor(100, out _);
+            LevelEditorManager manager = OpenEditor();
             Assert.Equal(LevelEditorSavedEvent.Result.No_Error, Save(manager, "Hill Run"));
             Assert.False(manager.LevelDirty());
             string file = File.ReadAllText(Path.Combine(Application.persistentDataPath, "Hill Run.json"));
@@ -216,15 +197,23 @@ namespace Tests.Game
         [Fact]
         public void PublishedLevel_NeedsItsTestCompleted_GetsAShareCode_AndLoadsByCode()
         {
-            LevelEditorManager manager = OpenEditor(100, out _);
+            LevelEditorManager manager = OpenEditor();
             Assert.Equal(LevelEditorSavedEvent.Result.No_Error, Save(manager, "Final Stretch"));
             LevelEditorLevel level = LevelEditorManagerProxy.CurrentLevel;
 
-            // A level whose test run never reached the end zone is refused.
+            // Touching the end zone while building (not in a test run) completes nothing, and an uncompleted level is refused.
+            var endZone = new GameObject("End Zone");
+            endZone.AddComponent<BoxCollider>().isTrigger = true;
+            endZone.AddComponent<LevelEditorEndZone>();
+            Collider bean = manager.GetPlayerGameObject().GetComponent<Collider>();
+            Assert.True(bean.CompareTag("Player"));
+            endZone.SendMessage("OnTriggerEnter", bean);
+            Assert.False(manager.GetCompletionCriteriaStatus(LevelEditorManager.LevelEditorProgressionCriteria.TestModeCompleted));
+            Assert.False(level.IsLevelCompleted());
             Assert.False(Publish(level).success);
             Assert.False((bool)GetLevel(level.ShareCode)["is_completed"]);
 
-            // Reaching the end zone in test mode completes the level; then it goes out under its share code.
+            // Reaching the end zone in a test run completes the level (the end zone's call); then it goes out under its share code.
             manager.CompleteCurrentLevel();
             UGCNetworkAzure.WebResponse published = Publish(level);
             Assert.True(published.success);
