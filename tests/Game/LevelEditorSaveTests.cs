@@ -227,5 +227,16 @@ namespace Tests.Game
             Assert.True(RunUntil(() => json != null));
             Assert.Equal("GAMEMODE_GAUNTLET", (string)JObject.Parse(json)["Game Mode ID"]);
         }
+    
+        [Fact]
+        public void SaveWhoseDraftUploadIsRefused_ReportsUploadFailed_AndLeavesTheLevelUnsaved()
+        {
+            LevelEditorManager manager = OpenEditor();
+            UGCNetworkAzure.SetSessionToken("ended-session");
+
+            Assert.Equal(LevelEditorSavedEvent.Result.File_Upload_Failed, Save(manager, "Lost Draft"));
+            Assert.True(manager.LevelDirty());
+            Assert.Null(LevelEditorManagerProxy.CurrentLevel.ShareCode);
+        }
     }
 }
