@@ -23,6 +23,7 @@ namespace Tests.Game
         private readonly GameServicesHost _server = GameServicesHost.Start();
         private readonly HttpClient _http = new HttpClient();
         private readonly string _token;
+        private readonly FG.Common.CMS.CMSLoader _cmsLoader = FG.Common.CMS.CMSLoader.Instance;
 
         public LevelEditorSaveTests()
         {
@@ -36,7 +37,17 @@ namespace Tests.Game
             if (LevelEditorManagerProxy.LevelEditorLevels?.CurrentLevel != null) LevelEditorManagerProxy.LevelEditorLevels.ResetCurrentLevel();
         }
 
-        public void Dispose() => _server.Dispose();
+        // The CMS loader the set-up stands in leaves with the test, as do the level service's settings and the audio manager.
+        public void Dispose()
+        {
+            typeof(FG.Common.CMS.CMSLoader).GetProperty("Instance").SetValue(null, _cmsLoader);
+            // The editor's audio manager (made on first use, never set up here) steps aside for the next one.
+            if (AudioManager.HasInstance) AudioManager.Instance.gameObject.SetActive(false);
+            typeof(Singleton<AudioManager>).GetField("s_Instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+            UGCNetworkAzure.SetEnvironmentService(null);
+            UGCNetworkAzure.SetSessionToken(null);
+            _server.Dispose();
+        }
 
         private string Url(string path) => $"http://{_server.Address}:{_server.Port}/{path}";
 
