@@ -2,6 +2,15 @@ using System;
 using System.IO;
 using System.Net.Http;
 using System.Threading;
+using BrisaRa.CatapultServices;
+using BrisaRa.CatapultServices.SaveStores;
+using Catapult.Network.Connections.Config;
+using Catapult.Network.Connections.Decorator;
+using Catapult.Network.Content;
+using Catapult.Network.Credentials;
+using Catapult.Network.Gateway;
+using Catapult.Network.Http;
+using Catapult.Network.Serialization;
 using FG.Common;
 using FG.Common.CatapultServices;
 using FG.Common.Fraggle;
@@ -22,14 +31,28 @@ namespace Tests.Game
     {
         private readonly GameServicesHost _server = GameServicesHost.Start();
         private readonly HttpClient _http = new HttpClient();
+        private readonly CatapultGatewayConnectionManager _gateway;
         private readonly string _token;
         private readonly FG.Common.CMS.CMSLoader _cmsLoader = FG.Common.CMS.CMSLoader.Instance;
 
+        // Signs in through the gateway as the services manager does; the level service takes the session's token.
         public LevelEditorSaveTests()
         {
-            string device = "{\"type\":\"device\",\"token\":\"" + Guid.NewGuid() + "\"}";
-            _http.PutAsync(Url("account"), new StringContent(device)).Result.EnsureSuccessStatusCode();
-            _token = (string)JObject.Parse(_http.PostAsync(Url("login"), new StringContent(device)).Result.Content.ReadAsStringAsync().Result)["token"];
+            var config = new CatapultGatewayConnection.Config
+            {
+                ClientVersion = "1.0", Platform = "test", ProtocolVersion = "1.0.0", EventSource = "tests",
+                LoginServerHost = new HttpNetworkHost(_server.Address, _server.Port),
+                GatewayServerHost = new WebSocketNetworkHost(_server.Address, _server.Port, false),
+                ConnectionConfig = new ConnectionConfig { SerializerProvider = () => new ProtobufMessageSerializer(new ClientGeneratedProtoSerializer()) },
+                HttpConfig = new HttpConfig { AuthProvider = new HttpAuthProvider() },
+            };
+            var details = new ContentDetailsStore(new FileIOCacheSaveStateStore());
+            var credential = new LoginCredential { CredentialTypeId = LoginCredential.DeviceIdCredentialTypeId, Value = Guid.NewGuid().ToString() };
+            CatapultGatewayConnection.CreateInstance(config, new GamefuelContentService(details), details, new NoServices(), new BasicCredentialProvider(credential));
+            _gateway = new GameObject("gateway").AddComponent<CatapultGatewayConnectionManager>();
+            _gateway.Init();
+            Assert.True(RunUntil(() => CatapultGatewayConnection.Instance.CurrentState == CatapultGatewayConnection.State.Connected));
+            _token = CatapultGatewayConnection.Instance.SessionToken;
             var environment = ScriptableObject.CreateInstance<ServicesEnvironment>();
             environment.LevelServiceUrl = $"http://{_server.Address}:{_server.Port}";
             UGCNetworkAzure.SetEnvironmentService(environment);
@@ -46,7 +69,17 @@ namespace Tests.Game
             typeof(Singleton<AudioManager>).GetField("s_Instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
             UGCNetworkAzure.SetEnvironmentService(null);
             UGCNetworkAzure.SetSessionToken(null);
+            UnityEngine.Object.DestroyImmediate(_gateway.gameObject);
+            CatapultGatewayConnection.Instance?.Dispose();
             _server.Dispose();
+        }
+
+        private sealed class NoServices : IGameServicesLoader
+        {
+            public void CreateServices() { }
+            public void RegisterServices(NetConnectionDecorator connection) { }
+            public IObservable<UniRx.Unit> LoadServices() => UniRx.Observable.ReturnUnit();
+            public void Dispose() { }
         }
 
         private string Url(string path) => $"http://{_server.Address}:{_server.Port}/{path}";
@@ -123,6 +156,7 @@ namespace Tests.Game
             nav.m_messageManager = nav.gameObject.AddComponent<LevelEditorHUDMessageManager>();
             Fields.Set(ui, "_navigationUIController", nav);
             Fields.Set(ui, "_uiLibraryHint", new GameObject("LibraryHint"));
+            Fields.Set(ui, "_publishOverlay", new GameObject("PublishOverlay"));
             var camera = root.AddComponent<LevelEditorManagerCamera>();
             Fields.Set(camera, "_cameraDirector", new GameObject("Director").AddComponent<CameraDirector>());
             Fields.Set(camera, "TestIntroCameraPrefab", new GameObject("IntroCamera"));
@@ -165,12 +199,15 @@ namespace Tests.Game
             return saved.Results;
         }
 
-        private static UGCNetworkAzure.WebResponse Publish(LevelEditorLevel level)
+        /// <summary>Starts a publish (save, then publish, as the manager runs it); whether the level went out.</summary>
+        private static bool Publish(LevelEditorManager manager, Action start)
         {
-            ResponseHandlerObject published = null;
-            level.Publish(false, response => published = response);
-            Assert.True(RunUntil(() => published != null));
-            return (UGCNetworkAzure.WebResponse)published.Response;
+            bool failed = false;
+            var handle = Events.Broadcaster.Instance.Register<LevelEditorPublishUploadFailedEvent>(_ => failed = true);
+            start();
+            Assert.True(RunUntil(() => failed || manager.GetCompletionCriteriaStatus(LevelEditorManager.LevelEditorProgressionCriteria.LevelPublished)));
+            Events.Broadcaster.Instance.Deregister(handle);
+            return !failed;
         }
 
         [Fact]
@@ -221,15 +258,16 @@ namespace Tests.Game
             endZone.SendMessage("OnTriggerEnter", bean);
             Assert.False(manager.GetCompletionCriteriaStatus(LevelEditorManager.LevelEditorProgressionCriteria.TestModeCompleted));
             Assert.False(level.IsLevelCompleted());
-            Assert.False(Publish(level).success);
+            Assert.False(Publish(manager, () => manager.PublishLevel(false)));
             Assert.False((bool)GetLevel(level.ShareCode)["is_completed"]);
 
-            // Reaching the end zone in a test run completes the level (the end zone's call); then it goes out under its share code.
+            // Reaching the end zone in a test run completes the level (the end zone's call); retried from the error popup, it
+            // goes out under its share code.
             manager.CompleteCurrentLevel();
-            UGCNetworkAzure.WebResponse published = Publish(level);
-            Assert.True(published.success);
-            string shareCode = (string)JObject.Parse(published.text)["share_code"];
-            Assert.Equal(level.ShareCode, shareCode);
+            Assert.True(Publish(manager, () => Events.Broadcaster.Instance.Broadcast(new LevelEditorPublishErrorEvent(true))));
+            string shareCode = level.ShareCode;
+            Assert.Matches(@"^\d{4}-\d{4}-\d{4}$", shareCode);
+            Assert.True(level.Dto.LatestVersion.IsVersionPublished);
 
             // Loaded by its code, as a player entering the code gets it.
             Singleton<FraggleCommonManager>.Instance.InjectFraggleLevelDataRepository(new FraggleLevelDataRepository());
