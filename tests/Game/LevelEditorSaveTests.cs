@@ -34,6 +34,7 @@ namespace Tests.Game
         private readonly CatapultGatewayConnectionManager _gateway;
         private readonly string _token;
         private readonly FG.Common.CMS.CMSLoader _cmsLoader = FG.Common.CMS.CMSLoader.Instance;
+        private readonly System.Collections.Generic.HashSet<GameObject> _before = new System.Collections.Generic.HashSet<GameObject>(UnityEngine.Object.FindObjectsOfType<GameObject>(true));
 
         // Signs in through the gateway as the services manager does; the level service takes the session's token.
         public LevelEditorSaveTests()
@@ -60,16 +61,20 @@ namespace Tests.Game
             if (LevelEditorManagerProxy.LevelEditorLevels?.CurrentLevel != null) LevelEditorManagerProxy.LevelEditorLevels.ResetCurrentLevel();
         }
 
-        // The CMS loader the set-up stands in leaves with the test, as do the level service's settings and the audio manager.
+        // The editor scene closes with the test (singletons stay); the CMS loader the set-up stands in, the level service's
+        // settings and the audio manager are put back.
         public void Dispose()
         {
+            foreach (var go in UnityEngine.Object.FindObjectsOfType<GameObject>(true))
+                if (!_before.Contains(go) && go.transform.parent == null && !Array.Exists(go.GetComponents<MonoBehaviour>(), c => c.GetType().BaseType?.Name == "Singleton`1"))
+                    UnityEngine.Object.Destroy(go);
+            EngineLoop.RunFrames(1);
             typeof(FG.Common.CMS.CMSLoader).GetProperty("Instance").SetValue(null, _cmsLoader);
             // The editor's audio manager (made on first use, never set up here) steps aside for the next one.
             if (AudioManager.HasInstance) AudioManager.Instance.gameObject.SetActive(false);
             typeof(Singleton<AudioManager>).GetField("s_Instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
             UGCNetworkAzure.SetEnvironmentService(null);
             UGCNetworkAzure.SetSessionToken(null);
-            UnityEngine.Object.DestroyImmediate(_gateway.gameObject);
             CatapultGatewayConnection.Instance?.Dispose();
             _server.Dispose();
         }
