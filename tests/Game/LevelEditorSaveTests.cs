@@ -34,6 +34,7 @@ namespace Tests.Game
         private readonly CatapultGatewayConnectionManager _gateway;
         private readonly string _token;
         private readonly FG.Common.CMS.CMSLoader _cmsLoader = FG.Common.CMS.CMSLoader.Instance;
+        private readonly bool _hadAudio = AudioManager.HasInstance;
         private readonly System.Collections.Generic.HashSet<GameObject> _before = new System.Collections.Generic.HashSet<GameObject>(UnityEngine.Object.FindObjectsOfType<GameObject>(true));
 
         // Signs in through the gateway as the services manager does; the level service takes the session's token.
@@ -70,9 +71,13 @@ namespace Tests.Game
                     UnityEngine.Object.Destroy(go);
             EngineLoop.RunFrames(1);
             typeof(FG.Common.CMS.CMSLoader).GetProperty("Instance").SetValue(null, _cmsLoader);
-            // The editor's audio manager (made on first use, never set up here) steps aside for the next one.
-            if (AudioManager.HasInstance) AudioManager.Instance.gameObject.SetActive(false);
-            typeof(Singleton<AudioManager>).GetField("s_Instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+            // An audio manager the editor made on first use (never set up here) goes, leaving no audio manager as before.
+            if (!_hadAudio && AudioManager.HasInstance)
+            {
+                UnityEngine.Object.DestroyImmediate(AudioManager.Instance.gameObject);
+                foreach (string field in new[] { "s_Instance", "s_ApplicationIsQuitting" })
+                    typeof(Singleton<AudioManager>).GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, field == "s_Instance" ? null : (object)false);
+            }
             UGCNetworkAzure.SetEnvironmentService(null);
             UGCNetworkAzure.SetSessionToken(null);
             CatapultGatewayConnection.Instance?.Dispose();
@@ -125,9 +130,11 @@ namespace Tests.Game
             cmsLoader.SetActive(false);
             typeof(FG.Common.CMS.CMSLoader).GetProperty("Instance").SetValue(null, cmsLoader.AddComponent<FG.Common.CMS.CMSLoader>());
             typeof(FG.Common.CMS.CMSLoader).GetProperty("CMSData").SetValue(FG.Common.CMS.CMSLoader.Instance, cms);
-            typeof(Albenia.Framework.UGCSingletonScriptableObject).GetMethod("AddCachedInstances", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static, null,
-                new[] { typeof(System.Collections.Generic.IList<Albenia.Framework.UGCSingletonScriptableObject>), typeof(UnityEngine.ResourceManagement.AsyncOperations.AsyncOperationHandle<System.Collections.Generic.IList<Albenia.Framework.UGCSingletonScriptableObject>>?) }, null)
-                .Invoke(null, new object[] { new Albenia.Framework.UGCSingletonScriptableObject[] { Asset<global::LevelEditor.LevelEditorSnappableSettings>() }, null });
+            // The editor's singleton assets, as the addressables content holds them (loaded once).
+            UnityEngine.AddressableAssets.AddressableContent.Register(Albenia.Framework.UGCSingletonScriptableObject.AddressablesLocationKey, Asset<global::LevelEditor.LevelEditorSnappableSettings>());
+            UnityEngine.AddressableAssets.AddressableContent.Register(Albenia.Framework.UGCSingletonScriptableObject.AddressablesLocationKey, Asset<global::LevelEditor.LevelEditorWallControllerSettings>());
+            UnityEngine.AddressableAssets.AddressableContent.Register(Albenia.Framework.UGCSingletonScriptableObject.AddressablesLocationKey, Asset<global::LevelEditor.LevelEditorFilletSettings>());
+            for (var cache = Albenia.Framework.UGCSingletonScriptableObject.CacheInstances(); cache.MoveNext();) { }
             Fields.Set(MIVAREX.Utility.Singleton<LevelEditorManagerProxy>.Instance, "_localisedStrings", Asset<LocalisedStrings>());
 
             var uiRoot = new GameObject("----------------UI");
