@@ -132,7 +132,7 @@ namespace GameServices
                     IEnumerable<StoredVersion> visible = level.Author == account ? level.Versions : level.Versions.Where(v => v.Status == Published);
                     if (parts.Length == 3) visible = visible.Where(v => v.Version.ToString() == parts[2]);
                     StoredVersion version = visible.LastOrDefault();
-                    return version == null ? (404, HttpError(404, "no such level version")) : (200, Snapshot(level, version));
+                    return version == null ? (404, HttpError(404, "no such level version")) : (200, new { level = LevelInfo(level, version) });
                 }
                 case ("POST", 3) when parts[2] == "copies":
                 {
@@ -155,6 +155,9 @@ namespace GameServices
             return $"{digits.Substring(0, 4)}-{digits.Substring(4, 4)}-{digits.Substring(8, 4)}";
         }
 
+        // The client reads the author as a player badge (names per platform, nickname, nameplate); accounts here have none.
+        private static readonly object AuthorBadge = new { name_per_platform = (object)null, nickname_content_id = (string)null, nameplate_content_id = (string)null };
+
         private object VersionMetadata(StoredLevel level, StoredVersion v) => new
         {
             version = v.Version, is_completed = v.IsCompleted, status = v.Status, title = v.Title, description = v.Description,
@@ -162,15 +165,23 @@ namespace GameServices
             last_modified_date = v.LastModified, config = v.Config == null ? null : JToken.Parse(v.Config),
         };
 
+        // A level as the download by share code answers it (the client reads it under "level").
+        private object LevelInfo(StoredLevel level, StoredVersion v) => new
+        {
+            player_badge = AuthorBadge, level_id = level.ShareCode, share_code = level.ShareCode, title = v.Title, description = v.Description,
+            version = v.Version, max_players = v.MaxPlayers, level_json_url = $"http://{Address}:{Port}/levels/{level.ShareCode}/{v.Version}/level.json",
+            play_count = 0, config = v.Config == null ? null : JToken.Parse(v.Config), is_completed = v.IsCompleted,
+        };
+
         private object Aggregate(StoredLevel level) => new
         {
-            share_code = level.ShareCode, author = level.Author, play_count = 0,
+            share_code = level.ShareCode, author = AuthorBadge, play_count = 0,
             version_history = level.Versions.Select(v => VersionMetadata(level, v)).ToArray(),
         };
 
         private object Snapshot(StoredLevel level, StoredVersion v) => new
         {
-            share_code = level.ShareCode, author = level.Author, play_count = 0, version_metadata = VersionMetadata(level, v),
+            share_code = level.ShareCode, author = AuthorBadge, play_count = 0, version_metadata = VersionMetadata(level, v),
         };
 
         private object ShareCodeAndVersion(StoredLevel level, StoredVersion v) => new

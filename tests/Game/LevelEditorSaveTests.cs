@@ -1,0 +1,303 @@
+using System;
+using System.IO;
+using System.Net.Http;
+using System.Threading;
+using BrisaRa.CatapultServices;
+using BrisaRa.CatapultServices.SaveStores;
+using Catapult.Network.Connections.Config;
+using Catapult.Network.Connections.Decorator;
+using Catapult.Network.Content;
+using Catapult.Network.Credentials;
+using Catapult.Network.Gateway;
+using Catapult.Network.Http;
+using Catapult.Network.Serialization;
+using FG.Common;
+using FG.Common.CatapultServices;
+using FG.Common.Fraggle;
+using FG.Common.UGCNetworking;
+using MIVAREX.Utility;
+using GameServices;
+using LevelEditor.Runtime.ScriptableObjects;
+using Newtonsoft.Json.Linq;
+using Tests.UI;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Game
+{
+    // The level editor as its scene wires it (the manager with its IO, UI, camera, game-mode and cost parts, a theme and a
+    // game mode), signed in to the game-services stand-in, whose level service the environment's LevelServiceUrl names.
+    public sealed class LevelEditorSaveTests : IDisposable
+    {
+        private readonly GameServicesHost _server = GameServicesHost.Start();
+        private readonly HttpClient _http = new HttpClient();
+        private readonly CatapultGatewayConnectionManager _gateway;
+        private readonly string _token;
+        private readonly FG.Common.CMS.CMSLoader _cmsLoader = FG.Common.CMS.CMSLoader.Instance;
+        private readonly bool _hadAudio = AudioManager.HasInstance;
+        private readonly System.Collections.Generic.HashSet<GameObject> _before = new System.Collections.Generic.HashSet<GameObject>(UnityEngine.Object.FindObjectsOfType<GameObject>(true));
+
+        // Signs in through the gateway as the services manager does; the level service takes the session's token.
+        public LevelEditorSaveTests()
+        {
+            var config = new CatapultGatewayConnection.Config
+            {
+                ClientVersion = "1.0", Platform = "test", ProtocolVersion = "1.0.0", EventSource = "tests",
+                LoginServerHost = new HttpNetworkHost(_server.Address, _server.Port),
+                GatewayServerHost = new WebSocketNetworkHost(_server.Address, _server.Port, false),
+                ConnectionConfig = new ConnectionConfig { SerializerProvider = () => new ProtobufMessageSerializer(new ClientGeneratedProtoSerializer()) },
+                HttpConfig = new HttpConfig { AuthProvider = new HttpAuthProvider() },
+            };
+            var details = new ContentDetailsStore(new FileIOCacheSaveStateStore());
+            var credential = new LoginCredential { CredentialTypeId = LoginCredential.DeviceIdCredentialTypeId, Value = Guid.NewGuid().ToString() };
+            CatapultGatewayConnection.CreateInstance(config, new GamefuelContentService(details), details, new NoServices(), new BasicCredentialProvider(credential));
+            _gateway = new GameObject("gateway").AddComponent<CatapultGatewayConnectionManager>();
+            _gateway.Init();
+            Assert.True(RunUntil(() => CatapultGatewayConnection.Instance.CurrentState == CatapultGatewayConnection.State.Connected));
+            _token = CatapultGatewayConnection.Instance.SessionToken;
+            var environment = ScriptableObject.CreateInstance<ServicesEnvironment>();
+            environment.LevelServiceUrl = $"http://{_server.Address}:{_server.Port}";
+            UGCNetworkAzure.SetEnvironmentService(environment);
+            UGCNetworkAzure.SetSessionToken(_token);
+            if (LevelEditorManagerProxy.LevelEditorLevels?.CurrentLevel != null) LevelEditorManagerProxy.LevelEditorLevels.ResetCurrentLevel();
+        }
+
+        // The editor scene closes with the test (singletons stay); the CMS loader the set-up stands in, the level service's
+        // settings and the audio manager are put back.
+        public void Dispose()
+        {
+            foreach (var go in UnityEngine.Object.FindObjectsOfType<GameObject>(true))
+                if (!_before.Contains(go) && go.transform.parent == null && !Array.Exists(go.GetComponents<MonoBehaviour>(), c => c.GetType().BaseType?.Name == "Singleton`1"))
+                    UnityEngine.Object.Destroy(go);
+            EngineLoop.RunFrames(1);
+            typeof(FG.Common.CMS.CMSLoader).GetProperty("Instance").SetValue(null, _cmsLoader);
+            // An audio manager the editor made on first use (never set up here) goes, leaving no audio manager as before.
+            if (!_hadAudio && AudioManager.HasInstance)
+            {
+                UnityEngine.Object.DestroyImmediate(AudioManager.Instance.gameObject);
+                foreach (string field in new[] { "s_Instance", "s_ApplicationIsQuitting" })
+                    typeof(Singleton<AudioManager>).GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, field == "s_Instance" ? null : (object)false);
+            }
+            UGCNetworkAzure.SetEnvironmentService(null);
+            UGCNetworkAzure.SetSessionToken(null);
+            CatapultGatewayConnection.Instance?.Dispose();
+            _server.Dispose();
+        }
+
+        private sealed class NoServices : IGameServicesLoader
+        {
+            public void CreateServices() { }
+            public void RegisterServices(NetConnectionDecorator connection) { }
+            public IObservable<UniRx.Unit> LoadServices() => UniRx.Observable.ReturnUnit();
+            public void Dispose() { }
+        }
+
+        private string Url(string path) => $"http://{_server.Address}:{_server.Port}/{path}";
+
+        private JObject GetLevel(string shareCode)
+        {
+            var request = new HttpRequestMessage(HttpMethod.Get, Url("Level/" + shareCode));
+            request.Headers.Add("Authorization", "Bearer " + _token);
+            return (JObject)JObject.Parse(_http.SendAsync(request).Result.Content.ReadAsStringAsync().Result)["level"];
+        }
+
+        private static bool RunUntil(Func<bool> done)
+        {
+            for (int i = 0; i < 3000 && !done(); i++) { EngineLoop.RunFrame(); Thread.Sleep(1); }
+            return done();
+        }
+
+        private static T Asset<T>() where T : ScriptableObject => ScriptableObject.CreateInstance<T>();
+
+        private static LevelEditorManager OpenEditor()
+        {
+            var theme = Asset<ThemeData>();
+            Fields.Set(theme, "id", "THEME_VANILLA");
+            Fields.Set(theme, "carouselItemData", new FG.Common.Fraggle.FraggleCommonManager.CarouselItemData());
+            Fields.Set(theme, "_skybox", Asset<SkyboxDefinition>());
+            ThemeManager.InitializeThemeData(new[] { theme });
+            ThemeManager.SetLevelTheme(theme);
+            var gameMode = Asset<Albenia.LevelEditor.Runtime.GameModeDataGauntlet>();
+            Fields.Set(gameMode, "id", "GAMEMODE_GAUNTLET");
+            Fields.Set(gameMode, "carouselItemData", new FG.Common.Fraggle.FraggleCommonManager.CarouselItemData());
+            Fields.Set(gameMode, "_skyboxDefinitions", Asset<SkyboxDefinitionList>());
+            GameModeManager.InitializeGameModeData(new Albenia.LevelEditor.Runtime.GameModeData[] { gameMode });
+            GameModeManager.SetGameMode(gameMode);
+
+            var cms = new FG.Common.CMS.FallGuysCMSData { Settings = new FG.Common.CMS.SettingsData(), FraggleRejectedLevelNamePairs = new FG.Common.CMS.FraggleRejectedLevelNamePairsData(), CreativeEditorValues = new FG.Common.CMS.CreativeEditorValuesData() };
+            CMSGlobalSettings.Load("pc", cms);
+            var cmsLoader = new GameObject("CMS");
+            cmsLoader.SetActive(false);
+            typeof(FG.Common.CMS.CMSLoader).GetProperty("Instance").SetValue(null, cmsLoader.AddComponent<FG.Common.CMS.CMSLoader>());
+            typeof(FG.Common.CMS.CMSLoader).GetProperty("CMSData").SetValue(FG.Common.CMS.CMSLoader.Instance, cms);
+            // The editor's singleton assets, as the addressables content holds them (loaded once).
+            UnityEngine.AddressableAssets.AddressableContent.Register(Albenia.Framework.UGCSingletonScriptableObject.AddressablesLocationKey, Asset<global::LevelEditor.LevelEditorSnappableSettings>());
+            UnityEngine.AddressableAssets.AddressableContent.Register(Albenia.Framework.UGCSingletonScriptableObject.AddressablesLocationKey, Asset<global::LevelEditor.LevelEditorWallControllerSettings>());
+            UnityEngine.AddressableAssets.AddressableContent.Register(Albenia.Framework.UGCSingletonScriptableObject.AddressablesLocationKey, Asset<global::LevelEditor.LevelEditorFilletSettings>());
+            for (var cache = Albenia.Framework.UGCSingletonScriptableObject.CacheInstances(); cache.MoveNext();) { }
+            Fields.Set(MIVAREX.Utility.Singleton<LevelEditorManagerProxy>.Instance, "_localisedStrings", Asset<LocalisedStrings>());
+
+            var uiRoot = new GameObject("----------------UI");
+            new GameObject("WorldSpaceUI").AddComponent<LevelEditorWorldSpaceUIManager>();
+            var mainCamera = new GameObject("Main Camera") { tag = "MainCamera" };
+            mainCamera.AddComponent<Camera>();
+            mainCamera.AddComponent<Cinemachine.CinemachineBrain>();
+
+            // The reticle with its camera rig and wall controller.
+            var reticle = new GameObject("Reticle");
+            reticle.SetActive(false);
+            var pivot = new GameObject("Pivot");
+            pivot.transform.SetParent(reticle.transform);
+            var rigCamera = new GameObject("Camera");
+            rigCamera.transform.SetParent(pivot.transform);
+            reticle.AddComponent<LevelEditorCameraController>()._camera = rigCamera.AddComponent<Camera>();
+            new GameObject("Walls").AddComponent<global::LevelEditor.LevelEditorWallController>().transform.SetParent(reticle.transform);
+
+            var root = new GameObject("LevelEditorManager");
+            root.SetActive(false);
+            var costManager = root.AddComponent<LevelEditorCostManager>();
+            foreach (var f in new[] { "_usedBuildPoints", "_previewBuildPoints", "_highlightBuildPoints", "_totalBuildPoints" })
+                Fields.Set(costManager, f, Asset<IntVariable>());
+            var ui = root.AddComponent<LevelEditorManagerUI>();
+            var nav = new GameObject("Navigation").AddComponent<LevelEditorNavigationUIController>();
+            nav.transform.SetParent(uiRoot.transform);
+            nav.m_buttonTemplate = new GameObject("Button");
+            nav.m_timedButtonTemplate = new GameObject("Timed");
+            nav.m_timedButtonRoundTemplate = new GameObject("TimedRound");
+            nav.m_timedButtonSpaceTemplate = new GameObject("TimedSpace");
+            nav.m_messageManager = nav.gameObject.AddComponent<LevelEditorHUDMessageManager>();
+            Fields.Set(ui, "_navigationUIController", nav);
+            Fields.Set(ui, "_uiLibraryHint", new GameObject("LibraryHint"));
+            Fields.Set(ui, "_publishOverlay", new GameObject("PublishOverlay"));
+            var camera = root.AddComponent<LevelEditorManagerCamera>();
+            Fields.Set(camera, "_cameraDirector", new GameObject("Director").AddComponent<CameraDirector>());
+            Fields.Set(camera, "TestIntroCameraPrefab", new GameObject("IntroCamera"));
+            var mode = root.AddComponent<LevelEditorManagerGameMode>();
+            mode.GameModeOptionTags = Asset<LevelEditorGameModeOptionsMenuTags>();
+            var manager = root.AddComponent<LevelEditorManager>();
+            Fields.Set(manager, "_levelEditorCostManager", costManager);
+            Fields.Set(manager, "_levelEditorManagerUI", ui);
+            Fields.Set(manager, "_levelEditorManagerCamera", camera);
+            Fields.Set(manager, "_levelEditorManagerGameMode", mode);
+            Fields.Set(manager, "_selectedObject", Asset<PlaceableObjectVariable>());
+            Fields.Set(manager, "_selectedObjects", Asset<PlaceableObjectArrayVariable>());
+            Fields.Set(manager, "_highlightedObject", Asset<PlaceableObjectVariable>());
+            var bean = new GameObject("Bean") { tag = "Player" };
+            bean.SetActive(false);
+            bean.AddComponent<CapsuleCollider>();
+            // Prefabs sit under an inactive holder: they wake only as clones.
+            var prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
+            var shadow = new GameObject("Shadow");
+            shadow.transform.SetParent(prefabs.transform);
+            shadow.AddComponent<LevelEditorShadowProjector>();
+            manager.ShadowProjectorPrefab = shadow;
+            manager.PlayerPrefab = bean;
+            manager.ReticlePrefab = reticle;
+            root.SetActive(true);
+            EngineLoop.RunFrames(3);
+            return manager;
+        }
+
+        /// <summary>Names the level and saves it as the editor's save button does; the save's result.</summary>
+        private static LevelEditorSavedEvent.Result Save(LevelEditorManager manager, string name)
+        {
+            Assert.True(manager.IO.TrySetLevelName(name));
+            LevelEditorLevelSavedEvent saved = null;
+            var handle = Events.Broadcaster.Instance.Register<LevelEditorLevelSavedEvent>(e => saved = e);
+            Events.Broadcaster.Instance.Broadcast(new LevelEditorSaveLevelEvent(SaveLevelOrigin.Manual));
+            Assert.True(RunUntil(() => saved != null));
+            Events.Broadcaster.Instance.Deregister(handle);
+            return saved.Results;
+        }
+
+        /// <summary>Starts a publish (save, then publish, as the manager runs it); whether the level went out.</summary>
+        private static bool Publish(LevelEditorManager manager, Action start)
+        {
+            bool failed = false;
+            var handle = Events.Broadcaster.Instance.Register<LevelEditorPublishUploadFailedEvent>(_ => failed = true);
+            start();
+            Assert.True(RunUntil(() => failed || manager.GetCompletionCriteriaStatus(LevelEditorManager.LevelEditorProgressionCriteria.LevelPublished)));
+            Events.Broadcaster.Instance.Deregister(handle);
+            return !failed;
+        }
+
+        [Fact]
+        public void SavedLevel_IsWrittenAndUploadedAsDraft_LoadsBack_AndAutoSavesOnItsSchedule()
+        {
+            LevelEditorManager manager = OpenEditor();
+            Assert.Equal(LevelEditorSavedEvent.Result.No_Error, Save(manager, "Hill Run"));
+            Assert.False(manager.LevelDirty());
+            string file = File.ReadAllText(Path.Combine(Application.persistentDataPath, "Hill Run.json"));
+            LevelEditorLevel level = LevelEditorManagerProxy.CurrentLevel;
+            JObject draft = GetLevel(level.ShareCode);
+            Assert.Equal("Hill Run", (string)draft["title"]);
+            // The draft carries the saved level without its thumbnail.
+            JObject local = JObject.Parse(file), uploaded = JObject.Parse(_http.GetStringAsync((string)draft["level_json_url"]).Result);
+            local.Remove("Button Thumbnail");
+            uploaded.Remove("Button Thumbnail");
+            Assert.True(JToken.DeepEquals(local, uploaded));
+
+            // Loaded back from its file, the level comes in clean and with its name.
+            var load = manager.IO.LoadLevelEditorLevel(level);
+            manager.StartCoroutine(load);
+            Assert.True(RunUntil(() => manager.IO.LevelLoaded));
+            Assert.Equal("Hill Run", manager.IO.FileName);
+
+            // The auto-save writes only while there are unsaved changes, once its interval has passed.
+            Fields.Set(new GameObject("AutoSave").AddComponent<LevelEditorAutoSave>(), "_intervalInSeconds", 1);
+            string autoSaved = Path.Combine(Application.persistentDataPath, "AutoSave", "Hill Run.json");
+            EngineLoop.RunFrames(90);
+            Assert.False(File.Exists(autoSaved));
+            manager.IO.TrySetLevelDescription("Up and over");
+            Assert.True(RunUntil(() => File.Exists(autoSaved)));
+            Assert.Equal("THEME_VANILLA", (string)JObject.Parse(File.ReadAllText(autoSaved))["Level Theme ID"]);
+        }
+    
+        [Fact]
+        public void PublishedLevel_NeedsItsTestCompleted_GetsAShareCode_AndLoadsByCode()
+        {
+            LevelEditorManager manager = OpenEditor();
+            Assert.Equal(LevelEditorSavedEvent.Result.No_Error, Save(manager, "Final Stretch"));
+            LevelEditorLevel level = LevelEditorManagerProxy.CurrentLevel;
+
+            // Touching the end zone while building (not in a test run) completes nothing, and an uncompleted level is refused.
+            var endZone = new GameObject("End Zone");
+            endZone.AddComponent<BoxCollider>().isTrigger = true;
+            endZone.AddComponent<LevelEditorEndZone>();
+            Collider bean = manager.GetPlayerGameObject().GetComponent<Collider>();
+            Assert.True(bean.CompareTag("Player"));
+            endZone.SendMessage("OnTriggerEnter", bean);
+            Assert.False(manager.GetCompletionCriteriaStatus(LevelEditorManager.LevelEditorProgressionCriteria.TestModeCompleted));
+            Assert.False(level.IsLevelCompleted());
+            Assert.False(Publish(manager, () => manager.PublishLevel(false)));
+            Assert.False((bool)GetLevel(level.ShareCode)["is_completed"]);
+
+            // Reaching the end zone in a test run completes the level (the end zone's call); retried from the error popup, it
+            // goes out under its share code.
+            manager.CompleteCurrentLevel();
+            Assert.True(Publish(manager, () => Events.Broadcaster.Instance.Broadcast(new LevelEditorPublishErrorEvent(true))));
+            string shareCode = level.ShareCode;
+            Assert.Matches(@"^\d{4}-\d{4}-\d{4}$", shareCode);
+            Assert.True(level.Dto.LatestVersion.IsVersionPublished);
+
+            // Loaded by its code, as a player entering the code gets it.
+            Singleton<FraggleCommonManager>.Instance.InjectFraggleLevelDataRepository(new FraggleLevelDataRepository());
+            string json = null;
+            Singleton<FraggleCommonManager>.Instance.FraggleLevelRepository.RequestFraggleLevelJSON(new LevelLookupKey(shareCode), j => json = j, e => throw e);
+            Assert.True(RunUntil(() => json != null));
+            Assert.Equal("GAMEMODE_GAUNTLET", (string)JObject.Parse(json)["Game Mode ID"]);
+        }
+    
+        [Fact]
+        public void SaveWhoseDraftUploadIsRefused_ReportsUploadFailed_AndLeavesTheLevelUnsaved()
+        {
+            LevelEditorManager manager = OpenEditor();
+            UGCNetworkAzure.SetSessionToken("ended-session");
+
+            Assert.Equal(LevelEditorSavedEvent.Result.File_Upload_Failed, Save(manager, "Lost Draft"));
+            Assert.True(manager.LevelDirty());
+            Assert.Null(LevelEditorManagerProxy.CurrentLevel.ShareCode);
+        }
+    }
+}
