@@ -147,7 +147,19 @@ namespace UnityEngine
             {
                 if (c.m_Done || c.m_Waiting is Coroutine) continue;
                 if (c.m_Owner == null || !c.m_Owner.gameObject.activeInHierarchy) { Finish(c); continue; }
-                if (ready(c)) Step(c);
+                bool isReady;
+                try
+                {
+                    isReady = ready(c);
+                }
+                catch (Exception e)
+                {
+                    // A yield instruction that throws ends its coroutine with the error logged, as a step that throws.
+                    Debug.LogException(e, c.m_Owner);
+                    Finish(c);
+                    continue;
+                }
+                if (isReady) Step(c);
             }
         }
 
