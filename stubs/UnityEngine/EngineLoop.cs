@@ -31,14 +31,20 @@ namespace UnityEngine
         /// <summary>Set by Application.Quit; Run stops at the end of the frame.</summary>
         public static bool QuitRequested { get; internal set; }
 
-        /// <summary>Runs frames until Application.Quit is called or maxFrames have run; returns the number run.</summary>
+        /// <summary>
+        /// Runs frames as the player loop does, each taking at least FrameDuration on the clock (what a program waits
+        /// on, threads and the network, gets its time), until Application.Quit or maxFrames; returns the number run.
+        /// </summary>
         public static int Run(int maxFrames)
         {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
             int frames = 0;
             while (!QuitRequested && frames < maxFrames)
             {
                 RunFrame();
                 frames++;
+                int ahead = (int)(frames * FrameDuration * 1000 - clock.ElapsedMilliseconds);
+                if (ahead > 0) System.Threading.Thread.Sleep(ahead);
             }
             return frames;
         }
