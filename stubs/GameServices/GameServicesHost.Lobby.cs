@@ -237,6 +237,7 @@ namespace GameServices
 
         private Task NotifyAccount(string accountId, Message message)
         {
+            KeepNotification(accountId, message);
             string[] tokens;
             lock (_lock) tokens = _sessions.Values.Where(s => s.AccountId == accountId).Select(s => s.Token).ToArray();
             return Task.WhenAll(tokens.Select(t => Push(t, message)));

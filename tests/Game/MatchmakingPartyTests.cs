@@ -13,7 +13,11 @@ using Catapult.Network.Gateway;
 using Catapult.Network.Http;
 using Catapult.Network.Serialization;
 using FallGuys.Lobby.Protocol.Client;
+using FallGuys.Lobby.Protocol.Client.Lobbies;
+using FallGuys.Lobby.Protocol.Client.Notifications;
+using BrisaRa.Qos;
 using FG.Common;
+using FG.Common.CMS;
 using FG.Common.CatapultServices;
 using GameServices;
 using UniRx;
@@ -127,28 +131,130 @@ namespace Tests.Game
         }
 
         [Fact]
-        public void LobbyMembersJoinAreKickedAndLeaveThroughTheLobbyProtocol()
+        public void TheClientHostsALobbyWhereMembersJoinAreKickedAndLeaveThroughTheLobbyProtocol()
+        {
+            string me = SignIn();
+            ILobbyService lobbies = _services.LobbyService;
+            using var scene = new PrivateLobbyScene();
+            // The loaded content locks the player's matchmaking environment to one profile, so the stored one is not sent.
+            scene.LoadContent(@"{ ""settings_environment"": [ { ""id"": ""dev"", ""environment_id"": 0, ""environment_name"": ""Dev"", ""client_environment_name"": ""Dev"",
+                ""config"": { ""type"": ""locked"", ""profile"": { ""id"": ""dev_profile"", ""profile_id"": ""dev_profile"", ""profile_name"": ""Dev profile"" } } } ] }");
+            scene.Profile.serverSettings.MatchmakingEnv = MatchmakingEnvironment.Dev;
+            scene.Profile.serverSettings.MatchmakingEnvironmentProfile = "stored_profile";
+
+            // The menu's choice (host a private lobby), then the state the main menu enters for it.
+            ShowsManager.Instance.SetSelectedGameModeToPrivateLobby(true, null, false);
+            scene.Enter(new StatePrivateLobby(scene.StateMachine, default, ShowsManager.Instance.CreatePrivateLobbyAsHost, ShowsManager.Instance.PrivateLobbyEntryCode));
+            Assert.True(RunFramesUntil(() => lobbies.IsInLobby));
+            string code = lobbies.Lobby.Id;
+            Assert.True(lobbies.IsLobbyHost);
+            LobbyDto held = _server.GetLobbyState(code);
+            Assert.Equal((me, LobbyMemberRole.Host, LobbyType.Private, (string)null), (held.Members.Single().Id, held.Members.Single().Role, held.LobbyType, held.ProfileId));
+
+            // Another player joins: the host hears it through the lobby protocol.
+            _server.JoinLobbyAs("guest", code).Wait();
+            Assert.True(RunFramesUntil(() => lobbies.Lobby.Members.Any(m => m.Id == "guest")));
+
+            // The host kicks them: the services drop them and tell them so.
+            Await(lobbies.HostKickMember("guest"));
+            Assert.Equal(new[] { me }, _server.GetLobbyState(code).Members.Select(m => m.Id));
+            Assert.Equal(new[] { me }, lobbies.Lobby.Members.Select(m => m.Id));
+            Assert.Contains(_server.NotificationsTo<MemberKickedNotificationDto>("guest"), n => n.LobbyId == code && n.MemberId == "guest");
+
+            // A member who leaves is gone from the host's lobby too.
+            _server.JoinLobbyAs("friend", code).Wait();
+            Assert.True(RunFramesUntil(() => lobbies.Lobby.Members.Count == 2));
+            _server.LeaveLobbyAs("friend", code).Wait();
+            Assert.True(RunFramesUntil(() => lobbies.Lobby.Members.Count == 1));
+            Assert.True(lobbies.IsInLobby);
+        }
+
+        /// <summary>
+        /// What the private lobby state finds around it in the client: the CMS loader with the content it loaded, the
+        /// player profile and QoS manager the global state is handed at PreStart, and the party manager the boot loads.
+        /// Everything it changes in the process is put back on Dispose.
+        /// </summary>
+        private sealed class PrivateLobbyScene : IDisposable
+        {
+            private static readonly FieldInfo[] s_GlobalSettings = typeof(CMSGlobalSettings).GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral && !f.IsInitOnly).ToArray();
+            private readonly object[] _globalSettings = s_GlobalSettings.Select(f => f.GetValue(null)).ToArray();
+            private readonly CMSLoader _previousLoader = CMSLoader.Instance;
+            private readonly PartyStateManager _previousParty = PartyStateManager.Instance;
+            private readonly PlayerProfile _previousProfile = GlobalGameStateClient.Instance.PlayerProfile;
+            private readonly string _previousEnvironmentProfile;
+            private readonly MatchmakingEnvironment _previousEnvironment;
+            private readonly GameObject _scene = new GameObject("private lobby scene");
+            private GameStateMachine.IGameState _state;
+            public readonly GameStateMachine StateMachine = new GameStateMachine();
+            public readonly PlayerProfile Profile;
+
+            public PrivateLobbyScene()
+            {
+                GlobalGameStateClient global = GlobalGameStateClient.Instance;
+                Profile = _previousProfile ?? ScriptableObject.CreateInstance<PlayerProfile>();
+                Profile.serverSettings ??= new ServerSettings();
+                (_previousEnvironment, _previousEnvironmentProfile) = (Profile.serverSettings.MatchmakingEnv, Profile.serverSettings.MatchmakingEnvironmentProfile);
+                typeof(GlobalGameStateClient).GetField("_playerProfile", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(global, Profile);
+                typeof(GlobalGameStateClient).GetProperty("QosManager").SetValue(global, new QosManager(Profile));
+                // Only the party manager's instance is wanted (the lobby state listens for a party join); the
+                // component is kept from starting, which would join it to a services manager there is none of.
+                var party = _scene.AddComponent<PartyStateManager>();
+                party.enabled = false;
+            }
+
+            /// <summary>The content as the CMS loader loads it: parsed into the client's data and handed to the game.</summary>
+            public void LoadContent(string json)
+            {
+                var holder = new GameObject("CMSLoader");
+                holder.SetActive(false);
+                holder.transform.SetParent(_scene.transform, false);
+                var loader = holder.AddComponent<CMSLoader>();
+                // The loader's data assets, as its prefab holds them.
+                foreach (FieldInfo f in typeof(CMSLoader).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+                    if (typeof(ScriptableObject).IsAssignableFrom(f.FieldType) && f.IsDefined(typeof(SerializeField), false)) f.SetValue(loader, ScriptableObject.CreateInstance(f.FieldType));
+                typeof(CMSLoader).GetProperty("Instance").SetValue(null, null);
+                holder.SetActive(true);
+                Await(loader.ParseDataParallel("test", json, (data, log, asserts, pause) => new FallGuysCMSData(data, log, asserts, pause, false), null));
+            }
+
+            public void Enter(GameStateMachine.IGameState state)
+            {
+                _state = state;
+                StateMachine.ReplaceCurrentState(state);
+            }
+
+            public void Dispose()
+            {
+                _state?.Teardown();
+                ILobbyService lobbies = BrisaRa.CatapultServices.CatapultServices.Instance.LobbyService;
+                if (lobbies.IsInLobby) Await(lobbies.LeaveLobby(LeaveLobbyReason.QuitFromLobby));
+                ShowsManager.Instance.SetSelectedGameModeToPublic();
+                GlobalGameStateClient global = GlobalGameStateClient.Instance;
+                global.QosManager.Dispose();
+                typeof(GlobalGameStateClient).GetProperty("QosManager").SetValue(global, null);
+                (Profile.serverSettings.MatchmakingEnv, Profile.serverSettings.MatchmakingEnvironmentProfile) = (_previousEnvironment, _previousEnvironmentProfile);
+                typeof(GlobalGameStateClient).GetField("_playerProfile", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(global, _previousProfile);
+                UnityEngine.Object.DestroyImmediate(_scene);
+                typeof(PartyStateManager).GetProperty("Instance").SetValue(null, _previousParty);
+                typeof(CMSLoader).GetProperty("Instance").SetValue(null, _previousLoader);
+                for (int i = 0; i < s_GlobalSettings.Length; i++) s_GlobalSettings[i].SetValue(null, _globalSettings[i]);
+            }
+        }
+
+        [Fact]
+        public void KickedTheClientLeavesTheLobbyForThatReasonAndOnceItLeavesTheLobbyNoLongerHoldsIt()
         {
             string me = SignIn();
             ILobbyService lobbies = _services.LobbyService;
             string code = _server.CreateLobbyAs("host", LobbyType.Private);
-
             Await(lobbies.ParticipantJoinLobby(code, false));
-            Assert.Equal(new[] { "host", me }, lobbies.Lobby.Members.Select(m => m.Id));
             Assert.False(lobbies.IsLobbyHost);
 
-            // Another player joins and the host kicks them: the members are told of each.
-            _server.JoinLobbyAs("guest", code).Wait();
-            Assert.True(RunFramesUntil(() => lobbies.Lobby.Members.Any(m => m.Id == "guest")));
-            _server.KickAs("host", code, "guest").Wait();
-            Assert.True(RunFramesUntil(() => lobbies.Lobby.Members.Count == 2));
-
-            // Kicked itself, the client leaves the lobby for that reason.
             _server.KickAs("host", code, me).Wait();
             Assert.True(RunFramesUntil(() => !lobbies.IsInLobby));
             Assert.Equal(LeaveLobbyReason.KickedFromLobby, lobbies.ReasonLeftLastLobby);
 
-            // Back in, then leaving: the lobby no longer holds the player.
+            // Back in, then leaving.
             Await(lobbies.ParticipantJoinLobby(code, false));
             Await(lobbies.LeaveLobby(LeaveLobbyReason.QuitFromLobby));
             Assert.DoesNotContain(_server.GetLobbyState(code).Members, m => m.Id == me);
