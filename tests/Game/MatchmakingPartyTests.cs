@@ -176,8 +176,10 @@ namespace Tests.Game
         /// </summary>
         private sealed class PrivateLobbyScene : IDisposable
         {
-            private static readonly FieldInfo[] s_GlobalSettings = typeof(CMSGlobalSettings).GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral && !f.IsInitOnly).ToArray();
-            private readonly object[] _globalSettings = s_GlobalSettings.Select(f => f.GetValue(null)).ToArray();
+            // The settings loading content sets for the whole process: the global settings and the parser's logger.
+            private static readonly FieldInfo[] s_ContentStatics = new[] { typeof(CMSGlobalSettings), typeof(Rennelor.Tools.ParsingUtils.ParsingUtils) }
+                .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)).Where(f => !f.IsLiteral && !f.IsInitOnly).ToArray();
+            private readonly object[] _contentStatics = s_ContentStatics.Select(f => f.GetValue(null)).ToArray();
             private readonly CMSLoader _previousLoader = CMSLoader.Instance;
             private readonly PartyStateManager _previousParty = PartyStateManager.Instance;
             private readonly PlayerProfile _previousProfile = GlobalGameStateClient.Instance.PlayerProfile;
@@ -237,12 +239,12 @@ namespace Tests.Game
                 UnityEngine.Object.DestroyImmediate(_scene);
                 typeof(PartyStateManager).GetProperty("Instance").SetValue(null, _previousParty);
                 typeof(CMSLoader).GetProperty("Instance").SetValue(null, _previousLoader);
-                for (int i = 0; i < s_GlobalSettings.Length; i++) s_GlobalSettings[i].SetValue(null, _globalSettings[i]);
+                for (int i = 0; i < s_ContentStatics.Length; i++) s_ContentStatics[i].SetValue(null, _contentStatics[i]);
             }
         }
 
         [Fact]
-        public void KickedTheClientLeavesTheLobbyForThatReasonAndOnceItLeavesTheLobbyNoLongerHoldsIt()
+        public void AMembersLobbyEndsWhenItIsKickedWhenItLeavesAndWhenTheHostLeaves()
         {
             string me = SignIn();
             ILobbyService lobbies = _services.LobbyService;
@@ -258,6 +260,12 @@ namespace Tests.Game
             Await(lobbies.ParticipantJoinLobby(code, false));
             Await(lobbies.LeaveLobby(LeaveLobbyReason.QuitFromLobby));
             Assert.DoesNotContain(_server.GetLobbyState(code).Members, m => m.Id == me);
+
+            // Back in, then the host leaves: the lobby closes for its members.
+            Await(lobbies.ParticipantJoinLobby(code, false));
+            _server.LeaveLobbyAs("host", code).Wait();
+            Assert.True(RunFramesUntil(() => !lobbies.IsInLobby));
+            Assert.Equal(LeaveLobbyReason.LobbyClosed, lobbies.ReasonLeftLastLobby);
         }
 
         [Fact]
