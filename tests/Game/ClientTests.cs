@@ -7,13 +7,9 @@ using System.Threading;
 using System.Threading.Tasks;
 using BrisaRa.CatapultServices;
 using BrisaRa.Qos;
-using Catapult.Network.Connections.Config;
 using Catapult.Network.Connections.Decorator;
 using Catapult.Network.Content;
-using Catapult.Network.Credentials;
 using Catapult.Network.Gateway;
-using Catapult.Network.Http;
-using Catapult.Network.Serialization;
 using Catapult.Protocol;
 using FallGuys.Gateway.Protocol.Client.Matchmaking;
 using FallGuys.Gateway.Protocol.Client.PlayerDisconnected;
@@ -22,8 +18,8 @@ using FG.Common.CatapultServices;
 using GameServices;
 using UniRx;
 using Unity.Networking.QoS;
-using UnityEngine;
 using Xunit;
+using static Tests.Game.ServicesSession;
 
 namespace Tests.Game
 {
@@ -67,29 +63,18 @@ namespace Tests.Game
         [Fact]
         public void ForcedDisconnectFromTheGameServicesGivesTheReasonKeptAndTheErrorToShow()
         {
-            using GameServicesHost server = GameServicesHost.Start();
+            using var session = new ServicesSession();
             var disconnectService = new PlayerDisconnectedService();
             var reasons = new List<PlayerDisconnectedReasonEvent>();
             var handle = Events.Broadcaster.Instance.Register<PlayerDisconnectedReasonEvent>(reasons.Add);
-            var config = new CatapultGatewayConnection.Config
-            {
-                ClientVersion = "1.0", Platform = "test", ProtocolVersion = "1.0.0", EventSource = "tests",
-                LoginServerHost = new HttpNetworkHost(server.Address, server.Port),
-                GatewayServerHost = new WebSocketNetworkHost(server.Address, server.Port, false),
-                ConnectionConfig = new ConnectionConfig { SerializerProvider = () => new ProtobufMessageSerializer(new ClientGeneratedProtoSerializer()) },
-                HttpConfig = new HttpConfig { AuthProvider = new HttpAuthProvider() },
-            };
-            var services = new Services(disconnectService);
-            var credential = new LoginCredential { CredentialTypeId = LoginCredential.DeviceIdCredentialTypeId, Value = Guid.NewGuid().ToString() };
-            CatapultGatewayConnection.CreateInstance(config, services, new ContentDetailsStore(new BrisaRa.CatapultServices.SaveStores.FileIOCacheSaveStateStore()), services, new BasicCredentialProvider(credential));
-            var manager = new GameObject("gateway").AddComponent<CatapultGatewayConnectionManager>();
             try
             {
-                manager.Init();
-                Assert.True(RunFramesUntil(() => CatapultGatewayConnection.Instance.CurrentState == CatapultGatewayConnection.State.Connected));
+                var services = new Services(disconnectService);
+                session.StartSignIn(services, services);
+                Assert.True(RunFramesUntil(() => Gateway.CurrentState == CatapultGatewayConnection.State.Connected));
 
                 // The game server had the services tell this player it was dropped for lag.
-                server.Push(CatapultGatewayConnection.Instance.SessionToken, new Message<GameServerDisconnectNotification>(new GameServerDisconnectNotification
+                session.Server.Push(Gateway.SessionToken, new Message<GameServerDisconnectNotification>(new GameServerDisconnectNotification
                 {
                     PlayerId = "player", EpisodeId = "episode-7", ErrorCode = (int)EnumDisconnectReasonForced.TOO_MUCH_LAG, TimeStamp = DateTime.UtcNow,
                 })).Wait();
@@ -109,19 +94,7 @@ namespace Tests.Game
             finally
             {
                 Events.Broadcaster.Instance.Deregister(handle);
-                UnityEngine.Object.DestroyImmediate(manager.gameObject);
-                CatapultGatewayConnection.Instance?.Dispose();
             }
-        }
-
-        private static bool RunFramesUntil(Func<bool> condition)
-        {
-            for (DateTime end = DateTime.UtcNow.AddSeconds(10); !condition(); Thread.Sleep(5))
-            {
-                if (DateTime.UtcNow > end) return false;
-                EngineLoop.RunFrame();
-            }
-            return true;
         }
 
         /// <summary>The services the login loads (here only the client's disconnect service), and content that is already there.</summary>

@@ -1,22 +1,13 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using BrisaRa;
 using BrisaRa.CatapultServices;
-using BrisaRa.CatapultServices.SaveStores;
 using BrisaRa.Customiser;
 using BrisaRa.Store;
 using BrisaRa.UI;
 using EvsaRa.Common;
-using Catapult.Network.Connections.Config;
-using Catapult.Network.Content;
-using Catapult.Network.Credentials;
-using Catapult.Network.Gateway;
-using Catapult.Network.Http;
-using Catapult.Network.Serialization;
 using FG.Common;
 using FG.Common.CMS;
 using FG.Common.UI;
@@ -27,6 +18,7 @@ using Rennelor.Tools.ParsingUtils;
 using Tests.UI;
 using UnityEngine;
 using Xunit;
+using static Tests.Game.ServicesSession;
 using Grant = GameServices.GameServicesHost.Grant;
 
 namespace Tests.Game
@@ -37,65 +29,15 @@ namespace Tests.Game
     /// </summary>
     public sealed class CustomiserStoreTests : IDisposable
     {
-        private readonly GameServicesHost _server = GameServicesHost.Start();
+        private readonly ServicesSession _session = new ServicesSession();
+        private GameServicesHost _server => _session.Server;
+        private CatapultServices _services => _session.Services;
         private readonly List<GameObject> _scene = new List<GameObject>();
-        private CatapultGatewayConnectionManager _manager;
-        private CatapultServices _services;
         private GameObject _audio;
         private bool _ownsContent;
 
         private static void AudioNotQuitting() =>
             typeof(MIVAREX.Utility.Singleton<AudioManager>).GetField("s_ApplicationIsQuitting", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-
-        private static CatapultGatewayConnection Gateway => CatapultGatewayConnection.Instance;
-
-        public CustomiserStoreTests()
-        {
-            File.Delete(Path.Combine(PersistentDataPath.Location, "statestore"));
-        }
-
-        /// <summary>Logs in with a new device and waits until the services have loaded; returns the account.</summary>
-        private string SignIn()
-        {
-            var config = new CatapultGatewayConnection.Config
-            {
-                ClientVersion = "1.0", Platform = "test", ProtocolVersion = "1.0.0", EventSource = "tests",
-                LoginServerHost = new HttpNetworkHost(_server.Address, _server.Port),
-                GatewayServerHost = new WebSocketNetworkHost(_server.Address, _server.Port, false),
-                ConnectionConfig = new ConnectionConfig { SerializerProvider = () => new ProtobufMessageSerializer(new ClientGeneratedProtoSerializer()) },
-                HttpConfig = new HttpConfig { AuthProvider = new HttpAuthProvider() },
-            };
-            var details = new ContentDetailsStore(new FileIOCacheSaveStateStore());
-            _services = new CatapultServices();
-            var credential = new LoginCredential { CredentialTypeId = LoginCredential.DeviceIdCredentialTypeId, Value = Guid.NewGuid().ToString() };
-            CatapultGatewayConnection.CreateInstance(config, new GamefuelContentService(details), details, _services, new BasicCredentialProvider(credential));
-            _manager = new GameObject("gateway").AddComponent<CatapultGatewayConnectionManager>();
-            _manager.Init();
-            Assert.True(RunFramesUntil(() => Gateway.CurrentState == CatapultGatewayConnection.State.Connected), "gateway: " + Gateway.CurrentState);
-            Assert.True(Gateway.TryGetAccountId(out string account));
-            return account;
-        }
-
-        private static T Await<T>(IObservable<T> request)
-        {
-            T value = default;
-            Exception error = null;
-            bool done = false;
-            request.Subscribe(v => { value = v; done = true; }, e => { error = e; done = true; });
-            Assert.True(RunFramesUntil(() => done));
-            if (error != null) throw error;
-            return value;
-        }
-
-        private static bool RunFramesUntil(Func<bool> condition)
-        {
-            for (DateTime end = DateTime.UtcNow.AddSeconds(10); !condition(); Thread.Sleep(5))
-            {
-                if (DateTime.UtcNow > end) return false;
-                EngineLoop.RunFrame();
-            }
-            return true;
-        }
 
         public void Dispose()
         {
@@ -107,10 +49,7 @@ namespace Tests.Game
                 UnityEngine.Object.DestroyImmediate(_audio);
                 AudioNotQuitting();
             }
-            if (_manager != null) UnityEngine.Object.DestroyImmediate(_manager.gameObject);
-            Gateway?.Dispose();
-            _services?.Dispose();
-            _server.Dispose();
+            _session.Dispose();
         }
 
         /// <summary>The cosmetics the game ships, listed in its cosmetics config as the asset lists them.</summary>
@@ -205,7 +144,7 @@ namespace Tests.Game
             _mint = Item<ColourOption>("colour_mint");
             _wave = Item<EmotesOption>("emote_wave");
             ShipCosmetics(_plain, _knight, _pink, _mint, _wave);
-            string account = SignIn();
+            string account = _session.SignIn();
 
             // The customiser screen, its outfit and theatrics menus and their sections, wired as the customiser prefab wires them.
             PlayerProfile profile = _profile = ScriptableObject.CreateInstance<PlayerProfile>();
@@ -352,7 +291,7 @@ namespace Tests.Game
             _server.AddStoreBundle("featured", "daily", "bundle_shards", "kudos", 200, new Grant(GameServicesHost.Currencies, "crown_shards", 5));
             _server.AddStoreIapBundle("featured", "daily", "bundle_gems", "iap_gems", new Grant(GameServicesHost.Currencies, "gems", 500));
             LoadStoreContent();
-            account = SignIn();
+            account = _session.SignIn();
             // The main menu the store is opened from.
             GameObject mainMenu = Inactive("main menu");
             var menuManager = mainMenu.AddComponent<MainMenuManager>();

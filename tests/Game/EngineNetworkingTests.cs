@@ -1,32 +1,19 @@
 using System;
-using System.Diagnostics;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 using System.Threading.Tasks;
 using FG.Common.CMS;
 using UnityEngine;
 using UnityEngine.Networking;
 using Xunit;
+using static Tests.Game.ServicesSession;
 
 namespace Tests.Game
 {
     public class EngineNetworkingTests
     {
         private class CoroutineHost : MonoBehaviour { }
-
-        private static bool RunUntil(Func<bool> condition, double seconds = 10)
-        {
-            var clock = Stopwatch.StartNew();
-            while (!condition())
-            {
-                if (clock.Elapsed.TotalSeconds > seconds) return false;
-                EngineLoop.RunFrame();
-                Thread.Sleep(5);
-            }
-            return true;
-        }
 
         private static int FreePort()
         {
@@ -57,7 +44,7 @@ namespace Tests.Game
                 var downloader = new CMSDownloader();
                 var result = new CMSDownloader.Result();
                 host.StartCoroutine(downloader.DownloadCMSDataRoutine($"http://127.0.0.1:{port}/content/v1", result));
-                Assert.True(RunUntil(() => result.JsonContent != null));
+                Assert.True(RunFramesUntil(() => result.JsonContent != null));
                 Assert.Equal("GET /content/v1", result.JsonContent);
                 serve.Wait();
 
@@ -66,7 +53,7 @@ namespace Tests.Game
                 var failed = new CMSDownloader.Result();
                 var done = false;
                 host.StartCoroutine(Then(downloader.DownloadCMSDataRoutine($"http://127.0.0.1:{port}/content/v1", failed), () => done = true));
-                Assert.True(RunUntil(() => done));
+                Assert.True(RunFramesUntil(() => done));
                 Assert.Null(failed.JsonContent);
             }
             finally

@@ -1,19 +1,15 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
-using Catapult.Network.Connections.Config;
 using Catapult.Network.Connections.Decorator;
 using Catapult.Network.Content;
 using Catapult.Network.Credentials;
 using Catapult.Network.Gateway;
-using Catapult.Network.Http;
-using Catapult.Network.Serialization;
 using Catapult.Protocol;
 using FG.Common;
 using GameServices;
@@ -22,6 +18,7 @@ using UniRx;
 using UnityEngine;
 using Xunit;
 using Xunit.Abstractions;
+using static Tests.Game.ServicesSession;
 
 namespace Tests.Game
 {
@@ -63,7 +60,7 @@ namespace Tests.Game
             Exception error = null;
             EpicAccountsHelper.CreateEpicAccountsHelper(new CatapultGatewayConnection.Config(), identity).CheckEpicAccountStatus().Subscribe(_ => { }, e => error = e);
 
-            Assert.True(RunUntil(() => error != null));
+            Assert.True(RunFramesUntil(() => error != null));
             Assert.IsType<EvsaRa.FGCommon.EOSNoExchangeCodeException>(error);
             Assert.Equal(Epic.OnlineServices.Result.UnexpectedError, identity.LoginError);
             Assert.False(EOSUtils.IsLocalPlayerLoggedIn());
@@ -72,39 +69,21 @@ namespace Tests.Game
         [Fact]
         public void PlatformSignInFromTheIdentityProviderIsTheCredentialTheGameServicesLoginUses()
         {
-            using GameServicesHost server = GameServicesHost.Start();
-            var config = new CatapultGatewayConnection.Config
-            {
-                ClientVersion = "1.0", Platform = "test", ProtocolVersion = "1.0.0", EventSource = "tests",
-                LoginServerHost = new HttpNetworkHost(server.Address, server.Port),
-                GatewayServerHost = new WebSocketNetworkHost(server.Address, server.Port, false),
-                ConnectionConfig = new ConnectionConfig { SerializerProvider = () => new ProtobufMessageSerializer(new ClientGeneratedProtoSerializer()) },
-                HttpConfig = new HttpConfig { AuthProvider = new HttpAuthProvider() },
-            };
+            using var session = new ServicesSession();
             var services = new NoServices();
             // The credential provider the game's login uses: it signs in to the platform through the identity
             // provider's native credentials, then hands on the platform's token.
-            var credentialProvider = new EpicAuthCredentialProvider(config, new DefaultIdentityProvider());
-            CatapultGatewayConnection.CreateInstance(config, services, new ContentDetailsStore(new BrisaRa.CatapultServices.SaveStores.FileIOCacheSaveStateStore()), services, credentialProvider);
-            var manager = new GameObject("gateway").AddComponent<CatapultGatewayConnectionManager>();
-            try
-            {
-                manager.Init();
-                Assert.True(RunUntil(() => CatapultGatewayConnection.Instance.CurrentState == CatapultGatewayConnection.State.Connected));
+            EpicAuthCredentialProvider credentialProvider = null;
+            session.StartSignIn(services, services, config => credentialProvider = new EpicAuthCredentialProvider(config, new DefaultIdentityProvider()));
+            Assert.True(RunFramesUntil(() => Gateway.CurrentState == CatapultGatewayConnection.State.Connected));
 
-                Assert.True(EOSUtils.IsLocalPlayerLoggedIn());
-                Assert.True(CatapultGatewayConnection.Instance.TryGetAccountId(out string accountId));
-                string platformToken = EOSManager.Instance.GetUserAuthTokenForAccountId(EOSManager.Instance.GetLocalUserId()).Value.AccessToken;
-                LoginCredential sent = null;
-                credentialProvider.GetCredential().Subscribe(c => sent = c);
-                Assert.Equal(EpicAccountsHelper.EOSCredentialTypeId, sent.CredentialTypeId);
-                Assert.Equal(platformToken, sent.Value);
-            }
-            finally
-            {
-                UnityEngine.Object.DestroyImmediate(manager.gameObject);
-                CatapultGatewayConnection.Instance?.Dispose();
-            }
+            Assert.True(EOSUtils.IsLocalPlayerLoggedIn());
+            Assert.True(Gateway.TryGetAccountId(out string accountId));
+            string platformToken = EOSManager.Instance.GetUserAuthTokenForAccountId(EOSManager.Instance.GetLocalUserId()).Value.AccessToken;
+            LoginCredential sent = null;
+            credentialProvider.GetCredential().Subscribe(c => sent = c);
+            Assert.Equal(EpicAccountsHelper.EOSCredentialTypeId, sent.CredentialTypeId);
+            Assert.Equal(platformToken, sent.Value);
         }
 
         private readonly ITestOutputHelper _output;
@@ -139,7 +118,7 @@ namespace Tests.Game
             };
             EOSManager.Instance.StartLoginWithLoginOptions(login, _ => { });
             Events.Broadcaster.Instance.Broadcast(new OnEOSLoginCompleted());
-            Assert.True(RunUntil(() => EOSManagerFG.AccountID == EOSManager.Instance.GetLocalUserId() && EOSManagerFG.UserID != null && EOSManagerFG.UserID == EOSManager.Instance.GetProductUserId()));
+            Assert.True(RunFramesUntil(() => EOSManagerFG.AccountID == EOSManager.Instance.GetLocalUserId() && EOSManagerFG.UserID != null && EOSManagerFG.UserID == EOSManager.Instance.GetProductUserId()));
             return manager;
         }
 
@@ -166,7 +145,7 @@ namespace Tests.Game
                 // The title screen tells of the game-services login; the online list is built from the friends service.
                 Events.Broadcaster.Instance.Broadcast(new LoginSuccessfulEvent("account", false));
                 var service = EOSFriendsService.Instance;
-                Assert.True(RunUntil(() => service.TryGetFriendByEpicAccountId(bo, out var f) && f.ProductUserId.Value != null));
+                Assert.True(RunFramesUntil(() => service.TryGetFriendByEpicAccountId(bo, out var f) && f.ProductUserId.Value != null));
                 Assert.True(service.TryGetFriendByEpicAccountId(ally, out var allyData));
                 Assert.Equal("Ally", (string)allyData.UserInfoData.DisplayName);
                 bool known = false;
@@ -174,7 +153,7 @@ namespace Tests.Game
                 Assert.True(known);
 
                 var online = manager.OnlineFriends;
-                Assert.True(RunUntil(() => online.AllFriends != null && online.AllFriends.ContainsKey(bo)));
+                Assert.True(RunFramesUntil(() => online.AllFriends != null && online.AllFriends.ContainsKey(bo)));
                 Assert.Equal(new[] { "Ally" }, online.OnlineFriends.Select(f => f.DisplayName));
                 Assert.Equal(1, online.OnlineFriendCount);
 
@@ -188,9 +167,9 @@ namespace Tests.Game
                 bool? cyKnown = null;
                 service.IsKnownFriend(EOSManager.Instance.GetEOSConnectInterface().GetExternalAccountMapping(ref mapping)).Subscribe(k => cyKnown = k);
                 Assert.Null(cyKnown);
-                Assert.True(RunUntil(() => cyKnown != null));
+                Assert.True(RunFramesUntil(() => cyKnown != null));
                 Assert.True(cyKnown);
-                Assert.True(RunUntil(() => online.OnlineFriendCount == 2));
+                Assert.True(RunFramesUntil(() => online.OnlineFriendCount == 2));
                 Assert.True(service.TryGetFriendByEpicAccountId(cy, out _));
 
                 // A friend coming online joins the list once ready for invites.
@@ -256,7 +235,7 @@ namespace Tests.Game
             platform.Init(new DefaultIdentityProvider(), new EvsaRa.Common.DefaultAchievements(), store, new EvsaRa.Common.DefaultRichPresence(), new EvsaRa.Common.DefaultStatPlatformService(), null, null);
             try
             {
-                Assert.True(RunUntil(() => store.TryGetFormattedCurrencyPrice("USD", 1f, out _)));
+                Assert.True(RunFramesUntil(() => store.TryGetFormattedCurrencyPrice("USD", 1f, out _)));
                 store.RequestIapProductPricesFromPlatform();
                 Assert.True(store.IapProductPricesLoaded);
                 Assert.True(store.TryGetIapProductPrice("coins_500", out string price));
@@ -272,7 +251,7 @@ namespace Tests.Game
                 Exception error = null;
                 int completed = 0;
                 symphony.BeginPassTransaction(product, 0).Subscribe(_ => completed++, e => error = e);
-                Assert.True(RunUntil(() => error != null));
+                Assert.True(RunFramesUntil(() => error != null));
                 Assert.IsType<BrisaRa.CatapultServices.Exceptions.TransactionCancelledException>(error);
                 Assert.Equal(0, completed);
                 // Neither an entitlement sync nor a purchase reached the game services.
@@ -365,18 +344,6 @@ namespace Tests.Game
             }
         }
 
-        private static bool RunUntil(Func<bool> condition, double seconds = 10)
-        {
-            var clock = Stopwatch.StartNew();
-            while (!condition())
-            {
-                if (clock.Elapsed.TotalSeconds > seconds) return false;
-                EngineLoop.RunFrame();
-                Thread.Sleep(5);
-            }
-            return true;
-        }
-
         [Fact]
         public void RemoteImageIsDownloadedOnceThenServedFromTheCacheAndAFailedDownloadCachesNothing()
         {
@@ -409,7 +376,7 @@ namespace Tests.Game
             bool firstDone = false;
             var handle = manager.GetTexture(host + "avatar.png", t => { first = t; firstDone = true; });
             Assert.True(manager.IsDownloading);
-            Assert.True(RunUntil(() => firstDone));
+            Assert.True(RunFramesUntil(() => firstDone));
             Assert.NotNull(first);
             Assert.Equal(image, first.EncodeToJPG());
             Assert.Equal(1, manager.TextureCache.CachedTextureCount);
@@ -424,7 +391,7 @@ namespace Tests.Game
             Texture2D missing = first;
             bool missingDone = false;
             var handle3 = manager.GetTexture(host + "missing.png", t => { missing = t; missingDone = true; });
-            Assert.True(RunUntil(() => missingDone));
+            Assert.True(RunFramesUntil(() => missingDone));
             Assert.Null(missing);
             Assert.Equal(1, manager.TextureCache.CachedTextureCount);
             Assert.False(manager.IsDownloading);

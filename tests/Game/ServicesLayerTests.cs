@@ -1,19 +1,10 @@
 using System;
-using System.IO;
 using System.Linq;
-using System.Threading;
 using BrisaRa.CatapultServices;
-using BrisaRa.CatapultServices.SaveStores;
-using Catapult.Network.Connections.Config;
-using Catapult.Network.Content;
-using Catapult.Network.Credentials;
 using Catapult.Network.Exceptions;
-using Catapult.Network.Gateway;
-using FG.Common.CatapultServices;
 using GameServices;
-using UniRx;
-using UnityEngine;
 using Xunit;
+using static Tests.Game.ServicesSession;
 
 namespace Tests.Game
 {
@@ -23,70 +14,11 @@ namespace Tests.Game
     /// </summary>
     public sealed class ServicesLayerTests : IDisposable
     {
-        private readonly GameServicesHost _server = GameServicesHost.Start();
-        private CatapultGatewayConnectionManager _manager;
-        private CatapultServices _services;
+        private readonly ServicesSession _session = new ServicesSession();
+        private GameServicesHost _server => _session.Server;
+        private CatapultServices _services => _session.Services;
 
-        private static CatapultGatewayConnection Gateway => CatapultGatewayConnection.Instance;
-
-        public ServicesLayerTests()
-        {
-            File.Delete(Path.Combine(PersistentDataPath.Location, "statestore"));
-        }
-
-        /// <summary>Logs in with a new device and waits until the services have loaded; returns the account.</summary>
-        private string SignIn()
-        {
-            // The config the services manager builds (BuildCatapultConfig), its hosts pointed at the stand-in.
-            var config = new CatapultGatewayConnection.Config
-            {
-                ClientVersion = ClientBuildDetails.AppVersion, Platform = ClientBuildDetails.Platform, ProtocolVersion = ClientBuildDetails.ProtocolVersion,
-                EventSource = "client",
-                LoginServerHost = new HttpNetworkHost(_server.Address, _server.Port),
-                GatewayServerHost = new WebSocketNetworkHost(_server.Address, _server.Port, false),
-                DefaultErrorHandlingPolicyProvider = CatapultServicesManager.CreateDefaultErrorHandlingPolicyBuilder,
-                ConnectionConfig = CatapultServicesSettings.ConnectionConfig, HttpConfig = CatapultServicesSettings.HttpConfig,
-                SaveStateStore = new FileIOCacheSaveStateStore(),
-            };
-            var details = new ContentDetailsStore(config.SaveStateStore);
-            _services = new CatapultServices();
-            var credential = new LoginCredential { CredentialTypeId = LoginCredential.DeviceIdCredentialTypeId, Value = Guid.NewGuid().ToString() };
-            CatapultGatewayConnection.CreateInstance(config, new GamefuelContentService(details), details, _services, new BasicCredentialProvider(credential));
-            _manager = new GameObject("gateway").AddComponent<CatapultGatewayConnectionManager>();
-            _manager.Init();
-            Assert.True(RunFramesUntil(() => Gateway.CurrentState == CatapultGatewayConnection.State.Connected), "gateway: " + Gateway.CurrentState);
-            Assert.True(Gateway.TryGetAccountId(out string account));
-            return account;
-        }
-
-        private static T Await<T>(IObservable<T> request)
-        {
-            T value = default;
-            Exception error = null;
-            bool done = false;
-            request.Subscribe(v => { value = v; done = true; }, e => { error = e; done = true; });
-            Assert.True(RunFramesUntil(() => done));
-            if (error != null) throw error;
-            return value;
-        }
-
-        private static bool RunFramesUntil(Func<bool> condition)
-        {
-            for (DateTime end = DateTime.UtcNow.AddSeconds(10); !condition(); Thread.Sleep(5))
-            {
-                if (DateTime.UtcNow > end) return false;
-                EngineLoop.RunFrame();
-            }
-            return true;
-        }
-
-        public void Dispose()
-        {
-            if (_manager != null) UnityEngine.Object.DestroyImmediate(_manager.gameObject);
-            Gateway?.Dispose();
-            _services?.Dispose();
-            _server.Dispose();
-        }
+        public void Dispose() => _session.Dispose();
 
         [Fact]
         public void SignInLoadsTheProfileWalletAndOwnedCosmetics()
@@ -94,7 +26,7 @@ namespace Tests.Game
             _server.StarterItems.Add(new GameServicesHost.Grant(GameServicesHost.Currencies, "kudos", 250));
             _server.StarterItems.Add(new GameServicesHost.Grant("costumes_upper", "upper_starter"));
 
-            string account = SignIn();
+            string account = _session.SignIn();
 
             Assert.Equal(account, _services.PlayerProfileService.Profile.Id);
             Assert.Equal(250, _services.PlayerWalletService.Wallet.Kudos);
@@ -108,7 +40,7 @@ namespace Tests.Game
             _server.DefineReward("tier_pattern", new GameServicesHost.Grant("costumes_patterns", "pattern_tier"));
             _server.DefineReward("challenge_kudos", new GameServicesHost.Grant(GameServicesHost.Currencies, "kudos", 40));
             _server.DefineReward("milestone_upper", new GameServicesHost.Grant("costumes_upper", "upper_event"));
-            string account = SignIn();
+            string account = _session.SignIn();
             // What the player earned in play, as the game server reports it to the services.
             _server.AddChallenge(account, "daily", "win_rounds", 2, "challenge_kudos", DateTime.UtcNow.AddHours(1));
             _server.ProgressChallenge(account, "win_rounds", 2);
@@ -137,7 +69,7 @@ namespace Tests.Game
         public void AClaimTheServicesRefuseReachesTheCallerAndAddsNothing()
         {
             _server.DefineReward("challenge_kudos", new GameServicesHost.Grant(GameServicesHost.Currencies, "kudos", 40));
-            string account = SignIn();
+            string account = _session.SignIn();
             _server.AddChallenge(account, "daily", "win_rounds", 1, "challenge_kudos", DateTime.UtcNow.AddHours(1));
             _server.ProgressChallenge(account, "win_rounds", 1);
             string rewardId = Await(_services.RewardService.GetUnclaimedRewards()).Body.Rewards.Single().Id;

@@ -1,21 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Threading;
 using BrisaRa.CatapultServices;
 using BrisaRa.CatapultServices.SaveStores;
 using Catapult.Events;
-using Catapult.Network.Connections.Config;
 using Catapult.Network.Connections.Decorator;
 using Catapult.Network.Content;
-using Catapult.Network.Credentials;
 using Catapult.Network.Gateway;
-using Catapult.Network.Http;
-using Catapult.Network.Serialization;
 using GameServices;
 using UniRx;
-using UnityEngine;
 using Xunit;
+using static Tests.Game.ServicesSession;
 
 namespace Tests.Game
 {
@@ -65,63 +60,30 @@ namespace Tests.Game
     /// </summary>
     public sealed class ServicesSignInTests : IDisposable
     {
-        private readonly GameServicesHost _server = GameServicesHost.Start();
+        private readonly ServicesSession _session = new ServicesSession();
         private readonly List<GatewayDisconnectedEvent> _disconnects = new List<GatewayDisconnectedEvent>();
         private readonly CatapultEvents.Handle _disconnectHandle;
-        private CatapultGatewayConnectionManager _manager;
 
-        private static CatapultGatewayConnection Gateway => CatapultGatewayConnection.Instance;
+        private GameServicesHost _server => _session.Server;
         private static string StoredTag => new ContentDetailsStore(new FileIOCacheSaveStateStore()).TryGetValue(DetailType.ETag, out ContentDetail tag) ? tag.Value : null;
 
         public ServicesSignInTests()
         {
-            File.Delete(Path.Combine(PersistentDataPath.Location, "statestore"));
             _disconnectHandle = CatapultEvents.Instance.Register<GatewayDisconnectedEvent>(_disconnects.Add);
-        }
-
-        /// <summary>Logs in with a new device, the content going through the game's content service.</summary>
-        private GamefuelContentService StartSignIn()
-        {
-            var config = new CatapultGatewayConnection.Config
-            {
-                ClientVersion = "1.0", Platform = "test", ProtocolVersion = "1.0.0", EventSource = "tests",
-                LoginServerHost = new HttpNetworkHost(_server.Address, _server.Port),
-                GatewayServerHost = new WebSocketNetworkHost(_server.Address, _server.Port, false),
-                ConnectionConfig = new ConnectionConfig { SerializerProvider = () => new ProtobufMessageSerializer(new ClientGeneratedProtoSerializer()) },
-                HttpConfig = new HttpConfig { AuthProvider = new HttpAuthProvider() },
-            };
-            var details = new ContentDetailsStore(new FileIOCacheSaveStateStore());
-            var content = new GamefuelContentService(details);
-            var credential = new LoginCredential { CredentialTypeId = LoginCredential.DeviceIdCredentialTypeId, Value = Guid.NewGuid().ToString() };
-            CatapultGatewayConnection.CreateInstance(config, content, details, new NoServices(), new BasicCredentialProvider(credential));
-            _manager = new GameObject("gateway").AddComponent<CatapultGatewayConnectionManager>();
-            _manager.Init();
-            return content;
-        }
-
-        private static bool RunFramesUntil(Func<bool> condition)
-        {
-            for (DateTime end = DateTime.UtcNow.AddSeconds(10); !condition(); Thread.Sleep(5))
-            {
-                if (DateTime.UtcNow > end) return false;
-                EngineLoop.RunFrame();
-            }
-            return true;
         }
 
         public void Dispose()
         {
-            if (_manager != null) UnityEngine.Object.DestroyImmediate(_manager.gameObject);
-            Gateway?.Dispose();
+            _session.Dispose();
             CatapultEvents.Instance.Deregister(_disconnectHandle);
-            _server.Dispose();
         }
 
         [Fact]
         public void SignInDownloadsTheContentTheServicesNameAndDropsItWithItsTagWhenItFailsToParse()
         {
             _server.ContentDocument = "{\"seasons\":{}}";
-            GamefuelContentService content = StartSignIn();
+            // A new device logs in, the content going through the game's content service.
+            var content = (GamefuelContentService)_session.StartSignIn(new NoServices());
 
             Assert.True(RunFramesUntil(() => Gateway.CurrentState == CatapultGatewayConnection.State.Connected), "gateway: " + Gateway.CurrentState);
             string downloaded = null;
@@ -142,7 +104,7 @@ namespace Tests.Game
         public void ContentTheServicesDoNotServeEndsTheSignInWithoutATag()
         {
             _server.ContentDocument = null;
-            StartSignIn();
+            _session.StartSignIn(new NoServices());
 
             Assert.True(RunFramesUntil(() => _disconnects.Count > 0));
             Exception error = _disconnects[0].Error;
