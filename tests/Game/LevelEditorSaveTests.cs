@@ -29,13 +29,11 @@ namespace Tests.Game
     // game mode), signed in to the game-services stand-in, whose level service the environment's LevelServiceUrl names.
     public sealed class LevelEditorSaveTests : IDisposable
     {
+        private readonly LevelEditorScene _scene = new LevelEditorScene();
         private readonly GameServicesHost _server = GameServicesHost.Start();
         private readonly HttpClient _http = new HttpClient();
         private readonly CatapultGatewayConnectionManager _gateway;
         private readonly string _token;
-        private readonly FG.Common.CMS.CMSLoader _cmsLoader = FG.Common.CMS.CMSLoader.Instance;
-        private readonly bool _hadAudio = AudioManager.HasInstance;
-        private readonly System.Collections.Generic.HashSet<GameObject> _before = new System.Collections.Generic.HashSet<GameObject>(UnityEngine.Object.FindObjectsOfType<GameObject>(true));
 
         // Signs in through the gateway as the services manager does; the level service takes the session's token.
         public LevelEditorSaveTests()
@@ -59,25 +57,12 @@ namespace Tests.Game
             environment.LevelServiceUrl = $"http://{_server.Address}:{_server.Port}";
             UGCNetworkAzure.SetEnvironmentService(environment);
             UGCNetworkAzure.SetSessionToken(_token);
-            if (LevelEditorManagerProxy.LevelEditorLevels?.CurrentLevel != null) LevelEditorManagerProxy.LevelEditorLevels.ResetCurrentLevel();
         }
 
-        // The editor scene closes with the test (singletons stay); the CMS loader the set-up stands in, the level service's
-        // settings and the audio manager are put back.
+        // The editor scene closes with the test; the level service's settings are put back.
         public void Dispose()
         {
-            foreach (var go in UnityEngine.Object.FindObjectsOfType<GameObject>(true))
-                if (!_before.Contains(go) && go.transform.parent == null && !Array.Exists(go.GetComponents<MonoBehaviour>(), c => c.GetType().BaseType?.Name == "Singleton`1"))
-                    UnityEngine.Object.Destroy(go);
-            EngineLoop.RunFrames(1);
-            typeof(FG.Common.CMS.CMSLoader).GetProperty("Instance").SetValue(null, _cmsLoader);
-            // An audio manager the editor made on first use (never set up here) goes, leaving no audio manager as before.
-            if (!_hadAudio && AudioManager.HasInstance)
-            {
-                UnityEngine.Object.DestroyImmediate(AudioManager.Instance.gameObject);
-                foreach (string field in new[] { "s_Instance", "s_ApplicationIsQuitting" })
-                    typeof(Singleton<AudioManager>).GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, field == "s_Instance" ? null : (object)false);
-            }
+            _scene.Dispose();
             UGCNetworkAzure.SetEnvironmentService(null);
             UGCNetworkAzure.SetSessionToken(null);
             CatapultGatewayConnection.Instance?.Dispose();
@@ -107,98 +92,6 @@ namespace Tests.Game
             return done();
         }
 
-        private static T Asset<T>() where T : ScriptableObject => ScriptableObject.CreateInstance<T>();
-
-        private static LevelEditorManager OpenEditor()
-        {
-            var theme = Asset<ThemeData>();
-            Fields.Set(theme, "id", "THEME_VANILLA");
-            Fields.Set(theme, "carouselItemData", new FG.Common.Fraggle.FraggleCommonManager.CarouselItemData());
-            Fields.Set(theme, "_skybox", Asset<SkyboxDefinition>());
-            ThemeManager.InitializeThemeData(new[] { theme });
-            ThemeManager.SetLevelTheme(theme);
-            var gameMode = Asset<Albenia.LevelEditor.Runtime.GameModeDataGauntlet>();
-            Fields.Set(gameMode, "id", "GAMEMODE_GAUNTLET");
-            Fields.Set(gameMode, "carouselItemData", new FG.Common.Fraggle.FraggleCommonManager.CarouselItemData());
-            Fields.Set(gameMode, "_skyboxDefinitions", Asset<SkyboxDefinitionList>());
-            GameModeManager.InitializeGameModeData(new Albenia.LevelEditor.Runtime.GameModeData[] { gameMode });
-            GameModeManager.SetGameMode(gameMode);
-
-            var cms = new FG.Common.CMS.FallGuysCMSData { Settings = new FG.Common.CMS.SettingsData(), FraggleRejectedLevelNamePairs = new FG.Common.CMS.FraggleRejectedLevelNamePairsData(), CreativeEditorValues = new FG.Common.CMS.CreativeEditorValuesData() };
-            CMSGlobalSettings.Load("pc", cms);
-            var cmsLoader = new GameObject("CMS");
-            cmsLoader.SetActive(false);
-            typeof(FG.Common.CMS.CMSLoader).GetProperty("Instance").SetValue(null, cmsLoader.AddComponent<FG.Common.CMS.CMSLoader>());
-            typeof(FG.Common.CMS.CMSLoader).GetProperty("CMSData").SetValue(FG.Common.CMS.CMSLoader.Instance, cms);
-            // The editor's singleton assets, as the addressables content holds them (loaded once).
-            UnityEngine.AddressableAssets.AddressableContent.Register(Albenia.Framework.UGCSingletonScriptableObject.AddressablesLocationKey, Asset<global::LevelEditor.LevelEditorSnappableSettings>());
-            UnityEngine.AddressableAssets.AddressableContent.Register(Albenia.Framework.UGCSingletonScriptableObject.AddressablesLocationKey, Asset<global::LevelEditor.LevelEditorWallControllerSettings>());
-            UnityEngine.AddressableAssets.AddressableContent.Register(Albenia.Framework.UGCSingletonScriptableObject.AddressablesLocationKey, Asset<global::LevelEditor.LevelEditorFilletSettings>());
-            for (var cache = Albenia.Framework.UGCSingletonScriptableObject.CacheInstances(); cache.MoveNext();) { }
-            Fields.Set(MIVAREX.Utility.Singleton<LevelEditorManagerProxy>.Instance, "_localisedStrings", Asset<LocalisedStrings>());
-
-            var uiRoot = new GameObject("----------------UI");
-            new GameObject("WorldSpaceUI").AddComponent<LevelEditorWorldSpaceUIManager>();
-            var mainCamera = new GameObject("Main Camera") { tag = "MainCamera" };
-            mainCamera.AddComponent<Camera>();
-            mainCamera.AddComponent<Cinemachine.CinemachineBrain>();
-
-            // The reticle with its camera rig and wall controller.
-            var reticle = new GameObject("Reticle");
-            reticle.SetActive(false);
-            var pivot = new GameObject("Pivot");
-            pivot.transform.SetParent(reticle.transform);
-            var rigCamera = new GameObject("Camera");
-            rigCamera.transform.SetParent(pivot.transform);
-            reticle.AddComponent<LevelEditorCameraController>()._camera = rigCamera.AddComponent<Camera>();
-            new GameObject("Walls").AddComponent<global::LevelEditor.LevelEditorWallController>().transform.SetParent(reticle.transform);
-
-            var root = new GameObject("LevelEditorManager");
-            root.SetActive(false);
-            var costManager = root.AddComponent<LevelEditorCostManager>();
-            foreach (var f in new[] { "_usedBuildPoints", "_previewBuildPoints", "_highlightBuildPoints", "_totalBuildPoints" })
-                Fields.Set(costManager, f, Asset<IntVariable>());
-            var ui = root.AddComponent<LevelEditorManagerUI>();
-            var nav = new GameObject("Navigation").AddComponent<LevelEditorNavigationUIController>();
-            nav.transform.SetParent(uiRoot.transform);
-            nav.m_buttonTemplate = new GameObject("Button");
-            nav.m_timedButtonTemplate = new GameObject("Timed");
-            nav.m_timedButtonRoundTemplate = new GameObject("TimedRound");
-            nav.m_timedButtonSpaceTemplate = new GameObject("TimedSpace");
-            nav.m_messageManager = nav.gameObject.AddComponent<LevelEditorHUDMessageManager>();
-            Fields.Set(ui, "_navigationUIController", nav);
-            Fields.Set(ui, "_uiLibraryHint", new GameObject("LibraryHint"));
-            Fields.Set(ui, "_publishOverlay", new GameObject("PublishOverlay"));
-            var camera = root.AddComponent<LevelEditorManagerCamera>();
-            Fields.Set(camera, "_cameraDirector", new GameObject("Director").AddComponent<CameraDirector>());
-            Fields.Set(camera, "TestIntroCameraPrefab", new GameObject("IntroCamera"));
-            var mode = root.AddComponent<LevelEditorManagerGameMode>();
-            mode.GameModeOptionTags = Asset<LevelEditorGameModeOptionsMenuTags>();
-            var manager = root.AddComponent<LevelEditorManager>();
-            Fields.Set(manager, "_levelEditorCostManager", costManager);
-            Fields.Set(manager, "_levelEditorManagerUI", ui);
-            Fields.Set(manager, "_levelEditorManagerCamera", camera);
-            Fields.Set(manager, "_levelEditorManagerGameMode", mode);
-            Fields.Set(manager, "_selectedObject", Asset<PlaceableObjectVariable>());
-            Fields.Set(manager, "_selectedObjects", Asset<PlaceableObjectArrayVariable>());
-            Fields.Set(manager, "_highlightedObject", Asset<PlaceableObjectVariable>());
-            var bean = new GameObject("Bean") { tag = "Player" };
-            bean.SetActive(false);
-            bean.AddComponent<CapsuleCollider>();
-            // Prefabs sit under an inactive holder: they wake only as clones.
-            var prefabs = new GameObject("Prefabs");
-            prefabs.SetActive(false);
-            var shadow = new GameObject("Shadow");
-            shadow.transform.SetParent(prefabs.transform);
-            shadow.AddComponent<LevelEditorShadowProjector>();
-            manager.ShadowProjectorPrefab = shadow;
-            manager.PlayerPrefab = bean;
-            manager.ReticlePrefab = reticle;
-            root.SetActive(true);
-            EngineLoop.RunFrames(3);
-            return manager;
-        }
-
         /// <summary>Names the level and saves it as the editor's save button does; the save's result.</summary>
         private static LevelEditorSavedEvent.Result Save(LevelEditorManager manager, string name)
         {
@@ -225,7 +118,7 @@ namespace Tests.Game
         [Fact]
         public void SavedLevel_IsWrittenAndUploadedAsDraft_LoadsBack_AndAutoSavesOnItsSchedule()
         {
-            LevelEditorManager manager = OpenEditor();
+            LevelEditorManager manager = _scene.Manager;
             Assert.Equal(LevelEditorSavedEvent.Result.No_Error, Save(manager, "Hill Run"));
             Assert.False(manager.LevelDirty());
             string file = File.ReadAllText(Path.Combine(Application.persistentDataPath, "Hill Run.json"));
@@ -257,7 +150,7 @@ namespace Tests.Game
         [Fact]
         public void PublishedLevel_NeedsItsTestCompleted_GetsAShareCode_AndLoadsByCode()
         {
-            LevelEditorManager manager = OpenEditor();
+            LevelEditorManager manager = _scene.Manager;
             Assert.Equal(LevelEditorSavedEvent.Result.No_Error, Save(manager, "Final Stretch"));
             LevelEditorLevel level = LevelEditorManagerProxy.CurrentLevel;
 
@@ -292,7 +185,7 @@ namespace Tests.Game
         [Fact]
         public void SaveWhoseDraftUploadIsRefused_ReportsUploadFailed_AndLeavesTheLevelUnsaved()
         {
-            LevelEditorManager manager = OpenEditor();
+            LevelEditorManager manager = _scene.Manager;
             UGCNetworkAzure.SetSessionToken("ended-session");
 
             Assert.Equal(LevelEditorSavedEvent.Result.File_Upload_Failed, Save(manager, "Lost Draft"));

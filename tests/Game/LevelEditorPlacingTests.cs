@@ -1,0 +1,129 @@
+using System;
+using FG.Common;
+using ScriptableObjects;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Game
+{
+    // Placing in the level editor scene, with one library object (a block with a scale parameter).
+    public sealed class LevelEditorPlacingTests : IDisposable
+    {
+        private readonly LevelEditorScene _scene = new LevelEditorScene();
+
+        public void Dispose() => _scene.Dispose();
+
+        private static void Settle(LevelEditorManager manager)
+        {
+            EngineLoop.RunFrames(2);
+            Assert.True(EngineLoop.RunUntil(() => !manager.IsRestoring, 120));
+            EngineLoop.RunFrames(3);
+        }
+
+        // Job 1: a library object is placed from the reticle, moved, rotated and scaled through the scale parameter of its
+        // parameters menu; the budget counts each placed object and refuses one that would pass its limit, and a stocked
+        // object is refused past its stock whatever the budget.
+        [Fact]
+        public void PlacedObjects_MoveRotateScale_AndTheBudgetRefusesPastItsLimit()
+        {
+            var manager = _scene.Manager;
+            var placeable = _scene.AddLibraryObject(400);
+            var reticle = manager.GetCurrentState<BrisaRa.LevelEditorStateReticle>();
+
+            Assert.True(manager.PlaceObjectFromLibrary(placeable));
+            var block = reticle.SelectedObject;
+            Assert.NotSame(placeable, block);
+            block.Position = new Vector3(10f, 0f, 5f);
+            block.RotationHandler.Rotate(block.RotationData, LevelEditorHelper.RotationDirection.RotateRight);
+            manager.UI.ShowParametersMenu(LevelEditorManager.ParamMenuContext.Show, block);
+            var scale = UnityEngine.Object.FindObjectOfType<LevelEditorParameterMenuViewModel>().ParameterEntries[3];
+            Assert.Equal("wle_scale", scale.NodeData.UnmodifiedParamName);
+            scale.NodeData.OnChangedIndex(7); // 0.25 + 7 x 0.25
+            reticle.OnCloseParams();
+            reticle.PlaceSelectedObject();
+            Settle(manager);
+
+            Assert.Null(reticle.SelectedObject);
+            Assert.Equal(new Vector3(10f, 0f, 5f), block.transform.position);
+            Assert.Equal(PlaceableObjectRotationHandler.RotationSteps, block.transform.eulerAngles.y, 3);
+            Assert.Equal(new Vector3(2f, 2f, 2f), block.transform.localScale);
+            Assert.Equal(400, manager.CostManager.UsedBuildPoints);
+
+            Assert.True(manager.PlaceObjectFromLibrary(placeable));
+            reticle.PlaceSelectedObject();
+            Settle(manager);
+            Assert.Equal(800, manager.CostManager.UsedBuildPoints);
+
+            // 800 + 400 passes the 1000 limit: nothing is made and the count stays.
+            int objects = UnityEngine.Object.FindObjectsOfType<LevelEditorPlaceableObject>().Length;
+            Assert.False(manager.PlaceObjectFromLibrary(placeable));
+            Settle(manager);
+            Assert.Equal(objects, UnityEngine.Object.FindObjectsOfType<LevelEditorPlaceableObject>().Length);
+            Assert.Equal(800, manager.CostManager.UsedBuildPoints);
+
+            // A stock of one: refused a second time though the budget has room.
+            var stocked = _scene.AddLibraryObject(10, stock: 1);
+            Assert.True(manager.PlaceObjectFromLibrary(stocked));
+            reticle.PlaceSelectedObject();
+            Settle(manager);
+            Assert.False(manager.PlaceObjectFromLibrary(stocked));
+        }
+
+        // Job 2: undo steps a move back and then the placing itself (the object and its cost go); redo repeats each in turn;
+        // a parameter change (scale) is taken back too.
+        [Fact]
+        public void UndoAndRedo_ReverseAndRepeatEachChange()
+        {
+            var manager = _scene.Manager;
+            var reticle = manager.GetCurrentState<BrisaRa.LevelEditorStateReticle>();
+            Assert.True(manager.PlaceObjectFromLibrary(_scene.AddLibraryObject(400)));
+            var block = reticle.SelectedObject;
+            block.Position = new Vector3(10f, 0f, 5f);
+            reticle.PlaceSelectedObject();
+            Settle(manager);
+
+            // Picked up as the select button does (its state before the change is recorded), moved, put down.
+            reticle.SetSelectedObject(block, true);
+            manager.ObjectChange(block, global::LevelEditor.RecordFlags.Initial | global::LevelEditor.RecordFlags.Deleted, global::LevelEditor.RecordType.Transformed);
+            block.Position = new Vector3(30f, 0f, 5f);
+            reticle.PlaceSelectedObject();
+            Settle(manager);
+            Assert.Equal(2, manager.GUIIndex);
+
+            manager.DoUndo(false, -1, true);
+            Settle(manager);
+            Assert.Equal(1, manager.GUIIndex);
+            Assert.Equal(new Vector3(10f, 0f, 5f), block.transform.position);
+
+            manager.DoUndo(false, -1, true);
+            Settle(manager);
+            Assert.Equal(0, manager.GUIIndex);
+            Assert.False(block.gameObject.activeInHierarchy);
+            Assert.Equal(0, manager.CostManager.UsedBuildPoints);
+
+            manager.DoRedo(-1, true);
+            Settle(manager);
+            Assert.True(block.gameObject.activeInHierarchy);
+            Assert.Equal(new Vector3(10f, 0f, 5f), block.transform.position);
+            Assert.Equal(400, manager.CostManager.UsedBuildPoints);
+
+            manager.DoRedo(-1, true);
+            Settle(manager);
+            Assert.Equal(2, manager.GUIIndex);
+            Assert.Equal(new Vector3(30f, 0f, 5f), block.transform.position);
+
+            // Picked up again, its scale parameter set to 2 in the parameters menu, put down; undo takes the scale back.
+            reticle.SetSelectedObject(block, true);
+            manager.ObjectChange(block, global::LevelEditor.RecordFlags.Initial | global::LevelEditor.RecordFlags.Deleted, global::LevelEditor.RecordType.Transformed);
+            manager.UI.ShowParametersMenu(LevelEditorManager.ParamMenuContext.Show, block);
+            UnityEngine.Object.FindObjectOfType<LevelEditorParameterMenuViewModel>().ParameterEntries[3].NodeData.OnChangedIndex(7);
+            reticle.OnCloseParams();
+            reticle.PlaceSelectedObject();
+            Settle(manager);
+            Assert.Equal(new Vector3(2f, 2f, 2f), block.transform.localScale);
+            manager.DoUndo(false, -1, true);
+            Settle(manager);
+            Assert.Equal(Vector3.one, block.transform.localScale);
+        }
+    }
+}
