@@ -27,7 +27,7 @@ namespace Tests.Game
         private const BindingFlags Static = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
         private static List<FieldInfo> s_SingletonFields;
 
-        private readonly HashSet<GameObject> _before = new HashSet<GameObject>(UnityEngine.Object.FindObjectsOfType<GameObject>(true));
+        private HashSet<GameObject> _before;
         private object[] _singletons;
         private Dictionary<Type, Delegate> _handlers;
         private readonly Dictionary<FieldInfo, Delegate> _inputEvents = new Dictionary<FieldInfo, Delegate>();
@@ -45,6 +45,7 @@ namespace Tests.Game
 
         public LevelEditorScene()
         {
+            EngineLoop.RunFrames(1); // what an earlier test destroyed goes first, as at the end of the engine's frame
             Save();
             _otherMainCamera = Camera.main != null ? Camera.main.gameObject : null;
             if (_otherMainCamera != null) _otherMainCamera.tag = "Untagged"; // the editor's camera is the main one while it is open
@@ -63,6 +64,7 @@ namespace Tests.Game
                 .Where(t => !t.IsGenericTypeDefinition && t.BaseType != null && t.BaseType.IsGenericType && t.BaseType.GetGenericTypeDefinition() == typeof(Singleton<>))
                 .Select(t => t.BaseType).Distinct()
                 .SelectMany(s => new[] { s.GetField("s_Instance", Static), s.GetField("s_ApplicationIsQuitting", Static) }).ToList();
+            _before = new HashSet<GameObject>(UnityEngine.Object.FindObjectsOfType<GameObject>(true));
             _singletons = s_SingletonFields.Select(f => f.GetValue(null)).ToArray();
             _handlers = new Dictionary<Type, Delegate>(Handlers);
             foreach (var e in s_InputEvents) _inputEvents.Add(e, (Delegate)e.GetValue(null));
