@@ -21,7 +21,8 @@ namespace Tests.Game
     // Disposing closes it: what it made goes (but for singletons the game made on demand, which live for the process as
     // in the game), and what it changed process-wide is put back: singleton instances, the registrations of what it made
     // (Broadcaster, the input library's controller events), Rewired map states, addressables/resources content, the CMS
-    // loader, the game state view, the active scene, the main camera's tag, the editor flag and the current level.
+    // loader, the game state view, the active scene, the main camera's tag, the editor flag, its tutorial pref and the
+    // current level.
     public sealed class LevelEditorScene : IDisposable
     {
         private const BindingFlags Static = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
@@ -38,6 +39,7 @@ namespace Tests.Game
         private readonly Scene _activeScene = SceneManager.GetActiveScene();
         private readonly GameObject _otherMainCamera;
         private readonly bool _wasInLevelEditor;
+        private bool _firstEntry;
         private readonly FG.Common.CMS.CMSLoader _cmsLoader = FG.Common.CMS.CMSLoader.Instance;
         private readonly IGameStateView _gameState = GameStateView.Instance;
 
@@ -144,6 +146,7 @@ namespace Tests.Game
             if (Singleton<FG.Common.Fraggle.FraggleCommonManager>.HasInstance) Singleton<FG.Common.Fraggle.FraggleCommonManager>.Instance.IsInLevelEditor = _wasInLevelEditor;
             typeof(FG.Common.CMS.CMSLoader).GetProperty("Instance").SetValue(null, _cmsLoader);
             GameStateView.Instance = _gameState;
+            PlayerPrefsWrapper.SetBool("EditorFTUE", _firstEntry);
             ClearLevel();
         }
 
@@ -246,6 +249,7 @@ namespace Tests.Game
             for (var cache = Albenia.Framework.UGCSingletonScriptableObject.CacheInstances(); cache.MoveNext();) { }
             Fields.Set(Singleton<LevelEditorManagerProxy>.Instance, "_localisedStrings", Asset<LocalisedStrings>());
 
+            _firstEntry = PlayerPrefsWrapper.GetBool("EditorFTUE", true);
             PlayerPrefsWrapper.SetBool("EditorFTUE", false); // the editor's tutorial was seen before
             var screens = new GameObject("UIManager");
             screens.SetActive(false);
