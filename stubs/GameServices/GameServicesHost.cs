@@ -282,7 +282,7 @@ namespace GameServices
             var session = new Session { Token = Guid.NewGuid().ToString("N"), AccountId = accountId };
             _sessions[session.Token] = session;
             return new { accountId, token = session.Token, contentETag = ContentETag, contentVersion = ContentVersion, contentUrl = ContentUrl,
-                identities = (object)null, additionalProperties = (object)null, clientFeatures = (object)null };
+                identities = (object)null, additionalProperties = AccountProperties(accountId), clientFeatures = (object)null };
         }
 
         private async Task HandleWebSocket(HttpListenerContext context)
