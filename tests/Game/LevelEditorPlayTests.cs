@@ -9,6 +9,7 @@ using Catapult.Network.Gateway;
 using Catapult.Network.Http;
 using Catapult.Network.Serialization;
 using FG.Common.CatapultServices;
+using BrisaRa.Fraggle.Permissions;
 using FG.Common;
 using LevelEditor.Runtime.ScriptableObjects;
 using ScriptableObjects;
@@ -139,7 +140,6 @@ namespace Tests.Game
             ThemeManager.CurrentStartGantry = start;
             ThemeManager.CurrentFinishGantry = finish;
 
-            Application.logMessageReceived += (m, st, t) => { if (t == LogType.Exception) Console.WriteLine("DBG " + m + "\n" + st); };
             LevelEditorManager manager = OpenEditor();
             var reticle = manager.GetCurrentState<BrisaRa.LevelEditorStateReticle>();
             Assert.True(manager.PlaceObjectFromLibrary(finishPrefab.GetComponent<LevelEditorPlaceableObject>()));
@@ -148,16 +148,34 @@ namespace Tests.Game
             EngineLoop.RunFrames(3);
             Assert.True(manager.HasStartAndEndPlatforms());
 
-            // The options menu's publish button starts the test run.
-            BrisaRa.Fraggle.Permissions.UGCPlatformPermissionsHandler.SetHandler(new BrisaRa.Fraggle.Permissions.DefaultUGCPermission());
-            BrisaRa.Fraggle.Permissions.UGCPlatformPermissionsHandler.CheckPermissionAsync();
+            // The options menu's publish button starts the test run, with the platform's content permission as the start
+            // program hands it on and the main menu checks it.
+            UGCPlatformPermissionsHandler.SetHandler(new DefaultUGCPermission());
+            UGCPlatformPermissionsHandler.CheckPermissionAsync();
             reticle.OpenOptionsMenu();
             EngineLoop.RunFrames(1);
             var options = UnityEngine.Object.FindObjectOfType<LevelEditorOptionsViewModel>();
-            Console.WriteLine($"DBG canpublish={manager.CanPublish(false)} top={options.IsViewOnTop} state={manager.CurrentState}");
+            Assert.True(options.IsViewOnTop);
             options.StartPublish();
-            EngineLoop.RunFrames(3);
             Assert.Equal("LevelEditorStateTest", manager.CurrentState.GetType().Name);
+            LevelEditorLevel level = LevelEditorManagerProxy.CurrentLevel;
+            Assert.False(level.IsLevelCompleted());
+
+            // The run: the character spawns on the start gantry; once the countdown is over it reaches the end zone,
+            // whose trigger the physics step reports with the colliders it holds.
+            GameObject player = manager.GetPlayerGameObject();
+            Assert.True(player.activeInHierarchy);
+            Assert.True(RunUntil(() => !manager.CountdownTimerActive && !manager.IsGameCountingDown()));
+            Console.WriteLine($"DBG player {player.transform.position} spawn {spawn.transform.position} startinst {UnityEngine.Object.FindObjectOfType<LevelEditorCheckpointZone>().transform.position}");
+            Collider endZone = UnityEngine.Object.FindObjectOfType<LevelEditorEndZone>().GetComponent<Collider>();
+            Assert.False(endZone.bounds.Intersects(player.GetComponent<Collider>().bounds));
+            player.transform.position = endZone.bounds.center;
+            var inside = new Collider[64];
+            for (int i = Physics.OverlapBoxNonAlloc(endZone.bounds.center, endZone.bounds.extents, inside) - 1; i >= 0; i--)
+                if (inside[i] != endZone) endZone.SendMessage("OnTriggerEnter", inside[i], SendMessageOptions.DontRequireReceiver);
+
+            Assert.True(level.IsLevelCompleted());
+            Assert.True(manager.GetCompletionCriteriaStatus(LevelEditorManager.LevelEditorProgressionCriteria.TestModeCompleted));
         }
 
         private static bool s_GameStarted;
@@ -184,7 +202,7 @@ namespace Tests.Game
             Fields.Set(uiManager, "_canvases", new[] { new BrisaRa.UI.Core.UIManager.UICanvasEntry { Name = "Client", CanvasPrefab = Prefab("Canvas").AddComponent<BrisaRa.UI.Core.UICanvas>() } });
             screens.SetActive(true);
             var uiConfig = Asset<BrisaRa.UI.Core.UIConfig>();
-            Fields.Set(uiConfig, "_screens", new System.Collections.Generic.List<BrisaRa.UI.Core.ScreenViewModel> { Prefab("Options", typeof(RectTransform)).AddComponent<LevelEditorOptionsViewModel>(), Prefab("UndoScreen", typeof(RectTransform)).AddComponent<LevelEditor_UndoScreenViewModel>(), Prefab("ParameterMenu", typeof(RectTransform)).AddComponent<LevelEditorParameterMenuViewModel>() });
+            Fields.Set(uiConfig, "_screens", new System.Collections.Generic.List<BrisaRa.UI.Core.ScreenViewModel> { Prefab("Options", typeof(RectTransform)).AddComponent<LevelEditorOptionsViewModel>(), Prefab("TestOverlay", typeof(RectTransform)).AddComponent<LevelEditorTestOverlayViewModel>(), Prefab("UndoScreen", typeof(RectTransform)).AddComponent<LevelEditor_UndoScreenViewModel>(), Prefab("ParameterMenu", typeof(RectTransform)).AddComponent<LevelEditorParameterMenuViewModel>() });
             uiManager.AddUIConfig(uiConfig, false);
         }
 
@@ -223,13 +241,19 @@ namespace Tests.Game
             for (var cache = Albenia.Framework.UGCSingletonScriptableObject.CacheInstances(); cache.MoveNext();) { }
             Fields.Set(MIVAREX.Utility.Singleton<LevelEditorManagerProxy>.Instance, "_localisedStrings", Asset<LocalisedStrings>());
 
-            new GameObject("Checkpoints").AddComponent<LevelEditorCheckpointManager>();
+            var checkpoints = new GameObject("Checkpoints");
+            checkpoints.SetActive(false);
+            Fields.Set(checkpoints.AddComponent<LevelEditorCheckpointManager>(), "_teleportVolume", checkpoints.AddComponent<BoxCollider>());
+            checkpoints.GetComponent<BoxCollider>().isTrigger = true;
+            Loaded(checkpoints);
+            checkpoints.SetActive(true);
             new GameObject("Random").AddComponent<LevelEditorRandomManager>();
             var audio = new GameObject("Audio");
             audio.SetActive(false);
             var eventData = Asset<FG.Common.Audio.AudioEventMasterData>();
             eventData.BaseMasterSoundBank = "Master";
             Fields.Set(audio.AddComponent<AudioManager>(), "_eventMasterData", eventData);
+            Fields.Set(audio.AddComponent<FG.Common.Audio.AudioMixing>(), "_data", Asset<FG.Common.Audio.AudioMixingData>());
             audio.SetActive(true);
             var uiRoot = new GameObject("----------------UI");
             new GameObject("WorldSpaceUI", typeof(Canvas)).AddComponent<LevelEditorWorldSpaceUIManager>();
