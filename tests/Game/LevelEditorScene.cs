@@ -43,8 +43,12 @@ namespace Tests.Game
 
         public LevelEditorManager Manager { get; }
 
-        public LevelEditorScene()
+        private readonly GameObject _playerPrefab;
+
+        /// <summary>The scene; a player prefab, if given, in place of the plain bean (a test run plays it).</summary>
+        public LevelEditorScene(GameObject playerPrefab = null)
         {
+            _playerPrefab = playerPrefab;
             Save();
             _otherMainCamera = Camera.main != null ? Camera.main.gameObject : null;
             if (_otherMainCamera != null) _otherMainCamera.tag = "Untagged"; // the editor's camera is the main one while it is open
@@ -242,6 +246,7 @@ namespace Tests.Game
             UnityEngine.AddressableAssets.AddressableContent.Register(Albenia.Framework.UGCSingletonScriptableObject.AddressablesLocationKey, Asset<global::LevelEditor.LevelEditorWallControllerSettings>());
             UnityEngine.AddressableAssets.AddressableContent.Register(Albenia.Framework.UGCSingletonScriptableObject.AddressablesLocationKey, Asset<global::LevelEditor.LevelEditorFilletSettings>());
             for (var cache = Albenia.Framework.UGCSingletonScriptableObject.CacheInstances(); cache.MoveNext();) { }
+            UnityEngine.AddressableAssets.AddressableContent.Register("Code/AssetRegistry", new TextAsset()); // the asset registry (no records)
             Fields.Set(Singleton<LevelEditorManagerProxy>.Instance, "_localisedStrings", Asset<LocalisedStrings>());
 
             PlayerPrefsWrapper.SetBool("EditorFTUE", false); // the editor's tutorial was seen before
@@ -252,7 +257,8 @@ namespace Tests.Game
             Fields.Set(uiManager, "_canvases", new[] { new BrisaRa.UI.Core.UIManager.UICanvasEntry { Name = "Client", CanvasPrefab = Prefab("Canvas").AddComponent<BrisaRa.UI.Core.UICanvas>() } });
             screens.SetActive(true);
             var uiConfig = Asset<BrisaRa.UI.Core.UIConfig>();
-            Fields.Set(uiConfig, "_screens", new List<BrisaRa.UI.Core.ScreenViewModel> { Prefab("UndoScreen", typeof(RectTransform)).AddComponent<LevelEditor_UndoScreenViewModel>(), Prefab("ParameterMenu", typeof(RectTransform)).AddComponent<LevelEditorParameterMenuViewModel>() });
+            Fields.Set(uiConfig, "_screens", new List<BrisaRa.UI.Core.ScreenViewModel> { Prefab("UndoScreen", typeof(RectTransform)).AddComponent<LevelEditor_UndoScreenViewModel>(), Prefab("ParameterMenu", typeof(RectTransform)).AddComponent<LevelEditorParameterMenuViewModel>(),
+                Prefab("Options", typeof(RectTransform)).AddComponent<LevelEditorOptionsViewModel>(), Prefab("TestOverlay", typeof(RectTransform)).AddComponent<LevelEditorTestOverlayViewModel>() });
             uiManager.AddUIConfig(uiConfig, false);
         }
 
@@ -332,7 +338,7 @@ namespace Tests.Game
             director.SetActive(false);
             director.AddComponent<PlayerCameraController>();
             var cameras = director.AddComponent<CameraDirector>();
-            Fields.Set(cameras, "_closeCamera", new GameObject("Close").AddComponent<Cinemachine.CinemachineCustomFreeLook>());
+            Fields.Set(cameras, "_closeCamera", new GameObject("Close", typeof(Cinemachine.CinemachineFreeLookRecenterExtension)).AddComponent<Cinemachine.CinemachineCustomFreeLook>());
             Fields.Set(cameras, "_playerSpectatorCamera", new GameObject("Spectator").AddComponent<Cinemachine.CinemachineFreeLook>());
             Fields.Set(cameras, "_spectatorFreeCamera", new GameObject("Free").AddComponent<Cinemachine.CinemachineVirtualCamera>());
             director.SetActive(true);
@@ -355,7 +361,7 @@ namespace Tests.Game
             Fields.Set(character, "_rollingBallCollider", bean.AddComponent<SphereCollider>());
             Fields.Set(character, "additionalBodyColliders", new Collider[0]);
             manager.ShadowProjectorPrefab = Prefab("Shadow", typeof(LevelEditorShadowProjector));
-            manager.PlayerPrefab = bean;
+            manager.PlayerPrefab = _playerPrefab ?? bean;
             manager.ReticlePrefab = reticle;
             manager.HeightHelperPrefab = Prefab("HeightHelper");
             new GameObject("Outlines").AddComponent<LevelEditorOutlineManager>();
