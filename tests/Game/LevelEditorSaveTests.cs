@@ -119,6 +119,16 @@ namespace Tests.Game
         public void SavedLevel_IsWrittenAndUploadedAsDraft_LoadsBack_AndAutoSavesOnItsSchedule()
         {
             LevelEditorManager manager = _scene.Manager;
+            // A placed object, moved and scaled through its parameters menu (job 1's path).
+            var reticle = manager.GetCurrentState<BrisaRa.LevelEditorStateReticle>();
+            Assert.True(manager.PlaceObjectFromLibrary(_scene.AddLibraryObject(100)));
+            LevelEditorPlaceableObject block = reticle.SelectedObject;
+            block.Position = new Vector3(10f, 0f, 5f);
+            manager.UI.ShowParametersMenu(LevelEditorManager.ParamMenuContext.Show, block);
+            UnityEngine.Object.FindObjectOfType<LevelEditorParameterMenuViewModel>().ParameterEntries[3].NodeData.OnChangedIndex(7); // scale 2
+            reticle.OnCloseParams();
+            reticle.PlaceSelectedObject();
+            EngineLoop.RunFrames(3);
             Assert.Equal(LevelEditorSavedEvent.Result.No_Error, Save(manager, "Hill Run"));
             Assert.False(manager.LevelDirty());
             string file = File.ReadAllText(Path.Combine(Application.persistentDataPath, "Hill Run.json"));
@@ -131,11 +141,18 @@ namespace Tests.Game
             uploaded.Remove("Button Thumbnail");
             Assert.True(JToken.DeepEquals(local, uploaded));
 
-            // Loaded back from its file, the level comes in clean and with its name.
+            // Changed after the save (moved, scaled back to 1) and loaded back from its file, the level comes in clean, with
+            // its name, and its object as saved.
+            block.Position = new Vector3(-20f, 0f, 0f);
+            block.GetComponent<LevelEditorScaleParameter>().SetScale(Vector3.one, false);
+            Assert.Equal(Vector3.one, block.transform.localScale);
             var load = manager.IO.LoadLevelEditorLevel(level);
             manager.StartCoroutine(load);
             Assert.True(RunUntil(() => manager.IO.LevelLoaded));
             Assert.Equal("Hill Run", manager.IO.FileName);
+            var loaded = System.Linq.Enumerable.Single(LevelIO.PlaceableObjects);
+            Assert.Equal(new Vector3(10f, 0f, 5f), loaded.transform.position);
+            Assert.Equal(new Vector3(2f, 2f, 2f), loaded.transform.localScale);
 
             // The auto-save writes only while there are unsaved changes, once its interval has passed.
             Fields.Set(new GameObject("AutoSave").AddComponent<LevelEditorAutoSave>(), "_intervalInSeconds", 1);
