@@ -134,6 +134,19 @@ namespace Tests.Game
             EngineLoop.RunFrames(3);
         }
 
+        // The options menu's publish button, with the platform's content permission as the start program hands it on and
+        // the main menu checks it.
+        private static void PressPublish(LevelEditorManager manager)
+        {
+            UGCPlatformPermissionsHandler.SetHandler(new DefaultUGCPermission());
+            UGCPlatformPermissionsHandler.CheckPermissionAsync();
+            manager.GetCurrentState<BrisaRa.LevelEditorStateReticle>().OpenOptionsMenu();
+            EngineLoop.RunFrames(1);
+            var options = UnityEngine.Object.FindObjectOfType<LevelEditorOptionsViewModel>();
+            Assert.True(options.IsViewOnTop);
+            options.StartPublish();
+        }
+
         // Job 4: a level is tested by playing it from its start to its end zone; the run is what marks it completed, the
         // flag publishing reads.
         [Fact]
@@ -146,15 +159,7 @@ namespace Tests.Game
             Assert.True(manager.HasStartAndEndPlatforms());
             LevelEditorLevel level = LevelEditorManagerProxy.CurrentLevel;
 
-            // The options menu's publish button starts the run, with the platform's content permission as the start
-            // program hands it on and the main menu checks it.
-            UGCPlatformPermissionsHandler.SetHandler(new DefaultUGCPermission());
-            UGCPlatformPermissionsHandler.CheckPermissionAsync();
-            manager.GetCurrentState<BrisaRa.LevelEditorStateReticle>().OpenOptionsMenu();
-            EngineLoop.RunFrames(1);
-            var options = UnityEngine.Object.FindObjectOfType<LevelEditorOptionsViewModel>();
-            Assert.True(options.IsViewOnTop);
-            options.StartPublish();
+            PressPublish(manager);
             Assert.Equal("LevelEditorStateTest", manager.CurrentState.GetType().Name);
             Assert.False(level.IsLevelCompleted());
 
@@ -172,6 +177,18 @@ namespace Tests.Game
 
             Assert.True(level.IsLevelCompleted());
             Assert.True(manager.GetCompletionCriteriaStatus(LevelEditorManager.LevelEditorProgressionCriteria.TestModeCompleted));
+        }
+
+        // Without a finish the level does not meet its criteria: publishing does not start the run.
+        [Fact]
+        public void LevelWithoutAFinish_DoesNotStartTheTestRun()
+        {
+            LevelEditorManager manager = _scene.Manager;
+            PrepareRun(out LevelEditorPlaceableObject start, out _);
+            Place(manager, start, new Vector3(0f, 0f, -30f));
+            PressPublish(manager);
+            Assert.Equal("LevelEditorStateMenus", manager.CurrentState.GetType().Name);
+            Assert.False(manager.GetPlayerGameObject().activeInHierarchy);
         }
     }
 }
