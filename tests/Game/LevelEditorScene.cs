@@ -21,13 +21,14 @@ namespace Tests.Game
     // Disposing closes it: what it made goes (but for singletons the game made on demand, which live for the process as
     // in the game), and what it changed process-wide is put back: singleton instances, the registrations of what it made
     // (Broadcaster, the input library's controller events), Rewired map states, addressables/resources content, the CMS
-    // loader, the game state view, the active scene, the main camera's tag, the editor flag and the current level.
+    // loader, the game state view, the active scene, the main camera's tag, the editor flag, its tutorial pref and the
+    // current level.
     public sealed class LevelEditorScene : IDisposable
     {
         private const BindingFlags Static = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
         private static List<FieldInfo> s_SingletonFields;
 
-        private readonly HashSet<GameObject> _before = new HashSet<GameObject>(UnityEngine.Object.FindObjectsOfType<GameObject>(true));
+        private HashSet<GameObject> _before;
         private object[] _singletons;
         private Dictionary<Type, Delegate> _handlers;
         private readonly Dictionary<FieldInfo, Delegate> _inputEvents = new Dictionary<FieldInfo, Delegate>();
@@ -38,6 +39,7 @@ namespace Tests.Game
         private readonly Scene _activeScene = SceneManager.GetActiveScene();
         private readonly GameObject _otherMainCamera;
         private readonly bool _wasInLevelEditor;
+        private bool _firstEntry;
         private readonly FG.Common.CMS.CMSLoader _cmsLoader = FG.Common.CMS.CMSLoader.Instance;
         private readonly IGameStateView _gameState = GameStateView.Instance;
 
@@ -49,6 +51,7 @@ namespace Tests.Game
         public LevelEditorScene(GameObject playerPrefab = null)
         {
             _playerPrefab = playerPrefab;
+            EngineLoop.RunFrames(1); // what an earlier test destroyed goes first, as at the end of the engine's frame
             Save();
             _otherMainCamera = Camera.main != null ? Camera.main.gameObject : null;
             if (_otherMainCamera != null) _otherMainCamera.tag = "Untagged"; // the editor's camera is the main one while it is open
@@ -67,6 +70,7 @@ namespace Tests.Game
                 .Where(t => !t.IsGenericTypeDefinition && t.BaseType != null && t.BaseType.IsGenericType && t.BaseType.GetGenericTypeDefinition() == typeof(Singleton<>))
                 .Select(t => t.BaseType).Distinct()
                 .SelectMany(s => new[] { s.GetField("s_Instance", Static), s.GetField("s_ApplicationIsQuitting", Static) }).ToList();
+            _before = new HashSet<GameObject>(UnityEngine.Object.FindObjectsOfType<GameObject>(true));
             _singletons = s_SingletonFields.Select(f => f.GetValue(null)).ToArray();
             _handlers = new Dictionary<Type, Delegate>(Handlers);
             foreach (var e in s_InputEvents) _inputEvents.Add(e, (Delegate)e.GetValue(null));
@@ -146,6 +150,7 @@ namespace Tests.Game
             if (Singleton<FG.Common.Fraggle.FraggleCommonManager>.HasInstance) Singleton<FG.Common.Fraggle.FraggleCommonManager>.Instance.IsInLevelEditor = _wasInLevelEditor;
             typeof(FG.Common.CMS.CMSLoader).GetProperty("Instance").SetValue(null, _cmsLoader);
             GameStateView.Instance = _gameState;
+            PlayerPrefsWrapper.SetBool("EditorFTUE", _firstEntry);
             ClearLevel();
         }
 
@@ -249,6 +254,7 @@ namespace Tests.Game
             UnityEngine.AddressableAssets.AddressableContent.Register("Code/AssetRegistry", new TextAsset()); // the asset registry (no records)
             Fields.Set(Singleton<LevelEditorManagerProxy>.Instance, "_localisedStrings", Asset<LocalisedStrings>());
 
+            _firstEntry = PlayerPrefsWrapper.GetBool("EditorFTUE", true);
             PlayerPrefsWrapper.SetBool("EditorFTUE", false); // the editor's tutorial was seen before
             var screens = new GameObject("UIManager");
             screens.SetActive(false);
