@@ -1,0 +1,194 @@
+using System;
+using System.Reflection;
+using BrisaRa.CatapultServices.SaveStores;
+using BrisaRa.Fraggle.Permissions;
+using Catapult.Network.Connections.Config;
+using Catapult.Network.Connections.Decorator;
+using Catapult.Network.Content;
+using Catapult.Network.Credentials;
+using Catapult.Network.Gateway;
+using Catapult.Network.Http;
+using Catapult.Network.Serialization;
+using FG.Common;
+using BrisaRa.CatapultServices;
+using GameServices;
+using Tests.UI;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Game
+{
+    // A test run of a level in the editor: the editor scene with its player character (as the motor tests build it) and
+    // the scene parts a run uses, signed in to the game-services stand-in (the account's restrictions come with its login).
+    public sealed class LevelEditorPlayTests : IDisposable
+    {
+        private const BindingFlags Static = BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
+        private static readonly GameObject s_Player = Player();
+        private readonly GameServicesHost _server = GameServicesHost.Start();
+        private readonly LevelEditorScene _scene = new LevelEditorScene(s_Player);
+        private readonly object[] _statics;
+        private static readonly FieldInfo[] s_Statics =
+        {
+            typeof(CabinModeStatusHelper).GetField("_hasValueBeenRead", Static), typeof(CabinModeStatusHelper).GetField("_isUserCabined", Static),
+            typeof(UGCPlatformPermissionsHandler).GetField("_platformPermissionHandler", Static), typeof(UGCPlatformPermissionsHandler).GetField("<HasPermission>k__BackingField", Static),
+            typeof(FG.Common.Audio.AudioMixing).GetField("_instance", Static), typeof(LevelEditorRandomManager).GetField("_instance", Static),
+        };
+        private readonly ScriptableObjects.PlaceableObjectData _startGantry = ThemeManager.CurrentStartGantry, _finishGantry = ThemeManager.CurrentFinishGantry;
+        private readonly LevelEditorOptionsSingleton.Criteria[] _criteria = LevelEditorOptionsSingleton.Instance.CompletionCriteria;
+
+        // The player prefab: the character with the parts a run reaches (rolling-ball collider, effects), moving offline,
+        // tagged as the player.
+        private static GameObject Player()
+        {
+            var character = MotorTests.MakeCharacter(out _);
+            Fields.Set(character.GetComponent<FG.Common.Character.MotorSystem.MotorAgent>(), "_motorFunctionsConfig", FG.Common.Character.MotorSystem.MotorAgent.MotorAgentConfiguration.Offline);
+            Fields.Set(character, "_rollingBallCollider", character.gameObject.AddComponent<SphereCollider>());
+            Fields.Set(character.GetComponentInChildren<FG.Common.Audio.FallGuysCharacterFxController>(true), "_vfxController", character.gameObject.AddComponent<FG.Common.Character.FallGuyVFXController>());
+            character.gameObject.tag = "Player";
+            character.gameObject.SetActive(false);
+            return character.gameObject;
+        }
+
+        // Signs in through the gateway as the services manager does.
+        public LevelEditorPlayTests()
+        {
+            _statics = Array.ConvertAll(s_Statics, f => f.GetValue(null));
+            var config = new CatapultGatewayConnection.Config
+            {
+                ClientVersion = "1.0", Platform = "test", ProtocolVersion = "1.0.0", EventSource = "tests",
+                LoginServerHost = new HttpNetworkHost(_server.Address, _server.Port),
+                GatewayServerHost = new WebSocketNetworkHost(_server.Address, _server.Port, false),
+                ConnectionConfig = new ConnectionConfig { SerializerProvider = () => new ProtobufMessageSerializer(new ClientGeneratedProtoSerializer()) },
+                HttpConfig = new HttpConfig { AuthProvider = new HttpAuthProvider() },
+            };
+            var details = new ContentDetailsStore(new FileIOCacheSaveStateStore());
+            var credential = new LoginCredential { CredentialTypeId = LoginCredential.DeviceIdCredentialTypeId, Value = Guid.NewGuid().ToString() };
+            CatapultGatewayConnection.CreateInstance(config, new GamefuelContentService(details), details, new NoServices(), new BasicCredentialProvider(credential));
+            new GameObject("gateway").AddComponent<CatapultGatewayConnectionManager>().Init();
+            Assert.True(RunUntil(() => CatapultGatewayConnection.Instance.CurrentState == CatapultGatewayConnection.State.Connected));
+        }
+
+        public void Dispose()
+        {
+            _scene.Dispose();
+            CatapultGatewayConnection.Instance?.Dispose();
+            _server.Dispose();
+            for (int i = 0; i < s_Statics.Length; i++) s_Statics[i].SetValue(null, _statics[i]);
+            ThemeManager.CurrentStartGantry = _startGantry;
+            ThemeManager.CurrentFinishGantry = _finishGantry;
+            LevelEditorOptionsSingleton.Instance.CompletionCriteria = _criteria;
+        }
+
+        private sealed class NoServices : IGameServicesLoader
+        {
+            public void CreateServices() { }
+            public void RegisterServices(NetConnectionDecorator connection) { }
+            public IObservable<UniRx.Unit> LoadServices() => UniRx.Observable.ReturnUnit();
+            public void Dispose() { }
+        }
+
+        private static bool RunUntil(Func<bool> done)
+        {
+            for (int i = 0; i < 3000 && !done(); i++) { EngineLoop.RunFrame(); System.Threading.Thread.Sleep(1); }
+            return done();
+        }
+
+        // What the editor scene holds for a run: the checkpoint and random managers, the cameras' root with the intro
+        // camera, the audio mixer; the theme's start and finish gantries (the start's checkpoint zone is the spawn, the
+        // finish holds the end zone) and the gauntlet's criteria, as the theme's and the mode's loading set them.
+        private void PrepareRun(out LevelEditorPlaceableObject start, out LevelEditorPlaceableObject finish)
+        {
+            var checkpoints = new GameObject("Checkpoints");
+            checkpoints.SetActive(false);
+            Fields.Set(checkpoints.AddComponent<LevelEditorCheckpointManager>(), "_teleportVolume", checkpoints.AddComponent<BoxCollider>());
+            Fields.Set(checkpoints.GetComponent<LevelEditorCheckpointManager>(), "_checkpointZones", new System.Collections.Generic.List<LevelEditorCheckpointZone>());
+            checkpoints.GetComponent<BoxCollider>().isTrigger = true;
+            checkpoints.SetActive(true);
+            new GameObject("Random").AddComponent<LevelEditorRandomManager>();
+            new GameObject("----------------CAMERAS");
+            var intro = LevelEditorScene.Prefab("IntroCamera", typeof(LevelEditor_IntroCameraController));
+            Fields.Set(_scene.Manager.Camera, "TestIntroCameraPrefab", intro);
+            Fields.Set(new GameObject("Mixer").AddComponent<FG.Common.Audio.AudioMixing>(), "_data", _scene.Asset<FG.Common.Audio.AudioMixingData>());
+
+            start = _scene.AddLibraryObject(0);
+            var spawn = new GameObject("Spawn", typeof(BoxCollider));
+            spawn.transform.SetParent(start.transform, false);
+            spawn.AddComponent<LevelEditorCheckpointZone>()._boxCollider = spawn.GetComponent<BoxCollider>();
+            spawn.GetComponent<BoxCollider>().size = new Vector3(3f, 3f, 3f);
+            finish = _scene.AddLibraryObject(0);
+            var zone = new GameObject("EndZone", typeof(BoxCollider));
+            zone.transform.SetParent(finish.transform, false);
+            zone.GetComponent<BoxCollider>().isTrigger = true;
+            zone.AddComponent<LevelEditorEndZone>();
+            ThemeManager.CurrentStartGantry = start.ObjectDataOwner;
+            ThemeManager.CurrentFinishGantry = finish.ObjectDataOwner;
+            LevelEditorOptionsSingleton.Instance.CompletionCriteria = new[] { LevelEditorOptionsSingleton.Criteria.StartLine, LevelEditorOptionsSingleton.Criteria.FinishLine };
+        }
+
+        private static void Place(LevelEditorManager manager, LevelEditorPlaceableObject placeable, Vector3 position)
+        {
+            var reticle = manager.GetCurrentState<BrisaRa.LevelEditorStateReticle>();
+            Assert.True(manager.PlaceObjectFromLibrary(placeable));
+            reticle.SelectedObject.Position = position;
+            reticle.PlaceSelectedObject();
+            EngineLoop.RunFrames(3);
+        }
+
+        // The options menu's publish button, with the platform's content permission as the start program hands it on and
+        // the main menu checks it.
+        private static void PressPublish(LevelEditorManager manager)
+        {
+            UGCPlatformPermissionsHandler.SetHandler(new DefaultUGCPermission());
+            UGCPlatformPermissionsHandler.CheckPermissionAsync();
+            manager.GetCurrentState<BrisaRa.LevelEditorStateReticle>().OpenOptionsMenu();
+            EngineLoop.RunFrames(1);
+            var options = UnityEngine.Object.FindObjectOfType<LevelEditorOptionsViewModel>();
+            Assert.True(options.IsViewOnTop);
+            options.StartPublish();
+        }
+
+        // Job 4: a level is tested by playing it from its start to its end zone; the run is what marks it completed, the
+        // flag publishing reads.
+        [Fact]
+        public void TestRun_FromTheStartToTheEndZone_CompletesTheLevelForPublishing()
+        {
+            LevelEditorManager manager = _scene.Manager;
+            PrepareRun(out LevelEditorPlaceableObject start, out LevelEditorPlaceableObject finish);
+            Place(manager, start, new Vector3(0f, 0f, -30f));
+            Place(manager, finish, new Vector3(0f, 0f, 60f));
+            Assert.True(manager.HasStartAndEndPlatforms());
+            LevelEditorLevel level = LevelEditorManagerProxy.CurrentLevel;
+
+            PressPublish(manager);
+            Assert.Equal("LevelEditorStateTest", manager.CurrentState.GetType().Name);
+            Assert.False(level.IsLevelCompleted());
+
+            // The character spawns on the start gantry; once the countdown is over it reaches the end zone, whose trigger
+            // the physics step reports with the colliders it then holds.
+            GameObject player = manager.GetPlayerGameObject();
+            Assert.True(player.activeInHierarchy);
+            Assert.True(RunUntil(() => !manager.CountdownTimerActive && !manager.IsGameCountingDown()));
+            Assert.Equal(-30f, player.transform.position.z, 3);
+            Collider endZone = UnityEngine.Object.FindObjectOfType<LevelEditorEndZone>().GetComponent<Collider>();
+            player.transform.position = endZone.bounds.center;
+            var inside = new Collider[64];
+            for (int i = Physics.OverlapBoxNonAlloc(endZone.bounds.center, endZone.bounds.extents, inside) - 1; i >= 0; i--)
+                if (inside[i] != endZone) endZone.SendMessage("OnTriggerEnter", inside[i], SendMessageOptions.DontRequireReceiver);
+
+            Assert.True(level.IsLevelCompleted());
+            Assert.True(manager.GetCompletionCriteriaStatus(LevelEditorManager.LevelEditorProgressionCriteria.TestModeCompleted));
+        }
+
+        // Without a finish the level does not meet its criteria: publishing does not start the run.
+        [Fact]
+        public void LevelWithoutAFinish_DoesNotStartTheTestRun()
+        {
+            LevelEditorManager manager = _scene.Manager;
+            PrepareRun(out LevelEditorPlaceableObject start, out _);
+            Place(manager, start, new Vector3(0f, 0f, -30f));
+            PressPublish(manager);
+            Assert.Equal("LevelEditorStateMenus", manager.CurrentState.GetType().Name);
+            Assert.False(manager.GetPlayerGameObject().activeInHierarchy);
+        }
+    }
+}
