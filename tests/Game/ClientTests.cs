@@ -23,7 +23,7 @@ using static Tests.Game.ServicesSession;
 
 namespace Tests.Game
 {
-    /// <summary>The client's way into matchmaking (the boot, sign-in and matchmaking states are still left out of the build).</summary>
+    /// <summary>The client's way into matchmaking.</summary>
     public class ClientTests
     {
         [Fact]

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests.Game
 {
-    /// <summary>The rules the lobby and matchmaking flows rest on (the services themselves are still left out of the build).</summary>
+    /// <summary>The rules the lobby and matchmaking flows rest on.</summary>
     public class LobbyTests
     {
         [Fact]

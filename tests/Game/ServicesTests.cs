@@ -56,7 +56,7 @@ namespace Tests.Game
 
     /// <summary>
     /// The sign-in's content step with the game's own content service against the game-services stand-in, joined as
-    /// the services manager joins it (the player services it loads next are still left out of the build).
+    /// the services manager joins it, with no player services loaded after it.
     /// </summary>
     public sealed class ServicesSignInTests : IDisposable
     {
@@ -115,7 +115,7 @@ namespace Tests.Game
             Assert.Null(StoredTag);
         }
 
-        /// <summary>The player services the sign-in loads are left out of the build; the login runs without them.</summary>
+        /// <summary>No player services: the login runs without them.</summary>
         private sealed class NoServices : IGameServicesLoader
         {
             public void CreateServices() { }
