@@ -1,5 +1,5 @@
 // Stand-in for the Hazel transport the game plugs into the engine's networking: it keeps its settings and hands
-// every call to the transport it replaces (the engine's default, which has no network under it).
+// every call to the transport it replaces (the engine's default, over UDP on this machine).
 using System;
 using UnityEngine.Networking;
 using UnityEngine.Networking.Types;
@@ -33,6 +33,7 @@ public class HazelNetworkTransport : INetworkTransport
     public void Init() => _inner.Init();
     public void Shutdown() => _inner.Shutdown();
     public int AddHost(HostTopology topology, int port, string ip) => _inner.AddHost(topology, port, ip);
+    public bool RemoveHost(int hostId) => _inner.RemoveHost(hostId);
     public int Connect(int hostId, string address, int port, int exceptionConnectionId, out byte error) => _inner.Connect(hostId, address, port, exceptionConnectionId, out error);
     public bool Send(int hostId, int connectionId, int channelId, byte[] buffer, int size, out byte error) => _inner.Send(hostId, connectionId, channelId, buffer, size, out error);
     public bool Disconnect(int hostId, int connectionId, out byte error) => _inner.Disconnect(hostId, connectionId, out error);

@@ -1,5 +1,5 @@
 // Stand-in for Hazel's debug network simulator: it keeps the latency, drop and block settings a debug menu
-// sets for each direction; with no network under the stand-in there are no packets for it to act on.
+// sets for each direction; the stand-in's transport does not act on them.
 namespace Hazel.DebugExtensions
 {
     public class NetworkSimulator

@@ -71,6 +71,14 @@ namespace UnityEngine
             foreach (Action a in s_FrameStart.ToArray()) a();
             s_FrameStart.Clear();
             SceneManagement.SceneManager.ProcessPendingLoads();
+            try
+            {
+                Networking.NetworkIdentity.UNetStaticUpdate();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e); // as the engine logs what its networking update throws, and goes on with the frame
+            }
 
             foreach (MonoBehaviour mb in Live())
             {

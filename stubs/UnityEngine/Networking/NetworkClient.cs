@@ -1,5 +1,5 @@
 // Stand-in for the engine's networking (UNet) client: it configures its host and connects through the active
-// transport; the default transport has no network, so a connect never completes.
+// transport; it is connected once the transport reports the server's accept (a ConnectEvent).
 using System;
 using System.Collections.Generic;
 
@@ -47,7 +47,7 @@ namespace UnityEngine.Networking
         }
 
         /// <summary>Opens a host on the transport and makes the connection object; it stays unconnected until the
-        /// transport reports a connect, which the default transport never does.</summary>
+        /// transport reports a connect.</summary>
         public void Connect(string serverIp, int serverPort)
         {
             INetworkTransport transport = NetworkManager.activeTransport;
@@ -99,6 +99,7 @@ namespace UnityEngine.Networking
         public void Shutdown()
         {
             Disconnect();
+            if (m_HostId != -1) NetworkManager.activeTransport.RemoveHost(m_HostId);
             m_HostId = -1;
             s_Clients.Remove(this);
         }

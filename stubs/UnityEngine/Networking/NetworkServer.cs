@@ -106,6 +106,7 @@ namespace UnityEngine.Networking
             if (!active) return;
             foreach (NetworkConnection conn in s_Connections) conn?.Disconnect();
             s_Connections.Clear();
+            NetworkManager.activeTransport.RemoveHost(serverHostId);
             active = false;
             serverHostId = -1;
         }

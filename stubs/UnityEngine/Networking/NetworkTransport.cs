@@ -1,6 +1,5 @@
 // Stand-in for the engine's networking (UNet) transport layer: the transport interface the connections send
-// through, and the default transport, which has no network under it: hosts open, nothing arrives, and a send to a
-// connection fails as to an unknown connection.
+// through (the default transport, over UDP on this machine, is in NetworkTransport.loopback.cs).
 using System;
 using UnityEngine.Networking.Types;
 
@@ -18,6 +17,8 @@ namespace UnityEngine.Networking
         void Init();
         void Shutdown();
         int AddHost(HostTopology topology, int port, string ip);
+        /// <summary>Closes the host and forgets its connections.</summary>
+        bool RemoveHost(int hostId);
         /// <summary>Starts connecting the host to a server; the connect arrives later as a ConnectEvent. A transport
         /// with no network refuses.</summary>
         int Connect(int hostId, string address, int port, int exceptionConnectionId, out byte error)
@@ -50,57 +51,6 @@ namespace UnityEngine.Networking
         void AcceptNewConnections();
         void RejectNewConnections();
         void LogRejectedConnections();
-    }
-
-    internal sealed class DefaultNetworkTransport : INetworkTransport
-    {
-        private int m_NextHost;
-        private int m_Sent, m_SentBytes;
-        private bool m_Accepting = true;
-
-        public bool IsStarted { get; private set; }
-        public void Init() => IsStarted = true;
-        public void Shutdown() { IsStarted = false; m_NextHost = 0; }
-        public int AddHost(HostTopology topology, int port, string ip) => IsStarted ? m_NextHost++ : -1;
-        private static bool Unknown(out byte error) { error = (byte)NetworkError.WrongConnection; return false; }
-        public bool Send(int hostId, int connectionId, int channelId, byte[] buffer, int size, out byte error) => Unknown(out error);
-        public bool Disconnect(int hostId, int connectionId, out byte error) => Unknown(out error);
-        public NetworkEventType ReceiveFromHost(int hostId, out int connectionId, out int channelId, byte[] buffer, int bufferSize, out int receivedSize, out byte error)
-        {
-            connectionId = channelId = receivedSize = 0;
-            error = (byte)NetworkError.Ok;
-            return NetworkEventType.Nothing;
-        }
-        public bool StartBroadcastDiscovery(int hostId, int broadcastPort, int key, int version, int subversion, byte[] buffer, int size, int timeout, out byte error)
-        {
-            error = (byte)(hostId >= 0 && hostId < m_NextHost ? NetworkError.Ok : NetworkError.WrongHost);
-            return error == 0;
-        }
-        public bool SetBroadcastCredentials(int hostId, int key, int version, int subversion, out byte error) => StartBroadcastDiscovery(hostId, 0, key, version, subversion, null, 0, 0, out error);
-        public void GetBroadcastConnectionMessage(int hostId, byte[] buffer, int bufferSize, out int receivedSize, out byte error) { receivedSize = 0; error = (byte)NetworkError.WrongOperation; }
-        public void GetBroadcastConnectionInfo(int hostId, out string address, out int port, out byte error) { address = string.Empty; port = 0; error = (byte)NetworkError.WrongOperation; }
-        public void GetConnectionInfo(int hostId, int connectionId, out string address, out int port, out NetworkID network, out NodeID dstNode, out byte error)
-        {
-            address = string.Empty; port = 0; network = NetworkID.Invalid; dstNode = NodeID.Invalid;
-            Unknown(out error);
-        }
-        public int GetCurrentRTT(int hostId, int connectionId, out byte error) { Unknown(out error); return 0; }
-        public int GetIncomingPacketLossCount(int hostId, int connectionId, out byte error) { Unknown(out error); return 0; }
-        public int GetOutgoingPacketNetworkLossPercent(int hostId, int connectionId, ref byte error) { Unknown(out error); return 0; }
-        public int GetJitteringPacketCount(int hostId, int connectionId, ref byte error) { Unknown(out error); return 0; }
-        public int GetAckBufferCount(int hostId, int connectionId, ref byte error) { Unknown(out error); return 0; }
-        public int GetMaxAllowedBandwidth(int hostId, int connectionId, out byte error) { Unknown(out error); return 0; }
-        public int GetIncomingMessageQueueSize(int hostId, out byte error) { error = 0; return 0; }
-        public int GetOutgoingMessageQueueSize(int hostId, out byte error) { error = 0; return 0; }
-        public int GetOutgoingPacketCount() => m_Sent;
-        public int GetOutgoingFullBytesCount() => m_SentBytes;
-        public int GetOutgoingMessageCount() => m_Sent;
-        public int GetIncomingPacketCountForAllHosts() => 0;
-        public int GetIncomingPacketDropCountForAllHosts() => 0;
-        public int GetNetworkTimestamp() => (int)(Time.realtimeSinceStartup * 1000f);
-        public void AcceptNewConnections() => m_Accepting = true;
-        public void RejectNewConnections() => m_Accepting = false;
-        public void LogRejectedConnections() { if (!m_Accepting) Debug.Log("[NetworkTransport] new connections are being rejected"); }
     }
 
     /// <summary>Holds the transport that connections send through (the default one unless another is set).</summary>
