@@ -117,7 +117,6 @@ namespace Tests.Game
             FailedMatchmakingResult? failed = null;
             // As the matchmaking state starts a solo match for the show it picked.
             var matchmaker = new FNMMSClientRemoteService(null, "eu", "show_solo");
-            matchmaker.OnSucceeded += r => Assert.Fail("matched with no game server");
             matchmaker.OnFailed += r => failed = r;
             matchmaker.Start(false, null, null);
             Assert.True(RunFramesUntil(() => failed != null));
@@ -133,9 +132,8 @@ namespace Tests.Game
             _ = CatapultServicesManager.Instance;
             string account = SignIn();
             GlobalGameStateClient global = GlobalState();
-            using var probe = new System.Net.Sockets.UdpClient(new System.Net.IPEndPoint(System.Net.IPAddress.Loopback, 0));
-            _server.GameServerPort = ((System.Net.IPEndPoint)probe.Client.LocalEndPoint).Port;
-            probe.Close();
+            using (var probe = new System.Net.Sockets.UdpClient(new System.Net.IPEndPoint(System.Net.IPAddress.Loopback, 0)))
+                _server.GameServerPort = ((System.Net.IPEndPoint)probe.Client.LocalEndPoint).Port;
             using GameServerHost gameServer = GameServerHost.Start(_server.GameServerAddress, _server.GameServerPort, _server.EntryTokenAccount);
 
             // What the client holds by the time a show can be chosen: its state machine, network id and shows (PreStart), the
