@@ -1,0 +1,108 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using BrisaRa;
+using BrisaRa.CatapultServices;
+using BrisaRa.Qos;
+using FG.Common;
+using FG.Common.CMS;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Game
+{
+    /// <summary>Matchmaking for a chosen show on to the game server's admission (the sign-in and services of MatchmakingPartyTests).</summary>
+    public sealed partial class MatchmakingPartyTests
+    {
+        [Fact]
+        public void AChosenShowIsMatchmadeAndTheClientIsAdmittedToTheGameServerWithItsEntryToken()
+        {
+            MonoBehaviour[] singletons = Singletons();
+            // The services manager the boot makes (it makes a services object of its own), then the sign-in.
+            _ = CatapultServicesManager.Instance;
+            string account = SignIn();
+            GlobalGameStateClient global = GlobalState();
+            using (var probe = new System.Net.Sockets.UdpClient(new System.Net.IPEndPoint(System.Net.IPAddress.Loopback, 0)))
+                _server.GameServerPort = ((System.Net.IPEndPoint)probe.Client.LocalEndPoint).Port;
+            using GameServerHost gameServer = GameServerHost.Start(_server.GameServerAddress, _server.GameServerPort, _server.EntryTokenAccount);
+
+            // What the client holds by the time a show can be chosen: its state machine, network id and shows (PreStart), the
+            // party manager (never started here) with the platform's party services, the CMS content, and the QoS
+            // results of an earlier session.
+            var gsm = new GameStateMachine();
+            Set(global, "_gameStateMachine", gsm);
+            Set(global, "_localClientNetworkID", new FG_NetworkID(7));
+            var shows = ScriptableObject.CreateInstance<FG.Common.Definition.ShowsSO>();
+            shows.Init(new ShowsData());
+            Set(global, "_showsSO", shows);
+            var party = new GameObject("party");
+            party.SetActive(false);
+            var partyManager = party.AddComponent<PartyStateManager>();
+            PlatformServices.RetrievePartyPlatformServices(partyManager);
+            typeof(PartyStateManager).GetProperty("Instance").SetValue(null, partyManager);
+            CMSLoader cms = CMSLoader.Instance;
+            var loader = party.AddComponent<CMSLoader>();
+            typeof(CMSLoader).GetProperty("CMSData").SetValue(loader, new FallGuysCMSData { MatchmakingBuckets = new MatchmakingBucketsData() });
+            typeof(CMSLoader).GetProperty("Instance").SetValue(null, loader);
+            var qos = new QosManager(global.PlayerProfile);
+            Set(qos, "_fallbackResults", new List<QosResultMultiplay> { new QosResultMultiplay { Region = "eu", Latency = 30 } });
+            typeof(GlobalGameStateClient).GetProperty("QosManager").SetValue(global, qos);
+            var showType = new ShowTypeSwitch();
+            typeof(ShowTypeSwitch).GetProperty("Type").SetValue(showType, ShowTypeSwitch.ShowType.FallGuysShow);
+            var show = new ShowData { ShowSelectorShow = new ShowSelectorShow(new Show(), DateTime.UtcNow, DateTime.UtcNow.AddDays(1), null) { Id = "show_solo", MinPartySize = 1, MaxPartySize = 4, ShowType = showType } };
+            ShowsManager.Instance.SelectedShowDef[show] = false;
+            var admitted = new List<OnSuccessfulLogin>();
+            var handle = Events.Broadcaster.Instance.Register<OnSuccessfulLogin>(admitted.Add);
+            try
+            {
+                // The show selector's choice, then the main menu's start: standard matchmaking for the chosen show.
+                Assert.True(ShowsManager.Instance.TrySelectShowId("show_solo"));
+                var data = (ClientGameStateData)typeof(GlobalGameStateClient).GetMethod("CreateClientGameStateData", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(global, null);
+                gsm.ReplaceCurrentState((GameStateMachine.IGameState)Activator.CreateInstance(typeof(GlobalGameStateClient).Assembly.GetType("BrisaRa.StateMatchmaking"), gsm, global.MatchmakingEnv, false, data));
+                // The global state's frame: its state machine's update.
+                Assert.True(RunFramesUntil(() => { gsm.Update(Time.deltaTime); return admitted.Count > 0; }));
+
+                Assert.Equal(GameMessageServerConnectedClient.EnumConnectionResponse.ECT_SUCCESSFUL_PARTICIPANT, admitted[0].successMessage.ResponseCode);
+                Assert.Equal((global.LastConnectedEntryToken, account), Assert.Single(gameServer.Admitted));
+            }
+            finally
+            {
+                Events.Broadcaster.Instance.Deregister(handle);
+                gsm.CurrentState?.Teardown();
+                global.ShutdownNetworkManager();
+                global.ResetGame();
+                Set(global, "_gameStateMachine", null);
+                Set(global, "_localClientNetworkID", default(FG_NetworkID));
+                Set(global, "_showsSO", null);
+                typeof(GlobalGameStateClient).GetProperty("QosManager").SetValue(global, null);
+                qos.Dispose();
+                ShowsManager.Instance.SelectedShowDef.Remove(show);
+                typeof(CMSLoader).GetProperty("Instance").SetValue(null, cms);
+                typeof(PartyStateManager).GetProperty("Instance").SetValue(null, null);
+                UnityEngine.Object.DestroyImmediate(party);
+                foreach (MonoBehaviour made in Singletons().Except(singletons)) Forget(made);
+            }
+        }
+
+        /// <summary>The engine-wide singletons alive (the game makes each on first use).</summary>
+        private static MonoBehaviour[] Singletons() => UnityEngine.Object.FindObjectsOfType<MonoBehaviour>(true).Where(b => SingletonType(b.GetType()) != null).ToArray();
+
+        private static Type SingletonType(Type type)
+        {
+            for (; type != null; type = type.BaseType)
+                if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(MIVAREX.Utility.Singleton<>)) return type;
+            return null;
+        }
+
+        /// <summary>Destroys a singleton a test's run made and puts its type back as before it was first used.</summary>
+        private static void Forget(MonoBehaviour singleton)
+        {
+            UnityEngine.Object.DestroyImmediate(singleton.gameObject);
+            Type type = SingletonType(singleton.GetType());
+            type.GetField("s_Instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            type.GetField("s_ApplicationIsQuitting", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+        }
+    }
+}
