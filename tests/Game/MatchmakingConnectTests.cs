@@ -23,20 +23,23 @@ namespace Tests.Game
             // The services manager the boot makes (it makes a services object of its own), then the sign-in.
             _ = CatapultServicesManager.Instance;
             string account = SignIn();
+            PlayerProfile previousProfile = GlobalGameStateClient.Instance.PlayerProfile;
+            Set(GlobalGameStateClient.Instance, "_playerProfile", null);
             GlobalGameStateClient global = GlobalState();
             using (var probe = new System.Net.Sockets.UdpClient(new System.Net.IPEndPoint(System.Net.IPAddress.Loopback, 0)))
                 _server.GameServerPort = ((System.Net.IPEndPoint)probe.Client.LocalEndPoint).Port;
             using GameServerHost gameServer = GameServerHost.Start(_server.GameServerAddress, _server.GameServerPort, _server.EntryTokenAccount);
 
             // What the client holds by the time a show can be chosen: its state machine, network id and shows (PreStart), the
-            // party manager (never started here) with the platform's party services, the CMS content, and the QoS
-            // results of an earlier session.
+            // name manager (the boot's), the party manager (never started here) with the platform's party services, the CMS
+            // content, and the QoS results of an earlier session.
             var gsm = new GameStateMachine();
             Set(global, "_gameStateMachine", gsm);
             Set(global, "_localClientNetworkID", new FG_NetworkID(7));
             var shows = ScriptableObject.CreateInstance<FG.Common.Definition.ShowsSO>();
             shows.Init(new ShowsData());
             Set(global, "_showsSO", shows);
+            MIVAREX.Utility.Singleton<PlayerNameManager>.Instance.Init(new DesktopPlayerNameDisplayLogic(global.PlayerProfile), new ClientPartyMemberNameCache());
             var party = new GameObject("party");
             party.SetActive(false);
             var partyManager = party.AddComponent<PartyStateManager>();
@@ -76,6 +79,7 @@ namespace Tests.Game
                 Set(global, "_gameStateMachine", null);
                 Set(global, "_localClientNetworkID", default(FG_NetworkID));
                 Set(global, "_showsSO", null);
+                Set(global, "_playerProfile", previousProfile);
                 typeof(GlobalGameStateClient).GetProperty("QosManager").SetValue(global, null);
                 qos.Dispose();
                 ShowsManager.Instance.SelectedShowDef.Remove(show);
