@@ -30,7 +30,7 @@ namespace Tests.Game
     /// Matchmaking and private lobbies through the services the services manager registers, against the game-services
     /// stand-in (its matchmaker and lobbies).
     /// </summary>
-    public sealed class MatchmakingPartyTests : IDisposable
+    public sealed partial class MatchmakingPartyTests : IDisposable
     {
         private readonly GameServicesHost _server = GameServicesHost.Start();
         private CatapultGatewayConnectionManager _manager;
@@ -86,48 +86,42 @@ namespace Tests.Game
             _server.Dispose();
         }
 
-        [Fact]
-        public void MatchmakingForTheChosenShowEndsOnTheGameServerOrWithTheMatchmakersError()
+        /// <summary>The player profile the global state is handed at PreStart, and the services environment the build
+        /// ships in its resources.</summary>
+        private static GlobalGameStateClient GlobalState()
         {
-            string account = SignIn();
-            // The player profile the global state is handed at PreStart, and the services environment the build
-            // ships in its resources.
             GlobalGameStateClient global = GlobalGameStateClient.Instance;
             if (global.PlayerProfile == null)
             {
                 var profile = ScriptableObject.CreateInstance<PlayerProfile>();
                 profile.serverSettings = new ServerSettings();
-                typeof(GlobalGameStateClient).GetField("_playerProfile", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(global, profile);
+                Set(profile, "platformServicesSo", ScriptableObject.CreateInstance<PlatformServices>());
+                Set(global, "_playerProfile", profile);
             }
             var environment = ScriptableObject.CreateInstance<ServicesEnvironment>();
             environment.MatchStatusPollingFrequencySeconds = 0;
             Resources.Register(ServicesEnvironmentLoader.GetPathForEnvironment(ClientServicesEnvironmentLoader.FolderName, global.PlayerProfile.serverSettings.MatchmakingEnv), environment);
-            _server.GameServerPort = 7790;
+            return global;
+        }
 
-            (SuccessfulMatchmakingResult? Found, FailedMatchmakingResult? Failed) Matchmake()
-            {
-                SuccessfulMatchmakingResult? found = null;
-                FailedMatchmakingResult? failed = null;
-                // As the matchmaking state starts a solo match for the show it picked.
-                var matchmaker = new FNMMSClientRemoteService(null, "eu", "show_solo");
-                matchmaker.OnSucceeded += r => found = r;
-                matchmaker.OnFailed += r => failed = r;
-                matchmaker.Start(false, null, null);
-                Assert.True(RunFramesUntil(() => found != null || failed != null));
-                return (found, failed);
-            }
+        private static void Set(object target, string field, object value) =>
+            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
 
-            var match = Matchmake();
-            Assert.Null(match.Failed);
-            Assert.Equal(("127.0.0.1", (int?)7790), (match.Found.Value.ServerIp, match.Found.Value.ServerPort));
-            Assert.Equal(account, _server.EntryTokenAccount(match.Found.Value.EntryToken));
-
-            // No game server to place the match on: the matchmaker's error, with its reason.
+        [Fact]
+        public void MatchmakingWithNoGameServerToPlaceTheMatchOnEndsWithTheMatchmakersError()
+        {
+            SignIn();
+            GlobalState();
             _server.GameServerPort = 0;
-            match = Matchmake();
-            Assert.Null(match.Found);
-            Assert.Equal(FailedMatchmakingResult.Reasons.FNNoAvailableSession, match.Failed.Value.Reason);
-            Assert.Equal("no game server session is available", match.Failed.Value.FNMMSErrorCode);
+
+            FailedMatchmakingResult? failed = null;
+            // As the matchmaking state starts a solo match for the show it picked.
+            var matchmaker = new FNMMSClientRemoteService(null, "eu", "show_solo");
+            matchmaker.OnFailed += r => failed = r;
+            matchmaker.Start(false, null, null);
+            Assert.True(RunFramesUntil(() => failed != null));
+            Assert.Equal(FailedMatchmakingResult.Reasons.FNNoAvailableSession, failed.Value.Reason);
+            Assert.Equal("no game server session is available", failed.Value.FNMMSErrorCode);
         }
 
         [Fact]
