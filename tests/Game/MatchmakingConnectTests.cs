@@ -10,6 +10,7 @@ using FG.Common.CMS;
 using GameServer;
 using UnityEngine;
 using Xunit;
+using static Tests.Game.ServicesSession;
 
 namespace Tests.Game
 {

@@ -1,17 +1,9 @@
 using System;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using BrisaRa;
 using BrisaRa.CatapultServices;
-using BrisaRa.CatapultServices.SaveStores;
-using Catapult.Network.Connections.Config;
-using Catapult.Network.Content;
-using Catapult.Network.Credentials;
 using Catapult.Network.Exceptions;
-using Catapult.Network.Gateway;
-using Catapult.Network.Http;
-using Catapult.Network.Serialization;
 using FallGuys.Lobby.Protocol.Client;
 using FallGuys.Lobby.Protocol.Client.Lobbies;
 using FallGuys.Lobby.Protocol.Client.Notifications;
@@ -23,6 +15,7 @@ using GameServices;
 using UniRx;
 using UnityEngine;
 using Xunit;
+using static Tests.Game.ServicesSession;
 
 namespace Tests.Game
 {
@@ -32,59 +25,13 @@ namespace Tests.Game
     /// </summary>
     public sealed partial class MatchmakingPartyTests : IDisposable
     {
-        private readonly GameServicesHost _server = GameServicesHost.Start();
-        private CatapultGatewayConnectionManager _manager;
-        private CatapultServices _services;
+        private readonly ServicesSession _session = new ServicesSession();
+        private GameServicesHost _server => _session.Server;
+        private CatapultServices _services => _session.Services;
 
-        private string SignIn()
-        {
-            var config = new CatapultGatewayConnection.Config
-            {
-                ClientVersion = "1.0", Platform = "test", ProtocolVersion = "1.0.0", EventSource = "tests",
-                LoginServerHost = new HttpNetworkHost(_server.Address, _server.Port),
-                GatewayServerHost = new WebSocketNetworkHost(_server.Address, _server.Port, false),
-                ConnectionConfig = new ConnectionConfig { SerializerProvider = () => new ProtobufMessageSerializer(new ClientGeneratedProtoSerializer()) },
-                HttpConfig = new HttpConfig { AuthProvider = new HttpAuthProvider() },
-            };
-            var details = new ContentDetailsStore(new FileIOCacheSaveStateStore());
-            _services = new CatapultServices();
-            var credential = new LoginCredential { CredentialTypeId = LoginCredential.DeviceIdCredentialTypeId, Value = Guid.NewGuid().ToString() };
-            CatapultGatewayConnection.CreateInstance(config, new GamefuelContentService(details), details, _services, new BasicCredentialProvider(credential));
-            _manager = new GameObject("gateway").AddComponent<CatapultGatewayConnectionManager>();
-            _manager.Init();
-            Assert.True(RunFramesUntil(() => CatapultGatewayConnection.Instance.CurrentState == CatapultGatewayConnection.State.Connected));
-            Assert.True(CatapultGatewayConnection.Instance.TryGetAccountId(out string account));
-            return account;
-        }
+        private string SignIn() => _session.SignIn();
 
-        private static T Await<T>(IObservable<T> request)
-        {
-            T value = default;
-            Exception error = null;
-            bool done = false;
-            request.Subscribe(v => { value = v; done = true; }, e => { error = e; done = true; });
-            Assert.True(RunFramesUntil(() => done));
-            if (error != null) throw error;
-            return value;
-        }
-
-        private static bool RunFramesUntil(Func<bool> condition)
-        {
-            for (DateTime end = DateTime.UtcNow.AddSeconds(10); !condition(); Thread.Sleep(5))
-            {
-                if (DateTime.UtcNow > end) return false;
-                EngineLoop.RunFrame();
-            }
-            return true;
-        }
-
-        public void Dispose()
-        {
-            if (_manager != null) UnityEngine.Object.DestroyImmediate(_manager.gameObject);
-            CatapultGatewayConnection.Instance?.Dispose();
-            _services?.Dispose();
-            _server.Dispose();
-        }
+        public void Dispose() => _session.Dispose();
 
         /// <summary>The player profile the global state is handed at PreStart, and the services environment the build
         /// ships in its resources.</summary>
