@@ -1,7 +1,7 @@
 // The start program: plays the engine's part for the client's boot scene. It creates the scene's objects
 // (GlobalInitialisation and what the boot finds or loads), finds the game-services stand-in at the address the
-// settings give (starting one there when nothing answers), then runs the engine's frames until
-// Application.Quit or the frame bound given as the first argument.
+// settings give (starting one there when nothing answers) and stands its secure gateway in front of it, then runs
+// the engine's frames until Application.Quit or the frame bound given as the first argument.
 using System;
 using System.IO;
 using System.Net.Sockets;
@@ -19,6 +19,7 @@ namespace Start
             StartSettings settings = StartSettings.Load(Path.Combine(AppContext.BaseDirectory, "settings"));
 
             using GameServicesHost services = FindOrStartGameServices(settings);
+            using SecureGateway gateway = SecureGateway.Start(settings.GameServicesAddress, settings.GatewayPort, settings.GameServicesAddress, settings.GameServicesPort);
             BootScene.Create(settings);
             int frames = EngineLoop.Run(maxFrames);
             Console.WriteLine($"[Start] {frames} frames run{(EngineLoop.QuitRequested ? ", quit requested" : "")}{(GlobalGameStateClient.Instance.IsInMainMenu ? ", in the main menu" : "")}");

@@ -1,5 +1,6 @@
-// The start program's settings (settings/start.json): where the game services listen, the environment chosen on the
-// environment selection screen, and the boot's pre-login content file.
+// The start program's settings (settings/start.json): where the game services and their secure gateway listen, the
+// environment chosen on the
+// environment selection screen, the boot's pre-login content file, and whether a player presses the pad's button.
 using System.IO;
 using Newtonsoft.Json;
 
@@ -9,7 +10,11 @@ namespace Start
     {
         public string GameServicesAddress = "127.0.0.1";
         public int GameServicesPort = 7350;
+        /// <summary>The port of the secure gateway the start stands in front of the game services.</summary>
+        public int GatewayPort = 7351;
         public string PreLoginContentFile = "prelogin_content.json";
+        /// <summary>Whether a player at the pad presses its button once at each screen waiting for a press.</summary>
+        public bool PressPadButtonAtScreens;
         public FG.Common.MatchmakingEnvironment MatchmakingEnvironment = FG.Common.MatchmakingEnvironment.Dev;
 
         [JsonIgnore] public string Folder;

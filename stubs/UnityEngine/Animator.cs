@@ -1,5 +1,5 @@
-// Stand-in for the engine's Animator: parameters are set and read back, states are entered by Play, layer weights
-// are held; no controller asset is loaded, so no clip plays and no state machine runs by itself.
+// Stand-in for the engine's Animator: parameters are set and read back, states are entered by Play (on an animator
+// given a controller; one without has no states), layer weights are held; no controller asset is loaded, so no clip plays and no state machine runs by itself.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -128,6 +128,7 @@ namespace UnityEngine
         public void Play(int stateNameHash, int layer) => Play(stateNameHash, layer, float.NegativeInfinity);
         public void Play(int stateNameHash, int layer, float normalizedTime)
         {
+            if (runtimeAnimatorController == null) return;
             int l = layer < 0 ? 0 : layer;
             m_States[l] = new AnimatorStateInfo { m_Hash = stateNameHash, m_NormalizedTime = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime, m_Speed = 1f };
         }

@@ -274,6 +274,7 @@ namespace UnityEngine
             foreach (FieldInfo f in UserFields(c.GetType()))
             {
                 if (f.GetValue(c) is Object o && map.TryGetValue(o, out Object mapped)) f.SetValue(c, mapped);
+                else if (f.GetValue(c) is Events.UnityEventBase e) f.SetValue(c, e.CopyFor(t => t != null && map.TryGetValue(t, out Object m) ? m : t));
             }
         }
 

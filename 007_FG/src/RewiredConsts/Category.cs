@@ -53,5 +53,8 @@ public static class Category {
     
     public const int ToastNotification = 23;
     
+    /// <summary>The map the capture tools' free camera takes (CameraDirector, CaptureToolsManager use it by id).</summary>
+    public const int CaptureToolsFreeCam = 31;
+    
 }
 }

@@ -1,7 +1,10 @@
 // Stand-in for the engine's UnityEvent: a list of listeners that Invoke calls in order. Persistent listeners are the
-// ones wired in scene files; none are loaded here, so an event has only those added at run time.
+// ones wired in scene files (a target object's method, called first); a copied object's event gets its own copy of
+// them aimed at the copy's objects, without the listeners added at run time.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine.Events
 {
@@ -12,14 +15,30 @@ namespace UnityEngine.Events
     [Serializable]
     public abstract class UnityEventBase
     {
-        private protected readonly List<Delegate> m_Listeners = new List<Delegate>();
+        private protected List<Delegate> m_Listeners = new List<Delegate>();
+        private List<(Object target, string method)> m_Persistent = new List<(Object, string)>();
 
-        public int GetPersistentEventCount() => 0;
-        public Object GetPersistentTarget(int index) => throw new ArgumentOutOfRangeException(nameof(index));
-        public string GetPersistentMethodName(int index) => throw new ArgumentOutOfRangeException(nameof(index));
+        public int GetPersistentEventCount() => m_Persistent.Count;
+        public Object GetPersistentTarget(int index) => m_Persistent[index].target;
+        public string GetPersistentMethodName(int index) => m_Persistent[index].method;
         public void RemoveAllListeners() => m_Listeners.Clear();
 
-        private protected Delegate[] Snapshot() => m_Listeners.ToArray();
+        internal void AddPersistentListener(Object target, string methodName) => m_Persistent.Add((target, methodName));
+
+        internal UnityEventBase CopyFor(Func<Object, Object> remap)
+        {
+            var copy = (UnityEventBase)MemberwiseClone();
+            copy.m_Listeners = new List<Delegate>();
+            copy.m_Persistent = m_Persistent.Select(p => (remap(p.target), p.method)).ToList();
+            return copy;
+        }
+
+        private protected Delegate[] Snapshot(params object[] args)
+        {
+            foreach (var (target, method) in m_Persistent.ToArray())
+                if (target != null) target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, args.Select(a => a?.GetType() ?? typeof(object)).ToArray(), null)?.Invoke(target, args);
+            return m_Listeners.ToArray();
+        }
     }
 
     [Serializable]
@@ -42,7 +61,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0)
         {
-            foreach (var listener in Snapshot()) ((UnityAction<T0>)listener)(arg0);
+            foreach (var listener in Snapshot(arg0)) ((UnityAction<T0>)listener)(arg0);
         }
     }
 
@@ -54,7 +73,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0, T1 arg1)
         {
-            foreach (var listener in Snapshot()) ((UnityAction<T0, T1>)listener)(arg0, arg1);
+            foreach (var listener in Snapshot(arg0, arg1)) ((UnityAction<T0, T1>)listener)(arg0, arg1);
         }
     }
 }

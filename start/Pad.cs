@@ -1,0 +1,59 @@
+// The input device's part: a pad plugged in for player 0 before the boot, its menu map as the input manager's
+// configuration gives it (the pad's first button submits), and, when the settings say so, a player at the pad who
+// presses that button once at each screen that waits for a press: the terms of service and the title screen.
+using System;
+using BrisaRa;
+using FG.Common.Definition;
+using Rewired;
+using UnityEngine;
+
+namespace Start
+{
+    public sealed class Pad : MonoBehaviour
+    {
+        /// <summary>How long the player looks at a screen before pressing.</summary>
+        private const float ReactionSeconds = 1f;
+        private const int SubmitButton = 0;
+
+        private Joystick _joystick;
+        private float _seenAt = -1f;
+        private bool _down, _pressedAtTerms, _pressedAtTitle;
+
+        public static void PlugIn(bool pressAtScreens)
+        {
+            if (ReInput.mapping.GetAction(RewiredConsts.Action.Menu_UISubmit) == null)
+                ReInput.mapping.AddAction(RewiredConsts.Action.Menu_UISubmit, "UISubmit", InputActionType.Button);
+            Joystick joystick = ReInput.controllers.AddJoystick("Pad", Guid.Empty);
+            var menu = new JoystickMap(RewiredConsts.Category.Menu, 0);
+            menu.Add(new ActionElementMap(RewiredConsts.Action.Menu_UISubmit, "UISubmit", SubmitButton, ControllerElementType.Button, AxisRange.Positive, Pole.Positive));
+            Player player = ReInput.players.GetPlayer(0);
+            player.controllers.AddController(joystick, true);
+            player.controllers.maps.AddMap(joystick, menu);
+            if (!pressAtScreens) return;
+            var hand = new GameObject("Player at the pad");
+            DontDestroyOnLoad(hand);
+            hand.AddComponent<Pad>()._joystick = joystick;
+        }
+
+        private void Update()
+        {
+            if (_down)
+            {
+                _joystick.SetValue(SubmitButton, 0f);
+                _down = false;
+                return;
+            }
+            MainMenuManager mainMenu = GlobalGameStateClient.Instance != null ? GlobalGameStateClient.Instance.TryFindMainMenuManager() : null;
+            bool atTerms = TermsOfService.PopupIsVisible && !_pressedAtTerms;
+            bool atTitle = !atTerms && TermsOfService.Accepted && mainMenu != null && mainMenu.IsOnSplashScreenAndLoginAttemptIsNotActive && !_pressedAtTitle;
+            if (!atTerms && !atTitle) { _seenAt = -1f; return; }
+            if (_seenAt < 0f) _seenAt = Time.unscaledTime;
+            if (Time.unscaledTime - _seenAt < ReactionSeconds) return;
+            Console.WriteLine($"[Start] pad button pressed at the {(atTerms ? "terms of service" : "title screen")}");
+            _joystick.SetValue(SubmitButton, 1f);
+            _down = true;
+            _seenAt = -1f;
+            if (atTerms) _pressedAtTerms = true; else _pressedAtTitle = true;
+        }
+    }
+}
