@@ -7,8 +7,9 @@ namespace BrisaRa.CatapultServices
 {
     /// <summary>
     /// The content side of the login: downloads the content the services name, keeps it until it
-    /// has been parsed, and forgets the stored content tag when parsing fails so the next login
-    /// downloads it again.
+    /// has been parsed (and in the cache folder, as long as its stored content tag names it, so a
+    /// later login that skips the download finds it), and forgets both when parsing fails so the
+    /// next login downloads it again.
     /// </summary>
     public class GamefuelContentService : IContentService
     {
@@ -22,6 +23,7 @@ namespace BrisaRa.CatapultServices
         private readonly IContentDetailsStore _contentDetailsStore;
         private readonly GamefuelContentDownloader _downloader = new GamefuelContentDownloader();
         private string _cachedContent;
+        private const string ContentFileName = "content";
 
         public string ContentVersion { get; private set; }
         public string ContentUrl { get; private set; }
@@ -41,6 +43,7 @@ namespace BrisaRa.CatapultServices
                 IDisposable download = _downloader.Download(url, token).Subscribe(content =>
                 {
                     _cachedContent = content;
+                    FileIO.WriteAllBytes(FileIO.StorageType.Cache, ContentFileName, System.Text.Encoding.UTF8.GetBytes(content));
                     ContentUrl = url;
                     ContentVersion = contentVersion;
                     observer.OnNext(Unit.Default);
@@ -55,10 +58,16 @@ namespace BrisaRa.CatapultServices
         }
 
         /// <summary>
-        /// The content downloaded at the last login; an error when none is held.
+        /// The content downloaded at the last login, or else the one kept in the cache folder; an
+        /// error when none is held.
         /// </summary>
         public IObservable<string> LoadCachedContent()
         {
+            byte[] stored = null;
+            if (_cachedContent == null && FileIO.FileExists(FileIO.StorageType.Cache, ContentFileName) && FileIO.ReadAllBytes(FileIO.StorageType.Cache, ContentFileName, ref stored) > 0)
+            {
+                _cachedContent = System.Text.Encoding.UTF8.GetString(stored);
+            }
             return _cachedContent != null
                 ? Observable.Return(_cachedContent)
                 : Observable.Throw<string>(new InvalidOperationException("No content has been downloaded from " + (ContentUrl ?? "the services")));
@@ -72,6 +81,7 @@ namespace BrisaRa.CatapultServices
         public void OnParseCmsFailed()
         {
             ClearCachedContent();
+            FileIO.DeleteFile(FileIO.StorageType.Cache, ContentFileName);
             _contentDetailsStore.ClearAllDetails();
         }
     }
