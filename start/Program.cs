@@ -20,6 +20,7 @@ namespace Start
 
             using GameServicesHost services = FindOrStartGameServices(settings);
             using SecureGateway gateway = SecureGateway.Start(settings.GameServicesAddress, settings.GatewayPort, settings.GameServicesAddress, settings.GameServicesPort);
+            settings.GatewayPort = gateway.Port;
             BootScene.Create(settings);
             int frames = EngineLoop.Run(maxFrames);
             Console.WriteLine($"[Start] {frames} frames run{(EngineLoop.QuitRequested ? ", quit requested" : "")}{(GlobalGameStateClient.Instance.IsInMainMenu ? ", in the main menu" : "")}");

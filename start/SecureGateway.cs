@@ -19,6 +19,8 @@ namespace Start
     public sealed class SecureGateway : IDisposable
     {
         private readonly TcpListener _listener;
+
+        public int Port { get; }
         private readonly X509Certificate2 _certificate;
         private readonly string _trustFile;
         private readonly string _backendAddress;
@@ -43,14 +45,23 @@ namespace Start
             File.WriteAllText(_trustFile, made.ExportCertificatePem());
             setenv("SSL_CERT_FILE", _trustFile, 1);
             _listener = new TcpListener(IPAddress.Parse(address), port);
-            _listener.Start();
+            try
+            {
+                _listener.Start();
+            }
+            catch (SocketException) // another start's gateway has the port: this one takes a free port
+            {
+                _listener = new TcpListener(IPAddress.Parse(address), 0);
+                _listener.Start();
+            }
+            Port = ((IPEndPoint)_listener.LocalEndpoint).Port;
             _ = Task.Run(AcceptLoop);
         }
 
         public static SecureGateway Start(string address, int port, string backendAddress, int backendPort)
         {
             var gateway = new SecureGateway(address, port, backendAddress, backendPort);
-            Console.WriteLine($"[Start] secure gateway at {address}:{port} for the game services at {backendAddress}:{backendPort}");
+            Console.WriteLine($"[Start] secure gateway at {address}:{gateway.Port} for the game services at {backendAddress}:{backendPort}");
             return gateway;
         }
 
