@@ -1,6 +1,7 @@
 // The start program's settings (settings/start.json): where the game services and their secure gateway listen, the
 // environment chosen on the
 // environment selection screen, the boot's pre-login content file, and whether a player presses the pad's button.
+using System;
 using System.IO;
 using Newtonsoft.Json;
 
@@ -23,6 +24,8 @@ namespace Start
         {
             var settings = JsonConvert.DeserializeObject<StartSettings>(File.ReadAllText(Path.Combine(folder, "start.json")));
             settings.Folder = folder;
+            // The game-services stand-in's own variable, when set, says which port they listen on.
+            if (int.TryParse(Environment.GetEnvironmentVariable("GAME_SERVICES_PORT"), out int port)) settings.GameServicesPort = port;
             return settings;
         }
 
