@@ -1,20 +1,12 @@
 using System;
 using System.Reflection;
-using BrisaRa.CatapultServices.SaveStores;
 using BrisaRa.Fraggle.Permissions;
-using Catapult.Network.Connections.Config;
-using Catapult.Network.Connections.Decorator;
-using Catapult.Network.Content;
-using Catapult.Network.Credentials;
 using Catapult.Network.Gateway;
-using Catapult.Network.Http;
-using Catapult.Network.Serialization;
 using FG.Common;
-using BrisaRa.CatapultServices;
-using GameServices;
 using Tests.UI;
 using UnityEngine;
 using Xunit;
+using static Tests.Game.ServicesSession;
 
 namespace Tests.Game
 {
@@ -24,7 +16,7 @@ namespace Tests.Game
     {
         private const BindingFlags Static = BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
         private static readonly GameObject s_Player = Player();
-        private readonly GameServicesHost _server = GameServicesHost.Start();
+        private readonly ServicesSession _session = new ServicesSession();
         private readonly LevelEditorScene _scene = new LevelEditorScene(s_Player);
         private readonly object[] _statics;
         private static readonly FieldInfo[] s_Statics =
@@ -53,44 +45,18 @@ namespace Tests.Game
         public LevelEditorPlayTests()
         {
             _statics = Array.ConvertAll(s_Statics, f => f.GetValue(null));
-            var config = new CatapultGatewayConnection.Config
-            {
-                ClientVersion = "1.0", Platform = "test", ProtocolVersion = "1.0.0", EventSource = "tests",
-                LoginServerHost = new HttpNetworkHost(_server.Address, _server.Port),
-                GatewayServerHost = new WebSocketNetworkHost(_server.Address, _server.Port, false),
-                ConnectionConfig = new ConnectionConfig { SerializerProvider = () => new ProtobufMessageSerializer(new ClientGeneratedProtoSerializer()) },
-                HttpConfig = new HttpConfig { AuthProvider = new HttpAuthProvider() },
-            };
-            var details = new ContentDetailsStore(new FileIOCacheSaveStateStore());
-            var credential = new LoginCredential { CredentialTypeId = LoginCredential.DeviceIdCredentialTypeId, Value = Guid.NewGuid().ToString() };
-            CatapultGatewayConnection.CreateInstance(config, new GamefuelContentService(details), details, new NoServices(), new BasicCredentialProvider(credential));
-            new GameObject("gateway").AddComponent<CatapultGatewayConnectionManager>().Init();
-            Assert.True(RunUntil(() => CatapultGatewayConnection.Instance.CurrentState == CatapultGatewayConnection.State.Connected));
+            _session.StartSignIn(new NoServices());
+            Assert.True(RunFramesUntil(() => Gateway.CurrentState == CatapultGatewayConnection.State.Connected));
         }
 
         public void Dispose()
         {
             _scene.Dispose();
-            CatapultGatewayConnection.Instance?.Dispose();
-            _server.Dispose();
+            _session.Dispose();
             for (int i = 0; i < s_Statics.Length; i++) s_Statics[i].SetValue(null, _statics[i]);
             ThemeManager.CurrentStartGantry = _startGantry;
             ThemeManager.CurrentFinishGantry = _finishGantry;
             LevelEditorOptionsSingleton.Instance.CompletionCriteria = _criteria;
-        }
-
-        private sealed class NoServices : IGameServicesLoader
-        {
-            public void CreateServices() { }
-            public void RegisterServices(NetConnectionDecorator connection) { }
-            public IObservable<UniRx.Unit> LoadServices() => UniRx.Observable.ReturnUnit();
-            public void Dispose() { }
-        }
-
-        private static bool RunUntil(Func<bool> done)
-        {
-            for (int i = 0; i < 3000 && !done(); i++) { EngineLoop.RunFrame(); System.Threading.Thread.Sleep(1); }
-            return done();
         }
 
         // What the editor scene holds for a run: the checkpoint and random managers, the cameras' root with the intro
@@ -167,7 +133,7 @@ namespace Tests.Game
             // the physics step reports with the colliders it then holds.
             GameObject player = manager.GetPlayerGameObject();
             Assert.True(player.activeInHierarchy);
-            Assert.True(RunUntil(() => !manager.CountdownTimerActive && !manager.IsGameCountingDown()));
+            Assert.True(RunFramesUntil(() => !manager.CountdownTimerActive && !manager.IsGameCountingDown()));
             Assert.Equal(-30f, player.transform.position.z, 3);
             Collider endZone = UnityEngine.Object.FindObjectOfType<LevelEditorEndZone>().GetComponent<Collider>();
             player.transform.position = endZone.bounds.center;

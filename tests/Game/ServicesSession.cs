@@ -4,6 +4,7 @@ using System.Threading;
 using BrisaRa.CatapultServices;
 using BrisaRa.CatapultServices.SaveStores;
 using Catapult.Network.Connections.Config;
+using Catapult.Network.Connections.Decorator;
 using Catapult.Network.Content;
 using Catapult.Network.Credentials;
 using Catapult.Network.Gateway;
@@ -95,5 +96,14 @@ namespace Tests.Game
             Services?.Dispose();
             Server.Dispose();
         }
+    }
+
+    /// <summary>No player services: the login runs without them.</summary>
+    internal sealed class NoServices : IGameServicesLoader
+    {
+        public void CreateServices() { }
+        public void RegisterServices(NetConnectionDecorator connection) { }
+        public IObservable<Unit> LoadServices() => Observable.ReturnUnit();
+        public void Dispose() { }
     }
 }

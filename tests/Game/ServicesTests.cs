@@ -4,11 +4,9 @@ using System.IO;
 using BrisaRa.CatapultServices;
 using BrisaRa.CatapultServices.SaveStores;
 using Catapult.Events;
-using Catapult.Network.Connections.Decorator;
 using Catapult.Network.Content;
 using Catapult.Network.Gateway;
 using GameServices;
-using UniRx;
 using Xunit;
 using static Tests.Game.ServicesSession;
 
@@ -113,15 +111,6 @@ namespace Tests.Game
             Assert.Contains("(404)", error.Message);
             Assert.NotEqual(CatapultGatewayConnection.State.Connected, Gateway.CurrentState);
             Assert.Null(StoredTag);
-        }
-
-        /// <summary>No player services: the login runs without them.</summary>
-        private sealed class NoServices : IGameServicesLoader
-        {
-            public void CreateServices() { }
-            public void RegisterServices(NetConnectionDecorator connection) { }
-            public IObservable<UniRx.Unit> LoadServices() => Observable.ReturnUnit();
-            public void Dispose() { }
         }
     }
 }
