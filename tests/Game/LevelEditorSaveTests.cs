@@ -119,11 +119,12 @@ namespace Tests.Game
         public void SavedLevel_IsWrittenAndUploadedAsDraft_LoadsBack_AndAutoSavesOnItsSchedule()
         {
             LevelEditorManager manager = _scene.Manager;
-            // A placed object, moved and scaled through its parameters menu (job 1's path).
+            // A placed object, moved, turned and scaled through its parameters menu (job 1's path).
             var reticle = manager.GetCurrentState<BrisaRa.LevelEditorStateReticle>();
             Assert.True(manager.PlaceObjectFromLibrary(_scene.AddLibraryObject(100)));
             LevelEditorPlaceableObject block = reticle.SelectedObject;
             block.Position = new Vector3(10f, 0f, 5f);
+            for (int i = 0; i < 8; i++) block.RotationHandler.Rotate(block.RotationData, LevelEditorHelper.RotationDirection.RotateRight);
             manager.UI.ShowParametersMenu(LevelEditorManager.ParamMenuContext.Show, block);
             UnityEngine.Object.FindObjectOfType<LevelEditorParameterMenuViewModel>().ParameterEntries[3].NodeData.OnChangedIndex(7); // scale 2
             reticle.OnCloseParams();
@@ -141,17 +142,17 @@ namespace Tests.Game
             uploaded.Remove("Button Thumbnail");
             Assert.True(JToken.DeepEquals(local, uploaded));
 
-            // Changed after the save (moved, scaled back to 1) and loaded back from its file, the level comes in clean, with
-            // its name, and its object as saved.
-            block.Position = new Vector3(-20f, 0f, 0f);
-            block.GetComponent<LevelEditorScaleParameter>().SetScale(Vector3.one, false);
-            Assert.Equal(Vector3.one, block.transform.localScale);
-            var load = manager.IO.LoadLevelEditorLevel(level);
-            manager.StartCoroutine(load);
+            // Left (the editor and what was placed go) and opened again from the load screen, the level comes in clean, with
+            // its name, and its object made anew from the asset registry as saved.
+            _scene.Dispose();
+            using var reopened = new LevelEditorScene(level: level, library: s => s.AddLibraryObject(100));
+            manager = reopened.Manager;
             Assert.True(RunUntil(() => manager.IO.LevelLoaded));
             Assert.Equal("Hill Run", manager.IO.FileName);
             var loaded = System.Linq.Enumerable.Single(LevelIO.PlaceableObjects);
+            Assert.True(block == null && loaded.GetComponent<FG.Common.Loadables.Components.DisposeLoadableReferenceWhenDestroyed>() != null);
             Assert.Equal(new Vector3(10f, 0f, 5f), loaded.transform.position);
+            Assert.Equal(90f, loaded.transform.eulerAngles.y, 3);
             Assert.Equal(new Vector3(2f, 2f, 2f), loaded.transform.localScale);
 
             // The auto-save writes only while there are unsaved changes, once its interval has passed.

@@ -40,6 +40,8 @@ namespace Tests.Game
         private readonly GameObject _otherMainCamera;
         private readonly bool _wasInLevelEditor;
         private bool _firstEntry;
+        private bool _disposed;
+        private readonly System.IO.MemoryStream _registry = new System.IO.MemoryStream();
         private readonly FG.Common.CMS.CMSLoader _cmsLoader = FG.Common.CMS.CMSLoader.Instance;
         private readonly IGameStateView _gameState = GameStateView.Instance;
 
@@ -47,8 +49,9 @@ namespace Tests.Game
 
         private readonly GameObject _playerPrefab;
 
-        /// <summary>The scene; a player prefab, if given, in place of the plain bean (a test run plays it).</summary>
-        public LevelEditorScene(GameObject playerPrefab = null)
+        /// <summary>The scene; a player prefab, if given, in place of the plain bean (a test run plays it); a saved level, if
+        /// given, opened for editing as the load screen's edit button opens it (its library objects added first).</summary>
+        public LevelEditorScene(GameObject playerPrefab = null, LevelEditorLevel level = null, Action<LevelEditorScene> library = null)
         {
             _playerPrefab = playerPrefab;
             EngineLoop.RunFrames(1); // what an earlier test destroyed goes first, as at the end of the engine's frame
@@ -58,7 +61,13 @@ namespace Tests.Game
             _wasInLevelEditor = Singleton<FG.Common.Fraggle.FraggleCommonManager>.Instance.IsInLevelEditor;
             Singleton<FG.Common.Fraggle.FraggleCommonManager>.Instance.IsInLevelEditor = true; // as the menu's create button leaves it
             StartGame();
-            ClearLevel(); // the editor opens on a new level
+            library?.Invoke(this);
+            if (level == null) ClearLevel(); // the editor opens on a new level
+            else
+            {
+                level.MakeCurrent();
+                Singleton<LevelEditorOptionsSingleton>.Instance.LaunchContext = LevelEditorOptionsSingleton.LevelEditorLaunchContext.LoadLocalLevel;
+            }
             Manager = Open();
         }
 
@@ -79,6 +88,8 @@ namespace Tests.Game
             Keep(typeof(Resources).GetField("s_Assets", Static), null);
             Keep(typeof(Albenia.Framework.UGCSingletonScriptableObject).GetField("_singletonScriptableObjectsByType", Static), null);
             Keep(typeof(Albenia.Framework.UGCSingletonScriptableObject).GetField("_isLoaded", Static), null);
+            Keep(typeof(BrisaRa.AssetRegistry).GetField("_registry", BindingFlags.Instance | BindingFlags.NonPublic), BrisaRa.AssetRegistry.Instance);
+            Keep(typeof(LevelEditorOptionsSingleton).GetField("<LaunchContext>k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic), Singleton<LevelEditorOptionsSingleton>.Instance);
             foreach (Rewired.Player player in Rewired.ReInput.players.Players)
                 foreach (Rewired.ControllerMap map in player.controllers.maps.GetAllMaps()) _maps.Add((map, map.enabled));
         }
@@ -112,6 +123,8 @@ namespace Tests.Game
         // them and statics hold them); a singleton whose instance went with the scene gets back the one it had.
         public void Dispose()
         {
+            if (_disposed) return;
+            _disposed = true;
             foreach (var go in UnityEngine.Object.FindObjectsOfType<GameObject>(true))
                 if (!_before.Contains(go) && go.transform.parent == null && !go.name.StartsWith("(singleton) ")) UnityEngine.Object.Destroy(go);
             EngineLoop.RunFrames(1);
@@ -251,7 +264,7 @@ namespace Tests.Game
             UnityEngine.AddressableAssets.AddressableContent.Register(Albenia.Framework.UGCSingletonScriptableObject.AddressablesLocationKey, Asset<global::LevelEditor.LevelEditorWallControllerSettings>());
             UnityEngine.AddressableAssets.AddressableContent.Register(Albenia.Framework.UGCSingletonScriptableObject.AddressablesLocationKey, Asset<global::LevelEditor.LevelEditorFilletSettings>());
             for (var cache = Albenia.Framework.UGCSingletonScriptableObject.CacheInstances(); cache.MoveNext();) { }
-            UnityEngine.AddressableAssets.AddressableContent.Register("Code/AssetRegistry", new TextAsset()); // the asset registry (no records)
+            UnityEngine.AddressableAssets.AddressableContent.Register("Code/AssetRegistry", new TextAsset()); // the asset registry (records of the library objects added)
             Fields.Set(Singleton<LevelEditorManagerProxy>.Instance, "_localisedStrings", Asset<LocalisedStrings>());
 
             _firstEntry = PlayerPrefsWrapper.GetBool("EditorFTUE", true);
@@ -268,7 +281,8 @@ namespace Tests.Game
             uiManager.AddUIConfig(uiConfig, false);
         }
 
-        /// <summary>A library object (a block with a scale parameter) of this cost, and stock if any; its prefab's placeable.</summary>
+        /// <summary>A library object (a block with a scale parameter) of this cost, and stock if any; its prefab's placeable.
+        /// Its variant has the same GUID in every scene, and the asset registry holds it (name, GUID, address of its variant).</summary>
         public LevelEditorPlaceableObject AddLibraryObject(int cost, int stock = 0)
         {
             var prefab = Prefab("Block");
@@ -295,7 +309,19 @@ namespace Tests.Game
             Fields.Set(data, "defaultVariant", variant);
             Fields.Set(data, "costHandler", costs);
             Fields.Set(data, "rotationHandler", Asset<PlaceableObjectRotationHandler>());
+            variant.Guid = new Guid(cost, (short)stock, 0, new byte[8]);
             _assets.Add(UnityEngine.Object.Instantiate(data)); // loaded: its variants learn their owner
+            string address = "Library/" + variant.Guid;
+            UnityEngine.AddressableAssets.AddressableContent.Register(address, variant);
+            using (var writer = new System.IO.BinaryWriter(_registry, System.Text.Encoding.UTF8, true))
+            {
+                writer.Write($"Block_{cost}_{stock}");
+                writer.Write(variant.Guid.ToString());
+                writer.Write(address);
+            }
+            UnityEngine.AddressableAssets.AddressableContent.Unregister("Code/AssetRegistry");
+            UnityEngine.AddressableAssets.AddressableContent.Register("Code/AssetRegistry", new TextAsset(System.Text.Encoding.UTF8.GetString(_registry.ToArray())));
+            FG.Common.Loadables.AddressableLoadableAssetFactory.GetLoadableForAddress("Code/AssetRegistry").Unload(); // the next read gets this one
             return placeable;
         }
 

@@ -49,7 +49,24 @@ namespace UnityEngine.AddressableAssets
             return Succeeded<IList<TObject>>(assets, "LoadAssetsAsync");
         }
         public static AsyncOperationHandle<IList<TObject>> LoadAssetsAsync<TObject>(object key, Action<TObject> callback, bool releaseDependenciesOnFailure) => LoadAssetsAsync(key, callback);
-        public static AsyncOperationHandle<IList<TObject>> LoadAssetsAsync<TObject>(IEnumerable keys, Action<TObject> callback, MergeMode mode) => Failed<IList<TObject>>(keys, "LoadAssetsAsync");
+        // Many keys: UseFirst takes the first key that has assets, Union every key's assets (each once), Intersection those
+        // under every key; no asset at all fails, as one missing key does.
+        public static AsyncOperationHandle<IList<TObject>> LoadAssetsAsync<TObject>(IEnumerable keys, Action<TObject> callback, MergeMode mode)
+        {
+            List<TObject> assets = null;
+            foreach (object key in keys)
+            {
+                List<TObject> found = AddressableContent.All<TObject>(RuntimeKeyOf(key));
+                if (assets == null) assets = found;
+                else if (mode == MergeMode.Union) assets.AddRange(found.FindAll(a => !assets.Contains(a)));
+                else if (mode == MergeMode.Intersection) assets.RemoveAll(a => !found.Contains(a));
+                if (mode == MergeMode.UseFirst && assets.Count > 0) break;
+                if (mode == MergeMode.UseFirst) assets = null;
+            }
+            if (assets == null || assets.Count == 0) return Failed<IList<TObject>>(keys, "LoadAssetsAsync");
+            foreach (TObject asset in assets) callback?.Invoke(asset);
+            return Succeeded<IList<TObject>>(assets, "LoadAssetsAsync");
+        }
         public static AsyncOperationHandle<IList<TObject>> LoadAssetsAsync<TObject>(IEnumerable keys, Action<TObject> callback, MergeMode mode, bool releaseDependenciesOnFailure) => LoadAssetsAsync(keys, callback, mode);
         public static AsyncOperationHandle<IList<IResourceLocation>> LoadResourceLocationsAsync(object key, Type type = null)
             => Succeeded(AddressableContent.Locate(RuntimeKeyOf(key), type), "LoadResourceLocationsAsync");
