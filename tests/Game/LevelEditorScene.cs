@@ -20,7 +20,8 @@ namespace Tests.Game
     // scene.Manager; scene.AddLibraryObject(cost, stock) gives a placeable library object.
     // Disposing closes it: what it made goes (but for singletons the game made on demand, which live for the process as
     // in the game), and what it changed process-wide is put back: singleton instances, the registrations of what it made
-    // (Broadcaster, the input library's controller events), Rewired map states, addressables/resources content, the CMS
+    // (Broadcaster, the input library's controller events), Rewired map states, addressables/resources content, the asset
+    // registry's records, the editor's launch context, the CMS
     // loader, the game state view, the active scene, the main camera's tag, the editor flag, its tutorial pref and the
     // current level.
     public sealed class LevelEditorScene : IDisposable
@@ -41,6 +42,7 @@ namespace Tests.Game
         private readonly bool _wasInLevelEditor;
         private bool _firstEntry;
         private bool _disposed;
+        private int _libraryCount;
         private readonly System.IO.MemoryStream _registry = new System.IO.MemoryStream();
         private readonly FG.Common.CMS.CMSLoader _cmsLoader = FG.Common.CMS.CMSLoader.Instance;
         private readonly IGameStateView _gameState = GameStateView.Instance;
@@ -282,7 +284,8 @@ namespace Tests.Game
         }
 
         /// <summary>A library object (a block with a scale parameter) of this cost, and stock if any; its prefab's placeable.
-        /// Its variant has the same GUID in every scene, and the asset registry holds it (name, GUID, address of its variant).</summary>
+        /// Its variant's GUID (of its cost, stock and place among the scene's library objects) is the same in every scene;
+        /// the asset registry holds it (name, GUID, address of the variant).</summary>
         public LevelEditorPlaceableObject AddLibraryObject(int cost, int stock = 0)
         {
             var prefab = Prefab("Block");
@@ -309,13 +312,13 @@ namespace Tests.Game
             Fields.Set(data, "defaultVariant", variant);
             Fields.Set(data, "costHandler", costs);
             Fields.Set(data, "rotationHandler", Asset<PlaceableObjectRotationHandler>());
-            variant.Guid = new Guid(cost, (short)stock, 0, new byte[8]);
+            variant.Guid = new Guid(cost, (short)stock, (short)_libraryCount++, new byte[8]);
             _assets.Add(UnityEngine.Object.Instantiate(data)); // loaded: its variants learn their owner
             string address = "Library/" + variant.Guid;
             UnityEngine.AddressableAssets.AddressableContent.Register(address, variant);
             using (var writer = new System.IO.BinaryWriter(_registry, System.Text.Encoding.UTF8, true))
             {
-                writer.Write($"Block_{cost}_{stock}");
+                writer.Write($"Block_{_libraryCount}");
                 writer.Write(variant.Guid.ToString());
                 writer.Write(address);
             }
