@@ -142,8 +142,9 @@ namespace Tests.Game
             uploaded.Remove("Button Thumbnail");
             Assert.True(JToken.DeepEquals(local, uploaded));
 
-            // Left (the editor and what was placed go) and opened again from the load screen, the level comes in clean, with
-            // its name, and its object made anew from the asset registry as saved.
+            // Left (the exit clears what was placed, and the editor scene goes) and opened again from the load screen, the level
+            // comes in clean, with its name, and its object made anew from the asset registry as saved.
+            manager.ClearObjects();
             _scene.Dispose();
             using var reopened = new LevelEditorScene(level: level, library: s => s.AddLibraryObject(100));
             manager = reopened.Manager;
