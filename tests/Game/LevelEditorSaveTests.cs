@@ -1,16 +1,7 @@
 using System;
 using System.IO;
 using System.Net.Http;
-using System.Threading;
-using BrisaRa.CatapultServices;
-using BrisaRa.CatapultServices.SaveStores;
-using Catapult.Network.Connections.Config;
-using Catapult.Network.Connections.Decorator;
-using Catapult.Network.Content;
-using Catapult.Network.Credentials;
 using Catapult.Network.Gateway;
-using Catapult.Network.Http;
-using Catapult.Network.Serialization;
 using FG.Common;
 using FG.Common.CatapultServices;
 using FG.Common.Fraggle;
@@ -22,6 +13,7 @@ using Newtonsoft.Json.Linq;
 using Tests.UI;
 using UnityEngine;
 using Xunit;
+using static Tests.Game.ServicesSession;
 
 namespace Tests.Game
 {
@@ -30,29 +22,16 @@ namespace Tests.Game
     public sealed class LevelEditorSaveTests : IDisposable
     {
         private readonly LevelEditorScene _scene = new LevelEditorScene();
-        private readonly GameServicesHost _server = GameServicesHost.Start();
+        private readonly ServicesSession _session = new ServicesSession();
         private readonly HttpClient _http = new HttpClient();
-        private readonly CatapultGatewayConnectionManager _gateway;
         private readonly string _token;
 
         // Signs in through the gateway as the services manager does; the level service takes the session's token.
         public LevelEditorSaveTests()
         {
-            var config = new CatapultGatewayConnection.Config
-            {
-                ClientVersion = "1.0", Platform = "test", ProtocolVersion = "1.0.0", EventSource = "tests",
-                LoginServerHost = new HttpNetworkHost(_server.Address, _server.Port),
-                GatewayServerHost = new WebSocketNetworkHost(_server.Address, _server.Port, false),
-                ConnectionConfig = new ConnectionConfig { SerializerProvider = () => new ProtobufMessageSerializer(new ClientGeneratedProtoSerializer()) },
-                HttpConfig = new HttpConfig { AuthProvider = new HttpAuthProvider() },
-            };
-            var details = new ContentDetailsStore(new FileIOCacheSaveStateStore());
-            var credential = new LoginCredential { CredentialTypeId = LoginCredential.DeviceIdCredentialTypeId, Value = Guid.NewGuid().ToString() };
-            CatapultGatewayConnection.CreateInstance(config, new GamefuelContentService(details), details, new NoServices(), new BasicCredentialProvider(credential));
-            _gateway = new GameObject("gateway").AddComponent<CatapultGatewayConnectionManager>();
-            _gateway.Init();
-            Assert.True(RunUntil(() => CatapultGatewayConnection.Instance.CurrentState == CatapultGatewayConnection.State.Connected));
-            _token = CatapultGatewayConnection.Instance.SessionToken;
+            _session.StartSignIn(new NoServices());
+            Assert.True(RunFramesUntil(() => Gateway.CurrentState == CatapultGatewayConnection.State.Connected));
+            _token = Gateway.SessionToken;
             var environment = ScriptableObject.CreateInstance<ServicesEnvironment>();
             environment.LevelServiceUrl = $"http://{_server.Address}:{_server.Port}";
             UGCNetworkAzure.SetEnvironmentService(environment);
@@ -65,17 +44,10 @@ namespace Tests.Game
             _scene.Dispose();
             UGCNetworkAzure.SetEnvironmentService(null);
             UGCNetworkAzure.SetSessionToken(null);
-            CatapultGatewayConnection.Instance?.Dispose();
-            _server.Dispose();
+            _session.Dispose();
         }
 
-        private sealed class NoServices : IGameServicesLoader
-        {
-            public void CreateServices() { }
-            public void RegisterServices(NetConnectionDecorator connection) { }
-            public IObservable<UniRx.Unit> LoadServices() => UniRx.Observable.ReturnUnit();
-            public void Dispose() { }
-        }
+        private GameServicesHost _server => _session.Server;
 
         private string Url(string path) => $"http://{_server.Address}:{_server.Port}/{path}";
 
@@ -86,12 +58,6 @@ namespace Tests.Game
             return (JObject)JObject.Parse(_http.SendAsync(request).Result.Content.ReadAsStringAsync().Result)["level"];
         }
 
-        private static bool RunUntil(Func<bool> done)
-        {
-            for (int i = 0; i < 3000 && !done(); i++) { EngineLoop.RunFrame(); Thread.Sleep(1); }
-            return done();
-        }
-
         /// <summary>Names the level and saves it as the editor's save button does; the save's result.</summary>
         private static LevelEditorSavedEvent.Result Save(LevelEditorManager manager, string name)
         {
@@ -99,7 +65,7 @@ namespace Tests.Game
             LevelEditorLevelSavedEvent saved = null;
             var handle = Events.Broadcaster.Instance.Register<LevelEditorLevelSavedEvent>(e => saved = e);
             Events.Broadcaster.Instance.Broadcast(new LevelEditorSaveLevelEvent(SaveLevelOrigin.Manual));
-            Assert.True(RunUntil(() => saved != null));
+            Assert.True(RunFramesUntil(() => saved != null));
             Events.Broadcaster.Instance.Deregister(handle);
             return saved.Results;
         }
@@ -110,7 +76,7 @@ namespace Tests.Game
             bool failed = false;
             var handle = Events.Broadcaster.Instance.Register<LevelEditorPublishUploadFailedEvent>(_ => failed = true);
             start();
-            Assert.True(RunUntil(() => failed || manager.GetCompletionCriteriaStatus(LevelEditorManager.LevelEditorProgressionCriteria.LevelPublished)));
+            Assert.True(RunFramesUntil(() => failed || manager.GetCompletionCriteriaStatus(LevelEditorManager.LevelEditorProgressionCriteria.LevelPublished)));
             Events.Broadcaster.Instance.Deregister(handle);
             return !failed;
         }
@@ -148,7 +114,7 @@ namespace Tests.Game
             _scene.Dispose();
             using var reopened = new LevelEditorScene(level: level, library: s => s.AddLibraryObject(100));
             manager = reopened.Manager;
-            Assert.True(RunUntil(() => manager.IO.LevelLoaded));
+            Assert.True(RunFramesUntil(() => manager.IO.LevelLoaded));
             Assert.Equal("Hill Run", manager.IO.FileName);
             var loaded = System.Linq.Enumerable.Single(LevelIO.PlaceableObjects);
             Assert.True(block == null && loaded.GetComponent<FG.Common.Loadables.Components.DisposeLoadableReferenceWhenDestroyed>() != null);
@@ -162,7 +128,7 @@ namespace Tests.Game
             EngineLoop.RunFrames(90);
             Assert.False(File.Exists(autoSaved));
             manager.IO.TrySetLevelDescription("Up and over");
-            Assert.True(RunUntil(() => File.Exists(autoSaved)));
+            Assert.True(RunFramesUntil(() => File.Exists(autoSaved)));
             Assert.Equal("THEME_VANILLA", (string)JObject.Parse(File.ReadAllText(autoSaved))["Level Theme ID"]);
         }
     
@@ -197,7 +163,7 @@ namespace Tests.Game
             Singleton<FraggleCommonManager>.Instance.InjectFraggleLevelDataRepository(new FraggleLevelDataRepository());
             string json = null;
             Singleton<FraggleCommonManager>.Instance.FraggleLevelRepository.RequestFraggleLevelJSON(new LevelLookupKey(shareCode), j => json = j, e => throw e);
-            Assert.True(RunUntil(() => json != null));
+            Assert.True(RunFramesUntil(() => json != null));
             Assert.Equal("GAMEMODE_GAUNTLET", (string)JObject.Parse(json)["Game Mode ID"]);
         }
     
