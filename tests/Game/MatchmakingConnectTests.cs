@@ -20,6 +20,32 @@ namespace Tests.Game
         [Fact]
         public void AChosenShowIsMatchmadeAndTheClientIsAdmittedToTheGameServerWithItsEntryToken()
         {
+            using (var probe = new System.Net.Sockets.UdpClient(new System.Net.IPEndPoint(System.Net.IPAddress.Loopback, 0)))
+                _server.GameServerPort = ((System.Net.IPEndPoint)probe.Client.LocalEndPoint).Port;
+            using GameServerHost gameServer = GameServerHost.Start(_server.GameServerAddress, _server.GameServerPort, _server.EntryTokenAccount);
+            var admitted = new List<OnSuccessfulLogin>();
+            var handle = Events.Broadcaster.Instance.Register<OnSuccessfulLogin>(admitted.Add);
+            try
+            {
+                MatchmakeTheChosenShow(() => admitted.Count > 0, account =>
+                {
+                    Assert.Equal(GameMessageServerConnectedClient.EnumConnectionResponse.ECT_SUCCESSFUL_PARTICIPANT, admitted[0].successMessage.ResponseCode);
+                    Assert.Equal((GlobalGameStateClient.Instance.LastConnectedEntryToken, account), Assert.Single(gameServer.Admitted));
+                });
+            }
+            finally
+            {
+                Events.Broadcaster.Instance.Deregister(handle);
+            }
+        }
+
+        /// <summary>
+        /// Signs in, sets up the client as it stands when a show can be chosen, chooses one and enters the matchmaking state
+        /// the main menu's start enters for it; runs the global state's frames until <paramref name="done"/>, hands the
+        /// account to <paramref name="then"/>, and puts the client back as it was.
+        /// </summary>
+        private void MatchmakeTheChosenShow(Func<bool> done, Action<string> then)
+        {
             MonoBehaviour[] singletons = Singletons();
             // The services manager the boot makes (it makes a services object of its own), then the sign-in.
             _ = CatapultServicesManager.Instance;
@@ -27,9 +53,6 @@ namespace Tests.Game
             PlayerProfile previousProfile = GlobalGameStateClient.Instance.PlayerProfile;
             Set(GlobalGameStateClient.Instance, "_playerProfile", null);
             GlobalGameStateClient global = GlobalState();
-            using (var probe = new System.Net.Sockets.UdpClient(new System.Net.IPEndPoint(System.Net.IPAddress.Loopback, 0)))
-                _server.GameServerPort = ((System.Net.IPEndPoint)probe.Client.LocalEndPoint).Port;
-            using GameServerHost gameServer = GameServerHost.Start(_server.GameServerAddress, _server.GameServerPort, _server.EntryTokenAccount);
 
             // What the client holds by the time a show can be chosen: its state machine, network id and shows (PreStart), the
             // name manager (the boot's), the party manager (never started here) with the platform's party services, the CMS
@@ -57,8 +80,6 @@ namespace Tests.Game
             typeof(ShowTypeSwitch).GetProperty("Type").SetValue(showType, ShowTypeSwitch.ShowType.FallGuysShow);
             var show = new ShowData { ShowSelectorShow = new ShowSelectorShow(new Show(), DateTime.UtcNow, DateTime.UtcNow.AddDays(1), null) { Id = "show_solo", MinPartySize = 1, MaxPartySize = 4, ShowType = showType } };
             ShowsManager.Instance.SelectedShowDef[show] = false;
-            var admitted = new List<OnSuccessfulLogin>();
-            var handle = Events.Broadcaster.Instance.Register<OnSuccessfulLogin>(admitted.Add);
             try
             {
                 // The show selector's choice, then the main menu's start: standard matchmaking for the chosen show.
@@ -66,14 +87,11 @@ namespace Tests.Game
                 var data = (ClientGameStateData)typeof(GlobalGameStateClient).GetMethod("CreateClientGameStateData", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(global, null);
                 gsm.ReplaceCurrentState((GameStateMachine.IGameState)Activator.CreateInstance(typeof(GlobalGameStateClient).Assembly.GetType("BrisaRa.StateMatchmaking"), gsm, global.MatchmakingEnv, false, data));
                 // The global state's frame: its state machine's update.
-                Assert.True(RunFramesUntil(() => { gsm.Update(Time.deltaTime); return admitted.Count > 0; }));
-
-                Assert.Equal(GameMessageServerConnectedClient.EnumConnectionResponse.ECT_SUCCESSFUL_PARTICIPANT, admitted[0].successMessage.ResponseCode);
-                Assert.Equal((global.LastConnectedEntryToken, account), Assert.Single(gameServer.Admitted));
+                Assert.True(RunFramesUntil(() => { gsm.Update(Time.deltaTime); return done(); }));
+                then(account);
             }
             finally
             {
-                Events.Broadcaster.Instance.Deregister(handle);
                 gsm.CurrentState?.Teardown();
                 global.ShutdownNetworkManager();
                 global.ResetGame();

@@ -8,12 +8,15 @@ using FallGuys.Lobby.Protocol.Client;
 using FallGuys.Lobby.Protocol.Client.Lobbies;
 using FallGuys.Lobby.Protocol.Client.Notifications;
 using BrisaRa.Qos;
+using BrisaRa.UI;
+using BrisaRa.UI.Core;
 using FG.Common;
 using FG.Common.CMS;
 using FG.Common.CatapultServices;
 using GameServices;
 using UniRx;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using static Tests.Game.ServicesSession;
 
@@ -51,24 +54,72 @@ namespace Tests.Game
             return global;
         }
 
+        private static GameObject Child(GameObject parent, string name)
+        {
+            var child = new GameObject(name);
+            child.transform.SetParent(parent.transform, false);
+            return child;
+        }
+
         private static void Set(object target, string field, object value) =>
             target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
 
         [Fact]
         public void MatchmakingWithNoGameServerToPlaceTheMatchOnEndsWithTheMatchmakersError()
         {
-            SignIn();
-            GlobalState();
             _server.GameServerPort = 0;
-
-            FailedMatchmakingResult? failed = null;
-            // As the matchmaking state starts a solo match for the show it picked.
-            var matchmaker = new FNMMSClientRemoteService(null, "eu", "show_solo");
-            matchmaker.OnFailed += r => failed = r;
-            matchmaker.Start(false, null, null);
-            Assert.True(RunFramesUntil(() => failed != null));
-            Assert.Equal(FailedMatchmakingResult.Reasons.FNNoAvailableSession, failed.Value.Reason);
-            Assert.Equal("no game server session is available", failed.Value.FNMMSErrorCode);
+            // The two singletons' instance and quitting flag (set when an instance is destroyed), put back at the end.
+            FieldInfo[] singletonFields = new[] { typeof(MIVAREX.Utility.Singleton<UIManager>), typeof(MIVAREX.Utility.Singleton<RewiredManager>) }
+                .SelectMany(t => new[] { t.GetField("s_Instance", BindingFlags.Static | BindingFlags.NonPublic), t.GetField("s_ApplicationIsQuitting", BindingFlags.Static | BindingFlags.NonPublic) }).ToArray();
+            object[] previousSingletons = singletonFields.Select(f => f.GetValue(null)).ToArray();
+            FieldInfo uiManagerInstance = singletonFields[0], rewiredInstance = singletonFields[2];
+            // The input maps a popup switches to, by the manager the boot starts (its map states built, nothing else started).
+            var maps = Rewired.ReInput.players.GetPlayer(0).controllers.maps.GetAllMaps().Select(m => (m, m.enabled)).ToList();
+            var input = new GameObject("Input");
+            input.SetActive(false);
+            rewiredInstance.SetValue(null, input.AddComponent<RewiredManager>());
+            typeof(RewiredManager).GetMethod("BuildControllerMapCache", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(rewiredInstance.GetValue(null), null);
+            var screens = new GameObject("UIManager");
+            screens.SetActive(false);
+            // The screen system with the popup screen the boot's UI config holds.
+            var ui = screens.AddComponent<UIManager>();
+            uiManagerInstance.SetValue(null, ui);
+            Set(ui, "_defaultCanvas", "Client");
+            Set(ui, "_canvases", new[] { new UIManager.UICanvasEntry { Name = "Client", CanvasPrefab = LevelEditorScene.Prefab("Canvas").AddComponent<UICanvas>() } });
+            screens.SetActive(true);
+            GameObject popup = LevelEditorScene.Prefab("Popup", typeof(RectTransform), typeof(TweenOnPopup));
+            var view = popup.AddComponent<ModalMessagePopupViewModel>();
+            foreach ((Type owner, string field, object value) in new (Type, string, object)[] { (typeof(ModalMessageBaseViewModel), "_buttonOK", Child(popup, "OK").AddComponent<Button>()),
+                (typeof(ModalMessageBaseViewModel), "_buttonCancel", Child(popup, "Cancel").AddComponent<Button>()), (typeof(ModalMessageBaseViewModel), "_tweenAppear", popup.GetComponent<TweenOnPopup>()),
+                (typeof(ModalMessagePopupViewModel), "_buttonOKFill", popup.AddComponent<Image>()), (typeof(ModalMessagePopupViewModel), "_buttonCancelFill", popup.AddComponent<Image>()),
+                (typeof(UIModalMessage), "_localisedStrings", ScriptableObject.CreateInstance<LocalisedStrings>()) })
+                owner.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(view, value);
+            var config = ScriptableObject.CreateInstance<UIConfig>();
+            Set(config, "_screens", new System.Collections.Generic.List<ScreenViewModel> { view });
+            ui.AddUIConfig(config, false);
+            var shown = new System.Collections.Generic.List<ModalMessageShowedEvent>();
+            var handle = Events.Broadcaster.Instance.Register<ModalMessageShowedEvent>(shown.Add);
+            try
+            {
+                // The matchmaking state finds no session for the show: it hands the error on for the main menu's popup.
+                MatchmakeTheChosenShow(() => shown.Count > 0, _ =>
+                {
+                    ModalMessageData error = Assert.IsType<ModalMessageData>(Assert.Single(shown).Data);
+                    Assert.Equal(("matchmaking_no_available_session_error_title", "matchmaking_no_available_session_error_message"), (error.Title, error.Message));
+                    Assert.Equal("[matchmaking_no_available_session_error_title]", Assert.IsType<ModalMessagePopupViewModel>(PopupManager.Instance.ActivePopup).Title);
+                    // Matchmaking stopped with an error.
+                    Assert.Equal(PartyService.MemberGameState.MatchmakingError, PartyStateManager.Instance.LocalMemberGameState);
+                });
+            }
+            finally
+            {
+                Events.Broadcaster.Instance.Deregister(handle);
+                UnityEngine.Object.DestroyImmediate(screens);
+                UnityEngine.Object.DestroyImmediate(input);
+                UnityEngine.Object.DestroyImmediate(popup.transform.parent.gameObject);
+                for (int i = 0; i < singletonFields.Length; i++) singletonFields[i].SetValue(null, previousSingletons[i]);
+                foreach ((Rewired.ControllerMap map, bool enabled) in maps) map.enabled = enabled;
+            }
         }
 
         [Fact]
