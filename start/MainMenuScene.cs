@@ -60,7 +60,7 @@ namespace Start
         /// <summary>A screen prefab: a blank object carrying the view model, with blank objects for what it holds.</summary>
         private static ScreenViewModel Screen<T>() where T : ScreenViewModel
         {
-            GameObject prefab = Prefab(typeof(T).Name);
+            GameObject prefab = BootScene.Prefab(typeof(T).Name, typeof(RectTransform));
             var screen = (ScreenViewModel)prefab.AddComponent(typeof(T));
             Fill(screen, prefab.transform, Depth);
             return screen;
@@ -98,7 +98,7 @@ namespace Start
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
                 if (depth < 0) return null;
-                GameObject go = parent == null ? Prefab(name) : new GameObject(name, typeof(RectTransform));
+                GameObject go = parent == null ? BootScene.Prefab(name, typeof(RectTransform)) : new GameObject(name, typeof(RectTransform));
                 if (parent != null) go.transform.SetParent(parent, false);
                 if (type == typeof(GameObject)) return go;
                 Component component = go.GetComponent(type) ?? go.AddComponent(type);
@@ -117,15 +117,5 @@ namespace Start
 
         private static object Get(object target, string field) =>
             target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
-
-        /// <summary>A UI prefab as the addressables content keeps one: the active child of an inactive holder.</summary>
-        private static GameObject Prefab(string name)
-        {
-            var holder = new GameObject(name + " (prefab)");
-            holder.SetActive(false);
-            var prefab = new GameObject(name, typeof(RectTransform));
-            prefab.transform.SetParent(holder.transform, false);
-            return prefab;
-        }
     }
 }

@@ -1,6 +1,5 @@
 // The start program's settings (settings/start.json): where the game services and their secure gateway listen, the
-// environment chosen on the
-// environment selection screen, the boot's pre-login content file, and whether a player presses the pad's button.
+// environment chosen on the environment selection screen, the boot's pre-login content file, and whether a player presses the pad's button.
 using System;
 using System.IO;
 using Newtonsoft.Json;

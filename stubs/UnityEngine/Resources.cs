@@ -25,7 +25,7 @@ namespace UnityEngine
 
         public static Object Load(string path) => s_Assets.TryGetValue(path, out Object found) ? found : null;
         public static T Load<T>(string path) where T : Object => Load(path) as T;
-        public static Object Load(string path, Type systemTypeInstance) => systemTypeInstance.IsInstanceOfType(Load(path)) ? Load(path) : null;
+        public static Object Load(string path, Type systemTypeInstance) => Load(path) is Object found && systemTypeInstance.IsInstanceOfType(found) ? found : null;
         public static T[] LoadAll<T>(string path) where T : Object => Array.Empty<T>();
         public static Object[] LoadAll(string path) => Array.Empty<Object>();
         public static ResourceRequest LoadAsync(string path) => new ResourceRequest(Load(path));

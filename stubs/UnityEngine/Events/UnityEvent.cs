@@ -33,11 +33,12 @@ namespace UnityEngine.Events
             return copy;
         }
 
-        private protected Delegate[] Snapshot(params object[] args)
+        /// <summary>Calls the persistent listeners (each target's method taking the arguments), then each added one in order.</summary>
+        private protected void Invoke<TAction>(Action<TAction> call, params object[] args) where TAction : Delegate
         {
             foreach (var (target, method) in m_Persistent.ToArray())
                 if (target != null) target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, args.Select(a => a?.GetType() ?? typeof(object)).ToArray(), null)?.Invoke(target, args);
-            return m_Listeners.ToArray();
+            foreach (Delegate listener in m_Listeners.ToArray()) call((TAction)listener);
         }
     }
 
@@ -49,7 +50,7 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
-            foreach (var listener in Snapshot()) ((UnityAction)listener)();
+            Invoke<UnityAction>(listener => listener());
         }
     }
 
@@ -61,7 +62,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0)
         {
-            foreach (var listener in Snapshot(arg0)) ((UnityAction<T0>)listener)(arg0);
+            Invoke<UnityAction<T0>>(listener => listener(arg0), arg0);
         }
     }
 
@@ -73,7 +74,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0, T1 arg1)
         {
-            foreach (var listener in Snapshot(arg0, arg1)) ((UnityAction<T0, T1>)listener)(arg0, arg1);
+            Invoke<UnityAction<T0, T1>>(listener => listener(arg0, arg1), arg0, arg1);
         }
     }
 }
