@@ -11,6 +11,7 @@ using GameServer;
 using UnityEngine;
 using Xunit;
 using static Tests.Game.ServicesSession;
+using static Tests.UI.Fields;
 
 namespace Tests.Game
 {

@@ -19,6 +19,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using static Tests.Game.ServicesSession;
+using static Tests.UI.Fields;
 
 namespace Tests.Game
 {
@@ -61,9 +62,6 @@ namespace Tests.Game
             return child;
         }
 
-        private static void Set(object target, string field, object value) =>
-            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-
         [Fact]
         public void MatchmakingWithNoGameServerToPlaceTheMatchOnEndsWithTheMatchmakersError()
         {
@@ -89,11 +87,12 @@ namespace Tests.Game
             screens.SetActive(true);
             GameObject popup = LevelEditorScene.Prefab("Popup", typeof(RectTransform), typeof(TweenOnPopup));
             var view = popup.AddComponent<ModalMessagePopupViewModel>();
-            foreach ((Type owner, string field, object value) in new (Type, string, object)[] { (typeof(ModalMessageBaseViewModel), "_buttonOK", Child(popup, "OK").AddComponent<Button>()),
-                (typeof(ModalMessageBaseViewModel), "_buttonCancel", Child(popup, "Cancel").AddComponent<Button>()), (typeof(ModalMessageBaseViewModel), "_tweenAppear", popup.GetComponent<TweenOnPopup>()),
-                (typeof(ModalMessagePopupViewModel), "_buttonOKFill", popup.AddComponent<Image>()), (typeof(ModalMessagePopupViewModel), "_buttonCancelFill", popup.AddComponent<Image>()),
-                (typeof(UIModalMessage), "_localisedStrings", ScriptableObject.CreateInstance<LocalisedStrings>()) })
-                owner.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(view, value);
+            Set(view, "_buttonOK", Child(popup, "OK").AddComponent<Button>());
+            Set(view, "_buttonCancel", Child(popup, "Cancel").AddComponent<Button>());
+            Set(view, "_tweenAppear", popup.GetComponent<TweenOnPopup>());
+            Set(view, "_buttonOKFill", popup.AddComponent<Image>());
+            Set(view, "_buttonCancelFill", popup.AddComponent<Image>());
+            Set(view, "_localisedStrings", ScriptableObject.CreateInstance<LocalisedStrings>());
             var config = ScriptableObject.CreateInstance<UIConfig>();
             Set(config, "_screens", new System.Collections.Generic.List<ScreenViewModel> { view });
             ui.AddUIConfig(config, false);
