@@ -280,6 +280,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     private static void Write(global::FallGuys.Store.Protocol.Client.Dtos.CompletedPurchaseDto value, ProtoWriter writer)
     {
         if (value.GetType() != typeof(global::FallGuys.Store.Protocol.Client.Dtos.CompletedPurchaseDto)) ThrowUnexpectedSubtype(typeof(global::FallGuys.Store.Protocol.Client.Dtos.CompletedPurchaseDto), value.GetType());
+        if (value.PurchasedBundles != null) foreach (var bundle in value.PurchasedBundles) { ProtoWriter.WriteFieldHeader(1, WireType.String, writer); SubItemToken token = ProtoWriter.StartSubItem(bundle, writer); Write(bundle, writer); ProtoWriter.EndSubItem(token, writer); }
+        if (value.Items != null) foreach (var item in value.Items) { ProtoWriter.WriteFieldHeader(2, WireType.String, writer); SubItemToken token = ProtoWriter.StartSubItem(item, writer); Write(item, writer); ProtoWriter.EndSubItem(token, writer); }
     }
     private static global::FallGuys.Store.Protocol.Client.Dtos.CompletedPurchaseDto Read(global::FallGuys.Store.Protocol.Client.Dtos.CompletedPurchaseDto value, ProtoReader reader)
     {
@@ -289,6 +291,18 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             if (value == null) { value = (global::FallGuys.Store.Protocol.Client.Dtos.CompletedPurchaseDto)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Dtos.CompletedPurchaseDto)); ProtoReader.NoteObject(value, reader); }
             switch (field)
             {
+                case 1:
+                {
+                    SubItemToken token = ProtoReader.StartSubItem(reader); var item = Read((global::FallGuys.Store.Protocol.Client.Dtos.StoreBundleDto)null, reader); ProtoReader.EndSubItem(token, reader);
+                    (value.PurchasedBundles ??= new System.Collections.Generic.List<global::FallGuys.Store.Protocol.Client.Dtos.StoreBundleDto>()).Add(item);
+                    continue;
+                }
+                case 2:
+                {
+                    SubItemToken token = ProtoReader.StartSubItem(reader); var item = Read((global::Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto)null, reader); ProtoReader.EndSubItem(token, reader);
+                    (value.Items ??= new System.Collections.Generic.List<global::Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto>()).Add(item);
+                    continue;
+                }
             }
             reader.SkipField();
         }
@@ -298,6 +312,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     private static void Write(global::FallGuys.Store.Protocol.Client.Dtos.CompletedPurchasesDto value, ProtoWriter writer)
     {
         if (value.GetType() != typeof(global::FallGuys.Store.Protocol.Client.Dtos.CompletedPurchasesDto)) ThrowUnexpectedSubtype(typeof(global::FallGuys.Store.Protocol.Client.Dtos.CompletedPurchasesDto), value.GetType());
+        if (value.PurchaseDtos != null) foreach (var purchase in value.PurchaseDtos) { ProtoWriter.WriteFieldHeader(1, WireType.String, writer); SubItemToken token = ProtoWriter.StartSubItem(purchase, writer); Write(purchase, writer); ProtoWriter.EndSubItem(token, writer); }
     }
     private static global::FallGuys.Store.Protocol.Client.Dtos.CompletedPurchasesDto Read(global::FallGuys.Store.Protocol.Client.Dtos.CompletedPurchasesDto value, ProtoReader reader)
     {
@@ -307,6 +322,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             if (value == null) { value = (global::FallGuys.Store.Protocol.Client.Dtos.CompletedPurchasesDto)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Dtos.CompletedPurchasesDto)); ProtoReader.NoteObject(value, reader); }
             switch (field)
             {
+                case 1:
+                {
+                    SubItemToken token = ProtoReader.StartSubItem(reader); var item = Read((global::FallGuys.Store.Protocol.Client.Dtos.CompletedPurchaseDto)null, reader); ProtoReader.EndSubItem(token, reader);
+                    (value.PurchaseDtos ??= new System.Collections.Generic.List<global::FallGuys.Store.Protocol.Client.Dtos.CompletedPurchaseDto>()).Add(item);
+                    continue;
+                }
             }
             reader.SkipField();
         }
@@ -316,6 +337,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     private static void Write(global::FallGuys.Store.Protocol.Client.Dtos.IapRegionPriceDto value, ProtoWriter writer)
     {
         if (value.GetType() != typeof(global::FallGuys.Store.Protocol.Client.Dtos.IapRegionPriceDto)) ThrowUnexpectedSubtype(typeof(global::FallGuys.Store.Protocol.Client.Dtos.IapRegionPriceDto), value.GetType());
+        if (value.CurrencyIsoCode != null) { ProtoWriter.WriteFieldHeader(1, WireType.String, writer); ProtoWriter.WriteString(value.CurrencyIsoCode, writer); }
+        ProtoWriter.WriteFieldHeader(2, WireType.Fixed32, writer); ProtoWriter.WriteSingle(value.Amount, writer);
     }
     private static global::FallGuys.Store.Protocol.Client.Dtos.IapRegionPriceDto Read(global::FallGuys.Store.Protocol.Client.Dtos.IapRegionPriceDto value, ProtoReader reader)
     {
@@ -325,6 +348,16 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             if (value == null) { value = (global::FallGuys.Store.Protocol.Client.Dtos.IapRegionPriceDto)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Dtos.IapRegionPriceDto)); ProtoReader.NoteObject(value, reader); }
             switch (field)
             {
+                case 1:
+                {
+                    string code = reader.ReadString(); if (code != null) value.CurrencyIsoCode = code;
+                    continue;
+                }
+                case 2:
+                {
+                    value.Amount = reader.ReadSingle();
+                    continue;
+                }
             }
             reader.SkipField();
         }
@@ -366,5 +399,136 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         }
         if (value == null) { value = (global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentLineDto)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentLineDto)); ProtoReader.NoteObject(value, reader); }
         return value;
+    }
+    private static void Write(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Episodes.ProcessCompletedRoundCommand> value, ProtoWriter writer)
+    {
+        if (value.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Episodes.ProcessCompletedRoundCommand>)) ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Episodes.ProcessCompletedRoundCommand>), value.GetType());
+        if (value.Body != null) { ProtoWriter.WriteFieldHeader(1, WireType.String, writer); SubItemToken token = ProtoWriter.StartSubItem(value.Body, writer); Write(value.Body, writer); ProtoWriter.EndSubItem(token, writer); }
+    }
+    private static global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Episodes.ProcessCompletedRoundCommand> Read(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Episodes.ProcessCompletedRoundCommand> value, ProtoReader reader)
+    {
+        int field;
+        while ((field = reader.ReadFieldHeader()) > 0)
+        {
+            if (value == null) { value = (global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Episodes.ProcessCompletedRoundCommand>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Episodes.ProcessCompletedRoundCommand>)); ProtoReader.NoteObject(value, reader); }
+            if (field == 1)
+            {
+                SubItemToken token = ProtoReader.StartSubItem(reader); global::FallGuys.Player.Protocol.Client.Episodes.ProcessCompletedRoundCommand body = Read(value.Body, reader); ProtoReader.EndSubItem(token, reader); if (body != null) value.Body = body;
+                continue;
+            }
+            reader.SkipField();
+        }
+        if (value == null) { value = (global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Episodes.ProcessCompletedRoundCommand>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Episodes.ProcessCompletedRoundCommand>)); ProtoReader.NoteObject(value, reader); }
+        return value;
+    }
+    private static void Write(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.CompletedPurchaseDto> value, ProtoWriter writer)
+    {
+        if (value.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.CompletedPurchaseDto>)) ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.CompletedPurchaseDto>), value.GetType());
+        if (value.Body != null) { ProtoWriter.WriteFieldHeader(1, WireType.String, writer); SubItemToken token = ProtoWriter.StartSubItem(value.Body, writer); Write(value.Body, writer); ProtoWriter.EndSubItem(token, writer); }
+    }
+    private static global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.CompletedPurchaseDto> Read(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.CompletedPurchaseDto> value, ProtoReader reader)
+    {
+        int field;
+        while ((field = reader.ReadFieldHeader()) > 0)
+        {
+            if (value == null) { value = (global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.CompletedPurchaseDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.CompletedPurchaseDto>)); ProtoReader.NoteObject(value, reader); }
+            if (field == 1)
+            {
+                SubItemToken token = ProtoReader.StartSubItem(reader); global::FallGuys.Store.Protocol.Client.Dtos.CompletedPurchaseDto body = Read(value.Body, reader); ProtoReader.EndSubItem(token, reader); if (body != null) value.Body = body;
+                continue;
+            }
+            reader.SkipField();
+        }
+        if (value == null) { value = (global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.CompletedPurchaseDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.CompletedPurchaseDto>)); ProtoReader.NoteObject(value, reader); }
+        return value;
+    }
+    private static void Write(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.CompletedPurchasesDto> value, ProtoWriter writer)
+    {
+        if (value.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.CompletedPurchasesDto>)) ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.CompletedPurchasesDto>), value.GetType());
+        if (value.Body != null) { ProtoWriter.WriteFieldHeader(1, WireType.String, writer); SubItemToken token = ProtoWriter.StartSubItem(value.Body, writer); Write(value.Body, writer); ProtoWriter.EndSubItem(token, writer); }
+    }
+    private static global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.CompletedPurchasesDto> Read(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.CompletedPurchasesDto> value, ProtoReader reader)
+    {
+        int field;
+        while ((field = reader.ReadFieldHeader()) > 0)
+        {
+            if (value == null) { value = (global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.CompletedPurchasesDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.CompletedPurchasesDto>)); ProtoReader.NoteObject(value, reader); }
+            if (field == 1)
+            {
+                SubItemToken token = ProtoReader.StartSubItem(reader); global::FallGuys.Store.Protocol.Client.Dtos.CompletedPurchasesDto body = Read(value.Body, reader); ProtoReader.EndSubItem(token, reader); if (body != null) value.Body = body;
+                continue;
+            }
+            reader.SkipField();
+        }
+        if (value == null) { value = (global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.CompletedPurchasesDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.CompletedPurchasesDto>)); ProtoReader.NoteObject(value, reader); }
+        return value;
+    }
+    private static void Write(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.IapPaymentDto> value, ProtoWriter writer)
+    {
+        if (value.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.IapPaymentDto>)) ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.IapPaymentDto>), value.GetType());
+        if (value.Body != null) { ProtoWriter.WriteFieldHeader(1, WireType.String, writer); SubItemToken token = ProtoWriter.StartSubItem(value.Body, writer); Write(value.Body, writer); ProtoWriter.EndSubItem(token, writer); }
+    }
+    private static global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.IapPaymentDto> Read(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.IapPaymentDto> value, ProtoReader reader)
+    {
+        int field;
+        while ((field = reader.ReadFieldHeader()) > 0)
+        {
+            if (value == null) { value = (global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.IapPaymentDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.IapPaymentDto>)); ProtoReader.NoteObject(value, reader); }
+            if (field == 1)
+            {
+                SubItemToken token = ProtoReader.StartSubItem(reader); global::FallGuys.Store.Protocol.Client.Dtos.IapPaymentDto body = Read(value.Body, reader); ProtoReader.EndSubItem(token, reader); if (body != null) value.Body = body;
+                continue;
+            }
+            reader.SkipField();
+        }
+        if (value == null) { value = (global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.IapPaymentDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.IapPaymentDto>)); ProtoReader.NoteObject(value, reader); }
+        return value;
+    }
+    private static void Write(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.IapRegionPriceDto> value, ProtoWriter writer)
+    {
+        if (value.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.IapRegionPriceDto>)) ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.IapRegionPriceDto>), value.GetType());
+        if (value.Body != null) { ProtoWriter.WriteFieldHeader(1, WireType.String, writer); SubItemToken token = ProtoWriter.StartSubItem(value.Body, writer); Write(value.Body, writer); ProtoWriter.EndSubItem(token, writer); }
+    }
+    private static global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.IapRegionPriceDto> Read(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.IapRegionPriceDto> value, ProtoReader reader)
+    {
+        int field;
+        while ((field = reader.ReadFieldHeader()) > 0)
+        {
+            if (value == null) { value = (global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.IapRegionPriceDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.IapRegionPriceDto>)); ProtoReader.NoteObject(value, reader); }
+            if (field == 1)
+            {
+                SubItemToken token = ProtoReader.StartSubItem(reader); global::FallGuys.Store.Protocol.Client.Dtos.IapRegionPriceDto body = Read(value.Body, reader); ProtoReader.EndSubItem(token, reader); if (body != null) value.Body = body;
+                continue;
+            }
+            reader.SkipField();
+        }
+        if (value == null) { value = (global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.IapRegionPriceDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.IapRegionPriceDto>)); ProtoReader.NoteObject(value, reader); }
+        return value;
+    }
+    private static void Write(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentDto> value, ProtoWriter writer)
+    {
+        if (value.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentDto>)) ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentDto>), value.GetType());
+        if (value.Body != null) { ProtoWriter.WriteFieldHeader(1, WireType.String, writer); SubItemToken token = ProtoWriter.StartSubItem(value.Body, writer); Write(value.Body, writer); ProtoWriter.EndSubItem(token, writer); }
+    }
+    private static global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentDto> Read(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentDto> value, ProtoReader reader)
+    {
+        int field;
+        while ((field = reader.ReadFieldHeader()) > 0)
+        {
+            if (value == null) { value = (global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentDto>)); ProtoReader.NoteObject(value, reader); }
+            if (field == 1)
+            {
+                SubItemToken token = ProtoReader.StartSubItem(reader); global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentDto body = Read(value.Body, reader); ProtoReader.EndSubItem(token, reader); if (body != null) value.Body = body;
+                continue;
+            }
+            reader.SkipField();
+        }
+        if (value == null) { value = (global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentDto>)); ProtoReader.NoteObject(value, reader); }
+        return value;
+    }
+    private static void Write(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentLineDto> value, ProtoWriter writer)
+    {
+        if (value.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentLineDto>)) ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentLineDto>), value.GetType());
+        if (value.Body != null) { ProtoWriter.WriteFieldHeader(1, WireType.String, writer); SubItemToken token = ProtoWriter.StartSubItem(value.Body, writer); Write(value.Body, writer); ProtoWriter.EndSubItem(token, writer); }
     }
 }

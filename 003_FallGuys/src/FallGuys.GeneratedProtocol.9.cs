@@ -491,5 +491,53 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             ProtoWriter.EndSubItem(errorToken, dest);
         }
     }
+
+    /// <summary>Reads a Result&lt;ChangeMemberStatusCommand&gt;, as the Result readers above.</summary>
+    private static Catapult.Protocol.Result<ChangeMemberStatusCommand> Read(Catapult.Protocol.Result<ChangeMemberStatusCommand> obj, ProtoReader source)
+    {
+        int num;
+        while ((num = source.ReadFieldHeader()) > 0) {
+            if (num == 1) {
+                if (obj == null) {
+                    var newObj = (Catapult.Protocol.Result<ChangeMemberStatusCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<ChangeMemberStatusCommand>));
+                    ProtoReader.NoteObject(newObj, source);
+                    obj = newObj;
+                }
+                var oldBodyValue = obj.Body;
+                var oldBodyToken = ProtoReader.StartSubItem(source);
+                var bodyValue = Read(oldBodyValue, source);
+                ProtoReader.EndSubItem(oldBodyToken, source);
+                if (bodyValue != null) {
+                    obj.Body = bodyValue;
+                }
+            } else if (num == 2) {
+                if (obj == null) {
+                    var newObj = (Catapult.Protocol.Result<ChangeMemberStatusCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<ChangeMemberStatusCommand>));
+                    ProtoReader.NoteObject(newObj, source);
+                    obj = newObj;
+                }
+                var oldErrorValue = obj.Error;
+                var oldErrorToken = ProtoReader.StartSubItem(source);
+                var errorValue = Read(oldErrorValue, source);
+                ProtoReader.EndSubItem(oldErrorToken, source);
+                if (errorValue != null) {
+                    obj.Error = errorValue;
+                }
+            } else {
+                if (obj == null) {
+                    var newObj = (Catapult.Protocol.Result<ChangeMemberStatusCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<ChangeMemberStatusCommand>));
+                    ProtoReader.NoteObject(newObj, source);
+                    obj = newObj;
+                }
+                source.SkipField();
+            }
+        }
+        if (obj == null) {
+            var newObj = (Catapult.Protocol.Result<ChangeMemberStatusCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<ChangeMemberStatusCommand>));
+            ProtoReader.NoteObject(newObj, source);
+            obj = newObj;
+        }
+        return obj;
+    }
     #endregion
 }

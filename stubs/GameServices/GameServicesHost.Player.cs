@@ -1,7 +1,8 @@
 // Stand-in for the game services' player requests: each account's profile, wallet, owned cosmetics, season,
 // challenges, live event and unclaimed rewards are kept in memory; queries answer from them and claims move the
 // rewards' items into the wallet and the collection. What a player earns in play (challenge progress, live event
-// goals, fame) is handed in through the progress calls below, as the game server would after an episode.
+// goals, fame) is handed in through the progress calls below, as the game server would after an episode. The rounds a
+// client reports as completed are kept as they came.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,6 +12,7 @@ using FallGuys.Common.Targeting.Protocol.Client;
 using FallGuys.Player.Protocol.Client.Achievements;
 using FallGuys.Player.Protocol.Client.Challenges;
 using FallGuys.Player.Protocol.Client.Cosmetics;
+using FallGuys.Player.Protocol.Client.Episodes;
 using FallGuys.Player.Protocol.Client.LiveEvents;
 using FallGuys.Player.Protocol.Client.PlayerBoot;
 using FallGuys.Player.Protocol.Client.PlayerLevel;
@@ -53,6 +55,7 @@ namespace GameServices
 
         private readonly Dictionary<string, Player> _players = new Dictionary<string, Player>();
         private readonly Dictionary<string, List<Grant>> _rewardContents = new Dictionary<string, List<Grant>>();
+        private readonly List<(string AccountId, ProcessCompletedRoundCommand Round)> _completedRounds = new List<(string, ProcessCompletedRoundCommand)>();
         private int _nextId;
 
         /// <summary>What a new account starts with (currencies under content type "currencies").</summary>
@@ -76,6 +79,12 @@ namespace GameServices
         public bool Owns(string accountId, string contentType, string contentId)
         {
             lock (_lock) return PlayerOf(accountId).Cosmetics.Any(i => i.ContentType == contentType && i.ContentId == contentId);
+        }
+
+        /// <summary>The rounds the account reported as completed, oldest first.</summary>
+        public List<ProcessCompletedRoundCommand> CompletedRounds(string accountId)
+        {
+            lock (_lock) return _completedRounds.Where(r => r.AccountId == accountId).Select(r => r.Round).ToList();
         }
 
         /// <summary>Gives the player a challenge in a group that refreshes at the given time.</summary>
@@ -288,6 +297,10 @@ namespace GameServices
                         reply = reward == null
                             ? Error(404, "RewardNotFound", "no unclaimed reward " + claim.Body.RewardId, RewardNotFoundServerCode)
                             : new Result<RewardClaimedDto>(Claim(player, reward));
+                        return true;
+                    case Message<ProcessCompletedRoundCommand> round:
+                        _completedRounds.Add((player.AccountId, round.Body));
+                        reply = new Result();
                         return true;
                     case Message<GetCompletedAchievementsQuery> _:
                         reply = new Result<AchievementsDto>(new AchievementsDto { Achievements = new List<AchievementDto>() });

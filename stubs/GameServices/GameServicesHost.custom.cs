@@ -1,6 +1,7 @@
 // Stand-in for the game services' loadout saves and store: each account's saved loadout (only items the account owns),
-// the features targeted at players, and one store whose bundles are bought with the account's own currency. A bundle
-// paid with real money is never paid here: the services refuse it as unpaid.
+// the features targeted at players, and one store whose bundles are bought with the account's own currency (the item
+// store sees each storefront as a store of its own). A bundle paid with real money is never paid here: the services
+// refuse it as unpaid.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -117,6 +118,9 @@ namespace GameServices
                     case Message<PurchaseSymphonyBundleCommand> purchase:
                         reply = Purchase(player, purchase.Body.Payment);
                         return true;
+                    case Message<PurchaseBundleCommand> itemStorePurchase:
+                        reply = PurchaseFromItemStore(player, itemStorePurchase.Body.Payment);
+                        return true;
                 }
             }
             reply = null;
@@ -210,15 +214,52 @@ namespace GameServices
             StoreBundle bundle = _storeBundles.Find(b => b.StorefrontId == paid.StorefrontId && b.SectionId == paid.SectionId && b.BundleId == paid.BundleId);
             if (bundle == null || paid.StoreId != StoreId)
                 return Error(404, "BundleNotFound", "no bundle " + paid.BundleId, BundleNotFoundServerCode);
-            if (bundle.Price == null || paid.Line?.ItemId != Currencies + "." + bundle.Price.ContentId || paid.Line.Quantity != bundle.Price.Quantity)
-                return Error(402, "PaymentNotReceived", "bundle " + bundle.BundleId + " is not paid this way", PaymentNotReceivedServerCode);
-            if (player.Wallet[bundle.Price.ContentId] < bundle.Price.Quantity)
-                return Error(400, "NotEnoughCurrency", "not enough " + bundle.Price.ContentId, NotEnoughCurrencyServerCode);
-            player.Wallet[bundle.Price.ContentId] -= bundle.Price.Quantity;
+            Message refused = Charge(player, bundle, paid.Line?.ItemId, paid.Line?.Quantity);
+            if (refused != null) return refused;
             return new Result<SymphonyCompletedPurchaseDto>(new SymphonyCompletedPurchaseDto
             {
                 Items = bundle.Items.Select(i => GrantItem(player, i)).ToList(),
                 PurchasedBundles = StoreFor(player).Storefronts.SelectMany(f => f.Sections).SelectMany(s => s.Bundles).Where(b => b.BundleId == bundle.BundleId).ToList(),
+            });
+        }
+
+        /// <summary>Takes the bundle's price when the payment is its price in currency the account has; else the refusal.</summary>
+        private Message Charge(Player player, StoreBundle bundle, string itemId, int? quantity)
+        {
+            if (bundle.Price == null || itemId != Currencies + "." + bundle.Price.ContentId || quantity != bundle.Price.Quantity)
+                return Error(402, "PaymentNotReceived", "bundle " + bundle.BundleId + " is not paid this way", PaymentNotReceivedServerCode);
+            if (player.Wallet[bundle.Price.ContentId] < bundle.Price.Quantity)
+                return Error(400, "NotEnoughCurrency", "not enough " + bundle.Price.ContentId, NotEnoughCurrencyServerCode);
+            player.Wallet[bundle.Price.ContentId] -= bundle.Price.Quantity;
+            return null;
+        }
+
+        /// <summary>
+        /// The item store's purchase, paid as the symphony store's is: the reply names the bundle bought (its price and
+        /// reward) and the items given.
+        /// </summary>
+        private Message PurchaseFromItemStore(Player player, PaymentOption payment)
+        {
+            if (!(payment is ItemPaymentOption paid))
+                return Error(402, "PaymentNotReceived", "no payment received for " + payment?.GetType().Name, PaymentNotReceivedServerCode);
+            StoreBundle bundle = _storeBundles.Find(b => b.StorefrontId == paid.StoreId && b.SectionId == paid.StoreSectionId && b.BundleId == paid.StoreBundleId);
+            if (bundle == null)
+                return Error(404, "BundleNotFound", "no bundle " + paid.StoreBundleId, BundleNotFoundServerCode);
+            ItemPaymentLine line = paid.Lines?.Length == 1 ? paid.Lines[0] : null;
+            Message refused = Charge(player, bundle, line?.ItemId, line?.Quantity);
+            if (refused != null) return refused;
+            return new Result<CompletedPurchaseDto>(new CompletedPurchaseDto
+            {
+                Items = bundle.Items.Select(i => GrantItem(player, i)).ToList(),
+                PurchasedBundles = new List<StoreBundleDto>
+                {
+                    new StoreBundleDto
+                    {
+                        Id = bundle.BundleId,
+                        PaymentOptions = new List<PaymentDto> { new ItemPaymentDto { Items = new List<ItemPaymentLineDto> { new ItemPaymentLineDto { Type = Currencies, Id = bundle.Price.ContentId, Quantity = bundle.Price.Quantity } } } },
+                        Reward = new StoreBundleRewardDto { Items = bundle.Items.Select(i => new StoreBundleItemDto { ContentType = i.ContentType, ContentId = i.ContentId, Quantity = i.Quantity }).ToList() },
+                    },
+                },
             });
         }
     }

@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using BrisaRa.CatapultServices;
 using Catapult.Network.Exceptions;
+using FallGuys.Player.Protocol.Client.Episodes;
+using FallGuys.Store.Protocol.Client.Dtos;
 using GameServices;
 using Xunit;
 using static Tests.Game.ServicesSession;
@@ -80,6 +83,36 @@ namespace Tests.Game
             var refused = Assert.Throws<ErrorResultException>(() => Await(_services.RewardService.ClaimRewards(new[] { rewardId })));
             Assert.Equal(GameServicesHost.RewardNotFoundServerCode, refused.ServerCode);
             Assert.Equal(40, _services.PlayerWalletService.Wallet.Kudos);
+        }
+
+        [Fact]
+        public void ACompletedRoundIsReportedToTheServices()
+        {
+            string account = _session.SignIn();
+
+            Assert.True(Await(_services.EpisodeService.SendProcessCompletedRound("round_door_dash", 2, "content-7")).IsSuccess);
+            ProcessCompletedRoundCommand round = Assert.Single(_server.CompletedRounds(account));
+            Assert.Equal(("round_door_dash", 2, "content-7", true), (round.LevelId, round.FinishedInPositionBracket, round.ContentVersion, round.IsFinalRound));
+        }
+
+        [Fact]
+        public void AnItemStoreBundleIsBoughtWithTheWalletAndTheReplyNamesTheBundleAndItsItems()
+        {
+            _server.StarterItems.Add(new GameServicesHost.Grant(GameServicesHost.Currencies, "kudos", 300));
+            _server.AddStoreBundle("primary", "daily", "bundle_upper", "kudos", 200, new GameServicesHost.Grant("costumes_upper", "upper_knight"));
+            string account = _session.SignIn();
+
+            var price = new ItemPaymentDto { Items = new List<ItemPaymentLineDto> { new ItemPaymentLineDto { Type = GameServicesHost.Currencies, Id = "kudos", Quantity = 200 } } };
+            CompletedPurchaseDto purchase = Await(_services.StoreService.BeginTransaction(new FGProduct("primary", "daily", "bundle_upper", price)));
+            StoreBundleDto bundle = Assert.Single(purchase.PurchasedBundles);
+            Assert.Equal("bundle_upper", bundle.Id);
+            Assert.Equal(200, Assert.IsType<ItemPaymentDto>(Assert.Single(bundle.PaymentOptions)).Items[0].Quantity);
+            Assert.Equal("upper_knight", Assert.Single(bundle.Reward.Items).ContentId);
+            Assert.Equal("upper_knight", Assert.Single(purchase.Items).ContentId);
+            // The services took the price; the client shows the wallet and collection the reply leaves.
+            Assert.Equal(100, _server.WalletAmount(account, "kudos"));
+            Assert.Equal(100, _services.PlayerWalletService.Wallet.Kudos);
+            Assert.Contains(_services.PlayerCosmeticsService.CosmeticsCollection.UpperCostumePieces, p => p.Item.ContentId == "upper_knight");
         }
     }
 }

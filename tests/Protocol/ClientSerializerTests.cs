@@ -11,6 +11,8 @@ using FallGuys.Lobby.Protocol.Client.CreateLobby.Modes.Private;
 using FallGuys.Lobby.Protocol.Client.CreateLobby.Modes.Private.Show.Playlist;
 using FallGuys.Player.Protocol.Client.Episodes;
 using FallGuys.Player.Protocol.Client.Rewards;
+using FallGuys.Store.Protocol.Client.Dtos;
+using FallGuys.Store.Protocol.Client.Dtos.Symphony;
 using Xunit;
 
 namespace Tests.Protocol
@@ -145,6 +147,19 @@ namespace Tests.Protocol
             var second = Assert.IsType<Result<SeasonProgressDto>>(read.Body.Messages[1]);
             Assert.Equal("s9", second.Body.SeasonId);
             Assert.Equal(inner.GetRequestId(), second.GetRequestId());
+        }
+
+        [Fact]
+        public void BundleRegionPriceReadsBackInAStoreSectionAndADefaultBundle()
+        {
+            var price = new IapRegionPriceDto { CurrencyIsoCode = "EUR", Amount = 4.99f };
+            var section = new Result<StoreSectionDto>(new StoreSectionDto { Id = "daily", Bundles = new List<StoreBundleDto> { new StoreBundleDto { Id = "gems", IapRegionPrice = price } } });
+            IapRegionPriceDto read = Assert.Single(Assert.IsType<Result<StoreSectionDto>>(Read(Write(section))).Body.Bundles).IapRegionPrice;
+            Assert.Equal(("EUR", 4.99f), (read.CurrencyIsoCode, read.Amount));
+
+            var bundle = new Message<DefaultBundleDto>(new DefaultBundleDto { BundleId = "gems", IapRegionPrice = price });
+            read = Assert.IsType<Message<DefaultBundleDto>>(Read(Write(bundle))).Body.IapRegionPrice;
+            Assert.Equal(("EUR", 4.99f), (read.CurrencyIsoCode, read.Amount));
         }
     }
 }

@@ -8,10 +8,12 @@ namespace FallGuys.Store.Protocol.Client.Dtos
     [ProtoContract]
     public class CompletedPurchaseDto
     {
-        // Read by the store's transaction processors; no serializer here reads or writes it.
+        // Read by the store's transaction processors.
+        [ProtoMember(1)]
         public List<StoreBundleDto> PurchasedBundles { get; set; }
 
         // The items a purchase granted, read by the reward service.
+        [ProtoMember(2)]
         public List<global::Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto> Items { get; set; }
     }
 
@@ -19,6 +21,7 @@ namespace FallGuys.Store.Protocol.Client.Dtos
     public class CompletedPurchasesDto
     {
         // Read by the reward service and the reward analytics.
+        [ProtoMember(1)]
         public List<CompletedPurchaseDto> PurchaseDtos { get; set; }
     }
 
@@ -30,9 +33,11 @@ namespace FallGuys.Store.Protocol.Client.Dtos
     [ProtoContract]
     public class IapRegionPriceDto
     {
-        // Read by the store's bundle data for the platform price; no serializer here reads or writes them.
+        // Read by the store's bundle data for the platform price.
+        [ProtoMember(1)]
         public string CurrencyIsoCode { get; set; }
 
+        [ProtoMember(2)]
         public float Amount { get; set; }
     }
 
