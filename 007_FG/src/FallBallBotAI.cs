@@ -145,9 +145,7 @@ public class FallBallBotAI : BotController
         _firstWayPointPos = GameObject.FindGameObjectWithTag("Ball").transform.position + _goalRandomisation;
         _target = _firstWayPointPos;
         
-        // A path is recomputed from _hit.position every physics step; _hit is never assigned here,
-        // so this starts from its default position.
-        SetNewPath(_hit.position, "firstWayPointPos");
+        SetNewPath(this.transform.position, "firstWayPointPos");
         ConsiderJumping();
         TryGrab(false);
 

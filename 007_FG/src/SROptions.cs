@@ -84,11 +84,11 @@ public partial class SROptions : IRemoteDebugger
     /// This sets the label shown in the panel in place of the member name.
     /// </summary>
     [AttributeUsage(AttributeTargets.Method | AttributeTargets.Property)]
-    public sealed class DisplayNameAttribute : Attribute
+    public sealed class DisplayNameAttribute : System.ComponentModel.DisplayNameAttribute
     {
         public readonly string Name;
 
-        public DisplayNameAttribute(string name)
+        public DisplayNameAttribute(string name) : base(name)
         {
             Name = name;
         }

@@ -19,20 +19,93 @@ namespace FG.Benchmarking
     // For automation pipelines
     static public RuntimeProfilerReportArray LastReportForAutomation { get { return profilerReport; } }
 
+    // The recording under way (null when none): when it began, and each thread's sections.
+    static readonly object _lock = new object();
+    static long _recordingStartTicks;
+    static Dictionary<int, ThreadRecording> _threads;
+
+    class ThreadRecording
+    {
+      public string Name;
+      public readonly List<RuntimeProfilerReport.Section> Sections = new List<RuntimeProfilerReport.Section>();
+      // Sections begun and not yet ended, innermost last, each with the list that holds it.
+      public readonly List<(RuntimeProfilerReport.Section Section, List<RuntimeProfilerReport.Section> Holder)> Open =
+        new List<(RuntimeProfilerReport.Section, List<RuntimeProfilerReport.Section>)>();
+    }
+
     public static void Init(bool forceRunForAutomation = false)
     {
     }
 
+    /// <summary>
+    /// Sections still open run until now. The report's text is logged after its signature, and the
+    /// report is kept with those made before.
+    /// </summary>
     public static void StopRecordingAndProcessReport(string profileType)
     {
+      RuntimeProfilerReport report;
+      lock (_lock)
+      {
+        if (_threads == null)
+          return;
+        float now = Seconds(GetCurrentTimeTicks());
+        report = new RuntimeProfilerReport
+        {
+          TimeStamp = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"),
+          Platform = Application.platform.ToString(),
+          GameVer = Application.version,
+          ProfileType = profileType,
+          Machine = new RuntimeProfilerReport.MachineReport
+          {
+            OS = SystemInfo.operatingSystem,
+            Processors = SystemInfo.processorCount,
+            CPUFreq = SystemInfo.processorFrequency,
+            TargetFPS = Application.targetFrameRate,
+            SysMem = SystemInfo.systemMemorySize,
+            GPUMem = SystemInfo.graphicsMemorySize
+          },
+          ThreadReports = _threads.Values.Select(thread =>
+          {
+            foreach (var open in thread.Open)
+              open.Section.Length = now - open.Section.Start;
+            return new RuntimeProfilerReport.ThreadReport { ThreadName = thread.Name, Sections = thread.Sections.ToArray() };
+          }).ToArray()
+        };
+        _threads = null;
+      }
+      if (profilerReport == null)
+        profilerReport = new RuntimeProfilerReportArray();
+      profilerReport.Reports.Add(report);
+      Debug.Log(RuntimeProfilerReport.kSignature + "\n" + report);
     }
 
+    /// <summary>
+    /// A recording already under way goes on, so the boot's recording runs on through the title
+    /// screen to the main menu's report.
+    /// </summary>
     public static void StartRecording()
     {
+      lock (_lock)
+      {
+        if (_threads != null)
+          return;
+        _threads = new Dictionary<int, ThreadRecording>();
+        _recordingStartTicks = GetCurrentTimeTicks();
+      }
     }
 
+    /// <summary>
+    /// The section goes inside the section this thread has open innermost, or at the thread's top.
+    /// Nothing is recorded while no recording is under way.
+    /// </summary>
     public static void Begin<T>(string exType = null) where T : IRuntimeProfilerSection
     {
+      lock (_lock)
+      {
+        var section = Add<T>(exType, GetCurrentTimeTicks(), out var holder);
+        if (section != null)
+          CurrentThread().Open.Add((section, holder));
+      }
     }
 
     /// <summary>
@@ -49,20 +122,104 @@ namespace FG.Benchmarking
 
     public static long GetCurrentTimeTicks()
     {
-      // Recording is disabled in this build, so every timestamp reads as zero.
-      return 0;
+      return Stopwatch.GetTimestamp();
     }
 
+    /// <summary>
+    /// Records a section of type T that began at startTimeTicks (from GetCurrentTimeTicks) and ends
+    /// now, where Begin would put it.
+    /// </summary>
     public static void LogEndCustom<T>(long startTimeTicks, string exType = null)
     {
+      lock (_lock)
+      {
+        var section = Add<T>(exType, startTimeTicks, out _);
+        if (section != null)
+          section.Length = Seconds(GetCurrentTimeTicks()) - section.Start;
+      }
     }
 
+    /// <summary>
+    /// Ends the innermost open section of type T and exType on this thread; remapExType, if given,
+    /// then names it in place of exType.
+    /// </summary>
     public static void End<T>(string exType = null, string remapExType = null) where T : IRuntimeProfilerSection
     {
+      lock (_lock)
+      {
+        var section = Close<T>(exType).Section;
+        if (section == null)
+          return;
+        section.Length = Seconds(GetCurrentTimeTicks()) - section.Start;
+        if (remapExType != null)
+          section.Type = SectionType<T>(remapExType);
+      }
     }
 
+    /// <summary>
+    /// Ends the section as End does, and leaves it, with what was begun inside it, out of the report.
+    /// </summary>
     public static void EndDiscard<T>(string exType = null) where T : IRuntimeProfilerSection
     {
+      lock (_lock)
+      {
+        var open = Close<T>(exType);
+        open.Holder?.Remove(open.Section);
+      }
+    }
+
+    static RuntimeProfilerReport.Section Add<T>(string exType, long startTicks, out List<RuntimeProfilerReport.Section> holder)
+    {
+      holder = null;
+      if (_threads == null)
+        return null;
+      var thread = CurrentThread();
+      holder = thread.Open.Count > 0 ? thread.Open[thread.Open.Count - 1].Section.SubSections : thread.Sections;
+      var section = new RuntimeProfilerReport.Section
+      {
+        Type = SectionType<T>(exType),
+        Start = Seconds(startTicks),
+        SubSections = new List<RuntimeProfilerReport.Section>()
+      };
+      holder.Add(section);
+      return section;
+    }
+
+    static (RuntimeProfilerReport.Section Section, List<RuntimeProfilerReport.Section> Holder) Close<T>(string exType)
+    {
+      if (_threads == null)
+        return default;
+      var open = CurrentThread().Open;
+      var type = SectionType<T>(exType);
+      int index = open.FindLastIndex(o => o.Section.Type == type);
+      if (index < 0)
+        return default;
+      var found = open[index];
+      open.RemoveAt(index);
+      return found;
+    }
+
+    static ThreadRecording CurrentThread()
+    {
+      var thread = Thread.CurrentThread;
+      if (!_threads.TryGetValue(thread.ManagedThreadId, out var recording))
+      {
+        recording = new ThreadRecording { Name = thread.Name ?? "Thread " + thread.ManagedThreadId };
+        _threads.Add(thread.ManagedThreadId, recording);
+      }
+      return recording;
+    }
+
+    static string SectionType<T>(string exType)
+    {
+      string type = typeof(T).FullName.Replace('+', '.');
+      return exType == null ? type : type + ": " + exType;
+    }
+
+    // Seconds from the recording's start.
+    static float Seconds(long ticks)
+    {
+      return (float)((ticks - _recordingStartTicks) / (double)Stopwatch.Frequency);
     }
 
     public static class LoadablesHelper
@@ -93,6 +250,7 @@ namespace FG.Benchmarking
   [Serializable]
   public class RuntimeProfilerReportArray
   {
+    public List<RuntimeProfilerReport> Reports = new List<RuntimeProfilerReport>();
   }
 
   [Serializable]

@@ -271,10 +271,7 @@ namespace Rennelor.Tools.ParsingUtils
           // keeps going. The array is still assigned once the loop ends.
           if (!dict.TryGetValue(key, out var t)) {
             try {
-              // The message is built by concatenation and passed as a format string, so braces in
-              // a type name or key make the format call throw. That FormatException is then routed
-              // to ThrowException.
-              ParsingUtils.Logger.ErrorFormat("Dict for type " + typeof(T).Name + " missing item " + key);
+              ParsingUtils.Logger.ErrorFormat("Dict for type {0} missing item {1}", typeof(T).Name, key);
               ParsingUtils.PauseDelegate?.Invoke();
             } catch (FormatException e) {
               ParsingUtils.Logger.ThrowException(e);
@@ -283,9 +280,7 @@ namespace Rennelor.Tools.ParsingUtils
             array[arrayIndex++] = t;
           }
         } else {
-          // The braces here go through composite formatting, so "{Type}" is not a valid
-          // placeholder and the format call throws.
-          ParsingUtils.Logger.ErrorFormat("Dict for type {Type} contains a null or empty key", typeof(T).Name);
+          ParsingUtils.Logger.ErrorFormat("Dict for type {0} contains a null or empty key", typeof(T).Name);
         }
       }
 

@@ -31,6 +31,7 @@ namespace Tests.Tools
         [CMSField("tags"), CMSDefault(null)] public HashSet<string> Tags { get; private set; }
         [CMSField("parts"), CMSDefault(null)] public CmsPart[] Parts { get; private set; }
         [CMSField("colour"), CMSReference] public CmsColour Colour { get; private set; }
+        [CMSField("palette"), CMSReference, CMSDefault(null)] public CmsColour[] Palette { get; private set; }
     }
 
     [CMSGroup("extras", true)]
@@ -132,6 +133,31 @@ namespace Tests.Tools
             var red = new CmsColour();
             reference.SetFromDict(new Dictionary<string, CmsColour> { { "red", red } });
             Assert.Equal(new[] { red, null }, owner.Colours);
+        }
+
+        [Fact]
+        public void ReferenceArrayWithAnEmptyKey_IsReportedThroughTheGamesLoggerAndTheLoadGoesOn()
+        {
+            var previous = ParsingUtils.Logger;
+            var errors = new List<string>();
+            UnityEngine.Application.LogCallback log = (condition, _, type) => { if (type == UnityEngine.LogType.Error) errors.Add(condition); };
+            typeof(ParsingUtils).GetProperty(nameof(ParsingUtils.Logger)).SetValue(null, new Unity3dParsingUtilsLogger());
+            UnityEngine.Application.logMessageReceived += log;
+            try
+            {
+                var data = Parse(@"{
+                    ""colours"": { ""red"": { ""hex"": ""#f00"" } },
+                    ""items"": { ""box"": { ""palette"": [""red"", """", ""{blue}""] } }
+                }", out _);
+                Assert.Equal(new[] { data.Colours["red"], null, null }, data.Items["box"].Palette);
+                Assert.Contains("Dict for type CmsColour contains a null or empty key", errors);
+                Assert.Contains("Dict for type CmsColour missing item {blue}", errors);
+            }
+            finally
+            {
+                UnityEngine.Application.logMessageReceived -= log;
+                typeof(ParsingUtils).GetProperty(nameof(ParsingUtils.Logger)).SetValue(null, previous);
+            }
         }
 
         public class CmsArrayOwner { public CmsColour[] Colours; }

@@ -38,6 +38,9 @@ namespace Tests.Tools
             Assert.Equal(PropertyValueType.Float, property.ValueType);
             Assert.Equal(2.5f, property.Value);
 
+            // The game's debug options name their commands with their own display-name attribute.
+            Assert.Equal("Open Server Stats", commands["SROptions.LaunchServerStats"].MetaData.DisplayName);
+
             var respawn = commands["Tests.Tools.RemoteDebugTarget.Respawn"];
             Assert.Equal(CommandType.Method, respawn.Command.Type);
             Assert.Equal("Default", respawn.MetaData.Category);

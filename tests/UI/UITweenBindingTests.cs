@@ -73,6 +73,36 @@ namespace Tests.UI
         }
 
         [Fact]
+        public void LoopingTriggerPlaysItsLoopAnimationAgainAfterLoopTime()
+        {
+            var canvas = new GameObject("canvas");
+            canvas.AddComponent<RectTransform>().sizeDelta = new Vector2(1920, 1080);
+            canvas.AddComponent<Canvas>();
+            var go = new GameObject("spinner");
+            var rect = go.AddComponent<RectTransform>();
+            rect.SetParent(canvas.transform);
+            var preset = ScriptableObject.CreateInstance<UITweenPreset>();
+            preset.DurationInSeconds = 0.1f;
+            preset.Layers.Add(new UITweenLayer { Type = UITweenType.Scale, InitialState = Vector3.one, FinalState = new Vector3(2f, 2f, 2f), Easing = Ease.Linear });
+            var data = go.AddComponent<UITweenData>();
+            var tween = new UITween { Preset = preset, UniqueId = 7, AnimationName = "Pulse" };
+            tween.LayerProxies.Add(new UITweenLayerProxy(go));
+            data.Animations.Add(tween);
+            var trigger = go.AddComponent<UITweenTriggerComponent>();
+            trigger.TargetTweenComponent = data;
+            trigger.LoopAnims = new List<TweenTrigger> { new TweenTrigger(7, 0f, null) };
+            trigger.EnableLoop = true;
+            trigger.LoopTime = 0.5f;
+
+            Assert.True(EngineLoop.RunUntil(() => rect.localScale.x > 1f, 60));
+            float firstPlay = Time.time;
+            Assert.True(EngineLoop.RunUntil(() => rect.localScale.x == 2f, 30));
+            Assert.True(EngineLoop.RunUntil(() => rect.localScale.x < 2f, 60));
+            Assert.InRange(Time.time - firstPlay, 0.45f, 0.55f);
+            Object.DestroyImmediate(canvas);
+        }
+
+        [Fact]
         public void IntBindingComparesWithTheStoredValueOnTheLeft()
         {
             // Lesser plays when the stored value is less than the new one; binding hands over 0 first.

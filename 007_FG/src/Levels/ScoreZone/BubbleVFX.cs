@@ -27,9 +27,8 @@ namespace Levels.ScoreZone
 
         public void Hide()
         {
-            // _bubbleParticle is not cleared here, so a later Collect would return it a second
-            // time.
             ReturnParticleToPool(_bubbleParticle, _bubbleVfxPoolInstance);
+            _bubbleParticle = null;
             _buoyancyBehaviour.enabled = false;
         }
 

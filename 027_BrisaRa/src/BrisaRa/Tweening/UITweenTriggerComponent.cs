@@ -34,6 +34,7 @@ namespace BrisaRa.Tweening
 		public float LoopTime = 0f;
 
 		private static bool _tweenToolEnabled;
+		private float _loopElapsed;
 
 		/// <summary>
 		/// OnDemandAnims is not created here, so it can stay null while the other lists are never
@@ -77,6 +78,16 @@ namespace BrisaRa.Tweening
 			if (EnableOnStart)
 			{
 				PlayAnimations(UITweenTriggerType.OnStart);
+			}
+		}
+
+		// while enabled, play the loop animations every LoopTime
+		void Update()
+		{
+			if (EnableLoop && (_loopElapsed += Time.deltaTime) >= LoopTime)
+			{
+				_loopElapsed = 0f;
+				PlayAnimations(UITweenTriggerType.OnLoop);
 			}
 		}
 
@@ -165,8 +176,6 @@ namespace BrisaRa.Tweening
 				case UITweenTriggerType.OnDemand:
 					PlayAnimations(OnDemandAnims, skipSFX);
 					break;
-				// LoopTime and EnableLoop are not read here; looping only happens if something
-				// outside calls this with OnLoop.
 				case UITweenTriggerType.OnLoop:
 					PlayAnimations(LoopAnims, skipSFX);
 					break;
