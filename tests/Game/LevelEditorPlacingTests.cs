@@ -1,5 +1,6 @@
 using System;
 using FG.Common;
+using Rewired;
 using ScriptableObjects;
 using UnityEngine;
 using Xunit;
@@ -124,6 +125,90 @@ namespace Tests.Game
             manager.DoUndo(false, -1, true);
             Settle(manager);
             Assert.Equal(Vector3.one, block.transform.localScale);
+        }
+
+        // The player's pad: back on the build map, the menus' vertical axis on the editor's UI navigation map.
+        private static CustomController UndoPad()
+        {
+            var pad = ReInput.controllers.CreateCustomController("undo pad", new[] { 0 }, new[] { 1 });
+            var player = ReInput.players.GetPlayer(0);
+            player.controllers.AddController(pad, true);
+            var build = new ControllerMap(Rewired.RewiredConsts.ActionCategoryMap.LevelEditor_Main, 0);
+            build.Add(new ActionElementMap(Rewired.RewiredConsts.Action.Back, "Back", 1, ControllerElementType.Button, AxisRange.Full, Pole.Positive));
+            var menus = new ControllerMap(Rewired.RewiredConsts.ActionCategoryMap.UndoRedo, 0);
+            menus.Add(new ActionElementMap(global::RewiredConsts.Action.Menu_UIVertical, "Vertical", 0, ControllerElementType.Axis, AxisRange.Full, Pole.Positive));
+            player.controllers.maps.AddMap(pad, build);
+            player.controllers.maps.AddMap(pad, menus);
+            return pad;
+        }
+
+        // Held for a frame, then let go; a release is read the frame after the one it is written in.
+        private static void Press(Action<bool> button)
+        {
+            button(true);
+            EngineLoop.RunFrames(1);
+            button(false);
+            EngineLoop.RunFrames(2);
+        }
+
+        // Job 2 as a player does it: the radial menu's undo button opens the undo menu on the history (the level before
+        // the first record, then a row per record, the newest selected); moving up the list steps the level back, down
+        // steps it forward, never past the newest record; back closes the menu where the level now is.
+        [Fact]
+        public void UndoMenu_StepsTheLevelThroughItsHistory_AsThePlayerMovesThroughTheList()
+        {
+            var manager = _scene.Manager;
+            var reticle = manager.GetCurrentState<BrisaRa.LevelEditorStateReticle>();
+            Assert.True(manager.PlaceObjectFromLibrary(_scene.AddLibraryObject(400)));
+            var block = reticle.SelectedObject;
+            block.Position = new Vector3(10f, 0f, 5f);
+            reticle.PlaceSelectedObject();
+            Settle(manager);
+            foreach (float x in new[] { 30f, 50f })
+            {
+                reticle.SetSelectedObject(block, true);
+                manager.ObjectChange(block, global::LevelEditor.RecordFlags.Initial | global::LevelEditor.RecordFlags.Deleted, global::LevelEditor.RecordType.Transformed);
+                block.Position = new Vector3(x, 0f, 5f);
+                reticle.PlaceSelectedObject();
+                Settle(manager);
+            }
+            Assert.Equal(3, manager.GUIIndex);
+
+            manager.UI.DisableWelcomeScreen(); // the welcome screen's continue: the build mode takes input
+            var pad = UndoPad();
+            var undoButton = _scene.Asset<LevelEditor_RadialMenuButtonDefinition>();
+            Tests.UI.Fields.Set(undoButton, "_radialAction", RadialAction.UndoMenu);
+            reticle.OnRadialButtonEvent(new LevelEditor_RadialMenuButtonEvent(RadialAction.UndoMenu, 0, undoButton));
+            EngineLoop.RunFrames(1);
+            var menu = UnityEngine.Object.FindObjectOfType<LevelEditor_UndoScreenViewModel>();
+            var list = menu.GetComponent<LevelEditor_UndoListInputHandler>();
+            Assert.True(menu.IsViewOnTop);
+            Assert.Equal(BrisaRa.LevelEditorStateReticleBase.ReticleMode.Undo, reticle.CurrentReticleMode);
+            Assert.Equal(4, list.OptionLength);
+            Assert.Equal(3, list.CurrentIndex);
+            EngineLoop.RunFrames(30); // the list takes input once the press that opened it has settled
+
+            void Move(float direction)
+            {
+                Press(on => pad.SetAxisValueById(0, on ? direction : 0f));
+                Settle(manager);
+            }
+            Move(-1f); // down from the newest record: there is nothing to redo
+            Assert.Equal(3, manager.GUIIndex);
+            Move(1f);
+            Move(1f);
+            Assert.Equal(1, manager.GUIIndex);
+            Assert.Equal(new Vector3(10f, 0f, 5f), block.transform.position);
+            Move(-1f);
+            Assert.Equal(2, manager.GUIIndex);
+            Assert.Equal(new Vector3(30f, 0f, 5f), block.transform.position);
+
+            Press(down => pad.SetButtonValueById(1, down)); // back
+            Assert.False(menu.gameObject.activeSelf);
+            Assert.False(menu.IsViewOnTop);
+            Assert.Equal(BrisaRa.LevelEditorStateReticleBase.ReticleMode.EmptySpace, reticle.CurrentReticleMode);
+            Assert.Equal(2, manager.GUIIndex);
+            Assert.Equal(new Vector3(30f, 0f, 5f), block.transform.position);
         }
     }
 }

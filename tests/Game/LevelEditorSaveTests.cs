@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Net.Http;
 using Catapult.Network.Gateway;
 using FG.Common;
@@ -176,6 +178,96 @@ namespace Tests.Game
             Assert.Equal(LevelEditorSavedEvent.Result.File_Upload_Failed, Save(manager, "Lost Draft"));
             Assert.True(manager.LevelDirty());
             Assert.Null(LevelEditorManagerProxy.CurrentLevel.ShareCode);
+        }
+
+        // The load screen as the editor's menu holds it: a container whose page (made from its prefab) has two carousels
+        // of four load buttons, each with its texts, images and state objects; it fills its pages when it comes on.
+        private static LevelEditorLoadScreenContainer LoadScreen()
+        {
+            var page = new GameObject("LoadPage");
+            page.SetActive(false);
+            var manager = page.AddComponent<LevelEditorLoadScreenManager>();
+            foreach (string arrow in new[] { "_LeftArrow", "_RightArrow" }) Fields.Set(manager, arrow, Child(page, arrow));
+            foreach (string carousel in new[] { "_topCarousel", "_bottomCarousel" })
+            {
+                GameObject row = Child(page, carousel);
+                Fields.Set(manager, carousel, row);
+                for (int i = 0; i < 4; i++)
+                {
+                    GameObject go = Child(row, "Load button");
+                    go.AddComponent<UICustomToggle>();
+                    var button = go.AddComponent<LevelEditorLoadButton>();
+                    foreach (FieldInfo f in typeof(LevelEditorLoadButton).GetFields(BindingFlags.Instance | BindingFlags.Public))
+                        if (f.FieldType == typeof(GameObject)) f.SetValue(button, Child(go, f.Name));
+                        else if (typeof(Component).IsAssignableFrom(f.FieldType)) f.SetValue(button, Child(go, f.Name).AddComponent(f.FieldType));
+                }
+            }
+            var screen = new GameObject("LoadScreen");
+            screen.SetActive(false);
+            var container = screen.AddComponent<LevelEditorLoadScreenContainer>();
+            Fields.Set(container, "_loadScreenPrefab", page);
+            Fields.Set(container, "pages", new List<LevelEditorLoadScreenManager>());
+            container.showLocal = true;
+            return container;
+        }
+
+        private static GameObject Child(GameObject parent, string name)
+        {
+            var child = new GameObject(name);
+            child.transform.SetParent(parent.transform, false);
+            return child;
+        }
+
+        // Job: a level changed after its last save is auto-saved; the load screen lists the auto-save first, and opened
+        // from there (as a load button opens a level) it comes back with the change.
+        [Fact]
+        public void LevelChangedAfterItsSave_IsAutoSaved_ListedFirstOnTheLoadScreen_AndOpensWithTheChange()
+        {
+            LevelEditorManager manager = _scene.Manager;
+            var reticle = manager.GetCurrentState<BrisaRa.LevelEditorStateReticle>();
+            Assert.True(manager.PlaceObjectFromLibrary(_scene.AddLibraryObject(100)));
+            LevelEditorPlaceableObject block = reticle.SelectedObject;
+            block.Position = new Vector3(10f, 0f, 5f);
+            reticle.PlaceSelectedObject();
+            EngineLoop.RunFrames(3);
+            Assert.Equal(LevelEditorSavedEvent.Result.No_Error, Save(manager, "Sky Ramp"));
+
+            // Picked up and moved after the save: the level has unsaved changes, which the auto-save writes.
+            reticle.SetSelectedObject(block, true);
+            manager.ObjectChange(block, global::LevelEditor.RecordFlags.Initial | global::LevelEditor.RecordFlags.Deleted, global::LevelEditor.RecordType.Transformed);
+            block.Position = new Vector3(30f, 0f, 5f);
+            reticle.PlaceSelectedObject();
+            EngineLoop.RunFrames(3);
+            Assert.True(manager.LevelDirty());
+            Fields.Set(new GameObject("AutoSave").AddComponent<LevelEditorAutoSave>(), "_intervalInSeconds", 1);
+            Assert.True(RunFramesUntil(() => File.Exists(Path.Combine(Application.persistentDataPath, "AutoSave", "Sky Ramp.json"))));
+            EngineLoop.RunFrames(3);
+
+            var levels = (List<LevelLoader>)typeof(LevelEditorLoadScreenContainer).GetField("_levels", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            var listedBefore = new List<LevelLoader>(levels);
+            try
+            {
+                LevelEditorLoadScreenContainer loadScreen = LoadScreen();
+                loadScreen.gameObject.SetActive(true);
+                LevelEditorLoadButton first = null;
+                Assert.True(RunFramesUntil(() => (first = loadScreen.GetComponentInChildren<LevelEditorLoadButton>()) != null && first.GetLevel() != null));
+                Assert.True(first.OriginatedFromAutosave);
+                Assert.Equal("Sky Ramp", Path.GetFileNameWithoutExtension(first.GetLevelName()));
+                Assert.Contains(levels, l => !l.OriginatedFromAutosave && Path.GetFileNameWithoutExtension(l.Name) == "Sky Ramp");
+
+                LevelEditorManagerProxy.LevelEditorLevels.ResetCurrentLevelAndClearList();
+                LevelEditorLevel level = LevelEditorManagerProxy.LevelEditorLevels.Add(first.GetLevel(), true);
+                manager.ClearObjects();
+                _scene.Dispose();
+                using var reopened = new LevelEditorScene(level: level, library: s => s.AddLibraryObject(100));
+                Assert.True(RunFramesUntil(() => reopened.Manager.IO.LevelLoaded));
+                Assert.Equal(new Vector3(30f, 0f, 5f), System.Linq.Enumerable.Single(LevelIO.PlaceableObjects).transform.position);
+            }
+            finally
+            {
+                levels.Clear();
+                levels.AddRange(listedBefore);
+            }
         }
     }
 }

@@ -15,7 +15,7 @@ namespace Tests.Game
 {
     // The level editor scene as its prefab wires it, on what the game has up when the editor opens: the manager with its
     // UI, camera, game-mode and cost parts, the reticle and player, a theme and a game mode, the editor's singleton assets,
-    // and the scene's own screen system (undo history and parameters menu), audio manager, input manager and main camera.
+    // and the scene's own screen system (undo menu and parameters menu), audio manager, input manager and main camera.
     // Use: `using var scene = new LevelEditorScene();` (or one per test in a test class's constructor / Dispose), then
     // scene.Manager; scene.AddLibraryObject(cost, stock) gives a placeable library object.
     // Disposing closes it: what it made goes (but for singletons the game made on demand, which live for the process as
@@ -278,7 +278,11 @@ namespace Tests.Game
             Fields.Set(uiManager, "_canvases", new[] { new BrisaRa.UI.Core.UIManager.UICanvasEntry { Name = "Client", CanvasPrefab = Prefab("Canvas").AddComponent<BrisaRa.UI.Core.UICanvas>() } });
             screens.SetActive(true);
             var uiConfig = Asset<BrisaRa.UI.Core.UIConfig>();
-            Fields.Set(uiConfig, "_screens", new List<BrisaRa.UI.Core.ScreenViewModel> { Prefab("UndoScreen", typeof(RectTransform)).AddComponent<LevelEditor_UndoScreenViewModel>(), Prefab("ParameterMenu", typeof(RectTransform)).AddComponent<LevelEditorParameterMenuViewModel>(),
+            var undoScreen = Prefab("UndoScreen", typeof(RectTransform)); // the undo menu: its history list runs top (oldest) to bottom
+            Fields.Set(undoScreen.AddComponent<LevelEditor_UndoListInputHandler>(), "_IsVertical", true);
+            Fields.Set(undoScreen.GetComponent<LevelEditor_UndoListInputHandler>(), "_canWrap", false);
+            Loaded(undoScreen);
+            Fields.Set(uiConfig, "_screens", new List<BrisaRa.UI.Core.ScreenViewModel> { undoScreen.AddComponent<LevelEditor_UndoScreenViewModel>(), Prefab("ParameterMenu", typeof(RectTransform)).AddComponent<LevelEditorParameterMenuViewModel>(),
                 Prefab("Options", typeof(RectTransform)).AddComponent<LevelEditorOptionsViewModel>(), Prefab("TestOverlay", typeof(RectTransform)).AddComponent<LevelEditorTestOverlayViewModel>() });
             uiManager.AddUIConfig(uiConfig, false);
         }

@@ -357,6 +357,7 @@ public abstract class LevelEditorStateReticleInputHandler : LevelEditorStateReti
             HandleOpenOptionsMenu();
             Handle2DReticleSelection();
             HandleDeleteObject(null, false, RecordFlags.FadeOut);
+            HandleOpenUndoMenu();
 
             break;
 
@@ -371,6 +372,7 @@ public abstract class LevelEditorStateReticleInputHandler : LevelEditorStateReti
             HandleCloneObject(null);
             HandleLinkObject();
             HandleSelectObject();
+            HandleOpenUndoMenu();
             break;
 
           case ReticleMode.ObjectSelected:
@@ -471,6 +473,7 @@ public abstract class LevelEditorStateReticleInputHandler : LevelEditorStateReti
                 HandleReticleMovement();
                 Handle2DReticleSelection();
                 HandleObjectLinking();
+                HandleOpenUndoMenu();
             break;
 
           case ReticleMode.Advanced:
@@ -501,6 +504,7 @@ public abstract class LevelEditorStateReticleInputHandler : LevelEditorStateReti
             {
                 HighlightObject(_objectCurrentlyIn2DReticle);
             }
+            HandleOpenUndoMenu();
 
             break;
           case ReticleMode.MovingPlatformPainter:

@@ -293,7 +293,7 @@ namespace LevelEditor
 		}
         
         /// <summary>
-        /// Cuts every snapshot from _position onward at once, then waits for any running inner
+        /// Cuts every snapshot from _position onward at once (and the undo list's entries for them), then waits for any running inner
         /// restore before disposing them one per frame, and finally purges pooled objects no longer
         /// referenced by largeRecords.
         /// </summary>
@@ -302,6 +302,7 @@ namespace LevelEditor
 			// Copied before removal so the disposals below still reach the cut snapshots.
 			List<LevelEditorSnapshotItem> culled = new List<LevelEditorSnapshotItem>(_historyList.GetRange(_position, _historyList.Count - _position));
             _historyList.RemoveRange(_position, _historyList.Count - _position);
+            _undoScreen.RemoveRecords(_position);
 
             while (_internalRestorationCoroutine != null)
             {
