@@ -209,6 +209,13 @@ namespace Tests.Game
             Assert.Equal(BrisaRa.LevelEditorStateReticleBase.ReticleMode.EmptySpace, reticle.CurrentReticleMode);
             Assert.Equal(2, manager.GUIIndex);
             Assert.Equal(new Vector3(30f, 0f, 5f), block.transform.position);
+
+            // Deleted where the player left it: the record stepped back over goes from the history, and from the list.
+            reticle.HandleDeleteObject(block, true, global::LevelEditor.RecordFlags.Initial | global::LevelEditor.RecordFlags.FadeOut);
+            Settle(manager);
+            Assert.False(block.gameObject.activeInHierarchy);
+            Assert.Equal(3, manager.GUIIndex);
+            Assert.Equal(3, menu.Records.Count);
         }
     }
 }
