@@ -6,8 +6,12 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using BrisaRa;
+using BrisaRa.Customiser;
+using FG.Common;
+using FG.Common.UI;
 using BrisaRa.UI;
 using BrisaRa.UI.Core;
 using UnityEngine;
@@ -17,13 +21,16 @@ namespace Start
     public static class MainMenuScene
     {
         /// <summary>How deep a blank prefab's own serialized objects are given blank objects in turn.</summary>
-        private const int Depth = 4;
+        private const int Depth = 6;
 
         public static void Create()
         {
             // The builder's lobby/show selector part holds a focus slot for each of its three screens.
             var builder = (MainMenuBuilder)Screen<MainMenuBuilder>();
             BootScene.Set(Get(Get(builder, "_mainMenuUIParent"), "_focusHandler"), "_focusableViewModels", new FG.Common.UI.FocusableViewModel[3]);
+            // The other screens' parents are hidden until the player switches to them.
+            foreach (string parent in new[] { "_liveEventsUIParent", "_customiseUIParent", "_levelEditorUIParent", "_seasonScreenParent", "_storeScreenParent", "_symStoreScreenParent", "_settingsUIParent" })
+                ((Transform)Get(builder, parent)).gameObject.SetActive(false);
             // The boot splash shows its logo slide (blank art).
             ScreenViewModel bootSplash = Screen<BootSplashScreenViewModel>();
             var slide = new GameObject("Slide", typeof(RectTransform));
@@ -42,7 +49,7 @@ namespace Start
             BootScene.Set(config, "_screens", new List<ScreenViewModel>
             {
                 builder, Screen<TopBarViewModel>(), bootSplash, Screen<TitleScreenViewModel>(),
-                terms, Screen<ScrimViewModel>(), Screen<LoadingScreenViewModel>(),
+                terms, Screen<ScrimViewModel>(), Screen<LoadingScreenViewModel>(), Screen<PartyMenuViewModel>(), Screen<PartyMenuCollapsedViewModel>(), Screen<LoadingSpinnerScreenViewModel>(),
             });
             var loader = new GameObject("UIConfigLoader");
             loader.SetActive(false);
@@ -63,6 +70,7 @@ namespace Start
             GameObject prefab = BootScene.Prefab(typeof(T).Name, typeof(RectTransform));
             var screen = (ScreenViewModel)prefab.AddComponent(typeof(T));
             Fill(screen, prefab.transform, Depth);
+            Wire(screen, Depth);
             return screen;
         }
 
@@ -76,7 +84,11 @@ namespace Start
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsNotSerialized || f.IsInitOnly || f.GetValue(target) != null) continue;
-                    object value = Blank(f.FieldType, f.Name, parent, depth);
+                    // As the editor saves the content: the first instance of the type the attribute names.
+                    // The game's one player profile asset, which each prefab's profile field names.
+                    Type first = f.GetCustomAttribute<DefaultToFirstInstanceAttribute>() is { } a ? a.Type ?? f.FieldType : f.FieldType == typeof(PlayerProfile) ? f.FieldType : null;
+                    object value = first == null ? null : UnityEngine.Object.FindObjectsOfTypeAll(first).FirstOrDefault(f.FieldType.IsInstanceOfType);
+                    value ??= Blank(f.FieldType, f.Name, parent, depth);
                     if (value != null) f.SetValue(target, value);
                 }
             }
@@ -87,7 +99,7 @@ namespace Start
             if (type == typeof(string)) return "";
             if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
-            if (type.IsAbstract || type.IsInterface || typeof(Delegate).IsAssignableFrom(type)) return null;
+            if ((type.IsAbstract && !typeof(Component).IsAssignableFrom(type)) || type.IsInterface || typeof(Delegate).IsAssignableFrom(type)) return null;
             if (typeof(ScriptableObject).IsAssignableFrom(type))
             {
                 if (depth < 0) return null;
@@ -97,12 +109,22 @@ namespace Start
             }
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
+                // A prefab's reference to the view that holds it.
+                if (parent != null && type.Assembly == typeof(MainMenuManager).Assembly && parent.gameObject.GetComponentInParent(type, true) is Component owner) return owner;
                 if (depth < 0) return null;
+                // A text field the prefab fills with its text component.
+                if (type.IsAbstract) type = type.Assembly == typeof(MainMenuManager).Assembly ? null : Concrete(type);
+                if (type == null) return null;
                 GameObject go = parent == null ? BootScene.Prefab(name, typeof(RectTransform)) : new GameObject(name, typeof(RectTransform));
                 if (parent != null) go.transform.SetParent(parent, false);
                 if (type == typeof(GameObject)) return go;
                 Component component = go.GetComponent(type) ?? go.AddComponent(type);
+                // The text component a label requires, and no data binding (the prefab names the property it binds).
+                foreach (RequireComponent required in type.GetCustomAttributes<RequireComponent>(true))
+                    if (required.m_Type0 is { IsAbstract: true } text && go.GetComponent(text) == null) go.AddComponent(Concrete(text));
+                foreach (Rennelor.Tools.MVVM.Binding binding in go.GetComponents<Rennelor.Tools.MVVM.Binding>()) binding.enabled = false;
                 if (type.Assembly == typeof(MainMenuManager).Assembly) Fill(component, go.transform, depth - 1);
+                Wire(component, depth - 1);
                 return component;
             }
             if (typeof(UnityEngine.Object).IsAssignableFrom(type) || typeof(IEnumerable).IsAssignableFrom(type)) return null;
@@ -113,6 +135,82 @@ namespace Start
                 return data;
             }
             return null;
+        }
+
+        /// <summary>What a prefab holds beyond a blank object per field: the customiser's menus with their sections as
+        /// tabs (the first shown), a tab bar's tab, an event trigger's entry, a toggle's faded graphics, a lobby figure's
+        /// character, the season screens under their manager, the party panel's member slots.</summary>
+        private static void Wire(Component component, int depth)
+        {
+            switch (component)
+            {
+                case CustomiserMenuViewModel menu:
+                    Component[] sections = menu switch
+                    {
+                        OutfitMenuViewModel o => new Component[] { o.colourSection, o.patternSection, o.faceplateSection, o.topCostumeSection, o.bottomCostumeSection, o.fullCostumeSection },
+                        TheatricsMenuViewModel t => new Component[] { t.emotesSection, t.victorySection },
+                        InterfaceMenuViewModel i => new Component[] { i.nicknameSection, i.nameplateSection },
+                        _ => Array.Empty<Component>(),
+                    };
+                    var tabs = Child(menu, "Tabs").AddComponent<SwitchableView>();
+                    tabs.transform.SetAsFirstSibling();
+                    tabs.SetViews(Views(tabs.transform, sections));
+                    break;
+                case CustomiserScreenViewModel screen:
+                    var view = (SwitchableView)Get(screen, "_switchableView");
+                    view.SetViews(Views(view.transform, Child(screen, "SelectButtons").transform, (Component)Get(screen, "_outfitMenuViewModel"),
+                        (Component)Get(screen, "_theatricsMenuViewModel"), (Component)Get(screen, "_interfaceMenuViewModel")));
+                    BootScene.Set(Get(screen, "_focusHandler"), "_switchableView", view);
+                    BootScene.Set(screen, "_emotesSection", ((TheatricsMenuViewModel)Get(screen, "_theatricsMenuViewModel")).emotesSection);
+                    break;
+                case TabsMenuInputHandler bar:
+                    BootScene.Set(bar, "_tabs", new List<UIButtonMenuTab> { Child(bar, "Tab").AddComponent<UIButtonMenuTab>() });
+                    break;
+                case UnityEngine.EventSystems.EventTrigger trigger:
+                    trigger.triggers.Add(new UnityEngine.EventSystems.EventTrigger.Entry());
+                    break;
+                case TweenOnToggleSubMenu toggle:
+                    toggle._toggleOn.gameObject.AddComponent<CanvasGroup>();
+                    toggle._toggleOff.gameObject.AddComponent<CanvasGroup>();
+                    break;
+                case UILobbyCharacter character:
+                    var figure = (GameObject)Get(character, "_fallGuyGO");
+                    figure.AddComponent<Animator>();
+                    Fill(figure.AddComponent<FallGuysCharacterInitialiser>(), figure.transform, depth);
+                    break;
+                case SeasonScreenManager season:
+                    var pages = (SwitchableView)Get(season, "_switchableView");
+                    pages.SetViews(Views(pages.transform, Part<SeasonScreenViewModel>(season, depth), Part<SeasonRewardScreenViewModel>(season, depth)));
+                    break;
+                case PartyMenuViewModel party:
+                    BootScene.Set(party, "_remoteMembers", new List<PartyMenu.PartyMenuMemberItem> { Part<PartyMenu.PartyMenuMemberItem>(party, depth), Part<PartyMenu.PartyMenuMemberItem>(party, depth), Part<PartyMenu.PartyMenuMemberItem>(party, depth) });
+                    break;
+                case PartyMenuCollapsedViewModel collapsed:
+                    BootScene.Set(collapsed, "_members", Enumerable.Range(0, 4).Select(_ => Part<PartyMenu.CollapsedMemberItemViewModel>(collapsed, depth)).ToList());
+                    break;
+            }
+        }
+
+        /// <summary>The views of a switchable view, under it: the first shown, the others hidden until chosen.</summary>
+        private static GameObject[] Views(Transform parent, params Component[] views)
+        {
+            for (int i = 0; i < views.Length; i++)
+            {
+                views[i].transform.SetParent(parent, false);
+                views[i].gameObject.SetActive(i == 0);
+            }
+            return Array.ConvertAll(views, v => v.gameObject);
+        }
+
+        private static Type Concrete(Type type) => type.Assembly.GetTypes().FirstOrDefault(t => type.IsAssignableFrom(t) && !t.IsAbstract);
+
+        private static T Part<T>(Component owner, int depth) where T : Component => (T)Blank(typeof(T), typeof(T).Name, owner.transform, depth);
+
+        private static GameObject Child(Component owner, string name)
+        {
+            var go = new GameObject(name, typeof(RectTransform));
+            go.transform.SetParent(owner.transform, false);
+            return go;
         }
 
         private static object Get(object target, string field) =>

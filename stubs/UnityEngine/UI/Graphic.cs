@@ -1,4 +1,4 @@
-// Stand-in for the engine's UI Graphic: its colour, material and raycast flag, kept as set; nothing is drawn, so a mesh is
+// Stand-in for the engine's UI Graphic: its colour, material (the default UI material where none is set) and raycast flag, kept as set; nothing is drawn, so a mesh is
 // never built and cross-fades land at once.
 using UnityEngine.EventSystems;
 
@@ -8,7 +8,11 @@ namespace UnityEngine.UI
     {
         public virtual Color color { get; set; } = Color.white;
         public virtual bool raycastTarget { get; set; } = true;
-        public virtual Material material { get; set; }
+        private static Material s_DefaultGraphicMaterial;
+        private Material m_Material;
+        public static Material defaultGraphicMaterial => s_DefaultGraphicMaterial ??= new Material((Shader)null) { name = "Default UI Material" };
+        public virtual Material defaultMaterial => defaultGraphicMaterial;
+        public virtual Material material { get => m_Material ?? defaultMaterial; set => m_Material = value; }
         public virtual Material materialForRendering => material;
         public RectTransform rectTransform => transform as RectTransform;
         public Canvas canvas => GetComponentInParent<Canvas>();
