@@ -25,6 +25,7 @@ namespace Start
 
         public static void Create()
         {
+
             // The builder's lobby/show selector part holds a focus slot for each of its three screens.
             var builder = (MainMenuBuilder)Screen<MainMenuBuilder>();
             BootScene.Set(Get(Get(builder, "_mainMenuUIParent"), "_focusHandler"), "_focusableViewModels", new FG.Common.UI.FocusableViewModel[3]);
@@ -84,6 +85,7 @@ namespace Start
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsNotSerialized || f.IsInitOnly || f.GetValue(target) != null) continue;
+                    if (f.IsDefined(typeof(HideInInspector), false)) continue; // not set in the editor: the code sets it
                     // As the editor saves the content: the first instance of the type the attribute names.
                     // The game's one player profile asset, which each prefab's profile field names.
                     Type first = f.GetCustomAttribute<DefaultToFirstInstanceAttribute>() is { } a ? a.Type ?? f.FieldType : f.FieldType == typeof(PlayerProfile) ? f.FieldType : null;
@@ -127,6 +129,7 @@ namespace Start
                 Wire(component, depth - 1);
                 return component;
             }
+            if (typeof(UnityEngine.AddressableAssets.AssetReference).IsAssignableFrom(type)) return Activator.CreateInstance(type, ""); // an unset reference
             if (typeof(UnityEngine.Object).IsAssignableFrom(type) || typeof(IEnumerable).IsAssignableFrom(type)) return null;
             if (type.IsClass && type.IsDefined(typeof(SerializableAttribute), false) && type.GetConstructor(Type.EmptyTypes) != null && depth >= 0)
             {
@@ -138,7 +141,7 @@ namespace Start
         }
 
         /// <summary>What a prefab holds beyond a blank object per field: the customiser's menus with their sections as
-        /// tabs (the first shown), a tab bar's tab, an event trigger's entry, a toggle's faded graphics, a lobby figure's
+        /// tabs (the first shown), a tab bar's tab, an event trigger's entry, a toggle's checkmark and faded graphics, a lobby figure's
         /// character, the season screens under their manager, the party panel's member slots.</summary>
         private static void Wire(Component component, int depth)
         {
@@ -168,6 +171,9 @@ namespace Start
                     break;
                 case UnityEngine.EventSystems.EventTrigger trigger:
                     trigger.triggers.Add(new UnityEngine.EventSystems.EventTrigger.Entry());
+                    break;
+                case UnityEngine.UI.Toggle check:
+                    check.graphic = Child(check, "Checkmark").AddComponent<UnityEngine.UI.Image>();
                     break;
                 case TweenOnToggleSubMenu toggle:
                     toggle._toggleOn.gameObject.AddComponent<CanvasGroup>();
