@@ -1,8 +1,9 @@
 // The main menu scene's objects, as the engine would load them when the main menu state loads the scene: the scene's
-// UI config loader (the screens the menu shows: the menu builder, top bar, boot splash, title, terms, scrim and
-// loading screens) and the main menu manager with its serialized fields. The art is not shipped, so each object a
+// UI config loader (the screens the menu shows: the menu builder, top bar, boot splash, title, terms, scrim, loading
+// screens, the party panels and the loading spinner) and the main menu manager with its serialized fields. The art is not shipped, so each object a
 // scene or prefab holds is a blank object carrying the component its field names, and a screen prefab is a blank
-// object with its view model.
+// object with its view model. As saved content has them, a field marked DefaultToFirstInstance (and each player
+// profile field) holds the first instance of its type, and a prefab's reference to the view holding it is that view.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -25,7 +26,6 @@ namespace Start
 
         public static void Create()
         {
-
             // The builder's lobby/show selector part holds a focus slot for each of its three screens.
             var builder = (MainMenuBuilder)Screen<MainMenuBuilder>();
             BootScene.Set(Get(Get(builder, "_mainMenuUIParent"), "_focusHandler"), "_focusableViewModels", new FG.Common.UI.FocusableViewModel[3]);

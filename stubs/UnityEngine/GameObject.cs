@@ -1,4 +1,5 @@
-// Stand-in for the engine's GameObject: components, activation and the hierarchy, with the lifecycle messages for real.
+// Stand-in for the engine's GameObject: components, activation and the hierarchy, with the lifecycle messages for real;
+// a copy's references (also in arrays and lists) to objects inside the copied hierarchy point at their copies.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -273,8 +274,23 @@ namespace UnityEngine
         {
             foreach (FieldInfo f in UserFields(c.GetType()))
             {
-                if (f.GetValue(c) is Object o && map.TryGetValue(o, out Object mapped)) f.SetValue(c, mapped);
-                else if (f.GetValue(c) is Events.UnityEventBase e) f.SetValue(c, e.CopyFor(t => t != null && map.TryGetValue(t, out Object m) ? m : t));
+                object value = f.GetValue(c);
+                if (value is Object o && map.TryGetValue(o, out Object mapped)) f.SetValue(c, mapped);
+                else if (value is Events.UnityEventBase e) f.SetValue(c, e.CopyFor(t => t != null && map.TryGetValue(t, out Object m) ? m : t));
+                // A copy's own array or list of objects, those inside the copied hierarchy replaced by their copies.
+                else if (value is Array array && typeof(Object).IsAssignableFrom(array.GetType().GetElementType()))
+                {
+                    var copy = (Array)array.Clone();
+                    for (int i = 0; i < copy.Length; i++) if (copy.GetValue(i) is Object item && map.TryGetValue(item, out Object m)) copy.SetValue(m, i);
+                    f.SetValue(c, copy);
+                }
+                else if (value is System.Collections.IList list && value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(List<>)
+                         && typeof(Object).IsAssignableFrom(value.GetType().GetGenericArguments()[0]))
+                {
+                    var copy = (System.Collections.IList)Activator.CreateInstance(value.GetType());
+                    foreach (object item in list) copy.Add(item is Object io && map.TryGetValue(io, out Object m) ? m : item);
+                    f.SetValue(c, copy);
+                }
             }
         }
 

@@ -174,8 +174,20 @@ namespace Tests.Game
             Fields.Set(screen, "_theatricsMenuViewModel", theatrics);
             Fields.Set(screen, "_emotesSection", theatrics.emotesSection);
             Fields.Set(screen, "_menuInputHandler", screenView.AddComponent<TabsMenuInputHandler>());
-            // The scene's audio manager (an earlier test's destroyed one has marked the application as quitting: this
-            // scene is a fresh start).
+            SceneAudio();
+            var character = new GameObject("character");
+            _scene.Add(character);
+            character.AddComponent<FallGuyPreviewEmoteHandler>();
+            screen.SetData(new CustomiserScreenData(screenView.AddComponent<PlinthController>(), character.AddComponent<Animator>(), Inactive("top bar")));
+            screenView.SetActive(true);
+            EngineLoop.RunFrames(1);
+            return account;
+        }
+
+        /// <summary>The scene's audio manager (an earlier test's destroyed one has marked the application as quitting:
+        /// this scene is a fresh start).</summary>
+        private void SceneAudio()
+        {
             AudioNotQuitting();
             if (!AudioManager.HasInstance)
             {
@@ -186,13 +198,6 @@ namespace Tests.Game
                 Fields.Set(audio.AddComponent<AudioManager>(), "_eventMasterData", events);
                 audio.SetActive(true);
             }
-            var character = new GameObject("character");
-            _scene.Add(character);
-            character.AddComponent<FallGuyPreviewEmoteHandler>();
-            screen.SetData(new CustomiserScreenData(screenView.AddComponent<PlinthController>(), character.AddComponent<Animator>(), Inactive("top bar")));
-            screenView.SetActive(true);
-            EngineLoop.RunFrames(1);
-            return account;
         }
 
         [Fact]
@@ -225,6 +230,47 @@ namespace Tests.Game
             Assert.Equal("emote_wave", _server.SavedLoadout(account).Emotes[0].Item.ContentId);
             // The services' answer becomes the client's loadout.
             Assert.True(RunFramesUntil(() => _services.PlayerCosmeticsService.Loadout.Emotes != null && _services.PlayerCosmeticsService.Loadout.Emotes[0].Item.ContentId == "emote_wave"));
+        }
+
+        /// <summary>A screen prefab as the start's main menu scene makes it, at the depth its screens config holds it.</summary>
+        internal static T StartPrefab<T>(string field) =>
+            (T)typeof(Start.MainMenuScene).GetMethod("Blank", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { typeof(T), field, null, 4 });
+
+        [Fact]
+        public void TheStartsCustomiserEquipsAndSavesAPieceTheAccountOwns()
+        {
+            foreach (string id in new[] { "upper_plain", "upper_knight" }) _server.StarterItems.Add(new Grant("costumes_upper", id));
+            _plain = Item<CostumeOption>("upper_plain");
+            _knight = Item<CostumeOption>("upper_knight");
+            _plain.CostumeType = _knight.CostumeType = CostumeType.Top;
+            ShipCosmetics(_plain, _knight);
+            string account = _session.SignIn();
+            SceneAudio();
+
+            // The customiser prefab as the start's main menu scene makes it (at the depth its screens config holds it),
+            // instantiated and handed its data as the main menu builder does, under the hidden parent it is shown in.
+            var prefab = StartPrefab<CustomiserScreenViewModel>("CustomiserPrefab");
+            GameObject parent = Inactive("customise");
+            CustomiserScreenViewModel screen = UnityEngine.Object.Instantiate(prefab, parent.transform);
+            var character = new GameObject("character");
+            _scene.Add(character);
+            character.AddComponent<FallGuyPreviewEmoteHandler>();
+            screen.SetData(new CustomiserScreenData(parent.AddComponent<PlinthController>(), character.AddComponent<Animator>(), Inactive("top bar")));
+            var profile = (PlayerProfile)typeof(CustomiserScreenViewModel).GetField("_playerProfile", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(screen);
+            profile.CustomisationSelections = CustomisationSelections.FromLoadoutDto(_services.PlayerCosmeticsService.Loadout, -1);
+            parent.SetActive(true);
+            EngineLoop.RunFrames(1);
+
+            // The upper costume tab of the outfits; the player picks the knight, then leaves keeping it.
+            screen.OpenCustomiserOption(CustomiserScreens.Outfits);
+            OutfitMenuViewModel outfit = screen.GetComponentInChildren<OutfitMenuViewModel>(true);
+            outfit.MoveToPage((int)OutfitMenuViewModel.OutfitSections.Upper);
+            EngineLoop.RunFrames(1);
+            var grid = (CustomiserGridOptionSelection)typeof(CustomiserSectionBase).GetField("_gridOptionSelection", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(outfit.topCostumeSection);
+            grid.OnGridOptionSelected.Invoke(outfit.topCostumeSection.Options.IndexOf(_knight));
+            screen.DoExitSubMenu(true);
+            Assert.Same(_knight, profile.CustomisationSelections.CostumeTopOption);
+            Assert.True(RunFramesUntil(() => _server.SavedLoadout(account).Upper.Item.ContentId == "upper_knight"));
         }
 
         private sealed class NoLog : ILogger

@@ -122,7 +122,7 @@ namespace Tests.Game
         }
 
         [Fact]
-        public void TheClientHostsALobbyWhereMembersJoinAreKickedAndLeaveThroughTheLobbyProtocol()
+        public void TheClientHostsALobbyWhereMembersJoinAreKickedAndLeaveThroughTheLobbyProtocolAndTheHostLeavesFromTheMainMenu()
         {
             string me = SignIn();
             ILobbyService lobbies = _services.LobbyService;
@@ -158,6 +158,34 @@ namespace Tests.Game
             _server.LeaveLobbyAs("friend", code).Wait();
             Assert.True(RunFramesUntil(() => lobbies.Lobby.Members.Count == 1));
             Assert.True(lobbies.IsInLobby);
+
+            // The host leaves: the client returns to the start's main menu screen (here without the lobby state, whose
+            // main menu state needs the whole client), and showing it updates its name plate (MainMenuManager.ShowMainMenu)
+            // from the profile the content names (the game's one profile asset, its first instance), which holds the
+            // player's selections. The host is gone on the services.
+            scene.StateMachine.CurrentState.Teardown();
+            var mainMenu = CustomiserStoreTests.StartPrefab<MainMenuViewModel>("MainMenuPrefab");
+            PlayerProfile profile = Resources.FindObjectsOfTypeAll<PlayerProfile>()[0];
+            CustomisationSelections selections = profile.CustomisationSelections;
+            profile.CustomisationSelections ??= new CustomisationSelections();
+            // The platform services that name the player, as the platform layer hands them to the global state's profile.
+            FieldInfo platformServices = typeof(PlayerProfile).GetField("platformServicesSo", BindingFlags.NonPublic | BindingFlags.Instance);
+            object platform = platformServices.GetValue(scene.Profile);
+            platformServices.SetValue(scene.Profile, platform ?? ScriptableObject.CreateInstance<PlatformServices>());
+            MIVAREX.Utility.Singleton<PlayerNameManager>.Instance.Init(new DesktopPlayerNameDisplayLogic(scene.Profile), new ClientPartyMemberNameCache()); // as the boot does
+            var shown = Events.Broadcaster.Instance.Register<PrivateLobbyLeftEvent>(_ => mainMenu.UpdateNicknameDisplay());
+            try
+            {
+                Await(lobbies.LeaveLobby(LeaveLobbyReason.QuitFromLobby));
+                Assert.False(lobbies.IsInLobby);
+                Assert.Null(_server.GetLobbyState(code));
+            }
+            finally
+            {
+                Events.Broadcaster.Instance.Deregister(shown);
+                profile.CustomisationSelections = selections;
+                platformServices.SetValue(scene.Profile, platform);
+            }
         }
 
         /// <summary>
