@@ -1,9 +1,10 @@
 // The main menu scene's objects, as the engine would load them when the main menu state loads the scene: the scene's
 // UI config loader (the screens the menu shows: the menu builder, top bar, boot splash, title, terms, scrim, loading
-// screens, the party panels and the loading spinner) and the main menu manager with its serialized fields. The art is not shipped, so each object a
-// scene or prefab holds is a blank object carrying the component its field names, and a screen prefab is a blank
-// object with its view model. As saved content has them, a field marked DefaultToFirstInstance (and each player
-// profile field) holds the first instance of its type, and a prefab's reference to the view holding it is that view.
+// screens, the party panels and the loading spinner) and the main menu manager with its serialized fields. The art is
+// not shipped, so each object a scene or prefab holds is a blank object carrying the component its field names, and a
+// screen prefab is a blank object with its view model. As saved content has them, a field marked
+// DefaultToFirstInstance (and each player profile field) holds the first instance of its type, and a prefab's
+// reference to the view holding it is that view.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -11,10 +12,10 @@ using System.Linq;
 using System.Reflection;
 using BrisaRa;
 using BrisaRa.Customiser;
-using FG.Common;
-using FG.Common.UI;
 using BrisaRa.UI;
 using BrisaRa.UI.Core;
+using FG.Common;
+using FG.Common.UI;
 using UnityEngine;
 
 namespace Start
@@ -141,8 +142,8 @@ namespace Start
         }
 
         /// <summary>What a prefab holds beyond a blank object per field: the customiser's menus with their sections as
-        /// tabs (the first shown), a tab bar's tab, an event trigger's entry, a toggle's checkmark and faded graphics, a lobby figure's
-        /// character, the season screens under their manager, the party panel's member slots.</summary>
+        /// tabs (the first shown), a tab bar's tab, an event trigger's entry, a toggle's checkmark and faded graphics, a
+        /// lobby figure's character, the season screens under their manager, the party panel's member slots.</summary>
         private static void Wire(Component component, int depth)
         {
             switch (component)

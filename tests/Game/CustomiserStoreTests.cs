@@ -256,21 +256,31 @@ namespace Tests.Game
             _scene.Add(character);
             character.AddComponent<FallGuyPreviewEmoteHandler>();
             screen.SetData(new CustomiserScreenData(parent.AddComponent<PlinthController>(), character.AddComponent<Animator>(), Inactive("top bar")));
+            // The profile the content names (the game's one profile asset) holds the signed-in player's loadout.
             var profile = (PlayerProfile)typeof(CustomiserScreenViewModel).GetField("_playerProfile", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(screen);
+            CustomisationSelections selections = profile.CustomisationSelections;
             profile.CustomisationSelections = CustomisationSelections.FromLoadoutDto(_services.PlayerCosmeticsService.Loadout, -1);
-            parent.SetActive(true);
-            EngineLoop.RunFrames(1);
+            try
+            {
+                parent.SetActive(true);
+                EngineLoop.RunFrames(1);
 
-            // The upper costume tab of the outfits; the player picks the knight, then leaves keeping it.
-            screen.OpenCustomiserOption(CustomiserScreens.Outfits);
-            OutfitMenuViewModel outfit = screen.GetComponentInChildren<OutfitMenuViewModel>(true);
-            outfit.MoveToPage((int)OutfitMenuViewModel.OutfitSections.Upper);
-            EngineLoop.RunFrames(1);
-            var grid = (CustomiserGridOptionSelection)typeof(CustomiserSectionBase).GetField("_gridOptionSelection", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(outfit.topCostumeSection);
-            grid.OnGridOptionSelected.Invoke(outfit.topCostumeSection.Options.IndexOf(_knight));
-            screen.DoExitSubMenu(true);
-            Assert.Same(_knight, profile.CustomisationSelections.CostumeTopOption);
-            Assert.True(RunFramesUntil(() => _server.SavedLoadout(account).Upper.Item.ContentId == "upper_knight"));
+                // The upper costume tab of the outfits; the player picks the knight, then leaves keeping it.
+                screen.OpenCustomiserOption(CustomiserScreens.Outfits);
+                OutfitMenuViewModel outfit = screen.GetComponentInChildren<OutfitMenuViewModel>(true);
+                outfit.MoveToPage((int)OutfitMenuViewModel.OutfitSections.Upper);
+                EngineLoop.RunFrames(1);
+                var grid = (CustomiserGridOptionSelection)typeof(CustomiserSectionBase).GetField("_gridOptionSelection", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(outfit.topCostumeSection);
+                grid.OnGridOptionSelected.Invoke(outfit.topCostumeSection.Options.IndexOf(_knight));
+                screen.DoExitSubMenu(true);
+                Assert.Same(_knight, profile.CustomisationSelections.CostumeTopOption);
+                Assert.True(RunFramesUntil(() => _server.SavedLoadout(account).Upper.Item.ContentId == "upper_knight"));
+            }
+            finally
+            {
+                parent.SetActive(false);
+                profile.CustomisationSelections = selections;
+            }
         }
 
         private sealed class NoLog : ILogger

@@ -172,7 +172,10 @@ namespace Tests.Game
             FieldInfo platformServices = typeof(PlayerProfile).GetField("platformServicesSo", BindingFlags.NonPublic | BindingFlags.Instance);
             object platform = platformServices.GetValue(scene.Profile);
             platformServices.SetValue(scene.Profile, platform ?? ScriptableObject.CreateInstance<PlatformServices>());
-            MIVAREX.Utility.Singleton<PlayerNameManager>.Instance.Init(new DesktopPlayerNameDisplayLogic(scene.Profile), new ClientPartyMemberNameCache()); // as the boot does
+            PlayerNameManager names = MIVAREX.Utility.Singleton<PlayerNameManager>.Instance;
+            var nameLogic = (BasePlayerNameDisplayLogic)typeof(PlayerNameManager).GetField("_nameDisplayLogic", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(names);
+            IPartyMemberNameCache nameCache = names.PartyMemberNameCache;
+            names.Init(new DesktopPlayerNameDisplayLogic(scene.Profile), new ClientPartyMemberNameCache()); // as the boot does
             var shown = Events.Broadcaster.Instance.Register<PrivateLobbyLeftEvent>(_ => mainMenu.UpdateNicknameDisplay());
             try
             {
@@ -185,6 +188,7 @@ namespace Tests.Game
                 Events.Broadcaster.Instance.Deregister(shown);
                 profile.CustomisationSelections = selections;
                 platformServices.SetValue(scene.Profile, platform);
+                names.Init(nameLogic, nameCache);
             }
         }
 
