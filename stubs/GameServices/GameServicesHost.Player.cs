@@ -1,4 +1,5 @@
-// Stand-in for the game services' player requests: each account's profile, wallet, owned cosmetics, season,
+// Stand-in for the game services' player requests: each account's profile (its name: empty until the account
+// confirms a random name the services made for it), wallet, owned cosmetics, season,
 // challenges, live event and unclaimed rewards are kept in memory; queries answer from them and claims move the
 // rewards' items into the wallet and the collection. What a player earns in play (challenge progress, live event
 // goals, fame) is handed in through the progress calls below, as the game server would after an episode.
@@ -40,7 +41,8 @@ namespace GameServices
         private sealed class Player
         {
             public string AccountId;
-            public string Name;
+            /// <summary>The name the account confirmed; empty until it confirms one.</summary>
+            public PlayerNameDto Name = new PlayerNameDto { PlayerName = "" };
             public readonly Dictionary<string, int> Wallet = new Dictionary<string, int> { ["kudos"] = 0, ["crowns"] = 0, ["crown_shards"] = 0, ["gems"] = 0 };
             public readonly List<ItemDto> Cosmetics = new List<ItemDto>();
             public readonly HashSet<string> SeasonPassIds = new HashSet<string>();
@@ -52,6 +54,13 @@ namespace GameServices
         }
 
         private readonly Dictionary<string, Player> _players = new Dictionary<string, Player>();
+        private readonly Dictionary<string, (string AccountId, PlayerNameDto Name)> _nameTokens = new Dictionary<string, (string, PlayerNameDto)>();
+        private static readonly string[][] s_NameSegments =
+        {
+            new[] { "Jolly", "Brave", "Wobbly", "Speedy", "Sneaky", "Fuzzy" },
+            new[] { "Jelly", "Pudding", "Noodle", "Sprout", "Pickle", "Muffin" },
+            new[] { "Runner", "Hopper", "Tumbler", "Dasher", "Diver", "Bouncer" },
+        };
         private readonly Dictionary<string, List<Grant>> _rewardContents = new Dictionary<string, List<Grant>>();
         private int _nextId;
 
@@ -158,10 +167,39 @@ namespace GameServices
 
         private string NewId(string kind) => kind + "-" + (++_nextId);
 
+        /// <summary>Each account's name, as the profile answers it (empty before the account confirms one).</summary>
+        public IReadOnlyDictionary<string, string> PlayerNames
+        {
+            get { lock (_lock) return _players.Values.ToDictionary(p => p.AccountId, p => p.Name.PlayerName); }
+        }
+
+        /// <summary>A name of one word from each segment list, and the token that confirms it for the account it was made for.</summary>
+        private RandomNameDto RandomName(Player player, PlayerNameLanguage language)
+        {
+            int[] picks = s_NameSegments.Select(segment => _random.Next(segment.Length)).ToArray();
+            var name = new PlayerNameDto
+            {
+                FirstSegmentIndex = picks[0], SecondSegmentIndex = picks[1], ThirdSegmentIndex = picks[2], Language = language,
+                PlayerName = string.Concat(picks.Select((pick, segment) => s_NameSegments[segment][pick])),
+            };
+            string token = Guid.NewGuid().ToString("N");
+            _nameTokens[token] = (player.AccountId, name);
+            return new RandomNameDto { PlayerNameDto = name, TokenisedName = token };
+        }
+
+        private Message ConfirmName(Player player, string token)
+        {
+            if (token == null || !_nameTokens.TryGetValue(token, out var named) || named.AccountId != player.AccountId)
+                return Error(400, "InvalidNameToken", "no name was made for this account with token " + token, 0);
+            _nameTokens.Remove(token);
+            player.Name = named.Name;
+            return new Result();
+        }
+
         private Player PlayerOf(string accountId)
         {
             if (_players.TryGetValue(accountId, out Player player)) return player;
-            player = new Player { AccountId = accountId, Name = "Player " + accountId.Substring(0, 6) };
+            player = new Player { AccountId = accountId };
             foreach (Grant item in StarterItems) GrantItem(player, item);
             player.Season = new SeasonHistoryDto
             {
@@ -249,7 +287,13 @@ namespace GameServices
                         reply = new Result();
                         return true;
                     case Message<GetProfileQuery> _:
-                        reply = new Result<ProfileDto>(new ProfileDto { Id = player.AccountId, PlayerName = player.Name, Tags = new List<string>() });
+                        reply = new Result<ProfileDto>(new ProfileDto { Id = player.AccountId, PlayerName = player.Name.PlayerName, InternalAccountName = player.Name, Tags = new List<string>() });
+                        return true;
+                    case Message<GetRandomNameQuery> random:
+                        reply = new Result<RandomNameDto>(RandomName(player, random.Body.Language));
+                        return true;
+                    case Message<UpdatePlayerNameCommand> update:
+                        reply = ConfirmName(player, update.Body.RandomNameToken);
                         return true;
                     case Message<ResolveTargetedItemsCommand> resolve:
                         reply = new Result<TargetingResultsDto>(Targeting(resolve.Body));

@@ -7,7 +7,6 @@ using BrisaRa.CatapultServices;
 using BrisaRa.Customiser;
 using BrisaRa.Store;
 using BrisaRa.UI;
-using EvsaRa.Common;
 using FG.Common;
 using FG.Common.CMS;
 using FG.Common.UI;
@@ -351,11 +350,8 @@ namespace Tests.Game
         [Fact]
         public void RealMoneyBundleIsRefusedAsUnpaidAndGivesNothing()
         {
-            // The platform's store, started by the platform services before the game services are created.
-            var platform = ScriptableObject.CreateInstance<PlatformServices>();
-            var nativeStore = new EGSNativeStore();
-            platform.Init(new DefaultIdentityProvider(), new DefaultAchievements(), nativeStore, new DefaultRichPresence(), new DefaultStatPlatformService(), null, null);
-            try
+            // The start's platform layer, with the platform's store, before the game services are created.
+            using (new PlatformTests.StartedPlatform())
             {
                 List<SymphonyStoreBundleData> bundles = OpenStore(out string account);
                 SymphonyStoreBundleData gems = bundles.Single(b => b.BundleDto.BundleId == "bundle_gems");
@@ -371,11 +367,6 @@ namespace Tests.Game
                 Assert.False(_services.SymphonyStoreService.TransactionInProgress);
                 Assert.Equal(0, _server.WalletAmount(account, "gems"));
                 Assert.Equal(300, _server.WalletAmount(account, "kudos"));
-            }
-            finally
-            {
-                nativeStore.Shutdown();
-                typeof(PlatformServices).GetProperty("Current").SetValue(null, null);
             }
         }
     }

@@ -91,41 +91,43 @@ namespace Tests.Game
         public PlatformTests(ITestOutputHelper output) => _output = output;
 
         /// <summary>
-        /// The scene's platform manager (with its prefabs as the scene holds them), signed in to the platform:
-        /// the sign-in and its end are told as EpicAccountsHelper tells them (the gateway test above takes that path).
+        /// The start's platform layer (the platform services with the PC platform's pieces, and the platform manager's
+        /// scene object), signed in to the platform: the party service set up as the party manager sets it up, then the
+        /// sign-in and its end told as EpicAccountsHelper tells them (the gateway test above takes that path). Disposing
+        /// puts the process's platform back.
         /// </summary>
-        private static EOSManagerFG SignedInPlatformManager()
+        internal sealed class StartedPlatform : IDisposable, PlatformServices.IPartyPlatformServiceAccessor
         {
-            var prefabs = new GameObject("prefabs");
-            prefabs.SetActive(false);
-            var permissions = new GameObject("permissions").AddComponent<EOSPartyPermissionsHandler>();
-            var onlineFriends = new GameObject("online friends").AddComponent<EOSOnlineFriends>();
-            permissions.transform.SetParent(prefabs.transform);
-            onlineFriends.transform.SetParent(prefabs.transform);
-            var holder = new GameObject("platform");
-            holder.SetActive(false);
-            var manager = holder.AddComponent<EOSManagerFG>();
-            typeof(EOSManagerFG).GetField("_eosPartyPermisionsPrefab", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(manager, permissions);
-            typeof(EOSManagerFG).GetField("_eosOnlineFriendsPrefab", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(manager, onlineFriends);
-            holder.SetActive(true);
-            // The party service's setup starts the friends service before sign-in.
-            new EOSPartyPlatformService().Setup(null, null);
-            EngineLoop.RunFrames(1);
+            private readonly PlatformServices _previous = PlatformServices.Current;
+            public readonly PlatformServices Services = Start.BootScene.StartPlatform();
+            public readonly EOSManagerFG Manager = EOSManagerFG.Instance;
 
-            var login = new Epic.OnlineServices.Auth.LoginOptions
+            public StartedPlatform()
             {
-                Credentials = new Epic.OnlineServices.Auth.Credentials { Type = Epic.OnlineServices.Auth.LoginCredentialType.Developer, Token = "player-" + Guid.NewGuid().ToString("N") },
-            };
-            EOSManager.Instance.StartLoginWithLoginOptions(login, _ => { });
-            Events.Broadcaster.Instance.Broadcast(new OnEOSLoginCompleted());
-            Assert.True(RunFramesUntil(() => EOSManagerFG.AccountID == EOSManager.Instance.GetLocalUserId() && EOSManagerFG.UserID != null && EOSManagerFG.UserID == EOSManager.Instance.GetProductUserId()));
-            return manager;
-        }
+                PlatformServices.RetrievePartyPlatformServices(this);
+                EngineLoop.RunFrames(1);
+                var login = new Epic.OnlineServices.Auth.LoginOptions
+                {
+                    Credentials = new Epic.OnlineServices.Auth.Credentials { Type = Epic.OnlineServices.Auth.LoginCredentialType.Developer, Token = "player-" + Guid.NewGuid().ToString("N") },
+                };
+                EOSManager.Instance.StartLoginWithLoginOptions(login, _ => { });
+                Events.Broadcaster.Instance.Broadcast(new OnEOSLoginCompleted());
+                Assert.True(RunFramesUntil(() => EOSManagerFG.AccountID == EOSManager.Instance.GetLocalUserId() && EOSManagerFG.UserID != null && EOSManagerFG.UserID == EOSManager.Instance.GetProductUserId()));
+            }
 
-        private static void Close(EOSManagerFG manager)
-        {
-            UnityEngine.Object.DestroyImmediate(manager.gameObject);
-            EOSManagerFG.Instance = null;
+            void PlatformServices.IPartyPlatformServiceAccessor.RetrieveCorePartyPlatformService(PartyPlatformServiceBase party) => party.Setup(null, null);
+            void PlatformServices.IPartyPlatformServiceAccessor.RetrieveCorePartyInviteHookService(ICorePartyInviteHookService hook) { }
+            void PlatformServices.IPartyPlatformServiceAccessor.RetrieveNativePartyPlatformService(PartyPlatformServiceBase party) { }
+
+            public void Dispose()
+            {
+                Services.NativeStore.Shutdown();
+                Services.SetCorePartyService(null);
+                Services.SetCorePartyInviteHookService(null);
+                typeof(PlatformServices).GetProperty("Current").SetValue(null, _previous);
+                UnityEngine.Object.DestroyImmediate(Manager.gameObject);
+                EOSManagerFG.Instance = null;
+            }
         }
 
         [Fact]
@@ -139,9 +141,9 @@ namespace Tests.Game
             friends.AddFriend(null, bo, "Bo");
             presence.SetPresenceOf(ally, Epic.OnlineServices.Presence.Status.Online);
 
-            var manager = SignedInPlatformManager();
-            try
+            using (var platform = new StartedPlatform())
             {
+                var manager = platform.Manager;
                 // The title screen tells of the game-services login; the online list is built from the friends service.
                 Events.Broadcaster.Instance.Broadcast(new LoginSuccessfulEvent("account", false));
                 var service = EOSFriendsService.Instance;
@@ -178,10 +180,6 @@ namespace Tests.Game
                 Assert.True(online.AllFriends[bo].IsReadyForInvites);
                 presence.SetPresenceOf(ally, Epic.OnlineServices.Presence.Status.Offline);
                 Assert.Equal(new[] { "Cy", "Bo" }, online.OnlineFriends.Select(f => f.DisplayName));
-            }
-            finally
-            {
-                Close(manager);
             }
         }
 
@@ -228,11 +226,8 @@ namespace Tests.Game
 
             var ecom = EOSManager.Instance.GetEOSEcomInterface();
             ecom.AddOffer(new Epic.OnlineServices.Ecom.CatalogOffer { Id = "offer-500", TitleText = "500 coins", CurrencyCode = "USD", CurrentPrice64 = 499, DecimalPoint = 2 });
-            var manager = SignedInPlatformManager();
-            var previousPlatform = PlatformServices.Current;
-            var platform = ScriptableObject.CreateInstance<PlatformServices>();
-            var store = new EGSNativeStore();
-            platform.Init(new DefaultIdentityProvider(), new EvsaRa.Common.DefaultAchievements(), store, new EvsaRa.Common.DefaultRichPresence(), new EvsaRa.Common.DefaultStatPlatformService(), null, null);
+            var platform = new StartedPlatform();
+            var store = (EGSNativeStore)platform.Services.NativeStore;
             try
             {
                 Assert.True(RunFramesUntil(() => store.TryGetFormattedCurrencyPrice("USD", 1f, out _)));
@@ -259,9 +254,7 @@ namespace Tests.Game
             }
             finally
             {
-                store.Shutdown();
-                typeof(PlatformServices).GetProperty("Current").SetValue(null, previousPlatform);
-                Close(manager);
+                platform.Dispose();
                 typeof(FG.Common.CMS.CMSLoader).GetProperty("Instance").SetValue(null, null);
                 UnityEngine.Object.DestroyImmediate(loaderObject);
             }

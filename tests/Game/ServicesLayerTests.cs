@@ -34,6 +34,29 @@ namespace Tests.Game
         }
 
         [Fact]
+        public void AFirstLoginGetsARandomNameThatTheAccountKeeps()
+        {
+            var names = new UnityEngine.GameObject("player names").AddComponent<PlayerGeneratedNameManager>();
+            try
+            {
+                string account = _session.SignIn();
+                Assert.Equal("", _services.PlayerProfileService.Profile.InternalAccountName.PlayerName);
+
+                // The title screen tells of the login: a new account has no name, so the manager asks for a random one and confirms it.
+                Events.Broadcaster.Instance.Broadcast(new LoginSuccessfulEvent(account, false));
+                Assert.True(RunFramesUntil(() => _server.PlayerNames[account] != ""));
+                Assert.Equal(names.GeneratedName, _server.PlayerNames[account]);
+                Assert.True(RunFramesUntil(() => _services.PlayerProfileService.Profile.PlayerName == names.GeneratedName));
+                // The account keeps the name: the profile answers it from then on.
+                Assert.Equal(names.GeneratedName, Await(_services.PlayerProfileService.GetProfile()).Body.InternalAccountName.PlayerName);
+            }
+            finally
+            {
+                UnityEngine.Object.DestroyImmediate(names.gameObject);
+            }
+        }
+
+        [Fact]
         public void ChallengeLiveEventAndSeasonRewardsAreShownAndClaimedAsTheServicesAnswer()
         {
             _server.SeasonTiers.Add((100, "tier_pattern"));
