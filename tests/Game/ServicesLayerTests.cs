@@ -36,7 +36,10 @@ namespace Tests.Game
         [Fact]
         public void AFirstLoginGetsARandomNameThatTheAccountKeeps()
         {
-            var names = new UnityEngine.GameObject("player names").AddComponent<PlayerGeneratedNameManager>();
+            // The name manager the boot holds: the one a test before has already made, or one of its own.
+            var names = UnityEngine.Object.FindObjectOfType<PlayerGeneratedNameManager>();
+            bool own = names == null;
+            if (own) names = new UnityEngine.GameObject("player names").AddComponent<PlayerGeneratedNameManager>();
             try
             {
                 string account = _session.SignIn();
@@ -52,7 +55,12 @@ namespace Tests.Game
             }
             finally
             {
-                UnityEngine.Object.DestroyImmediate(names.gameObject);
+                if (own)
+                {
+                    // A destroyed singleton marks the program as quitting (its instance is null from then on): put that back.
+                    UnityEngine.Object.DestroyImmediate(names.gameObject);
+                    typeof(MIVAREX.Utility.Singleton<PlayerGeneratedNameManager>).GetField("s_ApplicationIsQuitting", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, false);
+                }
             }
         }
 
