@@ -37,6 +37,37 @@ namespace Tests.Game
         }
 
         [Fact]
+        public void AFirstLoginGetsARandomNameThatTheAccountKeeps()
+        {
+            // The name manager the boot holds: the one a test before has already made, or one of its own.
+            var names = UnityEngine.Object.FindObjectOfType<PlayerGeneratedNameManager>();
+            bool own = names == null;
+            if (own) names = new UnityEngine.GameObject("player names").AddComponent<PlayerGeneratedNameManager>();
+            try
+            {
+                string account = _session.SignIn();
+                Assert.Equal("", _services.PlayerProfileService.Profile.InternalAccountName.PlayerName);
+
+                // The title screen tells of the login: a new account has no name, so the manager asks for a random one and confirms it.
+                Events.Broadcaster.Instance.Broadcast(new LoginSuccessfulEvent(account, false));
+                Assert.True(RunFramesUntil(() => _server.PlayerNames[account] != ""));
+                Assert.Equal(names.GeneratedName, _server.PlayerNames[account]);
+                Assert.True(RunFramesUntil(() => _services.PlayerProfileService.Profile.PlayerName == names.GeneratedName));
+                // The account keeps the name: the profile answers it from then on.
+                Assert.Equal(names.GeneratedName, Await(_services.PlayerProfileService.GetProfile()).Body.InternalAccountName.PlayerName);
+            }
+            finally
+            {
+                if (own)
+                {
+                    // A destroyed singleton marks the program as quitting (its instance is null from then on): put that back.
+                    UnityEngine.Object.DestroyImmediate(names.gameObject);
+                    typeof(MIVAREX.Utility.Singleton<PlayerGeneratedNameManager>).GetField("s_ApplicationIsQuitting", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, false);
+                }
+            }
+        }
+
+        [Fact]
         public void ChallengeLiveEventAndSeasonRewardsAreShownAndClaimedAsTheServicesAnswer()
         {
             _server.SeasonTiers.Add((100, "tier_pattern"));
