@@ -1,7 +1,7 @@
 // The start program: plays the engine's part for the client's boot scene. It creates the scene's objects
 // (GlobalInitialisation and what the boot finds or loads), finds the game-services stand-in at the address the
 // settings give (starting one there when nothing answers) and stands its secure gateway in front of it, then runs
-// the engine's frames until Application.Quit or the frame bound given as the first argument.
+// the engine's frames until Application.Quit or the frame bound given as the first argument (which then quits as Application.Quit does).
 using System;
 using System.IO;
 using System.Net.Sockets;
@@ -24,10 +24,12 @@ namespace Start
             BootScene.Create(settings);
             int frames = EngineLoop.Run(maxFrames);
             Console.WriteLine($"[Start] {frames} frames run{(EngineLoop.QuitRequested ? ", quit requested" : "")}{(GlobalGameStateClient.Instance.IsInMainMenu ? ", in the main menu" : "")}");
+            // Reaching the frame bound ends the run as the engine's quit does (the quit handlers told, preferences saved).
+            if (!EngineLoop.QuitRequested) Application.Quit();
             return 0;
         }
 
-        /// <summary>Null when a game-services program already listens at the address; else one started in-process there.</summary>
+        /// <summary>Null when a game-services program already listens at the address; else one started in-process there, serving the settings' content.</summary>
         public static GameServicesHost FindOrStartGameServices(StartSettings settings)
         {
             try
@@ -40,6 +42,7 @@ namespace Start
             catch (SocketException)
             {
                 GameServicesHost host = GameServicesHost.Start(settings.GameServicesAddress, settings.GameServicesPort);
+                host.ContentDocument = settings.Content;
                 Console.WriteLine($"[Start] game services started at {host.Address}:{host.Port}");
                 return host;
             }

@@ -1,5 +1,6 @@
 // The start program's settings (settings/start.json): where the game services and their secure gateway listen, the
-// environment chosen on the environment selection screen, the boot's pre-login content file, and whether a player presses the pad's button.
+// environment chosen on the environment selection screen, the boot's pre-login content file, the game's content file (handed to
+// the game-services stand-in the start starts), and whether a player presses the pad's button.
 using System;
 using System.IO;
 using Newtonsoft.Json;
@@ -13,6 +14,7 @@ namespace Start
         /// <summary>The port of the secure gateway the start stands in front of the game services.</summary>
         public int GatewayPort = 7351;
         public string PreLoginContentFile = "prelogin_content.json";
+        public string ContentFile = "content.json";
         /// <summary>Whether a player at the pad presses its button once at each screen waiting for a press.</summary>
         public bool PressPadButtonAtScreens;
         public FG.Common.MatchmakingEnvironment MatchmakingEnvironment = FG.Common.MatchmakingEnvironment.Dev;
@@ -29,5 +31,6 @@ namespace Start
         }
 
         public string PreLoginContent => File.ReadAllText(Path.Combine(Folder, PreLoginContentFile));
+        public string Content => File.ReadAllText(Path.Combine(Folder, ContentFile));
     }
 }

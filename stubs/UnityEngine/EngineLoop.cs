@@ -16,6 +16,7 @@ namespace UnityEngine
         private static readonly List<PendingInvoke> s_Invokes = new List<PendingInvoke>();
         private static readonly Dictionary<(Type, string), MethodInfo> s_Messages = new Dictionary<(Type, string), MethodInfo>();
         private static readonly List<Action> s_FrameStart = new List<Action>();
+        private static readonly UnitySynchronizationContext s_MainThreadContext = new UnitySynchronizationContext();
 
         private sealed class PendingInvoke
         {
@@ -65,7 +66,25 @@ namespace UnityEngine
             for (int i = 0; i < count; i++) RunFrame();
         }
 
+        /// <summary>
+        /// Runs one frame under the engine's main-thread context: an await begun in it continues in a later frame (after
+        /// Update's coroutines), on the thread running the frames.
+        /// </summary>
         public static void RunFrame()
+        {
+            System.Threading.SynchronizationContext previous = System.Threading.SynchronizationContext.Current;
+            System.Threading.SynchronizationContext.SetSynchronizationContext(s_MainThreadContext);
+            try
+            {
+                Frame();
+            }
+            finally
+            {
+                System.Threading.SynchronizationContext.SetSynchronizationContext(previous);
+            }
+        }
+
+        private static void Frame()
         {
             Time.BeginFrame(FrameDuration);
             foreach (Action a in s_FrameStart.ToArray()) a();
@@ -101,6 +120,7 @@ namespace UnityEngine
 
             RunInvokes();
             Resume(IsReadyInUpdate);
+            s_MainThreadContext.ExecuteTasks();
 
             foreach (MonoBehaviour mb in Live()) if (mb.m_Started && mb.isActiveAndEnabled) mb.CallMessage("LateUpdate");
 

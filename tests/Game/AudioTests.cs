@@ -1,7 +1,6 @@
 using System.IO;
 using System.Reflection;
 using System.Text;
-using System.Threading;
 using FG.Common.Audio;
 using FMOD.Studio;
 using UnityEngine;
@@ -31,8 +30,15 @@ namespace Tests.Game
                 var manager = new GameObject("audio").AddComponent<AudioManager>();
                 typeof(AudioManager).GetField("_eventMasterData", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(manager, data);
 
-                EngineLoop.RunFrames(1);
-                Assert.True(SpinWait.SpinUntil(() => AudioManager.GuidsParsed, 5000));
+                // The table is read off the main thread; the parse goes on, and tells its subscribers, in a later frame
+                // on the thread running the frames.
+                int notifiedOn = 0;
+                System.Action notified = () => notifiedOn = System.Environment.CurrentManagedThreadId;
+                AudioManager.OnGuidsParsed += notified;
+                Assert.True(ServicesSession.RunFramesUntil(() => notifiedOn != 0));
+                AudioManager.OnGuidsParsed -= notified;
+                Assert.Equal(System.Environment.CurrentManagedThreadId, notifiedOn);
+                Assert.True(AudioManager.GuidsParsed);
                 Assert.True(FMODUnity.RuntimeManager.HasBankLoaded("Master.strings"));
 
                 EventInstance emote = default;
@@ -56,6 +62,29 @@ namespace Tests.Game
             finally
             {
                 File.Delete(path);
+            }
+        }
+
+        // Without the table the manager's parse (async void) throws after its await: the engine logs the exception
+        // in a frame and the program goes on.
+        [Fact]
+        public void AMissingSoundEventTableIsLoggedAndTheProgramGoesOn()
+        {
+            string logged = null;
+            Application.LogCallback log = (condition, stackTrace, type) => { if (type == LogType.Exception) logged = condition + "\n" + stackTrace; };
+            Application.logMessageReceived += log;
+            var manager = new GameObject("audio").AddComponent<AudioManager>();
+            typeof(AudioManager).GetField("_eventMasterData", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(manager, ScriptableObject.CreateInstance<AudioEventMasterData>());
+            try
+            {
+                Assert.True(ServicesSession.RunFramesUntil(() => logged != null));
+                Assert.StartsWith("NullReferenceException", logged);
+                Assert.Contains(nameof(AudioManager) + ".ParseGuids", logged);
+            }
+            finally
+            {
+                Application.logMessageReceived -= log;
+                Object.Destroy(manager.gameObject);
             }
         }
     }

@@ -23,7 +23,7 @@ namespace Tests.Game
         {
             using (var probe = new System.Net.Sockets.UdpClient(new System.Net.IPEndPoint(System.Net.IPAddress.Loopback, 0)))
                 _server.GameServerPort = ((System.Net.IPEndPoint)probe.Client.LocalEndPoint).Port;
-            using GameServerHost gameServer = GameServerHost.Start(_server.GameServerAddress, _server.GameServerPort, _server.EntryTokenAccount);
+            GameServerHost gameServer = null;
             var admitted = new List<OnSuccessfulLogin>();
             var handle = Events.Broadcaster.Instance.Register<OnSuccessfulLogin>(admitted.Add);
             try
@@ -32,7 +32,7 @@ namespace Tests.Game
                 {
                     Assert.Equal(GameMessageServerConnectedClient.EnumConnectionResponse.ECT_SUCCESSFUL_PARTICIPANT, admitted[0].successMessage.ResponseCode);
                     Assert.Equal((GlobalGameStateClient.Instance.LastConnectedEntryToken, account), Assert.Single(gameServer.Admitted));
-                });
+                }, () => gameServer = GameServerHost.Start(_server.GameServerAddress, _server.GameServerPort, _server.EntryTokenAccount));
             }
             finally
             {
@@ -43,9 +43,10 @@ namespace Tests.Game
         /// <summary>
         /// Signs in, sets up the client as it stands when a show can be chosen, chooses one and enters the matchmaking state
         /// the main menu's start enters for it; runs the global state's frames until <paramref name="done"/>, hands the
-        /// account to <paramref name="then"/>, and puts the client back as it was.
+        /// account to <paramref name="then"/>, and puts the client back as it was. The game server, another program, starts
+        /// once the client has chosen its network transport (on loading the content).
         /// </summary>
-        private void MatchmakeTheChosenShow(Func<bool> done, Action<string> then)
+        private void MatchmakeTheChosenShow(Func<bool> done, Action<string> then, Func<IDisposable> startGameServer = null)
         {
             MonoBehaviour[] singletons = Singletons();
             // The services manager the boot makes (it makes a services object of its own), then the sign-in.
@@ -61,9 +62,6 @@ namespace Tests.Game
             var gsm = new GameStateMachine();
             Set(global, "_gameStateMachine", gsm);
             Set(global, "_localClientNetworkID", new FG_NetworkID(7));
-            var shows = ScriptableObject.CreateInstance<FG.Common.Definition.ShowsSO>();
-            shows.Init(new ShowsData());
-            Set(global, "_showsSO", shows);
             MIVAREX.Utility.Singleton<PlayerNameManager>.Instance.Init(new DesktopPlayerNameDisplayLogic(global.PlayerProfile), new ClientPartyMemberNameCache());
             var party = new GameObject("party");
             party.SetActive(false);
@@ -71,19 +69,21 @@ namespace Tests.Game
             PlatformServices.RetrievePartyPlatformServices(partyManager);
             typeof(PartyStateManager).GetProperty("Instance").SetValue(null, partyManager);
             CMSLoader cms = CMSLoader.Instance;
-            var loader = party.AddComponent<CMSLoader>();
-            typeof(CMSLoader).GetProperty("CMSData").SetValue(loader, new FallGuysCMSData { MatchmakingBuckets = new MatchmakingBucketsData() });
-            typeof(CMSLoader).GetProperty("Instance").SetValue(null, loader);
+            object[] contentStatics = s_ContentStatics.Select(f => f.GetValue(null)).ToArray();
+            // The content the start hands the game services, loaded by the CMS loader into its data assets (its shows the
+            // global state's, as the boot wires them); the show selector offers the content's show.
+            _ = ShowsManager.Instance;
+            var scene = new GameObject("scene");
+            CMSLoader loader = LoadContent(scene, System.IO.File.ReadAllText(System.IO.Path.Combine(AppContext.BaseDirectory, "settings", "content.json")));
+            Set(global, "_showsSO", typeof(CMSLoader).GetField("_showsSO", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(loader));
+            using IDisposable gameServer = startGameServer?.Invoke();
             var qos = new QosManager(global.PlayerProfile);
             Set(qos, "_fallbackResults", new List<QosResultMultiplay> { new QosResultMultiplay { Region = "eu", Latency = 30 } });
             typeof(GlobalGameStateClient).GetProperty("QosManager").SetValue(global, qos);
-            var showType = new ShowTypeSwitch();
-            typeof(ShowTypeSwitch).GetProperty("Type").SetValue(showType, ShowTypeSwitch.ShowType.FallGuysShow);
-            var show = new ShowData { ShowSelectorShow = new ShowSelectorShow(new Show(), DateTime.UtcNow, DateTime.UtcNow.AddDays(1), null) { Id = "show_solo", MinPartySize = 1, MaxPartySize = 4, ShowType = showType } };
-            ShowsManager.Instance.SelectedShowDef[show] = false;
             try
             {
                 // The show selector's choice, then the main menu's start: standard matchmaking for the chosen show.
+                Assert.Equal("show_solo", Assert.Single(ShowsManager.Instance.SelectedShowDef.Keys).ShowSelectorShow.Id);
                 Assert.True(ShowsManager.Instance.TrySelectShowId("show_solo"));
                 var data = (ClientGameStateData)typeof(GlobalGameStateClient).GetMethod("CreateClientGameStateData", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(global, null);
                 gsm.ReplaceCurrentState((GameStateMachine.IGameState)Activator.CreateInstance(typeof(GlobalGameStateClient).Assembly.GetType("BrisaRa.StateMatchmaking"), gsm, global.MatchmakingEnv, false, data));
@@ -102,10 +102,12 @@ namespace Tests.Game
                 Set(global, "_playerProfile", previousProfile);
                 typeof(GlobalGameStateClient).GetProperty("QosManager").SetValue(global, null);
                 qos.Dispose();
-                ShowsManager.Instance.SelectedShowDef.Remove(show);
+                ShowsManager.Instance.SelectedShowDef.Clear();
                 typeof(CMSLoader).GetProperty("Instance").SetValue(null, cms);
+                for (int i = 0; i < s_ContentStatics.Length; i++) s_ContentStatics[i].SetValue(null, contentStatics[i]);
                 typeof(PartyStateManager).GetProperty("Instance").SetValue(null, null);
                 UnityEngine.Object.DestroyImmediate(party);
+                UnityEngine.Object.DestroyImmediate(scene);
                 foreach (MonoBehaviour made in Singletons().Except(singletons)) Forget(made);
             }
         }
@@ -120,10 +122,15 @@ namespace Tests.Game
             return null;
         }
 
-        /// <summary>Destroys a singleton a test's run made and puts its type back as before it was first used.</summary>
+        /// <summary>
+        /// Destroys a singleton a test's run made, drops the event handlers it still holds (one it only drops on a first
+        /// event would outlive it) and puts its type back as before it was first used.
+        /// </summary>
         private static void Forget(MonoBehaviour singleton)
         {
             UnityEngine.Object.DestroyImmediate(singleton.gameObject);
+            foreach (FieldInfo f in singleton.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+                if (f.FieldType == typeof(Events.EventSystem.Handle?)) Events.Broadcaster.Instance.Deregister((Events.EventSystem.Handle?)f.GetValue(singleton));
             Type type = SingletonType(singleton.GetType());
             type.GetField("s_Instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             type.GetField("s_ApplicationIsQuitting", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);

@@ -165,11 +165,28 @@ namespace Tests.Game
         /// player profile and QoS manager the global state is handed at PreStart, and the party manager the boot loads.
         /// Everything it changes in the process is put back on Dispose.
         /// </summary>
+        // The settings loading content sets for the whole process: the global settings and the parser's logger.
+        private static readonly FieldInfo[] s_ContentStatics = new[] { typeof(CMSGlobalSettings), typeof(Rennelor.Tools.ParsingUtils.ParsingUtils) }
+            .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)).Where(f => !f.IsLiteral && !f.IsInitOnly).ToArray();
+
+        /// <summary>The content as the CMS loader (a child of <paramref name="scene"/>) loads it: parsed into the client's data and handed to the game.</summary>
+        private static CMSLoader LoadContent(GameObject scene, string json)
+        {
+            var holder = new GameObject("CMSLoader");
+            holder.SetActive(false);
+            holder.transform.SetParent(scene.transform, false);
+            var loader = holder.AddComponent<CMSLoader>();
+            // The loader's data assets, as its prefab holds them.
+            foreach (FieldInfo f in typeof(CMSLoader).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+                if (typeof(ScriptableObject).IsAssignableFrom(f.FieldType) && f.IsDefined(typeof(SerializeField), false)) f.SetValue(loader, ScriptableObject.CreateInstance(f.FieldType));
+            typeof(CMSLoader).GetProperty("Instance").SetValue(null, null);
+            holder.SetActive(true);
+            Await(loader.ParseDataParallel("test", json, (data, log, asserts, pause) => new FallGuysCMSData(data, log, asserts, pause, false), null));
+            return loader;
+        }
+
         private sealed class PrivateLobbyScene : IDisposable
         {
-            // The settings loading content sets for the whole process: the global settings and the parser's logger.
-            private static readonly FieldInfo[] s_ContentStatics = new[] { typeof(CMSGlobalSettings), typeof(Rennelor.Tools.ParsingUtils.ParsingUtils) }
-                .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)).Where(f => !f.IsLiteral && !f.IsInitOnly).ToArray();
             private readonly object[] _contentStatics = s_ContentStatics.Select(f => f.GetValue(null)).ToArray();
             private readonly CMSLoader _previousLoader = CMSLoader.Instance;
             private readonly PartyStateManager _previousParty = PartyStateManager.Instance;
@@ -195,20 +212,7 @@ namespace Tests.Game
                 party.enabled = false;
             }
 
-            /// <summary>The content as the CMS loader loads it: parsed into the client's data and handed to the game.</summary>
-            public void LoadContent(string json)
-            {
-                var holder = new GameObject("CMSLoader");
-                holder.SetActive(false);
-                holder.transform.SetParent(_scene.transform, false);
-                var loader = holder.AddComponent<CMSLoader>();
-                // The loader's data assets, as its prefab holds them.
-                foreach (FieldInfo f in typeof(CMSLoader).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
-                    if (typeof(ScriptableObject).IsAssignableFrom(f.FieldType) && f.IsDefined(typeof(SerializeField), false)) f.SetValue(loader, ScriptableObject.CreateInstance(f.FieldType));
-                typeof(CMSLoader).GetProperty("Instance").SetValue(null, null);
-                holder.SetActive(true);
-                Await(loader.ParseDataParallel("test", json, (data, log, asserts, pause) => new FallGuysCMSData(data, log, asserts, pause, false), null));
-            }
+            public void LoadContent(string json) => MatchmakingPartyTests.LoadContent(_scene, json);
 
             public void Enter(GameStateMachine.IGameState state)
             {
