@@ -1,4 +1,4 @@
-// Stand-in for the engine's player loop: runs frames (Start, FixedUpdate, Update, coroutines, LateUpdate,
+// Stand-in for the engine's player loop: runs frames (Start, FixedUpdate, Update, coroutines, what was posted to the main thread, LateUpdate,
 // end of frame, deferred Destroy and scene loads) over every live MonoBehaviour. The start program and tests drive it.
 using System;
 using System.Collections;
