@@ -10,9 +10,7 @@ namespace UnityEngine.UI
         public virtual bool raycastTarget { get; set; } = true;
         private static Material s_DefaultGraphicMaterial;
         private Material m_Material;
-        public static Material defaultGraphicMaterial => s_DefaultGraphicMaterial ??= new Material((Shader)null) { name = "Default UI Material" };
-        public virtual Material defaultMaterial => defaultGraphicMaterial;
-        public virtual Material material { get => m_Material ?? defaultMaterial; set => m_Material = value; }
+        public virtual Material material { get => m_Material ?? (s_DefaultGraphicMaterial ??= new Material((Shader)null) { name = "Default UI Material" }); set => m_Material = value; }
         public virtual Material materialForRendering => material;
         public RectTransform rectTransform => transform as RectTransform;
         public Canvas canvas => GetComponentInParent<Canvas>();
