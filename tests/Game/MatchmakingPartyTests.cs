@@ -192,11 +192,6 @@ namespace Tests.Game
             }
         }
 
-        /// <summary>
-        /// What the private lobby state finds around it in the client: the CMS loader with the content it loaded, the
-        /// player profile and QoS manager the global state is handed at PreStart, and the party manager the boot loads.
-        /// Everything it changes in the process is put back on Dispose.
-        /// </summary>
         // The settings loading content sets for the whole process: the global settings and the parser's logger.
         private static readonly FieldInfo[] s_ContentStatics = new[] { typeof(CMSGlobalSettings), typeof(Rennelor.Tools.ParsingUtils.ParsingUtils) }
             .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)).Where(f => !f.IsLiteral && !f.IsInitOnly).ToArray();
@@ -217,6 +212,11 @@ namespace Tests.Game
             return loader;
         }
 
+        /// <summary>
+        /// What the private lobby state finds around it in the client: the CMS loader with the content it loaded, the
+        /// player profile and QoS manager the global state is handed at PreStart, and the party manager the boot loads.
+        /// Everything it changes in the process is put back on Dispose.
+        /// </summary>
         private sealed class PrivateLobbyScene : IDisposable
         {
             private readonly object[] _contentStatics = s_ContentStatics.Select(f => f.GetValue(null)).ToArray();
