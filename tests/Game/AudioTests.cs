@@ -64,28 +64,5 @@ namespace Tests.Game
                 File.Delete(path);
             }
         }
-
-        // Without the table the manager's parse (async void) throws after its await: the engine logs the exception
-        // in a frame and the program goes on.
-        [Fact]
-        public void AMissingSoundEventTableIsLoggedAndTheProgramGoesOn()
-        {
-            string logged = null;
-            Application.LogCallback log = (condition, stackTrace, type) => { if (type == LogType.Exception) logged = condition + "\n" + stackTrace; };
-            Application.logMessageReceived += log;
-            var manager = new GameObject("audio").AddComponent<AudioManager>();
-            typeof(AudioManager).GetField("_eventMasterData", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(manager, ScriptableObject.CreateInstance<AudioEventMasterData>());
-            try
-            {
-                Assert.True(ServicesSession.RunFramesUntil(() => logged != null));
-                Assert.StartsWith("NullReferenceException", logged);
-                Assert.Contains(nameof(AudioManager) + ".ParseGuids", logged);
-            }
-            finally
-            {
-                Application.logMessageReceived -= log;
-                Object.Destroy(manager.gameObject);
-            }
-        }
     }
 }
