@@ -127,14 +127,15 @@ namespace Tests.Game
             Assert.Equal(Vector3.one, block.transform.localScale);
         }
 
-        // The player's pad: back on the build map, the menus' vertical axis on the editor's UI navigation map.
+        // The player's pad: back and undo on the build map, the menus' vertical axis on the editor's UI navigation map.
         private static CustomController UndoPad()
         {
-            var pad = ReInput.controllers.CreateCustomController("undo pad", new[] { 0 }, new[] { 1 });
+            var pad = ReInput.controllers.CreateCustomController("undo pad", new[] { 0 }, new[] { 1, 2 });
             var player = ReInput.players.GetPlayer(0);
             player.controllers.AddController(pad, true);
             var build = new ControllerMap(Rewired.RewiredConsts.ActionCategoryMap.LevelEditor_Main, 0);
             build.Add(new ActionElementMap(Rewired.RewiredConsts.Action.Back, "Back", 1, ControllerElementType.Button, AxisRange.Full, Pole.Positive));
+            build.Add(new ActionElementMap(Rewired.RewiredConsts.Action.Undo, "Undo", 2, ControllerElementType.Button, AxisRange.Full, Pole.Positive));
             var menus = new ControllerMap(Rewired.RewiredConsts.ActionCategoryMap.UndoRedo, 0);
             menus.Add(new ActionElementMap(global::RewiredConsts.Action.Menu_UIVertical, "Vertical", 0, ControllerElementType.Axis, AxisRange.Full, Pole.Positive));
             player.controllers.maps.AddMap(pad, build);
@@ -151,9 +152,10 @@ namespace Tests.Game
             EngineLoop.RunFrames(2);
         }
 
-        // Job 2 as a player does it: the radial menu's undo button opens the undo menu on the history (the level before
-        // the first record, then a row per record, the newest selected); moving up the list steps the level back, down
-        // steps it forward, never past the newest record; back closes the menu where the level now is.
+        // Job 2 as a player does it: the pad's undo button in build mode (the map the editor turns on for it) opens the
+        // undo menu on the history (the level before the first record, then a row per record, the newest selected); moving
+        // up the list steps the level back, down steps it forward, never past the newest record; back closes the menu where
+        // the level now is. The radial menu's undo button opens it too.
         [Fact]
         public void UndoMenu_StepsTheLevelThroughItsHistory_AsThePlayerMovesThroughTheList()
         {
@@ -174,12 +176,10 @@ namespace Tests.Game
             }
             Assert.Equal(3, manager.GUIIndex);
 
-            manager.UI.DisableWelcomeScreen(); // the welcome screen's continue: the build mode takes input
             var pad = UndoPad();
-            var undoButton = _scene.Asset<LevelEditor_RadialMenuButtonDefinition>();
-            Tests.UI.Fields.Set(undoButton, "_radialAction", RadialAction.UndoMenu);
-            reticle.OnRadialButtonEvent(new LevelEditor_RadialMenuButtonEvent(RadialAction.UndoMenu, 0, undoButton));
-            EngineLoop.RunFrames(1);
+            manager.UI.DisableWelcomeScreen(); // the welcome screen's continue: the build map alone takes input
+            EngineLoop.RunFrames(1); // the reticle skips the first frame it reads after its mode changed
+            Press(down => pad.SetButtonValueById(2, down)); // undo
             var menu = UnityEngine.Object.FindObjectOfType<LevelEditor_UndoScreenViewModel>();
             var list = menu.GetComponent<LevelEditor_UndoListInputHandler>();
             Assert.True(menu.IsViewOnTop);
@@ -216,6 +216,13 @@ namespace Tests.Game
             Assert.False(block.gameObject.activeInHierarchy);
             Assert.Equal(3, manager.GUIIndex);
             Assert.Equal(3, menu.Records.Count);
+
+            var undoButton = _scene.Asset<LevelEditor_RadialMenuButtonDefinition>();
+            Tests.UI.Fields.Set(undoButton, "_radialAction", RadialAction.UndoMenu);
+            reticle.OnRadialButtonEvent(new LevelEditor_RadialMenuButtonEvent(RadialAction.UndoMenu, 0, undoButton));
+            EngineLoop.RunFrames(1);
+            Assert.True(menu.IsViewOnTop);
+            Assert.Equal(4, list.OptionLength);
         }
     }
 }
