@@ -258,7 +258,7 @@ namespace GameServices
                         reply = new Result();
                         return true;
                     case Message<GetProfileQuery> _:
-                        reply = new Result<ProfileDto>(new ProfileDto { Id = player.AccountId, PlayerName = player.Name, Tags = new List<string>() });
+                        reply = new Result<ProfileDto>(new ProfileDto { Id = player.AccountId, PlayerName = player.Name, InternalAccountName = new PlayerNameDto { PlayerName = player.Name }, Tags = new List<string>() });
                         return true;
                     case Message<ResolveTargetedItemsCommand> resolve:
                         reply = new Result<TargetingResultsDto>(Targeting(resolve.Body));
