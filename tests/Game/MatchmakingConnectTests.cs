@@ -41,8 +41,8 @@ namespace Tests.Game
         }
 
         /// <summary>
-        /// Signs in, sets up the client as it stands when a show can be chosen, chooses one and enters the matchmaking state
-        /// the main menu's start enters for it; runs the global state's frames until <paramref name="done"/>, hands the
+        /// Signs in, sets up the client as it stands when a show can be chosen, chooses one and presses play in the main menu state,
+        /// which enters matchmaking for it; runs the global state's frames until <paramref name="done"/>, hands the
         /// account to <paramref name="then"/>, and puts the client back as it was. The game server, another program, starts
         /// once the client has chosen its network transport (on loading the content).
         /// </summary>
@@ -80,13 +80,33 @@ namespace Tests.Game
             var qos = new QosManager(global.PlayerProfile);
             Set(qos, "_fallbackResults", new List<QosResultMultiplay> { new QosResultMultiplay { Region = "eu", Latency = 30 } });
             typeof(GlobalGameStateClient).GetProperty("QosManager").SetValue(global, qos);
+            // The boot's input manager (its map states built, nothing else started), whose menu map the main menu state and a
+            // popup make the active one.
+            FieldInfo[] rewired = SingletonFields(typeof(MIVAREX.Utility.Singleton<RewiredManager>));
+            object[] previousRewired = rewired.Select(f => f.GetValue(null)).ToArray();
+            var maps = Rewired.ReInput.players.GetPlayer(0).controllers.maps.GetAllMaps().Select(m => (m, m.enabled)).ToList();
+            var input = new GameObject("Input");
+            input.SetActive(false);
+            rewired[0].SetValue(null, input.AddComponent<RewiredManager>());
+            typeof(RewiredManager).GetMethod("BuildControllerMapCache", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(rewired[0].GetValue(null), null);
             try
             {
-                // The show selector's choice, then the main menu's start: standard matchmaking for the chosen show.
+                // The show selector's choice, then the main menu's play (its view model broadcasts the connect event, which
+                // the main menu state answers): standard matchmaking for the chosen show.
                 Assert.Equal("show_solo", Assert.Single(ShowsManager.Instance.SelectedShowDef.Keys).ShowSelectorShow.Id);
                 Assert.True(ShowsManager.Instance.TrySelectShowId("show_solo"));
                 var data = (ClientGameStateData)typeof(GlobalGameStateClient).GetMethod("CreateClientGameStateData", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(global, null);
-                gsm.ReplaceCurrentState((GameStateMachine.IGameState)Activator.CreateInstance(typeof(GlobalGameStateClient).Assembly.GetType("BrisaRa.StateMatchmaking"), gsm, global.MatchmakingEnv, false, data));
+                // The main menu state as a signed-in player has it: its scene loaded and showing the menu (not the title
+                // screen), the boot's common config and net object manager.
+                Set(global, "SkipSplashScreen", true);
+                UnityEngine.SceneManagement.SceneManager.LoadScene("MainMenu", UnityEngine.SceneManagement.LoadSceneMode.Additive);
+                EngineLoop.RunFrames(1);
+                UnityEngine.SceneManagement.SceneManager.SetActiveScene(UnityEngine.SceneManagement.SceneManager.GetSceneByName("MainMenu"));
+                Set(global, "_configuration", ScriptableObject.CreateInstance<CommonConfig>());
+                Set(global, "_netObjectManager", new MIVAREXNetObjectManager(MIVAREXNetObjectManager.NetworkMode.StandaloneClient));
+                gsm.ReplaceCurrentState((GameStateMachine.IGameState)Activator.CreateInstance(typeof(GlobalGameStateClient).Assembly.GetType("BrisaRa.StateMainMenu"), gsm, data, false));
+                Events.Broadcaster.Instance.Broadcast(new ConnectEvent(global.PlayerProfile));
+                Assert.Equal("BrisaRa.StateMatchmaking", gsm.CurrentState.GetType().FullName);
                 // The global state's frame: its state machine's update.
                 Assert.True(RunFramesUntil(() => { gsm.Update(Time.deltaTime); return done(); }));
                 then(account);
@@ -99,6 +119,14 @@ namespace Tests.Game
                 Set(global, "_gameStateMachine", null);
                 Set(global, "_localClientNetworkID", default(FG_NetworkID));
                 Set(global, "_showsSO", null);
+                Set(global, "_configuration", null);
+                Set(global, "_netObjectManager", null);
+                Set(global, "SkipSplashScreen", false);
+                UnityEngine.Object.DestroyImmediate(input);
+                for (int i = 0; i < rewired.Length; i++) rewired[i].SetValue(null, previousRewired[i]);
+                foreach ((Rewired.ControllerMap map, bool enabled) in maps) map.enabled = enabled;
+                UnityEngine.SceneManagement.SceneManager.SetActiveScene(UnityEngine.SceneManagement.SceneManager.GetSceneByName("Boot"));
+                UnityEngine.SceneManagement.SceneManager.UnloadSceneAsync("MainMenu");
                 Set(global, "_playerProfile", previousProfile);
                 typeof(GlobalGameStateClient).GetProperty("QosManager").SetValue(global, null);
                 qos.Dispose();
@@ -111,6 +139,10 @@ namespace Tests.Game
                 foreach (MonoBehaviour made in Singletons().Except(singletons)) Forget(made);
             }
         }
+
+        /// <summary>A singleton type's instance and quitting flag (set when an instance is destroyed).</summary>
+        private static FieldInfo[] SingletonFields(Type singleton) =>
+            new[] { singleton.GetField("s_Instance", BindingFlags.Static | BindingFlags.NonPublic), singleton.GetField("s_ApplicationIsQuitting", BindingFlags.Static | BindingFlags.NonPublic) };
 
         /// <summary>The engine-wide singletons alive (the game makes each on first use).</summary>
         private static MonoBehaviour[] Singletons() => UnityEngine.Object.FindObjectsOfType<MonoBehaviour>(true).Where(b => SingletonType(b.GetType()) != null).ToArray();

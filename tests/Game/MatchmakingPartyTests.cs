@@ -66,17 +66,10 @@ namespace Tests.Game
         public void MatchmakingWithNoGameServerToPlaceTheMatchOnEndsWithTheMatchmakersError()
         {
             _server.GameServerPort = 0;
-            // The two singletons' instance and quitting flag (set when an instance is destroyed), put back at the end.
-            FieldInfo[] singletonFields = new[] { typeof(MIVAREX.Utility.Singleton<UIManager>), typeof(MIVAREX.Utility.Singleton<RewiredManager>) }
-                .SelectMany(t => new[] { t.GetField("s_Instance", BindingFlags.Static | BindingFlags.NonPublic), t.GetField("s_ApplicationIsQuitting", BindingFlags.Static | BindingFlags.NonPublic) }).ToArray();
+            // The singleton's instance and quitting flag (set when an instance is destroyed), put back at the end.
+            FieldInfo[] singletonFields = SingletonFields(typeof(MIVAREX.Utility.Singleton<UIManager>));
             object[] previousSingletons = singletonFields.Select(f => f.GetValue(null)).ToArray();
-            FieldInfo uiManagerInstance = singletonFields[0], rewiredInstance = singletonFields[2];
-            // The input maps a popup switches to, by the manager the boot starts (its map states built, nothing else started).
-            var maps = Rewired.ReInput.players.GetPlayer(0).controllers.maps.GetAllMaps().Select(m => (m, m.enabled)).ToList();
-            var input = new GameObject("Input");
-            input.SetActive(false);
-            rewiredInstance.SetValue(null, input.AddComponent<RewiredManager>());
-            typeof(RewiredManager).GetMethod("BuildControllerMapCache", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(rewiredInstance.GetValue(null), null);
+            FieldInfo uiManagerInstance = singletonFields[0];
             var screens = new GameObject("UIManager");
             screens.SetActive(false);
             // The screen system with the popup screen the boot's UI config holds.
@@ -114,10 +107,8 @@ namespace Tests.Game
             {
                 Events.Broadcaster.Instance.Deregister(handle);
                 UnityEngine.Object.DestroyImmediate(screens);
-                UnityEngine.Object.DestroyImmediate(input);
                 UnityEngine.Object.DestroyImmediate(popup.transform.parent.gameObject);
                 for (int i = 0; i < singletonFields.Length; i++) singletonFields[i].SetValue(null, previousSingletons[i]);
-                foreach ((Rewired.ControllerMap map, bool enabled) in maps) map.enabled = enabled;
             }
         }
 
