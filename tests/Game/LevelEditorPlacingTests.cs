@@ -14,6 +14,27 @@ namespace Tests.Game
 
         public void Dispose() => _scene.Dispose();
 
+        // A block (cost 400) placed from the library and put down at (10, 0, 5).
+        private LevelEditorPlaceableObject PlaceBlock(LevelEditorManager manager, BrisaRa.LevelEditorStateReticle reticle)
+        {
+            Assert.True(manager.PlaceObjectFromLibrary(_scene.AddLibraryObject(400)));
+            var block = reticle.SelectedObject;
+            block.Position = new Vector3(10f, 0f, 5f);
+            reticle.PlaceSelectedObject();
+            Settle(manager);
+            return block;
+        }
+
+        // Picked up as the select button does (its state before the change is recorded), moved to (x, 0, 5), put down.
+        private static void MoveBlock(LevelEditorManager manager, BrisaRa.LevelEditorStateReticle reticle, LevelEditorPlaceableObject block, float x)
+        {
+            reticle.SetSelectedObject(block, true);
+            manager.ObjectChange(block, global::LevelEditor.RecordFlags.Initial | global::LevelEditor.RecordFlags.Deleted, global::LevelEditor.RecordType.Transformed);
+            block.Position = new Vector3(x, 0f, 5f);
+            reticle.PlaceSelectedObject();
+            Settle(manager);
+        }
+
         private static void Settle(LevelEditorManager manager)
         {
             EngineLoop.RunFrames(2);
@@ -77,18 +98,9 @@ namespace Tests.Game
         {
             var manager = _scene.Manager;
             var reticle = manager.GetCurrentState<BrisaRa.LevelEditorStateReticle>();
-            Assert.True(manager.PlaceObjectFromLibrary(_scene.AddLibraryObject(400)));
-            var block = reticle.SelectedObject;
-            block.Position = new Vector3(10f, 0f, 5f);
-            reticle.PlaceSelectedObject();
-            Settle(manager);
+            var block = PlaceBlock(manager, reticle);
 
-            // Picked up as the select button does (its state before the change is recorded), moved, put down.
-            reticle.SetSelectedObject(block, true);
-            manager.ObjectChange(block, global::LevelEditor.RecordFlags.Initial | global::LevelEditor.RecordFlags.Deleted, global::LevelEditor.RecordType.Transformed);
-            block.Position = new Vector3(30f, 0f, 5f);
-            reticle.PlaceSelectedObject();
-            Settle(manager);
+            MoveBlock(manager, reticle, block, 30f);
             Assert.Equal(2, manager.GUIIndex);
 
             manager.DoUndo(false, -1, true);
@@ -161,19 +173,9 @@ namespace Tests.Game
         {
             var manager = _scene.Manager;
             var reticle = manager.GetCurrentState<BrisaRa.LevelEditorStateReticle>();
-            Assert.True(manager.PlaceObjectFromLibrary(_scene.AddLibraryObject(400)));
-            var block = reticle.SelectedObject;
-            block.Position = new Vector3(10f, 0f, 5f);
-            reticle.PlaceSelectedObject();
-            Settle(manager);
+            var block = PlaceBlock(manager, reticle);
             foreach (float x in new[] { 30f, 50f })
-            {
-                reticle.SetSelectedObject(block, true);
-                manager.ObjectChange(block, global::LevelEditor.RecordFlags.Initial | global::LevelEditor.RecordFlags.Deleted, global::LevelEditor.RecordType.Transformed);
-                block.Position = new Vector3(x, 0f, 5f);
-                reticle.PlaceSelectedObject();
-                Settle(manager);
-            }
+                MoveBlock(manager, reticle, block, x);
             Assert.Equal(3, manager.GUIIndex);
 
             var pad = UndoPad();
