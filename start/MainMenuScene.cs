@@ -29,10 +29,10 @@ namespace Start
         {
             // The builder's lobby/show selector part holds a focus slot for each of its three screens.
             var builder = (MainMenuBuilder)Screen<MainMenuBuilder>();
-            BootScene.Set(Get(Get(builder, "_mainMenuUIParent"), "_focusHandler"), "_focusableViewModels", new FG.Common.UI.FocusableViewModel[3]);
+            BootScene.Set(BootScene.Get(BootScene.Get(builder, "_mainMenuUIParent"), "_focusHandler"), "_focusableViewModels", new FG.Common.UI.FocusableViewModel[3]);
             // The other screens' parents are hidden until the player switches to them.
             foreach (string parent in new[] { "_liveEventsUIParent", "_customiseUIParent", "_levelEditorUIParent", "_seasonScreenParent", "_storeScreenParent", "_symStoreScreenParent", "_settingsUIParent" })
-                ((Transform)Get(builder, parent)).gameObject.SetActive(false);
+                ((Transform)BootScene.Get(builder, parent)).gameObject.SetActive(false);
             // The boot splash shows its logo slide (blank art).
             ScreenViewModel bootSplash = Screen<BootSplashScreenViewModel>();
             var slide = new GameObject("Slide", typeof(RectTransform));
@@ -161,11 +161,11 @@ namespace Start
                     tabs.SetViews(Views(tabs.transform, sections));
                     break;
                 case CustomiserScreenViewModel screen:
-                    var view = (SwitchableView)Get(screen, "_switchableView");
-                    view.SetViews(Views(view.transform, Child(screen, "SelectButtons").transform, (Component)Get(screen, "_outfitMenuViewModel"),
-                        (Component)Get(screen, "_theatricsMenuViewModel"), (Component)Get(screen, "_interfaceMenuViewModel")));
-                    BootScene.Set(Get(screen, "_focusHandler"), "_switchableView", view);
-                    BootScene.Set(screen, "_emotesSection", ((TheatricsMenuViewModel)Get(screen, "_theatricsMenuViewModel")).emotesSection);
+                    var view = (SwitchableView)BootScene.Get(screen, "_switchableView");
+                    view.SetViews(Views(view.transform, Child(screen, "SelectButtons").transform, (Component)BootScene.Get(screen, "_outfitMenuViewModel"),
+                        (Component)BootScene.Get(screen, "_theatricsMenuViewModel"), (Component)BootScene.Get(screen, "_interfaceMenuViewModel")));
+                    BootScene.Set(BootScene.Get(screen, "_focusHandler"), "_switchableView", view);
+                    BootScene.Set(screen, "_emotesSection", ((TheatricsMenuViewModel)BootScene.Get(screen, "_theatricsMenuViewModel")).emotesSection);
                     break;
                 case TabsMenuInputHandler bar:
                     BootScene.Set(bar, "_tabs", new List<UIButtonMenuTab> { Child(bar, "Tab").AddComponent<UIButtonMenuTab>() });
@@ -181,12 +181,12 @@ namespace Start
                     toggle._toggleOff.gameObject.AddComponent<CanvasGroup>();
                     break;
                 case UILobbyCharacter character:
-                    var figure = (GameObject)Get(character, "_fallGuyGO");
+                    var figure = (GameObject)BootScene.Get(character, "_fallGuyGO");
                     figure.AddComponent<Animator>();
                     Fill(figure.AddComponent<FallGuysCharacterInitialiser>(), figure.transform, depth);
                     break;
                 case SeasonScreenManager season:
-                    var pages = (SwitchableView)Get(season, "_switchableView");
+                    var pages = (SwitchableView)BootScene.Get(season, "_switchableView");
                     pages.SetViews(Views(pages.transform, Part<SeasonScreenViewModel>(season, depth), Part<SeasonRewardScreenViewModel>(season, depth)));
                     break;
                 case PartyMenuViewModel party:
@@ -219,8 +219,5 @@ namespace Start
             go.transform.SetParent(owner.transform, false);
             return go;
         }
-
-        private static object Get(object target, string field) =>
-            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
     }
 }
