@@ -1,7 +1,8 @@
 // The start program: plays the engine's part for the client's boot scene. It creates the scene's objects
 // (GlobalInitialisation and what the boot finds or loads), finds the game-services stand-in at the address the
-// settings give (starting one there when nothing answers) and stands its secure gateway in front of it, then runs
-// the engine's frames until Application.Quit or the frame bound given as the first argument (which then quits as Application.Quit does).
+// settings give (starting one there when nothing answers, with the game server its matches go to) and stands its secure
+// gateway in front of it, then runs the engine's frames until Application.Quit or the frame bound given as the first
+// argument (which then quits as Application.Quit does).
 using System;
 using System.IO;
 using System.Net.Sockets;
@@ -19,6 +20,7 @@ namespace Start
             StartSettings settings = StartSettings.Load(Path.Combine(AppContext.BaseDirectory, "settings"));
 
             using GameServicesHost services = FindOrStartGameServices(settings);
+            using LocalGameServer gameServer = services != null ? new LocalGameServer(services, settings) : null;
             using SecureGateway gateway = SecureGateway.Start(settings.GameServicesAddress, settings.GatewayPort, settings.GameServicesAddress, settings.GameServicesPort);
             settings.GatewayPort = gateway.Port;
             BootScene.Create(settings);

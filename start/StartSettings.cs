@@ -1,4 +1,4 @@
-// The start program's settings (settings/start.json): where the game services and their secure gateway listen, the
+// The start program's settings (settings/start.json): where the game services, their secure gateway and the game server listen, the
 // environment chosen on the environment selection screen, the boot's pre-login content file, the game's content file (handed to
 // the game-services stand-in the start starts), and whether a player presses the pad's button.
 using System;
@@ -13,6 +13,9 @@ namespace Start
         public int GameServicesPort = 7350;
         /// <summary>The port of the secure gateway the start stands in front of the game services.</summary>
         public int GatewayPort = 7351;
+        /// <summary>Where the game server the start runs beside the game services it starts listens.</summary>
+        public string GameServerAddress = "127.0.0.1";
+        public int GameServerPort = 7352;
         public string PreLoginContentFile = "prelogin_content.json";
         public string ContentFile = "content.json";
         /// <summary>Whether a player at the pad presses its button once at each screen waiting for a press.</summary>

@@ -2,7 +2,8 @@
 // server at the game-services stand-in's GameServerAddress:GameServerPort (loopback) and answers only a client's
 // connect, in the game's own message classes: the first handshake (protocol version checked, a server key handed
 // out), then the join request (the key and the entry token checked with the services, who handed the token out),
-// admitting the player as a participant. No game runs on it. The engine's frames poll it, as they poll the client.
+// admitting the player as a participant. No game runs on it. It chooses the network transport before it listens, as the
+// game's own server does. The engine's frames poll it, as they poll the client.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -27,6 +28,7 @@ namespace GameServer
         /// <summary>Listens at the address and port; entryTokenAccount names the account an entry token was handed to (null: none).</summary>
         public static GameServerHost Start(string address, int port, Func<string, string> entryTokenAccount)
         {
+            FG_UnityInternetNetworkManager.SetNetworkTransportType();
             GameMessageFactory.Initialize();
             var host = new GameServerHost(entryTokenAccount);
             // The channels in the order the client's connection adds them: reliable, then unreliable.

@@ -7,7 +7,6 @@ using BrisaRa.CatapultServices;
 using BrisaRa.Qos;
 using FG.Common;
 using FG.Common.CMS;
-using GameServer;
 using UnityEngine;
 using Xunit;
 using static Tests.Game.ServicesSession;
@@ -21,9 +20,7 @@ namespace Tests.Game
         [Fact]
         public void AChosenShowIsMatchmadeAndTheClientIsAdmittedToTheGameServerWithItsEntryToken()
         {
-            using (var probe = new System.Net.Sockets.UdpClient(new System.Net.IPEndPoint(System.Net.IPAddress.Loopback, 0)))
-                _server.GameServerPort = ((System.Net.IPEndPoint)probe.Client.LocalEndPoint).Port;
-            GameServerHost gameServer = null;
+            Start.LocalGameServer gameServer = null;
             var admitted = new List<OnSuccessfulLogin>();
             var handle = Events.Broadcaster.Instance.Register<OnSuccessfulLogin>(admitted.Add);
             try
@@ -31,8 +28,8 @@ namespace Tests.Game
                 MatchmakeTheChosenShow(() => admitted.Count > 0, account =>
                 {
                     Assert.Equal(GameMessageServerConnectedClient.EnumConnectionResponse.ECT_SUCCESSFUL_PARTICIPANT, admitted[0].successMessage.ResponseCode);
-                    Assert.Equal((GlobalGameStateClient.Instance.LastConnectedEntryToken, account), Assert.Single(gameServer.Admitted));
-                }, () => gameServer = GameServerHost.Start(_server.GameServerAddress, _server.GameServerPort, _server.EntryTokenAccount));
+                    Assert.Equal((GlobalGameStateClient.Instance.LastConnectedEntryToken, account), Assert.Single(gameServer.Host.Admitted));
+                }, () => gameServer = new Start.LocalGameServer(_server, Start.StartSettings.Load(System.IO.Path.Combine(AppContext.BaseDirectory, "settings"))));
             }
             finally
             {
@@ -43,8 +40,8 @@ namespace Tests.Game
         /// <summary>
         /// Signs in, sets up the client as it stands when a show can be chosen, chooses one and presses play in the main menu state,
         /// which enters matchmaking for it; runs the global state's frames until <paramref name="done"/>, hands the
-        /// account to <paramref name="then"/>, and puts the client back as it was. The game server, another program, starts
-        /// once the client has chosen its network transport (on loading the content).
+        /// account to <paramref name="then"/>, and puts the client back as it was. The game server is started as the start starts
+        /// it beside the services, before the content loads.
         /// </summary>
         private void MatchmakeTheChosenShow(Func<bool> done, Action<string> then, Func<IDisposable> startGameServer = null)
         {
@@ -68,6 +65,7 @@ namespace Tests.Game
             var partyManager = party.AddComponent<PartyStateManager>();
             PlatformServices.RetrievePartyPlatformServices(partyManager);
             typeof(PartyStateManager).GetProperty("Instance").SetValue(null, partyManager);
+            using IDisposable gameServer = startGameServer?.Invoke();
             CMSLoader cms = CMSLoader.Instance;
             object[] contentStatics = s_ContentStatics.Select(f => f.GetValue(null)).ToArray();
             // The content the start hands the game services, loaded by the CMS loader into its data assets (its shows the
@@ -76,7 +74,6 @@ namespace Tests.Game
             var scene = new GameObject("scene");
             CMSLoader loader = LoadContent(scene, System.IO.File.ReadAllText(System.IO.Path.Combine(AppContext.BaseDirectory, "settings", "content.json")));
             Set(global, "_showsSO", typeof(CMSLoader).GetField("_showsSO", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(loader));
-            using IDisposable gameServer = startGameServer?.Invoke();
             var qos = new QosManager(global.PlayerProfile);
             Set(qos, "_fallbackResults", new List<QosResultMultiplay> { new QosResultMultiplay { Region = "eu", Latency = 30 } });
             typeof(GlobalGameStateClient).GetProperty("QosManager").SetValue(global, qos);
