@@ -63,6 +63,7 @@ namespace Start
             var mainMenu = manager.AddComponent<MainMenuManager>();
             BootScene.Set(mainMenu, "_playerProfile", GlobalGameStateClient.Instance.PlayerProfile);
             Fill(mainMenu, manager.transform, Depth);
+            Wire(mainMenu, Depth);
             manager.SetActive(true);
         }
 
@@ -143,7 +144,8 @@ namespace Start
 
         /// <summary>What a prefab holds beyond a blank object per field: the customiser's menus with their sections as
         /// tabs (the first shown), a tab bar's tab, an event trigger's entry, a toggle's checkmark and faded graphics, a
-        /// lobby figure's character, the season screens under their manager, the party panel's member slots.</summary>
+        /// lobby figure's character and the main menu's (which the lobby screen hands its player figure), the emote
+        /// preview on the main menu's character, the season screens under their manager, the party panel's member slots.</summary>
         private static void Wire(Component component, int depth)
         {
             switch (component)
@@ -165,6 +167,8 @@ namespace Start
                     view.SetViews(Views(view.transform, Child(screen, "SelectButtons").transform, (Component)BootScene.Get(screen, "_outfitMenuViewModel"),
                         (Component)BootScene.Get(screen, "_theatricsMenuViewModel"), (Component)BootScene.Get(screen, "_interfaceMenuViewModel")));
                     BootScene.Set(BootScene.Get(screen, "_focusHandler"), "_switchableView", view);
+                    // The screen's emotes section is its theatrics menu's, not a blank one of its own.
+                    UnityEngine.Object.DestroyImmediate(((Component)BootScene.Get(screen, "_emotesSection")).gameObject);
                     BootScene.Set(screen, "_emotesSection", ((TheatricsMenuViewModel)BootScene.Get(screen, "_theatricsMenuViewModel")).emotesSection);
                     break;
                 case TabsMenuInputHandler bar:
@@ -181,9 +185,12 @@ namespace Start
                     toggle._toggleOff.gameObject.AddComponent<CanvasGroup>();
                     break;
                 case UILobbyCharacter character:
-                    var figure = (GameObject)BootScene.Get(character, "_fallGuyGO");
-                    figure.AddComponent<Animator>();
-                    Fill(figure.AddComponent<FallGuysCharacterInitialiser>(), figure.transform, depth);
+                    Figure((GameObject)BootScene.Get(character, "_fallGuyGO"), depth);
+                    break;
+                case MainMenuManager mainMenu:
+                    Figure(mainMenu.LobbyFallGuy, depth);
+                    Animator menuFigure = mainMenu.PlayerCharacterFallGuyAnimator;
+                    BootScene.Set(menuFigure.gameObject.AddComponent<FallGuyPreviewEmoteHandler>(), "_targetAnimator", menuFigure);
                     break;
                 case SeasonScreenManager season:
                     var pages = (SwitchableView)BootScene.Get(season, "_switchableView");
@@ -207,6 +214,15 @@ namespace Start
                 views[i].gameObject.SetActive(i == 0);
             }
             return Array.ConvertAll(views, v => v.gameObject);
+        }
+
+        /// <summary>A lobby figure's character: the initialiser a lobby figure finds on it, and the animator on it that
+        /// the initialiser sets up and the lobby figure plays.</summary>
+        private static void Figure(GameObject figure, int depth)
+        {
+            var initialiser = figure.AddComponent<FallGuysCharacterInitialiser>();
+            BootScene.Set(initialiser, "_animator", figure.AddComponent<Animator>());
+            Fill(initialiser, figure.transform, depth);
         }
 
         private static Type Concrete(Type type) => type.Assembly.GetTypes().FirstOrDefault(t => type.IsAssignableFrom(t) && !t.IsAbstract);

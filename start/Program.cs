@@ -29,7 +29,7 @@ namespace Start
             return 0;
         }
 
-        /// <summary>Null when a game-services program already listens at the address; else one started in-process there, serving the settings' content.</summary>
+        /// <summary>Null when a game-services program already listens at the address; else one started in-process there, serving the settings' content and giving a new account the default emote.</summary>
         public static GameServicesHost FindOrStartGameServices(StartSettings settings)
         {
             try
@@ -43,6 +43,8 @@ namespace Start
             {
                 GameServicesHost host = GameServicesHost.Start(settings.GameServicesAddress, settings.GameServicesPort);
                 host.ContentDocument = settings.Content;
+                // A new account owns the boot's default emote, as the services give each new account its defaults.
+                host.StarterItems.Add(new GameServicesHost.Grant("cosmetics_emotes", BootScene.DefaultEmote));
                 Console.WriteLine($"[Start] game services started at {host.Address}:{host.Port}");
                 return host;
             }

@@ -9,6 +9,7 @@ using FallGuys.Lobby.Protocol.Client;
 using FallGuys.Lobby.Protocol.Client.CreateLobby;
 using FallGuys.Lobby.Protocol.Client.CreateLobby.Modes.Private;
 using FallGuys.Lobby.Protocol.Client.CreateLobby.Modes.Private.Show.Playlist;
+using FallGuys.Player.Protocol.Client.Challenges;
 using FallGuys.Player.Protocol.Client.Episodes;
 using FallGuys.Player.Protocol.Client.Rewards;
 using FallGuys.Store.Protocol.Client.Dtos;
@@ -86,6 +87,14 @@ namespace Tests.Protocol
             var result = Assert.IsType<Result<SeasonProgressDto>>(Read(Write(progress)));
             Assert.True(result.IsSuccess);
             Assert.Equal(JsonSerializer.Serialize(progress.Body), JsonSerializer.Serialize(result.Body));
+        }
+
+        [Fact]
+        public void AnEmptyListReadsBackEmpty()
+        {
+            // Nothing is written for an empty list, so the one read back is the one the DTO starts with.
+            var groups = new Result<ChallengeGroupsDto>(new ChallengeGroupsDto { ChallengeGroups = new List<ChallengeGroupDto>() });
+            Assert.Empty(Assert.IsType<Result<ChallengeGroupsDto>>(Read(Write(groups))).Body.ChallengeGroups);
         }
 
         [Fact]

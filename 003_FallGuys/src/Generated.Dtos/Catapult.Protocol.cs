@@ -43,7 +43,8 @@ namespace Catapult.Protocol
     [ProtoContract]
     public class MessageBatch
     {
+        private List<Message> _messages;
         [ProtoMember(1)]
-        public List<Message> Messages { get; set; }
+        public List<Message> Messages { get => _messages ?? (_messages = new List<Message>()); set => _messages = value; }
     }
 }

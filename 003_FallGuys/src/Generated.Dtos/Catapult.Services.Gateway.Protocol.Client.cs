@@ -84,8 +84,9 @@ namespace Catapult.Services.Gateway.Protocol.Client
     [ProtoContract]
     public class LogAnalyticsEventsCommand
     {
+        private List<global::Catapult.Services.Gateway.Protocol.Client.LogAnalyticsEventCommand> _analyticsEventCommands;
         [ProtoMember(1)]
-        public List<global::Catapult.Services.Gateway.Protocol.Client.LogAnalyticsEventCommand> AnalyticsEventCommands { get; set; }
+        public List<global::Catapult.Services.Gateway.Protocol.Client.LogAnalyticsEventCommand> AnalyticsEventCommands { get => _analyticsEventCommands ?? (_analyticsEventCommands = new List<global::Catapult.Services.Gateway.Protocol.Client.LogAnalyticsEventCommand>()); set => _analyticsEventCommands = value; }
     }
 
     [ProtoContract]

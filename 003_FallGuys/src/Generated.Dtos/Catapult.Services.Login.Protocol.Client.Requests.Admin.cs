@@ -87,8 +87,9 @@ namespace Catapult.Services.Login.Protocol.Client.Requests.Admin
         [ProtoMember(2)]
         public bool IsBanned { get; set; }
 
+        private List<string> _roles;
         [ProtoMember(3)]
-        public List<string> Roles { get; set; }
+        public List<string> Roles { get => _roles ?? (_roles = new List<string>()); set => _roles = value; }
 
         [ProtoMember(4)]
         public bool ShouldLogRequests { get; set; }

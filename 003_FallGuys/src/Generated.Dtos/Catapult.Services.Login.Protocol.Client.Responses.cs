@@ -11,8 +11,9 @@ namespace Catapult.Services.Login.Protocol.Client.Responses
         [ProtoMember(1)]
         public string Id { get; set; }
 
+        private System.Collections.Generic.List<string> _roles;
         [ProtoMember(2)]
-        public System.Collections.Generic.List<string> Roles { get; set; }
+        public System.Collections.Generic.List<string> Roles { get => _roles ?? (_roles = new System.Collections.Generic.List<string>()); set => _roles = value; }
 
         [ProtoMember(3)]
         public System.DateTime Created { get; set; }
@@ -39,8 +40,9 @@ namespace Catapult.Services.Login.Protocol.Client.Responses
     [ProtoContract]
     public class AccountsResponse
     {
+        private List<global::Catapult.Services.Login.Protocol.Client.Responses.AccountResponse> _accounts;
         [ProtoMember(1)]
-        public List<global::Catapult.Services.Login.Protocol.Client.Responses.AccountResponse> Accounts { get; set; }
+        public List<global::Catapult.Services.Login.Protocol.Client.Responses.AccountResponse> Accounts { get => _accounts ?? (_accounts = new List<global::Catapult.Services.Login.Protocol.Client.Responses.AccountResponse>()); set => _accounts = value; }
 
         [ProtoMember(2)]
         public int Total { get; set; }
@@ -54,8 +56,9 @@ namespace Catapult.Services.Login.Protocol.Client.Responses
     [ProtoContract]
     public class IdentitiesResponse
     {
+        private List<global::Catapult.Services.Login.Protocol.Client.Responses.IdentityResponse> _identities;
         [ProtoMember(1)]
-        public List<global::Catapult.Services.Login.Protocol.Client.Responses.IdentityResponse> Identities { get; set; }
+        public List<global::Catapult.Services.Login.Protocol.Client.Responses.IdentityResponse> Identities { get => _identities ?? (_identities = new List<global::Catapult.Services.Login.Protocol.Client.Responses.IdentityResponse>()); set => _identities = value; }
     }
 
     [ProtoContract]

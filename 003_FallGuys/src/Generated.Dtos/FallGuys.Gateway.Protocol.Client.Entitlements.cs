@@ -84,7 +84,8 @@ namespace FallGuys.Gateway.Protocol.Client.Entitlements
 
         public string CurrencyDisplayLocal { get; set; }
 
-        public List<global::FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement> Entitlements { get; set; }
+        private List<global::FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement> _entitlements;
+        public List<global::FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement> Entitlements { get => _entitlements ?? (_entitlements = new List<global::FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>()); set => _entitlements = value; }
 
         public string EntryPoint { get; set; }
 
@@ -176,9 +177,11 @@ namespace FallGuys.Gateway.Protocol.Client.Entitlements
     [ProtoContract]
     public class SyncEntitlementsResult
     {
-        public List<global::Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto> ItemsGained { get; set; }
+        private List<global::Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto> _itemsGained;
+        public List<global::Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto> ItemsGained { get => _itemsGained ?? (_itemsGained = new List<global::Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto>()); set => _itemsGained = value; }
 
-        public List<global::Catapult.Modules.Items.Protocol.Dtos.ItemRemovedDto> ItemsLost { get; set; }
+        private List<global::Catapult.Modules.Items.Protocol.Dtos.ItemRemovedDto> _itemsLost;
+        public List<global::Catapult.Modules.Items.Protocol.Dtos.ItemRemovedDto> ItemsLost { get => _itemsLost ?? (_itemsLost = new List<global::Catapult.Modules.Items.Protocol.Dtos.ItemRemovedDto>()); set => _itemsLost = value; }
     }
 
     [ProtoContract]

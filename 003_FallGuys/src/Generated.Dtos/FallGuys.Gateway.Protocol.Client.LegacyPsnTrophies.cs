@@ -16,7 +16,8 @@ namespace FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies
     [ProtoContract]
     public class GetLegacyPsnTrophiesResponse
     {
-        public System.Collections.Generic.List<global::FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto> LegacyPsnTrophies { get; set; }
+        private System.Collections.Generic.List<global::FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto> _legacyPsnTrophies;
+        public System.Collections.Generic.List<global::FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto> LegacyPsnTrophies { get => _legacyPsnTrophies ?? (_legacyPsnTrophies = new System.Collections.Generic.List<global::FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto>()); set => _legacyPsnTrophies = value; }
     }
 
     [ProtoContract]

@@ -21,14 +21,16 @@ namespace FallGuys.Gateway.Protocol.Client.Matchmaking.Fn
     [ProtoContract]
     public class GetPlayerMatchmakingTokenQuery
     {
+        private List<string> _showIds;
         [ProtoMember(1)]
-        public List<string> ShowIds { get; set; }
+        public List<string> ShowIds { get => _showIds ?? (_showIds = new List<string>()); set => _showIds = value; }
 
         [ProtoMember(2)]
         public string PoolId { get; set; }
 
+        private List<string> _otherPartyMemberIds;
         [ProtoMember(3)]
-        public List<string> OtherPartyMemberIds { get; set; }
+        public List<string> OtherPartyMemberIds { get => _otherPartyMemberIds ?? (_otherPartyMemberIds = new List<string>()); set => _otherPartyMemberIds = value; }
 
         [ProtoMember(4)]
         public bool CrossplayEnabled { get; set; }
@@ -39,8 +41,9 @@ namespace FallGuys.Gateway.Protocol.Client.Matchmaking.Fn
         [ProtoMember(7)]
         public string ProfileId { get; set; }
 
+        private List<global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.PartyMemberDto> _otherPartyMembers;
         [ProtoMember(8)]
-        public List<global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.PartyMemberDto> OtherPartyMembers { get; set; }
+        public List<global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.PartyMemberDto> OtherPartyMembers { get => _otherPartyMembers ?? (_otherPartyMembers = new List<global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.PartyMemberDto>()); set => _otherPartyMembers = value; }
     }
 
     public enum MatchmakingResult
@@ -95,8 +98,9 @@ namespace FallGuys.Gateway.Protocol.Client.Matchmaking.Fn
         [ProtoMember(5)]
         public global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.SessionStartResult? SessionStartResult { get; set; }
 
+        private List<global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.EventDto> _events;
         [ProtoMember(6)]
-        public List<global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.EventDto> Events { get; set; }
+        public List<global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.EventDto> Events { get => _events ?? (_events = new List<global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.EventDto>()); set => _events = value; }
     }
 
     public enum SessionStartResult

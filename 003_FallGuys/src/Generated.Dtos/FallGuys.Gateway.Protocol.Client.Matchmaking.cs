@@ -19,8 +19,9 @@ namespace FallGuys.Gateway.Protocol.Client.Matchmaking
         [ProtoMember(2)]
         public int ServerPort { get; set; }
 
+        private List<string> _companionIdentities;
         [ProtoMember(3)]
-        public List<string> CompanionIdentities { get; set; }
+        public List<string> CompanionIdentities { get => _companionIdentities ?? (_companionIdentities = new List<string>()); set => _companionIdentities = value; }
 
         [ProtoMember(4)]
         public global::FallGuys.Gateway.Protocol.Client.Matchmaking.QosResultsDto QosResults { get; set; }
@@ -29,8 +30,9 @@ namespace FallGuys.Gateway.Protocol.Client.Matchmaking
     [ProtoContract]
     public class JoinMatchmakingCommand
     {
+        private List<string> _companionIdentities;
         [ProtoMember(1)]
-        public List<string> CompanionIdentities { get; set; }
+        public List<string> CompanionIdentities { get => _companionIdentities ?? (_companionIdentities = new List<string>()); set => _companionIdentities = value; }
 
         [ProtoMember(2)]
         public global::FallGuys.Gateway.Protocol.Client.Matchmaking.QosResultsDto QosResults { get; set; }
@@ -38,8 +40,9 @@ namespace FallGuys.Gateway.Protocol.Client.Matchmaking
         [ProtoMember(3)]
         public string EntryCode { get; set; }
 
+        private List<string> _showIds;
         [ProtoMember(4)]
-        public List<string> ShowIds { get; set; }
+        public List<string> ShowIds { get => _showIds ?? (_showIds = new List<string>()); set => _showIds = value; }
 
         [ProtoMember(5)]
         public string RegionIdOverride { get; set; }
@@ -101,7 +104,8 @@ namespace FallGuys.Gateway.Protocol.Client.Matchmaking
     [ProtoContract]
     public class QosResultsDto
     {
+        private List<global::FallGuys.Gateway.Protocol.Client.Matchmaking.QosResultDto> _qoSResults;
         [ProtoMember(1)]
-        public List<global::FallGuys.Gateway.Protocol.Client.Matchmaking.QosResultDto> QoSResults { get; set; }
+        public List<global::FallGuys.Gateway.Protocol.Client.Matchmaking.QosResultDto> QoSResults { get => _qoSResults ?? (_qoSResults = new List<global::FallGuys.Gateway.Protocol.Client.Matchmaking.QosResultDto>()); set => _qoSResults = value; }
     }
 }

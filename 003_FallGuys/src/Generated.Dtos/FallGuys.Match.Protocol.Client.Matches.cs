@@ -33,8 +33,9 @@ namespace FallGuys.Match.Protocol.Client.Matches
         [ProtoMember(3)]
         public int? MedianAbilityScore { get; set; }
 
+        private List<global::FallGuys.Match.Protocol.Client.Matches.PartyDto> _parties;
         [ProtoMember(4)]
-        public List<global::FallGuys.Match.Protocol.Client.Matches.PartyDto> Parties { get; set; }
+        public List<global::FallGuys.Match.Protocol.Client.Matches.PartyDto> Parties { get => _parties ?? (_parties = new List<global::FallGuys.Match.Protocol.Client.Matches.PartyDto>()); set => _parties = value; }
 
         [ProtoMember(5)]
         public int NumBots { get; set; }
@@ -49,8 +50,9 @@ namespace FallGuys.Match.Protocol.Client.Matches
         [ProtoMember(1)]
         public int? GroupId { get; set; }
 
+        private List<global::FallGuys.Match.Protocol.Client.Matches.PlayerDto> _players;
         [ProtoMember(2)]
-        public List<global::FallGuys.Match.Protocol.Client.Matches.PlayerDto> Players { get; set; }
+        public List<global::FallGuys.Match.Protocol.Client.Matches.PlayerDto> Players { get => _players ?? (_players = new List<global::FallGuys.Match.Protocol.Client.Matches.PlayerDto>()); set => _players = value; }
     }
 
     [ProtoContract]

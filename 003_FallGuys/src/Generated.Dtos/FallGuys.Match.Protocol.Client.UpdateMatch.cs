@@ -11,7 +11,8 @@ namespace FallGuys.Match.Protocol.Client.UpdateMatch
         [ProtoMember(1)]
         public string MatchId { get; set; }
 
+        private System.Collections.Generic.List<global::FallGuys.Match.Protocol.Client.Matches.PartyDto> _parties;
         [ProtoMember(2)]
-        public System.Collections.Generic.List<global::FallGuys.Match.Protocol.Client.Matches.PartyDto> Parties { get; set; }
+        public System.Collections.Generic.List<global::FallGuys.Match.Protocol.Client.Matches.PartyDto> Parties { get => _parties ?? (_parties = new System.Collections.Generic.List<global::FallGuys.Match.Protocol.Client.Matches.PartyDto>()); set => _parties = value; }
     }
 }

@@ -37,15 +37,17 @@ namespace FallGuys.Player.Protocol.Client.Achievements
         [ProtoMember(1)]
         public string Id { get; set; }
 
+        private List<global::FallGuys.Player.Protocol.Client.Achievements.AchievementDto> _achievements;
         [ProtoMember(2)]
-        public List<global::FallGuys.Player.Protocol.Client.Achievements.AchievementDto> Achievements { get; set; }
+        public List<global::FallGuys.Player.Protocol.Client.Achievements.AchievementDto> Achievements { get => _achievements ?? (_achievements = new List<global::FallGuys.Player.Protocol.Client.Achievements.AchievementDto>()); set => _achievements = value; }
     }
 
     [ProtoContract]
     public class AchievementsDto
     {
+        private List<global::FallGuys.Player.Protocol.Client.Achievements.AchievementDto> _achievements;
         [ProtoMember(1)]
-        public List<global::FallGuys.Player.Protocol.Client.Achievements.AchievementDto> Achievements { get; set; }
+        public List<global::FallGuys.Player.Protocol.Client.Achievements.AchievementDto> Achievements { get => _achievements ?? (_achievements = new List<global::FallGuys.Player.Protocol.Client.Achievements.AchievementDto>()); set => _achievements = value; }
     }
 
     [ProtoContract]
@@ -61,7 +63,8 @@ namespace FallGuys.Player.Protocol.Client.Achievements
     [ProtoContract]
     public class TrackAchievementsProgressionCommand
     {
+        private List<global::FallGuys.Player.Protocol.Client.Achievements.AchievementProgressDto> _achievementProgressList;
         [ProtoMember(1)]
-        public List<global::FallGuys.Player.Protocol.Client.Achievements.AchievementProgressDto> AchievementProgressList { get; set; }
+        public List<global::FallGuys.Player.Protocol.Client.Achievements.AchievementProgressDto> AchievementProgressList { get => _achievementProgressList ?? (_achievementProgressList = new List<global::FallGuys.Player.Protocol.Client.Achievements.AchievementProgressDto>()); set => _achievementProgressList = value; }
     }
 }

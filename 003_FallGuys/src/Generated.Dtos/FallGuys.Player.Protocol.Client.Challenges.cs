@@ -60,8 +60,9 @@ namespace FallGuys.Player.Protocol.Client.Challenges
         [ProtoMember(2)]
         public string ChallengeContentId { get; set; }
 
+        private List<global::FallGuys.Player.Protocol.Client.Challenges.ChallengeDto> _challenges;
         [ProtoMember(3)]
-        public List<global::FallGuys.Player.Protocol.Client.Challenges.ChallengeDto> Challenges { get; set; }
+        public List<global::FallGuys.Player.Protocol.Client.Challenges.ChallengeDto> Challenges { get => _challenges ?? (_challenges = new List<global::FallGuys.Player.Protocol.Client.Challenges.ChallengeDto>()); set => _challenges = value; }
 
         [ProtoMember(4)]
         public DateTime? NextRefreshDate { get; set; }
@@ -76,8 +77,9 @@ namespace FallGuys.Player.Protocol.Client.Challenges
     [ProtoContract]
     public class ChallengeGroupsDto
     {
+        private List<global::FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto> _challengeGroups;
         [ProtoMember(1)]
-        public List<global::FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto> ChallengeGroups { get; set; }
+        public List<global::FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto> ChallengeGroups { get => _challengeGroups ?? (_challengeGroups = new List<global::FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto>()); set => _challengeGroups = value; }
 
         [ProtoMember(2)]
         public DateTime? NextRefreshAt { get; set; }
@@ -135,8 +137,9 @@ namespace FallGuys.Player.Protocol.Client.Challenges
     [ProtoContract]
     public class DebugRefreshChallengeGroupsCommand
     {
+        private List<string> _challengeGroupIds;
         [ProtoMember(1)]
-        public List<string> ChallengeGroupIds { get; set; }
+        public List<string> ChallengeGroupIds { get => _challengeGroupIds ?? (_challengeGroupIds = new List<string>()); set => _challengeGroupIds = value; }
     }
 
     [ProtoContract]

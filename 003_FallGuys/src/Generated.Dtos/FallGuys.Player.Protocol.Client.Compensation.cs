@@ -8,7 +8,8 @@ namespace FallGuys.Player.Protocol.Client.Compensation
     [ProtoContract]
     public class AdminPlayerCompensationDto
     {
-        public List<global::FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto> ContentHistory { get; set; }
+        private List<global::FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto> _contentHistory;
+        public List<global::FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto> ContentHistory { get => _contentHistory ?? (_contentHistory = new List<global::FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto>()); set => _contentHistory = value; }
     }
 
     [ProtoContract]
@@ -17,7 +18,8 @@ namespace FallGuys.Player.Protocol.Client.Compensation
         [ProtoMember(1)]
         public System.DateTime Timestamp { get; set; }
 
-        public List<global::FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto> Metadata { get; set; }
+        private List<global::FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto> _metadata;
+        public List<global::FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto> Metadata { get => _metadata ?? (_metadata = new List<global::FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto>()); set => _metadata = value; }
     }
 
     [ProtoContract]

@@ -68,28 +68,39 @@ namespace FallGuys.Player.Protocol.Client.Cosmetics
     [ProtoContract]
     public class CosmeticsCollectionDto
     {
+        private System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Cosmetics.LowerCostumePieceDto> _lowerCostumePieces;
         [ProtoMember(1)]
-        public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Cosmetics.LowerCostumePieceDto> LowerCostumePieces { get; set; }
+        public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Cosmetics.LowerCostumePieceDto> LowerCostumePieces { get => _lowerCostumePieces ?? (_lowerCostumePieces = new System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Cosmetics.LowerCostumePieceDto>()); set => _lowerCostumePieces = value; }
 
-        public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Cosmetics.ColourSchemeDto> ColourSchemes { get; set; }
+        private System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Cosmetics.ColourSchemeDto> _colourSchemes;
+        public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Cosmetics.ColourSchemeDto> ColourSchemes { get => _colourSchemes ?? (_colourSchemes = new System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Cosmetics.ColourSchemeDto>()); set => _colourSchemes = value; }
 
-        public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Cosmetics.EmoteDto> Emotes { get; set; }
+        private System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Cosmetics.EmoteDto> _emotes;
+        public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Cosmetics.EmoteDto> Emotes { get => _emotes ?? (_emotes = new System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Cosmetics.EmoteDto>()); set => _emotes = value; }
 
-        public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto> Faceplates { get; set; }
+        private System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto> _faceplates;
+        public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto> Faceplates { get => _faceplates ?? (_faceplates = new System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto>()); set => _faceplates = value; }
 
-        public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Cosmetics.MonolithicCostumeDto> MonolithicCostumes { get; set; }
+        private System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Cosmetics.MonolithicCostumeDto> _monolithicCostumes;
+        public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Cosmetics.MonolithicCostumeDto> MonolithicCostumes { get => _monolithicCostumes ?? (_monolithicCostumes = new System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Cosmetics.MonolithicCostumeDto>()); set => _monolithicCostumes = value; }
 
-        public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Cosmetics.NameplateDto> Nameplates { get; set; }
+        private System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Cosmetics.NameplateDto> _nameplates;
+        public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Cosmetics.NameplateDto> Nameplates { get => _nameplates ?? (_nameplates = new System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Cosmetics.NameplateDto>()); set => _nameplates = value; }
 
-        public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Cosmetics.NicknameDto> Nicknames { get; set; }
+        private System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Cosmetics.NicknameDto> _nicknames;
+        public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Cosmetics.NicknameDto> Nicknames { get => _nicknames ?? (_nicknames = new System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Cosmetics.NicknameDto>()); set => _nicknames = value; }
 
-        public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Cosmetics.PatternDto> Patterns { get; set; }
+        private System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Cosmetics.PatternDto> _patterns;
+        public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Cosmetics.PatternDto> Patterns { get => _patterns ?? (_patterns = new System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Cosmetics.PatternDto>()); set => _patterns = value; }
 
-        public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Cosmetics.PlinthDto> Plinths { get; set; }
+        private System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Cosmetics.PlinthDto> _plinths;
+        public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Cosmetics.PlinthDto> Plinths { get => _plinths ?? (_plinths = new System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Cosmetics.PlinthDto>()); set => _plinths = value; }
 
-        public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Cosmetics.PunchlineDto> Punchlines { get; set; }
+        private System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Cosmetics.PunchlineDto> _punchlines;
+        public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Cosmetics.PunchlineDto> Punchlines { get => _punchlines ?? (_punchlines = new System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Cosmetics.PunchlineDto>()); set => _punchlines = value; }
 
-        public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Cosmetics.UpperCostumePieceDto> UpperCostumePieces { get; set; }
+        private System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Cosmetics.UpperCostumePieceDto> _upperCostumePieces;
+        public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Cosmetics.UpperCostumePieceDto> UpperCostumePieces { get => _upperCostumePieces ?? (_upperCostumePieces = new System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Cosmetics.UpperCostumePieceDto>()); set => _upperCostumePieces = value; }
     }
 
     [ProtoContract]
@@ -141,8 +152,9 @@ namespace FallGuys.Player.Protocol.Client.Cosmetics
         [ProtoMember(1)]
         public int ItemsLeftToGrant { get; set; }
 
+        private List<global::Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto> _itemsGranted;
         [ProtoMember(2)]
-        public List<global::Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto> ItemsGranted { get; set; }
+        public List<global::Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto> ItemsGranted { get => _itemsGranted ?? (_itemsGranted = new List<global::Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto>()); set => _itemsGranted = value; }
     }
 
     [ProtoContract]

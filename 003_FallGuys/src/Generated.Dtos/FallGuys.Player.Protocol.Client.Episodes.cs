@@ -14,8 +14,9 @@ namespace FallGuys.Player.Protocol.Client.Episodes
         [ProtoMember(2)]
         public global::Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto CrownsEarned { get; set; }
 
+        private System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Episodes.CompletedRoundDto> _rounds;
         [ProtoMember(3)]
-        public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Episodes.CompletedRoundDto> Rounds { get; set; }
+        public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Episodes.CompletedRoundDto> Rounds { get => _rounds ?? (_rounds = new System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Episodes.CompletedRoundDto>()); set => _rounds = value; }
 
         [ProtoMember(4)]
         public global::FallGuys.Player.Protocol.Client.Episodes.SeasonProgressDto SeasonProgress { get; set; }
@@ -26,8 +27,9 @@ namespace FallGuys.Player.Protocol.Client.Episodes
         [ProtoMember(8)]
         public int CurrentCrownShards { get; set; }
 
+        private System.Collections.Generic.List<global::Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto> _itemsAwarded;
         [ProtoMember(9)]
-        public System.Collections.Generic.List<global::Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto> ItemsAwarded { get; set; }
+        public System.Collections.Generic.List<global::Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto> ItemsAwarded { get => _itemsAwarded ?? (_itemsAwarded = new System.Collections.Generic.List<global::Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto>()); set => _itemsAwarded = value; }
 
         [ProtoMember(10)]
         public global::FallGuys.Player.Protocol.Client.RankedMode.RankedScoreChangesDto RankedScoreChanges { get; set; }
@@ -111,8 +113,9 @@ namespace FallGuys.Player.Protocol.Client.Episodes
     [ProtoContract]
     public class PlayedUgcLevelsResponse
     {
+        private System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Episodes.PlayedUgcLevelDto> _history;
         [ProtoMember(1)]
-        public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Episodes.PlayedUgcLevelDto> History { get; set; }
+        public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Episodes.PlayedUgcLevelDto> History { get => _history ?? (_history = new System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Episodes.PlayedUgcLevelDto>()); set => _history = value; }
     }
 
     [ProtoContract]

@@ -81,8 +81,9 @@ namespace FallGuys.Player.Protocol.Client.LiveEvents
         [ProtoMember(1)]
         public global::FallGuys.Player.Protocol.Client.LiveEvents.LiveEventDto LiveEvent { get; set; }
 
+        private List<global::Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto> _itemsEarned;
         [ProtoMember(2)]
-        public List<global::Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto> ItemsEarned { get; set; }
+        public List<global::Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto> ItemsEarned { get => _itemsEarned ?? (_itemsEarned = new List<global::Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto>()); set => _itemsEarned = value; }
 
         [ProtoMember(3)]
         public global::FallGuys.Player.Protocol.Client.LiveEvents.LiveEventsDto LiveEvents { get; set; }
@@ -100,11 +101,13 @@ namespace FallGuys.Player.Protocol.Client.LiveEvents
         [ProtoMember(3)]
         public DateTime? EndsAt { get; set; }
 
+        private System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.LiveEvents.LiveEventChallengeDto> _goals;
         [ProtoMember(4)]
-        public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.LiveEvents.LiveEventChallengeDto> Goals { get; set; }
+        public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.LiveEvents.LiveEventChallengeDto> Goals { get => _goals ?? (_goals = new System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.LiveEvents.LiveEventChallengeDto>()); set => _goals = value; }
 
+        private System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.LiveEvents.LiveEventMilestoneDto> _milestones;
         [ProtoMember(5)]
-        public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.LiveEvents.LiveEventMilestoneDto> Milestones { get; set; }
+        public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.LiveEvents.LiveEventMilestoneDto> Milestones { get => _milestones ?? (_milestones = new System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.LiveEvents.LiveEventMilestoneDto>()); set => _milestones = value; }
 
         [ProtoMember(6)]
         public bool IsCompleted { get; set; }
@@ -138,8 +141,9 @@ namespace FallGuys.Player.Protocol.Client.LiveEvents
         [ProtoMember(1)]
         public global::FallGuys.Player.Protocol.Client.LiveEvents.LiveEventDto CurrentLiveEvent { get; set; }
 
+        private System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.LiveEvents.LiveEventDto> _liveEventsWithUnclaimedRewards;
         [ProtoMember(2)]
-        public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.LiveEvents.LiveEventDto> LiveEventsWithUnclaimedRewards { get; set; }
+        public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.LiveEvents.LiveEventDto> LiveEventsWithUnclaimedRewards { get => _liveEventsWithUnclaimedRewards ?? (_liveEventsWithUnclaimedRewards = new System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.LiveEvents.LiveEventDto>()); set => _liveEventsWithUnclaimedRewards = value; }
     }
 
     [ProtoContract]

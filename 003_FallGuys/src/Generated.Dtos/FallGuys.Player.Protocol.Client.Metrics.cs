@@ -13,9 +13,11 @@ namespace FallGuys.Player.Protocol.Client.Metrics
     [ProtoContract]
     public class LogMetricUpdateCommand
     {
-        public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Metrics.MetricContextType> ContextTypes { get; set; }
+        private System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Metrics.MetricContextType> _contextTypes;
+        public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Metrics.MetricContextType> ContextTypes { get => _contextTypes ?? (_contextTypes = new System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Metrics.MetricContextType>()); set => _contextTypes = value; }
 
-        public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Metrics.MetricUpdateCollection> MetricUpdateCollections { get; set; }
+        private System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Metrics.MetricUpdateCollection> _metricUpdateCollections;
+        public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Metrics.MetricUpdateCollection> MetricUpdateCollections { get => _metricUpdateCollections ?? (_metricUpdateCollections = new System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Metrics.MetricUpdateCollection>()); set => _metricUpdateCollections = value; }
 
         public System.Collections.Generic.Dictionary<System.String,global::FallGuys.Player.Protocol.Client.Metrics.MetricUpdateDto> MetricUpdates { get; set; }
     }
@@ -30,7 +32,8 @@ namespace FallGuys.Player.Protocol.Client.Metrics
     {
         public Dictionary<string,string> MetricUpdateDimensions { get; set; }
 
-        public List<global::FallGuys.Player.Protocol.Client.Metrics.MetricValueDto> MetricUpdateValues { get; set; }
+        private List<global::FallGuys.Player.Protocol.Client.Metrics.MetricValueDto> _metricUpdateValues;
+        public List<global::FallGuys.Player.Protocol.Client.Metrics.MetricValueDto> MetricUpdateValues { get => _metricUpdateValues ?? (_metricUpdateValues = new List<global::FallGuys.Player.Protocol.Client.Metrics.MetricValueDto>()); set => _metricUpdateValues = value; }
     }
 
     [ProtoContract]

@@ -21,6 +21,7 @@ namespace FallGuys.Player.Protocol.Client.PlayerLevel
         [ProtoMember(1)]
         public int EarnedCrowns { get; set; }
 
+        // Null when the services send no crown levels: the crown rank manager reads that as no ladder (an empty one it indexes).
         [ProtoMember(2)]
         public List<global::FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto> Levels { get; set; }
     }

@@ -50,8 +50,9 @@ namespace FallGuys.Player.Protocol.Client.Profile
         [ProtoMember(3)]
         public string PlayerName { get; set; }
 
+        private System.Collections.Generic.List<string> _tags;
         [ProtoMember(4)]
-        public System.Collections.Generic.List<string> Tags { get; set; }
+        public System.Collections.Generic.List<string> Tags { get => _tags ?? (_tags = new System.Collections.Generic.List<string>()); set => _tags = value; }
 
         [ProtoMember(5)]
         public global::FallGuys.Player.Protocol.Client.Profile.PlayerNameDto InternalAccountName { get; set; }

@@ -16,7 +16,8 @@ namespace FallGuys.Player.Protocol.Client.RankedMode
     [ProtoContract]
     public class ClaimedRankScoreRewardsDto
     {
-        public System.Collections.Generic.List<global::Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto> Rewards { get; set; }
+        private System.Collections.Generic.List<global::Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto> _rewards;
+        public System.Collections.Generic.List<global::Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto> Rewards { get => _rewards ?? (_rewards = new System.Collections.Generic.List<global::Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto>()); set => _rewards = value; }
     }
 
     [ProtoContract]
@@ -75,7 +76,8 @@ namespace FallGuys.Player.Protocol.Client.RankedMode
     [ProtoContract]
     public class RankedScoresDto
     {
+        private List<global::FallGuys.Player.Protocol.Client.RankedMode.RankedScoreDto> _rankedScores;
         [ProtoMember(1)]
-        public List<global::FallGuys.Player.Protocol.Client.RankedMode.RankedScoreDto> RankedScores { get; set; }
+        public List<global::FallGuys.Player.Protocol.Client.RankedMode.RankedScoreDto> RankedScores { get => _rankedScores ?? (_rankedScores = new List<global::FallGuys.Player.Protocol.Client.RankedMode.RankedScoreDto>()); set => _rankedScores = value; }
     }
 }

@@ -58,17 +58,21 @@ namespace FallGuys.Player.Protocol.Client.Receipts
     [ProtoContract]
     public class ReceiptsDto
     {
+        private List<PsnReceiptDto> _psnReceipts;
         [ProtoMember(1)]
-        public List<PsnReceiptDto> PsnReceipts { get; set; }
+        public List<PsnReceiptDto> PsnReceipts { get => _psnReceipts ?? (_psnReceipts = new List<PsnReceiptDto>()); set => _psnReceipts = value; }
 
+        private List<SteamReceiptDto> _steamReceipts;
         [ProtoMember(2)]
-        public List<SteamReceiptDto> SteamReceipts { get; set; }
+        public List<SteamReceiptDto> SteamReceipts { get => _steamReceipts ?? (_steamReceipts = new List<SteamReceiptDto>()); set => _steamReceipts = value; }
 
+        private List<SteamDlcReceiptDto> _steamDlcReceipts;
         [ProtoMember(3)]
-        public List<SteamDlcReceiptDto> SteamDlcReceipts { get; set; }
+        public List<SteamDlcReceiptDto> SteamDlcReceipts { get => _steamDlcReceipts ?? (_steamDlcReceipts = new List<SteamDlcReceiptDto>()); set => _steamDlcReceipts = value; }
 
+        private List<AmazonEntitlementReceiptDto> _amazonEntitlementReceipts;
         [ProtoMember(4)]
-        public List<AmazonEntitlementReceiptDto> AmazonEntitlementReceipts { get; set; }
+        public List<AmazonEntitlementReceiptDto> AmazonEntitlementReceipts { get => _amazonEntitlementReceipts ?? (_amazonEntitlementReceipts = new List<AmazonEntitlementReceiptDto>()); set => _amazonEntitlementReceipts = value; }
     }
 
     [ProtoContract]

@@ -8,8 +8,9 @@ namespace FallGuys.Player.Protocol.Client.Rewards
     [ProtoContract]
     public class BulkClaimRewardsCommand
     {
+        private List<string> _rewardIds;
         [ProtoMember(1)]
-        public List<string> RewardIds { get; set; }
+        public List<string> RewardIds { get => _rewardIds ?? (_rewardIds = new List<string>()); set => _rewardIds = value; }
     }
 
     [ProtoContract]
@@ -18,11 +19,13 @@ namespace FallGuys.Player.Protocol.Client.Rewards
         [ProtoMember(1)]
         public System.Collections.Generic.Dictionary<string,global::FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto> ClaimedRewards { get; set; }
 
+        private System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Rewards.RewardDto> _unclaimedRewards;
         [ProtoMember(2)]
-        public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Rewards.RewardDto> UnclaimedRewards { get; set; }
+        public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Rewards.RewardDto> UnclaimedRewards { get => _unclaimedRewards ?? (_unclaimedRewards = new System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Rewards.RewardDto>()); set => _unclaimedRewards = value; }
 
+        private System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Rewards.RewardDto> _unclaimedChoiceRewards;
         [ProtoMember(3)]
-        public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Rewards.RewardDto> UnclaimedChoiceRewards { get; set; }
+        public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Rewards.RewardDto> UnclaimedChoiceRewards { get => _unclaimedChoiceRewards ?? (_unclaimedChoiceRewards = new System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Rewards.RewardDto>()); set => _unclaimedChoiceRewards = value; }
     }
 
     [ProtoContract]
@@ -38,8 +41,9 @@ namespace FallGuys.Player.Protocol.Client.Rewards
     [ProtoContract]
     public class ClaimRewardsCommand
     {
+        private List<string> _rewardItemIds;
         [ProtoMember(1)]
-        public List<string> RewardItemIds { get; set; }
+        public List<string> RewardItemIds { get => _rewardItemIds ?? (_rewardItemIds = new List<string>()); set => _rewardItemIds = value; }
     }
 
     [ProtoContract]
@@ -60,11 +64,13 @@ namespace FallGuys.Player.Protocol.Client.Rewards
     [ProtoContract]
     public class RewardClaimedDto
     {
+        private System.Collections.Generic.List<global::Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto> _itemsGained;
         [ProtoMember(1)]
-        public System.Collections.Generic.List<global::Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto> ItemsGained { get; set; }
+        public System.Collections.Generic.List<global::Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto> ItemsGained { get => _itemsGained ?? (_itemsGained = new System.Collections.Generic.List<global::Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto>()); set => _itemsGained = value; }
 
+        private System.Collections.Generic.List<global::Catapult.Modules.Items.Protocol.Dtos.ItemRemovedDto> _itemsLost;
         [ProtoMember(2)]
-        public System.Collections.Generic.List<global::Catapult.Modules.Items.Protocol.Dtos.ItemRemovedDto> ItemsLost { get; set; }
+        public System.Collections.Generic.List<global::Catapult.Modules.Items.Protocol.Dtos.ItemRemovedDto> ItemsLost { get => _itemsLost ?? (_itemsLost = new System.Collections.Generic.List<global::Catapult.Modules.Items.Protocol.Dtos.ItemRemovedDto>()); set => _itemsLost = value; }
     }
 
     [ProtoContract]
@@ -86,7 +92,8 @@ namespace FallGuys.Player.Protocol.Client.Rewards
     [ProtoContract]
     public class UnclaimedRewardsDto
     {
+        private List<global::FallGuys.Player.Protocol.Client.Rewards.RewardDto> _rewards;
         [ProtoMember(1)]
-        public List<global::FallGuys.Player.Protocol.Client.Rewards.RewardDto> Rewards { get; set; }
+        public List<global::FallGuys.Player.Protocol.Client.Rewards.RewardDto> Rewards { get => _rewards ?? (_rewards = new List<global::FallGuys.Player.Protocol.Client.Rewards.RewardDto>()); set => _rewards = value; }
     }
 }

@@ -36,8 +36,9 @@ namespace FallGuys.Player.Protocol.Client.Seasons
         [ProtoMember(2)]
         public int AccumulatedFame { get; set; }
 
+        private List<global::FallGuys.Player.Protocol.Client.Seasons.SeasonHistoryDto> _previousSeasons;
         [ProtoMember(3)]
-        public List<global::FallGuys.Player.Protocol.Client.Seasons.SeasonHistoryDto> PreviousSeasons { get; set; }
+        public List<global::FallGuys.Player.Protocol.Client.Seasons.SeasonHistoryDto> PreviousSeasons { get => _previousSeasons ?? (_previousSeasons = new List<global::FallGuys.Player.Protocol.Client.Seasons.SeasonHistoryDto>()); set => _previousSeasons = value; }
     }
 
     [ProtoContract]
@@ -58,11 +59,13 @@ namespace FallGuys.Player.Protocol.Client.Seasons
         [ProtoMember(5)]
         public bool IsAcknowledged { get; set; }
 
+        private System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Seasons.UnlockedRewardDto> _unlockedRewards;
         [ProtoMember(6)]
-        public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Seasons.UnlockedRewardDto> UnlockedRewards { get; set; }
+        public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Seasons.UnlockedRewardDto> UnlockedRewards { get => _unlockedRewards ?? (_unlockedRewards = new System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Seasons.UnlockedRewardDto>()); set => _unlockedRewards = value; }
 
+        private System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto> _lockedRewards;
         [ProtoMember(7)]
-        public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto> LockedRewards { get; set; }
+        public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto> LockedRewards { get => _lockedRewards ?? (_lockedRewards = new System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto>()); set => _lockedRewards = value; }
     }
 
     [ProtoContract]
@@ -74,8 +77,9 @@ namespace FallGuys.Player.Protocol.Client.Seasons
         [ProtoMember(2)]
         public int AccruedFame { get; set; }
 
+        private System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Seasons.SeasonFameTierDto> _fameTiers;
         [ProtoMember(3)]
-        public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Seasons.SeasonFameTierDto> FameTiers { get; set; }
+        public System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Seasons.SeasonFameTierDto> FameTiers { get => _fameTiers ?? (_fameTiers = new System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Seasons.SeasonFameTierDto>()); set => _fameTiers = value; }
 
         [ProtoMember(7)]
         public System.Collections.Generic.HashSet<System.String> SeasonPassIds { get; set; }

@@ -15,8 +15,9 @@ namespace FallGuys.Player.Protocol.Client.Settings
     [ProtoContract]
     public class DeleteSettingsCommand
     {
+        private System.Collections.Generic.List<string> _keys;
         [ProtoMember(1)]
-        public System.Collections.Generic.List<string> Keys { get; set; }
+        public System.Collections.Generic.List<string> Keys { get => _keys ?? (_keys = new System.Collections.Generic.List<string>()); set => _keys = value; }
     }
 
     [ProtoContract]

@@ -8,8 +8,9 @@ namespace FallGuys.Player.Protocol.Client.ShowSelector
     [ProtoContract]
     public class ActiveShowsDto
     {
+        private List<global::FallGuys.Player.Protocol.Client.ShowSelector.ShowDto> _shows;
         [ProtoMember(1)]
-        public List<global::FallGuys.Player.Protocol.Client.ShowSelector.ShowDto> Shows { get; set; }
+        public List<global::FallGuys.Player.Protocol.Client.ShowSelector.ShowDto> Shows { get => _shows ?? (_shows = new List<global::FallGuys.Player.Protocol.Client.ShowSelector.ShowDto>()); set => _shows = value; }
     }
 
     [ProtoContract]

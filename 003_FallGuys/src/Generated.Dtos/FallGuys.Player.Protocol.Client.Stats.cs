@@ -26,6 +26,7 @@ namespace FallGuys.Player.Protocol.Client.Stats
     [ProtoContract]
     public class PlayerStatsDto
     {
-        public List<global::FallGuys.Player.Protocol.Client.Stats.PlayerStatDto> Stats { get; set; }
+        private List<global::FallGuys.Player.Protocol.Client.Stats.PlayerStatDto> _stats;
+        public List<global::FallGuys.Player.Protocol.Client.Stats.PlayerStatDto> Stats { get => _stats ?? (_stats = new List<global::FallGuys.Player.Protocol.Client.Stats.PlayerStatDto>()); set => _stats = value; }
     }
 }

@@ -8,8 +8,9 @@ namespace FallGuys.Player.Protocol.Client.SymphonyRewards
     [ProtoContract]
     public class AdminPlayerSymphonyRewardsDto
     {
+        private List<global::FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto> _rewards;
         [ProtoMember(1)]
-        public List<global::FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto> Rewards { get; set; }
+        public List<global::FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto> Rewards { get => _rewards ?? (_rewards = new List<global::FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto>()); set => _rewards = value; }
 
         [ProtoMember(2)]
         public global::FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyConversionDto SymphonyConversion { get; set; }

@@ -44,8 +44,9 @@ namespace FallGuys.Player.Protocol.Client.Wallet
         [ProtoMember(2)]
         public bool IsShared { get; set; }
 
+        private System.Collections.Generic.List<string> _platforms;
         [ProtoMember(3)]
-        public System.Collections.Generic.List<string> Platforms { get; set; }
+        public System.Collections.Generic.List<string> Platforms { get => _platforms ?? (_platforms = new System.Collections.Generic.List<string>()); set => _platforms = value; }
 
         [ProtoMember(4)]
         public System.Collections.Generic.Dictionary<string,int> CurrencyAmounts { get; set; }

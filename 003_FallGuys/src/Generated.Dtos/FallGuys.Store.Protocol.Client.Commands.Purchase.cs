@@ -209,8 +209,9 @@ namespace FallGuys.Store.Protocol.Client.Commands.Purchase
         [ProtoMember(5)]
         public System.String BundleId { get; set; }
 
+        private System.Collections.Generic.List<System.String> _itemsIds;
         [ProtoMember(6)]
-        public System.Collections.Generic.List<System.String> ItemsIds { get; set; }
+        public System.Collections.Generic.List<System.String> ItemsIds { get => _itemsIds ?? (_itemsIds = new System.Collections.Generic.List<System.String>()); set => _itemsIds = value; }
 
         [ProtoMember(7)]
         public global::FallGuys.Store.Protocol.Client.Commands.Purchase.ItemPaymentLine[] Lines { get; set; }

@@ -14,8 +14,9 @@ namespace FallGuys.Store.Protocol.Client.Dtos.Symphony
         [ProtoMember(2)]
         public global::FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto PurchaseOption { get; set; }
 
+        private List<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto> _cosmetics;
         [ProtoMember(3)]
-        public List<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto> Cosmetics { get; set; }
+        public List<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto> Cosmetics { get => _cosmetics ?? (_cosmetics = new List<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto>()); set => _cosmetics = value; }
     }
 
     [ProtoContract]
@@ -43,11 +44,13 @@ namespace FallGuys.Store.Protocol.Client.Dtos.Symphony
         [ProtoMember(2)]
         public global::FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto PurchaseOption { get; set; }
 
+        private System.Collections.Generic.List<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto> _cosmetics;
         [ProtoMember(3)]
-        public System.Collections.Generic.List<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto> Cosmetics { get; set; }
+        public System.Collections.Generic.List<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto> Cosmetics { get => _cosmetics ?? (_cosmetics = new System.Collections.Generic.List<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto>()); set => _cosmetics = value; }
 
+        private System.Collections.Generic.List<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto> _extra;
         [ProtoMember(4)]
-        public System.Collections.Generic.List<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto> Extra { get; set; }
+        public System.Collections.Generic.List<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto> Extra { get => _extra ?? (_extra = new System.Collections.Generic.List<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto>()); set => _extra = value; }
 
         [ProtoMember(5)]
         public int CostWithoutDiscount { get; set; }
@@ -79,8 +82,9 @@ namespace FallGuys.Store.Protocol.Client.Dtos.Symphony
     [ProtoContract]
     public class SeasonPassBundleDto : global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleDto
     {
+        private List<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SeasonPassOptionDto> _options;
         [ProtoMember(1)]
-        public List<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SeasonPassOptionDto> Options { get; set; }
+        public List<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SeasonPassOptionDto> Options { get => _options ?? (_options = new List<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SeasonPassOptionDto>()); set => _options = value; }
     }
 
     [ProtoContract]
@@ -112,9 +116,11 @@ namespace FallGuys.Store.Protocol.Client.Dtos.Symphony
     [ProtoContract]
     public class SymphonyCompletedPurchaseDto
     {
-        public List<global::Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto> Items { get; set; }
+        private List<global::Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto> _items;
+        public List<global::Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto> Items { get => _items ?? (_items = new List<global::Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto>()); set => _items = value; }
 
-        public List<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleDto> PurchasedBundles { get; set; }
+        private List<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleDto> _purchasedBundles;
+        public List<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleDto> PurchasedBundles { get => _purchasedBundles ?? (_purchasedBundles = new List<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleDto>()); set => _purchasedBundles = value; }
     }
 
     [ProtoContract]
@@ -169,7 +175,8 @@ namespace FallGuys.Store.Protocol.Client.Dtos.Symphony
     [ProtoContract]
     public class SymphonyStoreBundleRewardDto
     {
-        public List<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto> Items { get; set; }
+        private List<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto> _items;
+        public List<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto> Items { get => _items ?? (_items = new List<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto>()); set => _items = value; }
     }
 
     [ProtoContract]
@@ -178,8 +185,9 @@ namespace FallGuys.Store.Protocol.Client.Dtos.Symphony
         [ProtoMember(1)]
         public string Id { get; set; }
 
+        private List<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStorefrontDto> _storefronts;
         [ProtoMember(2)]
-        public List<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStorefrontDto> Storefronts { get; set; }
+        public List<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStorefrontDto> Storefronts { get => _storefronts ?? (_storefronts = new List<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStorefrontDto>()); set => _storefronts = value; }
 
         [ProtoMember(3)]
         public global::FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto TargetingResult { get; set; }
@@ -194,8 +202,9 @@ namespace FallGuys.Store.Protocol.Client.Dtos.Symphony
         [ProtoMember(4)]
         public DateTime? NextRefreshAt { get; set; }
 
+        private List<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleDto> _bundles;
         [ProtoMember(5)]
-        public List<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleDto> Bundles { get; set; }
+        public List<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleDto> Bundles { get => _bundles ?? (_bundles = new List<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleDto>()); set => _bundles = value; }
 
         [ProtoMember(6)]
         public global::FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto TargetingResult { get; set; }
@@ -207,8 +216,9 @@ namespace FallGuys.Store.Protocol.Client.Dtos.Symphony
         [ProtoMember(1)]
         public string Id { get; set; }
 
+        private List<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreSectionDto> _sections;
         [ProtoMember(2)]
-        public List<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreSectionDto> Sections { get; set; }
+        public List<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreSectionDto> Sections { get => _sections ?? (_sections = new List<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreSectionDto>()); set => _sections = value; }
 
         [ProtoMember(3)]
         public global::FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto TargetingResult { get; set; }
@@ -217,7 +227,8 @@ namespace FallGuys.Store.Protocol.Client.Dtos.Symphony
     [ProtoContract]
     public class SymphonyStoresDto
     {
+        private List<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreDto> _stores;
         [ProtoMember(1)]
-        public List<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreDto> Stores { get; set; }
+        public List<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreDto> Stores { get => _stores ?? (_stores = new List<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreDto>()); set => _stores = value; }
     }
 }
