@@ -80,7 +80,7 @@ namespace Start
         /// <summary>Gives each serialized field the engine would fill and that is still empty a blank value: a blank
         /// child object (with the component the field names), an empty asset, an empty list or a new data object.
         /// The objects an asset holds are prefabs of their own.</summary>
-        private static void Fill(object target, Transform parent, int depth)
+        internal static void Fill(object target, Transform parent, int depth)
         {
             for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject) && t != typeof(object); t = t.BaseType)
             {
