@@ -1,10 +1,11 @@
 // The main menu scene's objects, as the engine would load them when the main menu state loads the scene: the scene's
 // UI config loader (the screens the menu shows: the menu builder, top bar, boot splash, title, terms, scrim, loading
-// screens, the party panels and the loading spinner) and the main menu manager with its serialized fields. The art is
-// not shipped, so each object a scene or prefab holds is a blank object carrying the component its field names, and a
-// screen prefab is a blank object with its view model. As saved content has them, a field marked
-// DefaultToFirstInstance (and each player profile field) holds the first instance of its type, and a prefab's
-// reference to the view holding it is that view.
+// screens, the party panels and the loading spinner, and those its jobs open: the message popups, the matchmaking and
+// private lobby screens, the store's purchase confirmation, currency and update popups, the reward popups) and the main
+// menu manager with its serialized fields. The art is not shipped, so each object a scene or prefab holds is a blank
+// object carrying the component its field names, and a screen prefab is a blank object with its view model. As saved
+// content has them, a field marked DefaultToFirstInstance (and each player profile field) holds the first instance of
+// its type, and a prefab's reference to the view holding it is that view.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -44,14 +45,17 @@ namespace Start
             var accept = new GameObject("AcceptButton", typeof(RectTransform));
             accept.transform.SetParent(terms.transform, false);
             accept.AddComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener(terms, nameof(TermsOfServicePopupViewModel.AcceptTOS));
-            var select = accept.AddComponent<UI.AutoSelect>();
-            FieldInfo triggers = typeof(UI.AutoSelect).GetField("_triggerInfos", BindingFlags.Instance | BindingFlags.NonPublic);
-            triggers.SetValue(select, Array.CreateInstance(triggers.FieldType.GetElementType(), 1)); // one trigger: at Start
+            SelectAtStart(accept);
             var config = ScriptableObject.CreateInstance<UIConfig>();
             BootScene.Set(config, "_screens", new List<ScreenViewModel>
             {
                 builder, Screen<TopBarViewModel>(), bootSplash, Screen<TitleScreenViewModel>(),
                 terms, Screen<ScrimViewModel>(), Screen<LoadingScreenViewModel>(), Screen<PartyMenuViewModel>(), Screen<PartyMenuCollapsedViewModel>(), Screen<LoadingSpinnerScreenViewModel>(),
+                Screen<ModalMessagePopupViewModel>(), Screen<ModalMessageWithOptionSelectionPopupViewModel>(), Screen<MatchmakingScreenViewModel>(),
+                Screen<BrisaRa.UI.PrivateLobby.PrivateLobbyScreenViewModel>(), Screen<BrisaRa.UI.PrivateLobby.PrivateLobbyPlayerListViewModel>(),
+                Screen<BrisaRa.UI.PrivateLobby.PrivateLobbyShowListViewModel>(), Screen<BrisaRa.UI.PrivateLobby.PrivateLobbyPlayerActionViewModel>(),
+                Screen<BrisaRa.Store.PurchaseConfirmationScreenViewModel>(), Screen<BrisaRa.Store.SymphonyStoreCurrencyScreenViewModel>(), Screen<BrisaRa.Store.SymphonyStoreGenericPopup>(),
+                Screen<SymphonyRewardsPopupViewModel>(), Screen<BrisaRa.LiveEvents.LiveEventsUnclaimedRewardsViewModel>(), Screen<Prefab_UI_RewardDirect>(),
             });
             var loader = new GameObject("UIConfigLoader");
             loader.SetActive(false);
@@ -143,7 +147,8 @@ namespace Start
 
         /// <summary>What a prefab holds beyond a blank object per field: the customiser's menus with their sections as
         /// tabs (the first shown), a tab bar's tab, an event trigger's entry, a toggle's checkmark and faded graphics, a
-        /// lobby figure's character, the season screens under their manager, the party panel's member slots.</summary>
+        /// lobby figure's character, the season screens under their manager, the party panel's member slots, a message
+        /// popup's OK button selected when it starts (the pad's submit presses it).</summary>
         private static void Wire(Component component, int depth)
         {
             switch (component)
@@ -195,6 +200,9 @@ namespace Start
                 case PartyMenuCollapsedViewModel collapsed:
                     BootScene.Set(collapsed, "_members", Enumerable.Range(0, 4).Select(_ => Part<PartyMenu.CollapsedMemberItemViewModel>(collapsed, depth)).ToList());
                     break;
+                case ModalMessageBaseViewModel popup:
+                    SelectAtStart(((UnityEngine.UI.Button)BootScene.Get(popup, "_buttonOK")).gameObject);
+                    break;
             }
         }
 
@@ -207,6 +215,14 @@ namespace Start
                 views[i].gameObject.SetActive(i == 0);
             }
             return Array.ConvertAll(views, v => v.gameObject);
+        }
+
+        /// <summary>Selects the object in the event system when it starts.</summary>
+        private static void SelectAtStart(GameObject selectable)
+        {
+            var select = selectable.AddComponent<UI.AutoSelect>();
+            FieldInfo triggers = typeof(UI.AutoSelect).GetField("_triggerInfos", BindingFlags.Instance | BindingFlags.NonPublic);
+            triggers.SetValue(select, Array.CreateInstance(triggers.FieldType.GetElementType(), 1)); // one trigger: at Start
         }
 
         private static Type Concrete(Type type) => type.Assembly.GetTypes().FirstOrDefault(t => type.IsAssignableFrom(t) && !t.IsAbstract);

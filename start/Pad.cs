@@ -1,6 +1,7 @@
-// The input device's part: a pad plugged in for player 0 before the boot, its menu map as the input manager's
-// configuration gives it (the pad's first button submits), and, when the settings say so, a player at the pad who
-// presses that button once at each screen that waits for a press: the terms of service and the title screen.
+// The input device's part: a pad plugged in for player 0 before the boot, its maps for the menus, the popups and the
+// option-selection popup as the input manager's configuration gives them (the pad's first button submits, its stick's
+// horizontal axis moves left and right), and, when the settings say so, a player at the pad who presses that button
+// once at each screen that waits for a press: the terms of service and the title screen.
 using System;
 using BrisaRa;
 using FG.Common.Definition;
@@ -13,26 +14,35 @@ namespace Start
     {
         /// <summary>How long the player looks at a screen before pressing.</summary>
         private const float ReactionSeconds = 1f;
-        private const int SubmitButton = 0;
+        public const int SubmitButton = 0;
+        /// <summary>The stick's horizontal axis: left is negative.</summary>
+        public const int HorizontalAxis = 1;
+        /// <summary>The map category the option-selection popup makes the active one (ModalMessageWithOptionSelectionData).</summary>
+        private const int OptionSelectionPopup = 14;
 
         private Joystick _joystick;
         private float _seenAt = -1f;
         private bool _down, _pressedAtTerms, _pressedAtTitle;
 
-        public static void PlugIn(bool pressAtScreens)
+        public static Joystick PlugIn(bool pressAtScreens)
         {
             if (ReInput.mapping.GetAction(RewiredConsts.Action.Menu_UISubmit) == null)
                 ReInput.mapping.AddAction(RewiredConsts.Action.Menu_UISubmit, "UISubmit", InputActionType.Button);
             Joystick joystick = ReInput.controllers.AddJoystick("Pad", Guid.Empty);
-            var menu = new JoystickMap(RewiredConsts.Category.Menu, 0);
-            menu.Add(new ActionElementMap(RewiredConsts.Action.Menu_UISubmit, "UISubmit", SubmitButton, ControllerElementType.Button, AxisRange.Positive, Pole.Positive));
             Player player = ReInput.players.GetPlayer(0);
             player.controllers.AddController(joystick, true);
-            player.controllers.maps.AddMap(joystick, menu);
-            if (!pressAtScreens) return;
+            foreach (int category in new[] { RewiredConsts.Category.Menu, RewiredConsts.Category.Popup, OptionSelectionPopup })
+            {
+                var map = new JoystickMap(category, 0);
+                map.Add(new ActionElementMap(RewiredConsts.Action.Menu_UISubmit, "UISubmit", SubmitButton, ControllerElementType.Button, AxisRange.Positive, Pole.Positive));
+                map.Add(new ActionElementMap(RewiredConsts.Action.Menu_UIHorizontal, "UIHorizontal", HorizontalAxis, ControllerElementType.Axis, AxisRange.Full, Pole.Positive));
+                player.controllers.maps.AddMap(joystick, map);
+            }
+            if (!pressAtScreens) return joystick;
             var hand = new GameObject("Player at the pad");
             DontDestroyOnLoad(hand);
             hand.AddComponent<Pad>()._joystick = joystick;
+            return joystick;
         }
 
         private void Update()

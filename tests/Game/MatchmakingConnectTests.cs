@@ -5,6 +5,7 @@ using System.Reflection;
 using BrisaRa;
 using BrisaRa.CatapultServices;
 using BrisaRa.Qos;
+using BrisaRa.UI.Core;
 using FG.Common;
 using FG.Common.CMS;
 using GameServer;
@@ -40,13 +41,91 @@ namespace Tests.Game
             }
         }
 
+        [Fact]
+        public void ANewPlayerChoosesARegionInThePopupWithThePadAndIsMatchmadeThereAndAdmitted()
+        {
+            using (var probe = new System.Net.Sockets.UdpClient(new System.Net.IPEndPoint(System.Net.IPAddress.Loopback, 0)))
+                _server.GameServerPort = ((System.Net.IPEndPoint)probe.Client.LocalEndPoint).Port;
+            GameServerHost gameServer = null;
+            // The start's pad and the event system the boot's input manager makes, whose input module submits the selected button.
+            Rewired.Joystick pad = Start.Pad.PlugIn(false);
+            pad.SetValue(Start.Pad.SubmitButton, 1f); // the pad is the controller last used (it took the player to the menu)
+            pad.SetValue(Start.Pad.SubmitButton, 0f);
+            var events = new GameObject("EventSystem", typeof(UnityEngine.EventSystems.EventSystem), typeof(Rewired.Integration.UnityUI.RewiredStandaloneInputModule));
+            // The player's presses once the region popup shows: right (the content's second region), let go, then submit.
+            var presses = new Queue<(int Element, float Value)>(new[] { (Start.Pad.HorizontalAxis, 1f), (Start.Pad.HorizontalAxis, 0f), (Start.Pad.SubmitButton, 1f), (Start.Pad.SubmitButton, 0f) });
+            try
+            {
+                using (new StartScreens(typeof(BrisaRa.UI.ModalMessageWithOptionSelectionPopupViewModel)))
+                    MatchmakeTheChosenShow(() =>
+                    {
+                        if (BrisaRa.UI.PopupManager.Instance.ActivePopup is BrisaRa.UI.ModalMessageWithOptionSelectionPopupViewModel && presses.Count > 0)
+                            pad.SetValue(presses.Peek().Element, presses.Dequeue().Value);
+                        // Admitted, and the closed popup gone.
+                        return gameServer.Admitted.Count > 0 && BrisaRa.UI.PopupManager.Instance.ActivePopup == null;
+                    }, account =>
+                    {
+                        // The choice is kept in the player's settings, and matchmaking went on in that region.
+                        var saved = new GraphicsSettings(null);
+                        saved.LoadSettings();
+                        Assert.Equal("region_north_america", saved.ServerRegionCmsId);
+                        Assert.Equal("north-america", GlobalGameStateClient.Instance.MatchmakingRegionId);
+                        Assert.Equal(account, Assert.Single(gameServer.Admitted).Account);
+                        GlobalGameStateClient.Instance.PlayerProfile.GraphicsSettings.ServerRegionCmsId = null;
+                        GlobalGameStateClient.Instance.PlayerProfile.GraphicsSettings.SaveSettings();
+                    }, () => gameServer = GameServerHost.Start(_server.GameServerAddress, _server.GameServerPort, _server.EntryTokenAccount), firstStart: true);
+            }
+            finally
+            {
+                UnityEngine.Object.DestroyImmediate(events);
+                Rewired.ReInput.players.GetPlayer(0).controllers.maps.ClearMapsForController(Rewired.ControllerType.Joystick, pad.id, false);
+                Rewired.ReInput.controllers.RemoveJoystick(pad);
+            }
+        }
+
+        /// <summary>
+        /// The screen system the boot loads, holding the start's prefabs of the given screens as the main menu scene's UI
+        /// config makes them; put back as it was on Dispose.
+        /// </summary>
+        private sealed class StartScreens : IDisposable
+        {
+            private readonly FieldInfo[] _singleton = SingletonFields(typeof(MIVAREX.Utility.Singleton<UIManager>));
+            private readonly object[] _previous;
+            private readonly GameObject _manager = new GameObject("UIManager");
+            private readonly List<ScreenViewModel> _screens;
+
+            public StartScreens(params Type[] screens)
+            {
+                _previous = _singleton.Select(f => f.GetValue(null)).ToArray();
+                _manager.SetActive(false);
+                var ui = _manager.AddComponent<UIManager>();
+                _singleton[0].SetValue(null, ui);
+                Set(ui, "_defaultCanvas", UIManager.ClientCanvasKey);
+                Set(ui, "_canvases", new[] { new UIManager.UICanvasEntry { Name = UIManager.ClientCanvasKey, CanvasPrefab = LevelEditorScene.Prefab("Canvas").AddComponent<UICanvas>() } });
+                _manager.SetActive(true);
+                MethodInfo screen = typeof(Start.MainMenuScene).GetMethod("Screen", BindingFlags.NonPublic | BindingFlags.Static);
+                _screens = screens.Select(t => (ScreenViewModel)screen.MakeGenericMethod(t).Invoke(null, null)).ToList();
+                var config = ScriptableObject.CreateInstance<UIConfig>();
+                Set(config, "_screens", _screens);
+                ui.AddUIConfig(config, false);
+            }
+
+            public void Dispose()
+            {
+                UnityEngine.Object.DestroyImmediate(_manager);
+                foreach (ScreenViewModel screen in _screens) UnityEngine.Object.DestroyImmediate(screen.transform.parent.gameObject);
+                for (int i = 0; i < _singleton.Length; i++) _singleton[i].SetValue(null, _previous[i]);
+            }
+        }
+
         /// <summary>
         /// Signs in, sets up the client as it stands when a show can be chosen, chooses one and presses play in the main menu state,
         /// which enters matchmaking for it; runs the global state's frames until <paramref name="done"/>, hands the
         /// account to <paramref name="then"/>, and puts the client back as it was. The game server, another program, starts
-        /// once the client has chosen its network transport (on loading the content).
+        /// once the client has chosen its network transport (on loading the content). On a <paramref name="firstStart"/>
+        /// there are no QoS results of an earlier session.
         /// </summary>
-        private void MatchmakeTheChosenShow(Func<bool> done, Action<string> then, Func<IDisposable> startGameServer = null)
+        private void MatchmakeTheChosenShow(Func<bool> done, Action<string> then, Func<IDisposable> startGameServer = null, bool firstStart = false)
         {
             MonoBehaviour[] singletons = Singletons();
             // The services manager the boot makes (it makes a services object of its own), then the sign-in.
@@ -58,7 +137,7 @@ namespace Tests.Game
 
             // What the client holds by the time a show can be chosen: its state machine, network id and shows (PreStart), the
             // name manager (the boot's), the party manager (never started here) with the platform's party services, the CMS
-            // content, and the QoS results of an earlier session.
+            // content, and the QoS results of an earlier session (none on a first start).
             var gsm = new GameStateMachine();
             Set(global, "_gameStateMachine", gsm);
             Set(global, "_localClientNetworkID", new FG_NetworkID(7));
@@ -78,7 +157,7 @@ namespace Tests.Game
             Set(global, "_showsSO", typeof(CMSLoader).GetField("_showsSO", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(loader));
             using IDisposable gameServer = startGameServer?.Invoke();
             var qos = new QosManager(global.PlayerProfile);
-            Set(qos, "_fallbackResults", new List<QosResultMultiplay> { new QosResultMultiplay { Region = "eu", Latency = 30 } });
+            if (!firstStart) Set(qos, "_fallbackResults", new List<QosResultMultiplay> { new QosResultMultiplay { Region = "eu", Latency = 30 } });
             typeof(GlobalGameStateClient).GetProperty("QosManager").SetValue(global, qos);
             // The boot's input manager (its map states built, nothing else started), whose menu map the main menu state and a
             // popup make the active one.

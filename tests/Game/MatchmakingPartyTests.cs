@@ -16,7 +16,6 @@ using FG.Common.CatapultServices;
 using GameServices;
 using UniRx;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 using static Tests.Game.ServicesSession;
 using static Tests.UI.Fields;
@@ -37,8 +36,8 @@ namespace Tests.Game
 
         public void Dispose() => _session.Dispose();
 
-        /// <summary>The player profile the global state is handed at PreStart, and the services environment the build
-        /// ships in its resources.</summary>
+        /// <summary>The player profile the global state is handed at PreStart (its graphics settings, which keep the chosen
+        /// region, loaded as at the boot's PostLoad), and the services environment the build ships in its resources.</summary>
         private static GlobalGameStateClient GlobalState()
         {
             GlobalGameStateClient global = GlobalGameStateClient.Instance;
@@ -47,6 +46,8 @@ namespace Tests.Game
                 var profile = ScriptableObject.CreateInstance<PlayerProfile>();
                 profile.serverSettings = new ServerSettings();
                 Set(profile, "platformServicesSo", ScriptableObject.CreateInstance<PlatformServices>());
+                typeof(PlayerProfile).GetProperty(nameof(PlayerProfile.GraphicsSettings)).SetValue(profile, new GraphicsSettings(null));
+                profile.GraphicsSettings.LoadSettings();
                 Set(global, "_playerProfile", profile);
             }
             var environment = ScriptableObject.CreateInstance<ServicesEnvironment>();
@@ -55,60 +56,28 @@ namespace Tests.Game
             return global;
         }
 
-        private static GameObject Child(GameObject parent, string name)
-        {
-            var child = new GameObject(name);
-            child.transform.SetParent(parent.transform, false);
-            return child;
-        }
-
         [Fact]
         public void MatchmakingWithNoGameServerToPlaceTheMatchOnEndsWithTheMatchmakersError()
         {
             _server.GameServerPort = 0;
-            // The singleton's instance and quitting flag (set when an instance is destroyed), put back at the end.
-            FieldInfo[] singletonFields = SingletonFields(typeof(MIVAREX.Utility.Singleton<UIManager>));
-            object[] previousSingletons = singletonFields.Select(f => f.GetValue(null)).ToArray();
-            FieldInfo uiManagerInstance = singletonFields[0];
-            var screens = new GameObject("UIManager");
-            screens.SetActive(false);
-            // The screen system with the popup screen the boot's UI config holds.
-            var ui = screens.AddComponent<UIManager>();
-            uiManagerInstance.SetValue(null, ui);
-            Set(ui, "_defaultCanvas", "Client");
-            Set(ui, "_canvases", new[] { new UIManager.UICanvasEntry { Name = "Client", CanvasPrefab = LevelEditorScene.Prefab("Canvas").AddComponent<UICanvas>() } });
-            screens.SetActive(true);
-            GameObject popup = LevelEditorScene.Prefab("Popup", typeof(RectTransform), typeof(TweenOnPopup));
-            var view = popup.AddComponent<ModalMessagePopupViewModel>();
-            Set(view, "_buttonOK", Child(popup, "OK").AddComponent<Button>());
-            Set(view, "_buttonCancel", Child(popup, "Cancel").AddComponent<Button>());
-            Set(view, "_tweenAppear", popup.GetComponent<TweenOnPopup>());
-            Set(view, "_buttonOKFill", popup.AddComponent<Image>());
-            Set(view, "_buttonCancelFill", popup.AddComponent<Image>());
-            Set(view, "_localisedStrings", ScriptableObject.CreateInstance<LocalisedStrings>());
-            var config = ScriptableObject.CreateInstance<UIConfig>();
-            Set(config, "_screens", new System.Collections.Generic.List<ScreenViewModel> { view });
-            ui.AddUIConfig(config, false);
             var shown = new System.Collections.Generic.List<ModalMessageShowedEvent>();
             var handle = Events.Broadcaster.Instance.Register<ModalMessageShowedEvent>(shown.Add);
             try
             {
                 // The matchmaking state finds no session for the show: it hands the error on for the main menu's popup.
-                MatchmakeTheChosenShow(() => shown.Count > 0, _ =>
-                {
-                    ModalMessageData error = Assert.IsType<ModalMessageData>(Assert.Single(shown).Data);
-                    Assert.Equal(("matchmaking_no_available_session_error_title", "matchmaking_no_available_session_error_message"), (error.Title, error.Message));
-                    Assert.Equal("[matchmaking_no_available_session_error_title]", Assert.IsType<ModalMessagePopupViewModel>(PopupManager.Instance.ActivePopup).Title);
-                    // Matchmaking stopped with an error.
-                    Assert.Equal(PartyService.MemberGameState.MatchmakingError, PartyStateManager.Instance.LocalMemberGameState);
-                });
+                using (new StartScreens(typeof(ModalMessagePopupViewModel)))
+                    MatchmakeTheChosenShow(() => shown.Count > 0, _ =>
+                    {
+                        ModalMessageData error = Assert.IsType<ModalMessageData>(Assert.Single(shown).Data);
+                        Assert.Equal(("matchmaking_no_available_session_error_title", "matchmaking_no_available_session_error_message"), (error.Title, error.Message));
+                        Assert.Equal("[matchmaking_no_available_session_error_title]", Assert.IsType<ModalMessagePopupViewModel>(PopupManager.Instance.ActivePopup).Title);
+                        // Matchmaking stopped with an error.
+                        Assert.Equal(PartyService.MemberGameState.MatchmakingError, PartyStateManager.Instance.LocalMemberGameState);
+                    });
             }
             finally
             {
                 Events.Broadcaster.Instance.Deregister(handle);
-                UnityEngine.Object.DestroyImmediate(screens);
-                UnityEngine.Object.DestroyImmediate(popup.transform.parent.gameObject);
-                for (int i = 0; i < singletonFields.Length; i++) singletonFields[i].SetValue(null, previousSingletons[i]);
             }
         }
 
