@@ -28,9 +28,13 @@ namespace Start
 
         public static void Create()
         {
-            // The builder's lobby/show selector part holds a focus slot for each of its three screens.
+            // The builder's lobby/show selector part holds a focus slot for each of its three screens, and its focus handler
+            // follows the part's own switchable view: the screen switched to (the lobby, at play) gains focus.
             var builder = (MainMenuBuilder)Screen<MainMenuBuilder>();
-            BootScene.Set(BootScene.Get(BootScene.Get(builder, "_mainMenuUIParent"), "_focusHandler"), "_focusableViewModels", new FG.Common.UI.FocusableViewModel[3]);
+            object lobbyShowSelector = BootScene.Get(builder, "_mainMenuUIParent");
+            object focusHandler = BootScene.Get(lobbyShowSelector, "_focusHandler");
+            BootScene.Set(focusHandler, "_focusableViewModels", new FG.Common.UI.FocusableViewModel[3]);
+            BootScene.Set(focusHandler, "_switchableView", BootScene.Get(lobbyShowSelector, "_switchableView"));
             // The other screens' parents are hidden until the player switches to them.
             foreach (string parent in new[] { "_liveEventsUIParent", "_customiseUIParent", "_levelEditorUIParent", "_seasonScreenParent", "_storeScreenParent", "_symStoreScreenParent", "_settingsUIParent" })
                 ((Transform)BootScene.Get(builder, parent)).gameObject.SetActive(false);
@@ -149,8 +153,9 @@ namespace Start
         /// <summary>What a prefab holds beyond a blank object per field: the customiser's menus with their sections as
         /// tabs (the first shown), a tab bar's tab, an event trigger's entry, a toggle's checkmark and faded graphics, a
         /// lobby figure's character and the main menu's (which the lobby screen hands its player figure), the emote
-        /// preview on the main menu's character, the season screens under their manager, the party panel's member slots,
-        /// a message popup's OK button selected when it starts (the pad's submit presses it).</summary>
+        /// preview on the main menu's character, the main menu's play button (its click plays), the season screens under
+        /// their manager, the party panel's member slots, a message popup's OK button selected when it starts (the pad's
+        /// submit presses it).</summary>
         private static void Wire(Component component, int depth)
         {
             switch (component)
@@ -191,6 +196,9 @@ namespace Start
                     break;
                 case UILobbyCharacter character:
                     Figure((GameObject)BootScene.Get(character, "_fallGuyGO"), depth);
+                    break;
+                case MainMenuViewModel menu:
+                    Child(menu, "PlayButton").AddComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener(menu, nameof(MainMenuViewModel.OnConnectButtonPressed));
                     break;
                 case MainMenuManager mainMenu:
                     Figure(mainMenu.LobbyFallGuy, depth);
