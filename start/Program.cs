@@ -45,6 +45,9 @@ namespace Start
             {
                 GameServicesHost host = GameServicesHost.Start(settings.GameServicesAddress, settings.GameServicesPort);
                 host.ContentDocument = settings.Content;
+                // Its version, and so the ETag a client keeps with its copy, follows the file: a data folder that holds
+                // an earlier content of the start's downloads the changed one.
+                host.ContentVersion = Convert.ToHexString(System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(host.ContentDocument)))[..12];
                 // A new account owns the boot's default emote, as the services give each new account its defaults.
                 host.StarterItems.Add(new GameServicesHost.Grant("cosmetics_emotes", BootScene.DefaultEmote));
                 Console.WriteLine($"[Start] game services started at {host.Address}:{host.Port}");
