@@ -10,15 +10,15 @@ using static Tests.Game.ServicesSession;
 
 namespace Tests.Game
 {
-    // A test run of a level in the editor: the editor scene with its player character (as the motor tests build it) and
-    // the scene parts a run uses, signed in to the game-services stand-in (the account's restrictions come with its login).
+    // A test run of a level in the editor: the editor scene (with the scene parts a run uses) and its player character (as
+    // the motor tests build it), signed in to the game-services stand-in (the account's restrictions come with its login).
     public sealed class LevelEditorPlayTests : IDisposable
     {
         private const BindingFlags Static = BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
         private static readonly GameObject s_Player = Player();
         private readonly ServicesSession _session = new ServicesSession();
+        private readonly object[] _statics = Array.ConvertAll(s_Statics, f => f.GetValue(null)); // before the scene makes its managers
         private readonly LevelEditorScene _scene = new LevelEditorScene(s_Player);
-        private readonly object[] _statics;
         private static readonly FieldInfo[] s_Statics =
         {
             typeof(CabinModeStatusHelper).GetField("_hasValueBeenRead", Static), typeof(CabinModeStatusHelper).GetField("_isUserCabined", Static),
@@ -26,7 +26,6 @@ namespace Tests.Game
             typeof(FG.Common.Audio.AudioMixing).GetField("_instance", Static), typeof(LevelEditorRandomManager).GetField("_instance", Static),
         };
         private readonly ScriptableObjects.PlaceableObjectData _startGantry = ThemeManager.CurrentStartGantry, _finishGantry = ThemeManager.CurrentFinishGantry;
-        private readonly LevelEditorOptionsSingleton.Criteria[] _criteria = LevelEditorOptionsSingleton.Instance.CompletionCriteria;
 
         // The player prefab: the character with the parts a run reaches (rolling-ball collider, effects), moving offline,
         // tagged as the player.
@@ -44,7 +43,6 @@ namespace Tests.Game
         // Signs in through the gateway as the services manager does.
         public LevelEditorPlayTests()
         {
-            _statics = Array.ConvertAll(s_Statics, f => f.GetValue(null));
             _session.StartSignIn(new NoServices());
             Assert.True(RunFramesUntil(() => Gateway.CurrentState == CatapultGatewayConnection.State.Connected));
         }
@@ -56,39 +54,16 @@ namespace Tests.Game
             for (int i = 0; i < s_Statics.Length; i++) s_Statics[i].SetValue(null, _statics[i]);
             ThemeManager.CurrentStartGantry = _startGantry;
             ThemeManager.CurrentFinishGantry = _finishGantry;
-            LevelEditorOptionsSingleton.Instance.CompletionCriteria = _criteria;
         }
 
-        // What the editor scene holds for a run: the checkpoint and random managers, the cameras' root with the intro
-        // camera, the audio mixer; the theme's start and finish gantries (the start's checkpoint zone is the spawn, the
-        // finish holds the end zone) and the gauntlet's criteria, as the theme's and the mode's loading set them.
+        // The theme's start and finish gantries (the start's checkpoint zone is the spawn, the finish holds the end zone),
+        // as the theme's loading sets them.
         private void PrepareRun(out LevelEditorPlaceableObject start, out LevelEditorPlaceableObject finish)
         {
-            var checkpoints = new GameObject("Checkpoints");
-            checkpoints.SetActive(false);
-            Fields.Set(checkpoints.AddComponent<LevelEditorCheckpointManager>(), "_teleportVolume", checkpoints.AddComponent<BoxCollider>());
-            Fields.Set(checkpoints.GetComponent<LevelEditorCheckpointManager>(), "_checkpointZones", new System.Collections.Generic.List<LevelEditorCheckpointZone>());
-            checkpoints.GetComponent<BoxCollider>().isTrigger = true;
-            checkpoints.SetActive(true);
-            new GameObject("Random").AddComponent<LevelEditorRandomManager>();
-            new GameObject("----------------CAMERAS");
-            var intro = LevelEditorScene.Prefab("IntroCamera", typeof(LevelEditor_IntroCameraController));
-            Fields.Set(_scene.Manager.Camera, "TestIntroCameraPrefab", intro);
-            Fields.Set(new GameObject("Mixer").AddComponent<FG.Common.Audio.AudioMixing>(), "_data", _scene.Asset<FG.Common.Audio.AudioMixingData>());
-
-            start = _scene.AddLibraryObject(0);
-            var spawn = new GameObject("Spawn", typeof(BoxCollider));
-            spawn.transform.SetParent(start.transform, false);
-            spawn.AddComponent<LevelEditorCheckpointZone>()._boxCollider = spawn.GetComponent<BoxCollider>();
-            spawn.GetComponent<BoxCollider>().size = new Vector3(3f, 3f, 3f);
-            finish = _scene.AddLibraryObject(0);
-            var zone = new GameObject("EndZone", typeof(BoxCollider));
-            zone.transform.SetParent(finish.transform, false);
-            zone.GetComponent<BoxCollider>().isTrigger = true;
-            zone.AddComponent<LevelEditorEndZone>();
-            ThemeManager.CurrentStartGantry = start.ObjectDataOwner;
-            ThemeManager.CurrentFinishGantry = finish.ObjectDataOwner;
-            LevelEditorOptionsSingleton.Instance.CompletionCriteria = new[] { LevelEditorOptionsSingleton.Criteria.StartLine, LevelEditorOptionsSingleton.Criteria.FinishLine };
+            _scene.Manager.StartCoroutine(ThemeManager.LoadPreSceneAssets(true));
+            Assert.True(EngineLoop.RunUntil(() => ThemeManager.CurrentFinishGantry != null, 60));
+            start = ThemeManager.CurrentStartGantry.DefaultVariant.Prefab.GetComponent<LevelEditorPlaceableObject>();
+            finish = ThemeManager.CurrentFinishGantry.DefaultVariant.Prefab.GetComponent<LevelEditorPlaceableObject>();
         }
 
         private static void Place(LevelEditorManager manager, LevelEditorPlaceableObject placeable, Vector3 position)

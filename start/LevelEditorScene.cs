@@ -1,0 +1,292 @@
+// The level editor's content and its editor scene's objects, as the engine would load them. The content, registered at
+// boot: the theme and game mode the editor's data initialiser loads by label, the theme's object list (the library the
+// editor's carousel shows: blank blocks with their costs and stock, and the start and finish gantries, whose spawn zone
+// and end zone a test run uses), the editor's singleton assets, the asset registry (name, GUID and address of each
+// library object, by which a saved level's objects are made anew) and the localised strings the editor loads. The
+// scene (FallGuy_Editor, loaded additively after the theme's background scene): the manager with its UI, camera,
+// game-mode and cost parts, the reticle and player prefabs, the editor's screens (undo, parameters, options, test
+// overlay), the world-space UI, the main camera, and what a test run uses (checkpoints, random manager, the cameras'
+// root, the audio mixer). The art is not shipped: each object is blank.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using BrisaRa.UI.Core;
+using FG.Common;
+using LevelEditor.Runtime.ScriptableObjects;
+using ScriptableObjects;
+using UnityEngine;
+using UnityEngine.AddressableAssets;
+
+namespace Start
+{
+    public static class LevelEditorScene
+    {
+        public const string SceneName = "FallGuy_Editor";
+        private const string ObjectListKey = "00000000-0000-4000-8000-000000000101";
+        private const string StartGantryKey = "00000000-0000-4000-8000-000000000102";
+        private const string FinishGantryKey = "00000000-0000-4000-8000-000000000103";
+        private const string ColourSwitcherKey = "00000000-0000-4000-8000-000000000104";
+        private const string FilletMaterialKey = "00000000-0000-4000-8000-000000000105";
+        private const string WallsKey = "00000000-0000-4000-8000-000000000106";
+        private const string RegistryKey = "Code/AssetRegistry";
+
+        /// <summary>The editor's content, registered in the addressables content (the localised strings are the ones
+        /// the CMS loader fills).</summary>
+        public static void RegisterContent(LocalisedStrings strings)
+        {
+            AddressableContent.Register(RegistryKey, new TextAsset(string.Empty));
+            var theme = ScriptableObject.CreateInstance<ThemeData>();
+            theme.name = ThemeManager.DefaultThemeID;
+            BootScene.Set(theme, "id", ThemeManager.DefaultThemeID);
+            BootScene.Set(theme, "carouselItemData", new FG.Common.Fraggle.FraggleCommonManager.CarouselItemData());
+            BootScene.Set(theme, "_skybox", ScriptableObject.CreateInstance<SkyboxDefinition>());
+            BootScene.Set(theme, "scene", "Assets/Scenes/LevelEditor/Vanilla_Background.unity");
+            BootScene.Set(theme, "_themeVfxPoolData", new List<VfxPoolData>());
+            BootScene.Set(theme, "_objectListRef", new AssetReference(ObjectListKey));
+            BootScene.Set(theme, "_colourSwitcherRef", new AssetReference(ColourSwitcherKey));
+            BootScene.Set(theme, "_filletMaterialRef", new AssetReference(FilletMaterialKey));
+            AddressableContent.Register("ThemeData", theme);
+            AddressableContent.Register(ColourSwitcherKey, ScriptableObject.CreateInstance<LevelEditor.Runtime.ScriptableObjects.ColourSwitcher.LevelEditorColourSwitcherTheme>());
+            AddressableContent.Register(FilletMaterialKey, new Material((Shader)null));
+
+            var gameMode = ScriptableObject.CreateInstance<Albenia.LevelEditor.Runtime.GameModeDataGauntlet>();
+            gameMode.name = "GAMEMODE_GAUNTLET";
+            BootScene.Set(gameMode, "id", "GAMEMODE_GAUNTLET");
+            BootScene.Set(gameMode, "carouselItemData", new FG.Common.Fraggle.FraggleCommonManager.CarouselItemData());
+            BootScene.Set(gameMode, "_skyboxDefinitions", ScriptableObject.CreateInstance<SkyboxDefinitionList>());
+            BootScene.Set(gameMode, "_instantiateObjects", new GameObject[0]);
+            BootScene.Set(gameMode, "_completionCriteria", new[] { LevelEditorOptionsSingleton.Criteria.StartLine, LevelEditorOptionsSingleton.Criteria.FinishLine });
+            AddressableContent.Register("ModeData", gameMode);
+
+            // The editor's singleton assets.
+            AddressableContent.Register(Albenia.Framework.UGCSingletonScriptableObject.AddressablesLocationKey, ScriptableObject.CreateInstance<global::LevelEditor.LevelEditorSnappableSettings>());
+            AddressableContent.Register(Albenia.Framework.UGCSingletonScriptableObject.AddressablesLocationKey, ScriptableObject.CreateInstance<global::LevelEditor.LevelEditorWallControllerSettings>());
+            AddressableContent.Register(Albenia.Framework.UGCSingletonScriptableObject.AddressablesLocationKey, ScriptableObject.CreateInstance<global::LevelEditor.LevelEditorFilletSettings>());
+            AddressableContent.Register("LocalisedStrings", strings);
+
+            // The library: the gantries and blank blocks of a few costs, one of them in limited stock, all in one tab.
+            var tree = new List<TreeView.VariantTreeElement> { new TreeView.VariantTreeElement { name = "Root", depth = -1 } };
+            var start = AddLibraryObject(0, 0, LevelEditorPlaceableObject.Category.Hidden);
+            var spawn = new GameObject("Spawn", typeof(BoxCollider));
+            spawn.transform.SetParent(start.transform, false);
+            spawn.GetComponent<BoxCollider>().size = new Vector3(3f, 3f, 3f);
+            spawn.AddComponent<LevelEditorCheckpointZone>()._boxCollider = spawn.GetComponent<BoxCollider>();
+            AddressableContent.Register(StartGantryKey, start.ObjectDataOwner);
+            var finish = AddLibraryObject(0, 0, LevelEditorPlaceableObject.Category.Hidden);
+            var zone = new GameObject("EndZone", typeof(BoxCollider));
+            zone.transform.SetParent(finish.transform, false);
+            zone.GetComponent<BoxCollider>().isTrigger = true;
+            zone.AddComponent<LevelEditorEndZone>();
+            AddressableContent.Register(FinishGantryKey, finish.ObjectDataOwner);
+            // The theme's walls: no wall variants (blank).
+            AddressableContent.Register(WallsKey, Load<PlaceableObjectData>("Walls", ("objectVariants", new PlaceableVariant_Base[0]), ("category", LevelEditorPlaceableObject.Category.Hidden)));
+            foreach (var (cost, stock) in new[] { (100, 0), (400, 0), (10, 1) })
+            {
+                var block = AddLibraryObject(cost, stock);
+                tree.Add(new TreeView.VariantTreeElement { name = block.name, depth = 0, Variant = block.ObjectDataOwner.DefaultVariant });
+            }
+            var tabs = ScriptableObject.CreateInstance<CarrouselTabModel>();
+            BootScene.Set(tabs, "_categoryTabData", new[] { new CategoryVisualData { Categories = new[] { LevelEditorPlaceableObject.Category.BasicBlocks }, LocTag = "wle_category_basic" } });
+            var list = ScriptableObject.CreateInstance<LevelEditorObjectList>();
+            BootScene.Set(list, "m_TreeElements", tree);
+            BootScene.Set(list, "_carrouselTabsModel", tabs);
+            BootScene.Set(list, "DefaultStartGantryData", new AssetReference(StartGantryKey));
+            BootScene.Set(list, "DefaultFinishGantryDatas", new AssetReference(FinishGantryKey));
+            BootScene.Set(list, "wallPODAssetRef", new AssetReference(WallsKey));
+            BootScene.Set(list, "OverrideStartGantryDatas", Array.CreateInstance(typeof(LevelEditorObjectList).GetNestedType("GantryData", BindingFlags.NonPublic), 0));
+            BootScene.Set(list, "OverrideFinishGantryDatas", Array.CreateInstance(typeof(LevelEditorObjectList).GetNestedType("GantryData", BindingFlags.NonPublic), 0));
+            BootScene.Set(list, "BETA_startGantryAssetRef", new AssetReference(string.Empty));
+            BootScene.Set(list, "BETA_wallAssetRef", new AssetReference(string.Empty));
+            AddressableContent.Register(ObjectListKey, list);
+        }
+
+        /// <summary>A library object (a blank block with a scale parameter) of this cost, and stock if any, in the
+        /// content: its data (labelled with the theme and game mode, as the object list loads them) and its variant at an
+        /// address the asset registry records with its name and GUID. The GUID follows from its cost, stock and the
+        /// number of objects the registry holds before it. Answers its prefab's placeable.</summary>
+        public static LevelEditorPlaceableObject AddLibraryObject(int cost, int stock = 0, LevelEditorPlaceableObject.Category category = LevelEditorPlaceableObject.Category.BasicBlocks)
+        {
+            byte[] registry = Addressables.LoadAssetAsync<TextAsset>(RegistryKey).Result.bytes;
+            int count = 0;
+            using (var reader = new BinaryReader(new MemoryStream(registry)))
+                for (; reader.BaseStream.Position < reader.BaseStream.Length; count++) { reader.ReadString(); reader.ReadString(); reader.ReadString(); }
+
+            var prefab = BootScene.Prefab("Block_" + (count + 1));
+            UnityEngine.Object.DontDestroyOnLoad(prefab); // content, not a scene's object
+            prefab.AddComponent<BoxCollider>();
+            var mesh = new GameObject("Mesh", typeof(MeshFilter), typeof(MeshRenderer));
+            mesh.transform.SetParent(prefab.transform);
+            var placeable = prefab.AddComponent<LevelEditorPlaceableObject>();
+            placeable.Objects = new[] { mesh };
+            prefab.AddComponent<LevelEditorScaleParameter>();
+            var scaleItem = ScriptableObject.CreateInstance<LevelEditorParameterOrderItemComponent>();
+            BootScene.Set(scaleItem, "_parameterType", Enum.Parse(scaleItem.GetType().GetNestedType("OrderComponentTypes", BindingFlags.NonPublic), "Scale"));
+            var orderList = ScriptableObject.CreateInstance<LevelEditorParameterOrderList>();
+            BootScene.Set(orderList, "_parameterOrderedItems", new LevelEditorParameterOrderItem[] { scaleItem });
+            BootScene.Set(placeable, "_overrideOrderList", orderList);
+            Loaded(prefab);
+            var variant = ScriptableObject.CreateInstance<PlaceableVariant_Prefab>();
+            BootScene.Set(variant, "prefab", prefab);
+            variant.Guid = new Guid(cost, (short)stock, (short)count, new byte[8]);
+            var costs = ScriptableObject.CreateInstance<PlaceableObjectCostHandler>();
+            BootScene.Set(costs, "_baseCost", cost);
+            BootScene.Set(costs, "_useStock", stock > 0);
+            BootScene.Set(costs, "_stockCountAllowed", stock);
+            var data = Load<PlaceableObjectData>(prefab.name, ("objectVariants", new PlaceableVariant_Base[] { variant }), ("defaultVariant", variant), ("costHandler", costs),
+                ("category", category), ("rotationHandler", ScriptableObject.CreateInstance<PlaceableObjectRotationHandler>()));
+            AddressableContent.Register(ThemeManager.DefaultThemeID, data);
+            AddressableContent.Register("GAMEMODE_GAUNTLET", data);
+            string address = "Library/" + variant.Guid;
+            AddressableContent.Register(address, variant);
+
+            var records = new MemoryStream();
+            records.Write(registry);
+            using (var writer = new BinaryWriter(records, System.Text.Encoding.UTF8, true))
+            {
+                writer.Write(prefab.name);
+                writer.Write(variant.Guid.ToString());
+                writer.Write(address);
+            }
+            AddressableContent.Unregister(RegistryKey);
+            AddressableContent.Register(RegistryKey, new TextAsset(System.Text.Encoding.UTF8.GetString(records.ToArray())));
+            FG.Common.Loadables.AddressableLoadableAssetFactory.GetLoadableForAddress(RegistryKey).Unload(); // the next read gets this one
+            return placeable;
+        }
+
+        /// <summary>The editor scene's objects; a player prefab, if given, in place of the plain bean.</summary>
+        public static LevelEditorManager Create(GameObject playerPrefab = null)
+        {
+            if (CursorManager.Instance == null) new GameObject("Cursor").AddComponent<CursorManager>();
+            // The editor's screens: the undo menu (its history list runs top, the oldest, to bottom), the parameters
+            // menu, the options menu and the test run's overlay.
+            var undoScreen = BootScene.Prefab("UndoScreen", typeof(RectTransform));
+            BootScene.Set(undoScreen.AddComponent<LevelEditor_UndoListInputHandler>(), "_IsVertical", true);
+            BootScene.Set(undoScreen.GetComponent<LevelEditor_UndoListInputHandler>(), "_canWrap", false);
+            Loaded(undoScreen);
+            var uiConfig = ScriptableObject.CreateInstance<UIConfig>();
+            BootScene.Set(uiConfig, "_screens", new List<ScreenViewModel> { undoScreen.AddComponent<LevelEditor_UndoScreenViewModel>(), BootScene.Prefab("ParameterMenu", typeof(RectTransform)).AddComponent<LevelEditorParameterMenuViewModel>(),
+                BootScene.Prefab("Options", typeof(RectTransform)).AddComponent<LevelEditorOptionsViewModel>(), BootScene.Prefab("TestOverlay", typeof(RectTransform)).AddComponent<LevelEditorTestOverlayViewModel>() });
+            var loader = new GameObject("UIConfigLoader");
+            loader.SetActive(false);
+            BootScene.Set(loader.AddComponent<UIConfigLoader>(), "_sharedConfig", uiConfig);
+            loader.SetActive(true);
+
+            var uiRoot = new GameObject("----------------UI");
+            new GameObject("WorldSpaceUI", typeof(Canvas)).AddComponent<LevelEditorWorldSpaceUIManager>();
+            var mainCamera = new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
+            mainCamera.AddComponent<Cinemachine.CinemachineBrain>();
+
+            // The reticle with its camera rig and wall controller.
+            var reticle = BootScene.Prefab("Reticle");
+            var pivot = new GameObject("Pivot");
+            pivot.transform.SetParent(reticle.transform);
+            var rigCamera = new GameObject("Camera");
+            rigCamera.transform.SetParent(pivot.transform);
+            reticle.AddComponent<LevelEditorCameraController>()._camera = rigCamera.AddComponent<Camera>();
+            Loaded(reticle);
+            new GameObject("Walls").AddComponent<global::LevelEditor.LevelEditorWallController>().transform.SetParent(reticle.transform);
+
+            // What a test run uses: the checkpoints, the random manager, the cameras' root with the intro camera, the
+            // audio mixer.
+            var checkpoints = new GameObject("Checkpoints");
+            checkpoints.SetActive(false);
+            BootScene.Set(checkpoints.AddComponent<LevelEditorCheckpointManager>(), "_teleportVolume", checkpoints.AddComponent<BoxCollider>());
+            BootScene.Set(checkpoints.GetComponent<LevelEditorCheckpointManager>(), "_checkpointZones", new List<LevelEditorCheckpointZone>());
+            checkpoints.GetComponent<BoxCollider>().isTrigger = true;
+            checkpoints.SetActive(true);
+            new GameObject("Random").AddComponent<LevelEditorRandomManager>();
+            new GameObject("----------------CAMERAS");
+            var mixer = new GameObject("Mixer");
+            mixer.SetActive(false);
+            BootScene.Set(mixer.AddComponent<FG.Common.Audio.AudioMixing>(), "_data", ScriptableObject.CreateInstance<FG.Common.Audio.AudioMixingData>());
+            mixer.SetActive(true);
+
+            var root = new GameObject("LevelEditorManager");
+            root.SetActive(false);
+            var costManager = root.AddComponent<LevelEditorCostManager>();
+            foreach (var f in new[] { "_usedBuildPoints", "_previewBuildPoints", "_highlightBuildPoints", "_totalBuildPoints" })
+                BootScene.Set(costManager, f, ScriptableObject.CreateInstance<IntVariable>());
+            var ui = root.AddComponent<LevelEditorManagerUI>();
+            BootScene.Set(ui, "_spectatorUIPrefab", BootScene.Prefab("SpectatorUI"));
+            ui.defaultPrompts = ScriptableObject.CreateInstance<LevelEditorContextualPromptList>();
+            BootScene.Set(ui.defaultPrompts, "_prompts", new List<LevelEditorContextualPrompt>());
+            BootScene.Set(ui, "_publishOverlayPrefab", BootScene.Prefab("PublishOverlay"));
+            var nav = new GameObject("Navigation").AddComponent<LevelEditorNavigationUIController>();
+            nav.transform.SetParent(uiRoot.transform);
+            nav.m_buttonTemplate = new GameObject("Button");
+            nav.m_timedButtonTemplate = new GameObject("Timed");
+            nav.m_timedButtonRoundTemplate = new GameObject("TimedRound");
+            nav.m_timedButtonSpaceTemplate = new GameObject("TimedSpace");
+            nav._navigationOverlayPrefab = BootScene.Prefab("NavigationOverlay");
+            nav._navigationOverlayPrefab.AddComponent<NavigationOverlayManager>();
+            nav.defaultScreenPrompts = ScriptableObject.CreateInstance<LevelEditorScreenPromptList>();
+            BootScene.Set(nav.defaultScreenPrompts, "_prompts", new List<LevelEditorScreenPrompts>());
+            nav.m_messageManager = nav.gameObject.AddComponent<LevelEditorHUDMessageManager>();
+            BootScene.Set(ui, "_navigationUIController", nav);
+            BootScene.Set(ui, "_uiLibraryHint", new GameObject("LibraryHint"));
+            var camera = root.AddComponent<LevelEditorManagerCamera>();
+            var director = new GameObject("Director");
+            director.SetActive(false);
+            director.AddComponent<PlayerCameraController>();
+            var cameras = director.AddComponent<CameraDirector>();
+            BootScene.Set(cameras, "_closeCamera", new GameObject("Close", typeof(Cinemachine.CinemachineFreeLookRecenterExtension)).AddComponent<Cinemachine.CinemachineCustomFreeLook>());
+            BootScene.Set(cameras, "_playerSpectatorCamera", new GameObject("Spectator").AddComponent<Cinemachine.CinemachineFreeLook>());
+            BootScene.Set(cameras, "_spectatorFreeCamera", new GameObject("Free").AddComponent<Cinemachine.CinemachineVirtualCamera>());
+            director.SetActive(true);
+            BootScene.Set(camera, "_cameraDirector", cameras);
+            BootScene.Set(camera, "TestIntroCameraPrefab", BootScene.Prefab("IntroCamera", typeof(LevelEditor_IntroCameraController)));
+            var mode = root.AddComponent<LevelEditorManagerGameMode>();
+            mode.GameModeOptionTags = ScriptableObject.CreateInstance<LevelEditorGameModeOptionsMenuTags>();
+            var manager = root.AddComponent<LevelEditorManager>();
+            BootScene.Set(manager, "_levelEditorCostManager", costManager);
+            BootScene.Set(manager, "_levelEditorManagerUI", ui);
+            BootScene.Set(manager, "_levelEditorManagerCamera", camera);
+            BootScene.Set(manager, "_levelEditorManagerGameMode", mode);
+            BootScene.Set(manager, "_selectedObject", ScriptableObject.CreateInstance<PlaceableObjectVariable>());
+            BootScene.Set(manager, "_selectedObjects", ScriptableObject.CreateInstance<PlaceableObjectArrayVariable>());
+            BootScene.Set(manager, "_highlightedObject", ScriptableObject.CreateInstance<PlaceableObjectVariable>());
+            var bean = BootScene.Prefab("Bean");
+            bean.tag = "Player";
+            var character = bean.AddComponent<FallGuysCharacterController>();
+            BootScene.Set(character, "_collider", bean.AddComponent<CapsuleCollider>());
+            BootScene.Set(character, "_rollingBallCollider", bean.AddComponent<SphereCollider>());
+            BootScene.Set(character, "additionalBodyColliders", new Collider[0]);
+            manager.ShadowProjectorPrefab = BootScene.Prefab("Shadow", typeof(LevelEditorShadowProjector));
+            manager.PlayerPrefab = playerPrefab ?? bean;
+            manager.ReticlePrefab = reticle;
+            manager.HeightHelperPrefab = BootScene.Prefab("HeightHelper");
+            new GameObject("Outlines").AddComponent<LevelEditorOutlineManager>();
+            manager.ObjectLinkerLineRenderer = new GameObject("Linker").AddComponent<LineRenderer>();
+            manager.DebugPanel = new GameObject("Debug").AddComponent<LevelEditorDebugPanel>();
+            root.SetActive(true);
+            return manager;
+        }
+
+        /// <summary>As the engine loads a data asset: its serialized fields are set before it wakes.</summary>
+        private static T Load<T>(string name, params (string field, object value)[] fields) where T : ScriptableObject
+        {
+            var saved = (T)Activator.CreateInstance(typeof(T), true);
+            foreach (var (field, value) in fields) BootScene.Set(saved, field, value);
+            T asset = UnityEngine.Object.Instantiate(saved);
+            asset.name = name;
+            return asset;
+        }
+
+        /// <summary>As the engine loads a prefab: serialized lists, arrays, strings and curves are never null.</summary>
+        private static void Loaded(GameObject root)
+        {
+            foreach (var c in root.GetComponentsInChildren<Component>(true))
+                for (var t = c.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
+                    foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    {
+                        if (f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.GetValue(c) != null) continue;
+                        var ft = f.FieldType;
+                        if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+                        else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
+                        else if (ft == typeof(string)) f.SetValue(c, "");
+                        else if (ft == typeof(AnimationCurve)) f.SetValue(c, new AnimationCurve());
+                    }
+        }
+    }
+}
