@@ -1,16 +1,20 @@
 // The level editor's content and its editor scene's objects, as the engine would load them. The content, registered at
 // boot: the theme and game mode the editor's data initialiser loads by label, the theme's object list (the library the
-// editor's carousel shows: blank blocks with their costs and stock, and the start and finish gantries, whose spawn zone
-// and end zone a test run uses), the editor's singleton assets, the asset registry (name, GUID and address of each
-// library object, by which a saved level's objects are made anew) and the localised strings the editor loads. The
-// scene (FallGuy_Editor, loaded additively after the theme's background scene): the manager with its UI, camera,
-// game-mode and cost parts, the reticle and player prefabs, the editor's screens (undo, parameters, options, test
-// overlay), the world-space UI, the main camera, and what a test run uses (checkpoints, random manager, the cameras'
-// root, the audio mixer). The art is not shipped: each object is blank.
+// editor's carousel shows: blank blocks with their costs and stock, and the finish gantry; the start gantry a new level
+// is given; their spawn zone and end zone a test run uses), the editor's singleton assets, the asset registry (name,
+// GUID and address of each library object, by which a saved level's objects are made anew) and the localised strings
+// the editor loads. The scene (FallGuy_Editor, loaded additively after the theme's background scene): the manager with
+// its UI, camera, game-mode and cost parts, the reticle and player prefabs, the editor's screens (the how-to pages and
+// welcome screen, each with its continue button, the build mode's navigation, the library, the undo and parameters
+// menus, the options menu with its save, publish and exit buttons, the exit popup, the test run's overlays and those the
+// saving shows), the world-space UI, the main camera, and what a test run uses (checkpoints, random manager, the
+// cameras' root, the audio mixer). The art is not shipped: each object is blank.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using BrisaRa;
 using BrisaRa.UI.Core;
 using FG.Common;
 using LevelEditor.Runtime.ScriptableObjects;
@@ -65,15 +69,21 @@ namespace Start
             AddressableContent.Register(Albenia.Framework.UGCSingletonScriptableObject.AddressablesLocationKey, ScriptableObject.CreateInstance<global::LevelEditor.LevelEditorFilletSettings>());
             AddressableContent.Register("LocalisedStrings", strings);
 
-            // The library: the gantries and blank blocks of a few costs, one of them in limited stock, all in one tab.
+            // The library: blank blocks of a few costs, one of them in limited stock, and the finish gantry, in one tab; the
+            // start gantry, which a new level is given, is not listed.
             var tree = new List<TreeView.VariantTreeElement> { new TreeView.VariantTreeElement { name = "Root", depth = -1 } };
-            var start = AddLibraryObject(0, 0, LevelEditorPlaceableObject.Category.Hidden);
+            var start = AddLibraryObject(0, 0, LevelEditorPlaceableObject.Category.Hidden, "StartGantry");
             var spawn = new GameObject("Spawn", typeof(BoxCollider));
             spawn.transform.SetParent(start.transform, false);
             spawn.GetComponent<BoxCollider>().size = new Vector3(3f, 3f, 3f);
-            spawn.AddComponent<LevelEditorCheckpointZone>()._boxCollider = spawn.GetComponent<BoxCollider>();
+            var spawnZone = spawn.AddComponent<LevelEditorCheckpointZone>();
+            spawnZone._boxCollider = spawn.GetComponent<BoxCollider>();
+            var locator = new GameObject("Checkpoint_0").transform;
+            locator.SetParent(spawn.transform, false);
+            locator.localPosition = new Vector3(0f, 2f, 0f);
+            BootScene.Set(spawnZone, "_locators", new List<Transform> { locator });
             AddressableContent.Register(StartGantryKey, start.ObjectDataOwner);
-            var finish = AddLibraryObject(0, 0, LevelEditorPlaceableObject.Category.Hidden);
+            var finish = AddLibraryObject(0, 0, LevelEditorPlaceableObject.Category.Platforms, "FinishGantry");
             var zone = new GameObject("EndZone", typeof(BoxCollider));
             zone.transform.SetParent(finish.transform, false);
             zone.GetComponent<BoxCollider>().isTrigger = true;
@@ -86,8 +96,9 @@ namespace Start
                 var block = AddLibraryObject(cost, stock);
                 tree.Add(new TreeView.VariantTreeElement { name = block.name, depth = 0, Variant = block.ObjectDataOwner.DefaultVariant });
             }
+            tree.Add(new TreeView.VariantTreeElement { name = finish.name, depth = 0, Variant = finish.ObjectDataOwner.DefaultVariant });
             var tabs = ScriptableObject.CreateInstance<CarrouselTabModel>();
-            BootScene.Set(tabs, "_categoryTabData", new[] { new CategoryVisualData { Categories = new[] { LevelEditorPlaceableObject.Category.BasicBlocks }, LocTag = "wle_category_basic" } });
+            BootScene.Set(tabs, "_categoryTabData", new[] { new CategoryVisualData { Categories = new[] { LevelEditorPlaceableObject.Category.BasicBlocks, LevelEditorPlaceableObject.Category.Platforms }, LocTag = "wle_category_basic" } });
             var list = ScriptableObject.CreateInstance<LevelEditorObjectList>();
             BootScene.Set(list, "m_TreeElements", tree);
             BootScene.Set(list, "_carrouselTabsModel", tabs);
@@ -101,18 +112,18 @@ namespace Start
             AddressableContent.Register(ObjectListKey, list);
         }
 
-        /// <summary>A library object (a blank block with a scale parameter) of this cost, and stock if any, in the
-        /// content: its data (labelled with the theme and game mode, as the object list loads them) and its variant at an
+        /// <summary>A library object (a blank block with a scale parameter, of this name or a numbered one) of this cost,
+        /// and stock if any, in the content: its data (labelled with the theme and game mode, as the object list loads them) and its variant at an
         /// address the asset registry records with its name and GUID. The GUID follows from its cost, stock and the
         /// number of objects the registry holds before it. Answers its prefab's placeable.</summary>
-        public static LevelEditorPlaceableObject AddLibraryObject(int cost, int stock = 0, LevelEditorPlaceableObject.Category category = LevelEditorPlaceableObject.Category.BasicBlocks)
+        public static LevelEditorPlaceableObject AddLibraryObject(int cost, int stock = 0, LevelEditorPlaceableObject.Category category = LevelEditorPlaceableObject.Category.BasicBlocks, string name = null)
         {
             byte[] registry = Addressables.LoadAssetAsync<TextAsset>(RegistryKey).Result.bytes;
             int count = 0;
             using (var reader = new BinaryReader(new MemoryStream(registry)))
                 for (; reader.BaseStream.Position < reader.BaseStream.Length; count++) { reader.ReadString(); reader.ReadString(); reader.ReadString(); }
 
-            var prefab = BootScene.Prefab("Block_" + (count + 1));
+            var prefab = BootScene.Prefab(name ?? "Block_" + (count + 1));
             UnityEngine.Object.DontDestroyOnLoad(prefab); // content, not a scene's object
             prefab.AddComponent<BoxCollider>();
             var mesh = new GameObject("Mesh", typeof(MeshFilter), typeof(MeshRenderer));
@@ -128,7 +139,7 @@ namespace Start
             Loaded(prefab);
             var variant = ScriptableObject.CreateInstance<PlaceableVariant_Prefab>();
             BootScene.Set(variant, "prefab", prefab);
-            variant.Guid = new Guid(cost, (short)stock, (short)count, new byte[8]);
+            variant.Guid = new Guid(cost, (short)stock, (short)(count + 1), new byte[8]);
             var costs = ScriptableObject.CreateInstance<PlaceableObjectCostHandler>();
             BootScene.Set(costs, "_baseCost", cost);
             BootScene.Set(costs, "_useStock", stock > 0);
@@ -158,20 +169,6 @@ namespace Start
         public static LevelEditorManager Create(GameObject playerPrefab = null)
         {
             if (CursorManager.Instance == null) new GameObject("Cursor").AddComponent<CursorManager>();
-            // The editor's screens: the undo menu (its history list runs top, the oldest, to bottom), the parameters
-            // menu, the options menu and the test run's overlay.
-            var undoScreen = BootScene.Prefab("UndoScreen", typeof(RectTransform));
-            BootScene.Set(undoScreen.AddComponent<LevelEditor_UndoListInputHandler>(), "_IsVertical", true);
-            BootScene.Set(undoScreen.GetComponent<LevelEditor_UndoListInputHandler>(), "_canWrap", false);
-            Loaded(undoScreen);
-            var uiConfig = ScriptableObject.CreateInstance<UIConfig>();
-            BootScene.Set(uiConfig, "_screens", new List<ScreenViewModel> { undoScreen.AddComponent<LevelEditor_UndoScreenViewModel>(), BootScene.Prefab("ParameterMenu", typeof(RectTransform)).AddComponent<LevelEditorParameterMenuViewModel>(),
-                BootScene.Prefab("Options", typeof(RectTransform)).AddComponent<LevelEditorOptionsViewModel>(), BootScene.Prefab("TestOverlay", typeof(RectTransform)).AddComponent<LevelEditorTestOverlayViewModel>() });
-            var loader = new GameObject("UIConfigLoader");
-            loader.SetActive(false);
-            BootScene.Set(loader.AddComponent<UIConfigLoader>(), "_sharedConfig", uiConfig);
-            loader.SetActive(true);
-
             var uiRoot = new GameObject("----------------UI");
             new GameObject("WorldSpaceUI", typeof(Canvas)).AddComponent<LevelEditorWorldSpaceUIManager>();
             var mainCamera = new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
@@ -225,6 +222,10 @@ namespace Start
             nav.m_messageManager = nav.gameObject.AddComponent<LevelEditorHUDMessageManager>();
             BootScene.Set(ui, "_navigationUIController", nav);
             BootScene.Set(ui, "_uiLibraryHint", new GameObject("LibraryHint"));
+            BootScene.Set(ui, "_carouselObjDataVar", ScriptableObject.CreateInstance<LevelEditor.Runtime.ScriptableObjects.PlaceableObjectDataVariable>());
+            var pages = ScriptableObject.CreateInstance<LevelEditorHowToMenuData>();
+            pages.PageData = new UI_HowToPage[0];
+            BootScene.Set(ui, "_howToMenuData", pages);
             var camera = root.AddComponent<LevelEditorManagerCamera>();
             var director = new GameObject("Director");
             director.SetActive(false);
@@ -259,8 +260,95 @@ namespace Start
             new GameObject("Outlines").AddComponent<LevelEditorOutlineManager>();
             manager.ObjectLinkerLineRenderer = new GameObject("Linker").AddComponent<LineRenderer>();
             manager.DebugPanel = new GameObject("Debug").AddComponent<LevelEditorDebugPanel>();
+
+            // The editor's screens: the undo menu (its history list runs top, the oldest, to bottom), the parameters
+            // menu, the options menu, the test run's overlay, and those its jobs show.
+            var undoScreen = BootScene.Prefab("UndoScreen", typeof(RectTransform));
+            BootScene.Set(undoScreen.AddComponent<LevelEditor_UndoListInputHandler>(), "_IsVertical", true);
+            BootScene.Set(undoScreen.GetComponent<LevelEditor_UndoListInputHandler>(), "_canWrap", false);
+            Loaded(undoScreen);
+            // The how-to pages a new player sees first and the welcome screen, each with its continue button, selected
+            // when it starts (the pad's submit presses it): the how-to's tells it the player is done, the welcome's sets
+            // up building.
+            var howTo = MainMenuScene.Screen<LevelEditorHowToScreenViewModel>();
+            MainMenuScene.SelectAtStart(Button(howTo.transform, howTo, nameof(LevelEditorHowToScreenViewModel.Continue)));
+            var welcome = MainMenuScene.Screen<LevelEditorWelcomeScreenViewModel>();
+            MainMenuScene.SelectAtStart(Button(welcome.transform, ui, nameof(LevelEditorManagerUI.DisableWelcomeScreen)));
+            // The options menu's save, publish (its test run first) and exit buttons, the stick moving down the list, and
+            // the exit popup's confirm button.
+            var options = BootScene.Prefab("Options", typeof(RectTransform)).AddComponent<LevelEditorOptionsViewModel>();
+            var list = new GameObject("Buttons", typeof(RectTransform));
+            list.transform.SetParent(options.transform, false);
+            var buttons = list.AddComponent<SimpleCarrouselInputHandler>();
+            BootScene.Set(buttons, "_IsVertical", true);
+            BootScene.Set(buttons, "_canWrap", false);
+            BootScene.Set(buttons, "_menuOptions", new[] { nameof(LevelEditorOptionsViewModel.SaveLevel), nameof(LevelEditorOptionsViewModel.StartPublish), nameof(LevelEditorOptionsViewModel.ExitEditor) }
+                .Select(method => Button(list.transform, options, method)).ToArray());
+            var exit = MainMenuScene.Screen<LevelEditorExitPopupViewModel>();
+            MainMenuScene.SelectAtStart(Button(exit.transform, exit, nameof(LevelEditorExitPopupViewModel.Confirm)));
+            var uiConfig = ScriptableObject.CreateInstance<UIConfig>();
+            BootScene.Set(uiConfig, "_screens", new List<ScreenViewModel> { undoScreen.AddComponent<LevelEditor_UndoScreenViewModel>(), BootScene.Prefab("ParameterMenu", typeof(RectTransform)).AddComponent<LevelEditorParameterMenuViewModel>(),
+                options, BootScene.Prefab("TestOverlay", typeof(RectTransform)).AddComponent<LevelEditorTestOverlayViewModel>(), exit,
+                howTo, welcome, MainMenuScene.Screen<LevelEditorNavigationScreenViewModel>(), Library(), MainMenuScene.Screen<LevelEditorMessagePanelViewModel>(), MainMenuScene.Screen<LevelEditorContextTooltipContainerScreenViewModel>(),
+                MainMenuScene.Screen<LevelEditorSavingOverlayViewModel>(), MainMenuScene.Screen<LevelEditorIntroCamOverlayViewModel>(), MainMenuScene.Screen<ScrimViewModel>(), MainMenuScene.Screen<LoadingSpinnerScreenViewModel>(),
+                MainMenuScene.Screen<LevelEditorCannotPublishErrorPopupViewModel>() });
+            var loader = new GameObject("UIConfigLoader");
+            loader.SetActive(false);
+            BootScene.Set(loader.AddComponent<UIConfigLoader>(), "_sharedConfig", uiConfig);
+            loader.SetActive(true);
+
             root.SetActive(true);
             return manager;
+        }
+
+        /// <summary>The library's screen: a tile per object of the tab, made by the tiles' binding from the tile prefab
+        /// (each highlights its object when selected), in a carousel the screen's input controller moves through with
+        /// the stick and whose selected tile it picks on submit; the categories' and a folder's carousels beside it.</summary>
+        private static ScreenViewModel Library()
+        {
+            ScreenViewModel screen = MainMenuScene.Screen<LevelEditorCarrouselViewModel>();
+            SimpleCarrouselInputHandler Carrousel(string name)
+            {
+                var go = new GameObject(name, typeof(RectTransform));
+                go.transform.SetParent(screen.transform, false);
+                var carrousel = go.AddComponent<SimpleCarrouselInputHandler>();
+                BootScene.Set(carrousel, "HorizontalAction", -1); // the controller reads the stick for it
+                BootScene.Set(carrousel, "VerticalAction", -1);
+                BootScene.Set(carrousel, "_menuOptions", new GameObject[0]);
+                return carrousel;
+            }
+            // A tile is a toggle that turns on when selected, and its object is highlighted as it does.
+            var tile = BootScene.Prefab("Tile", typeof(RectTransform)).AddComponent<LevelEditorCarrouselItemViewModel>();
+            tile.gameObject.AddComponent<UICustomToggle>().onValueChanged.AddPersistentListener(tile, nameof(LevelEditorCarrouselItemViewModel.OnHighlight));
+            var tween = tile.gameObject.AddComponent<TweenOnToggleSubMenu>();
+            foreach (string state in new[] { "_toggleOn", "_toggleOff" })
+            {
+                var part = new GameObject(state, typeof(RectTransform), typeof(CanvasGroup));
+                part.transform.SetParent(tile.transform, false);
+                BootScene.Set(tween, state, part.GetComponent<RectTransform>());
+            }
+            SimpleCarrouselInputHandler items = Carrousel("Items");
+            var tiles = items.gameObject.AddComponent<ObjectCarrouselCollectionBinding>();
+            BootScene.Set(tiles, "_sourcePropertyName", nameof(LevelEditorCarrouselViewModel.CarrouselItems));
+            BootScene.Set(tiles, "_dataAdapterWrapper", new Rennelor.Tools.MVVM.PropertyBinding.DataAdapterWrapper { adapters = new Rennelor.Tools.MVVM.DataAdapterBase[0] });
+            BootScene.Set(tiles, "_prefab", tile);
+            BootScene.Set(tiles, "_inputHandler", items);
+            BootScene.Set(tiles, "_rootRect", items.GetComponent<RectTransform>());
+            BootScene.Set(tiles, "_tweenPause", items.gameObject.AddComponent<LevelEditor_TweenPauseMenu>());
+            var controller = screen.gameObject.AddComponent<LevelEditorCarrouselInputController>();
+            BootScene.Set(controller, "_categoriesCarrousel", Carrousel("Categories"));
+            BootScene.Set(controller, "_itemsCarrousel", items);
+            BootScene.Set(controller, "_folderCarrousel", Carrousel("Folder"));
+            return screen;
+        }
+
+        /// <summary>A button under the parent whose click calls the target's method.</summary>
+        private static GameObject Button(Transform parent, UnityEngine.Object target, string method)
+        {
+            var button = new GameObject(method + "Button", typeof(RectTransform));
+            button.transform.SetParent(parent, false);
+            button.AddComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener(target, method);
+            return button;
         }
 
         /// <summary>As the engine loads a data asset: its serialized fields are set before it wakes.</summary>

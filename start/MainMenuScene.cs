@@ -76,7 +76,7 @@ namespace Start
         }
 
         /// <summary>A screen prefab: a blank object carrying the view model, with blank objects for what it holds.</summary>
-        private static ScreenViewModel Screen<T>() where T : ScreenViewModel
+        internal static ScreenViewModel Screen<T>() where T : ScreenViewModel
         {
             GameObject prefab = BootScene.Prefab(typeof(T).Name, typeof(RectTransform));
             var screen = (ScreenViewModel)prefab.AddComponent(typeof(T));
@@ -242,7 +242,7 @@ namespace Start
         }
 
         /// <summary>Selects the object in the event system when it starts.</summary>
-        private static void SelectAtStart(GameObject selectable)
+        internal static void SelectAtStart(GameObject selectable)
         {
             var select = selectable.AddComponent<UI.AutoSelect>();
             FieldInfo triggers = typeof(UI.AutoSelect).GetField("_triggerInfos", BindingFlags.Instance | BindingFlags.NonPublic);

@@ -1,6 +1,8 @@
 // The input device's part: a pad plugged in for player 0 before the boot, its maps for the menus, the popups and the
 // option-selection popup as the input manager's configuration gives them (the pad's first button submits, its stick's
-// horizontal axis moves left and right), and, when the settings say so, a player at the pad who presses that button
+// horizontal axis moves left and right), and for the level editor's UI navigation (submit, the stick's axes, back),
+// build mode (the first button places or selects; back, undo, the library and the options menu each on a button of
+// their own) and library (submit picks, the stick moves through it, back leaves it), and, when the settings say so, a player at the pad who presses that button
 // once at each screen that waits for a press: the terms of service and the title screen.
 using System;
 using BrisaRa;
@@ -17,6 +19,9 @@ namespace Start
         public const int SubmitButton = 0;
         /// <summary>The stick's horizontal axis: left is negative.</summary>
         public const int HorizontalAxis = 1;
+        /// <summary>The stick's vertical axis: up is positive.</summary>
+        public const int VerticalAxis = 2;
+        public const int BackButton = 3, UndoButton = 4, LibraryButton = 5, OptionsButton = 6;
         /// <summary>The map category the option-selection popup makes the active one (ModalMessageWithOptionSelectionData).</summary>
         private const int OptionSelectionPopup = 14;
 
@@ -36,6 +41,24 @@ namespace Start
                 var map = new JoystickMap(category, 0);
                 map.Add(new ActionElementMap(RewiredConsts.Action.Menu_UISubmit, "UISubmit", SubmitButton, ControllerElementType.Button, AxisRange.Positive, Pole.Positive));
                 map.Add(new ActionElementMap(RewiredConsts.Action.Menu_UIHorizontal, "UIHorizontal", HorizontalAxis, ControllerElementType.Axis, AxisRange.Full, Pole.Positive));
+                player.controllers.maps.AddMap(joystick, map);
+            }
+            var editorMaps = new[]
+            {
+                (RewiredConsts.Category.LevelEditorUINavigation, RewiredConsts.Action.Menu_UISubmit, RewiredConsts.Action.LevelEditorUINavigation_LevelEditorUINavCancel, new (int, int)[0]),
+                (RewiredConsts.Category.LevelEditorReticle, RewiredConsts.Action.UISelect, RewiredConsts.Action.LevelEditorReticle_Cancel_Action,
+                    new[] { (RewiredConsts.Action.LevelEditorReticle_Undo, UndoButton), (RewiredConsts.Action.LevelEditorReticle_Open_Object_Menu, LibraryButton), (RewiredConsts.Action.LevelEditorReticle_Open_Settings, OptionsButton) }),
+                (RewiredConsts.Category.LevelEditorObjectMenu, RewiredConsts.Action.Menu_UISubmit, RewiredConsts.Action.LevelEditorObjectMenu_LevelEditorMenuLeave, new (int, int)[0]),
+            };
+            foreach (var (category, submit, back, buttons) in editorMaps)
+            {
+                var map = new JoystickMap(category, 0);
+                map.Add(new ActionElementMap(submit, "Submit", SubmitButton, ControllerElementType.Button, AxisRange.Positive, Pole.Positive));
+                map.Add(new ActionElementMap(back, "Back", BackButton, ControllerElementType.Button, AxisRange.Positive, Pole.Positive));
+                map.Add(new ActionElementMap(RewiredConsts.Action.Menu_UIHorizontal, "UIHorizontal", HorizontalAxis, ControllerElementType.Axis, AxisRange.Full, Pole.Positive));
+                map.Add(new ActionElementMap(RewiredConsts.Action.Menu_UIVertical, "UIVertical", VerticalAxis, ControllerElementType.Axis, AxisRange.Full, Pole.Positive));
+                foreach (var (action, button) in buttons)
+                    map.Add(new ActionElementMap(action, "Button", button, ControllerElementType.Button, AxisRange.Positive, Pole.Positive));
                 player.controllers.maps.AddMap(joystick, map);
             }
             if (!pressAtScreens) return joystick;

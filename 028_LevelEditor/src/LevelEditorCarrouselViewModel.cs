@@ -264,12 +264,11 @@ public class LevelEditorCarrouselViewModel : ScreenViewModel
 		SelectedObjectIndex = _carrouselData.SelectedObjectIndex;
 
 		//switch tabs
-		if (!(System.Linq.Enumerable.SequenceEqual(_carrouselData.ObjectLists, previousData.ObjectLists) && _carrouselData.GameMode == previousData.GameMode) ||
+		if (previousData.ObjectLists == null || !(System.Linq.Enumerable.SequenceEqual(_carrouselData.ObjectLists, previousData.ObjectLists) && _carrouselData.GameMode == previousData.GameMode) ||
 		    _carrouselData.TabModel != previousData.TabModel || refreshCarousel)
 		{
-			// Tabs and items are rebuilt only when the lists, game mode, tab model or category
-			// changed; otherwise the existing items and open folder are kept. previousData must be
-			// non-null here.
+			// Tabs and items are rebuilt on the first data and when the lists, game mode, tab model
+			// or category changed; otherwise the existing items and open folder are kept.
 			SetupTabs();
 			SelectTab();
 			IsFolderOpen = false;
@@ -295,7 +294,7 @@ public class LevelEditorCarrouselViewModel : ScreenViewModel
 			}
 		}
 
-		RaisePropertyChanged(nameof(CategoryTabs), null);
+		RaisePropertyChanged(nameof(CategoryTabs));
 	}
 
 	private void SelectTab()

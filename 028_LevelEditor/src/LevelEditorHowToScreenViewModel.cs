@@ -1,8 +1,10 @@
 using BrisaRa.UI.Core;
+using Events;
 using MIVAREX.Utility;
 
 /// <summary>
-/// The how-to / first-time screen; shows the LevelEditorHowToMenuData it is opened with.
+/// The how-to / first-time screen; shows the LevelEditorHowToMenuData it is opened with. Its continue button tells
+/// whoever opened it (the first-time tutorial, the options menu) that the player is done with it.
 /// </summary>
 public class LevelEditorHowToScreenViewModel : ScreenViewModel
 {
@@ -18,5 +20,10 @@ public class LevelEditorHowToScreenViewModel : ScreenViewModel
 
         Data = howToData;
         RaiseAllPropertiesChanged();
+    }
+
+    public void Continue()
+    {
+        Broadcaster.Instance.RaiseEvent(new LevelEditorToggleHowToScreenEvent());
     }
 }

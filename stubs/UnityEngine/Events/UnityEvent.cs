@@ -1,6 +1,7 @@
 // Stand-in for the engine's UnityEvent: a list of listeners that Invoke calls in order. Persistent listeners are the
-// ones wired in scene files (a target object's method, called first); a copied object's event gets its own copy of
-// them aimed at the copy's objects, without the listeners added at run time.
+// ones wired in scene files (a target object's method, called first, with the event's arguments, or with none when the
+// method takes none); a copied object's event gets its own copy of them aimed at the copy's objects, without the
+// listeners added at run time.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -33,11 +34,17 @@ namespace UnityEngine.Events
             return copy;
         }
 
-        /// <summary>Calls the persistent listeners (each target's method taking the arguments), then each added one in order.</summary>
+        /// <summary>Calls the persistent listeners (each target's method taking the arguments, or none), then each added one in order.</summary>
         private protected void Invoke<TAction>(Action<TAction> call, params object[] args) where TAction : Delegate
         {
+            const BindingFlags Methods = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
             foreach (var (target, method) in m_Persistent.ToArray())
-                if (target != null) target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, args.Select(a => a?.GetType() ?? typeof(object)).ToArray(), null)?.Invoke(target, args);
+            {
+                if (target == null) continue;
+                MethodInfo taking = target.GetType().GetMethod(method, Methods, null, args.Select(a => a?.GetType() ?? typeof(object)).ToArray(), null);
+                if (taking != null) taking.Invoke(target, args);
+                else target.GetType().GetMethod(method, Methods, null, Type.EmptyTypes, null)?.Invoke(target, null);
+            }
             foreach (Delegate listener in m_Listeners.ToArray()) call((TAction)listener);
         }
     }

@@ -439,7 +439,7 @@ namespace BrisaRa.UI
 
                     RaisePropertyChanged(nameof(MirrorsPerClient), _mirrorsPerClient);
 
-                    RaisePropertyChanged(nameof(MirrorsPerClientText), null);
+                    RaisePropertyChanged(nameof(MirrorsPerClientText));
                 }
             }
         }
@@ -460,7 +460,7 @@ namespace BrisaRa.UI
 
                     RaisePropertyChanged(nameof(PlayerCountMultiplier), _playerCountMultiplier);
 
-                    RaisePropertyChanged(nameof(PlayerCountMultiplierText), null);
+                    RaisePropertyChanged(nameof(PlayerCountMultiplierText));
                 }
             }
         }
