@@ -4,11 +4,12 @@
 // is given; their spawn zone and end zone a test run uses), the editor's singleton assets, the asset registry (name,
 // GUID and address of each library object, by which a saved level's objects are made anew) and the localised strings
 // the editor loads. The scene (FallGuy_Editor, loaded additively after the theme's background scene): the manager with
-// its UI, camera, game-mode and cost parts, the reticle and player prefabs, the editor's screens (the how-to pages and
-// welcome screen, each with its continue button, the build mode's navigation, the library, the undo and parameters
-// menus, the options menu with its save, publish and exit buttons, the exit popup, the test run's overlays and those the
-// saving shows), the world-space UI, the main camera, and what a test run uses (checkpoints, random manager, the
-// cameras' root, the audio mixer). The art is not shipped: each object is blank.
+// its UI, camera, game-mode and cost parts, the reticle and the player's character, the editor's screens (the how-to
+// pages and welcome screen, each with its continue button, the build mode's navigation, the library, the undo and
+// parameters menus, the options menu with its save, publish and exit buttons, the exit popup, the test run's overlays
+// and the screens its end shows, those the saving shows and the loading screen its exit shows), the world-space UI, the
+// main camera, and what a test run uses (checkpoints, random manager, the cameras' root, the audio mixer). The art is
+// not shipped: each object is blank.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -17,6 +18,7 @@ using System.Reflection;
 using BrisaRa;
 using BrisaRa.UI.Core;
 using FG.Common;
+using FG.Common.Character;
 using LevelEditor.Runtime.ScriptableObjects;
 using ScriptableObjects;
 using UnityEngine;
@@ -136,7 +138,7 @@ namespace Start
             var orderList = ScriptableObject.CreateInstance<LevelEditorParameterOrderList>();
             BootScene.Set(orderList, "_parameterOrderedItems", new LevelEditorParameterOrderItem[] { scaleItem });
             BootScene.Set(placeable, "_overrideOrderList", orderList);
-            Loaded(prefab);
+            BootScene.Loaded(prefab);
             var variant = ScriptableObject.CreateInstance<PlaceableVariant_Prefab>();
             BootScene.Set(variant, "prefab", prefab);
             variant.Guid = new Guid(cost, (short)stock, (short)(count + 1), new byte[8]);
@@ -165,7 +167,7 @@ namespace Start
             return placeable;
         }
 
-        /// <summary>The editor scene's objects; a player prefab, if given, in place of the plain bean.</summary>
+        /// <summary>The editor scene's objects; a player prefab, if given, in place of the player's character.</summary>
         public static LevelEditorManager Create(GameObject playerPrefab = null)
         {
             if (CursorManager.Instance == null) new GameObject("Cursor").AddComponent<CursorManager>();
@@ -181,7 +183,7 @@ namespace Start
             var rigCamera = new GameObject("Camera");
             rigCamera.transform.SetParent(pivot.transform);
             reticle.AddComponent<LevelEditorCameraController>()._camera = rigCamera.AddComponent<Camera>();
-            Loaded(reticle);
+            BootScene.Loaded(reticle);
             new GameObject("Walls").AddComponent<global::LevelEditor.LevelEditorWallController>().transform.SetParent(reticle.transform);
 
             // What a test run uses: the checkpoints, the random manager, the cameras' root with the intro camera, the
@@ -216,7 +218,7 @@ namespace Start
             nav.m_timedButtonRoundTemplate = new GameObject("TimedRound");
             nav.m_timedButtonSpaceTemplate = new GameObject("TimedSpace");
             nav._navigationOverlayPrefab = BootScene.Prefab("NavigationOverlay");
-            nav._navigationOverlayPrefab.AddComponent<NavigationOverlayManager>();
+            MainMenuScene.Fill(nav._navigationOverlayPrefab.AddComponent<NavigationOverlayManager>(), nav._navigationOverlayPrefab.transform, 2); // its prompt buttons, blank
             nav.defaultScreenPrompts = ScriptableObject.CreateInstance<LevelEditorScreenPromptList>();
             BootScene.Set(nav.defaultScreenPrompts, "_prompts", new List<LevelEditorScreenPrompts>());
             nav.m_messageManager = nav.gameObject.AddComponent<LevelEditorHUDMessageManager>();
@@ -234,6 +236,7 @@ namespace Start
             BootScene.Set(cameras, "_closeCamera", new GameObject("Close", typeof(Cinemachine.CinemachineFreeLookRecenterExtension)).AddComponent<Cinemachine.CinemachineCustomFreeLook>());
             BootScene.Set(cameras, "_playerSpectatorCamera", new GameObject("Spectator").AddComponent<Cinemachine.CinemachineFreeLook>());
             BootScene.Set(cameras, "_spectatorFreeCamera", new GameObject("Free").AddComponent<Cinemachine.CinemachineVirtualCamera>());
+            BootScene.Loaded(director);
             director.SetActive(true);
             BootScene.Set(camera, "_cameraDirector", cameras);
             BootScene.Set(camera, "TestIntroCameraPrefab", BootScene.Prefab("IntroCamera", typeof(LevelEditor_IntroCameraController)));
@@ -247,14 +250,8 @@ namespace Start
             BootScene.Set(manager, "_selectedObject", ScriptableObject.CreateInstance<PlaceableObjectVariable>());
             BootScene.Set(manager, "_selectedObjects", ScriptableObject.CreateInstance<PlaceableObjectArrayVariable>());
             BootScene.Set(manager, "_highlightedObject", ScriptableObject.CreateInstance<PlaceableObjectVariable>());
-            var bean = BootScene.Prefab("Bean");
-            bean.tag = "Player";
-            var character = bean.AddComponent<FallGuysCharacterController>();
-            BootScene.Set(character, "_collider", bean.AddComponent<CapsuleCollider>());
-            BootScene.Set(character, "_rollingBallCollider", bean.AddComponent<SphereCollider>());
-            BootScene.Set(character, "additionalBodyColliders", new Collider[0]);
             manager.ShadowProjectorPrefab = BootScene.Prefab("Shadow", typeof(LevelEditorShadowProjector));
-            manager.PlayerPrefab = playerPrefab ?? bean;
+            manager.PlayerPrefab = playerPrefab ?? Player();
             manager.ReticlePrefab = reticle;
             manager.HeightHelperPrefab = BootScene.Prefab("HeightHelper");
             new GameObject("Outlines").AddComponent<LevelEditorOutlineManager>();
@@ -266,7 +263,7 @@ namespace Start
             var undoScreen = BootScene.Prefab("UndoScreen", typeof(RectTransform));
             BootScene.Set(undoScreen.AddComponent<LevelEditor_UndoListInputHandler>(), "_IsVertical", true);
             BootScene.Set(undoScreen.GetComponent<LevelEditor_UndoListInputHandler>(), "_canWrap", false);
-            Loaded(undoScreen);
+            BootScene.Loaded(undoScreen);
             // The how-to pages a new player sees first and the welcome screen, each with its continue button, selected
             // when it starts (the pad's submit presses it): the how-to's tells it the player is done, the welcome's sets
             // up building.
@@ -290,8 +287,8 @@ namespace Start
             BootScene.Set(uiConfig, "_screens", new List<ScreenViewModel> { undoScreen.AddComponent<LevelEditor_UndoScreenViewModel>(), BootScene.Prefab("ParameterMenu", typeof(RectTransform)).AddComponent<LevelEditorParameterMenuViewModel>(),
                 options, BootScene.Prefab("TestOverlay", typeof(RectTransform)).AddComponent<LevelEditorTestOverlayViewModel>(), exit,
                 howTo, welcome, MainMenuScene.Screen<LevelEditorNavigationScreenViewModel>(), Library(), MainMenuScene.Screen<LevelEditorMessagePanelViewModel>(), MainMenuScene.Screen<LevelEditorContextTooltipContainerScreenViewModel>(),
-                MainMenuScene.Screen<LevelEditorSavingOverlayViewModel>(), MainMenuScene.Screen<LevelEditorIntroCamOverlayViewModel>(), MainMenuScene.Screen<ScrimViewModel>(), MainMenuScene.Screen<LoadingSpinnerScreenViewModel>(),
-                MainMenuScene.Screen<LevelEditorCannotPublishErrorPopupViewModel>() });
+                MainMenuScene.Screen<LevelEditorSavingOverlayViewModel>(), MainMenuScene.Screen<LevelEditorIntroCamOverlayViewModel>(), MainMenuScene.Screen<ScrimViewModel>(), MainMenuScene.Screen<LoadingSpinnerScreenViewModel>(), MainMenuScene.Screen<LoadingScreenViewModel>(),
+                MainMenuScene.Screen<LevelEditorCannotPublishErrorPopupViewModel>(), MainMenuScene.Screen<BrisaRa.UI.QualifiedScreenViewModel>(), MainMenuScene.Screen<LevelEditorPublishPopupViewModel>() });
             var loader = new GameObject("UIConfigLoader");
             loader.SetActive(false);
             BootScene.Set(loader.AddComponent<UIConfigLoader>(), "_sharedConfig", uiConfig);
@@ -299,6 +296,114 @@ namespace Start
 
             root.SetActive(true);
             return manager;
+        }
+
+        /// <summary>The player's character as its prefab holds it (the model blank): body, motor agent moving offline,
+        /// input, data, triggers, a ragdoll of three joints, grab, IK, effects and VFX controllers, accessories, the
+        /// rolling-ball carry object and collider; tagged as the player.</summary>
+        public static GameObject Player()
+        {
+            var root = BootScene.Prefab("Player");
+            root.layer = 9;
+            root.tag = "Player";
+            GameObject Child(string name, GameObject parent)
+            {
+                var go = new GameObject(name);
+                go.transform.SetParent(parent.transform, false);
+                return go;
+            }
+            AnimationCurve Flat(float value) => AnimationCurve.Linear(0f, value, 1f, value);
+            FallGuysIK.IKBone Bone(GameObject parent)
+            {
+                var bone = Child("bone", parent).AddComponent<FallGuysIK.IKBone>();
+                var tip = Child("tip", bone.gameObject);
+                tip.transform.localPosition = Vector3.right * 0.5f;
+                BootScene.Set(bone, "_child", tip.transform);
+                return bone;
+            }
+            var body = root.AddComponent<Rigidbody>();
+            var capsule = root.AddComponent<CapsuleCollider>();
+            var motor = root.AddComponent<FG.Common.Character.MotorSystem.MotorAgent>();
+            BootScene.Set(motor, "_motorFunctionsConfig", FG.Common.Character.MotorSystem.MotorAgent.MotorAgentConfiguration.Offline);
+            var character = root.AddComponent<FallGuysCharacterController>();
+            root.AddComponent<FallGuysCharacterControllerInput>();
+            var grab = root.AddComponent<GrabController>();
+
+            var data = ScriptableObject.CreateInstance<CharacterControllerData>();
+            BootScene.Loaded(data);
+            data.groundCheckLayers = ScriptableObject.CreateInstance<LayerMaskScriptableObject>();
+            data.groundCheckLayers.layerMask = 1;
+            data.normalMaxSpeed = 9.5f;
+            data.normalTurnSpeed = 10f;
+            data.normalVelocityScalingCurve = Flat(10f);
+            data.normalDragScalingCurve = Flat(10f);
+            data.aerialVelocityScalingCurve = Flat(5f);
+            data.aerialDragScalingCurve = Flat(1f);
+            data.forwardAccCurve = Flat(100f);
+            data.turnModCurve = Flat(0f);
+            data.jumpForce = new Vector3(0f, 17f, 0f);
+            data.grabbableLayers = 1 << 10;
+
+            var hand = Child("hand", root).AddComponent<TriggerTracker>();
+            hand.gameObject.AddComponent<SphereCollider>().isTrigger = true;
+            BootScene.Set(grab, "_handTriggerTracker", hand);
+            var ik = hand.gameObject.AddComponent<FallGuysIK.FallGuyIkController>();
+            BootScene.Set(ik, "_rightArmBones", new[] { Bone(hand.gameObject) });
+            BootScene.Set(ik, "_leftArmBones", new[] { Bone(hand.gameObject) });
+            BootScene.Set(ik, "_chestBone", Bone(hand.gameObject));
+            BootScene.Set(grab, "_fallGuysIKController", ik);
+
+            var model = Child("model", root);
+            var ragdoll = Child("ragdoll", root).AddComponent<RagdollController>();
+            ragdoll.CharacterRoot = root.transform;
+            ragdoll.Joints = new RagdollJoint[3];
+            for (int i = 0; i < 3; i++)
+            {
+                var bone = Child("bone" + i, model);
+                var part = Child("joint" + i, ragdoll.gameObject);
+                var joint = ragdoll.Joints[i] = new RagdollJoint { Animation = bone.transform };
+                var physicsJoint = part.AddComponent<ConfigurableJoint>();
+                physicsJoint.connectedBody = body;
+                BootScene.Set(joint, "_cachedTransform", part.transform);
+                BootScene.Set(joint, "_physicsJoint", physicsJoint);
+                BootScene.Set(joint, "_rigidbody", part.GetComponent<Rigidbody>() ?? part.AddComponent<Rigidbody>());
+                BootScene.Set(joint, "_cachedCollider", part.AddComponent<SphereCollider>());
+                BootScene.Set(joint, "_cachedColliderEvents", part.AddComponent<ColliderEvents>());
+            }
+
+            var close = Child("close", root).AddComponent<CharacterTriggerTracker>();
+            BootScene.Set(close, "_collider", close.gameObject.AddComponent<SphereCollider>());
+            var ball = root.AddComponent<FallGuyCarryObject>();
+            var ballCollider = Child("ball", root);
+            ballCollider.AddComponent<SphereCollider>().isTrigger = true;
+            BootScene.Set(ball, "_collidersGameObject", ballCollider);
+            var tail = Child("tail", root).AddComponent<Levels.Tag.TailTagAccessory>();
+            BootScene.Set(tail, "_tail", Child("tailMesh", tail.gameObject));
+            BootScene.Set(character, "_tailAnimator", tail.gameObject.AddComponent<Animator>());
+            var fx = Child("fx", root).AddComponent<FG.Common.Audio.FallGuysCharacterFxController>();
+            BootScene.Set(fx, "_characterController", character);
+            BootScene.Set(fx, "_vfxController", root.AddComponent<FG.Common.Character.FallGuyVFXController>());
+
+            BootScene.Set(character, "_motorAgent", motor);
+            BootScene.Set(character, "_grabController", grab);
+            BootScene.Set(character, "_data", data);
+            BootScene.Set(character, "_collider", capsule);
+            BootScene.Set(character, "_rollingBallCollider", root.AddComponent<SphereCollider>());
+            var animator = model.AddComponent<Animator>();
+            animator.runtimeAnimatorController = new RuntimeAnimatorController { m_Layers = new[] { "Base Layer", "UpperBody", "Arms", "FullBody" } };
+            BootScene.Set(character, "_animator", animator);
+            BootScene.Set(fx, "_animator", animator);
+            BootScene.Set(character, "_visualSubObject", model);
+            BootScene.Set(character, "_closeCharacterTrigger", close);
+            BootScene.Set(character, "_ragdollController", ragdoll);
+            BootScene.Set(character, "_carryTrigger", Child("carry", root).AddComponent<TriggerTracker>());
+            BootScene.Set(character, "_rollingBallCarryObject", ball);
+            BootScene.Set(character, "_tailTagAccessory", tail);
+            BootScene.Set(character, "_infectedAccessory", Child("infected", root).AddComponent<Levels.Infected.InfectedAccessory>());
+            BootScene.Set(character, "_invisibeansAccessory", Child("invisible", root).AddComponent<Levels.Tag.InvisibeansAccessory>());
+            BootScene.Set(character, "_fxController", fx);
+            BootScene.Loaded(root);
+            return root;
         }
 
         /// <summary>The library's screen: a tile per object of the tab, made by the tiles' binding from the tile prefab
@@ -359,22 +464,6 @@ namespace Start
             T asset = UnityEngine.Object.Instantiate(saved);
             asset.name = name;
             return asset;
-        }
-
-        /// <summary>As the engine loads a prefab: serialized lists, arrays, strings and curves are never null.</summary>
-        private static void Loaded(GameObject root)
-        {
-            foreach (var c in root.GetComponentsInChildren<Component>(true))
-                for (var t = c.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
-                    foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    {
-                        if (f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.GetValue(c) != null) continue;
-                        var ft = f.FieldType;
-                        if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
-                        else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
-                        else if (ft == typeof(string)) f.SetValue(c, "");
-                        else if (ft == typeof(AnimationCurve)) f.SetValue(c, new AnimationCurve());
-                    }
         }
     }
 }

@@ -10,15 +10,14 @@ using static Tests.Game.ServicesSession;
 
 namespace Tests.Game
 {
-    // A test run of a level in the editor: the editor scene (with the scene parts a run uses) and its player character (as
-    // the motor tests build it), signed in to the game-services stand-in (the account's restrictions come with its login).
+    // A test run of a level in the editor: the editor scene with the scene parts a run uses and its player character,
+    // signed in to the game-services stand-in (the account's restrictions come with its login).
     public sealed class LevelEditorPlayTests : IDisposable
     {
         private const BindingFlags Static = BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
-        private static readonly GameObject s_Player = Player();
         private readonly ServicesSession _session = new ServicesSession();
         private readonly object[] _statics = Array.ConvertAll(s_Statics, f => f.GetValue(null)); // before the scene makes its managers
-        private readonly LevelEditorScene _scene = new LevelEditorScene(s_Player);
+        private readonly LevelEditorScene _scene = new LevelEditorScene();
         private static readonly FieldInfo[] s_Statics =
         {
             typeof(CabinModeStatusHelper).GetField("_hasValueBeenRead", Static), typeof(CabinModeStatusHelper).GetField("_isUserCabined", Static),
@@ -26,19 +25,6 @@ namespace Tests.Game
             typeof(FG.Common.Audio.AudioMixing).GetField("_instance", Static), typeof(LevelEditorRandomManager).GetField("_instance", Static),
         };
         private readonly ScriptableObjects.PlaceableObjectData _startGantry = ThemeManager.CurrentStartGantry, _finishGantry = ThemeManager.CurrentFinishGantry;
-
-        // The player prefab: the character with the parts a run reaches (rolling-ball collider, effects), moving offline,
-        // tagged as the player.
-        private static GameObject Player()
-        {
-            var character = MotorTests.MakeCharacter(out _);
-            Fields.Set(character.GetComponent<FG.Common.Character.MotorSystem.MotorAgent>(), "_motorFunctionsConfig", FG.Common.Character.MotorSystem.MotorAgent.MotorAgentConfiguration.Offline);
-            Fields.Set(character, "_rollingBallCollider", character.gameObject.AddComponent<SphereCollider>());
-            Fields.Set(character.GetComponentInChildren<FG.Common.Audio.FallGuysCharacterFxController>(true), "_vfxController", character.gameObject.AddComponent<FG.Common.Character.FallGuyVFXController>());
-            character.gameObject.tag = "Player";
-            character.gameObject.SetActive(false);
-            return character.gameObject;
-        }
 
         // Signs in through the gateway as the services manager does.
         public LevelEditorPlayTests()

@@ -52,6 +52,7 @@ namespace Tests.Game
         public LevelEditorScene(GameObject playerPrefab = null, LevelEditorLevel level = null, Action<LevelEditorScene> library = null)
         {
             EngineLoop.RunFrames(1); // what an earlier test destroyed goes first, as at the end of the engine's frame
+            MotorTests.MakeScene(); // the managers the player's character asks for, kept for the process
             Save();
             _otherMainCamera = Camera.main != null ? Camera.main.gameObject : null;
             if (_otherMainCamera != null) _otherMainCamera.tag = "Untagged"; // the editor's camera is the main one while it is open
@@ -210,7 +211,9 @@ namespace Tests.Game
             var audio = new GameObject("Audio");
             audio.SetActive(false);
             var audioManager = Own<AudioManager>(audio);
-            Fields.Set(audioManager, "_eventMasterData", Asset<FG.Common.Audio.AudioEventMasterData>());
+            var events = Asset<FG.Common.Audio.AudioEventMasterData>();
+            Start.BootScene.Loaded(events); // each event and parameter name empty, as the start's
+            Fields.Set(audioManager, "_eventMasterData", events);
             var soundtracks = Asset<FG.Common.Definition.AudioLevelsSoundtracksSO>();
             soundtracks.Init(new FG.Common.CMS.LevelsSoundtracksData()); // as the CMS loader does, with no soundtracks listed
             Fields.Set(audioManager, "_soundtracks", soundtracks);
