@@ -255,6 +255,8 @@ namespace UnityEngine
             return go;
         }
 
+        private static readonly MethodInfo s_MemberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+
         private static IEnumerable<FieldInfo> UserFields(Type t)
         {
             for (; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object); t = t.BaseType)
@@ -270,7 +272,7 @@ namespace UnityEngine
             if (from is Behaviour fb && to is Behaviour tb) tb.m_Enabled = fb.m_Enabled;
         }
 
-        private static void RemapFields(Component c, Dictionary<Object, Object> map)
+        private static void RemapFields(object c, Dictionary<Object, Object> map)
         {
             foreach (FieldInfo f in UserFields(c.GetType()))
             {
@@ -289,6 +291,20 @@ namespace UnityEngine
                 {
                     var copy = (System.Collections.IList)Activator.CreateInstance(value.GetType());
                     foreach (object item in list) copy.Add(item is Object io && map.TryGetValue(io, out Object m) ? m : item);
+                    f.SetValue(c, copy);
+                }
+                // A copy's own list of serialized data (an event trigger's entries), each item's objects and events remapped in turn.
+                else if (value is System.Collections.IList data && value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(List<>)
+                         && value.GetType().GetGenericArguments()[0] is { IsClass: true } itemType && itemType.IsSerializable
+                         && !typeof(Object).IsAssignableFrom(itemType) && !typeof(System.Collections.IEnumerable).IsAssignableFrom(itemType))
+                {
+                    var copy = (System.Collections.IList)Activator.CreateInstance(value.GetType());
+                    foreach (object item in data)
+                    {
+                        object itemCopy = item == null ? null : s_MemberwiseClone.Invoke(item, null);
+                        if (itemCopy != null) RemapFields(itemCopy, map);
+                        copy.Add(itemCopy);
+                    }
                     f.SetValue(c, copy);
                 }
             }
