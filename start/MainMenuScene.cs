@@ -1,11 +1,11 @@
 // The main menu scene's objects, as the engine would load them when the main menu state loads the scene: the scene's
 // UI config loader (the screens the menu shows: the menu builder, top bar, boot splash, title, terms, scrim, loading
 // screens, the party panels and the loading spinner, and those its jobs open: the message popups, the matchmaking and
-// private lobby screens, the store's purchase confirmation, currency and update popups, the reward popups) and the main
-// menu manager with its serialized fields. The art is not shipped, so each object a scene or prefab holds is a blank
-// object carrying the component its field names, and a screen prefab is a blank object with its view model. As saved
-// content has them, a field marked DefaultToFirstInstance (and each player profile field) holds the first instance of
-// its type, and a prefab's reference to the view holding it is that view.
+// private lobby screens, the store's purchase confirmation, currency and update popups, the reward popups, the level
+// editor's new-level screen) and the main menu manager with its serialized fields. The art is not shipped, so each
+// object a scene or prefab holds is a blank object carrying the component its field names, and a screen prefab is a
+// blank object with its view model. As saved content has them, a field marked DefaultToFirstInstance (and each player
+// profile field) holds the first instance of its type, and a prefab's reference to the view holding it is that view.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -35,6 +35,8 @@ namespace Start
             object focusHandler = BootScene.Get(lobbyShowSelector, "_focusHandler");
             BootScene.Set(focusHandler, "_focusableViewModels", new FG.Common.UI.FocusableViewModel[3]);
             BootScene.Set(focusHandler, "_switchableView", BootScene.Get(lobbyShowSelector, "_switchableView"));
+            // So does the builder's own: the screen the player switches to (the level editor, say) gains focus.
+            BootScene.Set(BootScene.Get(builder, "_focusHandler"), "_switchableView", builder.SwitchableView);
             // The other screens' parents are hidden until the player switches to them.
             foreach (string parent in new[] { "_liveEventsUIParent", "_customiseUIParent", "_levelEditorUIParent", "_seasonScreenParent", "_storeScreenParent", "_symStoreScreenParent", "_settingsUIParent" })
                 ((Transform)BootScene.Get(builder, parent)).gameObject.SetActive(false);
@@ -50,16 +52,18 @@ namespace Start
             accept.transform.SetParent(terms.transform, false);
             accept.AddComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener(terms, nameof(TermsOfServicePopupViewModel.AcceptTOS));
             SelectAtStart(accept);
+            ScreenViewModel topBar = Screen<TopBarViewModel>();
             var config = ScriptableObject.CreateInstance<UIConfig>();
             BootScene.Set(config, "_screens", new List<ScreenViewModel>
             {
-                builder, Screen<TopBarViewModel>(), bootSplash, Screen<TitleScreenViewModel>(),
+                builder, topBar, bootSplash, Screen<TitleScreenViewModel>(),
                 terms, Screen<ScrimViewModel>(), Screen<LoadingScreenViewModel>(), Screen<PartyMenuViewModel>(), Screen<PartyMenuCollapsedViewModel>(), Screen<LoadingSpinnerScreenViewModel>(),
                 Screen<ModalMessagePopupViewModel>(), Screen<ModalMessageWithOptionSelectionPopupViewModel>(), Screen<MatchmakingScreenViewModel>(),
                 Screen<BrisaRa.UI.PrivateLobby.PrivateLobbyScreenViewModel>(), Screen<BrisaRa.UI.PrivateLobby.PrivateLobbyPlayerListViewModel>(),
                 Screen<BrisaRa.UI.PrivateLobby.PrivateLobbyShowListViewModel>(), Screen<BrisaRa.UI.PrivateLobby.PrivateLobbyPlayerActionViewModel>(),
                 Screen<BrisaRa.Store.PurchaseConfirmationScreenViewModel>(), Screen<BrisaRa.Store.SymphonyStoreCurrencyScreenViewModel>(), Screen<BrisaRa.Store.SymphonyStoreGenericPopup>(),
                 Screen<SymphonyRewardsPopupViewModel>(), Screen<BrisaRa.LiveEvents.LiveEventsUnclaimedRewardsViewModel>(), Screen<Prefab_UI_RewardDirect>(),
+                Screen<LevelEditorScreenViewModel>(),
             });
             var loader = new GameObject("UIConfigLoader");
             loader.SetActive(false);
@@ -72,6 +76,8 @@ namespace Start
             BootScene.Set(mainMenu, "_playerProfile", GlobalGameStateClient.Instance.PlayerProfile);
             Fill(mainMenu, manager.transform, Depth);
             Wire(mainMenu, Depth);
+            // The top bar's tabs, one per view of the menu, which its pad navigation steps through.
+            BootScene.Set(topBar, "_menuTabs", mainMenu.ViewOrder.Select(view => Child(topBar, view + "Tab")).ToArray());
             manager.SetActive(true);
         }
 
@@ -151,11 +157,11 @@ namespace Start
         }
 
         /// <summary>What a prefab holds beyond a blank object per field: the customiser's menus with their sections as
-        /// tabs (the first shown), a tab bar's tab, an event trigger's entry, a toggle's checkmark and faded graphics, a
+        /// tabs (the first shown) and its views' focus, a tab bar's tab, an event trigger's entry, a toggle's checkmark and faded graphics, a
         /// lobby figure's character and the main menu's (which the lobby screen hands its player figure), the emote
         /// preview on the main menu's character, the main menu's play button (its click plays), the season screens under
-        /// their manager, the party panel's member slots, a message popup's OK button selected when it starts (the pad's
-        /// submit presses it).</summary>
+        /// their manager, the party panel's member slots, the level editor screen's buttons and its new-level screen's
+        /// options, a message popup's OK button selected when it starts (the pad's submit presses it).</summary>
         private static void Wire(Component component, int depth)
         {
             switch (component)
@@ -177,6 +183,8 @@ namespace Start
                     view.SetViews(Views(view.transform, Child(screen, "SelectButtons").transform, (Component)BootScene.Get(screen, "_outfitMenuViewModel"),
                         (Component)BootScene.Get(screen, "_theatricsMenuViewModel"), (Component)BootScene.Get(screen, "_interfaceMenuViewModel")));
                     BootScene.Set(BootScene.Get(screen, "_focusHandler"), "_switchableView", view);
+                    // Each of its views is a focusable view, which its focus handler hands the screen's focus to.
+                    BootScene.Set(BootScene.Get(screen, "_focusHandler"), "_focusableViewModels", Array.ConvertAll(view.Views, v => v.AddComponent<FG.Common.UI.FocusableViewModel>()));
                     // The screen's emotes section is its theatrics menu's, not a blank one of its own.
                     UnityEngine.Object.DestroyImmediate(((Component)BootScene.Get(screen, "_emotesSection")).gameObject);
                     BootScene.Set(screen, "_emotesSection", ((TheatricsMenuViewModel)BootScene.Get(screen, "_theatricsMenuViewModel")).emotesSection);
@@ -215,6 +223,27 @@ namespace Start
                 case PartyMenuCollapsedViewModel collapsed:
                     BootScene.Set(collapsed, "_members", Enumerable.Range(0, 4).Select(_ => Part<PartyMenu.CollapsedMemberItemViewModel>(collapsed, depth)).ToList());
                     break;
+                case LevelEditorMenuViewModel levelEditor:
+                    // Its create, load and discover buttons, the options of its carousel: a submit opens that screen.
+                    BootScene.Set(BootScene.Get(levelEditor, "_levelEditorCarouselHandler"), "_menuOptions", new[]
+                    {
+                        Submits(Child(levelEditor, "CreateButton"), levelEditor, nameof(LevelEditorMenuViewModel.ShowCreateScreen)),
+                        Submits(Child(levelEditor, "LoadButton"), levelEditor, nameof(LevelEditorMenuViewModel.ShowLoadScreen)),
+                        Submits(Child(levelEditor, "DiscoverButton"), levelEditor, nameof(LevelEditorMenuViewModel.ShowDiscoverScreen)),
+                    });
+                    break;
+                case LevelEditorScreenViewModel create:
+                    // The mode or theme options: a toggle per element of its list, the first selected; a submit chooses it.
+                    GameObject element = BootScene.Prefab("Element", typeof(RectTransform), typeof(UnityEngine.UI.Toggle));
+                    var option = element.AddComponent<LevelEditorModeElementViewModel>();
+                    BootScene.Set(option, "_toggle", element.GetComponent<UnityEngine.UI.Toggle>());
+                    Submits(element, option, nameof(LevelEditorModeElementViewModel.OnClicked));
+                    var elements = Child(create, "Elements").AddComponent<Rennelor.Tools.MVVM.CollectionBinding>();
+                    BootScene.Set(elements, "_prefab", option);
+                    BootScene.Set(elements, "_sourcePropertyName", nameof(LevelEditorScreenViewModel.ElementsData));
+                    BootScene.Set(elements, "_shouldLinkSelectableNavigation", true);
+                    BootScene.Set(elements, "_dataAdapterWrapper", new Rennelor.Tools.MVVM.PropertyBinding.DataAdapterWrapper { adapters = Array.Empty<Rennelor.Tools.MVVM.DataAdapterBase>() });
+                    break;
                 case ModalMessageBaseViewModel popup:
                     SelectAtStart(((UnityEngine.UI.Button)BootScene.Get(popup, "_buttonOK")).gameObject);
                     break;
@@ -239,6 +268,15 @@ namespace Start
             var initialiser = figure.AddComponent<FallGuysCharacterInitialiser>();
             BootScene.Set(initialiser, "_animator", figure.AddComponent<Animator>());
             Fill(initialiser, figure.transform, depth);
+        }
+
+        /// <summary>An object whose submit calls the target's method with the event's data.</summary>
+        private static GameObject Submits(GameObject button, Component target, string method)
+        {
+            var submit = new UnityEngine.EventSystems.EventTrigger.Entry { eventID = UnityEngine.EventSystems.EventTriggerType.Submit };
+            submit.callback.AddPersistentListener(target, method);
+            button.AddComponent<UnityEngine.EventSystems.EventTrigger>().triggers.Add(submit);
+            return button;
         }
 
         /// <summary>Selects the object in the event system when it starts.</summary>

@@ -1,7 +1,8 @@
 // The input device's part: a pad plugged in for player 0 before the boot, its maps for the menus, the popups and the
 // option-selection popup as the input manager's configuration gives them (the pad's first button submits, its stick's
-// horizontal axis moves left and right), and, when the settings say so, a player at the pad who presses that button
-// once at each screen that waits for a press: the terms of service and the title screen.
+// horizontal axis moves left and right, its shoulder buttons step the menu's tabs), and, when the settings say so, a
+// player at the pad who presses that button once at each screen that waits for a press: the terms of service and the
+// title screen.
 using System;
 using BrisaRa;
 using FG.Common.Definition;
@@ -17,6 +18,8 @@ namespace Start
         public const int SubmitButton = 0;
         /// <summary>The stick's horizontal axis: left is negative.</summary>
         public const int HorizontalAxis = 1;
+        /// <summary>The shoulder buttons, which step the main menu's tabs back and on.</summary>
+        public const int PreviousTabButton = 2, NextTabButton = 3;
         /// <summary>The map category the option-selection popup makes the active one (ModalMessageWithOptionSelectionData).</summary>
         private const int OptionSelectionPopup = 14;
 
@@ -36,6 +39,11 @@ namespace Start
                 var map = new JoystickMap(category, 0);
                 map.Add(new ActionElementMap(RewiredConsts.Action.Menu_UISubmit, "UISubmit", SubmitButton, ControllerElementType.Button, AxisRange.Positive, Pole.Positive));
                 map.Add(new ActionElementMap(RewiredConsts.Action.Menu_UIHorizontal, "UIHorizontal", HorizontalAxis, ControllerElementType.Axis, AxisRange.Full, Pole.Positive));
+                if (category == RewiredConsts.Category.Menu)
+                {
+                    map.Add(new ActionElementMap(RewiredConsts.Action.Menu_UIPreviousTab, "UIPreviousTab", PreviousTabButton, ControllerElementType.Button, AxisRange.Positive, Pole.Positive));
+                    map.Add(new ActionElementMap(RewiredConsts.Action.Menu_UINextTab, "UINextTab", NextTabButton, ControllerElementType.Button, AxisRange.Positive, Pole.Positive));
+                }
                 player.controllers.maps.AddMap(joystick, map);
             }
             if (!pressAtScreens) return joystick;

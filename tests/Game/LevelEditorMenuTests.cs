@@ -1,0 +1,133 @@
+using System;
+using System.Collections;
+using System.Linq;
+using System.Reflection;
+using BrisaRa;
+using BrisaRa.UI;
+using BrisaRa.UI.Core;
+using FG.Common;
+using FG.Common.CatapultServices;
+using FG.Common.UGCNetworking;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+using static Tests.Game.ServicesSession;
+using static Tests.UI.Fields;
+
+namespace Tests.Game
+{
+    /// <summary>The main menu's level editor screen into the editor (the sign-in and services of MatchmakingPartyTests).</summary>
+    public sealed partial class MatchmakingPartyTests
+    {
+        [Fact]
+        public void TheStartsLevelEditorScreenMakesANewLevelWithThePadAndTheEditorLoadsItsScenes()
+        {
+            MonoBehaviour[] singletons = Singletons();
+            SignIn();
+            // The content's global settings, as the sign-in's content parse loads them (the player's level capacity among them).
+            object[] contentStatics = s_ContentStatics.Select(f => f.GetValue(null)).ToArray();
+            CMSGlobalSettings.Load("pc", new FG.Common.CMS.FallGuysCMSData { Settings = new FG.Common.CMS.SettingsData() });
+            // The level service the environment names takes the session's token.
+            var environment = ScriptableObject.CreateInstance<ServicesEnvironment>();
+            environment.LevelServiceUrl = $"http://{_server.Address}:{_server.Port}";
+            UGCNetworkAzure.SetEnvironmentService(environment);
+            UGCNetworkAzure.SetSessionToken(Gateway.SessionToken);
+            // The start's boot object with its creative data, run as the boot runs its initializers: the themes and modes, the editor's proxy.
+            var boot = new GameObject("boot");
+            Start.BootScene.AddCreativeData(boot);
+            bool initialised = false;
+            IEnumerator Initialise()
+            {
+                yield return GlobalInitialisation.ProcessIInitializers(boot);
+                initialised = true;
+            }
+            CoroutineRunner.Instance.StartCoroutine(Initialise());
+            // The start's pad, plugged in before the boot; the party manager the boot loads, the main menu manager (its lobby
+            // figure) and the boot's input manager (its map states built), none started here.
+            Rewired.Joystick pad = Start.Pad.PlugIn(false);
+            pad.SetValue(Start.Pad.SubmitButton, 1f); // the pad is the controller last used (it took the player to the menu)
+            pad.SetValue(Start.Pad.SubmitButton, 0f);
+            var scene = new GameObject("scene");
+            scene.SetActive(false);
+            var party = scene.AddComponent<PartyStateManager>();
+            PlatformServices.RetrievePartyPlatformServices(party);
+            typeof(PartyStateManager).GetProperty("Instance").SetValue(null, party);
+            var mainMenu = scene.AddComponent<MainMenuManager>();
+            Set(mainMenu, "_lobbyFallGuy", new GameObject("figure"));
+            FG.Common.ServiceLocator.Service<MainMenuManager>.Register(mainMenu, true);
+            FieldInfo[] rewired = SingletonFields(typeof(MIVAREX.Utility.Singleton<RewiredManager>));
+            object[] previousRewired = rewired.Select(f => f.GetValue(null)).ToArray();
+            var maps = Rewired.ReInput.players.GetPlayer(0).controllers.maps.GetAllMaps().Select(m => (m, m.enabled)).ToList();
+            rewired[0].SetValue(null, scene.AddComponent<RewiredManager>());
+            rewired[1].SetValue(null, false);
+            typeof(RewiredManager).GetMethod("BuildControllerMapCache", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(rewired[0].GetValue(null), null);
+            RewiredManager.Instance.ResetMapStackAndSetActive(RewiredManager.MenuControlMap, 0); // as the main menu state makes it
+            // The event system whose input module submits the selected object.
+            var events = new GameObject("EventSystem", typeof(EventSystem), typeof(Rewired.Integration.UnityUI.RewiredStandaloneInputModule));
+            var parent = new GameObject("levelEditorUIParent"); // hidden until the player switches to it
+            parent.SetActive(false);
+            LevelEditorEnterEvent entered = null;
+            var handle = Events.Broadcaster.Instance.Register<LevelEditorEnterEvent>(e => entered = e);
+            GameStateMachine.IGameState editor = null;
+            try
+            {
+                using (new StartScreens(typeof(LevelEditorScreenViewModel), typeof(LoadingSpinnerScreenViewModel), typeof(ScrimViewModel)))
+                {
+                    // The level editor screen as the start's menu builder makes it, shown and focused as the player switches to its tab.
+                    var screen = UnityEngine.Object.Instantiate(CustomiserStoreTests.StartPrefab<LevelEditorMenuViewModel>("LevelEditorPrefab"), parent.transform);
+                    screen.SetData(new LevelEditorMenuScreenData(null, new GameObject("top bar")));
+                    parent.SetActive(true);
+                    Assert.True(RunFramesUntil(() => initialised));
+                    screen.OnGainFocus();
+                    // The player looks at what is selected a moment, then presses it, once each: the create button, a mode, a theme.
+                    string pressed = null, seen = null;
+                    int frames = 0;
+                    Assert.True(RunFramesUntil(() =>
+                    {
+                        GameObject selected = EventSystem.current.currentSelectedGameObject;
+                        string option = selected == null ? null : selected.TryGetComponent(out LevelEditorModeElementViewModel element) ? element._selectionType : selected.name;
+                        frames = option == seen ? frames + 1 : 0;
+                        seen = option;
+                        bool press = !string.IsNullOrEmpty(option) && option != pressed && frames == 10;
+                        pad.SetValue(Start.Pad.SubmitButton, press ? 1f : 0f);
+                        pressed = press ? option : pressed;
+                        return entered != null;
+                    }));
+                }
+                LevelEditorOptionsSingleton options = LevelEditorOptionsSingleton.Instance;
+                Assert.Equal((LevelEditorOptionsSingleton.StartModeType.Create, "GAMEMODE_GAUNTLET", "THEME_VANILLA"), (options.StartMode, options.GameModeID, options.ThemeID));
+                // The main menu state hands the entry on to the editor's state, which has the proxy load the editor's build
+                // scene (the loading screen shown) for a new level.
+                var gsm = new GameStateMachine();
+                editor = (GameStateMachine.IGameState)Activator.CreateInstance(typeof(GlobalGameStateClient).Assembly.GetType("BrisaRa.StateLevelEditor"), gsm, null, entered);
+                gsm.ReplaceCurrentState(editor);
+                Assert.True(LevelEditorManagerProxy.Instance.LoadingScreenActive);
+                Assert.Equal(LevelEditorOptionsSingleton.LevelEditorLaunchContext.StartCleanLevel, options.LaunchContext);
+            }
+            finally
+            {
+                editor?.Teardown();
+                // The scenes' loads stop with the proxy, which drops what it loaded as on a game reload.
+                if (editor != null) typeof(LevelEditorManagerProxy).GetMethod("CleanDependencies", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(LevelEditorManagerProxy.Instance, null);
+                Events.Broadcaster.Instance.Deregister(handle);
+                UnityEngine.Object.DestroyImmediate(events);
+                Rewired.ReInput.players.GetPlayer(0).controllers.maps.ClearMapsForController(Rewired.ControllerType.Joystick, pad.id, false);
+                Rewired.ReInput.controllers.RemoveJoystick(pad);
+                foreach ((Rewired.ControllerMap map, bool enabled) in maps) map.enabled = enabled;
+                GlobalGameStateClient.Instance.ForceMainMenuSceneReload = false; // as the menu's builder was removed for the editor
+                FG.Common.ServiceLocator.Service<MainMenuManager>.Unregister(null, true);
+                typeof(PartyStateManager).GetProperty("Instance").SetValue(null, null);
+                UnityEngine.Object.DestroyImmediate(scene);
+                for (int i = 0; i < rewired.Length; i++) rewired[i].SetValue(null, previousRewired[i]);
+                UnityEngine.Object.DestroyImmediate(parent);
+                UnityEngine.Object.DestroyImmediate(boot);
+                UnityEngine.AddressableAssets.AddressableContent.Unregister("ThemeData");
+                UnityEngine.AddressableAssets.AddressableContent.Unregister("ModeData");
+                UGCNetworkAzure.SetEnvironmentService(null);
+                UGCNetworkAzure.SetSessionToken(null);
+                for (int i = 0; i < s_ContentStatics.Length; i++) s_ContentStatics[i].SetValue(null, contentStatics[i]);
+                foreach (MonoBehaviour made in Singletons().Except(singletons)) Forget(made);
+            }
+        }
+    }
+}
