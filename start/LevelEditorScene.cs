@@ -45,7 +45,7 @@ namespace Start
             var theme = ScriptableObject.CreateInstance<ThemeData>();
             theme.name = ThemeManager.DefaultThemeID;
             BootScene.Set(theme, "id", ThemeManager.DefaultThemeID);
-            BootScene.Set(theme, "carouselItemData", new FG.Common.Fraggle.FraggleCommonManager.CarouselItemData());
+            BootScene.Set(theme, "carouselItemData", new FG.Common.Fraggle.FraggleCommonManager.CarouselItemData { titleKey = "", descriptionKey = "" });
             BootScene.Set(theme, "_skybox", ScriptableObject.CreateInstance<SkyboxDefinition>());
             BootScene.Set(theme, "scene", "Assets/Scenes/LevelEditor/Vanilla_Background.unity");
             BootScene.Set(theme, "_themeVfxPoolData", new List<VfxPoolData>());
@@ -59,7 +59,7 @@ namespace Start
             var gameMode = ScriptableObject.CreateInstance<Albenia.LevelEditor.Runtime.GameModeDataGauntlet>();
             gameMode.name = "GAMEMODE_GAUNTLET";
             BootScene.Set(gameMode, "id", "GAMEMODE_GAUNTLET");
-            BootScene.Set(gameMode, "carouselItemData", new FG.Common.Fraggle.FraggleCommonManager.CarouselItemData());
+            BootScene.Set(gameMode, "carouselItemData", new FG.Common.Fraggle.FraggleCommonManager.CarouselItemData { titleKey = "", descriptionKey = "" });
             BootScene.Set(gameMode, "_skyboxDefinitions", ScriptableObject.CreateInstance<SkyboxDefinitionList>());
             BootScene.Set(gameMode, "_instantiateObjects", new GameObject[0]);
             BootScene.Set(gameMode, "_completionCriteria", new[] { LevelEditorOptionsSingleton.Criteria.StartLine, LevelEditorOptionsSingleton.Criteria.FinishLine });
