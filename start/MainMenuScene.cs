@@ -63,7 +63,7 @@ namespace Start
                 Screen<BrisaRa.UI.PrivateLobby.PrivateLobbyShowListViewModel>(), Screen<BrisaRa.UI.PrivateLobby.PrivateLobbyPlayerActionViewModel>(),
                 Screen<BrisaRa.Store.PurchaseConfirmationScreenViewModel>(), Screen<BrisaRa.Store.SymphonyStoreCurrencyScreenViewModel>(), Screen<BrisaRa.Store.SymphonyStoreGenericPopup>(),
                 Screen<SymphonyRewardsPopupViewModel>(), Screen<BrisaRa.LiveEvents.LiveEventsUnclaimedRewardsViewModel>(), Screen<Prefab_UI_RewardDirect>(),
-                Screen<LevelEditorScreenViewModel>(),
+                Screen<LevelEditorScreenViewModel>(), Screen<LevelEditor_LevelBrowserScreenViewModel>(),
             });
             var loader = new GameObject("UIConfigLoader");
             loader.SetActive(false);
@@ -231,6 +231,8 @@ namespace Start
                         Submits(Child(levelEditor, "LoadButton"), levelEditor, nameof(LevelEditorMenuViewModel.ShowLoadScreen)),
                         Submits(Child(levelEditor, "DiscoverButton"), levelEditor, nameof(LevelEditorMenuViewModel.ShowDiscoverScreen)),
                     });
+                    // Its load button's level browser initiator, which opens the level browser.
+                    BootScene.Set(levelEditor, "_levelBrowserInitiatorPrefab", BootScene.Prefab("LevelBrowserInitiator", typeof(LevelBrowserInitiator)));
                     break;
                 case LevelEditorScreenViewModel create:
                     // The mode or theme options: a toggle per element of its list, the first selected; a submit chooses it.
@@ -238,11 +240,16 @@ namespace Start
                     var option = element.AddComponent<LevelEditorModeElementViewModel>();
                     BootScene.Set(option, "_toggle", element.GetComponent<UnityEngine.UI.Toggle>());
                     Submits(element, option, nameof(LevelEditorModeElementViewModel.OnClicked));
-                    var elements = Child(create, "Elements").AddComponent<Rennelor.Tools.MVVM.CollectionBinding>();
-                    BootScene.Set(elements, "_prefab", option);
-                    BootScene.Set(elements, "_sourcePropertyName", nameof(LevelEditorScreenViewModel.ElementsData));
-                    BootScene.Set(elements, "_shouldLinkSelectableNavigation", true);
-                    BootScene.Set(elements, "_dataAdapterWrapper", new Rennelor.Tools.MVVM.PropertyBinding.DataAdapterWrapper { adapters = Array.Empty<Rennelor.Tools.MVVM.DataAdapterBase>() });
+                    BootScene.Set(Collection(Child(create, "Elements"), nameof(LevelEditorScreenViewModel.ElementsData), option), "_shouldLinkSelectableNavigation", true);
+                    break;
+                case LevelEditor_LevelBrowserScreenViewModel browser:
+                    // Its pages, each a tile per level (its submit opens the level).
+                    GameObject tile = BootScene.Prefab("Tile", typeof(RectTransform));
+                    var tileView = tile.AddComponent<LevelEditor_LevelBrowserTileViewModel>();
+                    Submits(tile, tileView, nameof(LevelEditor_LevelBrowserTileViewModel.OnClick));
+                    var page = BootScene.Prefab("Page", typeof(RectTransform)).AddComponent<LevelEditor_LevelBrowserPageViewModel>();
+                    Collection(Child(page, "Tiles"), nameof(LevelEditor_LevelBrowserPageViewModel.PageTiles), tileView);
+                    Collection(Child(browser, "Pages"), nameof(LevelEditor_LevelBrowserScreenViewModel.Pages), page);
                     break;
                 case ModalMessageBaseViewModel popup:
                     SelectAtStart(((UnityEngine.UI.Button)BootScene.Get(popup, "_buttonOK")).gameObject);
@@ -277,6 +284,16 @@ namespace Start
             submit.callback.AddPersistentListener(target, method);
             button.AddComponent<UnityEngine.EventSystems.EventTrigger>().triggers.Add(submit);
             return button;
+        }
+
+        /// <summary>A binding that makes an instance of the prefab per item of the view model's list.</summary>
+        private static Rennelor.Tools.MVVM.CollectionBinding Collection(GameObject holder, string property, Component prefab)
+        {
+            var items = holder.AddComponent<Rennelor.Tools.MVVM.CollectionBinding>();
+            BootScene.Set(items, "_prefab", prefab);
+            BootScene.Set(items, "_sourcePropertyName", property);
+            BootScene.Set(items, "_dataAdapterWrapper", new Rennelor.Tools.MVVM.PropertyBinding.DataAdapterWrapper { adapters = Array.Empty<Rennelor.Tools.MVVM.DataAdapterBase>() });
+            return items;
         }
 
         /// <summary>Selects the object in the event system when it starts.</summary>

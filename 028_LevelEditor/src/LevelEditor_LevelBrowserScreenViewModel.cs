@@ -283,7 +283,8 @@ public class LevelEditor_LevelBrowserScreenViewModel : ScreenViewModel
     #region Actions
 
     /// <summary>
-    /// Makes the tile's level the current one and loads the editor's build scene with it.
+    /// Fetches the tile's level, makes it the current one and enters the editor's state with it,
+    /// which loads the editor's build scene.
     /// </summary>
     public void TryOpenLevel(LevelEditorLevel level)
     {
@@ -293,9 +294,14 @@ public class LevelEditor_LevelBrowserScreenViewModel : ScreenViewModel
         }
 
         AudioManager.PlayOneShot(AudioConsts.LevelEditorEvents.LevelEditorAccept, Vector3.zero);
-        LevelEditorManagerProxy.LevelEditorLevels.SetCurrentLevel(level);
-        CloseScreen(false);
-        Singleton<LevelEditorManagerProxy>.Instance.LoadBuildScene();
+        _requestInProgress = true;
+        level.FetchLevelJSON(_ =>
+        {
+            _requestInProgress = false;
+            LevelEditorManagerProxy.LevelEditorLevels.SetCurrentLevel(level);
+            CloseScreen(false);
+            LevelEditorScreenViewModel.GoToLevelEditor(LevelEditorOptionsSingleton.StartModeType.LevelEditorFromLevelSelect);
+        });
     }
 
     /// <summary>
