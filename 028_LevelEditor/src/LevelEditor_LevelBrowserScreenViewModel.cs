@@ -283,8 +283,8 @@ public class LevelEditor_LevelBrowserScreenViewModel : ScreenViewModel
     #region Actions
 
     /// <summary>
-    /// Fetches the tile's level, makes it the current one and enters the editor's state with it,
-    /// which loads the editor's build scene.
+    /// Reads the tile's level from its file (a level saved on this machine) or fetches it, makes it
+    /// the current one and enters the editor's state with it, which loads the editor's build scene.
     /// </summary>
     public void TryOpenLevel(LevelEditorLevel level)
     {
@@ -295,13 +295,21 @@ public class LevelEditor_LevelBrowserScreenViewModel : ScreenViewModel
 
         AudioManager.PlayOneShot(AudioConsts.LevelEditorEvents.LevelEditorAccept, Vector3.zero);
         _requestInProgress = true;
-        level.FetchLevelJSON(_ =>
+        void Open()
         {
             _requestInProgress = false;
             LevelEditorManagerProxy.LevelEditorLevels.SetCurrentLevel(level);
             CloseScreen(false);
             LevelEditorScreenViewModel.GoToLevelEditor(LevelEditorOptionsSingleton.StartModeType.LevelEditorFromLevelSelect);
-        });
+        }
+        if (level.IsLocalLevel)
+        {
+            StartCoroutine(level.LoadLocalLevel(Open));
+        }
+        else
+        {
+            level.FetchLevelJSON(_ => Open());
+        }
     }
 
     /// <summary>
