@@ -283,7 +283,8 @@ public class LevelEditor_LevelBrowserScreenViewModel : ScreenViewModel
     #region Actions
 
     /// <summary>
-    /// Makes the tile's level the current one and loads the editor's build scene with it.
+    /// Reads the tile's level from its file (a level saved on this machine) or fetches it, makes it
+    /// the current one and enters the editor's state with it, which loads the editor's build scene.
     /// </summary>
     public void TryOpenLevel(LevelEditorLevel level)
     {
@@ -293,9 +294,22 @@ public class LevelEditor_LevelBrowserScreenViewModel : ScreenViewModel
         }
 
         AudioManager.PlayOneShot(AudioConsts.LevelEditorEvents.LevelEditorAccept, Vector3.zero);
-        LevelEditorManagerProxy.LevelEditorLevels.SetCurrentLevel(level);
-        CloseScreen(false);
-        Singleton<LevelEditorManagerProxy>.Instance.LoadBuildScene();
+        _requestInProgress = true;
+        void Open()
+        {
+            _requestInProgress = false;
+            LevelEditorManagerProxy.LevelEditorLevels.SetCurrentLevel(level);
+            CloseScreen(false);
+            LevelEditorScreenViewModel.GoToLevelEditor(LevelEditorOptionsSingleton.StartModeType.LevelEditorFromLevelSelect);
+        }
+        if (level.IsLocalLevel)
+        {
+            StartCoroutine(level.LoadLocalLevel(Open));
+        }
+        else
+        {
+            level.FetchLevelJSON(_ => Open());
+        }
     }
 
     /// <summary>
