@@ -269,5 +269,26 @@ namespace Tests.Game
                 levels.AddRange(listedBefore);
             }
         }
+
+        [Fact]
+        public void LevelSavedOnThisMachine_OpensFromTheLevelBrowserFromItsFile_IntoTheEditorsState()
+        {
+            Assert.Equal(LevelEditorSavedEvent.Result.No_Error, Save(_scene.Manager, "Low Road"));
+            LevelEditorLevel level = LevelEditorManagerProxy.LevelEditorLevels.Add(LevelAggregateDto.Debug_CreateNewLocalLevel("Low Road", "Low Road.json", "", 1, "", new Dictionary<string, object>()), false);
+            LevelEditorEnterEvent entered = null;
+            var handle = Events.Broadcaster.Instance.Register<LevelEditorEnterEvent>(e => entered = e);
+            try
+            {
+                new GameObject("Browser", typeof(RectTransform)).AddComponent<LevelEditor_LevelBrowserScreenViewModel>().TryOpenLevel(level);
+                Assert.True(RunFramesUntil(() => entered != null));
+                Assert.Same(level, LevelEditorManagerProxy.CurrentLevel);
+                Assert.Equal(LevelEditorOptionsSingleton.StartModeType.LevelEditorFromLevelSelect, LevelEditorOptionsSingleton.Instance.StartMode);
+                Assert.NotNull(level.levelLoader);
+            }
+            finally
+            {
+                Events.Broadcaster.Instance.Deregister(handle);
+            }
+        }
     }
 }
