@@ -1,6 +1,7 @@
 // Stand-in for the input library's controller maps: which element of a controller drives which action.
 using System.Collections.Generic;
 using System.Linq;
+using UnityEngine;
 
 namespace Rewired
 {
@@ -32,7 +33,16 @@ namespace Rewired
 
         public int categoryId { get; }
         public int layoutId { get; }
-        public bool enabled { get; set; } = true;
+        private bool _enabled = true, _enabledBefore = true;
+        private int _changedFrame = -1;
+        public bool enabled
+        {
+            get => _enabled;
+            set { if (_changedFrame != Time.frameCount) { _changedFrame = Time.frameCount; _enabledBefore = _enabled; } _enabled = value; }
+        }
+        /// <summary>Whether the map was enabled as the frame began: the library reads the player's actions at its update,
+        /// before the frame's scripts, so a map enabled during a frame gives its actions from the next one.</summary>
+        internal bool enabledAtFrameStart => _changedFrame == Time.frameCount ? _enabledBefore : _enabled;
         public IEnumerable<ActionElementMap> AllMaps => _maps;
 
         internal void Add(ActionElementMap map)

@@ -1,6 +1,6 @@
 // Stand-in for the input library's player: the controllers it has and their maps; an action's value comes from the
-// elements mapped to it on the player's enabled maps (a negative pole flips an axis), "down"/"up" compare it with
-// the value at the end of the last frame.
+// elements mapped to it on the player's enabled maps (a map enabled during a frame from the next; a negative pole flips
+// an axis), "down"/"up" compare it with the value at the end of the last frame.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -25,6 +25,7 @@ namespace Rewired
             float sum = 0f;
             foreach (var (controller, map) in controllers.maps.Enabled())
             {
+                if (!map.enabledAtFrameStart) continue;
                 foreach (var element in map.AllMaps)
                 {
                     if (element.actionId != actionId) continue;

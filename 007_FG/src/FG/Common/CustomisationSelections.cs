@@ -343,21 +343,20 @@ namespace FG.Common
         /// </summary>
         public void UnloadCachedSprites()
         {
-            // Every slot except the nickname is called directly, so each must be set before this
-            // runs.
+            // A slot the player wears nothing in is null.
             GDbg.DebugLog("[CustomisationSelections.UnloadCachedSprites]");
-            ColourOption.UnloadCachedSprite();
-            PatternOption.UnloadCachedSprite();
-            CostumeTopOption.UnloadCachedSprite();
-            CostumeBottomOption.UnloadCachedSprite();
-            CostumeFullOption.UnloadCachedSprite();
-            FaceplateOption.UnloadCachedSprite();
-            VictoryPoseOption.UnloadCachedSprite();
-            NameplateOption.UnloadCachedSprite();
-            EmoteTopOption.UnloadCachedSprite();
-            EmoteRightOption.UnloadCachedSprite();
-            EmoteBottomOption.UnloadCachedSprite();
-            EmoteLeftOption.UnloadCachedSprite();
+            ColourOption?.UnloadCachedSprite();
+            PatternOption?.UnloadCachedSprite();
+            CostumeTopOption?.UnloadCachedSprite();
+            CostumeBottomOption?.UnloadCachedSprite();
+            CostumeFullOption?.UnloadCachedSprite();
+            FaceplateOption?.UnloadCachedSprite();
+            VictoryPoseOption?.UnloadCachedSprite();
+            NameplateOption?.UnloadCachedSprite();
+            EmoteTopOption?.UnloadCachedSprite();
+            EmoteRightOption?.UnloadCachedSprite();
+            EmoteBottomOption?.UnloadCachedSprite();
+            EmoteLeftOption?.UnloadCachedSprite();
             //NicknameOption does not load sprites so is excluded here.
         }
 
