@@ -38,6 +38,7 @@ namespace Tests.Game
             var boot = new GameObject("boot");
             boot.AddComponent<CreativeDataInitializer>();
             Start.LevelEditorScene.RegisterContent(ScriptableObject.CreateInstance<LocalisedStrings>());
+            string[] registered = content.Keys.Where(k => !contentBefore.TryGetValue(k, out var before) || before.Count != content[k].Count).ToArray();
             bool initialised = false;
             IEnumerator Initialise()
             {
@@ -110,6 +111,7 @@ namespace Tests.Game
             finally
             {
                 editor?.Teardown();
+                MIVAREX.Utility.Singleton<FG.Common.Fraggle.FraggleCommonManager>.Instance.IsInLevelEditor = false; // as the editor's state leaves it
                 // The scenes' loads stop with the proxy, which drops what it loaded as on a game reload.
                 if (editor != null) typeof(LevelEditorManagerProxy).GetMethod("CleanDependencies", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(LevelEditorManagerProxy.Instance, null);
                 Events.Broadcaster.Instance.Deregister(handle);
@@ -124,8 +126,9 @@ namespace Tests.Game
                 for (int i = 0; i < rewired.Length; i++) rewired[i].SetValue(null, previousRewired[i]);
                 UnityEngine.Object.DestroyImmediate(parent);
                 UnityEngine.Object.DestroyImmediate(boot);
-                content.Clear();
-                foreach (var e in contentBefore) content.Add(e.Key, e.Value);
+                foreach (string key in registered)
+                    if (contentBefore.TryGetValue(key, out var before)) content[key] = before;
+                    else content.Remove(key);
                 UGCNetworkAzure.SetEnvironmentService(null);
                 UGCNetworkAzure.SetSessionToken(null);
                 for (int i = 0; i < s_ContentStatics.Length; i++) s_ContentStatics[i].SetValue(null, contentStatics[i]);

@@ -49,12 +49,13 @@ namespace Tests.Game
             var events = new GameObject("EventSystem", typeof(UnityEngine.EventSystems.EventSystem), typeof(Rewired.Integration.UnityUI.RewiredStandaloneInputModule));
             // The player's presses once the region popup shows: right (the content's second region), let go, then submit.
             var presses = new Queue<(int Element, float Value)>(new[] { (Start.Pad.HorizontalAxis, 1f), (Start.Pad.HorizontalAxis, 0f), (Start.Pad.SubmitButton, 1f), (Start.Pad.SubmitButton, 0f) });
+            int shownFrames = 0; // the popup's map, enabled as it shows, gives its actions from the next frame
             try
             {
                 using (new StartScreens(typeof(BrisaRa.UI.ModalMessageWithOptionSelectionPopupViewModel)))
                     MatchmakeTheChosenShow(() =>
                     {
-                        if (BrisaRa.UI.PopupManager.Instance.ActivePopup is BrisaRa.UI.ModalMessageWithOptionSelectionPopupViewModel && presses.Count > 0)
+                        if (BrisaRa.UI.PopupManager.Instance.ActivePopup is BrisaRa.UI.ModalMessageWithOptionSelectionPopupViewModel && presses.Count > 0 && shownFrames++ > 0)
                             pad.SetValue(presses.Peek().Element, presses.Dequeue().Value);
                         // Admitted, and the closed popup gone.
                         return gameServer.Host?.Admitted.Count > 0 && BrisaRa.UI.PopupManager.Instance.ActivePopup == null;
