@@ -126,6 +126,10 @@ namespace Tests.Game
                 for (int i = 0; i < rewired.Length; i++) rewired[i].SetValue(null, previousRewired[i]);
                 UnityEngine.Object.DestroyImmediate(parent);
                 UnityEngine.Object.DestroyImmediate(boot);
+                // The content's assets the start made go, and with them their handlers (a library object's data waits on
+                // the CMS's parsed event); the content's keys are put back.
+                foreach (ScriptableObject made in registered.SelectMany(k => content[k].Except(contentBefore.TryGetValue(k, out var b) ? b : Enumerable.Empty<UnityEngine.Object>())).OfType<ScriptableObject>().Distinct().ToArray())
+                    UnityEngine.Object.DestroyImmediate(made);
                 foreach (string key in registered)
                     if (contentBefore.TryGetValue(key, out var before)) content[key] = before;
                     else content.Remove(key);
