@@ -182,7 +182,11 @@ namespace Start
             pivot.transform.SetParent(reticle.transform);
             var rigCamera = new GameObject("Camera");
             rigCamera.transform.SetParent(pivot.transform);
-            reticle.AddComponent<LevelEditorCameraController>()._camera = rigCamera.AddComponent<Camera>();
+            var rig = reticle.AddComponent<LevelEditorCameraController>();
+            rig._camera = rigCamera.AddComponent<Camera>();
+            // The stick moves the reticle at full speed from the start of a push, at every zoom.
+            BootScene.Set(rig, "_accelerationCurveMinZoom", AnimationCurve.Constant(0f, 1f, 1f));
+            BootScene.Set(rig, "_accelerationCurveMaxZoom", AnimationCurve.Constant(0f, 1f, 1f));
             BootScene.Loaded(reticle);
             new GameObject("Walls").AddComponent<global::LevelEditor.LevelEditorWallController>().transform.SetParent(reticle.transform);
 

@@ -1,10 +1,10 @@
 // The input device's part: a pad plugged in for player 0 before the boot, its maps for the menus, the popups and the
 // option-selection popup as the input manager's configuration gives them (the pad's first button submits, its stick's
 // horizontal axis moves left and right, its shoulder buttons step the menu's tabs), and for the level editor's UI
-// navigation (submit, the stick's axes, back), build mode (the first button places or selects; back, undo, the library
-// and the options menu each on a button of their own) and library (submit picks, the stick moves through it, back leaves
-// it), and, when the settings say so, a player at the pad who presses that button once at each screen that waits for a
-// press: the terms of service and the title screen.
+// navigation (submit, the stick's axes, back), build mode (the stick also moves the reticle; the first button places or
+// selects; back, undo, the library and the options menu each on a button of their own) and library (submit picks, the
+// stick moves through it, back leaves it), and, when the settings say so, a player at the pad who presses that button
+// once at each screen that waits for a press: the terms of service and the title screen.
 using System;
 using BrisaRa;
 using FG.Common.Definition;
@@ -67,6 +67,11 @@ namespace Start
                 map.Add(new ActionElementMap(RewiredConsts.Action.Menu_UIVertical, "UIVertical", VerticalAxis, ControllerElementType.Axis, AxisRange.Full, Pole.Positive));
                 foreach (var (action, button) in buttons)
                     map.Add(new ActionElementMap(action, "Button", button, ControllerElementType.Button, AxisRange.Positive, Pole.Positive));
+                if (category == RewiredConsts.Category.LevelEditorReticle)
+                {
+                    map.Add(new ActionElementMap(RewiredConsts.Action.LevelEditorReticle_Move_Reticle_Horizontal, "Move_Reticle_Horizontal", HorizontalAxis, ControllerElementType.Axis, AxisRange.Full, Pole.Positive));
+                    map.Add(new ActionElementMap(RewiredConsts.Action.LevelEditorReticle_Move_Reticle_Vertical, "Move_Reticle_Vertical", VerticalAxis, ControllerElementType.Axis, AxisRange.Full, Pole.Positive));
+                }
                 player.controllers.maps.AddMap(joystick, map);
             }
             if (!pressAtScreens) return joystick;

@@ -139,6 +139,35 @@ namespace Tests.Game
             Assert.Equal(Vector3.one, block.transform.localScale);
         }
 
+        // The start's pad in build mode: its stick, held right, moves the reticle and the block picked from the library
+        // with it, which is put down there.
+        [Fact]
+        public void ThePadsStick_MovesTheReticleAndTheBlockItHolds()
+        {
+            var manager = _scene.Manager;
+            var reticle = manager.GetCurrentState<BrisaRa.LevelEditorStateReticle>();
+            Joystick pad = Start.Pad.PlugIn(false);
+            try
+            {
+                manager.UI.DisableWelcomeScreen();
+                Assert.True(manager.PlaceObjectFromLibrary(_scene.AddLibraryObject(400)));
+                var block = reticle.SelectedObject;
+                EngineLoop.RunFrames(2);
+                pad.SetValue(Start.Pad.HorizontalAxis, 1f);
+                EngineLoop.RunFrames(20);
+                pad.SetValue(Start.Pad.HorizontalAxis, 0f);
+                reticle.PlaceSelectedObject();
+                Settle(manager);
+                Assert.True(block.transform.position.x > 5f, block.transform.position.ToString());
+                Assert.Equal(reticle.ReticlePosition, block.transform.position);
+            }
+            finally
+            {
+                ReInput.players.GetPlayer(0).controllers.maps.ClearMapsForController(ControllerType.Joystick, pad.id, false);
+                ReInput.controllers.RemoveJoystick(pad);
+            }
+        }
+
         // The player's pad: back and undo on the build map, the menus' vertical axis on the editor's UI navigation map.
         private static CustomController UndoPad()
         {
