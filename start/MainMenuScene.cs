@@ -159,9 +159,10 @@ namespace Start
         /// <summary>What a prefab holds beyond a blank object per field: the customiser's menus with their sections as
         /// tabs (the first shown) and its views' focus, a tab bar's tab, an event trigger's entry, a toggle's checkmark and faded graphics, a
         /// lobby figure's character and the main menu's (which the lobby screen hands its player figure), the emote
-        /// preview on the main menu's character, the main menu's play button (its click plays), the season screens under
-        /// their manager, the party panel's member slots, the level editor screen's buttons and its new-level screen's
-        /// options, a message popup's OK button selected when it starts (the pad's submit presses it).</summary>
+        /// preview on the main menu's character, the main menu's play button (its click plays), the season screens (main,
+        /// rewards, tier skip, coming soon) under their manager and it beside the crown ranks, the settings' button list,
+        /// the party panel's member slots, the level editor screen's buttons and its new-level screen's options, a message
+        /// popup's OK button selected when it starts (the pad's submit presses it).</summary>
         private static void Wire(Component component, int depth)
         {
             switch (component)
@@ -179,15 +180,18 @@ namespace Start
                     tabs.SetViews(Views(tabs.transform, sections));
                     break;
                 case CustomiserScreenViewModel screen:
-                    var view = (SwitchableView)BootScene.Get(screen, "_switchableView");
-                    view.SetViews(Views(view.transform, Child(screen, "SelectButtons").transform, (Component)BootScene.Get(screen, "_outfitMenuViewModel"),
-                        (Component)BootScene.Get(screen, "_theatricsMenuViewModel"), (Component)BootScene.Get(screen, "_interfaceMenuViewModel")));
-                    BootScene.Set(BootScene.Get(screen, "_focusHandler"), "_switchableView", view);
-                    // Each of its views is a focusable view, which its focus handler hands the screen's focus to.
-                    BootScene.Set(BootScene.Get(screen, "_focusHandler"), "_focusableViewModels", Array.ConvertAll(view.Views, v => v.AddComponent<FG.Common.UI.FocusableViewModel>()));
+                    // Each of its views is a focusable view.
+                    FocusedViews(screen, Array.ConvertAll(new Component[] { Child(screen, "SelectButtons").transform, (Component)BootScene.Get(screen, "_outfitMenuViewModel"),
+                        (Component)BootScene.Get(screen, "_theatricsMenuViewModel"), (Component)BootScene.Get(screen, "_interfaceMenuViewModel") }, v => v.gameObject.AddComponent<FocusableViewModel>()));
                     // The screen's emotes section is its theatrics menu's, not a blank one of its own.
                     UnityEngine.Object.DestroyImmediate(((Component)BootScene.Get(screen, "_emotesSection")).gameObject);
                     BootScene.Set(screen, "_emotesSection", ((TheatricsMenuViewModel)BootScene.Get(screen, "_theatricsMenuViewModel")).emotesSection);
+                    break;
+                case SettingsScreenViewModel settings:
+                    FocusedViews(settings, Part<SettingsButtonsScreenViewModel>(settings, depth));
+                    break;
+                case SeasonCrownRanksScreenManager ranks:
+                    FocusedViews(ranks, ranks._seasonScreenManager, Part<CrownRanksScreenViewModel>(ranks, depth));
                     break;
                 case TabsMenuInputHandler bar:
                     BootScene.Set(bar, "_tabs", new List<UIButtonMenuTab> { Child(bar, "Tab").AddComponent<UIButtonMenuTab>() });
@@ -214,8 +218,8 @@ namespace Start
                     BootScene.Set(menuFigure.gameObject.AddComponent<FallGuyPreviewEmoteHandler>(), "_targetAnimator", menuFigure);
                     break;
                 case SeasonScreenManager season:
-                    var pages = (SwitchableView)BootScene.Get(season, "_switchableView");
-                    pages.SetViews(Views(pages.transform, Part<SeasonScreenViewModel>(season, depth), Part<SeasonRewardScreenViewModel>(season, depth)));
+                    FocusedViews(season, Part<SeasonScreenViewModel>(season, depth), Part<SeasonRewardScreenViewModel>(season, depth), Part<TierSkipViewModel>(season, depth),
+                        Child(season, "ComingSoon").AddComponent<FocusableViewModel>());
                     break;
                 case PartyMenuViewModel party:
                     BootScene.Set(party, "_remoteMembers", new List<PartyMenu.PartyMenuMemberItem> { Part<PartyMenu.PartyMenuMemberItem>(party, depth), Part<PartyMenu.PartyMenuMemberItem>(party, depth), Part<PartyMenu.PartyMenuMemberItem>(party, depth) });
@@ -266,6 +270,16 @@ namespace Start
                 views[i].gameObject.SetActive(i == 0);
             }
             return Array.ConvertAll(views, v => v.gameObject);
+        }
+
+        /// <summary>A screen's switchable view of the given views and its focus handler, which follows it and hands the
+        /// screen's focus to the view shown.</summary>
+        private static void FocusedViews(Component screen, params FocusableViewModel[] views)
+        {
+            var view = (SwitchableView)BootScene.Get(screen, "_switchableView");
+            view.SetViews(Views(view.transform, views));
+            BootScene.Set(BootScene.Get(screen, "_focusHandler"), "_switchableView", view);
+            BootScene.Set(BootScene.Get(screen, "_focusHandler"), "_focusableViewModels", views);
         }
 
         /// <summary>A lobby figure's character: the initialiser a lobby figure finds on it, and the animator on it that
