@@ -268,9 +268,9 @@ namespace Start
             // when it starts (the pad's submit presses it): the how-to's tells it the player is done, the welcome's sets
             // up building.
             var howTo = MainMenuScene.Screen<LevelEditorHowToScreenViewModel>();
-            MainMenuScene.SelectAtStart(Button(howTo.transform, howTo, nameof(LevelEditorHowToScreenViewModel.Continue)));
+            MainMenuScene.SelectAtStart(MainMenuScene.Button(howTo.transform, howTo, nameof(LevelEditorHowToScreenViewModel.Continue)));
             var welcome = MainMenuScene.Screen<LevelEditorWelcomeScreenViewModel>();
-            MainMenuScene.SelectAtStart(Button(welcome.transform, ui, nameof(LevelEditorManagerUI.DisableWelcomeScreen)));
+            MainMenuScene.SelectAtStart(MainMenuScene.Button(welcome.transform, ui, nameof(LevelEditorManagerUI.DisableWelcomeScreen)));
             // The options menu's save, publish (its test run first) and exit buttons, the stick moving down the list, and
             // the exit popup's confirm button.
             var options = BootScene.Prefab("Options", typeof(RectTransform)).AddComponent<LevelEditorOptionsViewModel>();
@@ -280,9 +280,9 @@ namespace Start
             BootScene.Set(buttons, "_IsVertical", true);
             BootScene.Set(buttons, "_canWrap", false);
             BootScene.Set(buttons, "_menuOptions", new[] { nameof(LevelEditorOptionsViewModel.SaveLevel), nameof(LevelEditorOptionsViewModel.StartPublish), nameof(LevelEditorOptionsViewModel.ExitEditor) }
-                .Select(method => Button(list.transform, options, method)).ToArray());
+                .Select(method => MainMenuScene.Button(list.transform, options, method)).ToArray());
             var exit = MainMenuScene.Screen<LevelEditorExitPopupViewModel>();
-            MainMenuScene.SelectAtStart(Button(exit.transform, exit, nameof(LevelEditorExitPopupViewModel.Confirm)));
+            MainMenuScene.SelectAtStart(MainMenuScene.Button(exit.transform, exit, nameof(LevelEditorExitPopupViewModel.Confirm)));
             var uiConfig = ScriptableObject.CreateInstance<UIConfig>();
             BootScene.Set(uiConfig, "_screens", new List<ScreenViewModel> { undoScreen.AddComponent<LevelEditor_UndoScreenViewModel>(), BootScene.Prefab("ParameterMenu", typeof(RectTransform)).AddComponent<LevelEditorParameterMenuViewModel>(),
                 options, BootScene.Prefab("TestOverlay", typeof(RectTransform)).AddComponent<LevelEditorTestOverlayViewModel>(), exit,
@@ -445,15 +445,6 @@ namespace Start
             BootScene.Set(controller, "_itemsCarrousel", items);
             BootScene.Set(controller, "_folderCarrousel", Carrousel("Folder"));
             return screen;
-        }
-
-        /// <summary>A button under the parent whose click calls the target's method.</summary>
-        private static GameObject Button(Transform parent, UnityEngine.Object target, string method)
-        {
-            var button = new GameObject(method + "Button", typeof(RectTransform));
-            button.transform.SetParent(parent, false);
-            button.AddComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener(target, method);
-            return button;
         }
 
         /// <summary>As the engine loads a data asset: its serialized fields are set before it wakes.</summary>

@@ -48,10 +48,7 @@ namespace Start
             BootScene.Set(bootSplash, "_slides", new[] { slide });
             // The terms screen's accept button, selected when it starts, accepts the terms when submitted.
             ScreenViewModel terms = Screen<TermsOfServicePopupViewModel>();
-            var accept = new GameObject("AcceptButton", typeof(RectTransform));
-            accept.transform.SetParent(terms.transform, false);
-            accept.AddComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener(terms, nameof(TermsOfServicePopupViewModel.AcceptTOS));
-            SelectAtStart(accept);
+            SelectAtStart(Button(terms.transform, terms, nameof(TermsOfServicePopupViewModel.AcceptTOS)));
             ScreenViewModel topBar = Screen<TopBarViewModel>();
             var config = ScriptableObject.CreateInstance<UIConfig>();
             BootScene.Set(config, "_screens", new List<ScreenViewModel>
@@ -210,7 +207,7 @@ namespace Start
                     Figure((GameObject)BootScene.Get(character, "_fallGuyGO"), depth);
                     break;
                 case MainMenuViewModel menu:
-                    Child(menu, "PlayButton").AddComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener(menu, nameof(MainMenuViewModel.OnConnectButtonPressed));
+                    Button(menu.transform, menu, nameof(MainMenuViewModel.OnConnectButtonPressed));
                     break;
                 case MainMenuManager mainMenu:
                     Figure(mainMenu.LobbyFallGuy, depth);
@@ -308,6 +305,15 @@ namespace Start
             BootScene.Set(items, "_sourcePropertyName", property);
             BootScene.Set(items, "_dataAdapterWrapper", new Rennelor.Tools.MVVM.PropertyBinding.DataAdapterWrapper { adapters = Array.Empty<Rennelor.Tools.MVVM.DataAdapterBase>() });
             return items;
+        }
+
+        /// <summary>A button under the parent whose click calls the target's method.</summary>
+        internal static GameObject Button(Transform parent, UnityEngine.Object target, string method)
+        {
+            var button = new GameObject(method + "Button", typeof(RectTransform));
+            button.transform.SetParent(parent, false);
+            button.AddComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener(target, method);
+            return button;
         }
 
         /// <summary>Selects the object in the event system when it starts.</summary>
