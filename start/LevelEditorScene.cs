@@ -299,8 +299,8 @@ namespace Start
         }
 
         /// <summary>The player's character as its prefab holds it (the model blank): body, motor agent moving offline,
-        /// input, data, triggers, a ragdoll of three joints, grab, IK, effects and VFX controllers, accessories, the
-        /// rolling-ball carry object and collider; tagged as the player.</summary>
+        /// input, data, triggers, a ragdoll of three joints, grab, IK, effects and VFX controllers (the latter with the
+        /// common config's effect data), accessories, the rolling-ball carry object and collider; tagged as the player.</summary>
         public static GameObject Player()
         {
             var root = BootScene.Prefab("Player");
@@ -382,7 +382,10 @@ namespace Start
             BootScene.Set(character, "_tailAnimator", tail.gameObject.AddComponent<Animator>());
             var fx = Child("fx", root).AddComponent<FG.Common.Audio.FallGuysCharacterFxController>();
             BootScene.Set(fx, "_characterController", character);
-            BootScene.Set(fx, "_vfxController", root.AddComponent<FG.Common.Character.FallGuyVFXController>());
+            var vfx = root.AddComponent<FallGuyVFXController>();
+            BootScene.Set(vfx, "_characterVfx", BootScene.CharacterVfx); // the common config's, which the boot loads
+            BootScene.Set(vfx, "_fxController", fx);
+            BootScene.Set(fx, "_vfxController", vfx);
 
             BootScene.Set(character, "_motorAgent", motor);
             BootScene.Set(character, "_grabController", grab);

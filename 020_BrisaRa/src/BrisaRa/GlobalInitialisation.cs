@@ -261,6 +261,11 @@ namespace BrisaRa
                 Debug.LogError($"[BrisaRa.GlobalInitialisation] Configuration wasn't set up fully!");
             }
 
+            // The characters' common effects (their pools, and prefabs such as the tracker their effects follow) load
+            // for the life of the game, before its states start, so a character's effects are ready when it spawns;
+            // GlobalGameStateClient unloads them.
+            yield return configuration.VFXPrefabs.LoadCommonVfxPools();
+
             string buildInfo = configuration.buildInfo != null ? configuration.buildInfo.GetFullString() : "unknown";
             Debug.Log($"[BrisaRa.GlobalInitialisation] Build info:\n{buildInfo}");
 
