@@ -7,7 +7,8 @@
 // its UI, camera, game-mode and cost parts, the reticle and the player's character, the editor's screens (the how-to
 // pages and welcome screen, each with its continue button, the build mode's navigation, the library, the undo and
 // parameters menus, the options menu with its save, publish and exit buttons, the exit popup, the test run's overlays
-// and the screens its end shows, those the saving shows and the loading screen its exit shows), the world-space UI, the
+// and the screens its end shows (the publish popup, the share code's success screen and the publish error popup, each
+// with its button), those the saving shows and the loading screen its exit shows), the world-space UI, the
 // main camera, and what a test run uses (checkpoints, random manager, the cameras' root, the audio mixer). The art is
 // not shipped: each object is blank.
 using System;
@@ -283,12 +284,20 @@ namespace Start
                 .Select(method => Button(list.transform, options, method)).ToArray());
             var exit = MainMenuScene.Screen<LevelEditorExitPopupViewModel>();
             MainMenuScene.SelectAtStart(Button(exit.transform, exit, nameof(LevelEditorExitPopupViewModel.Confirm)));
+            // The publish popup's confirm button, the share code's confirm button on the publish success screen and the
+            // publish error popup's retry button.
+            var publish = MainMenuScene.Screen<LevelEditorPublishPopupViewModel>();
+            MainMenuScene.SelectAtStart(Button(publish.transform, publish, nameof(LevelEditorPublishPopupViewModel.Confirm)));
+            var published = MainMenuScene.Screen<LevelEditorPublishSuccessViewModel>();
+            MainMenuScene.SelectAtStart(Button(published.transform, published, nameof(LevelEditorPublishSuccessViewModel.Confirm)));
+            var publishError = MainMenuScene.Screen<LevelEditorPublishErrorPopupViewModel>();
+            MainMenuScene.SelectAtStart(Button(publishError.transform, publishError, nameof(LevelEditorPublishErrorPopupViewModel.Retry)));
             var uiConfig = ScriptableObject.CreateInstance<UIConfig>();
             BootScene.Set(uiConfig, "_screens", new List<ScreenViewModel> { undoScreen.AddComponent<LevelEditor_UndoScreenViewModel>(), BootScene.Prefab("ParameterMenu", typeof(RectTransform)).AddComponent<LevelEditorParameterMenuViewModel>(),
                 options, BootScene.Prefab("TestOverlay", typeof(RectTransform)).AddComponent<LevelEditorTestOverlayViewModel>(), exit,
                 howTo, welcome, MainMenuScene.Screen<LevelEditorNavigationScreenViewModel>(), Library(), MainMenuScene.Screen<LevelEditorMessagePanelViewModel>(), MainMenuScene.Screen<LevelEditorContextTooltipContainerScreenViewModel>(),
                 MainMenuScene.Screen<LevelEditorSavingOverlayViewModel>(), MainMenuScene.Screen<LevelEditorIntroCamOverlayViewModel>(), MainMenuScene.Screen<ScrimViewModel>(), MainMenuScene.Screen<LoadingSpinnerScreenViewModel>(), MainMenuScene.Screen<LoadingScreenViewModel>(),
-                MainMenuScene.Screen<LevelEditorCannotPublishErrorPopupViewModel>(), MainMenuScene.Screen<BrisaRa.UI.QualifiedScreenViewModel>(), MainMenuScene.Screen<LevelEditorPublishPopupViewModel>() });
+                MainMenuScene.Screen<LevelEditorCannotPublishErrorPopupViewModel>(), MainMenuScene.Screen<BrisaRa.UI.QualifiedScreenViewModel>(), publish, published, publishError });
             var loader = new GameObject("UIConfigLoader");
             loader.SetActive(false);
             BootScene.Set(loader.AddComponent<UIConfigLoader>(), "_sharedConfig", uiConfig);

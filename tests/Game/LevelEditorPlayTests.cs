@@ -26,16 +26,23 @@ namespace Tests.Game
         };
         private readonly ScriptableObjects.PlaceableObjectData _startGantry = ThemeManager.CurrentStartGantry, _finishGantry = ThemeManager.CurrentFinishGantry;
 
-        // Signs in through the gateway as the services manager does.
+        // Signs in through the gateway as the services manager does; the level service (where a publish goes) takes the
+        // session's token.
         public LevelEditorPlayTests()
         {
             _session.StartSignIn(new NoServices());
             Assert.True(RunFramesUntil(() => Gateway.CurrentState == CatapultGatewayConnection.State.Connected));
+            var environment = ScriptableObject.CreateInstance<FG.Common.CatapultServices.ServicesEnvironment>();
+            environment.LevelServiceUrl = $"http://{_session.Server.Address}:{_session.Server.Port}";
+            FG.Common.UGCNetworking.UGCNetworkAzure.SetEnvironmentService(environment);
+            FG.Common.UGCNetworking.UGCNetworkAzure.SetSessionToken(Gateway.SessionToken);
         }
 
         public void Dispose()
         {
             _scene.Dispose();
+            FG.Common.UGCNetworking.UGCNetworkAzure.SetEnvironmentService(null);
+            FG.Common.UGCNetworking.UGCNetworkAzure.SetSessionToken(null);
             _session.Dispose();
             for (int i = 0; i < s_Statics.Length; i++) s_Statics[i].SetValue(null, _statics[i]);
             ThemeManager.CurrentStartGantry = _startGantry;
@@ -75,9 +82,10 @@ namespace Tests.Game
         }
 
         // Job 4: a level is tested by playing it from its start to its end zone; the run is what marks it completed, the
-        // flag publishing reads.
+        // flag publishing reads. After the run's banner the publish popup asks; its confirm button publishes the level, and
+        // the share code's confirm button goes back to the settings.
         [Fact]
-        public void TestRun_FromTheStartToTheEndZone_CompletesTheLevelForPublishing()
+        public void TestRun_FromTheStartToTheEndZone_CompletesTheLevel_AndThePopupAfterItPublishesIt()
         {
             LevelEditorManager manager = _scene.Manager;
             PrepareRun(out LevelEditorPlaceableObject start, out LevelEditorPlaceableObject finish);
@@ -104,6 +112,16 @@ namespace Tests.Game
 
             Assert.True(level.IsLevelCompleted());
             Assert.True(manager.GetCompletionCriteriaStatus(LevelEditorManager.LevelEditorProgressionCriteria.TestModeCompleted));
+
+            LevelEditorPublishPopupViewModel popup = null;
+            Assert.True(RunFramesUntil(() => (popup = UnityEngine.Object.FindObjectOfType<LevelEditorPublishPopupViewModel>()) != null && popup.IsViewOnTop));
+            popup.GetComponentInChildren<UnityEngine.UI.Button>().onClick.Invoke();
+            Assert.True(RunFramesUntil(() => manager.GetCompletionCriteriaStatus(LevelEditorManager.LevelEditorProgressionCriteria.LevelPublished)));
+            Assert.True(level.Dto.LatestVersion.IsVersionPublished);
+            var published = UnityEngine.Object.FindObjectOfType<LevelEditorPublishSuccessViewModel>();
+            Assert.Equal(string.Join(' ', level.ShareCode.ToCharArray()), published.LevelCode);
+            published.GetComponentInChildren<UnityEngine.UI.Button>().onClick.Invoke();
+            Assert.Equal("LevelEditorStateMenus", manager.CurrentState.GetType().Name);
         }
 
         // Without a finish the level does not meet its criteria: publishing does not start the run.
