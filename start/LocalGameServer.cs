@@ -1,5 +1,5 @@
 // The game server the start runs beside the game-services stand-in it starts: the services send matches to the
-// settings' game-server address and port (a free port when another start holds that one), and the game-server
+// settings' game-server address and port (a free port when another start holds that one as it listens), and the game-server
 // stand-in listens there in this process, polled by the engine's frames, from when the content is parsed: the client
 // chooses its network transport then, and the game server listens through that transport.
 using System;
@@ -23,18 +23,20 @@ namespace Start
         {
             services.GameServerAddress = settings.GameServerAddress;
             services.GameServerPort = settings.GameServerPort;
-            try
-            {
-                using var probe = new UdpClient(new IPEndPoint(IPAddress.Parse(settings.GameServerAddress), settings.GameServerPort));
-            }
-            catch (SocketException)
-            {
-                using var probe = new UdpClient(new IPEndPoint(IPAddress.Parse(settings.GameServerAddress), 0));
-                services.GameServerPort = ((IPEndPoint)probe.Client.LocalEndPoint).Port;
-            }
             _contentParsed = Broadcaster.Instance.Register<CMSDataParsedEvent>(_ =>
             {
                 if (Host != null) return;
+                // Whether another start holds the port is asked as the server listens (a start begun since this one
+                // may have taken it), not earlier.
+                try
+                {
+                    using var probe = new UdpClient(new IPEndPoint(IPAddress.Parse(settings.GameServerAddress), settings.GameServerPort));
+                }
+                catch (SocketException)
+                {
+                    using var probe = new UdpClient(new IPEndPoint(IPAddress.Parse(settings.GameServerAddress), 0));
+                    services.GameServerPort = ((IPEndPoint)probe.Client.LocalEndPoint).Port;
+                }
                 Host = GameServerHost.Start(services.GameServerAddress, services.GameServerPort, services.EntryTokenAccount);
                 Console.WriteLine($"[Start] game server started at {services.GameServerAddress}:{services.GameServerPort}");
             });
