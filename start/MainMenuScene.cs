@@ -244,11 +244,13 @@ namespace Start
                     break;
                 case LevelEditor_LevelBrowserScreenViewModel browser:
                     // Its pages, each a tile per level (its submit opens the level).
-                    GameObject tile = BootScene.Prefab("Tile", typeof(RectTransform));
+                    GameObject tile = BootScene.Prefab("Tile", typeof(RectTransform), typeof(UnityEngine.UI.Button));
                     var tileView = tile.AddComponent<LevelEditor_LevelBrowserTileViewModel>();
                     Submits(tile, tileView, nameof(LevelEditor_LevelBrowserTileViewModel.OnClick));
                     var page = BootScene.Prefab("Page", typeof(RectTransform)).AddComponent<LevelEditor_LevelBrowserPageViewModel>();
-                    Collection(Child(page, "Tiles"), nameof(LevelEditor_LevelBrowserPageViewModel.PageTiles), tileView);
+                    var tiles = Collection(Child(page, "Tiles"), nameof(LevelEditor_LevelBrowserPageViewModel.PageTiles), tileView);
+                    BootScene.Set(tiles, "_shouldLinkSelectableNavigation", true); // the stick moves along a page's row of tiles
+                    BootScene.Set(tiles, "_isCollectionHorizontal", true);
                     Collection(Child(browser, "Pages"), nameof(LevelEditor_LevelBrowserScreenViewModel.Pages), page);
                     break;
                 case ModalMessageBaseViewModel popup:

@@ -34,8 +34,9 @@ namespace Start
 
         public static Joystick PlugIn(bool pressAtScreens)
         {
-            if (ReInput.mapping.GetAction(RewiredConsts.Action.Menu_UISubmit) == null)
-                ReInput.mapping.AddAction(RewiredConsts.Action.Menu_UISubmit, "UISubmit", InputActionType.Button);
+            foreach (var (id, name, type) in new[] { (RewiredConsts.Action.Menu_UISubmit, "UISubmit", InputActionType.Button),
+                (RewiredConsts.Action.Menu_UIHorizontal, "UIHorizontal", InputActionType.Axis), (RewiredConsts.Action.Menu_UIVertical, "UIVertical", InputActionType.Axis) })
+                if (ReInput.mapping.GetAction(id) == null) ReInput.mapping.AddAction(id, name, type);
             Joystick joystick = ReInput.controllers.AddJoystick("Pad", Guid.Empty);
             Player player = ReInput.players.GetPlayer(0);
             player.controllers.AddController(joystick, true);

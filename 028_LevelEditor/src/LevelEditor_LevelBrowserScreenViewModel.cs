@@ -323,9 +323,8 @@ public class LevelEditor_LevelBrowserScreenViewModel : ScreenViewModel
         }
 
         AudioManager.PlayOneShot(AudioConsts.LevelEditorEvents.LevelEditorAccept, Vector3.zero);
-        LevelEditorManagerProxy.LevelEditorLevels.ResetCurrentLevel();
         CloseScreen(false);
-        Singleton<LevelEditorManagerProxy>.Instance.LoadBuildScene();
+        LevelEditorScreenViewModel.GoToLevelEditor(LevelEditorOptionsSingleton.StartModeType.Create);
     }
 
     /// <summary>

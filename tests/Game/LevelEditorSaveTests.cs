@@ -290,5 +290,22 @@ namespace Tests.Game
                 Events.Broadcaster.Instance.Deregister(handle);
             }
         }
+
+        [Fact]
+        public void LevelBrowsersNewLevel_EntersTheEditorsStateInCreateMode()
+        {
+            LevelEditorEnterEvent entered = null;
+            var handle = Events.Broadcaster.Instance.Register<LevelEditorEnterEvent>(e => entered = e);
+            try
+            {
+                new GameObject("Browser", typeof(RectTransform)).AddComponent<LevelEditor_LevelBrowserScreenViewModel>().TryCreateNewLevel();
+                Assert.NotNull(entered);
+                Assert.Equal(LevelEditorOptionsSingleton.StartModeType.Create, LevelEditorOptionsSingleton.Instance.StartMode);
+            }
+            finally
+            {
+                Events.Broadcaster.Instance.Deregister(handle);
+            }
+        }
     }
 }
