@@ -92,6 +92,7 @@ namespace Tests.Game
             Place(manager, start, new Vector3(0f, 0f, -30f));
             Place(manager, finish, new Vector3(0f, 0f, 60f));
             Assert.True(manager.HasStartAndEndPlatforms());
+            Assert.True(manager.IO.TrySetLevelName("Long Run")); // as the player names it (the content has no default names)
             LevelEditorLevel level = LevelEditorManagerProxy.CurrentLevel;
 
             PressPublish(manager);
