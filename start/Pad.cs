@@ -3,7 +3,8 @@
 // horizontal axis moves left and right, its shoulder buttons step the menu's tabs), and for the level editor's UI
 // navigation (submit, the stick's axes, back), build mode (the stick also moves the reticle; the first button places or
 // selects; back, undo, the library and the options menu each on a button of their own) and library (submit picks, the
-// stick moves through it, back leaves it), and, when the settings say so, a player at the pad who presses that button
+// stick moves through it, back leaves it) and a test run's gameplay (the stick moves, the first button jumps, the options
+// button opens the quit prompt), and, when the settings say so, a player at the pad who presses that button
 // once at each screen that waits for a press: the terms of service and the title screen.
 using System;
 using BrisaRa;
@@ -75,6 +76,18 @@ namespace Start
                 }
                 player.controllers.maps.AddMap(joystick, map);
             }
+            // The gameplay map (a test run's, map 0): the stick moves the player, the first button jumps, the options
+            // button opens the quit prompt; the game reads the moves and the jump by these names.
+            var gameplay = new JoystickMap(RewiredConsts.Category.Default, 0);
+            foreach (var (id, name, element, type) in new[] { (RewiredConsts.Action.Default_Move_Horizontal, "Move Horizontal", HorizontalAxis, InputActionType.Axis),
+                (RewiredConsts.Action.Default_Move_Vertical, "Move Vertical", VerticalAxis, InputActionType.Axis), (RewiredConsts.Action.Default_Jump, "Jump", SubmitButton, InputActionType.Button),
+                (RewiredConsts.Action.Default_OpenInGameMenu, "OpenInGameMenu", OptionsButton, InputActionType.Button) })
+            {
+                if (ReInput.mapping.GetAction(id) == null) ReInput.mapping.AddAction(id, name, type);
+                bool axis = type == InputActionType.Axis;
+                gameplay.Add(new ActionElementMap(id, name, element, axis ? ControllerElementType.Axis : ControllerElementType.Button, axis ? AxisRange.Full : AxisRange.Positive, Pole.Positive));
+            }
+            player.controllers.maps.AddMap(joystick, gameplay);
             if (!pressAtScreens) return joystick;
             var hand = new GameObject("Player at the pad");
             DontDestroyOnLoad(hand);

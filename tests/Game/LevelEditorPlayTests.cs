@@ -18,6 +18,7 @@ namespace Tests.Game
         private readonly ServicesSession _session = new ServicesSession();
         private readonly object[] _statics = Array.ConvertAll(s_Statics, f => f.GetValue(null)); // before the scene makes its managers
         private readonly LevelEditorScene _scene = new LevelEditorScene();
+        private Rewired.Joystick _pad;
         private static readonly FieldInfo[] s_Statics =
         {
             typeof(CabinModeStatusHelper).GetField("_hasValueBeenRead", Static), typeof(CabinModeStatusHelper).GetField("_isUserCabined", Static),
@@ -40,6 +41,11 @@ namespace Tests.Game
 
         public void Dispose()
         {
+            if (_pad != null)
+            {
+                Rewired.ReInput.players.GetPlayer(0).controllers.maps.ClearMapsForController(Rewired.ControllerType.Joystick, _pad.id, false);
+                Rewired.ReInput.controllers.RemoveJoystick(_pad);
+            }
             _scene.Dispose();
             FG.Common.UGCNetworking.UGCNetworkAzure.SetEnvironmentService(null);
             FG.Common.UGCNetworking.UGCNetworkAzure.SetSessionToken(null);
@@ -95,15 +101,30 @@ namespace Tests.Game
             Assert.True(manager.IO.TrySetLevelName("Long Run")); // as the player names it (the content has no default names)
             LevelEditorLevel level = LevelEditorManagerProxy.CurrentLevel;
 
+            _pad = Start.Pad.PlugIn(false);
+            manager.UI.DisableWelcomeScreen();
             PressPublish(manager);
             Assert.Equal("LevelEditorStateTest", manager.CurrentState.GetType().Name);
             Assert.False(level.IsLevelCompleted());
 
-            // The character spawns on the start gantry; once the countdown is over it reaches the end zone, whose trigger
-            // the physics step reports with the colliders it then holds.
+            // The character spawns on the start gantry; the countdown holds it (the pad's quit prompt button does nothing),
+            // then hands it the pad's stick. It reaches the end zone, whose trigger the physics step reports with the
+            // colliders it then holds.
             GameObject player = manager.GetPlayerGameObject();
             Assert.True(player.activeInHierarchy);
+            var input = player.GetComponent<FallGuysCharacterControllerInput>();
+            Assert.True(manager.CountdownTimerActive);
+            _pad.SetValue(Start.Pad.OptionsButton, 1f);
+            EngineLoop.RunFrames(2);
+            _pad.SetValue(Start.Pad.OptionsButton, 0f);
+            Assert.Null(UnityEngine.Object.FindObjectOfType<LevelEditorExitPopupViewModel>());
+            Assert.False(input.AcceptInput);
             Assert.True(RunFramesUntil(() => !manager.CountdownTimerActive && !manager.IsGameCountingDown()));
+            Assert.True(input.AcceptInput);
+            _pad.SetValue(Start.Pad.VerticalAxis, 1f);
+            EngineLoop.RunFrames(1);
+            Assert.NotEqual(Vector3.zero, player.GetComponent<FallGuysCharacterController>().MotorAgent.GetTask<FG.Common.Character.MotorSystem.MotorTaskMove>().DesiredMove);
+            _pad.SetValue(Start.Pad.VerticalAxis, 0f);
             Assert.Equal(-30f, player.transform.position.z, 3);
             Collider endZone = UnityEngine.Object.FindObjectOfType<LevelEditorEndZone>().GetComponent<Collider>();
             player.transform.position = endZone.bounds.center;

@@ -1757,8 +1757,12 @@ public class LevelEditorManager : MonoBehaviour
 		testState?.SnapCameraToFallGuy();
 
 		// Objects are not activated until the overlay signals that the countdown has reached its
-		// activation point.
+		// activation point; then the player gets its input and the slime may move.
+		CountdownTimerActive = true;
 		yield return new WaitWhile(() => !screen.ActivateObjects);
+		CountdownTimerActive = false;
+		GetPlayerGameObject().GetComponent<FallGuysCharacterControllerInput>().AcceptInput = true;
+		GameMode.PauseSlimeMovement(false);
 
         foreach (LevelEditorPlaceableObject placeableObject in LevelIO.PlaceableObjects)
         {
