@@ -1,4 +1,6 @@
 // Stand-in for the engine's PlayerPrefs: keys kept in a JSON file under Application.persistentDataPath, written on Save and on quit.
+// The file is named "prefs" (as the engine's on Linux), not *.json: the level editor saves its levels in that folder's root
+// and its level browser reads every *.json file there as a level.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -16,7 +18,7 @@ namespace UnityEngine
         private static Dictionary<string, object> s_Values;
         private static string s_LoadedFrom;
 
-        private static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
+        private static string FilePath => Path.Combine(Application.persistentDataPath, "prefs");
 
         private static Dictionary<string, object> Values
         {
