@@ -214,8 +214,8 @@ namespace BrisaRa.Challenges
         {
             if (CMSLoader.Instance.CMSData == null || CMSLoader.Instance.CMSData.Challenges == null) return;
 
-            string challengesSerialized = PlayerPrefsSerializer.Load<string>(Prefs.AnalyticsStartedChallenges);
-            string challengesCompletedSerialized = PlayerPrefsSerializer.Load<string>(Prefs.AnalyticsCompletedChallenges);
+            string challengesSerialized = PlayerPrefsSerializer.Load<string>(Prefs.AnalyticsStartedChallenges, string.Empty);
+            string challengesCompletedSerialized = PlayerPrefsSerializer.Load<string>(Prefs.AnalyticsCompletedChallenges, string.Empty);
 
             StringBuilder challengesSb = new StringBuilder(challengesSerialized);
             StringBuilder challengesCompletedSb = new StringBuilder(challengesCompletedSerialized);
