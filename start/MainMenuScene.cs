@@ -154,7 +154,7 @@ namespace Start
         }
 
         /// <summary>What a prefab holds beyond a blank object per field: the customiser's menus with their sections as
-        /// tabs (the first shown) and its views' focus, a tab bar's tab, an event trigger's entry, a toggle's checkmark and faded graphics, a
+        /// tabs (the first shown), its views' focus and button list, a section grid's cells, the navigation overlay's back prompt, a tab bar's tab, an event trigger's entry, a toggle's checkmark and faded graphics, a
         /// lobby figure's character and the main menu's (which the lobby screen hands its player figure), the emote
         /// preview on the main menu's character, the main menu's play button (its click plays), the season screens (main,
         /// rewards, tier skip, coming soon) under their manager and it beside the crown ranks, the settings' button list,
@@ -177,12 +177,30 @@ namespace Start
                     tabs.SetViews(Views(tabs.transform, sections));
                     break;
                 case CustomiserScreenViewModel screen:
-                    // Each of its views is a focusable view.
-                    FocusedViews(screen, Array.ConvertAll(new Component[] { Child(screen, "SelectButtons").transform, (Component)BootScene.Get(screen, "_outfitMenuViewModel"),
-                        (Component)BootScene.Get(screen, "_theatricsMenuViewModel"), (Component)BootScene.Get(screen, "_interfaceMenuViewModel") }, v => v.gameObject.AddComponent<FocusableViewModel>()));
+                    // Each of its views is a focusable view; the first, its button list: a button per section, the first selected when the list shows, the stick moving along them.
+                    var selectButtons = Part<CustomiserSelectButtonsScreenViewModel>(screen, depth);
+                    BootScene.Set(selectButtons.gameObject.AddComponent<SimpleCarrouselInputHandler>(), "_menuOptions", new[] { nameof(CustomiserSelectButtonsScreenViewModel.ShowOutfitsSubScreen),
+                        nameof(CustomiserSelectButtonsScreenViewModel.ShowTheatricsSubScreen), nameof(CustomiserSelectButtonsScreenViewModel.ShowInterfaceSubScreen) }.Select(m => Button(selectButtons.transform, selectButtons, m)).ToArray());
+                    // The menus' own focusable views give the back prompt, which leaves the menu.
+                    FocusedViews(screen, new FocusableViewModel[] { selectButtons }.Concat(new[] { ("_outfitMenuViewModel", typeof(OutfitMenuFocusableViewModel)), ("_theatricsMenuViewModel", typeof(TheatricsMenuFocusableViewModel)),
+                        ("_interfaceMenuViewModel", typeof(InterfaceMenuFocusableViewModel)) }.Select(v =>
+                    {
+                        var menu = (Component)BootScene.Get(screen, v.Item1);
+                        var view = (FocusableViewModel)menu.gameObject.AddComponent(v.Item2);
+                        Fill(view, menu.transform, depth);
+                        return view;
+                    })).ToArray());
                     // The screen's emotes section is its theatrics menu's, not a blank one of its own.
                     UnityEngine.Object.DestroyImmediate(((Component)BootScene.Get(screen, "_emotesSection")).gameObject);
                     BootScene.Set(screen, "_emotesSection", ((TheatricsMenuViewModel)BootScene.Get(screen, "_theatricsMenuViewModel")).emotesSection);
+                    break;
+                case CustomiserGridOptionSelection grid:
+                    // A cell per option of its section in its layout group (the content of its scroll view), which the stick moves through and a submit chooses.
+                    var cells = (UnityEngine.UI.GridLayoutGroup)BootScene.Get(grid, "_gridLayoutGroup");
+                    var scroll = (UnityEngine.UI.ScrollRect)BootScene.Get(grid, "_scrollRect");
+                    cells.transform.SetParent(scroll.transform, false);
+                    scroll.content = (RectTransform)cells.transform;
+                    Collection(cells.gameObject, "Options", (Component)Blank(typeof(CustomiserGridOption), "Option", null, Depth));
                     break;
                 case SettingsScreenViewModel settings:
                     FocusedViews(settings, Part<SettingsButtonsScreenViewModel>(settings, depth));
@@ -253,6 +271,12 @@ namespace Start
                     BootScene.Set(tiles, "_shouldLinkSelectableNavigation", true); // the stick moves along a page's row of tiles
                     BootScene.Set(tiles, "_isCollectionHorizontal", true);
                     Collection(Child(browser, "Pages"), nameof(LevelEditor_LevelBrowserScreenViewModel.Pages), page);
+                    break;
+                case NavigationOverlayManager overlay:
+                    // Its back prompt, which the menu's cancel presses.
+                    var back = ScriptableObject.CreateInstance<NavigationPromptData>();
+                    (back.Name, back.NavPrompt, back.NavPromptType, back.InputActions) = ("Back", NavPrompt.Back, NavPromptType.BottomRight, new[] { RewiredConsts.Action.Menu_UICancel });
+                    ((NavigationOverlayData)BootScene.Get(overlay, "_navigationOverlayData")).NavPromptsData = new[] { back };
                     break;
                 case ModalMessageBaseViewModel popup:
                     SelectAtStart(((UnityEngine.UI.Button)BootScene.Get(popup, "_buttonOK")).gameObject);

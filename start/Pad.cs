@@ -1,6 +1,6 @@
 // The input device's part: a pad plugged in for player 0 before the boot, its maps for the menus, the popups and the
 // option-selection popup as the input manager's configuration gives them (the pad's first button submits, its stick's
-// horizontal axis moves left and right, its shoulder buttons step the menu's tabs), and for the level editor's UI
+// horizontal axis moves left and right, its shoulder buttons step the menu's tabs, its back button cancels), and for the level editor's UI
 // navigation (submit, the stick's axes, back), build mode (the stick also moves the reticle; the first button places or
 // selects; back, undo, the library and the options menu each on a button of their own) and library (submit picks, the
 // stick moves through it, back leaves it), and, when the settings say so, a player at the pad who presses that button
@@ -49,6 +49,7 @@ namespace Start
                 {
                     map.Add(new ActionElementMap(RewiredConsts.Action.Menu_UIPreviousTab, "UIPreviousTab", PreviousTabButton, ControllerElementType.Button, AxisRange.Positive, Pole.Positive));
                     map.Add(new ActionElementMap(RewiredConsts.Action.Menu_UINextTab, "UINextTab", NextTabButton, ControllerElementType.Button, AxisRange.Positive, Pole.Positive));
+                    map.Add(new ActionElementMap(RewiredConsts.Action.Menu_UICancel, "UICancel", BackButton, ControllerElementType.Button, AxisRange.Positive, Pole.Positive));
                 }
                 player.controllers.maps.AddMap(joystick, map);
             }

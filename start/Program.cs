@@ -31,7 +31,7 @@ namespace Start
             return 0;
         }
 
-        /// <summary>Null when a game-services program already listens at the address; else one started in-process there, serving the settings' content and giving a new account the default emote.</summary>
+        /// <summary>Null when a game-services program already listens at the address; else one started in-process there, serving the settings' content and giving a new account the default emote and colours.</summary>
         public static GameServicesHost FindOrStartGameServices(StartSettings settings)
         {
             try
@@ -48,8 +48,9 @@ namespace Start
                 // Its version, and so the ETag a client keeps with its copy, follows the file: a data folder that holds
                 // an earlier content of the start's downloads the changed one.
                 host.ContentVersion = Convert.ToHexString(System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(host.ContentDocument)))[..12];
-                // A new account owns the boot's default emote, as the services give each new account its defaults.
+                // A new account owns the boot's default emote and colours, as the services give each new account its defaults.
                 host.StarterItems.Add(new GameServicesHost.Grant("cosmetics_emotes", BootScene.DefaultEmote));
+                foreach (string colour in BootScene.DefaultColours) host.StarterItems.Add(new GameServicesHost.Grant("costumes_colour_schemes", colour));
                 Console.WriteLine($"[Start] game services started at {host.Address}:{host.Port}");
                 return host;
             }

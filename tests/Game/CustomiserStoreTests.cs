@@ -282,6 +282,75 @@ namespace Tests.Game
             }
         }
 
+        [Fact]
+        public void TheStartsCustomiserOpensItsOutfitsWithThePadWhereAColourIsChosenAndSaved()
+        {
+            foreach (string id in new[] { "colour_pink", "colour_mint" }) _server.StarterItems.Add(new Grant("costumes_colour_schemes", id));
+            _pink = Item<ColourOption>("colour_pink");
+            _mint = Item<ColourOption>("colour_mint");
+            ShipCosmetics(_pink, _mint);
+            string account = _session.SignIn();
+            SceneAudio();
+            // The start's pad (the controller last used), the boot's input manager and the event system whose input module submits the selected button.
+            Rewired.Joystick pad = Start.Pad.PlugIn(false);
+            void Press(int element, float value = 1f)
+            {
+                pad.SetValue(element, value);
+                EngineLoop.RunFrames(2);
+                pad.SetValue(element, 0f);
+                EngineLoop.RunFrames(2);
+            }
+            Press(Start.Pad.SubmitButton);
+            var events = new GameObject("EventSystem", typeof(UnityEngine.EventSystems.EventSystem), typeof(Rewired.Integration.UnityUI.RewiredStandaloneInputModule));
+            _scene.Add(events);
+            FieldInfo[] input = new[] { "s_Instance", "s_ApplicationIsQuitting" }.Select(f => typeof(MIVAREX.Utility.Singleton<RewiredManager>).GetField(f, BindingFlags.Static | BindingFlags.NonPublic)).ToArray();
+            object[] previousInput = input.Select(f => f.GetValue(null)).ToArray();
+            var maps = Rewired.ReInput.players.GetPlayer(0).controllers.maps.GetAllMaps().Select(m => (m, m.enabled)).ToList();
+            var inputManager = Inactive("input").AddComponent<RewiredManager>();
+            input[0].SetValue(null, inputManager);
+            typeof(RewiredManager).GetMethod("BuildControllerMapCache", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(inputManager, null);
+            inputManager.ResetMapStackAndSetActive(RewiredManager.MenuControlMap, 0); // as the main menu state makes it
+            var menu = Inactive("main menu").AddComponent<MainMenuManager>();
+            FG.Common.ServiceLocator.Service<MainMenuManager>.Register(menu);
+            // The customiser as the start's main menu makes it, shown and focused as its tab is switched to.
+            GameObject parent = Inactive("customise");
+            CustomiserScreenViewModel screen = UnityEngine.Object.Instantiate(StartPrefab<CustomiserScreenViewModel>("CustomiserPrefab"), parent.transform);
+            var character = new GameObject("character");
+            _scene.Add(character);
+            character.AddComponent<FallGuyPreviewEmoteHandler>();
+            screen.SetData(new CustomiserScreenData(parent.AddComponent<PlinthController>(), character.AddComponent<Animator>(), Inactive("top bar")));
+            var profile = (PlayerProfile)typeof(CustomiserScreenViewModel).GetField("_playerProfile", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(screen);
+            CustomisationSelections selections = profile.CustomisationSelections;
+            profile.CustomisationSelections = CustomisationSelections.FromLoadoutDto(_services.PlayerCosmeticsService.Loadout, -1);
+            try
+            {
+                parent.SetActive(true);
+                screen.OnGainFocus();
+                EngineLoop.RunFrames(2);
+                // Its button list, the outfits button selected: pressed, the outfits open on their colours.
+                Assert.Equal(nameof(CustomiserSelectButtonsScreenViewModel.ShowOutfitsSubScreen) + "Button", UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.name);
+                Press(Start.Pad.SubmitButton);
+                Assert.Equal(CustomiserScreens.Outfits, screen.CurrentScreen);
+                // The stick onto the second colour, chosen; leaving keeps it, which saves it.
+                Press(Start.Pad.HorizontalAxis);
+                Press(Start.Pad.HorizontalAxis);
+                Press(Start.Pad.SubmitButton);
+                screen.DoExitSubMenu(true);
+                Assert.Same(_mint, profile.CustomisationSelections.ColourOption);
+                Assert.True(RunFramesUntil(() => _server.SavedLoadout(account).ColourScheme.Item.ContentId == "colour_mint"));
+            }
+            finally
+            {
+                parent.SetActive(false);
+                profile.CustomisationSelections = selections;
+                Rewired.ReInput.players.GetPlayer(0).controllers.maps.ClearMapsForController(Rewired.ControllerType.Joystick, pad.id, false);
+                Rewired.ReInput.controllers.RemoveJoystick(pad);
+                foreach ((Rewired.ControllerMap map, bool enabled) in maps) map.enabled = enabled;
+                UnityEngine.Object.DestroyImmediate(inputManager.gameObject);
+                for (int i = 0; i < input.Length; i++) input[i].SetValue(null, previousInput[i]);
+            }
+        }
+
         private sealed class NoLog : ILogger
         {
             public void Warning(object message) { }
