@@ -55,7 +55,7 @@ namespace Start
             {
                 builder, topBar, bootSplash, Screen<TitleScreenViewModel>(),
                 terms, Screen<ScrimViewModel>(), Screen<LoadingScreenViewModel>(), Screen<PartyMenuViewModel>(), Screen<PartyMenuCollapsedViewModel>(), Screen<LoadingSpinnerScreenViewModel>(),
-                Screen<ModalMessagePopupViewModel>(), Screen<ModalMessageWithOptionSelectionPopupViewModel>(), Screen<MatchmakingScreenViewModel>(),
+                Screen<ModalMessagePopupViewModel>(), Screen<ModalMessageWithOptionSelectionPopupViewModel>(), Screen<ModalMessageWithInputFieldViewModel>(), Screen<MatchmakingScreenViewModel>(),
                 Screen<BrisaRa.UI.PrivateLobby.PrivateLobbyScreenViewModel>(), Screen<BrisaRa.UI.PrivateLobby.PrivateLobbyPlayerListViewModel>(),
                 Screen<BrisaRa.UI.PrivateLobby.PrivateLobbyShowListViewModel>(), Screen<BrisaRa.UI.PrivateLobby.PrivateLobbyPlayerActionViewModel>(),
                 Screen<BrisaRa.Store.PurchaseConfirmationScreenViewModel>(), Screen<BrisaRa.Store.SymphonyStoreCurrencyScreenViewModel>(), Screen<BrisaRa.Store.SymphonyStoreGenericPopup>(),
@@ -158,8 +158,9 @@ namespace Start
         /// lobby figure's character and the main menu's (which the lobby screen hands its player figure), the emote
         /// preview on the main menu's character, the main menu's play button (its click plays), the season screens (main,
         /// rewards, tier skip, coming soon) under their manager and it beside the crown ranks, the settings' button list,
-        /// the party panel's member slots, the level editor screen's buttons and its new-level screen's options, a message
-        /// popup's OK button selected when it starts (the pad's submit presses it).</summary>
+        /// the party panel's member slots, the level editor screen's buttons and its new-level screen's options, the show selector's tabs and the
+        /// private lobbies tab's join button, the input-field popup's field, a message popup's OK button selected when it
+        /// starts (the pad's submit presses it).</summary>
         private static void Wire(Component component, int depth)
         {
             switch (component)
@@ -277,6 +278,33 @@ namespace Start
                     var back = ScriptableObject.CreateInstance<NavigationPromptData>();
                     (back.Name, back.NavPrompt, back.NavPromptType, back.InputActions) = ("Back", NavPrompt.Back, NavPromptType.BottomRight, new[] { RewiredConsts.Action.Menu_UICancel });
                     ((NavigationOverlayData)BootScene.Get(overlay, "_navigationOverlayData")).NavPromptsData = new[] { back };
+                    break;
+                case BrisaRa.ShowSelector.ShowSelectorViewModel selector:
+                    // Its tabs: the shows tab shown, the private lobbies tab left of it, the shoulder buttons stepping between them.
+                    var lobbiesTab = Part<BrisaRa.ShowSelector.ShowSelectorPrivateLobbiesTabViewModel>(selector, depth);
+                    var showTabs = Child(selector, "Tabs").AddComponent<SwitchableView>();
+                    showTabs.SetViews(Views(showTabs.transform, Part<BrisaRa.ShowSelector.ShowSelectorShowsTabViewModel>(selector, depth), lobbiesTab).Reverse().ToArray());
+                    BootScene.Set(showTabs, "_defaultViewIndex", 1);
+                    var tabSteps = selector.gameObject.AddComponent<SwitchableViewRewiredNavigation>();
+                    BootScene.Set(tabSteps, "_switchableView", showTabs);
+                    BootScene.Set(tabSteps, "_canvasGroup", selector.gameObject.AddComponent<CanvasGroup>());
+                    foreach (var (action, step) in new[] { (RewiredConsts.Action.Menu_UIPreviousTab, nameof(SwitchableViewRewiredNavigation.GetPreviousAvailableMenuTab)), (RewiredConsts.Action.Menu_UINextTab, nameof(SwitchableViewRewiredNavigation.GetNextAvailableMenuTab)) })
+                    {
+                        var shoulder = Child(selector, step).AddComponent<UIButtonSolo>();
+                        BootScene.Set(shoulder, "_rewiredActions", new[] { action });
+                        var click = new UnityEngine.Events.UnityEvent();
+                        click.AddPersistentListener(tabSteps, step);
+                        BootScene.Set(shoulder, "_onClick", click);
+                    }
+                    // The private lobbies tab's join button, selected when the tab shows: it opens the code popup.
+                    BootScene.Set(lobbiesTab.gameObject.AddComponent<SimpleCarrouselInputHandler>(), "_menuOptions",
+                        new[] { Button(lobbiesTab.transform, lobbiesTab, nameof(BrisaRa.ShowSelector.ShowSelectorPrivateLobbiesTabViewModel.ShowJoinPopup)) });
+                    break;
+                case ModalMessageWithInputFieldViewModel codePopup:
+                    // Its input field hands the text typed to the popup, and a submit there presses OK (enabled once the text has the length asked for).
+                    var field = (TMPro.TMP_InputField)BootScene.Get(codePopup, "_inputField");
+                    field.onValueChanged.AddPersistentListener(codePopup, "set_" + nameof(ModalMessageWithInputFieldViewModel.InputText));
+                    Submits(field.gameObject, (UnityEngine.UI.Button)BootScene.Get(codePopup, "_buttonOK"), nameof(UnityEngine.UI.Button.OnSubmit));
                     break;
                 case ModalMessageBaseViewModel popup:
                     SelectAtStart(((UnityEngine.UI.Button)BootScene.Get(popup, "_buttonOK")).gameObject);

@@ -35,7 +35,8 @@ namespace Start
         public static Joystick PlugIn(bool pressAtScreens)
         {
             foreach (var (id, name, type) in new[] { (RewiredConsts.Action.Menu_UISubmit, "UISubmit", InputActionType.Button),
-                (RewiredConsts.Action.Menu_UIHorizontal, "UIHorizontal", InputActionType.Axis), (RewiredConsts.Action.Menu_UIVertical, "UIVertical", InputActionType.Axis) })
+                (RewiredConsts.Action.Menu_UIHorizontal, "UIHorizontal", InputActionType.Axis), (RewiredConsts.Action.Menu_UIVertical, "UIVertical", InputActionType.Axis),
+                (RewiredConsts.Action.Menu_UIPreviousTab, "UIPreviousTab", InputActionType.Button), (RewiredConsts.Action.Menu_UINextTab, "UINextTab", InputActionType.Button) })
                 if (ReInput.mapping.GetAction(id) == null) ReInput.mapping.AddAction(id, name, type);
             Joystick joystick = ReInput.controllers.AddJoystick("Pad", Guid.Empty);
             Player player = ReInput.players.GetPlayer(0);

@@ -1,3 +1,4 @@
+using BrisaRa.UI;
 using Events;
 using FG.Common.UI;
 
@@ -9,6 +10,30 @@ namespace BrisaRa.ShowSelector
     /// </summary>
     public class ShowSelectorPrivateLobbiesTabViewModel : FocusableViewModel
     {
+        /// <summary>
+        /// The length of the entry codes the services give private lobbies.
+        /// </summary>
+        private const int LobbyCodeLength = 6;
+
+        /// <summary>
+        /// The tab's join button: asks for the lobby's code in the input field popup, whose OK
+        /// (enabled once the code has its full length) joins with the code typed.
+        /// </summary>
+        public void ShowJoinPopup()
+        {
+            PopupManager.Instance.Show(PopupInteractionType.Query, new ModalMessageWithInputFieldData
+            {
+                Title = "private_lobby_join_title",
+                Message = "private_lobby_join_message",
+                ModalType = UIModalMessage.ModalType.MT_OK_CANCEL,
+                RequiredStringLength = LobbyCodeLength,
+                OnInputFieldModalClosed = (wasOk, code) =>
+                {
+                    if (wasOk) JoinGame(code);
+                },
+            });
+        }
+
         /// <summary>
         /// Selects the private lobby mode as a participant with the given code and connects; the
         /// main menu state then joins the lobby with that code.

@@ -1,0 +1,91 @@
+using System.Linq;
+using System.Reflection;
+using BrisaRa;
+using BrisaRa.ShowSelector;
+using BrisaRa.UI;
+using FallGuys.Lobby.Protocol.Client;
+using FG.Common;
+using UnityEngine;
+using Xunit;
+using static Tests.Game.ServicesSession;
+
+namespace Tests.Game
+{
+    /// <summary>The main menu's show selector into a private lobby (the sign-in and services of MatchmakingPartyTests).</summary>
+    public sealed partial class MatchmakingPartyTests
+    {
+        [Fact]
+        public void TheStartsShowSelectorJoinsAPrivateLobbyByTheCodeTypedWithThePad()
+        {
+            MonoBehaviour[] singletons = Singletons();
+            string me = SignIn();
+            string code = _server.CreateLobbyAs("host", LobbyType.Private);
+            var scene = new PrivateLobbyScene();
+            // The start's pad (the controller last used), the boot's input manager (its menu map active) and the event system.
+            Rewired.Joystick pad = Start.Pad.PlugIn(false);
+            void Press(int element)
+            {
+                pad.SetValue(element, 1f);
+                EngineLoop.RunFrames(2);
+                pad.SetValue(element, 0f);
+                EngineLoop.RunFrames(2);
+            }
+            Press(Start.Pad.SubmitButton);
+            FieldInfo[] rewired = SingletonFields(typeof(MIVAREX.Utility.Singleton<RewiredManager>));
+            object[] previousRewired = rewired.Select(f => f.GetValue(null)).ToArray();
+            var maps = Rewired.ReInput.players.GetPlayer(0).controllers.maps.GetAllMaps().Select(m => (m, m.enabled)).ToList();
+            var input = new GameObject("Input");
+            input.SetActive(false);
+            rewired[0].SetValue(null, input.AddComponent<RewiredManager>());
+            typeof(RewiredManager).GetMethod("BuildControllerMapCache", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(rewired[0].GetValue(null), null);
+            typeof(RewiredManager).GetProperty(nameof(RewiredManager.RewiredEnabled)).SetValue(RewiredManager.Instance, true); // as its start sets it in a client
+            RewiredManager.Instance.ResetMapStackAndSetActive(RewiredManager.MenuControlMap, 0);
+            var events = new GameObject("EventSystem", typeof(UnityEngine.EventSystems.EventSystem), typeof(Rewired.Integration.UnityUI.RewiredStandaloneInputModule));
+            ConnectEvent connect = null;
+            var handle = Events.Broadcaster.Instance.Register<ConnectEvent>(e => connect = e);
+            var parent = new GameObject("show selector parent");
+            try
+            {
+                using (new StartScreens(typeof(ModalMessageWithInputFieldViewModel)))
+                {
+                    // The show selector as the start's main menu makes it, shown and focused as the menu displays it.
+                    var selector = Object.Instantiate(CustomiserStoreTests.StartPrefab<ShowSelectorViewModel>("ShowSelectorPrefab"), parent.transform);
+                    EngineLoop.RunFrames(2);
+                    selector.OnGainFocus();
+                    // The shoulder button steps to the private lobbies tab, whose join button opens the code popup.
+                    Press(Start.Pad.PreviousTabButton);
+                    Assert.True(selector.GetComponentInChildren<ShowSelectorPrivateLobbiesTabViewModel>().isActiveAndEnabled);
+                    Press(Start.Pad.SubmitButton);
+                    var popup = Assert.IsType<ModalMessageWithInputFieldViewModel>(PopupManager.Instance.ActivePopup);
+                    var field = (TMPro.TMP_InputField)typeof(ModalMessageWithInputFieldViewModel).GetField("_inputField", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(popup);
+                    // Five letters leave OK disabled; the code, typed in full, is joined.
+                    field.text = code.Substring(1);
+                    Press(Start.Pad.SubmitButton);
+                    Assert.Null(connect);
+                    field.text = code;
+                    Press(Start.Pad.SubmitButton);
+                    Assert.NotNull(connect);
+                    Assert.True(RunFramesUntil(() => PopupManager.Instance.ActivePopup == null)); // closed, its input maps given back
+                }
+                // The main menu state answers the connect with the private lobby state for the code: the lobby is joined.
+                Assert.Equal((ShowsManager.GameMode.PrivateLobby, false, code), (ShowsManager.Instance.SelectedGameMode, ShowsManager.Instance.CreatePrivateLobbyAsHost, ShowsManager.Instance.PrivateLobbyEntryCode));
+                scene.Enter(new StatePrivateLobby(scene.StateMachine, default, ShowsManager.Instance.CreatePrivateLobbyAsHost, ShowsManager.Instance.PrivateLobbyEntryCode));
+                Assert.True(RunFramesUntil(() => _services.LobbyService.IsInLobby));
+                Assert.Equal(new[] { "host", me }, _server.GetLobbyState(code).Members.Select(m => m.Id));
+            }
+            finally
+            {
+                Events.Broadcaster.Instance.Deregister(handle);
+                Object.DestroyImmediate(parent);
+                Object.DestroyImmediate(events);
+                Object.DestroyImmediate(input);
+                for (int i = 0; i < rewired.Length; i++) rewired[i].SetValue(null, previousRewired[i]);
+                foreach ((Rewired.ControllerMap map, bool enabled) in maps) map.enabled = enabled;
+                Rewired.ReInput.players.GetPlayer(0).controllers.maps.ClearMapsForController(Rewired.ControllerType.Joystick, pad.id, false);
+                Rewired.ReInput.controllers.RemoveJoystick(pad);
+                scene.Dispose();
+                foreach (MonoBehaviour made in Singletons().Except(singletons)) Forget(made);
+            }
+        }
+    }
+}
