@@ -159,7 +159,8 @@ namespace Start
         /// preview on the main menu's character, the main menu's play button (its click plays), the season screens (main,
         /// rewards, tier skip, coming soon) under their manager and it beside the crown ranks, the settings' button list,
         /// the party panel's member slots, the level editor screen's buttons and its new-level screen's options, the show selector's tabs and the
-        /// private lobbies tab's join button, the input-field popup's field, a message popup's OK button selected when it
+        /// private lobbies tab's join button, a carousel's items root and a loop layout group's scroll view where they lie
+        /// deeper than the blank objects go, the input-field popup's field, a message popup's OK button selected when it
         /// starts (the pad's submit presses it).</summary>
         private static void Wire(Component component, int depth)
         {
@@ -202,6 +203,22 @@ namespace Start
                     cells.transform.SetParent(scroll.transform, false);
                     scroll.content = (RectTransform)cells.transform;
                     Collection(cells.gameObject, "Options", (Component)Blank(typeof(CustomiserGridOption), "Option", null, Depth));
+                    break;
+                case BrisaRa.Store.FocusableCarousel carousel when BootScene.Get(carousel, "_gridMenuRoot") == null:
+                    // One deeper than the blank objects go (the season screen's reward grids): its items' root, the content
+                    // of its scroll view, and its input handler, as the prefab wires them.
+                    var itemsView = Child(carousel, "ScrollView").AddComponent<UnityEngine.UI.ScrollRect>();
+                    itemsView.content = (RectTransform)Child(itemsView, "Items").transform;
+                    BootScene.Set(carousel, "_gridMenuRoot", itemsView.content);
+                    BootScene.Set(carousel, "_inputHandler", carousel.gameObject.AddComponent<MenuInputHandler>());
+                    break;
+                case HorizontalOrVerticalLoopCollectionBindingLayoutGroup loop when BootScene.Get(loop, "_scrollRect") == null:
+                    // One deeper than the blank objects go (the season pass's fame layout group): the scroll view it is the content of.
+                    var loopView = new GameObject("ScrollView", typeof(RectTransform)).AddComponent<UnityEngine.UI.ScrollRect>();
+                    loopView.transform.SetParent(loop.transform.parent, false);
+                    loop.transform.SetParent(loopView.transform, false);
+                    (loopView.content, loopView.viewport) = ((RectTransform)loop.transform, (RectTransform)loopView.transform);
+                    BootScene.Set(loop, "_scrollRect", loopView);
                     break;
                 case SettingsScreenViewModel settings:
                     FocusedViews(settings, Part<SettingsButtonsScreenViewModel>(settings, depth));
