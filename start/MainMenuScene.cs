@@ -55,7 +55,7 @@ namespace Start
             {
                 builder, topBar, bootSplash, Screen<TitleScreenViewModel>(),
                 terms, Screen<ScrimViewModel>(), Screen<LoadingScreenViewModel>(), Screen<PartyMenuViewModel>(), Screen<PartyMenuCollapsedViewModel>(), Screen<LoadingSpinnerScreenViewModel>(),
-                Screen<ModalMessagePopupViewModel>(), Screen<ModalMessageWithOptionSelectionPopupViewModel>(), Screen<MatchmakingScreenViewModel>(),
+                Screen<ModalMessagePopupViewModel>(), Screen<ModalMessageWithOptionSelectionPopupViewModel>(), Screen<ModalMessageWithInputFieldViewModel>(), Screen<MatchmakingScreenViewModel>(),
                 Screen<BrisaRa.UI.PrivateLobby.PrivateLobbyScreenViewModel>(), Screen<BrisaRa.UI.PrivateLobby.PrivateLobbyPlayerListViewModel>(),
                 Screen<BrisaRa.UI.PrivateLobby.PrivateLobbyShowListViewModel>(), Screen<BrisaRa.UI.PrivateLobby.PrivateLobbyPlayerActionViewModel>(),
                 Screen<BrisaRa.Store.PurchaseConfirmationScreenViewModel>(), Screen<BrisaRa.Store.SymphonyStoreCurrencyScreenViewModel>(), Screen<BrisaRa.Store.SymphonyStoreGenericPopup>(),
@@ -154,12 +154,14 @@ namespace Start
         }
 
         /// <summary>What a prefab holds beyond a blank object per field: the customiser's menus with their sections as
-        /// tabs (the first shown) and its views' focus, a tab bar's tab, an event trigger's entry, a toggle's checkmark and faded graphics, a
+        /// tabs (the first shown), its views' focus and button list, a section grid's cells, the navigation overlay's back prompt, a tab bar's tab, an event trigger's entry, a toggle's checkmark and faded graphics, a
         /// lobby figure's character and the main menu's (which the lobby screen hands its player figure), the emote
         /// preview on the main menu's character, the main menu's play button (its click plays), the season screens (main,
         /// rewards, tier skip, coming soon) under their manager and it beside the crown ranks, the settings' button list,
-        /// the party panel's member slots, the level editor screen's buttons and its new-level screen's options, a message
-        /// popup's OK button selected when it starts (the pad's submit presses it).</summary>
+        /// the party panel's member slots, the level editor screen's buttons and its new-level screen's options, the show selector's tabs and the
+        /// private lobbies tab's join button, a carousel's items root and a loop layout group's scroll view where they lie
+        /// deeper than the blank objects go, the input-field popup's field, a message popup's OK button selected when it
+        /// starts (the pad's submit presses it).</summary>
         private static void Wire(Component component, int depth)
         {
             switch (component)
@@ -177,12 +179,46 @@ namespace Start
                     tabs.SetViews(Views(tabs.transform, sections));
                     break;
                 case CustomiserScreenViewModel screen:
-                    // Each of its views is a focusable view.
-                    FocusedViews(screen, Array.ConvertAll(new Component[] { Child(screen, "SelectButtons").transform, (Component)BootScene.Get(screen, "_outfitMenuViewModel"),
-                        (Component)BootScene.Get(screen, "_theatricsMenuViewModel"), (Component)BootScene.Get(screen, "_interfaceMenuViewModel") }, v => v.gameObject.AddComponent<FocusableViewModel>()));
+                    // Each of its views is a focusable view; the first, its button list: a button per section, the first selected when the list shows, the stick moving along them.
+                    var selectButtons = Part<CustomiserSelectButtonsScreenViewModel>(screen, depth);
+                    BootScene.Set(selectButtons.gameObject.AddComponent<SimpleCarrouselInputHandler>(), "_menuOptions", new[] { nameof(CustomiserSelectButtonsScreenViewModel.ShowOutfitsSubScreen),
+                        nameof(CustomiserSelectButtonsScreenViewModel.ShowTheatricsSubScreen), nameof(CustomiserSelectButtonsScreenViewModel.ShowInterfaceSubScreen) }.Select(m => Button(selectButtons.transform, selectButtons, m)).ToArray());
+                    // The menus' own focusable views give the back prompt, which leaves the menu.
+                    FocusedViews(screen, new FocusableViewModel[] { selectButtons }.Concat(new[] { ("_outfitMenuViewModel", typeof(OutfitMenuFocusableViewModel)), ("_theatricsMenuViewModel", typeof(TheatricsMenuFocusableViewModel)),
+                        ("_interfaceMenuViewModel", typeof(InterfaceMenuFocusableViewModel)) }.Select(v =>
+                    {
+                        var menu = (Component)BootScene.Get(screen, v.Item1);
+                        var view = (FocusableViewModel)menu.gameObject.AddComponent(v.Item2);
+                        Fill(view, menu.transform, depth);
+                        return view;
+                    })).ToArray());
                     // The screen's emotes section is its theatrics menu's, not a blank one of its own.
                     UnityEngine.Object.DestroyImmediate(((Component)BootScene.Get(screen, "_emotesSection")).gameObject);
                     BootScene.Set(screen, "_emotesSection", ((TheatricsMenuViewModel)BootScene.Get(screen, "_theatricsMenuViewModel")).emotesSection);
+                    break;
+                case CustomiserGridOptionSelection grid:
+                    // A cell per option of its section in its layout group (the content of its scroll view), which the stick moves through and a submit chooses.
+                    var cells = (UnityEngine.UI.GridLayoutGroup)BootScene.Get(grid, "_gridLayoutGroup");
+                    var scroll = (UnityEngine.UI.ScrollRect)BootScene.Get(grid, "_scrollRect");
+                    cells.transform.SetParent(scroll.transform, false);
+                    scroll.content = (RectTransform)cells.transform;
+                    Collection(cells.gameObject, "Options", (Component)Blank(typeof(CustomiserGridOption), "Option", null, Depth));
+                    break;
+                case BrisaRa.Store.FocusableCarousel carousel when BootScene.Get(carousel, "_gridMenuRoot") == null:
+                    // One deeper than the blank objects go (the season screen's reward grids): its items' root, the content
+                    // of its scroll view, and its input handler, as the prefab wires them.
+                    var itemsView = Child(carousel, "ScrollView").AddComponent<UnityEngine.UI.ScrollRect>();
+                    itemsView.content = (RectTransform)Child(itemsView, "Items").transform;
+                    BootScene.Set(carousel, "_gridMenuRoot", itemsView.content);
+                    BootScene.Set(carousel, "_inputHandler", carousel.gameObject.AddComponent<MenuInputHandler>());
+                    break;
+                case HorizontalOrVerticalLoopCollectionBindingLayoutGroup loop when BootScene.Get(loop, "_scrollRect") == null:
+                    // One deeper than the blank objects go (the season pass's fame layout group): the scroll view it is the content of.
+                    var loopView = new GameObject("ScrollView", typeof(RectTransform)).AddComponent<UnityEngine.UI.ScrollRect>();
+                    loopView.transform.SetParent(loop.transform.parent, false);
+                    loop.transform.SetParent(loopView.transform, false);
+                    (loopView.content, loopView.viewport) = ((RectTransform)loop.transform, (RectTransform)loopView.transform);
+                    BootScene.Set(loop, "_scrollRect", loopView);
                     break;
                 case SettingsScreenViewModel settings:
                     FocusedViews(settings, Part<SettingsButtonsScreenViewModel>(settings, depth));
@@ -253,6 +289,39 @@ namespace Start
                     BootScene.Set(tiles, "_shouldLinkSelectableNavigation", true); // the stick moves along a page's row of tiles
                     BootScene.Set(tiles, "_isCollectionHorizontal", true);
                     Collection(Child(browser, "Pages"), nameof(LevelEditor_LevelBrowserScreenViewModel.Pages), page);
+                    break;
+                case NavigationOverlayManager overlay:
+                    // Its back prompt, which the menu's cancel presses.
+                    var back = ScriptableObject.CreateInstance<NavigationPromptData>();
+                    (back.Name, back.NavPrompt, back.NavPromptType, back.InputActions) = ("Back", NavPrompt.Back, NavPromptType.BottomRight, new[] { RewiredConsts.Action.Menu_UICancel });
+                    ((NavigationOverlayData)BootScene.Get(overlay, "_navigationOverlayData")).NavPromptsData = new[] { back };
+                    break;
+                case BrisaRa.ShowSelector.ShowSelectorViewModel selector:
+                    // Its tabs: the shows tab shown, the private lobbies tab left of it, the shoulder buttons stepping between them.
+                    var lobbiesTab = Part<BrisaRa.ShowSelector.ShowSelectorPrivateLobbiesTabViewModel>(selector, depth);
+                    var showTabs = Child(selector, "Tabs").AddComponent<SwitchableView>();
+                    showTabs.SetViews(Views(showTabs.transform, Part<BrisaRa.ShowSelector.ShowSelectorShowsTabViewModel>(selector, depth), lobbiesTab).Reverse().ToArray());
+                    BootScene.Set(showTabs, "_defaultViewIndex", 1);
+                    var tabSteps = selector.gameObject.AddComponent<SwitchableViewRewiredNavigation>();
+                    BootScene.Set(tabSteps, "_switchableView", showTabs);
+                    BootScene.Set(tabSteps, "_canvasGroup", selector.gameObject.AddComponent<CanvasGroup>());
+                    foreach (var (action, step) in new[] { (RewiredConsts.Action.Menu_UIPreviousTab, nameof(SwitchableViewRewiredNavigation.GetPreviousAvailableMenuTab)), (RewiredConsts.Action.Menu_UINextTab, nameof(SwitchableViewRewiredNavigation.GetNextAvailableMenuTab)) })
+                    {
+                        var shoulder = Child(selector, step).AddComponent<UIButtonSolo>();
+                        BootScene.Set(shoulder, "_rewiredActions", new[] { action });
+                        var click = new UnityEngine.Events.UnityEvent();
+                        click.AddPersistentListener(tabSteps, step);
+                        BootScene.Set(shoulder, "_onClick", click);
+                    }
+                    // The private lobbies tab's join button, selected when the tab shows: it opens the code popup.
+                    BootScene.Set(lobbiesTab.gameObject.AddComponent<SimpleCarrouselInputHandler>(), "_menuOptions",
+                        new[] { Button(lobbiesTab.transform, lobbiesTab, nameof(BrisaRa.ShowSelector.ShowSelectorPrivateLobbiesTabViewModel.ShowJoinPopup)) });
+                    break;
+                case ModalMessageWithInputFieldViewModel codePopup:
+                    // Its input field hands the text typed to the popup, and a submit there presses OK (enabled once the text has the length asked for).
+                    var field = (TMPro.TMP_InputField)BootScene.Get(codePopup, "_inputField");
+                    field.onValueChanged.AddPersistentListener(codePopup, "set_" + nameof(ModalMessageWithInputFieldViewModel.InputText));
+                    Submits(field.gameObject, (UnityEngine.UI.Button)BootScene.Get(codePopup, "_buttonOK"), nameof(UnityEngine.UI.Button.OnSubmit));
                     break;
                 case ModalMessageBaseViewModel popup:
                     SelectAtStart(((UnityEngine.UI.Button)BootScene.Get(popup, "_buttonOK")).gameObject);
