@@ -1,5 +1,6 @@
 // Stand-in for the engine's GameObject: components, activation and the hierarchy, with the lifecycle messages for real;
-// a copy's references (also in arrays and lists) to objects inside the copied hierarchy point at their copies.
+// a copy's references (also in arrays and lists) to objects inside the copied hierarchy point at their copies, its serialized
+// arrays, lists and serializable data are its own, and it holds exactly the original's components.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -78,7 +79,10 @@ namespace UnityEngine
             }
         }
 
-        public Component AddComponent(Type componentType)
+        public Component AddComponent(Type componentType) => AddComponent(componentType, true);
+
+        /// <summary>A copy's components are the original's alone: its required components come as the original's copies.</summary>
+        private Component AddComponent(Type componentType, bool addRequired)
         {
             if (componentType == typeof(Transform) && m_Transform != null) return m_Transform;
             GameObject previous = s_Constructing;
@@ -103,7 +107,7 @@ namespace UnityEngine
                 m_Components.Remove(m_Transform);
                 m_Transform = t;
             }
-            foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+            foreach (RequireComponent req in addRequired ? componentType.GetCustomAttributes(typeof(RequireComponent), true) : Array.Empty<object>())
             {
                 foreach (Type needed in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
                 {
@@ -242,7 +246,7 @@ namespace UnityEngine
             foreach (Component c in source.m_Components)
             {
                 if (c is Transform || c.m_Destroyed) continue;
-                Component copy = go.AddComponent(c.GetType());
+                Component copy = go.AddComponent(c.GetType(), false);
                 CopyFields(c, copy);
                 map[c] = copy;
             }
@@ -272,43 +276,45 @@ namespace UnityEngine
             if (from is Behaviour fb && to is Behaviour tb) tb.m_Enabled = fb.m_Enabled;
         }
 
-        private static void RemapFields(object c, Dictionary<Object, Object> map)
+        private static void RemapFields(object c, Dictionary<Object, Object> map, int depth = 0)
         {
             foreach (FieldInfo f in UserFields(c.GetType()))
             {
                 object value = f.GetValue(c);
-                if (value is Object o && map.TryGetValue(o, out Object mapped)) f.SetValue(c, mapped);
-                else if (value is Events.UnityEventBase e) f.SetValue(c, e.CopyFor(t => t != null && map.TryGetValue(t, out Object m) ? m : t));
-                // A copy's own array or list of objects, those inside the copied hierarchy replaced by their copies.
-                else if (value is Array array && typeof(Object).IsAssignableFrom(array.GetType().GetElementType()))
-                {
-                    var copy = (Array)array.Clone();
-                    for (int i = 0; i < copy.Length; i++) if (copy.GetValue(i) is Object item && map.TryGetValue(item, out Object m)) copy.SetValue(m, i);
-                    f.SetValue(c, copy);
-                }
-                else if (value is System.Collections.IList list && value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(List<>)
-                         && typeof(Object).IsAssignableFrom(value.GetType().GetGenericArguments()[0]))
-                {
-                    var copy = (System.Collections.IList)Activator.CreateInstance(value.GetType());
-                    foreach (object item in list) copy.Add(item is Object io && map.TryGetValue(io, out Object m) ? m : item);
-                    f.SetValue(c, copy);
-                }
-                // A copy's own list of serialized data (an event trigger's entries), each item's objects and events remapped in turn.
-                else if (value is System.Collections.IList data && value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(List<>)
-                         && value.GetType().GetGenericArguments()[0] is { IsClass: true } itemType && itemType.IsSerializable
-                         && !typeof(Object).IsAssignableFrom(itemType) && !typeof(System.Collections.IEnumerable).IsAssignableFrom(itemType))
-                {
-                    var copy = (System.Collections.IList)Activator.CreateInstance(value.GetType());
-                    foreach (object item in data)
-                    {
-                        object itemCopy = item == null ? null : s_MemberwiseClone.Invoke(item, null);
-                        if (itemCopy != null) RemapFields(itemCopy, map);
-                        copy.Add(itemCopy);
-                    }
-                    f.SetValue(c, copy);
-                }
+                bool serialized = (f.IsPublic && !f.IsNotSerialized) || f.IsDefined(typeof(SerializeField), false) || f.IsDefined(typeof(SerializeReference), false);
+                object copy = CopyValue(value, map, serialized, depth);
+                if (!ReferenceEquals(copy, value)) f.SetValue(c, copy);
             }
         }
+
+        // A copy's value: objects inside the copied hierarchy replaced by their copies (others, and assets, kept), events remapped,
+        // its own arrays and lists of objects and of serializable data, and, as the engine's serializer gives each copy, its own
+        // copy of every serialized array, list and serializable class or struct (nested as deep as the engine's serializer goes).
+        private static object CopyValue(object value, Dictionary<Object, Object> map, bool serialized, int depth)
+        {
+            if (value is Object o) return map.TryGetValue(o, out Object mapped) ? mapped : o;
+            if (value is Events.UnityEventBase e) return e.CopyFor(t => t != null && map.TryGetValue(t, out Object m) ? m : t);
+            if (value == null || depth > 10 || Plain(value.GetType())) return value;
+            Type type = value.GetType();
+            Type item = type.IsArray && type.GetArrayRank() == 1 ? type.GetElementType()
+                : type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? type.GetGenericArguments()[0] : null;
+            if (item != null && (serialized || typeof(Object).IsAssignableFrom(item) || Data(item)))
+            {
+                var list = (System.Collections.IList)(type.IsArray ? ((Array)value).Clone() : Activator.CreateInstance(type, value));
+                if (!Plain(item)) for (int i = 0; i < list.Count; i++) list[i] = CopyValue(list[i], map, true, depth + 1);
+                return list;
+            }
+            if (!serialized || !Data(type)) return value;
+            object copy = s_MemberwiseClone.Invoke(value, null);
+            RemapFields(copy, map, depth + 1);
+            return copy;
+        }
+
+        private static bool Plain(Type t) => t.IsPrimitive || t.IsEnum || t == typeof(string)
+            || (t.IsValueType && t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).All(f => Plain(f.FieldType)));
+
+        private static bool Data(Type t) => t.IsSerializable && !t.IsPrimitive && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t)
+            && !typeof(System.Collections.IEnumerable).IsAssignableFrom(t) && !(t.Namespace ?? "").StartsWith("System");
 
         internal override void DestroyNow()
         {
