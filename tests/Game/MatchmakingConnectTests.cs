@@ -79,6 +79,45 @@ namespace Tests.Game
             }
         }
 
+        [Fact]
+        public void TwoMessagePopupsShownOneAfterTheOther_EachSelectItsOwnOkButton_WhichThePadsSubmitPresses()
+        {
+            // The event system the pad's submit goes through, and the boot's input manager (its map states built), whose popup
+            // map a popup makes the active one.
+            var events = new GameObject("EventSystem", typeof(UnityEngine.EventSystems.EventSystem), typeof(Rewired.Integration.UnityUI.RewiredStandaloneInputModule));
+            FieldInfo[] rewired = SingletonFields(typeof(MIVAREX.Utility.Singleton<RewiredManager>));
+            object[] previousRewired = rewired.Select(f => f.GetValue(null)).ToArray();
+            var maps = Rewired.ReInput.players.GetPlayer(0).controllers.maps.GetAllMaps().Select(m => (m, m.enabled)).ToList();
+            var input = new GameObject("Input");
+            input.SetActive(false);
+            rewired[0].SetValue(null, input.AddComponent<RewiredManager>());
+            typeof(RewiredManager).GetMethod("BuildControllerMapCache", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(rewired[0].GetValue(null), null);
+            try
+            {
+                // Each copy of the start's popup selects its own OK button as it shows (the first copy's trigger list is not the
+                // prefab's), so the submit closes each.
+                using (new StartScreens(typeof(BrisaRa.UI.ModalMessagePopupViewModel)))
+                    for (int shown = 1; shown <= 2; shown++)
+                    {
+                        bool closed = false;
+                        Assert.True(BrisaRa.UI.PopupManager.Instance.Show(BrisaRa.UI.PopupInteractionType.Info, new BrisaRa.UI.ModalMessageData { Title = "lobby_left_title", Message = "lobby_left_unknown_reason_message", OnClosed = _ => closed = true }));
+                        GameObject popup = BrisaRa.UI.PopupManager.Instance.ActivePopup.gameObject;
+                        Assert.True(RunFramesUntil(() => UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject is GameObject ok && ok != null
+                            && ok.name == "_buttonOK" && ok.transform.IsChildOf(popup.transform)), "popup " + shown);
+                        UnityEngine.EventSystems.ExecuteEvents.Execute(UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject,
+                            new UnityEngine.EventSystems.BaseEventData(UnityEngine.EventSystems.EventSystem.current), UnityEngine.EventSystems.ExecuteEvents.submitHandler);
+                        Assert.True(RunFramesUntil(() => closed && BrisaRa.UI.PopupManager.Instance.ActivePopup == null), "popup " + shown + " closed");
+                    }
+            }
+            finally
+            {
+                UnityEngine.Object.DestroyImmediate(events);
+                UnityEngine.Object.DestroyImmediate(input);
+                for (int i = 0; i < rewired.Length; i++) rewired[i].SetValue(null, previousRewired[i]);
+                foreach ((Rewired.ControllerMap map, bool enabled) in maps) map.enabled = enabled;
+            }
+        }
+
         /// <summary>The game server as the start runs it beside the services, with the start's settings.</summary>
         private Start.LocalGameServer StartGameServer() => new Start.LocalGameServer(_server, Start.StartSettings.Load(System.IO.Path.Combine(AppContext.BaseDirectory, "settings")));
 
