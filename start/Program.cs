@@ -51,6 +51,9 @@ namespace Start
                 // A new account owns the boot's default emote and colours, as the services give each new account its defaults.
                 host.StarterItems.Add(new GameServicesHost.Grant("cosmetics_emotes", BootScene.DefaultEmote));
                 foreach (string colour in BootScene.DefaultColours) host.StarterItems.Add(new GameServicesHost.Grant("costumes_colour_schemes", colour));
+                // Its season has one fame tier (the season screen reads the last tier's fame as the season's most), whose reward is
+                // the second default colour.
+                host.SeasonTiers.Add((100, "costumes_colour_schemes." + BootScene.DefaultColours[1]));
                 Console.WriteLine($"[Start] game services started at {host.Address}:{host.Port}");
                 return host;
             }
