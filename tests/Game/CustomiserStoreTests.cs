@@ -301,15 +301,8 @@ namespace Tests.Game
                 EngineLoop.RunFrames(2);
             }
             Press(Start.Pad.SubmitButton);
-            var events = new GameObject("EventSystem", typeof(UnityEngine.EventSystems.EventSystem), typeof(Rewired.Integration.UnityUI.RewiredStandaloneInputModule));
-            _scene.Add(events);
-            FieldInfo[] input = new[] { "s_Instance", "s_ApplicationIsQuitting" }.Select(f => typeof(MIVAREX.Utility.Singleton<RewiredManager>).GetField(f, BindingFlags.Static | BindingFlags.NonPublic)).ToArray();
-            object[] previousInput = input.Select(f => f.GetValue(null)).ToArray();
-            var maps = Rewired.ReInput.players.GetPlayer(0).controllers.maps.GetAllMaps().Select(m => (m, m.enabled)).ToList();
-            var inputManager = Inactive("input").AddComponent<RewiredManager>();
-            input[0].SetValue(null, inputManager);
-            typeof(RewiredManager).GetMethod("BuildControllerMapCache", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(inputManager, null);
-            inputManager.ResetMapStackAndSetActive(RewiredManager.MenuControlMap, 0); // as the main menu state makes it
+            var input = new BootInput();
+            RewiredManager.Instance.ResetMapStackAndSetActive(RewiredManager.MenuControlMap, 0); // as the main menu state makes it
             var menu = Inactive("main menu").AddComponent<MainMenuManager>();
             FG.Common.ServiceLocator.Service<MainMenuManager>.Register(menu);
             // The customiser as the start's main menu makes it, shown and focused as its tab is switched to.
@@ -345,9 +338,7 @@ namespace Tests.Game
                 profile.CustomisationSelections = selections;
                 Rewired.ReInput.players.GetPlayer(0).controllers.maps.ClearMapsForController(Rewired.ControllerType.Joystick, pad.id, false);
                 Rewired.ReInput.controllers.RemoveJoystick(pad);
-                foreach ((Rewired.ControllerMap map, bool enabled) in maps) map.enabled = enabled;
-                UnityEngine.Object.DestroyImmediate(inputManager.gameObject);
-                for (int i = 0; i < input.Length; i++) input[i].SetValue(null, previousInput[i]);
+                input.Dispose();
             }
         }
 

@@ -82,17 +82,9 @@ namespace Tests.Game
         [Fact]
         public void TwoMessagePopupsShownOneAfterTheOther_EachSelectItsOwnOkButton_WhichThePadsSubmitPresses()
         {
-            // The event system the pad's submit goes through, and the boot's input manager (its map states built), whose popup
-            // map a popup makes the active one.
-            var events = new GameObject("EventSystem", typeof(UnityEngine.EventSystems.EventSystem), typeof(Rewired.Integration.UnityUI.RewiredStandaloneInputModule));
-            FieldInfo[] rewired = SingletonFields(typeof(MIVAREX.Utility.Singleton<RewiredManager>));
-            object[] previousRewired = rewired.Select(f => f.GetValue(null)).ToArray();
-            var maps = Rewired.ReInput.players.GetPlayer(0).controllers.maps.GetAllMaps().Select(m => (m, m.enabled)).ToList();
-            var input = new GameObject("Input");
-            input.SetActive(false);
-            rewired[0].SetValue(null, input.AddComponent<RewiredManager>());
-            typeof(RewiredManager).GetMethod("BuildControllerMapCache", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(rewired[0].GetValue(null), null);
-            try
+            // The event system the pad's submit goes through, and the boot's input manager, whose popup map a popup makes the
+            // active one.
+            using (new BootInput())
             {
                 // Each copy of the start's popup selects its own OK button as it shows (the first copy's trigger list is not the
                 // prefab's), so the submit closes each.
@@ -108,13 +100,6 @@ namespace Tests.Game
                             new UnityEngine.EventSystems.BaseEventData(UnityEngine.EventSystems.EventSystem.current), UnityEngine.EventSystems.ExecuteEvents.submitHandler);
                         Assert.True(RunFramesUntil(() => closed && BrisaRa.UI.PopupManager.Instance.ActivePopup == null), "popup " + shown + " closed");
                     }
-            }
-            finally
-            {
-                UnityEngine.Object.DestroyImmediate(events);
-                UnityEngine.Object.DestroyImmediate(input);
-                for (int i = 0; i < rewired.Length; i++) rewired[i].SetValue(null, previousRewired[i]);
-                foreach ((Rewired.ControllerMap map, bool enabled) in maps) map.enabled = enabled;
             }
         }
 

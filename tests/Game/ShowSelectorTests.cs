@@ -31,16 +31,9 @@ namespace Tests.Game
                 EngineLoop.RunFrames(2);
             }
             Press(Start.Pad.SubmitButton);
-            FieldInfo[] rewired = SingletonFields(typeof(MIVAREX.Utility.Singleton<RewiredManager>));
-            object[] previousRewired = rewired.Select(f => f.GetValue(null)).ToArray();
-            var maps = Rewired.ReInput.players.GetPlayer(0).controllers.maps.GetAllMaps().Select(m => (m, m.enabled)).ToList();
-            var input = new GameObject("Input");
-            input.SetActive(false);
-            rewired[0].SetValue(null, input.AddComponent<RewiredManager>());
-            typeof(RewiredManager).GetMethod("BuildControllerMapCache", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(rewired[0].GetValue(null), null);
+            var input = new BootInput();
             typeof(RewiredManager).GetProperty(nameof(RewiredManager.RewiredEnabled)).SetValue(RewiredManager.Instance, true); // as its start sets it in a client
             RewiredManager.Instance.ResetMapStackAndSetActive(RewiredManager.MenuControlMap, 0);
-            var events = new GameObject("EventSystem", typeof(UnityEngine.EventSystems.EventSystem), typeof(Rewired.Integration.UnityUI.RewiredStandaloneInputModule));
             ConnectEvent connect = null;
             var handle = Events.Broadcaster.Instance.Register<ConnectEvent>(e => connect = e);
             var parent = new GameObject("show selector parent");
@@ -77,10 +70,7 @@ namespace Tests.Game
             {
                 Events.Broadcaster.Instance.Deregister(handle);
                 Object.DestroyImmediate(parent);
-                Object.DestroyImmediate(events);
-                Object.DestroyImmediate(input);
-                for (int i = 0; i < rewired.Length; i++) rewired[i].SetValue(null, previousRewired[i]);
-                foreach ((Rewired.ControllerMap map, bool enabled) in maps) map.enabled = enabled;
+                input.Dispose();
                 Rewired.ReInput.players.GetPlayer(0).controllers.maps.ClearMapsForController(Rewired.ControllerType.Joystick, pad.id, false);
                 Rewired.ReInput.controllers.RemoveJoystick(pad);
                 scene.Dispose();
