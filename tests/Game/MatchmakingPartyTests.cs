@@ -96,7 +96,14 @@ namespace Tests.Game
             // The menu's choice (host a private lobby), then the state the main menu enters for it.
             ShowsManager.Instance.SetSelectedGameModeToPrivateLobby(true, null, false);
             scene.Enter(new StatePrivateLobby(scene.StateMachine, default, ShowsManager.Instance.CreatePrivateLobbyAsHost, ShowsManager.Instance.PrivateLobbyEntryCode));
-            Assert.True(RunFramesUntil(() => lobbies.IsInLobby));
+            // The lobby part of the start's main menu gains focus as the lobby display shows it, before the reply: its private
+            // lobby screen opens, and shows the count once the lobby comes.
+            using var input = new BootInput();
+            using var screens = new StartScreens(typeof(BrisaRa.UI.PrivateLobby.PrivateLobbyScreenViewModel));
+            var lobbyPart = UnityEngine.Object.Instantiate(CustomiserStoreTests.StartPrefab<Prefab_UI_Lobby>("LobbyScreenPrefab"));
+            lobbyPart.OnGainFocus();
+            var count = (TMPro.TMP_Text)typeof(Prefab_UI_Lobby).GetField("_currentPlayersDynText", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(lobbyPart);
+            Assert.True(RunFramesUntil(() => lobbies.IsInLobby && count.text == "1"));
             string code = lobbies.Lobby.Id;
             Assert.True(lobbies.IsLobbyHost);
             LobbyDto held = _server.GetLobbyState(code);
@@ -104,7 +111,7 @@ namespace Tests.Game
 
             // Another player joins: the host hears it through the lobby protocol.
             _server.JoinLobbyAs("guest", code).Wait();
-            Assert.True(RunFramesUntil(() => lobbies.Lobby.Members.Any(m => m.Id == "guest")));
+            Assert.True(RunFramesUntil(() => lobbies.Lobby.Members.Any(m => m.Id == "guest") && count.text == "2"));
 
             // The host kicks them: the services drop them and tell them so.
             Await(lobbies.HostKickMember("guest"));
@@ -146,6 +153,7 @@ namespace Tests.Game
             finally
             {
                 Events.Broadcaster.Instance.Deregister(shown);
+                UnityEngine.Object.DestroyImmediate(lobbyPart.gameObject);
                 profile.CustomisationSelections = selections;
                 platformServices.SetValue(scene.Profile, platform);
                 names.Init(nameLogic, nameCache);

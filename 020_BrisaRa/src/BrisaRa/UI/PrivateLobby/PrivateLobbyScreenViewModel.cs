@@ -137,6 +137,12 @@ namespace BrisaRa.UI.PrivateLobby
         /// </summary>
         protected override void UpdateLoadingScreenDataPreconnectedToServer()
         {
+            // The screen opens a frame after the create or join request, before its reply brings the lobby.
+            if (!_lobbyService.IsInLobby)
+            {
+                return;
+            }
+
             int participants = _lobbyService.Lobby.Members.Count;
             int maxParticipants = _lobbyService.Lobby.MaxSize;
 
