@@ -292,15 +292,8 @@ namespace Tests.Game
             string account = _session.SignIn();
             SceneAudio();
             // The start's pad (the controller last used), the boot's input manager and the event system whose input module submits the selected button.
-            Rewired.Joystick pad = Start.Pad.PlugIn(false);
-            void Press(int element, float value = 1f)
-            {
-                pad.SetValue(element, value);
-                EngineLoop.RunFrames(2);
-                pad.SetValue(element, 0f);
-                EngineLoop.RunFrames(2);
-            }
-            Press(Start.Pad.SubmitButton);
+            var pad = new StartPad();
+            pad.Press(Start.Pad.SubmitButton);
             var input = new BootInput();
             RewiredManager.Instance.ResetMapStackAndSetActive(RewiredManager.MenuControlMap, 0); // as the main menu state makes it
             var menu = Inactive("main menu").AddComponent<MainMenuManager>();
@@ -322,12 +315,12 @@ namespace Tests.Game
                 EngineLoop.RunFrames(2);
                 // Its button list, the outfits button selected: pressed, the outfits open on their colours.
                 Assert.Equal(nameof(CustomiserSelectButtonsScreenViewModel.ShowOutfitsSubScreen) + "Button", UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.name);
-                Press(Start.Pad.SubmitButton);
+                pad.Press(Start.Pad.SubmitButton);
                 Assert.Equal(CustomiserScreens.Outfits, screen.CurrentScreen);
                 // The stick onto the second colour, chosen; leaving keeps it, which saves it.
-                Press(Start.Pad.HorizontalAxis);
-                Press(Start.Pad.HorizontalAxis);
-                Press(Start.Pad.SubmitButton);
+                pad.Press(Start.Pad.HorizontalAxis);
+                pad.Press(Start.Pad.HorizontalAxis);
+                pad.Press(Start.Pad.SubmitButton);
                 screen.DoExitSubMenu(true);
                 Assert.Same(_mint, profile.CustomisationSelections.ColourOption);
                 Assert.True(RunFramesUntil(() => _server.SavedLoadout(account).ColourScheme.Item.ContentId == "colour_mint"));
@@ -336,8 +329,7 @@ namespace Tests.Game
             {
                 parent.SetActive(false);
                 profile.CustomisationSelections = selections;
-                Rewired.ReInput.players.GetPlayer(0).controllers.maps.ClearMapsForController(Rewired.ControllerType.Joystick, pad.id, false);
-                Rewired.ReInput.controllers.RemoveJoystick(pad);
+                pad.Dispose();
                 input.Dispose();
             }
         }

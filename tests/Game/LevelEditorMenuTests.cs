@@ -48,9 +48,9 @@ namespace Tests.Game
             CoroutineRunner.Instance.StartCoroutine(Initialise());
             // The start's pad, plugged in before the boot; the party manager the boot loads, the main menu manager (its lobby
             // figure) and the boot's input manager (its map states built), none started here.
-            Rewired.Joystick pad = Start.Pad.PlugIn(false);
-            pad.SetValue(Start.Pad.SubmitButton, 1f); // the pad is the controller last used (it took the player to the menu)
-            pad.SetValue(Start.Pad.SubmitButton, 0f);
+            var pad = new StartPad();
+            pad.Joystick.SetValue(Start.Pad.SubmitButton, 1f); // the pad is the controller last used (it took the player to the menu)
+            pad.Joystick.SetValue(Start.Pad.SubmitButton, 0f);
             var scene = new GameObject("scene");
             scene.SetActive(false);
             var party = scene.AddComponent<PartyStateManager>();
@@ -93,7 +93,7 @@ namespace Tests.Game
                         frames = option == seen ? frames + 1 : 0;
                         seen = option;
                         bool press = !string.IsNullOrEmpty(option) && option != pressed && frames == 10;
-                        pad.SetValue(Start.Pad.SubmitButton, press ? 1f : 0f);
+                        pad.Joystick.SetValue(Start.Pad.SubmitButton, press ? 1f : 0f);
                         pressed = press ? option : pressed;
                         return entered != null;
                     }));
@@ -116,8 +116,7 @@ namespace Tests.Game
                 if (editor != null) typeof(LevelEditorManagerProxy).GetMethod("CleanDependencies", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(LevelEditorManagerProxy.Instance, null);
                 Events.Broadcaster.Instance.Deregister(handle);
                 UnityEngine.Object.DestroyImmediate(events);
-                Rewired.ReInput.players.GetPlayer(0).controllers.maps.ClearMapsForController(Rewired.ControllerType.Joystick, pad.id, false);
-                Rewired.ReInput.controllers.RemoveJoystick(pad);
+                pad.Dispose();
                 foreach ((Rewired.ControllerMap map, bool enabled) in maps) map.enabled = enabled;
                 GlobalGameStateClient.Instance.ForceMainMenuSceneReload = false; // as the menu's builder was removed for the editor
                 FG.Common.ServiceLocator.Service<MainMenuManager>.Unregister(null, true);

@@ -146,16 +146,16 @@ namespace Tests.Game
         {
             var manager = _scene.Manager;
             var reticle = manager.GetCurrentState<BrisaRa.LevelEditorStateReticle>();
-            Joystick pad = Start.Pad.PlugIn(false);
+            var pad = new StartPad();
             try
             {
                 manager.UI.DisableWelcomeScreen();
                 Assert.True(manager.PlaceObjectFromLibrary(_scene.AddLibraryObject(400)));
                 var block = reticle.SelectedObject;
                 EngineLoop.RunFrames(2);
-                pad.SetValue(Start.Pad.HorizontalAxis, 1f);
+                pad.Joystick.SetValue(Start.Pad.HorizontalAxis, 1f);
                 EngineLoop.RunFrames(20);
-                pad.SetValue(Start.Pad.HorizontalAxis, 0f);
+                pad.Joystick.SetValue(Start.Pad.HorizontalAxis, 0f);
                 reticle.PlaceSelectedObject();
                 Settle(manager);
                 Assert.True(block.transform.position.x > 5f, block.transform.position.ToString());
@@ -163,8 +163,7 @@ namespace Tests.Game
             }
             finally
             {
-                ReInput.players.GetPlayer(0).controllers.maps.ClearMapsForController(ControllerType.Joystick, pad.id, false);
-                ReInput.controllers.RemoveJoystick(pad);
+                pad.Dispose();
             }
         }
 

@@ -18,7 +18,7 @@ namespace Tests.Game
         private readonly ServicesSession _session = new ServicesSession();
         private readonly object[] _statics = Array.ConvertAll(s_Statics, f => f.GetValue(null)); // before the scene makes its managers
         private readonly LevelEditorScene _scene = new LevelEditorScene();
-        private Rewired.Joystick _pad;
+        private StartPad _pad;
         private static readonly FieldInfo[] s_Statics =
         {
             typeof(CabinModeStatusHelper).GetField("_hasValueBeenRead", Static), typeof(CabinModeStatusHelper).GetField("_isUserCabined", Static),
@@ -41,11 +41,7 @@ namespace Tests.Game
 
         public void Dispose()
         {
-            if (_pad != null)
-            {
-                Rewired.ReInput.players.GetPlayer(0).controllers.maps.ClearMapsForController(Rewired.ControllerType.Joystick, _pad.id, false);
-                Rewired.ReInput.controllers.RemoveJoystick(_pad);
-            }
+            _pad?.Dispose();
             _scene.Dispose();
             FG.Common.UGCNetworking.UGCNetworkAzure.SetEnvironmentService(null);
             FG.Common.UGCNetworking.UGCNetworkAzure.SetSessionToken(null);
@@ -101,7 +97,7 @@ namespace Tests.Game
             Assert.True(manager.IO.TrySetLevelName("Long Run")); // as the player names it (the content has no default names)
             LevelEditorLevel level = LevelEditorManagerProxy.CurrentLevel;
 
-            _pad = Start.Pad.PlugIn(false);
+            _pad = new StartPad();
             manager.UI.DisableWelcomeScreen();
             PressPublish(manager);
             Assert.Equal("LevelEditorStateTest", manager.CurrentState.GetType().Name);
@@ -114,17 +110,17 @@ namespace Tests.Game
             Assert.True(player.activeInHierarchy);
             var input = player.GetComponent<FallGuysCharacterControllerInput>();
             Assert.True(manager.CountdownTimerActive);
-            _pad.SetValue(Start.Pad.OptionsButton, 1f);
+            _pad.Joystick.SetValue(Start.Pad.OptionsButton, 1f);
             EngineLoop.RunFrames(2);
-            _pad.SetValue(Start.Pad.OptionsButton, 0f);
+            _pad.Joystick.SetValue(Start.Pad.OptionsButton, 0f);
             Assert.Null(UnityEngine.Object.FindObjectOfType<LevelEditorExitPopupViewModel>());
             Assert.False(input.AcceptInput);
             Assert.True(RunFramesUntil(() => !manager.CountdownTimerActive && !manager.IsGameCountingDown()));
             Assert.True(input.AcceptInput);
-            _pad.SetValue(Start.Pad.VerticalAxis, 1f);
+            _pad.Joystick.SetValue(Start.Pad.VerticalAxis, 1f);
             EngineLoop.RunFrames(1);
             Assert.NotEqual(Vector3.zero, player.GetComponent<FallGuysCharacterController>().MotorAgent.GetTask<FG.Common.Character.MotorSystem.MotorTaskMove>().DesiredMove);
-            _pad.SetValue(Start.Pad.VerticalAxis, 0f);
+            _pad.Joystick.SetValue(Start.Pad.VerticalAxis, 0f);
             Assert.Equal(-30f, player.transform.position.z, 3);
             Collider endZone = UnityEngine.Object.FindObjectOfType<LevelEditorEndZone>().GetComponent<Collider>();
             player.transform.position = endZone.bounds.center;

@@ -43,9 +43,9 @@ namespace Tests.Game
         {
             Start.LocalGameServer gameServer = null;
             // The start's pad and the event system the boot's input manager makes, whose input module submits the selected button.
-            Rewired.Joystick pad = Start.Pad.PlugIn(false);
-            pad.SetValue(Start.Pad.SubmitButton, 1f); // the pad is the controller last used (it took the player to the menu)
-            pad.SetValue(Start.Pad.SubmitButton, 0f);
+            var pad = new StartPad();
+            pad.Joystick.SetValue(Start.Pad.SubmitButton, 1f); // the pad is the controller last used (it took the player to the menu)
+            pad.Joystick.SetValue(Start.Pad.SubmitButton, 0f);
             var events = new GameObject("EventSystem", typeof(UnityEngine.EventSystems.EventSystem), typeof(Rewired.Integration.UnityUI.RewiredStandaloneInputModule));
             // The player's presses once the region popup shows: right (the content's second region), let go, then submit.
             var presses = new Queue<(int Element, float Value)>(new[] { (Start.Pad.HorizontalAxis, 1f), (Start.Pad.HorizontalAxis, 0f), (Start.Pad.SubmitButton, 1f), (Start.Pad.SubmitButton, 0f) });
@@ -56,7 +56,7 @@ namespace Tests.Game
                     MatchmakeTheChosenShow(() =>
                     {
                         if (BrisaRa.UI.PopupManager.Instance.ActivePopup is BrisaRa.UI.ModalMessageWithOptionSelectionPopupViewModel && presses.Count > 0 && shownFrames++ > 0)
-                            pad.SetValue(presses.Peek().Element, presses.Dequeue().Value);
+                            pad.Joystick.SetValue(presses.Peek().Element, presses.Dequeue().Value);
                         // Admitted, and the closed popup gone.
                         return gameServer.Host?.Admitted.Count > 0 && BrisaRa.UI.PopupManager.Instance.ActivePopup == null;
                     }, account =>
@@ -74,8 +74,7 @@ namespace Tests.Game
             finally
             {
                 UnityEngine.Object.DestroyImmediate(events);
-                Rewired.ReInput.players.GetPlayer(0).controllers.maps.ClearMapsForController(Rewired.ControllerType.Joystick, pad.id, false);
-                Rewired.ReInput.controllers.RemoveJoystick(pad);
+                pad.Dispose();
             }
         }
 

@@ -22,15 +22,8 @@ namespace Tests.Game
             string code = _server.CreateLobbyAs("host", LobbyType.Private);
             var scene = new PrivateLobbyScene();
             // The start's pad (the controller last used), the boot's input manager (its menu map active) and the event system.
-            Rewired.Joystick pad = Start.Pad.PlugIn(false);
-            void Press(int element)
-            {
-                pad.SetValue(element, 1f);
-                EngineLoop.RunFrames(2);
-                pad.SetValue(element, 0f);
-                EngineLoop.RunFrames(2);
-            }
-            Press(Start.Pad.SubmitButton);
+            var pad = new StartPad();
+            pad.Press(Start.Pad.SubmitButton);
             var input = new BootInput();
             typeof(RewiredManager).GetProperty(nameof(RewiredManager.RewiredEnabled)).SetValue(RewiredManager.Instance, true); // as its start sets it in a client
             RewiredManager.Instance.ResetMapStackAndSetActive(RewiredManager.MenuControlMap, 0);
@@ -46,17 +39,17 @@ namespace Tests.Game
                     EngineLoop.RunFrames(2);
                     selector.OnGainFocus();
                     // The shoulder button steps to the private lobbies tab, whose join button opens the code popup.
-                    Press(Start.Pad.PreviousTabButton);
+                    pad.Press(Start.Pad.PreviousTabButton);
                     Assert.True(selector.GetComponentInChildren<ShowSelectorPrivateLobbiesTabViewModel>().isActiveAndEnabled);
-                    Press(Start.Pad.SubmitButton);
+                    pad.Press(Start.Pad.SubmitButton);
                     var popup = Assert.IsType<ModalMessageWithInputFieldViewModel>(PopupManager.Instance.ActivePopup);
                     var field = (TMPro.TMP_InputField)typeof(ModalMessageWithInputFieldViewModel).GetField("_inputField", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(popup);
                     // Five letters leave OK disabled; the code, typed in full, is joined.
                     field.text = code.Substring(1);
-                    Press(Start.Pad.SubmitButton);
+                    pad.Press(Start.Pad.SubmitButton);
                     Assert.Null(connect);
                     field.text = code;
-                    Press(Start.Pad.SubmitButton);
+                    pad.Press(Start.Pad.SubmitButton);
                     Assert.NotNull(connect);
                     Assert.True(RunFramesUntil(() => PopupManager.Instance.ActivePopup == null)); // closed, its input maps given back
                 }
@@ -71,8 +64,7 @@ namespace Tests.Game
                 Events.Broadcaster.Instance.Deregister(handle);
                 Object.DestroyImmediate(parent);
                 input.Dispose();
-                Rewired.ReInput.players.GetPlayer(0).controllers.maps.ClearMapsForController(Rewired.ControllerType.Joystick, pad.id, false);
-                Rewired.ReInput.controllers.RemoveJoystick(pad);
+                pad.Dispose();
                 scene.Dispose();
                 foreach (MonoBehaviour made in Singletons().Except(singletons)) Forget(made);
             }

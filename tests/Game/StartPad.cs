@@ -1,0 +1,28 @@
+using System;
+
+namespace Tests.Game
+{
+    /// <summary>
+    /// The start's pad, plugged in for player 0 with its maps as the start plugs it in; on Dispose its maps go and it is
+    /// unplugged.
+    /// </summary>
+    internal sealed class StartPad : IDisposable
+    {
+        public readonly Rewired.Joystick Joystick = Start.Pad.PlugIn(false);
+
+        /// <summary>The element held for two frames, then let go for two.</summary>
+        public void Press(int element)
+        {
+            Joystick.SetValue(element, 1f);
+            UnityEngine.EngineLoop.RunFrames(2);
+            Joystick.SetValue(element, 0f);
+            UnityEngine.EngineLoop.RunFrames(2);
+        }
+
+        public void Dispose()
+        {
+            Rewired.ReInput.players.GetPlayer(0).controllers.maps.ClearMapsForController(Rewired.ControllerType.Joystick, Joystick.id, false);
+            Rewired.ReInput.controllers.RemoveJoystick(Joystick);
+        }
+    }
+}
