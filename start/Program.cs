@@ -54,6 +54,7 @@ namespace Start
                 // Its season has one fame tier (the season screen reads the last tier's fame as the season's most), whose reward is
                 // the second default colour.
                 host.SeasonTiers.Add((100, "costumes_colour_schemes." + BootScene.DefaultColours[1]));
+                host.TargetsMet.UnionWith(settings.TargetsMet);
                 Console.WriteLine($"[Start] game services started at {host.Address}:{host.Port}");
                 return host;
             }

@@ -1,6 +1,6 @@
 // The start program's settings (settings/start.json): where the game services, their secure gateway and the game server listen, the
 // environment chosen on the environment selection screen, the boot's pre-login content file, the game's content file (handed to
-// the game-services stand-in the start starts), and whether a player presses the pad's button.
+// the game-services stand-in the start starts), the player targets those services meet, and whether a player presses the pad's button.
 using System;
 using System.IO;
 using Newtonsoft.Json;
@@ -21,6 +21,8 @@ namespace Start
         /// <summary>Whether a player at the pad presses its button once at each screen waiting for a press.</summary>
         public bool PressPadButtonAtScreens;
         public FG.Common.MatchmakingEnvironment MatchmakingEnvironment = FG.Common.MatchmakingEnvironment.Dev;
+        /// <summary>The player targets the game services the start starts meet for every account: the flags of the features the main menu's jobs reach.</summary>
+        public string[] TargetsMet = Array.Empty<string>();
 
         [JsonIgnore] public string Folder;
 
