@@ -84,7 +84,8 @@ namespace Tests.Game
         }
 
         // Job 4: a level is tested by playing it from its start to its end zone; the run is what marks it completed, the
-        // flag publishing reads. After the run's banner the publish popup asks; its confirm button publishes the level, and
+        // flag publishing reads. The quit prompt's cancel goes on with a run, its confirm leaves it, and a run begun again
+        // counts down again. After the run's banner the publish popup asks; its confirm button publishes the level, and
         // the share code's confirm button goes back to the settings.
         [Fact]
         public void TestRun_FromTheStartToTheEndZone_CompletesTheLevel_AndThePopupAfterItPublishesIt()
@@ -122,6 +123,35 @@ namespace Tests.Game
             Assert.NotEqual(Vector3.zero, player.GetComponent<FallGuysCharacterController>().MotorAgent.GetTask<FG.Common.Character.MotorSystem.MotorTaskMove>().DesiredMove);
             _pad.Joystick.SetValue(Start.Pad.VerticalAxis, 0f);
             Assert.Equal(-30f, player.transform.position.z, 3);
+
+            // The options button opens the quit prompt, which stops the slime; the stick reaches its cancel button, whose
+            // press goes on with the run. Its confirm button leaves the run for the settings with no test overlay left, and
+            // the next run (their publish button) counts down again. The boot's event system submits the selected button.
+            new GameObject("EventSystem", typeof(UnityEngine.EventSystems.EventSystem), typeof(Rewired.Integration.UnityUI.RewiredStandaloneInputModule));
+            _pad.Press(Start.Pad.OptionsButton);
+            Assert.NotNull(UnityEngine.Object.FindObjectOfType<LevelEditorExitPopupViewModel>());
+            Assert.False(manager.GameMode.SlimeMovement);
+            _pad.Press(Start.Pad.HorizontalAxis);
+            _pad.Press(Start.Pad.SubmitButton);
+            Assert.True(RunFramesUntil(() => UnityEngine.Object.FindObjectOfType<LevelEditorExitPopupViewModel>() == null));
+            Assert.Equal("LevelEditorStateTest", manager.CurrentState.GetType().Name);
+            Assert.True(input.AcceptInput);
+            Assert.True(manager.GameMode.SlimeMovement);
+            _pad.Press(Start.Pad.OptionsButton);
+            _pad.Press(Start.Pad.SubmitButton);
+            Assert.True(RunFramesUntil(() => UnityEngine.Object.FindObjectOfType<LevelEditorTestOverlayViewModel>() == null));
+            Assert.Equal("LevelEditorStateMenus", manager.CurrentState.GetType().Name);
+            Assert.True(RunFramesUntil(() => UnityEngine.Object.FindObjectOfType<LevelEditorOptionsViewModel>().IsViewOnTop)); // once saved
+            _pad.Joystick.SetValue(Start.Pad.VerticalAxis, -1f); // down the options menu to its publish button
+            EngineLoop.RunFrames(2);
+            _pad.Joystick.SetValue(Start.Pad.VerticalAxis, 0f);
+            _pad.Press(Start.Pad.SubmitButton);
+            Assert.Equal("LevelEditorStateTest", manager.CurrentState.GetType().Name);
+            input = (player = manager.GetPlayerGameObject()).GetComponent<FallGuysCharacterControllerInput>(); // the run's character
+            Assert.True(manager.CountdownTimerActive);
+            Assert.False(input.AcceptInput);
+            Assert.True(RunFramesUntil(() => !manager.CountdownTimerActive));
+            Assert.True(input.AcceptInput);
             Collider endZone = UnityEngine.Object.FindObjectOfType<LevelEditorEndZone>().GetComponent<Collider>();
             player.transform.position = endZone.bounds.center;
             var inside = new Collider[64];

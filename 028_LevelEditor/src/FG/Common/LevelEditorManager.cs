@@ -1802,7 +1802,7 @@ public class LevelEditorManager : MonoBehaviour
         //can sometimes have a test failed then complete, where player character has already despawned
         if(!_playerGameObject.activeInHierarchy)
             return;
-        Singleton<UIManager>.Instance.HideScreen<LevelEditorTestOverlayViewModel>(ScreenStackType.Overlay);
+        Singleton<UIManager>.Instance.HideScreen<LevelEditorTestOverlayViewModel>();
             _levelEditorManagerAudio.StopPreparationMusic();
         _levelEditorManagerAudio.StopGameplayMusic();
         _levelEditorManagerAudio.StopAllAmbiences();
@@ -1842,7 +1842,7 @@ public class LevelEditorManager : MonoBehaviour
         AudioManager.PlayOneShot(AudioManager.EventMasterData.AmbiencesElimination);
         AudioManager.PlayOneShot(AudioManager.EventMasterData.EliminationVO);
 
-        Singleton<UIManager>.Instance.HideScreen<LevelEditorTestOverlayViewModel>(ScreenStackType.Overlay);
+        Singleton<UIManager>.Instance.HideScreen<LevelEditorTestOverlayViewModel>();
         EliminatedScreenViewModel.Show(_TestFailedTitle, null, OnTestFailed, null, -1);
 
         GetPlayerGameObject().GetComponent<FallGuysCharacterControllerInput>().AcceptInput = false;
@@ -1887,7 +1887,7 @@ public class LevelEditorManager : MonoBehaviour
         LevelEditorManagerProxy.LevelEditorLevels.CurrentLevel.ResetCompletion();
         if (Singleton<UIManager>.Instance.GetScreen<LevelEditorTestOverlayViewModel>())
         {
-            Singleton<UIManager>.Instance.HideScreen<LevelEditorTestOverlayViewModel>(ScreenStackType.Overlay);
+            Singleton<UIManager>.Instance.HideScreen<LevelEditorTestOverlayViewModel>();
         }
 
         if (Singleton<UIManager>.Instance.GetScreen<LevelEditorPublishPopupViewModel>(ScreenStackType.ModalMessage))
