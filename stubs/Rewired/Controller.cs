@@ -1,7 +1,7 @@
 // Stand-in for the input library's controllers: a device with its kind, hardware guid and element identifiers, and
 // the values its elements hold now and held when the last frame first touched them (nothing is read from hardware, so
 // values are those written to it, as custom controllers are written to; a value written after the frame's reads is
-// new to the next frame).
+// new to the next frame, one written before them is new to that frame).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -15,6 +15,7 @@ namespace Rewired
         private Dictionary<int, float> _previous = new Dictionary<int, float>();
         private Dictionary<int, float> _sampled = new Dictionary<int, float>();
         private int _frame = -1;
+        private bool _writtenBeforeRead;
 
         protected Controller(int id, string name, string hardwareName, ControllerType type, Guid hardwareTypeGuid)
         {
@@ -50,13 +51,15 @@ namespace Rewired
         internal float GetValue(int elementId, bool previousFrame = false)
         {
             Roll();
+            // What was written before the frame's first read is what the frame began with.
+            if (_writtenBeforeRead) { _sampled = new Dictionary<int, float>(_values); _writtenBeforeRead = false; }
             var values = previousFrame ? _previous : _values;
             return enabled && values.TryGetValue(elementId, out float v) ? v : 0f;
         }
 
         internal void SetValue(int elementId, float value)
         {
-            Roll();
+            if (_frame != Time.frameCount) { Roll(); _writtenBeforeRead = true; }
             if (value != 0f)
             {
                 lastTimeActive = Time.unscaledTime;

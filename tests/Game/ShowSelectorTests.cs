@@ -38,17 +38,20 @@ namespace Tests.Game
                     var selector = Object.Instantiate(CustomiserStoreTests.StartPrefab<ShowSelectorViewModel>("ShowSelectorPrefab"), parent.transform);
                     EngineLoop.RunFrames(2);
                     selector.OnGainFocus();
+                    EngineLoop.RunFrames(1); // its buttons take no press in the frame they first see focus
                     // The shoulder button steps to the private lobbies tab, whose join button opens the code popup.
                     pad.Press(Start.Pad.PreviousTabButton);
                     Assert.True(selector.GetComponentInChildren<ShowSelectorPrivateLobbiesTabViewModel>().isActiveAndEnabled);
                     pad.Press(Start.Pad.SubmitButton);
                     var popup = Assert.IsType<ModalMessageWithInputFieldViewModel>(PopupManager.Instance.ActivePopup);
                     var field = (TMPro.TMP_InputField)typeof(ModalMessageWithInputFieldViewModel).GetField("_inputField", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(popup);
-                    // Five letters leave OK disabled; the code, typed in full, is joined.
+                    // Five letters leave OK disabled; the code, typed in full, is joined (the popup enables OK or not a frame after the text is typed).
                     field.text = code.Substring(1);
+                    EngineLoop.RunFrames(1);
                     pad.Press(Start.Pad.SubmitButton);
                     Assert.Null(connect);
                     field.text = code;
+                    EngineLoop.RunFrames(1);
                     pad.Press(Start.Pad.SubmitButton);
                     Assert.NotNull(connect);
                     Assert.True(RunFramesUntil(() => PopupManager.Instance.ActivePopup == null)); // closed, its input maps given back
