@@ -38,8 +38,13 @@ namespace Start
             // So does the builder's own: the screen the player switches to (the level editor, say) gains focus.
             BootScene.Set(BootScene.Get(builder, "_focusHandler"), "_switchableView", builder.SwitchableView);
             // The other screens' parents are hidden until the player switches to them.
-            foreach (string parent in new[] { "_liveEventsUIParent", "_customiseUIParent", "_levelEditorUIParent", "_seasonScreenParent", "_storeScreenParent", "_symStoreScreenParent", "_settingsUIParent" })
+            foreach (string parent in new[] { "_liveEventsUIParent", "_customiseUIParent", "_levelEditorUIParent", "_seasonScreenParent", "_storeScreenParent", "_settingsUIParent" })
                 ((Transform)BootScene.Get(builder, parent)).gameObject.SetActive(false);
+            // The store's parent lies in the shop's, which the shop tab shows (the store wakes then, after the sign-in), and
+            // has the raycaster the store turns on and off.
+            var symStore = (Transform)BootScene.Get(builder, "_symStoreScreenParent");
+            symStore.SetParent((Transform)BootScene.Get(builder, "_storeScreenParent"), false);
+            symStore.gameObject.AddComponent<UnityEngine.UI.GraphicRaycaster>();
             // The boot splash shows its logo slide (blank art).
             ScreenViewModel bootSplash = Screen<BootSplashScreenViewModel>();
             var slide = new GameObject("Slide", typeof(RectTransform));
@@ -219,6 +224,12 @@ namespace Start
                     loop.transform.SetParent(loopView.transform, false);
                     (loopView.content, loopView.viewport) = ((RectTransform)loop.transform, (RectTransform)loopView.transform);
                     BootScene.Set(loop, "_scrollRect", loopView);
+                    break;
+                case BrisaRa.Store.SymphonyStoreManagerViewModel store:
+                    // Its input handler, which it finds beside it.
+                    var storeInput = store.gameObject.AddComponent<BrisaRa.Store.SymphonyStoreInputHandler>();
+                    BootScene.Set(storeInput, "_inputHandlerType", InputHandlersManager.InputHandlerType.SymphonyStore);
+                    Fill(storeInput, store.transform, depth);
                     break;
                 case SettingsScreenViewModel settings:
                     FocusedViews(settings, Part<SettingsButtonsScreenViewModel>(settings, depth));
