@@ -267,6 +267,13 @@ namespace Rennelor.Tools.ParsingUtils
         value = null;
         return false;
       }
+      if (type == typeof(DateTime))
+      {
+        // A time is an ISO 8601 text, read as UTC.
+        if (raw is string text && DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out DateTime time))
+          value = time;
+        return value != null;
+      }
       if (type == typeof(bool))
       {
         value = raw as bool?;
