@@ -31,7 +31,8 @@ namespace Start
             return 0;
         }
 
-        /// <summary>Null when a game-services program already listens at the address; else one started in-process there, serving the settings' content and giving a new account the default emote and colours.</summary>
+        /// <summary>Null when a game-services program already listens at the address; else one started in-process there, serving the settings' content,
+        /// meeting its targets, with its store, and giving a new account the default emote and colours, kudos, a season, a challenge and a live event.</summary>
         public static GameServicesHost FindOrStartGameServices(StartSettings settings)
         {
             try
@@ -54,6 +55,22 @@ namespace Start
                 // Its season has one fame tier (the season screen reads the last tier's fame as the season's most), whose reward is
                 // the second default colour.
                 host.SeasonTiers.Add((100, "costumes_colour_schemes." + BootScene.DefaultColours[1]));
+                // It starts with 300 kudos, the soft currency, and the store (the content's section) offers the first store colour
+                // for 200 of them and the second for real money (the content's product, which the platform's checkout sells).
+                host.StarterItems.Add(new GameServicesHost.Grant(GameServicesHost.Currencies, "kudos", 300));
+                host.AddStoreBundle("featured", "daily", "bundle_kudos", "kudos", 200, new GameServicesHost.Grant("costumes_colour_schemes", BootScene.ShopColours[0]));
+                host.AddStoreIapBundle("featured", "daily", "bundle_iap", "iap_colour", new GameServicesHost.Grant("costumes_colour_schemes", BootScene.ShopColours[1]));
+                // Its challenge (the content's: signing in once, met by its sign-in, 50 kudos) and live event (the content's: a
+                // milestone at 10 xp, which its sign-in earns, 100 kudos).
+                host.DefineReward("reward_challenge", new GameServicesHost.Grant(GameServicesHost.Currencies, "kudos", 50));
+                host.DefineReward("reward_milestone", new GameServicesHost.Grant(GameServicesHost.Currencies, "kudos", 100));
+                host.NewAccount += account =>
+                {
+                    host.AddChallenge(account, "daily", "challenge_sign_in", 1, "reward_challenge", DateTime.UtcNow.AddDays(1));
+                    host.ProgressChallenge(account, "challenge_sign_in", 1);
+                    host.StartLiveEvent(account, "event_welcome", DateTime.UtcNow.AddDays(7), (10, "reward_milestone"));
+                    host.AddLiveEventXp(account, "event_welcome", 10);
+                };
                 host.TargetsMet.UnionWith(settings.TargetsMet);
                 Console.WriteLine($"[Start] game services started at {host.Address}:{host.Port}");
                 return host;

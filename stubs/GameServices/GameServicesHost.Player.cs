@@ -74,6 +74,9 @@ namespace GameServices
         public string SeasonId { get; set; } = "season_1";
         public List<(int FameRequired, string RewardContent)> SeasonTiers { get; } = new List<(int, string)>();
 
+        /// <summary>Told each new account as it is made (under the services' lock), to give it what it starts with.</summary>
+        public event Action<string> NewAccount;
+
         /// <summary>The items a reward content hands out when claimed.</summary>
         public void DefineReward(string rewardContent, params Grant[] items)
         {
@@ -219,6 +222,7 @@ namespace GameServices
                 }).ToList(),
             };
             _players[accountId] = player;
+            NewAccount?.Invoke(accountId);
             return player;
         }
 
