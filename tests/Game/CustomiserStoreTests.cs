@@ -28,12 +28,15 @@ namespace Tests.Game
     /// </summary>
     public sealed class CustomiserStoreTests : IDisposable
     {
-        private readonly ServicesSession _session = new ServicesSession();
+        private ServicesSession _session = new ServicesSession();
         private GameServicesHost _server => _session.Server;
         private CatapultServices _services => _session.Services;
         private readonly List<GameObject> _scene = new List<GameObject>();
         private GameObject _audio;
         private bool _ownsContent;
+        private (FallGuysCMSData, CMSLoaderState)? _previousContent;
+        private readonly CatapultServices _previousServices = CatapultServices.Instance;
+        private readonly FG.Common.Definition.RewardsSO _previousRewards = GlobalGameStateClient.Instance.RewardsSO;
 
         private static void AudioNotQuitting() =>
             typeof(MIVAREX.Utility.Singleton<AudioManager>).GetField("s_ApplicationIsQuitting", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
@@ -42,6 +45,11 @@ namespace Tests.Game
         {
             FG.Common.ServiceLocator.Service<MainMenuManager>.Unregister(null, true);
             if (_ownsContent) typeof(CMSLoader).GetProperty("Instance").SetValue(null, null);
+            else if (_previousContent is var (data, state))
+            {
+                typeof(CMSLoader).GetProperty("CMSData").SetValue(CMSLoader.Instance, data);
+                typeof(CMSLoader).GetProperty("State").SetValue(CMSLoader.Instance, state);
+            }
             foreach (GameObject go in _scene) UnityEngine.Object.DestroyImmediate(go);
             if (_audio != null)
             {
@@ -49,6 +57,10 @@ namespace Tests.Game
                 AudioNotQuitting();
             }
             _session.Dispose();
+            Fields.Set(GlobalGameStateClient.Instance, "_rewardsSO", _previousRewards);
+            // The player targets as the services before this test's left them.
+            typeof(CatapultServices).GetProperty(nameof(CatapultServices.Instance)).SetValue(null, _previousServices);
+            PlayerTargetSettings.Load();
         }
 
         /// <summary>The cosmetics the game ships, listed in its cosmetics config as the asset lists them.</summary>
@@ -361,20 +373,18 @@ namespace Tests.Game
             Assert.Equal("colour_pink", _server.SavedLoadout(account).ColourScheme.Item.ContentId);
         }
 
-        /// <summary>The store's content (sections' slots, bundles, currencies) as the content service hands it to the game.</summary>
-        private void LoadStoreContent()
+        /// <summary>
+        /// Signs in to the game services the start starts (its targets, its store and what a new account starts with),
+        /// the game's content the start's content file; returns the account.
+        /// </summary>
+        private string SignInToTheStartsServices()
         {
+            _session.Dispose();
+            var settings = Start.StartSettings.Load(System.IO.Path.Combine(AppContext.BaseDirectory, "settings"));
+            settings.GameServicesPort = 0; // a free port
+            _session = new ServicesSession(Start.Program.FindOrStartGameServices(settings));
             ParsingUtils.Init(new NoLog(), new Unity3dParsingUtilsAssert());
-            var json = (Dictionary<string, object>)MiniJSON.Json.Deserialize(@"{
-                ""localised_strings"": { ""kudos"": { ""text"": ""Kudos"" } },
-                ""iaps"": { ""iap_gems"": { ""egs"": { ""product_id"": ""offer-gems"" } } },
-                ""currencies"": [ { ""id"": ""kudos"", ""name"": ""kudos"" } ],
-                ""sym_store_sections"": [ { ""id"": ""daily"", ""name"": ""Daily"", ""bundle_slots"": [ { ""bundle_slot"": ""bundle_shards"", ""layout"": {} }, { ""bundle_slot"": ""bundle_gems"", ""layout"": {} } ] } ],
-                ""sym_store_bundles"": [
-                    { ""id"": ""bundle_shards"", ""has_stock"": false, ""bundle_type"": { ""bundle_type"": ""default"" }, ""show_ribbon_label"": false, ""show_corner_label"": false },
-                    { ""id"": ""bundle_gems"", ""has_stock"": false, ""bundle_type"": { ""bundle_type"": ""default"" }, ""show_ribbon_label"": false, ""show_corner_label"": false } ]
-            }");
-            var data = new FallGuysCMSData(json, new NoLog(), new Unity3dParsingUtilsAssert(), null, false);
+            var data = new FallGuysCMSData((Dictionary<string, object>)MiniJSON.Json.Deserialize(settings.Content), new NoLog(), new Unity3dParsingUtilsAssert(), null, false);
             CMSLoader loader = CMSLoader.Instance;
             if (loader == null)
             {
@@ -383,22 +393,30 @@ namespace Tests.Game
                 loader = go.AddComponent<CMSLoader>();
                 typeof(CMSLoader).GetProperty("Instance").SetValue(null, loader);
             }
+            else _previousContent = (loader.CMSData, loader.State);
             typeof(CMSLoader).GetProperty("CMSData").SetValue(loader, data);
             typeof(CMSLoader).GetProperty("State").SetValue(loader, CMSLoaderState.Ready);
+            return _session.SignIn();
         }
 
         /// <summary>
-        /// Signs in to services that list one storefront (a kudos bundle and a real-money one) and opens the store from
-        /// the main menu; returns the account and the bundles as the store screen lists them.
+        /// Signs in to the start's game services and opens the store from the main menu; returns the account and the
+        /// bundles as the store screen lists them.
         /// </summary>
         private List<SymphonyStoreBundleData> OpenStore(out string account)
         {
-            _server.TargetsMet.Add("settings_global.sym_store_enabled");
-            _server.StarterItems.Add(new Grant(GameServicesHost.Currencies, "kudos", 300));
-            _server.AddStoreBundle("featured", "daily", "bundle_shards", "kudos", 200, new Grant(GameServicesHost.Currencies, "crown_shards", 5));
-            _server.AddStoreIapBundle("featured", "daily", "bundle_gems", "iap_gems", new Grant(GameServicesHost.Currencies, "gems", 500));
-            LoadStoreContent();
-            account = _session.SignIn();
+            account = SignInToTheStartsServices();
+            // The start's cosmetics manifest's store colours (the content's colours), and the rewards the CMS loader fills, in
+            // which the store looks its items up.
+            ShipCosmetics(Start.BootScene.ShopColours.Select(id =>
+            {
+                var colour = Item<ColourOption>(id);
+                colour.SetCMSData(CMSLoader.Instance.CMSData.CustomiserColours[id]);
+                return colour;
+            }).ToArray());
+            var rewards = ScriptableObject.CreateInstance<FG.Common.Definition.RewardsSO>();
+            rewards.Init(CMSLoader.Instance.CMSData.Rewards);
+            Fields.Set(GlobalGameStateClient.Instance, "_rewardsSO", rewards);
             // The main menu the store is opened from.
             GameObject mainMenu = Inactive("main menu");
             var menuManager = mainMenu.AddComponent<MainMenuManager>();
@@ -414,35 +432,37 @@ namespace Tests.Game
         }
 
         [Fact]
-        public void StorefrontIsListedFromTheServicesAndACurrencyBundleIsBoughtWithTheWallet()
+        public void TheStartsStoreListsItsTwoOffersAndTheKudosOneIsBoughtWithTheWallet()
         {
             List<SymphonyStoreBundleData> bundles = OpenStore(out string account);
-            Assert.Equal(new[] { "bundle_shards", "bundle_gems" }, bundles.Select(b => b.BundleDto.BundleId));
-            Assert.Equal(SymphonyStoreBundleData.CurrencyType.Kudos, bundles[0].Currency);
-            Assert.Equal(200, bundles[0].Price);
+            Assert.Equal(new[] { "bundle_kudos", "bundle_iap" }, bundles.Select(b => b.BundleDto.BundleId));
+            Assert.Equal((SymphonyStoreBundleData.CurrencyType.Kudos, 200), (bundles[0].Currency, bundles[0].Price));
+            Assert.Equal(SymphonyStoreBundleData.CurrencyType.InAppPurchase, bundles[1].Currency);
+            int kudos = _server.WalletAmount(account, "kudos");
+            Assert.Equal(kudos, _services.PlayerWalletService.Wallet.Kudos);
 
-            // Bought with kudos: the services take the price and give the bundle's items; the wallet shows what is left.
+            // Bought with kudos: the services take the price and give the bundle's colour; the wallet shows what is left.
             bool completed = false;
             Exception error = null;
             Assert.NotNull(_services.SymphonyStoreService.PurchaseBundle(bundles[0], null, _ => { }, e => error = e, () => completed = true));
             Assert.True(RunFramesUntil(() => completed || error != null));
             Assert.Null(error);
-            Assert.Equal(100, _server.WalletAmount(account, "kudos"));
-            Assert.Equal(5, _server.WalletAmount(account, "crown_shards"));
-            Assert.Equal(100, _services.PlayerWalletService.Wallet.Kudos);
-            Assert.Equal(5, _services.PlayerWalletService.Wallet.CrownShards);
+            Assert.Equal(kudos - 200, _server.WalletAmount(account, "kudos"));
+            Assert.True(_server.Owns(account, "costumes_colour_schemes", Start.BootScene.ShopColours[0]));
+            Assert.Equal(kudos - 200, _services.PlayerWalletService.Wallet.Kudos);
 
             // Not enough kudos left for a second one: no request is made and nothing changes.
             Assert.Null(_services.SymphonyStoreService.PurchaseBundle(bundles[0], null, _ => { }, e => error = e, () => completed = true));
-            Assert.Equal(100, _server.WalletAmount(account, "kudos"));
+            Assert.Equal(kudos - 200, _server.WalletAmount(account, "kudos"));
         }
 
         [Fact]
         public void APurchaseTheServicesRefuseTakesNothingFromTheWallet()
         {
             List<SymphonyStoreBundleData> bundles = OpenStore(out string account);
-            // Kudos spent on another device since the wallet was loaded: the client still shows 300.
-            _server.SpendElsewhere(account, "kudos", 150);
+            // Kudos spent on another device since the wallet was loaded, down to 100: the client still shows what it had.
+            int kudos = _services.PlayerWalletService.Wallet.Kudos;
+            _server.SpendElsewhere(account, "kudos", kudos - 100);
 
             Exception error = null;
             bool completed = false;
@@ -450,9 +470,9 @@ namespace Tests.Game
             Assert.True(RunFramesUntil(() => error != null || completed));
             Assert.Equal(GameServicesHost.NotEnoughCurrencyServerCode, Assert.IsType<global::Catapult.Network.Exceptions.ErrorResultException>(error).ServerCode);
             Assert.False(_services.SymphonyStoreService.TransactionInProgress);
-            Assert.Equal(300, _services.PlayerWalletService.Wallet.Kudos);
-            Assert.Equal(150, _server.WalletAmount(account, "kudos"));
-            Assert.Equal(0, _server.WalletAmount(account, "crown_shards"));
+            Assert.Equal(kudos, _services.PlayerWalletService.Wallet.Kudos);
+            Assert.Equal(100, _server.WalletAmount(account, "kudos"));
+            Assert.False(_server.Owns(account, "costumes_colour_schemes", Start.BootScene.ShopColours[0]));
         }
 
         [Fact]
@@ -462,19 +482,52 @@ namespace Tests.Game
             using (new PlatformTests.StartedPlatform())
             {
                 List<SymphonyStoreBundleData> bundles = OpenStore(out string account);
-                SymphonyStoreBundleData gems = bundles.Single(b => b.BundleDto.BundleId == "bundle_gems");
-                Assert.Equal(SymphonyStoreBundleData.CurrencyType.InAppPurchase, gems.Currency);
+                SymphonyStoreBundleData realMoney = bundles.Single(b => b.BundleDto.BundleId == "bundle_iap");
+                int kudos = _server.WalletAmount(account, "kudos");
 
                 Exception error = null;
                 int delivered = 0;
-                Assert.NotNull(_services.SymphonyStoreService.PurchaseBundle(gems, null, _ => delivered++, e => error = e, () => { }));
+                Assert.NotNull(_services.SymphonyStoreService.PurchaseBundle(realMoney, null, _ => delivered++, e => error = e, () => { }));
                 Assert.True(RunFramesUntil(() => error != null));
                 // Nobody paid at the platform's checkout: the purchase is cancelled, nothing is given and no transaction stays open.
                 Assert.IsType<BrisaRa.CatapultServices.Exceptions.TransactionCancelledException>(error);
                 Assert.Equal(0, delivered);
                 Assert.False(_services.SymphonyStoreService.TransactionInProgress);
-                Assert.Equal(0, _server.WalletAmount(account, "gems"));
-                Assert.Equal(300, _server.WalletAmount(account, "kudos"));
+                Assert.False(_server.Owns(account, "costumes_colour_schemes", Start.BootScene.ShopColours[1]));
+                Assert.Equal(kudos, _server.WalletAmount(account, "kudos"));
+            }
+        }
+
+        [Fact]
+        public void TheStartsSeasonTabShowsTheSeasonScreenWithTheAccountsTier()
+        {
+            MonoBehaviour[] singletons = MatchmakingPartyTests.Singletons();
+            SignInToTheStartsServices();
+            SceneAudio();
+            // The boot's localised strings, which the start's screens' text fields hold.
+            var strings = ScriptableObject.CreateInstance<LocalisedStrings>();
+            GameObject parent = Inactive("seasons");
+            try
+            {
+                // The season screens as the start's main menu makes them, handed their data as the main menu builder does,
+                // under the hidden parent the season tab shows.
+                var ranks = UnityEngine.Object.Instantiate(StartPrefab<SeasonCrownRanksScreenManager>("SeasonCrownRanksScreenPrefab"), parent.transform);
+                SeasonScreenViewModel screen = ranks._seasonScreenManager.GetComponentInChildren<SeasonScreenViewModel>(true);
+                screen.SetData(new SeasonScreenViewModel.Data { PlinthController = parent.AddComponent<PlinthController>() });
+                parent.SetActive(true);
+                EngineLoop.RunFrames(2);
+
+                // The season screen, not coming soon, of a season still running (its times the content's), with the account's one fame tier.
+                Assert.True(screen.isActiveAndEnabled && screen.ShouldShowSeasonScreen);
+                Assert.False(screen.WaitingToRefreshSeason);
+                var tier = Assert.Single(screen.GetComponentInChildren<SeasonScreenRewardsScrollViewModel>(true).FameTiers);
+                Assert.Equal(100, tier.SeasonFameTierDto.FameRequired);
+            }
+            finally
+            {
+                UnityEngine.Object.DestroyImmediate(parent);
+                UnityEngine.Object.DestroyImmediate(strings);
+                foreach (MonoBehaviour made in MatchmakingPartyTests.Singletons().Except(singletons)) MatchmakingPartyTests.Forget(made);
             }
         }
     }

@@ -22,14 +22,16 @@ namespace Tests.Game
     /// </summary>
     internal sealed class ServicesSession : IDisposable
     {
-        public readonly GameServicesHost Server = GameServicesHost.Start();
+        public readonly GameServicesHost Server;
         public CatapultServices Services { get; private set; }
         private CatapultGatewayConnectionManager _manager;
 
         public static CatapultGatewayConnection Gateway => CatapultGatewayConnection.Instance;
 
-        public ServicesSession()
+        /// <summary>A session on the services given (a plain stand-in when none are).</summary>
+        public ServicesSession(GameServicesHost server = null)
         {
+            Server = server ?? GameServicesHost.Start();
             File.Delete(Path.Combine(PersistentDataPath.Location, "statestore"));
         }
 
