@@ -158,7 +158,7 @@ namespace Start
         /// lobby figure's character and the main menu's (which the lobby screen hands its player figure), the emote
         /// preview on the main menu's character, the main menu's play button (its click plays), the season screens (main,
         /// rewards, tier skip, coming soon) under their manager and it beside the crown ranks, the settings' button list,
-        /// the party panel's member slots, the level editor screen's buttons and its new-level screen's options, the show selector's tabs and the
+        /// the party panel's member slots, the party's figures on the main menu with their name tags and in the lobby, the level editor screen's buttons and its new-level screen's options, the show selector's tabs and the
         /// private lobbies tab's join button, a carousel's items root and a loop layout group's scroll view where they lie
         /// deeper than the blank objects go, the input-field popup's field, a message popup's OK button selected when it
         /// starts (the pad's submit presses it).</summary>
@@ -247,6 +247,8 @@ namespace Start
                     break;
                 case MainMenuManager mainMenu:
                     Figure(mainMenu.LobbyFallGuy, depth);
+                    // The party's figures on their plinths, the local player's first.
+                    mainMenu.MainMenuData.PartyFallGuys = Enumerable.Range(0, 4).Select(_ => Part<MainMenuFallGuy>(mainMenu, depth)).ToArray();
                     Animator menuFigure = mainMenu.PlayerCharacterFallGuyAnimator;
                     BootScene.Set(menuFigure.gameObject.AddComponent<FallGuyPreviewEmoteHandler>(), "_targetAnimator", menuFigure);
                     break;
@@ -256,6 +258,14 @@ namespace Start
                     break;
                 case PartyMenuViewModel party:
                     BootScene.Set(party, "_remoteMembers", new List<PartyMenu.PartyMenuMemberItem> { Part<PartyMenu.PartyMenuMemberItem>(party, depth), Part<PartyMenu.PartyMenuMemberItem>(party, depth), Part<PartyMenu.PartyMenuMemberItem>(party, depth) });
+                    break;
+                case MainMenuPartyDisplay partyDisplay:
+                    // A name tag over each of the party's figures.
+                    BootScene.Set(partyDisplay, "_partyNameTags", Enumerable.Range(0, 4).Select(_ => Part<PartyNameTag>(partyDisplay, depth)).ToArray());
+                    break;
+                case BrisaRa.UI.Prefab_UI_Lobby lobby:
+                    // The lobby figures of the other party members.
+                    BootScene.Set(lobby, "_partyCharacters", Enumerable.Range(0, 3).Select(_ => Part<UILobbyCharacter>(lobby, depth)).ToList());
                     break;
                 case PartyMenuCollapsedViewModel collapsed:
                     BootScene.Set(collapsed, "_members", Enumerable.Range(0, 4).Select(_ => Part<PartyMenu.CollapsedMemberItemViewModel>(collapsed, depth)).ToList());

@@ -1,6 +1,7 @@
 // The input device's part: a pad plugged in for player 0 before the boot, its maps for the menus, the popups and the
 // option-selection popup as the input manager's configuration gives them (the pad's first button submits, its stick's
-// horizontal axis moves left and right, its shoulder buttons step the menu's tabs, its back button cancels), and for the level editor's UI
+// horizontal axis moves left and right, its shoulder buttons step the menu's tabs, its back button cancels), for the party
+// panel (its party button opens and closes it; while it is open the stick moves through it and the first button submits), and for the level editor's UI
 // navigation (submit, the stick's axes, back), build mode (the stick also moves the reticle; the first button places or
 // selects; back, undo, the library and the options menu each on a button of their own) and library (submit picks, the
 // stick moves through it, back leaves it) and a test run's gameplay (the stick moves, the first button jumps, the options
@@ -26,8 +27,12 @@ namespace Start
         public const int BackButton = 3, UndoButton = 4, LibraryButton = 5, OptionsButton = 6;
         /// <summary>The shoulder buttons, which step the main menu's tabs back and on.</summary>
         public const int PreviousTabButton = 7, NextTabButton = 8;
+        /// <summary>The button that opens and closes the party panel.</summary>
+        public const int PartyButton = 9;
         /// <summary>The map category the option-selection popup makes the active one (ModalMessageWithOptionSelectionData).</summary>
         private const int OptionSelectionPopup = 14;
+        /// <summary>The map category the party panel makes the active one while it is open (its screen data in PartyStateManager).</summary>
+        private const int PartyPanel = 24;
 
         private Joystick _joystick;
         private float _seenAt = -1f;
@@ -78,6 +83,17 @@ namespace Start
                 }
                 player.controllers.maps.AddMap(joystick, map);
             }
+            // The party panel's shortcuts, on the map it keeps on (the party button opens and closes it, back closes it),
+            // and its own map while open: the stick moves through it, the first button submits.
+            var partyShortcuts = new JoystickMap(RewiredConsts.Category.PartyMenuPermanentShortcuts, 0);
+            partyShortcuts.Add(new ActionElementMap(RewiredConsts.Action.PartyMenuPermanentShortcuts_Party_Toggle, "Party_Toggle", PartyButton, ControllerElementType.Button, AxisRange.Positive, Pole.Positive));
+            partyShortcuts.Add(new ActionElementMap(RewiredConsts.Action.PartyMenuPermanentShortcuts_Party_Close, "Party_Close", BackButton, ControllerElementType.Button, AxisRange.Positive, Pole.Positive));
+            player.controllers.maps.AddMap(joystick, partyShortcuts);
+            var partyPanel = new JoystickMap(PartyPanel, 0);
+            partyPanel.Add(new ActionElementMap(RewiredConsts.Action.Menu_UISubmit, "UISubmit", SubmitButton, ControllerElementType.Button, AxisRange.Positive, Pole.Positive));
+            partyPanel.Add(new ActionElementMap(RewiredConsts.Action.Menu_UIHorizontal, "UIHorizontal", HorizontalAxis, ControllerElementType.Axis, AxisRange.Full, Pole.Positive));
+            partyPanel.Add(new ActionElementMap(RewiredConsts.Action.Menu_UIVertical, "UIVertical", VerticalAxis, ControllerElementType.Axis, AxisRange.Full, Pole.Positive));
+            player.controllers.maps.AddMap(joystick, partyPanel);
             // The gameplay map (a test run's, map 0): the stick moves the player, the first button jumps, the options
             // button opens the quit prompt; the game reads the moves and the jump by these names.
             var gameplay = new JoystickMap(RewiredConsts.Category.Default, 0);

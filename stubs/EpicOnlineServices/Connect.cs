@@ -115,7 +115,10 @@ namespace Epic.OnlineServices.Connect
     public sealed class ConnectInterface
     {
         private readonly Dictionary<ulong, (object, OnLoginStatusChangedCallback)> _statusListeners = new Dictionary<ulong, (object, OnLoginStatusChangedCallback)>();
+        private readonly HashSet<ProductUserId> _loggedIn = new HashSet<ProductUserId>();
         private ulong _nextId = 1;
+
+        internal bool IsLoggedIn(ProductUserId user) => user != null && _loggedIn.Contains(user);
 
         internal static ProductUserId ProductUserIdFor(string epicAccountId) => new ProductUserId("puid-" + epicAccountId);
 
@@ -139,6 +142,13 @@ namespace Epic.OnlineServices.Connect
                 info.LocalUserId = ProductUserIdFor(token.Substring(6));
             }
             completionDelegate?.Invoke(ref info);
+            // A user's first login changes their status, which the listeners are told.
+            if (info.ResultCode != Result.Success || !_loggedIn.Add(info.LocalUserId)) return;
+            foreach (var (listenerData, listener) in new List<(object, OnLoginStatusChangedCallback)>(_statusListeners.Values))
+            {
+                var status = new LoginStatusChangedCallbackInfo { ClientData = listenerData, LocalUserId = info.LocalUserId, PreviousStatus = LoginStatus.NotLoggedIn, CurrentStatus = LoginStatus.LoggedIn };
+                listener?.Invoke(ref status);
+            }
         }
 
         public ulong AddNotifyLoginStatusChanged(ref AddNotifyLoginStatusChangedOptions options, object clientData, OnLoginStatusChangedCallback notification)

@@ -1,4 +1,4 @@
-// Stand-in for Epic Online Services' Lobby service: lobbies are kept in memory on this machine; members, attributes, invites and searches work on them and listeners are told of changes.
+// Stand-in for Epic Online Services' Lobby service: lobbies are kept in memory on this machine; members, attributes, invites and searches work on them and listeners are told of changes; a test's own calls act as other accounts' clients.
 using System.Collections.Generic;
 
 namespace Epic.OnlineServices.Lobby
@@ -12,6 +12,7 @@ namespace Epic.OnlineServices.Lobby
         public bool AllowInvites;
         public string BucketId;
         public bool RtcRoomEnabled;
+        public bool PresenceEnabled;
         public readonly List<ProductUserId> Members = new List<ProductUserId>();
         public readonly Dictionary<string, Attribute> Attributes = new Dictionary<string, Attribute>();
         public readonly Dictionary<ProductUserId, Dictionary<string, Attribute>> MemberAttributes = new Dictionary<ProductUserId, Dictionary<string, Attribute>>();
@@ -176,11 +177,14 @@ namespace Epic.OnlineServices.Lobby
     public sealed class LobbyInterface
     {
         internal readonly Dictionary<string, LobbyState> Lobbies = new Dictionary<string, LobbyState>();
+        private readonly Connect.ConnectInterface _connect;
         private readonly Dictionary<string, (string LobbyId, ProductUserId Target)> _invites = new Dictionary<string, (string, ProductUserId)>();
         private readonly Dictionary<ulong, System.Delegate> _listeners = new Dictionary<ulong, System.Delegate>();
         private ulong _nextNotificationId = 1;
         private int _nextLobby = 1;
         private int _nextInvite = 1;
+
+        internal LobbyInterface(Connect.ConnectInterface connect) => _connect = connect;
 
         private ulong AddListener(System.Delegate listener)
         {
@@ -199,8 +203,11 @@ namespace Epic.OnlineServices.Lobby
             }
         }
 
+        /// <summary>Told to the clients of the lobby's members signed in here (and to a kicked one); a member who left
+        /// hears no more of the lobby.</summary>
         private void MemberStatus(LobbyState lobby, ProductUserId user, LobbyMemberStatus status)
         {
+            if (!lobby.Members.Exists(_connect.IsLoggedIn) && !(status == LobbyMemberStatus.Kicked && _connect.IsLoggedIn(user))) return;
             foreach (var listener in Listeners<OnLobbyMemberStatusReceivedCallback>())
             {
                 var info = new LobbyMemberStatusReceivedCallbackInfo { LobbyId = lobby.Id, TargetUserId = user, CurrentStatus = status };
@@ -236,6 +243,7 @@ namespace Epic.OnlineServices.Lobby
                     AllowInvites = options.AllowInvites,
                     BucketId = options.BucketId,
                     RtcRoomEnabled = options.EnableRTCRoom,
+                    PresenceEnabled = options.PresenceEnabled,
                 };
                 lobby.Members.Add(options.LocalUserId);
                 Lobbies[lobby.Id] = lobby;
@@ -335,11 +343,49 @@ namespace Epic.OnlineServices.Lobby
             _invites[inviteId] = (lobby.Id, options.TargetUserId);
             info.ResultCode = Result.Success;
             completionDelegate?.Invoke(ref info);
+            // The invite reaches the target's own client: the listeners here hear only of invites to a user signed in here.
+            if (!_connect.IsLoggedIn(options.TargetUserId)) return;
             foreach (var listener in Listeners<OnLobbyInviteReceivedCallback>())
             {
                 var received = new LobbyInviteReceivedCallbackInfo { InviteId = inviteId, LocalUserId = options.TargetUserId, TargetUserId = options.LocalUserId };
                 listener(ref received);
             }
+        }
+
+        /// <summary>The friends overlay's invite: to the lobby the user is in that its presence shows.</summary>
+        internal Result SendPresenceInvite(ProductUserId user, ProductUserId target)
+        {
+            foreach (LobbyState lobby in Lobbies.Values)
+            {
+                if (!lobby.PresenceEnabled || !lobby.Members.Contains(user)) continue;
+                var options = new SendInviteOptions { LobbyId = lobby.Id, LocalUserId = user, TargetUserId = target };
+                Result result = Result.NotFound;
+                SendInvite(ref options, null, (ref SendInviteCallbackInfo info) => result = info.ResultCode);
+                return result;
+            }
+            return Result.NotFound;
+        }
+
+        /// <summary>Stand-in only: another account accepts the last invite sent to it and joins its lobby, as its own client
+        /// would; the lobby's id, or null when it has no invite or cannot join.</summary>
+        public string AcceptInviteAs(ProductUserId user)
+        {
+            string inviteId = null;
+            foreach (var invite in _invites)
+            {
+                if (invite.Value.Target == user) inviteId = invite.Key;
+            }
+            if (inviteId == null) return null;
+            string lobbyId = _invites[inviteId].LobbyId;
+            _invites.Remove(inviteId);
+            return Lobbies.TryGetValue(lobbyId, out LobbyState lobby) && Join(lobby, user) == Result.Success ? lobbyId : null;
+        }
+
+        /// <summary>Stand-in only: another account leaves the lobby, as its own client would.</summary>
+        public void LeaveLobbyAs(ProductUserId user, string lobbyId)
+        {
+            var options = new LeaveLobbyOptions { LocalUserId = user, LobbyId = lobbyId };
+            LeaveLobby(ref options, null, null);
         }
 
         public void RejectInvite(ref RejectInviteOptions options, object clientData, OnRejectInviteCallback completionDelegate)

@@ -9,13 +9,19 @@ namespace Epic.OnlineServices.Platform
         private readonly Presence.PresenceInterface _presence = new Presence.PresenceInterface();
         private readonly UserInfo.UserInfoInterface _userInfo = new UserInfo.UserInfoInterface();
         private readonly Ecom.EcomInterface _ecom = new Ecom.EcomInterface();
-        private readonly UI.UIInterface _ui = new UI.UIInterface();
+        private readonly UI.UIInterface _ui;
         private readonly Achievements.AchievementsInterface _achievements = new Achievements.AchievementsInterface();
         private readonly Stats.StatsInterface _stats = new Stats.StatsInterface();
-        private readonly Lobby.LobbyInterface _lobby = new Lobby.LobbyInterface();
+        private readonly Lobby.LobbyInterface _lobby;
         private readonly RTC.RTCInterface _rtc = new RTC.RTCInterface();
 
         public string OverrideLocaleCode { get; private set; }
+
+        public PlatformInterface()
+        {
+            _lobby = new Lobby.LobbyInterface(_connect);
+            _ui = new UI.UIInterface(_lobby);
+        }
 
         public Auth.AuthInterface GetAuthInterface() => _auth;
         public Connect.ConnectInterface GetConnectInterface() => _connect;
