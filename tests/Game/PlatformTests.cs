@@ -115,15 +115,19 @@ namespace Tests.Game
                 Assert.True(RunFramesUntil(() => EOSManagerFG.AccountID == EOSManager.Instance.GetLocalUserId() && EOSManagerFG.UserID != null && EOSManagerFG.UserID == EOSManager.Instance.GetProductUserId()));
             }
 
-            void PlatformServices.IPartyPlatformServiceAccessor.RetrieveCorePartyPlatformService(PartyPlatformServiceBase party) => party.Setup(null, null);
+            private PartyPlatformServiceBase _party;
+
+            void PlatformServices.IPartyPlatformServiceAccessor.RetrieveCorePartyPlatformService(PartyPlatformServiceBase party) => (_party = party).Setup(null, null);
             void PlatformServices.IPartyPlatformServiceAccessor.RetrieveCorePartyInviteHookService(ICorePartyInviteHookService hook) { }
             void PlatformServices.IPartyPlatformServiceAccessor.RetrieveNativePartyPlatformService(PartyPlatformServiceBase party) { }
 
             public void Dispose()
             {
                 Services.NativeStore.Shutdown();
+                _party.Shutdown();
                 Services.SetCorePartyService(null);
                 Services.SetCorePartyInviteHookService(null);
+                Services.SetCoreVoiceChatService(null);
                 typeof(PlatformServices).GetProperty("Current").SetValue(null, _previous);
                 UnityEngine.Object.DestroyImmediate(Manager.gameObject);
                 EOSManagerFG.Instance = null;

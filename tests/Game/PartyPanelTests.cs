@@ -1,0 +1,141 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using BrisaRa;
+using BrisaRa.CatapultServices;
+using BrisaRa.UI;
+using BrisaRa.UI.Core;
+using Epic.OnlineServices;
+using FG.Common;
+using FG.Common.CMS;
+using PlayEveryWare.EpicOnlineServices;
+using UnityEngine;
+using Xunit;
+using static Tests.Game.ServicesSession;
+using static Tests.UI.Fields;
+
+namespace Tests.Game
+{
+    /// <summary>The party panel of the start's main menu (the sign-in and services of MatchmakingPartyTests).</summary>
+    public sealed partial class MatchmakingPartyTests
+    {
+        [Fact]
+        public void TheStartsPartyPanelInvitesAFriendWhoJoinsThenTheLocalPlayerLeavesForAPartyOfOne()
+        {
+            MonoBehaviour[] singletons = Singletons();
+            _server.TargetsMet.Add("settings_global.parties_enabled");
+            _ = CatapultServicesManager.Instance;
+            SignIn();
+            // A friend of the player's, played by the test's own calls on the platform's stand-in.
+            var friend = new EpicAccountId("epic-friend-" + Guid.NewGuid().ToString("N"));
+            var friendProduct = new ProductUserId("puid-" + friend);
+            EOSManager.Instance.GetEOSFriendsInterface().AddFriend(null, friend, "Friend");
+            // The start's platform layer, the boot's party, name, customisation and sprite managers (the profile's audio settings loaded), input and the main menu's screens.
+            PlatformServices previousPlatform = PlatformServices.Current;
+            PlatformServices platform = Start.BootScene.StartPlatform();
+            PlayerProfile previousProfile = GlobalGameStateClient.Instance.PlayerProfile;
+            Set(GlobalGameStateClient.Instance, "_playerProfile", null);
+            PlayerProfile profile = GlobalState().PlayerProfile;
+            typeof(PlayerProfile).GetProperty(nameof(PlayerProfile.AudioSettings)).SetValue(profile, new BrisaRa.AudioSettings());
+            MIVAREX.Utility.Singleton<PlayerNameManager>.Instance.Init(new DesktopPlayerNameDisplayLogic(profile), new ClientPartyMemberNameCache());
+            object commonConfig = typeof(CustomisationManager).GetField("_commonConfig", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(CustomisationManager.Instance);
+            Set(CustomisationManager.Instance, "_commonConfig", ScriptableObject.CreateInstance<CommonConfig>());
+            Set(new GameObject("SpriteManager").AddComponent<SpriteManager>(), "_platformIcons", ScriptableObject.CreateInstance<FG.Common.Definition.PlatformIconsSO>());
+            // The start's content, loaded as by the time the main menu opens.
+            CMSLoader cms = CMSLoader.Instance;
+            object[] contentStatics = s_ContentStatics.Select(f => f.GetValue(null)).ToArray();
+            var party = new GameObject("party");
+            LoadContent(party, System.IO.File.ReadAllText(System.IO.Path.Combine(AppContext.BaseDirectory, "settings", "content.json")));
+            party.SetActive(false);
+            var manager = party.AddComponent<PartyStateManager>();
+            Set(manager, "_playerProfile", profile);
+            // The start's pad (the controller last used), then the boot's input manager and event system.
+            var pad = new StartPad();
+            pad.Press(Start.Pad.SubmitButton);
+            var input = new BootInput();
+            var screens = new StartScreens(typeof(PartyMenuViewModel), typeof(PartyMenuCollapsedViewModel), typeof(ScrimViewModel), typeof(ModalMessagePopupViewModel));
+            try
+            {
+                party.SetActive(true);
+                EngineLoop.RunFrames(1);
+                var login = new Epic.OnlineServices.Auth.LoginOptions { Credentials = new Epic.OnlineServices.Auth.Credentials { Type = Epic.OnlineServices.Auth.LoginCredentialType.Developer, Token = "player-" + Guid.NewGuid().ToString("N") } };
+                EOSManager.Instance.StartLoginWithLoginOptions(login, _ => { });
+                Events.Broadcaster.Instance.Broadcast(new OnEOSLoginCompleted());
+                Assert.True(RunFramesUntil(() => EOSManagerFG.UserID != null));
+                RewiredManager.Instance.ResetMapStackAndSetActive(RewiredManager.MenuControlMap, 0); // as the main menu state makes it
+
+                // The main menu opens: the player's party is made, and the panel holds them.
+                manager.OnEnterMainMenu();
+                Assert.True(RunFramesUntil(() => manager.IsInParty()));
+                var panel = (PartyMenuViewModel)manager.PartyMenu;
+                var local = (PartyMenu.PartyMenuMemberItem)typeof(PartyMenuViewModel).GetField("_localMember", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(panel);
+                Assert.Equal(EOSManager.Instance.GetProductUserId().ToString(), (string)local.Member.Id);
+                var remotes = (List<PartyMenu.PartyMenuMemberItem>)typeof(PartyMenuViewModel).GetField("_remoteMembers", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(panel);
+
+                // The party button opens the panel; down twice onto the invite slot, whose submit opens the friends overlay,
+                // where the player invites the friend, who accepts.
+                pad.Press(Start.Pad.PartyButton);
+                Assert.True(panel.IsExpanded);
+                Down(pad);
+                Down(pad);
+                pad.Press(Start.Pad.SubmitButton);
+                Assert.Equal(Result.Success, EOSManager.Instance.GetEOSUIInterface().InviteFriend(friend));
+                Assert.NotNull(EOSManager.Instance.GetEOSLobbyInterface().AcceptInviteAs(friendProduct));
+                Assert.True(RunFramesUntil(() => remotes[0].Member != null));
+                Assert.Equal(friendProduct.ToString(), (string)remotes[0].Member.Id);
+                Assert.True(manager.IsInPartyWithOthers());
+                string joined = PartyId(manager);
+
+                // From the player's own slot down past the friend and the invite slot, onto the leave button; its confirmation,
+                // confirmed, leaves, and a party of one is made.
+                var shown = new List<ModalMessageShowedEvent>();
+                var handle = Events.Broadcaster.Instance.Register<ModalMessageShowedEvent>(shown.Add);
+                Down(pad);
+                Down(pad);
+                Down(pad);
+                pad.Press(Start.Pad.SubmitButton);
+                Events.Broadcaster.Instance.Deregister(handle);
+                Assert.Equal("voice_leave_party", Assert.Single(shown).Data.Title);
+                // Its OK is selected: a press confirms it, unless the press that opened it already did.
+                if (PopupManager.Instance.ActivePopup is { IsBeingRemoved: false }) pad.Press(Start.Pad.SubmitButton);
+                Assert.True(RunFramesUntil(() => manager.IsInParty() && PartyId(manager) != joined));
+                Assert.False(manager.IsInPartyWithOthers());
+                Assert.All(remotes, r => Assert.Null(r.Member));
+                Assert.Equal(EOSManager.Instance.GetProductUserId().ToString(), (string)local.Member.Id);
+            }
+            finally
+            {
+                typeof(PartyStateManager).GetMethod("OnApplicationQuit", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(manager, null);
+                UnityEngine.Object.DestroyImmediate(party);
+                typeof(PartyStateManager).GetProperty("Instance").SetValue(null, null);
+                Set(CustomisationManager.Instance, "_commonConfig", commonConfig);
+                Set(GlobalGameStateClient.Instance, "_playerProfile", previousProfile);
+                typeof(CMSLoader).GetProperty("Instance").SetValue(null, cms);
+                for (int i = 0; i < s_ContentStatics.Length; i++) s_ContentStatics[i].SetValue(null, contentStatics[i]);
+                screens.Dispose();
+                pad.Dispose();
+                input.Dispose();
+                platform.NativeStore.Shutdown();
+                platform.SetCorePartyService(null);
+                platform.SetCorePartyInviteHookService(null);
+                platform.SetCoreVoiceChatService(null);
+                typeof(PlatformServices).GetProperty("Current").SetValue(null, previousPlatform);
+                UnityEngine.Object.DestroyImmediate(EOSManagerFG.Instance.gameObject);
+                EOSManagerFG.Instance = null;
+                foreach (MonoBehaviour made in Singletons().Except(singletons)) Forget(made);
+            }
+        }
+
+        private static void Down(StartPad pad)
+        {
+            pad.Joystick.SetValue(Start.Pad.VerticalAxis, -1f);
+            EngineLoop.RunFrames(2);
+            pad.Joystick.SetValue(Start.Pad.VerticalAxis, 0f);
+            EngineLoop.RunFrames(2);
+        }
+
+        private static string PartyId(PartyStateManager manager) =>
+            ((PartyPlatformServiceBase)typeof(PartyStateManager).GetField("_corePartyService", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(manager)).CurrentPartyId;
+    }
+}
