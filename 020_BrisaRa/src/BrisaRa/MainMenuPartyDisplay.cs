@@ -392,9 +392,8 @@ namespace BrisaRa
             }
 
             // Only remote members' loadouts are copied, and only when they differ, so the whole
-            // loadout tree is not rebuilt on every update. A figure still hidden, waiting for the
-            // member's info, has no active model to dress: it is dressed on the update that shows it.
-            if (!partyMember.IsLocal && fallGuy.gameObject.activeInHierarchy && partyMember.Customisation != null && !partyMember.Customisation.LoadoutSelectionEquals(fallGuy.CustomisationSelection))
+            // loadout tree is not rebuilt on every update.
+            if (!partyMember.IsLocal && partyMember.Customisation != null && !partyMember.Customisation.LoadoutSelectionEquals(fallGuy.CustomisationSelection))
             {
                 // We try to refresh the whole loadout tree here.
                 fallGuy.CustomisationSelection = partyMember.Customisation;
