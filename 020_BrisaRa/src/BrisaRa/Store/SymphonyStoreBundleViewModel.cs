@@ -1,6 +1,6 @@
+using BrisaRa.UI.Core;
 using Rennelor.Tools.MVVM;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 namespace BrisaRa.Store
@@ -8,15 +8,12 @@ namespace BrisaRa.Store
     /// <summary>
     /// One bundle tile of a store section: holds its bundle data, its size and place in the
     /// section grid, and its place in the store's navigation. Highlighting follows the store's
-    /// input handler; selecting runs the tile's select action.
+    /// input handler; selecting opens the bundle's confirmation screen.
     /// </summary>
     public class SymphonyStoreBundleViewModel : ViewModel
     {
         [SerializeField]
         private Toggle _toggle;
-
-        [SerializeField]
-        private UnityEvent _onSelected = new UnityEvent();
 
         /// <summary>
         /// Width and height in grid cells.
@@ -75,9 +72,25 @@ namespace BrisaRa.Store
             _inputHandler?.Highlight(UIIndex, focusView: false);
         }
 
+        /// <summary>
+        /// A costume set has the screen where its pieces are bought apart; any other bundle the default one.
+        /// </summary>
         public void Select()
         {
-            _onSelected.Invoke();
+            var metaData = new ScreenMetaData
+            {
+                Data = BundleData,
+                InputHandlerType = InputHandlersManager.InputHandlerType.SymphonyStoreConfirmationScreen,
+                RewiredMap = InputMap.SymphonyStoreTab,
+            };
+            if (BundleData.BundleType == SymphonyBundleType.CostumeSet)
+            {
+                UIManager.Instance.ShowScreen<SymphonyStoreCostumeSetConfirmationScreen>(metaData);
+            }
+            else
+            {
+                UIManager.Instance.ShowScreen<SymphonyStoreDefaultConfirmationScreen>(metaData);
+            }
         }
     }
 }

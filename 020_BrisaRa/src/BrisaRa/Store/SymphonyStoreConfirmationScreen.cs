@@ -120,6 +120,19 @@ namespace BrisaRa.Store
 
         public abstract void OnConfirm();
 
+        public override void OnGainFocus()
+        {
+            base.OnGainFocus();
+            // Back leaves the screen for the store.
+            Broadcaster.Instance.RaiseEvent(new NavPromptChanged(new Dictionary<NavPrompt, Action> { { NavPrompt.Back, () => OnCancel() } }));
+        }
+
+        public override void OnLoseFocus()
+        {
+            base.OnLoseFocus();
+            Broadcaster.Instance.RaiseEvent(new NavPromptChanged());
+        }
+
         protected void UpdatePurchaseButtonState()
         {
             if (IsOwned)
