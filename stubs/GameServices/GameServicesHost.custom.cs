@@ -180,7 +180,7 @@ namespace GameServices
             };
             SymphonyStoreBundleDto Bundle(StoreBundle b, int index) => new DefaultBundleDto
             {
-                BundleId = b.BundleId, BundleSlotId = b.BundleId, Index = index, HasStock = true, TargetingResult = window,
+                BundleId = b.BundleId, BundleSlotId = b.BundleId, Index = index, HasStock = true, Stock = 1, TargetingResult = window,
                 PurchaseOption = b.IapId != null
                     ? new IapPurchaseDto { IapId = b.IapId }
                     : new ItemPurchaseDto { Item = new ItemPaymentLineDto { Type = b.Price.ContentType, Id = b.Price.ContentId, Quantity = b.Price.Quantity } },
