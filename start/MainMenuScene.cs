@@ -63,6 +63,7 @@ namespace Start
                 Screen<ModalMessagePopupViewModel>(), Screen<ModalMessageWithOptionSelectionPopupViewModel>(), Screen<ModalMessageWithInputFieldViewModel>(), Screen<MatchmakingScreenViewModel>(),
                 Screen<BrisaRa.UI.PrivateLobby.PrivateLobbyScreenViewModel>(), Screen<BrisaRa.UI.PrivateLobby.PrivateLobbyPlayerListViewModel>(),
                 Screen<BrisaRa.UI.PrivateLobby.PrivateLobbyShowListViewModel>(), Screen<BrisaRa.UI.PrivateLobby.PrivateLobbyPlayerActionViewModel>(),
+                Screen<BrisaRa.Store.SymphonyStoreDefaultConfirmationScreen>(), Screen<BrisaRa.Store.SymphonyStoreCostumeSetConfirmationScreen>(),
                 Screen<BrisaRa.Store.PurchaseConfirmationScreenViewModel>(), Screen<BrisaRa.Store.SymphonyStoreCurrencyScreenViewModel>(), Screen<BrisaRa.Store.SymphonyStoreGenericPopup>(),
                 Screen<SymphonyRewardsPopupViewModel>(), Screen<BrisaRa.LiveEvents.LiveEventsUnclaimedRewardsViewModel>(), Screen<Prefab_UI_RewardDirect>(),
                 Screen<LevelEditorScreenViewModel>(), Screen<LevelEditor_LevelBrowserScreenViewModel>(),
@@ -230,6 +231,24 @@ namespace Start
                     var storeInput = store.gameObject.AddComponent<BrisaRa.Store.SymphonyStoreInputHandler>();
                     BootScene.Set(storeInput, "_inputHandlerType", InputHandlersManager.InputHandlerType.SymphonyStore);
                     Fill(storeInput, store.transform, depth);
+                    // Its storefronts in its scroll view, each listing its sections, each section a tile per bundle from its
+                    // tile data: a full-height tile (a submit opens its confirmation screen).
+                    var tileData = ScriptableObject.CreateInstance<BrisaRa.Store.SymphonyBundleTileDataSO>();
+                    BootScene.Set(tileData, "_bundleTiles", new List<BrisaRa.Store.SymphonyBundleTileDataSO.BundleTile> { new() { Height = 2, Prefab = (BrisaRa.Store.SymphonyStoreBundleViewModel)Blank(typeof(BrisaRa.Store.SymphonyStoreBundleViewModel), "BundleTile", null, depth) } });
+                    var section = (BrisaRa.Store.SymphonyStoreSectionViewModel)Blank(typeof(BrisaRa.Store.SymphonyStoreSectionViewModel), "Section", null, depth);
+                    BootScene.Set(section, "_bundleTileSO", tileData);
+                    ((UnityEngine.UI.ScrollRect)BootScene.Get(section, "_horizontalScrollRect")).content = (RectTransform)BootScene.Get(section, "_bundleItemTilesParent");
+                    var storefront = (BrisaRa.Store.SymphonyStorefrontViewModel)Blank(typeof(BrisaRa.Store.SymphonyStorefrontViewModel), "Storefront", null, depth);
+                    Collection(Child(storefront, "Sections"), nameof(BrisaRa.Store.SymphonyStorefrontViewModel.Sections), section);
+                    var storeView = (UnityEngine.UI.ScrollRect)BootScene.Get(storeInput, "_verticalScrollRect");
+                    storeView.content = (RectTransform)Collection(Child(storeView, "Storefronts"), nameof(store.Storefronts), storefront).transform;
+                    break;
+                case BrisaRa.Store.SymphonyStoreConfirmationScreen bundleScreen:
+                    // Its purchase button, selected when it shows.
+                    SelectAtStart(Button(bundleScreen.transform, bundleScreen, nameof(BrisaRa.Store.SymphonyStoreConfirmationScreen.OnConfirm)));
+                    break;
+                case BrisaRa.Store.PurchaseConfirmationScreenViewModel purchasePopup:
+                    SelectAtStart(Button(purchasePopup.transform, purchasePopup, nameof(BrisaRa.Store.PurchaseConfirmationScreenViewModel.OnConfirm)));
                     break;
                 case SettingsScreenViewModel settings:
                     FocusedViews(settings, Part<SettingsButtonsScreenViewModel>(settings, depth));
