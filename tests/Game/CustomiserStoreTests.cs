@@ -7,6 +7,7 @@ using BrisaRa.CatapultServices;
 using BrisaRa.Customiser;
 using BrisaRa.Store;
 using BrisaRa.UI;
+using BrisaRa.UI.Core;
 using FG.Common;
 using FG.Common.CMS;
 using FG.Common.UI;
@@ -434,6 +435,7 @@ namespace Tests.Game
         [Fact]
         public void TheStartsStoreListsItsTwoOffersAndTheKudosOneIsBoughtWithTheWallet()
         {
+            MonoBehaviour[] singletons = MatchmakingPartyTests.Singletons();
             List<SymphonyStoreBundleData> bundles = OpenStore(out string account);
             Assert.Equal(new[] { "bundle_kudos", "bundle_iap" }, bundles.Select(b => b.BundleDto.BundleId));
             Assert.Equal((SymphonyStoreBundleData.CurrencyType.Kudos, 200), (bundles[0].Currency, bundles[0].Price));
@@ -441,18 +443,60 @@ namespace Tests.Game
             int kudos = _server.WalletAmount(account, "kudos");
             Assert.Equal(kudos, _services.PlayerWalletService.Wallet.Kudos);
 
-            // Bought with kudos: the services take the price and give the bundle's colour; the wallet shows what is left.
-            bool completed = false;
-            Exception error = null;
-            Assert.NotNull(_services.SymphonyStoreService.PurchaseBundle(bundles[0], null, _ => { }, e => error = e, () => completed = true));
-            Assert.True(RunFramesUntil(() => completed || error != null));
-            Assert.Null(error);
-            Assert.Equal(kudos - 200, _server.WalletAmount(account, "kudos"));
-            Assert.True(_server.Owns(account, "costumes_colour_schemes", Start.BootScene.ShopColours[0]));
-            Assert.Equal(kudos - 200, _services.PlayerWalletService.Wallet.Kudos);
+            // The start's pad (the controller last used), the boot's input manager (its menu map active) and the event system.
+            var pad = new StartPad();
+            pad.Press(Start.Pad.SubmitButton);
+            var input = new BootInput();
+            RewiredManager.Instance.ResetMapStackAndSetActive(RewiredManager.MenuControlMap, 0);
+            GameObject shop = Inactive("shop");
+            shop.AddComponent<UnityEngine.UI.GraphicRaycaster>();
+            var screens = new MatchmakingPartyTests.StartScreens(typeof(SymphonyStoreDefaultConfirmationScreen), typeof(PurchaseConfirmationScreenViewModel));
+            try
+            {
+                // The store as the start's main menu makes it, in the shop's parent, shown and focused as its tab is switched to:
+                // a tile per offer, the first highlighted; the stick moves to the other and back.
+                var store = UnityEngine.Object.Instantiate(StartPrefab<SymphonyStoreManagerViewModel>("SymphonyStore"), shop.transform);
+                shop.SetActive(true);
+                store.OnGainFocus();
+                Assert.True(RunFramesUntil(() => store.HasLoadedStore));
+                SymphonyStoreBundleViewModel[] tiles = store.GetComponentsInChildren<SymphonyStoreBundleViewModel>();
+                Assert.Equal(new[] { "bundle_kudos", "bundle_iap" }, tiles.Select(t => t.BundleData.BundleDto.BundleId));
+                Assert.True(tiles[0].IsHighlighted);
+                pad.Press(Start.Pad.HorizontalAxis);
+                Assert.True(tiles[1].IsHighlighted && !tiles[0].IsHighlighted);
+                pad.Joystick.SetValue(Start.Pad.HorizontalAxis, -1f);
+                EngineLoop.RunFrames(2);
+                pad.Joystick.SetValue(Start.Pad.HorizontalAxis, 0f);
+                EngineLoop.RunFrames(2);
+                Assert.True(tiles[0].IsHighlighted);
+
+                // A submit opens the kudos offer's confirmation screen over the store (which loses focus, as the main menu's
+                // does under it); its purchase button, then the confirmation popup's OK, buy it with kudos: the services take
+                // the price and give the colour; the wallet shows what is left and the screen shows it owned.
+                pad.Press(Start.Pad.SubmitButton);
+                var screen = UIManager.Instance.GetScreen<SymphonyStoreDefaultConfirmationScreen>(ScreenStackType.Default);
+                Assert.Same(tiles[0].BundleData, screen.BundleData);
+                store.OnLoseFocus();
+                pad.Press(Start.Pad.SubmitButton);
+                Assert.NotNull(UIManager.Instance.GetScreen<PurchaseConfirmationScreenViewModel>(ScreenStackType.Popup));
+                pad.Press(Start.Pad.SubmitButton);
+                Assert.True(RunFramesUntil(() => screen.IsOwned && UIManager.Instance.GetScreen<PurchaseConfirmationScreenViewModel>(ScreenStackType.Popup) == null)); // the popup closed, its input maps given back
+                Assert.Equal(kudos - 200, _server.WalletAmount(account, "kudos"));
+                Assert.True(_server.Owns(account, "costumes_colour_schemes", Start.BootScene.ShopColours[0]));
+                Assert.Equal(kudos - 200, _services.PlayerWalletService.Wallet.Kudos);
+            }
+            finally
+            {
+                // The store goes with its screens and the singletons it made still there.
+                UnityEngine.Object.DestroyImmediate(shop);
+                screens.Dispose();
+                input.Dispose();
+                pad.Dispose();
+                foreach (MonoBehaviour made in MatchmakingPartyTests.Singletons().Except(singletons)) MatchmakingPartyTests.Forget(made);
+            }
 
             // Not enough kudos left for a second one: no request is made and nothing changes.
-            Assert.Null(_services.SymphonyStoreService.PurchaseBundle(bundles[0], null, _ => { }, e => error = e, () => completed = true));
+            Assert.Null(_services.SymphonyStoreService.PurchaseBundle(bundles[0], null, _ => { }, e => { }, () => { }));
             Assert.Equal(kudos - 200, _server.WalletAmount(account, "kudos"));
         }
 

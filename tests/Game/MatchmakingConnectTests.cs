@@ -109,7 +109,7 @@ namespace Tests.Game
         /// The screen system the boot loads, holding the start's prefabs of the given screens as the main menu scene's UI
         /// config makes them; put back as it was on Dispose.
         /// </summary>
-        private sealed class StartScreens : IDisposable
+        internal sealed class StartScreens : IDisposable
         {
             private readonly FieldInfo[] _singleton = SingletonFields(typeof(MIVAREX.Utility.Singleton<UIManager>));
             private readonly object[] _previous;
