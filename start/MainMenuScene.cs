@@ -161,7 +161,7 @@ namespace Start
         /// the party panel's member slots, the level editor screen's buttons and its new-level screen's options, the show selector's tabs and the
         /// private lobbies tab's join button, a carousel's items root and a loop layout group's scroll view where they lie
         /// deeper than the blank objects go, the input-field popup's field, a message popup's OK button selected when it
-        /// starts (the pad's submit presses it).</summary>
+        /// starts (the pad's submit presses it) and its cancel button pressed by the cancel action (the pad's back).</summary>
         private static void Wire(Component component, int depth)
         {
             switch (component)
@@ -317,14 +317,23 @@ namespace Start
                     BootScene.Set(lobbiesTab.gameObject.AddComponent<SimpleCarrouselInputHandler>(), "_menuOptions",
                         new[] { Button(lobbiesTab.transform, lobbiesTab, nameof(BrisaRa.ShowSelector.ShowSelectorPrivateLobbiesTabViewModel.ShowJoinPopup)) });
                     break;
-                case ModalMessageWithInputFieldViewModel codePopup:
-                    // Its input field hands the text typed to the popup, and a submit there presses OK (enabled once the text has the length asked for).
-                    var field = (TMPro.TMP_InputField)BootScene.Get(codePopup, "_inputField");
-                    field.onValueChanged.AddPersistentListener(codePopup, "set_" + nameof(ModalMessageWithInputFieldViewModel.InputText));
-                    Submits(field.gameObject, (UnityEngine.UI.Button)BootScene.Get(codePopup, "_buttonOK"), nameof(UnityEngine.UI.Button.OnSubmit));
-                    break;
                 case ModalMessageBaseViewModel popup:
-                    SelectAtStart(((UnityEngine.UI.Button)BootScene.Get(popup, "_buttonOK")).gameObject);
+                    var ok = (UnityEngine.UI.Button)BootScene.Get(popup, "_buttonOK");
+                    if (popup is ModalMessageWithInputFieldViewModel codePopup)
+                    {
+                        // Its input field hands the text typed to the popup, and a submit there presses OK (enabled once the text has the length asked for).
+                        var field = (TMPro.TMP_InputField)BootScene.Get(codePopup, "_inputField");
+                        field.onValueChanged.AddPersistentListener(codePopup, "set_" + nameof(ModalMessageWithInputFieldViewModel.InputText));
+                        Submits(field.gameObject, ok, nameof(UnityEngine.UI.Button.OnSubmit));
+                    }
+                    else SelectAtStart(ok.gameObject);
+                    // Its cancel button, pressed by the cancel action (the pad's back).
+                    var cancel = (UnityEngine.UI.Button)BootScene.Get(popup, "_buttonCancel");
+                    var cancelAction = cancel.gameObject.AddComponent<UIButtonSolo>();
+                    BootScene.Set(cancelAction, "_rewiredActions", new[] { RewiredConsts.Action.Menu_UICancel });
+                    var cancelClick = new UnityEngine.Events.UnityEvent();
+                    cancelClick.AddPersistentListener(cancel, "Press");
+                    BootScene.Set(cancelAction, "_onClick", cancelClick);
                     break;
             }
         }

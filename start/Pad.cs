@@ -47,11 +47,11 @@ namespace Start
                 var map = new JoystickMap(category, 0);
                 map.Add(new ActionElementMap(RewiredConsts.Action.Menu_UISubmit, "UISubmit", SubmitButton, ControllerElementType.Button, AxisRange.Positive, Pole.Positive));
                 map.Add(new ActionElementMap(RewiredConsts.Action.Menu_UIHorizontal, "UIHorizontal", HorizontalAxis, ControllerElementType.Axis, AxisRange.Full, Pole.Positive));
+                map.Add(new ActionElementMap(RewiredConsts.Action.Menu_UICancel, "UICancel", BackButton, ControllerElementType.Button, AxisRange.Positive, Pole.Positive));
                 if (category == RewiredConsts.Category.Menu)
                 {
                     map.Add(new ActionElementMap(RewiredConsts.Action.Menu_UIPreviousTab, "UIPreviousTab", PreviousTabButton, ControllerElementType.Button, AxisRange.Positive, Pole.Positive));
                     map.Add(new ActionElementMap(RewiredConsts.Action.Menu_UINextTab, "UINextTab", NextTabButton, ControllerElementType.Button, AxisRange.Positive, Pole.Positive));
-                    map.Add(new ActionElementMap(RewiredConsts.Action.Menu_UICancel, "UICancel", BackButton, ControllerElementType.Button, AxisRange.Positive, Pole.Positive));
                 }
                 player.controllers.maps.AddMap(joystick, map);
             }
