@@ -1,7 +1,7 @@
 // Stand-in for the input library's controllers: a device with its kind, hardware guid and element identifiers, and
 // the values its elements hold now and held when the last frame first touched them (nothing is read from hardware, so
-// values are those written to it, as custom controllers are written to; a value written after the frame's reads is
-// new to the next frame).
+// values are those written to it, as custom controllers are written to; a value written before a frame's reads is the
+// frame's own, one written after them new to the next frame).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -15,6 +15,7 @@ namespace Rewired
         private Dictionary<int, float> _previous = new Dictionary<int, float>();
         private Dictionary<int, float> _sampled = new Dictionary<int, float>();
         private int _frame = -1;
+        private bool _read;
 
         protected Controller(int id, string name, string hardwareName, ControllerType type, Guid hardwareTypeGuid)
         {
@@ -45,11 +46,13 @@ namespace Rewired
             _previous = _frame == Time.frameCount - 1 ? _sampled : new Dictionary<int, float>(_values);
             _frame = Time.frameCount;
             _sampled = new Dictionary<int, float>(_values);
+            _read = false;
         }
 
         internal float GetValue(int elementId, bool previousFrame = false)
         {
             Roll();
+            _read = true;
             var values = previousFrame ? _previous : _values;
             return enabled && values.TryGetValue(elementId, out float v) ? v : 0f;
         }
@@ -62,6 +65,9 @@ namespace Rewired
                 lastTimeActive = Time.unscaledTime;
                 ReInput.controllers.NoteActive(this);
             }
+            // Written before the frame's reads (between frames, as a held button is): the frame starts with it, so the next
+            // frame reads it as held, not pressed anew.
+            if (!_read) _sampled[elementId] = value;
             _values[elementId] = value;
         }
 

@@ -38,6 +38,7 @@ namespace Tests.Game
                     var selector = Object.Instantiate(CustomiserStoreTests.StartPrefab<ShowSelectorViewModel>("ShowSelectorPrefab"), parent.transform);
                     EngineLoop.RunFrames(2);
                     selector.OnGainFocus();
+                    EngineLoop.RunFrames(1); // its buttons take no press on the frame they first update
                     // The shoulder button steps to the private lobbies tab, whose join button opens the code popup.
                     pad.Press(Start.Pad.PreviousTabButton);
                     Assert.True(selector.GetComponentInChildren<ShowSelectorPrivateLobbiesTabViewModel>().isActiveAndEnabled);
@@ -49,6 +50,7 @@ namespace Tests.Game
                     pad.Press(Start.Pad.SubmitButton);
                     Assert.Null(connect);
                     field.text = code;
+                    EngineLoop.RunFrames(1); // the popup enables OK as it updates
                     pad.Press(Start.Pad.SubmitButton);
                     Assert.NotNull(connect);
                     Assert.True(RunFramesUntil(() => PopupManager.Instance.ActivePopup == null)); // closed, its input maps given back
@@ -66,6 +68,50 @@ namespace Tests.Game
                 input.Dispose();
                 pad.Dispose();
                 scene.Dispose();
+                foreach (MonoBehaviour made in Singletons().Except(singletons)) Forget(made);
+            }
+        }
+
+        [Fact]
+        public void APressHeldForSixFramesOpensTheCodePopupOnceAndThePadsBackClosesIt()
+        {
+            MonoBehaviour[] singletons = Singletons();
+            var pad = new StartPad();
+            var input = new BootInput();
+            typeof(RewiredManager).GetProperty(nameof(RewiredManager.RewiredEnabled)).SetValue(RewiredManager.Instance, true);
+            RewiredManager.Instance.ResetMapStackAndSetActive(RewiredManager.MenuControlMap, 0);
+            ConnectEvent connect = null;
+            var handle = Events.Broadcaster.Instance.Register<ConnectEvent>(e => connect = e);
+            var parent = new GameObject("show selector parent");
+            try
+            {
+                using (new StartScreens(typeof(ModalMessageWithInputFieldViewModel)))
+                {
+                    var selector = Object.Instantiate(CustomiserStoreTests.StartPrefab<ShowSelectorViewModel>("ShowSelectorPrefab"), parent.transform);
+                    EngineLoop.RunFrames(2);
+                    selector.OnGainFocus();
+                    EngineLoop.RunFrames(1);
+                    pad.Press(Start.Pad.PreviousTabButton);
+                    var lobbies = selector.GetComponentInChildren<ShowSelectorPrivateLobbiesTabViewModel>();
+                    int opened = 0;
+                    lobbies.GetComponentInChildren<UnityEngine.UI.Button>().onClick.AddListener(() => opened++);
+                    // The join button's submit, held across the frame the popup's input map comes in, opens one popup.
+                    pad.Press(Start.Pad.SubmitButton, 6);
+                    Assert.Equal(1, opened);
+                    Assert.IsType<ModalMessageWithInputFieldViewModel>(PopupManager.Instance.ActivePopup);
+                    // The pad's back cancels it: the show selector's private lobbies tab again, no lobby joined.
+                    pad.Press(Start.Pad.BackButton, 6);
+                    Assert.True(RunFramesUntil(() => PopupManager.Instance.ActivePopup == null));
+                    Assert.True(lobbies.isActiveAndEnabled);
+                    Assert.Null(connect);
+                }
+            }
+            finally
+            {
+                Events.Broadcaster.Instance.Deregister(handle);
+                Object.DestroyImmediate(parent);
+                input.Dispose();
+                pad.Dispose();
                 foreach (MonoBehaviour made in Singletons().Except(singletons)) Forget(made);
             }
         }

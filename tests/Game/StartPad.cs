@@ -10,11 +10,11 @@ namespace Tests.Game
     {
         public readonly Rewired.Joystick Joystick = Start.Pad.PlugIn(false);
 
-        /// <summary>The element held for two frames, then let go for two.</summary>
-        public void Press(int element)
+        /// <summary>The element held for two frames (or as many as given), then let go for two.</summary>
+        public void Press(int element, int frames = 2)
         {
             Joystick.SetValue(element, 1f);
-            UnityEngine.EngineLoop.RunFrames(2);
+            UnityEngine.EngineLoop.RunFrames(frames);
             Joystick.SetValue(element, 0f);
             UnityEngine.EngineLoop.RunFrames(2);
         }
