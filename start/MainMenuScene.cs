@@ -156,7 +156,7 @@ namespace Start
         /// <summary>What a prefab holds beyond a blank object per field: the customiser's menus with their sections as
         /// tabs (the first shown), its views' focus and button list, a section grid's cells, the navigation overlay's back prompt, a tab bar's tab, an event trigger's entry, a toggle's checkmark and faded graphics, a
         /// lobby figure's character and the main menu's (which the lobby screen hands its player figure), the emote
-        /// preview on the main menu's character, the main menu's play button (its click plays), the season screens (main,
+        /// preview on the main menu's character, the main menu's play and show selector buttons (a click plays or opens the show selector), the season screens (main,
         /// rewards, tier skip, coming soon) under their manager and it beside the crown ranks, the settings' button list,
         /// the party panel's member slots, the level editor screen's buttons and its new-level screen's options, the show selector's tabs and the
         /// private lobbies tab's join button, a carousel's items root and a loop layout group's scroll view where they lie
@@ -243,7 +243,15 @@ namespace Start
                     Figure((GameObject)BootScene.Get(character, "_fallGuyGO"), depth);
                     break;
                 case MainMenuViewModel menu:
-                    Button(menu.transform, menu, nameof(MainMenuViewModel.OnConnectButtonPressed));
+                    // Its play button and, right of it, the show selector's button (the first commit's, whose click opens that
+                    // screen), the stick moving between them.
+                    var selectorButton = new GameObject("ShowSelectorButton", typeof(RectTransform), typeof(UnityEngine.UI.Button));
+                    selectorButton.transform.SetParent(menu.transform, false);
+                    var navigate = selectorButton.AddComponent<NavigateToScreenButton>();
+                    BootScene.Set(navigate, "_screenToOpen", MenuScreens.ShowSelector);
+                    selectorButton.GetComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener(navigate, nameof(NavigateToScreenButton.NavigateToScreen));
+                    BootScene.Set(menu.gameObject.AddComponent<SimpleCarrouselInputHandler>(), "_menuOptions",
+                        new[] { Button(menu.transform, menu, nameof(MainMenuViewModel.OnConnectButtonPressed)), selectorButton });
                     break;
                 case MainMenuManager mainMenu:
                     Figure(mainMenu.LobbyFallGuy, depth);
