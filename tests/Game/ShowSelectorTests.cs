@@ -77,6 +77,7 @@ namespace Tests.Game
         {
             MonoBehaviour[] singletons = Singletons();
             var pad = new StartPad();
+            pad.Press(Start.Pad.SubmitButton);
             var input = new BootInput();
             typeof(RewiredManager).GetProperty(nameof(RewiredManager.RewiredEnabled)).SetValue(RewiredManager.Instance, true);
             RewiredManager.Instance.ResetMapStackAndSetActive(RewiredManager.MenuControlMap, 0);
