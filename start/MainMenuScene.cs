@@ -157,7 +157,7 @@ namespace Start
         /// tabs (the first shown), its views' focus and button list, a section grid's cells, the navigation overlay's back prompt, a tab bar's tab, an event trigger's entry, a toggle's checkmark and faded graphics, a
         /// lobby figure's character and the main menu's (which the lobby screen hands its player figure), the emote
         /// preview on the main menu's character, the main menu's play and show selector buttons (a click plays or opens the show selector), the season screens (main,
-        /// rewards, tier skip, coming soon) under their manager and it beside the crown ranks, the settings' button list,
+        /// rewards, tier skip, coming soon) under their manager and it beside the crown ranks, the settings' button list and option pages,
         /// the party panel's member slots, the level editor screen's buttons and its new-level screen's options, the show selector's tabs and the
         /// private lobbies tab's join button, a carousel's items root and a loop layout group's scroll view where they lie
         /// deeper than the blank objects go, the input-field popup's field, a message popup's OK button selected when it
@@ -221,7 +221,41 @@ namespace Start
                     BootScene.Set(loop, "_scrollRect", loopView);
                     break;
                 case SettingsScreenViewModel settings:
-                    FocusedViews(settings, Part<SettingsButtonsScreenViewModel>(settings, depth));
+                    // Its views in the order its screens' enum indexes them. The button list: a row of the audio, graphics,
+                    // controller and quit buttons, which the stick moves along and a submit presses (the list's handlers).
+                    var buttons = Part<SettingsButtonsScreenViewModel>(settings, depth);
+                    var row = Child(buttons, "Buttons").transform;
+                    foreach (string open in new[] { nameof(SettingsButtonsScreenViewModel.ButtonOpenAudioSettings), nameof(SettingsButtonsScreenViewModel.ButtonOpenGraphicSettings),
+                        nameof(SettingsButtonsScreenViewModel.ButtonOpenJoystickControlsSettings), nameof(SettingsButtonsScreenViewModel.ButtonQuitGame) })
+                        Submits(Child(row, open), buttons, open);
+                    BootScene.Set(BootScene.Get(buttons, "_settingsScreenInputHandler"), "_rowContainers", new List<Transform> { row });
+                    // The audio page's volumes, saved as the player leaves.
+                    var audio = OptionsPage<AudioOptionsViewModel>(settings, depth, (typeof(MasterVolumeOptionViewModel), "AddMasterVolume", "OnChangeMasterVolume"),
+                        (typeof(MusicVolumeOptionViewModel), "AddMusicVolume", "OnChangeMusicVolume"), (typeof(EffectsVolumeOptionViewModel), "AddSFXVolume", "OnChangeSFXVolume"));
+                    Cancels(audio, audio, nameof(AudioOptionsViewModel.SaveSettings));
+                    // The graphics page's options; leaving it with a change shows its unsaved-changes popup, whose save
+                    // button (selected as it shows) saves them and leaves.
+                    var graphics = OptionsPage<GraphicsOptionsViewModel>(settings, depth, (typeof(VSyncOptionViewModel), nameof(VSyncOptionViewModel.Toggle), null));
+                    Cancels(graphics, graphics, nameof(GraphicsOptionsViewModel.CheckUnsavedChanges));
+                    var unsaved = (GameObject)BootScene.Get(graphics, "_discardChangesPopup");
+                    unsaved.SetActive(false);
+                    var save = Button(unsaved.transform, graphics, nameof(GraphicsOptionsViewModel.SaveSettings));
+                    save.GetComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener(graphics, nameof(GraphicsOptionsViewModel.OpenDiscardChangesPopup), false);
+                    SelectAtStart(save, true);
+                    // The controller page's options, its rebinding's rows in its input handler; leaving it saves them.
+                    var controls = OptionsPage<ExtraControlsSettings>(settings, depth, (typeof(CameraSensitivityXOptionViewModel), "AddSensitivityX", "OnChangeSensitivityX"),
+                        (typeof(CameraSensitivityYOptionViewModel), "AddSensitivityY", "OnChangeSensitivityY"), (typeof(InvertHorizontalOptionViewModel), nameof(InvertHorizontalOptionViewModel.ToggleInvertX), null));
+                    var rebinding = (Component)BootScene.Get(controls, "_controlRebinding");
+                    BootScene.Set(rebinding, "_settingsInputHandler", controls.ScreenInputHandler);
+                    // A row per action it lists: the row, its label and the button showing the action's binding.
+                    GameObject actionRow = BootScene.Prefab("ActionRow", typeof(RectTransform));
+                    Fill(actionRow.AddComponent<SettingConfigurationViewModel>(), actionRow.transform, depth);
+                    Child(actionRow.transform, "Label").AddComponent<TMPro.TextMeshProUGUI>();
+                    Blank(typeof(ControlRebindingButton), "Binding", actionRow.transform, depth);
+                    BootScene.Set(rebinding, "_actionRowPrefab", actionRow);
+                    ((UnityEngine.Events.UnityEvent)BootScene.Get(rebinding, "_exitSubMenuEvent")).AddPersistentListener(controls, nameof(OptionsViewModel.Close));
+                    Cancels(controls, rebinding, nameof(FallGuysControlRebinding.CheckUnassignedActions));
+                    FocusedViews(settings, buttons, audio, graphics, Child(settings, "Keyboard").AddComponent<FocusableViewModel>(), controls);
                     break;
                 case SeasonCrownRanksScreenManager ranks:
                     FocusedViews(ranks, ranks._seasonScreenManager, Part<CrownRanksScreenViewModel>(ranks, depth));
@@ -367,6 +401,29 @@ namespace Start
             BootScene.Set(BootScene.Get(screen, "_focusHandler"), "_focusableViewModels", views);
         }
 
+        /// <summary>A settings page with its options, in its input handler's rows (the stick's up and down move between
+        /// them): left and right step an option's slider down and up (its change handler then reads it) or call its method.</summary>
+        private static T OptionsPage<T>(Component screen, int depth, params (Type Option, string Move, string Change)[] options) where T : OptionsViewModel
+        {
+            var page = Part<T>(screen, depth);
+            var rows = (List<SettingConfigurationViewModel>)BootScene.Get(BootScene.Get(page, "_screenInputHandler"), "_settingElements");
+            foreach (var (type, move, change) in options)
+            {
+                var option = (OptionViewModel)Blank(type, type.Name, page.transform, depth - 1);
+                var row = (SettingConfigurationViewModel)BootScene.Get(option, "_settingConfigurationViewModel");
+                rows.Add(row);
+                ((UnityEngine.Events.UnityEvent)BootScene.Get(row, "_onMoveLeft")).AddPersistentListener(option, move, change == null ? null : -0.1f);
+                ((UnityEngine.Events.UnityEvent)BootScene.Get(row, "_onMoveRight")).AddPersistentListener(option, move, change == null ? null : 0.1f);
+                if (change != null)
+                    type.GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Select(f => f.GetValue(option)).OfType<UnityEngine.UI.Slider>().Single().onValueChanged.AddPersistentListener(option, change);
+            }
+            return page;
+        }
+
+        /// <summary>A settings page's input handler's cancel (the pad's back) calls the target's method.</summary>
+        private static void Cancels(OptionsViewModel page, Component target, string method) =>
+            ((UnityEngine.Events.UnityEvent)BootScene.Get(BootScene.Get(page, "_screenInputHandler"), "_onCancelEvent")).AddPersistentListener(target, method);
+
         /// <summary>A lobby figure's character: the initialiser a lobby figure finds on it, and the animator on it that
         /// the initialiser sets up and the lobby figure plays.</summary>
         private static void Figure(GameObject figure, int depth)
@@ -404,12 +461,18 @@ namespace Start
             return button;
         }
 
-        /// <summary>Selects the object in the event system when it starts.</summary>
-        internal static void SelectAtStart(GameObject selectable)
+        /// <summary>Selects the object in the event system when it starts (or each time it is enabled).</summary>
+        internal static void SelectAtStart(GameObject selectable, bool eachEnable = false)
         {
             var select = selectable.AddComponent<UI.AutoSelect>();
             FieldInfo triggers = typeof(UI.AutoSelect).GetField("_triggerInfos", BindingFlags.Instance | BindingFlags.NonPublic);
-            triggers.SetValue(select, Array.CreateInstance(triggers.FieldType.GetElementType(), 1)); // one trigger: at Start
+            Type info = triggers.FieldType.GetElementType();
+            Array trigger = Array.CreateInstance(info, 1); // one trigger: at Start, or at each enable
+            object each = Activator.CreateInstance(info);
+            BootScene.Set(each, "_event", Enum.ToObject(info.GetNestedType("TriggerEvent"), eachEnable ? 1 : 0));
+            BootScene.Set(each, "_repeatable", eachEnable);
+            trigger.SetValue(each, 0);
+            triggers.SetValue(select, trigger);
         }
 
         private static Type Concrete(Type type) => type.Assembly.GetTypes().FirstOrDefault(t => type.IsAssignableFrom(t) && !t.IsAbstract);

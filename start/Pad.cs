@@ -1,6 +1,6 @@
 // The input device's part: a pad plugged in for player 0 before the boot, its maps for the menus, the popups and the
-// option-selection popup as the input manager's configuration gives them (the pad's first button submits, its stick's
-// horizontal axis moves left and right, its shoulder buttons step the menu's tabs, its back button cancels), and for the level editor's UI
+// option-selection popup as the input manager's configuration gives them (the pad's first button submits, its stick
+// moves left, right, up and down, its shoulder buttons step the menu's tabs, its back button cancels), and for the level editor's UI
 // navigation (submit, the stick's axes, back), build mode (the stick also moves the reticle; the first button places or
 // selects; back, undo, the library and the options menu each on a button of their own) and library (submit picks, the
 // stick moves through it, back leaves it) and a test run's gameplay (the stick moves, the first button jumps, the options
@@ -38,7 +38,7 @@ namespace Start
             foreach (var (id, name, type) in new[] { (RewiredConsts.Action.Menu_UISubmit, "UISubmit", InputActionType.Button),
                 (RewiredConsts.Action.Menu_UIHorizontal, "UIHorizontal", InputActionType.Axis), (RewiredConsts.Action.Menu_UIVertical, "UIVertical", InputActionType.Axis),
                 (RewiredConsts.Action.Menu_UIPreviousTab, "UIPreviousTab", InputActionType.Button), (RewiredConsts.Action.Menu_UINextTab, "UINextTab", InputActionType.Button) })
-                if (ReInput.mapping.GetAction(id) == null) ReInput.mapping.AddAction(id, name, type);
+                if (ReInput.mapping.GetAction(id) == null) ReInput.mapping.AddAction(id, name, type).categoryId = RewiredConsts.Category.Menu;
             Joystick joystick = ReInput.controllers.AddJoystick("Pad", Guid.Empty);
             Player player = ReInput.players.GetPlayer(0);
             player.controllers.AddController(joystick, true);
@@ -47,6 +47,7 @@ namespace Start
                 var map = new JoystickMap(category, 0);
                 map.Add(new ActionElementMap(RewiredConsts.Action.Menu_UISubmit, "UISubmit", SubmitButton, ControllerElementType.Button, AxisRange.Positive, Pole.Positive));
                 map.Add(new ActionElementMap(RewiredConsts.Action.Menu_UIHorizontal, "UIHorizontal", HorizontalAxis, ControllerElementType.Axis, AxisRange.Full, Pole.Positive));
+                map.Add(new ActionElementMap(RewiredConsts.Action.Menu_UIVertical, "UIVertical", VerticalAxis, ControllerElementType.Axis, AxisRange.Full, Pole.Positive));
                 map.Add(new ActionElementMap(RewiredConsts.Action.Menu_UICancel, "UICancel", BackButton, ControllerElementType.Button, AxisRange.Positive, Pole.Positive));
                 if (category == RewiredConsts.Category.Menu)
                 {
@@ -95,6 +96,21 @@ namespace Start
             DontDestroyOnLoad(hand);
             hand.AddComponent<Pad>()._joystick = joystick;
             return joystick;
+        }
+
+        /// <summary>The pad's glyph set, as the controller glyphs hold one per kind of pad: each element's glyph is its name
+        /// (no art), so the controls settings show each action bound.</summary>
+        public static Rennelor.Tools.ControllerGlyphs.ControllerEntry Glyphs()
+        {
+            var hardware = ScriptableObject.CreateInstance<Rewired.Data.Mapping.HardwareJoystickMap>();
+            foreach (var (element, name) in new[] { (SubmitButton, "Submit"), (HorizontalAxis, "Stick X"), (VerticalAxis, "Stick Y"), (BackButton, "Back"), (UndoButton, "Undo"),
+                (LibraryButton, "Library"), (OptionsButton, "Options"), (PreviousTabButton, "Previous tab"), (NextTabButton, "Next tab") })
+                hardware.AddElement(element, name);
+            var glyphs = ScriptableObject.CreateInstance<Rennelor.Tools.ControllerGlyphs.ControllerEntry>();
+            glyphs.Joystick = hardware;
+            glyphs.CreateGlyphEntries();
+            foreach (var glyph in glyphs.Glyphs) glyph.TextGlyph = glyph.Name;
+            return glyphs;
         }
 
         private void Update()

@@ -246,7 +246,7 @@ namespace Tests.Game
             new[] { singleton.GetField("s_Instance", BindingFlags.Static | BindingFlags.NonPublic), singleton.GetField("s_ApplicationIsQuitting", BindingFlags.Static | BindingFlags.NonPublic) };
 
         /// <summary>The engine-wide singletons alive (the game makes each on first use).</summary>
-        private static MonoBehaviour[] Singletons() => UnityEngine.Object.FindObjectsOfType<MonoBehaviour>(true).Where(b => SingletonType(b.GetType()) != null).ToArray();
+        internal static MonoBehaviour[] Singletons() => UnityEngine.Object.FindObjectsOfType<MonoBehaviour>(true).Where(b => SingletonType(b.GetType()) != null).ToArray();
 
         private static Type SingletonType(Type type)
         {
@@ -259,7 +259,7 @@ namespace Tests.Game
         /// Destroys a singleton a test's run made, drops the event handlers it still holds (one it only drops on a first
         /// event would outlive it) and puts its type back as before it was first used.
         /// </summary>
-        private static void Forget(MonoBehaviour singleton)
+        internal static void Forget(MonoBehaviour singleton)
         {
             UnityEngine.Object.DestroyImmediate(singleton.gameObject);
             foreach (FieldInfo f in singleton.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic))

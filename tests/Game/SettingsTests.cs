@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using BrisaRa;
 using DeviceIO.KeyStorage;
@@ -28,6 +29,62 @@ namespace Tests.Game
             Assert.Equal("127.0.0.1", afterRestart.ServerAddress);
             Assert.Equal(15123, afterRestart.ServerPort);
             Assert.Equal(MatchmakingEnvironment.QA, afterRestart.MatchmakingEnv);
+        }
+
+        [Fact]
+        public void TheStartsSettingsScreenLowersTheMasterVolumeWithThePadAndSavesItOnLeaving()
+        {
+            MonoBehaviour[] singletons = MatchmakingPartyTests.Singletons();
+            // The start's pad (the controller last used), the boot's input manager and the event system.
+            var pad = new StartPad();
+            pad.Press(Start.Pad.SubmitButton);
+            var input = new BootInput();
+            RewiredManager.Instance.ResetMapStackAndSetActive(RewiredManager.MenuControlMap, 0);
+            var menu = new GameObject("main menu");
+            menu.SetActive(false);
+            FG.Common.ServiceLocator.Service<MainMenuManager>.Register(menu.AddComponent<MainMenuManager>());
+            // The settings screen as the start's main menu makes it, shown and focused as its tab is switched to.
+            var parent = new GameObject("settings");
+            parent.SetActive(false);
+            var screen = UnityEngine.Object.Instantiate(CustomiserStoreTests.StartPrefab<SettingsScreenViewModel>("SettingsPrefab"), parent.transform);
+            screen.SetData(new SettingsData(null));
+            var master = screen.GetComponentInChildren<MasterVolumeOptionViewModel>(true);
+            var profile = (PlayerProfile)typeof(OptionViewModel).GetField("_playerProfile", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(master);
+            var audio = typeof(PlayerProfile).GetProperty(nameof(PlayerProfile.AudioSettings));
+            AudioSettings previous = profile.AudioSettings;
+            var settings = new AudioSettings();
+            settings.LoadSettings();
+            settings.MasterVolume = 1f;
+            audio.SetValue(profile, settings);
+            var saved = Keys.KeyNames.Where(PlayerPrefsWrapper.HasKey).ToDictionary(k => k, k => PlayerPrefsWrapper.GetString(k));
+            try
+            {
+                parent.SetActive(true);
+                screen.OnGainFocus();
+                EngineLoop.RunFrames(2);
+                // Its audio button, selected first, opens the audio page; the stick selects the master volume and lowers it.
+                    pad.Press(Start.Pad.SubmitButton);
+                    Assert.True(ServicesSession.RunFramesUntil(() => master.isActiveAndEnabled));
+                pad.Press(Start.Pad.VerticalAxis);
+                pad.Press(Start.Pad.HorizontalAxis, value: -1f);
+                // Leaving with the pad's back saves it.
+                pad.Press(Start.Pad.BackButton);
+                Assert.False(master.isActiveAndEnabled);
+                PlayerPrefs.Reload();
+                Assert.Equal(0.9f, PlayerPrefsSerializer.Load(Keys.Prefs.MasterVolume, 1f), 3);
+            }
+            finally
+            {
+                UnityEngine.Object.DestroyImmediate(parent);
+                audio.SetValue(profile, previous);
+                foreach (string key in Keys.KeyNames)
+                    if (saved.TryGetValue(key, out string value)) PlayerPrefsWrapper.SetString(key, value); else PlayerPrefsWrapper.DeleteKey(key);
+                FG.Common.ServiceLocator.Service<MainMenuManager>.Unregister(null, true);
+                UnityEngine.Object.DestroyImmediate(menu);
+                input.Dispose();
+                pad.Dispose();
+                foreach (MonoBehaviour made in MatchmakingPartyTests.Singletons().Except(singletons)) MatchmakingPartyTests.Forget(made);
+            }
         }
 
         [Fact]

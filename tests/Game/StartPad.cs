@@ -10,10 +10,11 @@ namespace Tests.Game
     {
         public readonly Rewired.Joystick Joystick = Start.Pad.PlugIn(false);
 
-        /// <summary>The element held for two frames (or as many as given), then let go for two.</summary>
-        public void Press(int element, int frames = 2)
+        /// <summary>The element held for two frames (or as many as given), then let go for two; a stick's axis pushed to the
+        /// value given (up or right unless negative).</summary>
+        public void Press(int element, int frames = 2, float value = 1f)
         {
-            Joystick.SetValue(element, 1f);
+            Joystick.SetValue(element, value);
             UnityEngine.EngineLoop.RunFrames(frames);
             Joystick.SetValue(element, 0f);
             UnityEngine.EngineLoop.RunFrames(2);

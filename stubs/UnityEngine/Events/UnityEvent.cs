@@ -1,7 +1,7 @@
 // Stand-in for the engine's UnityEvent: a list of listeners that Invoke calls in order. Persistent listeners are the
-// ones wired in scene files (a target object's method, called first, with the event's arguments, or with none when the
-// method takes none); a copied object's event gets its own copy of them aimed at the copy's objects, without the
-// listeners added at run time.
+// ones wired in scene files (a target object's method, called first, with the argument the file gives it, else with the
+// event's arguments, or with none when the method takes none); a copied object's event gets its own copy of them aimed
+// at the copy's objects, without the listeners added at run time.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,32 +17,33 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         private protected List<Delegate> m_Listeners = new List<Delegate>();
-        private List<(Object target, string method)> m_Persistent = new List<(Object, string)>();
+        private List<(Object target, string method, object argument)> m_Persistent = new List<(Object, string, object)>();
 
         public int GetPersistentEventCount() => m_Persistent.Count;
         public Object GetPersistentTarget(int index) => m_Persistent[index].target;
         public string GetPersistentMethodName(int index) => m_Persistent[index].method;
         public void RemoveAllListeners() => m_Listeners.Clear();
 
-        internal void AddPersistentListener(Object target, string methodName) => m_Persistent.Add((target, methodName));
+        internal void AddPersistentListener(Object target, string methodName, object argument = null) => m_Persistent.Add((target, methodName, argument));
 
         internal UnityEventBase CopyFor(Func<Object, Object> remap)
         {
             var copy = (UnityEventBase)MemberwiseClone();
             copy.m_Listeners = new List<Delegate>();
-            copy.m_Persistent = m_Persistent.Select(p => (remap(p.target), p.method)).ToList();
+            copy.m_Persistent = m_Persistent.Select(p => (remap(p.target), p.method, p.argument)).ToList();
             return copy;
         }
 
-        /// <summary>Calls the persistent listeners (each target's method taking the arguments, or none), then each added one in order.</summary>
+        /// <summary>Calls the persistent listeners (each target's method taking its given argument or the event's arguments, or none), then each added one in order.</summary>
         private protected void Invoke<TAction>(Action<TAction> call, params object[] args) where TAction : Delegate
         {
             const BindingFlags Methods = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-            foreach (var (target, method) in m_Persistent.ToArray())
+            foreach (var (target, method, argument) in m_Persistent.ToArray())
             {
                 if (target == null) continue;
-                MethodInfo taking = target.GetType().GetMethod(method, Methods, null, args.Select(a => a?.GetType() ?? typeof(object)).ToArray(), null);
-                if (taking != null) taking.Invoke(target, args);
+                object[] given = argument != null ? new[] { argument } : args;
+                MethodInfo taking = target.GetType().GetMethod(method, Methods, null, given.Select(a => a?.GetType() ?? typeof(object)).ToArray(), null);
+                if (taking != null) taking.Invoke(target, given);
                 else target.GetType().GetMethod(method, Methods, null, Type.EmptyTypes, null)?.Invoke(target, null);
             }
             foreach (Delegate listener in m_Listeners.ToArray()) call((TAction)listener);
