@@ -10,11 +10,12 @@ namespace Tests.Game
     {
         public readonly Rewired.Joystick Joystick = Start.Pad.PlugIn(false);
 
-        /// <summary>The element held for two frames, then let go for two.</summary>
-        public void Press(int element)
+        /// <summary>The element held for two frames (or as many as given), then let go for two; a stick's axis pushed to the
+        /// value given (up or right unless negative).</summary>
+        public void Press(int element, int frames = 2, float value = 1f)
         {
-            Joystick.SetValue(element, 1f);
-            UnityEngine.EngineLoop.RunFrames(2);
+            Joystick.SetValue(element, value);
+            UnityEngine.EngineLoop.RunFrames(frames);
             Joystick.SetValue(element, 0f);
             UnityEngine.EngineLoop.RunFrames(2);
         }
