@@ -97,8 +97,9 @@ namespace Tests.Game
                 pad.Press(Start.Pad.SubmitButton);
                 Events.Broadcaster.Instance.Deregister(handle);
                 Assert.Equal("voice_leave_party", Assert.Single(shown).Data.Title);
-                // Its OK is selected: a press confirms it, unless the press that opened it already did.
-                if (PopupManager.Instance.ActivePopup is { IsBeingRemoved: false }) pad.Press(Start.Pad.SubmitButton);
+                // Still open after the press that opened it; its OK is selected, and the next press confirms it.
+                Assert.True(PopupManager.Instance.ActivePopup is { IsBeingRemoved: false });
+                pad.Press(Start.Pad.SubmitButton);
                 Assert.True(RunFramesUntil(() => manager.IsInParty() && PartyId(manager) != joined));
                 Assert.False(manager.IsInPartyWithOthers());
                 Assert.All(remotes, r => Assert.Null(r.Member));

@@ -68,6 +68,7 @@ namespace Tests.Game
                 input.Dispose();
                 pad.Dispose();
                 scene.Dispose();
+                ShowsManager.Instance.SetSelectedGameModeToPublic();
                 foreach (MonoBehaviour made in Singletons().Except(singletons)) Forget(made);
             }
         }
