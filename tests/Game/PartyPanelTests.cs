@@ -67,6 +67,7 @@ namespace Tests.Game
 
                 // The main menu opens: the player's party is made, and the panel holds them.
                 manager.OnEnterMainMenu();
+                EngineLoop.RunFrames(1); // the panel's map, enabled as the menu opens, gives its actions from the next frame
                 Assert.True(RunFramesUntil(() => manager.IsInParty()));
                 var panel = (PartyMenuViewModel)manager.PartyMenu;
                 var local = (PartyMenu.PartyMenuMemberItem)typeof(PartyMenuViewModel).GetField("_localMember", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(panel);
