@@ -464,10 +464,7 @@ namespace Tests.Game
                 Assert.True(tiles[0].IsHighlighted);
                 pad.Press(Start.Pad.HorizontalAxis);
                 Assert.True(tiles[1].IsHighlighted && !tiles[0].IsHighlighted);
-                pad.Joystick.SetValue(Start.Pad.HorizontalAxis, -1f);
-                EngineLoop.RunFrames(2);
-                pad.Joystick.SetValue(Start.Pad.HorizontalAxis, 0f);
-                EngineLoop.RunFrames(2);
+                pad.Press(Start.Pad.HorizontalAxis, value: -1f);
                 Assert.True(tiles[0].IsHighlighted);
 
                 // A submit opens the kudos offer's confirmation screen over the store (which loses focus, as the main menu's
@@ -548,8 +545,6 @@ namespace Tests.Game
             MonoBehaviour[] singletons = MatchmakingPartyTests.Singletons();
             SignInToTheStartsServices();
             SceneAudio();
-            // The boot's localised strings, which the start's screens' text fields hold.
-            var strings = ScriptableObject.CreateInstance<LocalisedStrings>();
             GameObject parent = Inactive("seasons");
             try
             {
@@ -570,7 +565,6 @@ namespace Tests.Game
             finally
             {
                 UnityEngine.Object.DestroyImmediate(parent);
-                UnityEngine.Object.DestroyImmediate(strings);
                 foreach (MonoBehaviour made in MatchmakingPartyTests.Singletons().Except(singletons)) MatchmakingPartyTests.Forget(made);
             }
         }

@@ -78,8 +78,8 @@ namespace Tests.Game
                 // where the player invites the friend, who accepts.
                 pad.Press(Start.Pad.PartyButton);
                 Assert.True(panel.IsExpanded);
-                Down(pad);
-                Down(pad);
+                pad.Press(Start.Pad.VerticalAxis, value: -1f);
+                pad.Press(Start.Pad.VerticalAxis, value: -1f);
                 pad.Press(Start.Pad.SubmitButton);
                 Assert.Equal(Result.Success, EOSManager.Instance.GetEOSUIInterface().InviteFriend(friend));
                 Assert.NotNull(EOSManager.Instance.GetEOSLobbyInterface().AcceptInviteAs(friendProduct));
@@ -92,9 +92,9 @@ namespace Tests.Game
                 // confirmed, leaves, and a party of one is made.
                 var shown = new List<ModalMessageShowedEvent>();
                 var handle = Events.Broadcaster.Instance.Register<ModalMessageShowedEvent>(shown.Add);
-                Down(pad);
-                Down(pad);
-                Down(pad);
+                pad.Press(Start.Pad.VerticalAxis, value: -1f);
+                pad.Press(Start.Pad.VerticalAxis, value: -1f);
+                pad.Press(Start.Pad.VerticalAxis, value: -1f);
                 pad.Press(Start.Pad.SubmitButton);
                 Events.Broadcaster.Instance.Deregister(handle);
                 Assert.Equal("voice_leave_party", Assert.Single(shown).Data.Title);
@@ -127,14 +127,6 @@ namespace Tests.Game
                 EOSManagerFG.Instance = null;
                 foreach (MonoBehaviour made in Singletons().Except(singletons)) Forget(made);
             }
-        }
-
-        private static void Down(StartPad pad)
-        {
-            pad.Joystick.SetValue(Start.Pad.VerticalAxis, -1f);
-            EngineLoop.RunFrames(2);
-            pad.Joystick.SetValue(Start.Pad.VerticalAxis, 0f);
-            EngineLoop.RunFrames(2);
         }
 
         private static string PartyId(PartyStateManager manager) =>

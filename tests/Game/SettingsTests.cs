@@ -63,8 +63,8 @@ namespace Tests.Game
                 screen.OnGainFocus();
                 EngineLoop.RunFrames(2);
                 // Its audio button, selected first, opens the audio page; the stick selects the master volume and lowers it.
-                    pad.Press(Start.Pad.SubmitButton);
-                    Assert.True(ServicesSession.RunFramesUntil(() => master.isActiveAndEnabled));
+                pad.Press(Start.Pad.SubmitButton);
+                Assert.True(ServicesSession.RunFramesUntil(() => master.isActiveAndEnabled));
                 pad.Press(Start.Pad.VerticalAxis);
                 pad.Press(Start.Pad.HorizontalAxis, value: -1f);
                 // Leaving with the pad's back saves it.
