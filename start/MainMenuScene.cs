@@ -67,6 +67,7 @@ namespace Start
                 Screen<BrisaRa.Store.PurchaseConfirmationScreenViewModel>(), Screen<BrisaRa.Store.SymphonyStoreCurrencyScreenViewModel>(), Screen<BrisaRa.Store.SymphonyStoreGenericPopup>(),
                 Screen<SymphonyRewardsPopupViewModel>(), Screen<BrisaRa.LiveEvents.LiveEventsUnclaimedRewardsViewModel>(), Screen<Prefab_UI_RewardDirect>(),
                 Screen<LevelEditorScreenViewModel>(), Screen<LevelEditor_LevelBrowserScreenViewModel>(),
+                Screen<BrisaRa.Challenges.ChallengesScreenViewModel>(),
             });
             var loader = new GameObject("UIConfigLoader");
             loader.SetActive(false);
@@ -314,8 +315,14 @@ namespace Start
                     var navigate = selectorButton.AddComponent<NavigateToScreenButton>();
                     BootScene.Set(navigate, "_screenToOpen", MenuScreens.ShowSelector);
                     selectorButton.GetComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener(navigate, nameof(NavigateToScreenButton.NavigateToScreen));
+                    // Right of that, the challenges' button (the first commit's too, whose click opens the challenges screen).
+                    var challengesButton = new GameObject("ChallengesButton", typeof(RectTransform), typeof(UnityEngine.UI.Button));
+                    challengesButton.transform.SetParent(menu.transform, false);
+                    var toChallenges = challengesButton.AddComponent<NavigateToScreenButton>();
+                    BootScene.Set(toChallenges, "_screenToOpen", MenuScreens.Challenges);
+                    challengesButton.GetComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener(toChallenges, nameof(NavigateToScreenButton.NavigateToScreen));
                     BootScene.Set(menu.gameObject.AddComponent<SimpleCarrouselInputHandler>(), "_menuOptions",
-                        new[] { Button(menu.transform, menu, nameof(MainMenuViewModel.OnConnectButtonPressed)), selectorButton });
+                        new[] { Button(menu.transform, menu, nameof(MainMenuViewModel.OnConnectButtonPressed)), selectorButton, challengesButton });
                     break;
                 case MainMenuManager mainMenu:
                     Figure(mainMenu.LobbyFallGuy, depth);
@@ -398,6 +405,19 @@ namespace Start
                     // The private lobbies tab's join button, selected when the tab shows: it opens the code popup.
                     BootScene.Set(lobbiesTab.gameObject.AddComponent<SimpleCarrouselInputHandler>(), "_menuOptions",
                         new[] { Button(lobbiesTab.transform, lobbiesTab, nameof(BrisaRa.ShowSelector.ShowSelectorPrivateLobbiesTabViewModel.ShowJoinPopup)) });
+                    break;
+                case BrisaRa.Challenges.ChallengesScreenViewModel challenges:
+                    // Its group tabs: a tab per challenge group in the tab strip's scroll view, the first highlighted as it
+                    // shows (the stick's left and right step them); and a challenge entry per challenge of the tab shown.
+                    var groupTabs = Part<FocusableCenteredListChallengesTabs>(challenges, depth);
+                    var tabsView = Child(groupTabs, "ScrollView").AddComponent<UnityEngine.UI.ScrollRect>();
+                    var tabItems = (RectTransform)BootScene.Get(groupTabs, "_gridMenuRoot");
+                    tabItems.SetParent(tabsView.transform, false);
+                    Collection(tabItems.gameObject, nameof(challenges.ChallengeGroups), (Component)Blank(typeof(GridOption), "Tab", null, depth));
+                    (tabsView.content, tabsView.viewport) = (tabItems, (RectTransform)tabsView.transform);
+                    BootScene.Set(groupTabs, "_startChildIndex", 0);
+                    groupTabs.elementFocusedOnEnabled = BrisaRa.Store.FocusableCarousel.ElementFocusedOnEnabled.First;
+                    Collection(Child(challenges, "Entries"), nameof(challenges.ChallengesEntries), (Component)Blank(typeof(BrisaRa.Challenges.ChallengesEntryViewModel), "Entry", null, depth));
                     break;
                 case ModalMessageBaseViewModel popup:
                     var ok = (UnityEngine.UI.Button)BootScene.Get(popup, "_buttonOK");

@@ -568,5 +568,74 @@ namespace Tests.Game
                 foreach (MonoBehaviour made in MatchmakingPartyTests.Singletons().Except(singletons)) MatchmakingPartyTests.Forget(made);
             }
         }
+
+        [Fact]
+        public void TheStartsChallengesButtonOpensTheChallengesScreenWithThePadListingTheSignInChallengeAndBackLeavesIt()
+        {
+            MonoBehaviour[] singletons = MatchmakingPartyTests.Singletons();
+            // The challenges manager, made before the sign-in as the start's boot makes it, takes the challenges the login loads.
+            new GameObject("CatapultServicesManager").AddComponent<BrisaRa.Challenges.ChallengesManager>();
+            SignInToTheStartsServices();
+            // The start's pad (the controller last used), the boot's input manager (its menu map active), the event system and the screens.
+            var pad = new StartPad();
+            pad.Press(Start.Pad.SubmitButton);
+            var input = new BootInput();
+            typeof(RewiredManager).GetProperty(nameof(RewiredManager.RewiredEnabled)).SetValue(RewiredManager.Instance, true); // as its start sets it in a client
+            RewiredManager.Instance.ResetMapStackAndSetActive(RewiredManager.MenuControlMap, 0);
+            var screens = new MatchmakingPartyTests.StartScreens(typeof(BrisaRa.Challenges.ChallengesScreenViewModel));
+            // The main menu: its manager with its builder, top bar, background and plinth; the party manager the boot loads (never started).
+            GameObject scene = Inactive("main menu");
+            var menuManager = scene.AddComponent<MainMenuManager>();
+            var builder = scene.AddComponent<MainMenuBuilder>();
+            typeof(MainMenuBuilder).GetProperty(nameof(MainMenuBuilder.TopBar)).SetValue(builder, Inactive("top bar", scene).AddComponent<TopBarViewModel>());
+            Fields.Set(menuManager, "_mainMenuBuilder", builder);
+            Fields.Set(menuManager, "_mainMenuBackgroundViewModel", scene.AddComponent<MainMenuBackgroundViewModel>());
+            Fields.Set(menuManager, "_plinthController", scene.AddComponent<PlinthController>());
+            FG.Common.ServiceLocator.Service<MainMenuManager>.Register(menuManager);
+            PartyStateManager previousParty = PartyStateManager.Instance;
+            typeof(PartyStateManager).GetProperty("Instance").SetValue(null, scene.AddComponent<PartyStateManager>());
+            // The navigation overlay and the main menu's view as the start's main menu makes them, the view shown and focused.
+            var overlay = UnityEngine.Object.Instantiate(StartPrefab<NavigationOverlayManager>("NavigationOverlay"));
+            overlay.Init();
+            GameObject parent = Inactive("main menu UI");
+            var menu = UnityEngine.Object.Instantiate(StartPrefab<MainMenuViewModel>("MainMenuPrefab"), parent.transform);
+            typeof(MainMenuBuilder).GetProperty(nameof(MainMenuBuilder.MainMenuViewModel)).SetValue(builder, menu);
+            try
+            {
+                parent.SetActive(true);
+                menu.OnGainFocus();
+                EngineLoop.RunFrames(2);
+                // Right of play, past the show selector's button, the challenges' button: pressed, the challenges screen
+                // opens over the hidden menu, on the group's tab, listing the sign-in challenge completed, with its reward.
+                pad.Press(Start.Pad.HorizontalAxis);
+                pad.Press(Start.Pad.HorizontalAxis);
+                Assert.Equal("ChallengesButton", UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.name);
+                pad.Press(Start.Pad.SubmitButton);
+                var screen = UIManager.Instance.GetScreen<BrisaRa.Challenges.ChallengesScreenViewModel>(ScreenStackType.Default);
+                Assert.NotNull(screen);
+                Assert.False(menu.gameObject.activeSelf);
+                Assert.Equal("daily", Assert.Single(screen.ChallengeGroups).DataDto.ChallengeGroupContentId);
+                var entry = Assert.Single(screen.GetComponentsInChildren<BrisaRa.Challenges.ChallengesEntryViewModel>());
+                Assert.Equal("challenge_sign_in", entry.Challenge.ChallengeId);
+                Assert.True(entry.Challenge.IsCompleted && entry.IsProgressCompleted);
+                Assert.Equal(50, entry.Challenge.DataCMS.Reward.Contents.GetItemQuantity(RewardItem.RewardItemGroup.currencies, "kudos"));
+                // The pad's back closes it: the main menu again, the stick moving on from the challenges' button.
+                pad.Press(Start.Pad.BackButton);
+                Assert.True(RunFramesUntil(() => UIManager.Instance.GetScreen<BrisaRa.Challenges.ChallengesScreenViewModel>(ScreenStackType.Default) == null));
+                Assert.True(menu.isActiveAndEnabled);
+                pad.Press(Start.Pad.HorizontalAxis);
+                Assert.Equal(nameof(MainMenuViewModel.OnConnectButtonPressed) + "Button", UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.name);
+            }
+            finally
+            {
+                UnityEngine.Object.DestroyImmediate(parent);
+                UnityEngine.Object.DestroyImmediate(overlay.gameObject);
+                typeof(PartyStateManager).GetProperty("Instance").SetValue(null, previousParty);
+                screens.Dispose();
+                input.Dispose();
+                pad.Dispose();
+                foreach (MonoBehaviour made in MatchmakingPartyTests.Singletons().Except(singletons)) MatchmakingPartyTests.Forget(made);
+            }
+        }
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using BrisaRa.UI.Core;
+using FG.Common;
 using UnityEngine;
 
 namespace BrisaRa.Challenges
@@ -27,6 +28,33 @@ namespace BrisaRa.Challenges
             SelectedTabIndex >= 0 && SelectedTabIndex < ChallengeGroups.Count ? ChallengeGroups[SelectedTabIndex] : null;
 
         public List<ChallengeData> ChallengesEntries { get; private set; } = new List<ChallengeData>();
+
+        private MainMenuManager _mainMenuManager;
+
+        protected override void Awake()
+        {
+            base.Awake();
+            _mainMenuManager = ServiceLocator.Service<MainMenuManager>.Get();
+        }
+
+        /// <summary>
+        /// Back leaves the screen for the main menu.
+        /// </summary>
+        public override void OnGainFocus()
+        {
+            base.OnGainFocus();
+            Events.Broadcaster.Instance.RaiseEvent(new NavPromptChanged(new Dictionary<NavPrompt, System.Action>
+            {
+                { NavPrompt.Back, _mainMenuManager.HideChallenges },
+                { NavPrompt.TouchBack, _mainMenuManager.HideChallenges }
+            }));
+        }
+
+        public override void OnLoseFocus()
+        {
+            base.OnLoseFocus();
+            Events.Broadcaster.Instance.RaiseEvent(new NavPromptChanged());
+        }
 
         public override void SetData(object data)
         {
