@@ -29,6 +29,7 @@ namespace DG.Tweening
     {
         public static T SetSpeedBased<T>(this T t, bool isSpeedBased = true) where T : Tweener
         {
+            if (t == null) return t;
             t.speedBasedSpeed = isSpeedBased ? t.duration : 0f;
             return t;
         }
