@@ -164,8 +164,8 @@ namespace Start
         /// lobby figure's character and the main menu's (which the lobby screen hands its player figure), the emote
         /// preview on the main menu's character, the main menu's play and show selector buttons (a click plays or opens the show selector), the season screens (main,
         /// rewards, tier skip, coming soon) under their manager and it beside the crown ranks, the settings' button list and option pages,
-        /// the party panel's member slots, the party's figures on the main menu with their name tags and in the lobby, the level editor screen's buttons and its new-level screen's options, the show selector's tabs and the
-        /// private lobbies tab's join button, a carousel's items root and a loop layout group's scroll view where they lie
+        /// the party panel's member slots, the party's figures on the main menu with their name tags and in the lobby, the level editor screen's buttons and its new-level screen's options, the show selector's tabs, its back, the
+        /// shows tab's rows of show tiles and the private lobbies tab's join button, the main menu's current show, a carousel's items root and a loop layout group's scroll view where they lie
         /// deeper than the blank objects go, the input-field popup's field, a message popup's OK button selected when it
         /// starts (the pad's submit presses it) and its cancel button pressed by the cancel action (the pad's back).</summary>
         private static void Wire(Component component, int depth)
@@ -316,6 +316,7 @@ namespace Start
                     selectorButton.GetComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener(navigate, nameof(NavigateToScreenButton.NavigateToScreen));
                     BootScene.Set(menu.gameObject.AddComponent<SimpleCarrouselInputHandler>(), "_menuOptions",
                         new[] { Button(menu.transform, menu, nameof(MainMenuViewModel.OnConnectButtonPressed)), selectorButton });
+                    Part<CurrentSelectedShowViewModel>(menu, depth); // the show selected
                     break;
                 case MainMenuManager mainMenu:
                     Figure(mainMenu.LobbyFallGuy, depth);
@@ -381,8 +382,9 @@ namespace Start
                 case BrisaRa.ShowSelector.ShowSelectorViewModel selector:
                     // Its tabs: the shows tab shown, the private lobbies tab left of it, the shoulder buttons stepping between them.
                     var lobbiesTab = Part<BrisaRa.ShowSelector.ShowSelectorPrivateLobbiesTabViewModel>(selector, depth);
+                    var showsTab = Part<BrisaRa.ShowSelector.ShowSelectorShowsTabViewModel>(selector, depth);
                     var showTabs = Child(selector, "Tabs").AddComponent<SwitchableView>();
-                    showTabs.SetViews(Views(showTabs.transform, Part<BrisaRa.ShowSelector.ShowSelectorShowsTabViewModel>(selector, depth), lobbiesTab).Reverse().ToArray());
+                    showTabs.SetViews(Views(showTabs.transform, showsTab, lobbiesTab).Reverse().ToArray());
                     BootScene.Set(showTabs, "_defaultViewIndex", 1);
                     var tabSteps = selector.gameObject.AddComponent<SwitchableViewRewiredNavigation>();
                     BootScene.Set(tabSteps, "_switchableView", showTabs);
@@ -398,6 +400,22 @@ namespace Start
                     // The private lobbies tab's join button, selected when the tab shows: it opens the code popup.
                     BootScene.Set(lobbiesTab.gameObject.AddComponent<SimpleCarrouselInputHandler>(), "_menuOptions",
                         new[] { Button(lobbiesTab.transform, lobbiesTab, nameof(BrisaRa.ShowSelector.ShowSelectorPrivateLobbiesTabViewModel.ShowJoinPopup)) });
+                    // The cancel action (the pad's back) leaves it.
+                    var leave = Child(selector, "Back").AddComponent<UIButtonSolo>();
+                    BootScene.Set(leave, "_rewiredActions", new[] { RewiredConsts.Action.Menu_UICancel });
+                    var leaveClick = new UnityEngine.Events.UnityEvent();
+                    leaveClick.AddPersistentListener(selector, nameof(BrisaRa.ShowSelector.ShowSelectorViewModel.HideShowSelector));
+                    BootScene.Set(leave, "_onClick", leaveClick);
+                    // The shows tab: a row per section, each a tile per show (the first selected, the stick moving along the
+                    // row), whose submit confirms the show.
+                    GameObject showTile = BootScene.Prefab("ShowTile", typeof(RectTransform), typeof(UnityEngine.UI.Button));
+                    var showTileView = showTile.AddComponent<BrisaRa.ShowSelector.ShowSelectorShowTileViewModel>();
+                    Submits(showTile, showTileView, nameof(BrisaRa.ShowSelector.ShowSelectorShowTileViewModel.ConfirmShow));
+                    var showRow = (ShowSelectorSectionViewModel)Blank(typeof(ShowSelectorSectionViewModel), "Section", null, depth);
+                    var showTiles = Collection(Child(showRow, "Shows"), nameof(ShowSelectorSectionViewModel.Shows), showTileView);
+                    BootScene.Set(showTiles, "_shouldLinkSelectableNavigation", true);
+                    BootScene.Set(showTiles, "_isCollectionHorizontal", true);
+                    Collection(Child(showsTab, "Sections"), nameof(BrisaRa.ShowSelector.ShowSelectorShowsTabViewModel.Sections), showRow);
                     break;
                 case ModalMessageBaseViewModel popup:
                     var ok = (UnityEngine.UI.Button)BootScene.Get(popup, "_buttonOK");

@@ -17,7 +17,8 @@ namespace BrisaRa.ShowSelector
 
         /// <summary>
         /// The tab's join button: asks for the lobby's code in the input field popup, whose OK
-        /// (enabled once the code has its full length) joins with the code typed.
+        /// (enabled once the code has its full length) joins with the code typed. Once it has closed,
+        /// the join button is selected again.
         /// </summary>
         public void ShowJoinPopup()
         {
@@ -31,6 +32,8 @@ namespace BrisaRa.ShowSelector
                 {
                     if (wasOk) JoinGame(code);
                 },
+                // However it closes, the join button is selected again (the popup held the selection).
+                OnClosed = _ => GetComponent<SimpleCarrouselInputHandler>().ResetNavigation(),
             });
         }
 
