@@ -194,7 +194,7 @@ namespace Tests.Game
             {
                 // The show selector's choice, then the main menu's play (its view model broadcasts the connect event, which
                 // the main menu state answers): standard matchmaking for the chosen show.
-                Assert.Equal("show_solo", Assert.Single(ShowsManager.Instance.SelectedShowDef.Keys).ShowSelectorShow.Id);
+                Assert.Equal(new[] { "show_solo", "show_classic" }, ShowsManager.Instance.SelectedShowDef.Keys.Select(s => s.ShowSelectorShow.Id));
                 Assert.True(ShowsManager.Instance.TrySelectShowId("show_solo"));
                 var data = (ClientGameStateData)typeof(GlobalGameStateClient).GetMethod("CreateClientGameStateData", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(global, null);
                 // The main menu state as a signed-in player has it: its scene loaded and showing the menu (not the title
