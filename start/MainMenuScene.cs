@@ -314,7 +314,13 @@ namespace Start
                     var navigate = selectorButton.AddComponent<NavigateToScreenButton>();
                     BootScene.Set(navigate, "_screenToOpen", MenuScreens.ShowSelector);
                     selectorButton.GetComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener(navigate, nameof(NavigateToScreenButton.NavigateToScreen));
-                    BootScene.Set(menu.gameObject.AddComponent<SimpleCarrouselInputHandler>(), "_menuOptions",
+                    // The carousel lies on an object shown while the menu is the view on top, so it selects play, when none of its
+                    // buttons is selected, each time the menu gains focus (as it shows after the sign-in, or as a popup over it closes).
+                    var onTop = Child(menu, "OnTop");
+                    var shownOnTop = onTop.AddComponent<Rennelor.Tools.MVVM.ActiveBinding>();
+                    BootScene.Set(shownOnTop, "_sourcePropertyName", nameof(MainMenuViewModel.IsViewOnTop));
+                    BootScene.Set(shownOnTop, "_dataAdapterWrapper", new Rennelor.Tools.MVVM.PropertyBinding.DataAdapterWrapper { adapters = Array.Empty<Rennelor.Tools.MVVM.DataAdapterBase>() });
+                    BootScene.Set(onTop.AddComponent<SimpleCarrouselInputHandler>(), "_menuOptions",
                         new[] { Button(menu.transform, menu, nameof(MainMenuViewModel.OnConnectButtonPressed)), selectorButton });
                     break;
                 case MainMenuManager mainMenu:
