@@ -348,6 +348,32 @@ namespace Start
                 case PartyMenuCollapsedViewModel collapsed:
                     BootScene.Set(collapsed, "_members", Enumerable.Range(0, 4).Select(_ => Part<PartyMenu.CollapsedMemberItemViewModel>(collapsed, depth)).ToList());
                     break;
+                case LiveEventsScreenViewModel liveEvent:
+                    // Its milestones' view (which lists the event's milestones) and their reward grid, the content of a scroll view:
+                    // the grid's first child (not a reward), then an option per milestone; the grid's input handler moves along them
+                    // and its submit selects one (which collects it when it is next to be claimed).
+                    UnityEngine.Object.DestroyImmediate(((Component)BootScene.Get(liveEvent, "_rewardGrid")).gameObject);
+                    var milestones = Child(liveEvent, "Milestones").AddComponent<LiveEventsMilestonesViewModel>();
+                    var gridView = Child(milestones, "ScrollView").AddComponent<UnityEngine.UI.ScrollRect>();
+                    var rewardGrid = Child(gridView, "Grid").AddComponent<LiveEventsMilestonesRewardGrid>();
+                    gridView.content = (RectTransform)rewardGrid.transform;
+                    BootScene.Set(rewardGrid, "_inputHandler", rewardGrid.gameObject.AddComponent<MenuInputHandler>());
+                    BootScene.Set(rewardGrid, "_scrollRect", gridView);
+                    Child(rewardGrid, "Start");
+                    GameObject milestone = BootScene.Prefab("Milestone", typeof(RectTransform));
+                    var milestoneOption = milestone.AddComponent<LiveEventsContainerGridOption>();
+                    BootScene.Set(milestoneOption, "_rectTransform", milestone.transform);
+                    Fill(milestoneOption, milestone.transform, depth);
+                    var milestoneView = milestone.AddComponent<LiveEventsContainerViewModel>();
+                    Fill(milestoneView, milestone.transform, depth);
+                    Collection(rewardGrid.gameObject, nameof(LiveEventsMilestonesViewModel.EventMilestones), milestoneView);
+                    BootScene.Set(milestones, "_rewardGrid", rewardGrid);
+                    BootScene.Set(liveEvent, "_rewardGrid", rewardGrid);
+                    break;
+                case Prefab_UI_RewardDirect rewardPopup:
+                    // Its continue button, among the buttons it shows once the reward is shown, selected as they show.
+                    SelectAtStart(Button(((GameObject)BootScene.Get(rewardPopup, "buttonContainer")).transform, rewardPopup, nameof(Prefab_UI_RewardDirect.Continue)), true);
+                    break;
                 case LevelEditorMenuViewModel levelEditor:
                     // Its create, load and discover buttons, the options of its carousel: a submit opens that screen.
                     BootScene.Set(BootScene.Get(levelEditor, "_levelEditorCarouselHandler"), "_menuOptions", new[]

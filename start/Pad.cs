@@ -1,5 +1,5 @@
-// The input device's part: a pad plugged in for player 0 before the boot, its maps for the menus, the popups and the
-// option-selection popup as the input manager's configuration gives them (the pad's first button submits, its stick
+// The input device's part: a pad plugged in for player 0 before the boot, its maps for the menus, the popups, the
+// option-selection popup and the reward popup as the input manager's configuration gives them (the pad's first button submits, its stick
 // moves left, right, up and down, its shoulder buttons step the menu's tabs, its back button cancels), for the party
 // panel (its party button opens and closes it; while it is open the stick moves through it and the first button submits), and for the level editor's UI
 // navigation (submit, the stick's axes, back), build mode (the stick also moves the reticle; the first button places or
@@ -47,7 +47,7 @@ namespace Start
             Joystick joystick = ReInput.controllers.AddJoystick("Pad", Guid.Empty);
             Player player = ReInput.players.GetPlayer(0);
             player.controllers.AddController(joystick, true);
-            foreach (int category in new[] { RewiredConsts.Category.Menu, RewiredConsts.Category.Popup, OptionSelectionPopup })
+            foreach (int category in new[] { RewiredConsts.Category.Menu, RewiredConsts.Category.Popup, OptionSelectionPopup, RewiredConsts.Category.Rewards })
             {
                 var map = new JoystickMap(category, 0);
                 map.Add(new ActionElementMap(RewiredConsts.Action.Menu_UISubmit, "UISubmit", SubmitButton, ControllerElementType.Button, AxisRange.Positive, Pole.Positive));

@@ -61,7 +61,7 @@ namespace Start
                 host.AddStoreBundle("featured", "daily", "bundle_kudos", "kudos", 200, new GameServicesHost.Grant("costumes_colour_schemes", BootScene.ShopColours[0]));
                 host.AddStoreIapBundle("featured", "daily", "bundle_iap", "iap_colour", new GameServicesHost.Grant("costumes_colour_schemes", BootScene.ShopColours[1]));
                 // Its challenge (the content's: signing in once, met by its sign-in, 50 kudos) and live event (the content's: a
-                // milestone at 10 xp, which its sign-in earns, 100 kudos).
+                // milestone at 10 xp, 100 kudos, which its goal, signing in once, met by its sign-in, earns).
                 host.DefineReward("reward_challenge", new GameServicesHost.Grant(GameServicesHost.Currencies, "kudos", 50));
                 host.DefineReward("reward_milestone", new GameServicesHost.Grant(GameServicesHost.Currencies, "kudos", 100));
                 host.NewAccount += account =>
@@ -69,6 +69,7 @@ namespace Start
                     host.AddChallenge(account, "daily", "challenge_sign_in", 1, "reward_challenge", DateTime.UtcNow.AddDays(1));
                     host.ProgressChallenge(account, "challenge_sign_in", 1);
                     host.StartLiveEvent(account, "event_welcome", DateTime.UtcNow.AddDays(7), (10, "reward_milestone"));
+                    host.ProgressLiveEventGoal(account, "event_welcome", "goal_sign_in", 1);
                     host.AddLiveEventXp(account, "event_welcome", 10);
                 };
                 host.TargetsMet.UnionWith(settings.TargetsMet);

@@ -158,6 +158,19 @@ namespace GameServices
             }
         }
 
+        /// <summary>Sets the progress of one of the live event's goals (added, unlocked, when new): the client counts the
+        /// event's xp from the goals it completes.</summary>
+        public void ProgressLiveEventGoal(string accountId, string liveEventId, string goalId, int progress)
+        {
+            lock (_lock)
+            {
+                LiveEventDto liveEvent = PlayerOf(accountId).LiveEvents.First(e => e.Id == liveEventId);
+                LiveEventChallengeDto goal = liveEvent.Goals.Find(g => g.Id == goalId);
+                if (goal == null) liveEvent.Goals.Add(goal = new LiveEventChallengeDto { Id = goalId, IsUnlocked = true });
+                goal.Progress = progress;
+            }
+        }
+
         /// <summary>Adds fame in the current season; each tier it reaches unlocks and earns its reward.</summary>
         public void AddFame(string accountId, int fame)
         {

@@ -94,8 +94,8 @@ namespace BrisaRa
             }
 
             // The grid builds its children asynchronously; highlighting before they exist would
-            // index missing children.
-            if (_rewardGrid.transform.childCount < EventMilestones.Count)
+            // index missing children. They follow the grid's children that are not rewards.
+            if (_rewardGrid.transform.childCount < _rewardGrid.StartChildIndex + EventMilestones.Count)
             {
                 _highlightCoroutine = WaitToHighlight(eventData);
                 StartCoroutine(_highlightCoroutine);
@@ -108,7 +108,7 @@ namespace BrisaRa
         #endregion
         private System.Collections.IEnumerator WaitToHighlight(LiveEventData liveEventData)
         {
-            while (_rewardGrid.transform.childCount < EventMilestones.Count)
+            while (_rewardGrid.transform.childCount < _rewardGrid.StartChildIndex + EventMilestones.Count)
             {
                 yield return CoroutineUtils.WaitForEndOfFrame;
             }
