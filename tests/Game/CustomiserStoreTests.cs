@@ -540,6 +540,100 @@ namespace Tests.Game
         }
 
         [Fact]
+        public void TheStartsMainMenuSelectsPlayAsItGainsFocusAndItsLiveEventTabCollectsTheMilestoneWithThePadOnce()
+        {
+            MonoBehaviour[] singletons = MatchmakingPartyTests.Singletons();
+            string account = SignInToTheStartsServices();
+            // The content as the client has it from the services (the live events manager takes their updates only then),
+            // and the start's currencies, in which the reward popup looks the kudos up.
+            typeof(CMSLoader).GetProperty("State").SetValue(CMSLoader.Instance, CMSLoaderState.FromServer);
+            var common = ScriptableObject.CreateInstance<CommonConfig>();
+            common.currencies = Start.BootScene.Currencies();
+            common.BuildItemDatabaseUsingId();
+            SceneAudio();
+            // The start's pad (the controller last used), the boot's input manager (its menu map active) and the event system.
+            var pad = new StartPad();
+            pad.Press(Start.Pad.SubmitButton);
+            var input = new BootInput();
+            RewiredManager.Instance.ResetMapStackAndSetActive(RewiredManager.MenuControlMap, 0);
+            FG.Common.ServiceLocator.Service<MainMenuManager>.Register(Inactive("main menu manager").AddComponent<MainMenuManager>());
+            PartyStateManager previousParty = PartyStateManager.Instance;
+            typeof(PartyStateManager).GetProperty("Instance").SetValue(null, Inactive("party").AddComponent<PartyStateManager>()); // in no party
+            ConnectEvent connect = null;
+            var connectHandle = Events.Broadcaster.Instance.Register<ConnectEvent>(e => connect = e);
+            Events.EventSystem.Handle? claimedHandle = null;
+            var screens = new MatchmakingPartyTests.StartScreens(typeof(LoadingSpinnerScreenViewModel), typeof(ScrimViewModel), typeof(Prefab_UI_RewardDirect));
+            GameObject parent = Inactive("menu");
+            try
+            {
+                // The main menu as the start makes it, shown as its scene loads, under the terms and the title screen; the
+                // selection cleared (as the party panel's set-up clears it) by the time it shows after the sign-in. As it gains
+                // focus, play is selected: the pad's submit plays.
+                var menu = UnityEngine.Object.Instantiate(StartPrefab<MainMenuViewModel>("MainMenuPrefab"), parent.transform);
+                parent.SetActive(true);
+                EngineLoop.RunFrames(2);
+                UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(null);
+                menu.OnGainFocus();
+                EngineLoop.RunFrames(1);
+                Assert.Equal(nameof(MainMenuViewModel.OnConnectButtonPressed) + "Button", UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject?.name);
+                pad.Press(Start.Pad.SubmitButton);
+                Assert.True(RunFramesUntil(() => connect != null));
+                menu.OnLoseFocus();
+                menu.gameObject.SetActive(false);
+
+                // The live-event tab's screen as the start's main menu makes it, with the event the sign-in loaded, focused as
+                // its tab is switched to: the milestone is listed, next to be claimed.
+                _ = BrisaRa.LiveEvents.LiveEventsManager.Instance;
+                Await(_services.LiveEventsService.TryRefreshLiveEvents());
+                var screen = UnityEngine.Object.Instantiate(StartPrefab<LiveEventsScreenViewModel>("LiveEventsScreenPrefab"), parent.transform);
+                screen.SetPlinthController(StartPrefab<PlinthController>("PlinthController"));
+                screen.SetData(null);
+                screen.OnGainFocus();
+                LiveEventsContainerViewModel milestone = null;
+                Assert.True(RunFramesUntil(() => (milestone = screen.GetComponentInChildren<LiveEventsContainerViewModel>()) is { IsNextToBeClaimed: true }));
+                int kudos = _server.WalletAmount(account, "kudos");
+                Assert.Equal(kudos, _services.PlayerWalletService.Wallet.Kudos);
+
+                // A submit collects it: 100 kudos on the services and the client, and its reward popup, whose continue, selected
+                // as it shows, the next submit presses. The screen loses focus as the loading spinner shown over it takes it (as
+                // the main menu's does under it), and gains it again as the popup goes.
+                claimedHandle = Events.Broadcaster.Instance.Register<BrisaRa.LiveEvents.MilestoneRewardClaimedEvent>(_ => screen.OnLoseFocus());
+                pad.Press(Start.Pad.SubmitButton);
+                Assert.True(RunFramesUntil(() => milestone.IsClaimed && _services.PlayerWalletService.Wallet.Kudos == kudos + 100));
+                Assert.Equal(kudos + 100, _server.WalletAmount(account, "kudos"));
+                Prefab_UI_RewardDirect popup = null;
+                Assert.True(RunFramesUntil(() => (popup = UIManager.Instance.GetScreen<Prefab_UI_RewardDirect>(ScreenStackType.Popup)) != null));
+                GameObject continueButton = popup.GetComponentInChildren<UnityEngine.UI.Button>(true).gameObject;
+                bool hidden = false;
+                Assert.True(RunFramesUntil(() => (hidden |= !continueButton.activeInHierarchy) && continueButton.activeInHierarchy)); // its buttons hidden until the reward is shown
+                Assert.Same(continueButton, UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject);
+                pad.Press(Start.Pad.SubmitButton);
+                Assert.True(RunFramesUntil(() => popup == null));
+                screen.OnGainFocus();
+                EngineLoop.RunFrames(1);
+
+                // A second submit on it claims nothing more: it previews the reward.
+                pad.Press(Start.Pad.SubmitButton);
+                EngineLoop.RunFrames(30);
+                Assert.True(screen.IsMilestoneRewardPreviewActive);
+                Assert.Equal(kudos + 100, _server.WalletAmount(account, "kudos"));
+                Assert.Equal(kudos + 100, _services.PlayerWalletService.Wallet.Kudos);
+            }
+            finally
+            {
+                UnityEngine.Object.DestroyImmediate(parent);
+                screens.Dispose();
+                input.Dispose();
+                pad.Dispose();
+                Events.Broadcaster.Instance.Deregister(connectHandle);
+                Events.Broadcaster.Instance.Deregister(claimedHandle);
+                typeof(PartyStateManager).GetProperty("Instance").SetValue(null, previousParty);
+                ScriptableObject.CreateInstance<CommonConfig>().BuildItemDatabaseUsingId();
+                foreach (MonoBehaviour made in MatchmakingPartyTests.Singletons().Except(singletons)) MatchmakingPartyTests.Forget(made);
+            }
+        }
+
+        [Fact]
         public void TheStartsSeasonTabShowsTheSeasonScreenWithTheAccountsTier()
         {
             MonoBehaviour[] singletons = MatchmakingPartyTests.Singletons();
