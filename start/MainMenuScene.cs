@@ -321,7 +321,13 @@ namespace Start
                     var toChallenges = challengesButton.AddComponent<NavigateToScreenButton>();
                     BootScene.Set(toChallenges, "_screenToOpen", MenuScreens.Challenges);
                     challengesButton.GetComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener(toChallenges, nameof(NavigateToScreenButton.NavigateToScreen));
-                    BootScene.Set(menu.gameObject.AddComponent<SimpleCarrouselInputHandler>(), "_menuOptions",
+                    // The carousel lies on an object shown while the menu is the view on top, so it selects play, when none of its
+                    // buttons is selected, each time the menu gains focus (as it shows after the sign-in, or as a popup over it closes).
+                    var onTop = Child(menu, "OnTop");
+                    var shownOnTop = onTop.AddComponent<Rennelor.Tools.MVVM.ActiveBinding>();
+                    BootScene.Set(shownOnTop, "_sourcePropertyName", nameof(MainMenuViewModel.IsViewOnTop));
+                    BootScene.Set(shownOnTop, "_dataAdapterWrapper", new Rennelor.Tools.MVVM.PropertyBinding.DataAdapterWrapper { adapters = Array.Empty<Rennelor.Tools.MVVM.DataAdapterBase>() });
+                    BootScene.Set(onTop.AddComponent<SimpleCarrouselInputHandler>(), "_menuOptions",
                         new[] { Button(menu.transform, menu, nameof(MainMenuViewModel.OnConnectButtonPressed)), selectorButton, challengesButton });
                     Part<CurrentSelectedShowViewModel>(menu, depth); // the show selected
                     break;
@@ -349,6 +355,32 @@ namespace Start
                     break;
                 case PartyMenuCollapsedViewModel collapsed:
                     BootScene.Set(collapsed, "_members", Enumerable.Range(0, 4).Select(_ => Part<PartyMenu.CollapsedMemberItemViewModel>(collapsed, depth)).ToList());
+                    break;
+                case LiveEventsScreenViewModel liveEvent:
+                    // Its milestones' view (which lists the event's milestones) and their reward grid, the content of a scroll view:
+                    // the grid's first child (not a reward), then an option per milestone; the grid's input handler moves along them
+                    // and its submit selects one (which collects it when it is next to be claimed).
+                    UnityEngine.Object.DestroyImmediate(((Component)BootScene.Get(liveEvent, "_rewardGrid")).gameObject);
+                    var milestones = Child(liveEvent, "Milestones").AddComponent<LiveEventsMilestonesViewModel>();
+                    var gridView = Child(milestones, "ScrollView").AddComponent<UnityEngine.UI.ScrollRect>();
+                    var rewardGrid = Child(gridView, "Grid").AddComponent<LiveEventsMilestonesRewardGrid>();
+                    gridView.content = (RectTransform)rewardGrid.transform;
+                    BootScene.Set(rewardGrid, "_inputHandler", rewardGrid.gameObject.AddComponent<MenuInputHandler>());
+                    BootScene.Set(rewardGrid, "_scrollRect", gridView);
+                    Child(rewardGrid, "Start");
+                    GameObject milestone = BootScene.Prefab("Milestone", typeof(RectTransform));
+                    var milestoneOption = milestone.AddComponent<LiveEventsContainerGridOption>();
+                    BootScene.Set(milestoneOption, "_rectTransform", milestone.transform);
+                    Fill(milestoneOption, milestone.transform, depth);
+                    var milestoneView = milestone.AddComponent<LiveEventsContainerViewModel>();
+                    Fill(milestoneView, milestone.transform, depth);
+                    Collection(rewardGrid.gameObject, nameof(LiveEventsMilestonesViewModel.EventMilestones), milestoneView);
+                    BootScene.Set(milestones, "_rewardGrid", rewardGrid);
+                    BootScene.Set(liveEvent, "_rewardGrid", rewardGrid);
+                    break;
+                case Prefab_UI_RewardDirect rewardPopup:
+                    // Its continue button, among the buttons it shows once the reward is shown, selected as they show.
+                    SelectAtStart(Button(((GameObject)BootScene.Get(rewardPopup, "buttonContainer")).transform, rewardPopup, nameof(Prefab_UI_RewardDirect.Continue)), true);
                     break;
                 case LevelEditorMenuViewModel levelEditor:
                     // Its create, load and discover buttons, the options of its carousel: a submit opens that screen.
