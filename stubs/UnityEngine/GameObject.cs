@@ -141,9 +141,10 @@ namespace UnityEngine
             Collect(this);
             return found.ToArray();
 
+            // The object asked is always searched, active or not; its children only when active (or when asked to include them).
             void Collect(GameObject go)
             {
-                if (!includeInactive && !go.activeInHierarchy) return;
+                if (!includeInactive && !go.activeInHierarchy && go != this) return;
                 found.AddRange(go.GetComponents(type));
                 foreach (Transform child in go.transform.m_Children) Collect(child.gameObject);
             }
