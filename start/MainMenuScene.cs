@@ -164,7 +164,7 @@ namespace Start
         /// lobby figure's character and the main menu's (which the lobby screen hands its player figure), the emote
         /// preview on the main menu's character, the main menu's play and show selector buttons (a click plays or opens the show selector), the season screens (main,
         /// rewards, tier skip, coming soon) under their manager and it beside the crown ranks, the settings' button list and option pages,
-        /// the party panel's member slots, the party's figures on the main menu with their name tags and in the lobby, the level editor screen's buttons and its new-level screen's options, the show selector's tabs and the
+        /// the party panel's member slots, the party's figures on the main menu with their name tags and customisation handlers and in the lobby, the level editor screen's buttons and its new-level screen's options, the show selector's tabs and the
         /// private lobbies tab's join button, a carousel's items root and a loop layout group's scroll view where they lie
         /// deeper than the blank objects go, the input-field popup's field, a message popup's OK button selected when it
         /// starts (the pad's submit presses it) and its cancel button pressed by the cancel action (the pad's back).</summary>
@@ -320,7 +320,7 @@ namespace Start
                 case MainMenuManager mainMenu:
                     Figure(mainMenu.LobbyFallGuy, depth);
                     // The party's figures on their plinths, the local player's first.
-                    mainMenu.MainMenuData.PartyFallGuys = Enumerable.Range(0, 4).Select(_ => Part<MainMenuFallGuy>(mainMenu, depth)).ToArray();
+                    mainMenu.MainMenuData.PartyFallGuys = Enumerable.Range(0, 4).Select(_ => PartyFigure(mainMenu.transform, depth)).ToArray();
                     Animator menuFigure = mainMenu.PlayerCharacterFallGuyAnimator;
                     BootScene.Set(menuFigure.gameObject.AddComponent<FallGuyPreviewEmoteHandler>(), "_targetAnimator", menuFigure);
                     break;
@@ -471,6 +471,20 @@ namespace Start
             var initialiser = figure.AddComponent<FallGuysCharacterInitialiser>();
             BootScene.Set(initialiser, "_animator", figure.AddComponent<Animator>());
             Fill(initialiser, figure.transform, depth);
+        }
+
+        /// <summary>A party figure on the main menu, a character on its plinth with the customisation handler that dresses it
+        /// in its member's outfit: the handler's LOD group, its skeleton's root and its visuals' root, which holds the body's
+        /// mesh (blank art) with the material the handler colours.</summary>
+        internal static MainMenuFallGuy PartyFigure(Transform parent, int depth)
+        {
+            var figure = (MainMenuFallGuy)Blank(typeof(MainMenuFallGuy), nameof(MainMenuFallGuy), parent, depth);
+            var handler = figure.gameObject.AddComponent<FallguyCustomisationHandler>();
+            Fill(handler, figure.transform, depth);
+            var body = new GameObject("Body_LOD0", typeof(SkinnedMeshRenderer));
+            body.transform.SetParent((Transform)BootScene.Get(handler, "_visualsRoot"), false);
+            body.GetComponent<SkinnedMeshRenderer>().sharedMaterial = new Material((Shader)null);
+            return figure;
         }
 
         /// <summary>An object whose submit calls the target's method with the event's data.</summary>
