@@ -18,6 +18,9 @@ namespace PlayEveryWare.EpicOnlineServices
 
         public static EOSSingleton Instance => _instance ??= new EOSSingleton();
 
+        /// <summary>The plugin ticks the platform each frame, which gives the completions due.</summary>
+        private void Update() => Instance.GetEOSPlatformInterface().Tick();
+
         public sealed class EOSSingleton
         {
             private readonly PlatformInterface _platform = new PlatformInterface();

@@ -367,8 +367,9 @@ namespace Epic.OnlineServices.Lobby
         }
 
         /// <summary>Stand-in only: another account accepts the last invite sent to it and joins its lobby, as its own client
-        /// would; the lobby's id, or null when it has no invite or cannot join.</summary>
-        public string AcceptInviteAs(ProductUserId user)
+        /// would, then sets the member data given, as that client sets its own on joining; the lobby's id, or null when it
+        /// has no invite or cannot join.</summary>
+        public string AcceptInviteAs(ProductUserId user, params AttributeData[] memberData)
         {
             string inviteId = null;
             foreach (var invite in _invites)
@@ -378,7 +379,17 @@ namespace Epic.OnlineServices.Lobby
             if (inviteId == null) return null;
             string lobbyId = _invites[inviteId].LobbyId;
             _invites.Remove(inviteId);
-            return Lobbies.TryGetValue(lobbyId, out LobbyState lobby) && Join(lobby, user) == Result.Success ? lobbyId : null;
+            if (!Lobbies.TryGetValue(lobbyId, out LobbyState lobby) || Join(lobby, user) != Result.Success) return null;
+            if (memberData.Length == 0) return lobbyId;
+            var modification = new LobbyModification(lobby, user);
+            foreach (AttributeData data in memberData)
+            {
+                var attribute = new LobbyModificationAddMemberAttributeOptions { Attribute = data, Visibility = LobbyAttributeVisibility.Public };
+                modification.AddMemberAttribute(ref attribute);
+            }
+            var update = new UpdateLobbyOptions { LobbyModificationHandle = modification };
+            UpdateLobby(ref update, null, null);
+            return lobbyId;
         }
 
         /// <summary>Stand-in only: another account leaves the lobby, as its own client would.</summary>

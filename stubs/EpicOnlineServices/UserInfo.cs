@@ -63,9 +63,14 @@ namespace Epic.OnlineServices.UserInfo
     public delegate void OnQueryUserInfoCallback(ref QueryUserInfoCallbackInfo data);
     public delegate void OnQueryUserInfoByExternalAccountCallback(ref QueryUserInfoByExternalAccountCallbackInfo data);
 
-    /// <summary>Knows the accounts the Friends stand-in holds; no account has an external (console) account.</summary>
+    /// <summary>Knows the accounts the Friends stand-in holds; no account has an external (console) account. A user's info
+    /// query answers as the platform next ticks.</summary>
     public sealed class UserInfoInterface
     {
+        private readonly Platform.PlatformInterface _platform;
+
+        internal UserInfoInterface(Platform.PlatformInterface platform) => _platform = platform;
+
         public void QueryUserInfo(ref QueryUserInfoOptions options, object clientData, OnQueryUserInfoCallback completionDelegate)
         {
             string name = options.TargetUserId == null ? null : Friends.FriendsInterface.DisplayNameOf(options.TargetUserId.ToString());
@@ -76,7 +81,7 @@ namespace Epic.OnlineServices.UserInfo
                 LocalUserId = options.LocalUserId,
                 TargetUserId = options.TargetUserId,
             };
-            completionDelegate?.Invoke(ref info);
+            _platform.Complete(() => completionDelegate?.Invoke(ref info));
         }
 
         public void QueryUserInfoByExternalAccount(ref QueryUserInfoByExternalAccountOptions options, object clientData, OnQueryUserInfoByExternalAccountCallback completionDelegate)

@@ -41,6 +41,7 @@ namespace Tests.Game
             MIVAREX.Utility.Singleton<PlayerNameManager>.Instance.Init(new DesktopPlayerNameDisplayLogic(profile), new ClientPartyMemberNameCache());
             object commonConfig = typeof(CustomisationManager).GetField("_commonConfig", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(CustomisationManager.Instance);
             Set(CustomisationManager.Instance, "_commonConfig", ScriptableObject.CreateInstance<CommonConfig>());
+            profile.CustomisationSelections = CustomisationSelections.FromLoadoutDto(_services.PlayerCosmeticsService.Loadout, -1); // the signed-in player's loadout
             Set(new GameObject("SpriteManager").AddComponent<SpriteManager>(), "_platformIcons", ScriptableObject.CreateInstance<FG.Common.Definition.PlatformIconsSO>());
             // The start's content, loaded as by the time the main menu opens.
             CMSLoader cms = CMSLoader.Instance;
@@ -50,6 +51,28 @@ namespace Tests.Game
             party.SetActive(false);
             var manager = party.AddComponent<PartyStateManager>();
             Set(manager, "_playerProfile", profile);
+            // The friend's outfit, a colour the game ships.
+            var colour = ScriptableObject.CreateInstance<ColourOption>();
+            colour.name = "friend_colour";
+            Set(colour, "_itemId", colour.name);
+            colour.primaryColour = Color.magenta;
+            var cosmetics = ScriptableObject.CreateInstance<FG.Content.Cosmetics.CosmeticsConfig>();
+            cosmetics.colourOptions.Add(colour);
+            FG.Content.Cosmetics.CosmeticsConfig.ClearAllItemDatabaseUsingId();
+            cosmetics.BuildItemDatabaseUsingId();
+            // The main menu's party display and the party's figures, as the start's main menu makes them (with the game's
+            // state view and platform manager their customisation handlers ask).
+            MotorTests.MakeScene();
+            var menu = new GameObject("main menu");
+            menu.SetActive(false);
+            var display = UnityEngine.Object.Instantiate(CustomiserStoreTests.StartPrefab<MainMenuPartyDisplay>("MainMenuPartyDisplay"), menu.transform);
+            MainMenuFallGuy[] figures = Enumerable.Range(0, 4).Select(_ => (MainMenuFallGuy)typeof(Start.MainMenuScene).GetMethod("PartyFigure", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { menu.transform, 4 })).ToArray();
+            display.SetData(figures);
+            menu.SetActive(true);
+            EngineLoop.RunFrames(1); // the figures start shown, as the main menu scene loads
+            var exceptions = new List<string>();
+            Application.LogCallback logged = (message, stack, type) => { if (type == LogType.Exception) exceptions.Add(message); };
+            Application.logMessageReceived += logged;
             // The start's pad (the controller last used), then the boot's input manager and event system.
             var pad = new StartPad();
             pad.Press(Start.Pad.SubmitButton);
@@ -73,6 +96,7 @@ namespace Tests.Game
                 var local = (PartyMenu.PartyMenuMemberItem)typeof(PartyMenuViewModel).GetField("_localMember", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(panel);
                 Assert.Equal(EOSManager.Instance.GetProductUserId().ToString(), (string)local.Member.Id);
                 var remotes = (List<PartyMenu.PartyMenuMemberItem>)typeof(PartyMenuViewModel).GetField("_remoteMembers", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(panel);
+                display.RefreshPartyMainMenuDisplay(); // as the main menu shows
 
                 // The party button opens the panel; down twice onto the invite slot, whose submit opens the friends overlay,
                 // where the player invites the friend, who accepts.
@@ -82,10 +106,19 @@ namespace Tests.Game
                 pad.Press(Start.Pad.VerticalAxis, value: -1f);
                 pad.Press(Start.Pad.SubmitButton);
                 Assert.Equal(Result.Success, EOSManager.Instance.GetEOSUIInterface().InviteFriend(friend));
-                Assert.NotNull(EOSManager.Instance.GetEOSLobbyInterface().AcceptInviteAs(friendProduct));
+                // Its client sets the member data a client sets as it joins (PartyDetails): its platform, accounts and state, and its outfit.
+                static Epic.OnlineServices.Lobby.AttributeData Data(string key, Epic.OnlineServices.Lobby.AttributeDataValue value) => new() { Key = key, Value = value };
+                Assert.NotNull(EOSManager.Instance.GetEOSLobbyInterface().AcceptInviteAs(friendProduct, Data("GameState", (long)PartyService.MemberGameState.NotReady),
+                    Data("PlatformId", ClientBuildDetails.Platform), Data("PlatformAccountId", friend.ToString()), Data("NativePartyServiceId", "none"), Data("AccountId", "friend-account"),
+                    Data("NetworkId", "1F2E3D4C"), Data("Color", (long)(int)MIVAREX.Utility.Crc32.Calc(colour.name))));
                 Assert.True(RunFramesUntil(() => remotes[0].Member != null));
                 Assert.Equal(friendProduct.ToString(), (string)remotes[0].Member.Id);
                 Assert.True(manager.IsInPartyWithOthers());
+                // The friend's figure on the main menu shows, dressed in the friend's outfit.
+                Assert.True(RunFramesUntil(() => figures[1].isActiveAndEnabled));
+                Assert.Same(colour, figures[1].CustomisationSelection.ColourOption);
+                Assert.Equal(colour.primaryColour, figures[1].GetComponentInChildren<SkinnedMeshRenderer>().sharedMaterial.GetColor("_AColor"));
+                Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
                 string joined = PartyId(manager);
 
                 // From the player's own slot down past the friend and the invite slot, onto the leave button; its confirmation,
@@ -108,6 +141,9 @@ namespace Tests.Game
             }
             finally
             {
+                Application.logMessageReceived -= logged;
+                UnityEngine.Object.DestroyImmediate(menu);
+                FG.Content.Cosmetics.CosmeticsConfig.ClearAllItemDatabaseUsingId();
                 typeof(PartyStateManager).GetMethod("OnApplicationQuit", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(manager, null);
                 UnityEngine.Object.DestroyImmediate(party);
                 typeof(PartyStateManager).GetProperty("Instance").SetValue(null, null);

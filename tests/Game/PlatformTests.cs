@@ -167,6 +167,7 @@ namespace Tests.Game
                 var cy = new Epic.OnlineServices.EpicAccountId("epic-cy-" + Guid.NewGuid().ToString("N"));
                 presence.SetPresenceOf(cy, Epic.OnlineServices.Presence.Status.Away);
                 friends.AddFriend(EOSManager.Instance.GetLocalUserId(), cy, "Cy");
+                EngineLoop.RunFrames(1); // its user info, asked for as it is added, answers as the platform ticks
                 // Asked while its product id is still being looked up, the service waits for the lookup's answer
                 // and then finds the friend by it.
                 var mapping = new Epic.OnlineServices.Connect.GetExternalAccountMappingsOptions { AccountIdType = Epic.OnlineServices.ExternalAccountType.Epic, TargetExternalUserId = cy.ToString() };
