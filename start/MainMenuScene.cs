@@ -264,7 +264,8 @@ namespace Start
                         (typeof(MusicVolumeOptionViewModel), "AddMusicVolume", "OnChangeMusicVolume"), (typeof(EffectsVolumeOptionViewModel), "AddSFXVolume", "OnChangeSFXVolume"));
                     Cancels(audio, audio, nameof(AudioOptionsViewModel.SaveSettings));
                     // The graphics page's options; leaving it with a change shows its unsaved-changes popup, whose save
-                    // button (selected as it shows) saves them and leaves.
+                    // button (selected as it shows) saves them and leaves, and whose discard button, pressed by the cancel
+                    // action (the pad's back), hides it and leaves without saving.
                     var graphics = OptionsPage<GraphicsOptionsViewModel>(settings, depth, (typeof(VSyncOptionViewModel), nameof(VSyncOptionViewModel.Toggle), null));
                     Cancels(graphics, graphics, nameof(GraphicsOptionsViewModel.CheckUnsavedChanges));
                     var unsaved = (GameObject)BootScene.Get(graphics, "_discardChangesPopup");
@@ -272,6 +273,10 @@ namespace Start
                     var save = Button(unsaved.transform, graphics, nameof(GraphicsOptionsViewModel.SaveSettings));
                     save.GetComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener(graphics, nameof(GraphicsOptionsViewModel.OpenDiscardChangesPopup), false);
                     SelectAtStart(save, true);
+                    var discard = new GameObject("DiscardButton", typeof(RectTransform)).AddComponent<UnityEngine.UI.Button>();
+                    discard.transform.SetParent(unsaved.transform, false);
+                    discard.onClick.AddPersistentListener(graphics, nameof(GraphicsOptionsViewModel.OpenDiscardChangesPopup), false);
+                    PressedOnCancel(discard);
                     // The controller page's options, its rebinding's rows in its input handler; leaving it saves them.
                     var controls = OptionsPage<ExtraControlsSettings>(settings, depth, (typeof(CameraSensitivityXOptionViewModel), "AddSensitivityX", "OnChangeSensitivityX"),
                         (typeof(CameraSensitivityYOptionViewModel), "AddSensitivityY", "OnChangeSensitivityY"), (typeof(InvertHorizontalOptionViewModel), nameof(InvertHorizontalOptionViewModel.ToggleInvertX), null));
@@ -463,6 +468,16 @@ namespace Start
         /// <summary>A settings page's input handler's cancel (the pad's back) calls the target's method.</summary>
         private static void Cancels(OptionsViewModel page, Component target, string method) =>
             ((UnityEngine.Events.UnityEvent)BootScene.Get(BootScene.Get(page, "_screenInputHandler"), "_onCancelEvent")).AddPersistentListener(target, method);
+
+        /// <summary>The button is pressed by the cancel action (the pad's back).</summary>
+        internal static void PressedOnCancel(UnityEngine.UI.Button button)
+        {
+            var cancelAction = button.gameObject.AddComponent<UIButtonSolo>();
+            BootScene.Set(cancelAction, "_rewiredActions", new[] { RewiredConsts.Action.Menu_UICancel });
+            var click = new UnityEngine.Events.UnityEvent();
+            click.AddPersistentListener(button, "Press");
+            BootScene.Set(cancelAction, "_onClick", click);
+        }
 
         /// <summary>A lobby figure's character: the initialiser a lobby figure finds on it, and the animator on it that
         /// the initialiser sets up and the lobby figure plays.</summary>

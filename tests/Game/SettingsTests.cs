@@ -32,13 +32,14 @@ namespace Tests.Game
         }
 
         [Fact]
-        public void TheStartsSettingsScreenLowersTheMasterVolumeWithThePadAndSavesItOnLeaving()
+        public void TheStartsSettingsScreenLowersTheMasterVolumeWithThePadAndSavesItOnLeavingAndDiscardsAGraphicsChange()
         {
             MonoBehaviour[] singletons = MatchmakingPartyTests.Singletons();
             // The start's pad (the controller last used), the boot's input manager and the event system.
             var pad = new StartPad();
             pad.Press(Start.Pad.SubmitButton);
             var input = new BootInput();
+            typeof(RewiredManager).GetProperty(nameof(RewiredManager.RewiredEnabled)).SetValue(RewiredManager.Instance, true); // as its start sets it in a client
             RewiredManager.Instance.ResetMapStackAndSetActive(RewiredManager.MenuControlMap, 0);
             var menu = new GameObject("main menu");
             menu.SetActive(false);
@@ -56,6 +57,11 @@ namespace Tests.Game
             settings.LoadSettings();
             settings.MasterVolume = 1f;
             audio.SetValue(profile, settings);
+            var graphicsSettings = typeof(PlayerProfile).GetProperty(nameof(PlayerProfile.GraphicsSettings));
+            GraphicsSettings previousGraphics = profile.GraphicsSettings;
+            graphicsSettings.SetValue(profile, new GraphicsSettings(null));
+            profile.GraphicsSettings.LoadSettings();
+            bool vSync = profile.GraphicsSettings.VSync;
             var saved = Keys.KeyNames.Where(PlayerPrefsWrapper.HasKey).ToDictionary(k => k, k => PlayerPrefsWrapper.GetString(k));
             try
             {
@@ -72,11 +78,31 @@ namespace Tests.Game
                 Assert.False(master.isActiveAndEnabled);
                 PlayerPrefs.Reload();
                 Assert.Equal(0.9f, PlayerPrefsSerializer.Load(Keys.Prefs.MasterVolume, 1f), 3);
+
+                // Right to the graphics button, whose page's vertical sync the stick turns over; leaving with the pad's
+                // back shows the unsaved-changes popup, where the back again discards the change and leaves.
+                var graphics = screen.GetComponentInChildren<GraphicsOptionsViewModel>(true);
+                pad.Press(Start.Pad.HorizontalAxis);
+                pad.Press(Start.Pad.SubmitButton);
+                Assert.True(ServicesSession.RunFramesUntil(() => graphics.isActiveAndEnabled));
+                pad.Press(Start.Pad.VerticalAxis);
+                pad.Press(Start.Pad.HorizontalAxis, value: -1f);
+                Assert.NotEqual(vSync, graphics.GetComponentInChildren<VSyncOptionViewModel>().Value);
+                var unsaved = (GameObject)typeof(GraphicsOptionsViewModel).GetField("_discardChangesPopup", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(graphics);
+                pad.Press(Start.Pad.BackButton);
+                Assert.True(unsaved.activeSelf);
+                pad.Press(Start.Pad.BackButton);
+                Assert.False(unsaved.activeSelf);
+                Assert.False(graphics.isActiveAndEnabled);
+                // Not saved: after a restart it reads as before.
+                PlayerPrefs.Reload();
+                Assert.Equal(vSync, PlayerPrefsSerializer.Load(Keys.Prefs.VSync, GraphicsSettings.DefaultVSync));
             }
             finally
             {
                 UnityEngine.Object.DestroyImmediate(parent);
                 audio.SetValue(profile, previous);
+                graphicsSettings.SetValue(profile, previousGraphics);
                 foreach (string key in Keys.KeyNames)
                     if (saved.TryGetValue(key, out string value)) PlayerPrefsWrapper.SetString(key, value); else PlayerPrefsWrapper.DeleteKey(key);
                 FG.Common.ServiceLocator.Service<MainMenuManager>.Unregister(null, true);
