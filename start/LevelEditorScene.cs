@@ -277,7 +277,8 @@ namespace Start
             var welcome = MainMenuScene.Screen<LevelEditorWelcomeScreenViewModel>();
             MainMenuScene.SelectAtStart(MainMenuScene.Button(welcome.transform, ui, nameof(LevelEditorManagerUI.DisableWelcomeScreen)));
             // The options menu's save, publish (its test run first) and exit buttons, the stick moving down the list, and
-            // the exit popup's confirm button and, right of it (the stick reaches it), its cancel button.
+            // the exit popup's confirm button and, right of it (the stick reaches it), its cancel button, which the cancel
+            // action (the pad's back) presses.
             var options = BootScene.Prefab("Options", typeof(RectTransform)).AddComponent<LevelEditorOptionsViewModel>();
             var list = new GameObject("Buttons", typeof(RectTransform));
             list.transform.SetParent(options.transform, false);
@@ -288,7 +289,9 @@ namespace Start
                 .Select(method => MainMenuScene.Button(list.transform, options, method)).ToArray());
             var exit = MainMenuScene.Screen<LevelEditorExitPopupViewModel>();
             MainMenuScene.SelectAtStart(MainMenuScene.Button(exit.transform, exit, nameof(LevelEditorExitPopupViewModel.Confirm)));
-            MainMenuScene.Button(exit.transform, exit, nameof(LevelEditorExitPopupViewModel.Cancel)).transform.localPosition = Vector3.right * 100f;
+            var cancel = MainMenuScene.Button(exit.transform, exit, nameof(LevelEditorExitPopupViewModel.Cancel));
+            cancel.transform.localPosition = Vector3.right * 100f;
+            MainMenuScene.PressedOnCancel(cancel.GetComponent<UnityEngine.UI.Button>());
             // The publish popup's confirm button, the share code's confirm button on the publish success screen and the
             // publish error popup's retry button.
             var publish = MainMenuScene.Screen<LevelEditorPublishPopupViewModel>();

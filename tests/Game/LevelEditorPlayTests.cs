@@ -84,7 +84,7 @@ namespace Tests.Game
         }
 
         // Job 4: a level is tested by playing it from its start to its end zone; the run is what marks it completed, the
-        // flag publishing reads. The quit prompt's cancel goes on with a run, its confirm leaves it, and a run begun again
+        // flag publishing reads. The quit prompt's cancel (or the pad's back) goes on with a run, its confirm leaves it, and a run begun again
         // counts down again. After the run's banner the publish popup asks; its confirm button publishes the level, and
         // the share code's confirm button goes back to the settings.
         [Fact]
@@ -136,6 +136,13 @@ namespace Tests.Game
             Assert.True(RunFramesUntil(() => UnityEngine.Object.FindObjectOfType<LevelEditorExitPopupViewModel>() == null));
             Assert.Equal("LevelEditorStateTest", manager.CurrentState.GetType().Name);
             Assert.True(input.AcceptInput);
+            Assert.True(manager.GameMode.SlimeMovement);
+            // The pad's back presses its cancel button too.
+            _pad.Press(Start.Pad.OptionsButton);
+            Assert.NotNull(UnityEngine.Object.FindObjectOfType<LevelEditorExitPopupViewModel>());
+            _pad.Press(Start.Pad.BackButton);
+            Assert.True(RunFramesUntil(() => UnityEngine.Object.FindObjectOfType<LevelEditorExitPopupViewModel>() == null));
+            Assert.Equal("LevelEditorStateTest", manager.CurrentState.GetType().Name);
             Assert.True(manager.GameMode.SlimeMovement);
             _pad.Press(Start.Pad.OptionsButton);
             _pad.Press(Start.Pad.SubmitButton);
