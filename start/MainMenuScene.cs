@@ -165,7 +165,7 @@ namespace Start
         /// lobby figure's character and the main menu's (which the lobby screen hands its player figure), the emote
         /// preview on the main menu's character, the main menu's play and show selector buttons (a click plays or opens the show selector), the season screens (main,
         /// rewards, tier skip, coming soon) under their manager and it beside the crown ranks, the settings' button list and option pages,
-        /// the party panel's member slots, the party's figures on the main menu with their name tags and in the lobby, the level editor screen's buttons and its new-level screen's options, the show selector's tabs, its back, the
+        /// the party panel's member slots, the party's figures on the main menu with their name tags and customisation handlers and in the lobby, the level editor screen's buttons and its new-level screen's options, the show selector's tabs, its back, the
         /// shows tab's rows of show tiles and the private lobbies tab's join button, the main menu's current show, a carousel's items root and a loop layout group's scroll view where they lie
         /// deeper than the blank objects go, the input-field popup's field, a message popup's OK button selected when it
         /// starts (the pad's submit presses it) and its cancel button pressed by the cancel action (the pad's back).</summary>
@@ -265,7 +265,8 @@ namespace Start
                         (typeof(MusicVolumeOptionViewModel), "AddMusicVolume", "OnChangeMusicVolume"), (typeof(EffectsVolumeOptionViewModel), "AddSFXVolume", "OnChangeSFXVolume"));
                     Cancels(audio, audio, nameof(AudioOptionsViewModel.SaveSettings));
                     // The graphics page's options; leaving it with a change shows its unsaved-changes popup, whose save
-                    // button (selected as it shows) saves them and leaves.
+                    // button (selected as it shows) saves them and leaves, and whose discard button, pressed by the cancel
+                    // action (the pad's back), hides it and leaves without saving.
                     var graphics = OptionsPage<GraphicsOptionsViewModel>(settings, depth, (typeof(VSyncOptionViewModel), nameof(VSyncOptionViewModel.Toggle), null));
                     Cancels(graphics, graphics, nameof(GraphicsOptionsViewModel.CheckUnsavedChanges));
                     var unsaved = (GameObject)BootScene.Get(graphics, "_discardChangesPopup");
@@ -273,6 +274,10 @@ namespace Start
                     var save = Button(unsaved.transform, graphics, nameof(GraphicsOptionsViewModel.SaveSettings));
                     save.GetComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener(graphics, nameof(GraphicsOptionsViewModel.OpenDiscardChangesPopup), false);
                     SelectAtStart(save, true);
+                    var discard = new GameObject("DiscardButton", typeof(RectTransform)).AddComponent<UnityEngine.UI.Button>();
+                    discard.transform.SetParent(unsaved.transform, false);
+                    discard.onClick.AddPersistentListener(graphics, nameof(GraphicsOptionsViewModel.OpenDiscardChangesPopup), false);
+                    PressedOnCancel(discard);
                     // The controller page's options, its rebinding's rows in its input handler; leaving it saves them.
                     var controls = OptionsPage<ExtraControlsSettings>(settings, depth, (typeof(CameraSensitivityXOptionViewModel), "AddSensitivityX", "OnChangeSensitivityX"),
                         (typeof(CameraSensitivityYOptionViewModel), "AddSensitivityY", "OnChangeSensitivityY"), (typeof(InvertHorizontalOptionViewModel), nameof(InvertHorizontalOptionViewModel.ToggleInvertX), null));
@@ -334,7 +339,7 @@ namespace Start
                 case MainMenuManager mainMenu:
                     Figure(mainMenu.LobbyFallGuy, depth);
                     // The party's figures on their plinths, the local player's first.
-                    mainMenu.MainMenuData.PartyFallGuys = Enumerable.Range(0, 4).Select(_ => Part<MainMenuFallGuy>(mainMenu, depth)).ToArray();
+                    mainMenu.MainMenuData.PartyFallGuys = Enumerable.Range(0, 4).Select(_ => PartyFigure(mainMenu.transform, depth)).ToArray();
                     Animator menuFigure = mainMenu.PlayerCharacterFallGuyAnimator;
                     BootScene.Set(menuFigure.gameObject.AddComponent<FallGuyPreviewEmoteHandler>(), "_targetAnimator", menuFigure);
                     break;
@@ -534,6 +539,16 @@ namespace Start
         private static void Cancels(OptionsViewModel page, Component target, string method) =>
             ((UnityEngine.Events.UnityEvent)BootScene.Get(BootScene.Get(page, "_screenInputHandler"), "_onCancelEvent")).AddPersistentListener(target, method);
 
+        /// <summary>The button is pressed by the cancel action (the pad's back).</summary>
+        internal static void PressedOnCancel(UnityEngine.UI.Button button)
+        {
+            var cancelAction = button.gameObject.AddComponent<UIButtonSolo>();
+            BootScene.Set(cancelAction, "_rewiredActions", new[] { RewiredConsts.Action.Menu_UICancel });
+            var click = new UnityEngine.Events.UnityEvent();
+            click.AddPersistentListener(button, "Press");
+            BootScene.Set(cancelAction, "_onClick", click);
+        }
+
         /// <summary>A lobby figure's character: the initialiser a lobby figure finds on it, and the animator on it that
         /// the initialiser sets up and the lobby figure plays.</summary>
         private static void Figure(GameObject figure, int depth)
@@ -541,6 +556,20 @@ namespace Start
             var initialiser = figure.AddComponent<FallGuysCharacterInitialiser>();
             BootScene.Set(initialiser, "_animator", figure.AddComponent<Animator>());
             Fill(initialiser, figure.transform, depth);
+        }
+
+        /// <summary>A party figure on the main menu, a character on its plinth with the customisation handler that dresses it
+        /// in its member's outfit: the handler's LOD group, its skeleton's root and its visuals' root, which holds the body's
+        /// mesh (blank art) with the material the handler colours.</summary>
+        internal static MainMenuFallGuy PartyFigure(Transform parent, int depth)
+        {
+            var figure = (MainMenuFallGuy)Blank(typeof(MainMenuFallGuy), nameof(MainMenuFallGuy), parent, depth);
+            var handler = figure.gameObject.AddComponent<FallguyCustomisationHandler>();
+            Fill(handler, figure.transform, depth);
+            var body = new GameObject("Body_LOD0", typeof(SkinnedMeshRenderer));
+            body.transform.SetParent((Transform)BootScene.Get(handler, "_visualsRoot"), false);
+            body.GetComponent<SkinnedMeshRenderer>().sharedMaterial = new Material((Shader)null);
+            return figure;
         }
 
         /// <summary>An object whose submit calls the target's method with the event's data.</summary>
