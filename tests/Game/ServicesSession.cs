@@ -95,6 +95,15 @@ namespace Tests.Game
         {
             if (_manager != null) UnityEngine.Object.DestroyImmediate(_manager.gameObject);
             Gateway?.Dispose();
+            // The services stop refreshing with the session (the game's one services object lives as long as the game): a refresh
+            // left running sent on the closed connection in a later test, whose closed-connection error step then made a services
+            // manager, and its services object, empty, became the one the later test's store read its wallet from.
+            if (Services?.PlayerSeasonService != null)
+            {
+                Services.PlayerSeasonService.ShouldUpdate = false; // its timer starts again on each content parse
+                ((RemoteRefreshService)Services.ChallengesService).RefreshTimer?.Stop();
+                ((RemoteRefreshService)Services.LiveEventsService).RefreshTimer?.Stop();
+            }
             Services?.Dispose();
             Server.Dispose();
         }
