@@ -23,6 +23,9 @@ namespace Tests.Game
         [Fact]
         public void TheStartsPartyPanelInvitesAFriendWhoJoinsThenTheLocalPlayerLeavesForAPartyOfOne()
         {
+            // The level scene's managers the party's figures' customisation handlers ask for (and the game's state view), kept
+            // for the process: made before this test's singletons are noted, so that they do not go with them.
+            MotorTests.MakeScene();
             MonoBehaviour[] singletons = Singletons();
             _server.TargetsMet.Add("settings_global.parties_enabled");
             _ = CatapultServicesManager.Instance;
@@ -60,9 +63,7 @@ namespace Tests.Game
             cosmetics.colourOptions.Add(colour);
             FG.Content.Cosmetics.CosmeticsConfig.ClearAllItemDatabaseUsingId();
             cosmetics.BuildItemDatabaseUsingId();
-            // The main menu's party display and the party's figures, as the start's main menu makes them (with the game's
-            // state view and platform manager their customisation handlers ask).
-            MotorTests.MakeScene();
+            // The main menu's party display and the party's figures, as the start's main menu makes them.
             var menu = new GameObject("main menu");
             menu.SetActive(false);
             var display = UnityEngine.Object.Instantiate(CustomiserStoreTests.StartPrefab<MainMenuPartyDisplay>("MainMenuPartyDisplay"), menu.transform);
