@@ -74,8 +74,11 @@ namespace Tests.Tools
             automation.Jump();
             EngineLoop.RunFrames(2);
             Assert.True(character.JumpMotorFunction.IsCurrentState<MotorFunctionJumpStateLiftOff>());
-            automation.Stop();
+            // The bot lets go of all it holds (the jump for 30 frames) and goes: left driving its controller, that stayed the
+            // player's last active one over the pad a next test pressed first, whose menu then took no submit.
+            automation.ResetState();
             EngineLoop.RunFrames(1);
+            UnityEngine.Object.DestroyImmediate(automation.gameObject);
         }
     }
 }
