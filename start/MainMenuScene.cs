@@ -434,22 +434,12 @@ namespace Start
                     BootScene.Set(tabSteps, "_switchableView", showTabs);
                     BootScene.Set(tabSteps, "_canvasGroup", selector.gameObject.AddComponent<CanvasGroup>());
                     foreach (var (action, step) in new[] { (RewiredConsts.Action.Menu_UIPreviousTab, nameof(SwitchableViewRewiredNavigation.GetPreviousAvailableMenuTab)), (RewiredConsts.Action.Menu_UINextTab, nameof(SwitchableViewRewiredNavigation.GetNextAvailableMenuTab)) })
-                    {
-                        var shoulder = Child(selector, step).AddComponent<UIButtonSolo>();
-                        BootScene.Set(shoulder, "_rewiredActions", new[] { action });
-                        var click = new UnityEngine.Events.UnityEvent();
-                        click.AddPersistentListener(tabSteps, step);
-                        BootScene.Set(shoulder, "_onClick", click);
-                    }
+                        OnAction(Child(selector, step), action, tabSteps, step);
                     // The private lobbies tab's join button, selected when the tab shows: it opens the code popup.
                     BootScene.Set(lobbiesTab.gameObject.AddComponent<SimpleCarrouselInputHandler>(), "_menuOptions",
                         new[] { Button(lobbiesTab.transform, lobbiesTab, nameof(BrisaRa.ShowSelector.ShowSelectorPrivateLobbiesTabViewModel.ShowJoinPopup)) });
                     // The cancel action (the pad's back) leaves it.
-                    var leave = Child(selector, "Back").AddComponent<UIButtonSolo>();
-                    BootScene.Set(leave, "_rewiredActions", new[] { RewiredConsts.Action.Menu_UICancel });
-                    var leaveClick = new UnityEngine.Events.UnityEvent();
-                    leaveClick.AddPersistentListener(selector, nameof(BrisaRa.ShowSelector.ShowSelectorViewModel.HideShowSelector));
-                    BootScene.Set(leave, "_onClick", leaveClick);
+                    OnAction(Child(selector, "Back"), RewiredConsts.Action.Menu_UICancel, selector, nameof(BrisaRa.ShowSelector.ShowSelectorViewModel.HideShowSelector));
                     // The shows tab: a row per section, each a tile per show (the first selected, the stick moving along the
                     // row), whose submit confirms the show.
                     GameObject showTile = BootScene.Prefab("ShowTile", typeof(RectTransform), typeof(UnityEngine.UI.Button));
@@ -485,12 +475,7 @@ namespace Start
                     }
                     else SelectAtStart(ok.gameObject);
                     // Its cancel button, pressed by the cancel action (the pad's back).
-                    var cancel = (UnityEngine.UI.Button)BootScene.Get(popup, "_buttonCancel");
-                    var cancelAction = cancel.gameObject.AddComponent<UIButtonSolo>();
-                    BootScene.Set(cancelAction, "_rewiredActions", new[] { RewiredConsts.Action.Menu_UICancel });
-                    var cancelClick = new UnityEngine.Events.UnityEvent();
-                    cancelClick.AddPersistentListener(cancel, "Press");
-                    BootScene.Set(cancelAction, "_onClick", cancelClick);
+                    PressedOnCancel((UnityEngine.UI.Button)BootScene.Get(popup, "_buttonCancel"));
                     break;
             }
         }
@@ -540,13 +525,17 @@ namespace Start
             ((UnityEngine.Events.UnityEvent)BootScene.Get(BootScene.Get(page, "_screenInputHandler"), "_onCancelEvent")).AddPersistentListener(target, method);
 
         /// <summary>The button is pressed by the cancel action (the pad's back).</summary>
-        internal static void PressedOnCancel(UnityEngine.UI.Button button)
+        internal static void PressedOnCancel(UnityEngine.UI.Button button) =>
+            OnAction(button.gameObject, RewiredConsts.Action.Menu_UICancel, button, "Press");
+
+        /// <summary>The input action (a pad's button) calls the target's method, through a solo button on the object.</summary>
+        private static void OnAction(GameObject host, int action, Component target, string method)
         {
-            var cancelAction = button.gameObject.AddComponent<UIButtonSolo>();
-            BootScene.Set(cancelAction, "_rewiredActions", new[] { RewiredConsts.Action.Menu_UICancel });
+            var solo = host.AddComponent<UIButtonSolo>();
+            BootScene.Set(solo, "_rewiredActions", new[] { action });
             var click = new UnityEngine.Events.UnityEvent();
-            click.AddPersistentListener(button, "Press");
-            BootScene.Set(cancelAction, "_onClick", click);
+            click.AddPersistentListener(target, method);
+            BootScene.Set(solo, "_onClick", click);
         }
 
         /// <summary>A lobby figure's character: the initialiser a lobby figure finds on it, and the animator on it that
