@@ -315,17 +315,9 @@ namespace Start
                 case MainMenuViewModel menu:
                     // Its play button and, right of it, the show selector's button (the first commit's, whose click opens that
                     // screen), the stick moving between them.
-                    var selectorButton = new GameObject("ShowSelectorButton", typeof(RectTransform), typeof(UnityEngine.UI.Button));
-                    selectorButton.transform.SetParent(menu.transform, false);
-                    var navigate = selectorButton.AddComponent<NavigateToScreenButton>();
-                    BootScene.Set(navigate, "_screenToOpen", MenuScreens.ShowSelector);
-                    selectorButton.GetComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener(navigate, nameof(NavigateToScreenButton.NavigateToScreen));
+                    var selectorButton = NavigateButton(menu.transform, "ShowSelectorButton", MenuScreens.ShowSelector);
                     // Right of that, the challenges' button (the first commit's too, whose click opens the challenges screen).
-                    var challengesButton = new GameObject("ChallengesButton", typeof(RectTransform), typeof(UnityEngine.UI.Button));
-                    challengesButton.transform.SetParent(menu.transform, false);
-                    var toChallenges = challengesButton.AddComponent<NavigateToScreenButton>();
-                    BootScene.Set(toChallenges, "_screenToOpen", MenuScreens.Challenges);
-                    challengesButton.GetComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener(toChallenges, nameof(NavigateToScreenButton.NavigateToScreen));
+                    var challengesButton = NavigateButton(menu.transform, "ChallengesButton", MenuScreens.Challenges);
                     // The carousel lies on an object shown while the menu is the view on top, so it selects play, when none of its
                     // buttons is selected, each time the menu gains focus (as it shows after the sign-in, or as a popup over it closes).
                     var onTop = Child(menu, "OnTop");
@@ -523,6 +515,17 @@ namespace Start
         /// <summary>A settings page's input handler's cancel (the pad's back) calls the target's method.</summary>
         private static void Cancels(OptionsViewModel page, Component target, string method) =>
             ((UnityEngine.Events.UnityEvent)BootScene.Get(BootScene.Get(page, "_screenInputHandler"), "_onCancelEvent")).AddPersistentListener(target, method);
+
+        /// <summary>A button whose click opens the screen, through the first commit's NavigateToScreenButton beside it.</summary>
+        private static GameObject NavigateButton(Transform parent, string name, MenuScreens screen)
+        {
+            var button = new GameObject(name, typeof(RectTransform), typeof(UnityEngine.UI.Button));
+            button.transform.SetParent(parent, false);
+            var navigate = button.AddComponent<NavigateToScreenButton>();
+            BootScene.Set(navigate, "_screenToOpen", screen);
+            button.GetComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener(navigate, nameof(NavigateToScreenButton.NavigateToScreen));
+            return button;
+        }
 
         /// <summary>The button is pressed by the cancel action (the pad's back).</summary>
         internal static void PressedOnCancel(UnityEngine.UI.Button button) =>
