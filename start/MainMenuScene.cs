@@ -324,8 +324,14 @@ namespace Start
                     var shownOnTop = onTop.AddComponent<Rennelor.Tools.MVVM.ActiveBinding>();
                     BootScene.Set(shownOnTop, "_sourcePropertyName", nameof(MainMenuViewModel.IsViewOnTop));
                     BootScene.Set(shownOnTop, "_dataAdapterWrapper", new Rennelor.Tools.MVVM.PropertyBinding.DataAdapterWrapper { adapters = Array.Empty<Rennelor.Tools.MVVM.DataAdapterBase>() });
-                    BootScene.Set(onTop.AddComponent<SimpleCarrouselInputHandler>(), "_menuOptions",
-                        new[] { Button(menu.transform, menu, nameof(MainMenuViewModel.OnConnectButtonPressed)), selectorButton, challengesButton });
+                    // Play can be pressed once a show is chosen: its interactable follows the first commit's AnySelectedShowsViewModel
+                    // on the menu (with the show selector on, a new player has none chosen until the selector gives one).
+                    var playButton = Button(menu.transform, menu, nameof(MainMenuViewModel.OnConnectButtonPressed));
+                    menu.gameObject.AddComponent<AnySelectedShowsViewModel>();
+                    var playable = playButton.AddComponent<Rennelor.Tools.MVVM.EnableButtonBinding>();
+                    BootScene.Set(playable, "_sourcePropertyName", nameof(AnySelectedShowsViewModel.AnySelectedShows));
+                    BootScene.Set(playable, "_dataAdapterWrapper", new Rennelor.Tools.MVVM.PropertyBinding.DataAdapterWrapper { adapters = Array.Empty<Rennelor.Tools.MVVM.DataAdapterBase>() });
+                    BootScene.Set(onTop.AddComponent<SimpleCarrouselInputHandler>(), "_menuOptions", new[] { playButton, selectorButton, challengesButton });
                     Part<CurrentSelectedShowViewModel>(menu, depth); // the show selected
                     break;
                 case MainMenuManager mainMenu:

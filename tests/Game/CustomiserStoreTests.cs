@@ -572,6 +572,8 @@ namespace Tests.Game
                 var menu = UnityEngine.Object.Instantiate(StartPrefab<MainMenuViewModel>("MainMenuPrefab"), parent.transform);
                 parent.SetActive(true);
                 EngineLoop.RunFrames(2);
+                // A show chosen, as the shows manager tells of the show selector's choice (play can be pressed only then).
+                Events.Broadcaster.Instance.Broadcast(new ShowSelectedChanged { ShowDefs = new Dictionary<ShowData, bool> { [new ShowData { ShowSelectorShow = new ShowSelectorShow(CMSLoader.Instance.CMSData.Shows["show_solo"], DateTime.UtcNow, DateTime.UtcNow.AddDays(1)) }] = true } });
                 UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(null);
                 menu.OnGainFocus();
                 EngineLoop.RunFrames(1);

@@ -18,7 +18,7 @@ namespace Tests.Game
     public sealed partial class MatchmakingPartyTests
     {
         [Fact]
-        public void TheStartsShowSelectorIsLeftWithThePadsBackAndTheSecondShowChosenWithThePadIsTheMainMenusShow()
+        public void TheStartsPlayWaitsForAShowAndTheShowSelectorIsLeftWithThePadsBackAndTheSecondShowChosenWithThePadIsTheMainMenusShowWhichPlays()
         {
             MonoBehaviour[] singletons = Singletons();
             // A player the show selector is on for (its target met, as the start's services meet it).
@@ -55,6 +55,8 @@ namespace Tests.Game
             builderView.SetActive(false);
             var part = Object.Instantiate(partPrefab, builderView.transform);
             Set(builder, "_mainMenuUIParent", part);
+            ConnectEvent connect = null;
+            var handle = Events.Broadcaster.Instance.Register<ConnectEvent>(e => connect = e);
             try
             {
                 part.Init(manager);
@@ -65,6 +67,10 @@ namespace Tests.Game
                 part.OnGainFocus();
                 EngineLoop.RunFrames(1); // the menu's objects start
                 var current = main.GetComponentInChildren<CurrentSelectedShowViewModel>();
+                // No show is chosen yet (the selector on, the first commit gives none): play, selected, can't be pressed.
+                pad.Press(Start.Pad.SubmitButton);
+                EngineLoop.RunFrames(60);
+                Assert.Null(connect);
                 // Right onto the show selector button, whose submit opens the show selector; the pad's back returns to the main
                 // menu and its top bar.
                 pad.Press(Start.Pad.HorizontalAxis);
@@ -84,9 +90,13 @@ namespace Tests.Game
                 Assert.Equal((int)MainMenuLobbyShowSelectorViewModel.MenuScreens.Main, part.SwitchableView.CurrentViewIndex);
                 Assert.Equal(new[] { "show_classic" }, MatchmakingUtils.BuildListOfSelectedShowIds());
                 Assert.Equal("Classic Show", current.CurrentSelectedShowName);
+                // Play, selected again as the menu shows, now plays.
+                pad.Press(Start.Pad.SubmitButton);
+                Assert.True(RunFramesUntil(() => connect != null));
             }
             finally
             {
+                Events.Broadcaster.Instance.Deregister(handle);
                 Object.DestroyImmediate(builderView);
                 Object.DestroyImmediate(topBar.gameObject);
                 FG.Common.ServiceLocator.Service<MainMenuManager>.Unregister(null, true);
