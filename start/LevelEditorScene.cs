@@ -453,9 +453,7 @@ namespace Start
                 BootScene.Set(tween, state, part.GetComponent<RectTransform>());
             }
             SimpleCarrouselInputHandler items = Carrousel("Items");
-            var tiles = items.gameObject.AddComponent<ObjectCarrouselCollectionBinding>();
-            BootScene.Set(tiles, "_sourcePropertyName", nameof(LevelEditorCarrouselViewModel.CarrouselItems));
-            BootScene.Set(tiles, "_dataAdapterWrapper", new Rennelor.Tools.MVVM.PropertyBinding.DataAdapterWrapper { adapters = new Rennelor.Tools.MVVM.DataAdapterBase[0] });
+            var tiles = MainMenuScene.Bind<ObjectCarrouselCollectionBinding>(items.gameObject, nameof(LevelEditorCarrouselViewModel.CarrouselItems));
             BootScene.Set(tiles, "_prefab", tile);
             BootScene.Set(tiles, "_inputHandler", items);
             BootScene.Set(tiles, "_rootRect", items.GetComponent<RectTransform>());

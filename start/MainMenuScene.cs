@@ -321,16 +321,12 @@ namespace Start
                     // The carousel lies on an object shown while the menu is the view on top, so it selects play, when none of its
                     // buttons is selected, each time the menu gains focus (as it shows after the sign-in, or as a popup over it closes).
                     var onTop = Child(menu, "OnTop");
-                    var shownOnTop = onTop.AddComponent<Rennelor.Tools.MVVM.ActiveBinding>();
-                    BootScene.Set(shownOnTop, "_sourcePropertyName", nameof(MainMenuViewModel.IsViewOnTop));
-                    BootScene.Set(shownOnTop, "_dataAdapterWrapper", new Rennelor.Tools.MVVM.PropertyBinding.DataAdapterWrapper { adapters = Array.Empty<Rennelor.Tools.MVVM.DataAdapterBase>() });
+                    Bind<Rennelor.Tools.MVVM.ActiveBinding>(onTop, nameof(MainMenuViewModel.IsViewOnTop));
                     // Play can be pressed once a show is chosen: its interactable follows the first commit's AnySelectedShowsViewModel
                     // on the menu (with the show selector on, a new player has none chosen until the selector gives one).
                     var playButton = Button(menu.transform, menu, nameof(MainMenuViewModel.OnConnectButtonPressed));
                     menu.gameObject.AddComponent<AnySelectedShowsViewModel>();
-                    var playable = playButton.AddComponent<Rennelor.Tools.MVVM.EnableButtonBinding>();
-                    BootScene.Set(playable, "_sourcePropertyName", nameof(AnySelectedShowsViewModel.AnySelectedShows));
-                    BootScene.Set(playable, "_dataAdapterWrapper", new Rennelor.Tools.MVVM.PropertyBinding.DataAdapterWrapper { adapters = Array.Empty<Rennelor.Tools.MVVM.DataAdapterBase>() });
+                    Bind<Rennelor.Tools.MVVM.EnableButtonBinding>(playButton, nameof(AnySelectedShowsViewModel.AnySelectedShows));
                     BootScene.Set(onTop.AddComponent<SimpleCarrouselInputHandler>(), "_menuOptions", new[] { playButton, selectorButton, challengesButton });
                     Part<CurrentSelectedShowViewModel>(menu, depth); // the show selected
                     break;
@@ -582,11 +578,18 @@ namespace Start
         /// <summary>A binding that makes an instance of the prefab per item of the view model's list.</summary>
         private static Rennelor.Tools.MVVM.CollectionBinding Collection(GameObject holder, string property, Component prefab)
         {
-            var items = holder.AddComponent<Rennelor.Tools.MVVM.CollectionBinding>();
+            var items = Bind<Rennelor.Tools.MVVM.CollectionBinding>(holder, property);
             BootScene.Set(items, "_prefab", prefab);
-            BootScene.Set(items, "_sourcePropertyName", property);
-            BootScene.Set(items, "_dataAdapterWrapper", new Rennelor.Tools.MVVM.PropertyBinding.DataAdapterWrapper { adapters = Array.Empty<Rennelor.Tools.MVVM.DataAdapterBase>() });
             return items;
+        }
+
+        /// <summary>A binding on the object whose source is the property of that name of the nearest view model at or above it.</summary>
+        internal static T Bind<T>(GameObject host, string property) where T : Rennelor.Tools.MVVM.PropertyBinding
+        {
+            var binding = host.AddComponent<T>();
+            BootScene.Set(binding, "_sourcePropertyName", property);
+            BootScene.Set(binding, "_dataAdapterWrapper", new Rennelor.Tools.MVVM.PropertyBinding.DataAdapterWrapper { adapters = Array.Empty<Rennelor.Tools.MVVM.DataAdapterBase>() });
+            return binding;
         }
 
         /// <summary>A button under the parent whose click calls the target's method.</summary>
