@@ -27,7 +27,7 @@ namespace DeviceIO.KeyStorage
 
         public T Deserialize<T>(string serializedData, T defaultReturnValue)
         {
-            byte[] bytes = Encoding.UTF8.GetBytes(serializedData);
+            byte[] bytes = Convert.FromBase64String(serializedData);
             return Deserialize(bytes, defaultReturnValue);
         }
 
