@@ -135,8 +135,8 @@ public class CheatScoreCategory
 				return "<" + PlacementPositionToString(_values.Count - i);
 			}
 		}
-		// A value larger than every entry, or an empty list, gets Count+1.
-		return PlacementPositionToString(_values.Count + 1);
+		// A value larger than every entry, or an empty list, gets 1st.
+		return PlacementPositionToString(1);
 	}
 
 	private void SortIfNeeded()

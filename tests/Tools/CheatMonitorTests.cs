@@ -137,5 +137,14 @@ namespace Tests.Tools
             Assert.Equal("<4th", category.GetPlacementOfValue(2f));
             Assert.Equal(5f, category.Median);
         }
+
+        [Fact]
+        public void Placement_RanksAValueAboveEveryEntryFirst()
+        {
+            var category = new CheatScoreCategory(AnomalySeverity.Minor, "Test", "", "");
+            foreach (float v in new[] { 1f, 3f, 5f })
+                category.AddScore(v);
+            Assert.Equal("1st", category.GetPlacementOfValue(8f));
+        }
     }
 }
