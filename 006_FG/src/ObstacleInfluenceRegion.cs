@@ -132,6 +132,11 @@ public class ObstacleInfluenceRegion
 
         foreach (var collider in _colliderCache)
         {
+            if (collider == null)
+            {
+                continue;
+            }
+
             if (!hasCapturedBounds)
             {
                 // The first collider seeds the bounds. Encapsulating into the default zero-size
