@@ -89,7 +89,10 @@ public class BacktraceManager : ReportToolManager
 
 	private void OnDestroy()
 	{
-		BacktraceInstance?.Dispose();
+		if (_instance == this)
+		{
+			TryDisposeBacktraceInstance();
+		}
 		
 		if (Events.Broadcaster.Instance != null)
 		{
