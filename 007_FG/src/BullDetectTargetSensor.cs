@@ -87,14 +87,13 @@ public class BullDetectTargetSensor : DetectTargetSensor
         bool bInHomeZone = distanceB < homeCollider.radius;
         bool bInChargeAngle = CheckTargetWithinAngle(b, _chargeAngle);
 
-        // An in-zone target also wins whenever it is within the charge angle, even if the other is
-        // in the zone too, so two such targets each claim to come first and the order among them
-        // depends on the sort.
-        if ((aInHomeZone && !bInHomeZone) || (aInHomeZone && aInChargeAngle))
+        // An in-zone target also wins when both are in the zone and only it is within the charge
+        // angle; otherwise the two compare equal.
+        if ((aInHomeZone && !bInHomeZone) || (aInHomeZone && aInChargeAngle && !bInChargeAngle))
         {
             return -1;
         }
-        if ((bInHomeZone && !aInHomeZone) || (bInHomeZone && bInChargeAngle))
+        if ((bInHomeZone && !aInHomeZone) || (bInHomeZone && bInChargeAngle && !aInChargeAngle))
         {
             return 1;
         }
@@ -106,13 +105,12 @@ public class BullDetectTargetSensor : DetectTargetSensor
     {
         bool aInChargeAngle = CheckTargetWithinAngle(a, _chargeAngle);
         bool bInChargeAngle = CheckTargetWithinAngle(b, _chargeAngle);
-        // A target within the charge angle always sorts ahead; if both are, the result is still -1
-        // and their order stays as the sort leaves it.
-        if (aInChargeAngle)
+        // A target within the charge angle always sorts ahead; if both are, they compare equal.
+        if (aInChargeAngle && !bInChargeAngle)
         {
             return -1;
         }
-        if (bInChargeAngle)
+        if (bInChargeAngle && !aInChargeAngle)
         {
             return 1;
         }
