@@ -42,7 +42,10 @@ public class ButtonBasherManager : GameSystemVsMode, INetworkedSerialisableCompo
         int targetIndex = reader.ReadInt32();
         // Applies the received index through SetTarget so the button visuals update, not just the
         // stored field.
-        SetTarget(targetIndex);
+        if (targetIndex >= 0)
+        {
+            SetTarget(targetIndex);
+        }
 
         GDbg.DebugLog($"[{nameof(ButtonBasherManager)}] [{nameof(InstanceId)}:{InstanceId}] Deserializing Initial Button Index: {targetIndex}");
     }
