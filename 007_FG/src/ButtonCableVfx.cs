@@ -220,6 +220,7 @@ public class ButtonCableVfx : MonoBehaviour
         {
             _currentCableParticleWaypoint = -1;
             _buttonCableVfxPoolInstance.Return(_buttonCableVfxInstance);
+            _buttonCableVfxInstance = null;
             _buttonReceiverSplashVfxPoolInstance.PlayOneShotAndReturn(EndEmitterTransform.position, EndEmitterTransform.rotation);
         }
         else
