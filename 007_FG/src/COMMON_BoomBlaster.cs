@@ -69,14 +69,16 @@ public class COMMON_BoomBlaster : FGBehaviour, IButtonActivatable, IParameterPow
     public bool AlwaysPulseCableOnButtonPress => true;
 
     /// <summary>
-    /// Called from both Awake and OnEnable, so handlers can be added twice on first enable; each
-    /// later disable only removes the stay handler.
+    /// Called from both Awake and OnEnable; handlers are removed before being added, so each is
+    /// subscribed only once.
     /// </summary>
     void InitColliderEvents()
     {
         _colliderEvents = GetComponentsInChildren<ColliderEvents>();
         foreach (var c in _colliderEvents)
         {
+            c.OnTriggerStayAction -= OnTriggerStayAction;
+            c.OnTriggerExitAction -= OnTriggerExitAction;
             c.OnTriggerStayAction += OnTriggerStayAction;
             c.OnTriggerExitAction += OnTriggerExitAction;
         }
@@ -106,6 +108,7 @@ public class COMMON_BoomBlaster : FGBehaviour, IButtonActivatable, IParameterPow
         foreach (var c in _colliderEvents)
         {
             c.OnTriggerStayAction -= OnTriggerStayAction;
+            c.OnTriggerExitAction -= OnTriggerExitAction;
         }
         DeregisterFromStateMachine();
     }
