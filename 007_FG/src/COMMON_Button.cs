@@ -351,7 +351,7 @@ public class COMMON_Button : RMIBehaviour
 
         if (timeElapsed >= 1)
         {
-            _buttonRB.transform.localPosition = _depressedPosition;
+            (_movingButtonVisuals == null ? _buttonRB.transform : _movingButtonVisuals).localPosition = _depressedPosition;
             // Out of synch because the next state will kick in before we return to this method
             float stateStartTime = _currentStateStartTime + + _currentStateDuration;
             _currentButtonState = ButtonState.Resetting;
@@ -438,7 +438,7 @@ public class COMMON_Button : RMIBehaviour
         
         if (timeElapsed >= 1)
         {
-            _buttonRB.transform.localPosition = _defaultPositionLocal;
+            (_movingButtonVisuals == null ? _buttonRB.transform : _movingButtonVisuals).localPosition = _defaultPositionLocal;
             _buttonRB.constraints |= _originalYPosConstraint;
             // The coroutine guard stops this repeating while the buffer runs, as the state stays
             // ReturningToPrimed until it ends.
