@@ -212,9 +212,8 @@ public class COMMON_Hoop : COMMON_NetworkTriggerVolume, INetworkedSerialisableCo
         mpb.SetFloat("_EmissivePower", 0f);
         mat.SetPropertyBlock(mpb);
         
-        var material = goldActive ? goldMat.material : normalMat.material;
-
-        material.DOFloat(maxEmissivePower, "_EmissivePower", emissiveFlashDuration)
+        DOTween.To(() => 0f, x => { mpb.SetFloat("_EmissivePower", x); mat.SetPropertyBlock(mpb); },
+                maxEmissivePower, emissiveFlashDuration)
             .SetEase(flashCurve);
 
         // The burst spawns on the side the player leaves from, opposite the entry direction.
@@ -238,9 +237,8 @@ public class COMMON_Hoop : COMMON_NetworkTriggerVolume, INetworkedSerialisableCo
         mpb.SetFloat("_EmissivePower", 0f);
         mat.SetPropertyBlock(mpb);
 
-        var material = goldActive ? goldMat.material : normalMat.material;
-
-        material.DOFloat(maxEmissivePower, "_EmissivePower", emissiveFlashDuration)
+        DOTween.To(() => 0f, x => { mpb.SetFloat("_EmissivePower", x); mat.SetPropertyBlock(mpb); },
+                maxEmissivePower, emissiveFlashDuration)
             .SetEase(flashCurve);
 
         Transform vfxSpawn = enteredForward ? _vfxSpawnPointBackward : _vfxSpawnPointForward;
