@@ -161,8 +161,8 @@ public sealed class COMMON_Trapeze : RMIBehaviour, IPropertyChangedCallback
 			// Move the grab slot parent position so the slots are set inside of the beams properly
 			var localScale = _grabSlotParent.transform.localPosition;
 			// Offsets the row so its span is centred around the beam's middle. With 5 slots of
-			// width 2 the offset is 2 - 5 = -3.
-			var xDiffFromBeamMidPoint = _slotWidth - (_slotsAmount * _slotWidth / 2);
+			// width 2 the offset is 1 - 5 = -4.
+			var xDiffFromBeamMidPoint = _slotWidth / 2 - (_slotsAmount * _slotWidth / 2);
 
 			_grabSlotParent.transform.localPosition = new Vector3(xDiffFromBeamMidPoint, localScale.y, localScale.z);
 		}
