@@ -117,7 +117,8 @@ public static class CharacterPolyOptimiser
                 var index = vertReferences[j];
                 newVerts[j] = vertices[index];
                 newNorms[j] = normals[index];
-                newTangents[j] = tangents[index];
+                if (tangents.Length > 0)
+                    newTangents[j] = tangents[index];
                 newUVs[j] = uvs[index];
                 newBoneWeights[j] = boneWeights[index];
             }
@@ -127,7 +128,7 @@ public static class CharacterPolyOptimiser
             meshLODs[i].SetIndices(newIndices, MeshTopology.Triangles, 0);
             meshLODs[i].vertices = newVerts;
             meshLODs[i].normals = newNorms;
-            meshLODs[i].tangents = newTangents;
+            meshLODs[i].tangents = tangents.Length > 0 ? newTangents : tangents;
             meshLODs[i].uv = newUVs;
             meshLODs[i].boneWeights = newBoneWeights;
 
@@ -285,10 +286,10 @@ public static class CharacterPolyOptimiser
     {
         //get the value of the top mask texture at this uv coordinate
         //what we want is for each uv coordinate, get the color and if it isnt going to be rendered so make it transparent
-        int i = (int)(mipWidth * uv.x);
-        // A u or v of exactly 1 lands one past the last column or row; the index here assumes UVs
-        // stay below 1.
-        int j = (int)(mipWidth * uv.y);
+        int i = Mathf.Min((int)(mipWidth * uv.x), mipWidth - 1);
+        // A u or v of exactly 1 would land one past the last column or row, so it is clamped to
+        // the last one.
+        int j = Mathf.Min((int)(mipWidth * uv.y), maskTextureTop.Length / mipWidth - 1);
         float alpha = maskTextureTop[j * mipWidth + i].r;
 
         return alpha;
