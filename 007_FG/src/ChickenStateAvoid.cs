@@ -6,11 +6,11 @@ using UnityEngine;
 public class ChickenStateAvoid : NPCStateAvoid
 {
     /// <summary>
-    /// Seeing any player while avoiding drops the chicken back to idle.
+    /// Losing sight of all players while avoiding drops the chicken back to idle.
     /// </summary>
     public override int TargetState()
     {   
-        if (_playerAvoidanceSensor.detectedCount > 0)
+        if (_playerAvoidanceSensor.detectedCount == 0)
         {
             return State.GetID<ChickenStateIdle>();
         }
