@@ -94,7 +94,7 @@ public class CostumeOption : ItemDefinitionSO, IAddressableLoadableAsset
         {
             // The OPT mesh falls back to the standard LOD mesh when no OPT reference is set.
             // Either way, the result lands in LodMeshesPrefab.
-            if (lodMeshesOPTPrefabReference != null)
+            if (lodMeshesOPTPrefabReference != null && lodMeshesOPTPrefabReference.RuntimeKeyIsValid())
             {
                 parallelRoutines.Add(assetManager.LoadAssetAsync<GameObject>(lodMeshesOPTPrefabReference, x => LodMeshesPrefab = x));
             }
