@@ -170,13 +170,13 @@ public class DOTweenPlayable : PlayableBehaviour
     
     private void Pause()
     {
-        _tweener.Pause();
+        _tweener?.Pause();
     }
 
     public override void OnBehaviourPlay(Playable playable, FrameData info)
     {
         base.OnBehaviourPlay(playable, info);
-        _tweener.Play();
+        _tweener?.Play();
     }
 
     public override void OnBehaviourPause(Playable playable, FrameData info)
@@ -231,6 +231,6 @@ public class DOTweenPlayable : PlayableBehaviour
         // Our element will stay at the original pos as it's considered as an In that didn't stat (and didn't reach the same 100% elapsed percentage
         // an Out would to return the element on the original pos).
         // Seemingly the only one working is Tween.elapsedPercentage on 0
-        _tweener.fullPosition = normalizedTime;
+        _tweener.fullPosition = normalizedTime * PlayableTweenData.Duration;
     }
 }
