@@ -128,7 +128,7 @@ public class DiscreteRaycastingAvoidanceSensor : Sensor
         // Normalized only when longer than 1, so weak, distant hits still give a short vector.
         if (targetDirectionRaw.sqrMagnitude > 1f)
         {
-            targetDirectionRaw.Normalize();
+            targetDirectionRaw = targetDirectionRaw.normalized;
         }
 
         // we need to smooth back to standard move if we've fully resolved hits
