@@ -145,6 +145,7 @@ namespace FG.Common.AI
             if (_currentNest == null)
             {
                 Debug.LogWarning("[EggGrabBotAI].LeaveNest, " + this.CachedGameObject.name + " trying to leave a nest when not in one!");
+                _state = AIState.Idle;
             }
             else
             {
