@@ -552,9 +552,10 @@ namespace FG.Common.AI
 
         private void ApplyForceToRigidbodiesInImpactRange(Vector3 impactCircleCenter)
         {
+            var impactedRigidbodies = new HashSet<Rigidbody>();
             foreach (Rigidbody rb in _rigidbodiesInArea)
             {
-                if (rb == null || rb.transform == null)
+                if (rb == null || rb.transform == null || !impactedRigidbodies.Add(rb))
                 {
                     continue;
                 }
