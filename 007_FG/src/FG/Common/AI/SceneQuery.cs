@@ -134,7 +134,7 @@ namespace FG.Common.AI
 
 			// Searches from the chosen spot, leaving out the fleer itself.
 			Transform nearestPlayerWithTag = SceneQuery.NearestPlayerTo(candidatePosition, (Transform playerTransform) => HasTail(playerTransform) && playerTransform != fleer);
-			if (Vector3.Distance(candidatePosition, nearestPlayerWithTag.position) < 2.5f)
+			if (nearestPlayerWithTag != null && Vector3.Distance(candidatePosition, nearestPlayerWithTag.position) < 2.5f)
 			{
 				Transform alternative = startingPoints.Choice();
 				candidatePosition = alternative.position;
