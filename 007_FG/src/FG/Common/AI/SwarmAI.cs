@@ -30,8 +30,8 @@ namespace FG.Common.AI
 		private Transform _targetObject;
 		private Vector3 _targetLocation;
 		/// <summary>
-		/// Nearest squared distance seen so far; it never resets, so the target only switches to
-		/// something closer than the closest point ever reached.
+		/// Nearest squared distance seen so far; it resets only when the stored target is gone, so otherwise
+		/// the target only switches to something closer than the closest point ever reached.
 		/// </summary>
 		private float _targetDistanceSquared = Mathf.Infinity;
 
@@ -55,6 +55,9 @@ namespace FG.Common.AI
 
 			if (_targetList == null)
 				return;
+
+			if (_targetObject == null)
+				_targetDistanceSquared = Mathf.Infinity;
 
 			foreach(var target in _targetList)
 			{
