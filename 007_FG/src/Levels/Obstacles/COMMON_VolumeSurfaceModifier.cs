@@ -7,6 +7,7 @@ namespace Levels.Obstacles
     {
         [SerializeField]
         private Collider _collider;
+        public Collider Collider => _collider;
         public float LocalUpperY;
       
         /// <summary>

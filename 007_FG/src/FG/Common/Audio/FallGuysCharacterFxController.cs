@@ -263,13 +263,13 @@ namespace FG.Common.Audio
             if (_currentVolumeModifierBuffer.Count > 0)
             {
                 var lastVolume = _currentVolumeModifierBuffer[0];
-                // The modifier is looked up from the collider of the volume being exited, while
-                // the transform comes from the first volume still in the buffer.
-                CurrentVolumeModifier = Singleton<PhysicsManager>.Instance.GetVolumeModifier(other.sharedMaterial);
+                // The modifier, transform and audio type all come from the first volume still in
+                // the buffer.
+                CurrentVolumeModifier = Singleton<PhysicsManager>.Instance.GetVolumeModifier(lastVolume.Collider.sharedMaterial);
                 if (CurrentVolumeModifier != null)
                 {
                     _currentVolumeTransform = lastVolume.transform;
-                    volume.gameObject.TryGetComponent(out ObjectAudio objectAudio);
+                    lastVolume.gameObject.TryGetComponent(out ObjectAudio objectAudio);
                     CurrentVolumeAudioMaterialType = objectAudio != null ? objectAudio.AudioMaterialType : AudioMaterialType.None;
                 }
             }
