@@ -77,8 +77,9 @@ namespace FG.Common
         {
             if (_rateLimitingTracker.IsRateLimitActive)
             {
-                // Queued callers are failed at once while limited, and the batched text is left in
-                // the batcher.
+                // Queued callers are failed at once while limited, and the batched text is dropped
+                // from the batcher.
+                _stringBatching.RetrieveBatchedValue();
                 for (int i = 0, num = _currentBatchCallbacks.Count; i < num; ++i)
                 {
                     var entry = _currentBatchCallbacks[i];
