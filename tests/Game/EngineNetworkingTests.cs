@@ -62,6 +62,37 @@ namespace Tests.Game
             }
         }
 
+        [Fact]
+        public void CmsDownloadStoresNothingWhenTheServerAnswersWithAnErrorStatus()
+        {
+            int port = FreePort();
+            using var listener = new HttpListener();
+            listener.Prefixes.Add($"http://127.0.0.1:{port}/");
+            listener.Start();
+            Task serve = Task.Run(() =>
+            {
+                HttpListenerContext ctx = listener.GetContext();
+                ctx.Response.StatusCode = 500;
+                byte[] body = Encoding.UTF8.GetBytes("Internal Server Error");
+                ctx.Response.OutputStream.Write(body, 0, body.Length);
+                ctx.Response.Close();
+            });
+            var host = new GameObject("cms").AddComponent<CoroutineHost>();
+            try
+            {
+                var result = new CMSDownloader.Result();
+                var done = false;
+                host.StartCoroutine(Then(new CMSDownloader().DownloadCMSDataRoutine($"http://127.0.0.1:{port}/content/v1", result), () => done = true));
+                Assert.True(RunFramesUntil(() => done));
+                serve.Wait();
+                Assert.Null(result.JsonContent);
+            }
+            finally
+            {
+                UnityEngine.Object.DestroyImmediate(host.gameObject);
+            }
+        }
+
         private static System.Collections.IEnumerator Then(System.Collections.IEnumerator routine, Action after)
         {
             yield return routine;

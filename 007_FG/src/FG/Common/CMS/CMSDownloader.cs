@@ -24,8 +24,12 @@ namespace FG.Common.CMS
                 Debug.Log("Fetching Gamefuel data from " + url);
 
                 yield return request.SendWebRequest();
-                // The body text is stored even for a failed request, since no result check is made
-                // before reading it.
+                // The body text is stored only for a successful request; on failure JsonContent stays null.
+                if (!string.IsNullOrEmpty(request.error))
+                {
+                    Debug.LogError("Failed to fetch Gamefuel data from " + url + ": " + request.error);
+                    yield break;
+                }
                 resultRef.JsonContent = request.downloadHandler.text;
             }
         }
