@@ -49,7 +49,7 @@ namespace FG.Common.CMS
 		{
 			// Prefers the tier's base reward and falls back to the first pass reward; an index at
 			// or past the tier count, or a null tier array, gives null.
-			return index < FameTiers?.Length ? FameTiers[index].Reward?.Contents ?? FameTiers[index].Rewards[0].Reward?.Contents : null;
+			return index < FameTiers?.Length ? FameTiers[index].Reward?.Contents ?? GetFameTierPassRewardData(index)?.Reward?.Contents : null;
 		}
 
 		/// <summary>
@@ -85,7 +85,7 @@ namespace FG.Common.CMS
 				if (FameTiers[index].Reward == null)
 				{
 					// premium reward
-					return FameTiers[index].Rewards[0].SeasonPassId != null;
+					return GetFameTierPassRewardData(index)?.SeasonPassId != null;
 				}
 			}
 			return false;
