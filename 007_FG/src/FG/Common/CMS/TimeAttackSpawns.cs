@@ -64,6 +64,11 @@ namespace FG.Common.CMS
         public bool TryGetZoneDataById(string id, out TimeAttackZone zone)
         {
             zone = null;
+            if (Zones == null)
+            {
+                return false;
+            }
+
             for (int i = 0; i < Zones.Length; i++)
             {
                 if (Zones[i].ZoneId == id)
