@@ -125,8 +125,11 @@ namespace FG.Common
 
     void Update()
     {
-      // Only the oldest grab is checked each frame; later grabbers wait until it finishes or is
+      // Only the oldest grab is checked for completion each frame; later grabbers wait until it finishes or is
       // dropped.
+      if(_playerNetObjects.Count == 0) return;
+      // Drop every released grab so that a later re-grab starts a fresh timer
+      _playerNetObjects.RemoveAll(x => !x._playerNetObject.GetComponent<Character.GrabController>().IsCurrentlyGrabbing(CachedGameObject));
       if(_playerNetObjects.Count == 0) return;
       var grabbedPair = _playerNetObjects[0];
       // Check we are still grabbing the object
