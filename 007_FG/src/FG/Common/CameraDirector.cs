@@ -1162,12 +1162,12 @@ namespace FG.Common
         }
 
         /// <summary>
-        /// Spectator input is read only on a game server that is not a combo server and only while
+        /// Spectator input is read only on a client or a combo server, and only while
         /// Rewired is enabled.
         /// </summary>
         private void Update()
         {
-            if (GameState.IsGameServer && !GameState.IsComboServer && RewiredManager.Instance.RewiredEnabled)
+            if ((!GameState.IsGameServer || GameState.IsComboServer) && RewiredManager.Instance.RewiredEnabled)
             {
                 HandleSpectatorCameraControls();
             }
