@@ -136,7 +136,7 @@ namespace FG.Common
 		public float PlayerJumpMultiplier => _playerJumpMultiplier;
 		public float PlayerVelocityMultiplier => _playerVelocityMultiplier;
 		public float PlayerTurnSpeedMultiplier => _playerTurnSpeedMultiplier;
-		public float TimeSinceLastDrop => Time.time - _dropTime;
+		public float TimeSinceLastDrop => (_netObject != null ? _netObject.GameState.SimulationFixedTime : GameStateView.Instance.SimulationFixedTime) - _timeLastDropped;
 		public bool EnableMaxRotationAngle => _enableMaxRotationAngle;
 		public float PlayerMaxRotationAngle => _playerMaxRotationAngle;
 		public bool CanCheckCollisionReconciliation => _canCheckCollisionReconciliation;
