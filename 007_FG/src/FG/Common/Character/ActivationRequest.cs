@@ -87,6 +87,10 @@ namespace FG.Common.Character
             {
                 _specificScope = reader.ReadInt16();
             }
+            else
+            {
+                _specificScope = 0;
+            }
         }
 
         /// <summary>
