@@ -607,13 +607,18 @@ namespace FG.Common.Character
             if (CharacterModifierInstancePool.TryGetObject(out var instance))
             {
                 instance.SetAndStart(modifier, simulationTime);
-                if (TryAddModifier(instance, applier, simulationTime, applyAtScope) != ModifierAddedSuccess.Failed)
+                ModifierAddedSuccess result = TryAddModifier(instance, applier, simulationTime, applyAtScope);
+                if (result == ModifierAddedSuccess.Added)
                 {                    
                     return instance;
                 }
                 else
                 {
                     CharacterModifierInstancePool.Return(instance);
+                    if (result == ModifierAddedSuccess.Refreshed)
+                    {
+                        return FindActiveModifierById(modifier.ID);
+                    }
                 }
             }
 
@@ -666,6 +671,10 @@ namespace FG.Common.Character
                 CharacterModifierInstance foundMod = this.FindActiveModifierById(mod.GetModifierId());
                 if (foundMod != null)
                 {
+                    if (foundMod.CanRefresh(mod.GetStartedTime()) == false)
+                    {
+                        return ModifierAddedSuccess.Failed;
+                    }
                     GDbg.DebugLog("[MOD] Refreshing modifier");
                     // The refresh uses the incoming instance's start time; that incoming instance
                     // is not stored, so the caller keeps ownership of it.
@@ -865,14 +874,21 @@ namespace FG.Common.Character
             // The snapshot starts invalid and is marked valid only if some scope in the chain
             // writes its state.
             snapshot.IsValid = false;
+            for (CharacterModifierManager m = this; m != null; m = m._parent)
+            {
+                if ((isRemoteReplication && m._resyncToRemotes) || (!isRemoteReplication && m._resyncToClients))
+                {
+                    snapshot.IsValid = true;
+                }
+            }
             CopyChangesToModifiersSnapshotRecursive(snapshot, isRemoteReplication);
         }       
 
         private void CopyChangesToModifiersSnapshotRecursive(CharacterModifiersSnapshot snapshot, bool isRemoteReplication, int writeIndexOffset = 0)
         {
-            // A scope is written only when dirty for that audience, and its dirty flag is cleared
-            // after writing.
-            if ( (isRemoteReplication && _resyncToRemotes) || (!isRemoteReplication && _resyncToClients) )
+            // Every scope is written when any scope in the chain is dirty for that audience, and its
+            // dirty flag is cleared after writing.
+            if (snapshot.IsValid)
             {
                 GDbg.DebugLog("[MOD] Serializing new state");
                 snapshot.IsValid = true;
