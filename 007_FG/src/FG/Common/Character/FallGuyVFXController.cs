@@ -622,10 +622,10 @@ public sealed class FallGuyVFXController : MonoBehaviour
         }
         
         ParticleSystem.MainModule main = _bodyTrailVFXInstance.main;
-        // This forces the multiplier to be non-positive before each play, so repeated invert
+        // This forces the multiplier to be non-negative before each play, so repeated invert
         // toggles cannot accumulate. The sign after a reset depends only on the sign of the value
         // stored in the asset.
-        if (main.gravityModifierMultiplier > 0)
+        if (main.gravityModifierMultiplier < 0)
         {
             main.gravityModifierMultiplier *= -1;
         }
@@ -951,6 +951,10 @@ public sealed class FallGuyVFXController : MonoBehaviour
     
     private void HandleContinuousSurfaceEvent(VfxContinuousSurfaceEvent eventData)
     {
+        if (_diveSlideVFXInstances == null)
+        {
+            return;
+        }
         var surfaceModifier = eventData.SurfaceModifier;
         if (!surfaceModifier.PlaySlidingVFX || surfaceModifier.ContinuousSlideVFXPoolData == null)
         {
@@ -1024,6 +1028,10 @@ public sealed class FallGuyVFXController : MonoBehaviour
 
     private void UpdateContinuousSurfaceSpeed(VfxUpdateContinuousSurfaceSpeedEvent eventData)
     {
+        if (_diveSlideVFXInstances == null)
+        {
+            return;
+        }
         if (_diveSlideVFXInstances.TryGetValue(eventData.SurfaceModifier, out var surfaceInstance))
         {
             UpdateSurfaceSpeedsForInstanceAndChildren(surfaceInstance, eventData.SpeedModifier);
