@@ -369,11 +369,11 @@ namespace FG.Common.Character {
             rootObject.GetComponentsInChildren<Collider>(_reusedCachedColliders);
 
             // sbyte indexing means only the first 127 colliders can be encoded; past that the
-            // counter wraps and never finds the target.
-            for (sbyte i = 0; i < _reusedCachedColliders.Count; i++) {
+            // target is not found.
+            for (int i = 0; i < _reusedCachedColliders.Count && i <= sbyte.MaxValue; i++) {
                 if (_reusedCachedColliders[i].gameObject == targetGameObject) {
                     ClearColliders();
-                    return i;
+                    return (sbyte)i;
                 }
             }
 
@@ -382,7 +382,7 @@ namespace FG.Common.Character {
         }
 
         private static void ClearColliders() {
-            for (sbyte i = 0; i < _reusedCachedColliders.Count; i++) {
+            for (int i = 0; i < _reusedCachedColliders.Count; i++) {
                 // The list is static and shared by all grab targets, so it is not safe to use from
                 // more than one thread and each use must empty it afterwards.
                 _reusedCachedColliders[i] = null;	// prevent memory leaks by not calling list clear and keeping reserved memory
