@@ -101,9 +101,11 @@ namespace FG.Common.Character
             }
 
             carryFunction.Tussled = false;
-			// This runs unconditionally and reads _carryObject. It therefore relies on the object
-			// having been found above.
-			ApplyOverridesFromCarriedObject();
+			// This reads _carryObject, so it runs only when the object was found above.
+			if (_carryObject != null)
+			{
+				ApplyOverridesFromCarriedObject();
+			}
 			GetOtherMotorFunction<MotorFunctionGrab>().IsPerformingGrabAction = true;
 			GetOtherMotorFunction<MotorFunctionMovement>().ResetDesiredRotationAtEnd = true;
         }
