@@ -956,7 +956,7 @@ public sealed class FallGuyVFXController : MonoBehaviour
             return;
         }
         var surfaceModifier = eventData.SurfaceModifier;
-        if (!surfaceModifier.PlaySlidingVFX || surfaceModifier.ContinuousSlideVFXPoolData == null)
+        if (surfaceModifier == null || !surfaceModifier.PlaySlidingVFX || surfaceModifier.ContinuousSlideVFXPoolData == null)
         {
             return;
         }

@@ -193,6 +193,7 @@ namespace FG.Common.Character
                 // The surface is remembered so End and surface changes can switch off the same
                 // continuous VFX that was switched on here.
                 _currentVFXSurfaceModifier = surface;
+                _prevPosition = _character.CachedTransform.position;
 
                 _character.CharacterEventSystem.RaiseEvent<VfxContinuousSurfaceEvent>(
                     FGEventFactory.GetVfxContinuousSurfaceEvent(
@@ -332,7 +333,8 @@ namespace FG.Common.Character
                     // When the surface changes, the old surface's continuous VFX is stopped and
                     // the new one's started, each only if that surface plays sliding VFX and has
                     // pool data.
-                    bool updateVfx = _currentVFXSurfaceModifier.PlaySlidingVFX
+                    bool updateVfx = _currentVFXSurfaceModifier != null
+                        && _currentVFXSurfaceModifier.PlaySlidingVFX
                         && _currentVFXSurfaceModifier.ContinuousSlideVFXPoolData != null;
 
                     if (updateVfx)
@@ -343,7 +345,8 @@ namespace FG.Common.Character
                                 state: false));
                     }
 
-                    updateVfx = newSurface.PlaySlidingVFX
+                    updateVfx = newSurface != null
+                        && newSurface.PlaySlidingVFX
                         && newSurface.ContinuousSlideVFXPoolData != null;
 
                     if (updateVfx)
