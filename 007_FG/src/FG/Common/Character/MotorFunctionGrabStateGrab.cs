@@ -67,6 +67,7 @@ namespace FG.Common.Character
 			MotorAgent.Character.SetDesiredAnimLayerWeight( FallGuysCharacterController.ArmsLayerIndex, 1.0f, 0.25f );
 
 			m_orientToGrabSurfaceNormal = false;
+			m_grabbedCollider = null;
 
 			GrabTarget grabTarget = MotorFunctionGrab.grabTarget;
 			if( grabTarget.IsValid && grabTarget.TargetGameObject != null )
@@ -134,11 +135,10 @@ namespace FG.Common.Character
 				numGrabbers = Mathf.Clamp( numGrabbers, 0, MotorAgent.CharacterData.grabMaxNumberOfPlayerIncreasingVelocity );
 				//set pushing object speed by adding extra velocity depending on number of grabbers
 				float desiredSpeed = MotorAgent.CharacterData.grabbingObjectMaxSpeed;
-				// The bonus is flat: one extra grabber or the clamped maximum both add the same
-				// single grabExtraVelocityPerGrabbingPlayer.
+				// The bonus grows with each extra grabber up to the clamped maximum.
 				if ( numGrabbers > 0 )
 				{
-					desiredSpeed += MotorAgent.CharacterData.grabExtraVelocityPerGrabbingPlayer;
+					desiredSpeed += MotorAgent.CharacterData.grabExtraVelocityPerGrabbingPlayer * numGrabbers;
 				}
 				MotorFunctionMovement.UpdateSpeedOverrides( this, desiredSpeed, MotorAgent.CharacterData.grabbingObjectTurnSpeed );
 			}
@@ -316,9 +316,9 @@ namespace FG.Common.Character
 				UpdateRotation( grabTargetObject );
 
 				Vector3 pos = MotorFunctionGrab.grabTarget.RootTransform.TransformPoint( MotorFunctionGrab.grabTarget.CachedLocalPosition );
-				// Uses m_grabbedCollider without a null check, so the grab target is expected to
-				// carry a collider while it has a game object.
-				Vector3 networkedSurfaceNormal = m_grabbedCollider.transform.TransformDirection( m_grabLocalSurfaceNormal );
+				// Falls back to the target object's transform when the grab target has no collider.
+				Transform surfaceTransform = m_grabbedCollider != null ? m_grabbedCollider.transform : grabTargetObject.transform;
+				Vector3 networkedSurfaceNormal = surfaceTransform.TransformDirection( m_grabLocalSurfaceNormal );
 				MotorAgent.GrabController.UpdateArms( pos, networkedSurfaceNormal );
 			}
 		}
