@@ -519,9 +519,9 @@ namespace FG.Common.Character
             if (grabbedCharacter == null)
                 return;
 
-            // The flag is true when the grabbee holds something other than us. The recursion stops
+            // The flag is true when the grabbee holds us back. The recursion stops
             // because the other side leaves the active state once it is broken.
-            bool doesGrabTargetGrab = grabbedCharacter.PlayerGrabMotorFunction.grabTarget.TargetGameObject != MotorAgent.Character.gameObject;
+            bool doesGrabTargetGrab = grabbedCharacter.PlayerGrabMotorFunction.grabTarget.TargetGameObject == MotorAgent.Character.gameObject;
             if (!doesGrabTargetGrab)
                 return;
 
