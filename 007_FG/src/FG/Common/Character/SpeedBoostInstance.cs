@@ -76,7 +76,7 @@ namespace FG.Common.Character
             {
                 _currentMovementSpeedMultiplier *= speedBoostData.MoveSpeedMultiplier;
                 // Clamp the max movement speed modifier 
-                _currentMovementSpeedMultiplier = Math.Min(_currentMovementSpeedMultiplier, _cachedMaxSpeedBoostMultiplier.Value);
+                _currentMovementSpeedMultiplier = Math.Min(_currentMovementSpeedMultiplier, _cachedMaxSpeedBoostMultiplier ?? float.MaxValue);
                 // Turn speed is never multiplied, only raised to the larger of the two values.
                 _currentTurnSpeedMultiplier     = Math.Max(_currentTurnSpeedMultiplier, speedBoostData.TurnSpeedMultiplier);
             }
@@ -152,7 +152,7 @@ namespace FG.Common.Character
             // timeout.
             _serverVerified = true;
             _isValid = state.isValid;
-            _currentMovementSpeedMultiplier = Math.Min(state.moveSpeedMultiplier, _cachedMaxSpeedBoostMultiplier.Value);
+            _currentMovementSpeedMultiplier = Math.Min(state.moveSpeedMultiplier, _cachedMaxSpeedBoostMultiplier ?? float.MaxValue);
             _currentTurnSpeedMultiplier     = state.turnSpeedMultiplier;
         }
 
