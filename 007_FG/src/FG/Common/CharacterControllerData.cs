@@ -849,16 +849,16 @@ namespace FG.Common
 
 			/// <summary>
 			/// No wrap-around handling is done. If Low is greater than High, for example Low 300
-			/// and High 60, every angle passes one of the two tests, so the method always returns
-			/// true.
+			/// and High 60, no angle passes both tests, so the method always returns
+			/// false.
 			/// </summary>
 			public bool IsAngleInBounds(float angle)
 			{
-				// Returns true when the angle lies outside the closed range [Low, High], not
-				// inside it. With Low 30 and High 60, an angle of 45 gives false, while 10 or 70
-				// gives true. The endpoints themselves count as inside, so 30 and 60 both give
-				// false.
-				return angle < Low || angle > High;
+				// Returns true when the angle lies inside the closed range [Low, High].
+				// With Low 30 and High 60, an angle of 45 gives true, while 10 or 70
+				// gives false. The endpoints themselves count as inside, so 30 and 60 both give
+				// true.
+				return angle >= Low && angle <= High;
 			}
 
 			/// <summary>
