@@ -78,9 +78,9 @@ namespace FG.Common
                         Quaternion scQuat = scTransform.rotation;
                         float radius = sphere.radius;
 
-                        // The radius is used as the full scale, so against the one-unit built-in
-                        // sphere this draws at half the collider's world diameter.
-                        Vector3 scscale = Vector3.Scale(new Vector3(radius, radius, radius), scTransform.lossyScale);
+                        // The built-in sphere is one unit across, so the diameter is used as the
+                        // full scale to match the collider's world size.
+                        Vector3 scscale = Vector3.Scale(new Vector3(radius * 2f, radius * 2f, radius * 2f), scTransform.lossyScale);
                         Vector3 scPos = scTransform.TransformPoint(sphere.center);
 
                         Matrix4x4 scMatrix = Matrix4x4.TRS(scPos, scQuat, scscale * _scaleOffset);
@@ -97,7 +97,7 @@ namespace FG.Common
                         // drawn.
                         float halfHeight = (capsule.height - ccRadius * 2f) / 2f;
 
-                        Vector3 ccScale = Vector3.Scale(new Vector3(ccRadius, halfHeight, ccRadius), ccTransform.lossyScale);
+                        Vector3 ccScale = Vector3.Scale(new Vector3(ccRadius * 2f, halfHeight, ccRadius * 2f), ccTransform.lossyScale);
                         Matrix4x4 ccMatrix = Matrix4x4.TRS(capsule.transform.TransformPoint(capsule.center), ccTransform.rotation, ccScale * _scaleOffset);
 
                         Graphics.DrawMeshNow(ccMesh, ccMatrix);
