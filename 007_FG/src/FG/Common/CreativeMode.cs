@@ -9,7 +9,7 @@ namespace FG.Common {
         public const string PlayerIsCreator = "playerIsCreator";
 
         /// <summary>
-        /// Keys are added with Add, so this throws if the dictionary already contains either key.
+        /// Keys are added with Add, so this throws if the dictionary already contains any of these keys.
         /// Level details stay null for non-creative levels, and levelDetails may be null in that
         /// case.
         /// </summary>
@@ -17,6 +17,8 @@ namespace FG.Common {
         {
             dict.Add(IsCreativeModeLevel, isCreativeModeLevel);
             dict.Add(LevelDetails, null);
+            dict.Add(IsFavouritedByPlayer, isFavouritedByPlayer);
+            dict.Add(PlayerIsCreator, playerIsCreator);
             if (isCreativeModeLevel)
             {
                 dict[LevelDetails] = levelDetails.ToDictionary();
