@@ -18,6 +18,7 @@ namespace FG.Common
         [SerializeField] MeshRenderer _teamColourRenderer;
 
         List<int> _currentTeamZones = new List<int>(4);
+        Dictionary<int, int> _teamPresenceCounts = new Dictionary<int, int>(4);
         int _currentTeam = -1;
         int _pointsAmount = 0;
 
@@ -80,6 +81,8 @@ namespace FG.Common
 
             // Duplicate entries of one team are collapsed, so the list holds distinct team ids.
             int teamZoneId = teamZone.TeamID;
+            _teamPresenceCounts.TryGetValue(teamZoneId, out int presentCount);
+            _teamPresenceCounts[teamZoneId] = presentCount + 1;
             if (!_currentTeamZones.Contains(teamZoneId))
             {
                 _currentTeamZones.Add(teamZoneId);
@@ -108,6 +111,12 @@ namespace FG.Common
             }
 
             int teamZoneId = teamZone.TeamID;
+            if (_teamPresenceCounts.TryGetValue(teamZoneId, out int presentCount) && presentCount > 1)
+            {
+                _teamPresenceCounts[teamZoneId] = presentCount - 1;
+                return;
+            }
+            _teamPresenceCounts.Remove(teamZoneId);
             if (_currentTeamZones.Contains(teamZoneId))
             {
                 _currentTeamZones.Remove(teamZoneId);
