@@ -131,9 +131,9 @@ namespace FG.Common.ExtensionMethods {
 			for (int axis = 0; axis < 3; axis++) {
 				// Example: 12 bits gives axisMax 4095.
 				var axisMax = Mathf.Pow(2, bitsPerAxis[axis]) - 1;
-				var relPos = Maths.Map(input[axis], bounds.min[axis], bounds.max[axis], 0, axisMax);
-				// The input is not clamped, so a point outside the bounds can round beyond axisMax
-				// and spill into the next axis's bits.
+				var relPos = Mathf.Clamp(Maths.Map(input[axis], bounds.min[axis], bounds.max[axis], 0, axisMax), 0, axisMax);
+				// The value is clamped to 0..axisMax, so a point outside the bounds cannot spill
+				// into the next axis's bits.
 				UInt64 relPosRounded = (UInt64)Mathf.RoundToInt(relPos);
 				totalWritten |= relPosRounded << bitPos;
 				bitPos += bitsPerAxis[axis];
