@@ -1150,7 +1150,7 @@ namespace FG.Common
         private void OnClientDisconnected(NetworkMessage msg)
         {
             Debug.Log("[FG_UnityInternetNetworkManager] client quit - ConnectionID=" + msg.conn.connectionId.ToString());
-            GameConnection connection = _gameConnectionManager.GetConnectionForID(msg.conn.connectionId);
+            GameConnection connection = _serverGameConnection;
 
             Debug.Log("[FG_UnityInternetNetworkManager] message stats:\n" + _networkMessageStats?.GetStatsStringForConnection(msg.conn.connectionId));
 
