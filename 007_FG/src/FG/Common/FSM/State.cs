@@ -126,6 +126,7 @@ namespace FG.Common.FSM
         {
             // Throws if End is called on a machine whose Begin never set a current state.
             CurrentState.End();
+            _currentID = IDNone;
         }
 
         //Public modifier
