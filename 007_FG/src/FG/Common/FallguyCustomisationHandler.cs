@@ -910,14 +910,12 @@ namespace FG.Common
 			float rimPower = _matInstance.GetFloat(ShaderRimPower);
 
 			_costumesPropertyBlock.SetVector(ShaderCopyColorA, primaryColour);
-			// Shader property names are crossed on purpose or not, as the code stands: primary
-			// smoothness is written to the B roughness slot and secondary smoothness to the A
-			// roughness slot, so the costume copy shader receives them swapped relative to colour
-			// and metallic.
-			_costumesPropertyBlock.SetFloat(ShaderCopyRoughnessB, primarySmoothness);
+			// Primary values go to the A slots and secondary values to the B slots, matching
+			// colour and metallic.
+			_costumesPropertyBlock.SetFloat(ShaderCopyRoughnessA, primarySmoothness);
 			_costumesPropertyBlock.SetFloat(ShaderCopyMetallicA, primaryMetallic);
 			_costumesPropertyBlock.SetVector(ShaderCopyColorB, secondaryColour);
-			_costumesPropertyBlock.SetFloat(ShaderCopyRoughnessA, secondarySmoothness);
+			_costumesPropertyBlock.SetFloat(ShaderCopyRoughnessB, secondarySmoothness);
 			_costumesPropertyBlock.SetFloat(ShaderCopyMetallicB, secondaryMetallic);
 			_costumesPropertyBlock.SetColor(ShaderRimColor, rimColour);
 			_costumesPropertyBlock.SetFloat(ShaderRimPower, rimPower);
