@@ -109,7 +109,9 @@ namespace FG.Common
             // Targets must match the current transform first, or Update would lerp towards stale
             // values.
             SetPosition(_cameraTransform.position);
-            SetLocalRotation(_cameraTransform.localEulerAngles);
+            Vector3 launchEuler = _cameraTransform.localEulerAngles;
+            launchEuler.x = Mathf.DeltaAngle(0f, launchEuler.x);
+            SetLocalRotation(launchEuler);
             ResetCamera();
 
             Events.Broadcaster.Instance.Broadcast(new OnSprintToggled { SprintEnabled = _sprintEnabled });
