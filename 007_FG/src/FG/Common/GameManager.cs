@@ -306,9 +306,8 @@ namespace FG.Common
 
                 foreach (var keyValue in _netObjectCache)
                 {
-                    // Reading .gameObject from a destroyed entry throws, so this dump is only
-                    // reliable while all cached objects are alive.
-                    Debug.LogWarning($"[GameManager] Key: {keyValue.Key}, GameObject Name: {keyValue.Value.gameObject.name}");
+                    // Destroyed entries are logged as null, since reading their name would throw.
+                    Debug.LogWarning($"[GameManager] Key: {keyValue.Key}, GameObject Name: {(keyValue.Value != null ? keyValue.Value.name : "null")}");
                 }
             }
 
