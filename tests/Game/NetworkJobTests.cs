@@ -35,5 +35,22 @@ namespace Tests.Game
             Assert.False(read);
             Assert.Null(received);
         }
+
+        // A copy of the end-of-round message keeps its players' progress after the original goes back to the pool and is reused.
+        [Fact]
+        public void EndRoundCopyKeepsItsPlayersWhenTheOriginalIsReused()
+        {
+            GameMessageFactory.Initialize(isServer: false);
+            var endRound = GameMessageFactory.AllocateMessage<GameMessageServerEndRound>();
+            endRound.progressStatePerPlayer.Add(new GameMessageServerEndRound.PerPlayerProgressState { remotePlayerId = 5, progressState = PlayerProgressState.Succeeded });
+
+            var copy = GameMessageFactory.AllocateMessageCopy(endRound);
+            GameMessageFactory.Deallocate(endRound);
+            var next = GameMessageFactory.AllocateMessage<GameMessageServerEndRound>();
+
+            Assert.Equal(5u, Assert.Single(copy.progressStatePerPlayer).remotePlayerId);
+            GameMessageFactory.Deallocate(next);
+            GameMessageFactory.Deallocate(copy);
+        }
     }
 }

@@ -47,9 +47,12 @@ namespace FG.Common
         public void CopyFrom(GameMessageServerEndRound original)
         {
             episodeProgress = original.episodeProgress;
-            // Shares the original's list, so clearing or deserialising either message changes
-            // both.
-            progressStatePerPlayer = original.progressStatePerPlayer;
+            // Copies the entries into this message's own list, so the two messages stay independent.
+            if (!ReferenceEquals(progressStatePerPlayer, original.progressStatePerPlayer))
+            {
+                progressStatePerPlayer.Clear();
+                progressStatePerPlayer.AddRange(original.progressStatePerPlayer);
+            }
             highestCheckpointReached = original.highestCheckpointReached;
             noNewTeamsCouldQualify = original.noNewTeamsCouldQualify;
         }
