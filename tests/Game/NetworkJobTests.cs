@@ -36,6 +36,22 @@ namespace Tests.Game
             Assert.Null(received);
         }
 
+        // A copy of a results batch (as the server makes for its mirror clients) still says that more batches follow.
+        [Fact]
+        public void RoundResultsCopyKeepsTheMoreComingFlag()
+        {
+            GameMessageFactory.Initialize(isServer: false);
+            var batch = GameMessageFactory.AllocateMessage<GameMessageServerRoundResults>();
+            batch.AddResult(new RoundResult { playerID = 3, wasSuccessful = true });
+            batch.SetMoreComing();
+
+            var copy = GameMessageFactory.AllocateMessageCopy(batch);
+
+            Assert.True(copy.HasMoreComing());
+            GameMessageFactory.Deallocate(copy);
+            GameMessageFactory.Deallocate(batch);
+        }
+
         // A copy of the end-of-round message keeps its players' progress after the original goes back to the pool and is reused.
         [Fact]
         public void EndRoundCopyKeepsItsPlayersWhenTheOriginalIsReused()

@@ -64,13 +64,13 @@ namespace FG.Common
         }
 
         /// <summary>
-        /// Does not copy the more-coming flag, so a copy reports no further batches unless
-        /// SetMoreComing is called on it.
+        /// Copies the results along with the final-round and more-coming flags.
         /// </summary>
         public void CopyFrom(GameMessageServerRoundResults original)
         {
             roundResults = new List<RoundResult>(original.roundResults);
             _wasFinalRound = original._wasFinalRound;
+            _moreAreComing = original._moreAreComing;
             GDbg.assert(HasAnyWinners == original.HasAnyWinners);
         }
 
