@@ -357,6 +357,7 @@ namespace FG.Common
         {
             if (IsPaused)
             {
+                _lastTime = DateTime.UtcNow;
                 return;
             }
             _currentTime = DateTime.UtcNow;
@@ -376,6 +377,7 @@ namespace FG.Common
                         // While paused, the start moves forward with the clock, so the countdown
                         // holds its remaining time.
                         _startRoundTime += deltaMs;
+                        IncreasePlayingTime(deltaMs);
                     }
                     else
                     {
