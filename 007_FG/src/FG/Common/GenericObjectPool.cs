@@ -79,7 +79,7 @@ namespace FG.Common
 		private T2 PopRandomFromList<T2>(List<T2> list, out int index)
 		{
 			// Scales [0,1] to a list position, e.g. 0.6 * 5 items gives 3.
-			index = (int) ((_randomValue)*list.Count);
+			index = Mathf.Min((int) ((_randomValue)*list.Count), list.Count - 1);
 			return list.Pop(index);
 		}
 
