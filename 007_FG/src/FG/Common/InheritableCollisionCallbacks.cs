@@ -30,9 +30,9 @@ namespace FG.Common
                     // since those get their own collision events.
                     if (!descendant.TryGetComponent(out rigidbody))
                     {
-                        // This collects from the whole subtree, and the walk also descends into
-                        // it, so deeper components can be registered more than once.
-                        descendant.GetComponentsInChildren<IInheritedCollisionCallbacks>(_inheritedCallbackComponentList);
+                        // This collects from this child only; the walk descends into its
+                        // children, so each component is registered once.
+                        descendant.GetComponents<IInheritedCollisionCallbacks>(_inheritedCallbackComponentList);
 
                         foreach (var inheritedComponent in _inheritedCallbackComponentList)
                         {
