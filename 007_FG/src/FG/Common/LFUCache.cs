@@ -35,9 +35,15 @@ namespace FG.Common
         {
             if (!_cache.ContainsKey(key))
             {
+                if (_cache.Count > 0 && _cache.Count >= _cacheCapacity)
+                {
+                    T removedKey = RemoveLastFrequentlyUsed();
+                    OnRemovedFromCache(removedKey);
+                }
+
                 _cache.Add(key, value);
-                // New keys start at count 0 in the 0 bucket. Eviction runs after insertion, so the
-                // key just added can be the one evicted.
+                // New keys start at count 0 in the 0 bucket. Eviction runs before insertion, so the
+                // key just added is kept.
                 _countMap.Add(key, 0);
                 if (!_frequencyMap.ContainsKey(0))
                 {
@@ -45,12 +51,6 @@ namespace FG.Common
                 }
                 _frequencyMap[0].AddLast(key);
                 _minCount = 0;
-
-                if (_cache.Count > _cacheCapacity)
-                {
-                    T removedKey = RemoveLastFrequentlyUsed();
-                    OnRemovedFromCache(removedKey);
-                }
             }
             else
             {
