@@ -101,6 +101,7 @@ namespace FG.Common.LODs
                 _lodJobsManager = new LodJobsManager(_lodSettings.mediumDistance, _lodSettings.lowDistance,
                     _lodSettings.offDistance, _lodSettings.logicalMediumDistance, _lodSettings.logicalLowDistance,
                     _lodSettings.logicalOffDistance);
+                _lodJobsManager.SetMaxLods(_lodSettings.maxHighLods, _lodSettings.maxHighLogicalLods);
 
                 // characters update LOD skipper
                 if (PlatformManager.LodCharacterUpdates())
@@ -196,14 +197,18 @@ namespace FG.Common.LODs
         }
 
         /// <summary>
-        /// Pushes the current _lodSettings, which still hold any earlier overrides, back to the job
+        /// Restores the saved default _lodSettings and pushes them back to the job
         /// manager.
         /// </summary>
         public void ResetLodSettings()
         {
+            _lodSettings = _defaultLodSettings;
             _lodJobsManager.SetDistances(_lodSettings.mediumDistance, _lodSettings.lowDistance,
                 _lodSettings.offDistance, _lodSettings.logicalMediumDistance, _lodSettings.logicalLowDistance,
                 _lodSettings.logicalOffDistance);
+            _lodJobsManager.SetMaxLods(_lodSettings.maxHighLods, _lodSettings.maxHighLogicalLods);
+            if (_characterUpdater != null)
+                _characterUpdater.SetMaxAnimUpdates(_lodSettings.maxAnimUpdates);
         }
 
         public bool ShouldDisableCharacterCollisions(LodLevel lodLevel)
