@@ -24,7 +24,7 @@ namespace FG.Common.LODs
             {
                 LodManager.Instance.Subscribe(this);
             }
-            else
+            else if (!GameState.HasGameClient)
             {
                 EnableRenderers(false);
             }
