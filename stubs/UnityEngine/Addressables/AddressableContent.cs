@@ -37,18 +37,27 @@ namespace UnityEngine.AddressableAssets
             if (key == null || !s_Assets.TryGetValue(KeyOf(key), out List<Object> list)) return found;
             foreach (Object o in list)
             {
-                if (o == null) continue;
-                if (o is T t) found.Add(t);
-                else if (o is GameObject go && typeof(Component).IsAssignableFrom(typeof(T)) && go.GetComponent(typeof(T)) is T c) found.Add(c);
+                if (As(o, out T t)) found.Add(t);
             }
             return found;
+        }
+
+        /// <summary>The asset as a T, or a prefab's T component.</summary>
+        internal static bool As<T>(Object o, out T found)
+        {
+            found = default;
+            if (o == null) return false;
+            if (o is T t) found = t;
+            else if (o is GameObject go && typeof(Component).IsAssignableFrom(typeof(T)) && go.GetComponent(typeof(T)) is T c) found = c;
+            return found != null;
         }
 
         private static string KeyOf(object key) => key is IKeyEvaluator k ? k.RuntimeKey?.ToString() : key?.ToString();
 
         internal sealed class Location : IResourceLocation
         {
-            internal Location(string key, Type type) { PrimaryKey = InternalId = key; ResourceType = type; }
+            internal Location(string key, Object asset) { PrimaryKey = InternalId = key; ResourceType = asset.GetType(); Asset = asset; }
+            internal Object Asset { get; }
             public string InternalId { get; }
             public string ProviderId => nameof(AddressableContent);
             public IList<IResourceLocation> Dependencies => Array.Empty<IResourceLocation>();
@@ -64,7 +73,7 @@ namespace UnityEngine.AddressableAssets
             if (key == null || !s_Assets.TryGetValue(KeyOf(key), out List<Object> list)) return locations;
             foreach (Object o in list)
             {
-                if (o != null && (type == null || type.IsInstanceOfType(o) || o is GameObject)) locations.Add(new Location(KeyOf(key), o.GetType()));
+                if (o != null && (type == null || type.IsInstanceOfType(o) || o is GameObject)) locations.Add(new Location(KeyOf(key), o));
             }
             return locations;
         }

@@ -68,6 +68,18 @@ namespace UnityEngine.AddressableAssets
             return Succeeded<IList<TObject>>(assets, "LoadAssetsAsync");
         }
         public static AsyncOperationHandle<IList<TObject>> LoadAssetsAsync<TObject>(IEnumerable keys, Action<TObject> callback, MergeMode mode, bool releaseDependenciesOnFailure) => LoadAssetsAsync(keys, callback, mode);
+        // Locations (as a location lookup answers them): one asset per location, in their order; one not found fails.
+        public static AsyncOperationHandle<IList<TObject>> LoadAssetsAsync<TObject>(IList<IResourceLocation> locations, Action<TObject> callback)
+        {
+            var assets = new List<TObject>();
+            foreach (IResourceLocation location in locations)
+            {
+                if (!(location is AddressableContent.Location found && AddressableContent.As(found.Asset, out TObject asset))) return Failed<IList<TObject>>(location?.PrimaryKey, "LoadAssetsAsync");
+                assets.Add(asset);
+            }
+            foreach (TObject asset in assets) callback?.Invoke(asset);
+            return Succeeded<IList<TObject>>(assets, "LoadAssetsAsync");
+        }
         public static AsyncOperationHandle<IList<IResourceLocation>> LoadResourceLocationsAsync(object key, Type type = null)
             => Succeeded(AddressableContent.Locate(RuntimeKeyOf(key), type), "LoadResourceLocationsAsync");
         public static AsyncOperationHandle<GameObject> InstantiateAsync(object key, Transform parent = null, bool instantiateInWorldSpace = false, bool trackHandle = true)

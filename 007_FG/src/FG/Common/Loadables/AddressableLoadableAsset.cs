@@ -5,6 +5,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
 using UnityEngine.ResourceManagement.AsyncOperations;
+using UnityEngine.ResourceManagement.ResourceLocations;
 
 namespace FG.Common.Loadables
 {
@@ -41,13 +42,22 @@ namespace FG.Common.Loadables
                 paths.Add(assetsToLoad[index].Name);
             }
 
-            var handle = Addressables.LoadAssetsAsync<UnityEngine.Object>(paths.AsEnumerable(), null, Addressables.MergeMode.Union);
+            var locations = new List<IResourceLocation>(paths.Count);
+            for (var index = 0; index < paths.Count; index++)
+            {
+                var locationHandle = Addressables.LoadResourceLocationsAsync(paths[index], typeof(UnityEngine.Object));
+                yield return locationHandle;
+                locations.Add(locationHandle.Result[0]);
+                Addressables.Release(locationHandle);
+            }
+
+            var handle = Addressables.LoadAssetsAsync<UnityEngine.Object>(locations, null);
             yield return handle;
 
             for (var index = 0; index < assetsToLoad.Count; index++)
             {
-                // Index mapping assumes results come back in the same order and count as the
-                // addresses. A missing asset misaligns entries or throws.
+                // One location per address keeps results in the same order and count as the
+                // addresses. A missing address throws.
                 assetsToLoad[index].Asset = handle.Result[index];
             }
             
