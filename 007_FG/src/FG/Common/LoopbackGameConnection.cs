@@ -160,13 +160,13 @@ namespace FG.Common
         }
 
         /// <summary>
-        /// The copy starts at index 0 of the backing array and ignores msg.Offset. The receiver
+        /// The copy starts at msg.Offset in the backing array. The receiver
         /// gets its own buffer, so it does not depend on the sender's array staying unchanged.
         /// </summary>
         public override void SendReliable(System.ArraySegment<byte> msg)
         {
             byte[] clone = new byte[msg.Count];
-            System.Array.Copy(msg.Array, clone, msg.Count);
+            System.Array.Copy(msg.Array, msg.Offset, clone, 0, msg.Count);
 
             ReceiveMessage(clone);
         }
@@ -174,7 +174,7 @@ namespace FG.Common
         public override void SendUnreliable(System.ArraySegment<byte> msg)
         {
             byte[] clone = new byte[msg.Count];
-            System.Array.Copy(msg.Array, clone, msg.Count);
+            System.Array.Copy(msg.Array, msg.Offset, clone, 0, msg.Count);
 
             ReceiveMessage(clone);
         }
