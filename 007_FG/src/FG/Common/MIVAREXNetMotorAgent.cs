@@ -76,10 +76,10 @@ namespace FG.Common
             //for, the player would see B_local -> A_network if it's character controlling another character, 
             //then B_server to B_network which would lead to unwanted teleportation for the player
             bool canSend = _netObject.CanSend();
-            // Clients always record snapshots. The server records them only when it can send, for
-            // example to push out an instant A-to-B move before stale network state reaches the
-            // player.
-            if (!isServer || canSend)
+            // The server always records snapshots, for example to push out an instant A-to-B move
+            // before stale network state reaches the player. Clients record them only when they
+            // can send.
+            if (isServer || canSend)
             {
                 uint currFrameNumber = (uint)Time.frameCount;
                 SnapshotChange change = _netMotorAgentSnapshot.Update(
