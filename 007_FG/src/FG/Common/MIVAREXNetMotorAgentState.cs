@@ -562,9 +562,8 @@ namespace FG.Common
             int numApplied = 0;
             float lastAppliedTimestamp = 0;
 
-            // Count shrinks as items are dequeued while i grows, so one call handles only about
-            // half of the queue. For example, 4 queued tasks give 2 applied and 2 left.
-            for (int i = 0; i < _motorTaskQueue.Count; i++)
+            // Tasks are dequeued until the queue is empty or a forced transform stops the loop.
+            while (_motorTaskQueue.Count > 0)
             {
                 //Handle FGCommon.MotorAgent tasks
                 NetMotorTasksSnapshot netMotorTasksSnapshot = _motorTaskQueue.Dequeue();
