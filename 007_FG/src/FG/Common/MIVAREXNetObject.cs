@@ -141,7 +141,7 @@ namespace FG.Common
 		/// Comparing against the simulation clock means the object is shown ahead of the newest
 		/// snapshot, so the displayed pose is predicted rather than received.
 		/// </summary>
-		public bool IsExtrapolatingPosition => _targetSnapshot.timestamp > GameState.SimulationFixedTime;
+		public bool IsExtrapolatingPosition => _targetSnapshot.timestamp < GameState.SimulationFixedTime;
 
 		public bool ConsiderLocalPlayerInteraction { get; internal set; } = false;
 
@@ -600,7 +600,7 @@ namespace FG.Common
 				// A value of 36 is a squared distance, so this snaps when the object is more than
 				// 6 units away. Fake snapshots and low LODs at or past the collision threshold
 				// blend instead.
-				if (_lodController.LodLevelLogical < _cachedPlatformDisableCollisionLodThreshold && positionalDelta.sqrMagnitude > 36 && !IsSnapshotFake)
+				if ((_lodController == null || _lodController.LodLevelLogical < _cachedPlatformDisableCollisionLodThreshold) && positionalDelta.sqrMagnitude > 36 && !IsSnapshotFake)
 				{
 					pNetTX_.RepositionObjectImmediately(_targetSnapshot.data.position, _targetSnapshot.data.rotation, _targetSnapshot.data.velocity, _targetSnapshot.data.angularVelocity);
 				}
