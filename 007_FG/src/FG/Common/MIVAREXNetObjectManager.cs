@@ -648,10 +648,12 @@ namespace FG.Common
 
         private MIVAREXNetObject AddNetworkAwareness(GameObject go, MIVAREXNetID netID, bool isAuth, EnumSpawnObjectType sot, LodController.LodControllerBehaviour lodControllerSetting, bool syncTransforms, bool syncScale, int hash = int.MinValue)
         {
-            // The ?? operator does not use Unity's overloaded null check, so a destroyed but not
-            // yet collected component would be reused. A pooled object keeps its component and is
-            // reset by Refurbish.
-            MIVAREXNetObject me = go.GetComponent<MIVAREXNetObject>() ?? go.AddComponent<MIVAREXNetObject>();
+            // The component is added only when the object does not already have one. A pooled
+            // object keeps its component and is reset by Refurbish.
+            if (!go.TryGetComponent(out MIVAREXNetObject me))
+            {
+                me = go.AddComponent<MIVAREXNetObject>();
+            }
             me.Refurbish();
 
             GDbg.assert(go != null);
@@ -764,6 +766,11 @@ namespace FG.Common
             foreach (MIVAREXNetID mivarexNetId in _keysToRemove)
             {
                 _netObjects.Remove(mivarexNetId);
+            }
+
+            if (me.spawnObjectType().IsPlayer())
+            {
+                _playerNetObjectsByGO.Remove(me.gameObject);
             }
             
             GDbg.assert(!_netObjects.Values.Contains(me),"Failed to remove MIVAREXNetObject by value");
