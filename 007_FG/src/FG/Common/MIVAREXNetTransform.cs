@@ -451,15 +451,15 @@ namespace FG.Common {
             //if we're close to the local player and the networked player is travelling towards them, make them speed up
             if (_pNetObj.ConsiderLocalPlayerInteraction && CMSGlobalSettings.RemoteInteractionSteeringEnabled)
             {
-                netDelta = MIVAREXNetObject.LocalPlayerPosition - curPos; //predicting heading towards local player
+                Vector3 toLocalPlayer = MIVAREXNetObject.LocalPlayerPosition - curPos; //predicting heading towards local player
                 Vector3 netObjRelativeVel = vel - MIVAREXNetObject.LocalPlayerVelocity;
 
-                float angle = Vector3.SignedAngle(netObjRelativeVel, netDelta, Vector3.up);
+                float angle = Vector3.SignedAngle(netObjRelativeVel, toLocalPlayer, Vector3.up);
                 // The boost is only applied when the relative velocity points within 90 degrees of
                 // the direction to the local player, measured around the up axis.
                 if (angle < 90 && angle > -90)
                 {
-                    Vector3 boostVelocityDirection = Vector3.Cross(netDelta, Vector3.up).normalized;
+                    Vector3 boostVelocityDirection = Vector3.Cross(toLocalPlayer, Vector3.up).normalized;
                     if (angle < 0)
                     {
                         boostVelocityDirection = -boostVelocityDirection;
