@@ -108,6 +108,7 @@ namespace FG.Common
 
 				// The combined mesh is destroyed only here, when the last reference goes; removing
 				// some references leaves it in place.
+				_changedMeshes.Remove(collection.CombinedMesh);
 				UnityEngine.Object.Destroy(collection.CombinedMesh);
 				collection.CombinedMesh = null;
 			}
