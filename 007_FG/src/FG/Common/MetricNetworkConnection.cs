@@ -140,6 +140,7 @@ namespace FG.Common
             _rttStatisticSampler.Reset();
             _outPacketLossStatisticSampler.Reset();
             _remoteDelayTimeMsStatisticSampler.Reset();
+            _jitteringStatisticSampler.Reset();
         }
 
         /// <summary>
@@ -226,7 +227,7 @@ namespace FG.Common
         {
             _metricCollectionTime.Start();
             int typeOfMessageIdx = (int)messageType;
-            if (typeOfMessageIdx > -1 && typeOfMessageIdx < (MessageTypeDistribution.Length - 1))
+            if (typeOfMessageIdx > -1 && typeOfMessageIdx < MessageTypeDistribution.Length)
             {
                 GameMessageData MessageData = MessageTypeDistribution[typeOfMessageIdx];
                 MessageData.MessageCount++;
