@@ -57,6 +57,7 @@ namespace FG.Common
         private static Dictionary<int, GameMessageClientConnectClient> _connectMessages = new Dictionary<int, GameMessageClientConnectClient>();
         private static Dictionary<int, List<GameConnection>> _connectionMirror = new Dictionary<int, List<GameConnection>>();
         private static Dictionary<GameConnection, MirroredUniqueData> _connectionData = new Dictionary<GameConnection, MirroredUniqueData>();
+        private static ulong _nextMirrorNetworkID = 1;
 
         private static bool _useMirrorClients = false;
         public static bool UseMirrorClients
@@ -122,8 +123,8 @@ namespace FG.Common
         #region Methods
 
         /// <summary>
-        /// Registers a mirror under its owner. Its network ID is one more than the number of
-        /// mirrors already registered. Its mirrorIndex is its 1-based position in the owner's list.
+        /// Registers a mirror under its owner. Its network ID is one more than the last network ID
+        /// given to a mirror. Its mirrorIndex is its 1-based position in the owner's list.
         /// </summary>
         private static void AddMirror(int ownerConnectionID, GameConnection mirror)
         {
@@ -138,7 +139,7 @@ namespace FG.Common
             {
                 MirroredUniqueData newData = new MirroredUniqueData
                 {
-                    networkID = new FG_NetworkID((ulong) _connectionData.Count + 1),
+                    networkID = new FG_NetworkID(_nextMirrorNetworkID++),
                     mirrorIndex = (byte)_connectionMirror[ownerConnectionID].Count,
                     playerIds = new List<uint>(),
                     objectNetIdByMirroredObjectNetId = new Dictionary<MIVAREXNetID, MIVAREXNetID>()
