@@ -205,7 +205,7 @@ namespace FG.Common
             if (!_rmiIdentifier.Equals(other._rmiIdentifier))
                 return false;
 
-            if (!_additionalSpawnData.Equals(other._additionalSpawnData))
+            if (_additionalSpawnData == null ? other._additionalSpawnData != null : !_additionalSpawnData.Equals(other._additionalSpawnData))
                 return false;
 
             return true;
