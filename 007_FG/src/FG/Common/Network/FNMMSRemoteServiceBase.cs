@@ -164,7 +164,7 @@ namespace FG.Common.Network
             }
             
             Debug.Log("[FNMMSRemoteServiceBase] Disposed");
-            _subscriptions?.Dispose();
+            _subscriptions?.Clear();
         }
         
         
