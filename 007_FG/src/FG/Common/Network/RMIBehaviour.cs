@@ -199,10 +199,10 @@ namespace FG.Common.Network {
                     ArraySegment<byte> serialisedData = default;
                     // The segment points into the shared manager writer, which is reused, so its
                     // bytes are copied now; a queued call would otherwise send later data.
-                    if (parameters[0] is ArraySegment<byte>) {
+                    if (parameters.Length > 0 && parameters[0] is ArraySegment<byte>) {
                         serialisedData = (ArraySegment<byte>)parameters[0];
                         byte[] segmentData = new byte[serialisedData.Count];
-                        Array.Copy(serialisedData.Array, segmentData, serialisedData.Count);
+                        Array.Copy(serialisedData.Array, serialisedData.Offset, segmentData, 0, serialisedData.Count);
 
                         parameters[0] = segmentData;
                     }
@@ -245,6 +245,11 @@ namespace FG.Common.Network {
             if (this is ISerialisableRMI) {
                 ISerialisableRMI serialisableObj = (this) as ISerialisableRMI;
                 byte[] arraySegment = (parameters[0] as byte[]);
+                if (arraySegment == null && parameters[0] is ArraySegment<byte>) {
+                    ArraySegment<byte> segment = (ArraySegment<byte>)parameters[0];
+                    arraySegment = new byte[segment.Count];
+                    Array.Copy(segment.Array, segment.Offset, arraySegment, 0, segment.Count);
+                }
                 if (arraySegment.Length > MaxSerialisedDataSize) {
                     GDbg.assert(false, MTString.Format($"[RMIBehaviour] ISerialisableRMI received data was too large ({arraySegment.Length} bytes), on RMI with ID: {uniqueId}, name: {gameObject.name}"));
                 }
