@@ -88,6 +88,13 @@ namespace FG.Common
             if (myIPAddress.AddressFamily == AddressFamily.InterNetwork)
             {
                 byte[] ipBytes = myIPAddress.GetAddressBytes();
+                // 10.0.0.0/8 (10.0.0.0 - 10.255.255.255) RFC1918
+                // FIRST OCTET = 10
+                if (ipBytes[0] == 10)
+                {
+                    return true;
+                }
+
                 // 172.16.0.0/12 (172.16.0.0 - 172.31.255.255) RFC1918
                 // FIRST OCTET = 172
                 // SECOND OCTET is between 16-31 (inclusive)
