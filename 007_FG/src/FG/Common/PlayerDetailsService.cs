@@ -59,7 +59,7 @@ namespace FG.Common
                 // Platform-name players show "..." until sanitised; generated-name players show
                 // their generated name straight away.
                 string placeholderName = _nameType == PlayerNameType.PlatformAccountName ? PlaceholderName : generatedName;
-                Name = usePlaceholderName ? new ReactiveProperty<string>(placeholderName) : new ReactiveProperty<string>(platformAccountName);
+                Name = usePlaceholderName ? new ReactiveProperty<string>(placeholderName) : new ReactiveProperty<string>(_nameType == PlayerNameType.PlatformAccountName ? platformAccountName : generatedName);
             }
 
             public bool ShouldSubscribeToName()
@@ -161,7 +161,8 @@ namespace FG.Common
             bool foundPlayerDetails = TryGetPlayerDetails(key, out PlayerDetails playerDetails, false);
             // Same key with the same unsanitised name means nothing changed, so no repeat sanitise
             // request is made.
-            if (foundPlayerDetails && playerDetails.UnsanitizedPlatformAccountName == platformAccountName)
+            if (foundPlayerDetails && playerDetails.UnsanitizedPlatformAccountName == platformAccountName
+                && !(playerDetails.IsGeneratedNamePlaceholder && generatedName != PlaceholderName))
             {
                 // We have all the player details already, no need to update anything
                 return;
@@ -218,6 +219,12 @@ namespace FG.Common
             // shown if they belong to the local platform group, so we have to set the details accordingly for those players
             if (nameType == PlayerNameType.PlatformAccountName)
             {
+                // The generated name is the fallback if sanitising fails, so a placeholder is replaced once it is known
+                if (playerDetails.IsGeneratedNamePlaceholder)
+                {
+                    playerDetails.UpdateGeneratedName(generatedName);
+                }
+
                 // Update the platform account name - i.e. what the platform tells us their name is
                 playerDetails.UpdatePlatformAccountName(platformAccountName);
 
