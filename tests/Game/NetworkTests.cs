@@ -32,6 +32,19 @@ namespace Tests.Game
         }
 
         [Fact]
+        public void RpcIntsAndStringsReadBackAsWritten()
+        {
+            var buffer = new byte[64];
+            var writer = new FG.Common.RPC.FGBinaryWriter(new ArraySegment<byte>(buffer));
+            writer.Write(5);
+            writer.Write(300);
+            writer.Write("hoop");
+
+            var reader = new FG.Common.RPC.FGBinaryReader(new ArraySegment<byte>(buffer, 0, writer.Position));
+            Assert.Equal((5, 300, "hoop"), (reader.ReadInt32(), reader.ReadInt32(), reader.ReadString()));
+        }
+
+        [Fact]
         public void TransformCrossesTheNetworkCompactedWithinItsQuantisation()
         {
             var sent = new TransformData

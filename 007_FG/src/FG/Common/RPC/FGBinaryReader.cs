@@ -118,7 +118,7 @@ namespace FG.Common.RPC
                 shift += 7;
             } while(( b & 0x80) != 0 );
 
-            Assert.IsTrue((byte)(count>>((int)Mathf.Clamp(shift-7, 0, 31))) == 0, "Unsigned int read out seemed unsigned. Is this desired?");
+            Assert.IsTrue(count >= 0, "Unsigned int read out seemed unsigned. Is this desired?");
             return count;
         }
 
