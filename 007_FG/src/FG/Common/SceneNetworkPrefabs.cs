@@ -66,7 +66,7 @@ namespace FG.Common
             {
                 // Compares by GUID, so two references to the same asset match whatever their
                 // sub-object.
-                if (networkPrefabAssetRefs[i].AssetGUID == assetRef.AssetGUID)
+                if (networkPrefabAssetRefs[i] != null && networkPrefabAssetRefs[i].AssetGUID == assetRef.AssetGUID)
                 {
                     return true;
                 }
