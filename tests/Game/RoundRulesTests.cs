@@ -106,5 +106,21 @@ namespace Tests.Game
             Assert.True(teams.IsTeamInQualifyingPosition(3, 4));
             Assert.False(teams.IsTeamInQualifyingPosition(4, 4));
         }
+
+        // A new round's solo leaderboard, asked for before anyone scores, lists none of the last round's players.
+        [Fact]
+        public void NewRoundsSoloLeaderboardListsNoPlayerOfTheLastRound()
+        {
+            var scores = new SoloScoreManager();
+            scores.SetLocalisedStrings(ScriptableObject.CreateInstance<LocalisedStrings>());
+            var last = new NetworkPlayerDataCommon { objectNetID = new MIVAREXNetID(1u) };
+            scores.CreatePlayer(last);
+            scores.AwardSoloPoints(last.objectNetID, 3);
+            Assert.Single(scores.GetAllSoloScoresForUI());
+
+            scores.Reset();
+            scores.CreatePlayers(new[] { new NetworkPlayerDataCommon { objectNetID = new MIVAREXNetID(2u) } });
+            Assert.DoesNotContain(scores.GetAllSoloScoresForUI(), row => row.Value.netId == last.objectNetID);
+        }
     }
 }

@@ -265,7 +265,7 @@ namespace FG.Common
                 score.RemovePoints(amount);
                 UpdateRankings();
                 
-                Broadcaster.Instance.Broadcast(new SetSoloScoreEvent(netId, score.Score, amount));
+                Broadcaster.Instance.Broadcast(new SetSoloScoreEvent(netId, score.Score, -amount));
             }
         }
 
@@ -420,6 +420,9 @@ namespace FG.Common
         private void ClearAllPlayers()
         {
             _allPlayers.Clear();
+            _sortedSoloScores.Clear();
+            _allSoloScores.Clear();
+            _playerFilterSoloScores.Clear();
         }
 
         /// <summary>
