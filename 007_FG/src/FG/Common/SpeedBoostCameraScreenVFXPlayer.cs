@@ -290,6 +290,7 @@ namespace FG.Common
             // Eases from the live FOV to the new stage's FOV over the apply time instead of
             // jumping.
             _fovOnToggle = _customFreeLook.m_Lens.FieldOfView;
+            _distanceMultiplierOnToggle = _closeCameraAvoidance.CurrentDistanceMultiplier;
 
             if (_speedBoostCameraSettingsLerpCoroutine != null)
             {
