@@ -31,6 +31,9 @@ namespace FG.Common
 
             foreach (var colliderRigidbody in _colliders)
             {
+                if (colliderRigidbody == null)
+                    continue;
+
                 var rigidbody = colliderRigidbody.GetComponent<Rigidbody>();
 
                 if (rigidbody == null || rigidbody == exclude)
@@ -53,7 +56,7 @@ namespace FG.Common
         {
             foreach (var collider in _colliders)
             {
-                if (collider.CompareTag(tag))
+                if (collider != null && collider.CompareTag(tag))
                     return true;
             }
             return false;
