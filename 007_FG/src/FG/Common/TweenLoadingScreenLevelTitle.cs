@@ -31,6 +31,8 @@ namespace FG.Common
 
         private Events.EventSystem.Handle? _collectablesInitEvent;
 
+        private bool _titleOriginStored;
+
         private void Awake()
         {
             // Registered once in Awake and removed in OnDestroy, so the collectables panel follows
@@ -72,9 +74,13 @@ namespace FG.Common
         /// </summary>
         private void StartPos()
         {
-            // Read on every enable, so if the title is still offscreen from an earlier run, that
-            // offscreen spot becomes the origin.
-            _TitleOrigin = new Vector3(_Title.anchoredPosition3D.x, _Title.anchoredPosition3D.y, _Title.anchoredPosition3D.z);
+            // Read on the first enable only, so a title still offscreen from an earlier run does
+            // not replace the origin.
+            if (!_titleOriginStored)
+            {
+                _TitleOrigin = new Vector3(_Title.anchoredPosition3D.x, _Title.anchoredPosition3D.y, _Title.anchoredPosition3D.z);
+                _titleOriginStored = true;
+            }
             
             _Title.transform.localScale       = new Vector3(0, 1, 1);
             _TitleBorder.transform.localScale = new Vector3(0, 1, 1);
