@@ -20,8 +20,8 @@ namespace FG.Common.UGCNetworking
         public float ConsumeRetryGetWaitDuration()
         {
             // The count drops before indexing. With {0.5, 5, 15}, the first call leaves 2 and
-            // returns index 1 (5s), the second returns index 2 (15s), and the third hits zero and
-            // returns the last value (15s). Index 0 is never returned.
+            // returns index 0 (0.5s), the second returns index 1 (5s), and the third hits zero and
+            // returns the last value (15s).
             NumRetriesRemaining -= 1;
 
             if (HasConsumedAllRetries)
@@ -29,7 +29,7 @@ namespace FG.Common.UGCNetworking
                 // With no durations, a retry request waits one second.
                 return _retryWaitDurations.Length > 0 ? _retryWaitDurations[_retryWaitDurations.Length - 1] : 1f;
             }
-            return _retryWaitDurations[_retryWaitDurations.Length - NumRetriesRemaining];
+            return _retryWaitDurations[_retryWaitDurations.Length - NumRetriesRemaining - 1];
         }
 
         public bool HasConsumedAllRetries => NumRetriesRemaining <= 0;
