@@ -68,6 +68,10 @@ namespace FG.Common.UI
                     // The same id is not fetched again once loaded.
                     if (!IsDownloading && (Image == null || imageId != _currentImage))
                     {
+                        if (!string.IsNullOrEmpty(_currentImage) && imageId != _currentImage)
+                        {
+                            ReleaseImage();
+                        }
                         IsDownloading = true;
                         RaisePropertyChanged(nameof(IsDownloading));
                         _dlc.GetTexture(imageId, HandleTextureDownloaded);
