@@ -43,6 +43,9 @@ namespace FG.Common.UI {
 		}
 
 		private void ResetTabs() {
+			if (_tabs == null)
+				return;
+
 			for (int i = 0; i < _tabs.Length; i++) {
 				_tabs[i].isOn = false;
 			}
