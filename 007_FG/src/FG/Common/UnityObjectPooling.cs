@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.Concurrent;
 using FG.Common.Fraggle;
 using FG.Common.LODs;
 using UnityEngine;
@@ -74,12 +75,15 @@ namespace FG.Common
 
 			
 			/// <summary>
-			/// The finalizer runs on the garbage collector thread, so Release touches the pool and
-			/// the effect off Unity's main thread.
+			/// The finalizer runs on the garbage collector thread, so it only queues the effect for
+			/// LateUpdate to release on Unity's main thread.
 			/// </summary>
 			~ParticleHandle()
 			{
-				Release();
+				if (!ReferenceEquals(_owningPool, null) && !ReferenceEquals(ParticleSystem, null))
+				{
+					_owningPool._finalizedParticles.Enqueue(ParticleSystem);
+				}
 			}
 		}
 
@@ -93,6 +97,7 @@ namespace FG.Common
 
 
 		private readonly List<ParticleReturnData> _activeParticles = new List<ParticleReturnData>();
+		private readonly ConcurrentQueue<ParticleSystem> _finalizedParticles = new ConcurrentQueue<ParticleSystem>();
 		private int _activeParticlesAmount = 0;
 
 		[SerializeField]
@@ -454,6 +459,17 @@ namespace FG.Common
 
 		private void LateUpdate()
 		{
+			while (_finalizedParticles.TryDequeue(out var finalized))
+			{
+				if (finalized == null)
+				{
+					continue;
+				}
+
+				finalized.Stop(true, ParticleSystemStopBehavior.StopEmitting);
+				_activeParticles.Add(new ParticleReturnData(finalized, true));
+				_activeParticlesAmount++;
+			}
 			// Iterates backwards over the tracked count so RemoveAt leaves unvisited entries where
 			// they are.
 			for (int i = _activeParticlesAmount - 1; i >= 0; i--)
