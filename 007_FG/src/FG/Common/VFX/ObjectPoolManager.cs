@@ -17,15 +17,14 @@ namespace FG.Common
         {
             public bool Equals(ObjectPoolBase opb1, ObjectPoolBase opb2)
             {
-                // Both sides of this comparison come from opb1, so Equals is always true. Keys are
-                // in practice told apart only by the name-based hash.
-                return opb1.gameObject.GetHashCode().Equals(opb1.gameObject.GetHashCode());
+                // Keys are told apart by the identity of their GameObjects.
+                return opb1.gameObject.GetHashCode().Equals(opb2.gameObject.GetHashCode());
             }
 
             public int GetHashCode(ObjectPoolBase opb)
             {
-                // Hashing by GameObject name means prefabs with the same name can end up sharing
-                // one pool instance.
+                // Hashing by GameObject name means prefabs with the same name share a hash bucket,
+                // and Equals tells them apart.
                 return opb.gameObject.name.GetHashCode();
             }
         }
