@@ -60,6 +60,8 @@ namespace FG.Content.Cosmetics
             // compare as 0, matching Equals.
             bool emptyNull = string.IsNullOrEmpty(_suffix) && string.IsNullOrEmpty(version._suffix);
             if (_suffix == version._suffix || emptyNull) return 0;
+            if (!string.IsNullOrEmpty(_suffix) && !string.IsNullOrEmpty(version._suffix))
+                return Math.Sign(string.CompareOrdinal(_suffix, version._suffix));
             // A null or empty suffix sorts below a non-empty one, e.g. 1.0.0 is less than 1.0.0
             // with suffix "b".
             return string.IsNullOrEmpty(_suffix) ? -1 : 1;
