@@ -34,10 +34,10 @@ namespace FGDebug
                 _disabledCanvases = Object.FindObjectsOfType<Canvas>();
                 // Canvases under the SRDebugger object are excluded so the debug panel stays
                 // visible; GameObject.Find returns null if no active object has this name.
-                var debuggerObject = GameObject.Find(_srDebuggerName).transform;
+                var debuggerObject = GameObject.Find(_srDebuggerName)?.transform;
 
                 _disabledCanvases = _disabledCanvases
-                    .Where(c => c.enabled && !c.transform.IsChildOf(debuggerObject))
+                    .Where(c => c.enabled && (debuggerObject == null || !c.transform.IsChildOf(debuggerObject)))
                     .ToArray();
 
                 foreach (Canvas canvas in _disabledCanvases)
