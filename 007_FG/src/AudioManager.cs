@@ -531,7 +531,7 @@ public class AudioManager : Singleton<AudioManager>
 		{
 			// The first entry wins for each AnimatorStateId. Later duplicates are ignored without
 			// any log.
-			if (!_emoteIdEventDict.ContainsKey(emote.AnimatorStateId))
+			if (emote != null && !_emoteIdEventDict.ContainsKey(emote.AnimatorStateId))
 			{
 				_emoteIdEventDict.Add(emote.AnimatorStateId, emote.AudioEvent);
 			}

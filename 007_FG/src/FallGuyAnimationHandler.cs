@@ -166,7 +166,10 @@ public class FallGuyAnimationHandler : Singleton<FallGuyAnimationHandler>
 			EmotesOption chosenOption = emotesOptions[i];
 
 			if (chosenOption == null)
+			{
+				alreadyAssigned++;
 				continue;
+			}
 
 			// Queued before the clip check, so an emote without a valid clip still gets its sound
 			// bank loaded.
@@ -178,6 +181,7 @@ public class FallGuyAnimationHandler : Singleton<FallGuyAnimationHandler>
 			if (chosenOption.AnimationClipLoadable == null || !chosenOption.AnimationClipLoadable.RuntimeKeyIsValid())
 			{
 				LogError("Emote " + chosenOption.DisplayName + " does not have a valid loadable animation clip");
+				alreadyAssigned++;
 				continue;
 			}
 			else if (_loadedAnimClips.ContainsKey(chosenOption.AnimatorStateId))
@@ -254,8 +258,7 @@ public class FallGuyAnimationHandler : Singleton<FallGuyAnimationHandler>
 
 
 
-		// Null or clipless options never count here, so such a batch with onLoaded skips this
-		// branch.
+		// Null or clipless options count as assigned, since they have no clip to wait for.
 		if (alreadyAssigned == emotesOptions.Length)
 		{
 			onLoaded?.Invoke();
@@ -268,9 +271,9 @@ public class FallGuyAnimationHandler : Singleton<FallGuyAnimationHandler>
 				int count = 0;
 				for (int i = 0; i < emotesOptions.Length; i++)
 				{
-					// This reads a null option's id and would throw; keep null entries out of
-					// waiting batches.
-					if (_loadedAnimClips.ContainsKey(emotesOptions[i].AnimatorStateId))
+					// Null or clipless options have no clip to wait for.
+					EmotesOption option = emotesOptions[i];
+					if (option == null || option.AnimationClipLoadable == null || !option.AnimationClipLoadable.RuntimeKeyIsValid() || _loadedAnimClips.ContainsKey(option.AnimatorStateId))
 						count++;
 				}
 
