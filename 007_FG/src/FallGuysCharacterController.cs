@@ -213,6 +213,8 @@ public sealed class FallGuysCharacterController : FGBehaviour, ITransformProvide
 
     bool _doPostFirstUpdateInit = true;
 
+    private readonly Dictionary<Action, Action> _initialisedHandlerWrappers = new Dictionary<Action, Action>();
+
     public void SetEmoteOptions(EmotesOption[] emoteOptions)
     {
         Singleton<FallGuyAnimationHandler>.Instance.LoadEmotes(emoteOptions, () =>
@@ -265,6 +267,10 @@ public sealed class FallGuysCharacterController : FGBehaviour, ITransformProvide
             }
             else
             {
+                if (handler != null)
+                {
+                    _initialisedHandlerWrappers[handler] = wrappedHandler;
+                }
                 OnInitialized += wrappedHandler;
             }
         }
@@ -274,7 +280,15 @@ public sealed class FallGuysCharacterController : FGBehaviour, ITransformProvide
     {
         if (_initialiser == null)
         {
-            OnInitialized -= handler;
+            if (handler != null && _initialisedHandlerWrappers.TryGetValue(handler, out var wrappedHandler))
+            {
+                _initialisedHandlerWrappers.Remove(handler);
+                OnInitialized -= wrappedHandler;
+            }
+            else
+            {
+                OnInitialized -= handler;
+            }
         }
     }
 
@@ -1001,6 +1015,7 @@ public sealed class FallGuysCharacterController : FGBehaviour, ITransformProvide
         // Handlers run once: the event is cleared straight after it is raised.
         OnInitialized?.Invoke();
         OnInitialized = null;
+        _initialisedHandlerWrappers.Clear();
     }
 
     private CollisionDetectionMode GetDefaultLocalCollisionDetectionMode()
@@ -1206,6 +1221,9 @@ public sealed class FallGuysCharacterController : FGBehaviour, ITransformProvide
         if (SkinnedMeshRenderers == null)
             CacheSkinnedMeshRenderers();
 
+        if (SkinnedMeshRenderers == null)
+            return;
+
         if (onOff)
         {
             foreach (var smr in SkinnedMeshRenderers)
@@ -1237,6 +1255,9 @@ public sealed class FallGuysCharacterController : FGBehaviour, ITransformProvide
 
         if (SkinnedMeshRenderers == null)
             CacheSkinnedMeshRenderers();
+
+        if (SkinnedMeshRenderers == null)
+            return;
 
         bool innerShadowsOnly = false;
         if(Singleton<PlatformManager>.Instance)
