@@ -173,9 +173,9 @@ public class GauntletBotAI : BotController
 				}
 				else if (_hit.mask == walkableMask)
 				{
-					// Replans when the target had moved away from the first waypoint, or when the
-					// planner has drifted more than ThresholdToNextWaypoint metres from the body.
-					var needsNewPath = wasCanMove && (_target != _firstWayPointPos || Vector3.Distance(_agent.nextPosition, CachedTransform.position) > ThresholdToNextWaypoint);
+					// Replans while the target is still the first waypoint and the planner has
+					// drifted more than ThresholdToNextWaypoint metres from the body.
+					var needsNewPath = wasCanMove && (_target == _firstWayPointPos && Vector3.Distance(_agent.nextPosition, CachedTransform.position) > ThresholdToNextWaypoint);
 					if (needsNewPath)
 					{
 						_target = _firstWayPointPos;
