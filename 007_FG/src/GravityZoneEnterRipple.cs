@@ -74,12 +74,14 @@ public class GravityZoneEnterRipple : FGBehaviour
 
         _currentFadeAmount += _fadeFactorAmount * Time.deltaTime;
 
-        // The fade stops at the threshold, so the last value written, at or just under it, stays
-        // on the renderer.
+        // The fade stops at the threshold and clears the intensity to the minimum on the
+        // renderer.
         if (lerp <= _disableDistortThreshold)
         {
             _isLerp = false;
             _currentFadeAmount = _minDistortIntensity;
+            _materialPropertyBlock.SetFloat(IntensityPropertyName, _minDistortIntensity);
+            _renderer.SetPropertyBlock(_materialPropertyBlock);
         }
     }
 }
