@@ -128,6 +128,7 @@ public class HoopsBotAI :  FG.Common.AI.BotController //
 		_targetHoop = _hoops[UnityEngine.Random.Range(0, _hoops.Length)];
 		var pos = _targetHoop.transform.position;
 		_targetHoopPos = new Vector3(pos.x, pos.y-5f, pos.z);
+		_target = _targetHoopPos;
 	}
 
 	/// <summary>
@@ -176,6 +177,7 @@ public class HoopsBotAI :  FG.Common.AI.BotController //
 
 		if (_targetHoop.CurrentState != COMMON_Hoop.State.Active) {
 			SetRandomTarget();
+			SetNewPath(transform.position, "hoop");
 		}
 		var canMove = _characterController.CanMove;
 
@@ -304,7 +306,7 @@ public class HoopsBotAI :  FG.Common.AI.BotController //
 
 	/// <summary>
 	/// The agent is warped and given the path only when the path reaches the target. Otherwise
-	/// another hoop is picked.
+	/// the agent stops and another hoop is picked.
 	/// </summary>
 	void SetNewPath(Vector3 position, string what)
 	{
@@ -320,6 +322,7 @@ public class HoopsBotAI :  FG.Common.AI.BotController //
 
 			Debug.LogWarning(string.Format("Bot {0} couldn't find path to {1} ({2}), navigating DIRECTLY to crown", name, _target, what), this);
 			SetRandomTarget();
+			_agent.isStopped = true;
 		}
 	}
 
