@@ -117,7 +117,13 @@ public class InputHandlersManager : Singleton<InputHandlersManager>
             }
         };
         
-        // Also throws when no handler was ever added, since the dictionary is null.
+        // When no handler was ever added the dictionary is null, so only the focused type is recorded.
+        if (_inputHandlerList == null)
+        {
+            CurrentInputHandlerType = inputHandlerType;
+            return;
+        }
+
         foreach (var inputHandlerTypeList in _inputHandlerList)
         {
             if (inputHandlerTypeList.Key == inputHandlerType)
