@@ -90,8 +90,8 @@ public class IntroCameras : FGBehaviour
 
     IEnumerator ShadowDistanceTime()
     {
-        // Waits the timeline duration at normal speed, so a sped-up Play still fades at the full
-        // length.
+        // Waits the timeline duration at normal speed; if a sped-up Play stops sooner, the stop
+        // handler restores the distance.
         yield return CoroutineUtils.WaitForSeconds.Get(Duration);
 
         MTLog.Debug.Log(Category.RendererUI, "Starting shadow transition");
@@ -132,6 +132,10 @@ public class IntroCameras : FGBehaviour
 
         // Disabling the animator freezes characters in the pose the intro left them.
         _introSequenceAnimator.enabled = false; // ensure the character animation controllers stay in a safe state
+        if (_useShadowTransitions) // deactivating below ends the fade coroutine, so restore the distance here
+        {
+            QualitySettings.shadowDistance = _minShadowDistance;
+        }
         EnableCameras(false); // calls gameobject.setActive, incase anything happened and we're actually stil lrunning this
     }
 
