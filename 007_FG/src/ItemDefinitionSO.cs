@@ -158,11 +158,13 @@ public abstract class ItemDefinitionSO : ScriptableObject, IItemDefinition, ICom
         }
 
         // If we want to put all All* items first:
-        if (IsFirstInCustomiserOrder(this))
+        bool thisIsFirst = IsFirstInCustomiserOrder(this);
+        bool otherIsFirst = IsFirstInCustomiserOrder(other);
+        if (thisIsFirst && !otherIsFirst)
         {
             return -1;
         }
-        if (IsFirstInCustomiserOrder(other))
+        if (otherIsFirst && !thisIsFirst)
         {
             return 1;
         }
