@@ -147,6 +147,13 @@ public class ItemDefinitionViewModel : ViewModel
     {
         itemDef.GetMenuDisplaySpriteWhenReady(this, (loadedSprite, loadableReference) => 
         {
+            if (_itemData != itemDef)
+            {
+                LoadableReference? staleReference = loadableReference;
+                staleReference.ReleaseReference();
+                return;
+            }
+
             // The previous sprite reference is released before storing the new one, so each load
             // holds exactly one reference.
             _displaySpriteLoadableReference.ReleaseReference();
@@ -154,7 +161,7 @@ public class ItemDefinitionViewModel : ViewModel
 
             IsDisplaySpriteLoaded = true;
 
-            // Callbacks for an item that was since replaced still assign their sprite here; only a
+            // Callbacks for an item that was since replaced release their reference above; only a
             // change of sprite raises a notification.
             if (DisplaySprite != loadedSprite)
             {
