@@ -31,9 +31,9 @@ public class KrakenHeadAudio : FGBehaviour
             {
                 if (!_hasPlayedBounce)
                 {
-                    // _transformOverride must be assigned despite its name; its position is always
-                    // used.
-                    AudioManager.PlayOneShot(_data.Bounce, _transformOverride.position);
+                    // Uses _transformOverride's position when assigned, otherwise the object's own
+                    // position.
+                    AudioManager.PlayOneShot(_data.Bounce, (_transformOverride != null ? _transformOverride : transform).position);
                     _hasPlayedBounce = true;
                 }
             }
@@ -50,7 +50,7 @@ public class KrakenHeadAudio : FGBehaviour
                 {
                     if (_playSurveying)
                     {
-                        AudioManager.PlayOneShot(_data.Surveying, _transformOverride.position);
+                        AudioManager.PlayOneShot(_data.Surveying, (_transformOverride != null ? _transformOverride : transform).position);
                     }
                     _hasPlayedSurvey = _playSurveying;
                 }
@@ -64,6 +64,6 @@ public class KrakenHeadAudio : FGBehaviour
     [Conditional("FMOD_ENABLED")]
     public void PlayAppearingAudio()
     {
-        AudioManager.PlayOneShot(_data.Appearing, _transformOverride.position);
+        AudioManager.PlayOneShot(_data.Appearing, (_transformOverride != null ? _transformOverride : transform).position);
     }
 }
