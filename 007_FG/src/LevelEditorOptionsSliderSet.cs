@@ -18,7 +18,7 @@ public class LevelEditorOptionsSliderSet : LevelEditorBaseSet<int>
 
     protected override int? GetValueAtPosition(int position)
     {
-        return CurrentPosition;
+        return position;
     }
 
     public LevelEditorOptionsSliderSet ReliantOptionsSet
