@@ -71,9 +71,9 @@ public class LevelPlayerCountHandler : FG.Common.FGBehaviour
         // In percentage mode, e.g. 15 players of 60 gives 25.
         float value = _changeToPercentageBased ? ((float)playerCount / (float)_maxPlayerCount) * 100f : playerCount;
 
-        // DisableAt - 1 keeps the object off at DisableAt, e.g. enable 10 and disable 20 leaves it
-        // on only from 10 through 19, if IsBetween includes its ends.
-        if (objectRelation.UseDisableAt && value.IsBetween(objectRelation.EnableAt, objectRelation.DisableAt - 1))
+        // The object is off from DisableAt, e.g. enable 10 and disable 20 leaves it
+        // on only from 10 up to but not including 20.
+        if (objectRelation.UseDisableAt && objectRelation.EnableAt <= value && value < objectRelation.DisableAt)
         {
             return true;
         }
