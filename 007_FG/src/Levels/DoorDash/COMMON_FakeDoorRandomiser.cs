@@ -151,7 +151,10 @@ namespace Levels.DoorDash
 				{
 					fakeDoor.DestroyFakeDoor();
 					fakeDoor.CreateBreakableDoor();
-					_realDoorList.Add(fakeDoor.RealDoor);
+					if(fakeDoor.RealDoor != null)
+					{
+						_realDoorList.Add(fakeDoor.RealDoor);
+					}
 				}
 				else if(fakeDoor.IsWormhole())
 				{
