@@ -147,6 +147,9 @@ namespace Levels.DoorDash
 
 		private void HandleRealDoorBreak()
 		{
+			if (_hasBroken)
+				return;
+
 			if(_unbrokenDoorMesh != null)
 			{
 				_unbrokenDoorMesh.enabled = false;
