@@ -205,7 +205,8 @@ namespace Levels.FloorFall
 			// The current property block is cleared and applied so the fade material's own color
 			// shows instead of any per-renderer overrides.
 			_meshRenderer.GetPropertyBlock(_block);
-			_startingBlock = _block;
+			_startingBlock = new MaterialPropertyBlock();
+			_meshRenderer.GetPropertyBlock(_startingBlock);
 			_block.Clear();
 
 			_meshRenderer.SetPropertyBlock(_block);
