@@ -333,6 +333,7 @@ namespace Levels.HoopHoopRevenge
                 var obstacleSegment = segment.GetComponent<ObstacleSegment>();
 
                 ManageObstacleAndGroupBuffers(chosenGroupIndex, chosenGroup.SelectionBuffer, chosenObstacleIndex, chosenObstacleBuffer);
+                ++_uniqueSeedOffset;
                 spawnPos += obstacleSegment.SegmentLength * CachedTransform.forward;
                 filledDistance += obstacleSegment.SegmentLength;
             }
