@@ -20,8 +20,8 @@ namespace Levels.Infected
             GDbg.assert(recipient != null, "recipient was null, should be FallGuysCharacterController");
             Debug.Log($"[TagManager] Infecting player: {victim}, after being tagged by: {recipient}");
 
-            // The victim gets the score value of its own current tag accessory.
-            var scoreValue = victim.ActiveTagAccessory.ScoreValue;
+            // The victim gets the score value of the tagger's current tag accessory.
+            var scoreValue = recipient.ActiveTagAccessory.ScoreValue;
             EnableAccessory(victim, scoreValue);
 
             // The ragdoll and the caught analytics run only on the victim's own machine.
