@@ -37,6 +37,7 @@ namespace Levels.Kitchen
             // A null expected food clears the icon instead of throwing.
             _expectedFoodIcon.sprite = _expectedFood?.Icon;
             _expectedFoodType = kitchenFoodType;
+            OnContentChanged();
         }
 
         public void ProcessOrder()
@@ -47,9 +48,11 @@ namespace Levels.Kitchen
             {
                 _foodToProcess.Remove(foodUnit);
                 foodUnit.RequestDestroy();
+                HasExpectedFood = _expectedFood && HasTypeOfFood(_expectedFood, out _);
+                _contentIndicator.SetData(HasExpectedFood);
                 UpdateExpectedFoodCountFromProcessList();
-                // Raised directly, not through OnContentChanged, so the flag is not recomputed
-                // here. It is refreshed on the unit's disable or trigger-exit callback.
+                // Raised directly, not through OnContentChanged; the flag is recomputed above
+                // before listeners are notified.
                 RaiseOnContentChangedEvent();
             }
         }
