@@ -142,10 +142,9 @@ namespace Levels.Kitchen
                 _displayedRecipesWithCheckMarks.Add(entry);
             }
 
-            for (int i = 0; i < _displayedCheckMarks.Count; i++)
+            for (int i = 0; i < _displayedCheckMarks.Count && i < _displayedRecipesWithCheckMarks.Count; i++)
             {
-                // Loops over the tick list's count, so it assumes that list is no longer than the
-                // displayed recipes.
+                // Loops over the shorter of the tick list and the displayed recipes.
                 _displayedRecipesWithCheckMarks[i].CheckMarks = _displayedCheckMarks[i];
             }
         }
@@ -484,7 +483,7 @@ namespace Levels.Kitchen
 
         private void UpdateDisplayMarkArrayToIngredientLengths()
         {
-            for (int i = 0; i < _displayedCheckMarks.Count; i++)
+            for (int i = 0; i < _displayedCheckMarks.Count && i < _displayedRecipes.Count; i++)
             {
                 // Resizes each tick row to its recipe and clears all ticks before they are
                 // recomputed.
