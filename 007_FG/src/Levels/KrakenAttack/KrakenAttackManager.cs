@@ -260,12 +260,11 @@ namespace Levels.KrakenAttack
                 var maxRaftRotations = _rafts[selectedRaftIndex].RotationCount;
                 phase.RaftData[i].RotationIndex = rand.Range(0, maxRaftRotations);
 
-                // Each raft's offset includes the offsets of all rafts before it, on top of a new
-                // random delay. The values therefore grow quickly. For example, with a delay of 1
-                // each time, the offsets are 0, 1, 2 and 4.
+                // Each raft's offset is the previous raft's offset plus a new random delay. For
+                // example, with a delay of 1 each time, the offsets are 0, 1, 2 and 3.
                 var offsetDelay = i == 0 ? 0 : accumulatedDelay + rand.Range(data.PivotOffsetRange.x, data.PivotOffsetRange.y);
                 phase.RaftData[i].OffsetTime = offsetDelay;
-                accumulatedDelay += offsetDelay;
+                accumulatedDelay = offsetDelay;
             }
             
             // Calc phase timings
