@@ -195,7 +195,14 @@ namespace Levels.Obstacles
             // kinematic sends no exit callback, so it is released here.
             for (int i = _influencedRigidbodiesRemote.Count - 1; i >= 0; i--)
             {
-                if (_knownRigidbodiesDict.TryGetValue(_influencedRigidbodiesRemote[i], out var knownRigidbody))
+                var remoteRb = _influencedRigidbodiesRemote[i];
+                if (remoteRb == null)
+                {
+                    _influencedRigidbodiesRemote.RemoveAt(i);
+                    _knownRigidbodiesDict.Remove(remoteRb);
+                    continue;
+                }
+                if (_knownRigidbodiesDict.TryGetValue(remoteRb, out var knownRigidbody))
                 {
                     if (knownRigidbody.IsConveyorInfluenceDisabled())
                     {
@@ -566,6 +573,7 @@ namespace Levels.Obstacles
             FallGuysCharacterController _fgcc;
             CapsuleCollider _capsuleCollider;
             const float _capsuleCastBuffer = 0.1f;
+            Vector3 _registeredVelocity;
             public KnownPlayerRigidbody(Rigidbody rigidbody, FallGuysCharacterController fgcc, bool isAuthoritative) : base(rigidbody, isAuthoritative, fgcc.Collider, fgcc.RollingBallCarryObject)
             {
                 _fgcc = fgcc;
@@ -609,10 +617,10 @@ namespace Levels.Obstacles
             {
                 // Player velocity inheritance must be removed with the same vector it was
                 // registered with, so this runs before base clears the belt.
-                _fgcc.DeregisterVelocityInheritance(_influencingConveyor.Velocity);
+                _fgcc.DeregisterVelocityInheritance(_registeredVelocity);
                 if (!_influencingConveyor.SetVelocityOnExit)
                 {
-                    _fgcc.DeregisterInheritedJumpVelocity(_influencingConveyor.Velocity);
+                    _fgcc.DeregisterInheritedJumpVelocity(_registeredVelocity);
                 }
                 base.ExitInfluencingConveyor();
             }
@@ -620,10 +628,11 @@ namespace Levels.Obstacles
             protected override void RegisterConveyorInfluence(COMMON_ConveyorBelt conveyor)
             {
                 base.RegisterConveyorInfluence(conveyor);
-                _fgcc.RegisterVelocityInheritance(conveyor.Velocity);
+                _registeredVelocity = conveyor.Velocity;
+                _fgcc.RegisterVelocityInheritance(_registeredVelocity);
                 if (!conveyor.SetVelocityOnExit)
                 {
-                    _fgcc.RegisterInheritedJumpVelocity(conveyor.Velocity);
+                    _fgcc.RegisterInheritedJumpVelocity(_registeredVelocity);
                 }
             }
 

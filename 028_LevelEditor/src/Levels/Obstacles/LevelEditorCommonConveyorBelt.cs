@@ -676,6 +676,7 @@ namespace Levels.Obstacles
 			private FallGuysCharacterController _fgcc;
 			private CapsuleCollider _capsuleCollider;
 			private const float _capsuleCastBuffer = .1f;
+			private Vector3 _registeredVelocity;
 
 			public KnownPlayerRigidbody(Rigidbody rigidbody, FallGuysCharacterController fgcc, bool isAuthoritative)
 				: base(rigidbody, isAuthoritative, fgcc.Collider, fgcc.RollingBallCarryObject)
@@ -719,11 +720,11 @@ namespace Levels.Obstacles
 			{
 				// Undoes exactly what RegisterConveyorInfluence added. It runs before the base
 				// call, which may clear or replace _influencingConveyor.
-				_fgcc.DeregisterVelocityInheritance(_influencingConveyor.ConveyorVelocity);
+				_fgcc.DeregisterVelocityInheritance(_registeredVelocity);
 				//If the velocity was not set on exit, the jump velocity registration was added and must be removed
 				if (!_influencingConveyor.SetVelocityOnExit)
 				{
-					_fgcc.DeregisterInheritedJumpVelocity(_influencingConveyor.ConveyorVelocity);
+					_fgcc.DeregisterInheritedJumpVelocity(_registeredVelocity);
 				}
 
 				base.ExitInfluencingConveyor();
@@ -732,12 +733,13 @@ namespace Levels.Obstacles
 			protected override void RegisterConveyorInfluence(LevelEditorCommonConveyorBelt conveyor)
 			{
 				base.RegisterConveyorInfluence(conveyor);
-				_fgcc.RegisterVelocityInheritance(conveyor.ConveyorVelocity);
+				_registeredVelocity = conveyor.ConveyorVelocity;
+				_fgcc.RegisterVelocityInheritance(_registeredVelocity);
 				if (!conveyor.SetVelocityOnExit)
 				{
 					//If we shouldn't register the velocity on exit, then add this velocity registration to get us to jump
 					//in the right direction
-					_fgcc.RegisterInheritedJumpVelocity(conveyor.ConveyorVelocity);
+					_fgcc.RegisterInheritedJumpVelocity(_registeredVelocity);
 				}
 			}
 
