@@ -65,7 +65,7 @@ public class COMMON_PinballFlipper : COMMON_Pivotable
 
             
         Quaternion rotationFromStartToEnd = Quaternion.AngleAxis(_endRotation, globalAxis);
-        Quaternion finalRotation = CachedTransform.localRotation * rotationFromStartToEnd;
+        Quaternion finalRotation = rotationFromStartToEnd;
         _endVector = finalRotation * _startVector;
     }
     
@@ -180,11 +180,14 @@ public class COMMON_PinballFlipper : COMMON_Pivotable
 
     protected override void SetState(State state)
     {
+        // Opening and Closing are set again on every step of the swing, so only a real change
+        // clears the sets.
+        bool stateChanged = _state != state;
         base.SetState(state);
 
-        // Clearing at Open, or at the start of a closing that applies force, lets each object be
+        // Clearing at the start of opening, or at the start of a closing that applies force, lets each object be
         // launched again.
-        if(_state == State.Open || (_state == State.Closing && _applyForceWhenClosing))
+        if(stateChanged && (_state == State.Opening || (_state == State.Closing && _applyForceWhenClosing)))
         {
             // Start of opening
             ClearObjectsBeingFlipped();
