@@ -470,9 +470,9 @@ namespace Levels.Obstacles
                     return;
                 }
 
-                // This can return null when no entry is eligible, and InstantiateObject would then
-                // throw.
+                // This can return null when no entry is eligible, and the bulk spawn then stops.
                 SpawnerEntry entryToSpawn = GetRandomValidSpawnEntry(isPreSpawning);
+                if (entryToSpawn == null) return;
                 InstantiateObject(entryToSpawn, spawnPoints[i].transform.position);
                 _lastEntriesSpawned.Add(entryToSpawn);
                 // The history is trimmed after each add so the buffer check sees only the last N
