@@ -29,7 +29,7 @@ namespace Levels.Obstacles
 
         void Update()
         {
-            if (!GameState.IsGamePlaying)
+            if (GameState != null && !GameState.IsGamePlaying)
             {
                 return;
             }
