@@ -83,9 +83,9 @@ namespace Levels.Obstacles
 
         public event Action<bool> AINavigationAllowed;
         /// <summary>
-        /// AI may path over the tile only while it is gone (Broken) or still rebuilding (Tell).
+        /// AI may path over the tile except while it is gone (Broken) or still rebuilding (Tell).
         /// </summary>
-        public bool AllowsAINavigation => TileState is RespawningTileState.Broken or RespawningTileState.Tell;
+        public bool AllowsAINavigation => TileState is not (RespawningTileState.Broken or RespawningTileState.Tell);
         
         private bool _hasDespawnStarted = false;
         private bool _hasRespawnStarted = false;
@@ -114,7 +114,7 @@ namespace Levels.Obstacles
         {
             _respawningTileController = respawningTileController;
             _tileIndex = tileIndex;
-            // Setting Primed here fires AINavigationAllowed(false) when the tile starts in any
+            // Setting Primed here fires AINavigationAllowed(true) when the tile starts in any
             // other state.
             TileState = RespawningTileState.Primed;
         }
