@@ -65,7 +65,8 @@ namespace Levels.Obstacles
             if (_startingDirection == Direction.Random) {
                 // Range(0, 3) excludes Random, so the result is Forwards, Neutral or Backwards;
                 // Neutral starts the belt paused.
-                SetDirection((Direction)rand.Range(0, 3));
+                SetDirection((Direction)rand.Range(0, 3), true);
+                CheckInitialDirection();
                 return $"Conveyor direction: {_currentDirection}";
 
             }
