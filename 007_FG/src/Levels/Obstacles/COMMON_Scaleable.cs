@@ -40,7 +40,7 @@ namespace Levels.Obstacles
         {
             // Based on the current scale, so changing the iteration count mid-round splits only
             // the remaining growth; zero iterations divides by zero.
-            _scalePerIteration = (TargetScale - CachedTransform.localScale) / _iterationsToTargetScale;
+            _scalePerIteration = (TargetScale - CachedTransform.localScale) / (_iterationsToTargetScale - _iterationsRecorded);
         }
 
         public void TryScaling(int numIterationsToAdd)
