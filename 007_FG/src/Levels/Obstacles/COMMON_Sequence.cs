@@ -81,9 +81,9 @@ public class COMMON_Sequence: FGBehaviour, IParameterStartDelayResponder, IParam
 
     private void InitialiseSequenceStart()
     {
-        // The sequence always starts at step 0; the initial index set in Awake does not choose the
+        // The sequence starts at the current index; the initial index set in Awake chooses the
         // first step.
-        _currentSequenceEvent = sequence[0];
+        _currentSequenceEvent = sequence[_currentSequenceIndex];
         _currentSequenceEvent.OnSequenceStepStart.Invoke();
         _hasSequenceStarted = true;
         _isFirstSequence = true;
