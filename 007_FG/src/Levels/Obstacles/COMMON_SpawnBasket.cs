@@ -236,6 +236,7 @@ namespace Levels.Obstacles
 
 			//validated spawning on server
 			yield return CoroutineUtils.WaitUntil(IsServerSpawningFinished);
+			_serverSpawningItems = false;
 			UpdateAllItemRespawners();
 		}
 
@@ -434,10 +435,9 @@ namespace Levels.Obstacles
 					goT.parent = spawnTransform;
 					goT.localPosition = Vector3.zero;
 					goT.localRotation = Quaternion.identity;
-					// Reapplies the spawn point's world scale, since the pooled object was
-					// detached to the root. The result compounds with any scale the object kept
-					// from an earlier use.
-					goT.localScale = Vector3.Scale(goT.localScale, spawnTransform.lossyScale);
+					// Restores the prefab's local scale, since the pooled object was detached to
+					// the root and may still carry the world scale of an earlier spawn point.
+					goT.localScale = _prefabToSpawn.transform.localScale;
 				}
 				else
 				{
