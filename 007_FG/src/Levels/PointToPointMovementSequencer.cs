@@ -94,7 +94,7 @@ namespace Levels
 				transform.position,
 				_currentDestination.Position,
 				_currentDestination.Position,
-				_nextDestination.Position - (_nextPointToPoint * _smoothingCoefficient / 2f)
+				_currentDestination.Position + (_nextPointToPoint * _smoothingCoefficient / 2f)
 			};
 
 			Tween_Machine.BezierCurve bezier = new Tween_Machine.BezierCurve(destinations);
