@@ -42,8 +42,8 @@ namespace Levels.ScoreZone
         }
 
         /// <summary>
-        /// Example: a 10-wide zone with MinWidth 2 gives targetRadius 1 and _targetScaleOffset 0.9,
-        /// so it ends at scale 0.1.
+        /// Example: a 10-wide zone with MinWidth 2 gives targetRadius 1 and _targetScaleOffset 0.8,
+        /// so it ends at scale 0.2.
         /// </summary>
         private void InitShrinkingZoneValues()
         {
@@ -53,7 +53,7 @@ namespace Levels.ScoreZone
             float minDiameter = Mathf.Min(originalSize.x, originalSize.y);
             float targetRadius = _shrinkingZoneConfig.MinWidth / 2f;
             
-            _targetScaleOffset = 1f - (targetRadius / minDiameter);
+            _targetScaleOffset = 1f - (targetRadius * 2f / minDiameter);
             float fullToTargetRatio = (minDiameter - targetRadius) / minDiameter;
 
             // Shrinks the bounding ellipse so the end point keeps the smaller zone inside its
