@@ -105,7 +105,8 @@ namespace Levels.Starlink
                 for (int x = 0; x < width; x++)
                 {
                     starNode = _starlinkGrid.Grid[x, y];
-                    temp = new PathNode(x, y, starNode.PassableDirections, starNode.IsPassable);
+                    // A cell past the end of a shorter row has no node; it is blocked on every side.
+                    temp = starNode != null ? new PathNode(x, y, starNode.PassableDirections, starNode.IsPassable) : new PathNode(x, y, new PassableDirections(), false);
                     _nodeGrid[x, y] = temp;
                 }
             }

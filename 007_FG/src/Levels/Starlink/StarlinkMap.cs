@@ -47,6 +47,10 @@ namespace Levels.Starlink
                 for (int x = 0; x < width; x++)
                 {
                     var node = _starlinkGrid.Grid[x, y];
+                    if (node == null)
+                    {
+                        continue;
+                    }
                     // A node off the route stays off it unless its coordinate matches one of the
                     // force-assigned nodes.
                     node.IsPath = pathGrid[x, y];
@@ -106,7 +110,7 @@ namespace Levels.Starlink
                 for (int x = 0; x < width; x++)
                 {
                     var node = _starlinkGrid.Grid[x, y];
-                    if (!node.IsPath)
+                    if (node == null || !node.IsPath)
                     {
                         continue;
                     }
@@ -155,7 +159,7 @@ namespace Levels.Starlink
                 for (int x = 0; x < width; x++)
                 {
                     var node = _starlinkGrid.Grid[x, y];
-                    if (!node.IsPath)
+                    if (node == null || !node.IsPath)
                     {
                         continue;
                     }
@@ -217,7 +221,7 @@ namespace Levels.Starlink
                 for (int x = 0; x < width; x++)
                 {
                     var node = _starlinkGrid.Grid[x, y];
-                    if (!node.IsPath)
+                    if (node == null || !node.IsPath)
                     {
                         continue;
                     }
