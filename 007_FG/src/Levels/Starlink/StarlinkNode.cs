@@ -30,6 +30,8 @@ namespace Levels.Starlink
 
         public Vector2Int Coordinate;
 
+        private static StarlinkNode _localPlayerNode;
+
         public bool IsPassable = true;
 
         public Levels.ProceduralGeneration.AStar.PassableDirections PassableDirections = new Levels.ProceduralGeneration.AStar.PassableDirections();
@@ -53,16 +55,18 @@ namespace Levels.Starlink
             if (GameState.IsPlayerOrRagdollCollider(other, out FallGuysCharacterController playerController) 
                 && playerController.IsLocalPlayer)
             {
+                _localPlayerNode = this;
                 Events.Broadcaster.Instance.Broadcast(new StarlinkPlayerNodeChanged(Coordinate));
             }
         }
         private void OnTriggerExit(Collider other)
         {
             if (GameState.IsPlayerOrRagdollCollider(other, out FallGuysCharacterController playerController)
-                && playerController.IsLocalPlayer)
+                && playerController.IsLocalPlayer && _localPlayerNode == this)
             {
-                // Leaving any tile sends null; if the next tile's enter comes first, the marker
-                // turns off until another enter.
+                // Leaving the tile last entered sends null; a later enter on another tile keeps
+                // the marker on.
+                _localPlayerNode = null;
                 Events.Broadcaster.Instance.Broadcast(new StarlinkPlayerNodeChanged(null));
             }
         }
