@@ -343,6 +343,8 @@ namespace Levels.Wormholes
                         _offsetDirection.Normalize();
                     }
 
+                    CurrentTarget._offsetDirection = _offsetDirection;
+                    CurrentTarget._offsetQuantity = _offsetQuantity;
                     CurrentTarget.HandleMIVAREXNetObjectEnterWormhole(mivarexNetObject);
                     InvokeMethodEverywhere_PortalAnimation();
                 }
@@ -710,20 +712,25 @@ namespace Levels.Wormholes
             if (!_targets.Contains(wormhole))
                 return;
 
+            int removedIndex = _targets.IndexOf(wormhole);
+            _targets.Remove(wormhole);
+
             // With no other target left, the portal is closed without changing its visuals.
-            if (_targets.Count <= 1)
+            if (_targets.Count == 0)
             {
                 Close(false);
             }
-            else if (_targets.IndexOf(wormhole) == _currentExitIndex)
+            else if (removedIndex < _currentExitIndex)
             {
-                // The exit is moved off the destroyed portal before removal. Remove then shifts
-                // later entries down one, so a current index past the removed slot ends up
-                // pointing one place further on.
+                // Remove shifts later entries down one, so the index follows the current exit.
+                _currentExitIndex--;
+            }
+            else if (removedIndex == _currentExitIndex)
+            {
+                // The exit moves to the portal that followed the destroyed one, wrapping around.
+                _currentExitIndex--;
                 ChangeToNextTarget();
             }
-
-            _targets.Remove(wormhole);
         }
 
         private void HandleCamera(Vector3 translation, bool flipCamera)
@@ -856,6 +863,7 @@ namespace Levels.Wormholes
             {
                 _targets.Clear();
             }
+            _currentExitIndex = 0;
             AssignTarget(targetWormhole);
         }
 
