@@ -59,10 +59,10 @@ public class ListViewAdapter : MonoBehaviour
         
         if (!_forceScrollbarPagination || _scrollbar == null) return;
 
-        // Rounds items per page to steps, e.g. 25 items at 10 per page gives 3 steps (2.5 rounds
-        // to the even value 2 in Mathf.RoundToInt, so 2); a value of 0 or 1 leaves the scrollbar
+        // Rounds items per page up to steps, e.g. 25 items at 10 per page gives 3 steps (2.5 rounds
+        // up to 3 in Mathf.CeilToInt); a value of 0 or 1 leaves the scrollbar
         // unstepped.
-        _scrollbar.numberOfSteps = Mathf.RoundToInt((float)modelDataCount / (float)_itemsPerPage);
+        _scrollbar.numberOfSteps = Mathf.CeilToInt((float)modelDataCount / (float)_itemsPerPage);
     }
 
     /// <summary>
