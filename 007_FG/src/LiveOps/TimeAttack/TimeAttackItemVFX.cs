@@ -38,6 +38,7 @@ namespace LiveOps.TimeAttack
         public void Hide()
         {
             ReturnParticleToPool(_itemParticle, _itemVfxPoolInstance);
+            _itemParticle = null;
         }
 
         private void ActivateParticle(GameObject particleObject)
