@@ -151,11 +151,15 @@ public class LocalisedStaticLabel : MonoBehaviour
         _XB1KeyOverride = xb1KeyOverride;
         _XSXKeyOverride = xsxKeyOverride;
         
-        // Inactive labels are not updated here and _needsToUpdate is not set, so they show the new
-        // key only after a later refresh.
+        // Inactive labels are not updated here; _needsToUpdate is set so OnEnable shows the new
+        // key.
         if(gameObject.activeInHierarchy)
         {
             ChangeKey();
+        }
+        else
+        {
+            _needsToUpdate = true;
         }
     }
 

@@ -76,5 +76,25 @@ namespace Tests.Game
             Assert.Equal(string.Empty, strings.GetString(""));
             Assert.False(strings.ContainsString("menu_play"));
         }
+
+        // A label shown once, then hidden and given a new key, shows the new key's text when shown again.
+        [Fact]
+        public void AHiddenLabelGivenANewKeyShowsItsTextWhenShownAgain()
+        {
+            var go = new GameObject("label");
+            go.SetActive(false);
+            var text = go.AddComponent<TMPro.TextMeshProUGUI>();
+            var label = go.AddComponent<LocalisedStaticLabel>();
+            Tests.UI.Fields.Set(label, "_localisedStrings", ScriptableObject.CreateInstance<LocalisedStrings>());
+            label.SetLocalisationKey("menu_play");
+            go.SetActive(true);
+            Assert.Equal("[menu_play]", text.text);
+
+            go.SetActive(false);
+            label.SetLocalisationKey("menu_quit");
+            go.SetActive(true);
+            Assert.Equal("[menu_quit]", text.text);
+            UnityEngine.Object.DestroyImmediate(go);
+        }
     }
 }
