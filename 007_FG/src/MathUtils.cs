@@ -114,9 +114,9 @@ public static class MathUtils
 
     public static float LeastPositiveResidueMod(this float f, float mod)
     {
-        // Adding |f*mod| shifts negatives up by a multiple of mod before taking %, e.g. f = -1,
-        // mod = 360 gives (360 - 1) % 360 = 359.
-        return (Math.Abs(f * mod) + f) % mod;
+        // Adding mod to f % mod shifts negatives up before taking % again, e.g. f = -1,
+        // mod = 360 gives (-1 + 360) % 360 = 359.
+        return ((f % mod) + mod) % mod;
     }
 
     public static int LeastPositiveResidueMod(this int i, int mod)
