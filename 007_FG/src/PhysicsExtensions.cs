@@ -171,7 +171,7 @@ public static class PhysicsExtensions
         boxCollider.ToLocalBox(out var center, out halfExtents, AllowedCollisionOverlap);
 
         var colliderTransform = boxCollider.transform;
-        var relativeColliderPosition = root.InverseTransformPoint(colliderTransform.position + colliderTransform.localRotation * center);
+        var relativeColliderPosition = root.InverseTransformPoint(colliderTransform.position + colliderTransform.rotation * center);
         var relativeColliderOffset = rotation * relativeColliderPosition;
 
         position += relativeColliderOffset;
