@@ -44,7 +44,7 @@ public partial class PlatformManager : Singleton<PlatformManager>
     //=============================================
     public static float GetRemoteSlideTolerance(LodLevel lodLevel)
     {
-		if(null != Instance)
+		if(null != Instance && null != Instance._currentSettings)
 			return Instance._currentSettings.GetSlideToleranceByLodLevel(lodLevel);
 
         return _defaultSlideValue;
@@ -52,7 +52,7 @@ public partial class PlatformManager : Singleton<PlatformManager>
 
     public static float GetRemoteRollingBallTolerance(LodLevel lodLevel)
     {
-		if(null != Instance)
+		if(null != Instance && null != Instance._currentSettings)
 			return Instance._currentSettings.GetRollingBallToleranceByLodLevel(lodLevel);
 
         return _defaultRollingBallValue;
@@ -60,7 +60,7 @@ public partial class PlatformManager : Singleton<PlatformManager>
 
 	public static float GetLocalSlideTolerance()
 	{
-		if(null != Instance)
+		if(null != Instance && null != Instance._currentSettings)
 			return Instance._currentSettings.LocalSlideAnimationTolerance;
 
         return _defaultSlideValue;
@@ -68,7 +68,7 @@ public partial class PlatformManager : Singleton<PlatformManager>
 
     public static float GetLocalRollingBallTolerance()
     {
-		if(null != Instance)
+		if(null != Instance && null != Instance._currentSettings)
 			return Instance._currentSettings.LocalRollingBallAnimationTolerance;
 
         return _defaultRollingBallValue;
@@ -415,6 +415,11 @@ public partial class PlatformManager : Singleton<PlatformManager>
 	public LodLevel GetLODLevelFromPosition(Vector3 pos)
 	{
 		LodLevel level = LodLevel.Off;
+
+		if(null == _currentSettings)
+		{
+			return LodLevel.Default;
+		}
 
 		FG.Common.LODs.LodManager.LodSettings lodManagerSettings = _currentSettings.LodSettings;
 		Transform cameraTransform = _lodManager.GetCurrentCameraTransform();
