@@ -152,7 +152,7 @@ public class PlayableGraphAnimationManager
 			for (int i = 0; i < parent.childCount; i++)
 			{
 				Transform child = parent.GetChild(i);
-				if (child != animTrans)
+				if (!animTrans.IsChildOf(child))
 				{
 					GameObject.Destroy(child.gameObject);
 				}
@@ -347,6 +347,9 @@ public class PlayableGraphAnimationManager
 		target.CtrlPlayable.CrossFade(sourceInfo.shortNameHash, 0.0f);
 		source.CtrlPlayable.Play(targetInfo.shortNameHash, 0, targetInfo.normalizedTime);
 		target.CtrlPlayable.Play(sourceInfo.shortNameHash, 0, sourceInfo.normalizedTime);
+
+		source.CtrlPlayable = targetPlay;
+		target.CtrlPlayable = sourcePlay;
 
 		if (_showDebugVisuals)
 		{
@@ -590,6 +593,7 @@ public class PlayableGraphAnimationManager
 			_lodName = graphInfo.GraphName;
 			_maxAnimators = graphInfo.MaxAnimators;
 			_maxGraphSize = graphInfo.AnimatorsPerGraph;
+			_distChecksPerFrame = graphInfo.DistChecksPerFrame;
 
 			int numGraphs = Mathf.CeilToInt((float)_maxAnimators / _maxGraphSize);
 			for (int i = 0; i < numGraphs; i++)
@@ -710,7 +714,7 @@ public class PlayableGraphAnimationManager
 					continue;
 				}
 
-				GDbg.DebugLog("Removing animator from playable graph. Parent - " + animator.transform.parent.name);
+				GDbg.DebugLog("Removing animator from playable graph. Parent - " + (animator.transform.parent != null ? animator.transform.parent.name : "none"));
 
 				if (removingObject)
 				{
@@ -720,6 +724,7 @@ public class PlayableGraphAnimationManager
 				else
 				{
 					animator.runtimeAnimatorController = playAnim.OriginalAnimController;
+					playAnim.PlayOutput.SetTarget(null);
 				}
 
 				// The entry is marked invalid instead of being removed, which keeps the other
