@@ -31,6 +31,7 @@ public class PostprocessGravityVolume : FGBehaviour
     private bool _foundComponents;
     private PostprocessCustom _postProcess;
     private bool _fadeFinished = true;
+    private bool _playerInside;
     /// <summary>
     /// Static, so one count is shared by every volume.
     /// </summary>
@@ -115,12 +116,15 @@ public class PostprocessGravityVolume : FGBehaviour
                 }
             }
         }
-        else if (_postProcess.enabled)
+        else if (_playerInside && _postProcess.enabled)
         {
             _activeOpacity = Mathf.Clamp01(_activeOpacity + _deltaOpacity);
         }
 
-        _material.SetFloat(TotalOpacityPropertyId, _activeOpacity);
+        if (_playerInside || _fadeFinished)
+        {
+            _material.SetFloat(TotalOpacityPropertyId, _activeOpacity);
+        }
     }
 
     public void OnLocalPlayerTrigger(COMMON_GravityModifierVolume.State state, bool entered)
@@ -133,6 +137,7 @@ public class PostprocessGravityVolume : FGBehaviour
         if (entered)
         {
             ++_volumesIn;
+            _playerInside = true;
             _postProcess.enabled = true;
             _material.SetFloat(ScrollSpeedPropertyId, (-1 * _speed));
 
@@ -141,6 +146,7 @@ public class PostprocessGravityVolume : FGBehaviour
         else 
         {
             --_volumesIn;
+            _playerInside = false;
             _fadeFinished = true;
         }
     }
