@@ -182,6 +182,14 @@ public class PrecipitationManager : MonoBehaviour
                 Destroy(_snowMaterial);
             else
                 DestroyImmediate(_snowMaterial);
+
+        // Dispose of the precipitation mesh instance (but only if non-null) in the same way
+        if (_meshToDraw != null)
+            if (Application.isPlaying)
+                Destroy(_meshToDraw);
+            else
+                DestroyImmediate(_meshToDraw);
+        _meshToDraw = null;
     }
 
     /// <summary>
@@ -312,6 +320,8 @@ public class PrecipitationManager : MonoBehaviour
             }
         }
 
+        if (verts.Count > ushort.MaxValue)
+            mesh.indexFormat = UnityEngine.Rendering.IndexFormat.UInt32;
         mesh.SetVertices(verts);
         mesh.SetUVs(0, uvs);
         // Point topology means each index is its own primitive; there are no triangles.
