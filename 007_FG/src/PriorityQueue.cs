@@ -138,6 +138,8 @@ public class PriorityQueue<T>
     public void Enqueue(PriorityQueueNode item)
     {
         CheckIfNeedToGrow();
+        if (_head != 0)
+            SetCapacity(_array.Length);
         _array[_tail] = item;
         // The array is sorted before _tail advances, so the new node takes its place among the
         // stored ones.
@@ -153,6 +155,8 @@ public class PriorityQueue<T>
         {
             CheckIfNeedToGrow(forceGrow: true, minItemsToGrow: items.Length);
         }
+        if (_head != 0)
+            SetCapacity(_array.Length);
         for (int i = 0; i < items.Length; i++)
         {
             _array[_tail] = items[i];
@@ -170,6 +174,7 @@ public class PriorityQueue<T>
         }
 
         var removedItem = _array[_head];
+        _array[_head] = null;
         MoveNext(ref _head);
         _size--;
 
