@@ -17,7 +17,6 @@ public static class RectExtensions
         // The gaps between rows come out of the height first. Height 100, 3 rows and gutter 10
         // give rows (100 - 20) / 3 ≈ 26.67 high.
         var rowHeight = (container.height - (rows - 1) * gutter) / rows;
-        gutter *= 0.5f;
         var rects = new Rect[rows];
         var row = new Rect(container)
         {
@@ -40,7 +39,6 @@ public static class RectExtensions
 
         // Width 90, 2 columns and gutter 10 give columns (90 - 10) / 2 = 40 wide.
         var columnWidth = (container.width - (columns - 1) * gutter) / columns;
-        gutter *= 0.5f;
         var rects = new Rect[columns];
         var column = new Rect(container)
         {
