@@ -55,9 +55,9 @@ namespace Rennelor.Tools.MVVM
 
         private void OnValidate()
         {
-            // Keeps _greatestZeroUnit at or below _greatestUnit in size. Otherwise a folded
+            // Keeps _greatestZeroUnit at or above _greatestUnit in size. Otherwise a folded
             // nonzero unit could be skipped from the output.
-            _greatestZeroUnit = (TimeUnit)Mathf.Max((int)_greatestZeroUnit, (int)_greatestUnit);
+            _greatestZeroUnit = (TimeUnit)Mathf.Min((int)_greatestZeroUnit, (int)_greatestUnit);
             // The format string is rebuilt only here. _numDigitsPerValue edits take effect after
             // inspector validation, and until then "D2" is used.
             _formatString = $"D{_numDigitsPerValue}";
