@@ -45,9 +45,13 @@ namespace RewiredCustom
 
         private void OnDisable()
         {
-            // Only an unfinished touch is cleared; an activated button still releases in Update.
+            // An unfinished touch is cleared, and an activated button is released here since
+            // Update does not run while disabled.
             if (_hasFinger)
                 Restart();
+
+            if (_isActivated)
+                SetState(false);
         }
 
         private void Update()
@@ -142,9 +146,19 @@ namespace RewiredCustom
 
         private Vector2 GetTouchPosition()
         {
-            // Input.GetTouch takes an index into the current touches, not a finger id, so this
-            // only lines up when the two happen to match.
-            return IsMousePointerId(_lastFingerId) ? (Vector2)Input.mousePosition : Input.GetTouch(_lastFingerId).position;
+            // Input.GetTouch takes an index into the current touches, not a finger id, so the
+            // touch is looked up by its finger id.
+            if (IsMousePointerId(_lastFingerId))
+                return Input.mousePosition;
+
+            for (int i = 0; i < Input.touchCount; i++)
+            {
+                var touch = Input.GetTouch(i);
+                if (touch.fingerId == _lastFingerId)
+                    return touch.position;
+            }
+
+            return _pressPosition;
         }
 
         private bool IsPositionValid(Vector2 currentPos)
