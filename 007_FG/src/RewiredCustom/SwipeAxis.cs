@@ -118,9 +118,17 @@ namespace RewiredCustom
 
         private Vector2 GetTouchPosition()
         {
-            return IsMousePointerId(_lastFingerId)
-                ? (Vector2)Input.mousePosition
-                : Input.GetTouch(_lastFingerId).position;
+            if (IsMousePointerId(_lastFingerId))
+                return (Vector2)Input.mousePosition;
+
+            for (var i = 0; i < Input.touchCount; i++)
+            {
+                var touch = Input.GetTouch(i);
+                if (touch.fingerId == _lastFingerId)
+                    return touch.position;
+            }
+
+            return _startPosition;
         }
 
         private void HandleSwipe(Vector2 endPosition)
