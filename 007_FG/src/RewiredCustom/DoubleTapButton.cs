@@ -41,6 +41,14 @@ namespace RewiredCustom
         private void OnDisable()
         {
             _tap.OnTap -= OnTap;
+
+            // A release still pending stops with the object, so the button is released here.
+            if (_releaseCoroutine != null)
+            {
+                StopCoroutine(_releaseCoroutine);
+                _releaseCoroutine = null;
+                SetState(false);
+            }
         }
 
         private void OnTap(Vector2 pos, int fingerId)

@@ -56,6 +56,19 @@ namespace RewiredCustom
             StoreOrigValues();
         }
 
+        private void OnEnable()
+        {
+            if (Array.IndexOf(_buttonsStates, true) >= 0 && _buttonsReleaserCoroutine == null)
+                _buttonsReleaserCoroutine = StartCoroutine(ButtonsReleaser());
+        }
+
+        private void OnDisable()
+        {
+            if (_buttonsReleaserCoroutine != null)
+                StopCoroutine(_buttonsReleaserCoroutine);
+            _buttonsReleaserCoroutine = null;
+        }
+
         private void Update()
         {
             // An orientation change drops the current touch so a rotated screen does not produce a
