@@ -34,6 +34,9 @@ namespace RewiredCustom
 
         private void OnDisable()
         {
+            _hasFinger = false;
+            _lastFingerId = int.MinValue;
+
             // Drops a latched toggle when disabled, so the button does not stay on while hidden.
             if (_controller != null && _isPressedState)
                 SetState(false);
