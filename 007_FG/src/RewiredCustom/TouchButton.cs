@@ -32,6 +32,8 @@ namespace RewiredCustom
         [System.NonSerialized]
         private bool _isPressedState = false;
         [System.NonSerialized]
+        private PointerEventType _lastPointerType = PointerEventType.Touch;
+        [System.NonSerialized]
         private Rewired.CustomController _controller;
 
         /// <summary>
@@ -67,7 +69,7 @@ namespace RewiredCustom
                 _isPressedState = false;
 
                 if (_controller != null) {
-                    SetState(false);
+                    SetState(false, _lastPointerType);
                 }
             }
         }
@@ -89,6 +91,7 @@ namespace RewiredCustom
 
             _hasFinger = true;
             _lastFingerId = eventData.pointerId;
+            _lastPointerType = pointerType;
 
             SetState(_hasFinger, pointerType);
         }
@@ -112,8 +115,7 @@ namespace RewiredCustom
 
         /// <summary>
         /// Mouse presses are broadcast as an event and never reach the controller; every other
-        /// pointer type sets the controller button. The default Touch value is what OnDisable
-        /// relies on.
+        /// pointer type sets the controller button. OnDisable passes the type of the last press.
         /// </summary>
         public void SetState(bool isPressed, PointerEventType pointerEventType = PointerEventType.Touch) 
         {
