@@ -29,9 +29,12 @@ namespace RewiredCustom
             _isEnabled = true;
             gameObject.SetActive(true);
             _canvasGroup.interactable = true;
-            // A zero fade-in time skips the fader, so the alpha stays at whatever it was last set
-            // to.
+            CancelInvoke("TurnOffInternal");
+            // A zero fade-in time sets the alpha to fully visible at once, ending any fade-out
+            // still running so it cannot take the alpha back down.
             if (_fadeInTime > 0f) _canvasGroupFader.initialiseFader(0f, _fadeInTime, 0f, 1f, null);
+            else if (_canvasGroupFader != null) _canvasGroupFader.initialiseFader(0f, 0f, 1f, 1f, null);
+            else _canvasGroup.alpha = 1f;
         }
 
         private void SetDisabled()
@@ -43,8 +46,8 @@ namespace RewiredCustom
             if (_fadeOutTime > 0f)
             {
                 _canvasGroupFader.initialiseFader(0f, _fadeOutTime, 1f, 0f, null);
-                // Enabling again within _fadeOutTime does not cancel this Invoke, so the pending
-                // call still deactivates the object.
+                // Enabling again within _fadeOutTime cancels this Invoke, so the object stays
+                // active.
                 Invoke("TurnOffInternal", _fadeOutTime);
             }
             else
