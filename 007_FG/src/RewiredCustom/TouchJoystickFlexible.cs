@@ -82,7 +82,7 @@ namespace RewiredCustom
             
             SetPosition(Vector2.zero);
             // Captured after layout in Awake; Restart and the Fixed toggle return the base here.
-            _defaultJoystickPosition = CachedTransform.position;
+            _defaultJoystickPosition = ((RectTransform)CachedTransform).anchoredPosition3D;
 
             if (_joystickTypeText)
             { 
@@ -143,7 +143,7 @@ namespace RewiredCustom
             _hasFinger = false;
             SetPosition(Vector2.zero);
             StickTransform.localPosition = Vector3.zero;
-            CachedTransform.position = _defaultJoystickPosition;
+            ((RectTransform)CachedTransform).anchoredPosition3D = _defaultJoystickPosition;
         }
 
         private void StoreOrigValues()
@@ -182,7 +182,7 @@ namespace RewiredCustom
             _joystickType = (_joystickType == JoystickType.Fixed) ? JoystickType.Floating : JoystickType.Fixed;
             if (_joystickType == JoystickType.Fixed)
             {
-                CachedTransform.position = _defaultJoystickPosition;
+                ((RectTransform)CachedTransform).anchoredPosition3D = _defaultJoystickPosition;
             }
             if (_joystickTypeText)
             {
@@ -197,7 +197,7 @@ namespace RewiredCustom
             if (!_allowMouseControl && RewiredCustom.InputExtensions.IsMousePointerId(eventData.pointerId)) return; // mouse click not allowed
             // With no axis assigned, the press is dropped so the finger is never claimed.
             if (_controller == null || (_horizontalAxisId == InvalidInputId && _verticalAxisId == InvalidInputId)) return;
-            _isStartedFromTouchRegion = eventData.pointerCurrentRaycast.gameObject != null &&
+            _isStartedFromTouchRegion = eventData.pointerCurrentRaycast.gameObject != null && _touchRegion != null &&
                                         eventData.pointerCurrentRaycast.gameObject == _touchRegion.gameObject;
 
             if (_joystickType == JoystickType.Floating)
