@@ -149,7 +149,7 @@ namespace RewiredCustom
 
             // The touch region can start a press, and then only the region's up and drag events
             // are handled.
-            _isStartedFromTouchRegion = eventData.pointerCurrentRaycast.gameObject != null &&
+            _isStartedFromTouchRegion = _touchRegion != null && eventData.pointerCurrentRaycast.gameObject != null &&
                                         eventData.pointerCurrentRaycast.gameObject == _touchRegion.gameObject;
             _hasFinger = true;
             _lastFingerId = eventData.pointerId;
