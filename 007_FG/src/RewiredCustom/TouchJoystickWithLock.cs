@@ -199,7 +199,7 @@ namespace RewiredCustom
             if (!_allowMouseControl && InputExtensions.IsMousePointerId(eventData.pointerId)) return; // mouse click not allowed
             if (_controller == null || (_horizontalAxisId == InvalidInputId && _verticalAxisId == InvalidInputId)) return;
 
-            _isStartedFromTouchRegion = eventData.pointerCurrentRaycast.gameObject != null &&
+            _isStartedFromTouchRegion = eventData.pointerCurrentRaycast.gameObject != null && _touchRegion != null &&
                                         eventData.pointerCurrentRaycast.gameObject == _touchRegion.gameObject;
             _hasFinger = true;
             _lastFingerId = eventData.pointerId;
