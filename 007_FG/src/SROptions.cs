@@ -3341,7 +3341,7 @@ public partial class SROptions : IRemoteDebugger
     [DisplayName("Show Selector")]
     public void ToggleShowSelector()
     {
-        ToggleFeatureGate toggleEvent = new ToggleFeatureGate(nameof(GlobalDebug.FeatureGates.AFKUtil));
+        ToggleFeatureGate toggleEvent = new ToggleFeatureGate(nameof(GlobalDebug.FeatureGates.ShowSelector));
         Events.Broadcaster.Instance.Broadcast(toggleEvent);
     }
 

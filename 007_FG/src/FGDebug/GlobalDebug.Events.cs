@@ -70,6 +70,7 @@ namespace FGDebug
             PlayerLevel,
             Season,
             SeasonPass,
+            ShowSelector,
             Store,
             SymStore,
             SymphonyRewardsEnabled
