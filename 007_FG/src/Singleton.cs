@@ -226,10 +226,12 @@ public class LevelEditorOptionsArraySet<T> : LevelEditorBaseSet<T> where T : str
     //	Handles the legacy case.
     protected override int? LegacyGetPositionFromValue(T newValue)
     {
-        // Array.IndexOf uses the element type's Equals, not LegacyValueEqualityMethod, and a value
-        // that is not found maps to position 0 rather than null.
-        var position = System.Array.IndexOf(Options, newValue);
-        return position < 0 ? 0 : position;
+        // Uses LegacyValueEqualityMethod when set, otherwise the element type's Equals, and a value
+        // that is not found maps to null.
+        var position = LegacyValueEqualityMethod != null
+            ? System.Array.FindIndex(Options, option => LegacyValueEqualityMethod(option, newValue))
+            : System.Array.IndexOf(Options, newValue);
+        return position < 0 ? (int?) null : position;
     }
 
     [System.Obsolete(_ObsoleteGetter)] public T[] LegacyGetOptions => Options;

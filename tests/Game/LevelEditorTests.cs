@@ -29,5 +29,30 @@ namespace Tests.Game
             Assert.Equal("{\"objects\":[1,2]}", saved.Value);
             Assert.Equal(string.Empty, never.Value);
         }
+
+        // Loading a level sets its slime speed by the saved value, which has no label: the option with that speed
+        // is the one chosen.
+        [Fact]
+        public void SlimeSpeedSetByItsValue_ChoosesTheOptionWithThatSpeed()
+        {
+            var options = LevelEditorOptionsSingleton.Instance;
+            var before = options.SlimeSpeedOptions;
+            try
+            {
+                options.SlimeSpeedOptions = new[]
+                {
+                    new LevelEditorOptionsSingleton.SlimeSpeed { Label = "Slow", SpeedValue = 1f },
+                    new LevelEditorOptionsSingleton.SlimeSpeed { Label = "Fast", SpeedValue = 2f },
+                };
+                options.CurrentSlimeSpeedValue = 2f;
+
+                Assert.Equal(2f, options.CurrentSlimeSpeedValue);
+            }
+            finally
+            {
+                options.slimeSpeedOptionsNew.ResetValue();
+                options.SlimeSpeedOptions = before;
+            }
+        }
     }
 }
