@@ -145,7 +145,7 @@ namespace TechArt.VAT
                     var closenessAccuracy = UnityEngine.Mathf.Abs(updatedloopFrame - _playEndFrame);
                     // Within one frame of the end, the loop wraps to the start and resets
                     // progress, because _progress accumulates without a limit.
-                    if (closenessAccuracy < 1f)
+                    if (closenessAccuracy < 1f || _progress >= 1f)
                     {
                         SetCurrentFrame(_playStartFrame);
                         _progress = 0f;
@@ -166,12 +166,12 @@ namespace TechArt.VAT
                 case VatStateBehaviour.Play:
                     var updatedplayFrame = PlayUpdate(_playStartFrame, _playEndFrame, stateInfo.speed);
                     var absClosenessAcc = Math.Abs(updatedplayFrame - _playEndFrame);
-                    if (absClosenessAcc < 1f)
+                    if (absClosenessAcc < 1f || _progress >= 1f)
                     {
                         SetCurrentFrame(_playEndFrame);
-                        // Holds on the end frame; this return also skips SetMaterialProperties for
+                        // Holds on the end frame, which SetMaterialProperties then applies for
                         // this update.
-                        return;
+                        break;
                     }
                     SetCurrentFrame(updatedplayFrame);
                     break;
