@@ -141,7 +141,7 @@ namespace Tween_Machine
 
             suvat[1] = GetUFromSAT(distance, acceleration, duration);
             float initialVelocity = suvat[1];
-            suvat[2] = GetVFromSUA(distance, initialVelocity, acceleration);
+            suvat[2] = initialVelocity + acceleration * duration;
             return suvat;
         }
 
@@ -170,8 +170,7 @@ namespace Tween_Machine
             float initialVelocity = suvat[1], acceleration = suvat[3], duration = suvat[4];
 
             suvat[0] = GetSFromUAT(initialVelocity, acceleration, duration);
-            float distance = suvat[0];
-            suvat[2] = GetVFromSUA(distance, initialVelocity, acceleration);
+            suvat[2] = initialVelocity + acceleration * duration;
             return suvat;
         }
 
