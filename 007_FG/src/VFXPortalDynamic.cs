@@ -57,8 +57,6 @@ public class VFXPortalDynamic : MonoBehaviour
         // Create material property block
         _block = new MaterialPropertyBlock();
         _renderer = GetComponent<Renderer>();
-        // The argument is overwritten by the serialized _test, so callers cannot pick the state.
-        portalcolors = _test;
 
         if (portalcolors == 0)
         {
