@@ -22,9 +22,6 @@ public class VFXPortalParticlesDynamic : MonoBehaviour
 
     public void SetPortalParticlesVFX(int particlecolors)
     {
-        // The argument is always replaced by the serialized _test value, so callers' indices have
-        // no effect on which colour is applied.
-        particlecolors = _test;
         if (particlecolors == 0)
         {
             // Reading the existing block first keeps any other per-renderer overrides while only
