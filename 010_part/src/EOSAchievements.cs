@@ -23,9 +23,9 @@ public class EOSAchievements : IAchievements
     public void UnlockAchievement(FG.Common.CMS.Achievement achievement)
     {
         // Interfaces and user id are fetched on the first unlock, not in Initialize, and then
-        // cached for the object's lifetime. If no one was logged in then, UserId stays null and
-        // every later unlock fails, even after a login.
-        if (data == null)
+        // cached for the object's lifetime. If no one was logged in then, they are fetched again
+        // on each later unlock until a user id is available.
+        if (data == null || data.UserId == null)
         {
             data = new EOSAuthData()
             {
