@@ -35,5 +35,38 @@ namespace Tests.Game
             Assert.False(read);
             Assert.Null(received);
         }
+
+        // A copy of a results batch (as the server makes for its mirror clients) still says that more batches follow.
+        [Fact]
+        public void RoundResultsCopyKeepsTheMoreComingFlag()
+        {
+            GameMessageFactory.Initialize(isServer: false);
+            var batch = GameMessageFactory.AllocateMessage<GameMessageServerRoundResults>();
+            batch.AddResult(new RoundResult { playerID = 3, wasSuccessful = true });
+            batch.SetMoreComing();
+
+            var copy = GameMessageFactory.AllocateMessageCopy(batch);
+
+            Assert.True(copy.HasMoreComing());
+            GameMessageFactory.Deallocate(copy);
+            GameMessageFactory.Deallocate(batch);
+        }
+
+        // A copy of the end-of-round message keeps its players' progress after the original goes back to the pool and is reused.
+        [Fact]
+        public void EndRoundCopyKeepsItsPlayersWhenTheOriginalIsReused()
+        {
+            GameMessageFactory.Initialize(isServer: false);
+            var endRound = GameMessageFactory.AllocateMessage<GameMessageServerEndRound>();
+            endRound.progressStatePerPlayer.Add(new GameMessageServerEndRound.PerPlayerProgressState { remotePlayerId = 5, progressState = PlayerProgressState.Succeeded });
+
+            var copy = GameMessageFactory.AllocateMessageCopy(endRound);
+            GameMessageFactory.Deallocate(endRound);
+            var next = GameMessageFactory.AllocateMessage<GameMessageServerEndRound>();
+
+            Assert.Equal(5u, Assert.Single(copy.progressStatePerPlayer).remotePlayerId);
+            GameMessageFactory.Deallocate(next);
+            GameMessageFactory.Deallocate(copy);
+        }
     }
 }
