@@ -31,9 +31,7 @@ public class KrakenHeadAudio : FGBehaviour
             {
                 if (!_hasPlayedBounce)
                 {
-                    // Uses _transformOverride's position when assigned, otherwise the object's own
-                    // position.
-                    AudioManager.PlayOneShot(_data.Bounce, (_transformOverride != null ? _transformOverride : transform).position);
+                    AudioManager.PlayOneShot(_data.Bounce, AudioTransform.position);
                     _hasPlayedBounce = true;
                 }
             }
@@ -50,7 +48,7 @@ public class KrakenHeadAudio : FGBehaviour
                 {
                     if (_playSurveying)
                     {
-                        AudioManager.PlayOneShot(_data.Surveying, (_transformOverride != null ? _transformOverride : transform).position);
+                        AudioManager.PlayOneShot(_data.Surveying, AudioTransform.position);
                     }
                     _hasPlayedSurvey = _playSurveying;
                 }
@@ -58,12 +56,15 @@ public class KrakenHeadAudio : FGBehaviour
         }
     }
 
+    // The sounds play at _transformOverride's position when it is assigned, otherwise at the object's own.
+    private Transform AudioTransform => _transformOverride != null ? _transformOverride : transform;
+
     /// <summary>
     /// Calls to this method are compiled out unless FMOD_ENABLED is defined.
     /// </summary>
     [Conditional("FMOD_ENABLED")]
     public void PlayAppearingAudio()
     {
-        AudioManager.PlayOneShot(_data.Appearing, (_transformOverride != null ? _transformOverride : transform).position);
+        AudioManager.PlayOneShot(_data.Appearing, AudioTransform.position);
     }
 }
