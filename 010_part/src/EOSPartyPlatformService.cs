@@ -69,7 +69,7 @@ public class EOSPartyPlatformService : PartyPlatformServiceBase
 
     private EOSLobbyMemberId RetrieveCurrentUser()
     {
-        if (EOSManagerFG.UserID?.IsValid() == false)
+        if (EOSManagerFG.UserID == null || !EOSManagerFG.UserID.IsValid())
         {
             throw new Exception("User isn't logged into EOS yet!");
         }
@@ -546,9 +546,9 @@ public class EOSPartyPlatformService : PartyPlatformServiceBase
         {
             return null;
         }
-        // With no lobby interface this returns null, which the typed getters turn into their
-        // default.
-        return _instance.GetLobbyAttribute(lobbyInterface, key);
+        // Outside a party, as with no lobby interface, this returns null, which the typed getters
+        // turn into their default.
+        return _instance?.GetLobbyAttribute(lobbyInterface, key);
     }
 
     public override void SetStringPartyMemberData(string key, string value)
@@ -606,7 +606,7 @@ public class EOSPartyPlatformService : PartyPlatformServiceBase
         {
             return null;
         }
-        return _instance.GetMemberAttribute(lobbyInterface, memberId, key);
+        return _instance?.GetMemberAttribute(lobbyInterface, memberId, key);
     }
 
     /// <summary>

@@ -116,6 +116,7 @@ namespace Tests.Game
             }
 
             private PartyPlatformServiceBase _party;
+            public PartyPlatformServiceBase Party => _party;
 
             void PlatformServices.IPartyPlatformServiceAccessor.RetrieveCorePartyPlatformService(PartyPlatformServiceBase party) => (_party = party).Setup(null, null);
             void PlatformServices.IPartyPlatformServiceAccessor.RetrieveCorePartyInviteHookService(ICorePartyInviteHookService hook) { }
@@ -185,6 +186,20 @@ namespace Tests.Game
                 Assert.True(online.AllFriends[bo].IsReadyForInvites);
                 presence.SetPresenceOf(ally, Epic.OnlineServices.Presence.Status.Offline);
                 Assert.Equal(new[] { "Cy", "Bo" }, online.OnlineFriends.Select(f => f.DisplayName));
+            }
+        }
+
+        [Fact]
+        public void PartyDataReadOutsideAPartyIsTheDefaultAskedFor()
+        {
+            using (var platform = new StartedPlatform())
+            {
+                // Signed in, in no party yet.
+                var party = platform.Party;
+                Assert.Null(party.CurrentPartyId);
+                Assert.Null(party.GetStringPartyData("PrivateLobbyCode"));
+                Assert.Equal(7, party.GetIntPartyData("GameMode", 7));
+                Assert.Equal(0, party.GetIntPartyMemberData(party.GetLocalPlayerId(), "GameState", 0));
             }
         }
 
