@@ -625,17 +625,16 @@ public class EOSVoicePartyManager : BaseVoicePartyManager
 
     public override void UpdateOutputDevice(string deviceId, float volume)
     {
-        // Output volume is halved and capped at 50 before it is stored and sent, so a slider value
-        // of 100 becomes 50 and 60 becomes 30. Because the halved value is kept in _outputVolume,
-        // RefreshInputAndOutputDevices passes it back through here and halves it again each time
-        // (50 becomes 25, then 12.5).
-        _outputVolume = Mathf.Min(volume / 2f, 50f);
+        // Output volume is stored as given and halved and capped at 50 only when sent, so a slider
+        // value of 100 becomes 50 and 60 becomes 30. RefreshInputAndOutputDevices passes the stored
+        // value back through here and gets the same result each time.
+        _outputVolume = volume;
 
         SetAudioOutputSettingsOptions options = new SetAudioOutputSettingsOptions()
         {
             LocalUserId = EOSManager.Instance.GetProductUserId(),
             DeviceId = deviceId,
-            Volume = _outputVolume
+            Volume = Mathf.Min(_outputVolume / 2f, 50f)
         };
         Result setAudioOutputSettingsResult = _audioInterface.SetAudioOutputSettings(ref options);
         if (setAudioOutputSettingsResult != Result.Success)
