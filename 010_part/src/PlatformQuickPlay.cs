@@ -730,6 +730,11 @@ public class PlatformQuickPlay : MonoBehaviour
 
                 CSVManager.WriteFinishedFileToDisk();
                 // @HACK: Clean stuff up after running for awhile
+                // The start scene brings its own controller and stats UI, so the persisting ones
+                // are removed.
+                _isInGame = false;
+                Destroy(_statsUIGO);
+                Destroy(gameObject);
                 SceneManager.LoadScene(_initStartScene);
             }
 
@@ -959,7 +964,7 @@ public class PlatformQuickPlay : MonoBehaviour
             {
                 customisations.CostumeBottomOption = bottoms[costumeIndex];
             }
-            else if(topName == bottoms[costumeIndex-1].name.Remove(bottoms[costumeIndex-1].name.IndexOf(_bottomTag), _bottomTag.Length))
+            else if(costumeIndex > 0 && topName == bottoms[costumeIndex-1].name.Remove(bottoms[costumeIndex-1].name.IndexOf(_bottomTag), _bottomTag.Length))
             {
                 customisations.CostumeBottomOption = bottoms[costumeIndex-1];
             }
