@@ -113,8 +113,8 @@ namespace Rennelor.Automation.Utility
         /// </summary>
         public void SetRewiredActiveMap(int map)
         {
-            // The map is always set for player 0, whatever player number was passed to Init.
-            RewiredManager.Instance.SetActiveMap(map, 0, false, false);
+            // The map is set for the player number that was passed to Init.
+            RewiredManager.Instance.SetActiveMap(map, _playerNumber, false, false);
         }
 
         /// <summary>
@@ -147,17 +147,15 @@ namespace Rennelor.Automation.Utility
         /// </summary>
         public void SetKeyboardAsActive(int playerNumber, params int[] categoryIds)
         {
-            // The player number is also used as the keyboard id and as the layout passed to
-            // LoadMap.
-            var keyboard = ReInput.controllers.GetController<Keyboard>(playerNumber);
+            // The player number is also used as the layout passed to LoadMap.
+            var keyboard = ReInput.controllers.Keyboard;
             _player.controllers.AddController(keyboard, false);
 
             // Enable all standard maps on keyboard
             foreach (int catId in categoryIds)
             {
-                // The map is loaded as a Joystick controller type even though the device is a
-                // keyboard.
-                _player.controllers.maps.LoadMap(ControllerType.Joystick, keyboard.id, catId, playerNumber, true);
+                // The map is loaded as a Keyboard controller type.
+                _player.controllers.maps.LoadMap(ControllerType.Keyboard, keyboard.id, catId, playerNumber, true);
                 RewiredManager.Instance.EnableMap(catId, playerNumber, false);
             }
 
