@@ -45,8 +45,8 @@ namespace Catapult.Network.Connections.Decorator
 		{
 			_hostUri = config.Network.ServerHost.Uri;
 			_netConnection = config.ConnectionFactory(config);
-			// With no remote service added, RemoteServiceRegistry is null and this line throws.
-			_registeredServices = config.RemoteServiceRegistry.GetCopyOfServicesDict();
+			// With no remote service added, RemoteServiceRegistry is null and an empty dictionary is used.
+			_registeredServices = config.RemoteServiceRegistry?.GetCopyOfServicesDict() ?? new Dictionary<Type, IConnectionRemoteService>();
 
 			foreach (KeyValuePair<Type, IConnectionRemoteService> serviceKeyValue in _registeredServices)
 			{
@@ -92,8 +92,9 @@ namespace Catapult.Network.Connections.Decorator
 		public IObservable<Unit> Connect()
 		{
 			NetworkLogger.Information("Net node is connecting: {id}, address: {host}", Connection.LocalId, _hostUri);
-			// Each Connect call overwrites this subscription without disposing the old one, so
-			// calling Connect twice leaves two HandleDisconnected handlers.
+			// Each Connect call disposes the previous subscription before replacing it, so only
+			// one HandleDisconnected handler is active.
+			_disconnectedSubscription?.Dispose();
 			_disconnectedSubscription = Connection.DisconnectedEvent.Subscribe(_ => HandleDisconnected());
 			return _netConnection.ConnectAsync();
 		}
