@@ -114,7 +114,7 @@ namespace Catapult.Network.Gateway.States
             return _credentialProvider.GetCredential()
                 .ContinueWith(
                     cred => _accountRemoteService.CreateAccount(BuildCreateAccountRequest(cred))
-                        .Do(_ => OnAccountCreated(cred))
+                        .Do(_ => OnAccountCreated?.Invoke(cred))
                 )
                 .ContinueWith(_ => LoginFlow(createAccount: false, hasTriedToCreateAccount: true)); // Create account then retry login
         }
