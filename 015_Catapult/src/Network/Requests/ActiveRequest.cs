@@ -53,7 +53,7 @@ namespace Catapult.Network.Requests
             }
 
             _sendAttempts++;
-            return _sendOperationSpawner(_requestMessage).Do(result => ProcessResult(ref result));
+            return _sendOperationSpawner(_requestMessage).Select(result => { ProcessResult(ref result); return result; });
         }
 
         private void ProcessResult(ref Message result)
