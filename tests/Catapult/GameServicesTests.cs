@@ -18,6 +18,7 @@ using Catapult.Network.RemoteServices;
 using Catapult.Network.Requests;
 using Catapult.Network.Requests.ErrorHandling;
 using Catapult.Network.Requests.ErrorHandling.Exceptions;
+using Catapult.Network.Requests.Retries;
 using Catapult.Network.Serialization;
 using Catapult.Protocol;
 using Catapult.Services.Gateway.Protocol.Client;
@@ -124,6 +125,35 @@ namespace Tests.Catapult
             Assert.IsType<ServiceUnavailableException>(disconnect.Error);
             Assert.False(disconnect.WillReconnect);
             Assert.Equal(State.Disconnected, Gateway.CurrentState);
+        }
+
+        [Fact]
+        public void OfTwoRequestsWaitingToBeSentAgainTheCancelledOneStopsAndTheOtherGetsItsReply()
+        {
+            // A send that fails with a dropped connection is sent again after the policy's delay.
+            var retries = RequestSenderConfig.Defaults.CreateDefaultRetryPolicyBuilder();
+            retries.Build().RetryOnExceptionRules.Add(type => type == typeof(System.IO.IOException));
+            retries.Build().DelayProvider = _ => TimeSpan.FromMilliseconds(50);
+            var config = new RequestSenderConfig { RetryPolicy = RetryPolicy.Create(retries), Middleware = RequestSenderConfig.Defaults.CreateDefaultMiddleware() };
+            var sender = new DefaultRetryingRequestSender();
+            // Each request's first send fails; the next one gets the reply.
+            Func<Message, IObservable<Message>> FailingOnce(List<Message> sent) => message =>
+            {
+                sent.Add(message);
+                return sent.Count == 1 ? Observable.Throw<Message>(new System.IO.IOException("connection dropped")) : Observable.Return<Message>(new Message<string>("reply"));
+            };
+            var firstSends = new List<Message>();
+            var secondSends = new List<Message>();
+            Message reply = null;
+            IDisposable first = sender.SendRequest(new Message<string>("first"), config, FailingOnce(firstSends)).Subscribe(_ => { });
+            sender.SendRequest(new Message<string>("second"), config, FailingOnce(secondSends)).Subscribe(r => reply = r);
+            first.Dispose();
+
+            Assert.True(RunUntil(() => reply != null, 2));
+            Assert.Equal("reply", ((Message<string>)reply).Body);
+            Assert.Equal(2, secondSends.Count);
+            RunUntil(() => false, 0.3);
+            Assert.Single(firstSends);
         }
 
         [Fact]

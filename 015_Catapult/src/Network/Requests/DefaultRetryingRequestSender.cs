@@ -13,11 +13,12 @@ namespace Catapult.Network.Requests
     public class DefaultRetryingRequestSender : IRequestSender
     {
         private readonly Dictionary<Guid, IActiveRequest> _activeRequests;
-        private IDisposable _retryDelaySub;
+        private readonly Dictionary<Guid, IDisposable> _retryDelaySubs;
 
         public DefaultRetryingRequestSender()
         {
             _activeRequests = new Dictionary<Guid, IActiveRequest>(8);
+            _retryDelaySubs = new Dictionary<Guid, IDisposable>(8);
         }
 
         /// <summary>
@@ -42,12 +43,12 @@ namespace Catapult.Network.Requests
             return Observable.Create<Message>(observer => SendRequestCore(request, observer))
                 .DoOnCancel(() =>
                 {
-                    // Only the pending retry timer is cancelled here; there is one shared field,
-                    // so a newer retry from another request overwrites the earlier one.
-                    if(_retryDelaySub != null)
+                    // Only this request's pending retry timer is cancelled here.
+                    IDisposable retryDelaySub;
+                    if(_retryDelaySubs.TryGetValue(request.ActivityId, out retryDelaySub))
                     {
-                        _retryDelaySub.Dispose();
-                        _retryDelaySub = null;
+                        retryDelaySub.Dispose();
+                        _retryDelaySubs.Remove(request.ActivityId);
                     }
                 });
         }
@@ -117,7 +118,7 @@ namespace Catapult.Network.Requests
 
             // Runs on the main thread ignoring time scale, so pausing or slowing game time does
             // not stretch the delay.
-            _retryDelaySub = Observable.Timer(retryDelay, Scheduler.MainThreadIgnoreTimeScale).Subscribe(_ =>
+            _retryDelaySubs[request.ActivityId] = Observable.Timer(retryDelay, Scheduler.MainThreadIgnoreTimeScale).Subscribe(_ =>
             {
                 Logging.NetworkLogger.Information("Retry request: {id}", request.ActivityId.ToString());
                 SendRequestCore(request, observer);
@@ -127,6 +128,7 @@ namespace Catapult.Network.Requests
         private void RemoveRequest(IActiveRequest request)
         {
             _activeRequests.Remove(request.ActivityId);
+            _retryDelaySubs.Remove(request.ActivityId);
         }
     }
 }
