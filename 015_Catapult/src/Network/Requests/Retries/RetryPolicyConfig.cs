@@ -18,8 +18,8 @@ namespace Catapult.Network.Requests.Retries
     {
         public int MaxRetries { get; set; }
 
-        public List<Predicate<ushort>> RetryOnErrorRules { get; }
-        public List<Predicate<Type>> RetryOnExceptionRules { get; }
+        public List<Predicate<ushort>> RetryOnErrorRules { get; } = new List<Predicate<ushort>>();
+        public List<Predicate<Type>> RetryOnExceptionRules { get; } = new List<Predicate<Type>>();
 
         public Func<int, TimeSpan> DelayProvider { get; set; }
 
