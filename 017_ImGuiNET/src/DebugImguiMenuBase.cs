@@ -10,6 +10,9 @@ public class DebugImguiMenuBase : MonoBehaviour {
 
     protected virtual void Awake() {
         _menuManager = GetComponent<DebugImguiMenuManager>();
+        if ( _menuManager == null ) {
+            _menuManager = FindObjectOfType<DebugImguiMenuManager>();
+        }
     }
 
     protected virtual void OnEnable() {
@@ -112,11 +115,15 @@ public class DebugImguiMenuBase : MonoBehaviour {
 
 
     protected void DrawDebugSphere( Vector3 position, float scale, Color color ) {
-        _menuManager.DrawDebugSphere( position, scale, color );
+        if ( _menuManager != null ) {
+            _menuManager.DrawDebugSphere( position, scale, color );
+        }
     }
 
     protected void DrawDebugCube( Vector3 position, Vector3 dimensions, Color color ) {
-        _menuManager.DrawDebugCube( position, dimensions, color );
+        if ( _menuManager != null ) {
+            _menuManager.DrawDebugCube( position, dimensions, color );
+        }
     }
 
 
