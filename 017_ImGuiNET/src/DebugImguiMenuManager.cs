@@ -94,9 +94,10 @@ public partial class DebugImguiMenuManager : Singleton<DebugImguiMenuManager> {
         if ( isAnyDebugMenuVisible ) {
             // The cursor is unlocked every frame while visible, and relocked only if this code
             // unlocked it, so it never forces a lock the game did not ask for.
+            if ( Cursor.lockState != CursorLockMode.None )
+                _hasDisabledGameCursorLock = true;
             Cursor.lockState = CursorLockMode.None;
             Cursor.visible = true;
-            _hasDisabledGameCursorLock = true;
         }
         else if ( _hasDisabledGameCursorLock ) {
             Cursor.lockState = CursorLockMode.Locked;

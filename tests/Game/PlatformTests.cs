@@ -317,6 +317,8 @@ namespace Tests.Game
                 Assert.Contains(mobile, registered);
                 Assert.False(replay.IsVisible);
 
+                // The game had locked the cursor.
+                Cursor.lockState = CursorLockMode.Locked;
                 var keyboard = Rewired.ReInput.controllers.Keyboard;
                 int ctrl = keyboard.ElementIdentifiers.First(e => e.name == "Left Control").id;
                 int r = keyboard.ElementIdentifiers.First(e => e.name == "R").id;
