@@ -69,11 +69,11 @@ public class DebugImguiMobileMenu : DebugImguiMenuBase
             // The effective latency is rebuilt from the base value on every call, so the
             // fluctuation never builds up across frames.
             EffectiveLatencyMs = LatencyBaseMs;
-            if(IsLatencyFluctuatorEnabled)
+            if(IsLatencyFluctuatorEnabled && LatencyFluctuatorSecondsPerCycle > 0)
             {
                 // The phase is (time / period) wrapped to 0..1, times 2π, plus a one-radian
                 // offset, so the wave repeats every LatencyFluctuatorSecondsPerCycle seconds. A
-                // period of 0 divides by zero, which the slider's 0..5 range allows.
+                // period of 0, which the slider's 0..5 range allows, adds no fluctuation.
                 var sinValue = Mathf.Sin((float)(Time.timeAsDouble / LatencyFluctuatorSecondsPerCycle % 1 * 6.2832f) + 1);
                 // Maps the sine from -1..1 onto 0..1, so the extra latency ranges from 0 to
                 // LatencyFluctuatorMax. For example, a sine of 0 with a max of 50 adds 25 ms. The
@@ -299,10 +299,14 @@ public class DebugImguiMobileMenu : DebugImguiMenuBase
                 
                 ImGui.Text("Time inside tunnel");
                 ImGui.SameLine();
+                ImGui.PushID("InsideTunnel");
                 _tunnelSimulatorSettings.InsideTunnelTime = DrawFloatRange(_tunnelSimulatorSettings.InsideTunnelTime);
+                ImGui.PopID();
                 ImGui.Text("Time outside tunnel");
                 ImGui.SameLine();
+                ImGui.PushID("OutsideTunnel");
                 _tunnelSimulatorSettings.OutsideTunnelTime = DrawFloatRange(_tunnelSimulatorSettings.OutsideTunnelTime);
+                ImGui.PopID();
             }
 
             if(ImGui.CollapsingHeader("Screen-Off Simulator"))
