@@ -854,16 +854,16 @@ namespace ImGuiNET
 			}
 			else if ( field.FieldType == typeof( int ) || field.FieldType == typeof( short ) || field.FieldType == typeof( char ) )
 			{
-				// Unboxing to int succeeds only for int; boxed short or char values fail this
-				// cast.
-				int value = ( int )field.GetValue( target );
+				// Converted rather than unboxed, so boxed short and char values are read as int
+				// and written back as the field's own type.
+				int value = Convert.ToInt32( field.GetValue( target ) );
 				RangeAttribute range = field.GetCustomAttribute<RangeAttribute>();
 				if ( range != null )
 				{
 					//implicit cast is complaining because reasons. These cast no problem explicitly though
 					if ( DrawLabelled( displayHeader, () => ImGui.SliderInt( "", ref value, ( int )range.min, ( int )range.max ) ) )
 					{
-						field.SetValue( target, value );
+						field.SetValue( target, Convert.ChangeType( value, field.FieldType ) );
 						returnValue = true;
 					}
 				}
@@ -871,7 +871,7 @@ namespace ImGuiNET
 				{
 					if ( DrawLabelled( displayHeader, () => ImGui.InputInt( "", ref value ) ) )
 					{
-						field.SetValue( target, value );
+						field.SetValue( target, Convert.ChangeType( value, field.FieldType ) );
 						returnValue = true;
 					}
 				}
