@@ -85,7 +85,7 @@ namespace Rennelor.RemoteDebugger
             Type type = typeof(T);
             return AppDomain.CurrentDomain.GetAssemblies()
                 .SelectMany(s => s.GetTypes())
-                .Where(p => type.IsAssignableFrom(p) && !p.IsInterface).ToList();
+                .Where(p => type.IsAssignableFrom(p) && !p.IsInterface && !p.IsAbstract && !p.ContainsGenericParameters).ToList();
         }
 
         static MemberInfo[] GetClassMembers(Type type)
