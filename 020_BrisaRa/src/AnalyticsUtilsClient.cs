@@ -128,13 +128,13 @@ public static class AnalyticsUtilsClient
         float timeLimitMinutes = levelEditorOptions ? levelEditorOptions.GetTimeLimitMinutes() : float.NaN;
         bool levelNameIsCustom = levelEditorOptions ? levelEditorOptions.LevelNameIsCustom : false;
         bool levelDescriptionIsCustom = levelEditorOptions ? levelEditorOptions.LevelDescriptionIsCustom : false;
-        bool hasValidationCompleted = levelEditorOptions.TestModeCompleted;
+        bool hasValidationCompleted = levelEditorOptions ? levelEditorOptions.TestModeCompleted : false;
 
         return new AnalyticsLevelDetails
         {
             ShareCode = shareCode,
             Version = version,
-            FirstBuildSessionId = levelEditorOptions.FirstBuildSessionId,
+            FirstBuildSessionId = levelEditorOptions ? levelEditorOptions.FirstBuildSessionId : default,
             Status = status,
             LevelType = levelType,
             LevelTheme = levelTheme,
