@@ -99,9 +99,9 @@ public class AutomatedClientBeingGrabbedBehaviour : IAutomatedClientBehaviour
             // Maintain pressure away from the client that is grabbing us. 
             if (_shouldPushBack)
             {
-                // Despite its name this is the direction toward the grabber, used as movement
+                // This is the direction away from the grabber, used as movement
                 // input.
-                Vector3 directionToSelf = CalculateInputDirection(_otherFallGuy.gameObject);
+                Vector3 directionToSelf = -CalculateInputDirection(_otherFallGuy.gameObject);
                 _client.CharacterController.SetInputDirection(directionToSelf);
             }
 
