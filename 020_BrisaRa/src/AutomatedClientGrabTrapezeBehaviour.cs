@@ -62,7 +62,7 @@ public class AutomatedClientGrabTrapezeBehaviour : IAutomatedClientBehaviour
     }
 
     /// <summary>
-    /// The parsed slot is stored plus one, so "-grabTrapezeSlot 0" yields 1; the stored value is
+    /// The parsed slot is stored as given, so "-grabTrapezeSlot 0" yields 0; the stored value is
     /// what later slot lookups use.
     /// </summary>
     private int? LoadTrapezeSlot()
@@ -80,7 +80,7 @@ public class AutomatedClientGrabTrapezeBehaviour : IAutomatedClientBehaviour
                 if (int.TryParse(val, out tempArg))
                 {
                     // Force the use of the slot based swing point as well as set the starting slot 
-                    arg = tempArg + 1;
+                    arg = tempArg;
                 }
             }
         }
