@@ -750,9 +750,11 @@ public class AutomatedClientProfileLevelsBehaviour : AutomatedClientProfileBehav
             _client.TakeScreenshot(_currentRound.Id, _resultsFolderPath);
         }
         
-        // Runs before the guard on every call. It throws once LogStats has cleared
-        // _currentRoundProfile to null.
-        _currentRoundProfile.Variations = GetActiveVariants();
+        // Runs before the guard on every call while _currentRoundProfile is still set.
+        if (_currentRoundProfile != null)
+        {
+            _currentRoundProfile.Variations = GetActiveVariants();
+        }
         
         if (!_hasRequestedEndRound)
         {
@@ -828,8 +830,8 @@ public class AutomatedClientProfileLevelsBehaviour : AutomatedClientProfileBehav
             {
                 if (_currentServerRoundProfile != null)
                 {
-                    RequestServerProfileStats();
                     RequestServerLoadingTimeProfile();
+                    RequestServerProfileStats();
                 }
             }
 
