@@ -89,17 +89,17 @@ public class AutomatedClientScoreBubblesBehaviour : IAutomatedClientBehaviour
         // FindActiveBubbleZone can return null when no zone has a live bubble, and the
         // GetComponentsInChildren call that follows needs a zone.
         BubbleZone zone = FindActiveBubbleZone();
-        List<SpawnableCollectable> bubbles = new List<SpawnableCollectable>(zone.GetComponentsInChildren<SpawnableCollectable>());
+        List<SpawnableCollectable> bubbles = zone != null ? new List<SpawnableCollectable>(zone.GetComponentsInChildren<SpawnableCollectable>()) : new List<SpawnableCollectable>();
 
         float timeout = Time.time + 120.0f;
         // Keeps collecting for 120 seconds; if no bubble is live, it polls each frame instead of
         // teleporting.
         while (Time.time < timeout)
         {
-            if (!IsBubbleZoneActive(zone))
+            if (zone == null || !IsBubbleZoneActive(zone))
             {
                 zone = FindActiveBubbleZone();
-                bubbles = new List<SpawnableCollectable>(zone.GetComponentsInChildren<SpawnableCollectable>());
+                bubbles = zone != null ? new List<SpawnableCollectable>(zone.GetComponentsInChildren<SpawnableCollectable>()) : new List<SpawnableCollectable>();
             }
 
             SpawnableCollectable bubble = FindActiveBubble(bubbles);
