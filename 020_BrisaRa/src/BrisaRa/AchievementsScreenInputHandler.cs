@@ -36,6 +36,10 @@ namespace BrisaRa
         public void AddAchievementTabs(List<Prefab_UI_AchievementTab> achievementTabList)
         {
              _tabElements = achievementTabList;
+             if (_tabElements != null && _selectedAchievementIndex >= _tabElements.Count)
+             {
+                 _selectedAchievementIndex = Mathf.Max(0, _tabElements.Count - 1);
+             }
         }
         #endregion
 
