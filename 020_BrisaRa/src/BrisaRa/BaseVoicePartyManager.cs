@@ -201,6 +201,7 @@ namespace BrisaRa {
 
             // After this, GetLocalPlayer returns null and LeaveParty throws until
             // SubscribePartyCallbacks runs again.
+            UnsubscribePartyCallbacks();
             _partyStateManager = null;
         }
 
