@@ -93,7 +93,11 @@ namespace BrisaRa
 
 		private void OnRoundOver(GlobalGameStateClient.OnRoundOver evt)
 		{
-			// Unlike OnRoundBegin, this does not check _clientCameraDirector for null.
+			// Like OnRoundBegin, this checks _clientCameraDirector for null.
+			if (_clientCameraDirector == null)
+			{
+				return;
+			}
 			_clientCameraDirector.CaptureToolsFreeCamAvailable = false;
 			// Switching via SetCaptureToolsSpectatorCamera moves the view off the free camera once
 			// it is no longer available.
