@@ -288,6 +288,34 @@ namespace Tests.Game
         }
 
         [Fact]
+        public void WhenAPlaylistLobbysMatchStartsWithAPlaylistThatNamesNoLevelTheMemberIsToldToLeaveTheLobby()
+        {
+            SignIn();
+            string code = _server.CreateLobbyAs("host", LobbyType.Private);
+            // A playlist show whose playlist holds no level.
+            var config = _server.GetLobbyState(code).PrivateLobbyConfig;
+            config.ShowType = LobbyShowType.Playlist;
+            config.PlaylistShowConfig = new FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Private.Show.Playlist.PlaylistShowConfigDto
+            {
+                PlaylistJson = new RawJsonDto { Value = "{\"id\":\"playlist_empty\",\"levels\":[]}" },
+            };
+            Await(_services.LobbyService.ParticipantJoinLobby(code, false));
+            var leaves = new System.Collections.Generic.List<LeavePrivateLobbyEvent>();
+            var handle = Events.Broadcaster.Instance.Register<LeavePrivateLobbyEvent>(leaves.Add);
+            try
+            {
+                _server.StartMatchmakingAs("host", code).Wait();
+
+                Assert.True(RunFramesUntil(() => leaves.Count > 0));
+                Assert.Equal(LeaveLobbyReason.ErrorGettingUGCLevelData, Assert.Single(leaves).Reason);
+            }
+            finally
+            {
+                Events.Broadcaster.Instance.Deregister(handle);
+            }
+        }
+
+        [Fact]
         public void AJoinTheServicesRefuseLeavesTheClientFreeToJoinAnotherButOnlyOneAtATime()
         {
             SignIn();

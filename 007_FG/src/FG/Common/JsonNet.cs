@@ -153,14 +153,11 @@ namespace FG.Common
         {
             bool success = false;
             levelInfoDto = null;
-            // A null result from DeserializeObject (for example on the text "null") reaches the
-            // PlaylistDto constructor, which reads Identifier from it and throws instead of
-            // returning false.
-            var authTokenPlaylist = JsonConvert.DeserializeObject<LorroRo.Level.Protocol.AuthTokens.PlaylistDto>(jsonPlaylist);
-            PlaylistDto playlistDto = new PlaylistDto(authTokenPlaylist);
+            // No playlist JSON, or JSON that reads as no playlist (for example the text "null"),
+            // gives no level, the same as a playlist without levels.
+            var authTokenPlaylist = jsonPlaylist != null ? JsonConvert.DeserializeObject<LorroRo.Level.Protocol.AuthTokens.PlaylistDto>(jsonPlaylist) : null;
+            PlaylistDto playlistDto = authTokenPlaylist != null ? new PlaylistDto(authTokenPlaylist) : null;
 
-            // playlistDto can't be null after a constructor call, so in practice only the level
-            // count decides success.
             if (playlistDto != null && playlistDto.Levels != null && playlistDto.Levels.Count > 0)
             {
                 success = true;

@@ -522,6 +522,10 @@ namespace BrisaRa.CatapultServices
           LevelLookupKey request = new LevelLookupKey(level.ShareCode, level.Version);
           MIVAREX.Utility.Singleton<FraggleCommonManager>.Instance.FraggleLevelRepository.RequestFraggleLevelData(request, OnLevelMetadataRetrieved, OnLevelMetadataRetrieveFailed);
         }
+        else
+        {
+          HandleMetadataFailure();
+        }
       }
       else
       {
