@@ -27,14 +27,6 @@ namespace BrisaRa.CatapultServices
         public PlayerCosmeticsService()
         {
             _itemHandler = new CosmeticsCollectionItemHandler(this);
-            // OnItemAdded is this class's own event, so items the handler adds are raised through
-            // this service's subscribers.
-            _itemHandler.OnItemAdded += OnItemAdded;
-        }
-        
-        ~PlayerCosmeticsService()
-        {
-            _itemHandler.OnItemAdded -= OnItemAdded;
         }
 
         public IObservable<Message> Load()
@@ -164,7 +156,13 @@ namespace BrisaRa.CatapultServices
         /// </summary>
         public DateTime LastUpdate => MathUtils.Max(_lastConfigureLoadout, _lastRefreshWithCatapult, _itemHandler.LastUpdate);
 
-        public event ItemAddedEventHandler OnItemAdded;
+        // Subscribers are attached directly to the item handler, so items the handler adds are
+        // raised through this service's subscribers.
+        public event ItemAddedEventHandler OnItemAdded
+        {
+            add { _itemHandler.OnItemAdded += value; }
+            remove { _itemHandler.OnItemAdded -= value; }
+        }
 
         public bool CanHandleItem(string contentType, string contentId)
         {
