@@ -115,15 +115,16 @@ namespace BrisaRa.CatapultServices
             season.AccruedFame = evt.fameOverride;
             foreach (var tier in season.FameTiers)
             {
-                // Unlock state is recomputed against the new fame. Rewards, however, only move
-                // from locked to unlocked, even when lowering fame relocks a tier.
+                // Unlock state is recomputed against the new fame. The rewards of unlocked tiers
+                // move from locked to unlocked; they never move back, even when lowering fame
+                // relocks a tier.
                 tier.IsUnlocked = tier.FameRequired <= evt.fameOverride;
                 if (tier.UnlockedRewards == null)
                 {
                     tier.UnlockedRewards = new List<FallGuys.Player.Protocol.Client.Seasons.UnlockedRewardDto>();
                 }
 
-                if (tier.LockedRewards != null)
+                if (tier.IsUnlocked && tier.LockedRewards != null)
                 {
                     foreach (var reward in tier.LockedRewards)
                     {
