@@ -531,8 +531,8 @@ namespace BrisaRa.CatapultServices
         private DateTime FindEarliestRefreshTime()
         {
             // Starts at DateTime.MaxValue, so with no current store the result is MaxValue and
-            // never null; the HasValue fallback in CalculateTimeToRefreshSymphonyStore therefore
-            // does not trigger from this method.
+            // never null; CalculateTimeToRefreshSymphonyStore treats MaxValue as having no refresh
+            // time and applies its fallback delay.
             DateTime earliestDateTime = DateTime.MaxValue;
             if (CurrentStore != null)
             {
@@ -588,15 +588,14 @@ namespace BrisaRa.CatapultServices
         {
             NextUpdateTargetDateTime = FindEarliestRefreshTime();
             DateTime now = _timeService.GetCurrentServerTime();
-            if (!NextUpdateTargetDateTime.HasValue)
+            if (!NextUpdateTargetDateTime.HasValue || NextUpdateTargetDateTime.Value == DateTime.MaxValue)
             {
                 NextUpdateTargetDateTime = now.Add(RefreshDelayFallback);
             }
 
             // Can be negative when the target time has already passed, which makes the realtime
-            // wait finish at once. With the MaxValue result and no store, the span is close to
-            // TimeSpan.MaxValue, and the float seconds passed to the wait become a very long
-            // delay.
+            // wait finish at once. With the MaxValue result and no store, the fallback delay sets
+            // the target instead.
             TimeSpan timeUntilRefresh = (DateTime)NextUpdateTargetDateTime - now;
 
             // Force a minimum wait time to avoid sending too many requests to the server.
