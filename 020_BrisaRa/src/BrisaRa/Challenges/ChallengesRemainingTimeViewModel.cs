@@ -56,7 +56,7 @@ namespace BrisaRa.Challenges
             _lastTimeRefresh = Time.realtimeSinceStartup;
             // A refresh time in the past clamps to zero, so the text shows seconds at zero instead
             // of a negative time.
-            TimeSpan t = (TimeSpan)(_refreshTime - _timeService.GetCurrentServerTime());
+            TimeSpan t = (_refreshTime - _timeService.GetCurrentServerTime()) ?? TimeSpan.Zero;
             if (t < TimeSpan.Zero)
             {
                 t = TimeSpan.Zero;
