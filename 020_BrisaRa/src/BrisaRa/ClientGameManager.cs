@@ -711,6 +711,12 @@ namespace BrisaRa
 			Broadcaster.Instance.Deregister<GameStateEvents.IntroCameraSequenceStartedEvent>(OnIntroCamsStarted);
 			Broadcaster.Instance.Deregister<OnLocalPlayerTimeAttackResetRequest>(this.OnLocalPlayerTimeAttackResetRequest);
 
+			Broadcaster.Instance.Deregister<DebugTeleportPlayerAbsolute>(DebugTeleportPlayer);
+			Broadcaster.Instance.Deregister<DebugTeleportPlayerRelative>(DebugTeleportPlayer);
+			Broadcaster.Instance.Deregister<DebugMakePlayerFast>(DebugMakePlayerFast);
+			Broadcaster.Instance.Deregister<DebugMakePlayerSlow>(DebugMakePlayerSlow);
+			Broadcaster.Instance.Deregister<DebugEnableZeroGravity>(DebugSetZeroGravity);
+
 			base.Shutdown();
 
 			GlobalGameStateClient.Instance.GameStateView.ClearClientGameManager();
