@@ -370,20 +370,20 @@ namespace BrisaRa
 
         /// <summary>
         /// Unlike the other accessors, this does not check the result of GetLiveClientGameManager.
-        /// With no live manager, cgm is null when the call is made.
+        /// When no manager is referenced, cgm is null and 0 is returned.
         /// </summary>
         public int CurrentSoloScore(MIVAREXNetID playerNetId)
         {
             // When the manager is present but shut down, TryGetTarget has already assigned it, so
             // cmg is still set here.
             GetLiveClientGameManager(out ClientGameManager cgm);
-            return cgm.CurrentSoloScore(playerNetId);
+            return cgm != null ? cgm.CurrentSoloScore(playerNetId) : 0;
         }
 
         public int CurrentTeamScore(int teamId)
         {
             GetLiveClientGameManager(out ClientGameManager cgm);
-            return cgm.CurrentTeamScore(teamId);
+            return cgm != null ? cgm.CurrentTeamScore(teamId) : 0;
         }
 
         public int NumberOfTeams()
