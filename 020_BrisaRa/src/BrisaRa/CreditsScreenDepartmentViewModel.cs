@@ -75,20 +75,28 @@ namespace BrisaRa
             if (CMSLoader.Instance.CMSData.CreditsStrings.TryGetValue(_departmentItemID, out _departmentItem))
             {
                 _departmentData.DepartmentData = _departmentItem.DepartmentName.DepartmentName;
+                bool anyRole = false;
 
                 foreach (CreditsString_DepartmentPerson_Item departmentPerson in _departmentItem.DepartmentPeople)
                 {
-                    // People without a role add no roles line, so the roles column can have fewer
-                    // lines than the names column.
+                    // People without a role add an empty roles line, so the roles column keeps
+                    // the same lines as the names column.
                     if (departmentPerson.PersonRole.Role != null)
                     {
                         _departmentRolesStringBuilder.AppendLine(departmentPerson.PersonRole.Role);
+                        anyRole = true;
+                    }
+                    else
+                    {
+                        _departmentRolesStringBuilder.AppendLine();
                     }
 
                     _departmentPeopleNamesStringBuilder.AppendLine(departmentPerson.PersonName);
                 }
 
-                _departmentData.Roles = _departmentRolesStringBuilder.ToString();
+                // A department where nobody has a role keeps an empty roles column, so HasRoles
+                // stays false.
+                _departmentData.Roles = anyRole ? _departmentRolesStringBuilder.ToString() : string.Empty;
                 _departmentData.PeopleNames = _departmentPeopleNamesStringBuilder.ToString();
                 _departmentData.ExtraStrings = _departmentItem.ExtraStrings;
                 _departmentData.JustifyExtraStrings = _departmentItem.JustifyExtraStrings;
