@@ -279,17 +279,18 @@ namespace BrisaRa
 
 		public void Equip()
 		{
-			if (_equipRoutine == null)
+			IItemDefinition item = _itemDefinitionViewModel.ItemData;
+			if (_equipRoutine == null && item.IsEquippable)
 			{
 				// The item is captured now, so later selection changes do not alter what gets
 				// equipped.
-				_equipRoutine = StartCoroutine(EquipReward(_itemDefinitionViewModel.ItemData));
+				_equipRoutine = StartCoroutine(EquipReward(item));
 			}
 		}
 
 		IEnumerator EquipReward(IItemDefinition item)
 		{
-			// Returning here leaves _equipRoutine set, as no callback ever runs to clear it.
+			// Equip only starts this routine for equippable items, so this return is not reached from it.
 			if (!item.IsEquippable)
 			{
 				yield break;

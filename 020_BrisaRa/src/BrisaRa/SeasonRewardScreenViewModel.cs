@@ -545,12 +545,13 @@ namespace BrisaRa
         public void Equip()
         {
             // While a save is in progress, further presses are ignored; the callbacks below clear
-            // the routine.
-            if (_equipRoutine != null)
+            // the routine. An item that cannot be equipped starts no routine, as none would clear it.
+            IItemDefinition item = _selectedItemViewModel.ItemData;
+            if (_equipRoutine != null || !item.IsEquippable)
             {
                 return;
             }
-            _equipRoutine = StartCoroutine(EquipReward(_selectedItemViewModel.ItemData));
+            _equipRoutine = StartCoroutine(EquipReward(item));
         }
 
         private IEnumerator EquipReward(IItemDefinition item)
