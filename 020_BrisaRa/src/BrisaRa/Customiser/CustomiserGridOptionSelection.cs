@@ -553,6 +553,8 @@ namespace BrisaRa.Customiser
         protected virtual void ScrollToOption(int optionIndex)
         {
             var optionToScrollTo = GetOptionByIndex(optionIndex);
+            if (optionToScrollTo == null)
+                return;
             ScrollToOption(optionToScrollTo);
         }
 
