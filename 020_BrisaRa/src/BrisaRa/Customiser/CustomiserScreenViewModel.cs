@@ -204,9 +204,8 @@ namespace BrisaRa.Customiser
             else
             {
                 _topBar.SetActive(false);
-                // Reads CurrentScreen before SetView below, so this is the text of the screen
-                // being left, not the one being opened.
-                CurrentScreenText = CurrentScreen.ToString().ToLower();
+                // Uses the requested option, so this is the text of the screen being opened.
+                CurrentScreenText = option.ToString().ToLower();
                 
                 AudioManager.SetGlobalParam(AudioManager.EventMasterData.MainMenuMusicParam, 2f);
                 AudioManager.PlayOneShot(AudioManager.EventMasterData.CustomiserEnter);
