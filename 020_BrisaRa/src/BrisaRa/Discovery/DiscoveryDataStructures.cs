@@ -111,7 +111,7 @@ namespace BrisaRa.Discovery
                 // would throw.
                 var levelsToRemove = new List<RoundPoolLevelData>();
 
-                foreach (var roundPoolLevelData in roundPoolData.Levels)
+                foreach (var roundPoolLevelData in new List<RoundPoolLevelData>(roundPoolData.Levels))
                 {
                     if (indexedSectionLevels.TryGetValue(roundPoolLevelData.LevelInfo.ShareCode, out var indexedLevel))
                     {
