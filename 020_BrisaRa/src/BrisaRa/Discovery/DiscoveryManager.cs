@@ -59,15 +59,11 @@ namespace BrisaRa.Discovery
         {
             Broadcaster.Instance.Deregister(_onOnTargetsUpdatedHandle);
 
-            // Only the enabled path registered the extra handles and coroutine, so only it
-            // releases them.
-            if (PlayerTargetSettings.AutomatedDiscoveryEnabled)
-            {
-                base.OnDestroy();
-                Broadcaster.Instance.Deregister(_cmsParsedHandle);
-                Broadcaster.Instance.Deregister(_onDiscoveryDataUpdatedHandle);
-                CoroutineUtils.SafeStopCoroutine(this, ref _waitForRoundPoolRefreshRoutine);
-            }
+            // The extra handles and coroutine are released whatever the current discovery flag.
+            base.OnDestroy();
+            Broadcaster.Instance.Deregister(_cmsParsedHandle);
+            Broadcaster.Instance.Deregister(_onDiscoveryDataUpdatedHandle);
+            CoroutineUtils.SafeStopCoroutine(this, ref _waitForRoundPoolRefreshRoutine);
         }
 
         private void OnTargetsUpdated(OnTargetsUpdatedEvent evt)
@@ -79,6 +75,12 @@ namespace BrisaRa.Discovery
         {
             if (PlayerTargetSettings.AutomatedDiscoveryEnabled)
             {
+                // Already set up by an earlier targets update.
+                if (_onDiscoveryDataUpdatedHandle.HasValue)
+                {
+                    return;
+                }
+
                 GDbg.DebugLog("[DiscoveryManager] Automated Discovery Enabled");
 
                 // Register first before to do any requests
@@ -97,6 +99,7 @@ namespace BrisaRa.Discovery
             {
                 // Handles a targets update that switches discovery off after it had been on.
                 Broadcaster.Instance.Deregister(_onDiscoveryDataUpdatedHandle);
+                _onDiscoveryDataUpdatedHandle = null;
                 GDbg.DebugLog("[DiscoveryManager] Automated Discovery Disabled");
             }
         }
@@ -229,6 +232,13 @@ namespace BrisaRa.Discovery
 
         private void RefreshOutdatedRoundPools()
         {
+            // With nothing cached yet, the initial download is attempted again.
+            if (_dataCache.RoundPools.Values.IsNullOrEmpty())
+            {
+                StartCoroutine(InitDiscoveryData());
+                return;
+            }
+
             List<string> roundPoolsToRefresh = new List<string>();
 
             foreach (var roundPool in _dataCache.RoundPools.Values)
