@@ -111,9 +111,8 @@ namespace BrisaRa
                 TitleId = eData.TitleId;
                 if (eData.OnSpectate != null)
                 {
-                    // Added to any handler already present, so each SetData with a callback adds
-                    // another subscriber.
-                    OnSpectate += eData.OnSpectate;
+                    // Replaces any handler already present, so only the latest callback is kept.
+                    OnSpectate = eData.OnSpectate;
                 }
                 _timerEnabled = _eliminatedMessageTime > 0f;
                 _timerRemainingTime = _eliminatedMessageTime;
