@@ -109,8 +109,8 @@ namespace BrisaRa
                 SubtitleId = eData.SubtitleId;
                 if (eData.OnSpectate != null)
                 {
-                    // Adds to the existing delegate, so repeated SetData calls stack callbacks.
-                    OnSpectate += eData.OnSpectate;
+                    // Replaces any earlier callback, so repeated SetData calls do not stack callbacks.
+                    OnSpectate = eData.OnSpectate;
                 }
                 _timerEnabled = _eliminatedMessageTime > 0f;
                 _timerRemainingTime = _eliminatedMessageTime;
