@@ -115,8 +115,11 @@ namespace BrisaRa
         _servicesEnvironmentRequestCompleted = false;
         ClientServicesEnvironmentLoader loader = new ClientServicesEnvironmentLoader(_playerProfile.serverSettings.MatchmakingEnv);
         ResourceRequest request = loader.LoadAsync();
-        // Yielding a bool only waits one frame and does not wait for the request to finish.
-        yield return request.isDone;
+        // Waits frame by frame until the request has finished.
+        while (!request.isDone)
+        {
+          yield return null;
+        }
 
         _servicesEnvironment = request.asset as ServicesEnvironment;
 

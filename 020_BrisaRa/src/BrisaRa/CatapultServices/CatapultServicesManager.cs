@@ -306,7 +306,11 @@ namespace BrisaRa.CatapultServices
                     var loader = new ClientServicesEnvironmentLoader(_playerProfile.serverSettings.MatchmakingEnv);
                     var request = loader.LoadAsync();
 
-                    yield return request.isDone;
+                    // Waits frame by frame until the request has finished.
+                    while (!request.isDone)
+                    {
+                        yield return null;
+                    }
 
                     // The status may already be Loaded if the environment was set during the wait.
                     // In that case the result is not applied twice.
