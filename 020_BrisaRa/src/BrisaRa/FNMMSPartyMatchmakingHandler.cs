@@ -62,6 +62,7 @@ namespace BrisaRa
             _onAllDataReceived = onAllDataReceived;
             _onMatchmakingCancel = onCancel;
             _partySize = BrisaRa.PartyStateManager.Instance.GetNumMembers();
+            _waitingForData = false;
 
             // Handlers are registered before the initial scan, so data that arrives during the
             // scan still reaches them while _waitingForData is false and is skipped until the flag
