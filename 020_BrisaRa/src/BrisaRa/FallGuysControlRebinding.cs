@@ -222,8 +222,8 @@ namespace BrisaRa
             
             // Create a copy of the valid map state during the preset state.
             _mainControllerLastValidState.Clear();
-            var maps = RewiredPlayer.controllers.maps.GetMaps(CurrentController);
-            for (var i = 0; i < maps.Count; i++)
+            var maps = CurrentController != null ? RewiredPlayer.controllers.maps.GetMaps(CurrentController) : null;
+            for (var i = 0; maps != null && i < maps.Count; i++)
             {
                 _mainControllerLastValidState.Add(maps[i].ToJsonString());
             }
@@ -433,10 +433,15 @@ namespace BrisaRa
                 row.button.Button.onClick.RemoveAllListeners();
                 var capturedIndex = i;
                 row.button.Button.onClick.AddListener(() => OnInputFieldClicked(capturedIndex, actionElementMapId));
-                // AddOnPressListener is called on every redraw without removing the earlier
-                // listener.
-                row.go.GetComponent<SettingConfigurationViewModel>()
-                    .AddOnPressListener(() => OnInputFieldClicked(capturedIndex, actionElementMapId));
+                // AddOnPressListener is called once per row. The listener reads the row's current
+                // element map id.
+                row.actionElementMapId = actionElementMapId;
+                if (!row.pressListenerAdded)
+                {
+                    row.pressListenerAdded = true;
+                    row.go.GetComponent<SettingConfigurationViewModel>()
+                        .AddOnPressListener(() => OnInputFieldClicked(capturedIndex, row.actionElementMapId));
+                }
             }
             
             // Track original inputs at startup or after a reset.
@@ -1291,6 +1296,8 @@ namespace BrisaRa
             public ControlRebindingButton button;
             public GameObject go;
             public string localisationKey;
+            public int actionElementMapId = -1;
+            public bool pressListenerAdded;
         }
     }
 }
