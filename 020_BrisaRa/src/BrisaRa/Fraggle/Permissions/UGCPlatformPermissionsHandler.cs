@@ -57,9 +57,10 @@ namespace BrisaRa.Fraggle.Permissions
                         UIManager.Instance.HideSpinner();
 
                     HasPermission = result;
-                    _onGotPermissionResponse?.Invoke(result);
-                    // Cleared after the callbacks run, so each queued callback fires only once.
+                    var callbacks = _onGotPermissionResponse;
+                    // Cleared before the callbacks run, so each queued callback fires only once.
                     _onGotPermissionResponse = null;
+                    callbacks?.Invoke(result);
                 });
         }
 
