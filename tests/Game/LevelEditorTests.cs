@@ -54,5 +54,18 @@ namespace Tests.Game
                 options.SlimeSpeedOptions = before;
             }
         }
+
+        // In the editor's test run the fixed-step clock (that moving obstacles, buttons and tiles follow) advances by a
+        // step at each fixed update.
+        [Fact]
+        public void EditorsFixedTimeAdvancesAStepAtEachFixedUpdate()
+        {
+            var view = new LevelEditorClientGameStateView { InLevelEditor = true };
+            view.CacheSimulationFixedTime();
+            view.CacheSimulationFixedTime();
+
+            Assert.Equal(2f * Time.fixedDeltaTime, view.SimulationFixedTime, 5);
+            Assert.Equal(Time.fixedDeltaTime, view.SimulationFixedDeltaTime);
+        }
     }
 }

@@ -23,9 +23,9 @@ namespace BrisaRa
         {
             if (InLevelEditor)
             {
-                // Fixed time is set to the fixed step, not accumulated like the variable-rate
+                // Fixed time accumulates one fixed step per call, like the variable-rate
                 // time.
-                PrevSimulationFixedTime = Time.fixedDeltaTime;
+                PrevSimulationFixedTime += Time.fixedDeltaTime;
                 PrevSimulationFixedDeltaTime = Time.fixedDeltaTime;
             }
         }
