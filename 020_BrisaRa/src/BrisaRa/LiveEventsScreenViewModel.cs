@@ -378,7 +378,12 @@ namespace BrisaRa
 
         private void TryClaimOrPreviewHighlightedMilestone()
         {
-            TryClaimOrPreviewMilestone(_rewardGrid.HighlightedOption);
+            var highlightedOption = _rewardGrid.HighlightedOption;
+            if (highlightedOption == null)
+            {
+                return;
+            }
+            TryClaimOrPreviewMilestone(highlightedOption);
         }
 
         /// <summary>
