@@ -122,5 +122,26 @@ namespace Tests.Game
             scores.CreatePlayers(new[] { new NetworkPlayerDataCommon { objectNetID = new MIVAREXNetID(2u) } });
             Assert.DoesNotContain(scores.GetAllSoloScoresForUI(), row => row.Value.netId == last.objectNetID);
         }
+
+        // A player's character unspawned and spawned again (a new net object, the same player id) is listed once, as the
+        // new spawn with its team.
+        [Fact]
+        public void PlayerSpawnedAgainAfterAnUnspawnIsListedOnceWithItsNewTeam()
+        {
+            var players = new BrisaRa.ClientPlayerManager();
+            var first = new GameObject("bean").AddComponent<MIVAREXNetObject>();
+            first.NetID = new MIVAREXNetID(1u);
+            players.AddPlayer(first, new BrisaRa.NetworkPlayerDataClient { remotePlayerID = 7, objectNetID = first.NetID, TeamID = 1 }, null);
+            players.RegisterPlayerUnspawn(first.NetID);
+
+            var again = new GameObject("bean").AddComponent<MIVAREXNetObject>();
+            again.NetID = new MIVAREXNetID(2u);
+            var respawned = new BrisaRa.NetworkPlayerDataClient { remotePlayerID = 7, objectNetID = again.NetID, TeamID = 2 };
+            players.AddPlayer(again, respawned, null);
+
+            Assert.Same(respawned, Assert.Single(players.AllPlayers));
+            Assert.True(players.PlayerExistsForNetId(again.NetID));
+            Assert.Equal(2, players.GetPlayerMetadataFromPlayerId(7).TeamId);
+        }
     }
 }

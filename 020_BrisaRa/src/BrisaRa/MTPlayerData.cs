@@ -232,8 +232,7 @@ namespace BrisaRa
 
         /// <summary>
         /// Expects the net id to be new; a player with the same remote id is replaced in all
-        /// indexes, but metadata is added with Add, so a repeated remote id throws unless metadata
-        /// was cleared.
+        /// indexes and its metadata is replaced too.
         /// </summary>
         public void AddPlayer(MIVAREXNetObject pNetObject, NetworkPlayerDataClient npdc, CustomisationSelections customisationSelections)
         {
@@ -278,7 +277,7 @@ namespace BrisaRa
                 npdc.isLocalPlayer,
                 npdc.partyId,
                 npdc.SquadID);
-            _playerMetadata.Add(npdc.remotePlayerID, newMetadata);
+            _playerMetadata[npdc.remotePlayerID] = newMetadata;
 
             GDbg.assert(PlayerExistsForNetId(pNetObject.NetID));
         }
