@@ -83,7 +83,7 @@ namespace BrisaRa
 		{			
 			if (ServiceLocator.Service<MainMenuManager>.Exists)
 			{
-				ServiceLocator.Service<MainMenuManager>.Get().MainMenuBuilder.SwitchableView.onSwitchedView -= SwitchBackground;
+				ServiceLocator.Service<MainMenuManager>.Get().MainMenuBuilder.MainMenuLobbyShowSelectorViewModel.SwitchableView.onSwitchedView -= SwitchBackground;
 			}
 			Broadcaster.Instance.Deregister<TopBarMenuChangedEvent>(SwitchBackground);
 			Broadcaster.Instance.Deregister<Toggle3DMenuBackground>(EnableBackground);
