@@ -213,15 +213,14 @@ namespace BrisaRa
                 PartyStateManager.Instance.SetStringPartyMemberData("SelectedShowId", "");
             }
 
-            ReloadPartyMemberData();
-
-            // Runs after ReloadPartyMemberData, which already reads this array, so the lookup here
-            // only helps later calls.
+            // Runs before ReloadPartyMemberData, which reads this array.
             if (_mainMenuFallGuys == null || _mainMenuFallGuys.Length == 0)
             {
                 Debug.LogWarning("MainMenuFallGuys not assigned, trying to find components in the scene.");
                 _mainMenuFallGuys = GetComponentsInChildren<MainMenuFallGuy>();
             }
+
+            ReloadPartyMemberData();
 
             if (!_mainMenuViewModel)
             {
@@ -618,6 +617,9 @@ namespace BrisaRa
 
             _eventsRegistered = false;
             Broadcaster.Instance.Deregister<MainMenuLoseFocusEvent>(OnMainMenuLoseFocus);
+            Broadcaster.Instance.Deregister<OnEOSOverlayChangedEvent>(OnEOSOverlayChange);
+            Broadcaster.Instance.Deregister<OnEOSNativePopupAccepted>(OnEOSNativePopupAccepted);
+            Broadcaster.Instance.Deregister<PlayerNameOrVisibilityChanged>(OnPlayerNameChanged);
             // The party handlers cannot be removed while the manager is null.
             if (PartyStateManager.Instance == null)
             {
@@ -640,10 +642,6 @@ namespace BrisaRa
                 PartyStateManager.Instance.VoicePartyManager.OnMemberDetailsUpdated -= OnMemberDetailsUpdatedVoice;
                 PartyStateManager.Instance.VoicePartyManager.OnMemberUpdateReceiving -= OnUpdateVoiceReceiving;
             }
-
-            Broadcaster.Instance.Deregister<OnEOSOverlayChangedEvent>(OnEOSOverlayChange);
-            Broadcaster.Instance.Deregister<OnEOSNativePopupAccepted>(OnEOSNativePopupAccepted);
-            Broadcaster.Instance.Deregister<PlayerNameOrVisibilityChanged>(OnPlayerNameChanged);
         }
 
         private void OnEOSOverlayChange(OnEOSOverlayChangedEvent evt)
@@ -992,7 +990,7 @@ namespace BrisaRa
 
             // While a party is being created or searched, a spinner takes the place of the add
             // friends button.
-            bool isSearchingOrCreatingParty = PartyStateManager.Instance.IsTryingToCreateParty();
+            bool isSearchingOrCreatingParty = PartyStateManager.Instance != null && PartyStateManager.Instance.IsTryingToCreateParty();
 
             if (_loadingRoomSpinner != null)
                 _loadingRoomSpinner.SetActive(isSearchingOrCreatingParty);
