@@ -144,8 +144,11 @@ namespace BrisaRa
         {
             _transition.Play(AnimationInKey);
             _isPlayButtonAnimating = false;
-            _allPartyMembersReadyEvent = Broadcaster.Instance.Register<StartPartyMatchmaking>(StartPartyMatchmaking);
-            _partyEventRegistered = true;
+            if (!_partyEventRegistered)
+            {
+                _allPartyMembersReadyEvent = Broadcaster.Instance.Register<StartPartyMatchmaking>(StartPartyMatchmaking);
+                _partyEventRegistered = true;
+            }
             _animationInitialized = true;
 
             if (Singleton<ReportManager>.Instance.IsPlayerReportWindowOpen)
