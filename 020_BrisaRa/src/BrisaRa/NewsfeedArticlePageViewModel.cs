@@ -79,8 +79,9 @@ namespace BrisaRa
 
         public override void SetData(object data)
         {
-            // Incoming data resets the fade flag so the explore button responds again.
+            // Incoming data resets the fade and opening flags so the explore button responds again.
             _isFadingOut = false;
+            _isOpeningPopup = false;
             _data = data as NewsfeedArticlePage;
 
             if (_data != null)
