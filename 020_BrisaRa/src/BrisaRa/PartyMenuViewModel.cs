@@ -970,7 +970,10 @@ namespace BrisaRa
         {
             // Nameplate changes only affect the local member, so it is refreshed with the same
             // path used for party updates.
-            OnMemberDetailsUpdated(_localMember.Member, false);
+            if (_localMember.Member != null)
+            {
+                OnMemberDetailsUpdated(_localMember.Member, false);
+            }
         }
 
         private void OnMemberDetailsUpdated(IPartyMember member, bool updateFromPartyManager) 
