@@ -1265,7 +1265,7 @@ namespace BrisaRa
                 // it), creation is skipped if others share our service. The leader will
                 // redesignate, which avoids duplicate native parties.
                 if (nativePartyInfo.LeaderExpiresAt != null &&
-                    utcNow - CoreMemberMinTimeToCreateNativeParty < nativePartyInfo.LeaderExpiresAt)
+                    utcNow + CoreMemberMinTimeToCreateNativeParty >= nativePartyInfo.LeaderExpiresAt)
                 {
                     int numMembersWithPartyService = Party.GetNumMembersWithNativePartyServiceId(_nativePartyServiceId);
                     bool isOnlyMemberLeaderWithNativePartyService = numMembersWithPartyService <= 1;
