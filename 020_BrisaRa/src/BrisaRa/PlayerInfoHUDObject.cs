@@ -373,7 +373,11 @@ namespace BrisaRa
 
             foreach (var kvp in _spawnedLivesHUDByCharacter)
             {
-                if (kvp.Value != null)
+                if (kvp.Value != null && kvp.Value == _localPlayerScreenSpaceLivesHUD)
+                {
+                    kvp.Value.gameObject.SetActive(false);
+                }
+                else if (kvp.Value != null)
                 {
                     Destroy(kvp.Value.gameObject);
                 }
