@@ -37,8 +37,9 @@ namespace BrisaRa
 
         public void SetProgress(int currentProgress, int minProgress, int maxProgress)
         {
+            var minChanged = MinProgress != minProgress;
             SetProgressLimits(minProgress, maxProgress);
-            SetCurrentProgress(currentProgress);
+            SetCurrentProgress(currentProgress, minChanged);
         }
 
         public void SetProgressLimits(int minProgress, int maxProgress)
