@@ -93,9 +93,9 @@ namespace BrisaRa.Rendering.XRay
         }
 
         /// <summary>
-        /// Only the first visible lodded renderer that differs from the current one is taken. If
-        /// the current one is still visible but comes later in the list, an earlier visible one
-        /// replaces it.
+        /// The first visible lodded renderer is taken; a change is reported only when it differs
+        /// from the current one. If the current one is still visible but comes later in the list,
+        /// an earlier visible one replaces it.
         /// </summary>
         private bool UpdateCurrentRenderer(List<XRayMeshRenderer> renderers, ref XRayMeshRenderer currentRenderer)
         {
@@ -107,11 +107,9 @@ namespace BrisaRa.Rendering.XRay
                 {
                     if (xRayMeshRenderer.IsLodded && xRayMeshRenderer.Renderer.isVisible)
                     {
-                        if (xRayMeshRenderer != currentRenderer)
-                        {
-                            currentRenderer = xRayMeshRenderer;
-                            return true;
-                        }
+                        bool changed = xRayMeshRenderer != currentRenderer;
+                        currentRenderer = xRayMeshRenderer;
+                        return changed;
                     }
                 }
             }
@@ -312,10 +310,10 @@ namespace BrisaRa.Rendering.XRay
         {
             if (XRayMeshRendererTracker.Instance.ActiveRenderers.Count > 0)
             {
-                // The || short-circuits, so at most one part switches LOD per frame. Upper costume
+                // The | does not short-circuit, so every part is checked each frame. Upper costume
                 // goes first, then lower, then body.
-                bool isUpdatedRenderer = UpdateCurrentRenderer(_upperCostumeLODRenders, ref _currentUpperLODRenderer) ||
-                    UpdateCurrentRenderer(_lowerCostumeLODRenderers, ref _currentLowerLODRenderer) ||
+                bool isUpdatedRenderer = UpdateCurrentRenderer(_upperCostumeLODRenders, ref _currentUpperLODRenderer) |
+                    UpdateCurrentRenderer(_lowerCostumeLODRenderers, ref _currentLowerLODRenderer) |
                     UpdateCurrentRenderer(_bodyLODRenderers, ref _currentBodyLODRenderer);
 
                 if (isUpdatedRenderer)
