@@ -69,8 +69,9 @@ namespace BrisaRa.Rendering.XRay
         private void TrySetXRayRenderingEnabled(bool enabledXray)
         {
             // The early return keeps registration and deregistration paired. If no tracker exists
-            // yet, nothing is recorded, and the next enable tries again.
-            if (_xrayRenderingEnabled == enabledXray || XRayMeshRendererTracker.Instance == null)
+            // yet, nothing is recorded, and the next enable tries again. A disable always clears
+            // the flag, so the next enable registers with whichever tracker exists then.
+            if (_xrayRenderingEnabled == enabledXray || (enabledXray && XRayMeshRendererTracker.Instance == null))
             {
                 return;
             }
@@ -79,7 +80,7 @@ namespace BrisaRa.Rendering.XRay
             {
                 XRayMeshRendererTracker.Instance.RegisterMeshRenderer(this);
             }
-            else
+            else if (XRayMeshRendererTracker.Instance != null)
             {
                 XRayMeshRendererTracker.Instance.DeregisterMeshRenderer(this);
             }
