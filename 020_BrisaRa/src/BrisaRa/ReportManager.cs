@@ -89,10 +89,9 @@ public class ReportManager : Singleton<ReportManager>
             return;
         }
         
-        // Sized on the assumption that the local player appears exactly once in AllPlayers; if it
-        // is absent the last slot stays null, and if it appears twice the write overruns the
-        // array.
-        var playerListData = new PlayerReportListData[allPlayers.Count - 1];
+        // Sized for every entry in AllPlayers and trimmed after the loop to the players actually
+        // added, so the local player being absent or present leaves no null slot.
+        var playerListData = new PlayerReportListData[allPlayers.Count];
 
         var index = 0;
         foreach (var player in allPlayers)
@@ -125,6 +124,7 @@ public class ReportManager : Singleton<ReportManager>
             index++;
         }
 
+        Array.Resize(ref playerListData, index);
         OpenPlayerReportList(playerListData, playSound);
     }
     
