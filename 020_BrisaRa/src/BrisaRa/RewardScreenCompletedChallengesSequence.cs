@@ -246,6 +246,18 @@ namespace BrisaRa
                     // On skip, the loop stops building rows. The remaining rewards are credited in
                     // bulk after the short wait.
                     DOTween.Kill(sequence);
+                    for (int remaining = challengeCounter + 1; remaining < diffChallengesData.Count; remaining++)
+                    {
+                        ChallengeData remainingChallenge = diffChallengesData[remaining]?.ChallengeData;
+                        RewardContents remainingReward = remainingChallenge?.DataCMS?.Reward?.Contents;
+                        if (remainingReward != null && remainingChallenge.IsCompleted && remainingReward.Type == RewardContents.RewardType.Direct &&
+                            remainingReward.GetItemQuantity(RewardItem.RewardItemGroup.currencies, "kudos") <= 0 &&
+                            remainingReward.GetItemQuantity(RewardItem.RewardItemGroup.currencies, "crown_shards") <= 0 &&
+                            remainingReward.GetItemQuantity(RewardItem.RewardItemGroup.currencies, "crowns") <= 0)
+                        {
+                            rewardContents.Add(remainingReward);
+                        }
+                    }
                     break;
                 }
             }
@@ -373,7 +385,7 @@ namespace BrisaRa
                 {
                     waitTime = anim.DoCloseTween();
                 }
-                Destroy(challengeGO);
+                Destroy(challengeGO, waitTime);
             }
 
             // The wait uses the close-tween duration returned by the last row that has a
