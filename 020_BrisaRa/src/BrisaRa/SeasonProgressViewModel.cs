@@ -106,7 +106,12 @@ namespace BrisaRa
                 _timeService = CatapultServices.CatapultServices.Instance.TimeService;
             }
 
-            // Needs a current season; called with no season this dereferences null.
+            // Needs a current season; with no season the old view is kept.
+            if (CurrentSeason == null)
+            {
+                onFinished.NullSafeInvoke();
+                return;
+            }
             CMSUtils.TryGetSeasonCMSData(CurrentSeason.SeasonId, out _seasonCMSData);
             if (_timeViewModel != null && _seasonCMSData != null)
             {
