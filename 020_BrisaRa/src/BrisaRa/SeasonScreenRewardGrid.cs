@@ -39,9 +39,10 @@ namespace BrisaRa
         {
             base.SetHighlightedOption(childGridIndex);
             
-            // Looked up again on each highlight, so the serialized reference may be replaced or
-            // become null; hence the null check.
-            _seasonScreenRewardsScrollViewModel = transform.parent.GetComponentInChildren<SeasonScreenRewardsScrollViewModel>();
+            // Looked up again on each highlight, so the serialized reference may be replaced; it is
+            // kept when none is found, but may still be unset; hence the null check.
+            var foundViewModel = transform.parent.GetComponentInChildren<SeasonScreenRewardsScrollViewModel>();
+            if (foundViewModel != null) _seasonScreenRewardsScrollViewModel = foundViewModel;
             _seasonScreenRewardsScrollViewModel?.SeasonRewardSelected(_currentSelectedIndex - 1);
 
             if (_highlightedOption != null)
