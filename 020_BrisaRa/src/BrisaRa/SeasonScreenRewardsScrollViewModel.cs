@@ -410,10 +410,9 @@ namespace BrisaRa
             {
                 _currentInstantRewardIndex = index;
                 _currentFameRewardIndex = 0;
-                // SelectedReward is taken from FameTiers using the instant index while the content
-                // id comes from InstantRewards, so this needs FameTiers to have at least index + 1
-                // entries.
-                Broadcaster.Instance.Broadcast(new SeasonScreenRewardGridPreviewEvent { SelectedIndex = _currentInstantRewardIndex, SelectedReward = FameTiers[_currentInstantRewardIndex], RewardContentId = InstantRewards[_currentInstantRewardIndex].RewardContentId });
+                // SelectedReward and the content id are both taken from InstantRewards using the
+                // instant index.
+                Broadcaster.Instance.Broadcast(new SeasonScreenRewardGridPreviewEvent { SelectedIndex = _currentInstantRewardIndex, SelectedReward = InstantRewards[_currentInstantRewardIndex], RewardContentId = InstantRewards[_currentInstantRewardIndex].RewardContentId });
             }
 
             var evt = new SeasonScreenRewardsScrollCurrentIndexChangedEvent(isInstantRewards, _currentInstantRewardIndex, _currentFameRewardIndex);
