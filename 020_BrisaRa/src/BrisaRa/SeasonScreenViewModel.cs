@@ -463,6 +463,11 @@ namespace BrisaRa
                 return;
             }
 
+            if (!_selectedItemViewModel.ItemData.IsEquippable)
+            {
+                return;
+            }
+
             _equipRoutine = StartCoroutine(EquipReward(_selectedItemViewModel.ItemData));
         }
 
@@ -470,8 +475,8 @@ namespace BrisaRa
         {
             if (!item.IsEquippable)
             {
-                // This exits without clearing _equipRoutine, so later Equip calls return early
-                // from then on.
+                // This exits without clearing _equipRoutine, so Equip does not start this routine
+                // for such items.
                 yield break;
             }
 
@@ -782,7 +787,9 @@ namespace BrisaRa
             {
                 // The CMS data may arrive after the season did, so the current season is run
                 // through the update again to look up its CMS entry.
-                UpdateSeason(_currentSeason);
+                SeasonHistoryDto season = _currentSeason;
+                _currentSeason = null;
+                UpdateSeason(season);
             }
         }
 
