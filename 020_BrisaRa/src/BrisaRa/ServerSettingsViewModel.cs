@@ -82,7 +82,7 @@ namespace BrisaRa
 			PortString = _playerProfile.serverSettings.ServerPort.ToString();
 			MatchMakingString = _playerProfile.serverSettings.MatchmakingEntryCode;
 
-			if (CMSLoader.Instance.CMSData.SettingsEnvironment != null)
+			if (CMSLoader.Instance.CMSData?.SettingsEnvironment != null)
 			{
 				// Only searches again when nothing is cached or the cached entry no longer matches
 				// the current matchmaking environment.
@@ -192,9 +192,9 @@ namespace BrisaRa
 
 			_playerProfile.serverSettings.MatchmakingEntryCode = MatchMakingString;
 
-			// Only written when there are several profiles to pick from; a single fixed profile
+			// Only written when there is a profile list to pick from; a single fixed profile
 			// was already stored in OnEnable.
-			if (_settingsEnvironment != null && _environmentProfileIndexMax > 0)
+			if (_settingsEnvironment?.Config?.Profiles != null && _settingsEnvironment.Config.Profiles.Length > 0 && _environmentProfileIndexMax >= 0)
 			{
 				_playerProfile.serverSettings.MatchmakingEnvironmentProfile = _settingsEnvironment.Config.Profiles[EnvironmentProfileIndex].ProfileId;
 			}
