@@ -798,12 +798,11 @@ namespace BrisaRa
                         totalSelectedShows++;
                     }
 
-                    // Shows whose IDs are not in the seen list get a marker. The same show can be
-                    // added more than once over repeated updates, since there is no Contains check
-                    // here, unlike AddShowPip.
+                    // Shows whose IDs are not in the seen list get a marker. AddShowPip keeps a
+                    // show from being added more than once over repeated updates.
                     if (!_pipSeenShowsIDs.Contains(showDef.ShowSelectorShow.Id))
                     {
-                        _showDefsWithPip.Add(showDef);
+                        AddShowPip(showDef);
                     }
                 }
             }
@@ -812,10 +811,9 @@ namespace BrisaRa
             // survives only for the same ShowData instance.
             SelectedShowDef = updatedSelectedShows;
 
-            if (!PlayerTargetSettings.ShowSelectorEnabled && totalSelectedShows == 0)
+            if (!PlayerTargetSettings.ShowSelectorEnabled && totalSelectedShows == 0 && _showForKillswitch != null)
             {
-                // The fallback is picked even if it was never set or is no longer in the list; a
-                // null key here makes the dictionary throw.
+                // The fallback is picked only when one has been set.
                 SelectedShowDef[_showForKillswitch] = true;
                 Broadcaster.Instance.Broadcast(new DefaultShowSelected() { ShowDefs = SelectedShowDef });
             }
