@@ -70,17 +70,17 @@ namespace BrisaRa
         }
 
         /// <summary>
-        /// Collects one GeometryHashID per game object that carries one and then assigns unique
+        /// Collects or adds one GeometryHashID per game object in the scene and then assigns unique
         /// hashes across the whole set in a single pass.
         /// </summary>
         private void ApplyHashesToGeometryInScene()
         {
-            GeometryHashID[] geometryInScene = Object.FindObjectsOfType<GeometryHashID>();
+            GameObject[] geometryInScene = Object.FindObjectsOfType<GameObject>();
             List<GeometryHashID> addedHashID = new List<GeometryHashID>();
 
-            foreach(GeometryHashID geometryBeingProcessed in geometryInScene)
+            foreach(GameObject geometryBeingProcessed in geometryInScene)
             {
-                GameObject associatedGameObject = geometryBeingProcessed.gameObject;
+                GameObject associatedGameObject = geometryBeingProcessed;
 
                 bool shouldApplyOfflineGrabTargetHash = GeometryHashUtils.ShouldApplyOfflineGrabTargetHash(associatedGameObject);
                 bool shouldApplyStaticGeometry = GeometryHashUtils.ShouldApplyStaticGeometry(associatedGameObject);
