@@ -168,9 +168,9 @@ namespace BrisaRa
                         OnCloseButtonPressed = (bool ignoreMe) => { ReturnToMainMenuFromTimeout(); },
                         Priority = PopupMessagePriority.ReturnToMainMenu
                     };
-                    // The true result is handled as a failure to show, so the return to menu
+                    // A false result means the popup could not be shown, so the return to menu
                     // happens straight away.
-                    if (Singleton<PopupManager>.Instance.Show(PopupInteractionType.Error, modalMessageData))
+                    if (!Singleton<PopupManager>.Instance.Show(PopupInteractionType.Error, modalMessageData))
                     {
                         Debug.Log("[StateQualificationScreen] Failed to show popup - returning to main menu");
                         ReturnToMainMenuFromTimeout();
