@@ -38,10 +38,10 @@ namespace BrisaRa.Store
         public bool IsOwned => GetIsOwned();
         
         /// <summary>
-        /// This reads only the first payment option, and throws if a bundle exists but its
-        /// PaymentOptions list is empty.
+        /// This reads only the first payment option, and is null if a bundle exists but its
+        /// PaymentOptions list is empty or missing.
         /// </summary>
-        public PaymentDto Payment => StoreBundle?.PaymentOptions[0];
+        public PaymentDto Payment => StoreBundle?.PaymentOptions != null && StoreBundle.PaymentOptions.Count > 0 ? StoreBundle.PaymentOptions[0] : null;
         
         public StoreBundleDto StoreBundle { get; private set; }
         public DateTime ExpirationTime { get; private set; }
@@ -95,6 +95,7 @@ namespace BrisaRa.Store
             };
 
             PopulatePaymentCost(itemSlot);
+            itemSlot.isSoldOut = itemSlot.GetIsSoldOut();
             return itemSlot;
         }
         
