@@ -159,11 +159,11 @@ namespace BrisaRa.Store
             _sectionViewModels[_currentFocusedIndexData.StorefrontIndex][_currentFocusedIndexData.SectionIndex]?.ToggleHighlight(true);
 
             _currentBundleViewModel = GetBundleViewModel(_currentFocusedIndexData);
-            _currentBundleViewModel.SetHighlighted(true);
+            _currentBundleViewModel?.SetHighlighted(true);
 
             // The tile becomes the EventSystem selection only while it is active in the hierarchy.
             // The event data carries !playSFX so the selection can be made silently.
-            if (_currentBundleViewModel.gameObject != null && _currentBundleViewModel.gameObject.activeInHierarchy)
+            if (_currentBundleViewModel != null && _currentBundleViewModel.gameObject != null && _currentBundleViewModel.gameObject.activeInHierarchy)
             {
                 var currentEventSystem = UnityEngine.EventSystems.EventSystem.current;
                 currentEventSystem?.SetSelectedGameObject(_currentBundleViewModel.gameObject,
@@ -171,11 +171,14 @@ namespace BrisaRa.Store
             }
 
             // Vertical scrolling runs first, and the horizontal step scrolls the target section to
-            // the focused tile.
+            // the focused tile, once that tile is built.
             if (focusView)
             {
                 VerticalScrollToFocus(_currentFocusedIndexData, tween);
-                HorizontalScrollToFocus(_currentFocusedIndexData, tween);
+                if (_currentBundleViewModel != null)
+                {
+                    HorizontalScrollToFocus(_currentFocusedIndexData, tween);
+                }
             }
         }
 
@@ -553,7 +556,7 @@ namespace BrisaRa.Store
                 _verticalScrollTween.Kill();
             }
 
-            _currentBundleViewModel.Select();
+            _currentBundleViewModel?.Select();
         }
 
         /// <summary>
