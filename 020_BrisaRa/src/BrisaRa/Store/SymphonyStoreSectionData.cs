@@ -12,8 +12,8 @@ namespace BrisaRa.Store
         public int Height;
 
         /// <summary>
-        /// Indexed in step with the DTO's bundle list when tiles are built, so it needs at least as
-        /// many entries.
+        /// Indexed in step with the DTO's bundle list when the bundles are read, so it needs at
+        /// least as many entries.
         /// </summary>
         public List<SymphonyStoreBundleSlot> Slots;
 

@@ -216,15 +216,15 @@ namespace BrisaRa.Store
 				_bundleTileViewModels = new List<SymphonyStoreBundleViewModel>(bundles.Count);
 				Vector2Int gridPos = new Vector2Int(0, 0);
 
-				for (int i = 0; i < bundles.Count; i++)
+				for (int i = 0; i < _sectionData.Bundles.Count; i++)
 				{
 					bool smallTopContainer = false;
-					// Slots and Bundles are read at the same index as the DTO bundles, so both
-					// lists must be at least as long as StoreSectionDto.Bundles.
-					SymphonyStoreBundleSlot currentSlot = _sectionData.Slots[i];
+					// Each tile takes the slot layout its bundle was read with, as Bundles can be
+					// shorter than Slots.
+					SymphonyStoreBundleSlotLayout currentLayout = _sectionData.Bundles[i].SlotLayout;
 
 					SymphonyStoreBundleViewModel currentBundleViewModel;
-					if (_bundleTileSO != null && _bundleTileSO.IsSlotLayoutSplit(currentSlot.Layout))
+					if (_bundleTileSO != null && _bundleTileSO.IsSlotLayoutSplit(currentLayout))
 					{
 						// Within a split container the first tile sits at y 0 and later tiles at y
 						// 1. The x position only advances for the later tiles, so a stacked pair
@@ -238,7 +238,7 @@ namespace BrisaRa.Store
 							currentSplitParentContainer = InstantiateSplitBundleContainer();
 						}
 
-						currentBundleViewModel = InstantiateBundleTile(currentSlot.Layout, currentSplitParentContainer);
+						currentBundleViewModel = InstantiateBundleTile(currentLayout, currentSplitParentContainer);
 
 						// A split container holds Height tiles; once it is full the next split
 						// slot starts a new container.
@@ -250,16 +250,16 @@ namespace BrisaRa.Store
 					}
 					else
 					{
-						currentBundleViewModel = InstantiateBundleTile(currentSlot.Layout, _bundleItemTilesParent);
+						currentBundleViewModel = InstantiateBundleTile(currentLayout, _bundleItemTilesParent);
                     }
 
 					currentBundleViewModel.SetToggleGroup(_parentToggleGroup);
-					currentBundleViewModel.Size.x = currentSlot.Layout.Width;
-					currentBundleViewModel.Size.y = currentSlot.Layout.Height;
+					currentBundleViewModel.Size.x = currentLayout.Width;
+					currentBundleViewModel.Size.y = currentLayout.Height;
 					currentBundleViewModel.GridPos = gridPos;
 
 					if(!smallTopContainer)
-						gridPos.x += currentSlot.Layout.Width;
+						gridPos.x += currentLayout.Width;
 
 					gridPos.y = 0;
 
@@ -417,7 +417,10 @@ namespace BrisaRa.Store
 
 		private void SetFunctionalComponentsEnabledState(bool value)
 		{
-			_nextRefreshTimeViewModel.enabled = value;
+			if (_nextRefreshTimeViewModel != null)
+			{
+				_nextRefreshTimeViewModel.enabled = value;
+			}
 			_graphicRaycaster.enabled = value;
 		}
     }
