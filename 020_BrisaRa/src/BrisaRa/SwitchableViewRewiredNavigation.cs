@@ -65,8 +65,11 @@ namespace BrisaRa
 
         private void OnDisableInput(TopBarBlockEvent data)
         {
-            // Unlike OnEnable, this does not check _canvasGroup for null.
-            _canvasGroup.interactable = data.IsInteractable;
+            // Like OnEnable, this checks _canvasGroup for null.
+            if (_canvasGroup != null)
+            {
+                _canvasGroup.interactable = data.IsInteractable;
+            }
         }
 
         /// <summary>
