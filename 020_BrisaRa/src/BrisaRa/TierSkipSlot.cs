@@ -201,7 +201,7 @@ namespace BrisaRa
             // Full opacity needs all three: enough currency, the skip not passing the last tier,
             // and fame below the maximum. For example, at tier index 48 of 50 tiers, a skip of 3
             // gives 51 > 50, so the slot fades to 0.15.
-            Alpha = (playerWalletService.CheckIfEnoughCurrency(paymentLineDto) && _tierInfo.FameTierIndex + GetQuantity <= SeasonPass.Instance.CurrentSeason.FameTiers.Length && _currentSeason.AccruedFame < _currentSeason.GetMaxFameRequired()) 
+            Alpha = (paymentLineDto != null && playerWalletService.CheckIfEnoughCurrency(paymentLineDto) && _tierInfo.FameTierIndex + GetQuantity <= SeasonPass.Instance.CurrentSeason.FameTiers.Length && _currentSeason.AccruedFame < _currentSeason.GetMaxFameRequired()) 
                 ? 1f
                 : kAlphaWhenNotAffordable;
 
@@ -227,7 +227,10 @@ namespace BrisaRa
                     Price = paymentLine?.Quantity.HasValue == true ? paymentLine.Quantity.Value.ToLocalizedCultureString() : "0";
                     RaisePropertyChanged("Price", Price);
 
-                    CurrencyPanelData = new CurrencyPanelViewModel.CurrencyPanelData(paymentLine.Id, Price);
+                    if (paymentLine != null)
+                    {
+                        CurrencyPanelData = new CurrencyPanelViewModel.CurrencyPanelData(paymentLine.Id, Price);
+                    }
                     Valuable = tierSkipSlotData.TireSkipValuable;
                 }
                 // Assigned even when the bundle is not a SeasonPassBundleDto. GetQuantity below
