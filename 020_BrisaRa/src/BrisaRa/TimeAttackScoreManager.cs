@@ -188,8 +188,12 @@ namespace BrisaRa
 				if (type != TimeAttackUpdateType.Restart && lapState == TimeAttackLapState.Finished)
 				{
 					// This uses the local player's ranking even when another player's time
-					// arrived, and it throws if the local player has no stats.
-					Events.Broadcaster.Instance.Broadcast<TimeAttackRankingUpdated>(new TimeAttackRankingUpdated { LocalPlayerRank = GetPlayerStats(LocalPlayer).Ranking });
+					// arrived, and it is skipped if the local player has no stats.
+					TimeAttackPlayerStats localPlayerStats = GetPlayerStats(LocalPlayer);
+					if (localPlayerStats != null)
+					{
+						Events.Broadcaster.Instance.Broadcast<TimeAttackRankingUpdated>(new TimeAttackRankingUpdated { LocalPlayerRank = localPlayerStats.Ranking });
+					}
 				}
 			}
 		}
