@@ -103,6 +103,23 @@ namespace Tests.UI
         }
 
         [Fact]
+        public void AppearTweenPlayedOnEnableEndsVisibleAtItsRestingScale()
+        {
+            // An appear tween as a score list or toast carries it, with its defaults: scale and fade, played on enable.
+            var go = new GameObject("toast");
+            go.SetActive(false);
+            go.AddComponent<RectTransform>();
+            var group = go.AddComponent<CanvasGroup>();
+            go.AddComponent<AppearTween>();
+            go.SetActive(true);
+
+            EngineLoop.RunFrames(30);
+            Assert.Equal(1f, group.alpha);
+            Assert.Equal(Vector3.one, go.transform.localScale);
+            Object.DestroyImmediate(go);
+        }
+
+        [Fact]
         public void IntBindingComparesWithTheStoredValueOnTheLeft()
         {
             // Lesser plays when the stored value is less than the new one; binding hands over 0 first.

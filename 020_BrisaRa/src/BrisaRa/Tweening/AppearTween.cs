@@ -170,7 +170,7 @@ namespace BrisaRa.Tweening
                 _scaleTween = transform
                     .DOScale(_startLocalScale, _tweenDuration)
                     .SetEase(_scaleEase)
-                    .SetAutoKill().SetRecyclable().SetUpdate(true);
+                    .SetAutoKill(false).SetRecyclable().SetUpdate(true);
             }
 
             _fadeTween = null;
@@ -179,12 +179,12 @@ namespace BrisaRa.Tweening
                 if (_fadeUseGraphic)
                 {
                     _fadeTween = _graphic.DOFade(1f, _tweenDuration)
-                        .SetAutoKill().SetRecyclable().SetUpdate(true);
+                        .SetAutoKill(false).SetRecyclable().SetUpdate(true);
                 }
                 else
                 {
                     _fadeTween = _canvasGroup.DOFade(1f, _tweenDuration)
-                        .SetAutoKill().SetRecyclable().SetUpdate(true);
+                        .SetAutoKill(false).SetRecyclable().SetUpdate(true);
                 }
             }
 
@@ -193,7 +193,7 @@ namespace BrisaRa.Tweening
             {
                 _rectMovementTween = _rectTransform.DOAnchorPos(_startAnchorPos, _tweenDuration)
                     .SetEase(_rectMovementEase)
-                    .SetAutoKill().SetRecyclable().SetUpdate(true);
+                    .SetAutoKill(false).SetRecyclable().SetUpdate(true);
             }
 
             // Completing straight away leaves the object in its resting state until Play runs.
