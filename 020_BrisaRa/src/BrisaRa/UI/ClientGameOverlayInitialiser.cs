@@ -11,6 +11,10 @@ namespace BrisaRa.UI {
       Events.Broadcaster.Instance.Register<InitialiseClientOverlayEvent>(Initialise);
     }
 
+    private void OnDestroy() {
+      Events.Broadcaster.Instance.Deregister<InitialiseClientOverlayEvent>(Initialise);
+    }
+
     /// <summary>
     /// Order matters: the manager is initialised before the callback gets it, then the menus that
     /// depend on the game manager are set up.
