@@ -320,7 +320,7 @@ namespace BrisaRa.UI
 
         /// <summary>
         /// Ids not found in the show data are logged and skipped. Here a party member count must be
-        /// strictly below the maximum, unlike the check in the dictionary path.
+        /// at most the maximum, as in the check in the dictionary path.
         /// </summary>
         private void DisplayShowNameFromIdsList(List<string> showIds)
         {
@@ -337,7 +337,7 @@ namespace BrisaRa.UI
                     if(shows.TryGetValue(id, out Show show))
                     {                    
                         if (!PartyStateManager.Instance.IsInParty() ||
-                            (PartyStateManager.Instance.GetNumMembers() > show.MinPartySize && PartyStateManager.Instance.GetNumMembers() < show.MaxPartySize))
+                            (PartyStateManager.Instance.GetNumMembers() > show.MinPartySize && PartyStateManager.Instance.GetNumMembers() <= show.MaxPartySize))
                         {
                             _cachedShowsData.Add(new CurrentSelectedShowViewModelData()
                             {
