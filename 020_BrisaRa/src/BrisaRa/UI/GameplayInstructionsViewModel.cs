@@ -47,6 +47,10 @@ namespace BrisaRa.UI {
 
       base.Initialise(clientGameManager);
       RegisterToEvents();
+      // An enable that came before the game manager was set left the texts unset.
+      if(isActiveAndEnabled) {
+        OnEnable();
+      }
     }
 
     private void RegisterToEvents() {
@@ -56,6 +60,9 @@ namespace BrisaRa.UI {
     }
 
     private void OnEnable() {
+      if(_clientGameManager == null || _clientGameManager.GameRules == null) {
+        return;
+      }
       // The squad text waits in a coroutine until squads exist. Other modes set the text at once.
       if(HasToShowSquadUI()) {
         StartCoroutine(IEUpdateSquadObjectiveText());
