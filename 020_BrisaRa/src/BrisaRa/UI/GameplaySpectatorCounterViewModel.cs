@@ -59,6 +59,7 @@ namespace BrisaRa.UI
             // Cleared before unregistering so ShouldShowSpectateCounter reads false from this
             // point on.
             _isStillPlaying = false;
+            RaisePropertyChanged(nameof(ShouldShowSpectateCounter), null, false);
             TryUnregisterSpectateCounterUpdates();
         }
 
