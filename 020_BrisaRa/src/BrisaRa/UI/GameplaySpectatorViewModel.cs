@@ -53,6 +53,9 @@ namespace BrisaRa.UI
         {
             _eventHandles.Add( Broadcaster.Instance.Register<CameraDirector.CameraChangedEvent>( OnCameraChanged ) );
 
+            // Any delay coroutine was stopped when the object was disabled, so the window is reopened here.
+            _isAbleToInformServer = true;
+
             // Refreshes at once on enable, because a camera change that came while disabled was
             // not seen.
             if( _cameraDirector != null && _cameraDirector.CurrentCameraTargetType == CameraDirector.CameraTargetType.SpectatingPlayer )
