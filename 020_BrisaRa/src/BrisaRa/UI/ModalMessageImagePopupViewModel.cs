@@ -54,8 +54,8 @@ namespace BrisaRa.UI
 						ImagePosition = layout.Position;
 						ImageSize = layout.Size;
 
-						// A layout's default image replaces the sprite passed in the data.
-						if (layout.DefaultImage != null)
+						// A layout's default image is used when the data passes no sprite.
+						if (IconSprite == null && layout.DefaultImage != null)
 						{
 							IconSprite = layout.DefaultImage;
 						}
