@@ -56,9 +56,9 @@ namespace BrisaRa.UI
 
         protected override void Close(bool wasOk)
         {
-            // Reads the option at the current value, so the dropdown must hold at least one
-            // option.
-            string input = _dropdownField.options[_dropdownField.value].text;
+            // Reads the option at the current value, or an empty string when the dropdown holds
+            // no options.
+            string input = _dropdownField.options.Count > 0 ? _dropdownField.options[_dropdownField.value].text : string.Empty;
             _onDropdownFieldModalClosed?.Invoke(wasOk, input);
             base.Close(wasOk);
         }
