@@ -107,6 +107,9 @@ namespace BrisaRa.UI
                     filteredGames.Reverse();
 
                     _dropdownField.AddOptions(filteredGames);
+
+                    if (_dropdownField.value >= filteredGames.Count)
+                        _dropdownField.value = filteredGames.Count - 1;
                     return;
                 }
             }
