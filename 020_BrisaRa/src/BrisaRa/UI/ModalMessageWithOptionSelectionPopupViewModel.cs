@@ -40,6 +40,7 @@ namespace BrisaRa.UI
             SetModalBaseData(modalData);
 
             _optionStringIds = modalData.OptionStringIds;
+            _selectedIndex = 0;
             _onOptionSelectionModalClosed = modalData.OnOptionSelectionModalClosed;
 
             // Only the width of the option text rect is overridden; its height is kept.
