@@ -256,6 +256,13 @@ namespace BrisaRa.UI
 
         private void SelectOption(OptionIndex optionIndex, bool tween = false, bool focusElement = false)
         {
+            // A row with no active element to move to (closest-X search gives -1) keeps the
+            // current option.
+            if (optionIndex.ElementInRow < 0)
+            {
+                return;
+            }
+
             if (_optionCurrentlySelected)
             {
                 DeselectCurrentOption();
@@ -310,8 +317,9 @@ namespace BrisaRa.UI
 
         private bool IsCurrentOptionValid()
         {
-            // Only checks upper bounds; a negative row or element is treated as valid.
-            return _currentOptionIndex.Row < _optionRowParents.Count
+            // Checks both bounds of the row and the element.
+            return _currentOptionIndex.Row >= 0 && _currentOptionIndex.Row < _optionRowParents.Count
+                && _currentOptionIndex.ElementInRow >= 0
                 && _currentOptionIndex.ElementInRow < _optionRowParents[_currentOptionIndex.Row].RowElements.Count;
         }
 
@@ -501,9 +509,8 @@ namespace BrisaRa.UI
             {
                 _scrollTweener?.Kill();
                 // Example: with RowTotal 5, virtual row 2 gives 0.5. Vertical scroll uses 1 minus
-                // this because vertical normalised position 1 is the top. RowTotal 1 divides by
-                // zero.
-                float virtualNormalizedPos = Mathf.Lerp(0.0f, 1.0f, _optionRowParents[option.Row].VirtualIndex / (RowTotal - 1.0f));
+                // this because vertical normalised position 1 is the top. RowTotal 1 gives 0.
+                float virtualNormalizedPos = Mathf.Lerp(0.0f, 1.0f, _optionRowParents[option.Row].VirtualIndex / Mathf.Max(RowTotal - 1.0f, 1.0f));
 
                 if (_scrollRect.vertical)
                 {
@@ -568,9 +575,13 @@ namespace BrisaRa.UI
                     }
                 }
 
-                // The callback is attached only when a ScrollRect exists; without one, a
-                // loop-around never completes and _isLooping stays set.
+                // The callback is attached to the tween when a ScrollRect exists; without one, it
+                // runs at once.
                 _scrollTweener.OnComplete(onTweenComplete);
+            }
+            else
+            {
+                onTweenComplete?.Invoke();
             }
         }
 
