@@ -82,6 +82,35 @@ namespace Tests.Game
         }
 
         [Fact]
+        public void APopupShownWhileTheLastFadesOutKeepsItsPriorityOnceThatOneHasClosed()
+        {
+            static ModalMessageData Message(string title, PopupMessagePriority priority) => new ModalMessageData
+                { Title = title, Message = "message", ModalType = UIModalMessage.ModalType.MT_OK, Priority = priority };
+            PopupManager popups = PopupManager.Instance;
+            using var input = new BootInput();
+            using (new StartScreens(typeof(ModalMessagePopupViewModel)))
+            {
+                try
+                {
+                    Assert.True(popups.Show(PopupInteractionType.Info, Message("first", PopupMessagePriority.Default)));
+                    ModalMessageBaseViewModel first = popups.ActivePopup;
+                    popups.Hide(first);
+                    Assert.True(popups.Show(PopupInteractionType.Info, Message("high", PopupMessagePriority.High)));
+                    ModalMessageBaseViewModel high = popups.ActivePopup;
+                    Assert.True(RunFramesUntil(() => first == null)); // faded out and closed
+
+                    // A default popup still does not replace the high one on screen.
+                    Assert.False(popups.Show(PopupInteractionType.Info, Message("default", PopupMessagePriority.Default)));
+                    Assert.Same(high, popups.ActivePopup);
+                }
+                finally
+                {
+                    popups.HideActivePopup();
+                }
+            }
+        }
+
+        [Fact]
         public void TheClientHostsALobbyWhereMembersJoinAreKickedAndLeaveThroughTheLobbyProtocolAndTheHostLeavesFromTheMainMenu()
         {
             string me = SignIn();

@@ -124,6 +124,7 @@ namespace BrisaRa.UI
 					
 					// OnClosedAction clears the priority record once the screen finishes closing,
 					// so a popup hidden through Hide still frees the slot after its fade out.
+					PopupMessage popupMessage = new PopupMessage(data.Priority, data.PopupType);
 					ActivePopup = UIManager.Instance.ShowScreen<T>(new ScreenMetaData
 					{
 						ScreenStack = ScreenStackType.ModalMessage,
@@ -132,7 +133,7 @@ namespace BrisaRa.UI
 						Transition = ScreenTransitionType.FadeInAndOut,
 						TransitionTime = _popupFadeInOutTime,
 						Data = data,
-						OnClosedAction = () => _currentPopupMessage = null
+						OnClosedAction = () => { if (ReferenceEquals(_currentPopupMessage, popupMessage)) _currentPopupMessage = null; }
 					}) as ModalMessageBaseViewModel;
 
 					// Runs even if ShowScreen returned null, so the cursor can report an open
@@ -143,7 +144,7 @@ namespace BrisaRa.UI
 					{
 						// Recorded only after a successful show, so later CanShowPopup calls
 						// compare against what is really on screen.
-						_currentPopupMessage = new PopupMessage(data.Priority, data.PopupType);
+						_currentPopupMessage = popupMessage;
 						Broadcaster.Instance.Broadcast<ModalMessageShowedEvent>(new ModalMessageShowedEvent { Data = data });
 
 						// Only Error interactions are reported; the error info is sent as text or
