@@ -257,6 +257,9 @@ namespace BrisaRa.UI
             if (_selectedGeneratedEpisode == null || _selectedGeneratedEpisode.Round.SetSwitchers == null)
             {
                 Debug.LogError("[Prefab_UI_DevMenu] No SetSwitchers available for selected round");
+                _variantValuesForSelectedRound = new Dictionary<string, string[]>();
+                _selectedVariantSets = new Dictionary<string, string>();
+                _scrollVariants.SetCollection(VariantsList);
                 return;
             }
 
