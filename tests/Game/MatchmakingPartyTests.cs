@@ -189,6 +189,39 @@ namespace Tests.Game
             }
         }
 
+        [Fact]
+        public void AHostWhoseLobbyFoundNoMatchPressesStartAgainAndItIsSentAgain()
+        {
+            SignIn();
+            using var scene = new PrivateLobbyScene();
+            ShowsManager.Instance.SetSelectedGameModeToPrivateLobby(true, null, false);
+            using var input = new BootInput();
+            using var screens = new StartScreens(typeof(BrisaRa.UI.PrivateLobby.PrivateLobbyScreenViewModel));
+            var lobbyPart = UnityEngine.Object.Instantiate(CustomiserStoreTests.StartPrefab<Prefab_UI_Lobby>("LobbyScreenPrefab"));
+            int starts = 0;
+            var handle = Events.Broadcaster.Instance.Register<StartMatchmakingPrivateLobbyEvent>(_ => starts++);
+            try
+            {
+                lobbyPart.OnGainFocus();
+                var screen = UIManager.Instance.GetScreen<BrisaRa.UI.PrivateLobby.PrivateLobbyScreenViewModel>();
+                Assert.True(RunFramesUntil(() => screen.PlayerCountMessage != null)); // opened
+                screen.OnStartButtonPressed();
+                screen.OnStartButtonPressed();
+                Assert.Equal(1, starts);
+
+                // The services find no match for the lobby (their matchmaking-failed notification): the host's next press
+                // starts again.
+                Events.Broadcaster.Instance.Broadcast(StartMatchmakingFailedPrivateLobbyEvent.CreateFromServerNotification());
+                screen.OnStartButtonPressed();
+                Assert.Equal(2, starts);
+            }
+            finally
+            {
+                Events.Broadcaster.Instance.Deregister(handle);
+                UnityEngine.Object.DestroyImmediate(lobbyPart.gameObject);
+            }
+        }
+
         // The settings loading content sets for the whole process: the global settings and the parser's logger.
         private static readonly FieldInfo[] s_ContentStatics = new[] { typeof(CMSGlobalSettings), typeof(Rennelor.Tools.ParsingUtils.ParsingUtils) }
             .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)).Where(f => !f.IsLiteral && !f.IsInitOnly).ToArray();

@@ -31,8 +31,8 @@ namespace BrisaRa.UI.PrivateLobby
         private PrivateLobbyShowListViewModel _privateLobbyShowListViewModel;
 
         /// <summary>
-        /// Set on the first start press and never cleared in this class, so repeated presses
-        /// broadcast the start event only once.
+        /// Set on the first start press and cleared on open, on reset and when the start fails, so
+        /// repeated presses broadcast the start event only once per attempt.
         /// </summary>
         private bool _startButtonLocked = false;
 
@@ -49,6 +49,8 @@ namespace BrisaRa.UI.PrivateLobby
         private Coroutine _refreshFraggleShowsCoroutine;
 
         private EventSystem.Handle _onPlayerListClosed;
+
+        private EventSystem.Handle _onStartMatchmakingFailed;
 
         private string _cannotStartButtonMessage;
 
@@ -81,6 +83,7 @@ namespace BrisaRa.UI.PrivateLobby
         protected override void OnOpened()
         {
             base.OnOpened();
+            _startButtonLocked = false;
 
             // Any earlier refresh coroutine is stopped before a new one starts, so reopening never
             // leaves two refreshes running.
@@ -96,6 +99,7 @@ namespace BrisaRa.UI.PrivateLobby
             // Registered on open and deregistered on close; the handle is overwritten each open,
             // so open and close must stay paired.
             _onPlayerListClosed = Broadcaster.Instance.Register<PlayerListClosed>(OnPlayerListClosed);
+            _onStartMatchmakingFailed = Broadcaster.Instance.Register<StartMatchmakingFailedPrivateLobbyEvent>(_ => _startButtonLocked = false);
         }
 
         protected override void OnClosed()
@@ -104,6 +108,7 @@ namespace BrisaRa.UI.PrivateLobby
             // Child screens are hidden and their references dropped, so a later episode start or
             // close does not act on stale screens.
             Broadcaster.Instance.Deregister(_onPlayerListClosed);
+            Broadcaster.Instance.Deregister(_onStartMatchmakingFailed);
 
             if (_privateLobbyPlayerListViewModel != null)
             {
@@ -301,6 +306,7 @@ namespace BrisaRa.UI.PrivateLobby
             CannotStartButtonMessage = _localisedStrings.GetString(ShowsManager.Instance.IsPrivateLobbyShowSelected ?
                 kLobbyHostStartPlayersNotEnoughLocalisationKey : kLobbyHostNoShowsSelectedKey);
             ShowCode = false;
+            _startButtonLocked = false;
             base.ResetVariables();
         }
     }
