@@ -54,8 +54,7 @@ namespace BrisaRa.UI
         {
             // Start runs after OnEnable, so the default tab replaces whatever OnEnable chose on
             // the first activation.
-            _currentTabIndex = _defaultTabIndex;
-            SelectCurrentTab();
+            ChangeToTab(_defaultTabIndex);
         }
         #endregion
 
