@@ -79,7 +79,7 @@ namespace BrisaRa.UI
 
         public void OnPointerDown(PointerEventData eventData)
         {
-            if (eventData.button == PointerEventData.InputButton.Left)
+            if (IsInteractable && eventData.button == PointerEventData.InputButton.Left)
             {
                 // Reports the click on pointer down rather than pointer up, so tabs change as soon
                 // as the button is pressed.
