@@ -254,13 +254,15 @@ namespace BrisaRa
                 // In team games, if the local player is on the winning team they become the
                 // featured winner, so the local player stands in front.
                 PlayerMetadata localPlayer = _clientPlayerManager.LocalPlayer_ReadOnly != null ? _clientPlayerManager.GetPlayerMetadataFromPlayerId(_clientPlayerManager.LocalPlayer_ReadOnly.remotePlayerID) : null;
+                uint featuredPlayerId = _winnerPlayerId;
                 if (localPlayer != null && localPlayer.TeamId == winnerPlayerMetadata.TeamId)
                 {
                     winnerPlayerMetadata = localPlayer;
+                    featuredPlayerId = _clientPlayerManager.LocalPlayer_ReadOnly.remotePlayerID;
                 }
 
                 SetupWinnersTextForTeam(winnerPlayerMetadata.TeamId);
-                ConfigureTeamMembersResults(winnerPlayerMetadata, _winnerPlayerId, animProp);
+                ConfigureTeamMembersResults(winnerPlayerMetadata, featuredPlayerId, animProp);
                 _canReport = true;
             }
             else if (MIVAREX.Utility.Singleton<GlobalGameStateClient>.Instance.IsSquadShow)
@@ -464,7 +466,11 @@ namespace BrisaRa
 
         private GameObject CreateVictoryAnimationProp(GameObject go)
         {
-            GameObject animProp = Instantiate(go, _animationSpawnPosition);
+            GameObject animProp = go != null ? Instantiate(go, _animationSpawnPosition) : new GameObject(nameof(VictoryScreenViewModel), typeof(Animation));
+            if (go == null)
+            {
+                animProp.transform.SetParent(_animationSpawnPosition, false);
+            }
             Animation  animation = animProp.GetComponent<Animation>();
             // The prop is stopped and hidden until PlayVictoryAnimations shows and plays it with
             // the winner's pose.
@@ -489,10 +495,9 @@ namespace BrisaRa
                 {
                     // Every other player in the winner's squad takes the next plinth; nameplate 0
                     // belongs to the winner, so squadmates use positionIndex + 1.
-                    if (clientPlayerDataForWinner.SquadID == networkPlayerDataClient.SquadID && clientPlayerDataForWinner.remotePlayerID != networkPlayerDataClient.remotePlayerID)
+                    if (clientPlayerDataForWinner.SquadID == networkPlayerDataClient.SquadID && clientPlayerDataForWinner.remotePlayerID != networkPlayerDataClient.remotePlayerID && positionIndex < squadPlinthsAndNameplatesData.Length)
                     {
-                        // Unlike the team path, positionIndex is not checked against the plinth
-                        // array here.
+                        // As in the team path, placement stops once plinths run out.
                         ConfigureWinnerSquadmates(animProp, squadPlinthsAndNameplatesData, positionIndex, networkPlayerDataClient, positionIndex + 1);
                         positionIndex++;
                     }
