@@ -64,6 +64,15 @@ namespace BrisaRa
             }
         }
 
+        protected override void OnDestroy()
+        {
+            if (PartyStateManager.Instance != null && PartyStateManager.Instance.VoicePartyManager != null)
+            {
+                PartyStateManager.Instance.VoicePartyManager.OnAudioDevicesChangesCallback -= UpdateAudioInputDevices;
+            }
+            base.OnDestroy();
+        }
+
         protected override void OnEnable()
         {
             base.OnEnable();
