@@ -78,9 +78,9 @@ public class CurrencyBundleViewModel : ViewModel
         RaisePropertyChanged(nameof(Bonus), null, false);
         RaisePropertyChanged(nameof(ImageId), null, false);
 
-        // The panel data is replaced directly without raising CurrencyPanelData changed, so views
-        // bound to it only see the new value on their next read.
-        _currencyPanelData = new CurrencyPanelViewModel.CurrencyPanelData(_currencyBundleData.Currency, LocalisationUtils.ToLocalizedCultureString(_currencyBundleData.AmountOfCurrency));
+        // The panel data is replaced through the property, which raises CurrencyPanelData changed
+        // so bound views update.
+        CurrencyPanelData = new CurrencyPanelViewModel.CurrencyPanelData(_currencyBundleData.Currency, LocalisationUtils.ToLocalizedCultureString(_currencyBundleData.AmountOfCurrency));
     }
 
     private string GetCurrencyLocalisedText()
