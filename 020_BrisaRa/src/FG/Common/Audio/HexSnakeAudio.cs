@@ -92,7 +92,7 @@ namespace FG.Common.Audio
 
             // Keys off the loops only on the frame progress first reaches 1, not on every frame
             // spent at the end.
-            if(_lastParamValue < 1 && paramValue >= 1)
+            if(_mechaAudioEvents != null && _lastParamValue < 1 && paramValue >= 1)
             {
                 for(int i = 0; i < _mechaAudioEvents.Length; i++)
                 {
