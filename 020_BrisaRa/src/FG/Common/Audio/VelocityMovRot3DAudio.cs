@@ -158,7 +158,7 @@ namespace FG.Common.Audio
 		}
 
 		/// <summary>
-		/// Only one of the two events is stopped here, because the rotation branch is an else-if.
+		/// Both the movement and the rotation events are stopped here.
 		/// Resetting the counters makes the next enable start from a clean "not playing" state.
 		/// </summary>
 		private void OnDisable()
@@ -169,7 +169,7 @@ namespace FG.Common.Audio
 				{
 					AudioManager.StopAudioEvent(ref _evtMoving, true);
 				}
-				else if (_evtRotating.isValid())
+				if (_evtRotating.isValid())
 				{
 					AudioManager.StopAudioEvent(ref _evtRotating, true);
 				}
