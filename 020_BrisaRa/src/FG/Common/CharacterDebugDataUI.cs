@@ -183,12 +183,13 @@ namespace FG.Common
 		/// </summary>
 		private void OnStopTrackingData(CharacterDataTracker dataTracker)
 		{
-			// Mantle and slide handlers are not in this list, so they stay attached after tracking
-			// stops.
+			// Every handler attached in SetDataTracker is detached here when tracking stops.
 			_dataTracker.OnBasicDataUpdated -= OnBasicDataUpdated;
 			_dataTracker.OnCollisionDataUpdated -= OnCollisionDataUpdated;
 			_dataTracker.OnGrabDataUpdated -= OnGrabDataUpdated;
 			_dataTracker.OnCarryDataUpdated -= OnCarryDataUpdated;
+			_dataTracker.OnMantleDataUpdated -= OnMantleDataUpdated;
+			_dataTracker.OnSlideDataUpdated -= OnSlideDataUpdated;
 			_dataTracker.OnStopTrackingData -= OnStopTrackingData;
 			_dataTracker.OnModifierDataUpdated -= OnModifierDataUpdated;
 			_dataTracker.OnSpeedBoostDataUpdated -= OnSpeedBoostDataUpdated; 
