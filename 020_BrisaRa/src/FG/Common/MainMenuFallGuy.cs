@@ -138,6 +138,8 @@ public class MainMenuFallGuy : MonoBehaviour
 		}
         else
 		{
+			_currentMoveTween?.Complete();
+			_currentMoveTween = null;
 			ShowNameTag(active);
 
 			if (active)
