@@ -154,8 +154,8 @@ namespace FG.Common.UI
             for (var i = 0; i < _inputListeners.Count; i++)
             {
                 // Old-style listeners may be destroyed while still registered, hence the
-                // null-conditional.
-                _inputListeners[i]?.InFocusUpdate();
+                // null check.
+                if (_inputListeners[i] != null) _inputListeners[i].InFocusUpdate();
             }
 
             for (var i = 0; i < _newInputListeners.Count; i++)
