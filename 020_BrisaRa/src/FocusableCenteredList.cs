@@ -96,9 +96,9 @@ public class FocusableCenteredList : FocusableCarousel
         {
             newNormalizedPosX = (centerOffset.x) / viewWidth;
             // Compensating for the area outside of the size of the scrollview
-            if (newNormalizedPosX < 0f)
+            if (newNormalizedPosX < -1f)
             {
-                newNormalizedPosX = 0f;
+                newNormalizedPosX = -1f;
             }
             else if (newNormalizedPosX > 1f)
             {
