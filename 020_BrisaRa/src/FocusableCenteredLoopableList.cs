@@ -213,8 +213,8 @@ public class FocusableCenteredLoopableList : FocusableCenteredList
 
 	/// <summary>
 	/// Maps the item centre to a normalised scroll position, clamped to 0 and 1 at the ends. E.g.
-	/// viewport 800 gives half 400; item centre 900 in content 2000 gives (900 - 400) / 2000 =
-	/// 0.25.
+	/// viewport 800 gives half 400; item centre 900 in content 2000 gives (900 - 400) / (2000 - 800)
+	/// ≈ 0.42.
 	/// </summary>
 	protected void TryCenterOnItem_Internal(TweenCallback onComplete = null)
 	{
@@ -223,7 +223,7 @@ public class FocusableCenteredLoopableList : FocusableCenteredList
 		int axis = _parentScrollRect.horizontal ? 0 : 1;
 
 		float scrollViewportSize = GetScrollViewportSize(axis) / 2;
-		float scrollableDistance = _parentScrollRect.content.sizeDelta[axis];
+		float scrollableDistance = _parentScrollRect.content.sizeDelta[axis] - GetScrollViewportSize(axis);
 
 		float itemCenterPositionOnScreen = HorizontalOrVerticalLoopCollectionBindingLayoutGroup.GetLoopableCollectionCenterPositionIndex(_collectionIndex, axis);
 		float itemCenterPositionInScrollRect = itemCenterPositionOnScreen - scrollViewportSize;
@@ -232,7 +232,7 @@ public class FocusableCenteredLoopableList : FocusableCenteredList
 		{
 			normalizedScrollPosition = 0f;
 		}
-		else if (itemCenterPositionOnScreen > scrollableDistance + scrollViewportSize)
+		else if (itemCenterPositionOnScreen >= scrollableDistance + scrollViewportSize)
 		{
 			normalizedScrollPosition = 1f;
 		}
@@ -241,8 +241,11 @@ public class FocusableCenteredLoopableList : FocusableCenteredList
 			normalizedScrollPosition = itemCenterPositionInScrollRect / scrollableDistance;
 		}
 
-		// The tween always drives the horizontal position, even when the axis is vertical.
-		_tryCenterOnItemTweener = _parentScrollRect.DOHorizontalNormalizedPos(normalizedScrollPosition, _centerItemDuration)
+		// The tween drives the position on the active axis; the vertical normalised position runs
+		// from the bottom, so it is inverted.
+		_tryCenterOnItemTweener = (axis == 0
+			? _parentScrollRect.DOHorizontalNormalizedPos(normalizedScrollPosition, _centerItemDuration)
+			: _parentScrollRect.DOVerticalNormalizedPos(1f - normalizedScrollPosition, _centerItemDuration))
 			.SetEase(_centerItemEase)
 			.OnComplete(() =>
 			{
