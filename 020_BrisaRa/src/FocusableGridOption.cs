@@ -82,7 +82,7 @@ public class FocusableGridOption : GridOption
 
 		// Focus is taken only while the cursor is visible, so hidden-cursor (pad) input does not
 		// steal focus.
-		if (Cursor.visible)
+		if (Cursor.visible && _focusable != null)
 		{
 			_focusable.SetFocus(true);
 		}
@@ -97,7 +97,7 @@ public class FocusableGridOption : GridOption
 			return;
 		}
 
-		if (Cursor.visible)
+		if (Cursor.visible && _focusable != null)
 		{
 			_focusable.SetFocus(true);
 		}
