@@ -175,9 +175,9 @@ public class GridCarrouselInputHandler : MenuInputHandler
             if (_scrollRect != null)
             {
                 // Maps the row to a 0..1 scroll ratio, e.g. row 2 of 5 rows gives 0.5; vertical
-                // normalized position counts 1 as the top, so the value is inverted. With a single
-                // row the division is 0/0.
-                float scrollNormalizedRatio = Mathf.Lerp(0f, 1f, _currentRow / (float)(_menuOptions.Length - 1));
+                // normalized position counts 1 as the top, so the value is inverted. A single row
+                // maps to 0.
+                float scrollNormalizedRatio = _menuOptions.Length > 1 ? Mathf.Lerp(0f, 1f, _currentRow / (float)(_menuOptions.Length - 1)) : 0f;
                 DOTween.To(() => _scrollRect.verticalNormalizedPosition,
                     position => _scrollRect.verticalNormalizedPosition = position, 
                     1f - scrollNormalizedRatio, 0.25f);
