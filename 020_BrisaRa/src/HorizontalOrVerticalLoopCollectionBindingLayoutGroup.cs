@@ -185,7 +185,7 @@ public abstract class HorizontalOrVerticalLoopCollectionBindingLayoutGroup : Hor
         int rectChildrenCount = rectChildren.Count;
 
         // Updates which can be done so the total sizes can be calculated when creating new items as needed.
-        if (_collectionBinding.CollectionSize > rectChildren.Count)
+        if (rectChildren.Count > 0 && _collectionBinding.CollectionSize > rectChildren.Count)
         {
             // Totals cover the whole collection, not just the live children, so content is sized
             // for every item. Example: 5 live children and CollectionSize 40 sum 40 item sizes.
@@ -194,8 +194,8 @@ public abstract class HorizontalOrVerticalLoopCollectionBindingLayoutGroup : Hor
 
         for (var i = 0; i < rectChildrenCount; i++)
         {
-            // Wraps onto the live children to stand in for items that do not exist yet. This
-            // divides by zero if there are no live children while CollectionSize is positive.
+            // Wraps onto the live children to stand in for items that do not exist yet. The
+            // loop does not run when there are no live children.
             int normalizedChildIndex = i % rectChildren.Count;
             RectTransform child = rectChildren[normalizedChildIndex];
             
@@ -323,7 +323,7 @@ public abstract class HorizontalOrVerticalLoopCollectionBindingLayoutGroup : Hor
             
             // Item size is cached once from the last child laid out and not recomputed later, so
             // it assumes every item has the same size.
-            if (_itemSizePlusPadding <= 0)
+            if (_itemSizePlusPadding <= 0 && rectChildren.Count > 0)
             {
                 _itemSizePlusPadding = requiredSpace * scaleFactor + spacing;
             }
