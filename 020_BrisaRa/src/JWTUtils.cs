@@ -136,13 +136,13 @@ public static class JWTUtils
         }
 
         /// <summary>
-        /// Writes into a fixed 256-byte array and returns the whole array. The out length tells how
-        /// many leading bytes hold data.
+        /// Writes into a buffer of at least 256 bytes and returns the whole buffer. The out length
+        /// tells how many leading bytes hold data.
         /// </summary>
         public byte[] ToByteArray(out long length)
         {
-            byte[] buff = new byte[256];
-            using (Stream stream = new MemoryStream(buff))
+            byte[] buff;
+            using (MemoryStream stream = new MemoryStream(256))
             {
                 Write(payload.payload, stream);
                 Write(payload.nbf, stream);
@@ -154,14 +154,15 @@ public static class JWTUtils
 
                 // The stream position after the last write is the number of bytes used.
                 length = stream.Position;
+                buff = stream.GetBuffer();
             }
             return buff;
         }
         static void Write(string str, Stream stream)
         {
-            int length = str.Length;
-            stream.WriteByte((byte)length);
             var bytes = Encoding.UTF8.GetBytes(str);
+            int length = bytes.Length;
+            stream.WriteByte((byte)length);
             stream.Write(bytes, 0, bytes.Length);
         }
         static void Write(int num, Stream stream)

@@ -64,5 +64,20 @@ namespace Tests.Foundation
             Assert.Equal(5, sampler.Median);
             Assert.Equal(9, sampler.Max);
         }
+
+        [Fact]
+        public void TokenCompactFormRoundTripsStringsLongerThanItsFirstBuffer()
+        {
+            JWTUtils.JWTData token = JWTUtils.JWTData.Default;
+            token.payload = new JWTUtils.JWTData.Payload { payload = new string('p', 200), nbf = 10, exp = 20, iat = 5, iss = "issuer", aud = "audience" };
+            token.signature = new string('s', 86);
+
+            byte[] bytes = token.ToByteArray(out long length);
+            JWTUtils.JWTData back = JWTUtils.JWTData.FromByteArray(bytes);
+
+            Assert.Equal(316, length);
+            Assert.Equal((token.payload.payload, 10, 20, 5, "issuer", "audience"), (back.payload.payload, back.payload.nbf, back.payload.exp, back.payload.iat, back.payload.iss, back.payload.aud));
+            Assert.Equal(token.signature, back.signature);
+        }
     }
 }
