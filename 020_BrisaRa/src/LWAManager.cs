@@ -99,7 +99,8 @@ public class LWAManager : Singleton<LWAManager>
 
         // The environment loader is asynchronous. Without the client id, none of the requests
         // below can be built.
-        yield return request.isDone;
+        while (!request.isDone)
+            yield return null;
 
         if (request.asset is ServicesEnvironment servicesEnvironment)
         {
@@ -267,9 +268,16 @@ public class LWAManager : Singleton<LWAManager>
             yield return request.SendWebRequest();
 
             // The body is parsed and stored before the status check because error responses also
-            // carry an Error field in JSON.
-            string rep = Encoding.UTF8.GetString(request.downloadHandler.data);
-            var resp = JsonConvert.DeserializeObject<DeviceAuthorizationResponse>(rep);
+            // carry an Error field in JSON. A failed connection leaves no body and an error page is
+            // not JSON; both give a null response, so the request's own error is reported.
+            DeviceAuthorizationResponse resp = null;
+            try
+            {
+                resp = JsonConvert.DeserializeObject<DeviceAuthorizationResponse>(request.downloadHandler.text ?? string.Empty);
+            }
+            catch (JsonException)
+            {
+            }
 
             PrimeGamingHandler.Instance.SetDeviceAuthorizationResponse(resp);
 
@@ -281,7 +289,7 @@ public class LWAManager : Singleton<LWAManager>
                 LogDebug($"[LWA] Expires in - {resp.ExpiresIn}");
 
                 // The server's polling interval is kept for StartPollingAccessTokenRequest, which
-                // waits a tenth of it between attempts.
+                // waits that long between attempts.
                 _authInterval = resp.Interval;
 
                 OnDeviceAuthorizationRequestSuccess?.Invoke();
@@ -289,7 +297,7 @@ public class LWAManager : Singleton<LWAManager>
             else
             {
                 LogError($"[LWA] Error {request.responseCode} {request.error}");
-                HandleError(Method.Link, resp.Error);
+                HandleError(Method.Link, resp?.Error ?? request.error);
             }
         }
 
@@ -305,8 +313,8 @@ public class LWAManager : Singleton<LWAManager>
         _accessTokenRequestCompleted = false;
 
         // Real-time waits keep polling going even when game time scale is changed. For example, an
-        // interval of 5 gives waits of 0.5 s.
-        var interval = CoroutineUtils.WaitForSecondsRealtime.Get(_authInterval / 10f);
+        // interval of 5 gives waits of 5 s.
+        var interval = CoroutineUtils.WaitForSecondsRealtime.Get(_authInterval);
 
         // The expiry is measured against server time, not the local clock, so a shifted machine
         // clock cannot stretch or cut the window.
