@@ -332,7 +332,7 @@ public class NavigationOverlayManager : ViewModel
 
     private void Update()
     {
-        if (_hasSupportReturnsNavPrompt)
+        if (_hasSupportReturnsNavPrompt && this._supportReturnsNavPrompt.gameObject.activeSelf)
         {
             // Buttons only poll their input while they are visible.
             this._supportReturnsNavPrompt.Button.InFocusUpdate();
