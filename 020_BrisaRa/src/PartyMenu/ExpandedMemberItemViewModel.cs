@@ -221,7 +221,8 @@ namespace PartyMenu
             // status and to still be in voice chat.
             bool showSecondaryGlyph = isEmptySlot || (ShowAudioStatus && !_item.Member.HasLeftVoiceChat);
 
-            ShowPrimaryControllerGlyph = show && showSecondaryGlyph;
+            ShowPrimaryControllerGlyph = show;
+            ShowSecondaryControllerGlyph = show && showSecondaryGlyph;
         }
 
         public void SetState(bool showMemberGraphics)
