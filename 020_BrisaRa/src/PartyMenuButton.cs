@@ -137,18 +137,30 @@ public class PartyMenuButton : MonoBehaviour, ISelectableItem
     }
 
     /// <summary>
-    /// The optional images and labels are used without null checks, so each must still be assigned.
+    /// The optional images and labels are only updated when assigned.
     /// </summary>
     private void UpdateGraphics()
     {
         _pressed.SetActive(_isPressed);
         _released.SetActive(!_isPressed);
 
-        _pressedImage.gameObject.SetActive(_isPressed);
-        _releasedImage.gameObject.SetActive(!_isPressed);
+        if (_pressedImage != null)
+        {
+            _pressedImage.gameObject.SetActive(_isPressed);
+        }
+        if (_releasedImage != null)
+        {
+            _releasedImage.gameObject.SetActive(!_isPressed);
+        }
 
-        _pressedTextLabel.SetActive(_isPressed);
-        _releasedTextLabel.SetActive(!_isPressed);
+        if (_pressedTextLabel != null)
+        {
+            _pressedTextLabel.SetActive(_isPressed);
+        }
+        if (_releasedTextLabel != null)
+        {
+            _releasedTextLabel.SetActive(!_isPressed);
+        }
     }
 
     private void OnMouseHover(bool isHovering)
