@@ -286,7 +286,7 @@ public class PartyNameTag : ViewModel
 
         // Punches only on the change from not ready to ready, so repeated Ready updates do not
         // restart the tween.
-        if (ready && !_currentIsReady)
+        if (ready && !_currentIsReady && _readyIconGO != null)
         {
             _readyIconGO.transform.DOPunchScale(_readyInitScale * ScalePunch, 0.2f).OnComplete(OnPunchScaleComplete);
         }
