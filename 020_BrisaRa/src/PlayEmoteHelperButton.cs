@@ -56,8 +56,8 @@ public class PlayEmoteHelperButton : MonoBehaviour
 
     private bool ShouldUseKeyboardMouseLayout()
     {
-        // If no controller has been used yet, this call's result is dereferenced directly.
-        var lastActiveController = ReInput.controllers.GetLastActiveController().type;
+        // If no controller has been used yet, this call returns null and the controller layout is used.
+        var lastActiveController = ReInput.controllers.GetLastActiveController()?.type;
         return lastActiveController == ControllerType.Keyboard || lastActiveController == ControllerType.Mouse;
     }
 

@@ -133,7 +133,7 @@ namespace BrisaRa
                 var controller = ReInput.controllers.GetLastActiveController();
                 // A DualSense custom controller counts as a valid joystick even though its type is
                 // not Joystick.
-                if (controller.type == ControllerType.Joystick || RewiredManager.IsDualSenseCustomController(controller))
+                if (controller?.type == ControllerType.Joystick || RewiredManager.IsDualSenseCustomController(controller))
                 {
                     return controller;
                 }

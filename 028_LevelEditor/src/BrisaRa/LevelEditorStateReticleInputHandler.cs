@@ -3152,7 +3152,7 @@ public abstract class LevelEditorStateReticleInputHandler : LevelEditorStateReti
     public static bool IsKeyboardMouseController()
     {
         Rewired.Controller controller = Rewired.ReInput.controllers.GetLastActiveController();
-        return controller.type == Rewired.ControllerType.Keyboard || controller.type == Rewired.ControllerType.Mouse;
+        return controller?.type == Rewired.ControllerType.Keyboard || controller?.type == Rewired.ControllerType.Mouse;
     }
 
     /// <summary>
