@@ -87,7 +87,9 @@ public class PlayerScoreDisplayCanvas : PlayerInfoDisplay {
     private void AnimPart1() {
         // Zero-length steps snap icon and text visible and the body back to its origin before the
         // 0.5 s rise, so a replay restarts from the same spot.
+        DOTween.Kill(this);
         Sequence moveSequence = DOTween.Sequence()
+            .SetId(this)
             .PrependInterval(0f)
             .Append(_iconImage.DOFade(1.0f, 0.0f))           // Show Icon
             .Append(_text.DOFade(1.0f, 0.0f))                // Show Score Text
@@ -104,12 +106,14 @@ public class PlayerScoreDisplayCanvas : PlayerInfoDisplay {
         // The icon and text fade in separate sequences; only the text fade clears IsAnimating,
         // after 0.25 s.
         Sequence moveSequence = DOTween.Sequence()
+            .SetId(this)
             .Append(_iconImage.DOFade(0.0f, 0.25f))          // Hide Icon
             .SetEase(Ease.OutCubic);
 
         moveSequence.Play();
 
         Sequence textAnimSequence = DOTween.Sequence()
+            .SetId(this)
             .Append(_text.DOFade(0.0f, 0.25f))  // Hide Score Text
             .SetEase(Ease.OutCubic)
             .OnComplete(() => AnimEnd());
