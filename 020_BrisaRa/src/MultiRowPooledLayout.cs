@@ -173,9 +173,8 @@ public class MultiRowPooledLayout : MonoBehaviour
         {
             if (IsVertical)
             {
-                // This resets vertical to 0 (the bottom), unlike ResetScrollRectPos, which uses 1
-                // (the top).
-                _scrollRect.verticalNormalizedPosition = 0;
+                // A vertical position of 1 is the top, as in ResetScrollRectPos.
+                _scrollRect.verticalNormalizedPosition = 1;
             }
             else
             {

@@ -162,7 +162,7 @@ public class PooledGridLayout : MonoBehaviour
         }
         else
         {
-            RefreshData();
+            ReloadData();
         }
     }
     
@@ -174,7 +174,7 @@ public class PooledGridLayout : MonoBehaviour
         {
             if (IsVertical)
             {
-                _scrollRect.verticalNormalizedPosition = 0;
+                _scrollRect.verticalNormalizedPosition = 1;
             }
             else
             {
