@@ -32,6 +32,7 @@ public class Prefab_UI_AchievementsMenu : OptionsViewModel
     private Rewired.Player _rewiredPlayer;
 
     private bool _updateProgressBarOnce = true;
+    private string _progressTextFormat;
 
     public void Start()
     {
@@ -139,9 +140,11 @@ public class Prefab_UI_AchievementsMenu : OptionsViewModel
         // go past 1.
         _progressBarMask.fillAmount = Mathf.Clamp((float)unlockedAchievements / totalAchievements, 0, 100);
 
-        // The label's current text is the format string, so once formatted the placeholders are
-        // gone and later updates reuse the filled text.
-        _achievementProgressText.text = string.Format(_achievementProgressText.text, unlockedAchievements, totalAchievements, (int)achievementPercentage);
+        // The label's original text is the format string, kept aside so every update formats
+        // from it.
+        if (_progressTextFormat == null)
+            _progressTextFormat = _achievementProgressText.text;
+        _achievementProgressText.text = string.Format(_progressTextFormat, unlockedAchievements, totalAchievements, (int)achievementPercentage);
         _updateProgressBarOnce = false;
     }
 
