@@ -60,7 +60,7 @@ public class Prefab_UI_Networking_Metrics : MonoBehaviour {
             // A client uses the first registered client only.
             NetworkClient client = NetworkClient.allClients[0];
 
-            RTT = client.GetRTT();
+            RTT = 0.001f * client.GetRTT();
         }
         else
             return; // Not connected
