@@ -168,6 +168,7 @@ public class RemainingTimeViewModel : ViewModel
 
     private void OnCMSDataParsed(CMSDataParsedEvent _)
     {
+        _currentTextFormat = TextFormat.Hours;
         SetTextFormatFromLocalisedId(_localisedId, true);
     }
 
