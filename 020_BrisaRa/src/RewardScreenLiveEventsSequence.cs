@@ -172,11 +172,14 @@ public class RewardScreenLiveEventsSequence : RewardScreenSequence
             {
                 waitTime = anim.DoCloseTween();
             }
-            // Destroyed at once, before its close tween is awaited.
-            Destroy(liveGO);
         }
         yield return CoroutineUtils.WaitForSeconds.Get(waitTime);
 
+        foreach (GameObject liveGO in goRows)
+        {
+            // Destroyed once its close tween has been awaited.
+            Destroy(liveGO);
+        }
         goRows.Clear();
     }
 
