@@ -235,6 +235,8 @@ public class RoundEventsAnalyticProcessor : IAnalyticProcessor
             GDbg.DebugLog("[RoundEventsAnalyticProcessor] - Match started");
 
             _collectablesAnalytics.Clear();
+            _episodeDistanceRun = 0f;
+            _episodePlayerScore = 0;
 
             _roundNumber = 0;
             _startEpisodeTime = System.DateTime.UtcNow;
