@@ -43,7 +43,7 @@ namespace Scripts.UI.RewardScreen
             // Total time is duration plus the 0.05 second pause, e.g. 1.05 seconds for duration 1:
             // scale up in half, swap sprite, pause, scale back.
             tweenSequence.Append(_rewardLockImage.rectTransform.DOScale(Vector3.one * 1.5f, duration / 2).SetEase(Ease.InCubic));
-            tweenSequence.AppendCallback(() => { SetLocked(false); });
+            tweenSequence.AppendCallback(() => { _rewardLockImage.sprite = _unlockedSprite; });
             tweenSequence.AppendInterval(0.05f);
             tweenSequence.Append(_rewardLockImage.rectTransform.DOScale(Vector3.one, duration / 2).SetEase(Ease.OutCubic));
 
