@@ -96,16 +96,36 @@ public class SetCanvasScaleMatchingForPlatforms : MonoBehaviour
     }
 
     /// <summary>
-    /// Only the PC flag is tested, so a condition that targets only other platforms never applies.
+    /// The running platform is tested against the flags; platforms not listed here count as PC.
     /// </summary>
     private bool CurrentPlatformIsATarget(Platform targetPlatforms)
     {
-        if ((targetPlatforms & Platform.PC) == Platform.PC)
+        Platform currentPlatform = GetCurrentPlatform();
+        if ((targetPlatforms & currentPlatform) == currentPlatform)
         {
             return true;
         }
 
         return false;
+    }
+
+    private static Platform GetCurrentPlatform()
+    {
+#if UNITY_ANDROID || UNITY_IOS
+        return Platform.Mobile;
+#elif UNITY_PS4
+        return Platform.PS4;
+#elif UNITY_PS5
+        return Platform.PS5;
+#elif UNITY_SWITCH
+        return Platform.Switch;
+#elif UNITY_GAMECORE_SCARLETT
+        return Platform.XSX;
+#elif UNITY_XBOXONE || UNITY_GAMECORE_XBOXONE
+        return Platform.XB1;
+#else
+        return Platform.PC;
+#endif
     }
 
     private bool CurrentScreenRatioMeetsCondition(ScaleMatchingCondition condition)
