@@ -212,7 +212,7 @@ public class SimpleCarrouselInputHandler : MenuInputHandler
 				
 				// 0 for the first option, 1 for the last, e.g. index 1 of 3 gives 0.5; vertical is
 				// inverted because 1 is the top.
-				float scrollNormalizedRatio = Mathf.Lerp(0f, 1f, _currentIndex / (float)(_menuOptions.Length - 1));
+				float scrollNormalizedRatio = _menuOptions.Length > 1 ? Mathf.Lerp(0f, 1f, _currentIndex / (float)(_menuOptions.Length - 1)) : 0f;
 				if(_IsVertical)
 				{
 					if(_animateSelection && allowAnimation)
