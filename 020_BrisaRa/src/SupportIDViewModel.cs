@@ -172,11 +172,17 @@ public class SupportIDViewModel : ViewModel
             yield break;
         }
 
-        yield return Singleton<CatapultServicesManager>.Instance.InitialiseCatapultGatewayConnectionRoutine();
+        StartCoroutine(Singleton<CatapultServicesManager>.Instance.InitialiseCatapultGatewayConnectionRoutine());
+        // Waits for the gateway instance, but no longer than WaitForGatewayConfigSecs.
+        float giveUpTime = Time.realtimeSinceStartup + WaitForGatewayConfigSecs;
+        while (CatapultGatewayConnection.Instance == null && Time.realtimeSinceStartup < giveUpTime)
+        {
+            yield return null;
+        }
 
         _credentialProvider = _platformServices.IdentityProvider.CreateCredentialProvider();
 
-        // Both fields are assigned only after the gateway routine completes; GetCredential and
+        // Both fields are assigned only after the gateway wait ends; GetCredential and
         // SendLookupRequest depend on them.
         _accountRemoteService = CatapultGatewayConnection.Instance.HttpRemoteServices.GetService<IAccountRemoteService>();
     }
