@@ -58,6 +58,8 @@ public class SymphonyRewardsManager : Singleton<SymphonyRewardsManager>
 
     private bool _initialising;
 
+    private bool _isLoggedIn;
+
     private Handle? _symphonyRewardsInitFlowEventHandler;
     private Handle? _onWalletUpdateHandler;
     private Handle? _reloadGameEventHandler;
@@ -134,7 +136,7 @@ public class SymphonyRewardsManager : Singleton<SymphonyRewardsManager>
     /// </summary>
     private void TryInit()
     {
-        if (IsCmsLoaded && !_initialising && !WasInit) Init();
+        if (IsCmsLoaded && _isLoggedIn && !_initialising && !WasInit) Init();
     }
     
     private void Init()
@@ -164,11 +166,11 @@ public class SymphonyRewardsManager : Singleton<SymphonyRewardsManager>
     private void SetUnclaimedRewards(Result<UnclaimedRewardsDto> unclaimedRewards)
     {
         _unclaimedRewardsDto = unclaimedRewards.Body;
-        // Body is used as is; if it or its Rewards are null, the analytics loop below throws
-        // before the initialized event is sent.
+        // Body is used as is; if it or its Rewards are null, analytics are skipped and the
+        // initialized event is still sent.
         WasInit = true;
         _initialising = false;
-        TrackGetUnclaimedRewardsAnalyticsEvent();
+        if (_unclaimedRewardsDto?.Rewards != null) TrackGetUnclaimedRewardsAnalyticsEvent();
         Broadcaster.Instance.Broadcast(new OnSymphonyRewardsInitializedEvent());
     }
     
@@ -198,6 +200,7 @@ public class SymphonyRewardsManager : Singleton<SymphonyRewardsManager>
     private void OnLoginSuccessfulEvent(LoginSuccessfulEvent evt)
     {
         _mainMenuManager = ServiceLocator.Service<MainMenuManager>.Get();
+        _isLoggedIn = true;
         TryInit();
     }
 
