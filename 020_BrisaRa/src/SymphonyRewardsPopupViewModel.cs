@@ -140,6 +140,7 @@ public class SymphonyRewardsPopupViewModel : FramedRewardPopupViewModel
         base.RaisePropertyChanged("IsSeasonPass");
         base.RaisePropertyChanged("Crowns");
         base.RaisePropertyChanged("Kudos");
+        base.RaisePropertyChanged("FullConversionText");
         base.RaisePropertyChanged("SymphonyConversionRatio");
 
         if (IsSymphonyConversion)
