@@ -63,6 +63,7 @@ public class TeamScoreAudio : GameSystem
 				_prevLocalTeamScore = evt.score;
 			}
 
+			_prevLocalTeamScore = evt.score;
 		}
 	}
 
