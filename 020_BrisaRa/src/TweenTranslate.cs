@@ -49,6 +49,13 @@ public class TweenTranslate : MonoBehaviour
         }
     }
 
+    private void OnDisable()
+    {
+        // Unity stops coroutines on disable, so the handle no longer refers to a running routine.
+        _tweenRoutine = null;
+        IsTweening = false;
+    }
+
     private IEnumerator Translate(Vector3 from, Vector3 to, float duration, float delay, System.Action onComplete)
     {
         IsTweening = true;
