@@ -59,6 +59,11 @@ namespace UI
             // Waits a frame because binding detection is not reliable until Start.
             yield return null;
 
+            if (_menuPlayer == null)
+            {
+                yield break;
+            }
+
             BuildTriggerElementToActionsMap(out var elementToActions, out var triggerElements);
             DetectPotentialTriggeredActions(triggerElements, elementToActions);
         }
@@ -139,7 +144,7 @@ namespace UI
         private bool InvokeIfActionWasNotLocked(int rewiredAction)
         {
             // Returns false only when a release was swallowed, otherwise true.
-            if (_menuPlayer.GetButtonUp(rewiredAction))
+            if (_menuPlayer != null && _menuPlayer.GetButtonUp(rewiredAction))
             {
                 if (_potentialTriggeredActions.Contains(rewiredAction))
                 {
