@@ -87,7 +87,7 @@ public class UILobbyCharacter : MonoBehaviour
     public void SetCostume(CustomisationSelections customisationSelection)
     {
         // Waits for the character to finish initialising before the costume is applied.
-        _fallGuysInitialiser.ExecuteWhenInitialised(() => Singleton<CustomisationManager>.Instance.ApplyCustomisationsToFallGuy(gameObject, customisationSelection, -1));
+        _fallGuysInitialiser.ExecuteWhenInitialised(() => Singleton<CustomisationManager>.Instance.ApplyCustomisationsToFallGuy(_fallGuyGO, customisationSelection, -1));
     }
 
     private void ResetFallGuy()
