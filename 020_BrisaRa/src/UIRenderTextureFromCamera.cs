@@ -63,7 +63,7 @@ public class UIRenderTextureFromCamera : MonoBehaviour
                 enabled = false;
             }
 
-            _renderCamera.targetTexture = _renderTex;
+            if (_renderCamera != null) _renderCamera.targetTexture = _renderTex;
             _image.texture = _renderTex;
         }
     }
