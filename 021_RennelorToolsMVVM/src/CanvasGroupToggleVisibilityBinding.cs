@@ -41,10 +41,10 @@ namespace Rennelor.Tools.MVVM
                 if (_invertValue) visible = !visible;
                 if(!visible)
                 {
-                    // These overwrite any earlier snapshot, so two hides in a row save the
-                    // already-disabled false values.
-                    _wasBlockingRaycasts = _canvasGroup.blocksRaycasts;
-                    _wasInteractable = _canvasGroup.interactable;
+                    // Only the first hide in a row takes a snapshot, so later hides keep the
+                    // values from before the group was hidden.
+                    if (_wasBlockingRaycasts == null) _wasBlockingRaycasts = _canvasGroup.blocksRaycasts;
+                    if (_wasInteractable == null) _wasInteractable = _canvasGroup.interactable;
 
                     _canvasGroup.alpha = 0;
                     _canvasGroup.blocksRaycasts = false;

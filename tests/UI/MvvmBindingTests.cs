@@ -88,6 +88,24 @@ namespace Tests.UI
         }
 
         [Fact]
+        public void GroupHiddenTwiceIsUsableAgainWhenShown()
+        {
+            var root = new GameObject("card");
+            var vm = root.AddComponent<PlayerCardViewModel>();
+            var group = Bind<CanvasGroupToggleVisibilityBinding>(root, "panel", "Visible").GetComponent<CanvasGroup>();
+            group.interactable = true;
+            group.blocksRaycasts = true;
+            EngineLoop.RunFrames(1);
+
+            vm.Visible = false;
+            vm.Visible = false;
+            vm.Visible = true;
+            Assert.Equal(1f, group.alpha);
+            Assert.True(group.interactable);
+            Assert.True(group.blocksRaycasts);
+        }
+
+        [Fact]
         public void DeferredChangeArrivesAtLateUpdate()
         {
             var root = new GameObject("card");
