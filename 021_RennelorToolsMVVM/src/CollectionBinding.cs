@@ -63,6 +63,7 @@ namespace Rennelor.Tools.MVVM
 		private Coroutine _handleChangedCoroutine;
 		private bool _isHandlingNewValue;
 		private IEnumerable _pendingNewValue;
+		private IEnumerable _handlingValue;
 		
 		private bool _hasStarted;
 		protected List<ViewModel> _instances = new List<ViewModel>();
@@ -245,7 +246,13 @@ namespace Rennelor.Tools.MVVM
 		private void OnDisable()
 		{
 			// A coroutine halted by disabling never clears these flags itself. Without this reset,
-			// HandleNewValue would wait forever on _isInitialising.
+			// HandleNewValue would wait forever on _isInitialising. A fill cut short is queued
+			// again, so OnEnable runs it in full.
+			if (_isHandlingNewValue)
+			{
+				_pendingNewValue = _handlingValue;
+			}
+
 			_isHandlingNewValue = false;
 			_isInitialising = false;
 		}
@@ -258,6 +265,8 @@ namespace Rennelor.Tools.MVVM
 			// which keeps the pool and just disables every instance.
 			if (val == null)
 			{
+				InterruptHandlingChanges();
+				_pendingNewValue = null;
 				Cleanup();
 				return;
 			}
@@ -281,6 +290,7 @@ namespace Rennelor.Tools.MVVM
 				InterruptHandlingChanges();
 			}
 
+			_handlingValue = enumerable;
 			_handleChangedCoroutine = StartCoroutine(HandleNewValue(enumerable));
 		}
 
@@ -427,7 +437,7 @@ namespace Rennelor.Tools.MVVM
 
 			// Ready is reported only when the children include at least the expected number of
 			// views. Extra static children can make this true early.
-			yield return new WaitUntil(() => transform.childCount >= (IsCollectionLoopable ? LoopableCollectionSize : CollectionSize));
+			yield return new WaitUntil(() => transform.childCount >= (IsCollectionLoopable ? Mathf.Min(LoopableCollectionSize, CollectionSize) : CollectionSize));
 
 			IsCollectionReady = true;
 			OnCollectionReady?.Invoke(true);
