@@ -56,15 +56,16 @@ namespace Rennelor.Tools.MVVM
             
             if (val is float)
             {
-                startVal = (float)property.GetValue(_destination.instance, null);
+                isInt = property.PropertyType == typeof(int);
+                startVal = System.Convert.ToSingle(property.GetValue(_destination.instance, null));
                 endVal = (float)val;
             }
             else if (val is int)
             {
-                isInt = true;
-                // The property is read through the incoming value's type. For example, an int
-                // value sent to a float property fails the cast.
-                startVal = (int)property.GetValue(_destination.instance, null);
+                isInt = property.PropertyType == typeof(int);
+                // The property is read and written through its own type, so an int value sent to
+                // a float property tweens as a float.
+                startVal = System.Convert.ToSingle(property.GetValue(_destination.instance, null));
                 endVal = (int)val;
             }
             else

@@ -106,6 +106,26 @@ namespace Tests.UI
         }
 
         [Fact]
+        public void IntScoreTweensAFloatFill()
+        {
+            var root = new GameObject("card");
+            var vm = root.AddComponent<PlayerCardViewModel>();
+            var fill = new GameObject("bar").AddComponent<Image>();
+            fill.transform.SetParent(root.transform);
+            var tween = fill.gameObject.AddComponent<PropertyToPropertyInterpolateBinding>();
+            Fields.Set(tween, "_sourcePropertyName", nameof(PlayerCardViewModel.Score));
+            Fields.Set(tween, "_destination", new PropertyToMemberBinding.Destination { instance = fill, member = "fillAmount" });
+            Fields.Set(tween, "_dataAdapterWrapper", new PropertyBinding.DataAdapterWrapper { adapters = new DataAdapterBase[0] });
+            Fields.Set(tween, "_durationInSeconds", 0.1f);
+            EngineLoop.RunFrames(30);
+            Assert.Equal(0f, fill.fillAmount);
+
+            vm.Score = 1;
+            EngineLoop.RunFrames(30);
+            Assert.Equal(1f, fill.fillAmount);
+        }
+
+        [Fact]
         public void DeferredChangeArrivesAtLateUpdate()
         {
             var root = new GameObject("card");
