@@ -203,7 +203,7 @@ public class RemoteImagesManager :
             out var targetHandles) &&
             targetHandles.Count > 0)
         {
-            foreach (var handle in targetHandles)
+            foreach (var handle in new List<Handle>(targetHandles))
             {
                 handle.OnComplete?.
                     Invoke(result);
