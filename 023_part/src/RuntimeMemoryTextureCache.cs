@@ -73,6 +73,8 @@ public class RuntimeMemoryTextureCache :
             _textureCache.Remove(textureId);
         }
 
+        _notUsedTextures.Remove(textureId);
+
         LogCacheDetails();
         CheckToUnloadUnusedTextures();
     }
@@ -138,9 +140,9 @@ public class RuntimeMemoryTextureCache :
     public void PurgeUnusedTextures()
     {
         // RemoveFromCache re-enters CheckToUnloadUnusedTextures, which can remove items from this
-        // list while it is being enumerated.
+        // list, so a copy of it is enumerated.
         foreach (var target
-            in _notUsedTextures)
+            in _notUsedTextures.ToArray())
         {
             RemoveFromCache(target);
         }
