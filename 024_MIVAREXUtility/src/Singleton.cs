@@ -20,6 +20,8 @@ namespace MIVAREX.Utility
 
         private static bool s_ApplicationIsQuitting = false;
 
+        private static bool s_QuitStarted = false;
+
         /// <summary>
         /// The first registered instance wins. Registering it again is allowed; any other instance
         /// is logged and ignored.
@@ -41,8 +43,8 @@ namespace MIVAREX.Utility
         {
             get
             {
-                // OnDestroy of any instance of this T sets this flag, and nothing here clears it.
-                // After one instance is destroyed, Instance returns null.
+                // Set when an instance is destroyed after OnApplicationQuit; from then on, Instance
+                // returns null rather than making a new object during shutdown.
                 if (s_ApplicationIsQuitting)
                 {
                     GDbg.DebugLogWarning("[Singleton] Instance '" + typeof(T) +
@@ -101,11 +103,30 @@ namespace MIVAREX.Utility
         }
 
         /// <summary>
-        /// Overrides must call base, or destruction no longer sets the quitting flag.
+        /// Overrides must call base, or destruction no longer clears the cached instance. Only a
+        /// destroy once the application quits sets the quitting flag; an ordinary scene change
+        /// does not.
         /// </summary>
         protected virtual void OnDestroy()
         {
-            s_ApplicationIsQuitting = true;
+            if (s_Instance == this)
+            {
+                s_Instance = null;
+            }
+
+            if (s_QuitStarted)
+            {
+                s_ApplicationIsQuitting = true;
+            }
+        }
+
+        /// <summary>
+        /// Overrides must call base. The instance stays available until it is destroyed, as
+        /// other quit handlers may still use it.
+        /// </summary>
+        protected virtual void OnApplicationQuit()
+        {
+            s_QuitStarted = true;
         }
 
         public static bool isQuitting()

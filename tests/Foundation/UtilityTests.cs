@@ -9,6 +9,8 @@ namespace Tests.Foundation
 {
     public class UtilityTests
     {
+        public class ProbeSingleton : Singleton<ProbeSingleton> { }
+
         [Fact]
         public void FreeListHandsOutClearedListsAndReusesThem()
         {
@@ -51,6 +53,18 @@ namespace Tests.Foundation
         public void ZeroQuaternionIsRefused()
         {
             Assert.Throws<System.ArgumentException>(() => new NetworkWriter().WriteCompressedQuaternion(new Quaternion(0, 0, 0, 0)));
+        }
+
+        [Fact]
+        public void SingletonIsMadeAgainAfterItsInstanceIsDestroyed()
+        {
+            ProbeSingleton first = Singleton<ProbeSingleton>.Instance;
+            // As a scene change destroys a scene's singleton: the game is not quitting.
+            Object.DestroyImmediate(first.gameObject);
+
+            ProbeSingleton second = Singleton<ProbeSingleton>.Instance;
+            Assert.True(second != null);
+            Assert.NotSame(first, second);
         }
 
         [Fact]

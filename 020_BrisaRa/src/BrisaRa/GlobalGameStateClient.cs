@@ -1725,7 +1725,7 @@ namespace BrisaRa
 			QosManager?.Dispose();
 		}
 
-		private void OnApplicationQuit()
+		protected override void OnApplicationQuit()
 		{
 			Debug.Log($"[{nameof(GlobalGameStateClient)}] OnApplicationQuit called");
 
@@ -1777,6 +1777,8 @@ namespace BrisaRa
 			{
 				_gameStateMachine.OnStateChanged -= OnStateChanged;
 			}
+
+			base.OnApplicationQuit();
 		}
 
 		private bool _checkCommandLineArguments()

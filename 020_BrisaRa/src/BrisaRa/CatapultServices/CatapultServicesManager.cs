@@ -1283,9 +1283,10 @@ namespace BrisaRa.CatapultServices
         /// <summary>
         /// Cleanup disposable connections
         /// </summary>
-        private void OnApplicationQuit()
+        protected override void OnApplicationQuit()
         {
             _gameServices?.Dispose();
+            base.OnApplicationQuit();
         }
 
         private string GetEOSLoginErrorMessage(int errorCode)
