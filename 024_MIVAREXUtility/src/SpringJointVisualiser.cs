@@ -36,10 +36,10 @@ namespace MIVAREX.Utility
             {
                 foreach(SpringJoint joint in springJoints)
                 {
-                    // Each joint needs a connectedBody, since its transform converts
-                    // connectedAnchor to world space.
+                    // A connectedBody's transform converts connectedAnchor to world space;
+                    // without one, connectedAnchor is already in world space.
                     Vector3 rigidbody0 = this.gameObject.transform.TransformPoint(joint.anchor);
-                    Vector3 rigidbody1 = joint.connectedBody.transform.TransformPoint(joint.connectedAnchor);
+                    Vector3 rigidbody1 = joint.connectedBody != null ? joint.connectedBody.transform.TransformPoint(joint.connectedAnchor) : joint.connectedAnchor;
 
                     // Zero duration draws for one frame. Depth testing is off, so the line shows
                     // through geometry.
