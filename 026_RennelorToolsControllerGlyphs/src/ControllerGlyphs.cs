@@ -131,7 +131,14 @@ namespace Rennelor.Tools.ControllerGlyphs
                 // device.
                 while (_controllerTypes.Count > 0)
                 {
-                    returnGlyph = GetGlyphFromHardwareGuid(hardwareGuid, _controllerTypes.Dequeue(), elementMap.elementIdentifierId, elementMap.axisRange, ref issueMessage);
+                    ControllerType nextType = _controllerTypes.Dequeue();
+
+                    if ((nextType == ControllerType.Keyboard || nextType == ControllerType.Mouse) && nextType != elementMap.controllerMap.controllerType)
+                    {
+                        continue;
+                    }
+
+                    returnGlyph = GetGlyphFromHardwareGuid(hardwareGuid, nextType, elementMap.elementIdentifierId, elementMap.axisRange, ref issueMessage);
 
                     if (!returnGlyph.Equals(GlyphEntryBase.GlyphEntryReturnedInfo.Empty))
                     {

@@ -33,7 +33,9 @@ namespace Rewired
 
     public partial class ControllerMap
     {
-        internal Controller Owner => ReInput.players.Players.Select(p => p.controllers.maps.ControllerOf(this)).FirstOrDefault(c => c != null);
+        /// <summary>The controller the map was added to: each map belongs to one controller, of one type.</summary>
+        internal Controller AddedTo;
+        internal Controller Owner => AddedTo ?? ReInput.players.Players.Select(p => p.controllers.maps.ControllerOf(this)).FirstOrDefault(c => c != null);
 
         public ControllerType controllerType => Owner?.type ?? (this is JoystickMap ? ControllerType.Joystick : ControllerType.Custom);
 

@@ -82,7 +82,11 @@ namespace Rewired
             {
                 private readonly List<(Controller controller, ControllerMap map)> _maps = new List<(Controller, ControllerMap)>();
 
-                internal void AddMap(Controller controller, ControllerMap map) => _maps.Add((controller, map));
+                internal void AddMap(Controller controller, ControllerMap map)
+                {
+                    map.AddedTo = controller;
+                    _maps.Add((controller, map));
+                }
 
                 internal IEnumerable<(Controller controller, ControllerMap map)> Enabled() => _maps.Where(m => m.map.enabled).ToArray();
 
