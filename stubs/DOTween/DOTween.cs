@@ -10,6 +10,7 @@ namespace DG.Tweening
     {
         public static Ease defaultEaseType = Ease.OutQuad;
         public static float defaultEaseOvershootOrAmplitude = 1.70158f;
+        public static float defaultEasePeriod = 0f;
         public static bool defaultAutoKill = true;
         public static bool defaultTimeScaleIndependent = false;
 

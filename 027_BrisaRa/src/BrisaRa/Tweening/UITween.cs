@@ -59,7 +59,7 @@ namespace BrisaRa.Tweening
             // Time is the relative progression over a duration of 1, so the result is the eased
             // fraction. Overshooting eases can leave 0..1, which is why the update methods use
             // LerpUnclamped.
-            return EaseManager.Evaluate(Easing, null, relativeProgression, 1, 0, 0);
+            return EaseManager.Evaluate(Easing, null, relativeProgression, 1, DOTween.defaultEaseOvershootOrAmplitude, DOTween.defaultEasePeriod);
         }
         
         /// <summary>
@@ -191,6 +191,10 @@ namespace BrisaRa.Tweening
                 {
                     // Past the range end, one more update with local progression 1 puts the layer
                     // at its final state, even if a frame jumped over the range.
+                    if (LayerProxies[i].LayerComponent == null)
+                    {
+                        CacheComponentValues(i);
+                    }
                     LayerProxies[i].IsActive = false;
                     SwitchUpdateType(i);
                 }
