@@ -182,7 +182,11 @@ namespace Albenia.LevelEditor.Runtime
             {
                 GDbg.DebugLogWarning($"Max Capacity not set for {id} scriptable object.");
             }
-            if (!LevelEditorOptions.maxCapacityNew.lowerLimit.HasValue)
+            if (LowerMaxCapacity == -1)
+            {
+                GDbg.DebugLogWarning($"Lower Max Capacity not set for {id} scriptable object.");
+            }
+            else if (!LevelEditorOptions.maxCapacityNew.lowerLimit.HasValue)
             {
                 LevelEditorOptions.maxCapacityNew.lowerLimit = LowerMaxCapacity;
             }
