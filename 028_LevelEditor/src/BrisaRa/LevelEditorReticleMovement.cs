@@ -534,9 +534,9 @@ public class LevelEditorReticleMovement
 		{
 			if (pos < 0)
 			{
-				// Equal to axis * (maximumPos + pos); for pos -3 and a limit of 5 this gives axis
-				// * 2.
-				offset = axis * (-(-maximumPos - pos));
+				// Equal to axis * (-maximumPos - pos); for pos -3 and a limit of 5 this gives axis
+				// * -2.
+				offset = axis * (-maximumPos - pos);
 			}
 			else
 			{
