@@ -181,12 +181,16 @@ namespace BrisaRa
             {
                 // Teardown runs before the character object is destroyed, so the motor, handlers
                 // and coroutine are released while the controller is still valid.
-                _characterController.MotorAgent.OnDestroy();
-                _characterController.UnsubscribeInitialised(playerActionPostInitHandler);
+                if (Helpers.IsNotNull(_characterController))
+                {
+                    _characterController.MotorAgent.OnDestroy();
+                    _characterController.UnsubscribeInitialised(playerActionPostInitHandler);
+                }
 
                 if (_characterTeleportCallback)
                 {
-                    _characterController.OnTeleport -= MoveCameraToPlayerAfterTeleport;
+                    if (Helpers.IsNotNull(_characterController))
+                        _characterController.OnTeleport -= MoveCameraToPlayerAfterTeleport;
                     _characterTeleportCallback = false;
                 }
 
