@@ -567,12 +567,12 @@ namespace BrisaRa
                 // Runs reticle movement before the placement check, so the check uses the current
                 // position.
                 HandleReticleMovement(true, true);
-                if (CanPlaceSelectedObject(_selectedObject))
+                if (Helpers.IsNotNull(_selectedObject) && CanPlaceSelectedObject(_selectedObject))
                 {
                     PlaceObject(_selectedObject, false, true, true, false, 256);
                     recordParamChange = false;
                 }
-                else if (Helpers.IsNotNull(_selectedObject.ParentObject))
+                else if (Helpers.IsNotNull(_selectedObject) && Helpers.IsNotNull(_selectedObject.ParentObject))
                 {
                     levelEditor.ObjectChange(_selectedObject, 132, global::LevelEditor.RecordType.Unset);
                     SetSelectedObject(_selectedObject.ParentObject, true, false, false);
@@ -675,7 +675,7 @@ namespace BrisaRa
                 }
             }
 
-            if (Helpers.IsNotNull(hitObject) && HasHighlightedObject())
+            if (bestDistance == float.MaxValue && HasHighlightedObject())
             {
                 HighlightObject(null);
                 _adjustHoverHeight = true;
