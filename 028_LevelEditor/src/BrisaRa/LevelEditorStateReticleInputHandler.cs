@@ -1445,7 +1445,7 @@ public abstract class LevelEditorStateReticleInputHandler : LevelEditorStateReti
             }
             else
             {
-                GDbg.DebugLogError($"Expected Gameobject to be returned from coroutine but was {cloneObjectCoroutine.Current.GetType()}");
+                GDbg.DebugLogError($"Expected Gameobject to be returned from coroutine but was {cloneObjectCoroutine.Current?.GetType()}");
             }
 
             if(clone.IsNull())
@@ -1587,7 +1587,7 @@ public abstract class LevelEditorStateReticleInputHandler : LevelEditorStateReti
             }
             else
             {
-                GDbg.DebugLogError($"Expected Gameobject to be returned from coroutine but was {loadObjectCoroutine.Current.GetType()}");
+                GDbg.DebugLogError($"Expected Gameobject to be returned from coroutine but was {loadObjectCoroutine.Current?.GetType()}");
             }
         }
         else
