@@ -237,6 +237,11 @@ public class CompoundMovePatternBehaviour : CompoundEnumAggregateBehaviour<Compo
 
     public override void Read(UGCObjectDataSchema schema)
     {
+        if (_compound == null)
+        {
+            _compound = GetComponent<CompoundSimpleGroup>();
+        }
+
         bool? invertedDirection = schema.GetParameterByKey<bool?>(InvertDirectionEditorNameID);
         if (!invertedDirection.HasValue)
         {
