@@ -50,9 +50,9 @@ public class CompoundObjectGrouping : MonoBehaviour
 			return false;
 		}
 
-		// Shifts by the count itself, while MaskForNumberOfElements shifts by count minus one, so
-		// the two disagree on which bit stands for a given count.
-		return (numberOfElementsMask & (1 << numberOfElements)) != 0;
+		// Uses the same bit as MaskForNumberOfElements, so both agree on which bit stands for a
+		// given count.
+		return (numberOfElementsMask & MaskForNumberOfElements(numberOfElements)) != 0;
 	}
 
 	public static long MaskForNumberOfElements(int numberOfElements)
