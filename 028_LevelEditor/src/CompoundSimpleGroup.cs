@@ -267,11 +267,9 @@ public class CompoundSimpleGroup : CompoundObjectBase
         for (int i = 0; i < Ranges.Length; i++)
         {
             CompoundObjectGroupRange range = Ranges[i];
-            // Ranges with no enabled child keep a null entry, which later loops over RangeParams
-            // do not check for.
-            if (!_numElementsPerRange.ContainsKey(range)) continue;
-
             RangeParams[i] = new Parameters();
+            // Ranges with no enabled child keep default params, with no group shown.
+            if (!_numElementsPerRange.ContainsKey(range)) continue;
 
             List<int> rangeNumOfElements = _numElementsPerRange[range];
             rangeNumOfElements.Sort();
@@ -516,7 +514,7 @@ public class CompoundSimpleGroup : CompoundObjectBase
 
     public int GetNumberOfObstaclesForParams(int rangeIndex)
     {
-        if(RangeParams == null || _numOfElementGroups == null)
+        if(RangeParams == null || _numOfElementGroups == null || !_numOfElementGroups.ContainsKey(Ranges[rangeIndex]))
         {
             return 0;
         }
@@ -553,7 +551,7 @@ public class CompoundSimpleGroup : CompoundObjectBase
         for (int i = 0; i < Ranges.Length; i++)
         {
             CompoundObjectGrouping[] groupingForRange = GetObjectGroupingsForParams(i);
-            groupingForAllRanges.AddRange(groupingForRange);
+            if (groupingForRange != null) groupingForAllRanges.AddRange(groupingForRange);
         }
 
         return groupingForAllRanges.ToArray();
@@ -571,8 +569,7 @@ public class CompoundSimpleGroup : CompoundObjectBase
 
         if (!groupings.ContainsKey(groupingsKey))
         {
-            // Returns null rather than an empty array; GetGroupObjectsForParams passes this
-            // straight to AddRange, which throws on null.
+            // Returns null rather than an empty array; callers check for null.
             return null;
         }
 
@@ -645,7 +642,8 @@ public class CompoundSimpleGroup : CompoundObjectBase
 
     public void ChangeAllEnabledState(int rangeIndex, bool isEnabled)
     {
-        var rangeElements = _numElementsPerRange[Ranges[rangeIndex]];
+        List<int> rangeElements;
+        if (!_numElementsPerRange.TryGetValue(Ranges[rangeIndex], out rangeElements)) return;
         for (int i = 0, count = rangeElements.Count; i < count; i++)
         {
             ChangeAllEnabledState(rangeElements[i], rangeIndex, isEnabled);
