@@ -168,7 +168,7 @@ public class CompoundSpriteLayout : CompoundAggregateBehaviour
       return;
     }
 
-    if(_compound.IsNull())
+    if(_compound.IsNull() || _spriteOptions == null)
     {
       Setup();
     }
