@@ -557,8 +557,8 @@ namespace FG.Common
 
 		public string getOutput(JSONSettings settings = null)
 		{
-			// If there's no type, there's no data, so an empty object is returned.
-			if (type == JSONType.EUnset)
+			// If the root has no type, there's no data, so an empty object is returned.
+			if (type == JSONType.EUnset && settings == null)
 				return "{ }";
 
 			// If the settings aren't set in this hierachy/iteration, create a new one, rather than using the defaults.
@@ -584,6 +584,10 @@ namespace FG.Common
 			settings.name = true;
 			switch (type)
 			{
+				// An unset child is written as null, which reads back as an unset child.
+				case JSONType.EUnset:
+					result += "null";
+					break;
 				// For strings, the only different we need to do is add surrounding quotes.
 				case JSONType.EString:
 					result += "\"" + _string + "\"";
@@ -756,6 +760,9 @@ namespace FG.Common
 									AddError("Premature ending to an object found - }.");
 								else
 								{
+									if (name.Length > 0 && node[node.Count - 1].getNode(name, true) == null)
+										node[node.Count - 1].create(name).set("");
+									name = "";
 									if (Search.Length > 0 && depthCheckComingOutOfNest(searchDepth, new List<string>(searchTerm)) && node.Count > 0)
 									{
 										if (int.TryParse(searchTerm[searchTerm.Length - 1], out int index))
@@ -867,6 +874,9 @@ namespace FG.Common
 						}
 					}
 				}
+
+				if (name.Length > 0 && node.Count > 0 && node[node.Count - 1]?.type == JSONType.EObject && node[node.Count - 1].getNode(name, true) == null)
+					node[node.Count - 1].create(name).set("");
 			}
 
 			// Reaching the end without closing the root only counts as success when no search was
