@@ -41,10 +41,12 @@ namespace FG.Common.LevelEditor.Serialization {
 		/// <returns>Converted object</returns>
 		internal static UGCLevelDataSchema DeserializeLevelDataAndThrowIfMissingFields(string json) {
 			JObject obj = JObject.Parse(json);
-			ConvertAndPerformLevelDataUpgradeIfRequired(obj, out _);
+			ConvertAndPerformLevelDataUpgradeIfRequired(obj, out UGCLevelDataSchema upgradedSchema);
 			// Reparsed from the upgraded JObject with the strict settings, so a field the upgrade
 			// left behind or unrenamed makes this throw.
-			return JsonConvert.DeserializeObject<UGCLevelDataSchema>(obj.ToString(), _serializerSettingsThrowIfMissingFields);
+			UGCLevelDataSchema strictSchema = JsonConvert.DeserializeObject<UGCLevelDataSchema>(obj.ToString(), _serializerSettingsThrowIfMissingFields);
+			strictSchema.HashCode = upgradedSchema.HashCode;
+			return strictSchema;
 		}
 
 		/// <returns>True if an upgrade had to be performed to convert.</returns>
