@@ -9,6 +9,8 @@ namespace Tests.Foundation
 {
     public class UtilityTests
     {
+        public class ProbeSingleton : Singleton<ProbeSingleton> { }
+
         [Fact]
         public void FreeListHandsOutClearedListsAndReusesThem()
         {
@@ -54,6 +56,18 @@ namespace Tests.Foundation
         }
 
         [Fact]
+        public void SingletonIsMadeAgainAfterItsInstanceIsDestroyed()
+        {
+            ProbeSingleton first = Singleton<ProbeSingleton>.Instance;
+            // As a scene change destroys a scene's singleton: the game is not quitting.
+            Object.DestroyImmediate(first.gameObject);
+
+            ProbeSingleton second = Singleton<ProbeSingleton>.Instance;
+            Assert.True(second != null);
+            Assert.NotSame(first, second);
+        }
+
+        [Fact]
         public void StatisticSamplerFiguresMatchItsSamples()
         {
             var sampler = new StatisticSampler<int>(10) { RejectIf = s => s < 0 };
@@ -63,6 +77,21 @@ namespace Tests.Foundation
             Assert.Equal(1, sampler.Min);
             Assert.Equal(5, sampler.Median);
             Assert.Equal(9, sampler.Max);
+        }
+
+        [Fact]
+        public void TokenCompactFormRoundTripsStringsLongerThanItsFirstBuffer()
+        {
+            JWTUtils.JWTData token = JWTUtils.JWTData.Default;
+            token.payload = new JWTUtils.JWTData.Payload { payload = new string('p', 200), nbf = 10, exp = 20, iat = 5, iss = "issuer", aud = "audience" };
+            token.signature = new string('s', 86);
+
+            byte[] bytes = token.ToByteArray(out long length);
+            JWTUtils.JWTData back = JWTUtils.JWTData.FromByteArray(bytes);
+
+            Assert.Equal(316, length);
+            Assert.Equal((token.payload.payload, 10, 20, 5, "issuer", "audience"), (back.payload.payload, back.payload.nbf, back.payload.exp, back.payload.iat, back.payload.iss, back.payload.aud));
+            Assert.Equal(token.signature, back.signature);
         }
     }
 }

@@ -82,6 +82,35 @@ namespace Tests.Game
         }
 
         [Fact]
+        public void APopupShownWhileTheLastFadesOutKeepsItsPriorityOnceThatOneHasClosed()
+        {
+            static ModalMessageData Message(string title, PopupMessagePriority priority) => new ModalMessageData
+                { Title = title, Message = "message", ModalType = UIModalMessage.ModalType.MT_OK, Priority = priority };
+            PopupManager popups = PopupManager.Instance;
+            using var input = new BootInput();
+            using (new StartScreens(typeof(ModalMessagePopupViewModel)))
+            {
+                try
+                {
+                    Assert.True(popups.Show(PopupInteractionType.Info, Message("first", PopupMessagePriority.Default)));
+                    ModalMessageBaseViewModel first = popups.ActivePopup;
+                    popups.Hide(first);
+                    Assert.True(popups.Show(PopupInteractionType.Info, Message("high", PopupMessagePriority.High)));
+                    ModalMessageBaseViewModel high = popups.ActivePopup;
+                    Assert.True(RunFramesUntil(() => first == null)); // faded out and closed
+
+                    // A default popup still does not replace the high one on screen.
+                    Assert.False(popups.Show(PopupInteractionType.Info, Message("default", PopupMessagePriority.Default)));
+                    Assert.Same(high, popups.ActivePopup);
+                }
+                finally
+                {
+                    popups.HideActivePopup();
+                }
+            }
+        }
+
+        [Fact]
         public void TheClientHostsALobbyWhereMembersJoinAreKickedAndLeaveThroughTheLobbyProtocolAndTheHostLeavesFromTheMainMenu()
         {
             string me = SignIn();
@@ -157,6 +186,39 @@ namespace Tests.Game
                 profile.CustomisationSelections = selections;
                 platformServices.SetValue(scene.Profile, platform);
                 names.Init(nameLogic, nameCache);
+            }
+        }
+
+        [Fact]
+        public void AHostWhoseLobbyFoundNoMatchPressesStartAgainAndItIsSentAgain()
+        {
+            SignIn();
+            using var scene = new PrivateLobbyScene();
+            ShowsManager.Instance.SetSelectedGameModeToPrivateLobby(true, null, false);
+            using var input = new BootInput();
+            using var screens = new StartScreens(typeof(BrisaRa.UI.PrivateLobby.PrivateLobbyScreenViewModel));
+            var lobbyPart = UnityEngine.Object.Instantiate(CustomiserStoreTests.StartPrefab<Prefab_UI_Lobby>("LobbyScreenPrefab"));
+            int starts = 0;
+            var handle = Events.Broadcaster.Instance.Register<StartMatchmakingPrivateLobbyEvent>(_ => starts++);
+            try
+            {
+                lobbyPart.OnGainFocus();
+                var screen = UIManager.Instance.GetScreen<BrisaRa.UI.PrivateLobby.PrivateLobbyScreenViewModel>();
+                Assert.True(RunFramesUntil(() => screen.PlayerCountMessage != null)); // opened
+                screen.OnStartButtonPressed();
+                screen.OnStartButtonPressed();
+                Assert.Equal(1, starts);
+
+                // The services find no match for the lobby (their matchmaking-failed notification): the host's next press
+                // starts again.
+                Events.Broadcaster.Instance.Broadcast(StartMatchmakingFailedPrivateLobbyEvent.CreateFromServerNotification());
+                screen.OnStartButtonPressed();
+                Assert.Equal(2, starts);
+            }
+            finally
+            {
+                Events.Broadcaster.Instance.Deregister(handle);
+                UnityEngine.Object.DestroyImmediate(lobbyPart.gameObject);
             }
         }
 
@@ -280,6 +342,34 @@ namespace Tests.Game
                 LobbyEpisodeStartingEvent start = Assert.Single(starts);
                 Assert.Equal(("127.0.0.1", (int?)7791), (start.ServerIp, start.ServerPort));
                 Assert.Equal(me, _server.EntryTokenAccount(start.ServerEntryToken));
+            }
+            finally
+            {
+                Events.Broadcaster.Instance.Deregister(handle);
+            }
+        }
+
+        [Fact]
+        public void WhenAPlaylistLobbysMatchStartsWithAPlaylistThatNamesNoLevelTheMemberIsToldToLeaveTheLobby()
+        {
+            SignIn();
+            string code = _server.CreateLobbyAs("host", LobbyType.Private);
+            // A playlist show whose playlist holds no level.
+            var config = _server.GetLobbyState(code).PrivateLobbyConfig;
+            config.ShowType = LobbyShowType.Playlist;
+            config.PlaylistShowConfig = new FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Private.Show.Playlist.PlaylistShowConfigDto
+            {
+                PlaylistJson = new RawJsonDto { Value = "{\"id\":\"playlist_empty\",\"levels\":[]}" },
+            };
+            Await(_services.LobbyService.ParticipantJoinLobby(code, false));
+            var leaves = new System.Collections.Generic.List<LeavePrivateLobbyEvent>();
+            var handle = Events.Broadcaster.Instance.Register<LeavePrivateLobbyEvent>(leaves.Add);
+            try
+            {
+                _server.StartMatchmakingAs("host", code).Wait();
+
+                Assert.True(RunFramesUntil(() => leaves.Count > 0));
+                Assert.Equal(LeaveLobbyReason.ErrorGettingUGCLevelData, Assert.Single(leaves).Reason);
             }
             finally
             {
