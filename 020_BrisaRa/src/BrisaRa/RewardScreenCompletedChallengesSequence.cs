@@ -204,22 +204,7 @@ namespace BrisaRa
                 {
                     ProcessChallengeData(challenge.ChallengeData, goRows, ref sequence);
 
-                    if (challenge.ChallengeData.IsCompleted)
-                    {
-                        RewardContents reward = challenge?.ChallengeData?.DataCMS?.Reward?.Contents;
-                        if (reward != null && reward.Type == RewardContents.RewardType.Direct)
-                        {
-                            // Only rewards with no kudos, crown shards or crowns go to the reward
-                            // modal, because those currencies are tallied by the currency sequence
-                            // instead. Fame-type rewards never reach the modal from here.
-                            if (reward.GetItemQuantity(RewardItem.RewardItemGroup.currencies, "kudos") <= 0 &&
-                                reward.GetItemQuantity(RewardItem.RewardItemGroup.currencies, "crown_shards") <= 0 &&
-                                reward.GetItemQuantity(RewardItem.RewardItemGroup.currencies, "crowns") <= 0)
-                            {
-                                rewardContents.Add(reward);
-                            }
-                        }
-                    }
+                    AddModalReward(challenge.ChallengeData, rewardContents);
                 }
                 else if(challenge.LiveEventChallengeData != null)
                 {
@@ -248,15 +233,7 @@ namespace BrisaRa
                     DOTween.Kill(sequence);
                     for (int remaining = challengeCounter + 1; remaining < diffChallengesData.Count; remaining++)
                     {
-                        ChallengeData remainingChallenge = diffChallengesData[remaining]?.ChallengeData;
-                        RewardContents remainingReward = remainingChallenge?.DataCMS?.Reward?.Contents;
-                        if (remainingReward != null && remainingChallenge.IsCompleted && remainingReward.Type == RewardContents.RewardType.Direct &&
-                            remainingReward.GetItemQuantity(RewardItem.RewardItemGroup.currencies, "kudos") <= 0 &&
-                            remainingReward.GetItemQuantity(RewardItem.RewardItemGroup.currencies, "crown_shards") <= 0 &&
-                            remainingReward.GetItemQuantity(RewardItem.RewardItemGroup.currencies, "crowns") <= 0)
-                        {
-                            rewardContents.Add(remainingReward);
-                        }
+                        AddModalReward(diffChallengesData[remaining]?.ChallengeData, rewardContents);
                     }
                     break;
                 }
@@ -293,6 +270,28 @@ namespace BrisaRa
             // This removes rows left behind when the loop broke out early on skip. After a normal
             // run the list is already empty.
             yield return DissapearAndDestroy(goRows);
+        }
+
+        private static void AddModalReward(ChallengeData challenge, List<RewardContents> rewardContents)
+        {
+            if (challenge == null || !challenge.IsCompleted)
+            {
+                return;
+            }
+
+            RewardContents reward = challenge.DataCMS?.Reward?.Contents;
+            if (reward != null && reward.Type == RewardContents.RewardType.Direct)
+            {
+                // Only rewards with no kudos, crown shards or crowns go to the reward
+                // modal, because those currencies are tallied by the currency sequence
+                // instead. Fame-type rewards never reach the modal from here.
+                if (reward.GetItemQuantity(RewardItem.RewardItemGroup.currencies, "kudos") <= 0 &&
+                    reward.GetItemQuantity(RewardItem.RewardItemGroup.currencies, "crown_shards") <= 0 &&
+                    reward.GetItemQuantity(RewardItem.RewardItemGroup.currencies, "crowns") <= 0)
+                {
+                    rewardContents.Add(reward);
+                }
+            }
         }
 
         private void ProcessChallengeData(ChallengeData challenge, List<GameObject> goRows, ref Sequence sequence)
