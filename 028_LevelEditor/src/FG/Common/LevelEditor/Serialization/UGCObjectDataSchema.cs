@@ -800,6 +800,9 @@ namespace FG.Common.LevelEditor.Serialization {
                     case ParameterKey.RotationDirectionKey:
                         value = RotationDirection;
                         break;
+                    case ParameterKey.BumperRotationDirectionKey:
+                        value = BumperRotationDirection;
+                        break;
                     case ParameterKey.RangeIndexParamKey:
                         value = RangeIndex;
                         break;
@@ -1068,6 +1071,9 @@ namespace FG.Common.LevelEditor.Serialization {
                         break;
                     case ParameterKey.ReversedKey:
                         value = Reversed;
+                        break;
+                    case ParameterKey.FilletSnapshotKey:
+                        value = FilletSnapshot;
                         break;
                     case ParameterKey.CarryTypeIndexParamKey:
                         value = CarryType;
@@ -1605,6 +1611,7 @@ namespace FG.Common.LevelEditor.Serialization {
                    Padding == other.Padding &&
                    WheelSpeedChange == other.WheelSpeedChange &&
                    StartSpeed == other.StartSpeed &&
+                   StartActive == other.StartActive &&
                    EndSpeed == other.EndSpeed &&
                    DiskType == other.DiskType &&
                    Pattern == other.Pattern &&
