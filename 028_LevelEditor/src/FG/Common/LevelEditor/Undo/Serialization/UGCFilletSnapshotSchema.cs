@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using JetBrains.Annotations;
 using Newtonsoft.Json;
 using UnityEngine;
@@ -43,7 +44,7 @@ namespace FG.Common.LevelEditor.Undo.Serialization
 
             // Nullable<Guid>.Equals treats two missing GUIDs as equal, and a missing GUID never
             // equals a present one.
-            return PlaceableGuid.Equals(other.PlaceableGuid) && (FilletData != null ? FilletData.Equals(other.FilletData) : other.FilletData == null);
+            return PlaceableGuid.Equals(other.PlaceableGuid) && (FilletData != null ? other.FilletData != null && FilletData.SequenceEqual(other.FilletData) : other.FilletData == null);
         }
 
         public override int GetHashCode()
@@ -51,7 +52,8 @@ namespace FG.Common.LevelEditor.Undo.Serialization
             // A missing GUID hashes to 0.
             int hash = PlaceableGuid.GetHashCode();
             if(FilletData != null)
-                hash = (hash * 397) ^ FilletData.GetHashCode();
+                foreach(var fillet in FilletData)
+                    hash = (hash * 397) ^ (fillet != null ? fillet.GetHashCode() : 0);
             return hash;
         }
 
