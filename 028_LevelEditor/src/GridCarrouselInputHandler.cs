@@ -294,7 +294,9 @@ public class GridCarrouselInputHandler : SimpleCarrouselInputHandler
                 for(int j = 0;j < _maxColumn;j++)
                 {
                     // If the same object appears twice, it keeps the coordinate of its last cell.
-                    _objectCoordinates[options[i,j]] = new Vector2(i,j);
+                    // Empty cells of a last, partly filled row get no coordinate.
+                    if (options[i,j] != null)
+                        _objectCoordinates[options[i,j]] = new Vector2(i,j);
                     guiOptions.Add(options[i,j]);
                 }
             }

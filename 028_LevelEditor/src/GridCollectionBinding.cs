@@ -12,8 +12,8 @@ public class GridCollectionBinding : CollectionBinding
     protected override void OnHandleFinish()
     {
         int count = _layoutGroup.constraintCount;
-        // Rounds the instance count divided by constraintCount, e.g. 7 instances over 3 gives 2.
-        int rows = Mathf.RoundToInt(_instances.Count / (float)count);
+        // Rounds up the instance count divided by constraintCount, e.g. 7 instances over 3 gives 3.
+        int rows = Mathf.CeilToInt(_instances.Count / (float)count);
         GameObject[,] options = new GameObject[count, rows];
         for (int i = 0; i < _instances.Count; i++)
         {
