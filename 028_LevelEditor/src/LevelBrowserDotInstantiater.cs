@@ -39,7 +39,7 @@ public class LevelBrowserDotInstantiater : MonoBehaviour
         _selectedIndex = index;
         // Sibling 0 is the left prompt, so the clamped index puts the selected dot among the
         // unselected dots.
-        _selectedDot.transform.SetSiblingIndex(Mathf.Clamp(_selectedIndex, 0, _unselectedDots.Length + 1));
+        _selectedDot.transform.SetSiblingIndex(Mathf.Clamp(_selectedIndex + 1, 1, _unselectedDots.Length + 1));
     }
 
     /// <summary>
