@@ -200,18 +200,23 @@ public class LevelBrowserTileData
     {
         public int CompareDates(LevelBrowserTileData x, LevelBrowserTileData y)
         {
-            // Equal dates return 1, so this comparison is not symmetric for ties.
+            // Older dates sort first; equal dates compare as equal.
             if (x.level.Dto.LatestVersion.LastModifiedDate < y.level.Dto.LatestVersion.LastModifiedDate)
             {
                 return -1;
             }
         
-            return 1;
+            if (x.level.Dto.LatestVersion.LastModifiedDate > y.level.Dto.LatestVersion.LastModifiedDate)
+            {
+                return 1;
+            }
+
+            return 0;
         }
         public int Compare(LevelBrowserTileData x, LevelBrowserTileData y)
         {
             if (x.level == null)
-                return 1;
+                return y.level == null ? 0 : 1;
         
             if (y.level == null)
                 return -1;
@@ -228,6 +233,8 @@ public class LevelBrowserTileData
                 
             else if (x.HasUnpublishedChanges)
             {
+                if (y.level.Dto.LocalLevel)
+                    return 1;
                 if (y.HasUnpublishedChanges)
                 {
                     return CompareDates(x, y);
@@ -236,7 +243,7 @@ public class LevelBrowserTileData
                     return -1;
             }
             else
-                return 1;
+                return (y.level.Dto.LocalLevel || y.HasUnpublishedChanges) ? 1 : 0;
 
 
         }
