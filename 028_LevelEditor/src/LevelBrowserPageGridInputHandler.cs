@@ -215,11 +215,11 @@ public class LevelBrowserPageGridInputHandler : GridCarrouselInputHandler
 						ScrollTo(LevelBrowserPageEvent.ScrollType.NextPage);
 					}
 
-					// GetButton is a held check, so delete or duplicate is requested every frame
-					// while the button is held.
-					if (_rewiredPlayer.GetButton(_deleteItemButton))
+					// GetButtonDown is a press check, so delete or duplicate is requested once per
+					// press.
+					if (_rewiredPlayer.GetButtonDown(_deleteItemButton))
 						_viewModel.OnDeleteAction();
-					else if (_rewiredPlayer.GetButton(_duplicateItemButton))
+					else if (_rewiredPlayer.GetButtonDown(_duplicateItemButton))
 						_viewModel.OnDuplicateAction();
 				}
 			}

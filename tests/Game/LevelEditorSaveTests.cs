@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Net.Http;
 using Catapult.Network.Gateway;
@@ -306,6 +307,49 @@ namespace Tests.Game
             {
                 Events.Broadcaster.Instance.Deregister(handle);
             }
+        }
+
+        // The level browser's page with a saved level highlighted: its duplicate button, held down until the copy is in
+        // and a while after, copies the level once.
+        [Fact]
+        public void LevelBrowsersDuplicateButton_HeldDown_CopiesTheHighlightedLevelOnce()
+        {
+            Assert.Equal(LevelEditorSavedEvent.Result.No_Error, Save(_scene.Manager, "Twin Peaks"));
+            LevelAggregateDto saved = LevelEditorManagerProxy.CurrentLevel.Dto;
+            LevelEditorManagerProxy.LevelEditorLevels.ResetCurrentLevelAndClearList(); // the browser lists the levels afresh
+            var tile = new LevelBrowserTileData(saved);
+            var browser = new GameObject("Browser", typeof(RectTransform)).AddComponent<LevelEditor_LevelBrowserScreenViewModel>();
+            browser.SetData(new LevelEditor_LevelBrowserScreenViewModel.LevelBrowserData(new[] { tile }));
+            var page = new GameObject("Page", typeof(RectTransform));
+            page.SetActive(false);
+            var input = page.AddComponent<LevelBrowserPageGridInputHandler>();
+            Fields.Set(input, "_viewModel", browser);
+            page.SetActive(true);
+            input.PageIndex = 0;
+            input.SetPageSelectedIndex(0);
+            Events.Broadcaster.Instance.Broadcast(new LevelBrowserHighlightEvent(tile));
+            // The player's pad: the duplicate button on the browser's map.
+            var pad = Rewired.ReInput.controllers.CreateCustomController("browser pad", null, new[] { 0 });
+            var player = Rewired.ReInput.players.GetPlayer(0);
+            player.controllers.AddController(pad, true);
+            var map = new Rewired.ControllerMap(global::RewiredConsts.Category.LevelEditorUINavigation, 0);
+            map.Add(new Rewired.ActionElementMap(global::RewiredConsts.Action.LevelEditorUINavigation_LevelEditorUINavDuplicateLevel, "Duplicate", 0, Rewired.ControllerElementType.Button, Rewired.AxisRange.Full, Rewired.Pole.Positive));
+            player.controllers.maps.AddMap(pad, map);
+            Singleton<RewiredManager>.Instance.SetActiveMap(global::RewiredConsts.Category.LevelEditorUINavigation, 0);
+
+            int Tiles() => browser.Pages.Sum(p => p.TilesData.Count(t => t != null));
+            pad.SetButtonValueById(0, true);
+            Assert.True(RunFramesUntil(() => { input.InFocusUpdate(); return Tiles() > 1; }));
+            for (int i = 0; i < 60; i++)
+            {
+                input.InFocusUpdate();
+                EngineLoop.RunFrames(1);
+            }
+            pad.SetButtonValueById(0, false);
+            EngineLoop.RunFrames(1);
+            Assert.True(RunFramesUntil(() => Singleton<UGCNRequestManager>.Instance.ActiveRequestsState == UGCNRequestManager.EActiveRequestsState.NoRequestsActive));
+            Assert.Equal(2, Tiles());
+            LevelEditorManagerProxy.LevelEditorLevels.ResetCurrentLevelAndClearList();
         }
     }
 }
