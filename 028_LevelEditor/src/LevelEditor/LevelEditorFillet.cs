@@ -647,7 +647,7 @@ namespace LevelEditor
                     // and are never added or culled here.
                     if (multiSelection != null && multiSelection.Contains(LevelEditorGroup.FloorGroupRootOrSelf(bpo)))
                     {
-                        var fillets = LookupFillets(apo, bpo);
+                        var fillets = new List<LevelEditorFillet>(LookupFillets(apo, bpo));
                         foreach (var fillet in fillets)
                         {
                             if (!fillet.DoNotRefresh)
@@ -903,8 +903,8 @@ namespace LevelEditor
         }
 
         /// <summary>
-        /// Operator precedence makes the B branch run even when the null checks fail, because ||
-        /// binds looser than &amp;&amp;.
+        /// The A and B lookups run only when all the null checks pass; B is checked when the piece
+        /// is not found under A.
         /// </summary>
         public static bool IsAFilletOfAOrB(LevelEditorPlaceableObject test, ILevelEditorFilletable a, ILevelEditorFilletable b)
         {
@@ -913,10 +913,10 @@ namespace LevelEditor
             return Helpers.IsNotNull(test) 
                 && Helpers.IsNotNull(a) && Helpers.IsNotNull(a.PlaceableObject) 
                 && Helpers.IsNotNull(b) && Helpers.IsNotNull(b.PlaceableObject) 
-                && _filletsByPlaceableObject.TryGetValue(a.PlaceableObject, out afs) 
+                && (_filletsByPlaceableObject.TryGetValue(a.PlaceableObject, out afs) 
                 && ContainsFilletPlaceable(afs, test) 
                 || _filletsByPlaceableObject.TryGetValue(b.PlaceableObject, out bfs) 
-                && ContainsFilletPlaceable(bfs, test);
+                && ContainsFilletPlaceable(bfs, test));
         }
 
         private static bool ContainsFilletPlaceable(IEnumerable<LevelEditorFillet> fillets, LevelEditorPlaceableObject placeable)
