@@ -155,19 +155,19 @@ namespace LevelEditor
             // Reads index 0 unguarded, so callers must ensure the pool list is non-empty.
             var result = _filletPools[0];
             var alpha = result.AngleDegrees - angle;
-            // Only pools with an angle strictly above the requested one count as a fit. If the
+            // Only pools with an angle at or above the requested one count as a fit. If the
             // first pool does not fit, its delta starts at MaxValue so any fitting pool replaces
             // it.
-            var delta = alpha > 0 ? result.AngleDegrees - angle : float.MaxValue;
+            var delta = alpha >= 0 ? result.AngleDegrees - angle : float.MaxValue;
             for ( int i = 1; i < _filletPools.Count; ++i )
             {
                 var candidate = _filletPools[i];
                 alpha = candidate.AngleDegrees - angle;
-                // Picks the smallest angle strictly greater than the request. With pools of 45, 90
+                // Picks the smallest angle at or above the request. With pools of 45, 90
                 // and 135 and a request of 60, alpha values are -15, 30 and 75, so the 90 pool
-                // wins. An exact match gives alpha 0 and is skipped. If no pool is larger, the
+                // wins. An exact match gives alpha 0 and is chosen. If no pool is larger, the
                 // first pool is kept.
-                if ( alpha > 0 && alpha < delta )
+                if ( alpha >= 0 && alpha < delta )
                 {
                     delta = alpha;
                     result = candidate;
