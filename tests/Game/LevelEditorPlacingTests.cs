@@ -167,15 +167,17 @@ namespace Tests.Game
             }
         }
 
-        // The player's pad: back and undo on the build map, the menus' vertical axis on the editor's UI navigation map.
+        // The player's pad: back, undo and the reticle's confirm on the build map, the menus' vertical axis on the editor's
+        // UI navigation map.
         private static CustomController UndoPad()
         {
-            var pad = ReInput.controllers.CreateCustomController("undo pad", new[] { 0 }, new[] { 1, 2 });
+            var pad = ReInput.controllers.CreateCustomController("undo pad", new[] { 0 }, new[] { 1, 2, 3 });
             var player = ReInput.players.GetPlayer(0);
             player.controllers.AddController(pad, true);
             var build = new ControllerMap(Rewired.RewiredConsts.ActionCategoryMap.LevelEditor_Main, 0);
             build.Add(new ActionElementMap(Rewired.RewiredConsts.Action.Back, "Back", 1, ControllerElementType.Button, AxisRange.Full, Pole.Positive));
             build.Add(new ActionElementMap(Rewired.RewiredConsts.Action.Undo, "Undo", 2, ControllerElementType.Button, AxisRange.Full, Pole.Positive));
+            build.Add(new ActionElementMap(global::LevelEditor.LevelEditorRewiredActions.PositionAndClearMultiSelect, "Confirm", 3, ControllerElementType.Button, AxisRange.Full, Pole.Positive));
             var menus = new ControllerMap(Rewired.RewiredConsts.ActionCategoryMap.UndoRedo, 0);
             menus.Add(new ActionElementMap(global::RewiredConsts.Action.Menu_UIVertical, "Vertical", 0, ControllerElementType.Axis, AxisRange.Full, Pole.Positive));
             player.controllers.maps.AddMap(pad, build);
@@ -253,6 +255,28 @@ namespace Tests.Game
             EngineLoop.RunFrames(1);
             Assert.True(menu.IsViewOnTop);
             Assert.Equal(4, list.OptionLength);
+        }
+
+        // Multiselect, as the radial menu's toggle enters it: the confirm button pressed with the reticle over a placed block
+        // selects it, and it stays selected; the undo menu opened from there keeps multiselect on.
+        [Fact]
+        public void Multiselect_ConfirmOverABlock_SelectsIt_AndItStaysSelected()
+        {
+            var manager = _scene.Manager;
+            var reticle = manager.GetCurrentState<BrisaRa.LevelEditorStateReticle>();
+            var block = PlaceBlock(manager, reticle);
+            var pad = UndoPad();
+            manager.UI.DisableWelcomeScreen();
+            reticle.ReticlePosition = block.transform.position;
+            typeof(BrisaRa.LevelEditorStateReticleInputHandler).GetMethod("HandleEnterMultiselect", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(reticle, new object[] { true });
+            EngineLoop.RunFrames(3);
+            Assert.Same(block, reticle.GetObjectCurrentlyIn2DReticle());
+
+            Press(down => pad.SetButtonValueById(3, down)); // confirm
+            Assert.Contains(block, manager.GetMultiselectHandler().GetSelection);
+            Press(down => pad.SetButtonValueById(2, down)); // undo
+            Assert.Equal(BrisaRa.LevelEditorStateReticleBase.ReticleMode.Undo_MultiSelect, reticle.CurrentReticleMode);
+            Assert.True(manager.GetMultiselectHandler().Enabled);
         }
     }
 }

@@ -57,6 +57,7 @@ namespace LevelEditor
         private LevelEditorPlaceableObject _prevValidMultiselectObject = null;
 
         private bool _justSelected = true;
+        private int _lastSelectFrame = -1;
         private bool _isPaintingSelection = false;
         
         private Dictionary<LevelEditorPlaceableObject, SelectionData> _preMoveSelectionData = new Dictionary<LevelEditorPlaceableObject, SelectionData>();
@@ -437,8 +438,9 @@ namespace LevelEditor
                 }
             }
 
-            // Outside multiselect, every mode except the radial menu keeps this handler; with
-            // multiselect on, only Hovering and EmptySpace count.
+            // Every mode except the radial menu keeps this handler, with multiselect on or off, so
+            // the undo menu opened from multiselect (Undo_MultiSelect) returns to it with the
+            // selection kept.
             return mode != LevelEditorStateReticleBase.ReticleMode.RadialMenu;
         }
 
@@ -1056,7 +1058,7 @@ namespace LevelEditor
 
             // Objects are added on a press, or on every frame while painting. Objects that are
             // already selected or not allowed to be multiselected are skipped.
-            if (multiObj.IsNull() || !multiObj.IsActionValid(LevelEditorPlaceableObject.Action.Multiselect) || this.ContainsInSelection(multiObj))
+            if (multiObj.IsNull() || !multiObj.IsActionValid(LevelEditorPlaceableObject.Action.Multiselect) || this.ContainsInSelection(multiObj) || !CanSelectMore)
             {
                 return;
             }
@@ -1068,6 +1070,7 @@ namespace LevelEditor
                 this.AddToSelection(multiObj, (int) RecordObjectOptions.Multiselect);
 
                 this._justSelected = true;
+                this._lastSelectFrame = Time.frameCount;
 
                 this.UpdateMultiSelectHints();
             }
@@ -1548,9 +1551,9 @@ namespace LevelEditor
             if (this._isPlacing)
                 return;
             
-            // A held button unselects whatever comes under the reticle, including an object whose
+            // A fresh press unselects whatever is under the reticle, including an object whose
             // parent is the selected entry.
-            if (_coreBehaviours.GetRewiredPlayer().GetButton(LevelEditorRewiredActions.PositionAndClearMultiSelect))
+            if (_coreBehaviours.GetRewiredPlayer().GetButtonDown(LevelEditorRewiredActions.PositionAndClearMultiSelect) && this._lastSelectFrame != Time.frameCount)
             {
                 var obj = this._currentValidMultiselectObject;
                 
@@ -1768,6 +1771,8 @@ namespace LevelEditor
             if (!allClonesSuccessful)
             {
                 this.DeleteSelectedObjects(this._clonedSelection);
+                manager.Camera.Controller.CanRotate = true;
+                manager.Camera.Controller.CanZoom = true;
 
                 this.ResetClone();
                 
