@@ -1907,9 +1907,9 @@ namespace LevelEditor
 			}
             _historyList.Add(_currentAction);
             _undoScreen.AddRecord(_currentAction);
-            // ClearLists disposes _currentAction only after setting it to null is safe? No: it
-            // disposes then nulls, so the snapshot just added is the same object; the list keeps
-            // the reference.
+            // The reference is dropped before ClearLists so the snapshot now kept in the history
+            // is not disposed.
+            _currentAction = null;
             ClearLists();
 
             // _position counts applied snapshots, so the last applied one is
