@@ -138,7 +138,7 @@ namespace LevelEditor
 					}
 
 					// Draw capsule object (for magnetism calculations)
-					Matrix4x4 capsuleMatrix = Matrix4x4.TRS(centre, Quaternion.Euler(0f, 0f, 90f) * t.rotation, Vector3.one);
+					Matrix4x4 capsuleMatrix = Matrix4x4.TRS(centre, t.rotation * Quaternion.Euler(0f, 0f, 90f), Vector3.one);
 					DebugDraw.DrawTriMesh(capsuleMatrix, _capsuleVerts, _capsuleTris, VisualColour);
 
 					// Draw arrows at both ends and in the middle of the bar
