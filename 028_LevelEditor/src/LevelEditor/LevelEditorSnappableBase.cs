@@ -85,11 +85,13 @@ namespace LevelEditor
 		{
 			public LevelEditorPlaceableObject a;
 			public LevelEditorPlaceableObject b;
+			public Vector3 offset;
 
-			public LepoPair(LevelEditorPlaceableObject a, LevelEditorPlaceableObject b)
+			public LepoPair(LevelEditorPlaceableObject a, LevelEditorPlaceableObject b, Vector3 offset)
 			{
 				this.a = a;
 				this.b = b;
+				this.offset = offset;
 			}
 
 			/// <summary>
@@ -100,7 +102,7 @@ namespace LevelEditor
 			{
 				if (obj is LepoPair lepopair)
 				{
-					return (a == lepopair.a && b == lepopair.b) || (a == lepopair.b && b == lepopair.a);
+					return ((a == lepopair.a && b == lepopair.b) || (a == lepopair.b && b == lepopair.a)) && offset.Equals(lepopair.offset);
 				}
 				else
 				{
@@ -892,11 +894,10 @@ namespace LevelEditor
 		{
 			// Cache isNotInCollision results during a single frame
 			// -----------------------------------------------------------
-			var lettucePair = new LepoPair(placeable, placeableToSnapTo);
+			var lettucePair = new LepoPair(placeable, placeableToSnapTo, offset);
 			
-			// Results are cached per frame and keyed only by the two placeables, so the first
-			// offset tested for a pair in a frame decides the answer for every later offset in
-			// that frame.
+			// Results are cached per frame and keyed by the two placeables and the offset, so
+			// each offset tested for a pair in a frame gets its own answer.
 			if (Time.frameCount != _cachedIsNotInCollisionResultsFrame)
 			{
 				_cachedIsNotInCollisionResults.Clear();
