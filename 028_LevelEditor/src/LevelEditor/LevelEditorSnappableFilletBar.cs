@@ -148,9 +148,9 @@ namespace LevelEditor
 						return false;
 				}
 
-				// Compatibility requires IsPrevented to return true for the pair; a false result
+				// Compatibility requires IsPrevented to return false for the pair; a true result
 				// rejects the join.
-				if(!LevelEditorFillet.IsPrevented(this, other))
+				if(LevelEditorFillet.IsPrevented(this, other))
 					return false;
 
 				return true;
