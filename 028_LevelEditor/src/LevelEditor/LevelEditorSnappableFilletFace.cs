@@ -331,11 +331,13 @@ namespace LevelEditor
 
             var settings = UGCSingletonScriptableObject<LevelEditorFilletSettings>.Instance;
 
+            // Both ends move inward along d by (1 - scalar) / 2 of the unscaled edge length, so the
+            // shortened edge stays centred on the original one.
+            Vector3 endShift = (1.0f - settings.CollisionSharedEdgeLengthScalar) * 0.5f * sharedEdgeLength * d;
+            sharedEdgeStart += endShift;
+            sharedEdgeEnd -= endShift;
             // adjust the length of the shared edge by `LevelEditorFilletSettings.CollisionSharedEdgeLengthScalar`
             sharedEdgeLength *= settings.CollisionSharedEdgeLengthScalar;
-            // This adds a fraction of the unit direction d, not of the edge length. The start
-            // moves by (1 - scalar) / 2 world units, not by that fraction of the edge.
-            sharedEdgeStart += (1.0f - settings.CollisionSharedEdgeLengthScalar) * 0.5f * d;
 
             /* calculate the angle of the fillet
              * but adjust the shape depending on that angle, so that the fillets don't shrink at obtuse angles
