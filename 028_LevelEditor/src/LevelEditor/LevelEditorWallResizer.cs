@@ -125,6 +125,11 @@ namespace LevelEditor
             {
                 _collisionValid = true;
 
+                if (Helpers.IsNull(PillarA) || Helpers.IsNull(PillarB))
+                {
+                    return;
+                }
+
                 Vector3 dir = GeomUtils.FastSubtract(PillarB.Position, PillarA.Position);
                 float len = dir.magnitude;
                 if (len.Approximately(0f))
