@@ -116,8 +116,8 @@ public static class LevelEditorAnalyticsUtils
 		int version = -1;
 		string status = null;
 		bool validationCompleted = false;
-		// LevelEditorLevels is dereferenced without a null check.
-		LevelEditorLevel level = LevelEditorManagerProxy.LevelEditorLevels.CurrentLevel;
+		// LevelEditorLevels may be null when no level collection is loaded.
+		LevelEditorLevel level = LevelEditorManagerProxy.LevelEditorLevels?.CurrentLevel;
 		if (Helpers.IsNotNull(level))
 		{
 			shareCode = level.ShareCode;
