@@ -35,6 +35,7 @@ public class LevelEditorBreakableTile : LevelEditorActiveObjectBase,
     private int _cracksToBreak;
     private bool _breakSequenceStarted;
     private bool _isShaking;
+    private float _crackTimer;
 
     private bool _breakable = true;
     private bool _broken = false;
@@ -152,6 +153,7 @@ public class LevelEditorBreakableTile : LevelEditorActiveObjectBase,
             && LevelEditorManager.Instance.IsInPlayState()
             && !_breakSequenceStarted)
         {
+            _crackTimer = 0f;
             CrackTile();
         }
     }
@@ -163,7 +165,12 @@ public class LevelEditorBreakableTile : LevelEditorActiveObjectBase,
             && LevelEditorManager.Instance.IsInPlayState()
             && !_breakSequenceStarted)
         {
-            CrackTile();
+            _crackTimer += GameState.SimulationFixedDeltaTime;
+            if (_crackTimer >= _crackTime)
+            {
+                _crackTimer = 0f;
+                CrackTile();
+            }
         }
     }
 
