@@ -587,6 +587,7 @@ public class LevelEditorCOMMON_Fan : LevelEditorActiveObjectBase, IParameterPowe
             // Moves the centre by half of the added length, so the near end stays put and the
             // capsule only grows outward.
             _collider.center = _defaultDistanceCenter + dir * ((_collider.height - _defaultDistance) * 0.5f);
+            ColliderAndVfxSetup();
         }
     }
     
