@@ -234,11 +234,11 @@ public class LevelEditorCameraController : MonoBehaviour
 
     public void SetDistance(float distance)
     {
-        // Sets the local position directly, so the pivot rotation is not applied until the next
-        // ApplyTransforms.
+        // Sets the local position, then places the camera around the pivot with ApplyTransforms.
         m_distance = -distance;
 
         _camera.transform.localPosition = new Vector3(0.0f, m_height, m_distance);
+        ApplyTransforms();
     }
 
     public float GetDistance()
