@@ -54,9 +54,9 @@ public class LevelEditorCarrouselId : MonoBehaviour
         }
         set
         {
-            // Only the raw bytes are written, so a cached Guid from an earlier read is still
-            // returned afterwards.
+            // The raw bytes and the cached Guid are both written, so later reads return the new value.
             _ObjectIdentifier_raw = value.ToByteArray();
+            _ObjectIdentifier = value;
         }
     }
 
