@@ -15,7 +15,7 @@ public class LevelEditorCarrouselInputHandler : MenuInputHandler
     [SerializeField]
     private GameObject[] _menuOptions = null;
     /// <summary>
-    /// Subset of _menuOptions actually used for navigation; rebuilt in OnEnable.
+    /// Subset of _menuOptions actually used for navigation; rebuilt in OnEnable and SetOptions.
     /// </summary>
     private List<GameObject> _validMenuOptions = new List<GameObject>();
     [SerializeField]
@@ -157,7 +157,7 @@ public class LevelEditorCarrouselInputHandler : MenuInputHandler
         // option.
         UpdateSelectedOption();
 
-        if (_menuOptions != null && _validMenuOptions.Count > 0)
+        if (_menuOptions != null && _currentIndex < _validMenuOptions.Count)
         {
             _currentIndex = GetPreviousIndex(_currentIndex);
             SelectOption();
@@ -170,7 +170,7 @@ public class LevelEditorCarrouselInputHandler : MenuInputHandler
 
         UpdateSelectedOption();
 
-        if (_menuOptions != null && _validMenuOptions.Count > 0)
+        if (_menuOptions != null && _currentIndex < _validMenuOptions.Count)
         {
             _currentIndex = GetNextIndex(_currentIndex);
             SelectOption();
@@ -213,6 +213,7 @@ public class LevelEditorCarrouselInputHandler : MenuInputHandler
     public void SetOptions(GameObject[] options)
     {
         _menuOptions = options;
+        SetValidMenuOptions();
 
         SelectOptionIfNoneSelected();
     }
@@ -277,7 +278,7 @@ public class LevelEditorCarrouselInputHandler : MenuInputHandler
     public GameObject GetSelectedOption()
     {
         // _currentIndex is shared and may lie outside this handler's list.
-        if (_validMenuOptions.Count > 0) return _validMenuOptions[_currentIndex];
+        if (_currentIndex >= 0 && _currentIndex < _validMenuOptions.Count) return _validMenuOptions[_currentIndex];
         return null;
     }
 
