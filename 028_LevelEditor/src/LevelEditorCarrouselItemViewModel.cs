@@ -59,8 +59,8 @@ public class LevelEditorCarrouselItemViewModel : ViewModel
     public byte[] _objectIdentifier_raw;
     private Guid _objectIdentifier;
     /// <summary>
-    /// Parsed lazily from the serialized bytes on first read and cached; the setter writes only the
-    /// bytes, so a cached value is not refreshed by a later set.
+    /// Parsed lazily from the serialized bytes on first read and cached; the setter writes both the
+    /// bytes and the cached value.
     /// </summary>
     public Guid ObjectIdentifier
     {
@@ -74,6 +74,7 @@ public class LevelEditorCarrouselItemViewModel : ViewModel
         set
         {
             _objectIdentifier_raw = value.ToByteArray();
+            _objectIdentifier = value;
         }
     }
 
@@ -237,6 +238,9 @@ public class LevelEditorCarrouselItemViewModel : ViewModel
     {
         // Overlap comes from the CMS settings when they exist, otherwise from whether the object
         // can be clipped.
+        if (Helpers.IsNull(_placeableObject))
+            return;
+
         var cms = _placeableObject.GetCostHandler(true).CMSData;
         if (cms != null && cms.Settings != null)
         {
