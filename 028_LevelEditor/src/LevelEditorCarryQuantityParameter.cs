@@ -93,6 +93,7 @@ public class LevelEditorCarryQuantityParameter : LevelEditorPlaceableParameterHa
         if (Helpers.IsNull(quantityParameter))
         {
             GDbg.DebugLogError("Failed to copy LevelEditorCarryQuantityParameter, carryQuantity is null");
+            return;
         }
         SetCurrentCarryQuantity(quantityParameter.CurrentCarryQuantity);
     }

@@ -121,6 +121,7 @@ public class LevelEditorCarryTypeParameter : LevelEditorPlaceableParameterHandle
         if (Helpers.IsNull(carryTypeParam))
         {
             GDbg.DebugLogError("Failed to copy LevelEditorCarryTypeParameter, carryType is null");
+            return;
         }
         SetCarryTypeIndex(carryTypeParam.CarryTypeIndex);
     }
