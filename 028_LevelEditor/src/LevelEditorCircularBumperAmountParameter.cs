@@ -47,8 +47,8 @@ public class LevelEditorCircularBumperAmountParameter : LevelEditorStringStructP
 
     protected override LevelEditorGenericParameter<int> GetComponent(LevelEditorPlaceableObject placeable)
     {
-        // Duplication lookup resolves to a LevelEditorDistanceParameter, not this type.
-        return placeable.GetComponent<LevelEditorDistanceParameter>();
+        // Duplication lookup resolves to this parameter type on the placeable.
+        return placeable.GetComponent<LevelEditorCircularBumperAmountParameter>();
     }
 
     protected override void OnValueChanged(CircularBumperAmountStruct setting)
