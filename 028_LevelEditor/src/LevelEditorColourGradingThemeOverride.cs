@@ -6,6 +6,7 @@ public class LevelEditorColourGradingThemeOverride : MonoBehaviour
     [SerializeField] private PostProcessVolume _postProcessVolume;
     private ColorGrading _colorGrading;
     private Texture _initialLut;
+    private bool _initialLutSaved;
 
     private Events.EventSystem.Handle _onProfileAppliedHandle;
 
@@ -24,9 +25,10 @@ public class LevelEditorColourGradingThemeOverride : MonoBehaviour
         {
             // The first LUT seen is saved once, so later theme swaps still restore the profile's
             // own LUT on destroy.
-            if (_initialLut == null)
+            if (!_initialLutSaved)
             {
                 _initialLut = _colorGrading.externalLut.value;
+                _initialLutSaved = true;
             }
 
             Texture themeLut = ThemeManager.CurrentThemeData.ColourGradingLut;
