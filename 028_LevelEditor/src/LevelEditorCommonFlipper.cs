@@ -273,6 +273,7 @@ public class LevelEditorCommonFlipper : LevelEditorActiveObjectBase,
         else if (_currentFlipState == FlipState.Ready && _activationCondition == ActivationCondition.ButtonPrimed && _isPrimedToFlip)
         {
             HandlePressureActivatedFlipperCollision(collision);
+            _isPrimedToFlip = false;
         }
     }
     #endregion

@@ -257,6 +257,7 @@ public class LevelEditorCommonFlipperRuntime : RMIBehaviour, IParameterStartDela
 			// Stay events cover a player who was already standing on the flipper when it became
 			// primed.
 			HandlePressureActivatedFlipperCollision(collision);
+			_isPrimedToFlip = false;
 		}
 	}
 
