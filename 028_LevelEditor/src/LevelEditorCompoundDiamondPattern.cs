@@ -38,7 +38,7 @@ public class LevelEditorCompoundDiamondPattern : LevelEditorCompoundPattern
                 totalPlaced += 1;
             }
 
-            if (count == gridSize)
+            if (count >= gridSize)
                 foundPattern = true;
             
             if (foundPattern)

@@ -1,5 +1,7 @@
+using System;
 using System.IO;
 using System.Threading;
+using System.Threading.Tasks;
 using BrisaRa;
 using Framework.AsyncFileIO;
 using UnityEngine;
@@ -52,6 +54,24 @@ namespace Tests.Game
             {
                 options.slimeSpeedOptionsNew.ResetValue();
                 options.SlimeSpeedOptions = before;
+            }
+        }
+
+        // A diamond pattern of no items ends, on a single place (as a hexagon pattern of none gives).
+        [Fact]
+        public void DiamondPatternOfNoItems_Ends()
+        {
+            var diamond = ScriptableObject.CreateInstance<LevelEditorCompoundDiamondPattern>();
+            try
+            {
+                var positions = Task.Run(() => diamond.CalculateLocalPositions(0));
+
+                Assert.True(positions.Wait(TimeSpan.FromSeconds(10)));
+                Assert.Single(positions.Result);
+            }
+            finally
+            {
+                UnityEngine.Object.DestroyImmediate(diamond);
             }
         }
 
