@@ -138,6 +138,11 @@ public class LevelEditorCompoundObjectPatternSpawn : CompoundObjectBase
             CreateItem(ref success);
         }
 
+        for (int i = 0, itemCount = _currentItems.Count; i < itemCount; ++i)
+        {
+            _currentItems[i].gameObject.transform.localPosition = localPositions[i];
+        }
+
         return success;
     }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using FG.Common;
 using Rewired;
 using ScriptableObjects;
@@ -89,6 +90,35 @@ namespace Tests.Game
             reticle.PlaceSelectedObject();
             Settle(manager);
             Assert.False(manager.PlaceObjectFromLibrary(stocked));
+        }
+
+        // Job 1 with a pattern object (a spawner of four tiles in a diamond): placed from the library, its tiles lie at the
+        // diamond's four places, not stacked on one spot.
+        [Fact]
+        public void PatternObject_PlacedFromTheLibrary_LaysItsTilesOutInItsPattern()
+        {
+            var manager = _scene.Manager;
+            var reticle = manager.GetCurrentState<BrisaRa.LevelEditorStateReticle>();
+            var placeable = _scene.AddLibraryObject(100);
+            var tiles = new GameObject("Tiles");
+            tiles.transform.SetParent(placeable.transform);
+            var spawner = placeable.gameObject.AddComponent<LevelEditorCompoundObjectPatternSpawn>();
+            spawner._placeableObject = placeable;
+            spawner.TileParent = tiles;
+            var diamond = _scene.Asset<LevelEditorCompoundDiamondPattern>();
+            Tests.UI.Fields.Set(spawner, "_defautPattern", diamond);
+            Tests.UI.Fields.Set(spawner, "_amountToSpawn", 4);
+            var tile = LevelEditorScene.Prefab("Tile", typeof(LevelEditorCompoundSpawnObject));
+            new GameObject("Mesh").transform.SetParent(tile.transform); // the child a spawned tile's turn is given to
+            Tests.UI.Fields.Set(spawner, "_objectToSpawn", tile);
+
+            Assert.True(manager.PlaceObjectFromLibrary(placeable));
+            var placed = reticle.SelectedObject.GetComponent<LevelEditorCompoundObjectPatternSpawn>().TileParent.transform;
+            reticle.PlaceSelectedObject();
+            Settle(manager);
+
+            Assert.Equal(4, placed.childCount);
+            Assert.Equal(diamond.CalculateLocalPositions(4), Enumerable.Range(0, 4).Select(i => placed.GetChild(i).localPosition));
         }
 
         // Job 2: undo steps a move back and then the placing itself (the object and its cost go); redo repeats each in turn;
