@@ -65,8 +65,9 @@ public class LevelEditorConveyorResponder : LevelEditorActiveObjectBase, IParame
     {
         if (_conveyorComponentList == null)
         {
-            // GetComponentsInChildren with a list argument fills an existing list, so a null list
-            // gives nothing to fill.
+            // GetComponentsInChildren with a list argument fills an existing list, so the list is
+            // created first.
+            _conveyorComponentList = new List<LevelEditorCommonConveyorBelt>();
             GetComponentsInChildren(_conveyorComponentList);
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
@@ -72,6 +73,32 @@ namespace Tests.Game
             finally
             {
                 UnityEngine.Object.DestroyImmediate(diamond);
+            }
+        }
+
+        // A conveyor's responder drives the belts under it: the speed it is given is the belts' speed.
+        [Fact]
+        public void ConveyorResponder_GivesTheBeltsUnderItTheSpeedSet()
+        {
+            MotorTests.EnsureGameState();
+            var conveyor = new GameObject("Conveyor");
+            conveyor.SetActive(false);
+            var responder = conveyor.AddComponent<LevelEditorConveyorResponder>();
+            var surface = new GameObject("Belt", typeof(MeshRenderer));
+            surface.transform.SetParent(conveyor.transform);
+            var belt = surface.AddComponent<Levels.Obstacles.LevelEditorCommonConveyorBelt>();
+            Tests.UI.Fields.Set(belt, "_conveyorRenderers", new List<MeshRenderer> { surface.GetComponent<MeshRenderer>() });
+            try
+            {
+                conveyor.SetActive(true);
+                EngineLoop.RunFrames(1);
+                responder.SetRotationSpeed(3f);
+
+                Assert.Equal(3f, belt.GetConveyorSpeed());
+            }
+            finally
+            {
+                UnityEngine.Object.DestroyImmediate(conveyor);
             }
         }
 
