@@ -51,6 +51,10 @@ public class LevelEditorCostOverrideFirstFree : LevelEditorCostOverride, ILevelE
         // _added keeps Awake followed by OnEnable from registering the same instance twice.
         if (_freeOrCosted.IsNotNull() && !_added)
         {
+            if (!FreeOrCostedLookup.TryGetValue(placeable.ObjectData.Owner, out _freeOrCosted))
+            {
+                FreeOrCostedLookup[placeable.ObjectData.Owner] = _freeOrCosted = new FreeOrCosted(_freeAmount);
+            }
             _freeOrCosted.Add(this);
             _added = true;
         }

@@ -169,6 +169,38 @@ namespace Tests.Game
             Assert.Equal(Vector3.one, block.transform.localScale);
         }
 
+        // A block whose first copy is free: its placings undone and redone, then a third copy placed; one copy stays free.
+        [Fact]
+        public void FirstFreeBlock_UndoneAndRedone_LeavesOneCopyFree()
+        {
+            var manager = _scene.Manager;
+            var reticle = manager.GetCurrentState<BrisaRa.LevelEditorStateReticle>();
+            var placeable = _scene.AddLibraryObject(400);
+            Tests.UI.Fields.Set(placeable.gameObject.AddComponent<LevelEditorCostOverrideFirstFree>(), "placeable", placeable);
+            for (int i = 0; i < 2; i++)
+            {
+                Assert.True(manager.PlaceObjectFromLibrary(placeable));
+                reticle.PlaceSelectedObject();
+                Settle(manager);
+            }
+            Assert.Equal(400, manager.CostManager.UsedBuildPoints);
+
+            for (int i = 0; i < 2; i++)
+            {
+                manager.DoUndo(false, -1, true);
+                Settle(manager);
+            }
+            for (int i = 0; i < 2; i++)
+            {
+                manager.DoRedo(-1, true);
+                Settle(manager);
+            }
+            Assert.True(manager.PlaceObjectFromLibrary(placeable));
+            reticle.PlaceSelectedObject();
+            Settle(manager);
+            Assert.Equal(800, manager.CostManager.UsedBuildPoints);
+        }
+
         // The start's pad in build mode: its stick, held right, moves the reticle and the block picked from the library
         // with it, which is put down there.
         [Fact]
