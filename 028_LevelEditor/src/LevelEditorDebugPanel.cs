@@ -14,6 +14,7 @@ public class LevelEditorDebugPanel : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
+        _textObjects = GetComponentsInChildren<TextMeshProUGUI>();
     }
 
     // Update is called once per frame

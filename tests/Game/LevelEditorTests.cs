@@ -114,5 +114,23 @@ namespace Tests.Game
             Assert.Equal(2f * Time.fixedDeltaTime, view.SimulationFixedTime, 5);
             Assert.Equal(Time.fixedDeltaTime, view.SimulationFixedDeltaTime);
         }
+
+        // The editor's debug panel fades its labels a little each frame.
+        [Fact]
+        public void DebugPanel_FadesItsLabelsEachFrame()
+        {
+            var panel = new GameObject("Debug").AddComponent<LevelEditorDebugPanel>();
+            var label = new GameObject("Label").AddComponent<TMPro.TextMeshProUGUI>();
+            label.transform.SetParent(panel.transform);
+            try
+            {
+                EngineLoop.RunFrames(3);
+                Assert.True(label.color.a < 1f);
+            }
+            finally
+            {
+                UnityEngine.Object.DestroyImmediate(panel.gameObject);
+            }
+        }
     }
 }
