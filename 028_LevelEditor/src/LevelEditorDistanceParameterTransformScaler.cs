@@ -9,7 +9,9 @@ public class LevelEditorDistanceParameterTransformScaler : MonoBehaviour, IParam
 
     private void Awake()
     {
-        _scaleDir = _scaleDir.normalized;
+        float maxComponent = Mathf.Max(Mathf.Abs(_scaleDir.x), Mathf.Abs(_scaleDir.y), Mathf.Abs(_scaleDir.z));
+        if (maxComponent > 0f)
+            _scaleDir /= maxComponent;
         _defaultScale = transform.localScale;
     }
 
