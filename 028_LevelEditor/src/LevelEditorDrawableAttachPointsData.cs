@@ -599,7 +599,10 @@ public class LevelEditorDrawableAttachPointsData: MonoBehaviour, IParameterColou
 
     private void UpdateAttachPointPackedData()
     {
-        _attachPointMesh.SetColors(_attachPointPackedData);
+        if (_attachPointMesh.IsNotNull())
+        {
+            _attachPointMesh.SetColors(_attachPointPackedData);
+        }
     }
 
     public Renderer GetAttachPointsRenderer()
