@@ -101,7 +101,7 @@ public class LevelEditorDrawableDecorationsData : MonoBehaviour
             int lengthGridSize = (int)((Mathf.Abs(shaderScale.z) * defaultDrawableSize.z - _decorationBorder.y * 2f) /
                                  _sizeDecorationCells);
 
-            // If the border leaves no room the grid is skipped, but the flag below is still set.
+            // If the border leaves no room the grid is skipped, and the flag below stays false.
             if (widthGridSize > 0 && lengthGridSize > 0)
             {
                 float inheritedCellSizeX = _sizeDecorationCells;
@@ -157,7 +157,7 @@ public class LevelEditorDrawableDecorationsData : MonoBehaviour
                 }
             }
 
-            _decorationsSpawned = true;
+            _decorationsSpawned = _drawableDecorations.Count > 0;
         }
     }
 }
