@@ -73,11 +73,11 @@ public class LevelEditorDrawablePremadeWallSurface : LevelEditorCostOverride, IL
     private int _calculatedDynamicCost = 0;
     private readonly List<GameObject> _createdWallObjects = new();
     private readonly List<float> _distances = new();
-    private static List<Vector2> _wallSizes = new ();
+    private List<Vector2> _wallSizes = new ();
 
     private Vector3 _prevSize = Vector3.zero;
 
-    private static float _smallestPossibleDist;
+    private float _smallestPossibleDist;
 
     private float _wallHeight;
     private float _pillarHeight;
@@ -234,6 +234,7 @@ public class LevelEditorDrawablePremadeWallSurface : LevelEditorCostOverride, IL
             for (int i = 0, length = _premadeWallData.Count; i < length; i++)
             {
                 WallData data = _premadeWallData[i];
+                int colliderStart = _newColliderList.Count;
                 Transform parent = data.OverrideParent.IsNull() ? _wallParent : data.OverrideParent.transform;
                 Transform start = data._wallStartPoint.transform;
                 Transform end = data._wallEndPoint.transform;
@@ -278,7 +279,7 @@ public class LevelEditorDrawablePremadeWallSurface : LevelEditorCostOverride, IL
                     data.WallBoxColider.center = new Vector3(0, height * 0.5f, 0);
 
                     // Dont need the rest of the colliders in the case of a GO that has its own colliders
-                    for (int j = 0, dataLength = _newColliderList.Count; j < dataLength; j++)
+                    for (int j = colliderStart, dataLength = _newColliderList.Count; j < dataLength; j++)
                     {
                         _newColliderList[j].enabled = false;
                     }
