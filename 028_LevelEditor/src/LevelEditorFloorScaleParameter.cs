@@ -60,19 +60,21 @@ public class LevelEditorFloorScaleParameter : LevelEditorPlaceableParameterHandl
 
     /// <summary>
     /// The width flag tells which axis the user changed; on checkpoint floors the other axis is
-    /// adjusted. Only checkpoint floors outside level loading are processed.
+    /// adjusted. Only checkpoint floors outside level loading have the other axis adjusted.
     /// </summary>
     public void SetScale(Vector3 scale, bool width, bool loadLevel)
     {
         Vector3 adjustedVector = scale;
 
+        bool tooLarger = false;
+        bool tooSmaller = false;
         if (_floorData.FloorType == LevelEditorDrawableData.DrawableSemantic.CheckpointFloor && !loadLevel)
         {
             LevelEditorCheckpointZone checkpoint = _placeableObject.Objects[0].GetComponentInChildren<LevelEditorCheckpointZone>();
             // The flags are taken once before the loop, so the step direction stays fixed while
             // the loop runs.
-            bool tooLarger = checkpoint.IsScaleTooLarge(adjustedVector);
-            bool tooSmaller = checkpoint.IsScaleTooSmall(adjustedVector);
+            tooLarger = checkpoint.IsScaleTooLarge(adjustedVector);
+            tooSmaller = checkpoint.IsScaleTooSmall(adjustedVector);
             // Steps of 1 along the other axis until the checkpoint zone accepts the size. Example:
             // width 20 too large moves depth down 20, 19, 18 until it fits.
             while (checkpoint.IsScaleTooLarge(adjustedVector) || checkpoint.IsScaleTooSmall(adjustedVector))
@@ -86,31 +88,40 @@ public class LevelEditorFloorScaleParameter : LevelEditorPlaceableParameterHandl
                     adjustedVector.x +=  tooLarger ? -1 : 1;       
                 }
             }
+        }
 
-            FG.Common.LevelEditorManager manager = FG.Common.LevelEditorManager.Instance;
-            if (Albenia.Framework.Helpers.IsNotNull(manager) && manager.IsInLevelEditorState<LevelEditorStateReticle>())
+        _currentFloorScale = adjustedVector;
+        // A loaded floor keeps the size its own saved shader scale gives it.
+        if (loadLevel)
+        {
+            return;
+        }
+
+        // The reticle resizes its selected object, so only the floor being edited is resized through it.
+        FG.Common.LevelEditorManager manager = FG.Common.LevelEditorManager.Instance;
+        if (Albenia.Framework.Helpers.IsNotNull(manager) && manager.IsInLevelEditorState<LevelEditorStateReticle>()
+            && manager.GetCurrentState<LevelEditorStateReticle>().SelectedObject == _placeableObject)
+        {
+            manager.GetCurrentState<LevelEditorStateReticle>().ApplyScaleToFloorObject(adjustedVector);
+        }
+
+        // Snap points are rebuilt after the resize, before the reticle re-snaps to them.
+        _floorData.GenerateSnappables(false);
+
+        if (Albenia.Framework.Helpers.IsNotNull(FG.Common.LevelEditorManager.Instance))
+        {
+            var levelEditorStateReticle = FG.Common.LevelEditorManager.Instance.CurrentState as LevelEditorStateReticle;
+            if (Albenia.Framework.Helpers.IsNotNull(levelEditorStateReticle))
             {
-                manager.GetCurrentState<LevelEditorStateReticle>().ApplyScaleToFloorObject(adjustedVector);
+                levelEditorStateReticle.SnapAfterParameterResize();
             }
+        }
 
-            // Snap points are rebuilt after the resize, before the reticle re-snaps to them.
-            _floorData.GenerateSnappables(false);
-
-            if (Albenia.Framework.Helpers.IsNotNull(FG.Common.LevelEditorManager.Instance))
-            {
-                var levelEditorStateReticle = FG.Common.LevelEditorManager.Instance.CurrentState as LevelEditorStateReticle;
-                if (Albenia.Framework.Helpers.IsNotNull(levelEditorStateReticle))
-                {
-                    levelEditorStateReticle.SnapAfterParameterResize();
-                }
-            }
-
-            // The menu is rebuilt only when the other axis was forced to change, so its shown
-            // value stays in sync.
-            if(tooLarger | tooSmaller && ParameterUtils.IsInParametersMenu())
-            {
-                ParameterUtils.RebuildParametersMenu();
-            }
+        // The menu is rebuilt only when the other axis was forced to change, so its shown
+        // value stays in sync.
+        if(tooLarger | tooSmaller && ParameterUtils.IsInParametersMenu())
+        {
+            ParameterUtils.RebuildParametersMenu();
         }
     }
 
