@@ -114,8 +114,9 @@ public class LevelEditorGenericBuoyancy : LevelEditorActiveObjectBase
 
 		if (_rotate)
 		{
-			_rotateForce += gameObject.transform.localRotation.z;
-			_tweenRotate = gameObject.transform.DOLocalRotate(new Vector3(0, 0, _rotateForce), _rotateSpeedConstant, RotateMode.Fast).SetLoops(-1, LoopType.Yoyo).SetEase(Ease.InOutSine);
+			var placedEuler = gameObject.transform.localEulerAngles;
+			_rotateForce += placedEuler.z;
+			_tweenRotate = gameObject.transform.DOLocalRotate(new Vector3(placedEuler.x, placedEuler.y, _rotateForce), _rotateSpeedConstant, RotateMode.Fast).SetLoops(-1, LoopType.Yoyo).SetEase(Ease.InOutSine);
 		}
 
 		return speed;
