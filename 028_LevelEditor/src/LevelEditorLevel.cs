@@ -833,6 +833,7 @@ public class LevelEditorLevel
                             if (id != null)
                             {
                                 newLevel = new LevelEditorLevel(this, id.Value, new LevelAggregateDto(duplicateResponse.DuplicatedLevel));
+                                Add(newLevel);
                             }
                         }
                     }

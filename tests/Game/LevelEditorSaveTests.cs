@@ -170,6 +170,23 @@ namespace Tests.Game
             Assert.Equal("GAMEMODE_GAUNTLET", (string)JObject.Parse(json)["Game Mode ID"]);
         }
     
+        // Job: a saved level duplicated (as the level browser's duplicate does) gets its own share code, joins the list and
+        // opens as the current level.
+        [Fact]
+        public void SavedLevel_Duplicated_JoinsTheList_AndOpensAsTheCurrentLevel()
+        {
+            Assert.Equal(LevelEditorSavedEvent.Result.No_Error, Save(_scene.Manager, "Twin Peaks"));
+            LevelEditorLevel level = LevelEditorManagerProxy.CurrentLevel;
+            LevelEditorLevel.LevelEditorLevelList.DuplicationResponseHandlerObject response = null;
+            LevelEditorManagerProxy.LevelEditorLevels.DuplicateLevelInList(level, r => response = r);
+            Assert.True(RunFramesUntil(() => response != null));
+            LevelEditorLevel copy = response.NewLevel;
+            Assert.NotEqual(level.ShareCode, copy.ShareCode);
+            Assert.Same(copy, LevelEditorManagerProxy.LevelEditorLevels.GetLevelFromShareCode(copy.ShareCode));
+            copy.MakeCurrent();
+            Assert.Same(copy, LevelEditorManagerProxy.CurrentLevel);
+        }
+
         [Fact]
         public void SaveWhoseDraftUploadIsRefused_ReportsUploadFailed_AndLeavesTheLevelUnsaved()
         {
