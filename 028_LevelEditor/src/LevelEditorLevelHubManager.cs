@@ -48,6 +48,8 @@ public class LevelEditorLevelHubManager : MonoBehaviour
       m_localLevels.SetActive(false);
       m_publishedLevels.SetActive(false);
       b_mainPageOpen = true;
+      b_localPageOpen = false;
+      b_publishPageOpen = false;
       LevelEditorNavigationUIController.Instance.ShowScreenPrompts(LE_ScreenMode.Submenu,
           false);
     }
