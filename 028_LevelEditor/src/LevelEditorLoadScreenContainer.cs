@@ -262,7 +262,7 @@ public class LevelEditorLoadScreenContainer : MonoBehaviour {
             } else {
                 // With equal bases and only one numbered name, the unnumbered one sorts first, so
                 // "Level.json" precedes "Level - 1.json".
-                return comparisons[0].containsNumber ? 1 : -1;
+                return comparisons[0].containsNumber == comparisons[1].containsNumber ? 0 : (comparisons[0].containsNumber ? 1 : -1);
             }
         } else return one.Name.CompareTo(two.Name);
     }
@@ -277,6 +277,7 @@ public class LevelEditorLoadScreenContainer : MonoBehaviour {
     }
 
     private IEnumerator PrependAutoSaveLevelLoader() {
+        _levels.RemoveAll(l => l.OriginatedFromAutosave);
         if (Helpers.IsNotNull(_autoSave)) {
             var loaderCR = this.StartCoroutine<LevelLoader>(_autoSave.LoadAutoSaveAsync());
             yield return loaderCR.Routine;
@@ -296,8 +297,8 @@ public class LevelEditorLoadScreenContainer : MonoBehaviour {
             yield return _waitForEndOfFrame;
         }
 
-        // When enumeration fails or finds no files, the existing cache is kept and only re-sorted.
-        if (fileEnumerateAsync.Success && fileEnumerateAsync.Entries.Length > 0) {
+        // When enumeration fails, the existing cache is kept and only re-sorted.
+        if (fileEnumerateAsync.Success) {
             List<string> cache_update = new List<string>(fileEnumerateAsync.Entries);
             // Walks backwards so RemoveAt does not skip entries. Entries that are gone from disk
             // or flagged for refresh are dropped; refreshed ones are reloaded below because their
@@ -327,8 +328,7 @@ public class LevelEditorLoadScreenContainer : MonoBehaviour {
         // Sorting happens before the autosave is prepended so the autosave stays at index 0, ahead
         // of the sorted levels.
         _levels.Sort(new Comparison<LevelLoader>(CompareByFilename));
-        // Nothing here removes an earlier autosave entry from the static list before inserting
-        // again.
+        // An earlier autosave entry is removed from the static list before inserting again.
         yield return PrependAutoSaveLevelLoader();
 
         UpdatePageNumbers();
@@ -341,8 +341,9 @@ public class LevelEditorLoadScreenContainer : MonoBehaviour {
         GoToPage(currentPageNum, selectedButtonIndex);
     }
     public void OnDisable() {
-        // Assumes _currentPage was set; it is only assigned once pages exist.
-        _currentPage.gameObject.SetActive(false);
+        // _currentPage is only assigned once pages exist.
+        if (Helpers.IsNotNull(_currentPage))
+            _currentPage.gameObject.SetActive(false);
         currentPageNum = 0;
     }
 

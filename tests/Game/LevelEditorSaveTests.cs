@@ -288,6 +288,44 @@ namespace Tests.Game
             }
         }
 
+        // Job: the only level on this machine, deleted from the load screen (as its delete prompt's confirm does), leaves
+        // the screen's list, so no button opens it any more.
+        [Fact]
+        public void OnlyLevelDeletedFromTheLoadScreen_LeavesItsList()
+        {
+            string dataPath = Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH");
+            Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(dataPath, "One Level"));
+            var levels = (List<LevelLoader>)typeof(LevelEditorLoadScreenContainer).GetField("_levels", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            var listedBefore = new List<LevelLoader>(levels);
+            try
+            {
+                Assert.Equal(LevelEditorSavedEvent.Result.No_Error, Save(_scene.Manager, "Lone Peak"));
+                LevelEditorLoadScreenContainer loadScreen = LoadScreen();
+                loadScreen.gameObject.SetActive(true);
+                LevelEditorLoadButton first = null;
+                Assert.True(RunFramesUntil(() => (first = loadScreen.GetComponentInChildren<LevelEditorLoadButton>()) != null && first.GetLevel() != null));
+
+                var page = first.GetComponentInParent<LevelEditorLoadScreenManager>();
+                bool deleted = false;
+                System.Collections.IEnumerator Delete()
+                {
+                    yield return page.DeleteLevel(first.GetLevelName());
+                    deleted = true;
+                }
+                page.StartCoroutine(Delete());
+                Assert.True(RunFramesUntil(() => deleted));
+                Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "Lone Peak.json")));
+                Assert.DoesNotContain(levels, l => Path.GetFileNameWithoutExtension(l.Name) == "Lone Peak");
+                Assert.Null(first.GetLevel());
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
+                levels.Clear();
+                levels.AddRange(listedBefore);
+            }
+        }
+
         [Fact]
         public void LevelSavedOnThisMachine_OpensFromTheLevelBrowserFromItsFile_IntoTheEditorsState()
         {
