@@ -87,6 +87,10 @@ public class LevelEditorLoadScreenInputHandler : MenuInputHandlerBypassFocusable
 		onMoveDown  -= MoveSelectionDown;
 		onCancel    -= OnMenuCancel;
 		onSelect    -= OnMenuSelect;
+
+		// Disabling stops the delete and duplicate coroutines before they clear their fields.
+		_deleteLevelCR = null;
+		_duplicateLevelCR = null;
 	}
 
 	private IEnumerator CoInitialize()
@@ -136,7 +140,11 @@ public class LevelEditorLoadScreenInputHandler : MenuInputHandlerBypassFocusable
 
 		if (LevelEditorInputPriorityController.Instance.GetButtonDown(_rewiredPlayer, (int)LevelEditorAction.Duplicate, LevelEditorInputPriorityController.Classification.FileOperation))
 		{
-			OnDuplicateLevel();
+			// The delete prompt and a running delete both block duplicate.
+			if ((!_ls_manager || !_ls_manager._popupEnabled) && Helpers.IsNull(_deleteLevelCR))
+			{
+				OnDuplicateLevel();
+			}
 		}
 
 		if (LevelEditorInputPriorityController.Instance.GetButtonDown(_rewiredPlayer, (int)LevelEditorAction.Ok, LevelEditorInputPriorityController.Classification.FileOperation))
