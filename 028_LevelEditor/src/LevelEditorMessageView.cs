@@ -78,6 +78,11 @@ public class LevelEditorMessageView : MonoBehaviour
         Broadcaster.Instance.Register<EditorMessageUICloseEvent>(OnCloseUIEvent);
     }
 
+    private void OnDestroy()
+    {
+        Broadcaster.Instance.Deregister<EditorMessageUICloseEvent>(OnCloseUIEvent);
+    }
+
     /// <summary>
     /// Captures the authored scale and size once. Later animations read these values, not the
     /// current ones, which may be mid-tween or zero.
