@@ -144,7 +144,7 @@ public class LevelEditorMovableObject : LevelEditorActiveObjectBase, IParameterW
             centerOfMass /= _rigidbodies.Length;
 
             //sphere cast below center of mass of object below
-            var raycastOrigin = centerOfMass + Vector3.down * (_placeableObject.ColliderBounds.min.y + MovableObjectFreeFallRaycastOffset);
+            var raycastOrigin = centerOfMass + Vector3.down * (centerOfMass.y - _placeableObject.ColliderBounds.min.y + MovableObjectFreeFallRaycastOffset);
             // Any non-trigger collider within 15 units below counts as ground.
             var respawnWait = Physics.SphereCast(raycastOrigin, MovableObjectFreeFallSphereCastRadius, Vector3.down, out _, MovableObjectFreeFallSphereCastLength, Physics.AllLayers, QueryTriggerInteraction.Ignore) ? 0 : MovableObjectFreeFallRespawnWait;
             _selfRespawner.SetRespawnWait(respawnWait);
