@@ -225,7 +225,8 @@ public class LevelEditorObjectCollider : LevelEditorBaseObjectCollider
         {
             // Reads PlaceableObject without a null check, so this needs an attached placeable
             // object whenever global clipping is on.
-            var cmsBudget = this.PlaceableObject.GetCostHandler(true).CMSData;
+            PlaceableObjectCostHandler costHandler = this.PlaceableObject.GetCostHandler(true);
+            var cmsBudget = costHandler != null ? costHandler.CMSData : null;
             if (cmsBudget != null)
             {
                 return cmsBudget.Settings.IsOverlappingEnabled;
@@ -381,6 +382,11 @@ public class LevelEditorObjectCollider : LevelEditorBaseObjectCollider
             // Not a child of anybody (ground is a good example) so its collision is allowed.
             return true;
         }
+
+        if (otherLEOCollider.PlaceableObject.IsNull())
+        {
+            return true;
+        }
         
         // In all the cases where we are trying to intersect like an "on wall item" inside of its own "FLOOR" or "WALL"
         // We ignore collisions since we are trying to place this item on the wall
@@ -447,6 +453,7 @@ public class LevelEditorObjectCollider : LevelEditorBaseObjectCollider
 
     private void CreateObjectOverlappingUI(Transform transform, Vector3 position)
     {
+        RemoveObjectOverlappingUI(true);
         _objectOverlappingUI = LevelEditorWorldSpaceUIManager.Instance.CreateObjectWorldSpaceUI(LevelEditorWorldSpaceUI.WorldSpaceUIType.ObjectOverlapping, transform, position);
     }
 
