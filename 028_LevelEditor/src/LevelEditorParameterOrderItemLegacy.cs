@@ -86,15 +86,13 @@ public class LevelEditorParameterOrderItemLegacy : LevelEditorParameterOrderItem
             // stays 0 and the error below is logged.
             if (obj.ObjectData is PlaceableVariant_Size)
             {
-                List<PlaceableObjectData.ObjectSize> availableSizes = obj.ObjectData.Owner.GetObjectSizes();
-
-                // Names are filled only up to the owner's size count; slots beyond it in sizeNames
-                // stay null.
-                for (int i = 0; i < availableSizes.Count; i++)
+                // Names are filled for every variant size, and the current index is found in the
+                // same list so it matches the menu entries.
+                for (int i = 0; i < allVariantSizes.Count; i++)
                 {
                     sizeNames[i] = LevelEditorStringIDUtils.GetGeneric(ParameterUtils.SizeNameFromObject(allVariantSizes[i]));
 
-                    if (availableSizes[i] == (obj.ObjectData as PlaceableVariant_Size).Size)
+                    if (allVariantSizes[i] == (obj.ObjectData as PlaceableVariant_Size).Size)
                     {
                         currentIndex = i;
                         foundDefaultSize = true;
