@@ -154,7 +154,7 @@ public class LevelEditorPowerupTypeParameter : LevelEditorGenericParameter<int>,
 
     protected override LevelEditorGenericParameter<int> GetComponent(LevelEditorPlaceableObject placeable)
     {
-        return placeable.GetComponent<LevelEditorPowerupSpawnQuantityParameter>();
+        return placeable.GetComponent<LevelEditorPowerupTypeParameter>();
     }
 
     public override void CopyActiveParameters(LevelEditorPlaceableObject originalObject)
