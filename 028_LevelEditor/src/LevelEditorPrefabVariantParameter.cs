@@ -291,8 +291,11 @@ public class LevelEditorPrefabVariantParameter : LevelEditorPlaceableParameterHa
         
         var typeVariants = GetTypeVariants(variant_base.Prefab.GetComponent<LevelEditorPlaceableObject>().ObjectData);
         
-        if (typeVariants != null)
+        if (typeVariants != null && typeVariants.Count > 0)
+        {
+            _currentSettingIndex = Mathf.Min(_currentSettingIndex, typeVariants.Count - 1);
             variant_base = typeVariants[_currentSettingIndex];
+        }
             
         CyclePrefab(variant_base);
     }
