@@ -126,7 +126,7 @@ public class LevelEditorResourceBar : ScriptableObjectGameEventListener
         // Being exactly at the total does not count as over budget.
         _isOverBudget = used > TotalBuildPoints;
         
-        if (Helpers.IsNotNull(_fillBarImage))
+        if (Helpers.IsNotNull(_fillBarImage) && PreviewBuildPoints <= 0)
         {
             _fillBarImage.color = _isOverBudget ? _overBudgetColor : _defaultColor;
         }
