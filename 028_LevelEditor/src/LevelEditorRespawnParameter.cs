@@ -81,9 +81,12 @@ public class LevelEditorRespawnParameter : LevelEditorBoolParameter
         // Set respawn pod type
         var originalRespawnParam = originalObject.GetComponent<LevelEditorRespawnParameter>();
 
-        // The failure is only logged, so a null original still reaches the next line and throws.
+        // The failure is logged and nothing is copied when the original has no respawn parameter.
         if (originalRespawnParam.IsNull())
+        {
             GDbg.DebugLogError("Failed to copy LevelEditorBreakableParameter");
+            return;
+        }
 
         SetRespawnBool(originalRespawnParam._respawn);
     }

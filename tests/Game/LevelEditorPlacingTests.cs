@@ -201,6 +201,21 @@ namespace Tests.Game
             Assert.Equal(800, manager.CostManager.UsedBuildPoints);
         }
 
+        // Job 1's parameters: an object swapped in for the selected one copies each of its parameters from it (as the
+        // parameters menu's swap does); a respawn parameter whose old object had none keeps its own setting.
+        [Fact]
+        public void RespawnParameter_CopiedFromAnObjectWithoutOne_KeepsItsSetting()
+        {
+            var respawn = new GameObject("Respawning").AddComponent<LevelEditorRespawnParameter>();
+            respawn.SetRespawnBool(true);
+
+            respawn.CopyActiveParameters(_scene.AddLibraryObject(400));
+
+            var schema = new FG.Common.LevelEditor.Serialization.UGCObjectDataSchema();
+            respawn.Write(schema);
+            Assert.True(schema.Respawn);
+        }
+
         // The start's pad in build mode: its stick, held right, moves the reticle and the block picked from the library
         // with it, which is put down there.
         [Fact]
