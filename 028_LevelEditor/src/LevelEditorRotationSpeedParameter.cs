@@ -72,9 +72,8 @@ public class LevelEditorRotationSpeedParameter : LevelEditorPlaceableParameterHa
 			return;
 		}
 
-		// rotationStep is not clamped on this path, so a serialized step past the end of the
-		// settings array will throw here.
-		SetRotationSpeed(rotationStep);
+		// rotationStep is clamped to the settings array before it is applied.
+		SetRotationStep(rotationStep);
 	}
 
 	private void SetRotationStep(int rotationIndex)

@@ -121,6 +121,24 @@ namespace Tests.Game
             Assert.Equal(diamond.CalculateLocalPositions(4), Enumerable.Range(0, 4).Select(i => placed.GetChild(i).localPosition));
         }
 
+        // A library object with a rotation speed parameter whose stored step lies past its two speeds: placed, it turns at
+        // the last speed.
+        [Fact]
+        public void PlacedObject_WithARotationStepPastItsSpeeds_TakesTheLastSpeed()
+        {
+            var manager = _scene.Manager;
+            var placeable = _scene.AddLibraryObject(100);
+            var speed = placeable.gameObject.AddComponent<LevelEditorRotationSpeedParameter>();
+            Tests.UI.Fields.Set(speed, "_rotationSpeedSettings", new[] { new LevelEditorRotationSpeedParameter.RotationSpeedSetting { EditorName = "Slow", Multiplier = 0.5f }, new LevelEditorRotationSpeedParameter.RotationSpeedSetting { EditorName = "Fast", Multiplier = 2f } });
+            Tests.UI.Fields.Set(speed, "rotationStep", 2);
+            var reticle = manager.GetCurrentState<BrisaRa.LevelEditorStateReticle>();
+
+            Assert.True(manager.PlaceObjectFromLibrary(placeable));
+            var placed = reticle.SelectedObject.GetComponent<LevelEditorRotationSpeedParameter>();
+            Assert.Equal(1, placed.RotationStep);
+            Assert.Equal(2f, placed.currentSpeedMultiplier);
+        }
+
         // Job 2: undo steps a move back and then the placing itself (the object and its cost go); redo repeats each in turn;
         // a parameter change (scale) is taken back too.
         [Fact]
