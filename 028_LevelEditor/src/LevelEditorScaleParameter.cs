@@ -63,11 +63,11 @@ public class LevelEditorScaleParameter : LevelEditorPlaceableParameterHandler
 		if (originalScaleComp.IsNull())
 		{
 			GDbg.DebugLogError("Failed to copy LevelEditorScaleParameter");
+			return;
 		}
 		
-		// A copy takes the prefab's scale, not the original object's current scale, and this still
-		// runs when the original has no scale component.
-		_values.SetCurrentScale(originalObject.ObjectData.Prefab.transform.localScale, true);
+		// A copy takes the original object's current scale.
+		_values.SetCurrentScale(originalScaleComp._values.GetCurrentScale(), true);
 	}
 
 	public override LevelEditorParameterMenuViewModel.ParameterMenuNodeEntry[] CreateParameterEntries(LevelEditorPlaceableObject obj)

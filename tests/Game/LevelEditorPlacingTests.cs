@@ -139,6 +139,25 @@ namespace Tests.Game
             Assert.Equal(2f, placed.currentSpeedMultiplier);
         }
 
+        // A block scaled to 2 in its parameters menu and then switched to another variant: the new one keeps the scale.
+        [Fact]
+        public void ScaledObject_SwitchedToAnotherVariant_KeepsItsScale()
+        {
+            var manager = _scene.Manager;
+            var reticle = manager.GetCurrentState<BrisaRa.LevelEditorStateReticle>();
+            var other = _scene.AddLibraryObject(100);
+            Assert.True(manager.PlaceObjectFromLibrary(_scene.AddLibraryObject(400)));
+            manager.UI.ShowParametersMenu(LevelEditorManager.ParamMenuContext.Show, reticle.SelectedObject);
+            UnityEngine.Object.FindObjectOfType<LevelEditorParameterMenuViewModel>().ParameterEntries[3].NodeData.OnChangedIndex(7); // scale 2
+
+            ParameterUtils.ReplaceSelectedObject(other.ObjectDataOwner.DefaultVariant);
+            var switched = reticle.SelectedObject;
+            reticle.OnCloseParams();
+            reticle.PlaceSelectedObject();
+            Settle(manager);
+            Assert.Equal(new Vector3(2f, 2f, 2f), switched.transform.localScale);
+        }
+
         // Job 2: undo steps a move back and then the placing itself (the object and its cost go); redo repeats each in turn;
         // a parameter change (scale) is taken back too.
         [Fact]
