@@ -395,15 +395,13 @@ public class LevelEditorShadowProjector : MonoBehaviour
         matrix[1, 0] = matrix[0, 1] = xySum;
 
         float meanVal = (powerSum.x + powerSum.y) / 2;
-        // Eigenvalues of the symmetric 2x2 covariance: mean of the diagonal plus or minus
-        // sqrt(mean² - determinant). For variances 4 and 1 with covariance 0 this gives 4 and 1.
+        // The larger eigenvalue of the symmetric 2x2 covariance: mean of the diagonal plus
+        // sqrt(mean² - determinant). For variances 4 and 1 with covariance 0 this gives 4.
         float eigVal1 = meanVal + Mathf.Sqrt(meanVal * meanVal - ((powerSum.x * powerSum.y) - (xySum * xySum)));
 
-
-        float eigVal2 = meanVal - Mathf.Sqrt(meanVal * meanVal - ((powerSum.x * powerSum.y) - (xySum * xySum)));
-
         _eigVec1 = CalculateEigenVector(eigVal1, matrix).normalized;
-        Vector2 eigVec2 = CalculateEigenVector(eigVal2, matrix).normalized;
+        // The second axis is square to the first, also when both eigenvalues are equal.
+        Vector2 eigVec2 = new Vector2(-_eigVec1.y, _eigVec1.x);
 
         float maxWidth = 0;
         float maxHeight = 0;
@@ -461,8 +459,13 @@ public class LevelEditorShadowProjector : MonoBehaviour
     {
         float yVal = 0;
 
-        // When the eigenvalue equals the top-left entry or the covariance is zero, the axes are
-        // already aligned with X. The vector falls back to (1, 0).
+        // When the eigenvalue equals the top-left entry, the vector falls back to (1, 0). With zero
+        // covariance and any other eigenvalue, the vector lies along Z as (0, 1).
+        if (!Mathf.Approximately(eigVal, matrix[0, 0]) && Mathf.Approximately(0, matrix[0, 1]))
+        {
+            return new Vector2(0, 1);
+        }
+
         if (!Mathf.Approximately(eigVal, matrix[0, 0]) && !Mathf.Approximately(0, matrix[0, 1]))
         {
             yVal = (eigVal - matrix[0, 0]) / matrix[0, 1];
