@@ -25,6 +25,8 @@ public class LevelEditorSwapChildrenMatrixParameter : LevelEditorSwapChildrenPar
   /// Gathered once in Awake; responders added later are not notified.
   /// </summary>
   private IParameterSwapChildrenMatrixResponder[] responders = null;
+  private string[] _localisedMatrixSettingNames;
+  private string[] _localisedDefaultSettingNames;
 
   public int MatrixSettingsIndex
   {
@@ -48,30 +50,32 @@ public class LevelEditorSwapChildrenMatrixParameter : LevelEditorSwapChildrenPar
   {
     // Always has two slots; when the second parameter is hidden, the last slot stays empty.
     LevelEditorParameterMenuViewModel.ParameterMenuNodeEntry[] parameterMenuNodeEntryArray = new LevelEditorParameterMenuViewModel.ParameterMenuNodeEntry[2];
-    // This runs every time the menu is built and overwrites the name arrays with their localised
-    // results.
+    // This runs every time the menu is built and fills separate arrays with the localised names,
+    // leaving the source name arrays untouched.
     this.LocaliseSettingNames();
     int index = 0;
     if(this._displaySecondParameter)
     {
-      parameterMenuNodeEntryArray[index] = ParameterUtils.CreateStringEntry(GetEditorNameID(_matrixEditorName), this._matrixSettingIndex, this._matrixSettingNames, ParameterWrapMode.Wrap, SetToMatrixIndex);
+      parameterMenuNodeEntryArray[index] = ParameterUtils.CreateStringEntry(GetEditorNameID(_matrixEditorName), this._matrixSettingIndex, this._localisedMatrixSettingNames, ParameterWrapMode.Wrap, SetToMatrixIndex);
       ++index;
     }
 
-    parameterMenuNodeEntryArray[index] = ParameterUtils.CreateStringEntry(GetEditorNameID(_editorName), _defaultSettingsIndex, _defaultSettingNames, ParameterWrapMode.Wrap, SetToDefaultIndex);
+    parameterMenuNodeEntryArray[index] = ParameterUtils.CreateStringEntry(GetEditorNameID(_editorName), _defaultSettingsIndex, _localisedDefaultSettingNames, ParameterWrapMode.Wrap, SetToDefaultIndex);
     return parameterMenuNodeEntryArray;
   }
 
   private void LocaliseSettingNames()
   {
+    this._localisedMatrixSettingNames = new string[this._matrixSettingNames.Length];
     for (int index = 0, len = this._matrixSettingNames.Length; index < len; ++index)
     {
-      this._matrixSettingNames[index] = LevelEditorStringIDUtils.GetGeneric(this._matrixSettingNames[index]);
+      this._localisedMatrixSettingNames[index] = LevelEditorStringIDUtils.GetGeneric(this._matrixSettingNames[index]);
     }
 
+    this._localisedDefaultSettingNames = new string[this._defaultSettingNames.Length];
     for (int index = 0, len = this._defaultSettingNames.Length; index < len; ++index)
     {
-      this._defaultSettingNames[index] = LevelEditorStringIDUtils.GetGeneric(this._defaultSettingNames[index]);
+      this._localisedDefaultSettingNames[index] = LevelEditorStringIDUtils.GetGeneric(this._defaultSettingNames[index]);
     }
   }
 
