@@ -210,8 +210,7 @@ public class LevelEditorTransmitter : RMIBehaviour, IReadWriteNodeInterface
             }
 
             // For a placeable with several active objects, each one is unlinked and loses its
-            // marker, while the responders of the passed receiver are removed or disconnected once
-            // per active object.
+            // marker, and each one's responders are removed or disconnected.
             if (receiver._placeableObject.AllActiveObjects.Length > 1)
             {
                 foreach (var receiverActiveObject in receiver._placeableObject.AllActiveObjects)
@@ -221,11 +220,11 @@ public class LevelEditorTransmitter : RMIBehaviour, IReadWriteNodeInterface
                     // itself.
                     if (!unlinkAll)
                     {
-                        RemoveReceiver(receiver);
+                        RemoveReceiver(receiverActiveObject);
                     }
                     else
                     {
-                        DisconnectResponders(receiver);
+                        DisconnectResponders(receiverActiveObject);
                     }
 
                     receiverActiveObject.UnlinkTrigger(this);
