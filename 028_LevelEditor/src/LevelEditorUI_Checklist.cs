@@ -126,6 +126,8 @@ public class LevelEditorUI_Checklist : MonoBehaviour
                 {
                     manager.OnCompletionCriteriaUpdate -= OnCriteriaUpdate;
                     manager.OnLevelLoadEvent -= OnLoadEvent;
+                    manager.OnCompletionCriteriaUpdate += OnCriteriaUpdate;
+                    manager.OnLevelLoadEvent += OnLoadEvent;
                 }
 
                 // Every existing indicator is destroyed before SetupIndicators clones a fresh set,
@@ -134,6 +136,16 @@ public class LevelEditorUI_Checklist : MonoBehaviour
             }
 
             SetupIndicators();
+        }
+    }
+
+    private void OnDestroy()
+    {
+        var manager = LevelEditorManager.Instance;
+        if (Helpers.IsNotNull(manager))
+        {
+            manager.OnCompletionCriteriaUpdate -= OnCriteriaUpdate;
+            manager.OnLevelLoadEvent -= OnLoadEvent;
         }
     }
 
@@ -267,7 +279,7 @@ public class LevelEditorUI_Checklist : MonoBehaviour
     private void UpdateText()
     {
         // The text is left as it is when the options hold no criteria array.
-        if (LevelEditorOptionsSingleton.Instance.CompletionCriteria != null)
+        if (Helpers.IsNotNull(LevelEditorOptionsSingleton.Instance) && LevelEditorOptionsSingleton.Instance.CompletionCriteria != null)
             _ObjectivesToCompleteText.text = $"{_numberOfObjectivesComplete.ToString()}/{LevelEditorOptionsSingleton.Instance.CompletionCriteria.Length.ToString()} complete";
     }
 }
