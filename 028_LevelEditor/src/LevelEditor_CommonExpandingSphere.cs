@@ -419,6 +419,7 @@ public class LevelEditor_CommonExpandingSphere : LevelEditorActiveObjectBase, IP
 	public void SetRandomCooldown(float minCooldown, float maxCooldown)
 	{
 		_randomCooldown = true;
+		_isRandomCooldownSet = false;
 
 		// Until a random value is chosen, the minimum is used as the cooldown.
 		_timeBetweenExpands = minCooldown;
