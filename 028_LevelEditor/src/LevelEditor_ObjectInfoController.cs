@@ -479,7 +479,7 @@ public class LevelEditor_ObjectInfoController : ScriptableObjectGameEventListene
                 case LevelEditorNavigationUIController.Mode.Hovering:
                     // Shows immediately with whatever description is already set, without the
                     // delay logic.
-                    SetIsShowing(true);
+                    IsShowing = true;
                     break;
                 case LevelEditorNavigationUIController.Mode.ObjectMenu:
                     _isInCarrousel = true;
