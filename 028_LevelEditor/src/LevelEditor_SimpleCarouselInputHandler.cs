@@ -12,6 +12,7 @@ public class LevelEditor_SimpleCarouselInputHandler : SimpleCarrouselInputHandle
     protected override void OnEnable()
     {
         // Subscribes before the base handler, so this runs first on select.
+        onSelect -= OnSelect;
         onSelect += OnSelect;
         base.OnEnable();
     }
