@@ -91,9 +91,9 @@ public class LevelEditor_TweenPauseMenu : MonoBehaviour
         // game is paused.
         DOTween.defaultTimeScaleIndependent = true;
 
-        // Needs at least two rects; with one, no tween is made, the first rect stays at
-        // initialScale and the completion chain never runs.
-        if (_rects != null && _rects.Length > 1)
+        // Needs at least one rect; with none, no tween is made and the completion chain never
+        // runs.
+        if (_rects != null && _rects.Length > 0)
         {
             Tweener tween = null;
             // tween is captured before it is assigned; the callback only runs on completion, by
