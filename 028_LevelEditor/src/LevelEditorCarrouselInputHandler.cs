@@ -193,9 +193,9 @@ public class LevelEditorCarrouselInputHandler : MenuInputHandler
         {
             if (_scrollRect != null)
             {
-                // Maps the index onto 0 to 1, e.g. index 2 of 5 options gives 2/4 = 0.5. With a
-                // single option this divides 0 by 0 and gives NaN.
-                float scrollPos = Mathf.Lerp(0f, 1f, ((float)_currentIndex ) / (float)(_validMenuOptions.Count - 1f));
+                // Maps the index onto 0 to 1, e.g. index 2 of 5 options gives 2/4 = 0.5. A single
+                // option stays at the start.
+                float scrollPos = _validMenuOptions.Count > 1 ? Mathf.Lerp(0f, 1f, ((float)_currentIndex ) / (float)(_validMenuOptions.Count - 1f)) : 0f;
 
                 if (_invertScrollDirection) scrollPos = 1f - scrollPos; // Scroll pos current goes from Left ot Right (not invered), or 0 - 1
                 if (_IsVertical)

@@ -104,8 +104,8 @@ public class LevelEditor_UndoListInputHandler : SimpleCarrouselInputHandler
         if (_scrollRect != null)
         {
             // Maps the index to 0..1 across the list, e.g. index 2 of 5 options gives 2 / 4 = 0.5.
-            // A single option divides 0 by 0 and gives NaN.
-            float normalizedPosition = Mathf.Lerp(0f, 1f, _currentIndex / (_menuOptions.Length - 1f));
+            // A single option stays at the top.
+            float normalizedPosition = _menuOptions.Length > 1 ? Mathf.Lerp(0f, 1f, _currentIndex / (_menuOptions.Length - 1f)) : 0f;
             // Vertical normalized position 1 is the top, so the value is inverted to keep index 0
             // at the top.
             _scrollRect.DOVerticalNormalizedPos(1f - normalizedPosition, _centerItemDuration).SetEase(_centerItemEase);
