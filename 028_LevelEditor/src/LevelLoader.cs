@@ -144,7 +144,7 @@ public class LevelLoader : LevelIO
                 {
                     GDbg.DebugLogErrorWithBacktraceReporting("[LevelLoader] Failed loading local level.");
                     GDbg.DebugLogErrorWithSentryReporting("[LevelLoader] Failed loading local level.");
-                    WholeFile = null;
+                    WholeFile = string.Empty;
                     yield break;
                 }
 
@@ -1048,8 +1048,11 @@ public class LevelLoader : LevelIO
         {
             UGCObjectDataSchema childSchema = schema.Children[i];
             LevelEditorPlaceableObject lepo = GetOrCreateObject(childSchema, includeIDs, placeableObj);
-            // Unlike LoadChildren, the coroutine version calls lepo.gameObject without a null
-            // check, so a child that fails to load throws here.
+            // A child that fails to load is skipped, as in LoadChildren.
+            if (Helpers.IsNull(lepo))
+            {
+                continue;
+            }
             if (LevelEditorWallController.IsFloorItem(lepo))
             {
                 floorLepo = lepo;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading;
@@ -31,6 +32,40 @@ namespace Tests.Game
 
             Assert.Equal("{\"objects\":[1,2]}", saved.Value);
             Assert.Equal(string.Empty, never.Value);
+        }
+
+        // A level file on this machine that holds no readable level loads as no level: no name, path or budget, as for a
+        // level never saved.
+        [Fact]
+        public void LevelFileThatIsNotALevel_LoadsAsNoLevel()
+        {
+            string file = Path.Combine(Application.persistentDataPath, "Torn Page.json");
+            File.WriteAllText(file, "{\"Level Theme ID\": ");
+            try
+            {
+                LevelLoader loader = null;
+                IEnumerator Load()
+                {
+                    IEnumerator create = LevelLoader.CreateLevelLoaderFromFile("Torn Page.json");
+                    yield return create;
+                    loader = (LevelLoader)create.Current;
+                }
+                CoroutineRunner.Instance.StartCoroutine(Load());
+                for (int i = 0; i < 1000 && loader == null; i++)
+                {
+                    EngineLoop.RunFrames(1);
+                    Thread.Sleep(1);
+                }
+
+                Assert.False(loader.IsValid);
+                Assert.Equal("", loader.FileName());
+                Assert.Equal("", loader.FullPath());
+                Assert.Equal(-1, loader.GetBudget());
+            }
+            finally
+            {
+                File.Delete(file);
+            }
         }
 
         // Loading a level sets its slime speed by the saved value, which has no label: the option with that speed
