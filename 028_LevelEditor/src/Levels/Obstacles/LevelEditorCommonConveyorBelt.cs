@@ -53,7 +53,8 @@ namespace Levels.Obstacles
 		/// below.
 		/// </summary>
 		public float RigidBodyExitSpeedThreshold => ModifiedSpeed * 2f;
-		private Vector3 ConveyorVelocity => CachedTransform.forward.FastMultiply(ModifiedSpeed);
+		private Vector3 ConveyorVelocity =>
+			(_overrideDirection ? _directionOverride.normalized : CachedTransform.forward).FastMultiply(ModifiedSpeed);
 
 		public bool SetVelocityOnExit { get { return _setVelocityOnExit; } set { _setVelocityOnExit = value; } }
 
@@ -76,6 +77,10 @@ namespace Levels.Obstacles
 
 		private void OnEnable()
 		{
+			if (_lateFixedUpdateCR != null)
+			{
+				StopCoroutine(_lateFixedUpdateCR);
+			}
 			_lateFixedUpdateCR = LateFixedUpdate();
 			StartCoroutine(_lateFixedUpdateCR);
 		}
