@@ -167,5 +167,31 @@ namespace Tests.Game
                 UnityEngine.Object.DestroyImmediate(panel.gameObject);
             }
         }
+
+        // A moving platform whose end point is its start (none painted yet), with no delays, moves in no time: in the test
+        // run (the editor's state view, playing) it stays where it is, step after step.
+        [Fact]
+        public void MovingPlatformWithNoPathOrDelays_StaysPutInTheTestRun()
+        {
+            var view = new LevelEditorClientGameStateView { InLevelEditor = true };
+            view.CacheIsGamePlaying();
+            view.CacheSimulationFixedTime();
+            var go = new GameObject("Moving platform", typeof(Rigidbody));
+            try
+            {
+                go.transform.position = new Vector3(4f, 0f, 2f);
+                var platform = go.AddComponent<Levels.Obstacles.LevelEditorCommonMovingPlatform>();
+                Tests.UI.Fields.Set(platform, "_cachedGameStateView", view);
+                platform.StartActiveObject(true);
+                EngineLoop.RunFrames(5);
+
+                Assert.Equal(new Vector3(4f, 0f, 2f), go.transform.position);
+            }
+            finally
+            {
+                UnityEngine.Object.Destroy(go);
+                EngineLoop.RunFrames(1);
+            }
+        }
     }
 }

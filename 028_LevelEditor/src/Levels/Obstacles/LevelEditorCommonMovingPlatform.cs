@@ -492,7 +492,9 @@ namespace Levels.Obstacles
                 }
 
                 platformIsMoving = false;
-                MoveToNextState(nextState, moveDuration);
+                // A move that takes no time uses up all the elapsed time, so states that take no
+                // time cannot hand on to each other without end within one step.
+                MoveToNextState(nextState, moveDuration > 0f ? moveDuration : _elapsedStateDuration);
             }
         }
 
