@@ -214,6 +214,8 @@ namespace Levels.Obstacles
             base.OnDestroy();
             helper = null;
 
+            MIVAREXNetObjectPool.ObjectReturned -= RemoveReference;
+
             if (GameState.IsGameServer)
             {
                 Broadcaster.Instance.Deregister<SetupGameParametersEvent>(SetupPreSpawnPlayerRatioedObjects);
@@ -671,6 +673,10 @@ namespace Levels.Obstacles
 
                     Destroy(go);
                 }
+            }
+            else
+            {
+                _currentInstances.RemoveAt(instanceIndex);
             }
 
             // Listeners receive the remaining instance count, and this fires even when the slot
