@@ -34,4 +34,6 @@ public class RulebookMenuContentEditString : RulebookMenuContentBase
 	/// valueName is ignored.
 	/// </summary>
 	public RulebookMenuContentEditString(string valueName) : base(		RulebookNodeType.EditString	) { }
+
+	public RulebookMenuContentEditString() : base(		RulebookNodeType.EditString	) { }
 }
