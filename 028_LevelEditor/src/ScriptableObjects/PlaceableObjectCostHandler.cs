@@ -64,13 +64,13 @@ namespace ScriptableObjects
 
         public bool HasStock([NotNull] LevelEditorPlaceableObject owner)
         {
-            // Reads the serialized stock fields directly, not UseStock or StockCountAllowed, so
-            // server stock values do not affect this check.
-            if (_useStock)
+            // Reads UseStock and StockCountAllowed, so server stock values apply to this check
+            // once set.
+            if (UseStock)
             {
                 var costManager = LevelEditorManager.Instance.CostManager;
                 var currentCount = costManager.GetCount(owner.ObjectData.Owner);
-                return currentCount < _stockCountAllowed;
+                return currentCount < StockCountAllowed;
             }
 
             return true;
@@ -78,13 +78,13 @@ namespace ScriptableObjects
 
         public int GetRemainingStockCount(LevelEditorPlaceableObject owner)
         {
-            if (_useStock)
+            if (UseStock)
             {
                 var costManager = LevelEditorManager.Instance.CostManager;
                 var currentCount = Helpers.IsNull(costManager) ? 0 : costManager.GetCount(owner.ObjectData.Owner);
                 // Can go negative when more have been placed than allowed, e.g. 3 allowed and 5
                 // placed gives -2; returns 0 when stock is unused, the same as an exhausted stock.
-                return _stockCountAllowed - currentCount;
+                return StockCountAllowed - currentCount;
             }
 
             return 0;
