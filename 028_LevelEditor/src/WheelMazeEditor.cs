@@ -1747,7 +1747,7 @@ using Albenia.Framework;
         public void UpdateWheelMazeDirection(int index)
         {
             Params.Direction = (WMDirection)index;
-            UpdateWheelMaze(GenerateHint.Soft);
+            UpdateWheelMaze(GenerateHint.Partial);
         }
 
         public void UpdateWheelPadding(bool value)
