@@ -15,7 +15,7 @@ public class LevelEditorCarrouselInputHandler : MenuInputHandler
     [SerializeField]
     private GameObject[] _menuOptions = null;
     /// <summary>
-    /// Subset of _menuOptions actually used for navigation; rebuilt in OnEnable.
+    /// Subset of _menuOptions actually used for navigation; rebuilt in OnEnable and SetOptions.
     /// </summary>
     private List<GameObject> _validMenuOptions = new List<GameObject>();
     [SerializeField]
@@ -157,7 +157,7 @@ public class LevelEditorCarrouselInputHandler : MenuInputHandler
         // option.
         UpdateSelectedOption();
 
-        if (_menuOptions != null && _validMenuOptions.Count > 0)
+        if (_menuOptions != null && _currentIndex < _validMenuOptions.Count)
         {
             _currentIndex = GetPreviousIndex(_currentIndex);
             SelectOption();
@@ -170,7 +170,7 @@ public class LevelEditorCarrouselInputHandler : MenuInputHandler
 
         UpdateSelectedOption();
 
-        if (_menuOptions != null && _validMenuOptions.Count > 0)
+        if (_menuOptions != null && _currentIndex < _validMenuOptions.Count)
         {
             _currentIndex = GetNextIndex(_currentIndex);
             SelectOption();
@@ -193,9 +193,9 @@ public class LevelEditorCarrouselInputHandler : MenuInputHandler
         {
             if (_scrollRect != null)
             {
-                // Maps the index onto 0 to 1, e.g. index 2 of 5 options gives 2/4 = 0.5. With a
-                // single option this divides 0 by 0 and gives NaN.
-                float scrollPos = Mathf.Lerp(0f, 1f, ((float)_currentIndex ) / (float)(_validMenuOptions.Count - 1f));
+                // Maps the index onto 0 to 1, e.g. index 2 of 5 options gives 2/4 = 0.5. A single
+                // option stays at the start.
+                float scrollPos = _validMenuOptions.Count > 1 ? Mathf.Lerp(0f, 1f, ((float)_currentIndex ) / (float)(_validMenuOptions.Count - 1f)) : 0f;
 
                 if (_invertScrollDirection) scrollPos = 1f - scrollPos; // Scroll pos current goes from Left ot Right (not invered), or 0 - 1
                 if (_IsVertical)
@@ -213,6 +213,7 @@ public class LevelEditorCarrouselInputHandler : MenuInputHandler
     public void SetOptions(GameObject[] options)
     {
         _menuOptions = options;
+        SetValidMenuOptions();
 
         SelectOptionIfNoneSelected();
     }
@@ -277,7 +278,7 @@ public class LevelEditorCarrouselInputHandler : MenuInputHandler
     public GameObject GetSelectedOption()
     {
         // _currentIndex is shared and may lie outside this handler's list.
-        if (_validMenuOptions.Count > 0) return _validMenuOptions[_currentIndex];
+        if (_currentIndex >= 0 && _currentIndex < _validMenuOptions.Count) return _validMenuOptions[_currentIndex];
         return null;
     }
 

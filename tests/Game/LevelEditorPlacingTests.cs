@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using FG.Common;
 using Rewired;
 using ScriptableObjects;
@@ -91,6 +92,72 @@ namespace Tests.Game
             Assert.False(manager.PlaceObjectFromLibrary(stocked));
         }
 
+        // Job 1 with a pattern object (a spawner of four tiles in a diamond): placed from the library, its tiles lie at the
+        // diamond's four places, not stacked on one spot.
+        [Fact]
+        public void PatternObject_PlacedFromTheLibrary_LaysItsTilesOutInItsPattern()
+        {
+            var manager = _scene.Manager;
+            var reticle = manager.GetCurrentState<BrisaRa.LevelEditorStateReticle>();
+            var placeable = _scene.AddLibraryObject(100);
+            var tiles = new GameObject("Tiles");
+            tiles.transform.SetParent(placeable.transform);
+            var spawner = placeable.gameObject.AddComponent<LevelEditorCompoundObjectPatternSpawn>();
+            spawner._placeableObject = placeable;
+            spawner.TileParent = tiles;
+            var diamond = _scene.Asset<LevelEditorCompoundDiamondPattern>();
+            Tests.UI.Fields.Set(spawner, "_defautPattern", diamond);
+            Tests.UI.Fields.Set(spawner, "_amountToSpawn", 4);
+            var tile = LevelEditorScene.Prefab("Tile", typeof(LevelEditorCompoundSpawnObject));
+            new GameObject("Mesh").transform.SetParent(tile.transform); // the child a spawned tile's turn is given to
+            Tests.UI.Fields.Set(spawner, "_objectToSpawn", tile);
+
+            Assert.True(manager.PlaceObjectFromLibrary(placeable));
+            var placed = reticle.SelectedObject.GetComponent<LevelEditorCompoundObjectPatternSpawn>().TileParent.transform;
+            reticle.PlaceSelectedObject();
+            Settle(manager);
+
+            Assert.Equal(4, placed.childCount);
+            Assert.Equal(diamond.CalculateLocalPositions(4), Enumerable.Range(0, 4).Select(i => placed.GetChild(i).localPosition));
+        }
+
+        // A library object with a rotation speed parameter whose stored step lies past its two speeds: placed, it turns at
+        // the last speed.
+        [Fact]
+        public void PlacedObject_WithARotationStepPastItsSpeeds_TakesTheLastSpeed()
+        {
+            var manager = _scene.Manager;
+            var placeable = _scene.AddLibraryObject(100);
+            var speed = placeable.gameObject.AddComponent<LevelEditorRotationSpeedParameter>();
+            Tests.UI.Fields.Set(speed, "_rotationSpeedSettings", new[] { new LevelEditorRotationSpeedParameter.RotationSpeedSetting { EditorName = "Slow", Multiplier = 0.5f }, new LevelEditorRotationSpeedParameter.RotationSpeedSetting { EditorName = "Fast", Multiplier = 2f } });
+            Tests.UI.Fields.Set(speed, "rotationStep", 2);
+            var reticle = manager.GetCurrentState<BrisaRa.LevelEditorStateReticle>();
+
+            Assert.True(manager.PlaceObjectFromLibrary(placeable));
+            var placed = reticle.SelectedObject.GetComponent<LevelEditorRotationSpeedParameter>();
+            Assert.Equal(1, placed.RotationStep);
+            Assert.Equal(2f, placed.currentSpeedMultiplier);
+        }
+
+        // A block scaled to 2 in its parameters menu and then switched to another variant: the new one keeps the scale.
+        [Fact]
+        public void ScaledObject_SwitchedToAnotherVariant_KeepsItsScale()
+        {
+            var manager = _scene.Manager;
+            var reticle = manager.GetCurrentState<BrisaRa.LevelEditorStateReticle>();
+            var other = _scene.AddLibraryObject(100);
+            Assert.True(manager.PlaceObjectFromLibrary(_scene.AddLibraryObject(400)));
+            manager.UI.ShowParametersMenu(LevelEditorManager.ParamMenuContext.Show, reticle.SelectedObject);
+            UnityEngine.Object.FindObjectOfType<LevelEditorParameterMenuViewModel>().ParameterEntries[3].NodeData.OnChangedIndex(7); // scale 2
+
+            ParameterUtils.ReplaceSelectedObject(other.ObjectDataOwner.DefaultVariant);
+            var switched = reticle.SelectedObject;
+            reticle.OnCloseParams();
+            reticle.PlaceSelectedObject();
+            Settle(manager);
+            Assert.Equal(new Vector3(2f, 2f, 2f), switched.transform.localScale);
+        }
+
         // Job 2: undo steps a move back and then the placing itself (the object and its cost go); redo repeats each in turn;
         // a parameter change (scale) is taken back too.
         [Fact]
@@ -139,6 +206,53 @@ namespace Tests.Game
             Assert.Equal(Vector3.one, block.transform.localScale);
         }
 
+        // A block whose first copy is free: its placings undone and redone, then a third copy placed; one copy stays free.
+        [Fact]
+        public void FirstFreeBlock_UndoneAndRedone_LeavesOneCopyFree()
+        {
+            var manager = _scene.Manager;
+            var reticle = manager.GetCurrentState<BrisaRa.LevelEditorStateReticle>();
+            var placeable = _scene.AddLibraryObject(400);
+            Tests.UI.Fields.Set(placeable.gameObject.AddComponent<LevelEditorCostOverrideFirstFree>(), "placeable", placeable);
+            for (int i = 0; i < 2; i++)
+            {
+                Assert.True(manager.PlaceObjectFromLibrary(placeable));
+                reticle.PlaceSelectedObject();
+                Settle(manager);
+            }
+            Assert.Equal(400, manager.CostManager.UsedBuildPoints);
+
+            for (int i = 0; i < 2; i++)
+            {
+                manager.DoUndo(false, -1, true);
+                Settle(manager);
+            }
+            for (int i = 0; i < 2; i++)
+            {
+                manager.DoRedo(-1, true);
+                Settle(manager);
+            }
+            Assert.True(manager.PlaceObjectFromLibrary(placeable));
+            reticle.PlaceSelectedObject();
+            Settle(manager);
+            Assert.Equal(800, manager.CostManager.UsedBuildPoints);
+        }
+
+        // Job 1's parameters: an object swapped in for the selected one copies each of its parameters from it (as the
+        // parameters menu's swap does); a respawn parameter whose old object had none keeps its own setting.
+        [Fact]
+        public void RespawnParameter_CopiedFromAnObjectWithoutOne_KeepsItsSetting()
+        {
+            var respawn = new GameObject("Respawning").AddComponent<LevelEditorRespawnParameter>();
+            respawn.SetRespawnBool(true);
+
+            respawn.CopyActiveParameters(_scene.AddLibraryObject(400));
+
+            var schema = new FG.Common.LevelEditor.Serialization.UGCObjectDataSchema();
+            respawn.Write(schema);
+            Assert.True(schema.Respawn);
+        }
+
         // The start's pad in build mode: its stick, held right, moves the reticle and the block picked from the library
         // with it, which is put down there.
         [Fact]
@@ -167,15 +281,17 @@ namespace Tests.Game
             }
         }
 
-        // The player's pad: back and undo on the build map, the menus' vertical axis on the editor's UI navigation map.
+        // The player's pad: back, undo and the reticle's confirm on the build map, the menus' vertical axis on the editor's
+        // UI navigation map.
         private static CustomController UndoPad()
         {
-            var pad = ReInput.controllers.CreateCustomController("undo pad", new[] { 0 }, new[] { 1, 2 });
+            var pad = ReInput.controllers.CreateCustomController("undo pad", new[] { 0 }, new[] { 1, 2, 3 });
             var player = ReInput.players.GetPlayer(0);
             player.controllers.AddController(pad, true);
             var build = new ControllerMap(Rewired.RewiredConsts.ActionCategoryMap.LevelEditor_Main, 0);
             build.Add(new ActionElementMap(Rewired.RewiredConsts.Action.Back, "Back", 1, ControllerElementType.Button, AxisRange.Full, Pole.Positive));
             build.Add(new ActionElementMap(Rewired.RewiredConsts.Action.Undo, "Undo", 2, ControllerElementType.Button, AxisRange.Full, Pole.Positive));
+            build.Add(new ActionElementMap(global::LevelEditor.LevelEditorRewiredActions.PositionAndClearMultiSelect, "Confirm", 3, ControllerElementType.Button, AxisRange.Full, Pole.Positive));
             var menus = new ControllerMap(Rewired.RewiredConsts.ActionCategoryMap.UndoRedo, 0);
             menus.Add(new ActionElementMap(global::RewiredConsts.Action.Menu_UIVertical, "Vertical", 0, ControllerElementType.Axis, AxisRange.Full, Pole.Positive));
             player.controllers.maps.AddMap(pad, build);
@@ -253,6 +369,28 @@ namespace Tests.Game
             EngineLoop.RunFrames(1);
             Assert.True(menu.IsViewOnTop);
             Assert.Equal(4, list.OptionLength);
+        }
+
+        // Multiselect, as the radial menu's toggle enters it: the confirm button pressed with the reticle over a placed block
+        // selects it, and it stays selected; the undo menu opened from there keeps multiselect on.
+        [Fact]
+        public void Multiselect_ConfirmOverABlock_SelectsIt_AndItStaysSelected()
+        {
+            var manager = _scene.Manager;
+            var reticle = manager.GetCurrentState<BrisaRa.LevelEditorStateReticle>();
+            var block = PlaceBlock(manager, reticle);
+            var pad = UndoPad();
+            manager.UI.DisableWelcomeScreen();
+            reticle.ReticlePosition = block.transform.position;
+            typeof(BrisaRa.LevelEditorStateReticleInputHandler).GetMethod("HandleEnterMultiselect", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(reticle, new object[] { true });
+            EngineLoop.RunFrames(3);
+            Assert.Same(block, reticle.GetObjectCurrentlyIn2DReticle());
+
+            Press(down => pad.SetButtonValueById(3, down)); // confirm
+            Assert.Contains(block, manager.GetMultiselectHandler().GetSelection);
+            Press(down => pad.SetButtonValueById(2, down)); // undo
+            Assert.Equal(BrisaRa.LevelEditorStateReticleBase.ReticleMode.Undo_MultiSelect, reticle.CurrentReticleMode);
+            Assert.True(manager.GetMultiselectHandler().Enabled);
         }
     }
 }

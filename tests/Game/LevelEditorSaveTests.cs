@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Net.Http;
 using Catapult.Network.Gateway;
@@ -169,6 +170,23 @@ namespace Tests.Game
             Assert.Equal("GAMEMODE_GAUNTLET", (string)JObject.Parse(json)["Game Mode ID"]);
         }
     
+        // Job: a saved level duplicated (as the level browser's duplicate does) gets its own share code, joins the list and
+        // opens as the current level.
+        [Fact]
+        public void SavedLevel_Duplicated_JoinsTheList_AndOpensAsTheCurrentLevel()
+        {
+            Assert.Equal(LevelEditorSavedEvent.Result.No_Error, Save(_scene.Manager, "Twin Peaks"));
+            LevelEditorLevel level = LevelEditorManagerProxy.CurrentLevel;
+            LevelEditorLevel.LevelEditorLevelList.DuplicationResponseHandlerObject response = null;
+            LevelEditorManagerProxy.LevelEditorLevels.DuplicateLevelInList(level, r => response = r);
+            Assert.True(RunFramesUntil(() => response != null));
+            LevelEditorLevel copy = response.NewLevel;
+            Assert.NotEqual(level.ShareCode, copy.ShareCode);
+            Assert.Same(copy, LevelEditorManagerProxy.LevelEditorLevels.GetLevelFromShareCode(copy.ShareCode));
+            copy.MakeCurrent();
+            Assert.Same(copy, LevelEditorManagerProxy.CurrentLevel);
+        }
+
         [Fact]
         public void SaveWhoseDraftUploadIsRefused_ReportsUploadFailed_AndLeavesTheLevelUnsaved()
         {
@@ -270,6 +288,44 @@ namespace Tests.Game
             }
         }
 
+        // Job: the only level on this machine, deleted from the load screen (as its delete prompt's confirm does), leaves
+        // the screen's list, so no button opens it any more.
+        [Fact]
+        public void OnlyLevelDeletedFromTheLoadScreen_LeavesItsList()
+        {
+            string dataPath = Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH");
+            Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(dataPath, "One Level"));
+            var levels = (List<LevelLoader>)typeof(LevelEditorLoadScreenContainer).GetField("_levels", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            var listedBefore = new List<LevelLoader>(levels);
+            try
+            {
+                Assert.Equal(LevelEditorSavedEvent.Result.No_Error, Save(_scene.Manager, "Lone Peak"));
+                LevelEditorLoadScreenContainer loadScreen = LoadScreen();
+                loadScreen.gameObject.SetActive(true);
+                LevelEditorLoadButton first = null;
+                Assert.True(RunFramesUntil(() => (first = loadScreen.GetComponentInChildren<LevelEditorLoadButton>()) != null && first.GetLevel() != null));
+
+                var page = first.GetComponentInParent<LevelEditorLoadScreenManager>();
+                bool deleted = false;
+                System.Collections.IEnumerator Delete()
+                {
+                    yield return page.DeleteLevel(first.GetLevelName());
+                    deleted = true;
+                }
+                page.StartCoroutine(Delete());
+                Assert.True(RunFramesUntil(() => deleted));
+                Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "Lone Peak.json")));
+                Assert.DoesNotContain(levels, l => Path.GetFileNameWithoutExtension(l.Name) == "Lone Peak");
+                Assert.Null(first.GetLevel());
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
+                levels.Clear();
+                levels.AddRange(listedBefore);
+            }
+        }
+
         [Fact]
         public void LevelSavedOnThisMachine_OpensFromTheLevelBrowserFromItsFile_IntoTheEditorsState()
         {
@@ -306,6 +362,49 @@ namespace Tests.Game
             {
                 Events.Broadcaster.Instance.Deregister(handle);
             }
+        }
+
+        // The level browser's page with a saved level highlighted: its duplicate button, held down until the copy is in
+        // and a while after, copies the level once.
+        [Fact]
+        public void LevelBrowsersDuplicateButton_HeldDown_CopiesTheHighlightedLevelOnce()
+        {
+            Assert.Equal(LevelEditorSavedEvent.Result.No_Error, Save(_scene.Manager, "Twin Peaks"));
+            LevelAggregateDto saved = LevelEditorManagerProxy.CurrentLevel.Dto;
+            LevelEditorManagerProxy.LevelEditorLevels.ResetCurrentLevelAndClearList(); // the browser lists the levels afresh
+            var tile = new LevelBrowserTileData(saved);
+            var browser = new GameObject("Browser", typeof(RectTransform)).AddComponent<LevelEditor_LevelBrowserScreenViewModel>();
+            browser.SetData(new LevelEditor_LevelBrowserScreenViewModel.LevelBrowserData(new[] { tile }));
+            var page = new GameObject("Page", typeof(RectTransform));
+            page.SetActive(false);
+            var input = page.AddComponent<LevelBrowserPageGridInputHandler>();
+            Fields.Set(input, "_viewModel", browser);
+            page.SetActive(true);
+            input.PageIndex = 0;
+            input.SetPageSelectedIndex(0);
+            Events.Broadcaster.Instance.Broadcast(new LevelBrowserHighlightEvent(tile));
+            // The player's pad: the duplicate button on the browser's map.
+            var pad = Rewired.ReInput.controllers.CreateCustomController("browser pad", null, new[] { 0 });
+            var player = Rewired.ReInput.players.GetPlayer(0);
+            player.controllers.AddController(pad, true);
+            var map = new Rewired.ControllerMap(global::RewiredConsts.Category.LevelEditorUINavigation, 0);
+            map.Add(new Rewired.ActionElementMap(global::RewiredConsts.Action.LevelEditorUINavigation_LevelEditorUINavDuplicateLevel, "Duplicate", 0, Rewired.ControllerElementType.Button, Rewired.AxisRange.Full, Rewired.Pole.Positive));
+            player.controllers.maps.AddMap(pad, map);
+            Singleton<RewiredManager>.Instance.SetActiveMap(global::RewiredConsts.Category.LevelEditorUINavigation, 0);
+
+            int Tiles() => browser.Pages.Sum(p => p.TilesData.Count(t => t != null));
+            pad.SetButtonValueById(0, true);
+            Assert.True(RunFramesUntil(() => { input.InFocusUpdate(); return Tiles() > 1; }));
+            for (int i = 0; i < 60; i++)
+            {
+                input.InFocusUpdate();
+                EngineLoop.RunFrames(1);
+            }
+            pad.SetButtonValueById(0, false);
+            EngineLoop.RunFrames(1);
+            Assert.True(RunFramesUntil(() => Singleton<UGCNRequestManager>.Instance.ActiveRequestsState == UGCNRequestManager.EActiveRequestsState.NoRequestsActive));
+            Assert.Equal(2, Tiles());
+            LevelEditorManagerProxy.LevelEditorLevels.ResetCurrentLevelAndClearList();
         }
     }
 }

@@ -1,5 +1,9 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Threading;
+using System.Threading.Tasks;
 using BrisaRa;
 using Framework.AsyncFileIO;
 using UnityEngine;
@@ -30,6 +34,40 @@ namespace Tests.Game
             Assert.Equal(string.Empty, never.Value);
         }
 
+        // A level file on this machine that holds no readable level loads as no level: no name, path or budget, as for a
+        // level never saved.
+        [Fact]
+        public void LevelFileThatIsNotALevel_LoadsAsNoLevel()
+        {
+            string file = Path.Combine(Application.persistentDataPath, "Torn Page.json");
+            File.WriteAllText(file, "{\"Level Theme ID\": ");
+            try
+            {
+                LevelLoader loader = null;
+                IEnumerator Load()
+                {
+                    IEnumerator create = LevelLoader.CreateLevelLoaderFromFile("Torn Page.json");
+                    yield return create;
+                    loader = (LevelLoader)create.Current;
+                }
+                CoroutineRunner.Instance.StartCoroutine(Load());
+                for (int i = 0; i < 1000 && loader == null; i++)
+                {
+                    EngineLoop.RunFrames(1);
+                    Thread.Sleep(1);
+                }
+
+                Assert.False(loader.IsValid);
+                Assert.Equal("", loader.FileName());
+                Assert.Equal("", loader.FullPath());
+                Assert.Equal(-1, loader.GetBudget());
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
         // Loading a level sets its slime speed by the saved value, which has no label: the option with that speed
         // is the one chosen.
         [Fact]
@@ -55,6 +93,50 @@ namespace Tests.Game
             }
         }
 
+        // A diamond pattern of no items ends, on a single place (as a hexagon pattern of none gives).
+        [Fact]
+        public void DiamondPatternOfNoItems_Ends()
+        {
+            var diamond = ScriptableObject.CreateInstance<LevelEditorCompoundDiamondPattern>();
+            try
+            {
+                var positions = Task.Run(() => diamond.CalculateLocalPositions(0));
+
+                Assert.True(positions.Wait(TimeSpan.FromSeconds(10)));
+                Assert.Single(positions.Result);
+            }
+            finally
+            {
+                UnityEngine.Object.DestroyImmediate(diamond);
+            }
+        }
+
+        // A conveyor's responder drives the belts under it: the speed it is given is the belts' speed.
+        [Fact]
+        public void ConveyorResponder_GivesTheBeltsUnderItTheSpeedSet()
+        {
+            MotorTests.EnsureGameState();
+            var conveyor = new GameObject("Conveyor");
+            conveyor.SetActive(false);
+            var responder = conveyor.AddComponent<LevelEditorConveyorResponder>();
+            var surface = new GameObject("Belt", typeof(MeshRenderer));
+            surface.transform.SetParent(conveyor.transform);
+            var belt = surface.AddComponent<Levels.Obstacles.LevelEditorCommonConveyorBelt>();
+            Tests.UI.Fields.Set(belt, "_conveyorRenderers", new List<MeshRenderer> { surface.GetComponent<MeshRenderer>() });
+            try
+            {
+                conveyor.SetActive(true);
+                EngineLoop.RunFrames(1);
+                responder.SetRotationSpeed(3f);
+
+                Assert.Equal(3f, belt.GetConveyorSpeed());
+            }
+            finally
+            {
+                UnityEngine.Object.DestroyImmediate(conveyor);
+            }
+        }
+
         // In the editor's test run the fixed-step clock (that moving obstacles, buttons and tiles follow) advances by a
         // step at each fixed update.
         [Fact]
@@ -66,6 +148,50 @@ namespace Tests.Game
 
             Assert.Equal(2f * Time.fixedDeltaTime, view.SimulationFixedTime, 5);
             Assert.Equal(Time.fixedDeltaTime, view.SimulationFixedDeltaTime);
+        }
+
+        // The editor's debug panel fades its labels a little each frame.
+        [Fact]
+        public void DebugPanel_FadesItsLabelsEachFrame()
+        {
+            var panel = new GameObject("Debug").AddComponent<LevelEditorDebugPanel>();
+            var label = new GameObject("Label").AddComponent<TMPro.TextMeshProUGUI>();
+            label.transform.SetParent(panel.transform);
+            try
+            {
+                EngineLoop.RunFrames(3);
+                Assert.True(label.color.a < 1f);
+            }
+            finally
+            {
+                UnityEngine.Object.DestroyImmediate(panel.gameObject);
+            }
+        }
+
+        // A moving platform whose end point is its start (none painted yet), with no delays, moves in no time: in the test
+        // run (the editor's state view, playing) it stays where it is, step after step.
+        [Fact]
+        public void MovingPlatformWithNoPathOrDelays_StaysPutInTheTestRun()
+        {
+            var view = new LevelEditorClientGameStateView { InLevelEditor = true };
+            view.CacheIsGamePlaying();
+            view.CacheSimulationFixedTime();
+            var go = new GameObject("Moving platform", typeof(Rigidbody));
+            try
+            {
+                go.transform.position = new Vector3(4f, 0f, 2f);
+                var platform = go.AddComponent<Levels.Obstacles.LevelEditorCommonMovingPlatform>();
+                Tests.UI.Fields.Set(platform, "_cachedGameStateView", view);
+                platform.StartActiveObject(true);
+                EngineLoop.RunFrames(5);
+
+                Assert.Equal(new Vector3(4f, 0f, 2f), go.transform.position);
+            }
+            finally
+            {
+                UnityEngine.Object.Destroy(go);
+                EngineLoop.RunFrames(1);
+            }
         }
     }
 }
