@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using System.Threading;
 using System.Threading.Tasks;
 using BrisaRa;
 using Framework.AsyncFileIO;
@@ -24,11 +23,7 @@ namespace Tests.Game
 
             var saved = AsyncFileHelper.ReadFile(MountPoint.SaveData, "editor-levels", "level.json");
             var never = AsyncFileHelper.ReadFile(MountPoint.SaveData, "editor-levels", "none.json");
-            for (int i = 0; i < 1000 && (saved.Value == null || never.Value == null); i++)
-            {
-                EngineLoop.RunFrames(1);
-                Thread.Sleep(1);
-            }
+            Assert.True(ServicesSession.RunFramesUntil(() => saved.Value != null && never.Value != null));
 
             Assert.Equal("{\"objects\":[1,2]}", saved.Value);
             Assert.Equal(string.Empty, never.Value);
@@ -51,11 +46,7 @@ namespace Tests.Game
                     loader = (LevelLoader)create.Current;
                 }
                 CoroutineRunner.Instance.StartCoroutine(Load());
-                for (int i = 0; i < 1000 && loader == null; i++)
-                {
-                    EngineLoop.RunFrames(1);
-                    Thread.Sleep(1);
-                }
+                Assert.True(ServicesSession.RunFramesUntil(() => loader != null));
 
                 Assert.False(loader.IsValid);
                 Assert.Equal("", loader.FileName());
