@@ -21,7 +21,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// instead, so callers must accept a freshly read value in place of an existing one. The
     /// methods below follow the same pattern for their own types.
     /// </summary>
-    internal static object _756(object obj, ProtoReader source)
+    internal static object ReadBoxedMatchmakingResult(object obj, ProtoReader source)
     {
         if (obj != null)
         {
@@ -35,7 +35,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         return Read(default(MatchmakingResult), source);
     }
 
-    internal static object _760(object obj, ProtoReader source)
+    internal static object ReadBoxedSessionStartResult(object obj, ProtoReader source)
     {
         if (obj != null)
         {
@@ -45,7 +45,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         return Read(default(SessionStartResult), source);
     }
 
-    internal static object _766(object obj, ProtoReader source)
+    internal static object ReadBoxedPlatformType(object obj, ProtoReader source)
     {
         if (obj != null)
         {
@@ -55,7 +55,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         return Read(default(PlatformType), source);
     }
 
-    internal static object _772(object obj, ProtoReader source)
+    internal static object ReadBoxedSyncPointType(object obj, ProtoReader source)
     {
         if (obj != null)
         {
@@ -65,7 +65,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         return Read(default(SyncPointType), source);
     }
 
-    internal static object _832(object obj, ProtoReader source)
+    internal static object ReadBoxedPlayerNameLanguage(object obj, ProtoReader source)
     {
         if (obj != null)
         {
@@ -75,7 +75,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         return Read(default(PlayerNameLanguage), source);
     }
 
-    internal static object _845(object obj, ProtoReader source)
+    internal static object ReadBoxedMetricContextType(object obj, ProtoReader source)
     {
         if (obj != null)
         {
@@ -85,7 +85,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         return Read(default(MetricContextType), source);
     }
 
-    internal static object _928(object obj, ProtoReader source)
+    internal static object ReadBoxedLobbyShowType(object obj, ProtoReader source)
     {
         if (obj != null)
         {
@@ -95,7 +95,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         return Read(default(LobbyShowType), source);
     }
 
-    internal static object _929(object obj, ProtoReader source)
+    internal static object ReadBoxedLobbyType(object obj, ProtoReader source)
     {
         if (obj != null)
         {
@@ -105,7 +105,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         return Read(default(LobbyType), source);
     }
 
-    internal static object _949(object obj, ProtoReader source)
+    internal static object ReadBoxedLobbyMemberRole(object obj, ProtoReader source)
     {
         if (obj != null)
         {
@@ -115,7 +115,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         return Read(default(LobbyMemberRole), source);
     }
 
-    internal static object _950(object obj, ProtoReader source)
+    internal static object ReadBoxedLobbyMemberStatus(object obj, ProtoReader source)
     {
         if (obj != null)
         {
@@ -125,7 +125,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         return Read(default(LobbyMemberStatus), source);
     }
 
-    internal static object _951(object obj, ProtoReader source)
+    internal static object ReadBoxedLobbyState(object obj, ProtoReader source)
     {
         if (obj != null)
         {
@@ -135,7 +135,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         return Read(default(LobbyState), source);
     }
 
-    internal static object _952(object obj, ProtoReader source)
+    internal static object ReadBoxedShowRole(object obj, ProtoReader source)
     {
         if (obj != null)
         {
@@ -148,7 +148,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// <summary>
     /// Same pattern for MatchStatus, returned boxed.
     /// </summary>
-    internal static object _1023(object obj, ProtoReader source)
+    internal static object ReadBoxedMatchStatus(object obj, ProtoReader source)
     {
         if (obj != null)
         {
@@ -158,7 +158,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         return Read(default(MatchStatus), source);
     }
 
-    internal static object _1068(object obj, ProtoReader source)
+    internal static object ReadBoxedSessionClosedReason(object obj, ProtoReader source)
     {
         if (obj != null)
         {
@@ -172,7 +172,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// Same pattern, but the KeyValuePair is a struct, so the cast unboxes a copy rather than
     /// passing the caller's instance.
     /// </summary>
-    internal static object _1073(object obj, ProtoReader source)
+    internal static object ReadBoxedUnclaimedFameTierRewardsPair(object obj, ProtoReader source)
     {
         if (obj != null)
         {
@@ -187,7 +187,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// <summary>
     /// Same pattern for AccountDeletionReasonResponse, returned boxed.
     /// </summary>
-    internal static object _1077(object obj, ProtoReader source)
+    internal static object ReadBoxedAccountDeletionReasonResponse(object obj, ProtoReader source)
     {
         if (obj != null)
         {
@@ -197,7 +197,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         return Read(default(AccountDeletionReasonResponse), source);
     }
 
-    internal static object _1078(object obj, ProtoReader source)
+    internal static object ReadBoxedOperationType(object obj, ProtoReader source)
     {
         if (obj != null)
         {

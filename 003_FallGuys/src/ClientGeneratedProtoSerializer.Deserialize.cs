@@ -3066,10 +3066,10 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
             }
             case 756:
             {
-                // This key is handed to _756 with the uncast value, unlike the neighbouring cases,
+                // This key is handed to ReadBoxedMatchmakingResult with the uncast value, unlike the neighbouring cases,
                 // so no type check happens in this method for it. The same holds for every other
-                // case that calls a helper named by its key.
-                return _756(value, source);
+                // case that calls a ReadBoxed helper.
+                return ReadBoxedMatchmakingResult(value, source);
             }
             case 757:
             {
@@ -3085,7 +3085,7 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
             }
             case 760:
             {
-                return _760(value, source);
+                return ReadBoxedSessionStartResult(value, source);
             }
             case 761:
             {
@@ -3109,7 +3109,7 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
             }
             case 766:
             {
-                return _766(value, source);
+                return ReadBoxedPlatformType(value, source);
             }
             case 767:
             {
@@ -3133,7 +3133,7 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
             }
             case 772:
             {
-                return _772(value, source);
+                return ReadBoxedSyncPointType(value, source);
             }
             case 773:
             {
@@ -3373,7 +3373,7 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
             }
             case 832:
             {
-                return _832(value, source);
+                return ReadBoxedPlayerNameLanguage(value, source);
             }
             case 833:
             {
@@ -3425,7 +3425,7 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
             }
             case 845:
             {
-                return _845(value, source);
+                return ReadBoxedMetricContextType(value, source);
             }
             case 846:
             {
@@ -3759,11 +3759,11 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
             }
             case 928:
             {
-                return _928(value, source);
+                return ReadBoxedLobbyShowType(value, source);
             }
             case 929:
             {
-                return _929(value, source);
+                return ReadBoxedLobbyType(value, source);
             }
             case 930:
             {
@@ -3843,19 +3843,19 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
             }
             case 949:
             {
-                return _949(value, source);
+                return ReadBoxedLobbyMemberRole(value, source);
             }
             case 950:
             {
-                return _950(value, source);
+                return ReadBoxedLobbyMemberStatus(value, source);
             }
             case 951:
             {
-                return _951(value, source);
+                return ReadBoxedLobbyState(value, source);
             }
             case 952:
             {
-                return _952(value, source);
+                return ReadBoxedShowRole(value, source);
             }
             case 953:
             {
@@ -4139,7 +4139,7 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
             }
             case 1023:
             {
-                return _1023(value, source);
+                return ReadBoxedMatchStatus(value, source);
             }
             case 1024:
             {
@@ -4319,7 +4319,7 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
             }
             case 1068:
             {
-                return _1068(value, source);
+                return ReadBoxedSessionClosedReason(value, source);
             }
             case 1069:
             {
@@ -4341,7 +4341,7 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
             }
             case 1073:
             {
-                return _1073(value, source);
+                return ReadBoxedUnclaimedFameTierRewardsPair(value, source);
             }
             case 1074:
             {
@@ -4357,11 +4357,11 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
             }
             case 1077:
             {
-                return _1077(value, source);
+                return ReadBoxedAccountDeletionReasonResponse(value, source);
             }
             case 1078:
             {
-                return _1078(value, source);
+                return ReadBoxedOperationType(value, source);
             }
             case 1079:
             {
