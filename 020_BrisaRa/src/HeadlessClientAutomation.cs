@@ -641,8 +641,7 @@ public class ProfileStats
 
         if (File.Exists(path))
         {
-            string text = File.ReadAllText(path);
-            profileStats = JsonConvert.DeserializeObject<ProfileStats>(text);
+            profileStats = JsonConvert.DeserializeObject<ProfileStats>(File.ReadAllText(path));
         }
 
         if (profileStats.ProfileType == null) profileStats.ProfileType = profileType;

@@ -338,8 +338,7 @@ public class LevelEditorMenuViewModel : FocusableViewModel
 
 	private static bool ShouldLeaveParty()
 	{
-		bool flag = PartyStateManager.Instance.IsInParty() || PartyStateManager.Instance.IsInNativeParty();
-		return flag;
+		return PartyStateManager.Instance.IsInParty() || PartyStateManager.Instance.IsInNativeParty();
 	}
 
 	private bool ShouldShowLeavePartyPopup()

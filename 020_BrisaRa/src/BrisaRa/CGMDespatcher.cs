@@ -202,8 +202,7 @@ namespace BrisaRa
 		{
 			GDbg.assert(msg != null);
 
-			FG.Common.MIVAREXNetTransformSnapshot obj = msg.Snapshot;
-			GDbg.assert(obj._netID.IsValid());
+			GDbg.assert(msg.Snapshot._netID.IsValid());
 
 			m_onGameServerObjectTransform?.Invoke(msg.Snapshot);
 		}
@@ -245,8 +244,7 @@ namespace BrisaRa
 			// separately through the same event used by single transform messages.
 			GDbg.assert(msg.ValidObjectTransforms > 0);
 
-			MIVAREXNetTransformSnapshot obj = msg[0];
-			GDbg.assert(obj._netID.IsValid());
+			GDbg.assert(msg[0]._netID.IsValid());
 			
 			for (int i = 0; i < msg.ValidObjectTransforms; ++i)
 			{

@@ -439,9 +439,7 @@ namespace BrisaRa
                 {
                     try
                     {
-                        FraggleAuthTokenDto text = CreativeModeJSONObject<FraggleAuthTokenDto>.DeserializeObject(response.text);
-
-                        UpdateFraggleLobbyChosenShow(text.TokenValue);
+                        UpdateFraggleLobbyChosenShow(CreativeModeJSONObject<FraggleAuthTokenDto>.DeserializeObject(response.text).TokenValue);
                     }
                     catch (Exception e)
                     {

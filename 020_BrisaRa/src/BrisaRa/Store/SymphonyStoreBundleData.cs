@@ -600,7 +600,6 @@ namespace BrisaRa.Store
 
 		public bool IsBundleItemDataInvalid()
 		{
-			bool flag = false;
 			// Season pass and tier skip bundles may have no items. Any other type with no
 			// cosmetics and no extras cannot be displayed.
 			bool flag2 = BundleType != SymphonyBundleType.SeasonPass && BundleType != SymphonyBundleType.TierSkip && Cosmetics.Count == 0 && Extras.Count == 0;
@@ -609,7 +608,7 @@ namespace BrisaRa.Store
 				CatapultAnalyticsClient.Store.StoreItemsBundlesRemovedEvent.AddRemovedBundleData(this, "Cosmetics and Extras count both zero due to either CMS or assets on client, cannot display bundle " + BundleDto.BundleId + ".");
 				GDbg.DebugLogError("[SymphonyStoreBundleData] Cosmetics and Extras count both zero, cannot display bundle " + BundleDto.BundleId + ".");
 			}
-			return flag | flag2;
+			return flag2;
 		}
 	}
 }

@@ -1314,14 +1314,12 @@ namespace BrisaRa.Tutorial
 
 		private void PostMessageDropEgg()
 		{
-			string text = _localisedStrings.GetString("tutorial_drop_egg_msg");
-			ShowDropDownMessage(text);
+			ShowDropDownMessage(_localisedStrings.GetString("tutorial_drop_egg_msg"));
 		}
 
 		private void PostMessageNiceDrop()
 		{
-			string text = _localisedStrings.GetString("tutorial_drop_egg_nice_msg");
-			ShowDropDownMessage(text);
+			ShowDropDownMessage(_localisedStrings.GetString("tutorial_drop_egg_nice_msg"));
 		}
 	}
 }

@@ -1149,8 +1149,7 @@ namespace BrisaRa.UI
             // string, so the getter never returns what was set.
             set
             {
-                string text = _localisedStrings.GetString(value);
-                _scoreContextText = text;
+                _scoreContextText = _localisedStrings.GetString(value);
                 this.RaisePropertyChanged("ScoreContextText", _scoreContextText);
                 this.RaisePropertyChanged("ShouldShowScoreContextText", ShouldShowScoreContextText);
             }
@@ -1165,8 +1164,7 @@ namespace BrisaRa.UI
 
             set
             {
-                string text = _localisedStrings.GetString(value);
-                _asymmetricScoreContextTeam1 = text;
+                _asymmetricScoreContextTeam1 = _localisedStrings.GetString(value);
                 this.RaisePropertyChanged("AsymmetricScoreContextTeam1", _asymmetricScoreContextTeam1);
             }
         }
@@ -1180,8 +1178,7 @@ namespace BrisaRa.UI
 
             set
             {
-                string text = _localisedStrings.GetString(value);
-                _asymmetricScoreContextTeam2 = text;
+                _asymmetricScoreContextTeam2 = _localisedStrings.GetString(value);
                 this.RaisePropertyChanged("AsymmetricScoreContextTeam2", _asymmetricScoreContextTeam2);
             }
         }
