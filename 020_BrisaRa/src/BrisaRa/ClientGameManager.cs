@@ -351,7 +351,7 @@ namespace BrisaRa
 					_musicInstance.start();
 				}
 
-				AudioManager.SetGlobalParam(AudioManager.EventMasterData.FoleyIdleParam, (float)1);
+				AudioManager.SetGlobalParam(AudioManager.EventMasterData.FoleyIdleParam, 1f);
 			}
 		}
 		
@@ -619,7 +619,7 @@ namespace BrisaRa
 
 			StopAudioOnRoundEnd();
 			AudioManager.SetGlobalParam(AudioManager.EventMasterData.InGameMessageParam, 0);
-			AudioManager.SetGlobalParam(AudioManager.EventMasterData.FoleyIdleParam, (float)0);
+			AudioManager.SetGlobalParam(AudioManager.EventMasterData.FoleyIdleParam, 0f);
 			AudioManager.SetGlobalParam(AudioManager.EventMasterData.LowerMainAmbienceVolumeParam, 0);
 
 			Broadcaster.Instance.Broadcast(new UnloadSoundBanksEvent(_levelSoundBanks));
@@ -1588,7 +1588,7 @@ namespace BrisaRa
 			}
 
 			//if last lap just completed show the confetti effect to visualise that the race is won
-			if (_soloScoreManager.GetSoloScore(evt.Fgcc.NetObject.NetID) == GameRules.GetScoreTarget((uint)0)-1)
+			if (_soloScoreManager.GetSoloScore(evt.Fgcc.NetObject.NetID) == GameRules.GetScoreTarget(0)-1)
 			{
 				FallGuysCharacterControllerInput.RequestVibration(evt.Fgcc, 1.0f);
 

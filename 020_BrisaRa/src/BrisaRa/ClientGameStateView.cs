@@ -191,9 +191,9 @@ namespace BrisaRa
                 // play stops therefore reports 0.
                 if (IsGamePlaying && GetLiveClientGameManager(out ClientGameManager cgm))
                 {
-                    return (float)cgm.CurrentGameSession.GamePlayingTimeRemaining;
+                    return cgm.CurrentGameSession.GamePlayingTimeRemaining;
                 }
-                return (float)0f;
+                return 0f;
             }
         }
 
