@@ -38,7 +38,7 @@ public class RoundEventsAnalyticProcessor : IAnalyticProcessor
     private DateTime _matchmakingStateReachedTime = DateTime.MinValue;
     private DateTime _matchmakingFinishedtime = DateTime.MinValue;
     private TimeSpan _timeToMatch = TimeSpan.Zero;
-    private MatchmakingResult _matchmakingResult = 0;
+    private MatchmakingResult _matchmakingResult = MatchmakingResult.Unknown;
     private TimeSpan? _timeToSession = null;
     private SessionStartResult? _sessionStartResult = null;
 
