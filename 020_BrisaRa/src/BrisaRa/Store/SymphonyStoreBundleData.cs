@@ -602,13 +602,13 @@ namespace BrisaRa.Store
 		{
 			// Season pass and tier skip bundles may have no items. Any other type with no
 			// cosmetics and no extras cannot be displayed.
-			bool flag2 = BundleType != SymphonyBundleType.SeasonPass && BundleType != SymphonyBundleType.TierSkip && Cosmetics.Count == 0 && Extras.Count == 0;
-			if (flag2 && !AutomatedTestUtils.IsAutomatedTest)
+			bool lacksRequiredItems = BundleType != SymphonyBundleType.SeasonPass && BundleType != SymphonyBundleType.TierSkip && Cosmetics.Count == 0 && Extras.Count == 0;
+			if (lacksRequiredItems && !AutomatedTestUtils.IsAutomatedTest)
 			{
 				CatapultAnalyticsClient.Store.StoreItemsBundlesRemovedEvent.AddRemovedBundleData(this, "Cosmetics and Extras count both zero due to either CMS or assets on client, cannot display bundle " + BundleDto.BundleId + ".");
 				GDbg.DebugLogError("[SymphonyStoreBundleData] Cosmetics and Extras count both zero, cannot display bundle " + BundleDto.BundleId + ".");
 			}
-			return flag2;
+			return lacksRequiredItems;
 		}
 	}
 }
