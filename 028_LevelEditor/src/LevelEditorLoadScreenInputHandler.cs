@@ -525,8 +525,7 @@ public class LevelEditorLoadScreenInputHandler : MenuInputHandlerBypassFocusable
 		_keepButtonSelected = true;
 
 
-		bool b = EventSystem.current != null && EventSystem.current.currentSelectedGameObject != null;
-		if (b)
+		if (EventSystem.current != null && EventSystem.current.currentSelectedGameObject != null)
 		{
 			_lastSelectedGameObject = EventSystem.current.currentSelectedGameObject;
 		}

@@ -83,8 +83,7 @@ public class LevelEditorSwapChildrenParameter : LevelEditorPlaceableParameterHan
           componentsInChildren = this.GetComponentsInChildren<ISwapChildrenParameterResponder>();
         for (int index2 = 0; index2 < componentsInChildren.Length; ++index2)
         {
-          ISwapChildrenParameterResponder parameterResponder = componentsInChildren[index2];
-          parameterResponder.OnSwap(flag);
+          componentsInChildren[index2].OnSwap(flag);
         }
       }
     }

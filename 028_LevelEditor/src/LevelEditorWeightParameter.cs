@@ -58,8 +58,7 @@ public class LevelEditorWeightParameter : LevelEditorPlaceableParameterHandler, 
     IParameterWeightResponder[] componentsInChildren = this.GetComponentsInChildren<IParameterWeightResponder>();
     for (int index1 = 0; index1 < componentsInChildren.Length; ++index1)
     {
-      IParameterWeightResponder parameterResponder = componentsInChildren[index1];
-      parameterResponder.SetWeight(weightValue);
+      componentsInChildren[index1].SetWeight(weightValue);
     }
   }
 

@@ -488,9 +488,7 @@ public class LevelEditor_RulebookWidgetManager: MonoBehaviour
 	{
 		int minutes = Mathf.FloorToInt(value / 60f);
 		int seconds = Mathf.FloorToInt(value - (minutes * 60f));
-		string _time_string = string.Format("{0:00}:{1:00}", minutes, seconds);
-
-		return _time_string;
+		return string.Format("{0:00}:{1:00}", minutes, seconds);
 	}
 
 	/// <summary>

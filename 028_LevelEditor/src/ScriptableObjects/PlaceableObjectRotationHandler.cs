@@ -369,8 +369,7 @@ namespace ScriptableObjects
                 return true;
 
 
-            bool result = (onLimit || Mathf.Abs(val) <= lockAmount);
-            return result;
+            return (onLimit || Mathf.Abs(val) <= lockAmount);
         }
     }
 }

@@ -522,8 +522,7 @@ namespace Levels.Obstacles
             // path, and OnInstantiateObject runs in the completion callback.
             if (Singleton<FraggleCommonManager>.Instance.IsInLevelEditor)
             {
-                var obj = Instantiate(entry.value, spawnPosition, rotation);
-                OnInstantiateObject(obj, entry);
+                OnInstantiateObject(Instantiate(entry.value, spawnPosition, rotation), entry);
             }
             else
             {

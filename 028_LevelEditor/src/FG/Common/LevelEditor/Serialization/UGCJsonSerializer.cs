@@ -33,8 +33,7 @@ namespace FG.Common.LevelEditor.Serialization {
 
 		/// <returns>Converted object</returns>
 		public static UGCLevelDataSchema DeserializeLevelData(string json) {
-			JObject obj = JObject.Parse(json);
-			ConvertAndPerformLevelDataUpgradeIfRequired(obj, out UGCLevelDataSchema schema);
+			ConvertAndPerformLevelDataUpgradeIfRequired(JObject.Parse(json), out UGCLevelDataSchema schema);
 			return schema;
 		}
 
