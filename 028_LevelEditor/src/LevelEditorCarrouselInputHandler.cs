@@ -195,7 +195,7 @@ public class LevelEditorCarrouselInputHandler : MenuInputHandler
             {
                 // Maps the index onto 0 to 1, e.g. index 2 of 5 options gives 2/4 = 0.5. A single
                 // option stays at the start.
-                float scrollPos = _validMenuOptions.Count > 1 ? Mathf.Lerp(0f, 1f, ((float)_currentIndex ) / (float)(_validMenuOptions.Count - 1f)) : 0f;
+                float scrollPos = _validMenuOptions.Count > 1 ? Mathf.Lerp(0f, 1f, ((float)_currentIndex ) / (_validMenuOptions.Count - 1f)) : 0f;
 
                 if (_invertScrollDirection) scrollPos = 1f - scrollPos; // Scroll pos current goes from Left ot Right (not invered), or 0 - 1
                 if (_IsVertical)

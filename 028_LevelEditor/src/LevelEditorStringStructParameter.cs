@@ -15,7 +15,7 @@ public abstract class LevelEditorStringStructParameter<T> : LevelEditorGenericPa
     /// </summary>
     protected override int GetValueFromNode(UGCObjectDataSchema schema) => schema.GetParameterByKey<int?>(this._jsonName).GetValueOrDefault();
 
-    protected override void WriteValueToNode(UGCObjectDataSchema schema) => schema.SetParameterByKey(this._jsonName, (object) this.CurrentVal);
+    protected override void WriteValueToNode(UGCObjectDataSchema schema) => schema.SetParameterByKey(this._jsonName, this.CurrentVal);
 
     protected abstract void OnValueChanged(T setting);
 
@@ -28,7 +28,7 @@ public abstract class LevelEditorStringStructParameter<T> : LevelEditorGenericPa
     public override LevelEditorParameterMenuViewModel.ParameterMenuNodeEntry[] CreateParameterEntries(
       LevelEditorPlaceableObject obj)
     {
-      ParameterSelected onSelected = (ParameterSelected) null;
+      ParameterSelected onSelected = null;
       if (this._shouldPreview)
         onSelected = new ParameterSelected(this.PreviewParameters);
       // Menu selections go through SetValue with the chosen index, and the list wraps from the

@@ -152,9 +152,9 @@ public class LevelEditorStyleParameter : LevelEditorPlaceableParameterHandler, I
   /// </summary>
   public void CopyFromComponent(LevelEditorPlaceableObject originalObject)
   {
-    LevelEditorStyleParameter component = ((Component)originalObject).GetComponent<LevelEditorStyleParameter>();
+    LevelEditorStyleParameter component = originalObject.GetComponent<LevelEditorStyleParameter>();
     if (component.IsNull())
-      GDbg.DebugLogError("Failed to copy LevelEditorStyleParameter" + (object) this);
+      GDbg.DebugLogError("Failed to copy LevelEditorStyleParameter" + this);
     this.SetByIndex(component._settingIndex);
   }
 

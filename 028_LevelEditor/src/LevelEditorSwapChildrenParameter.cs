@@ -67,7 +67,7 @@ public class LevelEditorSwapChildrenParameter : LevelEditorPlaceableParameterHan
     // Only indices that are too large are logged; negative ones are clamped to 0 without a
     // message.
     if (index >= this._settings.Length)
-      GDbg.DebugLogError("LevelEditorDisableTransformsParameter has invalid index " + (object) this);
+      GDbg.DebugLogError("LevelEditorDisableTransformsParameter has invalid index " + this);
     this._settingIndex = Mathf.Clamp(index, 0, this._settings.Length - 1);
     for (int index1 = 0; index1 < this._settings.Length; ++index1)
     {
@@ -91,7 +91,7 @@ public class LevelEditorSwapChildrenParameter : LevelEditorPlaceableParameterHan
     // children have changed.
     if (!Singleton<FraggleCommonManager>.Instance.IsInLevelEditor)
       return;
-    LevelEditorPlaceableObject componentInParent = ((Component) this).gameObject.GetComponentInParent<LevelEditorPlaceableObject>();
+    LevelEditorPlaceableObject componentInParent = this.gameObject.GetComponentInParent<LevelEditorPlaceableObject>();
     if
     (
       componentInParent.IsNull() || 
@@ -100,7 +100,7 @@ public class LevelEditorSwapChildrenParameter : LevelEditorPlaceableParameterHan
       return;
     // The outline state is stored before the outline is cleared, so it can be put back on the new
     // set of enabled renderers.
-    bool isOutlined = LevelEditorOutlineManager.Instance.IsOutlineEnabled(((Component) componentInParent).gameObject, out Color outlineColour);
+    bool isOutlined = LevelEditorOutlineManager.Instance.IsOutlineEnabled(componentInParent.gameObject, out Color outlineColour);
     componentInParent.SetOutlined(false, new Color(), true);
     componentInParent.CacheOutlineRenderersEnabledOnly();
     if (isOutlined)
@@ -113,7 +113,7 @@ public class LevelEditorSwapChildrenParameter : LevelEditorPlaceableParameterHan
     LevelEditorShadowProjector shadowProjector = LevelEditorManager.Instance.ShadowProjector;
     // The shadow projector only follows the selected object, so it is refreshed only when this
     // object is selected.
-    if (shadowProjector.IsNotNull() && (UnityEngine.Object) LevelEditorManager.Instance.SelectedObject == (UnityEngine.Object) componentInParent)
+    if (shadowProjector.IsNotNull() && LevelEditorManager.Instance.SelectedObject == componentInParent)
       shadowProjector.OnSelectedPlaceableObjectChanged(componentInParent);
   }
 
@@ -129,14 +129,14 @@ public class LevelEditorSwapChildrenParameter : LevelEditorPlaceableParameterHan
   public override void Write(UGCObjectDataSchema schema)
   {
     // Saves the flat index; subclasses split it back into their own parts when reading.
-    schema.SetParameterByKey(this._jsonParamName, (object) this._settingIndex);
+    schema.SetParameterByKey(this._jsonParamName, this._settingIndex);
   }
 
   public virtual void CopyFromComponent(LevelEditorPlaceableObject originalObject)
   {
     // One object can have several swap parameters, so the match is made by _editorName. If no name
     // matches, the index is not copied.
-    LevelEditorSwapChildrenParameter[] components = ((Component) originalObject).GetComponents<LevelEditorSwapChildrenParameter>();
+    LevelEditorSwapChildrenParameter[] components = originalObject.GetComponents<LevelEditorSwapChildrenParameter>();
     if (components.IsNull() || components.Length == 0)
       GDbg.DebugLogError("Failed to copy LevelEditorSwapChildrenParameter");
     for (int index = 0; index < components.Length; ++index)

@@ -120,7 +120,7 @@ public class LevelEditorTiltParameter : LevelEditorPlaceableParameterHandler, IT
 
   public void CopyFromComponent(LevelEditorPlaceableObject originalObject)
   {
-    LevelEditorTiltParameter component = ((Component) originalObject).GetComponent<LevelEditorTiltParameter>();
+    LevelEditorTiltParameter component = originalObject.GetComponent<LevelEditorTiltParameter>();
     if (component.IsNull())
       GDbg.DebugLogError("Failed to copy LevelEditorTiltParameter");
     // Copies the source's instance offset, then works out a clone offset that cancels the object
@@ -143,7 +143,7 @@ public class LevelEditorTiltParameter : LevelEditorPlaceableParameterHandler, IT
 
   public override LevelEditorParameterMenuViewModel.ParameterMenuNodeEntry[] CreateParameterEntries(LevelEditorPlaceableObject obj)
   {
-    ParameterSelected onSelected = (ParameterSelected) null;
+    ParameterSelected onSelected = null;
     if (this._shouldPreview)
       onSelected = new ParameterSelected(this.PreviewParameters);
     return ParameterUtils.CreateSingleIntEntryArray(this.GetTiltEditorName, this.CurrentTilt, this.MinTilt, this.MaxTilt, this.TiltStep, ParameterWrapMode.NoWrap, (System.Action<int>) (value =>

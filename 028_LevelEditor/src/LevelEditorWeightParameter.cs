@@ -51,7 +51,7 @@ public class LevelEditorWeightParameter : LevelEditorPlaceableParameterHandler, 
   private void SetWeightIndex(int index)
   {
     if (index >= this._weightSettings.Length)
-      GDbg.DebugLogError("LevelEditorWeightParamater has mismatched the amount of settins for" + (object) this);
+      GDbg.DebugLogError("LevelEditorWeightParamater has mismatched the amount of settins for" + this);
     this._weightSettingIndex = Mathf.Clamp(index, 0, this._weightSettings.Length - 1);
     // The weight sent out is base times setting, so base 2 and setting 0.5 give 1.
     float weightValue = (float) ((double) this._baseWeight * (double) this._weightSettings[this._weightSettingIndex].WeightValue);
@@ -90,7 +90,7 @@ public class LevelEditorWeightParameter : LevelEditorPlaceableParameterHandler, 
 
   public void CopyFromComponent(LevelEditorPlaceableObject originalObject)
   {
-    LevelEditorWeightParameter component = ((Component) originalObject).GetComponent<LevelEditorWeightParameter>();
+    LevelEditorWeightParameter component = originalObject.GetComponent<LevelEditorWeightParameter>();
     if (component.IsNull())
       GDbg.DebugLogError("Failed to copy LevelEditorWeightParamater");
     // When the source component is missing, the error is logged and the next line reads from that

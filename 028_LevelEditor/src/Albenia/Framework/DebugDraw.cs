@@ -101,7 +101,7 @@ namespace Albenia.Framework {
         // Culling, depth writes and depth test are all switched off, with alpha blending on, so
         // lines draw over all geometry from either side and leave the depth buffer untouched.
         _lineMaterial.SetInt (_cull, (int) UnityEngine.Rendering.CullMode.Off);
-        _lineMaterial.SetInt (_zWrite, (int) 0);
+        _lineMaterial.SetInt (_zWrite, 0);
         _lineMaterial.SetInt (_zTest, (int) CompareFunction.Always);
       }
     }
