@@ -71,11 +71,11 @@ public class LevelEditorSwapChildrenParameter : LevelEditorPlaceableParameterHan
     this._settingIndex = Mathf.Clamp(index, 0, this._settings.Length - 1);
     for (int index1 = 0; index1 < this._settings.Length; ++index1)
     {
-      bool flag = index1 == this._settingIndex;
+      bool isActiveSetting = index1 == this._settingIndex;
       LevelEditorSwapChildrenParameter.SwapChildrenSetting setting = this._settings[index1];
       if (setting.child.IsNotNull())
       {
-        setting.child.SetActive(flag);
+        setting.child.SetActive(isActiveSetting);
         // Responders under the child get OnSwap(active). If the child has none, responders under
         // this object are used, so those can be told once for every child.
         ISwapChildrenParameterResponder[] componentsInChildren = setting.child.GetComponentsInChildren<ISwapChildrenParameterResponder>();
@@ -83,7 +83,7 @@ public class LevelEditorSwapChildrenParameter : LevelEditorPlaceableParameterHan
           componentsInChildren = this.GetComponentsInChildren<ISwapChildrenParameterResponder>();
         for (int index2 = 0; index2 < componentsInChildren.Length; ++index2)
         {
-          componentsInChildren[index2].OnSwap(flag);
+          componentsInChildren[index2].OnSwap(isActiveSetting);
         }
       }
     }

@@ -148,7 +148,7 @@ public class LevelEditorTiltParameter : LevelEditorPlaceableParameterHandler, IT
       onSelected = new ParameterSelected(this.PreviewParameters);
     return ParameterUtils.CreateSingleIntEntryArray(this.GetTiltEditorName, this.CurrentTilt, this.MinTilt, this.MaxTilt, this.TiltStep, ParameterWrapMode.NoWrap, (System.Action<int>) (value =>
     {
-      bool flag = false;
+      bool jumpedDeadzone = false;
       if (this.TiltDeadzone)
       {
         if (value >= this.DeadzoneStart && value <= this.DeadzoneEnd)
@@ -157,13 +157,13 @@ public class LevelEditorTiltParameter : LevelEditorPlaceableParameterHandler, IT
           // and step 5, moving up to 45 gives 65 and moving down gives 35.
           value = value > this.CurrentTilt ? this.DeadzoneEnd + this.TiltStep : this.DeadzoneStart - this.TiltStep;
           value = Mathf.Clamp(value, this.MinTilt, this.MaxTilt);
-          flag = true;
+          jumpedDeadzone = true;
         }
       }
       this.CurrentTilt = value;
       this.TiltObject(false);
       // The menu is rebuilt only when a jump happened, so the shown value matches the real one.
-      if (!flag)
+      if (!jumpedDeadzone)
         return;
       ParameterUtils.RebuildParametersMenu();
     }), this.Format, onSelected, false, true);
