@@ -15,7 +15,7 @@ public class CustomiserGridOptionSelectionAudio : MonoBehaviour
         // RequireComponent should guarantee the sibling, but the null check keeps a missing one
         // from throwing when listeners are added.
         _gridOptionSelection = GetComponent<CustomiserGridOptionSelection>();
-        if ((Object)_gridOptionSelection != (Object)null)
+        if (_gridOptionSelection != null)
         {
             _gridOptionSelection.OnGridOptionHighlighted.AddListener(OnGridOptionHighlighted);
             _gridOptionSelection.OnGridOptionSelected.AddListener(OnGridOptionSelected);
@@ -28,7 +28,7 @@ public class CustomiserGridOptionSelectionAudio : MonoBehaviour
     /// </summary>
     private void OnDestroy()
     {
-        if ((Object)_gridOptionSelection != (Object)null)
+        if (_gridOptionSelection != null)
         {
             _gridOptionSelection.OnGridOptionHighlighted.RemoveListener(OnGridOptionHighlighted);
             _gridOptionSelection.OnGridOptionSelected.RemoveListener(OnGridOptionSelected);
