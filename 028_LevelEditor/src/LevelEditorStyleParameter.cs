@@ -90,7 +90,7 @@ public class LevelEditorStyleParameter : LevelEditorPlaceableParameterHandler, I
       int newIndex = Mathf.Clamp(index, 0, this._settings.Length - 1);
         GDbg.DebugLogError(
         $"LevelEditorStringParameter setting invalid index for '{this.name}'. Attempting to set to {index}, will set to {newIndex} instead.",
-        (UnityEngine.Object)this);
+        this);
       index = newIndex;
     }
     this._settingIndex = index;
