@@ -90,7 +90,7 @@ public class LevelEditorStyleParameter : LevelEditorPlaceableParameterHandler, I
       int newIndex = Mathf.Clamp(index, 0, this._settings.Length - 1);
         GDbg.DebugLogError(
         $"LevelEditorStringParameter setting invalid index for '{this.name}'. Attempting to set to {index}, will set to {newIndex} instead.",
-        (UnityEngine.Object)this);
+        this);
       index = newIndex;
     }
     this._settingIndex = index;
@@ -152,9 +152,9 @@ public class LevelEditorStyleParameter : LevelEditorPlaceableParameterHandler, I
   /// </summary>
   public void CopyFromComponent(LevelEditorPlaceableObject originalObject)
   {
-    LevelEditorStyleParameter component = ((Component)originalObject).GetComponent<LevelEditorStyleParameter>();
+    LevelEditorStyleParameter component = originalObject.GetComponent<LevelEditorStyleParameter>();
     if (component.IsNull())
-      GDbg.DebugLogError("Failed to copy LevelEditorStyleParameter" + (object) this);
+      GDbg.DebugLogError("Failed to copy LevelEditorStyleParameter" + this);
     this.SetByIndex(component._settingIndex);
   }
 
