@@ -313,16 +313,16 @@ namespace Start
                     Figure((GameObject)BootScene.Get(character, "_fallGuyGO"), depth);
                     break;
                 case MainMenuViewModel menu:
-                    // Its play button and, right of it, the show selector's button (the first commit's, whose click opens that
+                    // Its play button and, right of it, the show selector's button (the game's, whose click opens that
                     // screen), the stick moving between them.
                     var selectorButton = NavigateButton(menu.transform, "ShowSelectorButton", MenuScreens.ShowSelector);
-                    // Right of that, the challenges' button (the first commit's too, whose click opens the challenges screen).
+                    // Right of that, the challenges' button (the game's too, whose click opens the challenges screen).
                     var challengesButton = NavigateButton(menu.transform, "ChallengesButton", MenuScreens.Challenges);
                     // The carousel lies on an object shown while the menu is the view on top, so it selects play, when none of its
                     // buttons is selected, each time the menu gains focus (as it shows after the sign-in, or as a popup over it closes).
                     var onTop = Child(menu, "OnTop");
                     Bind<Rennelor.Tools.MVVM.ActiveBinding>(onTop, nameof(MainMenuViewModel.IsViewOnTop));
-                    // Play can be pressed once a show is chosen: its interactable follows the first commit's AnySelectedShowsViewModel
+                    // Play can be pressed once a show is chosen: its interactable follows the game's AnySelectedShowsViewModel
                     // on the menu (with the show selector on, a new player has none chosen until the selector gives one).
                     var playButton = Button(menu.transform, menu, nameof(MainMenuViewModel.OnConnectButtonPressed));
                     menu.gameObject.AddComponent<AnySelectedShowsViewModel>();
@@ -518,7 +518,7 @@ namespace Start
         private static void Cancels(OptionsViewModel page, Component target, string method) =>
             ((UnityEngine.Events.UnityEvent)BootScene.Get(BootScene.Get(page, "_screenInputHandler"), "_onCancelEvent")).AddPersistentListener(target, method);
 
-        /// <summary>A button whose click opens the screen, through the first commit's NavigateToScreenButton beside it.</summary>
+        /// <summary>A button whose click opens the screen, through the game's NavigateToScreenButton beside it.</summary>
         private static GameObject NavigateButton(Transform parent, string name, MenuScreens screen)
         {
             var button = new GameObject(name, typeof(RectTransform), typeof(UnityEngine.UI.Button));

@@ -67,7 +67,7 @@ namespace Tests.Game
                 part.OnGainFocus();
                 EngineLoop.RunFrames(1); // the menu's objects start
                 var current = main.GetComponentInChildren<CurrentSelectedShowViewModel>();
-                // No show is chosen yet (the selector on, the first commit gives none): play, selected, can't be pressed.
+                // No show is chosen yet (the selector on, a new player has none): play, selected, can't be pressed.
                 pad.Press(Start.Pad.SubmitButton);
                 EngineLoop.RunFrames(60);
                 Assert.Null(connect);
