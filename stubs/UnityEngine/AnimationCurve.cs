@@ -73,8 +73,7 @@ namespace UnityEngine
         public int MoveKey(int index, Keyframe key)
         {
             m_Curve.RemoveAt(index);
-            int i = AddKey(key);
-            return i;
+            return AddKey(key);
         }
         public void RemoveKey(int index) => m_Curve.RemoveAt(index);
         public void ClearKeys() => m_Curve.Clear();

@@ -81,8 +81,7 @@ namespace UnityEngine
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             if (original is GameObject go)
             {
-                GameObject copy = go.CloneHierarchy(parent, worldPositionStays, position, rotation);
-                return copy;
+                return go.CloneHierarchy(parent, worldPositionStays, position, rotation);
             }
             if (original is Component c)
             {
