@@ -47,7 +47,7 @@ namespace GameServices
                 lock (_lock)
                 {
                     StoredVersion v = _levels.TryGetValue(parts[1], out StoredLevel l) ? l.Versions.FirstOrDefault(x => x.Version.ToString() == parts[2]) : null;
-                    (status, reply) = v == null ? (404, HttpError(404, "no such level")) : (200, (object)JToken.Parse(v.Json));
+                    (status, reply) = v == null ? (404, HttpError(404, "no such level")) : (200, JToken.Parse(v.Json));
                 }
                 return true;
             }

@@ -51,7 +51,7 @@ namespace Rewired
         {
             ControllerElementIdentifier identifier = _elements.FirstOrDefault(e => e.id == elementId);
             if (identifier == null) return null;
-            return identifier.elementType == ControllerElementType.Axis ? new Axis(this, elementId) : (Element)new Button(this, elementId);
+            return identifier.elementType == ControllerElementType.Axis ? new Axis(this, elementId) : new Button(this, elementId);
         }
     }
 }

@@ -72,6 +72,6 @@ namespace UnityEngine
     {
         public Mesh sharedMesh { get; set; }
         public bool convex { get; set; }
-        internal override Bounds? ShapeBounds => sharedMesh != null ? WorldBox(transform, sharedMesh.bounds.center, sharedMesh.bounds.size) : (Bounds?)null;
+        internal override Bounds? ShapeBounds => sharedMesh != null ? WorldBox(transform, sharedMesh.bounds.center, sharedMesh.bounds.size) : null;
     }
 }
