@@ -119,7 +119,7 @@ namespace Tests.Game
                 var grid = sectionView.AddComponent<CustomiserGridOptionSelection>();
                 Fields.Set(grid, "_inputHandler", sectionView.AddComponent<MenuInputHandler>());
                 Fields.Set(grid, "_gridLayoutGroup", sectionView.AddComponent<UnityEngine.UI.GridLayoutGroup>());
-                var section = (Component)sectionView.AddComponent(sectionType);
+                var section = sectionView.AddComponent(sectionType);
                 Fields.Set(section, "_gridOptionSelection", grid);
                 Fields.Set(section, "_customiserMenu", menu);
                 Fields.Set(section, "_playerProfile", profile);

@@ -111,7 +111,7 @@ namespace Tests.Game
                 static Epic.OnlineServices.Lobby.AttributeData Data(string key, Epic.OnlineServices.Lobby.AttributeDataValue value) => new() { Key = key, Value = value };
                 Assert.NotNull(EOSManager.Instance.GetEOSLobbyInterface().AcceptInviteAs(friendProduct, Data("GameState", (long)PartyService.MemberGameState.NotReady),
                     Data("PlatformId", ClientBuildDetails.Platform), Data("PlatformAccountId", friend.ToString()), Data("NativePartyServiceId", "none"), Data("AccountId", "friend-account"),
-                    Data("NetworkId", "1F2E3D4C"), Data("Color", (long)(int)MIVAREX.Utility.Crc32.Calc(colour.name))));
+                    Data("NetworkId", "1F2E3D4C"), Data("Color", (int)MIVAREX.Utility.Crc32.Calc(colour.name))));
                 Assert.True(RunFramesUntil(() => remotes[0].Member != null));
                 Assert.Equal(friendProduct.ToString(), (string)remotes[0].Member.Id);
                 Assert.True(manager.IsInPartyWithOthers());
