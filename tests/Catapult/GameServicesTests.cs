@@ -105,7 +105,7 @@ namespace Tests.Catapult
             Assert.True(_server.HasSession(token));
             // The gateway connection authenticated with the token the login handed out.
             Assert.Equal(1, _server.ConnectionCount(token));
-            Assert.True(Gateway.TryGetAccountId(out string accountId));
+            Assert.True(Gateway.TryGetAccountId(out _));
             Assert.Equal(_server.ContentETag, Gateway.ContentETag);
             // The new content was fetched and its tag stored, as the login asked for.
             Assert.Equal(_server.ContentUrl, _game.DownloadedUrl);
