@@ -10,7 +10,7 @@ namespace Start
     public sealed class StartSettings
     {
         public string GameServicesAddress = "127.0.0.1";
-        public int GameServicesPort = 7350;
+        public int GameServicesPort = GameServices.Program.DefaultPort;
         /// <summary>The port of the secure gateway the start stands in front of the game services.</summary>
         public int GatewayPort = 7351;
         /// <summary>Where the game server the start runs beside the game services it starts listens.</summary>
