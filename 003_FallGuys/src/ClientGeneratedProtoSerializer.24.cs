@@ -176,7 +176,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 		// back with a null Body.
 		if (msg == null)
 			return;
-		ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)2, writer);
+		ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
 		ProtoBuf.SubItemToken token_msg = ProtoBuf.ProtoWriter.StartSubItem(msg, writer);
 		Write(msg, writer);
 		ProtoBuf.ProtoWriter.EndSubItem(token_msg, writer);
@@ -234,23 +234,23 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.LiveEvents.LiveEventMilestoneDto), ((object)obj).GetType());
 		}
 		int num1 = obj.XpRequired;
-		ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)0, writer);
+		ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
 		// Int32 is written as a varint, so negative values take ten bytes on the wire.
 		ProtoBuf.ProtoWriter.WriteInt32(num1, writer);
 		bool val2 = obj.IsClaimed;
-		ProtoBuf.ProtoWriter.WriteFieldHeader(2, (ProtoBuf.WireType)0, writer);
+		ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Variant, writer);
 		ProtoBuf.ProtoWriter.WriteBoolean(val2, writer);
 		string val3 = obj.RewardItemId;
 		if (val3 != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(3, (ProtoBuf.WireType)2, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(val3, writer);
 		}
 		bool val4 = obj.IsUnlocked;
-		ProtoBuf.ProtoWriter.WriteFieldHeader(4, (ProtoBuf.WireType)0, writer);
+		ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.Variant, writer);
 		ProtoBuf.ProtoWriter.WriteBoolean(val4, writer);
 		int num5 = obj.Index;
-		ProtoBuf.ProtoWriter.WriteFieldHeader(5, (ProtoBuf.WireType)0, writer);
+		ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.Variant, writer);
 		ProtoBuf.ProtoWriter.WriteInt32(num5, writer);
 	}
 
@@ -354,7 +354,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 		var msg = obj.Body;
 		if (msg == null)
 			return;
-		ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)2, writer);
+		ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
 		ProtoBuf.SubItemToken token_msg = ProtoBuf.ProtoWriter.StartSubItem(msg, writer);
 		Write(msg, writer);
 		ProtoBuf.ProtoWriter.EndSubItem(token_msg, writer);
@@ -411,7 +411,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 		FallGuys.Player.Protocol.Client.LiveEvents.LiveEventDto val1 = obj.CurrentLiveEvent;
 		if (val1 != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)2, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
 			ProtoBuf.SubItemToken token2 = ProtoBuf.ProtoWriter.StartSubItem(val1, writer);
 			Write(val1, writer);
 			ProtoBuf.ProtoWriter.EndSubItem(token2, writer);
@@ -423,7 +423,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 			// NullReferenceException; elements are not filtered here.
 			foreach (FallGuys.Player.Protocol.Client.LiveEvents.LiveEventDto val4 in list3)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(2, (ProtoBuf.WireType)2, writer);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
 				ProtoBuf.SubItemToken token5 = ProtoBuf.ProtoWriter.StartSubItem(val4, writer);
 				Write(val4, writer);
 				ProtoBuf.ProtoWriter.EndSubItem(token5, writer);
@@ -510,7 +510,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 		var msg = obj.Body;
 		if (msg == null)
 			return;
-		ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)2, writer);
+		ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
 		ProtoBuf.SubItemToken token_msg = ProtoBuf.ProtoWriter.StartSubItem(msg, writer);
 		Write(msg, writer);
 		ProtoBuf.ProtoWriter.EndSubItem(token_msg, writer);

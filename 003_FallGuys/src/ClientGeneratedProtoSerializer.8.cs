@@ -73,7 +73,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				// Wire type 2 is length-delimited, which matches the StartSubItem/EndSubItem
 				// framing used on the read side; the field numbers 1 and 2 must stay in step with
 				// the Read cases.
-				ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)2, dest);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
 				// The token returned here must be passed to EndSubItem after the nested write so
 				// the length prefix for the sub-message can be completed.
 				ProtoBuf.SubItemToken tok25 = ProtoBuf.ProtoWriter.StartSubItem(value25, dest);
@@ -87,7 +87,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				// Error is written after Body; readers accept either order because they dispatch
 				// on field number.
-				ProtoBuf.ProtoWriter.WriteFieldHeader(2, (ProtoBuf.WireType)2, dest);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, dest);
 				ProtoBuf.SubItemToken tok26 = ProtoBuf.ProtoWriter.StartSubItem(value26, dest);
 				Write(value26, dest);
 				ProtoBuf.ProtoWriter.EndSubItem(tok26, dest);
@@ -145,7 +145,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			var value25 = instance.Body;
 			if (value25 != null)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)2, dest);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
 				ProtoBuf.SubItemToken tok25 = ProtoBuf.ProtoWriter.StartSubItem(value25, dest);
 				Write(value25, dest);
 				ProtoBuf.ProtoWriter.EndSubItem(tok25, dest);
@@ -155,7 +155,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			var value26 = instance.Error;
 			if (value26 != null)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(2, (ProtoBuf.WireType)2, dest);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, dest);
 				ProtoBuf.SubItemToken tok26 = ProtoBuf.ProtoWriter.StartSubItem(value26, dest);
 				Write(value26, dest);
 				ProtoBuf.ProtoWriter.EndSubItem(tok26, dest);
@@ -213,7 +213,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			var value25 = instance.Body;
 			if (value25 != null)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)2, dest);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
 				ProtoBuf.SubItemToken tok25 = ProtoBuf.ProtoWriter.StartSubItem(value25, dest);
 				Write(value25, dest);
 				ProtoBuf.ProtoWriter.EndSubItem(tok25, dest);
@@ -223,7 +223,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			var value26 = instance.Error;
 			if (value26 != null)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(2, (ProtoBuf.WireType)2, dest);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, dest);
 				ProtoBuf.SubItemToken tok26 = ProtoBuf.ProtoWriter.StartSubItem(value26, dest);
 				Write(value26, dest);
 				ProtoBuf.ProtoWriter.EndSubItem(tok26, dest);
@@ -280,7 +280,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			var value25 = instance.Body;
 			if (value25 != null)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)2, dest);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
 				ProtoBuf.SubItemToken tok25 = ProtoBuf.ProtoWriter.StartSubItem(value25, dest);
 				Write(value25, dest);
 				ProtoBuf.ProtoWriter.EndSubItem(tok25, dest);
@@ -290,7 +290,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			var value26 = instance.Error;
 			if (value26 != null)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(2, (ProtoBuf.WireType)2, dest);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, dest);
 				ProtoBuf.SubItemToken tok26 = ProtoBuf.ProtoWriter.StartSubItem(value26, dest);
 				Write(value26, dest);
 				ProtoBuf.ProtoWriter.EndSubItem(tok26, dest);
@@ -346,7 +346,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			var value25 = instance.Body;
 			if (value25 != null)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)2, dest);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
 				ProtoBuf.SubItemToken tok25 = ProtoBuf.ProtoWriter.StartSubItem(value25, dest);
 				Write(value25, dest);
 				ProtoBuf.ProtoWriter.EndSubItem(tok25, dest);
@@ -356,7 +356,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			var value26 = instance.Error;
 			if (value26 != null)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(2, (ProtoBuf.WireType)2, dest);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, dest);
 				ProtoBuf.SubItemToken tok26 = ProtoBuf.ProtoWriter.StartSubItem(value26, dest);
 				Write(value26, dest);
 				ProtoBuf.ProtoWriter.EndSubItem(tok26, dest);
@@ -413,7 +413,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			var value25 = instance.Body;
 			if (value25 != null)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)2, dest);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
 				ProtoBuf.SubItemToken tok25 = ProtoBuf.ProtoWriter.StartSubItem(value25, dest);
 				Write(value25, dest);
 				ProtoBuf.ProtoWriter.EndSubItem(tok25, dest);
@@ -423,7 +423,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			var value26 = instance.Error;
 			if (value26 != null)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(2, (ProtoBuf.WireType)2, dest);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, dest);
 				ProtoBuf.SubItemToken tok26 = ProtoBuf.ProtoWriter.StartSubItem(value26, dest);
 				Write(value26, dest);
 				ProtoBuf.ProtoWriter.EndSubItem(tok26, dest);

@@ -89,7 +89,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand body = value.Body;
       if ((object)body != null)
       {
-        ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType) 2, dest);
+        ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
         ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem((object) body, dest);
         // StartSubItem and EndSubItem must bracket the nested write so the length prefix covers
         // exactly the body bytes. Writing anything between them would corrupt the framing.
@@ -99,7 +99,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
       Catapult.Protocol.Internal.ErrorDescription error = value.Error;
       if ((object) error == null)
         return;
-      ProtoBuf.ProtoWriter.WriteFieldHeader(2, (ProtoBuf.WireType) 2, dest);
+      ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, dest);
       ProtoBuf.SubItemToken token1 = ProtoBuf.ProtoWriter.StartSubItem((object) error, dest);
       ClientGeneratedProtoSerializer.Write(error, dest);
       ProtoBuf.ProtoWriter.EndSubItem(token1, dest);
@@ -173,7 +173,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption body = value.Body;
       if ((object)body != null)
       {
-        ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType) 2, dest);
+        ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
         ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem((object) body, dest);
         // The body is written through the PaymentOption base writer, which is expected to handle
         // the concrete subtype. The matching reader below casts the result back down to
@@ -184,7 +184,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
       Catapult.Protocol.Internal.ErrorDescription error = value.Error;
       if ((object) error == null)
         return;
-      ProtoBuf.ProtoWriter.WriteFieldHeader(2, (ProtoBuf.WireType) 2, dest);
+      ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, dest);
       ProtoBuf.SubItemToken token1 = ProtoBuf.ProtoWriter.StartSubItem((object) error, dest);
       ClientGeneratedProtoSerializer.Write(error, dest);
       ProtoBuf.ProtoWriter.EndSubItem(token1, dest);
@@ -256,7 +256,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption body = value.Body;
       if ((object)body != null)
       {
-        ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType) 2, dest);
+        ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
         ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem((object) body, dest);
         // This goes through the base PaymentOption writer, mirroring the cast in the Read for
         // WindowsReceiptPaymentOption.
@@ -266,7 +266,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
       Catapult.Protocol.Internal.ErrorDescription error = value.Error;
       if ((object) error == null)
         return;
-      ProtoBuf.ProtoWriter.WriteFieldHeader(2, (ProtoBuf.WireType) 2, dest);
+      ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, dest);
       ProtoBuf.SubItemToken token1 = ProtoBuf.ProtoWriter.StartSubItem((object) error, dest);
       ClientGeneratedProtoSerializer.Write(error, dest);
       ProtoBuf.ProtoWriter.EndSubItem(token1, dest);
@@ -344,7 +344,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
       // default. An empty string is still written.
       if (matchId != null)
       {
-        ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType) 2, dest);
+        ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
         ProtoBuf.ProtoWriter.WriteString(matchId, dest);
       }
       System.Collections.Generic.List<FallGuys.Match.Protocol.Client.Matches.PartyDto> parties = value.Parties;
@@ -355,7 +355,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
       // apart from a null list.
       foreach (FallGuys.Match.Protocol.Client.Matches.PartyDto instance in parties)
       {
-        ProtoBuf.ProtoWriter.WriteFieldHeader(2, (ProtoBuf.WireType) 2, dest);
+        ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, dest);
         ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem((object) instance, dest);
         ClientGeneratedProtoSerializer.Write(instance, dest);
         ProtoBuf.ProtoWriter.EndSubItem(token, dest);
@@ -471,7 +471,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
       // Body is unset.
       if ((object) body == null)
         return;
-      ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType) 2, dest);
+      ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
       ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem((object) body, dest);
       ClientGeneratedProtoSerializer.Write(body, dest);
       ProtoBuf.ProtoWriter.EndSubItem(token, dest);
@@ -536,7 +536,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
       // reaches the reader.
       if (matchId == null)
         return;
-      ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType) 2, dest);
+      ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
       ProtoBuf.ProtoWriter.WriteString(matchId, dest);
     }
 }

@@ -12,7 +12,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// 1's header. The passed instance is ignored.
     /// </summary>
     private static global::Catapult.Protocol.Headers.OperationType Read(global::Catapult.Protocol.Headers.OperationType instance, ProtoBuf.ProtoReader reader) {
-        global::Catapult.Protocol.Headers.OperationType __result = (global::Catapult.Protocol.Headers.OperationType)0;
+        global::Catapult.Protocol.Headers.OperationType __result = global::Catapult.Protocol.Headers.OperationType.Request;
         __result = (global::Catapult.Protocol.Headers.OperationType)reader.ReadInt32();
         return __result;
     }
