@@ -75,9 +75,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     {
         // The exact type must match. A derived instance throws instead of being written with only
         // the base fields, which would silently drop its extra data.
-        if (((object)obj).GetType() != (object)typeof(FallGuys.Player.Protocol.Client.PlayerTagDto))
+        if (obj.GetType() != typeof(FallGuys.Player.Protocol.Client.PlayerTagDto))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.PlayerTagDto), ((object)obj).GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.PlayerTagDto), obj.GetType());
         }
         string value = obj.Value;
         // Null strings are omitted entirely, while "" is still written with a length of 0. On
@@ -155,9 +155,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
     private static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.PlayerTagDto> obj, ProtoWriter writer)
     {
-        if (((object)obj).GetType() != (object)typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.PlayerTagDto>))
+        if (obj.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.PlayerTagDto>))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.PlayerTagDto>), ((object)obj).GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.PlayerTagDto>), obj.GetType());
         }
         FallGuys.Player.Protocol.Client.PlayerTagDto body = obj.Body;
         if (body != null)
@@ -216,9 +216,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
     private static void Write(FallGuys.Player.Protocol.Client.Wallet.AdminPlayerWalletDto obj, ProtoWriter writer)
     {
-        if (((object)obj).GetType() != (object)typeof(FallGuys.Player.Protocol.Client.Wallet.AdminPlayerWalletDto))
+        if (obj.GetType() != typeof(FallGuys.Player.Protocol.Client.Wallet.AdminPlayerWalletDto))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Wallet.AdminPlayerWalletDto), ((object)obj).GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Wallet.AdminPlayerWalletDto), obj.GetType());
         }
         // The four counters and the two flags are written even when they are zero or false. A
         // reader that starts from an existing wallet therefore always has each value replaced.
@@ -443,9 +443,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
     private static void Write(FallGuys.Player.Protocol.Client.Wallet.PlatformPocketDto obj, ProtoWriter writer)
     {
-        if (((object)obj).GetType() != (object)typeof(FallGuys.Player.Protocol.Client.Wallet.PlatformPocketDto))
+        if (obj.GetType() != typeof(FallGuys.Player.Protocol.Client.Wallet.PlatformPocketDto))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Wallet.PlatformPocketDto), ((object)obj).GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Wallet.PlatformPocketDto), obj.GetType());
         }
         string platformPocketId = obj.PlatformPocketId;
         // A null pocket id is not written and reads back as null. An empty id is written and reads
@@ -647,9 +647,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
     private static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Wallet.AdminPlayerWalletDto> obj, ProtoWriter writer)
     {
-        if (((object)obj).GetType() != (object)typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Wallet.AdminPlayerWalletDto>))
+        if (obj.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Wallet.AdminPlayerWalletDto>))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Wallet.AdminPlayerWalletDto>), ((object)obj).GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Wallet.AdminPlayerWalletDto>), obj.GetType());
         }
         FallGuys.Player.Protocol.Client.Wallet.AdminPlayerWalletDto body = obj.Body;
         if (body != null)
@@ -710,9 +710,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     private static void Write(FallGuys.Player.Protocol.Client.Wallet.GetWalletQuery obj, ProtoWriter writer)
     {
-        if (((object)obj).GetType() != (object)typeof(FallGuys.Player.Protocol.Client.Wallet.GetWalletQuery))
+        if (obj.GetType() != typeof(FallGuys.Player.Protocol.Client.Wallet.GetWalletQuery))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Wallet.GetWalletQuery), ((object)obj).GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Wallet.GetWalletQuery), obj.GetType());
         }
     }
 }

@@ -121,7 +121,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         #region Subtype Checks
         // Only the exact envelope type is accepted; a derived type throws instead of being written
         // with its extra members lost.
-        if((object)obj.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyConversionDto>))
+        if(obj.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyConversionDto>))
         {
             ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyConversionDto>), obj.GetType());
         }
@@ -194,7 +194,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     private static void Write(FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto obj, ProtoBuf.ProtoWriter writer)
     {
         #region Subtype Checks
-        if((object)obj.GetType() != typeof(FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto))
+        if(obj.GetType() != typeof(FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto))
         {
             ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto), obj.GetType());
         }
@@ -290,7 +290,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     private static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto> obj, ProtoBuf.ProtoWriter writer)
     {
         #region Subtype Checks
-        if((object)obj.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto>))
+        if(obj.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto>))
         {
             ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto>), obj.GetType());
         }
@@ -351,7 +351,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     private static void Write(FallGuys.Player.Protocol.Client.Stats.GetPlayersStatsQuery obj, ProtoBuf.ProtoWriter writer)
     {
         #region Subtype Checks
-        if((object)obj.GetType() != typeof(FallGuys.Player.Protocol.Client.Stats.GetPlayersStatsQuery))
+        if(obj.GetType() != typeof(FallGuys.Player.Protocol.Client.Stats.GetPlayersStatsQuery))
         {
             ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Stats.GetPlayersStatsQuery), obj.GetType());
         }
@@ -392,7 +392,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     private static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Stats.GetPlayersStatsQuery> obj, ProtoBuf.ProtoWriter writer)
     {
         #region Subtype Checks
-        if((object)obj.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Stats.GetPlayersStatsQuery>))
+        if(obj.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Stats.GetPlayersStatsQuery>))
         {
             ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Stats.GetPlayersStatsQuery>), obj.GetType());
         }
@@ -453,7 +453,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     private static void Write(FallGuys.Player.Protocol.Client.Stats.PlayerStatDto obj, ProtoBuf.ProtoWriter writer)
     {
         #region Subtype Checks
-        if((object)obj.GetType() != typeof(FallGuys.Player.Protocol.Client.Stats.PlayerStatDto))
+        if(obj.GetType() != typeof(FallGuys.Player.Protocol.Client.Stats.PlayerStatDto))
         {
             ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Stats.PlayerStatDto), obj.GetType());
         }
@@ -560,7 +560,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     private static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Stats.PlayerStatDto> obj, ProtoBuf.ProtoWriter writer)
     {
         #region Subtype Checks
-        if((object)obj.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Stats.PlayerStatDto>))
+        if(obj.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Stats.PlayerStatDto>))
         {
             ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Stats.PlayerStatDto>), obj.GetType());
         }
@@ -621,7 +621,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     private static void Write(FallGuys.Player.Protocol.Client.Stats.PlayerStatsDto obj, ProtoBuf.ProtoWriter writer)
     {
         #region Subtype Checks
-        if((object)obj.GetType() != typeof(FallGuys.Player.Protocol.Client.Stats.PlayerStatsDto))
+        if(obj.GetType() != typeof(FallGuys.Player.Protocol.Client.Stats.PlayerStatsDto))
         {
             ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Stats.PlayerStatsDto), obj.GetType());
         }

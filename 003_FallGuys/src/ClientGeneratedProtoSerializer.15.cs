@@ -95,9 +95,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	{
 		// Only the exact envelope type is accepted. A subclass would lose its extra members on the
 		// wire, so it throws instead.
-		if (((object)multimessage).GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Settings.SettingsDto>))
+		if (multimessage.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Settings.SettingsDto>))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Settings.SettingsDto>), ((object)multimessage).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Settings.SettingsDto>), multimessage.GetType());
 		}
 		global::FallGuys.Player.Protocol.Client.Settings.SettingsDto body = multimessage.Body;
 		if (body != null)
@@ -164,9 +164,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static void Write(global::FallGuys.Player.Protocol.Client.Seasons.GetPlayerSeasonQuery multimessage, global::ProtoBuf.ProtoWriter dest)
 	{
-		if (((object)multimessage).GetType() != typeof(global::FallGuys.Player.Protocol.Client.Seasons.GetPlayerSeasonQuery))
+		if (multimessage.GetType() != typeof(global::FallGuys.Player.Protocol.Client.Seasons.GetPlayerSeasonQuery))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Player.Protocol.Client.Seasons.GetPlayerSeasonQuery), ((object)multimessage).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Player.Protocol.Client.Seasons.GetPlayerSeasonQuery), multimessage.GetType());
 		}
 	}
 
@@ -195,9 +195,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static void Write(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetPlayerSeasonQuery> multimessage, global::ProtoBuf.ProtoWriter dest)
 	{
-		if (((object)multimessage).GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetPlayerSeasonQuery>))
+		if (multimessage.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetPlayerSeasonQuery>))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetPlayerSeasonQuery>), ((object)multimessage).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetPlayerSeasonQuery>), multimessage.GetType());
 		}
 		global::FallGuys.Player.Protocol.Client.Seasons.GetPlayerSeasonQuery body = multimessage.Body;
 		if (body != null)
@@ -251,9 +251,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static void Write(global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery multimessage, global::ProtoBuf.ProtoWriter dest)
 	{
-		if (((object)multimessage).GetType() != typeof(global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery))
+		if (multimessage.GetType() != typeof(global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery), ((object)multimessage).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery), multimessage.GetType());
 		}
 		// A null SeasonId is omitted entirely. An empty string is still written as field 1 with
 		// length 0.
@@ -306,9 +306,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static void Write(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery> multimessage, global::ProtoBuf.ProtoWriter dest)
 	{
-		if (((object)multimessage).GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery>))
+		if (multimessage.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery>))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery>), ((object)multimessage).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery>), multimessage.GetType());
 		}
 		global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery body = multimessage.Body;
 		if (body != null)
@@ -366,9 +366,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static void Write(global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto multimessage, global::ProtoBuf.ProtoWriter dest)
 	{
-		if (((object)multimessage).GetType() != typeof(global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto))
+		if (multimessage.GetType() != typeof(global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto), ((object)multimessage).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto), multimessage.GetType());
 		}
 		string rewardContentId = multimessage.RewardContentId;
 		if (rewardContentId != null)
@@ -446,9 +446,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static void Write(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto> multimessage, global::ProtoBuf.ProtoWriter dest)
 	{
-		if (((object)multimessage).GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto>))
+		if (multimessage.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto>))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto>), ((object)multimessage).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto>), multimessage.GetType());
 		}
 		global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto body = multimessage.Body;
 		if (body != null)
@@ -506,9 +506,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static void Write(global::FallGuys.Player.Protocol.Client.Seasons.PlayerSeasonDto multimessage, global::ProtoBuf.ProtoWriter dest)
 	{
-		if (((object)multimessage).GetType() != typeof(global::FallGuys.Player.Protocol.Client.Seasons.PlayerSeasonDto))
+		if (multimessage.GetType() != typeof(global::FallGuys.Player.Protocol.Client.Seasons.PlayerSeasonDto))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Player.Protocol.Client.Seasons.PlayerSeasonDto), ((object)multimessage).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Player.Protocol.Client.Seasons.PlayerSeasonDto), multimessage.GetType());
 		}
 		global::FallGuys.Player.Protocol.Client.Seasons.SeasonHistoryDto currentSeason = multimessage.CurrentSeason;
 		if (currentSeason != null)

@@ -6,7 +6,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     {
         // Only the exact closed generic type is supported; a derived Message type would carry
         // members this writer does not know, so it is rejected instead of silently losing data.
-        if ((object)message.GetType() != (object)typeof(Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto>))
+        if (message.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto>))
         {
           ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto>), message.GetType());
         }
@@ -84,7 +84,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static void Write(FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand command, ProtoBuf.ProtoWriter writer)
     {
-        if ((object)command.GetType() != (object)typeof(FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand))
+        if (command.GetType() != typeof(FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand))
         {
           ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand), command.GetType());
         }
@@ -159,7 +159,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     
     private static void Write(Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand> message, ProtoBuf.ProtoWriter writer)
     {
-        if ((object)message.GetType() != (object)typeof(Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand>))
+        if (message.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand>))
         {
           ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand>), message.GetType());
         }
@@ -219,7 +219,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static void Write(FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto result, ProtoBuf.ProtoWriter writer)
     {
-        if ((object)result.GetType() != (object)typeof(FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto))
+        if (result.GetType() != typeof(FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto))
         {
           ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto), result.GetType());
         }
@@ -333,7 +333,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     
     private static void Write(Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto> message, ProtoBuf.ProtoWriter writer)
     {
-        if ((object)message.GetType() != (object)typeof(Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto>))
+        if (message.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto>))
         {
           ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto>), message.GetType());
         }
@@ -392,7 +392,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static void Write(FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto results, ProtoBuf.ProtoWriter writer)
     {
-        if ((object)results.GetType() != (object)typeof(FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto))
+        if (results.GetType() != typeof(FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto))
         {
           ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto), results.GetType());
         }
@@ -469,7 +469,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     
     private static void Write(Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto> message, ProtoBuf.ProtoWriter writer)
     {
-        if ((object)message.GetType() != (object)typeof(Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto>))
+        if (message.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto>))
         {
           ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto>), message.GetType());
         }

@@ -167,9 +167,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 	/// </summary>
 	private static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.LiveEvents.LiveEventDto> obj, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)obj).GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.LiveEvents.LiveEventDto>))
+		if (obj.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.LiveEvents.LiveEventDto>))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.LiveEvents.LiveEventDto>), ((object)obj).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.LiveEvents.LiveEventDto>), obj.GetType());
 		}
 		var msg = obj.Body;
 		// A null body writes nothing, so the envelope serializes as an empty message and reads
@@ -229,9 +229,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 	/// </summary>
 	private static void Write(FallGuys.Player.Protocol.Client.LiveEvents.LiveEventMilestoneDto obj, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)obj).GetType() != typeof(FallGuys.Player.Protocol.Client.LiveEvents.LiveEventMilestoneDto))
+		if (obj.GetType() != typeof(FallGuys.Player.Protocol.Client.LiveEvents.LiveEventMilestoneDto))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.LiveEvents.LiveEventMilestoneDto), ((object)obj).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.LiveEvents.LiveEventMilestoneDto), obj.GetType());
 		}
 		int num1 = obj.XpRequired;
 		ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
@@ -347,9 +347,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 	/// </summary>
 	private static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.LiveEvents.LiveEventMilestoneDto> obj, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)obj).GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.LiveEvents.LiveEventMilestoneDto>))
+		if (obj.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.LiveEvents.LiveEventMilestoneDto>))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.LiveEvents.LiveEventMilestoneDto>), ((object)obj).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.LiveEvents.LiveEventMilestoneDto>), obj.GetType());
 		}
 		var msg = obj.Body;
 		if (msg == null)
@@ -404,9 +404,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 	/// </summary>
 	private static void Write(FallGuys.Player.Protocol.Client.LiveEvents.LiveEventsDto obj, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)obj).GetType() != typeof(FallGuys.Player.Protocol.Client.LiveEvents.LiveEventsDto))
+		if (obj.GetType() != typeof(FallGuys.Player.Protocol.Client.LiveEvents.LiveEventsDto))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.LiveEvents.LiveEventsDto), ((object)obj).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.LiveEvents.LiveEventsDto), obj.GetType());
 		}
 		FallGuys.Player.Protocol.Client.LiveEvents.LiveEventDto val1 = obj.CurrentLiveEvent;
 		if (val1 != null)
@@ -503,9 +503,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 	/// </summary>
 	private static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.LiveEvents.LiveEventsDto> obj, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)obj).GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.LiveEvents.LiveEventsDto>))
+		if (obj.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.LiveEvents.LiveEventsDto>))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.LiveEvents.LiveEventsDto>), ((object)obj).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.LiveEvents.LiveEventsDto>), obj.GetType());
 		}
 		var msg = obj.Body;
 		if (msg == null)
@@ -560,9 +560,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 	private static void Write(FallGuys.Player.Protocol.Client.LiveEvents.TryRefreshLiveEventCommand obj, ProtoBuf.ProtoWriter writer)
 	{
 		// A subclass of the command throws here instead of being sent as an empty message.
-		if (((object)obj).GetType() != typeof(FallGuys.Player.Protocol.Client.LiveEvents.TryRefreshLiveEventCommand))
+		if (obj.GetType() != typeof(FallGuys.Player.Protocol.Client.LiveEvents.TryRefreshLiveEventCommand))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.LiveEvents.TryRefreshLiveEventCommand), ((object)obj).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.LiveEvents.TryRefreshLiveEventCommand), obj.GetType());
 		}
 	}
 }

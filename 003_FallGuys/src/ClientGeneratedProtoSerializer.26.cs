@@ -267,8 +267,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
   /// </summary>
   private static void Write(Message<CompletedRoundDto> message, ProtoWriter writer)
   {
-    if (((object) message).GetType() != typeof (Message<CompletedRoundDto>))
-      TypeModel.ThrowUnexpectedSubtype(typeof (Message<CompletedRoundDto>), ((object) message).GetType());
+    if (message.GetType() != typeof (Message<CompletedRoundDto>))
+      TypeModel.ThrowUnexpectedSubtype(typeof (Message<CompletedRoundDto>), message.GetType());
     CompletedRoundDto body = message.Body;
     if (body == null)
       return;
@@ -336,8 +336,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
   /// </summary>
   private static void Write(EpisodeHistoryDto message, ProtoWriter writer)
   {
-    if (((object) message).GetType() != typeof (EpisodeHistoryDto))
-      TypeModel.ThrowUnexpectedSubtype(typeof (EpisodeHistoryDto), ((object) message).GetType());
+    if (message.GetType() != typeof (EpisodeHistoryDto))
+      TypeModel.ThrowUnexpectedSubtype(typeof (EpisodeHistoryDto), message.GetType());
     int currentStreak = message.CurrentStreak;
     ProtoWriter.WriteFieldHeader(1, WireType.Variant, writer);
     ProtoWriter.WriteInt32(currentStreak, writer);
@@ -408,8 +408,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
   /// </summary>
   private static void Write(Message<EpisodeHistoryDto> message, ProtoWriter writer)
   {
-    if (((object) message).GetType() != typeof (Message<EpisodeHistoryDto>))
-      TypeModel.ThrowUnexpectedSubtype(typeof (Message<EpisodeHistoryDto>), ((object) message).GetType());
+    if (message.GetType() != typeof (Message<EpisodeHistoryDto>))
+      TypeModel.ThrowUnexpectedSubtype(typeof (Message<EpisodeHistoryDto>), message.GetType());
     EpisodeHistoryDto body = message.Body;
     if (body == null)
       return;
@@ -473,8 +473,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
   /// </summary>
   private static void Write(GetEpisodeHistoryQuery message, ProtoWriter writer)
   {
-    if (((object) message).GetType() != typeof (GetEpisodeHistoryQuery))
-      TypeModel.ThrowUnexpectedSubtype(typeof (GetEpisodeHistoryQuery), ((object) message).GetType());
+    if (message.GetType() != typeof (GetEpisodeHistoryQuery))
+      TypeModel.ThrowUnexpectedSubtype(typeof (GetEpisodeHistoryQuery), message.GetType());
   }
 
   /// <summary>
@@ -505,8 +505,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
   private static void Write(Message<GetEpisodeHistoryQuery> message, ProtoWriter writer)
   {
-    if (((object) message).GetType() != typeof (Message<GetEpisodeHistoryQuery>))
-      TypeModel.ThrowUnexpectedSubtype(typeof (Message<GetEpisodeHistoryQuery>), ((object) message).GetType());
+    if (message.GetType() != typeof (Message<GetEpisodeHistoryQuery>))
+      TypeModel.ThrowUnexpectedSubtype(typeof (Message<GetEpisodeHistoryQuery>), message.GetType());
     GetEpisodeHistoryQuery body = message.Body;
     if (body == null)
       return;
@@ -568,8 +568,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
   /// </summary>
   private static void Write(GetPlayedUgcLevelsQuery message, ProtoWriter writer)
   {
-    if (((object) message).GetType() != typeof (GetPlayedUgcLevelsQuery))
-      TypeModel.ThrowUnexpectedSubtype(typeof (GetPlayedUgcLevelsQuery), ((object) message).GetType());
+    if (message.GetType() != typeof (GetPlayedUgcLevelsQuery))
+      TypeModel.ThrowUnexpectedSubtype(typeof (GetPlayedUgcLevelsQuery), message.GetType());
   }
 
   /// <summary>
@@ -603,8 +603,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
   /// </summary>
   private static void Write(Message<GetPlayedUgcLevelsQuery> message, ProtoWriter writer)
   {
-    if (((object) message).GetType() != typeof (Message<GetPlayedUgcLevelsQuery>))
-      TypeModel.ThrowUnexpectedSubtype(typeof (Message<GetPlayedUgcLevelsQuery>), ((object) message).GetType());
+    if (message.GetType() != typeof (Message<GetPlayedUgcLevelsQuery>))
+      TypeModel.ThrowUnexpectedSubtype(typeof (Message<GetPlayedUgcLevelsQuery>), message.GetType());
     GetPlayedUgcLevelsQuery body = message.Body;
     if (body == null)
       return;

@@ -2,7 +2,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 private static void Write(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand obj, ProtoBuf.ProtoWriter dest) {
     // Only the exact type is accepted; a subclass would carry members this writer cannot see, so
     // it is rejected rather than silently truncated.
-    if(((object)obj).GetType() != typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)) ThrowUnexpectedSubtype(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand), ((object)obj).GetType());
+    if(obj.GetType() != typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)) ThrowUnexpectedSubtype(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand), obj.GetType());
     string v0 = obj.XstsToken;
     // Null strings are skipped entirely, so null and absent are the same on the wire. An empty
     // string is still written and reads back as empty, not null.
@@ -272,7 +272,7 @@ private static FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlemen
 /// reader here treat field 1 as the only known field.
 /// </summary>
 private static void Write(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand> obj, ProtoBuf.ProtoWriter dest) {
-    if(((object)obj).GetType() != typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>)) ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>), ((object)obj).GetType());
+    if(obj.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>)) ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>), obj.GetType());
     FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand v0 = obj.Body;
     // A null Body writes nothing, so reading this message back leaves Body null instead of an
     // empty entitlement object.
@@ -335,7 +335,7 @@ private static Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitl
 /// fully null entitlement serializes to zero bytes.
 /// </summary>
 private static void Write(FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement obj, ProtoBuf.ProtoWriter dest) {
-    if(((object)obj).GetType() != typeof(FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement)) ThrowUnexpectedSubtype(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement), ((object)obj).GetType());
+    if(obj.GetType() != typeof(FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement)) ThrowUnexpectedSubtype(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement), obj.GetType());
     string v0 = obj.EntitlementId;
     if(v0 != null) {
         ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
@@ -411,7 +411,7 @@ private static FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement Rea
     return obj;
 }
 private static void Write(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement> obj, ProtoBuf.ProtoWriter dest) {
-    if(((object)obj).GetType() != typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>)) ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>), ((object)obj).GetType());
+    if(obj.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>)) ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>), obj.GetType());
     FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement v0 = obj.Body;
     if(v0 != null) {
         ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
@@ -478,7 +478,7 @@ private static FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType Read(F
 /// holds.
 /// </summary>
 private static void Write(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType> obj, ProtoBuf.ProtoWriter dest) {
-    if(((object)obj).GetType() != typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType>)) ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType>), ((object)obj).GetType());
+    if(obj.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType>)) ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType>), obj.GetType());
     FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType val = obj.Body;
     ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, dest);
     ProtoBuf.ProtoWriter.WriteInt32((int)val, dest);

@@ -16,8 +16,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
   {
     // Only the exact type is accepted; a derived type would have fields this writer does not know
     // about, so it is rejected rather than written partly.
-    if (((object) typedObj).GetType() != typeof (FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand))
-      ThrowUnexpectedSubtype(typeof (FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand), ((object) typedObj).GetType());
+    if (typedObj.GetType() != typeof (FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand))
+      ThrowUnexpectedSubtype(typeof (FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand), typedObj.GetType());
     string lobbyId = typedObj.LobbyId;
     if (lobbyId != null)
     {
@@ -125,8 +125,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     Message<FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand> typedObj,
     ProtoWriter dest)
   {
-    if (((object) typedObj).GetType() != typeof (Message<FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand>))
-      ThrowUnexpectedSubtype(typeof (Message<FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand>), ((object) typedObj).GetType());
+    if (typedObj.GetType() != typeof (Message<FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand>))
+      ThrowUnexpectedSubtype(typeof (Message<FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand>), typedObj.GetType());
     FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand startMatchmakingCommand = typedObj.Body;
     if (startMatchmakingCommand == null)
       return;
@@ -188,8 +188,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
   /// </summary>
   private static void Write(FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto typedObj, ProtoWriter dest)
   {
-    if (((object) typedObj).GetType() != typeof (FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto))
-      ThrowUnexpectedSubtype(typeof (FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto), ((object) typedObj).GetType());
+    if (typedObj.GetType() != typeof (FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto))
+      ThrowUnexpectedSubtype(typeof (FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto), typedObj.GetType());
     DateTime startedAt = typedObj.StartedAt;
     ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
     // The DateTime goes through the protobuf-net BCL helper, which writes it as a nested message.
@@ -309,8 +309,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
   /// </summary>
   private static void Write(Message<FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto> typedObj, ProtoWriter dest)
   {
-    if (((object) typedObj).GetType() != typeof (Message<FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto>))
-      ThrowUnexpectedSubtype(typeof (Message<FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto>), ((object) typedObj).GetType());
+    if (typedObj.GetType() != typeof (Message<FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto>))
+      ThrowUnexpectedSubtype(typeof (Message<FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto>), typedObj.GetType());
     FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto episodeDto = typedObj.Body;
     if (episodeDto == null)
       return;
@@ -369,8 +369,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
   /// </summary>
   private static void Write(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto typedObj, ProtoWriter dest)
   {
-    if (((object) typedObj).GetType() != typeof (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto))
-      ThrowUnexpectedSubtype(typeof (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto), ((object) typedObj).GetType());
+    if (typedObj.GetType() != typeof (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto))
+      ThrowUnexpectedSubtype(typeof (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto), typedObj.GetType());
     string id = typedObj.Id;
     if (id != null)
     {

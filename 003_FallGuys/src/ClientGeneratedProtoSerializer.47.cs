@@ -53,9 +53,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     }
     private static void Write(Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Private.Show.Playlist.PlaylistShowConfigDto> a, ProtoBuf.ProtoWriter b)
     {
-        if((object)((object)a).GetType() != typeof(Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Private.Show.Playlist.PlaylistShowConfigDto>))
+        if(a.GetType() != typeof(Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Private.Show.Playlist.PlaylistShowConfigDto>))
         {
-            ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Private.Show.Playlist.PlaylistShowConfigDto>), ((object)a).GetType());
+            ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Private.Show.Playlist.PlaylistShowConfigDto>), a.GetType());
         }
         var h = a.Body;
         if((object)h == null)
@@ -117,9 +117,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     #region FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Private.Show.CmsShow.CmsShowConfigDto
     private static void Write(global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Private.Show.CmsShow.CmsShowConfigDto a, ProtoBuf.ProtoWriter b)
     {
-        if((object)((object)a).GetType() != typeof(global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Private.Show.CmsShow.CmsShowConfigDto))
+        if(a.GetType() != typeof(global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Private.Show.CmsShow.CmsShowConfigDto))
         {
-            ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Private.Show.CmsShow.CmsShowConfigDto), ((object)a).GetType());
+            ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Private.Show.CmsShow.CmsShowConfigDto), a.GetType());
         }
         var h = a.ShowContentId;
         if(h == null)
@@ -173,9 +173,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     }
     private static void Write(Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Private.Show.CmsShow.CmsShowConfigDto> a, ProtoBuf.ProtoWriter b)
     {
-        if((object)((object)a).GetType() != typeof(Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Private.Show.CmsShow.CmsShowConfigDto>))
+        if(a.GetType() != typeof(Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Private.Show.CmsShow.CmsShowConfigDto>))
         {
-            ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Private.Show.CmsShow.CmsShowConfigDto>), ((object)a).GetType());
+            ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Private.Show.CmsShow.CmsShowConfigDto>), a.GetType());
         }
         var h = a.Body;
         if((object)h == null)
@@ -237,9 +237,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     #region FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Preview.PreviewLobbyConfigDto
     private static void Write(global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Preview.PreviewLobbyConfigDto a, ProtoBuf.ProtoWriter b)
     {
-        if((object)((object)a).GetType() != typeof(global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Preview.PreviewLobbyConfigDto))
+        if(a.GetType() != typeof(global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Preview.PreviewLobbyConfigDto))
         {
-            ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Preview.PreviewLobbyConfigDto), ((object)a).GetType());
+            ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Preview.PreviewLobbyConfigDto), a.GetType());
         }
         var h = a.LevelMetaDataJson;
         if((object)h == null)
@@ -299,9 +299,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     }
     private static void Write(Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Preview.PreviewLobbyConfigDto> a, ProtoBuf.ProtoWriter b)
     {
-        if((object)((object)a).GetType() != typeof(Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Preview.PreviewLobbyConfigDto>))
+        if(a.GetType() != typeof(Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Preview.PreviewLobbyConfigDto>))
         {
-            ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Preview.PreviewLobbyConfigDto>), ((object)a).GetType());
+            ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Preview.PreviewLobbyConfigDto>), a.GetType());
         }
         var h = a.Body;
         if((object)h == null)
@@ -363,9 +363,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     #region FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Debug.DebugLobbyConfigDto
     private static void Write(global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Debug.DebugLobbyConfigDto a, ProtoBuf.ProtoWriter b)
     {
-        if((object)((object)a).GetType() != typeof(global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Debug.DebugLobbyConfigDto))
+        if(a.GetType() != typeof(global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Debug.DebugLobbyConfigDto))
         {
-            ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Debug.DebugLobbyConfigDto), ((object)a).GetType());
+            ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Debug.DebugLobbyConfigDto), a.GetType());
         }
         var h = a.MinPlayerCount;
         if(h != null)
@@ -473,9 +473,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     }
     private static void Write(Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Debug.DebugLobbyConfigDto> a, ProtoBuf.ProtoWriter b)
     {
-        if((object)((object)a).GetType() != typeof(Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Debug.DebugLobbyConfigDto>))
+        if(a.GetType() != typeof(Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Debug.DebugLobbyConfigDto>))
         {
-            ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Debug.DebugLobbyConfigDto>), ((object)a).GetType());
+            ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Debug.DebugLobbyConfigDto>), a.GetType());
         }
         var h = a.Body;
         if((object)h == null)

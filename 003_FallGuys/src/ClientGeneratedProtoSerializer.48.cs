@@ -47,7 +47,7 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
 
     private static void Write(global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand value, global::ProtoBuf.ProtoWriter source)
     {
-        if (((object)value).GetType() != typeof(global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand), ((object)value).GetType());
+        if (value.GetType() != typeof(global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand), value.GetType());
         string lobbyId = value.LobbyId;
         if (lobbyId != null)
         {
@@ -80,7 +80,7 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
     }
     private static void Write(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand> value, global::ProtoBuf.ProtoWriter source)
     {
-        if (((object)value).GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand>), ((object)value).GetType());
+        if (value.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand>), value.GetType());
         global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand body = value.Body;
         if (body != null)
         {
@@ -120,7 +120,7 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
     }
     private static void Write(global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand value, global::ProtoBuf.ProtoWriter source)
     {
-        if (((object)value).GetType() != typeof(global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand), ((object)value).GetType());
+        if (value.GetType() != typeof(global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand), value.GetType());
         string lobbyId = value.LobbyId;
         if (lobbyId != null)
         {
@@ -165,7 +165,7 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
     }
     private static void Write(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand> value, global::ProtoBuf.ProtoWriter source)
     {
-        if (((object)value).GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand>), ((object)value).GetType());
+        if (value.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand>), value.GetType());
         global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand body = value.Body;
         if (body != null)
         {
@@ -205,7 +205,7 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
     }
     private static void Write(global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand value, global::ProtoBuf.ProtoWriter source)
     {
-        if (((object)value).GetType() != typeof(global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand), ((object)value).GetType());
+        if (value.GetType() != typeof(global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand), value.GetType());
         string lobbyId = value.LobbyId;
         if (lobbyId != null)
         {
@@ -257,7 +257,7 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
     }
     private static void Write(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand> value, global::ProtoBuf.ProtoWriter source)
     {
-        if (((object)value).GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>), ((object)value).GetType());
+        if (value.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>), value.GetType());
         global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand body = value.Body;
         if (body != null)
         {
@@ -297,7 +297,7 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
     }
     private static void Write(global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery value, global::ProtoBuf.ProtoWriter source)
     {
-        if (((object)value).GetType() != typeof(global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery), ((object)value).GetType());
+        if (value.GetType() != typeof(global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery), value.GetType());
         string lobbyId = value.LobbyId;
         if (lobbyId != null)
         {
@@ -330,7 +330,7 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
     }
     private static void Write(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery> value, global::ProtoBuf.ProtoWriter source)
     {
-        if (((object)value).GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>), ((object)value).GetType());
+        if (value.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>), value.GetType());
         global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery body = value.Body;
         if (body != null)
         {

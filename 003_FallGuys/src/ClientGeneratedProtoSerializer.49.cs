@@ -118,9 +118,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     {
         // The exact-type check rejects subclasses, because only the declared type's fields would
         // be written and a subclass's extra state would be lost.
-        if (((object)instance).GetType() != typeof(Message<PrivateLobbyConfigDto>))
+        if (instance.GetType() != typeof(Message<PrivateLobbyConfigDto>))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(Message<PrivateLobbyConfigDto>), ((object)instance).GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(Message<PrivateLobbyConfigDto>), instance.GetType());
         }
         // When Body is null, nothing is written and the wrapper encodes as an empty message.
         // Reading that back gives a wrapper whose Body is left at its default.
@@ -183,9 +183,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
     private static void Write(PlaylistShowConfigDto instance, ProtoWriter dest)
     {
-        if (((object)instance).GetType() != typeof(PlaylistShowConfigDto))
+        if (instance.GetType() != typeof(PlaylistShowConfigDto))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(PlaylistShowConfigDto), ((object)instance).GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(PlaylistShowConfigDto), instance.GetType());
         }
         // When the token is null, field 1 is omitted entirely. An empty string is still written,
         // as a zero-length field.
@@ -236,9 +236,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
     private static void Write(Message<PlaylistShowConfigDto> instance, ProtoWriter dest)
     {
-        if (((object)instance).GetType() != typeof(Message<PlaylistShowConfigDto>))
+        if (instance.GetType() != typeof(Message<PlaylistShowConfigDto>))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(Message<PlaylistShowConfigDto>), ((object)instance).GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(Message<PlaylistShowConfigDto>), instance.GetType());
         }
         PlaylistShowConfigDto body = instance.Body;
         if (body == null)
@@ -291,9 +291,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
     private static void Write(CmsShowConfigDto instance, ProtoWriter dest)
     {
-        if (((object)instance).GetType() != typeof(CmsShowConfigDto))
+        if (instance.GetType() != typeof(CmsShowConfigDto))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(CmsShowConfigDto), ((object)instance).GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(CmsShowConfigDto), instance.GetType());
         }
         // When ShowContentId is null, nothing is emitted, and a reader then leaves the property at
         // its default.
@@ -343,9 +343,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
     private static void Write(Message<CmsShowConfigDto> instance, ProtoWriter dest)
     {
-        if (((object)instance).GetType() != typeof(Message<CmsShowConfigDto>))
+        if (instance.GetType() != typeof(Message<CmsShowConfigDto>))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(Message<CmsShowConfigDto>), ((object)instance).GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(Message<CmsShowConfigDto>), instance.GetType());
         }
         CmsShowConfigDto body = instance.Body;
         if (body == null)
@@ -398,9 +398,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
     private static void Write(PreviewLobbyConfigDto instance, ProtoWriter dest)
     {
-        if (((object)instance).GetType() != typeof(PreviewLobbyConfigDto))
+        if (instance.GetType() != typeof(PreviewLobbyConfigDto))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(PreviewLobbyConfigDto), ((object)instance).GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(PreviewLobbyConfigDto), instance.GetType());
         }
         // When LevelMetaDataToken is null, the message is written with no fields and reads back as
         // an instance with defaults.
@@ -450,9 +450,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
     private static void Write(Message<PreviewLobbyConfigDto> instance, ProtoWriter dest)
     {
-        if (((object)instance).GetType() != typeof(Message<PreviewLobbyConfigDto>))
+        if (instance.GetType() != typeof(Message<PreviewLobbyConfigDto>))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(Message<PreviewLobbyConfigDto>), ((object)instance).GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(Message<PreviewLobbyConfigDto>), instance.GetType());
         }
         PreviewLobbyConfigDto body = instance.Body;
         if (body == null)

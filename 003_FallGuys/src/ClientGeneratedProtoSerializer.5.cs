@@ -10,8 +10,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     {
         // Only the exact type is accepted; a derived instance would lose its extra members on the
         // wire, so it is rejected rather than written as the base type.
-        if ((object) exTypedInstance.GetType() != (object) typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForEpicCommand))
-          TypeModel.ThrowUnexpectedSubtype(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForEpicCommand), ((object) exTypedInstance).GetType());
+        if (exTypedInstance.GetType() != typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForEpicCommand))
+          TypeModel.ThrowUnexpectedSubtype(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForEpicCommand), exTypedInstance.GetType());
         string propValue1;
         List<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement> propValue2;
         SubItemToken token1;
@@ -244,8 +244,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static void Write(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForEpicCommand> exTypedInstance, global::ProtoBuf.ProtoWriter dest)
     {
-      if ((object) exTypedInstance.GetType() != (object) typeof (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForEpicCommand>))
-        TypeModel.ThrowUnexpectedSubtype(typeof (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForEpicCommand>), ((object) exTypedInstance).GetType());
+      if (exTypedInstance.GetType() != typeof (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForEpicCommand>))
+        TypeModel.ThrowUnexpectedSubtype(typeof (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForEpicCommand>), exTypedInstance.GetType());
       FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForEpicCommand forEpicCommand;
       SubItemToken token;
       if ((forEpicCommand = exTypedInstance.Body) == null)
@@ -295,8 +295,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static void Write(FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand exTypedInstance, global::ProtoBuf.ProtoWriter dest)
     {
-      if ((object) exTypedInstance.GetType() != (object) typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))
-        TypeModel.ThrowUnexpectedSubtype(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand), ((object) exTypedInstance).GetType());
+      if (exTypedInstance.GetType() != typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))
+        TypeModel.ThrowUnexpectedSubtype(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand), exTypedInstance.GetType());
       string propValue1;
       string propValue2;
       string propValue3;

@@ -76,7 +76,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
     {
         // Only the exact type is accepted. A derived instance throws instead of being written as
         // its base type.
-        if ((((object) dto).GetType()) != typeof(global::FallGuys.Store.Protocol.Client.Dtos.NoPaymentDto)) TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Store.Protocol.Client.Dtos.NoPaymentDto), ((object) dto).GetType());
+        if (dto.GetType() != typeof(global::FallGuys.Store.Protocol.Client.Dtos.NoPaymentDto)) TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Store.Protocol.Client.Dtos.NoPaymentDto), dto.GetType());
 
     }
 
@@ -112,7 +112,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
     private static void Write(Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.NoPaymentDto> message, ProtoWriter writer)
     {
         // The envelope must be exactly this closed generic type; any subclass throws.
-        if ((((object) message).GetType()) != typeof(Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.NoPaymentDto>)) TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.NoPaymentDto>), ((object) message).GetType());
+        if (message.GetType() != typeof(Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.NoPaymentDto>)) TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.NoPaymentDto>), message.GetType());
         global::FallGuys.Store.Protocol.Client.Dtos.NoPaymentDto body = message.Body;
         // The body is written through the PaymentDto writer, not the NoPaymentDto one. The bytes
         // are therefore in whatever layout the base payment writer uses, and the reader below
@@ -178,7 +178,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
     /// </summary>
     private static void Write(Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.PaymentDto> message, ProtoWriter writer)
     {
-        if ((((object) message).GetType()) != typeof(Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.PaymentDto>)) TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.PaymentDto>), ((object) message).GetType());
+        if (message.GetType() != typeof(Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.PaymentDto>)) TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.PaymentDto>), message.GetType());
         global::FallGuys.Store.Protocol.Client.Dtos.PaymentDto body = message.Body;
         // A null body writes no field. Reading such bytes returns a message whose Body is null.
         if (((object) body) != null) { ProtoWriter.WriteFieldHeader(1, WireType.String, writer); SubItemToken token = ProtoWriter.StartSubItem(((object) body), writer); Write(body, writer); ProtoWriter.EndSubItem(token, writer); }
@@ -239,7 +239,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
     private static void Write(global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto dto, ProtoWriter writer)
     {
         // Exact type only; a derived instance throws.
-        if ((((object) dto).GetType()) != typeof(global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto)) TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto), ((object) dto).GetType());
+        if (dto.GetType() != typeof(global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto)) TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto), dto.GetType());
         List<global::Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto> itemsAdded = dto.ItemsAdded;
         // The repeated field is written unpacked: one header and one length-prefixed sub-message
         // per item. A null list and an empty list both write nothing, so the reader cannot tell
@@ -311,7 +311,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
     /// </summary>
     private static void Write(Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto> message, ProtoWriter writer)
     {
-        if ((((object) message).GetType()) != typeof(Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto>)) TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto>), ((object) message).GetType());
+        if (message.GetType() != typeof(Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto>)) TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto>), message.GetType());
         global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto body = message.Body;
         if (((object) body) != null) { ProtoWriter.WriteFieldHeader(1, WireType.String, writer); SubItemToken token = ProtoWriter.StartSubItem(((object) body), writer); Write(body, writer); ProtoWriter.EndSubItem(token, writer); }
     }
@@ -371,7 +371,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
     private static void Write(global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto dto, ProtoWriter writer)
     {
         // Exact type only; a derived instance throws.
-        if ((((object) dto).GetType()) != typeof(global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto)) TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto), ((object) dto).GetType());
+        if (dto.GetType() != typeof(global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto)) TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto), dto.GetType());
         string transactionId = dto.TransactionId;
         // A null string is omitted, so a missing field reads back as null. An empty string is
         // still written and reads back as empty.
@@ -462,7 +462,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
     /// </summary>
     private static void Write(Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto> message, ProtoWriter writer)
     {
-        if ((((object) message).GetType()) != typeof(Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto>)) TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto>), ((object) message).GetType());
+        if (message.GetType() != typeof(Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto>)) TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto>), message.GetType());
         global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto body = message.Body;
         if (((object) body) != null) { ProtoWriter.WriteFieldHeader(1, WireType.String, writer); SubItemToken token = ProtoWriter.StartSubItem(((object) body), writer); Write(body, writer); ProtoWriter.EndSubItem(token, writer); }
     }

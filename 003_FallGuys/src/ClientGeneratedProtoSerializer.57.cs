@@ -173,8 +173,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static void Write(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto> value, ProtoBuf.ProtoWriter writer)
     {
-        if (((object)value).GetType() != typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto>))
-            ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto>), ((object)value).GetType());
+        if (value.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto>))
+            ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto>), value.GetType());
         FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto body = value.Body;
         // A null body writes nothing, and reading that back gives an envelope whose Body is left
         // unset.
@@ -252,8 +252,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static void Write(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto value, ProtoBuf.ProtoWriter writer)
     {
-        if (((object)value).GetType() != typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto))
-            ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto), ((object)value).GetType());
+        if (value.GetType() != typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto))
+            ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto), value.GetType());
         FallGuys.Store.Protocol.Client.Dtos.ItemPaymentLineDto itemPaymentLineDto = value.Item;
         // A null Item writes an empty sub-message. This still marks the ItemPurchaseDto type on
         // the wire through the enclosing subtype field.
@@ -322,8 +322,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static void Write(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto> value, ProtoBuf.ProtoWriter writer)
     {
-        if (((object)value).GetType() != typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto>))
-            ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto>), ((object)value).GetType());
+        if (value.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto>))
+            ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto>), value.GetType());
         FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto body = value.Body;
         if (body == null)
             return;
@@ -388,8 +388,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static void Write(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto value, ProtoBuf.ProtoWriter writer)
     {
-        if (((object)value).GetType() != typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto))
-            ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto), ((object)value).GetType());
+        if (value.GetType() != typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto))
+            ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto), value.GetType());
     }
 
     /// <summary>
@@ -423,8 +423,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static void Write(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto> value, ProtoBuf.ProtoWriter writer)
     {
-        if (((object)value).GetType() != typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto>))
-            ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto>), ((object)value).GetType());
+        if (value.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto>))
+            ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto>), value.GetType());
         FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto body = value.Body;
         if (body == null)
             return;
@@ -489,8 +489,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static void Write(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto> value, ProtoBuf.ProtoWriter writer)
     {
-        if (((object)value).GetType() != typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto>))
-            ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto>), ((object)value).GetType());
+        if (value.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto>))
+            ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto>), value.GetType());
         FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto body = value.Body;
         if (body == null)
             return;
@@ -555,8 +555,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static void Write(FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByCurrencyQuery value, ProtoBuf.ProtoWriter writer)
     {
-        if (((object)value).GetType() != typeof(FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByCurrencyQuery))
-            ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByCurrencyQuery), ((object)value).GetType());
+        if (value.GetType() != typeof(FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByCurrencyQuery))
+            ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByCurrencyQuery), value.GetType());
         string countryIso = value.CountryIso;
         if (countryIso != null)
         {

@@ -90,9 +90,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	{
 		// Only the exact Message<T> type is accepted. A derived type throws here, because its
 		// extra members would otherwise be lost without notice.
-		if (((object)message).GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByCurrencyQuery>))
+		if (message.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByCurrencyQuery>))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByCurrencyQuery>), ((object)message).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByCurrencyQuery>), message.GetType());
 		}
 		global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByCurrencyQuery body = message.Body;
 		if (body != null)
@@ -165,9 +165,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static void Write(global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByDateQuery message, ProtoWriter dest)
 	{
-		if (((object)message).GetType() != typeof(global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByDateQuery))
+		if (message.GetType() != typeof(global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByDateQuery))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByDateQuery), ((object)message).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByDateQuery), message.GetType());
 		}
 		DateTime availableAt = message.AvailableAt;
 		// The field uses WireType.String because BclHelpers encodes a DateTime as a nested
@@ -221,9 +221,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static void Write(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByDateQuery> message, ProtoWriter dest)
 	{
-		if (((object)message).GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByDateQuery>))
+		if (message.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByDateQuery>))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByDateQuery>), ((object)message).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByDateQuery>), message.GetType());
 		}
 		global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByDateQuery body = message.Body;
 		if (body != null)
@@ -286,9 +286,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static void Write(global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllActiveStoresQuery message, ProtoWriter dest)
 	{
-		if (((object)message).GetType() != typeof(global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllActiveStoresQuery))
+		if (message.GetType() != typeof(global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllActiveStoresQuery))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllActiveStoresQuery), ((object)message).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllActiveStoresQuery), message.GetType());
 		}
 	}
 
@@ -323,9 +323,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static void Write(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllActiveStoresQuery> message, ProtoWriter dest)
 	{
-		if (((object)message).GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllActiveStoresQuery>))
+		if (message.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllActiveStoresQuery>))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllActiveStoresQuery>), ((object)message).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllActiveStoresQuery>), message.GetType());
 		}
 		global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllActiveStoresQuery body = message.Body;
 		if (body != null)
@@ -388,9 +388,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static void Write(global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllSymphonyStoresQuery message, ProtoWriter dest)
 	{
-		if (((object)message).GetType() != typeof(global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllSymphonyStoresQuery))
+		if (message.GetType() != typeof(global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllSymphonyStoresQuery))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllSymphonyStoresQuery), ((object)message).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllSymphonyStoresQuery), message.GetType());
 		}
 	}
 
@@ -423,9 +423,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static void Write(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllSymphonyStoresQuery> message, ProtoWriter dest)
 	{
-		if (((object)message).GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllSymphonyStoresQuery>))
+		if (message.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllSymphonyStoresQuery>))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllSymphonyStoresQuery>), ((object)message).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllSymphonyStoresQuery>), message.GetType());
 		}
 		global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllSymphonyStoresQuery body = message.Body;
 		if (body != null)
@@ -488,9 +488,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static void Write(global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetReceiptsQuery message, ProtoWriter dest)
 	{
-		if (((object)message).GetType() != typeof(global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetReceiptsQuery))
+		if (message.GetType() != typeof(global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetReceiptsQuery))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetReceiptsQuery), ((object)message).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetReceiptsQuery), message.GetType());
 		}
 		string userId = message.UserId;
 		// Leaving out a null UserId means that on read the property keeps whatever the target
@@ -551,9 +551,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static void Write(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetReceiptsQuery> message, ProtoWriter dest)
 	{
-		if (((object)message).GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetReceiptsQuery>))
+		if (message.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetReceiptsQuery>))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetReceiptsQuery>), ((object)message).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetReceiptsQuery>), message.GetType());
 		}
 		global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetReceiptsQuery body = message.Body;
 		if (body != null)

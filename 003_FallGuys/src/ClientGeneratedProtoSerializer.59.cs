@@ -73,9 +73,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	{
 		// Exact type match only; a subclass would need its own serializer, so any derived instance
 		// is rejected rather than written with missing fields.
-		if (((object)obj).GetType() != typeof(GetStorefrontByIdQuery))
+		if (obj.GetType() != typeof(GetStorefrontByIdQuery))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(GetStorefrontByIdQuery), ((object)obj).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(GetStorefrontByIdQuery), obj.GetType());
 		}
 		// A null identifier is left out entirely, so after a round trip it reads back as whatever
 		// the target object already holds, not necessarily null.
@@ -130,9 +130,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static void Write(Message<GetStorefrontByIdQuery> obj, ProtoWriter writer)
 	{
-		if (((object)obj).GetType() != typeof(Message<GetStorefrontByIdQuery>))
+		if (obj.GetType() != typeof(Message<GetStorefrontByIdQuery>))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(Message<GetStorefrontByIdQuery>), ((object)obj).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(Message<GetStorefrontByIdQuery>), obj.GetType());
 		}
 		GetStorefrontByIdQuery body = obj.Body;
 		if (body != null)
@@ -194,9 +194,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static void Write(GetStoreQuery obj, ProtoWriter writer)
 	{
-		if (((object)obj).GetType() != typeof(GetStoreQuery))
+		if (obj.GetType() != typeof(GetStoreQuery))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(GetStoreQuery), ((object)obj).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(GetStoreQuery), obj.GetType());
 		}
 		string storeId = obj.StoreId;
 		if (storeId != null)
@@ -247,9 +247,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static void Write(Message<GetStoreQuery> obj, ProtoWriter writer)
 	{
-		if (((object)obj).GetType() != typeof(Message<GetStoreQuery>))
+		if (obj.GetType() != typeof(Message<GetStoreQuery>))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(Message<GetStoreQuery>), ((object)obj).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(Message<GetStoreQuery>), obj.GetType());
 		}
 		GetStoreQuery body = obj.Body;
 		if (body != null)
@@ -310,9 +310,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static void Write(StoreItem obj, ProtoWriter writer)
 	{
-		if (((object)obj).GetType() != typeof(StoreItem))
+		if (obj.GetType() != typeof(StoreItem))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(StoreItem), ((object)obj).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(StoreItem), obj.GetType());
 		}
 		// Field order 1 to 6 is preserved in output; readers accept any order, but changing
 		// numbers breaks compatibility with stored or remote data.
@@ -453,9 +453,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static void Write(Message<StoreItem> obj, ProtoWriter writer)
 	{
-		if (((object)obj).GetType() != typeof(Message<StoreItem>))
+		if (obj.GetType() != typeof(Message<StoreItem>))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(Message<StoreItem>), ((object)obj).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(Message<StoreItem>), obj.GetType());
 		}
 		StoreItem body = obj.Body;
 		if (body != null)
@@ -516,9 +516,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static void Write(AndroidReceiptPaymentOption obj, ProtoWriter writer)
 	{
-		if (((object)obj).GetType() != typeof(AndroidReceiptPaymentOption))
+		if (obj.GetType() != typeof(AndroidReceiptPaymentOption))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(AndroidReceiptPaymentOption), ((object)obj).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(AndroidReceiptPaymentOption), obj.GetType());
 		}
 		string receipt = obj.Receipt;
 		if (receipt != null)

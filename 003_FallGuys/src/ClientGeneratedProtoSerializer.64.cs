@@ -58,8 +58,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     {
         // Only the exact declared type may be written here. A derived instance throws instead of
         // having its extra data silently dropped.
-        if(((object) value).GetType()!= typeof (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCheckSteamDlcAndRefundCommand))
-        TypeModel.ThrowUnexpectedSubtype(typeof (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCheckSteamDlcAndRefundCommand), ((object) value).GetType());
+        if(value.GetType()!= typeof (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCheckSteamDlcAndRefundCommand))
+        TypeModel.ThrowUnexpectedSubtype(typeof (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCheckSteamDlcAndRefundCommand), value.GetType());
     }
     /// <summary>
     /// Because the command has no fields, every field header is skipped. The result is always a
@@ -90,8 +90,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static void Write(global::Catapult.Protocol.Message< global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCheckSteamDlcAndRefundCommand>  value, global::ProtoBuf.ProtoWriter dest)
     {
-        if(((object) value).GetType()!= typeof (global::Catapult.Protocol.Message< global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCheckSteamDlcAndRefundCommand>))
-        TypeModel.ThrowUnexpectedSubtype(typeof (global::Catapult.Protocol.Message< global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCheckSteamDlcAndRefundCommand>), ((object) value).GetType());
+        if(value.GetType()!= typeof (global::Catapult.Protocol.Message< global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCheckSteamDlcAndRefundCommand>))
+        TypeModel.ThrowUnexpectedSubtype(typeof (global::Catapult.Protocol.Message< global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCheckSteamDlcAndRefundCommand>), value.GetType());
         {
         global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCheckSteamDlcAndRefundCommand  tmp = value.Body;
         if(tmp != null)
@@ -141,8 +141,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static void Write(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption  value, global::ProtoBuf.ProtoWriter dest)
     {
-        if(((object) value).GetType()!= typeof (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption))
-        TypeModel.ThrowUnexpectedSubtype(typeof (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption), ((object) value).GetType());
+        if(value.GetType()!= typeof (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption))
+        TypeModel.ThrowUnexpectedSubtype(typeof (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption), value.GetType());
         {
         System.String tmp = value.StoreId;
         if(tmp != null)
@@ -361,8 +361,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static void Write(global::Catapult.Protocol.Message< global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption>  value, global::ProtoBuf.ProtoWriter dest)
     {
-        if(((object) value).GetType()!= typeof (global::Catapult.Protocol.Message< global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption>))
-        TypeModel.ThrowUnexpectedSubtype(typeof (global::Catapult.Protocol.Message< global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption>), ((object) value).GetType());
+        if(value.GetType()!= typeof (global::Catapult.Protocol.Message< global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption>))
+        TypeModel.ThrowUnexpectedSubtype(typeof (global::Catapult.Protocol.Message< global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption>), value.GetType());
         {
         global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption  tmp = value.Body;
         if(tmp != null)
@@ -413,8 +413,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static void Write(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyInitSteamTransactionCommand  value, global::ProtoBuf.ProtoWriter dest)
     {
-        if(((object) value).GetType()!= typeof (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyInitSteamTransactionCommand))
-        TypeModel.ThrowUnexpectedSubtype(typeof (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyInitSteamTransactionCommand), ((object) value).GetType());
+        if(value.GetType()!= typeof (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyInitSteamTransactionCommand))
+        TypeModel.ThrowUnexpectedSubtype(typeof (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyInitSteamTransactionCommand), value.GetType());
         {
         System.String tmp = value.IapId;
         if(tmp != null)

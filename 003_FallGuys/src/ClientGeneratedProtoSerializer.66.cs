@@ -72,9 +72,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static void Write(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand a, ProtoWriter w)
 	{
-		if (((object)a).GetType() != typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand))
+		if (a.GetType() != typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand), ((object)a).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand), a.GetType());
 		}
 		string authCode = a.AuthCode;
 		// Null strings are omitted entirely, so on read the property keeps whatever value the
@@ -193,9 +193,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static void Write(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand> a, ProtoWriter w)
 	{
-		if (((object)a).GetType() != typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>))
+		if (a.GetType() != typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>), ((object)a).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>), a.GetType());
 		}
 		global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand body = a.Body;
 		if (body != null)
@@ -261,9 +261,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static void Write(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption a, ProtoWriter w)
 	{
-		if (((object)a).GetType() != typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption))
+		if (a.GetType() != typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption), ((object)a).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption), a.GetType());
 		}
 		string storeId = a.StoreId;
 		if (storeId != null)
@@ -514,9 +514,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static void Write(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption> a, ProtoWriter w)
 	{
-		if (((object)a).GetType() != typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>))
+		if (a.GetType() != typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>), ((object)a).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>), a.GetType());
 		}
 		global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption body = a.Body;
 		if (body != null)
@@ -584,9 +584,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static void Write(global::FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption a, ProtoWriter w)
 	{
-		if (((object)a).GetType() != typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption))
+		if (a.GetType() != typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption), ((object)a).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption), a.GetType());
 		}
 		string receipt = a.Receipt;
 		if (receipt != null)

@@ -121,8 +121,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
   {
     // Only the exact type is supported; a subclass would carry members this serializer cannot
     // write, so it throws.
-    if (((object) obj).GetType() != typeof (Message<MatchDto>))
-      TypeModel.ThrowUnexpectedSubtype(typeof (Message<MatchDto>), ((object) obj).GetType());
+    if (obj.GetType() != typeof (Message<MatchDto>))
+      TypeModel.ThrowUnexpectedSubtype(typeof (Message<MatchDto>), obj.GetType());
     MatchDto body = obj.Body;
     if (body == null)
       return;
@@ -171,8 +171,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
   /// </summary>
   private static void Write(PartyDto obj, ProtoWriter dest)
   {
-    if (((object) obj).GetType() != typeof (PartyDto))
-      TypeModel.ThrowUnexpectedSubtype(typeof (PartyDto), ((object) obj).GetType());
+    if (obj.GetType() != typeof (PartyDto))
+      TypeModel.ThrowUnexpectedSubtype(typeof (PartyDto), obj.GetType());
     int? groupId = obj.GroupId;
     if (groupId.HasValue)
     {
@@ -250,8 +250,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
   
   private static void Write(Message<PartyDto> obj, ProtoWriter dest)
   {
-    if (((object) obj).GetType() != typeof (Message<PartyDto>))
-      TypeModel.ThrowUnexpectedSubtype(typeof (Message<PartyDto>), ((object) obj).GetType());
+    if (obj.GetType() != typeof (Message<PartyDto>))
+      TypeModel.ThrowUnexpectedSubtype(typeof (Message<PartyDto>), obj.GetType());
     PartyDto body = obj.Body;
     if (body == null)
       return;
@@ -296,8 +296,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
   /// </summary>
   private static void Write(PlayerDto obj, ProtoWriter dest)
   {
-    if (((object) obj).GetType() != typeof (PlayerDto))
-      TypeModel.ThrowUnexpectedSubtype(typeof (PlayerDto), ((object) obj).GetType());
+    if (obj.GetType() != typeof (PlayerDto))
+      TypeModel.ThrowUnexpectedSubtype(typeof (PlayerDto), obj.GetType());
     string accountId = obj.AccountId;
     if (accountId != null)
     {
@@ -460,8 +460,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
   
   private static void Write(Message<PlayerDto> obj, ProtoWriter dest)
   {
-    if (((object) obj).GetType() != typeof (Message<PlayerDto>))
-      TypeModel.ThrowUnexpectedSubtype(typeof (Message<PlayerDto>), ((object) obj).GetType());
+    if (obj.GetType() != typeof (Message<PlayerDto>))
+      TypeModel.ThrowUnexpectedSubtype(typeof (Message<PlayerDto>), obj.GetType());
     PlayerDto body = obj.Body;
     if (body == null)
       return;
@@ -507,8 +507,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
   /// </summary>
   private static void Write(PlayerOptionsDto obj, ProtoWriter dest)
   {
-    if (((object) obj).GetType() != typeof (PlayerOptionsDto))
-      TypeModel.ThrowUnexpectedSubtype(typeof (PlayerOptionsDto), ((object) obj).GetType());
+    if (obj.GetType() != typeof (PlayerOptionsDto))
+      TypeModel.ThrowUnexpectedSubtype(typeof (PlayerOptionsDto), obj.GetType());
     int? winBuff = obj.WinBuff;
     if (winBuff.HasValue)
     {

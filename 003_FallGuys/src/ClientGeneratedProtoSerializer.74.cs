@@ -70,9 +70,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static void Write(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Responses.LookupAccountResponse> message, ProtoWriter dest)
 	{
-		if (((object)message).GetType() != (typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Responses.LookupAccountResponse>)))
+		if (message.GetType() != (typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Responses.LookupAccountResponse>)))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Responses.LookupAccountResponse>), ((object)message).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Responses.LookupAccountResponse>), message.GetType());
 		}
 		global::Catapult.Services.Login.Protocol.Client.Responses.LookupAccountResponse value = message.Body;
 		if (value != null)
@@ -139,9 +139,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	{
 		// Only the exact type is accepted; a derived instance throws instead of being written with
 		// fields this serializer does not know.
-		if (((object)message).GetType() != (typeof(global::Catapult.Services.Login.Protocol.Client.Responses.SessionTokenResponse)))
+		if (message.GetType() != (typeof(global::Catapult.Services.Login.Protocol.Client.Responses.SessionTokenResponse)))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Services.Login.Protocol.Client.Responses.SessionTokenResponse), ((object)message).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Services.Login.Protocol.Client.Responses.SessionTokenResponse), message.GetType());
 		}
 		{
 			string value = (string)message.SessionToken;
@@ -418,9 +418,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	}
 	private static void Write(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Responses.SessionTokenResponse> message, ProtoWriter dest)
 	{
-		if (((object)message).GetType() != (typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Responses.SessionTokenResponse>)))
+		if (message.GetType() != (typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Responses.SessionTokenResponse>)))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Responses.SessionTokenResponse>), ((object)message).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Responses.SessionTokenResponse>), message.GetType());
 		}
 		global::Catapult.Services.Login.Protocol.Client.Responses.SessionTokenResponse value = message.Body;
 		if (value != null)
@@ -480,9 +480,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static void Write(global::Catapult.Services.Login.Protocol.Client.Responses.Admin.AdminMigrateDeviceIdsResponse message, ProtoWriter dest)
 	{
-		if (((object)message).GetType() != (typeof(global::Catapult.Services.Login.Protocol.Client.Responses.Admin.AdminMigrateDeviceIdsResponse)))
+		if (message.GetType() != (typeof(global::Catapult.Services.Login.Protocol.Client.Responses.Admin.AdminMigrateDeviceIdsResponse)))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Services.Login.Protocol.Client.Responses.Admin.AdminMigrateDeviceIdsResponse), ((object)message).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Services.Login.Protocol.Client.Responses.Admin.AdminMigrateDeviceIdsResponse), message.GetType());
 		}
 	}
 	/// <summary>
@@ -521,9 +521,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static void Write(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Responses.Admin.AdminMigrateDeviceIdsResponse> message, ProtoWriter dest)
 	{
-		if (((object)message).GetType() != (typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Responses.Admin.AdminMigrateDeviceIdsResponse>)))
+		if (message.GetType() != (typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Responses.Admin.AdminMigrateDeviceIdsResponse>)))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Responses.Admin.AdminMigrateDeviceIdsResponse>), ((object)message).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Responses.Admin.AdminMigrateDeviceIdsResponse>), message.GetType());
 		}
 		global::Catapult.Services.Login.Protocol.Client.Responses.Admin.AdminMigrateDeviceIdsResponse value = message.Body;
 		if (value != null)
@@ -582,9 +582,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static void Write(global::Catapult.Services.Login.Protocol.Client.Responses.Admin.AdminRemoveIdentityResponse message, ProtoWriter dest)
 	{
-		if (((object)message).GetType() != (typeof(global::Catapult.Services.Login.Protocol.Client.Responses.Admin.AdminRemoveIdentityResponse)))
+		if (message.GetType() != (typeof(global::Catapult.Services.Login.Protocol.Client.Responses.Admin.AdminRemoveIdentityResponse)))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Services.Login.Protocol.Client.Responses.Admin.AdminRemoveIdentityResponse), ((object)message).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Services.Login.Protocol.Client.Responses.Admin.AdminRemoveIdentityResponse), message.GetType());
 		}
 	}
 	/// <summary>
@@ -622,9 +622,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static void Write(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Responses.Admin.AdminRemoveIdentityResponse> message, ProtoWriter dest)
 	{
-		if (((object)message).GetType() != (typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Responses.Admin.AdminRemoveIdentityResponse>)))
+		if (message.GetType() != (typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Responses.Admin.AdminRemoveIdentityResponse>)))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Responses.Admin.AdminRemoveIdentityResponse>), ((object)message).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Responses.Admin.AdminRemoveIdentityResponse>), message.GetType());
 		}
 		global::Catapult.Services.Login.Protocol.Client.Responses.Admin.AdminRemoveIdentityResponse value = message.Body;
 		if (value != null)

@@ -55,7 +55,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
   {
     // Only the exact type is serialised. A derived instance would silently drop its extra fields,
     // so it throws here instead.
-    if (((object)instance).GetType() != typeof(Catapult.Services.Login.Protocol.Client.Requests.AddIdentityRequest)) ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Services.Login.Protocol.Client.Requests.AddIdentityRequest), ((object)instance).GetType());
+    if (instance.GetType() != typeof(Catapult.Services.Login.Protocol.Client.Requests.AddIdentityRequest)) ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Services.Login.Protocol.Client.Requests.AddIdentityRequest), instance.GetType());
     {
       string value = instance.ExistingIdentityType;
       // A null string is left out, while an empty string is still written with a zero length. On
@@ -314,7 +314,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
   static private void Write(Catapult.Protocol.Message<Catapult.Services.Login.Protocol.Client.Requests.AddIdentityRequest> instance, ProtoBuf.ProtoWriter dest)
   {
     // Subclasses of the envelope are rejected rather than written as the base type.
-    if (((object)instance).GetType() != typeof(Catapult.Protocol.Message<Catapult.Services.Login.Protocol.Client.Requests.AddIdentityRequest>)) ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<Catapult.Services.Login.Protocol.Client.Requests.AddIdentityRequest>), ((object)instance).GetType());
+    if (instance.GetType() != typeof(Catapult.Protocol.Message<Catapult.Services.Login.Protocol.Client.Requests.AddIdentityRequest>)) ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<Catapult.Services.Login.Protocol.Client.Requests.AddIdentityRequest>), instance.GetType());
     {
       Catapult.Services.Login.Protocol.Client.Requests.AddIdentityRequest value = instance.Body;
       if(value != null)
@@ -363,7 +363,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
   static private void Write(Catapult.Services.Login.Protocol.Client.Requests.AuthenticateRequest instance, ProtoBuf.ProtoWriter dest)
   {
     // Only the exact AuthenticateRequest type may be written here.
-    if (((object)instance).GetType() != typeof(Catapult.Services.Login.Protocol.Client.Requests.AuthenticateRequest)) ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Services.Login.Protocol.Client.Requests.AuthenticateRequest), ((object)instance).GetType());
+    if (instance.GetType() != typeof(Catapult.Services.Login.Protocol.Client.Requests.AuthenticateRequest)) ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Services.Login.Protocol.Client.Requests.AuthenticateRequest), instance.GetType());
     {
       string value = instance.Token;
       // A null Token writes no field, so the reader keeps whatever Token the instance already
@@ -407,7 +407,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
   static private void Write(Catapult.Protocol.Message<Catapult.Services.Login.Protocol.Client.Requests.AuthenticateRequest> instance, ProtoBuf.ProtoWriter dest)
   {
     // Subtypes are rejected so nothing is dropped silently.
-    if (((object)instance).GetType() != typeof(Catapult.Protocol.Message<Catapult.Services.Login.Protocol.Client.Requests.AuthenticateRequest>)) ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<Catapult.Services.Login.Protocol.Client.Requests.AuthenticateRequest>), ((object)instance).GetType());
+    if (instance.GetType() != typeof(Catapult.Protocol.Message<Catapult.Services.Login.Protocol.Client.Requests.AuthenticateRequest>)) ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<Catapult.Services.Login.Protocol.Client.Requests.AuthenticateRequest>), instance.GetType());
     {
       Catapult.Services.Login.Protocol.Client.Requests.AuthenticateRequest value = instance.Body;
       if(value != null)
@@ -453,7 +453,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
   static private void Write(Catapult.Services.Login.Protocol.Client.Requests.CreateAccountRequest instance, ProtoBuf.ProtoWriter dest)
   {
     // Only the exact CreateAccountRequest type is accepted.
-    if (((object)instance).GetType() != typeof(Catapult.Services.Login.Protocol.Client.Requests.CreateAccountRequest)) ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Services.Login.Protocol.Client.Requests.CreateAccountRequest), ((object)instance).GetType());
+    if (instance.GetType() != typeof(Catapult.Services.Login.Protocol.Client.Requests.CreateAccountRequest)) ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Services.Login.Protocol.Client.Requests.CreateAccountRequest), instance.GetType());
     {
       string value = instance.IdentityType;
       if(value != null)
@@ -587,7 +587,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
   static private void Write(Catapult.Protocol.Message<Catapult.Services.Login.Protocol.Client.Requests.CreateAccountRequest> instance, ProtoBuf.ProtoWriter dest)
   {
     // Envelope subtypes are rejected.
-    if (((object)instance).GetType() != typeof(Catapult.Protocol.Message<Catapult.Services.Login.Protocol.Client.Requests.CreateAccountRequest>)) ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<Catapult.Services.Login.Protocol.Client.Requests.CreateAccountRequest>), ((object)instance).GetType());
+    if (instance.GetType() != typeof(Catapult.Protocol.Message<Catapult.Services.Login.Protocol.Client.Requests.CreateAccountRequest>)) ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<Catapult.Services.Login.Protocol.Client.Requests.CreateAccountRequest>), instance.GetType());
     {
       Catapult.Services.Login.Protocol.Client.Requests.CreateAccountRequest value = instance.Body;
       if(value != null)

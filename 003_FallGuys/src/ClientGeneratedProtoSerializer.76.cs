@@ -48,7 +48,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
         /// </summary>
         private static void Write(global::Catapult.Services.Login.Protocol.Client.Requests.ForgetAccountRequest obj, global::ProtoBuf.ProtoWriter dest)
         {
-            { var tmp0 = ((object)obj).GetType(); if(tmp0!=typeof(global::Catapult.Services.Login.Protocol.Client.Requests.ForgetAccountRequest)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.ForgetAccountRequest), tmp0);}
+            { var tmp0 = obj.GetType(); if(tmp0!=typeof(global::Catapult.Services.Login.Protocol.Client.Requests.ForgetAccountRequest)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.ForgetAccountRequest), tmp0);}
             {
                 var tmp = obj.IdentityType;
                 // A null IdentityType writes nothing, and on reading the property is then left at
@@ -187,7 +187,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
         /// </summary>
         private static void Write(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.ForgetAccountRequest> obj, global::ProtoBuf.ProtoWriter dest)
         {
-            { var tmp0 = ((object)obj).GetType(); if(tmp0!=typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.ForgetAccountRequest>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.ForgetAccountRequest>), tmp0);}
+            { var tmp0 = obj.GetType(); if(tmp0!=typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.ForgetAccountRequest>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.ForgetAccountRequest>), tmp0);}
             {
                 var tmp = obj.Body;
                 if(tmp!=null)
@@ -238,7 +238,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
         /// </summary>
         private static void Write(global::Catapult.Services.Login.Protocol.Client.Requests.LoginRequest obj, global::ProtoBuf.ProtoWriter dest)
         {
-            { var tmp0 = ((object)obj).GetType(); if(tmp0!=typeof(global::Catapult.Services.Login.Protocol.Client.Requests.LoginRequest)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.LoginRequest), tmp0);}
+            { var tmp0 = obj.GetType(); if(tmp0!=typeof(global::Catapult.Services.Login.Protocol.Client.Requests.LoginRequest)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.LoginRequest), tmp0);}
             {
                 var tmp = obj.IdentityType;
                 if(tmp!=null)
@@ -497,7 +497,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
         /// </summary>
         private static void Write(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.LoginRequest> obj, global::ProtoBuf.ProtoWriter dest)
         {
-            { var tmp0 = ((object)obj).GetType(); if(tmp0!=typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.LoginRequest>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.LoginRequest>), tmp0);}
+            { var tmp0 = obj.GetType(); if(tmp0!=typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.LoginRequest>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.LoginRequest>), tmp0);}
             {
                 var tmp = obj.Body;
                 if(tmp!=null)
@@ -543,7 +543,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
         /// </summary>
         private static void Write(global::Catapult.Services.Login.Protocol.Client.Requests.LookupAccountRequest obj, global::ProtoBuf.ProtoWriter dest)
         {
-            { var tmp0 = ((object)obj).GetType(); if(tmp0!=typeof(global::Catapult.Services.Login.Protocol.Client.Requests.LookupAccountRequest)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.LookupAccountRequest), tmp0);}
+            { var tmp0 = obj.GetType(); if(tmp0!=typeof(global::Catapult.Services.Login.Protocol.Client.Requests.LookupAccountRequest)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.LookupAccountRequest), tmp0);}
             {
                 var tmp = obj.IdentityType;
                 if(tmp!=null)

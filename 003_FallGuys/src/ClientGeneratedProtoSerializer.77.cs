@@ -11,7 +11,7 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
   private static void Write(global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest ins, global::ProtoBuf.ProtoWriter writer) {
     // Only the exact type is accepted. A subclass would silently lose its extra members, so it
     // throws instead.
-    if ((object)ins.GetType() != (object)typeof(global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest), ins.GetType());
+    if (ins.GetType() != typeof(global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest), ins.GetType());
     {
       global::System.String val = ins.IdentityType;
       if (val != null) {
@@ -162,7 +162,7 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
     return ins;
   }
   private static void Write(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest> ins, global::ProtoBuf.ProtoWriter writer) {
-    if ((object)ins.GetType() != (object)typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest>), ins.GetType());
+    if (ins.GetType() != typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest>), ins.GetType());
     {
       // The envelope carries its body as nested field 1. A null body yields an empty envelope,
       // which reads back with Body left null.
@@ -205,7 +205,7 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
     return ins;
   }
   private static void Write(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest ins, global::ProtoBuf.ProtoWriter writer) {
-    if ((object)ins.GetType() != (object)typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest), ins.GetType());
+    if (ins.GetType() != typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest), ins.GetType());
     {
       // Page and Count are always written, even when zero, because ints have no null. A reader
       // therefore always sees both fields from this writer.
@@ -252,7 +252,7 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
     return ins;
   }
   private static void Write(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest> ins, global::ProtoBuf.ProtoWriter writer) {
-    if ((object)ins.GetType() != (object)typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest>), ins.GetType());
+    if (ins.GetType() != typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest>), ins.GetType());
     {
       global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest val = ins.Body;
       if (val != null) {
@@ -287,7 +287,7 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
     return ins;
   }
   private static void Write(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest ins, global::ProtoBuf.ProtoWriter writer) {
-    if ((object)ins.GetType() != (object)typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest), ins.GetType());
+    if (ins.GetType() != typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest), ins.GetType());
     {
       // A null AccountId sends an empty message, and it reads back as null, not as "".
       global::System.String val = ins.AccountId;
@@ -319,7 +319,7 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
     return ins;
   }
   private static void Write(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest> ins, global::ProtoBuf.ProtoWriter writer) {
-    if ((object)ins.GetType() != (object)typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest>), ins.GetType());
+    if (ins.GetType() != typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest>), ins.GetType());
     {
       global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest val = ins.Body;
       if (val != null) {
@@ -354,7 +354,7 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
     return ins;
   }
   private static void Write(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest ins, global::ProtoBuf.ProtoWriter writer) {
-    if ((object)ins.GetType() != (object)typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest), ins.GetType());
+    if (ins.GetType() != typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest), ins.GetType());
     {
       // New and previous owners are separate optional fields. Either one may be absent on the
       // wire, and the reader then leaves that property null.
@@ -401,7 +401,7 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
     return ins;
   }
   private static void Write(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest> ins, global::ProtoBuf.ProtoWriter writer) {
-    if ((object)ins.GetType() != (object)typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest>), ins.GetType());
+    if (ins.GetType() != typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest>), ins.GetType());
     {
       global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest val = ins.Body;
       if (val != null) {

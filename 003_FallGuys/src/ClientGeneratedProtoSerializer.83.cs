@@ -312,7 +312,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     {
         // Only the exact type is accepted; a derived instance throws instead of being silently
         // written with the base type's fields only.
-        if (((object)obj).GetType() != typeof(AuthenticationRequest)) TypeModel.ThrowUnexpectedSubtype(typeof(AuthenticationRequest), ((object)obj).GetType());
+        if (obj.GetType() != typeof(AuthenticationRequest)) TypeModel.ThrowUnexpectedSubtype(typeof(AuthenticationRequest), obj.GetType());
         var tmp1 = obj.Token;
         // A null string is omitted entirely, so the receiver keeps its own default for that field.
         if(tmp1 != null)
@@ -410,7 +410,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     private static void Write(Message<AuthenticationRequest> obj, ProtoWriter dest)
     {
-        if (((object)obj).GetType() != typeof(Message<AuthenticationRequest>)) TypeModel.ThrowUnexpectedSubtype(typeof(Message<AuthenticationRequest>), ((object)obj).GetType());
+        if (obj.GetType() != typeof(Message<AuthenticationRequest>)) TypeModel.ThrowUnexpectedSubtype(typeof(Message<AuthenticationRequest>), obj.GetType());
         var tmp1 = obj.Body;
         if(tmp1 != null)
         {
@@ -466,7 +466,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     private static void Write(AuthenticationResponse obj, ProtoWriter dest)
     {
-        if (((object)obj).GetType() != typeof(AuthenticationResponse)) TypeModel.ThrowUnexpectedSubtype(typeof(AuthenticationResponse), ((object)obj).GetType());
+        if (obj.GetType() != typeof(AuthenticationResponse)) TypeModel.ThrowUnexpectedSubtype(typeof(AuthenticationResponse), obj.GetType());
         var tmp1 = obj.UserId;
         if(tmp1 != null)
         {
@@ -517,7 +517,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     private static void Write(Message<AuthenticationResponse> obj, ProtoWriter dest)
     {
-        if (((object)obj).GetType() != typeof(Message<AuthenticationResponse>)) TypeModel.ThrowUnexpectedSubtype(typeof(Message<AuthenticationResponse>), ((object)obj).GetType());
+        if (obj.GetType() != typeof(Message<AuthenticationResponse>)) TypeModel.ThrowUnexpectedSubtype(typeof(Message<AuthenticationResponse>), obj.GetType());
         var tmp1 = obj.Body;
         if(tmp1 != null)
         {
@@ -569,7 +569,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     private static void Write(ContentUpdateNotification obj, ProtoWriter dest)
     {
-        if (((object)obj).GetType() != typeof(ContentUpdateNotification)) TypeModel.ThrowUnexpectedSubtype(typeof(ContentUpdateNotification), ((object)obj).GetType());
+        if (obj.GetType() != typeof(ContentUpdateNotification)) TypeModel.ThrowUnexpectedSubtype(typeof(ContentUpdateNotification), obj.GetType());
         var tmp1 = obj.ContentUrl;
         if(tmp1 != null)
         {

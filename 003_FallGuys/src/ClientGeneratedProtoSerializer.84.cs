@@ -48,9 +48,9 @@ private static Catapult.Services.Gateway.Protocol.Client.SessionClosedMessage Re
 private static void Write(Catapult.Protocol.Message<Catapult.Services.Gateway.Protocol.Client.SessionClosedMessage> obj, ProtoBuf.ProtoWriter dest) {
   // Only the exact closed generic type is accepted; any subclass is rejected because its extra
   // members would be silently dropped by this fixed field layout.
-  if (((object)obj).GetType() != typeof(Catapult.Protocol.Message<Catapult.Services.Gateway.Protocol.Client.SessionClosedMessage>))
+  if (obj.GetType() != typeof(Catapult.Protocol.Message<Catapult.Services.Gateway.Protocol.Client.SessionClosedMessage>))
   {
-    ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<Catapult.Services.Gateway.Protocol.Client.SessionClosedMessage>), ((object)obj).GetType());
+    ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<Catapult.Services.Gateway.Protocol.Client.SessionClosedMessage>), obj.GetType());
   }
   Catapult.Services.Gateway.Protocol.Client.SessionClosedMessage body = obj.Body;
   // A null body writes nothing at all, so the reader sees an empty envelope and leaves its body
@@ -132,9 +132,9 @@ private static Catapult.Services.Gateway.Protocol.Client.SessionClosedReason Rea
 }
 
 private static void Write(Catapult.Protocol.Message<Catapult.Services.Gateway.Protocol.Client.SessionClosedReason> obj, ProtoBuf.ProtoWriter dest) {
-  if (((object)obj).GetType() != typeof(Catapult.Protocol.Message<Catapult.Services.Gateway.Protocol.Client.SessionClosedReason>))
+  if (obj.GetType() != typeof(Catapult.Protocol.Message<Catapult.Services.Gateway.Protocol.Client.SessionClosedReason>))
   {
-    ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<Catapult.Services.Gateway.Protocol.Client.SessionClosedReason>), ((object)obj).GetType());
+    ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<Catapult.Services.Gateway.Protocol.Client.SessionClosedReason>), obj.GetType());
   }
   Catapult.Services.Gateway.Protocol.Client.SessionClosedReason body = obj.Body;
   // Unlike class bodies, an enum body is always written, even when it holds the default value 0.
@@ -183,9 +183,9 @@ private static Catapult.Protocol.Message<Catapult.Services.Gateway.Protocol.Clie
 /// zero bytes long.
 /// </summary>
 private static void Write(Catapult.Services.Gateway.Protocol.Client.TimestampRequest obj, ProtoBuf.ProtoWriter dest) {
-  if (((object)obj).GetType() != typeof(Catapult.Services.Gateway.Protocol.Client.TimestampRequest))
+  if (obj.GetType() != typeof(Catapult.Services.Gateway.Protocol.Client.TimestampRequest))
   {
-    ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Services.Gateway.Protocol.Client.TimestampRequest), ((object)obj).GetType());
+    ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Services.Gateway.Protocol.Client.TimestampRequest), obj.GetType());
   }
 }
 
@@ -211,9 +211,9 @@ private static Catapult.Services.Gateway.Protocol.Client.TimestampRequest Read(C
 }
 
 private static void Write(Catapult.Protocol.Message<Catapult.Services.Gateway.Protocol.Client.TimestampRequest> obj, ProtoBuf.ProtoWriter dest) {
-  if (((object)obj).GetType() != typeof(Catapult.Protocol.Message<Catapult.Services.Gateway.Protocol.Client.TimestampRequest>))
+  if (obj.GetType() != typeof(Catapult.Protocol.Message<Catapult.Services.Gateway.Protocol.Client.TimestampRequest>))
   {
-    ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<Catapult.Services.Gateway.Protocol.Client.TimestampRequest>), ((object)obj).GetType());
+    ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<Catapult.Services.Gateway.Protocol.Client.TimestampRequest>), obj.GetType());
   }
   Catapult.Services.Gateway.Protocol.Client.TimestampRequest body = obj.Body;
   if (body == null)
@@ -269,9 +269,9 @@ private static Catapult.Protocol.Message<Catapult.Services.Gateway.Protocol.Clie
 }
 
 private static void Write(Catapult.Services.Gateway.Protocol.Client.TimestampResponse obj, ProtoBuf.ProtoWriter dest) {
-  if (((object)obj).GetType() != typeof(Catapult.Services.Gateway.Protocol.Client.TimestampResponse))
+  if (obj.GetType() != typeof(Catapult.Services.Gateway.Protocol.Client.TimestampResponse))
   {
-    ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Services.Gateway.Protocol.Client.TimestampResponse), ((object)obj).GetType());
+    ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Services.Gateway.Protocol.Client.TimestampResponse), obj.GetType());
   }
   // The time is written as protobuf-net's BCL DateTime representation, a nested message, which is
   // why the header uses the length-delimited wire type and the reader must use ReadDateTime to
@@ -319,9 +319,9 @@ private static Catapult.Services.Gateway.Protocol.Client.TimestampResponse Read(
 }
 
 private static void Write(Catapult.Protocol.Message<Catapult.Services.Gateway.Protocol.Client.TimestampResponse> obj, ProtoBuf.ProtoWriter dest) {
-  if (((object)obj).GetType() != typeof(Catapult.Protocol.Message<Catapult.Services.Gateway.Protocol.Client.TimestampResponse>))
+  if (obj.GetType() != typeof(Catapult.Protocol.Message<Catapult.Services.Gateway.Protocol.Client.TimestampResponse>))
   {
-    ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<Catapult.Services.Gateway.Protocol.Client.TimestampResponse>), ((object)obj).GetType());
+    ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<Catapult.Services.Gateway.Protocol.Client.TimestampResponse>), obj.GetType());
   }
   Catapult.Services.Gateway.Protocol.Client.TimestampResponse body = obj.Body;
   if (body == null)

@@ -337,8 +337,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     {
         // Only the exact MatchUpdateDto type is accepted. A derived instance would be written
         // without its extra members, so it is rejected here instead of being truncated silently.
-        if (((object) value).GetType() != typeof (FallGuys.Match.Protocol.Client.UpdateMatch.MatchUpdateDto))
-            ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof (FallGuys.Match.Protocol.Client.UpdateMatch.MatchUpdateDto), ((object) value).GetType());
+        if (value.GetType() != typeof (FallGuys.Match.Protocol.Client.UpdateMatch.MatchUpdateDto))
+            ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof (FallGuys.Match.Protocol.Client.UpdateMatch.MatchUpdateDto), value.GetType());
         string matchId = value.MatchId;
       // A null MatchId omits field 1 entirely, and reading the message back leaves MatchId at its
       // default. An empty string is still written.
@@ -464,8 +464,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     {
         // The exact-type check is the same as for MatchUpdateDto: a derived Message has no wire
         // layout in this model.
-        if (((object) value).GetType() != typeof (Catapult.Protocol.Message<FallGuys.Match.Protocol.Client.UpdateMatch.MatchUpdateDto>))
-            ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof (Catapult.Protocol.Message<FallGuys.Match.Protocol.Client.UpdateMatch.MatchUpdateDto>), ((object) value).GetType());
+        if (value.GetType() != typeof (Catapult.Protocol.Message<FallGuys.Match.Protocol.Client.UpdateMatch.MatchUpdateDto>))
+            ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof (Catapult.Protocol.Message<FallGuys.Match.Protocol.Client.UpdateMatch.MatchUpdateDto>), value.GetType());
         FallGuys.Match.Protocol.Client.UpdateMatch.MatchUpdateDto body = value.Body;
       // A Message with no Body produces an empty record, and reading it back gives a Message whose
       // Body is unset.
@@ -528,8 +528,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     {
         // The exact-type check is the same as above. A subclass of GetMatchStatusQuery cannot be
         // serialized through this method.
-        if (((object) value).GetType() != typeof (FallGuys.Match.Protocol.Client.MatchStatus.GetMatchStatusQuery))
-            ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof (FallGuys.Match.Protocol.Client.MatchStatus.GetMatchStatusQuery), ((object) value).GetType());
+        if (value.GetType() != typeof (FallGuys.Match.Protocol.Client.MatchStatus.GetMatchStatusQuery))
+            ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof (FallGuys.Match.Protocol.Client.MatchStatus.GetMatchStatusQuery), value.GetType());
         string matchId = value.MatchId;
       // A null MatchId writes an empty record, and the reader on the other side leaves MatchId
       // unset. An empty string is different: it is written with a zero length and therefore

@@ -120,8 +120,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 	private static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto> obj, ProtoBuf.ProtoWriter dest) {
 		// Only the exact closed generic type is accepted. A subclass throws here instead of being
 		// written with only its base fields.
-		if (((object)obj).GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto>)) {
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto>), ((object)obj).GetType());
+		if (obj.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto>)) {
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto>), obj.GetType());
 		}
 		FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto value = obj.Body;
 		if (value == null) {
@@ -165,8 +165,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 	/// non-null, so absence on the wire maps back to null.
 	/// </summary>
 	private static void Write(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto obj, ProtoBuf.ProtoWriter dest) {
-		if (((object)obj).GetType() != typeof(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)) {
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto), ((object)obj).GetType());
+		if (obj.GetType() != typeof(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)) {
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto), obj.GetType());
 		}
 		UInt64 dlcId = obj.DlcId;
 		ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, dest);
@@ -285,8 +285,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 	/// is omitted when null.
 	/// </summary>
 	private static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto> obj, ProtoBuf.ProtoWriter dest) {
-		if (((object)obj).GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto>)) {
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto>), ((object)obj).GetType());
+		if (obj.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto>)) {
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto>), obj.GetType());
 		}
 		FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto value = obj.Body;
 		if (value == null) {
@@ -325,8 +325,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 	/// takes 1. PurchaseDate and Id are conditional on being non-null.
 	/// </summary>
 	private static void Write(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto obj, ProtoBuf.ProtoWriter dest) {
-		if (((object)obj).GetType() != typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)) {
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto), ((object)obj).GetType());
+		if (obj.GetType() != typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)) {
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto), obj.GetType());
 		}
 		UInt64 itemId = obj.ItemId;
 		ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, dest);

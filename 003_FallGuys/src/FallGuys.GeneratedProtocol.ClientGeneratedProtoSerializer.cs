@@ -8,7 +8,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         // Only the exact type is accepted. A subclass instance throws here, because this method
         // writes only the three fields declared below and a subclass's extra state would be lost
         // silently.
-        if ((object)((object)value).GetType() != (object)typeof(FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto)) { ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto), ((object)value).GetType()); }
+        if (value.GetType() != typeof(FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto)) { ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto), value.GetType()); }
         Catapult.Modules.Items.Protocol.Dtos.ItemDto item = value.Item;
         // When Item is null, field 1 is left out completely. On read the field is then absent, so
         // Item keeps whatever the target object already had, which is null for a freshly created
@@ -94,7 +94,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     private static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto> value, ProtoWriter writer)
     {
-        if ((object)((object)value).GetType() != (object)typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto>)) { ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto>), ((object)value).GetType()); }
+        if (value.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto>)) { ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto>), value.GetType()); }
         FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto body = value.Body;
         if ((object)body != null)
         {
@@ -136,7 +136,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     private static void Write(FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery value, ProtoWriter writer)
     {
-        if ((object)((object)value).GetType() != (object)typeof(FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery)) { ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery), ((object)value).GetType()); }
+        if (value.GetType() != typeof(FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery)) { ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery), value.GetType()); }
     }
     /// <summary>
     /// Every field number is unknown to this type and is skipped, so any payload decodes to an
@@ -158,7 +158,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     }
     private static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery> value, ProtoWriter writer)
     {
-        if ((object)((object)value).GetType() != (object)typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery>)) { ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery>), ((object)value).GetType()); }
+        if (value.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery>)) { ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery>), value.GetType()); }
         FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery body = value.Body;
         // The body has no fields, but a non-null body still emits field 1 with length 0. That
         // empty field is what separates "query present" from a null Body when it is read back.
@@ -198,7 +198,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     private static void Write(FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery value, ProtoWriter writer)
     {
-        if ((object)((object)value).GetType() != (object)typeof(FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery)) { ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery), ((object)value).GetType()); }
+        if (value.GetType() != typeof(FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery)) { ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery), value.GetType()); }
     }
     /// <summary>
     /// Every field is skipped, and the result is never null.
@@ -219,7 +219,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     }
     private static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery> value, ProtoWriter writer)
     {
-        if ((object)((object)value).GetType() != (object)typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery>)) { ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery>), ((object)value).GetType()); }
+        if (value.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery>)) { ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery>), value.GetType()); }
         FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery body = value.Body;
         // A non-null body still produces the 0A 00 marker even though the body itself writes
         // nothing.
@@ -256,7 +256,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     }
     private static void Write(FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand value, ProtoWriter writer)
     {
-        if ((object)((object)value).GetType() != (object)typeof(FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand)) { ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand), ((object)value).GetType()); }
+        if (value.GetType() != typeof(FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand)) { ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand), value.GetType()); }
         // A null PlayerId is left out completely. An empty string is still written, as a header
         // followed by a zero length, so the two cases stay distinct on the wire.
         string playerId = value.PlayerId;
@@ -291,7 +291,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     }
     private static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand> value, ProtoWriter writer)
     {
-        if ((object)((object)value).GetType() != (object)typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand>)) { ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand>), ((object)value).GetType()); }
+        if (value.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand>)) { ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand>), value.GetType()); }
         FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand body = value.Body;
         if ((object)body != null)
         {
@@ -330,7 +330,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     private static void Write(FallGuys.Player.Protocol.Client.Cosmetics.ItemsLeftToGrantDto value, ProtoWriter writer)
     {
-        if ((object)((object)value).GetType() != (object)typeof(FallGuys.Player.Protocol.Client.Cosmetics.ItemsLeftToGrantDto)) { ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Cosmetics.ItemsLeftToGrantDto), ((object)value).GetType()); }
+        if (value.GetType() != typeof(FallGuys.Player.Protocol.Client.Cosmetics.ItemsLeftToGrantDto)) { ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Cosmetics.ItemsLeftToGrantDto), value.GetType()); }
         int itemsLeftToGrant = value.ItemsLeftToGrant;
         // The value is written as a plain int32 varint rather than zigzag. 0 through 127 take one
         // byte, 300 takes two bytes (AC 02), and any negative value sign-extends to ten bytes.

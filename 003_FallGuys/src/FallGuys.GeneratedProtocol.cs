@@ -5,7 +5,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 private static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Seasons.PlayerSeasonDto> metadata, ProtoBuf.ProtoWriter writer) {
 // The exact-type check rejects subclasses, because this writer knows only the fields of this exact
 // message type and would otherwise drop a subclass's extra data without notice.
-if ((object)metadata.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Seasons.PlayerSeasonDto>))
+if (metadata.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Seasons.PlayerSeasonDto>))
 ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Seasons.PlayerSeasonDto>), metadata.GetType());
 
 var body = metadata.Body;
@@ -58,7 +58,7 @@ metadata = typedMetadata;
 }
 
 private static void Write(FallGuys.Player.Protocol.Client.Seasons.SeasonFameTierDto metadata, ProtoBuf.ProtoWriter writer) {
-if ((object)metadata.GetType() != typeof(FallGuys.Player.Protocol.Client.Seasons.SeasonFameTierDto))
+if (metadata.GetType() != typeof(FallGuys.Player.Protocol.Client.Seasons.SeasonFameTierDto))
 ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Seasons.SeasonFameTierDto), metadata.GetType());
 
 var index = metadata.Index;
@@ -210,7 +210,7 @@ metadata = typedMetadata;
 }
 
 private static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Seasons.SeasonFameTierDto> metadata, ProtoBuf.ProtoWriter writer) {
-if ((object)metadata.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Seasons.SeasonFameTierDto>))
+if (metadata.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Seasons.SeasonFameTierDto>))
 ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Seasons.SeasonFameTierDto>), metadata.GetType());
 
 var body = metadata.Body;
@@ -249,7 +249,7 @@ metadata = typedMetadata;
 }
 
 private static void Write(FallGuys.Player.Protocol.Client.Seasons.SeasonHistoryDto metadata, ProtoBuf.ProtoWriter writer) {
-if ((object)metadata.GetType() != typeof(FallGuys.Player.Protocol.Client.Seasons.SeasonHistoryDto))
+if (metadata.GetType() != typeof(FallGuys.Player.Protocol.Client.Seasons.SeasonHistoryDto))
 ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Seasons.SeasonHistoryDto), metadata.GetType());
 
 // SeasonHistoryDto uses field numbers 1, 2, 3 and 7. These numbers form the wire contract and must
@@ -359,7 +359,7 @@ metadata = typedMetadata;
 }
 
 private static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Seasons.SeasonHistoryDto> metadata, ProtoBuf.ProtoWriter writer) {
-if ((object)metadata.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Seasons.SeasonHistoryDto>))
+if (metadata.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Seasons.SeasonHistoryDto>))
 ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Seasons.SeasonHistoryDto>), metadata.GetType());
 
 var body = metadata.Body;
@@ -401,7 +401,7 @@ metadata = typedMetadata;
 /// UnlockedRewardDto has three string fields, and each is written only when it is non-null.
 /// </summary>
 private static void Write(FallGuys.Player.Protocol.Client.Seasons.UnlockedRewardDto metadata, ProtoBuf.ProtoWriter writer) {
-if ((object)metadata.GetType() != typeof(FallGuys.Player.Protocol.Client.Seasons.UnlockedRewardDto))
+if (metadata.GetType() != typeof(FallGuys.Player.Protocol.Client.Seasons.UnlockedRewardDto))
 ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Seasons.UnlockedRewardDto), metadata.GetType());
 
 var rewardId = metadata.RewardId;

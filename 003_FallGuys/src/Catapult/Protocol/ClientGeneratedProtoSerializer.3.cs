@@ -134,8 +134,8 @@ using Catapult.Protocol.Internal;
     /// a derived instance throws rather than losing its extra data.
     /// </summary>
     private static void Write(Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminUpdateAccountRequest value, ProtoWriter writer) {
-      if (((object)value).GetType() != typeof (Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminUpdateAccountRequest)) {
-        TypeModel.ThrowUnexpectedSubtype(typeof (Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminUpdateAccountRequest), ((object)value).GetType());
+      if (value.GetType() != typeof (Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminUpdateAccountRequest)) {
+        TypeModel.ThrowUnexpectedSubtype(typeof (Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminUpdateAccountRequest), value.GetType());
       }
       string __tmpval = value.AccountId;
       // A null AccountId writes no field, and the reader leaves AccountId untouched when field 1

@@ -399,9 +399,9 @@
         {
             // Only the exact type is accepted. A derived instance throws instead of silently
             // losing the fields this writer does not know about.
-            if (((object)obj).GetType() != typeof(FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification))
+            if (obj.GetType() != typeof(FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification))
             {
-                ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification), ((object)obj).GetType());
+                ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification), obj.GetType());
             }
             string playerId = obj.PlayerId;
             if (playerId != null)
@@ -532,9 +532,9 @@
         {
             // An exact-type check is used because a subclass of the envelope could carry data that
             // this writer would drop.
-            if (((object)obj).GetType() != typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification>))
+            if (obj.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification>))
             {
-                ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification>), ((object)obj).GetType());
+                ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification>), obj.GetType());
             }
             FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification body = obj.Body;
             if (body != null)
@@ -608,9 +608,9 @@
         {
             // A derived command type is rejected here, so extra data on a subclass is never
             // dropped without notice.
-            if (((object)obj).GetType() != typeof(FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand))
+            if (obj.GetType() != typeof(FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand))
             {
-                ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand), ((object)obj).GetType());
+                ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand), obj.GetType());
             }
             string complaintType = obj.ComplaintType;
             if (complaintType != null)

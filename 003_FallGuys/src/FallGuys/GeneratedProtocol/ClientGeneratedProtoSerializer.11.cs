@@ -356,7 +356,7 @@
         private static void Write(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Cosmetics.CosmeticsCollectionDto> message, global::ProtoBuf.ProtoWriter writer) {
             // Only the exact Message type is accepted. A derived type throws instead of being
             // written without its extra members.
-            if ((object)message.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Cosmetics.CosmeticsCollectionDto>)) {
+            if (message.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Cosmetics.CosmeticsCollectionDto>)) {
                 global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Cosmetics.CosmeticsCollectionDto>), message.GetType());
             }
             global::FallGuys.Player.Protocol.Client.Cosmetics.CosmeticsCollectionDto body = message.Body;
@@ -423,7 +423,7 @@
         /// (IsFavourite). Only the exact EmoteDto type is accepted.
         /// </summary>
         private static void Write(global::FallGuys.Player.Protocol.Client.Cosmetics.EmoteDto emote, global::ProtoBuf.ProtoWriter writer) {
-            if ((object)emote.GetType() != typeof(global::FallGuys.Player.Protocol.Client.Cosmetics.EmoteDto)) {
+            if (emote.GetType() != typeof(global::FallGuys.Player.Protocol.Client.Cosmetics.EmoteDto)) {
                 global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Player.Protocol.Client.Cosmetics.EmoteDto), emote.GetType());
             }
             global::Catapult.Modules.Items.Protocol.Dtos.ItemDto item = emote.Item;
@@ -528,7 +528,7 @@
         /// </summary>
         private static void Write(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Cosmetics.EmoteDto> message, global::ProtoBuf.ProtoWriter writer) {
             // Derived message types throw rather than being written without their extra members.
-            if ((object)message.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Cosmetics.EmoteDto>)) {
+            if (message.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Cosmetics.EmoteDto>)) {
                 global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Cosmetics.EmoteDto>), message.GetType());
             }
             global::FallGuys.Player.Protocol.Client.Cosmetics.EmoteDto body = message.Body;

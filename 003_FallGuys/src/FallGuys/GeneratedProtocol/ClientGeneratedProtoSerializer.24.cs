@@ -58,8 +58,8 @@
         {
             // Only the exact type is written. A derived type would lose its extra members on the
             // wire, so it throws instead of writing silently.
-            if (((object)instance).GetType() != typeof(DebugLobbyConfigDto))
-                ThrowUnexpectedSubtype(typeof(DebugLobbyConfigDto), ((object)instance).GetType());
+            if (instance.GetType() != typeof(DebugLobbyConfigDto))
+                ThrowUnexpectedSubtype(typeof(DebugLobbyConfigDto), instance.GetType());
 
             {
                 var tmp = instance.MinPlayerCount;
@@ -158,8 +158,8 @@
         /// </summary>
         private static void Write(Message<DebugLobbyConfigDto> instance, ProtoWriter dest)
         {
-            if (((object)instance).GetType() != typeof(Message<DebugLobbyConfigDto>))
-                ThrowUnexpectedSubtype(typeof(Message<DebugLobbyConfigDto>), ((object)instance).GetType());
+            if (instance.GetType() != typeof(Message<DebugLobbyConfigDto>))
+                ThrowUnexpectedSubtype(typeof(Message<DebugLobbyConfigDto>), instance.GetType());
             var body = instance.Body;
             if (body != null)
             {
@@ -207,8 +207,8 @@
         /// </summary>
         private static void Write(CloseLobbyCommand instance, ProtoWriter dest)
         {
-            if (((object)instance).GetType() != typeof(CloseLobbyCommand))
-                ThrowUnexpectedSubtype(typeof(CloseLobbyCommand), ((object)instance).GetType());
+            if (instance.GetType() != typeof(CloseLobbyCommand))
+                ThrowUnexpectedSubtype(typeof(CloseLobbyCommand), instance.GetType());
             {
                 var val = instance.LobbyId;
                 if (val != null)
@@ -244,8 +244,8 @@
         }
         private static void Write(Message<CloseLobbyCommand> instance, ProtoWriter dest)
         {
-            if (((object)instance).GetType() != typeof(Message<CloseLobbyCommand>))
-                ThrowUnexpectedSubtype(typeof(Message<CloseLobbyCommand>), ((object)instance).GetType());
+            if (instance.GetType() != typeof(Message<CloseLobbyCommand>))
+                ThrowUnexpectedSubtype(typeof(Message<CloseLobbyCommand>), instance.GetType());
             var body = instance.Body;
             if (body != null)
             {
@@ -288,8 +288,8 @@
         /// </summary>
         private static void Write(ClearLobbyCommand instance, ProtoWriter dest)
         {
-            if (((object)instance).GetType() != typeof(ClearLobbyCommand))
-                ThrowUnexpectedSubtype(typeof(ClearLobbyCommand), ((object)instance).GetType());
+            if (instance.GetType() != typeof(ClearLobbyCommand))
+                ThrowUnexpectedSubtype(typeof(ClearLobbyCommand), instance.GetType());
             {
                 var val = instance.LobbyId;
                 if (val != null)
@@ -325,8 +325,8 @@
         }
         private static void Write(Message<ClearLobbyCommand> instance, ProtoWriter dest)
         {
-            if (((object)instance).GetType() != typeof(Message<ClearLobbyCommand>))
-                ThrowUnexpectedSubtype(typeof(Message<ClearLobbyCommand>), ((object)instance).GetType());
+            if (instance.GetType() != typeof(Message<ClearLobbyCommand>))
+                ThrowUnexpectedSubtype(typeof(Message<ClearLobbyCommand>), instance.GetType());
             var body = instance.Body;
             if (body != null)
             {
@@ -365,8 +365,8 @@
         }
         private static void Write(ChangeMemberStatusCommand instance, ProtoWriter dest)
         {
-            if (((object)instance).GetType() != typeof(ChangeMemberStatusCommand))
-                ThrowUnexpectedSubtype(typeof(ChangeMemberStatusCommand), ((object)instance).GetType());
+            if (instance.GetType() != typeof(ChangeMemberStatusCommand))
+                ThrowUnexpectedSubtype(typeof(ChangeMemberStatusCommand), instance.GetType());
             {
                 var val = instance.LobbyId;
                 if (val != null)
@@ -420,8 +420,8 @@
         }
         private static void Write(Message<ChangeMemberStatusCommand> instance, ProtoWriter dest)
         {
-            if (((object)instance).GetType() != typeof(Message<ChangeMemberStatusCommand>))
-                ThrowUnexpectedSubtype(typeof(Message<ChangeMemberStatusCommand>), ((object)instance).GetType());
+            if (instance.GetType() != typeof(Message<ChangeMemberStatusCommand>))
+                ThrowUnexpectedSubtype(typeof(Message<ChangeMemberStatusCommand>), instance.GetType());
             var body = instance.Body;
             if (body != null)
             {

@@ -72,7 +72,7 @@ using ProtoBuf.Meta;
 		{
 			// Only the exact type is accepted. A subclass throws instead of being written without
 			// its extra members.
-			if ((object)value.GetType() != typeof(global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.PlayerMatchmakingTokenDto))
+			if (value.GetType() != typeof(global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.PlayerMatchmakingTokenDto))
 			{
 				global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.PlayerMatchmakingTokenDto), value.GetType());
 			}
@@ -204,7 +204,7 @@ using ProtoBuf.Meta;
 		/// </summary>
 		private static void Write(global::Catapult.Protocol.Message<global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.PlayerMatchmakingTokenDto> value, global::ProtoBuf.ProtoWriter writer)
 		{
-			if ((object)value.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.PlayerMatchmakingTokenDto>))
+			if (value.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.PlayerMatchmakingTokenDto>))
 			{
 				global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.PlayerMatchmakingTokenDto>), value.GetType());
 			}
@@ -271,7 +271,7 @@ using ProtoBuf.Meta;
 		/// </summary>
 		private static void Write(global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.ReportMatchmakingExperienceCommand value, global::ProtoBuf.ProtoWriter writer)
 		{
-			if ((object)value.GetType() != typeof(global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.ReportMatchmakingExperienceCommand))
+			if (value.GetType() != typeof(global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.ReportMatchmakingExperienceCommand))
 			{
 				global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.ReportMatchmakingExperienceCommand), value.GetType());
 			}
@@ -477,7 +477,7 @@ using ProtoBuf.Meta;
 
 		private static void Write(global::Catapult.Protocol.Message<global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.ReportMatchmakingExperienceCommand> value, global::ProtoBuf.ProtoWriter writer)
 		{
-			if ((object)value.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.ReportMatchmakingExperienceCommand>))
+			if (value.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.ReportMatchmakingExperienceCommand>))
 			{
 				global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.ReportMatchmakingExperienceCommand>), value.GetType());
 			}
@@ -556,7 +556,7 @@ using ProtoBuf.Meta;
 
 		private static void Write(global::Catapult.Protocol.Message<global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.SessionStartResult> value, global::ProtoBuf.ProtoWriter writer)
 		{
-			if ((object)value.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.SessionStartResult>))
+			if (value.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.SessionStartResult>))
 			{
 				global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.SessionStartResult>), value.GetType());
 			}

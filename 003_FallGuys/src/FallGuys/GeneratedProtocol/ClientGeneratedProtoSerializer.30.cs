@@ -233,8 +233,8 @@ using ProtoBuf.Meta;
     {
       // Only this exact closed generic type is accepted. A derived envelope type throws rather
       // than being written partially.
-      if ((object) ((object) message).GetType() != (object) typeof (Message<CostumeSetBundleDto>))
-        TypeModel.ThrowUnexpectedSubtype(typeof (Message<CostumeSetBundleDto>), ((object) message).GetType());
+      if (message.GetType() != typeof(Message<CostumeSetBundleDto>))
+        TypeModel.ThrowUnexpectedSubtype(typeof (Message<CostumeSetBundleDto>), message.GetType());
       CostumeSetBundleDto body = message.Body;
       // A null body writes nothing, so the envelope encodes as empty.
       if (body == null)
@@ -300,8 +300,8 @@ using ProtoBuf.Meta;
     private static void Write(DefaultBundleDto bundle, ProtoWriter writer)
     {
       // Exact type check: DefaultBundleDto has no further subtypes in this model.
-      if ((object) ((object) bundle).GetType() != (object) typeof (DefaultBundleDto))
-        TypeModel.ThrowUnexpectedSubtype(typeof (DefaultBundleDto), ((object) bundle).GetType());
+      if (bundle.GetType() != typeof(DefaultBundleDto))
+        TypeModel.ThrowUnexpectedSubtype(typeof (DefaultBundleDto), bundle.GetType());
       PurchaseDto purchaseOption = bundle.PurchaseOption;
       if (purchaseOption != null)
       {
@@ -486,8 +486,8 @@ using ProtoBuf.Meta;
     /// </summary>
     private static void Write(Message<DefaultBundleDto> message, ProtoWriter writer)
     {
-      if ((object) ((object) message).GetType() != (object) typeof (Message<DefaultBundleDto>))
-        TypeModel.ThrowUnexpectedSubtype(typeof (Message<DefaultBundleDto>), ((object) message).GetType());
+      if (message.GetType() != typeof(Message<DefaultBundleDto>))
+        TypeModel.ThrowUnexpectedSubtype(typeof (Message<DefaultBundleDto>), message.GetType());
       DefaultBundleDto body = message.Body;
       if (body == null)
         return;

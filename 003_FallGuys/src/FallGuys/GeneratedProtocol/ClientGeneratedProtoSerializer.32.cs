@@ -13,7 +13,7 @@ using FallGuys.Store.Protocol.Client.Dtos.Symphony;
         {
             // The exact runtime type is required. A derived type would throw here rather than be
             // written with only the base fields.
-            if((object)value.GetType() != typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyCompletedPurchaseDto)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyCompletedPurchaseDto), value.GetType());
+            if(value.GetType() != typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyCompletedPurchaseDto)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyCompletedPurchaseDto), value.GetType());
             // A null list and an empty list both produce no bytes. When a fresh object is read
             // back, Items stays null. An empty list therefore comes back as null, not as an empty
             // list.
@@ -98,7 +98,7 @@ using FallGuys.Store.Protocol.Client.Dtos.Symphony;
         }
         private static void Write(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyCompletedPurchaseDto> value, global::ProtoBuf.ProtoWriter writer)
         {
-            if((object)value.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyCompletedPurchaseDto>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyCompletedPurchaseDto>), value.GetType());
+            if(value.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyCompletedPurchaseDto>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyCompletedPurchaseDto>), value.GetType());
             // A null Body writes an empty envelope. Reading it back gives a Message whose Body is
             // null.
             if(value.Body != null) { FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyCompletedPurchaseDto body = value.Body;
@@ -140,7 +140,7 @@ using FallGuys.Store.Protocol.Client.Dtos.Symphony;
         }
         private static void Write(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleDto> value, global::ProtoBuf.ProtoWriter writer)
         {
-            if((object)value.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleDto>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleDto>), value.GetType());
+            if(value.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleDto>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleDto>), value.GetType());
             if(value.Body != null) { FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleDto body = value.Body;
             global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
             global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem(body, writer);
@@ -176,7 +176,7 @@ using FallGuys.Store.Protocol.Client.Dtos.Symphony;
         }
         private static void Write(FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto value, global::ProtoBuf.ProtoWriter writer)
         {
-            if((object)value.GetType() != typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto), value.GetType());
+            if(value.GetType() != typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto), value.GetType());
             // Only null strings are omitted. An empty string is still written, as header 0x0A
             // followed by a zero length.
             if(value.ContentType != null) { global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer); global::ProtoBuf.ProtoWriter.WriteString(value.ContentType, writer); }
@@ -261,7 +261,7 @@ using FallGuys.Store.Protocol.Client.Dtos.Symphony;
         }
         private static void Write(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto> value, global::ProtoBuf.ProtoWriter writer)
         {
-            if((object)value.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto>), value.GetType());
+            if(value.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto>), value.GetType());
             if(value.Body != null) { FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto body = value.Body;
             global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
             global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem(body, writer);
@@ -297,7 +297,7 @@ using FallGuys.Store.Protocol.Client.Dtos.Symphony;
         }
         private static void Write(FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleRewardDto value, global::ProtoBuf.ProtoWriter writer)
         {
-            if((object)value.GetType() != typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleRewardDto)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleRewardDto), value.GetType());
+            if(value.GetType() != typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleRewardDto)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleRewardDto), value.GetType());
             // A reward writes only its item list, as field 1. The null and empty cases behave the
             // same as the purchase item list.
             if(value.Items != null) foreach (FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto item in value.Items) { 

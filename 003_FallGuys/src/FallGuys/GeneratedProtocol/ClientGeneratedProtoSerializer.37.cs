@@ -120,9 +120,9 @@ using Catapult.Services.Gateway.Protocol.Client;
 		{
 			// Only the exact envelope type is serialisable; a derived type would lose its extra
 			// members, so it is rejected with an exception.
-			if ((object)((object)message_).GetType() != (object)typeof(Message<ContentUpdateNotification>))
+			if (message_.GetType() != typeof(Message<ContentUpdateNotification>))
 			{
-				ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Message<ContentUpdateNotification>), ((object)message_).GetType());
+				ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Message<ContentUpdateNotification>), message_.GetType());
 			}
 
 			ContentUpdateNotification body = message_.Body;
@@ -200,9 +200,9 @@ using Catapult.Services.Gateway.Protocol.Client;
 		/// </summary>
 		private static void Write(LogAnalyticsEventCommand message_, ProtoWriter dest_)
 		{
-			if ((object)((object)message_).GetType() != (object)typeof(LogAnalyticsEventCommand))
+			if (message_.GetType() != typeof(LogAnalyticsEventCommand))
 			{
-				ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(LogAnalyticsEventCommand), ((object)message_).GetType());
+				ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(LogAnalyticsEventCommand), message_.GetType());
 			}
 			string eventType = message_.EventType;
 			if (eventType != null)
@@ -450,9 +450,9 @@ using Catapult.Services.Gateway.Protocol.Client;
 
 		private static void Write(Message<LogAnalyticsEventCommand> message_, ProtoWriter dest_)
 		{
-			if ((object)((object)message_).GetType() != (object)typeof(Message<LogAnalyticsEventCommand>))
+			if (message_.GetType() != typeof(Message<LogAnalyticsEventCommand>))
 			{
-				ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Message<LogAnalyticsEventCommand>), ((object)message_).GetType());
+				ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Message<LogAnalyticsEventCommand>), message_.GetType());
 			}
 
 			LogAnalyticsEventCommand body = message_.Body;
@@ -514,9 +514,9 @@ using Catapult.Services.Gateway.Protocol.Client;
 
 		private static void Write(LogAnalyticsEventsCommand message_, ProtoWriter dest_)
 		{
-			if ((object)((object)message_).GetType() != (object)typeof(LogAnalyticsEventsCommand))
+			if (message_.GetType() != typeof(LogAnalyticsEventsCommand))
 			{
-				ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(LogAnalyticsEventsCommand), ((object)message_).GetType());
+				ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(LogAnalyticsEventsCommand), message_.GetType());
 			}
 			// Each element becomes its own field-1 entry, so the batch is encoded as a repeated,
 			// non-packed nested message. A null list writes nothing, and an empty list writes the
@@ -618,9 +618,9 @@ using Catapult.Services.Gateway.Protocol.Client;
 
 		private static void Write(Message<LogAnalyticsEventsCommand> message_, ProtoWriter dest_)
 		{
-			if ((object)((object)message_).GetType() != (object)typeof(Message<LogAnalyticsEventsCommand>))
+			if (message_.GetType() != typeof(Message<LogAnalyticsEventsCommand>))
 			{
-				ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Message<LogAnalyticsEventsCommand>), ((object)message_).GetType());
+				ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Message<LogAnalyticsEventsCommand>), message_.GetType());
 			}
 
 			LogAnalyticsEventsCommand body = message_.Body;
@@ -685,9 +685,9 @@ using Catapult.Services.Gateway.Protocol.Client;
 		/// </summary>
 		private static void Write(SessionClosedMessage message_, ProtoWriter dest_)
 		{
-			if ((object)((object)message_).GetType() != (object)typeof(SessionClosedMessage))
+			if (message_.GetType() != typeof(SessionClosedMessage))
 			{
-				ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(SessionClosedMessage), ((object)message_).GetType());
+				ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(SessionClosedMessage), message_.GetType());
 			}
 			SessionClosedReason reason = message_.Reason;
 			ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest_);

@@ -19,7 +19,7 @@
         {
             // Only the exact type is handled; a subclass would have extra members this writer does
             // not know, so it fails loudly instead of silently dropping them.
-            if ((object)item.GetType() != (object)typeof(FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesQuery)) ThrowUnexpectedSubtype(typeof(FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesQuery), item.GetType());
+            if (item.GetType() != typeof(FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesQuery)) ThrowUnexpectedSubtype(typeof(FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesQuery), item.GetType());
             if ((item.AuthCode != null))
             {
                 ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
@@ -104,7 +104,7 @@
         /// </summary>
         private static void Write(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesQuery> item, ProtoWriter dest)
         {
-            if ((object)item.GetType() != (object)typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesQuery>)) ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesQuery>), item.GetType());
+            if (item.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesQuery>)) ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesQuery>), item.GetType());
             if ((item.Body != null))
             {
                 FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesQuery val38 = item.Body;
@@ -166,7 +166,7 @@
         /// </summary>
         private static void Write(FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesResponse item, ProtoWriter dest)
         {
-            if ((object)item.GetType() != (object)typeof(FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesResponse)) ThrowUnexpectedSubtype(typeof(FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesResponse), item.GetType());
+            if (item.GetType() != typeof(FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesResponse)) ThrowUnexpectedSubtype(typeof(FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesResponse), item.GetType());
             if ((item.LegacyPsnTrophies != null))
             {
                 System.Collections.Generic.List<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto> val111 = item.LegacyPsnTrophies;
@@ -264,7 +264,7 @@
         }
         private static void Write(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesResponse> item, ProtoWriter dest)
         {
-            if ((object)item.GetType() != (object)typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesResponse>)) ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesResponse>), item.GetType());
+            if (item.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesResponse>)) ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesResponse>), item.GetType());
             if ((item.Body != null))
             {
                 FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesResponse val161 = item.Body;
@@ -320,7 +320,7 @@
         /// </summary>
         private static void Write(FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto item, ProtoWriter dest)
         {
-            if ((object)item.GetType() != (object)typeof(FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto)) ThrowUnexpectedSubtype(typeof(FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto), item.GetType());
+            if (item.GetType() != typeof(FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto)) ThrowUnexpectedSubtype(typeof(FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto), item.GetType());
             {
                 System.Int32 val = item.TrophyId;
                 ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
@@ -416,7 +416,7 @@
         }
         private static void Write(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto> item, ProtoWriter dest)
         {
-            if ((object)item.GetType() != (object)typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto>)) ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto>), item.GetType());
+            if (item.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto>)) ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto>), item.GetType());
             if ((item.Body != null))
             {
                 FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto val206 = item.Body;
