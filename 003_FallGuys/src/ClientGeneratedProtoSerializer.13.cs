@@ -20,7 +20,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             switch (fieldNumber)
             {
                 case 1:
-                    if ((object)obj == null)
+                    if (obj == null)
                     {
                         // GetUninitializedObject skips constructors and field initializers, so
                         // every member starts at its CLR default rather than any default set in
@@ -37,7 +37,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     }
                     break;
                 case 2:
-                    if ((object)obj == null)
+                    if (obj == null)
                     {
                         var backingObj = (FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyConversionDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyConversionDto));
                         ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -49,7 +49,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     }
                     break;
                 case 3:
-                    if ((object)obj == null)
+                    if (obj == null)
                     {
                         var backingObj = (FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyConversionDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyConversionDto));
                         ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -61,7 +61,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     }
                     break;
                 case 4:
-                    if ((object)obj == null)
+                    if (obj == null)
                     {
                         var backingObj = (FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyConversionDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyConversionDto));
                         ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -73,7 +73,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     }
                     break;
                 case 5:
-                    if ((object)obj == null)
+                    if (obj == null)
                     {
                         var backingObj = (FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyConversionDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyConversionDto));
                         ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -89,7 +89,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 default:
                     // An unknown field still forces the instance into existence, so a message made
                     // only of unrecognised fields returns an object rather than null.
-                    if ((object)obj == null)
+                    if (obj == null)
                     {
                         var backingObj = (FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyConversionDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyConversionDto));
                         ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -103,7 +103,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         }
         // An empty message (zero fields) still returns a default instance, so callers never get
         // null from this method.
-        if ((object)obj == null)
+        if (obj == null)
         {
             var backingObj = (FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyConversionDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyConversionDto));
             ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -152,7 +152,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             switch (fieldNumber)
             {
                 case 1:
-                    if ((object)obj == null)
+                    if (obj == null)
                     {
                         var backingObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyConversionDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyConversionDto>));
                         ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -171,7 +171,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     }
                     break;
                 default:
-                    if ((object)obj == null)
+                    if (obj == null)
                     {
                         var backingObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyConversionDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyConversionDto>));
                         ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -181,7 +181,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     break;
             }
         }
-        if ((object)obj == null)
+        if (obj == null)
         {
             var backingObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyConversionDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyConversionDto>));
             ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -229,7 +229,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             switch (fieldNumber)
             {
                 case 1:
-                    if ((object)obj == null)
+                    if (obj == null)
                     {
                         var backingObj = (FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto));
                         ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -244,7 +244,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     }
                     break;
                 case 2:
-                    if ((object)obj == null)
+                    if (obj == null)
                     {
                         var backingObj = (FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto));
                         ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -256,7 +256,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     }
                     break;
                 case 3:
-                    if ((object)obj == null)
+                    if (obj == null)
                     {
                         var backingObj = (FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto));
                         ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -268,7 +268,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     }
                     break;
                 default:
-                    if ((object)obj == null)
+                    if (obj == null)
                     {
                         var backingObj = (FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto));
                         ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -278,7 +278,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     break;
             }
         }
-        if ((object)obj == null)
+        if (obj == null)
         {
             var backingObj = (FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto));
             ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -313,7 +313,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             switch (fieldNumber)
             {
                 case 1:
-                    if ((object)obj == null)
+                    if (obj == null)
                     {
                         var backingObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto>));
                         ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -328,7 +328,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     }
                     break;
                 default:
-                    if ((object)obj == null)
+                    if (obj == null)
                     {
                         var backingObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto>));
                         ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -338,7 +338,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     break;
             }
         }
-        if ((object)obj == null)
+        if (obj == null)
         {
             var backingObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto>));
             ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -370,7 +370,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             switch (fieldNumber)
             {
                 default:
-                    if ((object)obj == null)
+                    if (obj == null)
                     {
                         var backingObj = (FallGuys.Player.Protocol.Client.Stats.GetPlayersStatsQuery)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Stats.GetPlayersStatsQuery));
                         ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -380,7 +380,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     break;
             }
         }
-        if ((object)obj == null)
+        if (obj == null)
         {
             var backingObj = (FallGuys.Player.Protocol.Client.Stats.GetPlayersStatsQuery)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Stats.GetPlayersStatsQuery));
             ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -415,7 +415,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             switch (fieldNumber)
             {
                 case 1:
-                    if ((object)obj == null)
+                    if (obj == null)
                     {
                         var backingObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Stats.GetPlayersStatsQuery>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Stats.GetPlayersStatsQuery>));
                         ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -430,7 +430,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     }
                     break;
                 default:
-                    if ((object)obj == null)
+                    if (obj == null)
                     {
                         var backingObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Stats.GetPlayersStatsQuery>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Stats.GetPlayersStatsQuery>));
                         ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -440,7 +440,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     break;
             }
         }
-        if ((object)obj == null)
+        if (obj == null)
         {
             var backingObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Stats.GetPlayersStatsQuery>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Stats.GetPlayersStatsQuery>));
             ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -497,7 +497,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             switch (fieldNumber)
             {
                 case 1:
-                    if ((object)obj == null)
+                    if (obj == null)
                     {
                         var backingObj = (FallGuys.Player.Protocol.Client.Stats.PlayerStatDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Stats.PlayerStatDto));
                         ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -510,7 +510,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     }
                     break;
                 case 2:
-                    if ((object)obj == null)
+                    if (obj == null)
                     {
                         var backingObj = (FallGuys.Player.Protocol.Client.Stats.PlayerStatDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Stats.PlayerStatDto));
                         ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -524,7 +524,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     }
                     break;
                 case 3:
-                    if ((object)obj == null)
+                    if (obj == null)
                     {
                         var backingObj = (FallGuys.Player.Protocol.Client.Stats.PlayerStatDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Stats.PlayerStatDto));
                         ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -538,7 +538,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     }
                     break;
                 default:
-                    if ((object)obj == null)
+                    if (obj == null)
                     {
                         var backingObj = (FallGuys.Player.Protocol.Client.Stats.PlayerStatDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Stats.PlayerStatDto));
                         ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -548,7 +548,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     break;
             }
         }
-        if ((object)obj == null)
+        if (obj == null)
         {
             var backingObj = (FallGuys.Player.Protocol.Client.Stats.PlayerStatDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Stats.PlayerStatDto));
             ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -583,7 +583,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             switch (fieldNumber)
             {
                 case 1:
-                    if ((object)obj == null)
+                    if (obj == null)
                     {
                         var backingObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Stats.PlayerStatDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Stats.PlayerStatDto>));
                         ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -598,7 +598,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     }
                     break;
                 default:
-                    if ((object)obj == null)
+                    if (obj == null)
                     {
                         var backingObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Stats.PlayerStatDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Stats.PlayerStatDto>));
                         ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -608,7 +608,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     break;
             }
         }
-        if ((object)obj == null)
+        if (obj == null)
         {
             var backingObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Stats.PlayerStatDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Stats.PlayerStatDto>));
             ProtoBuf.ProtoReader.NoteObject(backingObj, reader);

@@ -26,7 +26,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             PlayerStatsDto instance = (PlayerStatsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof (PlayerStatsDto));
             // The new object is registered with the reader before any of its fields are read,
             // which protobuf-net needs for its object tracking.
-            ProtoReader.NoteObject((object) instance, source);
+            ProtoReader.NoteObject(instance, source);
             obj = instance;
           }
           List<PlayerStatDto> stats = obj.Stats;
@@ -61,7 +61,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           if (obj == null)
           {
             PlayerStatsDto instance = (PlayerStatsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof (PlayerStatsDto));
-            ProtoReader.NoteObject((object) instance, source);
+            ProtoReader.NoteObject(instance, source);
             obj = instance;
           }
           source.SkipField();
@@ -73,7 +73,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     if (obj == null)
     {
       PlayerStatsDto instance = (PlayerStatsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof (PlayerStatsDto));
-      ProtoReader.NoteObject((object) instance, source);
+      ProtoReader.NoteObject(instance, source);
       obj = instance;
     }
     return obj;
@@ -93,7 +93,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     // The body is length-prefixed as field 1 with wire type String, which the matching reader
     // handles with StartSubItem/EndSubItem.
     ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-    ProtoBuf.SubItemToken token = ProtoWriter.StartSubItem((object) body, dest);
+    ProtoBuf.SubItemToken token = ProtoWriter.StartSubItem(body, dest);
     ClientGeneratedProtoSerializer.Write(body, dest);
     ProtoWriter.EndSubItem(token, dest);
   }
@@ -111,7 +111,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           if (obj == null)
           {
             Message<PlayerStatsDto> instance = (Message<PlayerStatsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Message<PlayerStatsDto>));
-            ProtoReader.NoteObject((object) instance, source);
+            ProtoReader.NoteObject(instance, source);
             obj = instance;
           }
           // Passing the existing body lets a second field-1 entry merge into the body already read
@@ -133,7 +133,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           if (obj == null)
           {
             Message<PlayerStatsDto> instance = (Message<PlayerStatsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Message<PlayerStatsDto>));
-            ProtoReader.NoteObject((object) instance, source);
+            ProtoReader.NoteObject(instance, source);
             obj = instance;
           }
           source.SkipField();
@@ -143,7 +143,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     if (obj == null)
     {
       Message<PlayerStatsDto> instance = (Message<PlayerStatsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Message<PlayerStatsDto>));
-      ProtoReader.NoteObject((object) instance, source);
+      ProtoReader.NoteObject(instance, source);
       obj = instance;
     }
     return obj;
@@ -187,7 +187,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           if (obj == null)
           {
             DebugOverrideSkillScoreCommand instance = (DebugOverrideSkillScoreCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof (DebugOverrideSkillScoreCommand));
-            ProtoReader.NoteObject((object) instance, source);
+            ProtoReader.NoteObject(instance, source);
             obj = instance;
           }
           // Any field-1 value read, including zero, becomes a non-null override; a later duplicate
@@ -198,7 +198,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           if (obj == null)
           {
             DebugOverrideSkillScoreCommand instance = (DebugOverrideSkillScoreCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof (DebugOverrideSkillScoreCommand));
-            ProtoReader.NoteObject((object) instance, source);
+            ProtoReader.NoteObject(instance, source);
             obj = instance;
           }
           // A zero on the wire still counts as a set override here, so an explicit zero is kept
@@ -209,7 +209,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           if (obj == null)
           {
             DebugOverrideSkillScoreCommand instance = (DebugOverrideSkillScoreCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof (DebugOverrideSkillScoreCommand));
-            ProtoReader.NoteObject((object) instance, source);
+            ProtoReader.NoteObject(instance, source);
             obj = instance;
           }
           source.SkipField();
@@ -219,7 +219,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     if (obj == null)
     {
       DebugOverrideSkillScoreCommand instance = (DebugOverrideSkillScoreCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof (DebugOverrideSkillScoreCommand));
-      ProtoReader.NoteObject((object) instance, source);
+      ProtoReader.NoteObject(instance, source);
       obj = instance;
     }
     return obj;
@@ -235,7 +235,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     if (body == null)
       return;
     ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-    ProtoBuf.SubItemToken token = ProtoWriter.StartSubItem((object) body, dest);
+    ProtoBuf.SubItemToken token = ProtoWriter.StartSubItem(body, dest);
     ClientGeneratedProtoSerializer.Write(body, dest);
     ProtoWriter.EndSubItem(token, dest);
   }
@@ -253,7 +253,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           if (obj == null)
           {
             Message<DebugOverrideSkillScoreCommand> instance = (Message<DebugOverrideSkillScoreCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Message<DebugOverrideSkillScoreCommand>));
-            ProtoReader.NoteObject((object) instance, source);
+            ProtoReader.NoteObject(instance, source);
             obj = instance;
           }
           // An existing body is passed in so repeated field-1 entries merge into one command.
@@ -272,7 +272,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           if (obj == null)
           {
             Message<DebugOverrideSkillScoreCommand> instance = (Message<DebugOverrideSkillScoreCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Message<DebugOverrideSkillScoreCommand>));
-            ProtoReader.NoteObject((object) instance, source);
+            ProtoReader.NoteObject(instance, source);
             obj = instance;
           }
           source.SkipField();
@@ -282,7 +282,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     if (obj == null)
     {
       Message<DebugOverrideSkillScoreCommand> instance = (Message<DebugOverrideSkillScoreCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Message<DebugOverrideSkillScoreCommand>));
-      ProtoReader.NoteObject((object) instance, source);
+      ProtoReader.NoteObject(instance, source);
       obj = instance;
     }
     return obj;
@@ -304,7 +304,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     foreach (ShowDto obj1 in shows)
     {
       ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-      ProtoBuf.SubItemToken token = ProtoWriter.StartSubItem((object) obj1, dest);
+      ProtoBuf.SubItemToken token = ProtoWriter.StartSubItem(obj1, dest);
       ClientGeneratedProtoSerializer.Write(obj1, dest);
       ProtoWriter.EndSubItem(token, dest);
     }
@@ -321,7 +321,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           if (obj == null)
           {
             ActiveShowsDto instance = (ActiveShowsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof (ActiveShowsDto));
-            ProtoReader.NoteObject((object) instance, source);
+            ProtoReader.NoteObject(instance, source);
             obj = instance;
           }
           List<ShowDto> shows = obj.Shows;
@@ -355,7 +355,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           if (obj == null)
           {
             ActiveShowsDto instance = (ActiveShowsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof (ActiveShowsDto));
-            ProtoReader.NoteObject((object) instance, source);
+            ProtoReader.NoteObject(instance, source);
             obj = instance;
           }
           source.SkipField();
@@ -365,7 +365,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     if (obj == null)
     {
       ActiveShowsDto instance = (ActiveShowsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof (ActiveShowsDto));
-      ProtoReader.NoteObject((object) instance, source);
+      ProtoReader.NoteObject(instance, source);
       obj = instance;
     }
     return obj;
@@ -379,7 +379,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     if (body == null)
       return;
     ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-    ProtoBuf.SubItemToken token = ProtoWriter.StartSubItem((object) body, dest);
+    ProtoBuf.SubItemToken token = ProtoWriter.StartSubItem(body, dest);
     ClientGeneratedProtoSerializer.Write(body, dest);
     ProtoWriter.EndSubItem(token, dest);
   }
@@ -397,7 +397,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           if (obj == null)
           {
             Message<ActiveShowsDto> instance = (Message<ActiveShowsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Message<ActiveShowsDto>));
-            ProtoReader.NoteObject((object) instance, source);
+            ProtoReader.NoteObject(instance, source);
             obj = instance;
           }
           // An existing body is passed in so repeated field-1 entries merge into one
@@ -417,7 +417,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           if (obj == null)
           {
             Message<ActiveShowsDto> instance = (Message<ActiveShowsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Message<ActiveShowsDto>));
-            ProtoReader.NoteObject((object) instance, source);
+            ProtoReader.NoteObject(instance, source);
             obj = instance;
           }
           source.SkipField();
@@ -427,7 +427,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     if (obj == null)
     {
       Message<ActiveShowsDto> instance = (Message<ActiveShowsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Message<ActiveShowsDto>));
-      ProtoReader.NoteObject((object) instance, source);
+      ProtoReader.NoteObject(instance, source);
       obj = instance;
     }
     return obj;
@@ -454,7 +454,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
       if (obj == null)
       {
         GetActiveShowsQuery instance = (GetActiveShowsQuery)ProtoBuf.BclHelpers.GetUninitializedObject(typeof (GetActiveShowsQuery));
-        ProtoReader.NoteObject((object) instance, source);
+        ProtoReader.NoteObject(instance, source);
         obj = instance;
       }
       source.SkipField();
@@ -462,7 +462,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     if (obj == null)
     {
       GetActiveShowsQuery instance = (GetActiveShowsQuery)ProtoBuf.BclHelpers.GetUninitializedObject(typeof (GetActiveShowsQuery));
-      ProtoReader.NoteObject((object) instance, source);
+      ProtoReader.NoteObject(instance, source);
       obj = instance;
     }
     return obj;
@@ -476,7 +476,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     if (body == null)
       return;
     ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-    ProtoBuf.SubItemToken token = ProtoWriter.StartSubItem((object) body, dest);
+    ProtoBuf.SubItemToken token = ProtoWriter.StartSubItem(body, dest);
     ClientGeneratedProtoSerializer.Write(body, dest);
     ProtoWriter.EndSubItem(token, dest);
   }
@@ -494,7 +494,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           if (obj == null)
           {
             Message<GetActiveShowsQuery> instance = (Message<GetActiveShowsQuery>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Message<GetActiveShowsQuery>));
-            ProtoReader.NoteObject((object) instance, source);
+            ProtoReader.NoteObject(instance, source);
             obj = instance;
           }
           // An existing body is passed in so repeated field-1 entries merge into one query.
@@ -513,7 +513,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           if (obj == null)
           {
             Message<GetActiveShowsQuery> instance = (Message<GetActiveShowsQuery>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Message<GetActiveShowsQuery>));
-            ProtoReader.NoteObject((object) instance, source);
+            ProtoReader.NoteObject(instance, source);
             obj = instance;
           }
           source.SkipField();
@@ -523,7 +523,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     if (obj == null)
     {
       Message<GetActiveShowsQuery> instance = (Message<GetActiveShowsQuery>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Message<GetActiveShowsQuery>));
-      ProtoReader.NoteObject((object) instance, source);
+      ProtoReader.NoteObject(instance, source);
       obj = instance;
     }
     return obj;

@@ -20,7 +20,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					// No constructor runs here, so properties start at their CLR defaults (null,
 					// 0). NoteObject registers the instance with the reader as soon as it exists.
 					instance = (global::FallGuys.Player.Protocol.Client.Settings.SettingsDto)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Player.Protocol.Client.Settings.SettingsDto));
-					ProtoReader.NoteObject((object)instance, source);
+					ProtoReader.NoteObject(instance, source);
 				}
 				// Values may be null on an instance made by GetUninitializedObject, because no
 				// constructor or field initializer runs there. Otherwise the existing dictionary
@@ -73,7 +73,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				if (instance == null)
 				{
 					instance = (global::FallGuys.Player.Protocol.Client.Settings.SettingsDto)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Player.Protocol.Client.Settings.SettingsDto));
-					ProtoReader.NoteObject((object)instance, source);
+					ProtoReader.NoteObject(instance, source);
 				}
 				source.SkipField();
 			}
@@ -82,7 +82,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		if (instance == null)
 		{
 			instance = (global::FallGuys.Player.Protocol.Client.Settings.SettingsDto)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Player.Protocol.Client.Settings.SettingsDto));
-			ProtoReader.NoteObject((object)instance, source);
+			ProtoReader.NoteObject(instance, source);
 		}
 		return instance;
 	}
@@ -103,7 +103,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		if (body != null)
 		{
 			ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-			SubItemToken token = ProtoWriter.StartSubItem((object)body, dest);
+			SubItemToken token = ProtoWriter.StartSubItem(body, dest);
 			Write(body, dest);
 			ProtoWriter.EndSubItem(token, dest);
 		}
@@ -123,7 +123,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				if (multimessage == null)
 				{
 					multimessage = (global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Settings.SettingsDto>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Settings.SettingsDto>));
-					ProtoReader.NoteObject((object)multimessage, source);
+					ProtoReader.NoteObject(multimessage, source);
 				}
 				global::FallGuys.Player.Protocol.Client.Settings.SettingsDto body = multimessage.Body;
 				// The body's length prefix bounds the nested read; EndSubItem checks that exactly
@@ -144,7 +144,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				if (multimessage == null)
 				{
 					multimessage = (global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Settings.SettingsDto>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Settings.SettingsDto>));
-					ProtoReader.NoteObject((object)multimessage, source);
+					ProtoReader.NoteObject(multimessage, source);
 				}
 				source.SkipField();
 			}
@@ -153,7 +153,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		if (multimessage == null)
 		{
 			multimessage = (global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Settings.SettingsDto>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Settings.SettingsDto>));
-			ProtoReader.NoteObject((object)multimessage, source);
+			ProtoReader.NoteObject(multimessage, source);
 		}
 		return multimessage;
 	}
@@ -181,14 +181,14 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			if (instance == null)
 			{
 				instance = (global::FallGuys.Player.Protocol.Client.Seasons.GetPlayerSeasonQuery)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Player.Protocol.Client.Seasons.GetPlayerSeasonQuery));
-				ProtoReader.NoteObject((object)instance, source);
+				ProtoReader.NoteObject(instance, source);
 			}
 			source.SkipField();
 		}
 		if (instance == null)
 		{
 			instance = (global::FallGuys.Player.Protocol.Client.Seasons.GetPlayerSeasonQuery)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Player.Protocol.Client.Seasons.GetPlayerSeasonQuery));
-			ProtoReader.NoteObject((object)instance, source);
+			ProtoReader.NoteObject(instance, source);
 		}
 		return instance;
 	}
@@ -203,7 +203,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		if (body != null)
 		{
 			ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-			SubItemToken token = ProtoWriter.StartSubItem((object)body, dest);
+			SubItemToken token = ProtoWriter.StartSubItem(body, dest);
 			Write(body, dest);
 			ProtoWriter.EndSubItem(token, dest);
 		}
@@ -219,7 +219,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				if (multimessage == null)
 				{
 					multimessage = (global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetPlayerSeasonQuery>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetPlayerSeasonQuery>));
-					ProtoReader.NoteObject((object)multimessage, source);
+					ProtoReader.NoteObject(multimessage, source);
 				}
 				global::FallGuys.Player.Protocol.Client.Seasons.GetPlayerSeasonQuery body = multimessage.Body;
 				SubItemToken token = ProtoReader.StartSubItem(source);
@@ -236,7 +236,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				if (multimessage == null)
 				{
 					multimessage = (global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetPlayerSeasonQuery>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetPlayerSeasonQuery>));
-					ProtoReader.NoteObject((object)multimessage, source);
+					ProtoReader.NoteObject(multimessage, source);
 				}
 				source.SkipField();
 			}
@@ -244,7 +244,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		if (multimessage == null)
 		{
 			multimessage = (global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetPlayerSeasonQuery>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetPlayerSeasonQuery>));
-			ProtoReader.NoteObject((object)multimessage, source);
+			ProtoReader.NoteObject(multimessage, source);
 		}
 		return multimessage;
 	}
@@ -277,7 +277,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				if (multimessage == null)
 				{
 					multimessage = (global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery));
-					ProtoReader.NoteObject((object)multimessage, source);
+					ProtoReader.NoteObject(multimessage, source);
 				}
 				string text = source.ReadString();
 				// If this check fails, a SeasonId already on the instance is left unchanged.
@@ -291,7 +291,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				if (multimessage == null)
 				{
 					multimessage = (global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery));
-					ProtoReader.NoteObject((object)multimessage, source);
+					ProtoReader.NoteObject(multimessage, source);
 				}
 				source.SkipField();
 			}
@@ -299,7 +299,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		if (multimessage == null)
 		{
 			multimessage = (global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery));
-			ProtoReader.NoteObject((object)multimessage, source);
+			ProtoReader.NoteObject(multimessage, source);
 		}
 		return multimessage;
 	}
@@ -314,7 +314,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		if (body != null)
 		{
 			ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-			SubItemToken token = ProtoWriter.StartSubItem((object)body, dest);
+			SubItemToken token = ProtoWriter.StartSubItem(body, dest);
 			Write(body, dest);
 			ProtoWriter.EndSubItem(token, dest);
 		}
@@ -330,7 +330,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				if (multimessage == null)
 				{
 					multimessage = (global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery>));
-					ProtoReader.NoteObject((object)multimessage, source);
+					ProtoReader.NoteObject(multimessage, source);
 				}
 				global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery body = multimessage.Body;
 				SubItemToken token = ProtoReader.StartSubItem(source);
@@ -347,7 +347,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				if (multimessage == null)
 				{
 					multimessage = (global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery>));
-					ProtoReader.NoteObject((object)multimessage, source);
+					ProtoReader.NoteObject(multimessage, source);
 				}
 				source.SkipField();
 			}
@@ -355,7 +355,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		if (multimessage == null)
 		{
 			multimessage = (global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery>));
-			ProtoReader.NoteObject((object)multimessage, source);
+			ProtoReader.NoteObject(multimessage, source);
 		}
 		return multimessage;
 	}
@@ -400,7 +400,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					if (multimessage == null)
 					{
 						multimessage = (global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto));
-						ProtoReader.NoteObject((object)multimessage, source);
+						ProtoReader.NoteObject(multimessage, source);
 					}
 					source.SkipField();
 				}
@@ -409,7 +409,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					if (multimessage == null)
 					{
 						multimessage = (global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto));
-						ProtoReader.NoteObject((object)multimessage, source);
+						ProtoReader.NoteObject(multimessage, source);
 					}
 					string text = source.ReadString();
 					if (text != null)
@@ -423,7 +423,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				if (multimessage == null)
 				{
 					multimessage = (global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto));
-					ProtoReader.NoteObject((object)multimessage, source);
+					ProtoReader.NoteObject(multimessage, source);
 				}
 				string text = source.ReadString();
 				if (text != null)
@@ -435,7 +435,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		if (multimessage == null)
 		{
 			multimessage = (global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto));
-			ProtoReader.NoteObject((object)multimessage, source);
+			ProtoReader.NoteObject(multimessage, source);
 		}
 		return multimessage;
 	}
@@ -454,7 +454,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		if (body != null)
 		{
 			ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-			SubItemToken token = ProtoWriter.StartSubItem((object)body, dest);
+			SubItemToken token = ProtoWriter.StartSubItem(body, dest);
 			Write(body, dest);
 			ProtoWriter.EndSubItem(token, dest);
 		}
@@ -470,7 +470,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				if (multimessage == null)
 				{
 					multimessage = (global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto>));
-					ProtoReader.NoteObject((object)multimessage, source);
+					ProtoReader.NoteObject(multimessage, source);
 				}
 				global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto body = multimessage.Body;
 				SubItemToken token = ProtoReader.StartSubItem(source);
@@ -487,7 +487,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				if (multimessage == null)
 				{
 					multimessage = (global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto>));
-					ProtoReader.NoteObject((object)multimessage, source);
+					ProtoReader.NoteObject(multimessage, source);
 				}
 				source.SkipField();
 			}
@@ -495,7 +495,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		if (multimessage == null)
 		{
 			multimessage = (global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto>));
-			ProtoReader.NoteObject((object)multimessage, source);
+			ProtoReader.NoteObject(multimessage, source);
 		}
 		return multimessage;
 	}
@@ -514,7 +514,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		if (currentSeason != null)
 		{
 			ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-			SubItemToken token = ProtoWriter.StartSubItem((object)currentSeason, dest);
+			SubItemToken token = ProtoWriter.StartSubItem(currentSeason, dest);
 			Write(currentSeason, dest);
 			ProtoWriter.EndSubItem(token, dest);
 		}
@@ -536,7 +536,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		foreach (global::FallGuys.Player.Protocol.Client.Seasons.SeasonHistoryDto item in list)
 		{
 			ProtoWriter.WriteFieldHeader(3, WireType.String, dest);
-			SubItemToken token = ProtoWriter.StartSubItem((object)item, dest);
+			SubItemToken token = ProtoWriter.StartSubItem(item, dest);
 			Write(item, dest);
 			ProtoWriter.EndSubItem(token, dest);
 		}
@@ -556,7 +556,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				if (multimessage == null)
 				{
 					multimessage = (global::FallGuys.Player.Protocol.Client.Seasons.PlayerSeasonDto)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Player.Protocol.Client.Seasons.PlayerSeasonDto));
-					ProtoReader.NoteObject((object)multimessage, source);
+					ProtoReader.NoteObject(multimessage, source);
 				}
 				global::FallGuys.Player.Protocol.Client.Seasons.SeasonHistoryDto currentSeason = multimessage.CurrentSeason;
 				SubItemToken token = ProtoReader.StartSubItem(source);
@@ -576,7 +576,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				if (multimessage == null)
 				{
 					multimessage = (global::FallGuys.Player.Protocol.Client.Seasons.PlayerSeasonDto)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Player.Protocol.Client.Seasons.PlayerSeasonDto));
-					ProtoReader.NoteObject((object)multimessage, source);
+					ProtoReader.NoteObject(multimessage, source);
 				}
 				// The last field-2 value on the wire wins.
 				multimessage.AccumulatedFame = source.ReadInt32();
@@ -587,7 +587,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				if (multimessage == null)
 				{
 					multimessage = (global::FallGuys.Player.Protocol.Client.Seasons.PlayerSeasonDto)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Player.Protocol.Client.Seasons.PlayerSeasonDto));
-					ProtoReader.NoteObject((object)multimessage, source);
+					ProtoReader.NoteObject(multimessage, source);
 				}
 				// Existing PreviousSeasons are kept and appended to, so reading into a populated
 				// instance merges rather than replaces. For example, 2 stored seasons plus 3 on
@@ -627,14 +627,14 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			if (multimessage == null)
 			{
 				multimessage = (global::FallGuys.Player.Protocol.Client.Seasons.PlayerSeasonDto)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Player.Protocol.Client.Seasons.PlayerSeasonDto));
-				ProtoReader.NoteObject((object)multimessage, source);
+				ProtoReader.NoteObject(multimessage, source);
 			}
 			source.SkipField();
 		}
 		if (multimessage == null)
 		{
 			multimessage = (global::FallGuys.Player.Protocol.Client.Seasons.PlayerSeasonDto)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Player.Protocol.Client.Seasons.PlayerSeasonDto));
-			ProtoReader.NoteObject((object)multimessage, source);
+			ProtoReader.NoteObject(multimessage, source);
 		}
 		return multimessage;
 	}

@@ -17,7 +17,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 switch (source.FieldNumber) {
                     case 1:
                         {
-                            if ((object)_instance == null)
+                            if (_instance == null)
                                 ProtoBuf.ProtoReader.NoteObject(_instance = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto>)), source);
                             // Passing the current Body lets repeated field 1 occurrences merge
                             // into one body instead of the last one replacing the earlier ones.
@@ -26,18 +26,18 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                             var tmp__FDL = Read(tmp, source);
                             ProtoBuf.ProtoReader.EndSubItem(token__FDL, source);
                             FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto newVal = tmp__FDL;
-                            if ((object)newVal != null) _instance.Body = newVal;
+                            if (newVal != null) _instance.Body = newVal;
                             break;
                         }
                     default:
                         {
-                            if ((object)_instance == null)
+                            if (_instance == null)
                                 ProtoBuf.ProtoReader.NoteObject(_instance = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto>)), source);
                             source.SkipField();
                             break;
                         }
                 }
-            if ((object)_instance == null)
+            if (_instance == null)
                 ProtoBuf.ProtoReader.NoteObject(_instance = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto>)), source);
             return (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto>)_instance; }
 
@@ -83,7 +83,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                             // apply. Properties the wire does not carry keep the zero or null
                             // value of their type. NoteObject registers the new object with the
                             // reader before its fields are filled in.
-                            if ((object)_instance == null)
+                            if (_instance == null)
                                 ProtoBuf.ProtoReader.NoteObject(_instance = (FallGuys.Player.Protocol.Client.Rewards.ClaimRewardCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.ClaimRewardCommand)), source);
                             string tmp = source.ReadString();
                             // A null read leaves the property untouched, so a value already on a
@@ -94,7 +94,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         }
                     case 2:
                         {
-                            if ((object)_instance == null)
+                            if (_instance == null)
                                 ProtoBuf.ProtoReader.NoteObject(_instance = (FallGuys.Player.Protocol.Client.Rewards.ClaimRewardCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.ClaimRewardCommand)), source);
                             string tmp = source.ReadString();
                             if (tmp != null) _instance.Choice = tmp;
@@ -105,7 +105,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                             // Unknown field numbers are skipped rather than rejected. Messages
                             // from a sender with more fields still read, and those extra fields
                             // are dropped on the floor.
-                            if ((object)_instance == null)
+                            if (_instance == null)
                                 ProtoBuf.ProtoReader.NoteObject(_instance = (FallGuys.Player.Protocol.Client.Rewards.ClaimRewardCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.ClaimRewardCommand)), source);
                             source.SkipField();
                             break;
@@ -113,7 +113,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 }
             // Covers input with no fields at all, for example an empty sub-message, so the caller
             // still gets an object and not null.
-            if ((object)_instance == null)
+            if (_instance == null)
                 ProtoBuf.ProtoReader.NoteObject(_instance = (FallGuys.Player.Protocol.Client.Rewards.ClaimRewardCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.ClaimRewardCommand)), source);
             return (FallGuys.Player.Protocol.Client.Rewards.ClaimRewardCommand)_instance; }
 
@@ -146,7 +146,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 switch (source.FieldNumber) {
                     case 1:
                         {
-                            if ((object)_instance == null)
+                            if (_instance == null)
                                 ProtoBuf.ProtoReader.NoteObject(_instance = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.ClaimRewardCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.ClaimRewardCommand>)), source);
                             FallGuys.Player.Protocol.Client.Rewards.ClaimRewardCommand tmp = _instance.Body;
                             // StartSubItem limits the nested Read to the length-prefixed bytes of
@@ -159,21 +159,21 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                             FallGuys.Player.Protocol.Client.Rewards.ClaimRewardCommand newVal = tmp__FDL;
                             // The nested reader never returns null, so Body is always set once
                             // field 1 is seen. That includes a zero-length body.
-                            if ((object)newVal != null) _instance.Body = newVal;
+                            if (newVal != null) _instance.Body = newVal;
                             break;
                         }
                     default:
                         {
                             // Envelope fields other than 1 are skipped, so extra envelope data
                             // from a sender does not stop the body from being read.
-                            if ((object)_instance == null)
+                            if (_instance == null)
                                 ProtoBuf.ProtoReader.NoteObject(_instance = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.ClaimRewardCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.ClaimRewardCommand>)), source);
                             source.SkipField();
                             break;
                         }
                 }
             // An envelope with no fields still produces an envelope object, with Body left null.
-            if ((object)_instance == null)
+            if (_instance == null)
                 ProtoBuf.ProtoReader.NoteObject(_instance = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.ClaimRewardCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.ClaimRewardCommand>)), source);
             return (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.ClaimRewardCommand>)_instance; }
 
@@ -202,7 +202,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 switch (source.FieldNumber) {
                     case 1:
                         {
-                            if ((object)_instance == null)
+                            if (_instance == null)
                                 ProtoBuf.ProtoReader.NoteObject(_instance = (FallGuys.Player.Protocol.Client.Rewards.ClaimRewardsCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.ClaimRewardsCommand)), source);
                             // Items are appended to any list already on the instance rather than
                             // replacing it. Reading into a reused object therefore accumulates
@@ -231,13 +231,13 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         }
                     default:
                         {
-                            if ((object)_instance == null)
+                            if (_instance == null)
                                 ProtoBuf.ProtoReader.NoteObject(_instance = (FallGuys.Player.Protocol.Client.Rewards.ClaimRewardsCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.ClaimRewardsCommand)), source);
                             source.SkipField();
                             break;
                         }
                 }
-            if ((object)_instance == null)
+            if (_instance == null)
                 ProtoBuf.ProtoReader.NoteObject(_instance = (FallGuys.Player.Protocol.Client.Rewards.ClaimRewardsCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.ClaimRewardsCommand)), source);
             return (FallGuys.Player.Protocol.Client.Rewards.ClaimRewardsCommand)_instance; }
 
@@ -262,25 +262,25 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 switch (source.FieldNumber) {
                     case 1:
                         {
-                            if ((object)_instance == null)
+                            if (_instance == null)
                                 ProtoBuf.ProtoReader.NoteObject(_instance = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.ClaimRewardsCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.ClaimRewardsCommand>)), source);
                             FallGuys.Player.Protocol.Client.Rewards.ClaimRewardsCommand tmp = _instance.Body;
                             var token__FDL = ProtoBuf.ProtoReader.StartSubItem(source);
                             var tmp__FDL = Read(tmp, source);
                             ProtoBuf.ProtoReader.EndSubItem(token__FDL, source);
                             FallGuys.Player.Protocol.Client.Rewards.ClaimRewardsCommand newVal = tmp__FDL;
-                            if ((object)newVal != null) _instance.Body = newVal;
+                            if (newVal != null) _instance.Body = newVal;
                             break;
                         }
                     default:
                         {
-                            if ((object)_instance == null)
+                            if (_instance == null)
                                 ProtoBuf.ProtoReader.NoteObject(_instance = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.ClaimRewardsCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.ClaimRewardsCommand>)), source);
                             source.SkipField();
                             break;
                         }
                 }
-            if ((object)_instance == null)
+            if (_instance == null)
                 ProtoBuf.ProtoReader.NoteObject(_instance = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.ClaimRewardsCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.ClaimRewardsCommand>)), source);
             return (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.ClaimRewardsCommand>)_instance; }
 
@@ -304,13 +304,13 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 switch (source.FieldNumber) {
                     default:
                         {
-                            if ((object)_instance == null)
+                            if (_instance == null)
                                 ProtoBuf.ProtoReader.NoteObject(_instance = (FallGuys.Player.Protocol.Client.Rewards.GetUnclaimedRewardsQuery)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.GetUnclaimedRewardsQuery)), source);
                             source.SkipField();
                             break;
                         }
                 }
-            if ((object)_instance == null)
+            if (_instance == null)
                 ProtoBuf.ProtoReader.NoteObject(_instance = (FallGuys.Player.Protocol.Client.Rewards.GetUnclaimedRewardsQuery)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.GetUnclaimedRewardsQuery)), source);
             return (FallGuys.Player.Protocol.Client.Rewards.GetUnclaimedRewardsQuery)_instance; }
 
@@ -336,25 +336,25 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 switch (source.FieldNumber) {
                     case 1:
                         {
-                            if ((object)_instance == null)
+                            if (_instance == null)
                                 ProtoBuf.ProtoReader.NoteObject(_instance = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.GetUnclaimedRewardsQuery>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.GetUnclaimedRewardsQuery>)), source);
                             FallGuys.Player.Protocol.Client.Rewards.GetUnclaimedRewardsQuery tmp = _instance.Body;
                             var token__FDL = ProtoBuf.ProtoReader.StartSubItem(source);
                             var tmp__FDL = Read(tmp, source);
                             ProtoBuf.ProtoReader.EndSubItem(token__FDL, source);
                             FallGuys.Player.Protocol.Client.Rewards.GetUnclaimedRewardsQuery newVal = tmp__FDL;
-                            if ((object)newVal != null) _instance.Body = newVal;
+                            if (newVal != null) _instance.Body = newVal;
                             break;
                         }
                     default:
                         {
-                            if ((object)_instance == null)
+                            if (_instance == null)
                                 ProtoBuf.ProtoReader.NoteObject(_instance = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.GetUnclaimedRewardsQuery>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.GetUnclaimedRewardsQuery>)), source);
                             source.SkipField();
                             break;
                         }
                 }
-            if ((object)_instance == null)
+            if (_instance == null)
                 ProtoBuf.ProtoReader.NoteObject(_instance = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.GetUnclaimedRewardsQuery>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.GetUnclaimedRewardsQuery>)), source);
             return (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.GetUnclaimedRewardsQuery>)_instance; }
 
@@ -380,25 +380,25 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 switch (source.FieldNumber) {
                     case 1:
                         {
-                            if ((object)_instance == null)
+                            if (_instance == null)
                                 ProtoBuf.ProtoReader.NoteObject(_instance = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto>)), source);
                             FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto tmp = _instance.Body;
                             var token__FDL = ProtoBuf.ProtoReader.StartSubItem(source);
                             var tmp__FDL = Read(tmp, source);
                             ProtoBuf.ProtoReader.EndSubItem(token__FDL, source);
                             FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto newVal = tmp__FDL;
-                            if ((object)newVal != null) _instance.Body = newVal;
+                            if (newVal != null) _instance.Body = newVal;
                             break;
                         }
                     default:
                         {
-                            if ((object)_instance == null)
+                            if (_instance == null)
                                 ProtoBuf.ProtoReader.NoteObject(_instance = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto>)), source);
                             source.SkipField();
                             break;
                         }
                 }
-            if ((object)_instance == null)
+            if (_instance == null)
                 ProtoBuf.ProtoReader.NoteObject(_instance = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto>)), source);
             return (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto>)_instance; }
 
@@ -439,7 +439,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 switch (source.FieldNumber) {
                     case 1:
                         {
-                            if ((object)_instance == null)
+                            if (_instance == null)
                                 ProtoBuf.ProtoReader.NoteObject(_instance = (FallGuys.Player.Protocol.Client.Rewards.RewardDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.RewardDto)), source);
                             string tmp = source.ReadString();
                             if (tmp != null) _instance.Id = tmp;
@@ -447,7 +447,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         }
                     case 2:
                         {
-                            if ((object)_instance == null)
+                            if (_instance == null)
                                 ProtoBuf.ProtoReader.NoteObject(_instance = (FallGuys.Player.Protocol.Client.Rewards.RewardDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.RewardDto)), source);
                             string tmp = source.ReadString();
                             if (tmp != null) _instance.ContentReference = tmp;
@@ -455,7 +455,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         }
                     case 3:
                         {
-                            if ((object)_instance == null)
+                            if (_instance == null)
                                 ProtoBuf.ProtoReader.NoteObject(_instance = (FallGuys.Player.Protocol.Client.Rewards.RewardDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.RewardDto)), source);
                             // EarnedAt is assigned on every occurrence of field 3, with no null
                             // guard. If the field repeats, the last occurrence wins. If it is
@@ -467,7 +467,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         }
                     case 4:
                         {
-                            if ((object)_instance == null)
+                            if (_instance == null)
                                 ProtoBuf.ProtoReader.NoteObject(_instance = (FallGuys.Player.Protocol.Client.Rewards.RewardDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.RewardDto)), source);
                             string tmp = source.ReadString();
                             // Context, like the other strings, is kept only when non-null. A
@@ -477,13 +477,13 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         }
                     default:
                         {
-                            if ((object)_instance == null)
+                            if (_instance == null)
                                 ProtoBuf.ProtoReader.NoteObject(_instance = (FallGuys.Player.Protocol.Client.Rewards.RewardDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.RewardDto)), source);
                             source.SkipField();
                             break;
                         }
                 }
-            if ((object)_instance == null)
+            if (_instance == null)
                 ProtoBuf.ProtoReader.NoteObject(_instance = (FallGuys.Player.Protocol.Client.Rewards.RewardDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.RewardDto)), source);
             return (FallGuys.Player.Protocol.Client.Rewards.RewardDto)_instance; }
 

@@ -13,13 +13,13 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto body = message.Body;
         // A null Body writes nothing, so the envelope encodes as an empty message; reading it back
         // gives a Message whose Body stays at its uninitialized default.
-        if ((object)body != null)
+        if (body != null)
         {
           ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
           // StartSubItem and EndSubItem must bracket the nested Write so the writer can emit the
           // length prefix for the field-1 length-delimited payload; dropping either leaves the
           // stream unreadable.
-          ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem((object)body, writer);
+          ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
           ClientGeneratedProtoSerializer.Write(body, writer);
           ProtoBuf.ProtoWriter.EndSubItem(token, writer);
         }
@@ -36,12 +36,12 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         {
           if (field == 1)
           {
-            if ((object)message == null)
+            if (message == null)
             {
               Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto> created = (Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto>));
               // NoteObject registers the new instance with the reader as soon as it exists, before
               // any of its fields are read, so reference tracking sees it during nested reads.
-              ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+              ProtoBuf.ProtoReader.NoteObject(created, reader);
               message = created;
             }
             FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto body = message.Body;
@@ -50,7 +50,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             ProtoBuf.ProtoReader.EndSubItem(token, reader);
             // A null result from the nested read leaves the previous Body in place; the nested
             // Read always returns an instance, so in practice Body is always replaced or merged.
-            if ((object)result != null)
+            if (result != null)
             {
               message.Body = result;
             }
@@ -58,10 +58,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
           }
           // Unknown fields still force creation of the message so that a payload holding only
           // unrecognised fields yields an object rather than null.
-          if ((object)message == null)
+          if (message == null)
           {
             Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto> created = (Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto>));
-            ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+            ProtoBuf.ProtoReader.NoteObject(created, reader);
             message = created;
           }
           // Unknown fields are skipped, not kept, so re-serialising a read message drops them.
@@ -69,10 +69,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         }
         // An empty payload still returns a new instance, so callers never receive null from this
         // Read.
-        if ((object)message == null)
+        if (message == null)
         {
           Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto> created = (Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto>));
-          ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+          ProtoBuf.ProtoReader.NoteObject(created, reader);
           message = created;
         }
         return message;
@@ -89,7 +89,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
           ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand), command.GetType());
         }
         System.Collections.Generic.List<string> contentIds = command.ContentIds;
-        if ((object)contentIds != null)
+        if (contentIds != null)
         {
           foreach (string contentId in contentIds)
           {
@@ -107,10 +107,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         {
           if (field == 1)
           {
-            if ((object)command == null)
+            if (command == null)
             {
               FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand created = (FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand));
-              ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+              ProtoBuf.ProtoReader.NoteObject(created, reader);
               command = created;
             }
             // When merging into an existing command, newly read ids are appended after any ids it
@@ -140,18 +140,18 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             }
             continue;
           }
-          if ((object)command == null)
+          if (command == null)
           {
             FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand created = (FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand));
-            ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+            ProtoBuf.ProtoReader.NoteObject(created, reader);
             command = created;
           }
           reader.SkipField();
         }
-        if ((object)command == null)
+        if (command == null)
         {
           FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand created = (FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand));
-          ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+          ProtoBuf.ProtoReader.NoteObject(created, reader);
           command = created;
         }
         return command;
@@ -164,10 +164,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
           ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand>), message.GetType());
         }
         FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand body = message.Body;
-        if ((object)body != null)
+        if (body != null)
         {
           ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
-          ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem((object)body, writer);
+          ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
           ClientGeneratedProtoSerializer.Write(body, writer);
           ProtoBuf.ProtoWriter.EndSubItem(token, writer);
         }
@@ -179,34 +179,34 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         {
           if (field == 1)
           {
-            if ((object)message == null)
+            if (message == null)
             {
               Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand> created = (Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand>));
-              ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+              ProtoBuf.ProtoReader.NoteObject(created, reader);
               message = created;
             }
             FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand body = message.Body;
             ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
             FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand result = ClientGeneratedProtoSerializer.Read(body, reader);
             ProtoBuf.ProtoReader.EndSubItem(token, reader);
-            if ((object)result != null)
+            if (result != null)
             {
               message.Body = result;
             }
             continue;
           }
-          if ((object)message == null)
+          if (message == null)
           {
             Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand> created = (Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand>));
-            ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+            ProtoBuf.ProtoReader.NoteObject(created, reader);
             message = created;
           }
           reader.SkipField();
         }
-        if ((object)message == null)
+        if (message == null)
         {
           Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand> created = (Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand>));
-          ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+          ProtoBuf.ProtoReader.NoteObject(created, reader);
           message = created;
         }
         return message;
@@ -225,7 +225,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         }
         string contentReference = result.ContentReference;
         // A null ContentReference omits field 1; on read the property is then left at its default.
-        if ((object)contentReference != null)
+        if (contentReference != null)
         {
           ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
           ProtoBuf.ProtoWriter.WriteString(contentReference, writer);
@@ -240,10 +240,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Variant, writer);
         ProtoBuf.ProtoWriter.WriteBoolean(isCacheable, writer);
         FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto availabilityWindow = result.AvailabilityWindow;
-        if ((object)availabilityWindow != null)
+        if (availabilityWindow != null)
         {
           ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.String, writer);
-          ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem((object)availabilityWindow, writer);
+          ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(availabilityWindow, writer);
           ClientGeneratedProtoSerializer.Write(availabilityWindow, writer);
           ProtoBuf.ProtoWriter.EndSubItem(token, writer);
         }
@@ -255,10 +255,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         {
           if (field == 1)
           {
-            if ((object)result == null)
+            if (result == null)
             {
               FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto created = (FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto));
-              ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+              ProtoBuf.ProtoReader.NoteObject(created, reader);
               result = created;
             }
             string contentReference = reader.ReadString();
@@ -272,10 +272,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
           bool flag;
           if (field == 2)
           {
-            if ((object)result == null)
+            if (result == null)
             {
               FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto created = (FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto));
-              ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+              ProtoBuf.ProtoReader.NoteObject(created, reader);
               result = created;
             }
             flag = reader.ReadBoolean();
@@ -284,10 +284,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
           }
           if (field == 3)
           {
-            if ((object)result == null)
+            if (result == null)
             {
               FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto created = (FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto));
-              ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+              ProtoBuf.ProtoReader.NoteObject(created, reader);
               result = created;
             }
             flag = reader.ReadBoolean();
@@ -296,10 +296,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
           }
           if (field == 4)
           {
-            if ((object)result == null)
+            if (result == null)
             {
               FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto created = (FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto));
-              ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+              ProtoBuf.ProtoReader.NoteObject(created, reader);
               result = created;
             }
             // A repeated field 4 merges into the AvailabilityWindow already present rather than
@@ -308,24 +308,24 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
             FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto availabilityWindow = ClientGeneratedProtoSerializer.Read(existing, reader);
             ProtoBuf.ProtoReader.EndSubItem(token, reader);
-            if ((object)availabilityWindow != null)
+            if (availabilityWindow != null)
             {
               result.AvailabilityWindow = availabilityWindow;
             }
             continue;
           }
-          if ((object)result == null)
+          if (result == null)
           {
             FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto created = (FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto));
-            ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+            ProtoBuf.ProtoReader.NoteObject(created, reader);
             result = created;
           }
           reader.SkipField();
         }
-        if ((object)result == null)
+        if (result == null)
         {
           FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto created = (FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto));
-          ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+          ProtoBuf.ProtoReader.NoteObject(created, reader);
           result = created;
         }
         return result;
@@ -338,10 +338,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
           ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto>), message.GetType());
         }
         FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto body = message.Body;
-        if ((object)body != null)
+        if (body != null)
         {
           ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
-          ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem((object)body, writer);
+          ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
           ClientGeneratedProtoSerializer.Write(body, writer);
           ProtoBuf.ProtoWriter.EndSubItem(token, writer);
         }
@@ -353,34 +353,34 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         {
           if (field == 1)
           {
-            if ((object)message == null)
+            if (message == null)
             {
               Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto> created = (Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto>));
-              ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+              ProtoBuf.ProtoReader.NoteObject(created, reader);
               message = created;
             }
             FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto body = message.Body;
             ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
             FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto result = ClientGeneratedProtoSerializer.Read(body, reader);
             ProtoBuf.ProtoReader.EndSubItem(token, reader);
-            if ((object)result != null)
+            if (result != null)
             {
               message.Body = result;
             }
             continue;
           }
-          if ((object)message == null)
+          if (message == null)
           {
             Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto> created = (Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto>));
-            ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+            ProtoBuf.ProtoReader.NoteObject(created, reader);
             message = created;
           }
           reader.SkipField();
         }
-        if ((object)message == null)
+        if (message == null)
         {
           Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto> created = (Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto>));
-          ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+          ProtoBuf.ProtoReader.NoteObject(created, reader);
           message = created;
         }
         return message;
@@ -397,12 +397,12 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
           ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto), results.GetType());
         }
         System.Collections.Generic.List<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto> targetingResults = results.TargetingResults;
-        if ((object)targetingResults != null)
+        if (targetingResults != null)
         {
           foreach (FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto item in targetingResults)
           {
             ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
-            ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem((object)item, writer);
+            ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(item, writer);
             ClientGeneratedProtoSerializer.Write(item, writer);
             ProtoBuf.ProtoWriter.EndSubItem(token, writer);
           }
@@ -415,10 +415,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         {
           if (field == 1)
           {
-            if ((object)results == null)
+            if (results == null)
             {
               FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto created = (FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto));
-              ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+              ProtoBuf.ProtoReader.NoteObject(created, reader);
               results = created;
             }
             System.Collections.Generic.List<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto> list = results.TargetingResults;
@@ -450,18 +450,18 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             }
             continue;
           }
-          if ((object)results == null)
+          if (results == null)
           {
             FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto created = (FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto));
-            ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+            ProtoBuf.ProtoReader.NoteObject(created, reader);
             results = created;
           }
           reader.SkipField();
         }
-        if ((object)results == null)
+        if (results == null)
         {
           FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto created = (FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto));
-          ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+          ProtoBuf.ProtoReader.NoteObject(created, reader);
           results = created;
         }
         return results;
@@ -474,10 +474,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
           ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto>), message.GetType());
         }
         FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto body = message.Body;
-        if ((object)body != null)
+        if (body != null)
         {
           ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
-          ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem((object)body, writer);
+          ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
           ClientGeneratedProtoSerializer.Write(body, writer);
           ProtoBuf.ProtoWriter.EndSubItem(token, writer);
         }
@@ -489,34 +489,34 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         {
           if (field == 1)
           {
-            if ((object)message == null)
+            if (message == null)
             {
               Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto> created = (Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto>));
-              ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+              ProtoBuf.ProtoReader.NoteObject(created, reader);
               message = created;
             }
             FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto body = message.Body;
             ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
             FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto result = ClientGeneratedProtoSerializer.Read(body, reader);
             ProtoBuf.ProtoReader.EndSubItem(token, reader);
-            if ((object)result != null)
+            if (result != null)
             {
               message.Body = result;
             }
             continue;
           }
-          if ((object)message == null)
+          if (message == null)
           {
             Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto> created = (Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto>));
-            ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+            ProtoBuf.ProtoReader.NoteObject(created, reader);
             message = created;
           }
           reader.SkipField();
         }
-        if ((object)message == null)
+        if (message == null)
         {
           Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto> created = (Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto>));
-          ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+          ProtoBuf.ProtoReader.NoteObject(created, reader);
           message = created;
         }
         return message;
@@ -530,20 +530,20 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     private static void Write(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto> result, ProtoBuf.ProtoWriter writer)
     {
         FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto body = result.Body;
-        if ((object)body != null)
+        if (body != null)
         {
           ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
-          ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem((object)body, writer);
+          ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
           ClientGeneratedProtoSerializer.Write(body, writer);
           ProtoBuf.ProtoWriter.EndSubItem(token, writer);
         }
         ErrorDescription error = result.Error;
-        if ((object)error != null)
+        if (error != null)
         {
           // Error uses field 2 so it can sit beside Body in the same payload without a
           // field-number clash.
           ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
-          ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem((object)error, writer);
+          ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(error, writer);
           ClientGeneratedProtoSerializer.Write(error, writer);
           ProtoBuf.ProtoWriter.EndSubItem(token, writer);
         }

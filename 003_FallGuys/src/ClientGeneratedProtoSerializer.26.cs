@@ -60,7 +60,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                                   // the instance with the reader before any of its fields are
                                   // read.
                                   CompletedRoundDto instance16 = (CompletedRoundDto) BclHelpers.GetUninitializedObject(typeof (CompletedRoundDto));
-                                  ProtoReader.NoteObject((object) instance16, reader);
+                                  ProtoReader.NoteObject(instance16, reader);
                                   obj = instance16;
                                 }
                                 reader.SkipField();
@@ -69,7 +69,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                               if (obj == null)
                               {
                                 CompletedRoundDto instance15 = (CompletedRoundDto) BclHelpers.GetUninitializedObject(typeof (CompletedRoundDto));
-                                ProtoReader.NoteObject((object) instance15, reader);
+                                ProtoReader.NoteObject(instance15, reader);
                                 obj = instance15;
                               }
                               // A null result leaves LevelId as it was instead of clearing it.
@@ -84,7 +84,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                             if (obj == null)
                             {
                               CompletedRoundDto instance14 = (CompletedRoundDto) BclHelpers.GetUninitializedObject(typeof (CompletedRoundDto));
-                              ProtoReader.NoteObject((object) instance14, reader);
+                              ProtoReader.NoteObject(instance14, reader);
                               obj = instance14;
                             }
                             // Wrapping in int? means a present field always yields HasValue, even
@@ -98,7 +98,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                           if (obj == null)
                           {
                             CompletedRoundDto instance13 = (CompletedRoundDto) BclHelpers.GetUninitializedObject(typeof (CompletedRoundDto));
-                            ProtoReader.NoteObject((object) instance13, reader);
+                            ProtoReader.NoteObject(instance13, reader);
                             obj = instance13;
                           }
                           string str1 = reader.ReadString();
@@ -112,7 +112,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                         if (obj == null)
                         {
                           CompletedRoundDto instance12 = (CompletedRoundDto) BclHelpers.GetUninitializedObject(typeof (CompletedRoundDto));
-                          ProtoReader.NoteObject((object) instance12, reader);
+                          ProtoReader.NoteObject(instance12, reader);
                           obj = instance12;
                         }
                         int? nullable2 = new int?(reader.ReadInt32());
@@ -122,7 +122,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                       if (obj == null)
                       {
                         CompletedRoundDto instance11 = (CompletedRoundDto) BclHelpers.GetUninitializedObject(typeof (CompletedRoundDto));
-                        ProtoReader.NoteObject((object) instance11, reader);
+                        ProtoReader.NoteObject(instance11, reader);
                         obj = instance11;
                       }
                       // The current value is handed to the nested reader, so a repeated field 9
@@ -146,7 +146,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                     if (obj == null)
                     {
                       CompletedRoundDto instance10 = (CompletedRoundDto) BclHelpers.GetUninitializedObject(typeof (CompletedRoundDto));
-                      ProtoReader.NoteObject((object) instance10, reader);
+                      ProtoReader.NoteObject(instance10, reader);
                       obj = instance10;
                     }
                     int? nullable3 = new int?(reader.ReadInt32());
@@ -156,7 +156,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                   if (obj == null)
                   {
                     CompletedRoundDto instance9 = (CompletedRoundDto) BclHelpers.GetUninitializedObject(typeof (CompletedRoundDto));
-                    ProtoReader.NoteObject((object) instance9, reader);
+                    ProtoReader.NoteObject(instance9, reader);
                     obj = instance9;
                   }
                   ItemAddedDto kudosEarned = obj.KudosEarned;
@@ -174,7 +174,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                 if (obj == null)
                 {
                   CompletedRoundDto instance8 = (CompletedRoundDto) BclHelpers.GetUninitializedObject(typeof (CompletedRoundDto));
-                  ProtoReader.NoteObject((object) instance8, reader);
+                  ProtoReader.NoteObject(instance8, reader);
                   obj = instance8;
                 }
                 ItemAddedDto fameEarned = obj.FameEarned;
@@ -192,7 +192,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
               if (obj == null)
               {
                 CompletedRoundDto instance7 = (CompletedRoundDto) BclHelpers.GetUninitializedObject(typeof (CompletedRoundDto));
-                ProtoReader.NoteObject((object) instance7, reader);
+                ProtoReader.NoteObject(instance7, reader);
                 obj = instance7;
               }
               ItemAddedDto bonusKudos = obj.BonusKudos;
@@ -210,7 +210,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             if (obj == null)
             {
               CompletedRoundDto instance6 = (CompletedRoundDto) BclHelpers.GetUninitializedObject(typeof (CompletedRoundDto));
-              ProtoReader.NoteObject((object) instance6, reader);
+              ProtoReader.NoteObject(instance6, reader);
               obj = instance6;
             }
             // Qualified is a plain bool, so an absent field 4 leaves it false and cannot be told
@@ -222,7 +222,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           if (obj == null)
           {
             CompletedRoundDto instance5 = (CompletedRoundDto) BclHelpers.GetUninitializedObject(typeof (CompletedRoundDto));
-            ProtoReader.NoteObject((object) instance5, reader);
+            ProtoReader.NoteObject(instance5, reader);
             obj = instance5;
           }
           nullable = new int?(reader.ReadInt32());
@@ -232,7 +232,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         if (obj == null)
         {
           CompletedRoundDto instance4 = (CompletedRoundDto) BclHelpers.GetUninitializedObject(typeof (CompletedRoundDto));
-          ProtoReader.NoteObject((object) instance4, reader);
+          ProtoReader.NoteObject(instance4, reader);
           obj = instance4;
         }
         nullable = new int?(reader.ReadInt32());
@@ -243,7 +243,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         if (obj == null)
         {
           CompletedRoundDto instance = (CompletedRoundDto) BclHelpers.GetUninitializedObject(typeof (CompletedRoundDto));
-          ProtoReader.NoteObject((object) instance, reader);
+          ProtoReader.NoteObject(instance, reader);
           obj = instance;
         }
         num = reader.ReadInt32();
@@ -255,7 +255,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     if (obj == null)
     {
       CompletedRoundDto instance = (CompletedRoundDto) BclHelpers.GetUninitializedObject(typeof (CompletedRoundDto));
-      ProtoReader.NoteObject((object) instance, reader);
+      ProtoReader.NoteObject(instance, reader);
       obj = instance;
     }
     return obj;
@@ -275,7 +275,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     // Field 1, length-delimited: the header byte is (1 << 3) | 2 = 0x0A, followed by the length of
     // the nested body.
     ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-    SubItemToken token = ProtoWriter.StartSubItem((object) body, writer);
+    SubItemToken token = ProtoWriter.StartSubItem(body, writer);
     Write(body, writer);
     ProtoWriter.EndSubItem(token, writer);
   }
@@ -296,7 +296,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         if (message == null)
         {
           Message<CompletedRoundDto> instance = (Message<CompletedRoundDto>) BclHelpers.GetUninitializedObject(typeof (Message<CompletedRoundDto>));
-          ProtoReader.NoteObject((object) instance, reader);
+          ProtoReader.NoteObject(instance, reader);
           message = instance;
         }
         CompletedRoundDto body = message.Body;
@@ -314,7 +314,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         if (message == null)
         {
           Message<CompletedRoundDto> instance = (Message<CompletedRoundDto>) BclHelpers.GetUninitializedObject(typeof (Message<CompletedRoundDto>));
-          ProtoReader.NoteObject((object) instance, reader);
+          ProtoReader.NoteObject(instance, reader);
           message = instance;
         }
         reader.SkipField();
@@ -323,7 +323,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     if (message == null)
     {
       Message<CompletedRoundDto> instance = (Message<CompletedRoundDto>) BclHelpers.GetUninitializedObject(typeof (Message<CompletedRoundDto>));
-      ProtoReader.NoteObject((object) instance, reader);
+      ProtoReader.NoteObject(instance, reader);
       message = instance;
     }
     return message;
@@ -364,7 +364,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           if (obj == null)
           {
             EpisodeHistoryDto instance = (EpisodeHistoryDto) BclHelpers.GetUninitializedObject(typeof (EpisodeHistoryDto));
-            ProtoReader.NoteObject((object) instance, reader);
+            ProtoReader.NoteObject(instance, reader);
             obj = instance;
           }
           reader.SkipField();
@@ -374,7 +374,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           if (obj == null)
           {
             EpisodeHistoryDto instance = (EpisodeHistoryDto) BclHelpers.GetUninitializedObject(typeof (EpisodeHistoryDto));
-            ProtoReader.NoteObject((object) instance, reader);
+            ProtoReader.NoteObject(instance, reader);
             obj = instance;
           }
           num = reader.ReadInt32();
@@ -386,7 +386,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         if (obj == null)
         {
           EpisodeHistoryDto instance = (EpisodeHistoryDto) BclHelpers.GetUninitializedObject(typeof (EpisodeHistoryDto));
-          ProtoReader.NoteObject((object) instance, reader);
+          ProtoReader.NoteObject(instance, reader);
           obj = instance;
         }
         num = reader.ReadInt32();
@@ -396,7 +396,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     if (obj == null)
     {
       EpisodeHistoryDto instance = (EpisodeHistoryDto) BclHelpers.GetUninitializedObject(typeof (EpisodeHistoryDto));
-      ProtoReader.NoteObject((object) instance, reader);
+      ProtoReader.NoteObject(instance, reader);
       obj = instance;
     }
     return obj;
@@ -414,7 +414,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     if (body == null)
       return;
     ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-    SubItemToken token = ProtoWriter.StartSubItem((object) body, writer);
+    SubItemToken token = ProtoWriter.StartSubItem(body, writer);
     Write(body, writer);
     ProtoWriter.EndSubItem(token, writer);
   }
@@ -435,7 +435,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         if (message == null)
         {
           Message<EpisodeHistoryDto> instance = (Message<EpisodeHistoryDto>) BclHelpers.GetUninitializedObject(typeof (Message<EpisodeHistoryDto>));
-          ProtoReader.NoteObject((object) instance, reader);
+          ProtoReader.NoteObject(instance, reader);
           message = instance;
         }
         EpisodeHistoryDto body = message.Body;
@@ -451,7 +451,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         if (message == null)
         {
           Message<EpisodeHistoryDto> instance = (Message<EpisodeHistoryDto>) BclHelpers.GetUninitializedObject(typeof (Message<EpisodeHistoryDto>));
-          ProtoReader.NoteObject((object) instance, reader);
+          ProtoReader.NoteObject(instance, reader);
           message = instance;
         }
         reader.SkipField();
@@ -460,7 +460,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     if (message == null)
     {
       Message<EpisodeHistoryDto> instance = (Message<EpisodeHistoryDto>) BclHelpers.GetUninitializedObject(typeof (Message<EpisodeHistoryDto>));
-      ProtoReader.NoteObject((object) instance, reader);
+      ProtoReader.NoteObject(instance, reader);
       message = instance;
     }
     return message;
@@ -489,7 +489,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
       if (message == null)
       {
         GetEpisodeHistoryQuery instance = (GetEpisodeHistoryQuery) BclHelpers.GetUninitializedObject(typeof (GetEpisodeHistoryQuery));
-        ProtoReader.NoteObject((object) instance, reader);
+        ProtoReader.NoteObject(instance, reader);
         message = instance;
       }
       reader.SkipField();
@@ -497,7 +497,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     if (message == null)
     {
       GetEpisodeHistoryQuery instance = (GetEpisodeHistoryQuery) BclHelpers.GetUninitializedObject(typeof (GetEpisodeHistoryQuery));
-      ProtoReader.NoteObject((object) instance, reader);
+      ProtoReader.NoteObject(instance, reader);
       message = instance;
     }
     return message;
@@ -511,7 +511,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     if (body == null)
       return;
     ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-    SubItemToken token = ProtoWriter.StartSubItem((object) body, writer);
+    SubItemToken token = ProtoWriter.StartSubItem(body, writer);
     Write(body, writer);
     ProtoWriter.EndSubItem(token, writer);
   }
@@ -532,7 +532,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         if (message == null)
         {
           Message<GetEpisodeHistoryQuery> instance = (Message<GetEpisodeHistoryQuery>) BclHelpers.GetUninitializedObject(typeof (Message<GetEpisodeHistoryQuery>));
-          ProtoReader.NoteObject((object) instance, reader);
+          ProtoReader.NoteObject(instance, reader);
           message = instance;
         }
         GetEpisodeHistoryQuery body = message.Body;
@@ -548,7 +548,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         if (message == null)
         {
           Message<GetEpisodeHistoryQuery> instance = (Message<GetEpisodeHistoryQuery>) BclHelpers.GetUninitializedObject(typeof (Message<GetEpisodeHistoryQuery>));
-          ProtoReader.NoteObject((object) instance, reader);
+          ProtoReader.NoteObject(instance, reader);
           message = instance;
         }
         reader.SkipField();
@@ -557,7 +557,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     if (message == null)
     {
       Message<GetEpisodeHistoryQuery> instance = (Message<GetEpisodeHistoryQuery>) BclHelpers.GetUninitializedObject(typeof (Message<GetEpisodeHistoryQuery>));
-      ProtoReader.NoteObject((object) instance, reader);
+      ProtoReader.NoteObject(instance, reader);
       message = instance;
     }
     return message;
@@ -583,7 +583,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
       if (message == null)
       {
         GetPlayedUgcLevelsQuery instance = (GetPlayedUgcLevelsQuery) BclHelpers.GetUninitializedObject(typeof (GetPlayedUgcLevelsQuery));
-        ProtoReader.NoteObject((object) instance, reader);
+        ProtoReader.NoteObject(instance, reader);
         message = instance;
       }
       reader.SkipField();
@@ -591,7 +591,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     if (message == null)
     {
       GetPlayedUgcLevelsQuery instance = (GetPlayedUgcLevelsQuery) BclHelpers.GetUninitializedObject(typeof (GetPlayedUgcLevelsQuery));
-      ProtoReader.NoteObject((object) instance, reader);
+      ProtoReader.NoteObject(instance, reader);
       message = instance;
     }
     return message;
@@ -609,7 +609,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     if (body == null)
       return;
     ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-    SubItemToken token = ProtoWriter.StartSubItem((object) body, writer);
+    SubItemToken token = ProtoWriter.StartSubItem(body, writer);
     Write(body, writer);
     ProtoWriter.EndSubItem(token, writer);
   }

@@ -23,7 +23,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
 			// The nested item is length-prefixed, so StartSubItem and EndSubItem must always pair
 			// around the inner Write; a throw in between leaves the writer mid-item.
-			SubItemToken token = ProtoWriter.StartSubItem((object)item, writer);
+			SubItemToken token = ProtoWriter.StartSubItem(item, writer);
 			Write(item, writer);
 			ProtoWriter.EndSubItem(token, writer);
 		}
@@ -137,7 +137,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		if (body != null)
 		{
 			ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-			SubItemToken token = ProtoWriter.StartSubItem((object)body, writer);
+			SubItemToken token = ProtoWriter.StartSubItem(body, writer);
 			Write(body, writer);
 			ProtoWriter.EndSubItem(token, writer);
 		}
@@ -202,7 +202,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		if (item != null)
 		{
 			ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-			SubItemToken token = ProtoWriter.StartSubItem((object)item, writer);
+			SubItemToken token = ProtoWriter.StartSubItem(item, writer);
 			Write(item, writer);
 			ProtoWriter.EndSubItem(token, writer);
 		}
@@ -291,7 +291,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		if (body != null)
 		{
 			ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-			SubItemToken token = ProtoWriter.StartSubItem((object)body, writer);
+			SubItemToken token = ProtoWriter.StartSubItem(body, writer);
 			Write(body, writer);
 			ProtoWriter.EndSubItem(token, writer);
 		}
@@ -354,7 +354,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		if (item != null)
 		{
 			ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-			SubItemToken token = ProtoWriter.StartSubItem((object)item, writer);
+			SubItemToken token = ProtoWriter.StartSubItem(item, writer);
 			Write(item, writer);
 			ProtoWriter.EndSubItem(token, writer);
 		}
@@ -462,7 +462,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		if (body != null)
 		{
 			ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-			SubItemToken token = ProtoWriter.StartSubItem((object)body, writer);
+			SubItemToken token = ProtoWriter.StartSubItem(body, writer);
 			Write(body, writer);
 			ProtoWriter.EndSubItem(token, writer);
 		}
@@ -524,7 +524,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		if (item != null)
 		{
 			ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-			SubItemToken token = ProtoWriter.StartSubItem((object)item, writer);
+			SubItemToken token = ProtoWriter.StartSubItem(item, writer);
 			Write(item, writer);
 			ProtoWriter.EndSubItem(token, writer);
 		}

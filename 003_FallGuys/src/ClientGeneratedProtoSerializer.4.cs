@@ -90,7 +90,7 @@ private static FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlemen
                 // GetUninitializedObject bypasses constructors and field initializers, so any
                 // defaults set there are absent on objects created here. Fields not present on the
                 // wire keep zero or null.
-                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
+                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
                 ProtoBuf.ProtoReader.NoteObject(o, source);
                 obj = o;
             }
@@ -103,7 +103,7 @@ private static FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlemen
             break;
         case 2:
             if(obj == null) {
-                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
+                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
                 ProtoBuf.ProtoReader.NoteObject(o, source);
                 obj = o;
             }
@@ -114,7 +114,7 @@ private static FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlemen
             break;
         case 3:
             if(obj == null) {
-                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
+                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
                 ProtoBuf.ProtoReader.NoteObject(o, source);
                 obj = o;
             }
@@ -125,7 +125,7 @@ private static FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlemen
             break;
         case 4:
             if(obj == null) {
-                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
+                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
                 ProtoBuf.ProtoReader.NoteObject(o, source);
                 obj = o;
             }
@@ -136,7 +136,7 @@ private static FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlemen
             break;
         case 5:
             if(obj == null) {
-                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
+                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
                 ProtoBuf.ProtoReader.NoteObject(o, source);
                 obj = o;
             }
@@ -147,7 +147,7 @@ private static FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlemen
             break;
         case 6:
             if(obj == null) {
-                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
+                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
                 ProtoBuf.ProtoReader.NoteObject(o, source);
                 obj = o;
             }
@@ -158,7 +158,7 @@ private static FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlemen
             break;
         case 7:
             if(obj == null) {
-                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
+                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
                 ProtoBuf.ProtoReader.NoteObject(o, source);
                 obj = o;
             }
@@ -169,7 +169,7 @@ private static FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlemen
             break;
         case 8:
             if(obj == null) {
-                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
+                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
                 ProtoBuf.ProtoReader.NoteObject(o, source);
                 obj = o;
             }
@@ -180,7 +180,7 @@ private static FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlemen
             break;
         case 9:
             if(obj == null) {
-                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
+                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
                 ProtoBuf.ProtoReader.NoteObject(o, source);
                 obj = o;
             }
@@ -193,7 +193,7 @@ private static FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlemen
             break;
         case 10:
             if(obj == null) {
-                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
+                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
                 ProtoBuf.ProtoReader.NoteObject(o, source);
                 obj = o;
             }
@@ -204,7 +204,7 @@ private static FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlemen
             break;
         case 11:
             if(obj == null) {
-                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
+                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
                 ProtoBuf.ProtoReader.NoteObject(o, source);
                 obj = o;
             }
@@ -215,7 +215,7 @@ private static FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlemen
             break;
         case 12:
             if(obj == null) {
-                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
+                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
                 ProtoBuf.ProtoReader.NoteObject(o, source);
                 obj = o;
             }
@@ -226,7 +226,7 @@ private static FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlemen
             break;
         case 13:
             if(obj == null) {
-                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
+                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
                 ProtoBuf.ProtoReader.NoteObject(o, source);
                 obj = o;
             }
@@ -237,7 +237,7 @@ private static FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlemen
             break;
         case 14:
             if(obj == null) {
-                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
+                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
                 ProtoBuf.ProtoReader.NoteObject(o, source);
                 obj = o;
             }
@@ -248,7 +248,7 @@ private static FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlemen
             break;
         default:
             if(obj == null) {
-                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
+                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
                 ProtoBuf.ProtoReader.NoteObject(o, source);
                 obj = o;
             }
@@ -261,7 +261,7 @@ private static FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlemen
     // An empty message, with no fields at all, still yields a new object here, so callers never
     // receive null from this Read.
     if(obj == null) {
-        FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
+        FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
         ProtoBuf.ProtoReader.NoteObject(o, source);
         obj = o;
     }
@@ -291,7 +291,7 @@ private static Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitl
     while((tag = source.ReadFieldHeader()) > 0) switch(tag) {
         case 1:
             if(obj == null) {
-                Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand> o = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>));
+                Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand> o = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>));
                 ProtoBuf.ProtoReader.NoteObject(o, source);
                 obj = o;
             }
@@ -314,7 +314,7 @@ private static Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitl
             break;
         default:
             if(obj == null) {
-                Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand> o = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>));
+                Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand> o = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>));
                 ProtoBuf.ProtoReader.NoteObject(o, source);
                 obj = o;
             }
@@ -324,7 +324,7 @@ private static Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitl
     // As with the other readers, an envelope with no fields is materialized here, though its Body
     // stays null.
     if(obj == null) {
-        Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand> o = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>));
+        Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand> o = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>));
         ProtoBuf.ProtoReader.NoteObject(o, source);
         obj = o;
     }
@@ -361,7 +361,7 @@ private static FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement Rea
     while((tag = source.ReadFieldHeader()) > 0) switch(tag) {
         case 1:
             if(obj == null) {
-                FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement o = (FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement));
+                FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement o = (FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement));
                 ProtoBuf.ProtoReader.NoteObject(o, source);
                 obj = o;
             }
@@ -372,7 +372,7 @@ private static FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement Rea
             break;
         case 2:
             if(obj == null) {
-                FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement o = (FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement));
+                FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement o = (FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement));
                 ProtoBuf.ProtoReader.NoteObject(o, source);
                 obj = o;
             }
@@ -383,7 +383,7 @@ private static FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement Rea
             break;
         case 3:
             if(obj == null) {
-                FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement o = (FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement));
+                FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement o = (FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement));
                 ProtoBuf.ProtoReader.NoteObject(o, source);
                 obj = o;
             }
@@ -394,7 +394,7 @@ private static FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement Rea
             break;
         default:
             if(obj == null) {
-                FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement o = (FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement));
+                FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement o = (FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement));
                 ProtoBuf.ProtoReader.NoteObject(o, source);
                 obj = o;
             }
@@ -404,7 +404,7 @@ private static FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement Rea
     // Covers the zero-field payload, such as a message whose Body was written from an object with
     // every string null.
     if(obj == null) {
-        FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement o = (FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement));
+        FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement o = (FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement));
         ProtoBuf.ProtoReader.NoteObject(o, source);
         obj = o;
     }
@@ -425,7 +425,7 @@ private static Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitl
     while((tag = source.ReadFieldHeader()) > 0) switch(tag) {
         case 1:
             if(obj == null) {
-                Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement> o = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>));
+                Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement> o = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>));
                 ProtoBuf.ProtoReader.NoteObject(o, source);
                 obj = o;
             }
@@ -441,7 +441,7 @@ private static Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitl
             break;
         default:
             if(obj == null) {
-                Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement> o = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>));
+                Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement> o = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>));
                 ProtoBuf.ProtoReader.NoteObject(o, source);
                 obj = o;
             }
@@ -449,7 +449,7 @@ private static Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitl
             break;
     }
     if(obj == null) {
-        Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement> o = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>));
+        Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement> o = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>));
         ProtoBuf.ProtoReader.NoteObject(o, source);
         obj = o;
     }
@@ -492,7 +492,7 @@ private static Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitl
     while((tag = source.ReadFieldHeader()) > 0) switch(tag) {
         case 1:
             if(obj == null) {
-                Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType> o = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType>));
+                Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType> o = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType>));
                 ProtoBuf.ProtoReader.NoteObject(o, source);
                 obj = o;
             }
@@ -506,7 +506,7 @@ private static Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitl
             break;
         default:
             if(obj == null) {
-                Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType> o = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType>));
+                Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType> o = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType>));
                 ProtoBuf.ProtoReader.NoteObject(o, source);
                 obj = o;
             }
@@ -515,7 +515,7 @@ private static Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitl
     }
     // Guarantees a non-null envelope even when the stream held no fields for it.
     if(obj == null) {
-        Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType> o = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType>));
+        Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType> o = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType>));
         ProtoBuf.ProtoReader.NoteObject(o, source);
         obj = o;
     }

@@ -59,7 +59,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand instance = (FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand));
             // The new instance is registered with the reader before its fields are filled, which
             // keeps object tracking in step with the order objects were created.
-            ProtoReader.NoteObject((object) instance, source);
+            ProtoReader.NoteObject(instance, source);
             obj = instance;
           }
           // Unknown field numbers are skipped, so newer senders that add fields stay readable.
@@ -70,7 +70,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           if (obj == null)
           {
             FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand instance = (FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand));
-            ProtoReader.NoteObject((object) instance, source);
+            ProtoReader.NoteObject(instance, source);
             obj = instance;
           }
           List<string> values = obj.ShowIds;
@@ -99,7 +99,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         if (obj == null)
         {
           FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand instance = (FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand));
-          ProtoReader.NoteObject((object) instance, source);
+          ProtoReader.NoteObject(instance, source);
           obj = instance;
         }
         string str = source.ReadString();
@@ -111,7 +111,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     if (obj == null)
     {
       FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand instance = (FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand));
-      ProtoReader.NoteObject((object) instance, source);
+      ProtoReader.NoteObject(instance, source);
       obj = instance;
     }
     return obj;
@@ -133,7 +133,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
     // StartSubItem and EndSubItem must stay paired around the nested write, because they produce
     // the length prefix for the body.
-    SubItemToken subItemToken = ProtoWriter.StartSubItem((object) startMatchmakingCommand, dest);
+    SubItemToken subItemToken = ProtoWriter.StartSubItem(startMatchmakingCommand, dest);
     ClientGeneratedProtoSerializer.Write(startMatchmakingCommand, dest);
     ProtoWriter.EndSubItem(subItemToken, dest);
   }
@@ -150,7 +150,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         if (obj == null)
         {
           Message<FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand> instance = (Message<FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand>) BclHelpers.GetUninitializedObject(typeof (Message<FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand>));
-          ProtoReader.NoteObject((object) instance, source);
+          ProtoReader.NoteObject(instance, source);
           obj = instance;
         }
         FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand body1 = obj.Body;
@@ -167,7 +167,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         if (obj == null)
         {
           Message<FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand> instance = (Message<FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand>) BclHelpers.GetUninitializedObject(typeof (Message<FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand>));
-          ProtoReader.NoteObject((object) instance, source);
+          ProtoReader.NoteObject(instance, source);
           obj = instance;
         }
         source.SkipField();
@@ -176,7 +176,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     if (obj == null)
     {
       Message<FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand> instance = (Message<FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand>) BclHelpers.GetUninitializedObject(typeof (Message<FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand>));
-      ProtoReader.NoteObject((object) instance, source);
+      ProtoReader.NoteObject(instance, source);
       obj = instance;
     }
     return obj;
@@ -233,7 +233,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           if (obj == null)
           {
             FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto instance = (FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto) BclHelpers.GetUninitializedObject(typeof (FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto));
-            ProtoReader.NoteObject((object) instance, source);
+            ProtoReader.NoteObject(instance, source);
             obj = instance;
           }
           DateTime dateTime = BclHelpers.ReadDateTime(source);
@@ -245,7 +245,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           if (obj == null)
           {
             FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto instance = (FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto) BclHelpers.GetUninitializedObject(typeof (FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto));
-            ProtoReader.NoteObject((object) instance, source);
+            ProtoReader.NoteObject(instance, source);
             obj = instance;
           }
           string str1 = source.ReadString();
@@ -259,7 +259,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           if (obj == null)
           {
             FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto instance = (FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto) BclHelpers.GetUninitializedObject(typeof (FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto));
-            ProtoReader.NoteObject((object) instance, source);
+            ProtoReader.NoteObject(instance, source);
             obj = instance;
           }
           string str2 = source.ReadString();
@@ -273,7 +273,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           if (obj == null)
           {
             FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto instance = (FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto) BclHelpers.GetUninitializedObject(typeof (FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto));
-            ProtoReader.NoteObject((object) instance, source);
+            ProtoReader.NoteObject(instance, source);
             obj = instance;
           }
           string str3 = source.ReadString();
@@ -287,7 +287,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           if (obj == null)
           {
             FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto instance = (FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto) BclHelpers.GetUninitializedObject(typeof (FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto));
-            ProtoReader.NoteObject((object) instance, source);
+            ProtoReader.NoteObject(instance, source);
             obj = instance;
           }
           source.SkipField();
@@ -297,7 +297,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     if (obj == null)
     {
       FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto instance = (FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto) BclHelpers.GetUninitializedObject(typeof (FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto));
-      ProtoReader.NoteObject((object) instance, source);
+      ProtoReader.NoteObject(instance, source);
       obj = instance;
     }
     return obj;
@@ -315,7 +315,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     if (episodeDto == null)
       return;
     ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-    SubItemToken subItemToken = ProtoWriter.StartSubItem((object) episodeDto, dest);
+    SubItemToken subItemToken = ProtoWriter.StartSubItem(episodeDto, dest);
     ClientGeneratedProtoSerializer.Write(episodeDto, dest);
     ProtoWriter.EndSubItem(subItemToken, dest);
   }
@@ -332,7 +332,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         if (obj == null)
         {
           Message<FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto> instance = (Message<FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto>) BclHelpers.GetUninitializedObject(typeof (Message<FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto>));
-          ProtoReader.NoteObject((object) instance, source);
+          ProtoReader.NoteObject(instance, source);
           obj = instance;
         }
         FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto body1 = obj.Body;
@@ -347,7 +347,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         if (obj == null)
         {
           Message<FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto> instance = (Message<FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto>) BclHelpers.GetUninitializedObject(typeof (Message<FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto>));
-          ProtoReader.NoteObject((object) instance, source);
+          ProtoReader.NoteObject(instance, source);
           obj = instance;
         }
         source.SkipField();
@@ -356,7 +356,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     if (obj == null)
     {
       Message<FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto> instance = (Message<FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto>) BclHelpers.GetUninitializedObject(typeof (Message<FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto>));
-      ProtoReader.NoteObject((object) instance, source);
+      ProtoReader.NoteObject(instance, source);
       obj = instance;
     }
     return obj;
@@ -390,7 +390,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
       foreach (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto lobbyMemberDto in members)
       {
         ProtoWriter.WriteFieldHeader(3, WireType.String, dest);
-        SubItemToken subItemToken = ProtoWriter.StartSubItem((object) lobbyMemberDto, dest);
+        SubItemToken subItemToken = ProtoWriter.StartSubItem(lobbyMemberDto, dest);
         ClientGeneratedProtoSerializer.Write(lobbyMemberDto, dest);
         ProtoWriter.EndSubItem(subItemToken, dest);
       }
@@ -437,7 +437,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     if (episode != null)
     {
       ProtoWriter.WriteFieldHeader(11, WireType.String, dest);
-      SubItemToken subItemToken = ProtoWriter.StartSubItem((object) episode, dest);
+      SubItemToken subItemToken = ProtoWriter.StartSubItem(episode, dest);
       ClientGeneratedProtoSerializer.Write(episode, dest);
       ProtoWriter.EndSubItem(subItemToken, dest);
     }
@@ -457,7 +457,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     if (previewLobbyConfig != null)
     {
       ProtoWriter.WriteFieldHeader(14, WireType.String, dest);
-      SubItemToken subItemToken = ProtoWriter.StartSubItem((object) previewLobbyConfig, dest);
+      SubItemToken subItemToken = ProtoWriter.StartSubItem(previewLobbyConfig, dest);
       ClientGeneratedProtoSerializer.Write(previewLobbyConfig, dest);
       ProtoWriter.EndSubItem(subItemToken, dest);
     }
@@ -465,7 +465,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     if (privateLobbyConfig != null)
     {
       ProtoWriter.WriteFieldHeader(15, WireType.String, dest);
-      SubItemToken subItemToken = ProtoWriter.StartSubItem((object) privateLobbyConfig, dest);
+      SubItemToken subItemToken = ProtoWriter.StartSubItem(privateLobbyConfig, dest);
       ClientGeneratedProtoSerializer.Write(privateLobbyConfig, dest);
       ProtoWriter.EndSubItem(subItemToken, dest);
     }
@@ -475,7 +475,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     if (debugLobbyConfig == null)
       return;
     ProtoWriter.WriteFieldHeader(16, WireType.String, dest);
-    SubItemToken subItemToken1 = ProtoWriter.StartSubItem((object) debugLobbyConfig, dest);
+    SubItemToken subItemToken1 = ProtoWriter.StartSubItem(debugLobbyConfig, dest);
     ClientGeneratedProtoSerializer.Write(debugLobbyConfig, dest);
     ProtoWriter.EndSubItem(subItemToken1, dest);
   }

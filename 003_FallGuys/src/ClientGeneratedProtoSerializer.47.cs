@@ -24,7 +24,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     var f = Read(d, b);
                     ProtoBuf.ProtoReader.EndSubItem(e, b);
                     var g = f;
-                    if((object)g != null)
+                    if(g != null)
                     {
                         a.PlaylistJson = g;
                     }
@@ -58,7 +58,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Private.Show.Playlist.PlaylistShowConfigDto>), a.GetType());
         }
         var h = a.Body;
-        if((object)h == null)
+        if(h == null)
         {
             return;
         }
@@ -86,7 +86,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     var f = Read(d, b);
                     ProtoBuf.ProtoReader.EndSubItem(e, b);
                     var g = f;
-                    if((object)g != null)
+                    if(g != null)
                     {
                         a.Body = g;
                     }
@@ -178,7 +178,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Private.Show.CmsShow.CmsShowConfigDto>), a.GetType());
         }
         var h = a.Body;
-        if((object)h == null)
+        if(h == null)
         {
             return;
         }
@@ -206,7 +206,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     var f = Read(d, b);
                     ProtoBuf.ProtoReader.EndSubItem(e, b);
                     var g = f;
-                    if((object)g != null)
+                    if(g != null)
                     {
                         a.Body = g;
                     }
@@ -242,7 +242,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Preview.PreviewLobbyConfigDto), a.GetType());
         }
         var h = a.LevelMetaDataJson;
-        if((object)h == null)
+        if(h == null)
         {
             return;
         }
@@ -270,7 +270,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     var f = Read(d, b);
                     ProtoBuf.ProtoReader.EndSubItem(e, b);
                     var g = f;
-                    if((object)g != null)
+                    if(g != null)
                     {
                         a.LevelMetaDataJson = g;
                     }
@@ -304,7 +304,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Preview.PreviewLobbyConfigDto>), a.GetType());
         }
         var h = a.Body;
-        if((object)h == null)
+        if(h == null)
         {
             return;
         }
@@ -332,7 +332,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     var f = Read(d, b);
                     ProtoBuf.ProtoReader.EndSubItem(e, b);
                     var g = f;
-                    if((object)g != null)
+                    if(g != null)
                     {
                         a.Body = g;
                     }
@@ -478,7 +478,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Debug.DebugLobbyConfigDto>), a.GetType());
         }
         var h = a.Body;
-        if((object)h == null)
+        if(h == null)
         {
             return;
         }

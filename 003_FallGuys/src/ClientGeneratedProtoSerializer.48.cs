@@ -23,7 +23,7 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
             {
                 case 1:
                 {
-                    if (((object)__result) == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Debug.DebugLobbyConfigDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Debug.DebugLobbyConfigDto>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+                    if (__result == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Debug.DebugLobbyConfigDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Debug.DebugLobbyConfigDto>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
                     global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Debug.DebugLobbyConfigDto body;
                     var __result_Body = __result.Body;
                     var token = global::ProtoBuf.ProtoReader.StartSubItem(source);
@@ -33,12 +33,12 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
                     break;
                 }
                 default:
-                    if (((object)__result) == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Debug.DebugLobbyConfigDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Debug.DebugLobbyConfigDto>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+                    if (__result == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Debug.DebugLobbyConfigDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Debug.DebugLobbyConfigDto>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
                     source.SkipField();
                     break;
             }
         }
-        if (((object)__result) == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Debug.DebugLobbyConfigDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Debug.DebugLobbyConfigDto>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+        if (__result == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Debug.DebugLobbyConfigDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Debug.DebugLobbyConfigDto>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
         return __result;
     }
 
@@ -65,17 +65,17 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
             switch (num)
             {
                 case 1:
-                    if (((object)__result) == null) { __result = (global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+                    if (__result == null) { __result = (global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
                     lobbyId = source.ReadString();
                     if (lobbyId != null) __result.LobbyId = lobbyId;
                     break;
                 default:
-                    if (((object)__result) == null) { __result = (global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+                    if (__result == null) { __result = (global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
                     source.SkipField();
                     break;
             }
         }
-        if (((object)__result) == null) { __result = (global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+        if (__result == null) { __result = (global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
         return __result;
     }
     private static void Write(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand> value, global::ProtoBuf.ProtoWriter source)
@@ -100,7 +100,7 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
             {
                 case 1:
                 {
-                    if (((object)__result) == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+                    if (__result == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
                     global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand body;
                     var __result_Body = __result.Body;
                     var token = global::ProtoBuf.ProtoReader.StartSubItem(source);
@@ -110,12 +110,12 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
                     break;
                 }
                 default:
-                    if (((object)__result) == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+                    if (__result == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
                     source.SkipField();
                     break;
             }
         }
-        if (((object)__result) == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+        if (__result == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
         return __result;
     }
     private static void Write(global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand value, global::ProtoBuf.ProtoWriter source)
@@ -145,22 +145,22 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
             switch (num)
             {
                 case 1:
-                    if (((object)__result) == null) { __result = (global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+                    if (__result == null) { __result = (global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
                     lobbyId = source.ReadString();
                     if (lobbyId != null) __result.LobbyId = lobbyId;
                     break;
                 case 2:
-                    if (((object)__result) == null) { __result = (global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+                    if (__result == null) { __result = (global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
                     memberId = source.ReadString();
                     if (memberId != null) __result.MemberId = memberId;
                     break;
                 default:
-                    if (((object)__result) == null) { __result = (global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+                    if (__result == null) { __result = (global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
                     source.SkipField();
                     break;
             }
         }
-        if (((object)__result) == null) { __result = (global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+        if (__result == null) { __result = (global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
         return __result;
     }
     private static void Write(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand> value, global::ProtoBuf.ProtoWriter source)
@@ -185,7 +185,7 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
             {
                 case 1:
                 {
-                    if (((object)__result) == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+                    if (__result == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
                     global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand body;
                     var __result_Body = __result.Body;
                     var token = global::ProtoBuf.ProtoReader.StartSubItem(source);
@@ -195,12 +195,12 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
                     break;
                 }
                 default:
-                    if (((object)__result) == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+                    if (__result == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
                     source.SkipField();
                     break;
             }
         }
-        if (((object)__result) == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+        if (__result == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
         return __result;
     }
     private static void Write(global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand value, global::ProtoBuf.ProtoWriter source)
@@ -233,26 +233,26 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
             switch (num)
             {
                 case 1:
-                    if (((object)__result) == null) { __result = (global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+                    if (__result == null) { __result = (global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
                     lobbyId = source.ReadString();
                     if (lobbyId != null) __result.LobbyId = lobbyId;
                     break;
                 case 2:
-                    if (((object)__result) == null) { __result = (global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+                    if (__result == null) { __result = (global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
                     entryCode = source.ReadString();
                     if (entryCode != null) __result.EntryCode = entryCode;
                     break;
                 case 3:
-                    if (((object)__result) == null) { __result = (global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+                    if (__result == null) { __result = (global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
                     __result.CrossPlayEnabled = source.ReadBoolean();
                     break;
                 default:
-                    if (((object)__result) == null) { __result = (global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+                    if (__result == null) { __result = (global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
                     source.SkipField();
                     break;
             }
         }
-        if (((object)__result) == null) { __result = (global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+        if (__result == null) { __result = (global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
         return __result;
     }
     private static void Write(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand> value, global::ProtoBuf.ProtoWriter source)
@@ -277,7 +277,7 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
             {
                 case 1:
                 {
-                    if (((object)__result) == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+                    if (__result == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
                     global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand body;
                     var __result_Body = __result.Body;
                     var token = global::ProtoBuf.ProtoReader.StartSubItem(source);
@@ -287,12 +287,12 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
                     break;
                 }
                 default:
-                    if (((object)__result) == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+                    if (__result == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
                     source.SkipField();
                     break;
             }
         }
-        if (((object)__result) == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+        if (__result == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
         return __result;
     }
     private static void Write(global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery value, global::ProtoBuf.ProtoWriter source)
@@ -315,17 +315,17 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
             switch (num)
             {
                 case 1:
-                    if (((object)__result) == null) { __result = (global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+                    if (__result == null) { __result = (global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
                     lobbyId = source.ReadString();
                     if (lobbyId != null) __result.LobbyId = lobbyId;
                     break;
                 default:
-                    if (((object)__result) == null) { __result = (global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+                    if (__result == null) { __result = (global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
                     source.SkipField();
                     break;
             }
         }
-        if (((object)__result) == null) { __result = (global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+        if (__result == null) { __result = (global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
         return __result;
     }
     private static void Write(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery> value, global::ProtoBuf.ProtoWriter source)
@@ -350,7 +350,7 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
             {
                 case 1:
                 {
-                    if (((object)__result) == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+                    if (__result == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
                     global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery body;
                     var __result_Body = __result.Body;
                     var token = global::ProtoBuf.ProtoReader.StartSubItem(source);
@@ -360,12 +360,12 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
                     break;
                 }
                 default:
-                    if (((object)__result) == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+                    if (__result == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
                     source.SkipField();
                     break;
             }
         }
-        if (((object)__result) == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+        if (__result == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
         return __result;
     }
 

@@ -42,7 +42,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             // StartSubItem and EndSubItem must wrap the nested Write so the length prefix matches
             // the bytes of the entitlement. A missing EndSubItem leaves the stream corrupt for
             // every field after it.
-            token1 = ProtoWriter.StartSubItem((object) current, dest);
+            token1 = ProtoWriter.StartSubItem(current, dest);
             Write(current, dest);
             ProtoWriter.EndSubItem(token1, dest);
           }
@@ -133,7 +133,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
           exTypedInstance = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForEpicCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForEpicCommand));
           // Registering the new object with the reader must happen right after creation, before
           // any nested reads that could refer back to it.
-          ProtoReader.NoteObject((object) exTypedInstance, source);
+          ProtoReader.NoteObject(exTypedInstance, source);
         }
         string value;
         switch (fieldNumber)
@@ -233,7 +233,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
       if (exTypedInstance == null)
       {
         exTypedInstance = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForEpicCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForEpicCommand));
-        ProtoReader.NoteObject((object) exTypedInstance, source);
+        ProtoReader.NoteObject(exTypedInstance, source);
       }
       return exTypedInstance;
     }
@@ -251,7 +251,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
       if ((forEpicCommand = exTypedInstance.Body) == null)
         return;
       ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-      token = ProtoWriter.StartSubItem((object) forEpicCommand, dest);
+      token = ProtoWriter.StartSubItem(forEpicCommand, dest);
       Write(forEpicCommand, dest);
       ProtoWriter.EndSubItem(token, dest);
     }
@@ -264,7 +264,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         if (exTypedInstance == null)
         {
           exTypedInstance = (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForEpicCommand>) BclHelpers.GetUninitializedObject(typeof (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForEpicCommand>));
-          ProtoReader.NoteObject((object) exTypedInstance, source);
+          ProtoReader.NoteObject(exTypedInstance, source);
         }
         if (fieldNumber == 1)
         {
@@ -283,7 +283,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
       if (exTypedInstance == null)
       {
         exTypedInstance = (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForEpicCommand>) BclHelpers.GetUninitializedObject(typeof (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForEpicCommand>));
-        ProtoReader.NoteObject((object) exTypedInstance, source);
+        ProtoReader.NoteObject(exTypedInstance, source);
       }
       return exTypedInstance;
     }

@@ -20,7 +20,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
             {
                 case 1:
                 {
-                    if (((object) message) == null)
+                    if (message == null)
                     {
                         // GetUninitializedObject skips every constructor and field initializer. A
                         // message created here has all fields zeroed, and Body stays null until
@@ -28,7 +28,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                         Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentLineDto> created = (((Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentLineDto>) (global::System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof (Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentLineDto>)))));
                         // The new instance is registered with the reader before any nested content
                         // is read.
-                        ProtoReader.NoteObject(((object) created), reader);
+                        ProtoReader.NoteObject(created, reader);
                         message = ((Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentLineDto>) created);
                     }
                     global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentLineDto body = message.Body;
@@ -40,17 +40,17 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                     global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentLineDto read = Read(((global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentLineDto) body), reader);
                     ProtoReader.EndSubItem(token, reader); global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentLineDto result = read;
                     // A null result leaves the current Body as it was.
-                    if (((object) result) != null) message.Body = result;
+                    if (result != null) message.Body = result;
                     continue;
                 }
                 default:
                 {
                     // An unknown field still creates the message. Once any field has been seen,
                     // the result is never null.
-                    if (((object) message) == null)
+                    if (message == null)
                     {
                         Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentLineDto> created = (((Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentLineDto>) (global::System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof (Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentLineDto>)))));
-                        ProtoReader.NoteObject(((object) created), reader);
+                        ProtoReader.NoteObject(created, reader);
                         message = ((Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentLineDto>) created);
                     }
                     reader.SkipField();
@@ -59,10 +59,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
             }
         }
         // Input with no fields at all still yields a new message, never null.
-        if (((object) message) == null)
+        if (message == null)
         {
             Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentLineDto> created = (((Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentLineDto>) (global::System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof (Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentLineDto>)))));
-            ProtoReader.NoteObject(((object) created), reader);
+            ProtoReader.NoteObject(created, reader);
             message = ((Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ItemPaymentLineDto>) created);
         }
         return message;
@@ -93,14 +93,14 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
             {
                 default:
                 {
-                    if (((object) dto) == null) { global::FallGuys.Store.Protocol.Client.Dtos.NoPaymentDto created = (((global::FallGuys.Store.Protocol.Client.Dtos.NoPaymentDto) (global::System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof (global::FallGuys.Store.Protocol.Client.Dtos.NoPaymentDto))))); ProtoReader.NoteObject(((object) created), reader); dto = ((global::FallGuys.Store.Protocol.Client.Dtos.NoPaymentDto) created);
+                    if (dto == null) { global::FallGuys.Store.Protocol.Client.Dtos.NoPaymentDto created = (((global::FallGuys.Store.Protocol.Client.Dtos.NoPaymentDto) (global::System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof (global::FallGuys.Store.Protocol.Client.Dtos.NoPaymentDto))))); ProtoReader.NoteObject(created, reader); dto = ((global::FallGuys.Store.Protocol.Client.Dtos.NoPaymentDto) created);
                     }
                     reader.SkipField();
                     continue;
                 }
             }
         }
-        if (((object) dto) == null) { global::FallGuys.Store.Protocol.Client.Dtos.NoPaymentDto created = (((global::FallGuys.Store.Protocol.Client.Dtos.NoPaymentDto) (global::System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof (global::FallGuys.Store.Protocol.Client.Dtos.NoPaymentDto))))); ProtoReader.NoteObject(((object) created), reader); dto = ((global::FallGuys.Store.Protocol.Client.Dtos.NoPaymentDto) created);
+        if (dto == null) { global::FallGuys.Store.Protocol.Client.Dtos.NoPaymentDto created = (((global::FallGuys.Store.Protocol.Client.Dtos.NoPaymentDto) (global::System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof (global::FallGuys.Store.Protocol.Client.Dtos.NoPaymentDto))))); ProtoReader.NoteObject(created, reader); dto = ((global::FallGuys.Store.Protocol.Client.Dtos.NoPaymentDto) created);
         }
         return dto;
     }
@@ -117,7 +117,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
         // The body is written through the PaymentDto writer, not the NoPaymentDto one. The bytes
         // are therefore in whatever layout the base payment writer uses, and the reader below
         // decodes them through the base reader to match.
-        if (((object) body) != null) { ProtoWriter.WriteFieldHeader(1, WireType.String, writer); SubItemToken token = ProtoWriter.StartSubItem(((object) body), writer); Write(((global::FallGuys.Store.Protocol.Client.Dtos.PaymentDto) body), writer); ProtoWriter.EndSubItem(token, writer); }
+        if (body != null) { ProtoWriter.WriteFieldHeader(1, WireType.String, writer); SubItemToken token = ProtoWriter.StartSubItem(body, writer); Write(((global::FallGuys.Store.Protocol.Client.Dtos.PaymentDto) body), writer); ProtoWriter.EndSubItem(token, writer); }
     }
 
     /// <summary>
@@ -133,10 +133,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
             {
                 case 1:
                 {
-                    if (((object) message) == null)
+                    if (message == null)
                     {
                         Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.NoPaymentDto> created = (((Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.NoPaymentDto>) (global::System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof (Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.NoPaymentDto>)))));
-                        ProtoReader.NoteObject(((object) created), reader);
+                        ProtoReader.NoteObject(created, reader);
                         message = ((Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.NoPaymentDto>) created);
                     }
                     global::FallGuys.Store.Protocol.Client.Dtos.NoPaymentDto body = message.Body;
@@ -146,15 +146,15 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                     // the payload holds another PaymentDto subtype.
                     global::FallGuys.Store.Protocol.Client.Dtos.NoPaymentDto read = ((global::FallGuys.Store.Protocol.Client.Dtos.NoPaymentDto) Read(((global::FallGuys.Store.Protocol.Client.Dtos.PaymentDto) body), reader));
                     ProtoReader.EndSubItem(token, reader); global::FallGuys.Store.Protocol.Client.Dtos.NoPaymentDto result = read;
-                    if (((object) result) != null) message.Body = result;
+                    if (result != null) message.Body = result;
                     continue;
                 }
                 default:
                 {
-                    if (((object) message) == null)
+                    if (message == null)
                     {
                         Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.NoPaymentDto> created = (((Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.NoPaymentDto>) (global::System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof (Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.NoPaymentDto>)))));
-                        ProtoReader.NoteObject(((object) created), reader);
+                        ProtoReader.NoteObject(created, reader);
                         message = ((Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.NoPaymentDto>) created);
                     }
                     reader.SkipField();
@@ -162,10 +162,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                 }
             }
         }
-        if (((object) message) == null)
+        if (message == null)
         {
             Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.NoPaymentDto> created = (((Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.NoPaymentDto>) (global::System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof (Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.NoPaymentDto>)))));
-            ProtoReader.NoteObject(((object) created), reader);
+            ProtoReader.NoteObject(created, reader);
             message = ((Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.NoPaymentDto>) created);
         }
         return message;
@@ -181,7 +181,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
         if (message.GetType() != typeof(Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.PaymentDto>)) TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.PaymentDto>), message.GetType());
         global::FallGuys.Store.Protocol.Client.Dtos.PaymentDto body = message.Body;
         // A null body writes no field. Reading such bytes returns a message whose Body is null.
-        if (((object) body) != null) { ProtoWriter.WriteFieldHeader(1, WireType.String, writer); SubItemToken token = ProtoWriter.StartSubItem(((object) body), writer); Write(body, writer); ProtoWriter.EndSubItem(token, writer); }
+        if (body != null) { ProtoWriter.WriteFieldHeader(1, WireType.String, writer); SubItemToken token = ProtoWriter.StartSubItem(body, writer); Write(body, writer); ProtoWriter.EndSubItem(token, writer); }
     }
 
     /// <summary>
@@ -197,25 +197,25 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
             {
                 case 1:
                 {
-                    if (((object) message) == null)
+                    if (message == null)
                     {
                         Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.PaymentDto> created = (((Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.PaymentDto>) (global::System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof (Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.PaymentDto>)))));
-                        ProtoReader.NoteObject(((object) created), reader);
+                        ProtoReader.NoteObject(created, reader);
                         message = ((Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.PaymentDto>) created);
                     }
                     global::FallGuys.Store.Protocol.Client.Dtos.PaymentDto body = message.Body;
                     SubItemToken token = ProtoReader.StartSubItem(reader);
                     global::FallGuys.Store.Protocol.Client.Dtos.PaymentDto read = Read(body, reader);
                     ProtoReader.EndSubItem(token, reader); global::FallGuys.Store.Protocol.Client.Dtos.PaymentDto result = read;
-                    if (((object) result) != null) message.Body = result;
+                    if (result != null) message.Body = result;
                     continue;
                 }
                 default:
                 {
-                    if (((object) message) == null)
+                    if (message == null)
                     {
                         Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.PaymentDto> created = (((Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.PaymentDto>) (global::System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof (Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.PaymentDto>)))));
-                        ProtoReader.NoteObject(((object) created), reader);
+                        ProtoReader.NoteObject(created, reader);
                         message = ((Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.PaymentDto>) created);
                     }
                     reader.SkipField();
@@ -223,10 +223,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                 }
             }
         }
-        if (((object) message) == null)
+        if (message == null)
         {
             Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.PaymentDto> created = (((Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.PaymentDto>) (global::System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof (Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.PaymentDto>)))));
-            ProtoReader.NoteObject(((object) created), reader);
+            ProtoReader.NoteObject(created, reader);
             message = ((Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.PaymentDto>) created);
         }
         return message;
@@ -244,11 +244,11 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
         // The repeated field is written unpacked: one header and one length-prefixed sub-message
         // per item. A null list and an empty list both write nothing, so the reader cannot tell
         // them apart and leaves ItemsAdded as it was.
-        if (itemsAdded == null) { } else { foreach (global::Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto item in ((List<global::Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto>) itemsAdded)) { ProtoWriter.WriteFieldHeader(1, WireType.String, writer); SubItemToken addedToken = ProtoWriter.StartSubItem(((object) item), writer); Write(((global::Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto) item), writer); ProtoWriter.EndSubItem(addedToken, writer); } }
+        if (itemsAdded == null) { } else { foreach (global::Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto item in ((List<global::Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto>) itemsAdded)) { ProtoWriter.WriteFieldHeader(1, WireType.String, writer); SubItemToken addedToken = ProtoWriter.StartSubItem(item, writer); Write(((global::Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto) item), writer); ProtoWriter.EndSubItem(addedToken, writer); } }
         List<global::Catapult.Modules.Items.Protocol.Dtos.ItemRemovedDto> itemsRemoved = dto.ItemsRemoved;
         // Removed items use field 2 in the same unpacked layout. The field numbers here must match
         // the reader's cases.
-        if (itemsRemoved == null) { } else { foreach (global::Catapult.Modules.Items.Protocol.Dtos.ItemRemovedDto item in ((List<global::Catapult.Modules.Items.Protocol.Dtos.ItemRemovedDto>) itemsRemoved)) { ProtoWriter.WriteFieldHeader(2, WireType.String, writer); SubItemToken removedToken = ProtoWriter.StartSubItem(((object) item), writer); Write(((global::Catapult.Modules.Items.Protocol.Dtos.ItemRemovedDto) item), writer); ProtoWriter.EndSubItem(removedToken, writer); } }
+        if (itemsRemoved == null) { } else { foreach (global::Catapult.Modules.Items.Protocol.Dtos.ItemRemovedDto item in ((List<global::Catapult.Modules.Items.Protocol.Dtos.ItemRemovedDto>) itemsRemoved)) { ProtoWriter.WriteFieldHeader(2, WireType.String, writer); SubItemToken removedToken = ProtoWriter.StartSubItem(item, writer); Write(((global::Catapult.Modules.Items.Protocol.Dtos.ItemRemovedDto) item), writer); ProtoWriter.EndSubItem(removedToken, writer); } }
     }
 
     /// <summary>
@@ -264,7 +264,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
             {
                 case 1:
                 {
-                    if (((object) dto) == null) { global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto created = (((global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto) (global::System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof (global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto))))); ProtoReader.NoteObject(((object) created), reader); dto = ((global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto) created);
+                    if (dto == null) { global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto created = (((global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto) (global::System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof (global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto))))); ProtoReader.NoteObject(created, reader); dto = ((global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto) created);
                     }
                     // A null list is replaced with a new one. An existing list is kept, so items
                     // from earlier runs, or items present before the read, are not dropped.
@@ -281,7 +281,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                 }
                 case 2:
                 {
-                    if (((object) dto) == null) { global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto created = (((global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto) (global::System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof (global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto))))); ProtoReader.NoteObject(((object) created), reader); dto = ((global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto) created);
+                    if (dto == null) { global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto created = (((global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto) (global::System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof (global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto))))); ProtoReader.NoteObject(created, reader); dto = ((global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto) created);
                     }
                     List<global::Catapult.Modules.Items.Protocol.Dtos.ItemRemovedDto> removedList = dto.ItemsRemoved, originalRemoved = removedList; if (removedList == null) { removedList = new List<global::Catapult.Modules.Items.Protocol.Dtos.ItemRemovedDto>(); }
                     // Same rules as the added items. A run of field-2 entries is appended to the
@@ -291,7 +291,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                 }
                 default:
                 {
-                    if (((object) dto) == null) { global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto created = (((global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto) (global::System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof (global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto))))); ProtoReader.NoteObject(((object) created), reader); dto = ((global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto) created);
+                    if (dto == null) { global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto created = (((global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto) (global::System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof (global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto))))); ProtoReader.NoteObject(created, reader); dto = ((global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto) created);
                     }
                     // Unknown fields are skipped, and the object is still created.
                     reader.SkipField();
@@ -300,7 +300,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
             }
         }
         // With no fields, the result has both lists null, not empty, since no constructor ran.
-        if (((object) dto) == null) { global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto created = (((global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto) (global::System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof (global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto))))); ProtoReader.NoteObject(((object) created), reader); dto = ((global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto) created);
+        if (dto == null) { global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto created = (((global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto) (global::System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof (global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto))))); ProtoReader.NoteObject(created, reader); dto = ((global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto) created);
         }
         return dto;
     }
@@ -313,7 +313,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
     {
         if (message.GetType() != typeof(Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto>)) TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto>), message.GetType());
         global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto body = message.Body;
-        if (((object) body) != null) { ProtoWriter.WriteFieldHeader(1, WireType.String, writer); SubItemToken token = ProtoWriter.StartSubItem(((object) body), writer); Write(body, writer); ProtoWriter.EndSubItem(token, writer); }
+        if (body != null) { ProtoWriter.WriteFieldHeader(1, WireType.String, writer); SubItemToken token = ProtoWriter.StartSubItem(body, writer); Write(body, writer); ProtoWriter.EndSubItem(token, writer); }
     }
 
     /// <summary>
@@ -328,25 +328,25 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
             {
                 case 1:
                 {
-                    if (((object) message) == null)
+                    if (message == null)
                     {
                         Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto> created = (((Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto>) (global::System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof (Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto>)))));
-                        ProtoReader.NoteObject(((object) created), reader);
+                        ProtoReader.NoteObject(created, reader);
                         message = ((Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto>) created);
                     }
                     global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto body = message.Body;
                     SubItemToken token = ProtoReader.StartSubItem(reader);
                     global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto read = Read(body, reader);
                     ProtoReader.EndSubItem(token, reader); global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto result = read;
-                    if (((object) result) != null) message.Body = result;
+                    if (result != null) message.Body = result;
                     continue;
                 }
                 default:
                 {
-                    if (((object) message) == null)
+                    if (message == null)
                     {
                         Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto> created = (((Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto>) (global::System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof (Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto>)))));
-                        ProtoReader.NoteObject(((object) created), reader);
+                        ProtoReader.NoteObject(created, reader);
                         message = ((Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto>) created);
                     }
                     reader.SkipField();
@@ -354,10 +354,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                 }
             }
         }
-        if (((object) message) == null)
+        if (message == null)
         {
             Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto> created = (((Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto>) (global::System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof (Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto>)))));
-            ProtoReader.NoteObject(((object) created), reader);
+            ProtoReader.NoteObject(created, reader);
             message = ((Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ProcessedDlcsDto>) created);
         }
         return message;
@@ -399,7 +399,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
             {
                 case 1:
                 {
-                    if (((object) dto) == null) { global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto created = (((global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto) (global::System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof (global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto))))); ProtoReader.NoteObject(((object) created), reader); dto = ((global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto) created);
+                    if (dto == null) { global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto created = (((global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto) (global::System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof (global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto))))); ProtoReader.NoteObject(created, reader); dto = ((global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto) created);
                     }
                     // If field 1 appears more than once, the last value wins.
                     string transactionId = reader.ReadString(); if (((string) transactionId) != null) dto.TransactionId = transactionId;
@@ -407,7 +407,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                 }
                 case 2:
                 {
-                    if (((object) dto) == null) { global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto created = (((global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto) (global::System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof (global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto))))); ProtoReader.NoteObject(((object) created), reader); dto = ((global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto) created);
+                    if (dto == null) { global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto created = (((global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto) (global::System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof (global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto))))); ProtoReader.NoteObject(created, reader); dto = ((global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto) created);
                     }
                     // A null result leaves Platform unchanged; a repeated field 2 keeps the last
                     // value.
@@ -416,7 +416,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                 }
                 case 3:
                 {
-                    if (((object) dto) == null) { global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto created = (((global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto) (global::System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof (global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto))))); ProtoReader.NoteObject(((object) created), reader); dto = ((global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto) created);
+                    if (dto == null) { global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto created = (((global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto) (global::System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof (global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto))))); ProtoReader.NoteObject(created, reader); dto = ((global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto) created);
                     }
                     // A null result leaves ProductContentReference unchanged; a repeated field 3
                     // keeps the last value.
@@ -425,7 +425,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                 }
                 case 4:
                 {
-                    if (((object) dto) == null) { global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto created = (((global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto) (global::System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof (global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto))))); ProtoReader.NoteObject(((object) created), reader); dto = ((global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto) created);
+                    if (dto == null) { global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto created = (((global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto) (global::System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof (global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto))))); ProtoReader.NoteObject(created, reader); dto = ((global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto) created);
                     }
                     // A date is assigned whenever its field is present. An absent date keeps the
                     // value already in dto. For an object created in this method that value is
@@ -435,7 +435,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                 }
                 case 5:
                 {
-                    if (((object) dto) == null) { global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto created = (((global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto) (global::System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof (global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto))))); ProtoReader.NoteObject(((object) created), reader); dto = ((global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto) created);
+                    if (dto == null) { global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto created = (((global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto) (global::System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof (global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto))))); ProtoReader.NoteObject(created, reader); dto = ((global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto) created);
                     }
                     // A repeated field 5 keeps the last value read.
                     DateTime purchaseDate = BclHelpers.ReadDateTime(reader); dto.PurchaseDate = purchaseDate;
@@ -443,7 +443,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                 }
                 default:
                 {
-                    if (((object) dto) == null) { global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto created = (((global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto) (global::System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof (global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto))))); ProtoReader.NoteObject(((object) created), reader); dto = ((global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto) created);
+                    if (dto == null) { global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto created = (((global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto) (global::System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof (global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto))))); ProtoReader.NoteObject(created, reader); dto = ((global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto) created);
                     }
                     reader.SkipField();
                     continue;
@@ -451,7 +451,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
             }
         }
         // With no fields, the strings are null and both dates are default(DateTime).
-        if (((object) dto) == null) { global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto created = (((global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto) (global::System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof (global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto))))); ProtoReader.NoteObject(((object) created), reader); dto = ((global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto) created);
+        if (dto == null) { global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto created = (((global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto) (global::System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof (global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto))))); ProtoReader.NoteObject(created, reader); dto = ((global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto) created);
         }
         return dto;
     }
@@ -464,7 +464,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
     {
         if (message.GetType() != typeof(Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto>)) TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto>), message.GetType());
         global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto body = message.Body;
-        if (((object) body) != null) { ProtoWriter.WriteFieldHeader(1, WireType.String, writer); SubItemToken token = ProtoWriter.StartSubItem(((object) body), writer); Write(body, writer); ProtoWriter.EndSubItem(token, writer); }
+        if (body != null) { ProtoWriter.WriteFieldHeader(1, WireType.String, writer); SubItemToken token = ProtoWriter.StartSubItem(body, writer); Write(body, writer); ProtoWriter.EndSubItem(token, writer); }
     }
 
     /// <summary>
@@ -480,25 +480,25 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
             {
                 case 1:
                 {
-                    if (((object) message) == null)
+                    if (message == null)
                     {
                         Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto> created = (((Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto>) (global::System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof (Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto>)))));
-                        ProtoReader.NoteObject(((object) created), reader);
+                        ProtoReader.NoteObject(created, reader);
                         message = ((Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto>) created);
                     }
                     global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto body = message.Body;
                     SubItemToken token = ProtoReader.StartSubItem(reader);
                     global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto read = Read(body, reader);
                     ProtoReader.EndSubItem(token, reader); global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto result = read;
-                    if (((object) result) != null) message.Body = result;
+                    if (result != null) message.Body = result;
                     continue;
                 }
                 default:
                 {
-                    if (((object) message) == null)
+                    if (message == null)
                     {
                         Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto> created = (((Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto>) (global::System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof (Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto>)))));
-                        ProtoReader.NoteObject(((object) created), reader);
+                        ProtoReader.NoteObject(created, reader);
                         message = ((Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto>) created);
                     }
                     reader.SkipField();
@@ -506,10 +506,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                 }
             }
         }
-        if (((object) message) == null)
+        if (message == null)
         {
             Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto> created = (((Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto>) (global::System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof (Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto>)))));
-            ProtoReader.NoteObject(((object) created), reader);
+            ProtoReader.NoteObject(created, reader);
             message = ((Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Dtos.ProcessedRefundDto>) created);
         }
         return message;

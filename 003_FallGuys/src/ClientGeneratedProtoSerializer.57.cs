@@ -73,8 +73,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     {
                         // GetUninitializedObject skips constructors, so no constructor logic or
                         // field initialisers run on objects built during a read.
-                        FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto created = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto));
-                        ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+                        FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto created = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto));
+                        ProtoBuf.ProtoReader.NoteObject(created, reader);
                         value = created;
                     }
                     // PurchaseQuantity is nullable, so a missing field 1 leaves it null. Only a
@@ -93,8 +93,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     // is built twice.
                     if (value != null && !((object)value is FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto))
                     {
-                        FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto iapInstance = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto));
-                        ProtoBuf.ProtoReader.NoteObject((object)iapInstance, reader);
+                        FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto iapInstance = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto));
+                        ProtoBuf.ProtoReader.NoteObject(iapInstance, reader);
                         // NoteObject registers the new instance with the reader before the merge.
                         // Without it, reference tracking for this nesting level would point at the
                         // discarded base object.
@@ -118,8 +118,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 case 78825893:
                     if (value != null && !((object)value is FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto))
                     {
-                        FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto noPaymentInstance = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto));
-                        ProtoBuf.ProtoReader.NoteObject((object)noPaymentInstance, reader);
+                        FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto noPaymentInstance = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto));
+                        ProtoBuf.ProtoReader.NoteObject(noPaymentInstance, reader);
                         value = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto)(object)ProtoBuf.ProtoReader.Merge(reader, (object)value, (object)noPaymentInstance);
                     }
                     FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto protoBase2 = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto)(object)value;
@@ -132,8 +132,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 case 99193983:
                     if (value != null && !((object)value is FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto))
                     {
-                        FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto itemPurchaseInstance = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto));
-                        ProtoBuf.ProtoReader.NoteObject((object)itemPurchaseInstance, reader);
+                        FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto itemPurchaseInstance = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto));
+                        ProtoBuf.ProtoReader.NoteObject(itemPurchaseInstance, reader);
                         value = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto)(object)ProtoBuf.ProtoReader.Merge(reader, (object)value, (object)itemPurchaseInstance);
                     }
                     FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto protoBase3 = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto)(object)value;
@@ -148,8 +148,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 default:
                     if (value == null)
                     {
-                        FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto created = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto));
-                        ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+                        FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto created = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto));
+                        ProtoBuf.ProtoReader.NoteObject(created, reader);
                         value = created;
                     }
                     reader.SkipField();
@@ -160,8 +160,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         // this reader, but they may get the base type when no subtype field was present.
         if (value == null)
         {
-            FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto created = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto));
-            ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+            FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto created = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto));
+            ProtoBuf.ProtoReader.NoteObject(created, reader);
             value = created;
         }
         return value;
@@ -181,7 +181,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         if (body == null)
             return;
         ProtoBuf.ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-        SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem((object)body, writer);
+        SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
         // The body is written through the base PurchaseDto writer, not the subtype writer
         // directly. The base writer is expected to emit the subtype field number that the reader
         // above needs in order to pick the right type again.
@@ -204,8 +204,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 case 1:
                     if (value == null)
                     {
-                        Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto> created = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto>));
-                        ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+                        Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto> created = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto>));
+                        ProtoBuf.ProtoReader.NoteObject(created, reader);
                         value = created;
                     }
                     // Any existing body is passed in so that repeated field 1 occurrences merge
@@ -227,8 +227,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 default:
                     if (value == null)
                     {
-                        Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto> created = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto>));
-                        ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+                        Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto> created = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto>));
+                        ProtoBuf.ProtoReader.NoteObject(created, reader);
                         value = created;
                     }
                     reader.SkipField();
@@ -239,8 +239,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         // null.
         if (value == null)
         {
-            Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto> created = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto>));
-            ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+            Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto> created = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto>));
+            ProtoBuf.ProtoReader.NoteObject(created, reader);
             value = created;
         }
         return value;
@@ -260,7 +260,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         if (itemPaymentLineDto == null)
             return;
         ProtoBuf.ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-        SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem((object)itemPaymentLineDto, writer);
+        SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(itemPaymentLineDto, writer);
         Write(itemPaymentLineDto, writer);
         ProtoBuf.ProtoWriter.EndSubItem(token, writer);
     }
@@ -279,8 +279,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 case 1:
                     if (value == null)
                     {
-                        FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto created = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto));
-                        ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+                        FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto created = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto));
+                        ProtoBuf.ProtoReader.NoteObject(created, reader);
                         value = created;
                     }
                     // The existing Item is handed to the nested reader so that repeated field 1
@@ -299,8 +299,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 default:
                     if (value == null)
                     {
-                        FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto created = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto));
-                        ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+                        FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto created = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto));
+                        ProtoBuf.ProtoReader.NoteObject(created, reader);
                         value = created;
                     }
                     reader.SkipField();
@@ -309,8 +309,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         }
         if (value == null)
         {
-            FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto created = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto));
-            ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+            FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto created = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto));
+            ProtoBuf.ProtoReader.NoteObject(created, reader);
             value = created;
         }
         return value;
@@ -328,7 +328,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         if (body == null)
             return;
         ProtoBuf.ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-        SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem((object)body, writer);
+        SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
         Write((FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto)body, writer);
         ProtoBuf.ProtoWriter.EndSubItem(token, writer);
     }
@@ -347,8 +347,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 case 1:
                     if (value == null)
                     {
-                        Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto> created = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto>));
-                        ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+                        Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto> created = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto>));
+                        ProtoBuf.ProtoReader.NoteObject(created, reader);
                         value = created;
                     }
                     FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto protoBase1 = value.Body;
@@ -365,8 +365,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 default:
                     if (value == null)
                     {
-                        Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto> created = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto>));
-                        ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+                        Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto> created = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto>));
+                        ProtoBuf.ProtoReader.NoteObject(created, reader);
                         value = created;
                     }
                     reader.SkipField();
@@ -375,8 +375,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         }
         if (value == null)
         {
-            Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto> created = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto>));
-            ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+            Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto> created = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto>));
+            ProtoBuf.ProtoReader.NoteObject(created, reader);
             value = created;
         }
         return value;
@@ -403,16 +403,16 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         {
             if (value == null)
             {
-                FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto created = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto));
-                ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+                FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto created = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto));
+                ProtoBuf.ProtoReader.NoteObject(created, reader);
                 value = created;
             }
             reader.SkipField();
         }
         if (value == null)
         {
-            FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto created = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto));
-            ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+            FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto created = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto));
+            ProtoBuf.ProtoReader.NoteObject(created, reader);
             value = created;
         }
         return value;
@@ -429,7 +429,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         if (body == null)
             return;
         ProtoBuf.ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-        SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem((object)body, writer);
+        SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
         Write((FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto)body, writer);
         ProtoBuf.ProtoWriter.EndSubItem(token, writer);
     }
@@ -448,8 +448,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 case 1:
                     if (value == null)
                     {
-                        Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto> created = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto>));
-                        ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+                        Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto> created = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto>));
+                        ProtoBuf.ProtoReader.NoteObject(created, reader);
                         value = created;
                     }
                     FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto protoBase1 = value.Body;
@@ -466,8 +466,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 default:
                     if (value == null)
                     {
-                        Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto> created = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto>));
-                        ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+                        Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto> created = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto>));
+                        ProtoBuf.ProtoReader.NoteObject(created, reader);
                         value = created;
                     }
                     reader.SkipField();
@@ -476,8 +476,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         }
         if (value == null)
         {
-            Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto> created = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto>));
-            ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+            Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto> created = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto>));
+            ProtoBuf.ProtoReader.NoteObject(created, reader);
             value = created;
         }
         return value;
@@ -495,7 +495,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         if (body == null)
             return;
         ProtoBuf.ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-        SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem((object)body, writer);
+        SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
         Write(body, writer);
         ProtoBuf.ProtoWriter.EndSubItem(token, writer);
     }
@@ -514,8 +514,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 case 1:
                     if (value == null)
                     {
-                        Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto> created = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto>));
-                        ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+                        Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto> created = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto>));
+                        ProtoBuf.ProtoReader.NoteObject(created, reader);
                         value = created;
                     }
                     FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto protoBase1 = value.Body;
@@ -532,8 +532,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 default:
                     if (value == null)
                     {
-                        Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto> created = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto>));
-                        ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+                        Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto> created = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto>));
+                        ProtoBuf.ProtoReader.NoteObject(created, reader);
                         value = created;
                     }
                     reader.SkipField();
@@ -542,8 +542,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         }
         if (value == null)
         {
-            Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto> created = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto>));
-            ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+            Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto> created = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto>));
+            ProtoBuf.ProtoReader.NoteObject(created, reader);
             value = created;
         }
         return value;

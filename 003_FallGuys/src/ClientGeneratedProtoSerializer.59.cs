@@ -22,10 +22,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				// stream.
 				if (obj == null)
 				{
-					Message<GetReceiptsQuery> val = (Message<GetReceiptsQuery>)(object)BclHelpers.GetUninitializedObject(typeof(Message<GetReceiptsQuery>));
+					Message<GetReceiptsQuery> val = (Message<GetReceiptsQuery>)BclHelpers.GetUninitializedObject(typeof(Message<GetReceiptsQuery>));
 					// Registers the new object with the reader before its fields are read, so
 					// reference tracking can resolve it if it turns up again in the same stream.
-					ProtoReader.NoteObject((object)val, reader);
+					ProtoReader.NoteObject(val, reader);
 					obj = val;
 				}
 				// The current body is passed down so a nested read merges into it instead of
@@ -51,8 +51,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				// is never null.
 				if (obj == null)
 				{
-					Message<GetReceiptsQuery> val5 = (Message<GetReceiptsQuery>)(object)BclHelpers.GetUninitializedObject(typeof(Message<GetReceiptsQuery>));
-					ProtoReader.NoteObject((object)val5, reader);
+					Message<GetReceiptsQuery> val5 = (Message<GetReceiptsQuery>)BclHelpers.GetUninitializedObject(typeof(Message<GetReceiptsQuery>));
+					ProtoReader.NoteObject(val5, reader);
 					obj = val5;
 				}
 				reader.SkipField();
@@ -62,8 +62,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		// zero bytes.
 		if (obj == null)
 		{
-			Message<GetReceiptsQuery> val6 = (Message<GetReceiptsQuery>)(object)BclHelpers.GetUninitializedObject(typeof(Message<GetReceiptsQuery>));
-			ProtoReader.NoteObject((object)val6, reader);
+			Message<GetReceiptsQuery> val6 = (Message<GetReceiptsQuery>)BclHelpers.GetUninitializedObject(typeof(Message<GetReceiptsQuery>));
+			ProtoReader.NoteObject(val6, reader);
 			obj = val6;
 		}
 		return obj;
@@ -96,8 +96,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					GetStorefrontByIdQuery val = (GetStorefrontByIdQuery)(object)BclHelpers.GetUninitializedObject(typeof(GetStorefrontByIdQuery));
-					ProtoReader.NoteObject((object)val, reader);
+					GetStorefrontByIdQuery val = (GetStorefrontByIdQuery)BclHelpers.GetUninitializedObject(typeof(GetStorefrontByIdQuery));
+					ProtoReader.NoteObject(val, reader);
 					obj = val;
 				}
 				string text = reader.ReadString();
@@ -112,8 +112,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					GetStorefrontByIdQuery val2 = (GetStorefrontByIdQuery)(object)BclHelpers.GetUninitializedObject(typeof(GetStorefrontByIdQuery));
-					ProtoReader.NoteObject((object)val2, reader);
+					GetStorefrontByIdQuery val2 = (GetStorefrontByIdQuery)BclHelpers.GetUninitializedObject(typeof(GetStorefrontByIdQuery));
+					ProtoReader.NoteObject(val2, reader);
 					obj = val2;
 				}
 				reader.SkipField();
@@ -121,8 +121,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		}
 		if (obj == null)
 		{
-			GetStorefrontByIdQuery val3 = (GetStorefrontByIdQuery)(object)BclHelpers.GetUninitializedObject(typeof(GetStorefrontByIdQuery));
-			ProtoReader.NoteObject((object)val3, reader);
+			GetStorefrontByIdQuery val3 = (GetStorefrontByIdQuery)BclHelpers.GetUninitializedObject(typeof(GetStorefrontByIdQuery));
+			ProtoReader.NoteObject(val3, reader);
 			obj = val3;
 		}
 		return obj;
@@ -143,7 +143,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
 			// StartSubItem reserves space for the length prefix, and EndSubItem fills it in after
 			// the body is written, so calls between them must only write the body.
-			SubItemToken val = ProtoWriter.StartSubItem((object)body, writer);
+			SubItemToken val = ProtoWriter.StartSubItem(body, writer);
 			Write(body, writer);
 			ProtoWriter.EndSubItem(val, writer);
 		}
@@ -158,8 +158,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					Message<GetStorefrontByIdQuery> val = (Message<GetStorefrontByIdQuery>)(object)BclHelpers.GetUninitializedObject(typeof(Message<GetStorefrontByIdQuery>));
-					ProtoReader.NoteObject((object)val, reader);
+					Message<GetStorefrontByIdQuery> val = (Message<GetStorefrontByIdQuery>)BclHelpers.GetUninitializedObject(typeof(Message<GetStorefrontByIdQuery>));
+					ProtoReader.NoteObject(val, reader);
 					obj = val;
 				}
 				GetStorefrontByIdQuery body = obj.Body;
@@ -176,8 +176,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					Message<GetStorefrontByIdQuery> val5 = (Message<GetStorefrontByIdQuery>)(object)BclHelpers.GetUninitializedObject(typeof(Message<GetStorefrontByIdQuery>));
-					ProtoReader.NoteObject((object)val5, reader);
+					Message<GetStorefrontByIdQuery> val5 = (Message<GetStorefrontByIdQuery>)BclHelpers.GetUninitializedObject(typeof(Message<GetStorefrontByIdQuery>));
+					ProtoReader.NoteObject(val5, reader);
 					obj = val5;
 				}
 				reader.SkipField();
@@ -185,8 +185,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		}
 		if (obj == null)
 		{
-			Message<GetStorefrontByIdQuery> val6 = (Message<GetStorefrontByIdQuery>)(object)BclHelpers.GetUninitializedObject(typeof(Message<GetStorefrontByIdQuery>));
-			ProtoReader.NoteObject((object)val6, reader);
+			Message<GetStorefrontByIdQuery> val6 = (Message<GetStorefrontByIdQuery>)BclHelpers.GetUninitializedObject(typeof(Message<GetStorefrontByIdQuery>));
+			ProtoReader.NoteObject(val6, reader);
 			obj = val6;
 		}
 		return obj;
@@ -215,8 +215,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					GetStoreQuery val = (GetStoreQuery)(object)BclHelpers.GetUninitializedObject(typeof(GetStoreQuery));
-					ProtoReader.NoteObject((object)val, reader);
+					GetStoreQuery val = (GetStoreQuery)BclHelpers.GetUninitializedObject(typeof(GetStoreQuery));
+					ProtoReader.NoteObject(val, reader);
 					obj = val;
 				}
 				string text = reader.ReadString();
@@ -229,8 +229,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					GetStoreQuery val2 = (GetStoreQuery)(object)BclHelpers.GetUninitializedObject(typeof(GetStoreQuery));
-					ProtoReader.NoteObject((object)val2, reader);
+					GetStoreQuery val2 = (GetStoreQuery)BclHelpers.GetUninitializedObject(typeof(GetStoreQuery));
+					ProtoReader.NoteObject(val2, reader);
 					obj = val2;
 				}
 				reader.SkipField();
@@ -238,8 +238,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		}
 		if (obj == null)
 		{
-			GetStoreQuery val3 = (GetStoreQuery)(object)BclHelpers.GetUninitializedObject(typeof(GetStoreQuery));
-			ProtoReader.NoteObject((object)val3, reader);
+			GetStoreQuery val3 = (GetStoreQuery)BclHelpers.GetUninitializedObject(typeof(GetStoreQuery));
+			ProtoReader.NoteObject(val3, reader);
 			obj = val3;
 		}
 		return obj;
@@ -255,7 +255,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		if (body != null)
 		{
 			ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-			SubItemToken val = ProtoWriter.StartSubItem((object)body, writer);
+			SubItemToken val = ProtoWriter.StartSubItem(body, writer);
 			Write(body, writer);
 			ProtoWriter.EndSubItem(val, writer);
 		}
@@ -270,8 +270,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					Message<GetStoreQuery> val = (Message<GetStoreQuery>)(object)BclHelpers.GetUninitializedObject(typeof(Message<GetStoreQuery>));
-					ProtoReader.NoteObject((object)val, reader);
+					Message<GetStoreQuery> val = (Message<GetStoreQuery>)BclHelpers.GetUninitializedObject(typeof(Message<GetStoreQuery>));
+					ProtoReader.NoteObject(val, reader);
 					obj = val;
 				}
 				GetStoreQuery body = obj.Body;
@@ -288,8 +288,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					Message<GetStoreQuery> val5 = (Message<GetStoreQuery>)(object)BclHelpers.GetUninitializedObject(typeof(Message<GetStoreQuery>));
-					ProtoReader.NoteObject((object)val5, reader);
+					Message<GetStoreQuery> val5 = (Message<GetStoreQuery>)BclHelpers.GetUninitializedObject(typeof(Message<GetStoreQuery>));
+					ProtoReader.NoteObject(val5, reader);
 					obj = val5;
 				}
 				reader.SkipField();
@@ -297,8 +297,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		}
 		if (obj == null)
 		{
-			Message<GetStoreQuery> val6 = (Message<GetStoreQuery>)(object)BclHelpers.GetUninitializedObject(typeof(Message<GetStoreQuery>));
-			ProtoReader.NoteObject((object)val6, reader);
+			Message<GetStoreQuery> val6 = (Message<GetStoreQuery>)BclHelpers.GetUninitializedObject(typeof(Message<GetStoreQuery>));
+			ProtoReader.NoteObject(val6, reader);
 			obj = val6;
 		}
 		return obj;
@@ -357,8 +357,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					StoreItem val3 = (StoreItem)(object)BclHelpers.GetUninitializedObject(typeof(StoreItem));
-					ProtoReader.NoteObject((object)val3, reader);
+					StoreItem val3 = (StoreItem)BclHelpers.GetUninitializedObject(typeof(StoreItem));
+					ProtoReader.NoteObject(val3, reader);
 					obj = val3;
 				}
 				obj.ItemId = reader.ReadUInt64();
@@ -368,8 +368,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					StoreItem val2 = (StoreItem)(object)BclHelpers.GetUninitializedObject(typeof(StoreItem));
-					ProtoReader.NoteObject((object)val2, reader);
+					StoreItem val2 = (StoreItem)BclHelpers.GetUninitializedObject(typeof(StoreItem));
+					ProtoReader.NoteObject(val2, reader);
 					obj = val2;
 				}
 				obj.Quantity = reader.ReadUInt64();
@@ -379,8 +379,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					StoreItem val6 = (StoreItem)(object)BclHelpers.GetUninitializedObject(typeof(StoreItem));
-					ProtoReader.NoteObject((object)val6, reader);
+					StoreItem val6 = (StoreItem)BclHelpers.GetUninitializedObject(typeof(StoreItem));
+					ProtoReader.NoteObject(val6, reader);
 					obj = val6;
 				}
 				obj.Amount = reader.ReadUInt64();
@@ -390,8 +390,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					StoreItem val5 = (StoreItem)(object)BclHelpers.GetUninitializedObject(typeof(StoreItem));
-					ProtoReader.NoteObject((object)val5, reader);
+					StoreItem val5 = (StoreItem)BclHelpers.GetUninitializedObject(typeof(StoreItem));
+					ProtoReader.NoteObject(val5, reader);
 					obj = val5;
 				}
 				string text3 = reader.ReadString();
@@ -405,8 +405,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					StoreItem val7 = (StoreItem)(object)BclHelpers.GetUninitializedObject(typeof(StoreItem));
-					ProtoReader.NoteObject((object)val7, reader);
+					StoreItem val7 = (StoreItem)BclHelpers.GetUninitializedObject(typeof(StoreItem));
+					ProtoReader.NoteObject(val7, reader);
 					obj = val7;
 				}
 				// Vat is read as its own field; nothing here combines it with Amount or Quantity,
@@ -418,8 +418,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					StoreItem val4 = (StoreItem)(object)BclHelpers.GetUninitializedObject(typeof(StoreItem));
-					ProtoReader.NoteObject((object)val4, reader);
+					StoreItem val4 = (StoreItem)BclHelpers.GetUninitializedObject(typeof(StoreItem));
+					ProtoReader.NoteObject(val4, reader);
 					obj = val4;
 				}
 				string text2 = reader.ReadString();
@@ -433,8 +433,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					StoreItem val = (StoreItem)(object)BclHelpers.GetUninitializedObject(typeof(StoreItem));
-					ProtoReader.NoteObject((object)val, reader);
+					StoreItem val = (StoreItem)BclHelpers.GetUninitializedObject(typeof(StoreItem));
+					ProtoReader.NoteObject(val, reader);
 					obj = val;
 				}
 				reader.SkipField();
@@ -444,8 +444,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		}
 		if (obj == null)
 		{
-			StoreItem val8 = (StoreItem)(object)BclHelpers.GetUninitializedObject(typeof(StoreItem));
-			ProtoReader.NoteObject((object)val8, reader);
+			StoreItem val8 = (StoreItem)BclHelpers.GetUninitializedObject(typeof(StoreItem));
+			ProtoReader.NoteObject(val8, reader);
 			obj = val8;
 		}
 		return obj;
@@ -461,7 +461,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		if (body != null)
 		{
 			ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-			SubItemToken val = ProtoWriter.StartSubItem((object)body, writer);
+			SubItemToken val = ProtoWriter.StartSubItem(body, writer);
 			Write(body, writer);
 			ProtoWriter.EndSubItem(val, writer);
 		}
@@ -476,8 +476,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					Message<StoreItem> val = (Message<StoreItem>)(object)BclHelpers.GetUninitializedObject(typeof(Message<StoreItem>));
-					ProtoReader.NoteObject((object)val, reader);
+					Message<StoreItem> val = (Message<StoreItem>)BclHelpers.GetUninitializedObject(typeof(Message<StoreItem>));
+					ProtoReader.NoteObject(val, reader);
 					obj = val;
 				}
 				StoreItem body = obj.Body;
@@ -494,8 +494,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					Message<StoreItem> val5 = (Message<StoreItem>)(object)BclHelpers.GetUninitializedObject(typeof(Message<StoreItem>));
-					ProtoReader.NoteObject((object)val5, reader);
+					Message<StoreItem> val5 = (Message<StoreItem>)BclHelpers.GetUninitializedObject(typeof(Message<StoreItem>));
+					ProtoReader.NoteObject(val5, reader);
 					obj = val5;
 				}
 				reader.SkipField();
@@ -503,8 +503,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		}
 		if (obj == null)
 		{
-			Message<StoreItem> val6 = (Message<StoreItem>)(object)BclHelpers.GetUninitializedObject(typeof(Message<StoreItem>));
-			ProtoReader.NoteObject((object)val6, reader);
+			Message<StoreItem> val6 = (Message<StoreItem>)BclHelpers.GetUninitializedObject(typeof(Message<StoreItem>));
+			ProtoReader.NoteObject(val6, reader);
 			obj = val6;
 		}
 		return obj;
@@ -545,8 +545,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					AndroidReceiptPaymentOption val2 = (AndroidReceiptPaymentOption)(object)BclHelpers.GetUninitializedObject(typeof(AndroidReceiptPaymentOption));
-					ProtoReader.NoteObject((object)val2, reader);
+					AndroidReceiptPaymentOption val2 = (AndroidReceiptPaymentOption)BclHelpers.GetUninitializedObject(typeof(AndroidReceiptPaymentOption));
+					ProtoReader.NoteObject(val2, reader);
 					obj = val2;
 				}
 				// Receipt text is stored as read with no validation, and the signature is likewise
@@ -562,8 +562,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					AndroidReceiptPaymentOption val3 = (AndroidReceiptPaymentOption)(object)BclHelpers.GetUninitializedObject(typeof(AndroidReceiptPaymentOption));
-					ProtoReader.NoteObject((object)val3, reader);
+					AndroidReceiptPaymentOption val3 = (AndroidReceiptPaymentOption)BclHelpers.GetUninitializedObject(typeof(AndroidReceiptPaymentOption));
+					ProtoReader.NoteObject(val3, reader);
 					obj = val3;
 				}
 				string text = reader.ReadString();
@@ -577,8 +577,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					AndroidReceiptPaymentOption val = (AndroidReceiptPaymentOption)(object)BclHelpers.GetUninitializedObject(typeof(AndroidReceiptPaymentOption));
-					ProtoReader.NoteObject((object)val, reader);
+					AndroidReceiptPaymentOption val = (AndroidReceiptPaymentOption)BclHelpers.GetUninitializedObject(typeof(AndroidReceiptPaymentOption));
+					ProtoReader.NoteObject(val, reader);
 					obj = val;
 				}
 				reader.SkipField();
@@ -590,8 +590,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		// left at their uninitialized default, since no constructor runs.
 		if (obj == null)
 		{
-			AndroidReceiptPaymentOption val4 = (AndroidReceiptPaymentOption)(object)BclHelpers.GetUninitializedObject(typeof(AndroidReceiptPaymentOption));
-			ProtoReader.NoteObject((object)val4, reader);
+			AndroidReceiptPaymentOption val4 = (AndroidReceiptPaymentOption)BclHelpers.GetUninitializedObject(typeof(AndroidReceiptPaymentOption));
+			ProtoReader.NoteObject(val4, reader);
 			obj = val4;
 		}
 		return obj;

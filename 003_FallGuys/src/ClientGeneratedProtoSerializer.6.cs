@@ -24,7 +24,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           // NoteObject registers the new instance with the reader before any field is assigned.
           // Every case repeats this so that whichever field comes first creates the object.
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
           string str1 = reader.ReadString();
           // A null string leaves the existing value in place rather than clearing it, so a merge
           // keeps the earlier value.
@@ -36,7 +36,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           continue;
         case 2:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
           string str2 = reader.ReadString();
           if (str2 != null)
           {
@@ -46,7 +46,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           continue;
         case 3:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
           string str3 = reader.ReadString();
           if (str3 != null)
           {
@@ -56,7 +56,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           continue;
         case 4:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
           string str4 = reader.ReadString();
           if (str4 != null)
           {
@@ -66,7 +66,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           continue;
         case 5:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
           string str5 = reader.ReadString();
           if (str5 != null)
           {
@@ -76,7 +76,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           continue;
         case 6:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
           string str6 = reader.ReadString();
           if (str6 != null)
           {
@@ -89,7 +89,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         // kept in step with its own peer definition.
         case 7:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
           string str7 = reader.ReadString();
           if (str7 != null)
           {
@@ -99,7 +99,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           continue;
         case 8:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
           // The wire integer is cast straight to the enum with no range check. An unknown value
           // such as 7 is stored as-is, not rejected.
           FallGuys.Gateway.Protocol.Client.Entitlements.SyncPointType syncPointType = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncPointType) reader.ReadInt32();
@@ -107,7 +107,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           continue;
         case 9:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
           string str8 = reader.ReadString();
           if (str8 != null)
           {
@@ -117,7 +117,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           continue;
         case 10:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
           string str9 = reader.ReadString();
           if (str9 != null)
           {
@@ -127,7 +127,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           continue;
         case 11:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
           string str10 = reader.ReadString();
           if (str10 != null)
           {
@@ -137,7 +137,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           continue;
         case 12:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
           string str11 = reader.ReadString();
           if (str11 != null)
           {
@@ -150,7 +150,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           // can still be read. The object is still created so an unknown-only payload yields an
           // instance.
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
           reader.SkipField();
           continue;
       }
@@ -158,7 +158,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     // An empty payload, with no fields at all, still produces a default instance here rather than
     // null.
     if (obj == null)
-      ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
+      ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
     return obj;
   }
 
@@ -179,7 +179,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
     // StartSubItem and EndSubItem must stay paired around the nested write so the length prefix
     // covers exactly the body bytes.
-    SubItemToken token = ProtoWriter.StartSubItem((object) body, writer);
+    SubItemToken token = ProtoWriter.StartSubItem(body, writer);
     Write(body, writer);
     ProtoWriter.EndSubItem(token, writer);
   }
@@ -196,7 +196,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
       {
         case 1:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand>) BclHelpers.GetUninitializedObject(typeof (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand>))), reader);
+            ProtoReader.NoteObject((obj = (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand>) BclHelpers.GetUninitializedObject(typeof (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand>))), reader);
           // StartSubItem limits the reader to the body's length prefix, so the nested Read stops
           // at the end of the body rather than at the end of the stream.
           SubItemToken token = ProtoReader.StartSubItem(reader);
@@ -213,14 +213,14 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           continue;
         default:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand>) BclHelpers.GetUninitializedObject(typeof (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand>))), reader);
+            ProtoReader.NoteObject((obj = (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand>) BclHelpers.GetUninitializedObject(typeof (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand>))), reader);
           reader.SkipField();
           continue;
       }
     }
     // An empty envelope still yields an instance, with Body left unset.
     if (obj == null)
-      ProtoReader.NoteObject((object) (obj = (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand>) BclHelpers.GetUninitializedObject(typeof (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand>))), reader);
+      ProtoReader.NoteObject((obj = (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand>) BclHelpers.GetUninitializedObject(typeof (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand>))), reader);
     return obj;
   }
 
@@ -329,7 +329,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
       {
         case 1:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
           string str1 = reader.ReadString();
           if (str1 != null)
           {
@@ -339,7 +339,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           continue;
         case 2:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
           string str2 = reader.ReadString();
           if (str2 != null)
           {
@@ -349,7 +349,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           continue;
         case 3:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
           string str3 = reader.ReadString();
           if (str3 != null)
           {
@@ -359,7 +359,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           continue;
         case 4:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
           string str4 = reader.ReadString();
           if (str4 != null)
           {
@@ -369,7 +369,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           continue;
         case 5:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
           string str5 = reader.ReadString();
           if (str5 != null)
           {
@@ -379,7 +379,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           continue;
         case 6:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
           string str6 = reader.ReadString();
           if (str6 != null)
           {
@@ -389,7 +389,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           continue;
         case 7:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
           string str7 = reader.ReadString();
           if (str7 != null)
           {
@@ -399,7 +399,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           continue;
         case 8:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
           // The integer is cast to the enum without validation, so out-of-range values are kept.
           FallGuys.Gateway.Protocol.Client.Entitlements.SyncPointType syncPointType = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncPointType) reader.ReadInt32();
           obj.SyncPoint = syncPointType;
@@ -408,7 +408,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         // same number.
         case 9:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
           string str8 = reader.ReadString();
           if (str8 != null)
           {
@@ -418,7 +418,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           continue;
         case 10:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
           string str9 = reader.ReadString();
           if (str9 != null)
           {
@@ -428,7 +428,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           continue;
         case 11:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
           string str10 = reader.ReadString();
           if (str10 != null)
           {
@@ -438,7 +438,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           continue;
         case 12:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
           string str11 = reader.ReadString();
           if (str11 != null)
           {
@@ -448,7 +448,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           continue;
         case 13:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
           string str12 = reader.ReadString();
           if (str12 != null)
           {
@@ -460,14 +460,14 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         // senders.
         default:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
           reader.SkipField();
           continue;
       }
     }
     // An empty payload still returns a default instance, never null.
     if (obj == null)
-      ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
+      ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
     return obj;
   }
 
@@ -484,7 +484,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
       return;
     // The nested command is framed as a length-delimited sub-item under field 1.
     ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-    SubItemToken token = ProtoWriter.StartSubItem((object) body, writer);
+    SubItemToken token = ProtoWriter.StartSubItem(body, writer);
     Write(body, writer);
     ProtoWriter.EndSubItem(token, writer);
   }
@@ -502,7 +502,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
       {
         case 1:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand>) BclHelpers.GetUninitializedObject(typeof (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand>))), reader);
+            ProtoReader.NoteObject((obj = (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand>) BclHelpers.GetUninitializedObject(typeof (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand>))), reader);
           // The sub-item token bounds the nested read to the body bytes and must be ended after
           // it.
           SubItemToken token = ProtoReader.StartSubItem(reader);
@@ -516,13 +516,13 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           continue;
         default:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand>) BclHelpers.GetUninitializedObject(typeof (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand>))), reader);
+            ProtoReader.NoteObject((obj = (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand>) BclHelpers.GetUninitializedObject(typeof (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand>))), reader);
           reader.SkipField();
           continue;
       }
     }
     if (obj == null)
-      ProtoReader.NoteObject((object) (obj = (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand>) BclHelpers.GetUninitializedObject(typeof (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand>))), reader);
+      ProtoReader.NoteObject((obj = (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand>) BclHelpers.GetUninitializedObject(typeof (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand>))), reader);
     return obj;
   }
 }

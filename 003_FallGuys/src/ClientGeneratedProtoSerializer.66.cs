@@ -23,7 +23,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				{
 					// GetUninitializedObject bypasses constructors, so field initializers and
 					// constructor defaults do not run on objects created here.
-					global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption> obj2 = (global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>)(object)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>));
+					global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption> obj2 = (global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>));
 					// NoteObject registers the instance with the reader as soon as it exists,
 					// before any fields are filled in.
 					ProtoReader.NoteObject(obj2, r);
@@ -34,7 +34,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			case 1:
 				if (a == null)
 				{
-					global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption> obj = (global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>)(object)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>));
+					global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption> obj = (global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>));
 					ProtoReader.NoteObject(obj, r);
 					a = obj;
 				}
@@ -59,7 +59,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		// Reached when the stream had no fields at all; the caller still gets a non-null instance.
 		if (a == null)
 		{
-			global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption> obj3 = (global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>)(object)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>));
+			global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption> obj3 = (global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>));
 			ProtoReader.NoteObject(obj3, r);
 			a = obj3;
 		}
@@ -114,7 +114,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			default:
 				if (a == null)
 				{
-					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand obj = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand)(object)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand));
+					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand obj = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand));
 					ProtoReader.NoteObject(obj, r);
 					a = obj;
 				}
@@ -124,7 +124,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (a == null)
 				{
-					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand obj2 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand)(object)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand));
+					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand obj2 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand));
 					ProtoReader.NoteObject(obj2, r);
 					a = obj2;
 				}
@@ -141,7 +141,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (a == null)
 				{
-					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand obj3 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand)(object)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand));
+					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand obj3 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand));
 					ProtoReader.NoteObject(obj3, r);
 					a = obj3;
 				}
@@ -153,7 +153,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (a == null)
 				{
-					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand obj4 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand)(object)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand));
+					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand obj4 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand));
 					ProtoReader.NoteObject(obj4, r);
 					a = obj4;
 				}
@@ -165,7 +165,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (a == null)
 				{
-					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand obj5 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand)(object)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand));
+					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand obj5 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand));
 					ProtoReader.NoteObject(obj5, r);
 					a = obj5;
 				}
@@ -180,7 +180,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		}
 		if (a == null)
 		{
-			global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand obj6 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand)(object)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand));
+			global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand obj6 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand));
 			ProtoReader.NoteObject(obj6, r);
 			a = obj6;
 		}
@@ -220,7 +220,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			default:
 				if (a == null)
 				{
-					global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand> obj = (global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>)(object)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>));
+					global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand> obj = (global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>));
 					ProtoReader.NoteObject(obj, r);
 					a = obj;
 				}
@@ -229,7 +229,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			case 1:
 				if (a == null)
 				{
-					global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand> obj2 = (global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>)(object)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>));
+					global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand> obj2 = (global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>));
 					ProtoReader.NoteObject(obj2, r);
 					a = obj2;
 				}
@@ -248,7 +248,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		}
 		if (a == null)
 		{
-			global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand> obj3 = (global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>)(object)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>));
+			global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand> obj3 = (global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>));
 			ProtoReader.NoteObject(obj3, r);
 			a = obj3;
 		}
@@ -341,7 +341,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			default:
 				if (a == null)
 				{
-					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption obj = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)(object)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
+					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption obj = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
 					ProtoReader.NoteObject(obj, r);
 					a = obj;
 				}
@@ -351,7 +351,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (a == null)
 				{
-					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption obj2 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)(object)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
+					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption obj2 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
 					ProtoReader.NoteObject(obj2, r);
 					a = obj2;
 				}
@@ -366,7 +366,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (a == null)
 				{
-					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption obj3 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)(object)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
+					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption obj3 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
 					ProtoReader.NoteObject(obj3, r);
 					a = obj3;
 				}
@@ -381,7 +381,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (a == null)
 				{
-					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption obj4 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)(object)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
+					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption obj4 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
 					ProtoReader.NoteObject(obj4, r);
 					a = obj4;
 				}
@@ -396,7 +396,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (a == null)
 				{
-					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption obj5 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)(object)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
+					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption obj5 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
 					ProtoReader.NoteObject(obj5, r);
 					a = obj5;
 				}
@@ -411,7 +411,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (a == null)
 				{
-					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption obj6 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)(object)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
+					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption obj6 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
 					ProtoReader.NoteObject(obj6, r);
 					a = obj6;
 				}
@@ -426,7 +426,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (a == null)
 				{
-					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption obj7 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)(object)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
+					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption obj7 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
 					ProtoReader.NoteObject(obj7, r);
 					a = obj7;
 				}
@@ -438,7 +438,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (a == null)
 				{
-					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption obj8 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)(object)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
+					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption obj8 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
 					ProtoReader.NoteObject(obj8, r);
 					a = obj8;
 				}
@@ -481,7 +481,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (a == null)
 				{
-					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption obj9 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)(object)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
+					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption obj9 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
 					ProtoReader.NoteObject(obj9, r);
 					a = obj9;
 				}
@@ -502,7 +502,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		}
 		if (a == null)
 		{
-			global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption obj10 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)(object)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
+			global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption obj10 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
 			ProtoReader.NoteObject(obj10, r);
 			a = obj10;
 		}
@@ -541,7 +541,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			default:
 				if (a == null)
 				{
-					global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption> obj = (global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>)(object)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>));
+					global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption> obj = (global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>));
 					ProtoReader.NoteObject(obj, r);
 					a = obj;
 				}
@@ -550,7 +550,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			case 1:
 				if (a == null)
 				{
-					global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption> obj2 = (global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>)(object)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>));
+					global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption> obj2 = (global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>));
 					ProtoReader.NoteObject(obj2, r);
 					a = obj2;
 				}
@@ -571,7 +571,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		}
 		if (a == null)
 		{
-			global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption> obj3 = (global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>)(object)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>));
+			global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption> obj3 = (global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>));
 			ProtoReader.NoteObject(obj3, r);
 			a = obj3;
 		}

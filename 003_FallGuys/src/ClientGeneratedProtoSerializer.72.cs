@@ -24,7 +24,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           // Each branch creates the object lazily and registers it with NoteObject before filling
           // it, so the reader knows the instance while nested items are being read.
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (MatchDto)BclHelpers.GetUninitializedObject(typeof (MatchDto))), source);
+            ProtoReader.NoteObject((obj = (MatchDto)BclHelpers.GetUninitializedObject(typeof (MatchDto))), source);
           string str;
           // A null string leaves any earlier value in place; the last non-null occurrence of the
           // field wins.
@@ -36,7 +36,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           continue;
         case 2:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (MatchDto)BclHelpers.GetUninitializedObject(typeof (MatchDto))), source);
+            ProtoReader.NoteObject((obj = (MatchDto)BclHelpers.GetUninitializedObject(typeof (MatchDto))), source);
           string str1;
           if ((str1 = source.ReadString()) != null)
           {
@@ -46,7 +46,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           continue;
         case 3:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (MatchDto)BclHelpers.GetUninitializedObject(typeof (MatchDto))), source);
+            ProtoReader.NoteObject((obj = (MatchDto)BclHelpers.GetUninitializedObject(typeof (MatchDto))), source);
           int num = source.ReadInt32();
           // Presence of field 3 is what makes MedianAbilityScore non-null. If the field is absent,
           // the value stays null, which is distinct from 0.
@@ -54,7 +54,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           continue;
         case 4:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (MatchDto)BclHelpers.GetUninitializedObject(typeof (MatchDto))), source);
+            ProtoReader.NoteObject((obj = (MatchDto)BclHelpers.GetUninitializedObject(typeof (MatchDto))), source);
           List<PartyDto> parties;
           List<PartyDto> partyDtoList1 = parties = obj.Parties;
           if (parties == null)
@@ -86,13 +86,13 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           continue;
         case 5:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (MatchDto)BclHelpers.GetUninitializedObject(typeof (MatchDto))), source);
+            ProtoReader.NoteObject((obj = (MatchDto)BclHelpers.GetUninitializedObject(typeof (MatchDto))), source);
           int num1 = source.ReadInt32();
           obj.NumBots = num1;
           continue;
         case 7:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (MatchDto)BclHelpers.GetUninitializedObject(typeof (MatchDto))), source);
+            ProtoReader.NoteObject((obj = (MatchDto)BclHelpers.GetUninitializedObject(typeof (MatchDto))), source);
           string str2;
           if ((str2 = source.ReadString()) != null)
           {
@@ -102,14 +102,14 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           continue;
         default:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (MatchDto)BclHelpers.GetUninitializedObject(typeof (MatchDto))), source);
+            ProtoReader.NoteObject((obj = (MatchDto)BclHelpers.GetUninitializedObject(typeof (MatchDto))), source);
           source.SkipField();
           continue;
       }
     }
     // An empty message still yields an instance, never null, so callers always get an object back.
     if (obj == null)
-      ProtoReader.NoteObject((object) (obj = (MatchDto)BclHelpers.GetUninitializedObject(typeof (MatchDto))), source);
+      ProtoReader.NoteObject((obj = (MatchDto)BclHelpers.GetUninitializedObject(typeof (MatchDto))), source);
     return obj;
   }
   
@@ -129,7 +129,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
     // StartSubItem/EndSubItem must stay paired around the nested write so the length prefix covers
     // exactly the body bytes.
-    SubItemToken token = ProtoWriter.StartSubItem((object) body, dest);
+    SubItemToken token = ProtoWriter.StartSubItem(body, dest);
     ClientGeneratedProtoSerializer.Write(body, dest);
     ProtoWriter.EndSubItem(token, dest);
   }
@@ -142,7 +142,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
       if (fieldNumber == 1)
       {
         if (obj == null)
-          ProtoReader.NoteObject((object) (obj = (Message<MatchDto>) BclHelpers.GetUninitializedObject(typeof (Message<MatchDto>))), source);
+          ProtoReader.NoteObject((obj = (Message<MatchDto>) BclHelpers.GetUninitializedObject(typeof (Message<MatchDto>))), source);
         MatchDto body = obj.Body;
         SubItemToken token = ProtoReader.StartSubItem(source);
         // The existing Body is passed so that repeated field-1 payloads merge into one match.
@@ -155,12 +155,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
       else
       {
         if (obj == null)
-          ProtoReader.NoteObject((object) (obj = (Message<MatchDto>) BclHelpers.GetUninitializedObject(typeof (Message<MatchDto>))), source);
+          ProtoReader.NoteObject((obj = (Message<MatchDto>) BclHelpers.GetUninitializedObject(typeof (Message<MatchDto>))), source);
         source.SkipField();
       }
     }
     if (obj == null)
-      ProtoReader.NoteObject((object) (obj = (Message<MatchDto>) BclHelpers.GetUninitializedObject(typeof (Message<MatchDto>))), source);
+      ProtoReader.NoteObject((obj = (Message<MatchDto>) BclHelpers.GetUninitializedObject(typeof (Message<MatchDto>))), source);
     return obj;
   }
   
@@ -189,7 +189,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     foreach (PlayerDto playerDto in players)
     {
       ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
-      SubItemToken token = ProtoWriter.StartSubItem((object) playerDto, dest);
+      SubItemToken token = ProtoWriter.StartSubItem(playerDto, dest);
       ClientGeneratedProtoSerializer.Write(playerDto, dest);
       ProtoWriter.EndSubItem(token, dest);
     }
@@ -204,13 +204,13 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
       {
         case 1:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (PartyDto) BclHelpers.GetUninitializedObject(typeof (PartyDto))), source);
+            ProtoReader.NoteObject((obj = (PartyDto) BclHelpers.GetUninitializedObject(typeof (PartyDto))), source);
           int num = source.ReadInt32();
           obj.GroupId = new int?(num);
           continue;
         case 2:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (PartyDto) BclHelpers.GetUninitializedObject(typeof (PartyDto))), source);
+            ProtoReader.NoteObject((obj = (PartyDto) BclHelpers.GetUninitializedObject(typeof (PartyDto))), source);
           List<PlayerDto> players1;
           List<PlayerDto> playerDtoList1 = players1 = obj.Players;
           if (players1 == null)
@@ -238,13 +238,13 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           continue;
         default:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (PartyDto) BclHelpers.GetUninitializedObject(typeof (PartyDto))), source);
+            ProtoReader.NoteObject((obj = (PartyDto) BclHelpers.GetUninitializedObject(typeof (PartyDto))), source);
           source.SkipField();
           continue;
       }
     }
     if (obj == null)
-      ProtoReader.NoteObject((object) (obj = (PartyDto) BclHelpers.GetUninitializedObject(typeof (PartyDto))), source);
+      ProtoReader.NoteObject((obj = (PartyDto) BclHelpers.GetUninitializedObject(typeof (PartyDto))), source);
     return obj;
   }
   
@@ -256,7 +256,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     if (body == null)
       return;
     ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-    SubItemToken token = ProtoWriter.StartSubItem((object) body, dest);
+    SubItemToken token = ProtoWriter.StartSubItem(body, dest);
     ClientGeneratedProtoSerializer.Write(body, dest);
     ProtoWriter.EndSubItem(token, dest);
   }
@@ -269,7 +269,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
       if (fieldNumber == 1)
       {
         if (obj == null)
-          ProtoReader.NoteObject((object) (obj = (Message<PartyDto>) BclHelpers.GetUninitializedObject(typeof (Message<PartyDto>))), source);
+          ProtoReader.NoteObject((obj = (Message<PartyDto>) BclHelpers.GetUninitializedObject(typeof (Message<PartyDto>))), source);
         PartyDto body = obj.Body;
         SubItemToken token = ProtoReader.StartSubItem(source);
         PartyDto partyDto = ClientGeneratedProtoSerializer.Read(body, source);
@@ -281,12 +281,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
       else
       {
         if (obj == null)
-          ProtoReader.NoteObject((object) (obj = (Message<PartyDto>) BclHelpers.GetUninitializedObject(typeof (Message<PartyDto>))), source);
+          ProtoReader.NoteObject((obj = (Message<PartyDto>) BclHelpers.GetUninitializedObject(typeof (Message<PartyDto>))), source);
         source.SkipField();
       }
     }
     if (obj == null)
-      ProtoReader.NoteObject((object) (obj = (Message<PartyDto>) BclHelpers.GetUninitializedObject(typeof (Message<PartyDto>))), source);
+      ProtoReader.NoteObject((obj = (Message<PartyDto>) BclHelpers.GetUninitializedObject(typeof (Message<PartyDto>))), source);
     return obj;
   }
   
@@ -331,7 +331,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     if (internalAccountName != null)
     {
       ProtoWriter.WriteFieldHeader(6, WireType.String, dest);
-      SubItemToken token = ProtoWriter.StartSubItem((object) internalAccountName, dest);
+      SubItemToken token = ProtoWriter.StartSubItem(internalAccountName, dest);
       ClientGeneratedProtoSerializer.Write(internalAccountName, dest);
       ProtoWriter.EndSubItem(token, dest);
     }
@@ -347,7 +347,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     if (playerOptionsDto == null)
       return;
     ProtoWriter.WriteFieldHeader(8, WireType.String, dest);
-    SubItemToken token1 = ProtoWriter.StartSubItem((object) playerOptionsDto, dest);
+    SubItemToken token1 = ProtoWriter.StartSubItem(playerOptionsDto, dest);
     ClientGeneratedProtoSerializer.Write(playerOptionsDto, dest);
     ProtoWriter.EndSubItem(token1, dest);
   }
@@ -365,7 +365,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
       {
         case 1:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (PlayerDto) BclHelpers.GetUninitializedObject(typeof (PlayerDto))), source);
+            ProtoReader.NoteObject((obj = (PlayerDto) BclHelpers.GetUninitializedObject(typeof (PlayerDto))), source);
           string str;
           if ((str = source.ReadString()) != null)
           {
@@ -375,7 +375,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           continue;
         case 2:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (PlayerDto) BclHelpers.GetUninitializedObject(typeof (PlayerDto))), source);
+            ProtoReader.NoteObject((obj = (PlayerDto) BclHelpers.GetUninitializedObject(typeof (PlayerDto))), source);
           string str1;
           if ((str1 = source.ReadString()) != null)
           {
@@ -385,7 +385,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           continue;
         case 3:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (PlayerDto) BclHelpers.GetUninitializedObject(typeof (PlayerDto))), source);
+            ProtoReader.NoteObject((obj = (PlayerDto) BclHelpers.GetUninitializedObject(typeof (PlayerDto))), source);
           string str2;
           if ((str2 = source.ReadString()) != null)
           {
@@ -395,7 +395,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           continue;
         case 4:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (PlayerDto) BclHelpers.GetUninitializedObject(typeof (PlayerDto))), source);
+            ProtoReader.NoteObject((obj = (PlayerDto) BclHelpers.GetUninitializedObject(typeof (PlayerDto))), source);
           string str3;
           if ((str3 = source.ReadString()) != null)
           {
@@ -405,13 +405,13 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           continue;
         case 5:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (PlayerDto) BclHelpers.GetUninitializedObject(typeof (PlayerDto))), source);
+            ProtoReader.NoteObject((obj = (PlayerDto) BclHelpers.GetUninitializedObject(typeof (PlayerDto))), source);
           int num = source.ReadInt32();
           obj.ContentTargetingIndex = num;
           continue;
         case 6:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (PlayerDto) BclHelpers.GetUninitializedObject(typeof (PlayerDto))), source);
+            ProtoReader.NoteObject((obj = (PlayerDto) BclHelpers.GetUninitializedObject(typeof (PlayerDto))), source);
           SubItemToken token1 = ProtoReader.StartSubItem(source);
           // The current InternalAccountName is passed in, so a second occurrence of field 6 merges
           // into the same object instead of replacing it.
@@ -426,14 +426,14 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           continue;
         case 7:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (PlayerDto) BclHelpers.GetUninitializedObject(typeof (PlayerDto))), source);
+            ProtoReader.NoteObject((obj = (PlayerDto) BclHelpers.GetUninitializedObject(typeof (PlayerDto))), source);
           int num1 = source.ReadInt32();
           // Any occurrence of field 7 sets SkillScore, so a sent 0 becomes a non-null 0.
           obj.SkillScore = new int?(num1);
           continue;
         case 8:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (PlayerDto) BclHelpers.GetUninitializedObject(typeof (PlayerDto))), source);
+            ProtoReader.NoteObject((obj = (PlayerDto) BclHelpers.GetUninitializedObject(typeof (PlayerDto))), source);
           SubItemToken token2 = ProtoReader.StartSubItem(source);
           // Passing the current options object merges repeated field-8 payloads into one instance,
           // matching protobuf's rule for embedded messages.
@@ -448,13 +448,13 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           continue;
         default:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (PlayerDto) BclHelpers.GetUninitializedObject(typeof (PlayerDto))), source);
+            ProtoReader.NoteObject((obj = (PlayerDto) BclHelpers.GetUninitializedObject(typeof (PlayerDto))), source);
           source.SkipField();
           continue;
       }
     }
     if (obj == null)
-      ProtoReader.NoteObject((object) (obj = (PlayerDto) BclHelpers.GetUninitializedObject(typeof (PlayerDto))), source);
+      ProtoReader.NoteObject((obj = (PlayerDto) BclHelpers.GetUninitializedObject(typeof (PlayerDto))), source);
     return obj;
   }
   
@@ -466,7 +466,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     if (body == null)
       return;
     ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-    SubItemToken token = ProtoWriter.StartSubItem((object) body, dest);
+    SubItemToken token = ProtoWriter.StartSubItem(body, dest);
     ClientGeneratedProtoSerializer.Write(body, dest);
     ProtoWriter.EndSubItem(token, dest);
   }
@@ -479,7 +479,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
       if (fieldNumber == 1)
       {
         if (obj == null)
-          ProtoReader.NoteObject((object) (obj = (Message<PlayerDto>) BclHelpers.GetUninitializedObject(typeof (Message<PlayerDto>))), source);
+          ProtoReader.NoteObject((obj = (Message<PlayerDto>) BclHelpers.GetUninitializedObject(typeof (Message<PlayerDto>))), source);
         PlayerDto body = obj.Body;
         SubItemToken token = ProtoReader.StartSubItem(source);
         PlayerDto playerDto = ClientGeneratedProtoSerializer.Read(body, source);
@@ -491,12 +491,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
       else
       {
         if (obj == null)
-          ProtoReader.NoteObject((object) (obj = (Message<PlayerDto>) BclHelpers.GetUninitializedObject(typeof (Message<PlayerDto>))), source);
+          ProtoReader.NoteObject((obj = (Message<PlayerDto>) BclHelpers.GetUninitializedObject(typeof (Message<PlayerDto>))), source);
         source.SkipField();
       }
     }
     if (obj == null)
-      ProtoReader.NoteObject((object) (obj = (Message<PlayerDto>) BclHelpers.GetUninitializedObject(typeof (Message<PlayerDto>))), source);
+      ProtoReader.NoteObject((obj = (Message<PlayerDto>) BclHelpers.GetUninitializedObject(typeof (Message<PlayerDto>))), source);
     return obj;
   }
   

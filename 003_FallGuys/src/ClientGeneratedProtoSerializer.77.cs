@@ -85,19 +85,19 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
           // initializer runs. NoteObject registers it with the reader right after creation so
           // reference tracking sees it before its fields are filled. Every case repeats this
           // because any field may come first.
-          if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest))), reader);
+          if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest))), reader);
           val = reader.ReadString();
           // ReadString does not return null for a present field. The check keeps the existing
           // property value if it does.
           if (val != null) ins.IdentityType = val;
           continue;
         case 2:
-          if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest))), reader);
+          if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest))), reader);
           val = reader.ReadString();
           if (val != null) ins.IdentityToken = val;
           continue;
         case 3:
-          if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest))), reader);
+          if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest))), reader);
           // Entries are merged into any dictionary already on the instance, and a new one is made
           // only when it is null. Reading into an existing object therefore adds to or overwrites
           // its entries and does not replace them.
@@ -137,19 +137,19 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
           if(dict_IdentityProperties != null) ins.IdentityProperties = dict_IdentityProperties;
           continue;
         case 4:
-          if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest))), reader);
+          if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest))), reader);
           val = reader.ReadString();
           if (val != null) ins.IdentityTypeToRemove = val;
           continue;
         case 5:
-          if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest))), reader);
+          if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest))), reader);
           val = reader.ReadString();
           if (val != null) ins.IdentityIdToRemove = val;
           continue;
         // Unknown field numbers are skipped, not rejected, so newer senders with extra fields can
         // still be read.
         default: {
-          if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest))), reader);
+          if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest))), reader);
           reader.SkipField();
           break;
         }
@@ -158,7 +158,7 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
     // An empty payload never enters the loop, so the instance is created here. Read therefore
     // never returns null, and every string property left unset stays at its uninitialized default
     // of null.
-    if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest))), reader);
+    if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest))), reader);
     return ins;
   }
   private static void Write(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest> ins, global::ProtoBuf.ProtoWriter writer) {
@@ -183,7 +183,7 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
     while ((num = reader.ReadFieldHeader()) > 0) {
       switch (num) {
         case 1:
-          if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest>))), reader);
+          if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest>))), reader);
           // The current Body is passed in, so a second field 1 in the same envelope merges into
           // the first body instead of replacing it.
           global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest val = ins.Body;
@@ -195,13 +195,13 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
           if (oneofVal != null) ins.Body = oneofVal;
           continue;
         default: {
-          if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest>))), reader);
+          if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest>))), reader);
           reader.SkipField();
           break;
         }
       }
     }
-    if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest>))), reader);
+    if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest>))), reader);
     return ins;
   }
   private static void Write(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest ins, global::ProtoBuf.ProtoWriter writer) {
@@ -230,25 +230,25 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
       global::System.Int32 val;
       switch (num) {
         case 1:
-          if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest))), reader);
+          if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest))), reader);
           val = reader.ReadInt32();
           // No range check is applied here. Whatever integer arrives, including zero or negative,
           // is stored as is.
           ins.Page = val;
           continue;
         case 2:
-          if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest))), reader);
+          if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest))), reader);
           val = reader.ReadInt32();
           ins.Count = val;
           continue;
         default: {
-          if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest))), reader);
+          if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest))), reader);
           reader.SkipField();
           break;
         }
       }
     }
-    if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest))), reader);
+    if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest))), reader);
     return ins;
   }
   private static void Write(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest> ins, global::ProtoBuf.ProtoWriter writer) {
@@ -269,7 +269,7 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
     while ((num = reader.ReadFieldHeader()) > 0) {
       switch (num) {
         case 1:
-          if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest>))), reader);
+          if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest>))), reader);
           global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest val = ins.Body;
           global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoReader.StartSubItem(reader);
           global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest oneofVal = Read(val, reader);
@@ -277,13 +277,13 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
           if (oneofVal != null) ins.Body = oneofVal;
           continue;
         default: {
-          if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest>))), reader);
+          if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest>))), reader);
           reader.SkipField();
           break;
         }
       }
     }
-    if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest>))), reader);
+    if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest>))), reader);
     return ins;
   }
   private static void Write(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest ins, global::ProtoBuf.ProtoWriter writer) {
@@ -304,18 +304,18 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
       System.String val;
       switch (num) {
         case 1:
-          if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest))), reader);
+          if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest))), reader);
           val = reader.ReadString();
           if (val != null) ins.AccountId = val;
           continue;
         default: {
-          if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest))), reader);
+          if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest))), reader);
           reader.SkipField();
           break;
         }
       }
     }
-    if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest))), reader);
+    if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest))), reader);
     return ins;
   }
   private static void Write(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest> ins, global::ProtoBuf.ProtoWriter writer) {
@@ -336,7 +336,7 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
     while ((num = reader.ReadFieldHeader()) > 0) {
       switch (num) {
         case 1:
-          if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest>))), reader);
+          if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest>))), reader);
           global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest val = ins.Body;
           global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoReader.StartSubItem(reader);
           global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest oneofVal = Read(val, reader);
@@ -344,13 +344,13 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
           if (oneofVal != null) ins.Body = oneofVal;
           continue;
         default: {
-          if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest>))), reader);
+          if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest>))), reader);
           reader.SkipField();
           break;
         }
       }
     }
-    if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest>))), reader);
+    if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest>))), reader);
     return ins;
   }
   private static void Write(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest ins, global::ProtoBuf.ProtoWriter writer) {
@@ -381,23 +381,23 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
         case 1:
           // The two account fields are assigned by field number, not by position. Sending 2 before
           // 1 still fills each property correctly.
-          if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest))), reader);
+          if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest))), reader);
           val = reader.ReadString();
           if (val != null) ins.NewOwningAccount = val;
           continue;
         case 2:
-          if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest))), reader);
+          if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest))), reader);
           val = reader.ReadString();
           if (val != null) ins.PreviousOwningAccount = val;
           continue;
         default: {
-          if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest))), reader);
+          if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest))), reader);
           reader.SkipField();
           break;
         }
       }
     }
-    if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest))), reader);
+    if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest))), reader);
     return ins;
   }
   private static void Write(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest> ins, global::ProtoBuf.ProtoWriter writer) {

@@ -14,14 +14,14 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             switch (num)
             {
                 case 1:
-                    if ((object) value == null)
+                    if (value == null)
                     {
                         // GetUninitializedObject skips constructors, so field initializers and
                         // constructor defaults do not run on objects built during reading.
                         // NoteObject registers the object with the reader before its members are
                         // filled in.
                         Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption> obj1 = (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>));
-                        ProtoBuf.ProtoReader.NoteObject((object) obj1, source);
+                        ProtoBuf.ProtoReader.NoteObject(obj1, source);
                         value = obj1;
                     }
                     FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption body1 = value.Body;
@@ -34,17 +34,17 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption symphonyNoPaymentOption1 = subItem1;
                     // A null sub-result keeps whatever Body was already set. A repeated field 1
                     // therefore merges into the existing body instead of replacing it.
-                    if ((object) symphonyNoPaymentOption1 != null)
+                    if (symphonyNoPaymentOption1 != null)
                     {
                         value.Body = symphonyNoPaymentOption1;
                         continue;
                     }
                     continue;
                 case 2:
-                    if ((object) value == null)
+                    if (value == null)
                     {
                         Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption> obj2 = (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>));
-                        ProtoBuf.ProtoReader.NoteObject((object) obj2, source);
+                        ProtoBuf.ProtoReader.NoteObject(obj2, source);
                         value = obj2;
                     }
                     Catapult.Protocol.Internal.ErrorDescription error = value.Error;
@@ -52,7 +52,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     Catapult.Protocol.Internal.ErrorDescription subItem2 = Read(error, source);
                     ProtoBuf.ProtoReader.EndSubItem(token2, source);
                     Catapult.Protocol.Internal.ErrorDescription errorDescription = subItem2;
-                    if ((object) errorDescription != null)
+                    if (errorDescription != null)
                     {
                         value.Error = errorDescription;
                         continue;
@@ -61,20 +61,20 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             }
             // Before an unknown field is skipped, the target is created. This way even a message
             // made only of unknown fields yields a non-null result.
-            if ((object) value == null)
+            if (value == null)
             {
                 Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption> obj = (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>));
-                ProtoBuf.ProtoReader.NoteObject((object) obj, source);
+                ProtoBuf.ProtoReader.NoteObject(obj, source);
                 value = obj;
             }
             source.SkipField();
         }
         // When no field was present at all, an empty Result is still created and returned, so
         // callers never receive null from this method.
-        if ((object) value == null)
+        if (value == null)
         {
             Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption> local = (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>));
-            ProtoBuf.ProtoReader.NoteObject((object) local, source);
+            ProtoBuf.ProtoReader.NoteObject(local, source);
             value = local;
         }
         return value;
@@ -87,20 +87,20 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     private static void Write(Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand> value, ProtoBuf.ProtoWriter dest)
     {
         FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand body = value.Body;
-      if ((object)body != null)
+      if (body != null)
       {
         ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
-        ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem((object) body, dest);
+        ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(body, dest);
         // StartSubItem and EndSubItem must bracket the nested write so the length prefix covers
         // exactly the body bytes. Writing anything between them would corrupt the framing.
         ClientGeneratedProtoSerializer.Write(body, dest);
         ProtoBuf.ProtoWriter.EndSubItem(token, dest);
       }
       Catapult.Protocol.Internal.ErrorDescription error = value.Error;
-      if ((object) error == null)
+      if (error == null)
         return;
       ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, dest);
-      ProtoBuf.SubItemToken token1 = ProtoBuf.ProtoWriter.StartSubItem((object) error, dest);
+      ProtoBuf.SubItemToken token1 = ProtoBuf.ProtoWriter.StartSubItem(error, dest);
       ClientGeneratedProtoSerializer.Write(error, dest);
       ProtoBuf.ProtoWriter.EndSubItem(token1, dest);
     }
@@ -116,10 +116,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             switch (num)
             {
                 case 1:
-                    if ((object) value == null)
+                    if (value == null)
                     {
                         Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand> obj1 = (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>));
-                        ProtoBuf.ProtoReader.NoteObject((object) obj1, source);
+                        ProtoBuf.ProtoReader.NoteObject(obj1, source);
                         value = obj1;
                     }
                     FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand body1 = value.Body;
@@ -127,17 +127,17 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand subItem1 = Read(body1, source);
                     ProtoBuf.ProtoReader.EndSubItem(token1, source);
                     FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand refundsCommand1 = subItem1;
-                    if ((object) refundsCommand1 != null)
+                    if (refundsCommand1 != null)
                     {
                         value.Body = refundsCommand1;
                         continue;
                     }
                     continue;
                 case 2:
-                    if ((object) value == null)
+                    if (value == null)
                     {
                         Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand> obj2 = (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>));
-                        ProtoBuf.ProtoReader.NoteObject((object) obj2, source);
+                        ProtoBuf.ProtoReader.NoteObject(obj2, source);
                         value = obj2;
                     }
                     Catapult.Protocol.Internal.ErrorDescription error = value.Error;
@@ -145,25 +145,25 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     Catapult.Protocol.Internal.ErrorDescription subItem2 = Read(error, source);
                     ProtoBuf.ProtoReader.EndSubItem(token2, source);
                     Catapult.Protocol.Internal.ErrorDescription errorDescription = subItem2;
-                    if ((object) errorDescription != null)
+                    if (errorDescription != null)
                     {
                         value.Error = errorDescription;
                         continue;
                     }
                     continue;
             }
-            if ((object) value == null)
+            if (value == null)
             {
                 Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand> obj = (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>));
-                ProtoBuf.ProtoReader.NoteObject((object) obj, source);
+                ProtoBuf.ProtoReader.NoteObject(obj, source);
                 value = obj;
             }
             source.SkipField();
         }
-        if ((object) value == null)
+        if (value == null)
         {
             Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand> local = (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>));
-            ProtoBuf.ProtoReader.NoteObject((object) local, source);
+            ProtoBuf.ProtoReader.NoteObject(local, source);
             value = local;
         }
         return value;
@@ -171,10 +171,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     private static void Write(Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption> value, ProtoBuf.ProtoWriter dest)
     {
         FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption body = value.Body;
-      if ((object)body != null)
+      if (body != null)
       {
         ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
-        ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem((object) body, dest);
+        ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(body, dest);
         // The body is written through the PaymentOption base writer, which is expected to handle
         // the concrete subtype. The matching reader below casts the result back down to
         // SymphonySeasonPassItemPaymentOption.
@@ -182,10 +182,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         ProtoBuf.ProtoWriter.EndSubItem(token, dest);
       }
       Catapult.Protocol.Internal.ErrorDescription error = value.Error;
-      if ((object) error == null)
+      if (error == null)
         return;
       ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, dest);
-      ProtoBuf.SubItemToken token1 = ProtoBuf.ProtoWriter.StartSubItem((object) error, dest);
+      ProtoBuf.SubItemToken token1 = ProtoBuf.ProtoWriter.StartSubItem(error, dest);
       ClientGeneratedProtoSerializer.Write(error, dest);
       ProtoBuf.ProtoWriter.EndSubItem(token1, dest);
     }
@@ -197,10 +197,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             switch (num)
             {
                 case 1:
-                    if ((object) value == null)
+                    if (value == null)
                     {
                         Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption> obj1 = (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>));
-                        ProtoBuf.ProtoReader.NoteObject((object) obj1, source);
+                        ProtoBuf.ProtoReader.NoteObject(obj1, source);
                         value = obj1;
                     }
                     FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption body1 = value.Body;
@@ -210,17 +210,17 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption subItem1 = (FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption) Read((FallGuys.Store.Protocol.Client.Commands.Purchase.PaymentOption) body1, source);
                     ProtoBuf.ProtoReader.EndSubItem(token1, source);
                     FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption passItemPaymentOption1 = subItem1;
-                    if ((object) passItemPaymentOption1 != null)
+                    if (passItemPaymentOption1 != null)
                     {
                         value.Body = passItemPaymentOption1;
                         continue;
                     }
                     continue;
                 case 2:
-                    if ((object) value == null)
+                    if (value == null)
                     {
                         Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption> obj2 = (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>));
-                        ProtoBuf.ProtoReader.NoteObject((object) obj2, source);
+                        ProtoBuf.ProtoReader.NoteObject(obj2, source);
                         value = obj2;
                     }
                     Catapult.Protocol.Internal.ErrorDescription error = value.Error;
@@ -228,25 +228,25 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     Catapult.Protocol.Internal.ErrorDescription subItem2 = Read(error, source);
                     ProtoBuf.ProtoReader.EndSubItem(token2, source);
                     Catapult.Protocol.Internal.ErrorDescription errorDescription = subItem2;
-                    if ((object) errorDescription != null)
+                    if (errorDescription != null)
                     {
                         value.Error = errorDescription;
                         continue;
                     }
                     continue;
             }
-            if ((object) value == null)
+            if (value == null)
             {
                 Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption> obj = (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>));
-                ProtoBuf.ProtoReader.NoteObject((object) obj, source);
+                ProtoBuf.ProtoReader.NoteObject(obj, source);
                 value = obj;
             }
             source.SkipField();
         }
-        if ((object) value == null)
+        if (value == null)
         {
             Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption> local = (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>));
-            ProtoBuf.ProtoReader.NoteObject((object) local, source);
+            ProtoBuf.ProtoReader.NoteObject(local, source);
             value = local;
         }
         return value;
@@ -254,20 +254,20 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     private static void Write(Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption> value, ProtoBuf.ProtoWriter dest)
     {
         FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption body = value.Body;
-      if ((object)body != null)
+      if (body != null)
       {
         ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
-        ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem((object) body, dest);
+        ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(body, dest);
         // This goes through the base PaymentOption writer, mirroring the cast in the Read for
         // WindowsReceiptPaymentOption.
         ClientGeneratedProtoSerializer.Write((FallGuys.Store.Protocol.Client.Commands.Purchase.PaymentOption) body, dest);
         ProtoBuf.ProtoWriter.EndSubItem(token, dest);
       }
       Catapult.Protocol.Internal.ErrorDescription error = value.Error;
-      if ((object) error == null)
+      if (error == null)
         return;
       ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, dest);
-      ProtoBuf.SubItemToken token1 = ProtoBuf.ProtoWriter.StartSubItem((object) error, dest);
+      ProtoBuf.SubItemToken token1 = ProtoBuf.ProtoWriter.StartSubItem(error, dest);
       ClientGeneratedProtoSerializer.Write(error, dest);
       ProtoBuf.ProtoWriter.EndSubItem(token1, dest);
     }
@@ -279,10 +279,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             switch (num)
             {
                 case 1:
-                    if ((object) value == null)
+                    if (value == null)
                     {
                         Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption> obj1 = (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption>));
-                        ProtoBuf.ProtoReader.NoteObject((object) obj1, source);
+                        ProtoBuf.ProtoReader.NoteObject(obj1, source);
                         value = obj1;
                     }
                     FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption body1 = value.Body;
@@ -292,17 +292,17 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption subItem1 = (FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption) Read((FallGuys.Store.Protocol.Client.Commands.Purchase.PaymentOption) body1, source);
                     ProtoBuf.ProtoReader.EndSubItem(token1, source);
                     FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption receiptPaymentOption1 = subItem1;
-                    if ((object) receiptPaymentOption1 != null)
+                    if (receiptPaymentOption1 != null)
                     {
                         value.Body = receiptPaymentOption1;
                         continue;
                     }
                     continue;
                 case 2:
-                    if ((object) value == null)
+                    if (value == null)
                     {
                         Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption> obj2 = (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption>));
-                        ProtoBuf.ProtoReader.NoteObject((object) obj2, source);
+                        ProtoBuf.ProtoReader.NoteObject(obj2, source);
                         value = obj2;
                     }
                     Catapult.Protocol.Internal.ErrorDescription error = value.Error;
@@ -310,25 +310,25 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     Catapult.Protocol.Internal.ErrorDescription subItem2 = Read(error, source);
                     ProtoBuf.ProtoReader.EndSubItem(token2, source);
                     Catapult.Protocol.Internal.ErrorDescription errorDescription = subItem2;
-                    if ((object) errorDescription != null)
+                    if (errorDescription != null)
                     {
                         value.Error = errorDescription;
                         continue;
                     }
                     continue;
             }
-            if ((object) value == null)
+            if (value == null)
             {
                 Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption> obj = (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption>));
-                ProtoBuf.ProtoReader.NoteObject((object) obj, source);
+                ProtoBuf.ProtoReader.NoteObject(obj, source);
                 value = obj;
             }
             source.SkipField();
         }
-        if ((object) value == null)
+        if (value == null)
         {
             Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption> local = (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption>));
-            ProtoBuf.ProtoReader.NoteObject((object) local, source);
+            ProtoBuf.ProtoReader.NoteObject(local, source);
             value = local;
         }
         return value;
@@ -356,7 +356,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
       foreach (FallGuys.Match.Protocol.Client.Matches.PartyDto instance in parties)
       {
         ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, dest);
-        ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem((object) instance, dest);
+        ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(instance, dest);
         ClientGeneratedProtoSerializer.Write(instance, dest);
         ProtoBuf.ProtoWriter.EndSubItem(token, dest);
       }
@@ -373,10 +373,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             switch (num)
             {
                 case 1:
-                    if ((object) value == null)
+                    if (value == null)
                     {
                         FallGuys.Match.Protocol.Client.UpdateMatch.MatchUpdateDto obj = (FallGuys.Match.Protocol.Client.UpdateMatch.MatchUpdateDto) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (FallGuys.Match.Protocol.Client.UpdateMatch.MatchUpdateDto));
-                        ProtoBuf.ProtoReader.NoteObject((object) obj, source);
+                        ProtoBuf.ProtoReader.NoteObject(obj, source);
                         value = obj;
                     }
                     // A null string is ignored, so the earlier MatchId, if any, is kept. When
@@ -389,10 +389,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                   }
                   continue;
                 case 2:
-                    if ((object) value == null)
+                    if (value == null)
                     {
                         FallGuys.Match.Protocol.Client.UpdateMatch.MatchUpdateDto obj = (FallGuys.Match.Protocol.Client.UpdateMatch.MatchUpdateDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Match.Protocol.Client.UpdateMatch.MatchUpdateDto));
-                        ProtoBuf.ProtoReader.NoteObject((object)obj, source);
+                        ProtoBuf.ProtoReader.NoteObject(obj, source);
                         value = obj;
                     }
                     System.Collections.Generic.List<FallGuys.Match.Protocol.Client.Matches.PartyDto> partyObjects1 = value.Parties;
@@ -444,18 +444,18 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     }
                     continue;
             }
-            if ((object) value == null)
+            if (value == null)
             {
                 FallGuys.Match.Protocol.Client.UpdateMatch.MatchUpdateDto obj = (FallGuys.Match.Protocol.Client.UpdateMatch.MatchUpdateDto) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (FallGuys.Match.Protocol.Client.UpdateMatch.MatchUpdateDto));
-                ProtoBuf.ProtoReader.NoteObject((object) obj, source);
+                ProtoBuf.ProtoReader.NoteObject(obj, source);
                 value = obj;
             }
             source.SkipField();
         }
-        if ((object) value == null)
+        if (value == null)
         {
             FallGuys.Match.Protocol.Client.UpdateMatch.MatchUpdateDto matchUpdateDto = (FallGuys.Match.Protocol.Client.UpdateMatch.MatchUpdateDto) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (FallGuys.Match.Protocol.Client.UpdateMatch.MatchUpdateDto));
-            ProtoBuf.ProtoReader.NoteObject((object) matchUpdateDto, source);
+            ProtoBuf.ProtoReader.NoteObject(matchUpdateDto, source);
             value = matchUpdateDto;
         }
         return value;
@@ -469,10 +469,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         FallGuys.Match.Protocol.Client.UpdateMatch.MatchUpdateDto body = value.Body;
       // A Message with no Body produces an empty record, and reading it back gives a Message whose
       // Body is unset.
-      if ((object) body == null)
+      if (body == null)
         return;
       ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
-      ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem((object) body, dest);
+      ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(body, dest);
       ClientGeneratedProtoSerializer.Write(body, dest);
       ProtoBuf.ProtoWriter.EndSubItem(token, dest);
     }
@@ -488,10 +488,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             switch (num)
             {
                 case 1:
-                    if ((object) value == null)
+                    if (value == null)
                     {
                         Catapult.Protocol.Message<FallGuys.Match.Protocol.Client.UpdateMatch.MatchUpdateDto> obj1 = (Catapult.Protocol.Message<FallGuys.Match.Protocol.Client.UpdateMatch.MatchUpdateDto>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Message<FallGuys.Match.Protocol.Client.UpdateMatch.MatchUpdateDto>));
-                        ProtoBuf.ProtoReader.NoteObject((object) obj1, source);
+                        ProtoBuf.ProtoReader.NoteObject(obj1, source);
                         value = obj1;
                     }
                     FallGuys.Match.Protocol.Client.UpdateMatch.MatchUpdateDto body1 = value.Body;
@@ -501,25 +501,25 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     FallGuys.Match.Protocol.Client.UpdateMatch.MatchUpdateDto subItem = Read(body1, source);
                     ProtoBuf.ProtoReader.EndSubItem(token, source);
                     FallGuys.Match.Protocol.Client.UpdateMatch.MatchUpdateDto matchUpdateDto = subItem;
-                  if ((object) matchUpdateDto != null)
+                  if (matchUpdateDto != null)
                   {
                     value.Body = matchUpdateDto;
                     continue;
                   }
                   continue;
             }
-            if ((object) value == null)
+            if (value == null)
             {
                 Catapult.Protocol.Message<FallGuys.Match.Protocol.Client.UpdateMatch.MatchUpdateDto> obj = (Catapult.Protocol.Message<FallGuys.Match.Protocol.Client.UpdateMatch.MatchUpdateDto>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Message<FallGuys.Match.Protocol.Client.UpdateMatch.MatchUpdateDto>));
-                ProtoBuf.ProtoReader.NoteObject((object) obj, source);
+                ProtoBuf.ProtoReader.NoteObject(obj, source);
                 value = obj;
             }
             source.SkipField();
         }
-        if ((object) value == null)
+        if (value == null)
         {
             Catapult.Protocol.Message<FallGuys.Match.Protocol.Client.UpdateMatch.MatchUpdateDto> local = (Catapult.Protocol.Message<FallGuys.Match.Protocol.Client.UpdateMatch.MatchUpdateDto>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Message<FallGuys.Match.Protocol.Client.UpdateMatch.MatchUpdateDto>));
-            ProtoBuf.ProtoReader.NoteObject((object) local, source);
+            ProtoBuf.ProtoReader.NoteObject(local, source);
             value = local;
         }
         return value;

@@ -11,7 +11,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     private static void Write(Catapult.Protocol.Result<ClaimPendingLiveEventRewardsCommand> result, ProtoBuf.ProtoWriter writer)
     {
         ClaimPendingLiveEventRewardsCommand body;
-        if((object)(body = result.Body) != null)
+        if((body = result.Body) != null)
         {
             // Wire type String is the length-delimited encoding that nested messages use, so field
             // 1 goes out as tag byte 0x0A followed by the length and the body's bytes.
@@ -26,7 +26,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         Catapult.Protocol.Internal.ErrorDescription error;
         // The cast to object makes this a reference-null check that no user-defined equality
         // operator on the error type can intercept.
-        if((object)(error = result.Error) != null)
+        if((error = result.Error) != null)
         {
             // Field 2 with the length-delimited wire type gives tag byte 0x12.
             ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
@@ -72,7 +72,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     ProtoBuf.ProtoReader.EndSubItem(token, reader);
                     // Body is assigned only when the nested read returns an instance; a null
                     // return leaves the existing value in place.
-                    if((object)body != null)
+                    if(body != null)
                     {
                         result.Body = body;
                     }
@@ -87,7 +87,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     ProtoBuf.ProtoReader.EndSubItem(token, reader);
                     // As with the body, a null from the nested read never clears an Error that is
                     // already set.
-                    if((object)error != null)
+                    if(error != null)
                     {
                         result.Error = error;
                     }
@@ -121,7 +121,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     private static void Write(Catapult.Protocol.Result<DebugCompleteLiveEventChallengeCommand> result, ProtoBuf.ProtoWriter writer)
     {
         DebugCompleteLiveEventChallengeCommand body;
-        if((object)(body = result.Body) != null)
+        if((body = result.Body) != null)
         {
             ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
             ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
@@ -129,7 +129,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             ProtoBuf.ProtoWriter.EndSubItem(token, writer);
         }
         Catapult.Protocol.Internal.ErrorDescription error;
-        if((object)(error = result.Error) != null)
+        if((error = result.Error) != null)
         {
             ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
             ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(error, writer);
@@ -159,7 +159,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     token = ProtoBuf.ProtoReader.StartSubItem(reader);
                     DebugCompleteLiveEventChallengeCommand body = Read(result.Body, reader);
                     ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                    if((object)body != null)
+                    if(body != null)
                     {
                         result.Body = body;
                     }
@@ -172,7 +172,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     token = ProtoBuf.ProtoReader.StartSubItem(reader);
                     Catapult.Protocol.Internal.ErrorDescription error = Read(result.Error, reader);
                     ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                    if((object)error != null)
+                    if(error != null)
                     {
                         result.Error = error;
                     }
@@ -199,7 +199,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     private static void Write(Catapult.Protocol.Result<DebugCompleteLiveEventCommand> result, ProtoBuf.ProtoWriter writer)
     {
         DebugCompleteLiveEventCommand body;
-        if((object)(body = result.Body) != null)
+        if((body = result.Body) != null)
         {
             ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
             ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
@@ -207,7 +207,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             ProtoBuf.ProtoWriter.EndSubItem(token, writer);
         }
         Catapult.Protocol.Internal.ErrorDescription error;
-        if((object)(error = result.Error) != null)
+        if((error = result.Error) != null)
         {
             ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
             ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(error, writer);
@@ -236,7 +236,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     token = ProtoBuf.ProtoReader.StartSubItem(reader);
                     DebugCompleteLiveEventCommand body = Read(result.Body, reader);
                     ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                    if((object)body != null)
+                    if(body != null)
                     {
                         result.Body = body;
                     }
@@ -249,7 +249,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     token = ProtoBuf.ProtoReader.StartSubItem(reader);
                     Catapult.Protocol.Internal.ErrorDescription error = Read(result.Error, reader);
                     ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                    if((object)error != null)
+                    if(error != null)
                     {
                         result.Error = error;
                     }
@@ -275,7 +275,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     private static void Write(Catapult.Protocol.Result<DebugProgressLiveEventChallengeCommand> result, ProtoBuf.ProtoWriter writer)
     {
         DebugProgressLiveEventChallengeCommand body;
-        if((object)(body = result.Body) != null)
+        if((body = result.Body) != null)
         {
             ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
             ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
@@ -283,7 +283,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             ProtoBuf.ProtoWriter.EndSubItem(token, writer);
         }
         Catapult.Protocol.Internal.ErrorDescription error;
-        if((object)(error = result.Error) != null)
+        if((error = result.Error) != null)
         {
             ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
             ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(error, writer);
@@ -313,7 +313,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     token = ProtoBuf.ProtoReader.StartSubItem(reader);
                     DebugProgressLiveEventChallengeCommand body = Read(result.Body, reader);
                     ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                    if((object)body != null)
+                    if(body != null)
                     {
                         result.Body = body;
                     }
@@ -326,7 +326,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     token = ProtoBuf.ProtoReader.StartSubItem(reader);
                     Catapult.Protocol.Internal.ErrorDescription error = Read(result.Error, reader);
                     ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                    if((object)error != null)
+                    if(error != null)
                     {
                         result.Error = error;
                     }
@@ -352,7 +352,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     private static void Write(Catapult.Protocol.Result<DebugResetLiveEventChallengeCommand> result, ProtoBuf.ProtoWriter writer)
     {
         DebugResetLiveEventChallengeCommand body;
-        if((object)(body = result.Body) != null)
+        if((body = result.Body) != null)
         {
             ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
             ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
@@ -360,7 +360,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             ProtoBuf.ProtoWriter.EndSubItem(token, writer);
         }
         Catapult.Protocol.Internal.ErrorDescription error;
-        if((object)(error = result.Error) != null)
+        if((error = result.Error) != null)
         {
             ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
             ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(error, writer);
@@ -389,7 +389,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     token = ProtoBuf.ProtoReader.StartSubItem(reader);
                     DebugResetLiveEventChallengeCommand body = Read(result.Body, reader);
                     ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                    if((object)body != null)
+                    if(body != null)
                     {
                         result.Body = body;
                     }
@@ -402,7 +402,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     token = ProtoBuf.ProtoReader.StartSubItem(reader);
                     Catapult.Protocol.Internal.ErrorDescription error = Read(result.Error, reader);
                     ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                    if((object)error != null)
+                    if(error != null)
                     {
                         result.Error = error;
                     }
@@ -428,7 +428,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     private static void Write(Catapult.Protocol.Result<DebugResetLiveEventCommand> result, ProtoBuf.ProtoWriter writer)
     {
         DebugResetLiveEventCommand body;
-        if((object)(body = result.Body) != null)
+        if((body = result.Body) != null)
         {
             ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
             ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
@@ -436,7 +436,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             ProtoBuf.ProtoWriter.EndSubItem(token, writer);
         }
         Catapult.Protocol.Internal.ErrorDescription error;
-        if((object)(error = result.Error) != null)
+        if((error = result.Error) != null)
         {
             ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
             ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(error, writer);
@@ -465,7 +465,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     token = ProtoBuf.ProtoReader.StartSubItem(reader);
                     DebugResetLiveEventCommand body = Read(result.Body, reader);
                     ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                    if((object)body != null)
+                    if(body != null)
                     {
                         result.Body = body;
                     }
@@ -478,7 +478,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     token = ProtoBuf.ProtoReader.StartSubItem(reader);
                     Catapult.Protocol.Internal.ErrorDescription error = Read(result.Error, reader);
                     ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                    if((object)error != null)
+                    if(error != null)
                     {
                         result.Error = error;
                     }
@@ -505,7 +505,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     private static void Write(Catapult.Protocol.Result<GetLiveEventsQuery> result, ProtoBuf.ProtoWriter writer)
     {
         GetLiveEventsQuery body;
-        if((object)(body = result.Body) != null)
+        if((body = result.Body) != null)
         {
             ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
             ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
@@ -513,7 +513,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             ProtoBuf.ProtoWriter.EndSubItem(token, writer);
         }
         Catapult.Protocol.Internal.ErrorDescription error;
-        if((object)(error = result.Error) != null)
+        if((error = result.Error) != null)
         {
             ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
             ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(error, writer);

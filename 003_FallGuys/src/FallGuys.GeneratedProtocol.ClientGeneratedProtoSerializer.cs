@@ -13,13 +13,13 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         // When Item is null, field 1 is left out completely. On read the field is then absent, so
         // Item keeps whatever the target object already had, which is null for a freshly created
         // one.
-        if ((object)item != null)
+        if (item != null)
         {
             ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
             // StartSubItem and EndSubItem must stay paired around the nested write. The token
             // carries the length prefix of the sub-message, and skipping EndSubItem leaves the
             // writer unbalanced for every field that follows.
-            SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem((object)item, writer);
+            SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(item, writer);
             ClientGeneratedProtoSerializer.Write(item, writer);
             ProtoWriter.EndSubItem(token, writer);
         }
@@ -54,7 +54,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                     // FaceplateDto do not run. Any property not on the wire keeps its CLR default.
                     // NoteObject registers the new instance with the reader before nested reads,
                     // which keeps reference tracking consistent.
-                    if ((object)value == null) { FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto created = (FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto)); ProtoReader.NoteObject((object)created, reader); value = created; }
+                    if (value == null) { FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto created = (FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto)); ProtoReader.NoteObject(created, reader); value = created; }
                     // The existing Item is passed down so a second field 1 merges into the first
                     // instead of replacing it.
                     Catapult.Modules.Items.Protocol.Dtos.ItemDto item = value.Item;
@@ -63,20 +63,20 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                     ProtoReader.EndSubItem(token, reader);
                     Catapult.Modules.Items.Protocol.Dtos.ItemDto newItem = readItem;
                     // A null result does not overwrite an existing Item.
-                    if ((object)newItem != null) { value.Item = newItem; }
+                    if (newItem != null) { value.Item = newItem; }
                     continue;
                 case 2:
-                    if ((object)value == null) { FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto created = (FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto)); ProtoReader.NoteObject((object)created, reader); value = created; }
+                    if (value == null) { FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto created = (FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto)); ProtoReader.NoteObject(created, reader); value = created; }
                     System.DateTime earnedAt = ProtoBuf.BclHelpers.ReadDateTime(reader);
                     value.EarnedAt = earnedAt;
                     continue;
                 case 3:
-                    if ((object)value == null) { FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto created = (FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto)); ProtoReader.NoteObject((object)created, reader); value = created; }
+                    if (value == null) { FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto created = (FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto)); ProtoReader.NoteObject(created, reader); value = created; }
                     bool isFavourite = reader.ReadBoolean();
                     value.IsFavourite = isFavourite;
                     continue;
                 default:
-                    if ((object)value == null) { FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto created = (FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto)); ProtoReader.NoteObject((object)created, reader); value = created; }
+                    if (value == null) { FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto created = (FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto)); ProtoReader.NoteObject(created, reader); value = created; }
                     // Unknown field numbers are skipped rather than rejected, so traffic carrying
                     // newer fields still decodes. The skipped data is not kept and will not be
                     // written back.
@@ -85,7 +85,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             }
         // Reached when the payload is empty or holds no fields. An instance is still created, so
         // callers get an object with default members rather than null.
-        if ((object)value == null) { FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto created = (FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto)); ProtoReader.NoteObject((object)created, reader); value = created; }
+        if (value == null) { FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto created = (FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto)); ProtoReader.NoteObject(created, reader); value = created; }
         return value;
     }
     /// <summary>
@@ -96,10 +96,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     {
         if (value.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto>)) { ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto>), value.GetType()); }
         FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto body = value.Body;
-        if ((object)body != null)
+        if (body != null)
         {
             ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
-            SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem((object)body, writer);
+            SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
             ClientGeneratedProtoSerializer.Write(body, writer);
             ProtoWriter.EndSubItem(token, writer);
         }
@@ -114,20 +114,20 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             switch (field)
             {
                 case 1:
-                    if ((object)value == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto>)); ProtoReader.NoteObject((object)created, reader); value = created; }
+                    if (value == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto>)); ProtoReader.NoteObject(created, reader); value = created; }
                     FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto body = value.Body;
                     SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
                     FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto readBody = ClientGeneratedProtoSerializer.Read(body, reader);
                     ProtoReader.EndSubItem(token, reader);
                     FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto newBody = readBody;
-                    if ((object)newBody != null) { value.Body = newBody; }
+                    if (newBody != null) { value.Body = newBody; }
                     continue;
                 default:
-                    if ((object)value == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto>)); ProtoReader.NoteObject((object)created, reader); value = created; }
+                    if (value == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto>)); ProtoReader.NoteObject(created, reader); value = created; }
                     reader.SkipField();
                     continue;
             }
-        if ((object)value == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto>)); ProtoReader.NoteObject((object)created, reader); value = created; }
+        if (value == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto>)); ProtoReader.NoteObject(created, reader); value = created; }
         return value;
     }
     /// <summary>
@@ -149,11 +149,11 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             switch (num)
             {
                 default:
-                    if ((object)value == null) { FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery created = (FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery)); ProtoReader.NoteObject((object)created, reader); value = created; }
+                    if (value == null) { FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery created = (FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery)); ProtoReader.NoteObject(created, reader); value = created; }
                     reader.SkipField();
                     continue;
             }
-        if ((object)value == null) { FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery created = (FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery)); ProtoReader.NoteObject((object)created, reader); value = created; }
+        if (value == null) { FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery created = (FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery)); ProtoReader.NoteObject(created, reader); value = created; }
         return value;
     }
     private static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery> value, ProtoWriter writer)
@@ -162,10 +162,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery body = value.Body;
         // The body has no fields, but a non-null body still emits field 1 with length 0. That
         // empty field is what separates "query present" from a null Body when it is read back.
-        if ((object)body != null)
+        if (body != null)
         {
             ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
-            SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem((object)body, writer);
+            SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
             ClientGeneratedProtoSerializer.Write(body, writer);
             ProtoWriter.EndSubItem(token, writer);
         }
@@ -177,20 +177,20 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             switch (field)
             {
                 case 1:
-                    if ((object)value == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery>)); ProtoReader.NoteObject((object)created, reader); value = created; }
+                    if (value == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery>)); ProtoReader.NoteObject(created, reader); value = created; }
                     FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery body = value.Body;
                     SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
                     FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery readBody = ClientGeneratedProtoSerializer.Read(body, reader);
                     ProtoReader.EndSubItem(token, reader);
                     FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery newBody = readBody;
-                    if ((object)newBody != null) { value.Body = newBody; }
+                    if (newBody != null) { value.Body = newBody; }
                     continue;
                 default:
-                    if ((object)value == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery>)); ProtoReader.NoteObject((object)created, reader); value = created; }
+                    if (value == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery>)); ProtoReader.NoteObject(created, reader); value = created; }
                     reader.SkipField();
                     continue;
             }
-        if ((object)value == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery>)); ProtoReader.NoteObject((object)created, reader); value = created; }
+        if (value == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery>)); ProtoReader.NoteObject(created, reader); value = created; }
         return value;
     }
     /// <summary>
@@ -210,11 +210,11 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             switch (num)
             {
                 default:
-                    if ((object)value == null) { FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery created = (FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery)); ProtoReader.NoteObject((object)created, reader); value = created; }
+                    if (value == null) { FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery created = (FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery)); ProtoReader.NoteObject(created, reader); value = created; }
                     reader.SkipField();
                     continue;
             }
-        if ((object)value == null) { FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery created = (FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery)); ProtoReader.NoteObject((object)created, reader); value = created; }
+        if (value == null) { FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery created = (FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery)); ProtoReader.NoteObject(created, reader); value = created; }
         return value;
     }
     private static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery> value, ProtoWriter writer)
@@ -223,10 +223,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery body = value.Body;
         // A non-null body still produces the 0A 00 marker even though the body itself writes
         // nothing.
-        if ((object)body != null)
+        if (body != null)
         {
             ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
-            SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem((object)body, writer);
+            SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
             ClientGeneratedProtoSerializer.Write(body, writer);
             ProtoWriter.EndSubItem(token, writer);
         }
@@ -238,20 +238,20 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             switch (field)
             {
                 case 1:
-                    if ((object)value == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery>)); ProtoReader.NoteObject((object)created, reader); value = created; }
+                    if (value == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery>)); ProtoReader.NoteObject(created, reader); value = created; }
                     FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery body = value.Body;
                     SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
                     FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery readBody = ClientGeneratedProtoSerializer.Read(body, reader);
                     ProtoReader.EndSubItem(token, reader);
                     FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery newBody = readBody;
-                    if ((object)newBody != null) { value.Body = newBody; }
+                    if (newBody != null) { value.Body = newBody; }
                     continue;
                 default:
-                    if ((object)value == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery>)); ProtoReader.NoteObject((object)created, reader); value = created; }
+                    if (value == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery>)); ProtoReader.NoteObject(created, reader); value = created; }
                     reader.SkipField();
                     continue;
             }
-        if ((object)value == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery>)); ProtoReader.NoteObject((object)created, reader); value = created; }
+        if (value == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery>)); ProtoReader.NoteObject(created, reader); value = created; }
         return value;
     }
     private static void Write(FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand value, ProtoWriter writer)
@@ -273,30 +273,30 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             switch (field)
             {
                 case 1:
-                    if ((object)value == null) { FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand created = (FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand)); ProtoReader.NoteObject((object)created, reader); value = created; }
+                    if (value == null) { FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand created = (FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand)); ProtoReader.NoteObject(created, reader); value = created; }
                     // A later field 1 replaces an earlier one. The null check keeps a previously
                     // set id in place if the reader yields no string.
                     string playerId = reader.ReadString();
                     if (playerId != null) { value.PlayerId = playerId; }
                     continue;
                 default:
-                    if ((object)value == null) { FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand created = (FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand)); ProtoReader.NoteObject((object)created, reader); value = created; }
+                    if (value == null) { FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand created = (FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand)); ProtoReader.NoteObject(created, reader); value = created; }
                     reader.SkipField();
                     continue;
             }
         // If field 1 never arrives, PlayerId stays at its CLR default because no constructor has
         // run.
-        if ((object)value == null) { FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand created = (FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand)); ProtoReader.NoteObject((object)created, reader); value = created; }
+        if (value == null) { FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand created = (FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand)); ProtoReader.NoteObject(created, reader); value = created; }
         return value;
     }
     private static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand> value, ProtoWriter writer)
     {
         if (value.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand>)) { ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand>), value.GetType()); }
         FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand body = value.Body;
-        if ((object)body != null)
+        if (body != null)
         {
             ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
-            SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem((object)body, writer);
+            SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
             ClientGeneratedProtoSerializer.Write(body, writer);
             ProtoWriter.EndSubItem(token, writer);
         }
@@ -308,20 +308,20 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             switch (field)
             {
                 case 1:
-                    if ((object)value == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand>)); ProtoReader.NoteObject((object)created, reader); value = created; }
+                    if (value == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand>)); ProtoReader.NoteObject(created, reader); value = created; }
                     FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand body = value.Body;
                     SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
                     FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand readBody = ClientGeneratedProtoSerializer.Read(body, reader);
                     ProtoReader.EndSubItem(token, reader);
                     FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand newBody = readBody;
-                    if ((object)newBody != null) { value.Body = newBody; }
+                    if (newBody != null) { value.Body = newBody; }
                     continue;
                 default:
-                    if ((object)value == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand>)); ProtoReader.NoteObject((object)created, reader); value = created; }
+                    if (value == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand>)); ProtoReader.NoteObject(created, reader); value = created; }
                     reader.SkipField();
                     continue;
             }
-        if ((object)value == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand>)); ProtoReader.NoteObject((object)created, reader); value = created; }
+        if (value == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand>)); ProtoReader.NoteObject(created, reader); value = created; }
         return value;
     }
     /// <summary>
@@ -347,7 +347,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             foreach (Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto item in items)
             {
                 ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
-                SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem((object)item, writer);
+                SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(item, writer);
                 ClientGeneratedProtoSerializer.Write(item, writer);
                 ProtoWriter.EndSubItem(token, writer);
             }

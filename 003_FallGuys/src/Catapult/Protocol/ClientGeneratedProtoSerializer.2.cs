@@ -12,7 +12,7 @@ using Catapult.Protocol;
         private static void Write(Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.CostumeSetBundleDto> instance, ProtoWriter writer)
         {
             global::FallGuys.Store.Protocol.Client.Dtos.Symphony.CostumeSetBundleDto finalResult = instance.Body;
-            if((object)finalResult != null)
+            if(finalResult != null)
             {
                 // WireType.String marks a length-prefixed payload. A nested message requires it,
                 // and the reader relies on it when StartSubItem reads the length.
@@ -28,7 +28,7 @@ using Catapult.Protocol;
                 ProtoWriter.EndSubItem(token, writer);
             }
             global::Catapult.Protocol.Internal.ErrorDescription finalResult1 = instance.Error;
-            if((object)finalResult1 != null)
+            if(finalResult1 != null)
             {
                 // Error is always field 2, whatever the body type, so every Result reader can
                 // decode it the same way.
@@ -55,7 +55,7 @@ using Catapult.Protocol;
                 {
                     if(num!=2)
                     {
-                        if ((object)instance == null)
+                        if (instance == null)
                         {
                             // GetUninitializedObject creates the Result without running any
                             // constructor, so field initializers do not run either. Body and Error
@@ -63,7 +63,7 @@ using Catapult.Protocol;
                             // even when the only field present is unknown and skipped, so a
                             // message holding nothing but unrecognised fields still yields a
                             // non-null Result.
-                            var dtoInstance= (Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.CostumeSetBundleDto>)(object)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.CostumeSetBundleDto>));
+                            var dtoInstance= (Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.CostumeSetBundleDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.CostumeSetBundleDto>));
                             // NoteObject registers the new Result with the reader before its
                             // fields are read. It must run right after creation, so that any
                             // reference to this object met while reading nested sub-items resolves
@@ -76,9 +76,9 @@ using Catapult.Protocol;
                         reader.SkipField();
                         continue;
                     }
-                    if(((object)instance == null))
+                    if(instance == null)
                     {
-                        var dtoInstance= (Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.CostumeSetBundleDto>)(object)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.CostumeSetBundleDto>));
+                        var dtoInstance= (Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.CostumeSetBundleDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.CostumeSetBundleDto>));
                         ProtoReader.NoteObject(dtoInstance, reader);
                         instance = dtoInstance;
                     }
@@ -93,15 +93,15 @@ using Catapult.Protocol;
                     ProtoReader.EndSubItem(token, reader);
                     global::Catapult.Protocol.Internal.ErrorDescription nextResult =  finalResult1;
                     // A null from the nested read keeps any Error already set.
-                    if((object)nextResult!=null)
+                    if(nextResult!=null)
                     {
                         instance.Error = nextResult;
                     }
                     continue;
                 }
-                if(((object)instance == null))
+                if(instance == null)
                 {
-                    var dtoInstance= (Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.CostumeSetBundleDto>)(object)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.CostumeSetBundleDto>));
+                    var dtoInstance= (Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.CostumeSetBundleDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.CostumeSetBundleDto>));
                     ProtoReader.NoteObject(dtoInstance, reader);
                     instance = dtoInstance;
                 }
@@ -116,16 +116,16 @@ using Catapult.Protocol;
                 global::FallGuys.Store.Protocol.Client.Dtos.Symphony.CostumeSetBundleDto nextResult1 =  finalResult3;
                 // A null from the nested read leaves any earlier Body in place instead of clearing
                 // it.
-                if((object)nextResult1!=null)
+                if(nextResult1!=null)
                 {
                     instance.Body = nextResult1;
                 }
             }
             // An empty message never enters the loop, so the Result is created here with Body and
             // Error both null. This method therefore never returns null.
-            if ((object)instance == null)
+            if (instance == null)
             {
-                instance = (Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.CostumeSetBundleDto>)(object)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.CostumeSetBundleDto>));
+                instance = (Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.CostumeSetBundleDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.CostumeSetBundleDto>));
                 ProtoReader.NoteObject(instance, reader);
             }
             return instance;
@@ -138,7 +138,7 @@ using Catapult.Protocol;
         private static void Write(Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.DefaultBundleDto> instance, ProtoWriter writer)
         {
             global::FallGuys.Store.Protocol.Client.Dtos.Symphony.DefaultBundleDto finalResult = instance.Body;
-            if((object)finalResult != null)
+            if(finalResult != null)
             {
                 ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
                 SubItemToken token = ProtoWriter.StartSubItem(finalResult, writer);
@@ -146,7 +146,7 @@ using Catapult.Protocol;
                 ProtoWriter.EndSubItem(token, writer);
             }
             global::Catapult.Protocol.Internal.ErrorDescription finalResult1 = instance.Error;
-            if((object)finalResult1 != null)
+            if(finalResult1 != null)
             {
                 ProtoWriter.WriteFieldHeader(2, WireType.String, writer);
                 SubItemToken token = ProtoWriter.StartSubItem(finalResult1, writer);
@@ -169,18 +169,18 @@ using Catapult.Protocol;
                 {
                     if(num!=2)
                     {
-                        if ((object)instance == null)
+                        if (instance == null)
                         {
-                            var dtoInstance= (Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.DefaultBundleDto>)(object)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.DefaultBundleDto>));
+                            var dtoInstance= (Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.DefaultBundleDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.DefaultBundleDto>));
                             ProtoReader.NoteObject(dtoInstance, reader);
                             instance = dtoInstance;
                         }
                         reader.SkipField();
                         continue;
                     }
-                    if(((object)instance == null))
+                    if(instance == null)
                     {
-                        var dtoInstance= (Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.DefaultBundleDto>)(object)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.DefaultBundleDto>));
+                        var dtoInstance= (Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.DefaultBundleDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.DefaultBundleDto>));
                         ProtoReader.NoteObject(dtoInstance, reader);
                         instance = dtoInstance;
                     }
@@ -189,15 +189,15 @@ using Catapult.Protocol;
                     global::Catapult.Protocol.Internal.ErrorDescription finalResult1 = Read(finalResult, reader);
                     ProtoReader.EndSubItem(token, reader);
                     global::Catapult.Protocol.Internal.ErrorDescription nextResult =  finalResult1;
-                    if((object)nextResult!=null)
+                    if(nextResult!=null)
                     {
                         instance.Error = nextResult;
                     }
                     continue;
                 }
-                if(((object)instance == null))
+                if(instance == null)
                 {
-                    var dtoInstance= (Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.DefaultBundleDto>)(object)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.DefaultBundleDto>));
+                    var dtoInstance= (Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.DefaultBundleDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.DefaultBundleDto>));
                     ProtoReader.NoteObject(dtoInstance, reader);
                     instance = dtoInstance;
                 }
@@ -208,14 +208,14 @@ using Catapult.Protocol;
                 global::FallGuys.Store.Protocol.Client.Dtos.Symphony.DefaultBundleDto finalResult3 = (global::FallGuys.Store.Protocol.Client.Dtos.Symphony.DefaultBundleDto)Read((global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleDto)finalResult2, reader);
                 ProtoReader.EndSubItem(token1, reader);
                 global::FallGuys.Store.Protocol.Client.Dtos.Symphony.DefaultBundleDto nextResult1 =  finalResult3;
-                if((object)nextResult1!=null)
+                if(nextResult1!=null)
                 {
                     instance.Body = nextResult1;
                 }
             }
-            if ((object)instance == null)
+            if (instance == null)
             {
-                instance = (Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.DefaultBundleDto>)(object)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.DefaultBundleDto>));
+                instance = (Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.DefaultBundleDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.DefaultBundleDto>));
                 ProtoReader.NoteObject(instance, reader);
             }
             return instance;
@@ -228,7 +228,7 @@ using Catapult.Protocol;
         private static void Write(Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.DiscountBundleDto> instance, ProtoWriter writer)
         {
             global::FallGuys.Store.Protocol.Client.Dtos.Symphony.DiscountBundleDto finalResult = instance.Body;
-            if((object)finalResult != null)
+            if(finalResult != null)
             {
                 ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
                 SubItemToken token = ProtoWriter.StartSubItem(finalResult, writer);
@@ -236,7 +236,7 @@ using Catapult.Protocol;
                 ProtoWriter.EndSubItem(token, writer);
             }
             global::Catapult.Protocol.Internal.ErrorDescription finalResult1 = instance.Error;
-            if((object)finalResult1 != null)
+            if(finalResult1 != null)
             {
                 ProtoWriter.WriteFieldHeader(2, WireType.String, writer);
                 SubItemToken token = ProtoWriter.StartSubItem(finalResult1, writer);
@@ -258,18 +258,18 @@ using Catapult.Protocol;
                 {
                     if(num!=2)
                     {
-                        if ((object)instance == null)
+                        if (instance == null)
                         {
-                            var dtoInstance= (Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.DiscountBundleDto>)(object)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.DiscountBundleDto>));
+                            var dtoInstance= (Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.DiscountBundleDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.DiscountBundleDto>));
                             ProtoReader.NoteObject(dtoInstance, reader);
                             instance = dtoInstance;
                         }
                         reader.SkipField();
                         continue;
                     }
-                    if(((object)instance == null))
+                    if(instance == null)
                     {
-                        var dtoInstance= (Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.DiscountBundleDto>)(object)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.DiscountBundleDto>));
+                        var dtoInstance= (Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.DiscountBundleDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.DiscountBundleDto>));
                         ProtoReader.NoteObject(dtoInstance, reader);
                         instance = dtoInstance;
                     }
@@ -278,15 +278,15 @@ using Catapult.Protocol;
                     global::Catapult.Protocol.Internal.ErrorDescription finalResult1 = Read(finalResult, reader);
                     ProtoReader.EndSubItem(token, reader);
                     global::Catapult.Protocol.Internal.ErrorDescription nextResult =  finalResult1;
-                    if((object)nextResult!=null)
+                    if(nextResult!=null)
                     {
                         instance.Error = nextResult;
                     }
                     continue;
                 }
-                if(((object)instance == null))
+                if(instance == null)
                 {
-                    var dtoInstance= (Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.DiscountBundleDto>)(object)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.DiscountBundleDto>));
+                    var dtoInstance= (Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.DiscountBundleDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.DiscountBundleDto>));
                     ProtoReader.NoteObject(dtoInstance, reader);
                     instance = dtoInstance;
                 }
@@ -297,14 +297,14 @@ using Catapult.Protocol;
                 global::FallGuys.Store.Protocol.Client.Dtos.Symphony.DiscountBundleDto finalResult3 = (global::FallGuys.Store.Protocol.Client.Dtos.Symphony.DiscountBundleDto)Read((global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleDto)finalResult2, reader);
                 ProtoReader.EndSubItem(token1, reader);
                 global::FallGuys.Store.Protocol.Client.Dtos.Symphony.DiscountBundleDto nextResult1 =  finalResult3;
-                if((object)nextResult1!=null)
+                if(nextResult1!=null)
                 {
                     instance.Body = nextResult1;
                 }
             }
-            if ((object)instance == null)
+            if (instance == null)
             {
-                instance = (Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.DiscountBundleDto>)(object)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.DiscountBundleDto>));
+                instance = (Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.DiscountBundleDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.DiscountBundleDto>));
                 ProtoReader.NoteObject(instance, reader);
             }
             return instance;
@@ -317,7 +317,7 @@ using Catapult.Protocol;
         private static void Write(Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseLineDto> instance, ProtoWriter writer)
         {
             global::FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseLineDto finalResult = instance.Body;
-            if((object)finalResult != null)
+            if(finalResult != null)
             {
                 ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
                 SubItemToken token = ProtoWriter.StartSubItem(finalResult, writer);
@@ -326,7 +326,7 @@ using Catapult.Protocol;
                 ProtoWriter.EndSubItem(token, writer);
             }
             global::Catapult.Protocol.Internal.ErrorDescription finalResult1 = instance.Error;
-            if((object)finalResult1 != null)
+            if(finalResult1 != null)
             {
                 ProtoWriter.WriteFieldHeader(2, WireType.String, writer);
                 SubItemToken token = ProtoWriter.StartSubItem(finalResult1, writer);
@@ -349,18 +349,18 @@ using Catapult.Protocol;
                 {
                     if(num!=2)
                     {
-                        if ((object)instance == null)
+                        if (instance == null)
                         {
-                            var dtoInstance= (Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseLineDto>)(object)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseLineDto>));
+                            var dtoInstance= (Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseLineDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseLineDto>));
                             ProtoReader.NoteObject(dtoInstance, reader);
                             instance = dtoInstance;
                         }
                         reader.SkipField();
                         continue;
                     }
-                    if(((object)instance == null))
+                    if(instance == null)
                     {
-                        var dtoInstance= (Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseLineDto>)(object)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseLineDto>));
+                        var dtoInstance= (Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseLineDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseLineDto>));
                         ProtoReader.NoteObject(dtoInstance, reader);
                         instance = dtoInstance;
                     }
@@ -369,15 +369,15 @@ using Catapult.Protocol;
                     global::Catapult.Protocol.Internal.ErrorDescription finalResult1 = Read(finalResult, reader);
                     ProtoReader.EndSubItem(token, reader);
                     global::Catapult.Protocol.Internal.ErrorDescription nextResult =  finalResult1;
-                    if((object)nextResult!=null)
+                    if(nextResult!=null)
                     {
                         instance.Error = nextResult;
                     }
                     continue;
                 }
-                if(((object)instance == null))
+                if(instance == null)
                 {
-                    var dtoInstance= (Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseLineDto>)(object)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseLineDto>));
+                    var dtoInstance= (Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseLineDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseLineDto>));
                     ProtoReader.NoteObject(dtoInstance, reader);
                     instance = dtoInstance;
                 }
@@ -386,14 +386,14 @@ using Catapult.Protocol;
                 global::FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseLineDto finalResult3 = Read(finalResult2, reader);
                 ProtoReader.EndSubItem(token1, reader);
                 global::FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseLineDto nextResult1 =  finalResult3;
-                if((object)nextResult1!=null)
+                if(nextResult1!=null)
                 {
                     instance.Body = nextResult1;
                 }
             }
-            if ((object)instance == null)
+            if (instance == null)
             {
-                instance = (Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseLineDto>)(object)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseLineDto>));
+                instance = (Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseLineDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseLineDto>));
                 ProtoReader.NoteObject(instance, reader);
             }
             return instance;
@@ -406,7 +406,7 @@ using Catapult.Protocol;
         private static void Write(Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.RewardWithCostDto> instance, ProtoWriter writer)
         {
             global::FallGuys.Store.Protocol.Client.Dtos.Symphony.RewardWithCostDto finalResult = instance.Body;
-            if((object)finalResult != null)
+            if(finalResult != null)
             {
                 ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
                 SubItemToken token = ProtoWriter.StartSubItem(finalResult, writer);
@@ -414,7 +414,7 @@ using Catapult.Protocol;
                 ProtoWriter.EndSubItem(token, writer);
             }
             global::Catapult.Protocol.Internal.ErrorDescription finalResult1 = instance.Error;
-            if((object)finalResult1 != null)
+            if(finalResult1 != null)
             {
                 ProtoWriter.WriteFieldHeader(2, WireType.String, writer);
                 SubItemToken token = ProtoWriter.StartSubItem(finalResult1, writer);
@@ -436,18 +436,18 @@ using Catapult.Protocol;
                 {
                     if(num!=2)
                     {
-                        if ((object)instance == null)
+                        if (instance == null)
                         {
-                            var dtoInstance= (Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.RewardWithCostDto>)(object)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.RewardWithCostDto>));
+                            var dtoInstance= (Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.RewardWithCostDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.RewardWithCostDto>));
                             ProtoReader.NoteObject(dtoInstance, reader);
                             instance = dtoInstance;
                         }
                         reader.SkipField();
                         continue;
                     }
-                    if(((object)instance == null))
+                    if(instance == null)
                     {
-                        var dtoInstance= (Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.RewardWithCostDto>)(object)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.RewardWithCostDto>));
+                        var dtoInstance= (Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.RewardWithCostDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.RewardWithCostDto>));
                         ProtoReader.NoteObject(dtoInstance, reader);
                         instance = dtoInstance;
                     }
@@ -456,15 +456,15 @@ using Catapult.Protocol;
                     global::Catapult.Protocol.Internal.ErrorDescription finalResult1 = Read(finalResult, reader);
                     ProtoReader.EndSubItem(token, reader);
                     global::Catapult.Protocol.Internal.ErrorDescription nextResult =  finalResult1;
-                    if((object)nextResult!=null)
+                    if(nextResult!=null)
                     {
                         instance.Error = nextResult;
                     }
                     continue;
                 }
-                if(((object)instance == null))
+                if(instance == null)
                 {
-                    var dtoInstance= (Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.RewardWithCostDto>)(object)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.RewardWithCostDto>));
+                    var dtoInstance= (Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.RewardWithCostDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.RewardWithCostDto>));
                     ProtoReader.NoteObject(dtoInstance, reader);
                     instance = dtoInstance;
                 }
@@ -473,14 +473,14 @@ using Catapult.Protocol;
                 global::FallGuys.Store.Protocol.Client.Dtos.Symphony.RewardWithCostDto finalResult3 = Read(finalResult2, reader);
                 ProtoReader.EndSubItem(token1, reader);
                 global::FallGuys.Store.Protocol.Client.Dtos.Symphony.RewardWithCostDto nextResult1 =  finalResult3;
-                if((object)nextResult1!=null)
+                if(nextResult1!=null)
                 {
                     instance.Body = nextResult1;
                 }
             }
-            if ((object)instance == null)
+            if (instance == null)
             {
-                instance = (Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.RewardWithCostDto>)(object)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.RewardWithCostDto>));
+                instance = (Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.RewardWithCostDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.RewardWithCostDto>));
                 ProtoReader.NoteObject(instance, reader);
             }
             return instance;
@@ -493,7 +493,7 @@ using Catapult.Protocol;
         private static void Write(Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SeasonPassBundleDto> instance, ProtoWriter writer)
         {
             global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SeasonPassBundleDto finalResult = instance.Body;
-            if((object)finalResult != null)
+            if(finalResult != null)
             {
                 ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
                 SubItemToken token = ProtoWriter.StartSubItem(finalResult, writer);
@@ -501,7 +501,7 @@ using Catapult.Protocol;
                 ProtoWriter.EndSubItem(token, writer);
             }
             global::Catapult.Protocol.Internal.ErrorDescription finalResult1 = instance.Error;
-            if((object)finalResult1 != null)
+            if(finalResult1 != null)
             {
                 ProtoWriter.WriteFieldHeader(2, WireType.String, writer);
                 SubItemToken token = ProtoWriter.StartSubItem(finalResult1, writer);
@@ -523,18 +523,18 @@ using Catapult.Protocol;
                 {
                     if(num!=2)
                     {
-                        if ((object)instance == null)
+                        if (instance == null)
                         {
-                            var dtoInstance= (Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SeasonPassBundleDto>)(object)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SeasonPassBundleDto>));
+                            var dtoInstance= (Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SeasonPassBundleDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SeasonPassBundleDto>));
                             ProtoReader.NoteObject(dtoInstance, reader);
                             instance = dtoInstance;
                         }
                         reader.SkipField();
                         continue;
                     }
-                    if(((object)instance == null))
+                    if(instance == null)
                     {
-                        var dtoInstance= (Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SeasonPassBundleDto>)(object)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SeasonPassBundleDto>));
+                        var dtoInstance= (Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SeasonPassBundleDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SeasonPassBundleDto>));
                         ProtoReader.NoteObject(dtoInstance, reader);
                         instance = dtoInstance;
                     }
@@ -543,15 +543,15 @@ using Catapult.Protocol;
                     global::Catapult.Protocol.Internal.ErrorDescription finalResult1 = Read(finalResult, reader);
                     ProtoReader.EndSubItem(token, reader);
                     global::Catapult.Protocol.Internal.ErrorDescription nextResult =  finalResult1;
-                    if((object)nextResult!=null)
+                    if(nextResult!=null)
                     {
                         instance.Error = nextResult;
                     }
                     continue;
                 }
-                if(((object)instance == null))
+                if(instance == null)
                 {
-                    var dtoInstance= (Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SeasonPassBundleDto>)(object)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SeasonPassBundleDto>));
+                    var dtoInstance= (Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SeasonPassBundleDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SeasonPassBundleDto>));
                     ProtoReader.NoteObject(dtoInstance, reader);
                     instance = dtoInstance;
                 }
@@ -562,14 +562,14 @@ using Catapult.Protocol;
                 global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SeasonPassBundleDto finalResult3 = (global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SeasonPassBundleDto)Read((global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleDto)finalResult2, reader);
                 ProtoReader.EndSubItem(token1, reader);
                 global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SeasonPassBundleDto nextResult1 =  finalResult3;
-                if((object)nextResult1!=null)
+                if(nextResult1!=null)
                 {
                     instance.Body = nextResult1;
                 }
             }
-            if ((object)instance == null)
+            if (instance == null)
             {
-                instance = (Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SeasonPassBundleDto>)(object)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SeasonPassBundleDto>));
+                instance = (Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SeasonPassBundleDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SeasonPassBundleDto>));
                 ProtoReader.NoteObject(instance, reader);
             }
             return instance;
@@ -582,7 +582,7 @@ using Catapult.Protocol;
         private static void Write(Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SeasonPassOptionDto> instance, ProtoWriter writer)
         {
             global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SeasonPassOptionDto finalResult = instance.Body;
-            if((object)finalResult != null)
+            if(finalResult != null)
             {
                 ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
                 SubItemToken token = ProtoWriter.StartSubItem(finalResult, writer);
@@ -590,7 +590,7 @@ using Catapult.Protocol;
                 ProtoWriter.EndSubItem(token, writer);
             }
             global::Catapult.Protocol.Internal.ErrorDescription finalResult1 = instance.Error;
-            if((object)finalResult1 != null)
+            if(finalResult1 != null)
             {
                 ProtoWriter.WriteFieldHeader(2, WireType.String, writer);
                 SubItemToken token = ProtoWriter.StartSubItem(finalResult1, writer);

@@ -22,10 +22,10 @@
                         // member not present on the wire stays at its default value.
                         if (obj == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto> val = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto>));
+                            Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto> val = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto>));
                             // The new instance is noted with the reader before its fields are
                             // filled. Keep this order if the object is ever built differently.
-                            ProtoBuf.ProtoReader.NoteObject((object)val, reader);
+                            ProtoBuf.ProtoReader.NoteObject(val, reader);
                             obj = val;
                         }
                         // The existing body is passed to the nested Read so that a repeated field
@@ -51,8 +51,8 @@
                     {
                         if (obj == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto> val4 = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto>));
-                            ProtoBuf.ProtoReader.NoteObject((object)val4, reader);
+                            Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto> val4 = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto>));
+                            ProtoBuf.ProtoReader.NoteObject(val4, reader);
                             obj = val4;
                         }
                         // The error gets the same merge treatment as the body. A second field 2
@@ -75,8 +75,8 @@
                             // a message holding only unknown fields yields an object.
                             if (obj == null)
                             {
-                                Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto> val8 = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto>));
-                                ProtoBuf.ProtoReader.NoteObject((object)val8, reader);
+                                Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto> val8 = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto>));
+                                ProtoBuf.ProtoReader.NoteObject(val8, reader);
                                 obj = val8;
                             }
                             // SkipField uses the wire type from the header just read to know how
@@ -89,8 +89,8 @@
             // This covers a zero-length message, where the loop never ran.
             if (obj == null)
             {
-                Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto> val9 = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto>));
-                ProtoBuf.ProtoReader.NoteObject((object)val9, reader);
+                Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto> val9 = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto>));
+                ProtoBuf.ProtoReader.NoteObject(val9, reader);
                 obj = val9;
             }
             return obj;
@@ -111,7 +111,7 @@
                 ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
                 // StartSubItem reserves room for the length, and EndSubItem writes it once the
                 // nested bytes are known. The two must stay paired around the nested Write.
-                ProtoBuf.SubItemToken val = ProtoBuf.ProtoWriter.StartSubItem((object)body, writer);
+                ProtoBuf.SubItemToken val = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
                 Write(body, writer);
                 ProtoBuf.ProtoWriter.EndSubItem(val, writer);
             }
@@ -120,7 +120,7 @@
             {
                 // For field 2 the header byte is (2 << 3) | 2 = 0x12.
                 ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
-                ProtoBuf.SubItemToken val2 = ProtoBuf.ProtoWriter.StartSubItem((object)error, writer);
+                ProtoBuf.SubItemToken val2 = ProtoBuf.ProtoWriter.StartSubItem(error, writer);
                 Write(error, writer);
                 ProtoBuf.ProtoWriter.EndSubItem(val2, writer);
             }
@@ -141,8 +141,8 @@
                     {
                         if (obj == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand> val = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand>));
-                            ProtoBuf.ProtoReader.NoteObject((object)val, reader);
+                            Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand> val = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand>));
+                            ProtoBuf.ProtoReader.NoteObject(val, reader);
                             obj = val;
                         }
                         // A repeated field 1 merges into the body that is already there.
@@ -161,8 +161,8 @@
                     {
                         if (obj == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand> val4 = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand>));
-                            ProtoBuf.ProtoReader.NoteObject((object)val4, reader);
+                            Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand> val4 = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand>));
+                            ProtoBuf.ProtoReader.NoteObject(val4, reader);
                             obj = val4;
                         }
                         // A repeated field 2 merges into the error that is already there.
@@ -181,8 +181,8 @@
                         {
                             if (obj == null)
                             {
-                                Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand> val8 = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand>));
-                                ProtoBuf.ProtoReader.NoteObject((object)val8, reader);
+                                Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand> val8 = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand>));
+                                ProtoBuf.ProtoReader.NoteObject(val8, reader);
                                 obj = val8;
                             }
                             reader.SkipField();
@@ -192,8 +192,8 @@
             }
             if (obj == null)
             {
-                Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand> val9 = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand>));
-                ProtoBuf.ProtoReader.NoteObject((object)val9, reader);
+                Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand> val9 = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand>));
+                ProtoBuf.ProtoReader.NoteObject(val9, reader);
                 obj = val9;
             }
             return obj;
@@ -209,7 +209,7 @@
             if (body != null)
             {
                 ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
-                ProtoBuf.SubItemToken val = ProtoBuf.ProtoWriter.StartSubItem((object)body, writer);
+                ProtoBuf.SubItemToken val = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
                 Write(body, writer);
                 ProtoBuf.ProtoWriter.EndSubItem(val, writer);
             }
@@ -217,7 +217,7 @@
             if (error != null)
             {
                 ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
-                ProtoBuf.SubItemToken val2 = ProtoBuf.ProtoWriter.StartSubItem((object)error, writer);
+                ProtoBuf.SubItemToken val2 = ProtoBuf.ProtoWriter.StartSubItem(error, writer);
                 Write(error, writer);
                 ProtoBuf.ProtoWriter.EndSubItem(val2, writer);
             }
@@ -238,8 +238,8 @@
                     {
                         if (obj == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto> val = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto>));
-                            ProtoBuf.ProtoReader.NoteObject((object)val, reader);
+                            Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto> val = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto>));
+                            ProtoBuf.ProtoReader.NoteObject(val, reader);
                             obj = val;
                         }
                         FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto body = obj.Body;
@@ -259,8 +259,8 @@
                     {
                         if (obj == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto> val4 = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto>));
-                            ProtoBuf.ProtoReader.NoteObject((object)val4, reader);
+                            Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto> val4 = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto>));
+                            ProtoBuf.ProtoReader.NoteObject(val4, reader);
                             obj = val4;
                         }
                         Catapult.Protocol.Internal.ErrorDescription error = obj.Error;
@@ -278,8 +278,8 @@
                         {
                             if (obj == null)
                             {
-                                Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto> val8 = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto>));
-                                ProtoBuf.ProtoReader.NoteObject((object)val8, reader);
+                                Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto> val8 = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto>));
+                                ProtoBuf.ProtoReader.NoteObject(val8, reader);
                                 obj = val8;
                             }
                             reader.SkipField();
@@ -289,8 +289,8 @@
             }
             if (obj == null)
             {
-                Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto> val9 = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto>));
-                ProtoBuf.ProtoReader.NoteObject((object)val9, reader);
+                Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto> val9 = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto>));
+                ProtoBuf.ProtoReader.NoteObject(val9, reader);
                 obj = val9;
             }
             return obj;
@@ -306,7 +306,7 @@
             if (body != null)
             {
                 ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
-                ProtoBuf.SubItemToken val = ProtoBuf.ProtoWriter.StartSubItem((object)body, writer);
+                ProtoBuf.SubItemToken val = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
                 Write(body, writer);
                 ProtoBuf.ProtoWriter.EndSubItem(val, writer);
             }
@@ -314,7 +314,7 @@
             if (error != null)
             {
                 ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
-                ProtoBuf.SubItemToken val2 = ProtoBuf.ProtoWriter.StartSubItem((object)error, writer);
+                ProtoBuf.SubItemToken val2 = ProtoBuf.ProtoWriter.StartSubItem(error, writer);
                 Write(error, writer);
                 ProtoBuf.ProtoWriter.EndSubItem(val2, writer);
             }
@@ -335,8 +335,8 @@
                     {
                         if (obj == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto> val = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto>));
-                            ProtoBuf.ProtoReader.NoteObject((object)val, reader);
+                            Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto> val = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto>));
+                            ProtoBuf.ProtoReader.NoteObject(val, reader);
                             obj = val;
                         }
                         FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto body = obj.Body;
@@ -354,8 +354,8 @@
                     {
                         if (obj == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto> val4 = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto>));
-                            ProtoBuf.ProtoReader.NoteObject((object)val4, reader);
+                            Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto> val4 = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto>));
+                            ProtoBuf.ProtoReader.NoteObject(val4, reader);
                             obj = val4;
                         }
                         Catapult.Protocol.Internal.ErrorDescription error = obj.Error;
@@ -373,8 +373,8 @@
                         {
                             if (obj == null)
                             {
-                                Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto> val8 = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto>));
-                                ProtoBuf.ProtoReader.NoteObject((object)val8, reader);
+                                Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto> val8 = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto>));
+                                ProtoBuf.ProtoReader.NoteObject(val8, reader);
                                 obj = val8;
                             }
                             reader.SkipField();
@@ -384,8 +384,8 @@
             }
             if (obj == null)
             {
-                Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto> val9 = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto>));
-                ProtoBuf.ProtoReader.NoteObject((object)val9, reader);
+                Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto> val9 = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto>));
+                ProtoBuf.ProtoReader.NoteObject(val9, reader);
                 obj = val9;
             }
             return obj;
@@ -444,8 +444,8 @@
                     {
                         if (obj == null)
                         {
-                            FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification val = (FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification));
-                            ProtoBuf.ProtoReader.NoteObject((object)val, reader);
+                            FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification val = (FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification));
+                            ProtoBuf.ProtoReader.NoteObject(val, reader);
                             obj = val;
                         }
                         // A null string leaves PlayerId unchanged. A repeated field 1 is resolved
@@ -461,8 +461,8 @@
                     {
                         if (obj == null)
                         {
-                            FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification val2 = (FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification));
-                            ProtoBuf.ProtoReader.NoteObject((object)val2, reader);
+                            FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification val2 = (FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification));
+                            ProtoBuf.ProtoReader.NoteObject(val2, reader);
                             obj = val2;
                         }
                         // The error code is assigned unconditionally, so the last occurrence on
@@ -475,8 +475,8 @@
                     {
                         if (obj == null)
                         {
-                            FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification val3 = (FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification));
-                            ProtoBuf.ProtoReader.NoteObject((object)val3, reader);
+                            FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification val3 = (FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification));
+                            ProtoBuf.ProtoReader.NoteObject(val3, reader);
                             obj = val3;
                         }
                         // This must mirror the WriteDateTime call in the writer, because the
@@ -489,8 +489,8 @@
                     {
                         if (obj == null)
                         {
-                            FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification val4 = (FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification));
-                            ProtoBuf.ProtoReader.NoteObject((object)val4, reader);
+                            FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification val4 = (FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification));
+                            ProtoBuf.ProtoReader.NoteObject(val4, reader);
                             obj = val4;
                         }
                         // EpisodeId follows the same rule as PlayerId: it is assigned only when
@@ -506,8 +506,8 @@
                         {
                             if (obj == null)
                             {
-                                FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification val5 = (FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification));
-                                ProtoBuf.ProtoReader.NoteObject((object)val5, reader);
+                                FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification val5 = (FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification));
+                                ProtoBuf.ProtoReader.NoteObject(val5, reader);
                                 obj = val5;
                             }
                             reader.SkipField();
@@ -517,8 +517,8 @@
             }
             if (obj == null)
             {
-                FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification val6 = (FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification));
-                ProtoBuf.ProtoReader.NoteObject((object)val6, reader);
+                FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification val6 = (FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification));
+                ProtoBuf.ProtoReader.NoteObject(val6, reader);
                 obj = val6;
             }
             return obj;
@@ -540,7 +540,7 @@
             if (body != null)
             {
                 ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
-                ProtoBuf.SubItemToken val = ProtoBuf.ProtoWriter.StartSubItem((object)body, writer);
+                ProtoBuf.SubItemToken val = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
                 Write(body, writer);
                 ProtoBuf.ProtoWriter.EndSubItem(val, writer);
             }
@@ -561,8 +561,8 @@
                     {
                         if (obj == null)
                         {
-                            Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification> val = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification>));
-                            ProtoBuf.ProtoReader.NoteObject((object)val, reader);
+                            Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification> val = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification>));
+                            ProtoBuf.ProtoReader.NoteObject(val, reader);
                             obj = val;
                         }
                         // The current body is passed in so that the nested Read can fill it in
@@ -582,8 +582,8 @@
                         {
                             if (obj == null)
                             {
-                                Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification> val4 = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification>));
-                                ProtoBuf.ProtoReader.NoteObject((object)val4, reader);
+                                Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification> val4 = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification>));
+                                ProtoBuf.ProtoReader.NoteObject(val4, reader);
                                 obj = val4;
                             }
                             reader.SkipField();
@@ -593,8 +593,8 @@
             }
             if (obj == null)
             {
-                Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification> val5 = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification>));
-                ProtoBuf.ProtoReader.NoteObject((object)val5, reader);
+                Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification> val5 = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification>));
+                ProtoBuf.ProtoReader.NoteObject(val5, reader);
                 obj = val5;
             }
             return obj;
@@ -641,8 +641,8 @@
                     {
                         if (obj == null)
                         {
-                            FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand val = (FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand));
-                            ProtoBuf.ProtoReader.NoteObject((object)val, reader);
+                            FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand val = (FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand));
+                            ProtoBuf.ProtoReader.NoteObject(val, reader);
                             obj = val;
                         }
                         // If field 1 repeats, the last non-null value is kept.
@@ -657,8 +657,8 @@
                     {
                         if (obj == null)
                         {
-                            FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand val2 = (FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand));
-                            ProtoBuf.ProtoReader.NoteObject((object)val2, reader);
+                            FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand val2 = (FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand));
+                            ProtoBuf.ProtoReader.NoteObject(val2, reader);
                             obj = val2;
                         }
                         string text2 = reader.ReadString();
@@ -674,8 +674,8 @@
                             // get an object back.
                             if (obj == null)
                             {
-                                FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand val3 = (FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand));
-                                ProtoBuf.ProtoReader.NoteObject((object)val3, reader);
+                                FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand val3 = (FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand));
+                                ProtoBuf.ProtoReader.NoteObject(val3, reader);
                                 obj = val3;
                             }
                             reader.SkipField();
@@ -685,8 +685,8 @@
             }
             if (obj == null)
             {
-                FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand val4 = (FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand));
-                ProtoBuf.ProtoReader.NoteObject((object)val4, reader);
+                FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand val4 = (FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand));
+                ProtoBuf.ProtoReader.NoteObject(val4, reader);
                 obj = val4;
             }
             return obj;

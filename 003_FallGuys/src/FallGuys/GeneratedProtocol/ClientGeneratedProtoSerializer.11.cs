@@ -368,7 +368,7 @@
                 global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
                 // StartSubItem reserves the length prefix, and EndSubItem fills it in after the
                 // body is written. The nested Write must sit between them.
-                global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem((object)body, writer);
+                global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem(body, writer);
                 Write(body, writer);
                 global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
             }
@@ -432,7 +432,7 @@
             }
             else {
                 global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
-                global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem((object)item, writer);
+                global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem(item, writer);
                 Write(item, writer);
                 global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
             }
@@ -538,7 +538,7 @@
                 global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
                 // The length prefix is written only after the body, at EndSubItem, so the nested
                 // Write must stay between the two calls.
-                global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem((object)body, writer);
+                global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem(body, writer);
                 Write(body, writer);
                 global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
             }

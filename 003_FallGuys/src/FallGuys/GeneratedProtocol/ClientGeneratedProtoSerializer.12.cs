@@ -32,7 +32,7 @@ using ProtoBuf.Meta;
               Catapult.Protocol.Message<NicknameDto> instance = (Catapult.Protocol.Message<NicknameDto>) BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Message<NicknameDto>));
               // Registers the new instance with the reader as soon as it exists, before any of its
               // fields are read.
-              ProtoReader.NoteObject((object) instance, source);
+              ProtoReader.NoteObject(instance, source);
               v = instance;
             }
             // The existing body is passed into the nested Read, so a repeated field 1 merges into
@@ -56,7 +56,7 @@ using ProtoBuf.Meta;
             if (v == null)
             {
               Catapult.Protocol.Message<NicknameDto> instance = (Catapult.Protocol.Message<NicknameDto>) BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Message<NicknameDto>));
-              ProtoReader.NoteObject((object) instance, source);
+              ProtoReader.NoteObject(instance, source);
               v = instance;
             }
             source.SkipField();
@@ -67,7 +67,7 @@ using ProtoBuf.Meta;
       if (v == null)
       {
         Catapult.Protocol.Message<NicknameDto> instance = (Catapult.Protocol.Message<NicknameDto>) BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Message<NicknameDto>));
-        ProtoReader.NoteObject((object) instance, source);
+        ProtoReader.NoteObject(instance, source);
         v = instance;
       }
       return v;
@@ -89,7 +89,7 @@ using ProtoBuf.Meta;
       // Field 1 with wire type String is a length-prefixed nested message. This field number must
       // match case 1 in the matching Read.
       ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-      SubItemToken token = ProtoWriter.StartSubItem((object) body, dest);
+      SubItemToken token = ProtoWriter.StartSubItem(body, dest);
       ClientGeneratedProtoSerializer.Write(body, dest);
       ProtoWriter.EndSubItem(token, dest);
     }
@@ -110,7 +110,7 @@ using ProtoBuf.Meta;
             if (v == null)
             {
               PatternDto instance = (PatternDto) BclHelpers.GetUninitializedObject(typeof (PatternDto));
-              ProtoReader.NoteObject((object) instance, source);
+              ProtoReader.NoteObject(instance, source);
               v = instance;
             }
             // The current item is handed to the nested Read so repeated item fields merge into one
@@ -131,7 +131,7 @@ using ProtoBuf.Meta;
             if (v == null)
             {
               PatternDto instance = (PatternDto) BclHelpers.GetUninitializedObject(typeof (PatternDto));
-              ProtoReader.NoteObject((object) instance, source);
+              ProtoReader.NoteObject(instance, source);
               v = instance;
             }
             // DateTime is read as a nested BCL value, which is why the writer tags field 2 with
@@ -143,7 +143,7 @@ using ProtoBuf.Meta;
             if (v == null)
             {
               PatternDto instance = (PatternDto) BclHelpers.GetUninitializedObject(typeof (PatternDto));
-              ProtoReader.NoteObject((object) instance, source);
+              ProtoReader.NoteObject(instance, source);
               v = instance;
             }
             // A later field 3 overwrites an earlier one, so the last value in the stream wins.
@@ -154,7 +154,7 @@ using ProtoBuf.Meta;
             if (v == null)
             {
               PatternDto instance = (PatternDto) BclHelpers.GetUninitializedObject(typeof (PatternDto));
-              ProtoReader.NoteObject((object) instance, source);
+              ProtoReader.NoteObject(instance, source);
               v = instance;
             }
             source.SkipField();
@@ -164,7 +164,7 @@ using ProtoBuf.Meta;
       if (v == null)
       {
         PatternDto instance = (PatternDto) BclHelpers.GetUninitializedObject(typeof (PatternDto));
-        ProtoReader.NoteObject((object) instance, source);
+        ProtoReader.NoteObject(instance, source);
         v = instance;
       }
       return v;
@@ -184,7 +184,7 @@ using ProtoBuf.Meta;
       if (body != null)
       {
         ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-        SubItemToken token = ProtoWriter.StartSubItem((object) body, dest);
+        SubItemToken token = ProtoWriter.StartSubItem(body, dest);
         ClientGeneratedProtoSerializer.Write(body, dest);
         ProtoWriter.EndSubItem(token, dest);
       }
@@ -213,7 +213,7 @@ using ProtoBuf.Meta;
             if (v == null)
             {
               Catapult.Protocol.Message<PatternDto> instance = (Catapult.Protocol.Message<PatternDto>) BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Message<PatternDto>));
-              ProtoReader.NoteObject((object) instance, source);
+              ProtoReader.NoteObject(instance, source);
               v = instance;
             }
             // The existing body is passed in so that repeated body fields merge into it.
@@ -231,7 +231,7 @@ using ProtoBuf.Meta;
             if (v == null)
             {
               Catapult.Protocol.Message<PatternDto> instance = (Catapult.Protocol.Message<PatternDto>) BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Message<PatternDto>));
-              ProtoReader.NoteObject((object) instance, source);
+              ProtoReader.NoteObject(instance, source);
               v = instance;
             }
             source.SkipField();
@@ -241,7 +241,7 @@ using ProtoBuf.Meta;
       if (v == null)
       {
         Catapult.Protocol.Message<PatternDto> instance = (Catapult.Protocol.Message<PatternDto>) BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Message<PatternDto>));
-        ProtoReader.NoteObject((object) instance, source);
+        ProtoReader.NoteObject(instance, source);
         v = instance;
       }
       return v;
@@ -260,7 +260,7 @@ using ProtoBuf.Meta;
       if (body == null)
         return;
       ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-      SubItemToken token = ProtoWriter.StartSubItem((object) body, dest);
+      SubItemToken token = ProtoWriter.StartSubItem(body, dest);
       ClientGeneratedProtoSerializer.Write(body, dest);
       ProtoWriter.EndSubItem(token, dest);
     }
@@ -280,7 +280,7 @@ using ProtoBuf.Meta;
             if (v == null)
             {
               PlinthDto instance = (PlinthDto) BclHelpers.GetUninitializedObject(typeof (PlinthDto));
-              ProtoReader.NoteObject((object) instance, source);
+              ProtoReader.NoteObject(instance, source);
               v = instance;
             }
             Catapult.Modules.Items.Protocol.Dtos.ItemDto val = v.Item;
@@ -299,7 +299,7 @@ using ProtoBuf.Meta;
             if (v == null)
             {
               PlinthDto instance = (PlinthDto) BclHelpers.GetUninitializedObject(typeof (PlinthDto));
-              ProtoReader.NoteObject((object) instance, source);
+              ProtoReader.NoteObject(instance, source);
               v = instance;
             }
             // Paired with BclHelpers.WriteDateTime under a String-typed field 2 in the writer.
@@ -310,7 +310,7 @@ using ProtoBuf.Meta;
             if (v == null)
             {
               PlinthDto instance = (PlinthDto) BclHelpers.GetUninitializedObject(typeof (PlinthDto));
-              ProtoReader.NoteObject((object) instance, source);
+              ProtoReader.NoteObject(instance, source);
               v = instance;
             }
             int num1 = source.ReadBoolean() ? 1 : 0;
@@ -320,7 +320,7 @@ using ProtoBuf.Meta;
             if (v == null)
             {
               PlinthDto instance = (PlinthDto) BclHelpers.GetUninitializedObject(typeof (PlinthDto));
-              ProtoReader.NoteObject((object) instance, source);
+              ProtoReader.NoteObject(instance, source);
               v = instance;
             }
             source.SkipField();
@@ -330,7 +330,7 @@ using ProtoBuf.Meta;
       if (v == null)
       {
         PlinthDto instance = (PlinthDto) BclHelpers.GetUninitializedObject(typeof (PlinthDto));
-        ProtoReader.NoteObject((object) instance, source);
+        ProtoReader.NoteObject(instance, source);
         v = instance;
       }
       return v;
@@ -349,7 +349,7 @@ using ProtoBuf.Meta;
       if (body != null)
       {
         ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-        SubItemToken token = ProtoWriter.StartSubItem((object) body, dest);
+        SubItemToken token = ProtoWriter.StartSubItem(body, dest);
         ClientGeneratedProtoSerializer.Write(body, dest);
         ProtoWriter.EndSubItem(token, dest);
       }
@@ -375,7 +375,7 @@ using ProtoBuf.Meta;
             if (v == null)
             {
               Catapult.Protocol.Message<PlinthDto> instance = (Catapult.Protocol.Message<PlinthDto>) BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Message<PlinthDto>));
-              ProtoReader.NoteObject((object) instance, source);
+              ProtoReader.NoteObject(instance, source);
               v = instance;
             }
             PlinthDto val = v.Body;
@@ -392,7 +392,7 @@ using ProtoBuf.Meta;
             if (v == null)
             {
               Catapult.Protocol.Message<PlinthDto> instance = (Catapult.Protocol.Message<PlinthDto>) BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Message<PlinthDto>));
-              ProtoReader.NoteObject((object) instance, source);
+              ProtoReader.NoteObject(instance, source);
               v = instance;
             }
             source.SkipField();
@@ -402,7 +402,7 @@ using ProtoBuf.Meta;
       if (v == null)
       {
         Catapult.Protocol.Message<PlinthDto> instance = (Catapult.Protocol.Message<PlinthDto>) BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Message<PlinthDto>));
-        ProtoReader.NoteObject((object) instance, source);
+        ProtoReader.NoteObject(instance, source);
         v = instance;
       }
       return v;
@@ -420,7 +420,7 @@ using ProtoBuf.Meta;
       if (body == null)
         return;
       ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-      SubItemToken token = ProtoWriter.StartSubItem((object) body, dest);
+      SubItemToken token = ProtoWriter.StartSubItem(body, dest);
       ClientGeneratedProtoSerializer.Write(body, dest);
       ProtoWriter.EndSubItem(token, dest);
     }
@@ -439,7 +439,7 @@ using ProtoBuf.Meta;
             if (v == null)
             {
               PunchlineDto instance = (PunchlineDto) BclHelpers.GetUninitializedObject(typeof (PunchlineDto));
-              ProtoReader.NoteObject((object) instance, source);
+              ProtoReader.NoteObject(instance, source);
               v = instance;
             }
             Catapult.Modules.Items.Protocol.Dtos.ItemDto val = v.Item;
@@ -458,7 +458,7 @@ using ProtoBuf.Meta;
             if (v == null)
             {
               PunchlineDto instance = (PunchlineDto) BclHelpers.GetUninitializedObject(typeof (PunchlineDto));
-              ProtoReader.NoteObject((object) instance, source);
+              ProtoReader.NoteObject(instance, source);
               v = instance;
             }
             // Paired with the String-typed field 2 written by Write(PunchlineDto).
@@ -469,7 +469,7 @@ using ProtoBuf.Meta;
             if (v == null)
             {
               PunchlineDto instance = (PunchlineDto) BclHelpers.GetUninitializedObject(typeof (PunchlineDto));
-              ProtoReader.NoteObject((object) instance, source);
+              ProtoReader.NoteObject(instance, source);
               v = instance;
             }
             int num1 = source.ReadBoolean() ? 1 : 0;
@@ -479,7 +479,7 @@ using ProtoBuf.Meta;
             if (v == null)
             {
               PunchlineDto instance = (PunchlineDto) BclHelpers.GetUninitializedObject(typeof (PunchlineDto));
-              ProtoReader.NoteObject((object) instance, source);
+              ProtoReader.NoteObject(instance, source);
               v = instance;
             }
             source.SkipField();
@@ -489,7 +489,7 @@ using ProtoBuf.Meta;
       if (v == null)
       {
         PunchlineDto instance = (PunchlineDto) BclHelpers.GetUninitializedObject(typeof (PunchlineDto));
-        ProtoReader.NoteObject((object) instance, source);
+        ProtoReader.NoteObject(instance, source);
         v = instance;
       }
       return v;
@@ -508,7 +508,7 @@ using ProtoBuf.Meta;
       if (body != null)
       {
         ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-        SubItemToken token = ProtoWriter.StartSubItem((object) body, dest);
+        SubItemToken token = ProtoWriter.StartSubItem(body, dest);
         ClientGeneratedProtoSerializer.Write(body, dest);
         ProtoWriter.EndSubItem(token, dest);
       }
@@ -534,7 +534,7 @@ using ProtoBuf.Meta;
             if (v == null)
             {
               Catapult.Protocol.Message<PunchlineDto> instance = (Catapult.Protocol.Message<PunchlineDto>) BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Message<PunchlineDto>));
-              ProtoReader.NoteObject((object) instance, source);
+              ProtoReader.NoteObject(instance, source);
               v = instance;
             }
             PunchlineDto val = v.Body;
@@ -551,7 +551,7 @@ using ProtoBuf.Meta;
             if (v == null)
             {
               Catapult.Protocol.Message<PunchlineDto> instance = (Catapult.Protocol.Message<PunchlineDto>) BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Message<PunchlineDto>));
-              ProtoReader.NoteObject((object) instance, source);
+              ProtoReader.NoteObject(instance, source);
               v = instance;
             }
             source.SkipField();
@@ -561,7 +561,7 @@ using ProtoBuf.Meta;
       if (v == null)
       {
         Catapult.Protocol.Message<PunchlineDto> instance = (Catapult.Protocol.Message<PunchlineDto>) BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Message<PunchlineDto>));
-        ProtoReader.NoteObject((object) instance, source);
+        ProtoReader.NoteObject(instance, source);
         v = instance;
       }
       return v;
@@ -579,7 +579,7 @@ using ProtoBuf.Meta;
       if (body == null)
         return;
       ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-      SubItemToken token = ProtoWriter.StartSubItem((object) body, dest);
+      SubItemToken token = ProtoWriter.StartSubItem(body, dest);
       ClientGeneratedProtoSerializer.Write(body, dest);
       ProtoWriter.EndSubItem(token, dest);
     }

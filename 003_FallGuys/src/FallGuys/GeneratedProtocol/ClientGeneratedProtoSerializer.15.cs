@@ -17,7 +17,7 @@ using ProtoBuf.Meta;
                     case 1:
                     {
                         if (obj == null) {
-                            Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.GetPlayerChallengeGroupsQuery> __newObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.GetPlayerChallengeGroupsQuery>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.GetPlayerChallengeGroupsQuery>));
+                            Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.GetPlayerChallengeGroupsQuery> __newObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.GetPlayerChallengeGroupsQuery>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.GetPlayerChallengeGroupsQuery>));
                             ProtoReader.NoteObject(__newObj, reader);
                             obj = __newObj;
                         }
@@ -43,7 +43,7 @@ using ProtoBuf.Meta;
                         // still yields a fresh instance.
                         if (obj == null)
                         {
-                            Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.GetPlayerChallengeGroupsQuery> __newObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.GetPlayerChallengeGroupsQuery>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.GetPlayerChallengeGroupsQuery>));
+                            Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.GetPlayerChallengeGroupsQuery> __newObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.GetPlayerChallengeGroupsQuery>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.GetPlayerChallengeGroupsQuery>));
                             ProtoReader.NoteObject(__newObj, reader);
                             obj = __newObj;
                         }
@@ -56,7 +56,7 @@ using ProtoBuf.Meta;
             // ran.
             if (obj == null)
             {
-                Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.GetPlayerChallengeGroupsQuery> __newObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.GetPlayerChallengeGroupsQuery>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.GetPlayerChallengeGroupsQuery>));
+                Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.GetPlayerChallengeGroupsQuery> __newObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.GetPlayerChallengeGroupsQuery>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.GetPlayerChallengeGroupsQuery>));
                 ProtoReader.NoteObject(__newObj, reader);
                 obj = __newObj;
             }
@@ -103,7 +103,7 @@ using ProtoBuf.Meta;
                             // GetUninitializedObject skips every constructor, so field
                             // initialisers and constructor defaults do not run; properties absent
                             // from the wire keep their type's zero values.
-                            FallGuys.Player.Protocol.Client.Challenges.MarkChallengeGroupAsSeenCommand __newObj = (FallGuys.Player.Protocol.Client.Challenges.MarkChallengeGroupAsSeenCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Challenges.MarkChallengeGroupAsSeenCommand));
+                            FallGuys.Player.Protocol.Client.Challenges.MarkChallengeGroupAsSeenCommand __newObj = (FallGuys.Player.Protocol.Client.Challenges.MarkChallengeGroupAsSeenCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Challenges.MarkChallengeGroupAsSeenCommand));
                             // NoteObject registers the new instance with the reader before its
                             // fields are read, which is how reference tracking can resolve later
                             // references back to it.
@@ -124,7 +124,7 @@ using ProtoBuf.Meta;
                     {
                         if (obj == null)
                         {
-                            FallGuys.Player.Protocol.Client.Challenges.MarkChallengeGroupAsSeenCommand __newObj = (FallGuys.Player.Protocol.Client.Challenges.MarkChallengeGroupAsSeenCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Challenges.MarkChallengeGroupAsSeenCommand));
+                            FallGuys.Player.Protocol.Client.Challenges.MarkChallengeGroupAsSeenCommand __newObj = (FallGuys.Player.Protocol.Client.Challenges.MarkChallengeGroupAsSeenCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Challenges.MarkChallengeGroupAsSeenCommand));
                             ProtoReader.NoteObject(__newObj, reader);
                             obj = __newObj;
                         }
@@ -139,7 +139,7 @@ using ProtoBuf.Meta;
             // callers never receive null from this method.
             if (obj == null)
             {
-                FallGuys.Player.Protocol.Client.Challenges.MarkChallengeGroupAsSeenCommand __newObj = (FallGuys.Player.Protocol.Client.Challenges.MarkChallengeGroupAsSeenCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Challenges.MarkChallengeGroupAsSeenCommand));
+                FallGuys.Player.Protocol.Client.Challenges.MarkChallengeGroupAsSeenCommand __newObj = (FallGuys.Player.Protocol.Client.Challenges.MarkChallengeGroupAsSeenCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Challenges.MarkChallengeGroupAsSeenCommand));
                 ProtoReader.NoteObject(__newObj, reader);
                 obj = __newObj;
             }
@@ -188,7 +188,7 @@ using ProtoBuf.Meta;
                     case 1:
                     {
                         if (obj == null) {
-                            Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.MarkChallengeGroupAsSeenCommand> __newObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.MarkChallengeGroupAsSeenCommand>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.MarkChallengeGroupAsSeenCommand>));
+                            Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.MarkChallengeGroupAsSeenCommand> __newObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.MarkChallengeGroupAsSeenCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.MarkChallengeGroupAsSeenCommand>));
                             ProtoReader.NoteObject(__newObj, reader);
                             obj = __newObj;
                         }
@@ -214,7 +214,7 @@ using ProtoBuf.Meta;
                     {
                         if (obj == null)
                         {
-                            Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.MarkChallengeGroupAsSeenCommand> __newObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.MarkChallengeGroupAsSeenCommand>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.MarkChallengeGroupAsSeenCommand>));
+                            Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.MarkChallengeGroupAsSeenCommand> __newObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.MarkChallengeGroupAsSeenCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.MarkChallengeGroupAsSeenCommand>));
                             ProtoReader.NoteObject(__newObj, reader);
                             obj = __newObj;
                         }
@@ -225,7 +225,7 @@ using ProtoBuf.Meta;
             }
             if (obj == null)
             {
-                Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.MarkChallengeGroupAsSeenCommand> __newObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.MarkChallengeGroupAsSeenCommand>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.MarkChallengeGroupAsSeenCommand>));
+                Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.MarkChallengeGroupAsSeenCommand> __newObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.MarkChallengeGroupAsSeenCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.MarkChallengeGroupAsSeenCommand>));
                 ProtoReader.NoteObject(__newObj, reader);
                 obj = __newObj;
             }
@@ -259,7 +259,7 @@ using ProtoBuf.Meta;
                     {
                         if (obj == null)
                         {
-                            FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengeGroupsCommand __newObj = (FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengeGroupsCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengeGroupsCommand));
+                            FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengeGroupsCommand __newObj = (FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengeGroupsCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengeGroupsCommand));
                             ProtoReader.NoteObject(__newObj, reader);
                             obj = __newObj;
                         }
@@ -270,7 +270,7 @@ using ProtoBuf.Meta;
             }
             if (obj == null)
             {
-                FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengeGroupsCommand __newObj = (FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengeGroupsCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengeGroupsCommand));
+                FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengeGroupsCommand __newObj = (FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengeGroupsCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengeGroupsCommand));
                 ProtoReader.NoteObject(__newObj, reader);
                 obj = __newObj;
             }
@@ -312,7 +312,7 @@ using ProtoBuf.Meta;
                     case 1:
                     {
                         if (obj == null) {
-                            Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengeGroupsCommand> __newObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengeGroupsCommand>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengeGroupsCommand>));
+                            Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengeGroupsCommand> __newObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengeGroupsCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengeGroupsCommand>));
                             ProtoReader.NoteObject(__newObj, reader);
                             obj = __newObj;
                         }
@@ -331,7 +331,7 @@ using ProtoBuf.Meta;
                     {
                         if (obj == null)
                         {
-                            Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengeGroupsCommand> __newObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengeGroupsCommand>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengeGroupsCommand>));
+                            Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengeGroupsCommand> __newObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengeGroupsCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengeGroupsCommand>));
                             ProtoReader.NoteObject(__newObj, reader);
                             obj = __newObj;
                         }
@@ -342,7 +342,7 @@ using ProtoBuf.Meta;
             }
             if (obj == null)
             {
-                Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengeGroupsCommand> __newObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengeGroupsCommand>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengeGroupsCommand>));
+                Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengeGroupsCommand> __newObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengeGroupsCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengeGroupsCommand>));
                 ProtoReader.NoteObject(__newObj, reader);
                 obj = __newObj;
             }
@@ -370,7 +370,7 @@ using ProtoBuf.Meta;
                     {
                         if (obj == null)
                         {
-                            FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengesCommand __newObj = (FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengesCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengesCommand));
+                            FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengesCommand __newObj = (FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengesCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengesCommand));
                             ProtoReader.NoteObject(__newObj, reader);
                             obj = __newObj;
                         }
@@ -381,7 +381,7 @@ using ProtoBuf.Meta;
             }
             if (obj == null)
             {
-                FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengesCommand __newObj = (FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengesCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengesCommand));
+                FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengesCommand __newObj = (FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengesCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengesCommand));
                 ProtoReader.NoteObject(__newObj, reader);
                 obj = __newObj;
             }
@@ -421,7 +421,7 @@ using ProtoBuf.Meta;
                     case 1:
                     {
                         if (obj == null) {
-                            Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengesCommand> __newObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengesCommand>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengesCommand>));
+                            Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengesCommand> __newObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengesCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengesCommand>));
                             ProtoReader.NoteObject(__newObj, reader);
                             obj = __newObj;
                         }
@@ -440,7 +440,7 @@ using ProtoBuf.Meta;
                     {
                         if (obj == null)
                         {
-                            Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengesCommand> __newObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengesCommand>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengesCommand>));
+                            Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengesCommand> __newObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengesCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengesCommand>));
                             ProtoReader.NoteObject(__newObj, reader);
                             obj = __newObj;
                         }
@@ -451,7 +451,7 @@ using ProtoBuf.Meta;
             }
             if (obj == null)
             {
-                Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengesCommand> __newObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengesCommand>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengesCommand>));
+                Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengesCommand> __newObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengesCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Challenges.TryRefreshChallengesCommand>));
                 ProtoReader.NoteObject(__newObj, reader);
                 obj = __newObj;
             }
@@ -483,7 +483,7 @@ using ProtoBuf.Meta;
                     {
                         if (obj == null)
                         {
-                            FallGuys.Player.Protocol.Client.AmazonEntitlements.CheckAmazonEntitlementsCommand __newObj = (FallGuys.Player.Protocol.Client.AmazonEntitlements.CheckAmazonEntitlementsCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.AmazonEntitlements.CheckAmazonEntitlementsCommand));
+                            FallGuys.Player.Protocol.Client.AmazonEntitlements.CheckAmazonEntitlementsCommand __newObj = (FallGuys.Player.Protocol.Client.AmazonEntitlements.CheckAmazonEntitlementsCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.AmazonEntitlements.CheckAmazonEntitlementsCommand));
                             ProtoReader.NoteObject(__newObj, reader);
                             obj = __newObj;
                         }
@@ -494,7 +494,7 @@ using ProtoBuf.Meta;
             }
             if (obj == null)
             {
-                FallGuys.Player.Protocol.Client.AmazonEntitlements.CheckAmazonEntitlementsCommand __newObj = (FallGuys.Player.Protocol.Client.AmazonEntitlements.CheckAmazonEntitlementsCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.AmazonEntitlements.CheckAmazonEntitlementsCommand));
+                FallGuys.Player.Protocol.Client.AmazonEntitlements.CheckAmazonEntitlementsCommand __newObj = (FallGuys.Player.Protocol.Client.AmazonEntitlements.CheckAmazonEntitlementsCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.AmazonEntitlements.CheckAmazonEntitlementsCommand));
                 ProtoReader.NoteObject(__newObj, reader);
                 obj = __newObj;
             }
@@ -536,7 +536,7 @@ using ProtoBuf.Meta;
                     case 1:
                     {
                         if (obj == null) {
-                            Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.AmazonEntitlements.CheckAmazonEntitlementsCommand> __newObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.AmazonEntitlements.CheckAmazonEntitlementsCommand>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.AmazonEntitlements.CheckAmazonEntitlementsCommand>));
+                            Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.AmazonEntitlements.CheckAmazonEntitlementsCommand> __newObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.AmazonEntitlements.CheckAmazonEntitlementsCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.AmazonEntitlements.CheckAmazonEntitlementsCommand>));
                             ProtoReader.NoteObject(__newObj, reader);
                             obj = __newObj;
                         }
@@ -555,7 +555,7 @@ using ProtoBuf.Meta;
                     {
                         if (obj == null)
                         {
-                            Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.AmazonEntitlements.CheckAmazonEntitlementsCommand> __newObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.AmazonEntitlements.CheckAmazonEntitlementsCommand>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.AmazonEntitlements.CheckAmazonEntitlementsCommand>));
+                            Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.AmazonEntitlements.CheckAmazonEntitlementsCommand> __newObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.AmazonEntitlements.CheckAmazonEntitlementsCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.AmazonEntitlements.CheckAmazonEntitlementsCommand>));
                             ProtoReader.NoteObject(__newObj, reader);
                             obj = __newObj;
                         }
@@ -566,7 +566,7 @@ using ProtoBuf.Meta;
             }
             if (obj == null)
             {
-                Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.AmazonEntitlements.CheckAmazonEntitlementsCommand> __newObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.AmazonEntitlements.CheckAmazonEntitlementsCommand>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.AmazonEntitlements.CheckAmazonEntitlementsCommand>));
+                Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.AmazonEntitlements.CheckAmazonEntitlementsCommand> __newObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.AmazonEntitlements.CheckAmazonEntitlementsCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.AmazonEntitlements.CheckAmazonEntitlementsCommand>));
                 ProtoReader.NoteObject(__newObj, reader);
                 obj = __newObj;
             }

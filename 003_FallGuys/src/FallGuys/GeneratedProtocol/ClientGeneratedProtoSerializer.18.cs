@@ -28,7 +28,7 @@ using ProtoBuf.Meta;
                         // GetUninitializedObject skips every constructor and field initializer, so
                         // Body and Error start as null here even if the type's constructor would
                         // set them.
-                        global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.GetUnclaimedPlayerLevelRewardsQuery> g = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.GetUnclaimedPlayerLevelRewardsQuery>)(object)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.GetUnclaimedPlayerLevelRewardsQuery>));
+                        global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.GetUnclaimedPlayerLevelRewardsQuery> g = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.GetUnclaimedPlayerLevelRewardsQuery>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.GetUnclaimedPlayerLevelRewardsQuery>));
                         // NoteObject registers the new instance with the reader before its fields
                         // are filled, so reference tracking sees this object rather than a later
                         // copy.
@@ -56,7 +56,7 @@ using ProtoBuf.Meta;
                     // Field 2 carries the error description and follows the same create, merge and
                     // keep-if-null pattern as field 1.
                     if(a == null) {
-                        global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.GetUnclaimedPlayerLevelRewardsQuery> j = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.GetUnclaimedPlayerLevelRewardsQuery>)(object)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.GetUnclaimedPlayerLevelRewardsQuery>));
+                        global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.GetUnclaimedPlayerLevelRewardsQuery> j = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.GetUnclaimedPlayerLevelRewardsQuery>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.GetUnclaimedPlayerLevelRewardsQuery>));
                         global::ProtoBuf.ProtoReader.NoteObject(j, b);
                         a = j;
                     }
@@ -76,7 +76,7 @@ using ProtoBuf.Meta;
                     // An unknown field still forces the result to exist, so a reply holding only
                     // unknown fields yields an empty Result rather than null.
                     if(a == null) {
-                        global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.GetUnclaimedPlayerLevelRewardsQuery> m = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.GetUnclaimedPlayerLevelRewardsQuery>)(object)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.GetUnclaimedPlayerLevelRewardsQuery>));
+                        global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.GetUnclaimedPlayerLevelRewardsQuery> m = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.GetUnclaimedPlayerLevelRewardsQuery>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.GetUnclaimedPlayerLevelRewardsQuery>));
                         global::ProtoBuf.ProtoReader.NoteObject(m, b);
                         a = m;
                     }
@@ -88,7 +88,7 @@ using ProtoBuf.Meta;
             // An empty payload reaches here with no fields read; a fresh Result is still returned,
             // so callers never receive null.
             if(a == null) {
-                global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.GetUnclaimedPlayerLevelRewardsQuery> o = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.GetUnclaimedPlayerLevelRewardsQuery>)(object)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.GetUnclaimedPlayerLevelRewardsQuery>));
+                global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.GetUnclaimedPlayerLevelRewardsQuery> o = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.GetUnclaimedPlayerLevelRewardsQuery>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.GetUnclaimedPlayerLevelRewardsQuery>));
                 global::ProtoBuf.ProtoReader.NoteObject(o, b);
                 a = o;
             }
@@ -140,7 +140,7 @@ using ProtoBuf.Meta;
                 if(c == 1)
                 {
                     if(a == null) {
-                        global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelDto> g = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelDto>)(object)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelDto>));
+                        global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelDto> g = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelDto>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelDto>));
                         global::ProtoBuf.ProtoReader.NoteObject(g, b);
                         a = g;
                     }
@@ -157,7 +157,7 @@ using ProtoBuf.Meta;
                 else if(c == 2)
                 {
                     if(a == null) {
-                        global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelDto> j = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelDto>)(object)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelDto>));
+                        global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelDto> j = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelDto>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelDto>));
                         global::ProtoBuf.ProtoReader.NoteObject(j, b);
                         a = j;
                     }
@@ -173,7 +173,7 @@ using ProtoBuf.Meta;
                 else
                 {
                     if(a == null) {
-                        global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelDto> m = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelDto>)(object)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelDto>));
+                        global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelDto> m = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelDto>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelDto>));
                         global::ProtoBuf.ProtoReader.NoteObject(m, b);
                         a = m;
                     }
@@ -182,7 +182,7 @@ using ProtoBuf.Meta;
             }
             // Guarantees a non-null Result even for an empty sub-message.
             if(a == null) {
-                global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelDto> o = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelDto>)(object)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelDto>));
+                global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelDto> o = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelDto>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelDto>));
                 global::ProtoBuf.ProtoReader.NoteObject(o, b);
                 a = o;
             }
@@ -227,7 +227,7 @@ using ProtoBuf.Meta;
                 if(c == 1)
                 {
                     if(a == null) {
-                        global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto> g = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto>)(object)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto>));
+                        global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto> g = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto>));
                         global::ProtoBuf.ProtoReader.NoteObject(g, b);
                         a = g;
                     }
@@ -243,7 +243,7 @@ using ProtoBuf.Meta;
                 else if(c == 2)
                 {
                     if(a == null) {
-                        global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto> j = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto>)(object)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto>));
+                        global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto> j = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto>));
                         global::ProtoBuf.ProtoReader.NoteObject(j, b);
                         a = j;
                     }
@@ -259,7 +259,7 @@ using ProtoBuf.Meta;
                 else
                 {
                     if(a == null) {
-                        global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto> m = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto>)(object)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto>));
+                        global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto> m = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto>));
                         global::ProtoBuf.ProtoReader.NoteObject(m, b);
                         a = m;
                     }
@@ -268,7 +268,7 @@ using ProtoBuf.Meta;
             }
             // An empty input still produces a Result with Body and Error both null.
             if(a == null) {
-                global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto> o = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto>)(object)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto>));
+                global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto> o = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto>));
                 global::ProtoBuf.ProtoReader.NoteObject(o, b);
                 a = o;
             }
@@ -313,7 +313,7 @@ using ProtoBuf.Meta;
                 if(c == 1)
                 {
                     if(a == null) {
-                        global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerBoot.PlayerBootRequest> g = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerBoot.PlayerBootRequest>)(object)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerBoot.PlayerBootRequest>));
+                        global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerBoot.PlayerBootRequest> g = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerBoot.PlayerBootRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerBoot.PlayerBootRequest>));
                         global::ProtoBuf.ProtoReader.NoteObject(g, b);
                         a = g;
                     }
@@ -329,7 +329,7 @@ using ProtoBuf.Meta;
                 else if(c == 2)
                 {
                     if(a == null) {
-                        global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerBoot.PlayerBootRequest> j = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerBoot.PlayerBootRequest>)(object)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerBoot.PlayerBootRequest>));
+                        global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerBoot.PlayerBootRequest> j = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerBoot.PlayerBootRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerBoot.PlayerBootRequest>));
                         global::ProtoBuf.ProtoReader.NoteObject(j, b);
                         a = j;
                     }
@@ -345,7 +345,7 @@ using ProtoBuf.Meta;
                 else
                 {
                     if(a == null) {
-                        global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerBoot.PlayerBootRequest> m = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerBoot.PlayerBootRequest>)(object)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerBoot.PlayerBootRequest>));
+                        global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerBoot.PlayerBootRequest> m = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerBoot.PlayerBootRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerBoot.PlayerBootRequest>));
                         global::ProtoBuf.ProtoReader.NoteObject(m, b);
                         a = m;
                     }
@@ -354,7 +354,7 @@ using ProtoBuf.Meta;
             }
             // Ensures the returned Result is never null.
             if(a == null) {
-                global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerBoot.PlayerBootRequest> o = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerBoot.PlayerBootRequest>)(object)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerBoot.PlayerBootRequest>));
+                global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerBoot.PlayerBootRequest> o = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerBoot.PlayerBootRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.PlayerBoot.PlayerBootRequest>));
                 global::ProtoBuf.ProtoReader.NoteObject(o, b);
                 a = o;
             }
@@ -398,7 +398,7 @@ using ProtoBuf.Meta;
                 if(c == 1)
                 {
                     if(a == null) {
-                        global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Metrics.GetMetricsQuery> g = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Metrics.GetMetricsQuery>)(object)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Metrics.GetMetricsQuery>));
+                        global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Metrics.GetMetricsQuery> g = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Metrics.GetMetricsQuery>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Metrics.GetMetricsQuery>));
                         global::ProtoBuf.ProtoReader.NoteObject(g, b);
                         a = g;
                     }
@@ -414,7 +414,7 @@ using ProtoBuf.Meta;
                 else if(c == 2)
                 {
                     if(a == null) {
-                        global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Metrics.GetMetricsQuery> j = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Metrics.GetMetricsQuery>)(object)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Metrics.GetMetricsQuery>));
+                        global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Metrics.GetMetricsQuery> j = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Metrics.GetMetricsQuery>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Metrics.GetMetricsQuery>));
                         global::ProtoBuf.ProtoReader.NoteObject(j, b);
                         a = j;
                     }
@@ -430,7 +430,7 @@ using ProtoBuf.Meta;
                 else
                 {
                     if(a == null) {
-                        global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Metrics.GetMetricsQuery> m = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Metrics.GetMetricsQuery>)(object)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Metrics.GetMetricsQuery>));
+                        global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Metrics.GetMetricsQuery> m = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Metrics.GetMetricsQuery>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Metrics.GetMetricsQuery>));
                         global::ProtoBuf.ProtoReader.NoteObject(m, b);
                         a = m;
                     }
@@ -439,7 +439,7 @@ using ProtoBuf.Meta;
             }
             // An empty payload yields an empty Result rather than null.
             if(a == null) {
-                global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Metrics.GetMetricsQuery> o = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Metrics.GetMetricsQuery>)(object)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Metrics.GetMetricsQuery>));
+                global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Metrics.GetMetricsQuery> o = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Metrics.GetMetricsQuery>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Metrics.GetMetricsQuery>));
                 global::ProtoBuf.ProtoReader.NoteObject(o, b);
                 a = o;
             }
@@ -484,7 +484,7 @@ using ProtoBuf.Meta;
                 if(c == 1)
                 {
                     if(a == null) {
-                        global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Metrics.LogMetricUpdateCommand> g = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Metrics.LogMetricUpdateCommand>)(object)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Metrics.LogMetricUpdateCommand>));
+                        global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Metrics.LogMetricUpdateCommand> g = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Metrics.LogMetricUpdateCommand>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Metrics.LogMetricUpdateCommand>));
                         global::ProtoBuf.ProtoReader.NoteObject(g, b);
                         a = g;
                     }
@@ -500,7 +500,7 @@ using ProtoBuf.Meta;
                 else if(c == 2)
                 {
                     if(a == null) {
-                        global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Metrics.LogMetricUpdateCommand> j = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Metrics.LogMetricUpdateCommand>)(object)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Metrics.LogMetricUpdateCommand>));
+                        global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Metrics.LogMetricUpdateCommand> j = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Metrics.LogMetricUpdateCommand>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Metrics.LogMetricUpdateCommand>));
                         global::ProtoBuf.ProtoReader.NoteObject(j, b);
                         a = j;
                     }
@@ -516,7 +516,7 @@ using ProtoBuf.Meta;
                 else
                 {
                     if(a == null) {
-                        global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Metrics.LogMetricUpdateCommand> m = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Metrics.LogMetricUpdateCommand>)(object)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Metrics.LogMetricUpdateCommand>));
+                        global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Metrics.LogMetricUpdateCommand> m = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Metrics.LogMetricUpdateCommand>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Metrics.LogMetricUpdateCommand>));
                         global::ProtoBuf.ProtoReader.NoteObject(m, b);
                         a = m;
                     }
@@ -525,7 +525,7 @@ using ProtoBuf.Meta;
             }
             // Guarantees a non-null Result even for an empty sub-message.
             if(a == null) {
-                global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Metrics.LogMetricUpdateCommand> o = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Metrics.LogMetricUpdateCommand>)(object)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Metrics.LogMetricUpdateCommand>));
+                global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Metrics.LogMetricUpdateCommand> o = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Metrics.LogMetricUpdateCommand>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Metrics.LogMetricUpdateCommand>));
                 global::ProtoBuf.ProtoReader.NoteObject(o, b);
                 a = o;
             }

@@ -59,7 +59,7 @@ using Catapult.Protocol.Internal;
             // before any nested read, which keeps reference tracking consistent for nested objects
             // read afterwards.
             if (obj == null)
-              ProtoReader.NoteObject(value: (object) (obj = (Result<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand>))), reader: reader);
+              ProtoReader.NoteObject(value: (obj = (Result<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand>))), reader: reader);
             // The current Body is handed to the nested reader so that a second occurrence of field
             // 1 merges into the same payload instead of replacing it.
             global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand body = obj.Body;
@@ -80,7 +80,7 @@ using Catapult.Protocol.Internal;
             continue;
           case 2:
             if (obj == null)
-              ProtoReader.NoteObject(value: (object) (obj = (Result<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand>))), reader: reader);
+              ProtoReader.NoteObject(value: (obj = (Result<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand>))), reader: reader);
             // Same merge rule as field 1: an existing ErrorDescription is passed down and filled
             // in further.
             ErrorDescription error = obj.Error;
@@ -100,7 +100,7 @@ using Catapult.Protocol.Internal;
             // fields without breaking this reader. The object is still created here, so a message
             // holding only unknown fields yields a non-null Result.
             if (obj == null)
-              ProtoReader.NoteObject(value: (object) (obj = (Result<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand>))), reader: reader);
+              ProtoReader.NoteObject(value: (obj = (Result<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand>))), reader: reader);
             // SkipField uses the wire type from the header just read to know how many bytes to
             // drop; it must run before the next ReadFieldHeader.
             reader.SkipField();
@@ -110,7 +110,7 @@ using Catapult.Protocol.Internal;
       // would return null to the caller, and the caller's null check would silently keep its old
       // value.
       if (obj == null)
-        ProtoReader.NoteObject(value: (object) (obj = (Result<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand>))), reader: reader);
+        ProtoReader.NoteObject(value: (obj = (Result<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand>))), reader: reader);
       return obj;
     }
 
@@ -147,7 +147,7 @@ using Catapult.Protocol.Internal;
         {
           case 1:
             if (obj == null)
-              ProtoReader.NoteObject(value: (object) (obj = (Result<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>))), reader: reader);
+              ProtoReader.NoteObject(value: (obj = (Result<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>))), reader: reader);
             global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand body = obj.Body;
             SubItemToken token1 = ProtoReader.StartSubItem(reader: reader);
             global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand joinLobbyCommand = ClientGeneratedProtoSerializer.Read(body, reader);
@@ -161,7 +161,7 @@ using Catapult.Protocol.Internal;
             continue;
           case 2:
             if (obj == null)
-              ProtoReader.NoteObject(value: (object) (obj = (Result<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>))), reader: reader);
+              ProtoReader.NoteObject(value: (obj = (Result<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>))), reader: reader);
             ErrorDescription error = obj.Error;
             SubItemToken token2 = ProtoReader.StartSubItem(reader: reader);
             ErrorDescription errorDescription = ClientGeneratedProtoSerializer.Read(error, reader);
@@ -175,12 +175,12 @@ using Catapult.Protocol.Internal;
             continue;
           default:
             if (obj == null)
-              ProtoReader.NoteObject(value: (object) (obj = (Result<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>))), reader: reader);
+              ProtoReader.NoteObject(value: (obj = (Result<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>))), reader: reader);
             reader.SkipField();
             continue;
         }
       if (obj == null)
-        ProtoReader.NoteObject(value: (object) (obj = (Result<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>))), reader: reader);
+        ProtoReader.NoteObject(value: (obj = (Result<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>))), reader: reader);
       return obj;
     }
 
@@ -217,7 +217,7 @@ using Catapult.Protocol.Internal;
         {
           case 1:
             if (obj == null)
-              ProtoReader.NoteObject(value: (object) (obj = (Result<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>))), reader: reader);
+              ProtoReader.NoteObject(value: (obj = (Result<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>))), reader: reader);
             global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery body = obj.Body;
             SubItemToken token1 = ProtoReader.StartSubItem(reader: reader);
             global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery getLobbyQuery = ClientGeneratedProtoSerializer.Read(body, reader);
@@ -231,7 +231,7 @@ using Catapult.Protocol.Internal;
             continue;
           case 2:
             if (obj == null)
-              ProtoReader.NoteObject(value: (object) (obj = (Result<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>))), reader: reader);
+              ProtoReader.NoteObject(value: (obj = (Result<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>))), reader: reader);
             ErrorDescription error = obj.Error;
             SubItemToken token2 = ProtoReader.StartSubItem(reader: reader);
             ErrorDescription errorDescription = ClientGeneratedProtoSerializer.Read(error, reader);
@@ -245,12 +245,12 @@ using Catapult.Protocol.Internal;
             continue;
           default:
             if (obj == null)
-              ProtoReader.NoteObject(value: (object) (obj = (Result<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>))), reader: reader);
+              ProtoReader.NoteObject(value: (obj = (Result<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>))), reader: reader);
             reader.SkipField();
             continue;
         }
       if (obj == null)
-        ProtoReader.NoteObject(value: (object) (obj = (Result<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>))), reader: reader);
+        ProtoReader.NoteObject(value: (obj = (Result<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>))), reader: reader);
       return obj;
     }
 
@@ -287,7 +287,7 @@ using Catapult.Protocol.Internal;
         {
           case 1:
             if (obj == null)
-              ProtoReader.NoteObject(value: (object) (obj = (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.CreateLobbyCommand>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.CreateLobbyCommand>))), reader: reader);
+              ProtoReader.NoteObject(value: (obj = (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.CreateLobbyCommand>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.CreateLobbyCommand>))), reader: reader);
             global::FallGuys.Lobby.Protocol.Client.CreateLobby.CreateLobbyCommand body = obj.Body;
             SubItemToken token1 = ProtoReader.StartSubItem(reader: reader);
             global::FallGuys.Lobby.Protocol.Client.CreateLobby.CreateLobbyCommand createLobbyCommand = ClientGeneratedProtoSerializer.Read(body, reader);
@@ -301,7 +301,7 @@ using Catapult.Protocol.Internal;
             continue;
           case 2:
             if (obj == null)
-              ProtoReader.NoteObject(value: (object) (obj = (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.CreateLobbyCommand>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.CreateLobbyCommand>))), reader: reader);
+              ProtoReader.NoteObject(value: (obj = (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.CreateLobbyCommand>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.CreateLobbyCommand>))), reader: reader);
             ErrorDescription error = obj.Error;
             SubItemToken token2 = ProtoReader.StartSubItem(reader: reader);
             ErrorDescription errorDescription = ClientGeneratedProtoSerializer.Read(error, reader);
@@ -315,12 +315,12 @@ using Catapult.Protocol.Internal;
             continue;
           default:
             if (obj == null)
-              ProtoReader.NoteObject(value: (object) (obj = (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.CreateLobbyCommand>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.CreateLobbyCommand>))), reader: reader);
+              ProtoReader.NoteObject(value: (obj = (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.CreateLobbyCommand>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.CreateLobbyCommand>))), reader: reader);
             reader.SkipField();
             continue;
         }
       if (obj == null)
-        ProtoReader.NoteObject(value: (object) (obj = (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.CreateLobbyCommand>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.CreateLobbyCommand>))), reader: reader);
+        ProtoReader.NoteObject(value: (obj = (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.CreateLobbyCommand>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.CreateLobbyCommand>))), reader: reader);
       return obj;
     }
 
@@ -357,7 +357,7 @@ using Catapult.Protocol.Internal;
         {
           case 1:
             if (obj == null)
-              ProtoReader.NoteObject(value: (object) (obj = (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.QosResultDto>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.QosResultDto>))), reader: reader);
+              ProtoReader.NoteObject(value: (obj = (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.QosResultDto>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.QosResultDto>))), reader: reader);
             global::FallGuys.Lobby.Protocol.Client.CreateLobby.QosResultDto body = obj.Body;
             SubItemToken token1 = ProtoReader.StartSubItem(reader: reader);
             global::FallGuys.Lobby.Protocol.Client.CreateLobby.QosResultDto qosResultDto = ClientGeneratedProtoSerializer.Read(body, reader);
@@ -371,7 +371,7 @@ using Catapult.Protocol.Internal;
             continue;
           case 2:
             if (obj == null)
-              ProtoReader.NoteObject(value: (object) (obj = (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.QosResultDto>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.QosResultDto>))), reader: reader);
+              ProtoReader.NoteObject(value: (obj = (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.QosResultDto>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.QosResultDto>))), reader: reader);
             ErrorDescription error = obj.Error;
             SubItemToken token2 = ProtoReader.StartSubItem(reader: reader);
             ErrorDescription errorDescription = ClientGeneratedProtoSerializer.Read(error, reader);
@@ -385,12 +385,12 @@ using Catapult.Protocol.Internal;
             continue;
           default:
             if (obj == null)
-              ProtoReader.NoteObject(value: (object) (obj = (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.QosResultDto>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.QosResultDto>))), reader: reader);
+              ProtoReader.NoteObject(value: (obj = (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.QosResultDto>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.QosResultDto>))), reader: reader);
             reader.SkipField();
             continue;
         }
       if (obj == null)
-        ProtoReader.NoteObject(value: (object) (obj = (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.QosResultDto>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.QosResultDto>))), reader: reader);
+        ProtoReader.NoteObject(value: (obj = (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.QosResultDto>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.QosResultDto>))), reader: reader);
       return obj;
     }
 
@@ -426,7 +426,7 @@ using Catapult.Protocol.Internal;
         {
           case 1:
             if (obj == null)
-              ProtoReader.NoteObject(value: (object) (obj = (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.Modes.Private.PrivateLobbyConfigDto>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.Modes.Private.PrivateLobbyConfigDto>))), reader: reader);
+              ProtoReader.NoteObject(value: (obj = (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.Modes.Private.PrivateLobbyConfigDto>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.Modes.Private.PrivateLobbyConfigDto>))), reader: reader);
             global::FallGuys.Lobby.Protocol.Client.CreateLobby.Modes.Private.PrivateLobbyConfigDto body = obj.Body;
             SubItemToken token1 = ProtoReader.StartSubItem(reader: reader);
             global::FallGuys.Lobby.Protocol.Client.CreateLobby.Modes.Private.PrivateLobbyConfigDto lobbyConfigDto = ClientGeneratedProtoSerializer.Read(body, reader);
@@ -440,7 +440,7 @@ using Catapult.Protocol.Internal;
             continue;
           case 2:
             if (obj == null)
-              ProtoReader.NoteObject(value: (object) (obj = (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.Modes.Private.PrivateLobbyConfigDto>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.Modes.Private.PrivateLobbyConfigDto>))), reader: reader);
+              ProtoReader.NoteObject(value: (obj = (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.Modes.Private.PrivateLobbyConfigDto>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.Modes.Private.PrivateLobbyConfigDto>))), reader: reader);
             ErrorDescription error = obj.Error;
             SubItemToken token2 = ProtoReader.StartSubItem(reader: reader);
             ErrorDescription errorDescription = ClientGeneratedProtoSerializer.Read(error, reader);
@@ -454,12 +454,12 @@ using Catapult.Protocol.Internal;
             continue;
           default:
             if (obj == null)
-              ProtoReader.NoteObject(value: (object) (obj = (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.Modes.Private.PrivateLobbyConfigDto>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.Modes.Private.PrivateLobbyConfigDto>))), reader: reader);
+              ProtoReader.NoteObject(value: (obj = (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.Modes.Private.PrivateLobbyConfigDto>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.Modes.Private.PrivateLobbyConfigDto>))), reader: reader);
             reader.SkipField();
             continue;
         }
       if (obj == null)
-        ProtoReader.NoteObject(value: (object) (obj = (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.Modes.Private.PrivateLobbyConfigDto>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.Modes.Private.PrivateLobbyConfigDto>))), reader: reader);
+        ProtoReader.NoteObject(value: (obj = (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.Modes.Private.PrivateLobbyConfigDto>) BclHelpers.GetUninitializedObject(type: typeof (Result<global::FallGuys.Lobby.Protocol.Client.CreateLobby.Modes.Private.PrivateLobbyConfigDto>))), reader: reader);
       return obj;
     }
 

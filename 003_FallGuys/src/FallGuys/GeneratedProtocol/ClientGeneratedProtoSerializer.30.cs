@@ -30,7 +30,7 @@ using ProtoBuf.Meta;
             SymphonyStoreBundleDto storeBundleDto = (SymphonyStoreBundleDto) BclHelpers.GetUninitializedObject(typeof (SymphonyStoreBundleDto));
             // Registers the new object with the reader before its fields are read, so reference
             // tracking can resolve it.
-            ProtoReader.NoteObject((object) storeBundleDto, reader);
+            ProtoReader.NoteObject(storeBundleDto, reader);
             bundle = storeBundleDto;
           }
           string str = reader.ReadString();
@@ -43,7 +43,7 @@ using ProtoBuf.Meta;
           if (bundle == null)
           {
             SymphonyStoreBundleDto storeBundleDto = (SymphonyStoreBundleDto) BclHelpers.GetUninitializedObject(typeof (SymphonyStoreBundleDto));
-            ProtoReader.NoteObject((object) storeBundleDto, reader);
+            ProtoReader.NoteObject(storeBundleDto, reader);
             bundle = storeBundleDto;
           }
           bundle.Index = reader.ReadInt32();
@@ -53,7 +53,7 @@ using ProtoBuf.Meta;
           if (bundle == null)
           {
             SymphonyStoreBundleDto storeBundleDto = (SymphonyStoreBundleDto) BclHelpers.GetUninitializedObject(typeof (SymphonyStoreBundleDto));
-            ProtoReader.NoteObject((object) storeBundleDto, reader);
+            ProtoReader.NoteObject(storeBundleDto, reader);
             bundle = storeBundleDto;
           }
           string str = reader.ReadString();
@@ -65,7 +65,7 @@ using ProtoBuf.Meta;
           if (bundle == null)
           {
             SymphonyStoreBundleDto storeBundleDto = (SymphonyStoreBundleDto) BclHelpers.GetUninitializedObject(typeof (SymphonyStoreBundleDto));
-            ProtoReader.NoteObject((object) storeBundleDto, reader);
+            ProtoReader.NoteObject(storeBundleDto, reader);
             bundle = storeBundleDto;
           }
           string str = reader.ReadString();
@@ -77,7 +77,7 @@ using ProtoBuf.Meta;
           if (bundle == null)
           {
             SymphonyStoreBundleDto storeBundleDto = (SymphonyStoreBundleDto) BclHelpers.GetUninitializedObject(typeof (SymphonyStoreBundleDto));
-            ProtoReader.NoteObject((object) storeBundleDto, reader);
+            ProtoReader.NoteObject(storeBundleDto, reader);
             bundle = storeBundleDto;
           }
           // Stock becomes non-null only when field 5 is present. Even a wire value of 0 gives
@@ -90,7 +90,7 @@ using ProtoBuf.Meta;
           if (bundle == null)
           {
             SymphonyStoreBundleDto storeBundleDto = (SymphonyStoreBundleDto) BclHelpers.GetUninitializedObject(typeof (SymphonyStoreBundleDto));
-            ProtoReader.NoteObject((object) storeBundleDto, reader);
+            ProtoReader.NoteObject(storeBundleDto, reader);
             bundle = storeBundleDto;
           }
           TargetingResultDto targetingResult = bundle.TargetingResult;
@@ -107,7 +107,7 @@ using ProtoBuf.Meta;
           if (bundle == null)
           {
             SymphonyStoreBundleDto storeBundleDto = (SymphonyStoreBundleDto) BclHelpers.GetUninitializedObject(typeof (SymphonyStoreBundleDto));
-            ProtoReader.NoteObject((object) storeBundleDto, reader);
+            ProtoReader.NoteObject(storeBundleDto, reader);
             bundle = storeBundleDto;
           }
           bool flag = reader.ReadBoolean();
@@ -118,7 +118,7 @@ using ProtoBuf.Meta;
           if (bundle == null)
           {
             SymphonyStoreBundleDto storeBundleDto = (SymphonyStoreBundleDto) BclHelpers.GetUninitializedObject(typeof (SymphonyStoreBundleDto));
-            ProtoReader.NoteObject((object) storeBundleDto, reader);
+            ProtoReader.NoteObject(storeBundleDto, reader);
             bundle = storeBundleDto;
           }
           // Start and end dates are set only when present, so an absent date stays null on a fresh
@@ -131,7 +131,7 @@ using ProtoBuf.Meta;
           if (bundle == null)
           {
             SymphonyStoreBundleDto storeBundleDto = (SymphonyStoreBundleDto) BclHelpers.GetUninitializedObject(typeof (SymphonyStoreBundleDto));
-            ProtoReader.NoteObject((object) storeBundleDto, reader);
+            ProtoReader.NoteObject(storeBundleDto, reader);
             bundle = storeBundleDto;
           }
           DateTime? nullable = new DateTime?(BclHelpers.ReadDateTime(reader));
@@ -146,7 +146,7 @@ using ProtoBuf.Meta;
           if (bundle != null && !(bundle is SeasonPassBundleDto))
           {
             SeasonPassBundleDto seasonPassBundleDto = (SeasonPassBundleDto) BclHelpers.GetUninitializedObject(typeof (SeasonPassBundleDto));
-            ProtoReader.NoteObject((object) seasonPassBundleDto, reader);
+            ProtoReader.NoteObject(seasonPassBundleDto, reader);
             bundle = (SymphonyStoreBundleDto) ProtoReader.Merge(reader, (object) bundle, (object) seasonPassBundleDto);
           }
           // This cast succeeds only because the branch above guarantees bundle is null or already
@@ -165,7 +165,7 @@ using ProtoBuf.Meta;
           if (bundle != null && !(bundle is DiscountBundleDto))
           {
             DiscountBundleDto discountBundleDto = (DiscountBundleDto) BclHelpers.GetUninitializedObject(typeof (DiscountBundleDto));
-            ProtoReader.NoteObject((object) discountBundleDto, reader);
+            ProtoReader.NoteObject(discountBundleDto, reader);
             bundle = (SymphonyStoreBundleDto) ProtoReader.Merge(reader, (object) bundle, (object) discountBundleDto);
           }
           DiscountBundleDto discount = (DiscountBundleDto) bundle;
@@ -179,7 +179,7 @@ using ProtoBuf.Meta;
           if (bundle != null && !(bundle is DefaultBundleDto))
           {
             DefaultBundleDto defaultBundleDto = (DefaultBundleDto) BclHelpers.GetUninitializedObject(typeof (DefaultBundleDto));
-            ProtoReader.NoteObject((object) defaultBundleDto, reader);
+            ProtoReader.NoteObject(defaultBundleDto, reader);
             bundle = (SymphonyStoreBundleDto) ProtoReader.Merge(reader, (object) bundle, (object) defaultBundleDto);
           }
           DefaultBundleDto defaultBundle = (DefaultBundleDto) bundle;
@@ -193,7 +193,7 @@ using ProtoBuf.Meta;
           if (bundle != null && !(bundle is CostumeSetBundleDto))
           {
             CostumeSetBundleDto costumeSetBundleDto = (CostumeSetBundleDto) BclHelpers.GetUninitializedObject(typeof (CostumeSetBundleDto));
-            ProtoReader.NoteObject((object) costumeSetBundleDto, reader);
+            ProtoReader.NoteObject(costumeSetBundleDto, reader);
             bundle = (SymphonyStoreBundleDto) ProtoReader.Merge(reader, (object) bundle, (object) costumeSetBundleDto);
           }
           CostumeSetBundleDto costumeSetBundle = (CostumeSetBundleDto) bundle;
@@ -207,7 +207,7 @@ using ProtoBuf.Meta;
           if (bundle == null)
           {
             SymphonyStoreBundleDto storeBundleDto = (SymphonyStoreBundleDto) BclHelpers.GetUninitializedObject(typeof (SymphonyStoreBundleDto));
-            ProtoReader.NoteObject((object) storeBundleDto, reader);
+            ProtoReader.NoteObject(storeBundleDto, reader);
             bundle = storeBundleDto;
           }
           // Unknown field numbers are skipped, so newer payloads with extra fields still read.
@@ -218,7 +218,7 @@ using ProtoBuf.Meta;
       if (bundle == null)
       {
         SymphonyStoreBundleDto storeBundleDto = (SymphonyStoreBundleDto) BclHelpers.GetUninitializedObject(typeof (SymphonyStoreBundleDto));
-        ProtoReader.NoteObject((object) storeBundleDto, reader);
+        ProtoReader.NoteObject(storeBundleDto, reader);
         bundle = storeBundleDto;
       }
       return bundle;
@@ -240,7 +240,7 @@ using ProtoBuf.Meta;
       if (body == null)
         return;
       ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-      SubItemToken token = ProtoWriter.StartSubItem((object) body, writer);
+      SubItemToken token = ProtoWriter.StartSubItem(body, writer);
       Write((SymphonyStoreBundleDto) body, writer);
       ProtoWriter.EndSubItem(token, writer);
     }
@@ -258,7 +258,7 @@ using ProtoBuf.Meta;
           if (message == null)
           {
             Message<CostumeSetBundleDto> newMessage = (Message<CostumeSetBundleDto>) BclHelpers.GetUninitializedObject(typeof (Message<CostumeSetBundleDto>));
-            ProtoReader.NoteObject((object) newMessage, reader);
+            ProtoReader.NoteObject(newMessage, reader);
             message = newMessage;
           }
           CostumeSetBundleDto costumeSetBundle1 = message.Body;
@@ -278,7 +278,7 @@ using ProtoBuf.Meta;
           if (message == null)
           {
             Message<CostumeSetBundleDto> newMessage = (Message<CostumeSetBundleDto>) BclHelpers.GetUninitializedObject(typeof (Message<CostumeSetBundleDto>));
-            ProtoReader.NoteObject((object) newMessage, reader);
+            ProtoReader.NoteObject(newMessage, reader);
             message = newMessage;
           }
           reader.SkipField();
@@ -287,7 +287,7 @@ using ProtoBuf.Meta;
       if (message == null)
       {
         Message<CostumeSetBundleDto> newMessage = (Message<CostumeSetBundleDto>) BclHelpers.GetUninitializedObject(typeof (Message<CostumeSetBundleDto>));
-        ProtoReader.NoteObject((object) newMessage, reader);
+        ProtoReader.NoteObject(newMessage, reader);
         message = newMessage;
       }
       return message;
@@ -306,7 +306,7 @@ using ProtoBuf.Meta;
       if (purchaseOption != null)
       {
         ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-        SubItemToken token = ProtoWriter.StartSubItem((object) purchaseOption, writer);
+        SubItemToken token = ProtoWriter.StartSubItem(purchaseOption, writer);
         Write(purchaseOption, writer);
         ProtoWriter.EndSubItem(token, writer);
       }
@@ -322,7 +322,7 @@ using ProtoBuf.Meta;
           {
             SymphonyStoreBundleItemDto current = enumerator.Current;
             ProtoWriter.WriteFieldHeader(2, WireType.String, writer);
-            SubItemToken token = ProtoWriter.StartSubItem((object) current, writer);
+            SubItemToken token = ProtoWriter.StartSubItem(current, writer);
             Write(current, writer);
             ProtoWriter.EndSubItem(token, writer);
           }
@@ -337,7 +337,7 @@ using ProtoBuf.Meta;
           {
             SymphonyStoreBundleItemDto current = enumerator.Current;
             ProtoWriter.WriteFieldHeader(3, WireType.String, writer);
-            SubItemToken token = ProtoWriter.StartSubItem((object) current, writer);
+            SubItemToken token = ProtoWriter.StartSubItem(current, writer);
             Write(current, writer);
             ProtoWriter.EndSubItem(token, writer);
           }
@@ -349,7 +349,7 @@ using ProtoBuf.Meta;
       if (iapRegionPrice == null)
         return;
       ProtoWriter.WriteFieldHeader(4, WireType.String, writer);
-      SubItemToken token1 = ProtoWriter.StartSubItem((object) iapRegionPrice, writer);
+      SubItemToken token1 = ProtoWriter.StartSubItem(iapRegionPrice, writer);
       Write(iapRegionPrice, writer);
       ProtoWriter.EndSubItem(token1, writer);
     }
@@ -367,7 +367,7 @@ using ProtoBuf.Meta;
           if (bundle == null)
           {
             DefaultBundleDto defaultBundleDto = (DefaultBundleDto) BclHelpers.GetUninitializedObject(typeof (DefaultBundleDto));
-            ProtoReader.NoteObject((object) defaultBundleDto, reader);
+            ProtoReader.NoteObject(defaultBundleDto, reader);
             bundle = defaultBundleDto;
           }
           PurchaseDto purchaseOption = bundle.PurchaseOption;
@@ -383,7 +383,7 @@ using ProtoBuf.Meta;
           if (bundle == null)
           {
             DefaultBundleDto defaultBundleDto = (DefaultBundleDto) BclHelpers.GetUninitializedObject(typeof (DefaultBundleDto));
-            ProtoReader.NoteObject((object) defaultBundleDto, reader);
+            ProtoReader.NoteObject(defaultBundleDto, reader);
             bundle = defaultBundleDto;
           }
           // source2 keeps the original reference. That lets the code tell later whether a new list
@@ -419,7 +419,7 @@ using ProtoBuf.Meta;
           if (bundle == null)
           {
             DefaultBundleDto defaultBundleDto = (DefaultBundleDto) BclHelpers.GetUninitializedObject(typeof (DefaultBundleDto));
-            ProtoReader.NoteObject((object) defaultBundleDto, reader);
+            ProtoReader.NoteObject(defaultBundleDto, reader);
             bundle = defaultBundleDto;
           }
           IEnumerable<SymphonyStoreBundleItemDto> source1 = bundle.Extra;
@@ -447,7 +447,7 @@ using ProtoBuf.Meta;
           if (bundle == null)
           {
             DefaultBundleDto defaultBundleDto = (DefaultBundleDto) BclHelpers.GetUninitializedObject(typeof (DefaultBundleDto));
-            ProtoReader.NoteObject((object) defaultBundleDto, reader);
+            ProtoReader.NoteObject(defaultBundleDto, reader);
             bundle = defaultBundleDto;
           }
           IapRegionPriceDto iapRegionPrice = bundle.IapRegionPrice;
@@ -465,7 +465,7 @@ using ProtoBuf.Meta;
           if (bundle == null)
           {
             DefaultBundleDto defaultBundleDto = (DefaultBundleDto) BclHelpers.GetUninitializedObject(typeof (DefaultBundleDto));
-            ProtoReader.NoteObject((object) defaultBundleDto, reader);
+            ProtoReader.NoteObject(defaultBundleDto, reader);
             bundle = defaultBundleDto;
           }
           reader.SkipField();
@@ -474,7 +474,7 @@ using ProtoBuf.Meta;
       if (bundle == null)
       {
         DefaultBundleDto defaultBundleDto = (DefaultBundleDto) BclHelpers.GetUninitializedObject(typeof (DefaultBundleDto));
-        ProtoReader.NoteObject((object) defaultBundleDto, reader);
+        ProtoReader.NoteObject(defaultBundleDto, reader);
         bundle = defaultBundleDto;
       }
       return bundle;
@@ -492,7 +492,7 @@ using ProtoBuf.Meta;
       if (body == null)
         return;
       ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-      SubItemToken token = ProtoWriter.StartSubItem((object) body, writer);
+      SubItemToken token = ProtoWriter.StartSubItem(body, writer);
       // Written through the base writer so that the subtype field wraps the default-bundle fields.
       // A matching reader then gets back a DefaultBundleDto rather than a plain base bundle.
       Write((SymphonyStoreBundleDto) body, writer);

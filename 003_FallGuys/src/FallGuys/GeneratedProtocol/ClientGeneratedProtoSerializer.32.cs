@@ -125,7 +125,7 @@ using FallGuys.Store.Protocol.Client.Dtos.Symphony;
                     FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyCompletedPurchaseDto result = read;
                     // Read always returns an instance here, so the existing Body is only kept when
                     // that guarantee does not hold.
-                    if((object)result != null) value.Body = result;
+                    if(result != null) value.Body = result;
                     continue;
                 }
                 default:
@@ -161,7 +161,7 @@ using FallGuys.Store.Protocol.Client.Dtos.Symphony;
                     FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleDto read = Read(existing, reader);
                     global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
                     FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleDto result = read;
-                    if((object)result != null) value.Body = result;
+                    if(result != null) value.Body = result;
                     continue;
                 }
                 default:
@@ -282,7 +282,7 @@ using FallGuys.Store.Protocol.Client.Dtos.Symphony;
                     FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto read = Read(existing, reader);
                     global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
                     FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto result = read;
-                    if((object)result != null) value.Body = result;
+                    if(result != null) value.Body = result;
                     continue;
                 }
                 default:

@@ -36,7 +36,7 @@ using Catapult.Services.Gateway.Protocol.Client;
 				string text;
 				if (num == 1)
 				{
-					if ((object)body_ == null)
+					if (body_ == null)
 					{
 						// The instance is created lazily and without running constructors, so
 						// field initialisers and constructor defaults never apply to deserialised
@@ -54,7 +54,7 @@ using Catapult.Services.Gateway.Protocol.Client;
 				}
 				else if (num == 2)
 				{
-					if ((object)body_ == null)
+					if (body_ == null)
 					{
 						ContentUpdateNotification result4 = (ContentUpdateNotification)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(ContentUpdateNotification));
 						ProtoReader.NoteObject(result4, reader_);
@@ -66,7 +66,7 @@ using Catapult.Services.Gateway.Protocol.Client;
 				}
 				else if (num == 3)
 				{
-					if ((object)body_ == null)
+					if (body_ == null)
 					{
 						ContentUpdateNotification result5 = (ContentUpdateNotification)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(ContentUpdateNotification));
 						ProtoReader.NoteObject(result5, reader_);
@@ -79,7 +79,7 @@ using Catapult.Services.Gateway.Protocol.Client;
 				}
 				else if (num == 4)
 				{
-					if ((object)body_ == null)
+					if (body_ == null)
 					{
 						ContentUpdateNotification result6 = (ContentUpdateNotification)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(ContentUpdateNotification));
 						ProtoReader.NoteObject(result6, reader_);
@@ -91,7 +91,7 @@ using Catapult.Services.Gateway.Protocol.Client;
 				}
 				else
 				{
-					if ((object)body_ == null)
+					if (body_ == null)
 					{
 						ContentUpdateNotification result7 = (ContentUpdateNotification)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(ContentUpdateNotification));
 						ProtoReader.NoteObject(result7, reader_);
@@ -105,7 +105,7 @@ using Catapult.Services.Gateway.Protocol.Client;
 
 			// An empty payload (no field headers at all) still yields a non-null instance, so
 			// callers never receive null from Read.
-			if ((object)body_ == null)
+			if (body_ == null)
 			{
 				ContentUpdateNotification result8 = (ContentUpdateNotification)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(ContentUpdateNotification));
 				ProtoReader.NoteObject(result8, reader_);
@@ -128,12 +128,12 @@ using Catapult.Services.Gateway.Protocol.Client;
 			ContentUpdateNotification body = message_.Body;
 			// A null body writes nothing, so the envelope encodes as zero bytes and reads back
 			// with Body left null.
-			if ((object)body != null)
+			if (body != null)
 			{
 				ProtoWriter.WriteFieldHeader(1, WireType.String, dest_);
 				// The body is length-prefixed as a nested message; StartSubItem and EndSubItem
 				// must bracket exactly one Write so the length covers only the body.
-				SubItemToken token = ProtoWriter.StartSubItem((object)body, dest_);
+				SubItemToken token = ProtoWriter.StartSubItem(body, dest_);
 				Write(body, dest_);
 				ProtoWriter.EndSubItem(token, dest_);
 			}
@@ -150,7 +150,7 @@ using Catapult.Services.Gateway.Protocol.Client;
 			{
 				if (num == 1)
 				{
-					if ((object)body_ == null)
+					if (body_ == null)
 					{
 						Message<ContentUpdateNotification> result3 = (Message<ContentUpdateNotification>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Message<ContentUpdateNotification>));
 						ProtoReader.NoteObject(result3, reader_);
@@ -165,14 +165,14 @@ using Catapult.Services.Gateway.Protocol.Client;
 					ContentUpdateNotification contentUpdateNotification2 = contentUpdateNotification;
 					// Read never returns null, so this guard only matters if that contract
 					// changes; Body is set from the merged result.
-					if ((object)contentUpdateNotification2 != null)
+					if (contentUpdateNotification2 != null)
 					{
 						body_.Body = contentUpdateNotification2;
 					}
 				}
 				else
 				{
-					if ((object)body_ == null)
+					if (body_ == null)
 					{
 						Message<ContentUpdateNotification> result4 = (Message<ContentUpdateNotification>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Message<ContentUpdateNotification>));
 						ProtoReader.NoteObject(result4, reader_);
@@ -182,7 +182,7 @@ using Catapult.Services.Gateway.Protocol.Client;
 				}
 			}
 
-			if ((object)body_ == null)
+			if (body_ == null)
 			{
 				Message<ContentUpdateNotification> result5 = (Message<ContentUpdateNotification>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Message<ContentUpdateNotification>));
 				ProtoReader.NoteObject(result5, reader_);
@@ -239,10 +239,10 @@ using Catapult.Services.Gateway.Protocol.Client;
 			// the String (length-delimited) wire type.
 			ProtoBuf.BclHelpers.WriteDateTime(clientTimeUtc, dest_);
 			Catapult.Protocol.DateTimeOffsetSurrogate clientTimeLocal = message_.ClientTimeLocal;
-			if ((object)clientTimeLocal != null)
+			if (clientTimeLocal != null)
 			{
 				ProtoWriter.WriteFieldHeader(7, WireType.String, dest_);
-				SubItemToken token = ProtoWriter.StartSubItem((object)clientTimeLocal, dest_);
+				SubItemToken token = ProtoWriter.StartSubItem(clientTimeLocal, dest_);
 				// The nested Write for the surrogate must stay between StartSubItem and EndSubItem
 				// so its bytes are length-prefixed as field 7.
 				Write(clientTimeLocal, dest_);
@@ -287,7 +287,7 @@ using Catapult.Services.Gateway.Protocol.Client;
 				string text;
 				if (num == 1)
 				{
-					if ((object)message_ == null)
+					if (message_ == null)
 					{
 						LogAnalyticsEventCommand result13 = (LogAnalyticsEventCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(LogAnalyticsEventCommand));
 						ProtoReader.NoteObject(result13, reader_);
@@ -299,7 +299,7 @@ using Catapult.Services.Gateway.Protocol.Client;
 				}
 				else if (num == 2)
 				{
-					if ((object)message_ == null)
+					if (message_ == null)
 					{
 						LogAnalyticsEventCommand result14 = (LogAnalyticsEventCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(LogAnalyticsEventCommand));
 						ProtoReader.NoteObject(result14, reader_);
@@ -311,7 +311,7 @@ using Catapult.Services.Gateway.Protocol.Client;
 				}
 				else if (num == 3)
 				{
-					if ((object)message_ == null)
+					if (message_ == null)
 					{
 						LogAnalyticsEventCommand result15 = (LogAnalyticsEventCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(LogAnalyticsEventCommand));
 						ProtoReader.NoteObject(result15, reader_);
@@ -323,7 +323,7 @@ using Catapult.Services.Gateway.Protocol.Client;
 				}
 				else if (num == 4)
 				{
-					if ((object)message_ == null)
+					if (message_ == null)
 					{
 						LogAnalyticsEventCommand result16 = (LogAnalyticsEventCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(LogAnalyticsEventCommand));
 						ProtoReader.NoteObject(result16, reader_);
@@ -335,7 +335,7 @@ using Catapult.Services.Gateway.Protocol.Client;
 				}
 				else if (num == 5)
 				{
-					if ((object)message_ == null)
+					if (message_ == null)
 					{
 						LogAnalyticsEventCommand result17 = (LogAnalyticsEventCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(LogAnalyticsEventCommand));
 						ProtoReader.NoteObject(result17, reader_);
@@ -346,7 +346,7 @@ using Catapult.Services.Gateway.Protocol.Client;
 				}
 				else if (num == 6)
 				{
-					if ((object)message_ == null)
+					if (message_ == null)
 					{
 						LogAnalyticsEventCommand result18 = (LogAnalyticsEventCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(LogAnalyticsEventCommand));
 						ProtoReader.NoteObject(result18, reader_);
@@ -359,7 +359,7 @@ using Catapult.Services.Gateway.Protocol.Client;
 				}
 				else if (num == 7)
 				{
-					if ((object)message_ == null)
+					if (message_ == null)
 					{
 						LogAnalyticsEventCommand result19 = (LogAnalyticsEventCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(LogAnalyticsEventCommand));
 						ProtoReader.NoteObject(result19, reader_);
@@ -372,14 +372,14 @@ using Catapult.Services.Gateway.Protocol.Client;
 					Catapult.Protocol.DateTimeOffsetSurrogate dateTimeOffsetSurrogate = Read(body, reader_);
 					ProtoReader.EndSubItem(token, reader_);
 					Catapult.Protocol.DateTimeOffsetSurrogate dateTimeOffsetSurrogate2 = dateTimeOffsetSurrogate;
-					if ((object)dateTimeOffsetSurrogate2 != null)
+					if (dateTimeOffsetSurrogate2 != null)
 					{
 						message_.ClientTimeLocal = dateTimeOffsetSurrogate2;
 					}
 				}
 				else if (num == 8)
 				{
-					if ((object)message_ == null)
+					if (message_ == null)
 					{
 						LogAnalyticsEventCommand result20 = (LogAnalyticsEventCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(LogAnalyticsEventCommand));
 						ProtoReader.NoteObject(result20, reader_);
@@ -391,7 +391,7 @@ using Catapult.Services.Gateway.Protocol.Client;
 				}
 				else if (num == 9)
 				{
-					if ((object)message_ == null)
+					if (message_ == null)
 					{
 						LogAnalyticsEventCommand result21 = (LogAnalyticsEventCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(LogAnalyticsEventCommand));
 						ProtoReader.NoteObject(result21, reader_);
@@ -403,7 +403,7 @@ using Catapult.Services.Gateway.Protocol.Client;
 				}
 				else if (num == 10)
 				{
-					if ((object)message_ == null)
+					if (message_ == null)
 					{
 						LogAnalyticsEventCommand result22 = (LogAnalyticsEventCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(LogAnalyticsEventCommand));
 						ProtoReader.NoteObject(result22, reader_);
@@ -415,7 +415,7 @@ using Catapult.Services.Gateway.Protocol.Client;
 				}
 				else if (num == 11)
 				{
-					if ((object)message_ == null)
+					if (message_ == null)
 					{
 						LogAnalyticsEventCommand result23 = (LogAnalyticsEventCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(LogAnalyticsEventCommand));
 						ProtoReader.NoteObject(result23, reader_);
@@ -427,7 +427,7 @@ using Catapult.Services.Gateway.Protocol.Client;
 				}
 				else
 				{
-					if ((object)message_ == null)
+					if (message_ == null)
 					{
 						LogAnalyticsEventCommand result24 = (LogAnalyticsEventCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(LogAnalyticsEventCommand));
 						ProtoReader.NoteObject(result24, reader_);
@@ -437,7 +437,7 @@ using Catapult.Services.Gateway.Protocol.Client;
 				}
 			}
 
-			if ((object)message_ == null)
+			if (message_ == null)
 			{
 				LogAnalyticsEventCommand result25 = (LogAnalyticsEventCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(LogAnalyticsEventCommand));
 				ProtoReader.NoteObject(result25, reader_);
@@ -456,10 +456,10 @@ using Catapult.Services.Gateway.Protocol.Client;
 			}
 
 			LogAnalyticsEventCommand body = message_.Body;
-			if ((object)body != null)
+			if (body != null)
 			{
 				ProtoWriter.WriteFieldHeader(1, WireType.String, dest_);
-				SubItemToken token = ProtoWriter.StartSubItem((object)body, dest_);
+				SubItemToken token = ProtoWriter.StartSubItem(body, dest_);
 				Write(body, dest_);
 				ProtoWriter.EndSubItem(token, dest_);
 			}
@@ -473,7 +473,7 @@ using Catapult.Services.Gateway.Protocol.Client;
 			{
 				if (num == 1)
 				{
-					if ((object)body_ == null)
+					if (body_ == null)
 					{
 						Message<LogAnalyticsEventCommand> result3 = (Message<LogAnalyticsEventCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Message<LogAnalyticsEventCommand>));
 						ProtoReader.NoteObject(result3, reader_);
@@ -484,14 +484,14 @@ using Catapult.Services.Gateway.Protocol.Client;
 					LogAnalyticsEventCommand logAnalyticsEventCommand = Read(body, reader_);
 					ProtoReader.EndSubItem(token, reader_);
 					LogAnalyticsEventCommand logAnalyticsEventCommand2 = logAnalyticsEventCommand;
-					if ((object)logAnalyticsEventCommand2 != null)
+					if (logAnalyticsEventCommand2 != null)
 					{
 						body_.Body = logAnalyticsEventCommand2;
 					}
 				}
 				else
 				{
-					if ((object)body_ == null)
+					if (body_ == null)
 					{
 						Message<LogAnalyticsEventCommand> result4 = (Message<LogAnalyticsEventCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Message<LogAnalyticsEventCommand>));
 						ProtoReader.NoteObject(result4, reader_);
@@ -501,7 +501,7 @@ using Catapult.Services.Gateway.Protocol.Client;
 				}
 			}
 
-			if ((object)body_ == null)
+			if (body_ == null)
 			{
 				Message<LogAnalyticsEventCommand> result5 = (Message<LogAnalyticsEventCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Message<LogAnalyticsEventCommand>));
 				ProtoReader.NoteObject(result5, reader_);
@@ -529,7 +529,7 @@ using Catapult.Services.Gateway.Protocol.Client;
 				{
 					LogAnalyticsEventCommand current = enumerator.Current;
 					ProtoWriter.WriteFieldHeader(1, WireType.String, dest_);
-					SubItemToken token = ProtoWriter.StartSubItem((object)current, dest_);
+					SubItemToken token = ProtoWriter.StartSubItem(current, dest_);
 					// Every element goes through the exact-type check in the single-event Write,
 					// so a null element or a derived type throws mid-batch.
 					Write(current, dest_);
@@ -550,7 +550,7 @@ using Catapult.Services.Gateway.Protocol.Client;
 			{
 				if (num == 1)
 				{
-					if ((object)message_ == null)
+					if (message_ == null)
 					{
 						LogAnalyticsEventsCommand result6 = (LogAnalyticsEventsCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(LogAnalyticsEventsCommand));
 						ProtoReader.NoteObject(result6, reader_);
@@ -595,7 +595,7 @@ using Catapult.Services.Gateway.Protocol.Client;
 				}
 				else
 				{
-					if ((object)message_ == null)
+					if (message_ == null)
 					{
 						LogAnalyticsEventsCommand result8 = (LogAnalyticsEventsCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(LogAnalyticsEventsCommand));
 						ProtoReader.NoteObject(result8, reader_);
@@ -605,7 +605,7 @@ using Catapult.Services.Gateway.Protocol.Client;
 				}
 			}
 
-			if ((object)message_ == null)
+			if (message_ == null)
 			{
 				LogAnalyticsEventsCommand result9 = (LogAnalyticsEventsCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(LogAnalyticsEventsCommand));
 				ProtoReader.NoteObject(result9, reader_);
@@ -624,10 +624,10 @@ using Catapult.Services.Gateway.Protocol.Client;
 			}
 
 			LogAnalyticsEventsCommand body = message_.Body;
-			if ((object)body != null)
+			if (body != null)
 			{
 				ProtoWriter.WriteFieldHeader(1, WireType.String, dest_);
-				SubItemToken token = ProtoWriter.StartSubItem((object)body, dest_);
+				SubItemToken token = ProtoWriter.StartSubItem(body, dest_);
 				Write(body, dest_);
 				ProtoWriter.EndSubItem(token, dest_);
 			}
@@ -641,7 +641,7 @@ using Catapult.Services.Gateway.Protocol.Client;
 			{
 				if (num == 1)
 				{
-					if ((object)body_ == null)
+					if (body_ == null)
 					{
 						Message<LogAnalyticsEventsCommand> result3 = (Message<LogAnalyticsEventsCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Message<LogAnalyticsEventsCommand>));
 						ProtoReader.NoteObject(result3, reader_);
@@ -652,14 +652,14 @@ using Catapult.Services.Gateway.Protocol.Client;
 					LogAnalyticsEventsCommand logAnalyticsEventsCommand = Read(body, reader_);
 					ProtoReader.EndSubItem(token, reader_);
 					LogAnalyticsEventsCommand logAnalyticsEventsCommand2 = logAnalyticsEventsCommand;
-					if ((object)logAnalyticsEventsCommand2 != null)
+					if (logAnalyticsEventsCommand2 != null)
 					{
 						body_.Body = logAnalyticsEventsCommand2;
 					}
 				}
 				else
 				{
-					if ((object)body_ == null)
+					if (body_ == null)
 					{
 						Message<LogAnalyticsEventsCommand> result4 = (Message<LogAnalyticsEventsCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Message<LogAnalyticsEventsCommand>));
 						ProtoReader.NoteObject(result4, reader_);
@@ -669,7 +669,7 @@ using Catapult.Services.Gateway.Protocol.Client;
 				}
 			}
 
-			if ((object)body_ == null)
+			if (body_ == null)
 			{
 				Message<LogAnalyticsEventsCommand> result5 = (Message<LogAnalyticsEventsCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Message<LogAnalyticsEventsCommand>));
 				ProtoReader.NoteObject(result5, reader_);

@@ -22,14 +22,14 @@
             int num;
             while ((num = source.ReadFieldHeader()) > 0) {
                 if (num != 1) {
-                    if ((object) obj == null) {
+                    if (obj == null) {
                         obj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.GetProfileQuery>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.GetProfileQuery>));
                         ProtoBuf.ProtoReader.NoteObject(obj, source);
                     }
                     source.SkipField();
                     continue;
                 }
-                if ((object) obj == null) {
+                if (obj == null) {
                     obj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.GetProfileQuery>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.GetProfileQuery>));
                     ProtoBuf.ProtoReader.NoteObject(obj, source);
                 }
@@ -47,7 +47,7 @@
             }
             // Reached when the stream holds no fields; the caller still receives an envelope
             // instance.
-            if ((object) obj == null) {
+            if (obj == null) {
                 obj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.GetProfileQuery>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.GetProfileQuery>));
                 ProtoBuf.ProtoReader.NoteObject(obj, source);
             }
@@ -66,14 +66,14 @@
             int num;
             while ((num = source.ReadFieldHeader()) > 0) {
                 if (num != 1) {
-                    if ((object) obj == null) {
+                    if (obj == null) {
                         obj = (FallGuys.Player.Protocol.Client.Profile.GetRandomNameQuery) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Profile.GetRandomNameQuery));
                         ProtoBuf.ProtoReader.NoteObject(obj, source);
                     }
                     source.SkipField();
                     continue;
                 }
-                if ((object) obj == null) {
+                if (obj == null) {
                     obj = (FallGuys.Player.Protocol.Client.Profile.GetRandomNameQuery) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Profile.GetRandomNameQuery));
                     ProtoBuf.ProtoReader.NoteObject(obj, source);
                 }
@@ -82,7 +82,7 @@
                 FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage field = (FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage) (int) source.ReadInt32();
                 obj.Language = field;
             }
-            if ((object) obj == null) {
+            if (obj == null) {
                 obj = (FallGuys.Player.Protocol.Client.Profile.GetRandomNameQuery) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Profile.GetRandomNameQuery));
                 ProtoBuf.ProtoReader.NoteObject(obj, source);
             }
@@ -105,14 +105,14 @@
             int num;
             while ((num = source.ReadFieldHeader()) > 0) {
                 if (num != 1) {
-                    if ((object) obj == null) {
+                    if (obj == null) {
                         obj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.GetRandomNameQuery>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.GetRandomNameQuery>));
                         ProtoBuf.ProtoReader.NoteObject(obj, source);
                     }
                     source.SkipField();
                     continue;
                 }
-                if ((object) obj == null) {
+                if (obj == null) {
                     obj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.GetRandomNameQuery>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.GetRandomNameQuery>));
                     ProtoBuf.ProtoReader.NoteObject(obj, source);
                 }
@@ -124,7 +124,7 @@
                     obj.Body = field;
                 }
             }
-            if ((object) obj == null) {
+            if (obj == null) {
                 obj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.GetRandomNameQuery>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.GetRandomNameQuery>));
                 ProtoBuf.ProtoReader.NoteObject(obj, source);
             }
@@ -173,7 +173,7 @@
                                     // The target object is created lazily on the first field, even
                                     // an unknown one, using GetUninitializedObject, so no
                                     // constructor runs and field initializers are not applied.
-                                    if ((object) obj == null) {
+                                    if (obj == null) {
                                         obj = (FallGuys.Player.Protocol.Client.Profile.PlayerNameDto) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Profile.PlayerNameDto));
                                         // NoteObject registers the new instance with the reader as
                                         // soon as it exists, before any field is assigned into it.
@@ -184,7 +184,7 @@
                                     source.SkipField();
                                     continue;
                                 }
-                                if ((object) obj == null) {
+                                if (obj == null) {
                                     obj = (FallGuys.Player.Protocol.Client.Profile.PlayerNameDto) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Profile.PlayerNameDto));
                                     ProtoBuf.ProtoReader.NoteObject(obj, source);
                                 }
@@ -197,7 +197,7 @@
                                 }
                                 continue;
                             }
-                            if ((object) obj == null) {
+                            if (obj == null) {
                                 obj = (FallGuys.Player.Protocol.Client.Profile.PlayerNameDto) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Profile.PlayerNameDto));
                                 ProtoBuf.ProtoReader.NoteObject(obj, source);
                             }
@@ -207,7 +207,7 @@
                             obj.Language = field2;
                             continue;
                         }
-                        if ((object) obj == null) {
+                        if (obj == null) {
                             obj = (FallGuys.Player.Protocol.Client.Profile.PlayerNameDto) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Profile.PlayerNameDto));
                             ProtoBuf.ProtoReader.NoteObject(obj, source);
                         }
@@ -215,7 +215,7 @@
                         obj.ThirdSegmentIndex = field3;
                         continue;
                     }
-                    if ((object) obj == null) {
+                    if (obj == null) {
                         obj = (FallGuys.Player.Protocol.Client.Profile.PlayerNameDto) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Profile.PlayerNameDto));
                         ProtoBuf.ProtoReader.NoteObject(obj, source);
                     }
@@ -223,7 +223,7 @@
                     obj.SecondSegmentIndex = field4;
                     continue;
                 }
-                if ((object) obj == null) {
+                if (obj == null) {
                     obj = (FallGuys.Player.Protocol.Client.Profile.PlayerNameDto) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Profile.PlayerNameDto));
                     ProtoBuf.ProtoReader.NoteObject(obj, source);
                 }
@@ -232,7 +232,7 @@
             }
             // An empty payload, with no fields at all, still yields a non-null uninitialized
             // instance rather than null.
-            if ((object) obj == null) {
+            if (obj == null) {
                 obj = (FallGuys.Player.Protocol.Client.Profile.PlayerNameDto) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Profile.PlayerNameDto));
                 ProtoBuf.ProtoReader.NoteObject(obj, source);
             }
@@ -255,14 +255,14 @@
             int num;
             while ((num = source.ReadFieldHeader()) > 0) {
                 if (num != 1) {
-                    if ((object) obj == null) {
+                    if (obj == null) {
                         obj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.PlayerNameDto>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.PlayerNameDto>));
                         ProtoBuf.ProtoReader.NoteObject(obj, source);
                     }
                     source.SkipField();
                     continue;
                 }
-                if ((object) obj == null) {
+                if (obj == null) {
                     obj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.PlayerNameDto>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.PlayerNameDto>));
                     ProtoBuf.ProtoReader.NoteObject(obj, source);
                 }
@@ -274,7 +274,7 @@
                     obj.Body = field;
                 }
             }
-            if ((object) obj == null) {
+            if (obj == null) {
                 obj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.PlayerNameDto>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.PlayerNameDto>));
                 ProtoBuf.ProtoReader.NoteObject(obj, source);
             }
@@ -308,14 +308,14 @@
             int num;
             while ((num = source.ReadFieldHeader()) > 0) {
                 if (num != 1) {
-                    if ((object) obj == null) {
+                    if (obj == null) {
                         obj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage>));
                         ProtoBuf.ProtoReader.NoteObject(obj, source);
                     }
                     source.SkipField();
                     continue;
                 }
-                if ((object) obj == null) {
+                if (obj == null) {
                     obj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage>));
                     ProtoBuf.ProtoReader.NoteObject(obj, source);
                 }
@@ -323,7 +323,7 @@
                 FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage field = (FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage) (int) source.ReadInt32();
                 obj.Body = field;
             }
-            if ((object) obj == null) {
+            if (obj == null) {
                 obj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage>));
                 ProtoBuf.ProtoReader.NoteObject(obj, source);
             }
@@ -405,14 +405,14 @@
                             if (num != 5) {
                                 if (num != 6) {
                                     if (num != 7) {
-                                        if ((object) obj == null) {
+                                        if (obj == null) {
                                             obj = (FallGuys.Player.Protocol.Client.Profile.ProfileDto) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Profile.ProfileDto));
                                             ProtoBuf.ProtoReader.NoteObject(obj, source);
                                         }
                                         source.SkipField();
                                         continue;
                                     }
-                                    if ((object) obj == null) {
+                                    if (obj == null) {
                                         obj = (FallGuys.Player.Protocol.Client.Profile.ProfileDto) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Profile.ProfileDto));
                                         ProtoBuf.ProtoReader.NoteObject(obj, source);
                                     }
@@ -420,7 +420,7 @@
                                     obj.IsBanned = field;
                                     continue;
                                 }
-                                if ((object) obj == null) {
+                                if (obj == null) {
                                     obj = (FallGuys.Player.Protocol.Client.Profile.ProfileDto) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Profile.ProfileDto));
                                     ProtoBuf.ProtoReader.NoteObject(obj, source);
                                 }
@@ -430,7 +430,7 @@
                                 }
                                 continue;
                             }
-                            if ((object) obj == null) {
+                            if (obj == null) {
                                 obj = (FallGuys.Player.Protocol.Client.Profile.ProfileDto) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Profile.ProfileDto));
                                 ProtoBuf.ProtoReader.NoteObject(obj, source);
                             }
@@ -448,7 +448,7 @@
                             }
                             continue;
                         }
-                        if ((object) obj == null) {
+                        if (obj == null) {
                             obj = (FallGuys.Player.Protocol.Client.Profile.ProfileDto) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Profile.ProfileDto));
                             ProtoBuf.ProtoReader.NoteObject(obj, source);
                         }
@@ -457,7 +457,7 @@
                         // gets a fresh one instead.
                         System.Collections.Generic.List<string> oldList = obj.Tags;
                         System.Collections.Generic.List<string> list = oldList;
-                        if ((object) oldList == null) {
+                        if (oldList == null) {
                             oldList = new System.Collections.Generic.List<string>();
                         }
                         int expectedField = source.FieldNumber;
@@ -476,7 +476,7 @@
                         }
                         continue;
                     }
-                    if ((object) obj == null) {
+                    if (obj == null) {
                         obj = (FallGuys.Player.Protocol.Client.Profile.ProfileDto) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Profile.ProfileDto));
                         ProtoBuf.ProtoReader.NoteObject(obj, source);
                     }
@@ -486,7 +486,7 @@
                     }
                     continue;
                 }
-                if ((object) obj == null) {
+                if (obj == null) {
                     obj = (FallGuys.Player.Protocol.Client.Profile.ProfileDto) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Profile.ProfileDto));
                     ProtoBuf.ProtoReader.NoteObject(obj, source);
                 }
@@ -495,7 +495,7 @@
                     obj.Id = field6;
                 }
             }
-            if ((object) obj == null) {
+            if (obj == null) {
                 obj = (FallGuys.Player.Protocol.Client.Profile.ProfileDto) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Profile.ProfileDto));
                 ProtoBuf.ProtoReader.NoteObject(obj, source);
             }
