@@ -25,8 +25,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	{
 		// Only the exact type is written; a subclass would lose its extra fields because this
 		// writer knows only the fields listed here, so it throws instead.
-		bool flag = instance.GetType() != typeof(CreateLobbyCommand);
-		if (flag)
+		if (instance.GetType() != typeof(CreateLobbyCommand))
 		{
 			TypeModel.ThrowUnexpectedSubtype(typeof(CreateLobbyCommand), instance.GetType());
 		}
@@ -40,15 +39,13 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		string showId = instance.ShowId;
 		// A null string is left out entirely; on read an absent field 2 leaves ShowId untouched,
 		// so null and "not sent" look the same to the receiver.
-		bool flag2 = showId != null;
-		if (flag2)
+		if (showId != null)
 		{
 			ProtoWriter.WriteFieldHeader(2, WireType.String, w);
 			ProtoWriter.WriteString(showId, w);
 		}
 		List<QosResultDto> qosResults = instance.QosResults;
-		bool flag3 = qosResults != null;
-		if (flag3)
+		if (qosResults != null)
 		{
 			// Each list element gets its own field-3 header and length-prefixed sub-item, so an
 			// empty list and a null list both produce no bytes.
@@ -65,8 +62,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			}
 		}
 		string regionIdOverride = instance.RegionIdOverride;
-		bool flag4 = regionIdOverride != null;
-		if (flag4)
+		if (regionIdOverride != null)
 		{
 			ProtoWriter.WriteFieldHeader(4, WireType.String, w);
 			ProtoWriter.WriteString(regionIdOverride, w);
@@ -75,15 +71,13 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		ProtoWriter.WriteFieldHeader(5, WireType.Variant, w);
 		ProtoWriter.WriteBoolean(crossPlayEnabled, w);
 		string profileId = instance.ProfileId;
-		bool flag5 = profileId != null;
-		if (flag5)
+		if (profileId != null)
 		{
 			ProtoWriter.WriteFieldHeader(6, WireType.String, w);
 			ProtoWriter.WriteString(profileId, w);
 		}
 		DebugLobbyConfigDto debugLobbyConfig = instance.DebugLobbyConfig;
-		bool flag6 = debugLobbyConfig != null;
-		if (flag6)
+		if (debugLobbyConfig != null)
 		{
 			ProtoWriter.WriteFieldHeader(7, WireType.String, w);
 			SubItemToken token2 = ProtoWriter.StartSubItem(debugLobbyConfig, w);
@@ -91,8 +85,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			ProtoWriter.EndSubItem(token2, w);
 		}
 		PreviewLobbyConfigDto previewLobbyConfig = instance.PreviewLobbyConfig;
-		bool flag7 = previewLobbyConfig != null;
-		if (flag7)
+		if (previewLobbyConfig != null)
 		{
 			ProtoWriter.WriteFieldHeader(8, WireType.String, w);
 			SubItemToken token3 = ProtoWriter.StartSubItem(previewLobbyConfig, w);
@@ -100,8 +93,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			ProtoWriter.EndSubItem(token3, w);
 		}
 		PrivateLobbyConfigDto privateLobbyConfig = instance.PrivateLobbyConfig;
-		bool flag8 = privateLobbyConfig != null;
-		if (flag8)
+		if (privateLobbyConfig != null)
 		{
 			ProtoWriter.WriteFieldHeader(9, WireType.String, w);
 			SubItemToken token4 = ProtoWriter.StartSubItem(privateLobbyConfig, w);
@@ -192,8 +184,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 												// Only a non-null result is assigned, so a failed or
 												// empty nested read cannot clear a value set
 												// earlier.
-												bool flag = obj != null;
-												if (flag)
+												if (obj != null)
 												{
 													instance.PrivateLobbyConfig = privateLobbyConfig;
 												}
@@ -213,8 +204,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 											ProtoReader.EndSubItem(token2, r);
 											PreviewLobbyConfigDto obj;
 											previewLobbyConfig = obj = previewLobbyConfigDto;
-											bool flag2 = obj != null;
-											if (flag2)
+											if (obj != null)
 											{
 												instance.PreviewLobbyConfig = previewLobbyConfig;
 											}
@@ -234,8 +224,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 										ProtoReader.EndSubItem(token3, r);
 										DebugLobbyConfigDto obj;
 										debugLobbyConfig = (obj = debugLobbyConfigDto);
-										bool flag3 = obj != null;
-										if (flag3)
+										if (obj != null)
 										{
 											instance.DebugLobbyConfig = debugLobbyConfig;
 										}
@@ -250,8 +239,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 										instance = createLobbyCommand;
 									}
 									string profileId = r.ReadString();
-									bool flag4 = profileId != null;
-									if (flag4)
+									if (profileId != null)
 									{
 										instance.ProfileId = profileId;
 									}
@@ -278,8 +266,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 								instance = createLobbyCommand;
 							}
 							string regionIdOverride = r.ReadString();
-							bool flag5 = regionIdOverride != null;
-							if (flag5)
+							if (regionIdOverride != null)
 							{
 								instance.RegionIdOverride = regionIdOverride;
 							}
@@ -297,8 +284,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 						// several field-3 runs in one message accumulate.
 						List<QosResultDto> qosResults = instance.QosResults;
 						List<QosResultDto> list = qosResults;
-						bool flag6 = qosResults == null;
-						if (flag6)
+						if (qosResults == null)
 						{
 							qosResults = new List<QosResultDto>();
 						}
@@ -320,8 +306,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 						// If the list already belonged to the instance it was filled in place, so
 						// it is not reassigned; only a newly created list is stored back.
 						list = (((object)list == qosResults) ? null : qosResults);
-						bool flag7 = list != null;
-						if (flag7)
+						if (list != null)
 						{
 							instance.QosResults = list;
 						}
@@ -336,8 +321,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 						instance = createLobbyCommand;
 					}
 					string showId = r.ReadString();
-					bool flag8 = showId != null;
-					if (flag8)
+					if (showId != null)
 					{
 						instance.ShowId = showId;
 					}
@@ -372,14 +356,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static void Write(Message<CreateLobbyCommand> instance, ProtoWriter w)
 	{
-		bool flag = instance.GetType() != typeof(Message<CreateLobbyCommand>);
-		if (flag)
+		if (instance.GetType() != typeof(Message<CreateLobbyCommand>))
 		{
 			TypeModel.ThrowUnexpectedSubtype(typeof(Message<CreateLobbyCommand>), instance.GetType());
 		}
 		CreateLobbyCommand body = instance.Body;
-		bool flag2 = body != null;
-		if (flag2)
+		if (body != null)
 		{
 			ProtoWriter.WriteFieldHeader(1, WireType.String, w);
 			SubItemToken token = ProtoWriter.StartSubItem(body, w);
@@ -420,8 +402,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				ProtoReader.EndSubItem(token, r);
 				CreateLobbyCommand obj;
 				body = (obj = createLobbyCommand);
-				bool flag = obj != null;
-				if (flag)
+				if (obj != null)
 				{
 					instance.Body = body;
 				}
@@ -438,14 +419,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static void Write(QosResultDto instance, ProtoWriter w)
 	{
-		bool flag = instance.GetType() != typeof(QosResultDto);
-		if (flag)
+		if (instance.GetType() != typeof(QosResultDto))
 		{
 			TypeModel.ThrowUnexpectedSubtype(typeof(QosResultDto), instance.GetType());
 		}
 		string regionId = instance.RegionId;
-		bool flag2 = regionId != null;
-		if (flag2)
+		if (regionId != null)
 		{
 			ProtoWriter.WriteFieldHeader(1, WireType.String, w);
 			ProtoWriter.WriteString(regionId, w);
@@ -516,8 +495,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					instance = qosResultDto;
 				}
 				string regionId = r.ReadString();
-				bool flag = regionId != null;
-				if (flag)
+				if (regionId != null)
 				{
 					instance.RegionId = regionId;
 				}
@@ -534,14 +512,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static void Write(Message<QosResultDto> instance, ProtoWriter w)
 	{
-		bool flag = instance.GetType() != typeof(Message<QosResultDto>);
-		if (flag)
+		if (instance.GetType() != typeof(Message<QosResultDto>))
 		{
 			TypeModel.ThrowUnexpectedSubtype(typeof(Message<QosResultDto>), instance.GetType());
 		}
 		QosResultDto body = instance.Body;
-		bool flag2 = body != null;
-		if (flag2)
+		if (body != null)
 		{
 			ProtoWriter.WriteFieldHeader(1, WireType.String, w);
 			SubItemToken token = ProtoWriter.StartSubItem(body, w);
@@ -580,8 +556,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				ProtoReader.EndSubItem(token, r);
 				QosResultDto obj;
 				body = (obj = qosResultDto);
-				bool flag = obj != null;
-				if (flag)
+				if (obj != null)
 				{
 					instance.Body = body;
 				}
@@ -600,8 +575,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	{
 		// Same exact-type rule as the other writers: a subclass throws rather than being written
 		// partially.
-		bool flag = instance.GetType() != typeof(PrivateLobbyConfigDto);
-		if (flag)
+		if (instance.GetType() != typeof(PrivateLobbyConfigDto))
 		{
 			TypeModel.ThrowUnexpectedSubtype(typeof(PrivateLobbyConfigDto), instance.GetType());
 		}
@@ -611,8 +585,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		ProtoWriter.WriteFieldHeader(1, WireType.Variant, w);
 		ProtoWriter.WriteInt32((int)showType, w);
 		CmsShowConfigDto cmsShowConfig = instance.CmsShowConfig;
-		bool flag2 = cmsShowConfig != null;
-		if (flag2)
+		if (cmsShowConfig != null)
 		{
 			// Both the CMS and playlist configs are written if both are set; nothing here enforces
 			// that only the one matching ShowType is present.
@@ -622,8 +595,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			ProtoWriter.EndSubItem(token, w);
 		}
 		PlaylistShowConfigDto playlistShowConfig = instance.PlaylistShowConfig;
-		bool flag3 = playlistShowConfig != null;
-		if (flag3)
+		if (playlistShowConfig != null)
 		{
 			ProtoWriter.WriteFieldHeader(3, WireType.String, w);
 			SubItemToken token2 = ProtoWriter.StartSubItem(playlistShowConfig, w);
