@@ -13,12 +13,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     private static global::Catapult.Protocol.Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand> Read(global::Catapult.Protocol.Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand> obj, ProtoReader source)
     {
-        int num;
+        int field;
         // ReadFieldHeader returns 0 at the end of the current sub-item or stream, so the loop
         // stops there. Any field number that matches no case drops through to the skip below.
-        while ((num = source.ReadFieldHeader()) > 0)
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     {
@@ -128,10 +128,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     private static global::Catapult.Protocol.Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsResult> Read(global::Catapult.Protocol.Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsResult> obj, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     {
@@ -209,10 +209,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     private static global::Catapult.Protocol.Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.SyncEpicEntitlementsForThirdPartyPlatformCommand> Read(global::Catapult.Protocol.Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.SyncEpicEntitlementsForThirdPartyPlatformCommand> obj, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     {
@@ -292,10 +292,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     private static global::Catapult.Protocol.Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.SyncPointType> Read(global::Catapult.Protocol.Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.SyncPointType> obj, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     {
@@ -373,10 +373,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     private static global::Catapult.Protocol.Result<global::FallGuys.Gateway.Protocol.Client.Debug.GenerateDebugStringCommand> Read(global::Catapult.Protocol.Result<global::FallGuys.Gateway.Protocol.Client.Debug.GenerateDebugStringCommand> obj, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     {
@@ -457,10 +457,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     private static global::Catapult.Protocol.Result<global::FallGuys.Gateway.Protocol.Client.Debug.GenerateDebugStringResponse> Read(global::Catapult.Protocol.Result<global::FallGuys.Gateway.Protocol.Client.Debug.GenerateDebugStringResponse> obj, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     {
@@ -532,8 +532,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     private static global::FallGuys.Player.Protocol.Client.InitializePlayerStateCommand Read(global::FallGuys.Player.Protocol.Client.InitializePlayerStateCommand obj, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
             // The instance is created on the first field read, even though that field is
             // discarded.

@@ -10,10 +10,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static global::FallGuys.Player.Protocol.Client.Settings.SettingsDto Read(global::FallGuys.Player.Protocol.Client.Settings.SettingsDto instance, global::ProtoBuf.ProtoReader source)
 	{
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			if (num == 1)
+			if (field == 1)
 			{
 				if (instance == null)
 				{
@@ -39,10 +39,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					string key = "";
 					string value = "";
 					SubItemToken token = ProtoReader.StartSubItem(source);
-					int num2;
-					while ((num2 = source.ReadFieldHeader()) > 0)
+					int fieldNumber;
+					while ((fieldNumber = source.ReadFieldHeader()) > 0)
 					{
-						switch (num2)
+						switch (fieldNumber)
 						{
 						default:
 							source.SkipField();
@@ -115,10 +115,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Settings.SettingsDto> Read(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Settings.SettingsDto> multimessage, global::ProtoBuf.ProtoReader source)
 	{
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			if (num == 1)
+			if (field == 1)
 			{
 				if (multimessage == null)
 				{
@@ -211,10 +211,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetPlayerSeasonQuery> Read(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetPlayerSeasonQuery> multimessage, global::ProtoBuf.ProtoReader source)
 	{
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			if (num == 1)
+			if (field == 1)
 			{
 				if (multimessage == null)
 				{
@@ -322,10 +322,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery> Read(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery> multimessage, global::ProtoBuf.ProtoReader source)
 	{
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			if (num == 1)
+			if (field == 1)
 			{
 				if (multimessage == null)
 				{
@@ -390,12 +390,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto Read(global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto multimessage, global::ProtoBuf.ProtoReader source)
 	{
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			if (num != 1)
+			if (field != 1)
 			{
-				if (num != 2)
+				if (field != 2)
 				{
 					if (multimessage == null)
 					{
@@ -462,10 +462,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto> Read(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto> multimessage, global::ProtoBuf.ProtoReader source)
 	{
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			if (num == 1)
+			if (field == 1)
 			{
 				if (multimessage == null)
 				{
@@ -548,10 +548,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static global::FallGuys.Player.Protocol.Client.Seasons.PlayerSeasonDto Read(global::FallGuys.Player.Protocol.Client.Seasons.PlayerSeasonDto multimessage, global::ProtoBuf.ProtoReader source)
 	{
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			if (num == 1)
+			if (field == 1)
 			{
 				if (multimessage == null)
 				{
@@ -571,7 +571,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				}
 				continue;
 			}
-			if (num == 2)
+			if (field == 2)
 			{
 				if (multimessage == null)
 				{
@@ -582,7 +582,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				multimessage.AccumulatedFame = source.ReadInt32();
 				continue;
 			}
-			if (num == 3)
+			if (field == 3)
 			{
 				if (multimessage == null)
 				{

@@ -18,10 +18,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static UnlockedRewardDto Read(UnlockedRewardDto obj, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			if (num == 1)
+			if (field == 1)
 			{
 				if (obj == null)
 				{
@@ -35,7 +35,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					obj.RewardId = rewardId;
 				}
 			}
-			else if (num == 2)
+			else if (field == 2)
 			{
 				if (obj == null)
 				{
@@ -49,7 +49,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					obj.SeasonPassContentId = seasonPassContentId;
 				}
 			}
-			else if (num == 3)
+			else if (field == 3)
 			{
 				if (obj == null)
 				{
@@ -113,10 +113,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static Message<UnlockedRewardDto> Read(Message<UnlockedRewardDto> obj, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			if (num == 1)
+			if (field == 1)
 			{
 				if (obj == null)
 				{
@@ -174,8 +174,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static GetSeasonPassesQuery Read(GetSeasonPassesQuery obj, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
 			if (obj == null)
 			{
@@ -218,10 +218,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static Message<GetSeasonPassesQuery> Read(Message<GetSeasonPassesQuery> obj, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			if (num == 1)
+			if (field == 1)
 			{
 				if (obj == null)
 				{
@@ -276,8 +276,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static GrantDisabledSeasonPassesCommand Read(GrantDisabledSeasonPassesCommand obj, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
 			if (obj == null)
 			{
@@ -322,10 +322,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static Message<GrantDisabledSeasonPassesCommand> Read(Message<GrantDisabledSeasonPassesCommand> obj, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			if (num == 1)
+			if (field == 1)
 			{
 				if (obj == null)
 				{
@@ -391,10 +391,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static SeasonPassesDto Read(SeasonPassesDto obj, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			if (num == 1)
+			if (field == 1)
 			{
 				if (obj == null)
 				{
@@ -475,10 +475,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static Message<SeasonPassesDto> Read(Message<SeasonPassesDto> obj, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			if (num == 1)
+			if (field == 1)
 			{
 				if (obj == null)
 				{
@@ -545,10 +545,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static BulkClaimRewardsCommand Read(BulkClaimRewardsCommand obj, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			if (num == 1)
+			if (field == 1)
 			{
 				if (obj == null)
 				{

@@ -13,10 +13,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     static Message<FallGuys.Player.Protocol.Client.Profile.ProfileDto> Read(Message<FallGuys.Player.Protocol.Client.Profile.ProfileDto> obj, ProtoBuf.ProtoReader reader)
     {
-        int num;
+        int field;
         // ReadFieldHeader returns zero at the end of the current sub-item or stream, so this loop
         // stops at the message boundary and never reads into a sibling field of the parent.
-        while ((num = reader.ReadFieldHeader()) > 0) switch (num)
+        while ((field = reader.ReadFieldHeader()) > 0) switch (field)
             {
                 case 1:
                     {
@@ -91,8 +91,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     static global::FallGuys.Player.Protocol.Client.Profile.RandomNameDto Read(global::FallGuys.Player.Protocol.Client.Profile.RandomNameDto obj, ProtoBuf.ProtoReader reader)
     {
-        int num;
-        while ((num = reader.ReadFieldHeader()) > 0) switch (num)
+        int field;
+        while ((field = reader.ReadFieldHeader()) > 0) switch (field)
             {
                 case 1:
                     {
@@ -150,8 +150,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     static Message<FallGuys.Player.Protocol.Client.Profile.RandomNameDto> Read(Message<FallGuys.Player.Protocol.Client.Profile.RandomNameDto> obj, ProtoBuf.ProtoReader reader)
     {
-        int num;
-        while ((num = reader.ReadFieldHeader()) > 0) switch (num)
+        int field;
+        while ((field = reader.ReadFieldHeader()) > 0) switch (field)
             {
                 case 1:
                     {
@@ -194,8 +194,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     static global::FallGuys.Player.Protocol.Client.Profile.UpdatePlayerNameCommand Read(global::FallGuys.Player.Protocol.Client.Profile.UpdatePlayerNameCommand obj, ProtoBuf.ProtoReader reader)
     {
-        int num;
-        while ((num = reader.ReadFieldHeader()) > 0) switch (num)
+        int field;
+        while ((field = reader.ReadFieldHeader()) > 0) switch (field)
             {
                 case 1:
                     {
@@ -235,8 +235,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     static Message<global::FallGuys.Player.Protocol.Client.Profile.UpdatePlayerNameCommand> Read(Message<global::FallGuys.Player.Protocol.Client.Profile.UpdatePlayerNameCommand> obj, ProtoBuf.ProtoReader reader)
     {
-        int num;
-        while ((num = reader.ReadFieldHeader()) > 0) switch (num)
+        int field;
+        while ((field = reader.ReadFieldHeader()) > 0) switch (field)
             {
                 case 1:
                     {
@@ -278,8 +278,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     static global::FallGuys.Player.Protocol.Client.Playtime.PlaytimeWarningDto Read(global::FallGuys.Player.Protocol.Client.Playtime.PlaytimeWarningDto obj, ProtoBuf.ProtoReader reader)
     {
-        int num;
-        while ((num = reader.ReadFieldHeader()) > 0) switch (num)
+        int field;
+        while ((field = reader.ReadFieldHeader()) > 0) switch (field)
             {
                 case 1:
                     {
@@ -318,8 +318,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     static Message<global::FallGuys.Player.Protocol.Client.Playtime.PlaytimeWarningDto> Read(Message<global::FallGuys.Player.Protocol.Client.Playtime.PlaytimeWarningDto> obj, ProtoBuf.ProtoReader reader)
     {
-        int num;
-        while ((num = reader.ReadFieldHeader()) > 0) switch (num)
+        int field;
+        while ((field = reader.ReadFieldHeader()) > 0) switch (field)
             {
                 case 1:
                     {
@@ -356,8 +356,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     static global::FallGuys.Player.Protocol.Client.PlayerLevel.GetPlayerLevelQuery Read(global::FallGuys.Player.Protocol.Client.PlayerLevel.GetPlayerLevelQuery obj, ProtoBuf.ProtoReader reader)
     {
-        int num;
-        while ((num = reader.ReadFieldHeader()) > 0) switch (num)
+        int field;
+        while ((field = reader.ReadFieldHeader()) > 0) switch (field)
             {
                 default:
                     {
@@ -391,8 +391,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     static Message<global::FallGuys.Player.Protocol.Client.PlayerLevel.GetPlayerLevelQuery> Read(Message<global::FallGuys.Player.Protocol.Client.PlayerLevel.GetPlayerLevelQuery> obj, ProtoBuf.ProtoReader reader)
     {
-        int num;
-        while ((num = reader.ReadFieldHeader()) > 0) switch (num)
+        int field;
+        while ((field = reader.ReadFieldHeader()) > 0) switch (field)
             {
                 case 1:
                     {
@@ -428,8 +428,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     static global::FallGuys.Player.Protocol.Client.PlayerLevel.GetUnclaimedPlayerLevelRewardsQuery Read(global::FallGuys.Player.Protocol.Client.PlayerLevel.GetUnclaimedPlayerLevelRewardsQuery obj, ProtoBuf.ProtoReader reader)
     {
-        int num;
-        while ((num = reader.ReadFieldHeader()) > 0) switch (num)
+        int field;
+        while ((field = reader.ReadFieldHeader()) > 0) switch (field)
             {
                 default:
                     {

@@ -11,10 +11,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static FallGuys.Player.Protocol.Client.Metrics.MetricUpdateCollection Read(FallGuys.Player.Protocol.Client.Metrics.MetricUpdateCollection a, ProtoReader b)
 	{
-		int num;
-		while ((num = b.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = b.ReadFieldHeader()) > 0)
 		{
-			switch (num)
+			switch (field)
 			{
 			default:
 				if (a == null)
@@ -85,10 +85,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					string key = "";
 					string value = "";
 					SubItemToken token = ProtoReader.StartSubItem(b);
-					int num2;
-					while ((num2 = b.ReadFieldHeader()) > 0)
+					int entryField;
+					while ((entryField = b.ReadFieldHeader()) > 0)
 					{
-						switch (num2)
+						switch (entryField)
 						{
 						case 1:
 							key = b.ReadString();
@@ -155,10 +155,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Metrics.MetricUpdateCollection> Read(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Metrics.MetricUpdateCollection> a, ProtoReader b)
 	{
-		int num;
-		while ((num = b.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = b.ReadFieldHeader()) > 0)
 		{
-			if (num != 1)
+			if (field != 1)
 			{
 				if (a == null)
 				{
@@ -223,10 +223,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Metrics.MetricUpdateDto> Read(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Metrics.MetricUpdateDto> a, ProtoReader b)
 	{
-		int num;
-		while ((num = b.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = b.ReadFieldHeader()) > 0)
 		{
-			if (num != 1)
+			if (field != 1)
 			{
 				if (a == null)
 				{
@@ -318,10 +318,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static FallGuys.Player.Protocol.Client.Metrics.MetricValueDto Read(FallGuys.Player.Protocol.Client.Metrics.MetricValueDto a, ProtoReader b)
 	{
-		int num;
-		while ((num = b.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = b.ReadFieldHeader()) > 0)
 		{
-			switch (num)
+			switch (field)
 			{
 			default:
 				if (a == null)
@@ -366,10 +366,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					string key = "";
 					string value = "";
 					SubItemToken token = ProtoReader.StartSubItem(b);
-					int num2;
-					while ((num2 = b.ReadFieldHeader()) > 0)
+					int fieldNumber;
+					while ((fieldNumber = b.ReadFieldHeader()) > 0)
 					{
-						switch (num2)
+						switch (fieldNumber)
 						{
 						case 1:
 							key = b.ReadString();
@@ -442,10 +442,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Metrics.MetricValueDto> Read(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Metrics.MetricValueDto> a, ProtoReader b)
 	{
-		int num;
-		while ((num = b.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = b.ReadFieldHeader()) > 0)
 		{
-			if (num != 1)
+			if (field != 1)
 			{
 				if (a == null)
 				{
@@ -510,10 +510,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static FallGuys.Player.Protocol.Client.Metrics.PlayerMetricDto Read(FallGuys.Player.Protocol.Client.Metrics.PlayerMetricDto a, ProtoReader b)
 	{
-		int num;
-		while ((num = b.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = b.ReadFieldHeader()) > 0)
 		{
-			switch (num)
+			switch (field)
 			{
 			default:
 				if (a == null)
@@ -607,10 +607,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Metrics.PlayerMetricDto> Read(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Metrics.PlayerMetricDto> a, ProtoReader b)
 	{
-		int num;
-		while ((num = b.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = b.ReadFieldHeader()) > 0)
 		{
-			if (num != 1)
+			if (field != 1)
 			{
 				if (a == null)
 				{

@@ -60,9 +60,9 @@ public sealed partial class ClientGeneratedProtoSerializer
 							// Read is only reached when the value sub-message is present.
 							value = default(FallGuys.Player.Protocol.Client.Metrics.PlayerMetricDto);
 							var ctoken = ProtoReader.StartSubItem(source);
-							int num;
-							while ((num = source.ReadFieldHeader()) > 0)
-								switch (num)
+							int field;
+							while ((field = source.ReadFieldHeader()) > 0)
+								switch (field)
 								{
 									case 1:
 										key = (string)source.ReadString();
@@ -277,9 +277,9 @@ public sealed partial class ClientGeneratedProtoSerializer
 							string key = "";
 							string value2 = "";
 							var ctoken = ProtoReader.StartSubItem(source);
-							int num;
-							while ((num = source.ReadFieldHeader()) > 0)
-								switch (num)
+							int field;
+							while ((field = source.ReadFieldHeader()) > 0)
+								switch (field)
 								{
 									case 1:
 										key = (string)source.ReadString();

@@ -6,11 +6,11 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Episodes.GetPlayedUgcLevelsQuery> Read(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Episodes.GetPlayedUgcLevelsQuery> obj, ProtoBuf.ProtoReader source)
     {
-        int num;
+        int field;
         // Loops until ReadFieldHeader returns 0 at the end of the current sub-item or stream.
-        while ((num = source.ReadFieldHeader()) > 0)
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     if (obj == null)
@@ -104,10 +104,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static FallGuys.Player.Protocol.Client.Episodes.PlayedUgcLevelDto Read(FallGuys.Player.Protocol.Client.Episodes.PlayedUgcLevelDto obj, ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     if (obj == null)
@@ -196,10 +196,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 
     private static Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Episodes.PlayedUgcLevelDto> Read(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Episodes.PlayedUgcLevelDto> obj, ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     if (obj == null)
@@ -271,10 +271,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static FallGuys.Player.Protocol.Client.Episodes.PlayedUgcLevelsResponse Read(FallGuys.Player.Protocol.Client.Episodes.PlayedUgcLevelsResponse obj, ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     if (obj == null)
@@ -351,10 +351,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 
     private static Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Episodes.PlayedUgcLevelsResponse> Read(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Episodes.PlayedUgcLevelsResponse> obj, ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     if (obj == null)
@@ -444,10 +444,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static FallGuys.Player.Protocol.Client.Episodes.PlayerLevelProgressDto Read(FallGuys.Player.Protocol.Client.Episodes.PlayerLevelProgressDto obj, ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     if (obj == null)
@@ -470,10 +470,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         // is written as an empty entry and reads back as {0: null}.
                         int key = 0;
                         FallGuys.Player.Protocol.Client.Rewards.RewardDto value = null;
-                        int num3;
-                        while ((num3 = source.ReadFieldHeader()) > 0)
+                        int fieldNumber;
+                        while ((fieldNumber = source.ReadFieldHeader()) > 0)
                         {
-                            switch (num3)
+                            switch (fieldNumber)
                             {
                                 case 1:
                                     key = source.ReadInt32();
@@ -554,10 +554,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Episodes.PlayerLevelProgressDto> Read(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Episodes.PlayerLevelProgressDto> obj, ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     if (obj == null)

@@ -16,12 +16,12 @@ using ProtoBuf.Meta;
 
 public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 	private static RoundReportDto Read(RoundReportDto obj, ProtoReader reader) {
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0) {
-			if (num != 1) {
-				if (num != 2) {
-					if (num != 3) {
-						if (num != 4) {
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0) {
+			if (field != 1) {
+				if (field != 2) {
+					if (field != 3) {
+						if (field != 4) {
 							if (obj == null) {
 								// GetUninitializedObject skips constructors and field
 								// initializers, so members absent from the wire keep their zero or
@@ -101,9 +101,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 	}
 
 	private static Message<RoundReportDto> Read(Message<RoundReportDto> obj, ProtoReader reader) {
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0) {
-			if (num != 1) {
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0) {
+			if (field != 1) {
 				if (obj == null) {
 					object obj2 = BclHelpers.GetUninitializedObject(typeof(Message<RoundReportDto>));
 					ProtoReader.NoteObject(obj2, reader);
@@ -185,11 +185,11 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 	}
 
 	private static SeasonProgressDto Read(SeasonProgressDto obj, ProtoReader reader) {
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0) {
-			if (num != 1) {
-				if (num != 2) {
-					if (num != 4) {
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0) {
+			if (field != 1) {
+				if (field != 2) {
+					if (field != 4) {
 						if (obj == null) {
 							object obj2 = BclHelpers.GetUninitializedObject(typeof(SeasonProgressDto));
 							ProtoReader.NoteObject(obj2, reader);
@@ -247,11 +247,11 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 					int num2 = 0;
 					RewardDto rewardDto = null;
 					SubItemToken token = ProtoReader.StartSubItem(reader);
-					// The inner loop reuses num. This is harmless, because the outer while reads a
-					// fresh header before testing num again.
-					while ((num = reader.ReadFieldHeader()) > 0) {
-						if (num != 1) {
-							if (num != 2) {
+					// The inner loop reuses field. This is harmless, because the outer while reads a
+					// fresh header before testing field again.
+					while ((field = reader.ReadFieldHeader()) > 0) {
+						if (field != 1) {
+							if (field != 2) {
 								reader.SkipField();
 							} else {
 								// A value field repeated within one entry merges into the reward
@@ -299,9 +299,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 	}
 
 	private static List<UnclaimedFameTierRewardDto> Read(List<UnclaimedFameTierRewardDto> obj, ProtoReader reader) {
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0) {
-			if (num != 1) {
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0) {
+			if (field != 1) {
 				if (obj == null) {
 					// Lists are built with their constructor rather than left uninitialized, so
 					// the instance is usable as a normal list. Unknown field numbers are skipped.
@@ -363,11 +363,11 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 	}
 
 	private static UnclaimedFameTierRewardDto Read(UnclaimedFameTierRewardDto obj, ProtoReader reader) {
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0) {
-			if (num != 1) {
-				if (num != 2) {
-					if (num != 3) {
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0) {
+			if (field != 1) {
+				if (field != 2) {
+					if (field != 3) {
 						if (obj == null) {
 							object obj2 = BclHelpers.GetUninitializedObject(typeof(UnclaimedFameTierRewardDto));
 							ProtoReader.NoteObject(obj2, reader);
@@ -430,9 +430,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 	}
 
 	private static Message<SeasonProgressDto> Read(Message<SeasonProgressDto> obj, ProtoReader reader) {
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0) {
-			if (num != 1) {
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0) {
+			if (field != 1) {
 				if (obj == null) {
 					object obj2 = BclHelpers.GetUninitializedObject(typeof(Message<SeasonProgressDto>));
 					ProtoReader.NoteObject(obj2, reader);
@@ -484,10 +484,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 	}
 
 	private static UgcLevel Read(UgcLevel obj, ProtoReader reader) {
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0) {
-			if (num != 1) {
-				if (num != 2) {
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0) {
+			if (field != 1) {
+				if (field != 2) {
 					if (obj == null) {
 						object obj2 = BclHelpers.GetUninitializedObject(typeof(UgcLevel));
 						ProtoReader.NoteObject(obj2, reader);

@@ -36,10 +36,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static Message<MakeComplaintCommand> Read(Message<MakeComplaintCommand> value, ProtoReader source)
 	{
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			if (num != 1)
+			if (field != 1)
 			{
 				if (value == null)
 				{
@@ -96,8 +96,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static CancelMatchmakingCommand Read(CancelMatchmakingCommand value, ProtoReader source)
 	{
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
 			if (value == null)
 			{
@@ -133,10 +133,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static Message<CancelMatchmakingCommand> Read(Message<CancelMatchmakingCommand> value, ProtoReader source)
 	{
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			if (num != 1)
+			if (field != 1)
 			{
 				if (value == null)
 				{
@@ -215,12 +215,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		// numbers.
 		while (true)
 		{
-			int num = source.ReadFieldHeader();
-			if (num <= 0)
+			int field = source.ReadFieldHeader();
+			if (field <= 0)
 			{
 				break;
 			}
-			switch (num)
+			switch (field)
 			{
 			case 4:
 			{
@@ -332,10 +332,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static Message<CreateGameEntryTokenCommand> Read(Message<CreateGameEntryTokenCommand> value, ProtoReader source)
 	{
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			if (num != 1)
+			if (field != 1)
 			{
 				if (value == null)
 				{
@@ -438,12 +438,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	{
 		while (true)
 		{
-			int num = source.ReadFieldHeader();
-			if (num <= 0)
+			int field = source.ReadFieldHeader();
+			if (field <= 0)
 			{
 				break;
 			}
-			switch (num)
+			switch (field)
 			{
 			case 5:
 			{

@@ -14,12 +14,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static Message<PlayerContentHistoryDto> Read(Message<PlayerContentHistoryDto> result, ProtoReader source)
 	{
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
 			// Any field number other than 1 is skipped rather than rejected, so data written with
 			// extra fields still reads.
-			if (num != 1)
+			if (field != 1)
 			{
 				if (result == null)
 				{
@@ -130,12 +130,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     private static PlayerContentMetadataDto Read(PlayerContentMetadataDto result, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            if (num != 1)
+            if (field != 1)
             {
-                if (num != 2)
+                if (field != 2)
                 {
                     if (result == null)
                     {
@@ -170,12 +170,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                         string key = "";
                         string value = "";
                         SubItemToken token = ProtoReader.StartSubItem(source);
-                        int num2;
-                        while ((num2 = source.ReadFieldHeader()) > 0)
+                        int fieldNumber;
+                        while ((fieldNumber = source.ReadFieldHeader()) > 0)
                         {
-                            if (num2 != 1)
+                            if (fieldNumber != 1)
                             {
-                                if (num2 != 2)
+                                if (fieldNumber != 2)
                                 {
                                     source.SkipField();
                                 }
@@ -255,10 +255,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     private static Message<PlayerContentMetadataDto> Read(Message<PlayerContentMetadataDto> result, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            if (num != 1)
+            if (field != 1)
             {
                 if (result == null)
                 {
@@ -399,36 +399,36 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     private static ChallengeDto Read(ChallengeDto result, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            if (num != 1)
+            if (field != 1)
             {
-                if (num != 2)
+                if (field != 2)
                 {
-                    if (num != 3)
+                    if (field != 3)
                     {
-                        if (num != 4)
+                        if (field != 4)
                         {
-                            if (num != 5)
+                            if (field != 5)
                             {
-                                if (num != 6)
+                                if (field != 6)
                                 {
-                                    if (num != 7)
+                                    if (field != 7)
                                     {
-                                        if (num != 8)
+                                        if (field != 8)
                                         {
-                                            if (num != 9)
+                                            if (field != 9)
                                             {
-                                                if (num != 10)
+                                                if (field != 10)
                                                 {
-                                                    if (num != 11)
+                                                    if (field != 11)
                                                     {
-                                                        if (num != 12)
+                                                        if (field != 12)
                                                         {
-                                                            if (num != 13)
+                                                            if (field != 13)
                                                             {
-                                                                if (num != 14)
+                                                                if (field != 14)
                                                                 {
                                                                     if (result == null)
                                                                     {
@@ -674,10 +674,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     private static Message<ChallengeDto> Read(Message<ChallengeDto> result, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            if (num != 1)
+            if (field != 1)
             {
                 if (result == null)
                 {

@@ -12,9 +12,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 /// </summary>
 private static FallGuys.Player.Protocol.Client.Achievements.AchievementDto Read(FallGuys.Player.Protocol.Client.Achievements.AchievementDto instance, ProtoBuf.ProtoReader source)
 {
-	int num;
-	while ((num = source.ReadFieldHeader()) > 0) {
-		switch (num) {
+	int field;
+	while ((field = source.ReadFieldHeader()) > 0) {
+		switch (field) {
 			case 1:
 			{
 				// The object is created lazily on the first field, without running a constructor,
@@ -126,9 +126,9 @@ private static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Cli
 /// </summary>
 private static Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Achievements.AchievementDto> Read(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Achievements.AchievementDto> instance, ProtoBuf.ProtoReader source)
 {
-	int num;
-	while ((num = source.ReadFieldHeader()) > 0) {
-		switch (num) {
+	int field;
+	while ((field = source.ReadFieldHeader()) > 0) {
+		switch (field) {
 			case 1:
 			{
 				if (instance == null)
@@ -195,9 +195,9 @@ private static void Write(FallGuys.Player.Protocol.Client.Achievements.Achieveme
 }
 private static FallGuys.Player.Protocol.Client.Achievements.AchievementProgressDto Read(FallGuys.Player.Protocol.Client.Achievements.AchievementProgressDto instance, ProtoBuf.ProtoReader source)
 {
-	int num;
-	while ((num = source.ReadFieldHeader()) > 0) {
-		switch (num) {
+	int field;
+	while ((field = source.ReadFieldHeader()) > 0) {
+		switch (field) {
 			case 1:
 			{
 				if (instance == null)
@@ -261,9 +261,9 @@ private static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Cli
 }
 private static Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Achievements.AchievementProgressDto> Read(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Achievements.AchievementProgressDto> instance, ProtoBuf.ProtoReader source)
 {
-	int num;
-	while ((num = source.ReadFieldHeader()) > 0) {
-		switch (num) {
+	int field;
+	while ((field = source.ReadFieldHeader()) > 0) {
+		switch (field) {
 			case 1:
 			{
 				if (instance == null)
@@ -338,9 +338,9 @@ private static void Write(FallGuys.Player.Protocol.Client.Achievements.Achieveme
 }
 private static FallGuys.Player.Protocol.Client.Achievements.AchievementsCompletedNotificationDto Read(FallGuys.Player.Protocol.Client.Achievements.AchievementsCompletedNotificationDto instance, ProtoBuf.ProtoReader source)
 {
-	int num;
-	while ((num = source.ReadFieldHeader()) > 0) {
-		switch (num) {
+	int fieldNumber;
+	while ((fieldNumber = source.ReadFieldHeader()) > 0) {
+		switch (fieldNumber) {
 			case 1:
 			{
 				if (instance == null)
@@ -429,9 +429,9 @@ private static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Cli
 }
 private static Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Achievements.AchievementsCompletedNotificationDto> Read(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Achievements.AchievementsCompletedNotificationDto> instance, ProtoBuf.ProtoReader source)
 {
-	int num;
-	while ((num = source.ReadFieldHeader()) > 0) {
-		switch (num) {
+	int field;
+	while ((field = source.ReadFieldHeader()) > 0) {
+		switch (field) {
 			case 1:
 			{
 				if (instance == null)
@@ -497,9 +497,9 @@ private static void Write(FallGuys.Player.Protocol.Client.Achievements.Achieveme
 }
 private static FallGuys.Player.Protocol.Client.Achievements.AchievementsDto Read(FallGuys.Player.Protocol.Client.Achievements.AchievementsDto instance, ProtoBuf.ProtoReader source)
 {
-	int num;
-	while ((num = source.ReadFieldHeader()) > 0) {
-		switch (num) {
+	int fieldNumber;
+	while ((fieldNumber = source.ReadFieldHeader()) > 0) {
+		switch (fieldNumber) {
 			case 1:
 			{
 				if (instance == null)
@@ -566,9 +566,9 @@ private static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Cli
 }
 private static Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Achievements.AchievementsDto> Read(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Achievements.AchievementsDto> instance, ProtoBuf.ProtoReader source)
 {
-	int num;
-	while ((num = source.ReadFieldHeader()) > 0) {
-		switch (num) {
+	int field;
+	while ((field = source.ReadFieldHeader()) > 0) {
+		switch (field) {
 			case 1:
 			{
 				if (instance == null)

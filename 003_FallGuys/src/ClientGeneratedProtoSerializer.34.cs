@@ -40,12 +40,12 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Seasons.GetPlayerSeasonQuery> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Seasons.GetPlayerSeasonQuery> value, ProtoBuf.ProtoReader reader)
     {
-        int num;
+        int field;
         // ReadFieldHeader returns 0 at the end of the current message or sub-item, which ends the
         // loop. Fields are handled in whatever order they arrive, not only 1 then 2.
-        while ((num = reader.ReadFieldHeader()) > 0)
+        while ((field = reader.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     {
@@ -158,10 +158,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery> value, ProtoBuf.ProtoReader reader)
     {
-        int num;
-        while ((num = reader.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = reader.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     {
@@ -254,10 +254,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto> value, ProtoBuf.ProtoReader reader)
     {
-        int num;
-        while ((num = reader.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = reader.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     {
@@ -348,10 +348,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Seasons.PlayerSeasonDto> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Seasons.PlayerSeasonDto> value, ProtoBuf.ProtoReader reader)
     {
-        int num;
-        while ((num = reader.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = reader.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     {
@@ -440,10 +440,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Seasons.SeasonFameTierDto> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Seasons.SeasonFameTierDto> value, ProtoBuf.ProtoReader reader)
     {
-        int num;
-        while ((num = reader.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = reader.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     {
@@ -533,10 +533,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Seasons.SeasonHistoryDto> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Seasons.SeasonHistoryDto> value, ProtoBuf.ProtoReader reader)
     {
-        int num;
-        while ((num = reader.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = reader.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     {

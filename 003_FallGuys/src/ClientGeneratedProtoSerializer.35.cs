@@ -23,12 +23,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static Result<ClaimedRewardsDto> Read(Result<ClaimedRewardsDto> value, ProtoReader reader)
 	{
-		int num;
+		int field;
 		// ReadFieldHeader returns 0 at the end of the current sub-item or stream, which ends the
 		// loop; fields may arrive in any order and may repeat.
-		while ((num = reader.ReadFieldHeader()) > 0)
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			if (num == 1)
+			if (field == 1)
 			{
 				if (value == null)
 				{
@@ -59,7 +59,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					value.Body = claimedRewardsDto2;
 				}
 			}
-			else if (num == 2)
+			else if (field == 2)
 			{
 				if (value == null)
 				{
@@ -140,10 +140,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static Result<ClaimRewardCommand> Read(Result<ClaimRewardCommand> value, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			if (num == 1)
+			if (field == 1)
 			{
 				if (value == null)
 				{
@@ -161,7 +161,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					value.Body = claimRewardCommand2;
 				}
 			}
-			else if (num == 2)
+			else if (field == 2)
 			{
 				if (value == null)
 				{
@@ -229,10 +229,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static Result<ClaimRewardsCommand> Read(Result<ClaimRewardsCommand> value, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			if (num == 1)
+			if (field == 1)
 			{
 				if (value == null)
 				{
@@ -250,7 +250,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					value.Body = claimRewardsCommand2;
 				}
 			}
-			else if (num == 2)
+			else if (field == 2)
 			{
 				if (value == null)
 				{
@@ -318,10 +318,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static Result<GetUnclaimedRewardsQuery> Read(Result<GetUnclaimedRewardsQuery> value, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			if (num == 1)
+			if (field == 1)
 			{
 				if (value == null)
 				{
@@ -339,7 +339,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					value.Body = getUnclaimedRewardsQuery2;
 				}
 			}
-			else if (num == 2)
+			else if (field == 2)
 			{
 				if (value == null)
 				{
@@ -407,10 +407,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static Result<RewardClaimedDto> Read(Result<RewardClaimedDto> value, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			if (num == 1)
+			if (field == 1)
 			{
 				if (value == null)
 				{
@@ -428,7 +428,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					value.Body = rewardClaimedDto2;
 				}
 			}
-			else if (num == 2)
+			else if (field == 2)
 			{
 				if (value == null)
 				{
@@ -495,10 +495,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static Result<RewardDto> Read(Result<RewardDto> value, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			if (num == 1)
+			if (field == 1)
 			{
 				if (value == null)
 				{
@@ -516,7 +516,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					value.Body = rewardDto2;
 				}
 			}
-			else if (num == 2)
+			else if (field == 2)
 			{
 				if (value == null)
 				{

@@ -8,12 +8,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 {
   private static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Rewards.UnclaimedRewardsDto> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Rewards.UnclaimedRewardsDto> obj,ProtoReader source)
   {
-    int num;
+    int field;
     // ReadFieldHeader returns zero at the end of the current message or sub-item, so this loop
     // stops at the enclosing length limit, not only at end of stream.
-    while ((num = source.ReadFieldHeader()) > 0)
+    while ((field = source.ReadFieldHeader()) > 0)
     {
-      switch (num)
+      switch (field)
       {
         case 1:
         {
@@ -97,10 +97,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
   /// </summary>
   private static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Reputation.GetReputationQuery> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Reputation.GetReputationQuery> obj,ProtoReader source)
   {
-    int num;
-    while ((num = source.ReadFieldHeader()) > 0)
+    int field;
+    while ((field = source.ReadFieldHeader()) > 0)
     {
-      switch (num)
+      switch (field)
       {
         case 1:
         {
@@ -194,10 +194,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
   /// </summary>
   private static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Reputation.InfractionsSummaryDto> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Reputation.InfractionsSummaryDto> obj,ProtoReader source)
   {
-    int num;
-    while ((num = source.ReadFieldHeader()) > 0)
+    int field;
+    while ((field = source.ReadFieldHeader()) > 0)
     {
-      switch (num)
+      switch (field)
       {
         case 1:
         {
@@ -282,10 +282,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
   /// </summary>
   private static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Reputation.ReputationScoreDto> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Reputation.ReputationScoreDto> obj,ProtoReader source)
   {
-    int num;
-    while ((num = source.ReadFieldHeader()) > 0)
+    int field;
+    while ((field = source.ReadFieldHeader()) > 0)
     {
-      switch (num)
+      switch (field)
       {
         case 1:
         {
@@ -369,10 +369,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
   /// </summary>
   private static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Receipts.AmazonEntitlementReceiptDto> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Receipts.AmazonEntitlementReceiptDto> obj,ProtoReader source)
   {
-    int num;
-    while ((num = source.ReadFieldHeader()) > 0)
+    int field;
+    while ((field = source.ReadFieldHeader()) > 0)
     {
-      switch (num)
+      switch (field)
       {
         case 1:
         {
@@ -456,10 +456,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
   /// </summary>
   private static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Receipts.PsnReceiptDto> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Receipts.PsnReceiptDto> obj,ProtoReader source)
   {
-    int num;
-    while ((num = source.ReadFieldHeader()) > 0)
+    int field;
+    while ((field = source.ReadFieldHeader()) > 0)
     {
-      switch (num)
+      switch (field)
       {
         case 1:
         {

@@ -14,11 +14,11 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static Result<GetLiveEventsQuery> Read(Result<GetLiveEventsQuery> obj, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
 			SubItemToken token;
-			switch (num)
+			switch (field)
 			{
 			case 1:
 				if (obj == null)
@@ -118,11 +118,11 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static Result<LiveEventChallengeDto> Read(Result<LiveEventChallengeDto> obj, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
 			SubItemToken token;
-			switch (num)
+			switch (field)
 			{
 			case 1:
 				if (obj == null)
@@ -199,11 +199,11 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static Result<LiveEventClaimResultDto> Read(Result<LiveEventClaimResultDto> obj, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
 			SubItemToken token;
-			switch (num)
+			switch (field)
 			{
 			case 1:
 				if (obj == null)
@@ -280,11 +280,11 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static Result<LiveEventDto> Read(Result<LiveEventDto> obj, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
 			SubItemToken token;
-			switch (num)
+			switch (field)
 			{
 			case 1:
 				if (obj == null)
@@ -361,11 +361,11 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static Result<LiveEventMilestoneDto> Read(Result<LiveEventMilestoneDto> obj, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
 			SubItemToken token;
-			switch (num)
+			switch (field)
 			{
 			case 1:
 				if (obj == null)
@@ -442,11 +442,11 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static Result<LiveEventsDto> Read(Result<LiveEventsDto> obj, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
 			SubItemToken token;
-			switch (num)
+			switch (field)
 			{
 			case 1:
 				if (obj == null)

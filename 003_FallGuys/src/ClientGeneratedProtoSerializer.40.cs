@@ -16,13 +16,13 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static Result<TryRefreshLiveEventCommand> Read(Result<TryRefreshLiveEventCommand> a, global::ProtoBuf.ProtoReader b)
     {
-        int num;
+        int field;
         // ReadFieldHeader returns zero or less at the end of the current message or sub-item,
         // which is what ends the loop. A stream with no fields at all therefore falls through to
         // the creation below.
-        while ((num = b.ReadFieldHeader()) > 0)
+        while ((field = b.ReadFieldHeader()) > 0)
         {
-            if (num == 1)
+            if (field == 1)
             {
                 if (a == null)
                 {
@@ -48,7 +48,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     a.Body = body;
                 }
             }
-            else if (num == 2)
+            else if (field == 2)
             {
                 if (a == null)
                 {
@@ -124,10 +124,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static Result<CompletedEpisodeDto> Read(Result<CompletedEpisodeDto> a, global::ProtoBuf.ProtoReader b)
     {
-        int num;
-        while ((num = b.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = b.ReadFieldHeader()) > 0)
         {
-            if (num == 1)
+            if (field == 1)
             {
                 if (a == null)
                 {
@@ -142,7 +142,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     a.Body = body;
                 }
             }
-            else if (num == 2)
+            else if (field == 2)
             {
                 if (a == null)
                 {
@@ -206,10 +206,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static Result<CompletedRoundDto> Read(Result<CompletedRoundDto> a, global::ProtoBuf.ProtoReader b)
     {
-        int num;
-        while ((num = b.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = b.ReadFieldHeader()) > 0)
         {
-            if (num == 1)
+            if (field == 1)
             {
                 if (a == null)
                 {
@@ -224,7 +224,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     a.Body = body;
                 }
             }
-            else if (num == 2)
+            else if (field == 2)
             {
                 if (a == null)
                 {
@@ -288,10 +288,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static Result<EpisodeHistoryDto> Read(Result<EpisodeHistoryDto> a, global::ProtoBuf.ProtoReader b)
     {
-        int num;
-        while ((num = b.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = b.ReadFieldHeader()) > 0)
         {
-            if (num == 1)
+            if (field == 1)
             {
                 if (a == null)
                 {
@@ -306,7 +306,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     a.Body = body;
                 }
             }
-            else if (num == 2)
+            else if (field == 2)
             {
                 if (a == null)
                 {
@@ -370,10 +370,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static Result<GetEpisodeHistoryQuery> Read(Result<GetEpisodeHistoryQuery> a, global::ProtoBuf.ProtoReader b)
     {
-        int num;
-        while ((num = b.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = b.ReadFieldHeader()) > 0)
         {
-            if (num == 1)
+            if (field == 1)
             {
                 if (a == null)
                 {
@@ -388,7 +388,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     a.Body = body;
                 }
             }
-            else if (num == 2)
+            else if (field == 2)
             {
                 if (a == null)
                 {
@@ -451,10 +451,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static Result<GetPlayedUgcLevelsQuery> Read(Result<GetPlayedUgcLevelsQuery> a, global::ProtoBuf.ProtoReader b)
     {
-        int num;
-        while ((num = b.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = b.ReadFieldHeader()) > 0)
         {
-            if (num == 1)
+            if (field == 1)
             {
                 if (a == null)
                 {
@@ -469,7 +469,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     a.Body = body;
                 }
             }
-            else if (num == 2)
+            else if (field == 2)
             {
                 if (a == null)
                 {

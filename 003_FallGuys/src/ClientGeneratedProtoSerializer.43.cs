@@ -16,14 +16,14 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Achievements.GetAchievementsQuery> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Achievements.GetAchievementsQuery> obj, ProtoBuf.ProtoReader source)
     {
-        int num;
+        int field;
         // ReadFieldHeader returns 0 at the end of the current sub-item or stream, so the loop
         // stops there. It does not stop at the first missing field.
-        while ((num = source.ReadFieldHeader()) > 0)
+        while ((field = source.ReadFieldHeader()) > 0)
         {
             ProtoBuf.SubItemToken token;
 
-            switch (num)
+            switch (field)
             {
                 case 1:
                     if (obj == null)
@@ -131,12 +131,12 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Achievements.GetCompletedAchievementsQuery> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Achievements.GetCompletedAchievementsQuery> obj, ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
             ProtoBuf.SubItemToken token;
 
-            switch (num)
+            switch (field)
             {
                 case 1:
                     if (obj == null)
@@ -224,12 +224,12 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Achievements.TrackAchievementsProgressionCommand> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Achievements.TrackAchievementsProgressionCommand> obj, ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
             ProtoBuf.SubItemToken token;
 
-            switch (num)
+            switch (field)
             {
                 case 1:
                     if (obj == null)
@@ -316,12 +316,12 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.AbilityPoints.DebugOverridePointsHistoryCommand> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.AbilityPoints.DebugOverridePointsHistoryCommand> obj, ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
             ProtoBuf.SubItemToken token;
 
-            switch (num)
+            switch (field)
             {
                 case 1:
                     if (obj == null)
@@ -410,10 +410,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     static Catapult.Protocol.Message<FallGuys.Lobby.Protocol.Client.LobbyShowType> Read(Catapult.Protocol.Message<FallGuys.Lobby.Protocol.Client.LobbyShowType> obj, ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     if (obj == null)
@@ -479,10 +479,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     static Catapult.Protocol.Message<FallGuys.Lobby.Protocol.Client.LobbyType> Read(Catapult.Protocol.Message<FallGuys.Lobby.Protocol.Client.LobbyType> obj, ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     if (obj == null)
@@ -537,10 +537,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     static FallGuys.Lobby.Protocol.Client.RawJsonDto Read(FallGuys.Lobby.Protocol.Client.RawJsonDto obj, ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     if (obj == null)
@@ -598,12 +598,12 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     static Catapult.Protocol.Message<FallGuys.Lobby.Protocol.Client.RawJsonDto> Read(Catapult.Protocol.Message<FallGuys.Lobby.Protocol.Client.RawJsonDto> obj, ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
             ProtoBuf.SubItemToken token;
 
-            switch (num)
+            switch (field)
             {
                 case 1:
                     if (obj == null)

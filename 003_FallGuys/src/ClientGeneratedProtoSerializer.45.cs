@@ -14,11 +14,11 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto Read(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto obj, ProtoBuf.ProtoReader source)
     {
-        int num;
+        int field;
         // ReadFieldHeader returns 0 at the end of the message or of the enclosing sub-item, so
         // this loop stops at the sub-item boundary set by the caller's StartSubItem.
-        while ((num = source.ReadFieldHeader()) > 0)
-        switch (num)
+        while ((field = source.ReadFieldHeader()) > 0)
+        switch (field)
         {
             case 1:
                 // The instance is created lazily on the first field, and each case repeats this
@@ -72,7 +72,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 // Each member arrives as its own length-delimited field 3. TryReadFieldHeader
                 // consumes the next header only when it carries this same field number, so
                 // consecutive entries are all read here without returning to the switch.
-                int num2 = source.FieldNumber;
+                int fieldNumber = source.FieldNumber;
                 do
                 {
                     var list = members;
@@ -86,7 +86,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     ProtoBuf.ProtoReader.EndSubItem(token, source);
                     list.Add(newItem);
                 }
-                while (source.TryReadFieldHeader(num2));
+                while (source.TryReadFieldHeader(fieldNumber));
                 // When the list already existed, it was filled in place and is not assigned again.
                 // Only a list created above is stored on the object.
                 mods2 = (object) mods2 == (object) members ? null : members;
@@ -121,12 +121,12 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 }
                 // Repeated strings are read the same way as members: one field-6 header per entry,
                 // consumed while the field number matches.
-                int num3 = source.FieldNumber;
+                int showIdsField = source.FieldNumber;
                 do
                 {
                     showIds.Add(source.ReadString());
                 }
-                while (source.TryReadFieldHeader(num3));
+                while (source.TryReadFieldHeader(showIdsField));
                 break;
             case 6:
                 if (obj == null)
@@ -338,8 +338,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static Catapult.Protocol.Message<FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto> Read(Catapult.Protocol.Message<FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto> obj, ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0) switch (num) {
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0) switch (field) {
                 case 1: {
                     if (obj == null) {
                         Catapult.Protocol.Message<FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto> obj5;
@@ -456,9 +456,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto Read(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto obj, ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
-        switch (num)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
+        switch (field)
         {
             case 1:
                 if (obj == null)

@@ -16,10 +16,10 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
 
     private static global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Debug.DebugLobbyConfigDto> Read(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Debug.DebugLobbyConfigDto> __result, global::ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                 {
@@ -58,11 +58,11 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
     }
     private static global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand Read(global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand __result, global::ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
             string lobbyId;
-            switch (num)
+            switch (field)
             {
                 case 1:
                     if (__result == null) { __result = (global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
@@ -93,10 +93,10 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
     }
     private static global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand> Read(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand> __result, global::ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                 {
@@ -138,11 +138,11 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
     }
     private static global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand Read(global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand __result, global::ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
             string lobbyId, memberId;
-            switch (num)
+            switch (field)
             {
                 case 1:
                     if (__result == null) { __result = (global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
@@ -178,10 +178,10 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
     }
     private static global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand> Read(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand> __result, global::ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                 {
@@ -226,11 +226,11 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
     }
     private static global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand Read(global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand __result, global::ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
             string lobbyId, entryCode;
-            switch (num)
+            switch (field)
             {
                 case 1:
                     if (__result == null) { __result = (global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
@@ -270,10 +270,10 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
     }
     private static global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand> Read(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand> __result, global::ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                 {
@@ -308,11 +308,11 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
     }
     private static global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery Read(global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery __result, global::ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
             string lobbyId;
-            switch (num)
+            switch (field)
             {
                 case 1:
                     if (__result == null) { __result = (global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
@@ -343,10 +343,10 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
     }
     private static global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery> Read(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery> __result, global::ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                 {

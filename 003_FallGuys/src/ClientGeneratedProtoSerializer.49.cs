@@ -25,10 +25,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 {
     private static PrivateLobbyConfigDto Read(PrivateLobbyConfigDto instance, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
             case 1:
             {
@@ -141,12 +141,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
     private static Message<PrivateLobbyConfigDto> Read(Message<PrivateLobbyConfigDto> instance, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
             // Any field other than 1 is skipped after the wrapper is created, so unknown fields
             // never fail the read.
-            if (num != 1)
+            if (field != 1)
             {
                 if (instance == null)
                 {
@@ -200,10 +200,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
     private static PlaylistShowConfigDto Read(PlaylistShowConfigDto instance, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            if (num != 1)
+            if (field != 1)
             {
                 if (instance == null)
                 {
@@ -253,10 +253,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
     private static Message<PlaylistShowConfigDto> Read(Message<PlaylistShowConfigDto> instance, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            if (num != 1)
+            if (field != 1)
             {
                 if (instance == null)
                 {
@@ -308,10 +308,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
     private static CmsShowConfigDto Read(CmsShowConfigDto instance, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            if (num != 1)
+            if (field != 1)
             {
                 if (instance == null)
                 {
@@ -360,10 +360,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
     private static Message<CmsShowConfigDto> Read(Message<CmsShowConfigDto> instance, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            if (num != 1)
+            if (field != 1)
             {
                 if (instance == null)
                 {
@@ -415,10 +415,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
     private static PreviewLobbyConfigDto Read(PreviewLobbyConfigDto instance, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            if (num != 1)
+            if (field != 1)
             {
                 if (instance == null)
                 {

@@ -11,12 +11,12 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static Catapult.Protocol.Message<Client.ChangeMemberStatus.ChangeMemberStatusCommand> Read(Catapult.Protocol.Message<Client.ChangeMemberStatus.ChangeMemberStatusCommand> instance, ProtoBuf.ProtoReader source)
     {
-        int num;
+        int field;
         // ReadFieldHeader yields zero at the end of the current message or sub-item, which ends
         // the loop. Fields may arrive in any order and any number of times.
-        while ((num = source.ReadFieldHeader()) > 0)
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            if (num == 1)
+            if (field == 1)
             {
                 if (instance == null) {
                     // The wrapper is created without running a constructor, so every member starts
@@ -86,10 +86,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static Catapult.Protocol.Result<Client.LobbyShowType> Read(Catapult.Protocol.Result<Client.LobbyShowType> instance, ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            if (num == 1)
+            if (field == 1)
             {
                 if (instance == null) {
                     ProtoBuf.ProtoReader.NoteObject(
@@ -100,7 +100,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 instance.Body = (Client.LobbyShowType) source.ReadInt32();
                 continue;
             }
-            if (num == 2)
+            if (field == 2)
             {
                 if (instance == null) {
                     ProtoBuf.ProtoReader.NoteObject(
@@ -152,10 +152,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static Catapult.Protocol.Result<Client.LobbyType> Read(Catapult.Protocol.Result<Client.LobbyType> instance, ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            if (num == 1)
+            if (field == 1)
             {
                 if (instance == null) {
                     ProtoBuf.ProtoReader.NoteObject(
@@ -164,7 +164,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 instance.Body = (Client.LobbyType) source.ReadInt32();
                 continue;
             }
-            if (num == 2)
+            if (field == 2)
             {
                 if (instance == null) {
                     ProtoBuf.ProtoReader.NoteObject(
@@ -220,10 +220,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static Catapult.Protocol.Result<Client.RawJsonDto> Read(Catapult.Protocol.Result<Client.RawJsonDto> instance, ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            if (num == 1)
+            if (field == 1)
             {
                 if (instance == null) {
                     ProtoBuf.ProtoReader.NoteObject(
@@ -237,7 +237,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 ProtoBuf.ProtoReader.EndSubItem(__token, source);
                 continue;
             }
-            if (num == 2)
+            if (field == 2)
             {
                 if (instance == null) {
                     ProtoBuf.ProtoReader.NoteObject(
@@ -291,10 +291,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static Catapult.Protocol.Result<Client.UnlockLobby.UnlockLobbyCommand> Read(Catapult.Protocol.Result<Client.UnlockLobby.UnlockLobbyCommand> instance, ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            if (num == 1)
+            if (field == 1)
             {
                 if (instance == null) {
                     ProtoBuf.ProtoReader.NoteObject(
@@ -308,7 +308,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 ProtoBuf.ProtoReader.EndSubItem(__token, source);
                 continue;
             }
-            if (num == 2)
+            if (field == 2)
             {
                 if (instance == null) {
                     ProtoBuf.ProtoReader.NoteObject(
@@ -361,10 +361,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static Catapult.Protocol.Result<Client.SelectShows.SelectNextShowCommand> Read(Catapult.Protocol.Result<Client.SelectShows.SelectNextShowCommand> instance, ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            if (num == 1)
+            if (field == 1)
             {
                 if (instance == null) {
                     ProtoBuf.ProtoReader.NoteObject(
@@ -378,7 +378,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 ProtoBuf.ProtoReader.EndSubItem(__token, source);
                 continue;
             }
-            if (num == 2)
+            if (field == 2)
             {
                 if (instance == null) {
                     ProtoBuf.ProtoReader.NoteObject(
@@ -431,10 +431,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static Catapult.Protocol.Result<Client.SelectShows.SelectShowsCommand> Read(Catapult.Protocol.Result<Client.SelectShows.SelectShowsCommand> instance, ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            if (num == 1)
+            if (field == 1)
             {
                 if (instance == null) {
                     ProtoBuf.ProtoReader.NoteObject(
@@ -448,7 +448,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 ProtoBuf.ProtoReader.EndSubItem(__token, source);
                 continue;
             }
-            if (num == 2)
+            if (field == 2)
             {
                 if (instance == null) {
                     ProtoBuf.ProtoReader.NoteObject(

@@ -11,10 +11,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static Catapult.Protocol.Message<Symphony.RewardWithCostDto> Read(Catapult.Protocol.Message<Symphony.RewardWithCostDto> obj, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			if (num != 1)
+			if (field != 1)
 			{
 				if (obj == null)
 				{
@@ -88,10 +88,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static Symphony.SeasonPassBundleDto Read(Symphony.SeasonPassBundleDto obj, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			if (num != 1)
+			if (field != 1)
 			{
 				if (obj == null)
 				{
@@ -168,10 +168,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static Catapult.Protocol.Message<Symphony.SeasonPassBundleDto> Read(Catapult.Protocol.Message<Symphony.SeasonPassBundleDto> obj, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			if (num != 1)
+			if (field != 1)
 			{
 				if (obj == null)
 				{
@@ -250,10 +250,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static Symphony.SeasonPassOptionDto Read(Symphony.SeasonPassOptionDto obj, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			switch (num)
+			switch (field)
 			{
 			case 1:
 			{
@@ -361,10 +361,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static Catapult.Protocol.Message<Symphony.SeasonPassOptionDto> Read(Catapult.Protocol.Message<Symphony.SeasonPassOptionDto> obj, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			if (num != 1)
+			if (field != 1)
 			{
 				if (obj == null)
 				{
@@ -434,10 +434,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static Symphony.SymphonyBundleItemDto Read(Symphony.SymphonyBundleItemDto obj, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			switch (num)
+			switch (field)
 			{
 			case 1:
 			{
@@ -521,10 +521,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static Catapult.Protocol.Message<Symphony.SymphonyBundleItemDto> Read(Catapult.Protocol.Message<Symphony.SymphonyBundleItemDto> obj, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			if (num != 1)
+			if (field != 1)
 			{
 				if (obj == null)
 				{

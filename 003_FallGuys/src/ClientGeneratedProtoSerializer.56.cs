@@ -15,10 +15,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static SymphonyStoresDto Read(SymphonyStoresDto obj, ProtoReader source)
 	{
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			if (num == 1)
+			if (field == 1)
 			{
 				if (obj == null)
 				{
@@ -106,10 +106,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static Message<SymphonyStoresDto> Read(Message<SymphonyStoresDto> message, ProtoReader source)
 	{
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			if (num == 1)
+			if (field == 1)
 			{
 				if (message == null)
 				{
@@ -200,12 +200,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static SymphonyStoreSectionDto Read(SymphonyStoreSectionDto obj, ProtoReader source)
 	{
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
 			// Cases are matched by number, so the order of the switch labels has no effect on
 			// which field is handled.
-			switch (num)
+			switch (field)
 			{
 			case 1:
 			{
@@ -330,10 +330,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static Message<SymphonyStoreSectionDto> Read(Message<SymphonyStoreSectionDto> message, ProtoReader source)
 	{
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			if (num == 1)
+			if (field == 1)
 			{
 				if (message == null)
 				{
@@ -391,10 +391,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static IapPurchaseDto Read(IapPurchaseDto obj, ProtoReader source)
 	{
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			if (num == 1)
+			if (field == 1)
 			{
 				if (obj == null)
 				{

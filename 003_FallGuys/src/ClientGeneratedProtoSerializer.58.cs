@@ -15,9 +15,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		// ReadFieldHeader returns 0 at the end of the current stream or sub-item, which ends the
 		// loop. Each field is handled as it arrives, so the field order on the wire does not
 		// matter.
-		for (int num = source.ReadFieldHeader(); num > 0; num = source.ReadFieldHeader())
+		for (int field = source.ReadFieldHeader(); field > 0; field = source.ReadFieldHeader())
 		{
-			switch (num)
+			switch (field)
 			{
 			case 1:
 			{
@@ -112,9 +112,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByCurrencyQuery> Read(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByCurrencyQuery> obj, ProtoReader source)
 	{
-		for (int num = source.ReadFieldHeader(); num > 0; num = source.ReadFieldHeader())
+		for (int field = source.ReadFieldHeader(); field > 0; field = source.ReadFieldHeader())
 		{
-			if (num == 1)
+			if (field == 1)
 			{
 				if (obj == null)
 				{
@@ -182,9 +182,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByDateQuery Read(global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByDateQuery obj, ProtoReader source)
 	{
-		for (int num = source.ReadFieldHeader(); num > 0; num = source.ReadFieldHeader())
+		for (int field = source.ReadFieldHeader(); field > 0; field = source.ReadFieldHeader())
 		{
-			if (num == 1)
+			if (field == 1)
 			{
 				if (obj == null)
 				{
@@ -240,9 +240,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByDateQuery> Read(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByDateQuery> obj, ProtoReader source)
 	{
-		for (int num = source.ReadFieldHeader(); num > 0; num = source.ReadFieldHeader())
+		for (int field = source.ReadFieldHeader(); field > 0; field = source.ReadFieldHeader())
 		{
-			if (num == 1)
+			if (field == 1)
 			{
 				if (obj == null)
 				{
@@ -298,7 +298,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllActiveStoresQuery Read(global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllActiveStoresQuery obj, ProtoReader source)
 	{
-		for (int num = source.ReadFieldHeader(); num > 0; num = source.ReadFieldHeader())
+		for (int field = source.ReadFieldHeader(); field > 0; field = source.ReadFieldHeader())
 		{
 			if (obj == null)
 			{
@@ -342,9 +342,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllActiveStoresQuery> Read(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllActiveStoresQuery> obj, ProtoReader source)
 	{
-		for (int num = source.ReadFieldHeader(); num > 0; num = source.ReadFieldHeader())
+		for (int field = source.ReadFieldHeader(); field > 0; field = source.ReadFieldHeader())
 		{
-			if (num == 1)
+			if (field == 1)
 			{
 				if (obj == null)
 				{
@@ -399,7 +399,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllSymphonyStoresQuery Read(global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllSymphonyStoresQuery obj, ProtoReader source)
 	{
-		for (int num = source.ReadFieldHeader(); num > 0; num = source.ReadFieldHeader())
+		for (int field = source.ReadFieldHeader(); field > 0; field = source.ReadFieldHeader())
 		{
 			if (obj == null)
 			{
@@ -442,9 +442,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllSymphonyStoresQuery> Read(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllSymphonyStoresQuery> obj, ProtoReader source)
 	{
-		for (int num = source.ReadFieldHeader(); num > 0; num = source.ReadFieldHeader())
+		for (int field = source.ReadFieldHeader(); field > 0; field = source.ReadFieldHeader())
 		{
-			if (num == 1)
+			if (field == 1)
 			{
 				if (obj == null)
 				{
@@ -508,9 +508,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetReceiptsQuery Read(global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetReceiptsQuery obj, ProtoReader source)
 	{
-		for (int num = source.ReadFieldHeader(); num > 0; num = source.ReadFieldHeader())
+		for (int field = source.ReadFieldHeader(); field > 0; field = source.ReadFieldHeader())
 		{
-			if (num == 1)
+			if (field == 1)
 			{
 				if (obj == null)
 				{

@@ -33,9 +33,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
   /// </summary>
   private static Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.ItemPaymentLine> Read(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.ItemPaymentLine> _origInst_, ProtoReader source)
   {
-    int num;
-    while ((num = source.ReadFieldHeader()) > 0)
-      if(num != 1)
+    int field;
+    while ((field = source.ReadFieldHeader()) > 0)
+      if(field != 1)
       {
         // GetUninitializedObject skips every constructor and field initializer, so members not on
         // the wire stay at their default values. NoteObject registers the new instance with the
@@ -121,9 +121,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
   /// </summary>
   private static FallGuys.Store.Protocol.Client.Commands.Purchase.ItemPaymentOption Read(FallGuys.Store.Protocol.Client.Commands.Purchase.ItemPaymentOption _origInst_, ProtoReader source)
   {
-    int num;
-    while ((num = source.ReadFieldHeader()) > 0)
-      switch(num)
+    int field;
+    while ((field = source.ReadFieldHeader()) > 0)
+      switch(field)
       {
         case 1:
           if(null == _origInst_) { _origInst_ = (FallGuys.Store.Protocol.Client.Commands.Purchase.ItemPaymentOption)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Commands.Purchase.ItemPaymentOption)); ProtoReader.NoteObject(_origInst_, source); }
@@ -201,9 +201,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
   private static Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.ItemPaymentOption> Read(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.ItemPaymentOption> _origInst_, ProtoReader source)
   {
-    int num;
-    while ((num = source.ReadFieldHeader()) > 0)
-      if(num != 1)
+    int field;
+    while ((field = source.ReadFieldHeader()) > 0)
+      if(field != 1)
       {
         if(null == _origInst_) { _origInst_ = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.ItemPaymentOption>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.ItemPaymentOption>)); ProtoReader.NoteObject(_origInst_, source); }
         source.SkipField();
@@ -255,9 +255,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
   private static FallGuys.Store.Protocol.Client.Commands.Purchase.NoPaymentOption Read(FallGuys.Store.Protocol.Client.Commands.Purchase.NoPaymentOption _origInst_, ProtoReader source)
   {
-    int num;
-    while ((num = source.ReadFieldHeader()) > 0)
-      switch(num)
+    int field;
+    while ((field = source.ReadFieldHeader()) > 0)
+      switch(field)
       {
         case 1:
           if(null == _origInst_) { _origInst_ = (FallGuys.Store.Protocol.Client.Commands.Purchase.NoPaymentOption)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Commands.Purchase.NoPaymentOption)); ProtoReader.NoteObject(_origInst_, source); }
@@ -298,9 +298,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
   private static Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.NoPaymentOption> Read(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.NoPaymentOption> _origInst_, ProtoReader source)
   {
-    int num;
-    while ((num = source.ReadFieldHeader()) > 0)
-      if(num != 1)
+    int field;
+    while ((field = source.ReadFieldHeader()) > 0)
+      if(field != 1)
       {
         if(null == _origInst_) { _origInst_ = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.NoPaymentOption>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.NoPaymentOption>)); ProtoReader.NoteObject(_origInst_, source); }
         source.SkipField();
@@ -337,9 +337,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
   private static Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.PaymentOption> Read(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.PaymentOption> _origInst_, ProtoReader source)
   {
-    int num;
-    while ((num = source.ReadFieldHeader()) > 0)
-      if(num != 1)
+    int field;
+    while ((field = source.ReadFieldHeader()) > 0)
+      if(field != 1)
       {
         if(null == _origInst_) { _origInst_ = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.PaymentOption>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.PaymentOption>)); ProtoReader.NoteObject(_origInst_, source); }
         source.SkipField();

@@ -38,10 +38,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     private static Message<PurchaseIapRegionPrice> Read(Message<PurchaseIapRegionPrice> value, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     if (value == null)
@@ -183,10 +183,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     private static PurchaseSymphonyBundleCommand Read(PurchaseSymphonyBundleCommand value, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int fieldNumber;
+        while ((fieldNumber = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (fieldNumber)
             {
                 case 1:
                     if (value == null)
@@ -354,10 +354,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
     private static Message<PurchaseSymphonyBundleCommand> Read(Message<PurchaseSymphonyBundleCommand> value, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     if (value == null)
@@ -436,10 +436,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     private static SteamPaymentOption Read(SteamPaymentOption value, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int fieldNumber;
+        while ((fieldNumber = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (fieldNumber)
             {
                 case 1:
                     if (value == null)
@@ -526,10 +526,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
     private static Message<SteamPaymentOption> Read(Message<SteamPaymentOption> value, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     if (value == null)
@@ -603,10 +603,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     private static SteamTransactionResult Read(SteamTransactionResult value, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     if (value == null)

@@ -12,10 +12,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static global::Catapult.Protocol.Message< global::FallGuys.Store.Protocol.Client.Commands.Purchase.SteamTransactionResult> Read(global::Catapult.Protocol.Message< global::FallGuys.Store.Protocol.Client.Commands.Purchase.SteamTransactionResult>  value, global::ProtoBuf.ProtoReader source)
     {
-        int num;
-        while((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     {
@@ -67,10 +67,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCheckSteamDlcAndRefundCommand  Read(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCheckSteamDlcAndRefundCommand  value, global::ProtoBuf.ProtoReader source)
     {
-        int num;
-        while((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 default:
                     {
@@ -110,10 +110,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static global::Catapult.Protocol.Message< global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCheckSteamDlcAndRefundCommand>  Read(global::Catapult.Protocol.Message< global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCheckSteamDlcAndRefundCommand>  value, global::ProtoBuf.ProtoReader source)
     {
-        int num;
-        while((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     {
@@ -227,10 +227,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption  Read(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption  value, global::ProtoBuf.ProtoReader source)
     {
-        int num;
-        while((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     {
@@ -380,10 +380,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static global::Catapult.Protocol.Message< global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption>  Read(global::Catapult.Protocol.Message< global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption>  value, global::ProtoBuf.ProtoReader source)
     {
-        int num;
-        while((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     {

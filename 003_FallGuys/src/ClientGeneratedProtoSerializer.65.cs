@@ -15,10 +15,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	{
 		while (true)
 		{
-			int num;
-			if ((num = source.ReadFieldHeader()) > 0)
+			int field;
+			if ((field = source.ReadFieldHeader()) > 0)
 			{
-				switch (num)
+				switch (field)
 				{
 				case 1:
 				{
@@ -136,10 +136,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static Catapult.Protocol.Message<SymphonyInitSteamTransactionCommand> Read(Catapult.Protocol.Message<SymphonyInitSteamTransactionCommand> message, ProtoReader source)
 	{
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			if (num != 1)
+			if (field != 1)
 			{
 				if (message == null)
 				{
@@ -244,10 +244,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	{
 		while (true)
 		{
-			int num;
-			if ((num = source.ReadFieldHeader()) > 0)
+			int field;
+			if ((field = source.ReadFieldHeader()) > 0)
 			{
-				switch (num)
+				switch (field)
 				{
 				case 1:
 				{
@@ -429,10 +429,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static Catapult.Protocol.Message<SymphonyItemPaymentOption> Read(Catapult.Protocol.Message<SymphonyItemPaymentOption> message, ProtoReader source)
 	{
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			if (num != 1)
+			if (field != 1)
 			{
 				if (message == null)
 				{
@@ -519,10 +519,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	{
 		while (true)
 		{
-			int num;
-			if ((num = source.ReadFieldHeader()) > 0)
+			int field;
+			if ((field = source.ReadFieldHeader()) > 0)
 			{
-				switch (num)
+				switch (field)
 				{
 				case 1:
 				{

@@ -12,12 +12,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption Read(FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption obj, ProtoReader reader)
 	{
-		int num;
+		int field;
 		// ReadFieldHeader returns 0 at the end of the current message or sub-item, so the loop
 		// stops at the enclosing length boundary and not at the end of the stream.
-		while ((num = reader.ReadFieldHeader()) > 0)
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			if (num != 1)
+			if (field != 1)
 			{
 				if (obj == null)
 				{
@@ -101,10 +101,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption> Read(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption> obj, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			if (num != 1)
+			if (field != 1)
 			{
 				if (obj == null)
 				{
@@ -179,12 +179,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Dtos.CompletedPurchaseDto> Read(Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Dtos.CompletedPurchaseDto> obj, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			if (num != 1)
+			if (field != 1)
 			{
-				if (num != 2)
+				if (field != 2)
 				{
 					if (obj == null)
 					{
@@ -278,12 +278,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Dtos.CompletedPurchasesDto> Read(Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Dtos.CompletedPurchasesDto> obj, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			if (num != 1)
+			if (field != 1)
 			{
-				if (num != 2)
+				if (field != 2)
 				{
 					if (obj == null)
 					{
@@ -370,12 +370,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Dtos.IapPaymentDto> Read(Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Dtos.IapPaymentDto> obj, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			if (num != 1)
+			if (field != 1)
 			{
-				if (num != 2)
+				if (field != 2)
 				{
 					if (obj == null)
 					{
@@ -465,12 +465,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Dtos.IapRegionPriceDto> Read(Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Dtos.IapRegionPriceDto> obj, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			if (num != 1)
+			if (field != 1)
 			{
-				if (num != 2)
+				if (field != 2)
 				{
 					if (obj == null)
 					{
@@ -557,12 +557,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Dtos.ItemPaymentDto> Read(Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Dtos.ItemPaymentDto> obj, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			if (num != 1)
+			if (field != 1)
 			{
-				if (num != 2)
+				if (field != 2)
 				{
 					if (obj == null)
 					{

@@ -15,11 +15,11 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static Result<SeasonPassOptionDto> Read(Result<SeasonPassOptionDto> a, ProtoReader b)
 	{
-		int num;
-		while ((num = b.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = b.ReadFieldHeader()) > 0)
 		{
 			SubItemToken token;
-			if (num == 1)
+			if (field == 1)
 			{
 				if (a == null)
 				{
@@ -50,7 +50,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			// Field 2 follows the same merge rule as field 1, so a message carrying both a body
 			// and an error fills both properties; the reader does not enforce that only one of
 			// them is set.
-			if (num == 2)
+			if (field == 2)
 			{
 				if (a == null)
 				{
@@ -126,11 +126,11 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static Result<SymphonyBundleItemDto> Read(Result<SymphonyBundleItemDto> a, ProtoReader b)
 	{
-		int num;
-		while ((num = b.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = b.ReadFieldHeader()) > 0)
 		{
 			SubItemToken token;
-			if (num == 1)
+			if (field == 1)
 			{
 				if (a == null)
 				{
@@ -148,7 +148,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				}
 				continue;
 			}
-			if (num == 2)
+			if (field == 2)
 			{
 				if (a == null)
 				{
@@ -211,11 +211,11 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static Result<SymphonyCompletedPurchaseDto> Read(Result<SymphonyCompletedPurchaseDto> a, ProtoReader b)
 	{
-		int num;
-		while ((num = b.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = b.ReadFieldHeader()) > 0)
 		{
 			SubItemToken token;
-			if (num == 1)
+			if (field == 1)
 			{
 				if (a == null)
 				{
@@ -233,7 +233,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				}
 				continue;
 			}
-			if (num == 2)
+			if (field == 2)
 			{
 				if (a == null)
 				{
@@ -296,11 +296,11 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static Result<SymphonyStoreBundleDto> Read(Result<SymphonyStoreBundleDto> a, ProtoReader b)
 	{
-		int num;
-		while ((num = b.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = b.ReadFieldHeader()) > 0)
 		{
 			SubItemToken token;
-			if (num == 1)
+			if (field == 1)
 			{
 				if (a == null)
 				{
@@ -318,7 +318,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				}
 				continue;
 			}
-			if (num == 2)
+			if (field == 2)
 			{
 				if (a == null)
 				{
@@ -382,11 +382,11 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static Result<SymphonyStoreBundleItemDto> Read(Result<SymphonyStoreBundleItemDto> a, ProtoReader b)
 	{
-		int num;
-		while ((num = b.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = b.ReadFieldHeader()) > 0)
 		{
 			SubItemToken token;
-			if (num == 1)
+			if (field == 1)
 			{
 				if (a == null)
 				{
@@ -404,7 +404,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				}
 				continue;
 			}
-			if (num == 2)
+			if (field == 2)
 			{
 				if (a == null)
 				{
@@ -467,11 +467,11 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static Result<SymphonyStoreBundleRewardDto> Read(Result<SymphonyStoreBundleRewardDto> a, ProtoReader b)
 	{
-		int num;
-		while ((num = b.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = b.ReadFieldHeader()) > 0)
 		{
 			SubItemToken token;
-			if (num == 1)
+			if (field == 1)
 			{
 				if (a == null)
 				{
@@ -489,7 +489,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				}
 				continue;
 			}
-			if (num == 2)
+			if (field == 2)
 			{
 				if (a == null)
 				{

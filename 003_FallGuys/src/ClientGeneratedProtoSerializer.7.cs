@@ -12,10 +12,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 {
 	private static Message<SyncPointType> Read(Message<SyncPointType> value, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			if (num != 1)
+			if (field != 1)
 			{
 				if (value == null)
 				{
@@ -75,10 +75,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static GenerateDebugStringCommand Read(GenerateDebugStringCommand value, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			if (num != 1)
+			if (field != 1)
 			{
 				if (value == null)
 				{
@@ -133,10 +133,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static Message<GenerateDebugStringCommand> Read(Message<GenerateDebugStringCommand> value, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			if (num != 1)
+			if (field != 1)
 			{
 				if (value == null)
 				{
@@ -195,10 +195,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static GenerateDebugStringResponse Read(GenerateDebugStringResponse value, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			if (num != 1)
+			if (field != 1)
 			{
 				if (value == null)
 				{
@@ -251,10 +251,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static Message<GenerateDebugStringResponse> Read(Message<GenerateDebugStringResponse> value, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			if (num != 1)
+			if (field != 1)
 			{
 				if (value == null)
 				{
@@ -319,14 +319,14 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static Result<GameServerDisconnectNotification> Read(Result<GameServerDisconnectNotification> value, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
 			// Field 1 is the body, field 2 the error, anything else is skipped; the nesting checks
 			// field 1 first, then field 2.
-			if (num != 1)
+			if (field != 1)
 			{
-				if (num != 2)
+				if (field != 2)
 				{
 					if (value == null)
 					{
@@ -412,12 +412,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static Result<MakeComplaintCommand> Read(Result<MakeComplaintCommand> value, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			if (num != 1)
+			if (field != 1)
 			{
-				if (num != 2)
+				if (field != 2)
 				{
 					if (value == null)
 					{
@@ -500,12 +500,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static Result<CancelMatchmakingCommand> Read(Result<CancelMatchmakingCommand> value, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			if (num != 1)
+			if (field != 1)
 			{
-				if (num != 2)
+				if (field != 2)
 				{
 					if (value == null)
 					{

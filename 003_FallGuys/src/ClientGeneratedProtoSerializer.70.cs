@@ -11,9 +11,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 	/// place. The method never returns null: an empty message still yields an instance.
 	/// </summary>
 	private static Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.PaymentOption> Read(Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.PaymentOption> obj, ProtoReader source) {
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0) {
-			switch (num) {
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0) {
+			switch (field) {
 				case 1:
 					if (obj == null) {
 						// GetUninitializedObject creates the result without running any
@@ -120,9 +120,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 	/// error, unknown fields are skipped, and the method never returns null.
 	/// </summary>
 	private static Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.ProcessPendingPsnDlcPurchasesAndRefundsCommand> Read(Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.ProcessPendingPsnDlcPurchasesAndRefundsCommand> obj, ProtoReader source) {
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0) {
-			switch (num) {
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0) {
+			switch (field) {
 				case 1:
 					if (obj == null) {
 						// The instance is created without a constructor and registered before
@@ -214,9 +214,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 	/// is then narrowed back to PsnPaymentOption.
 	/// </summary>
 	private static Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.PsnPaymentOption> Read(Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.PsnPaymentOption> obj, ProtoReader source) {
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0) {
-			switch (num) {
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0) {
+			switch (field) {
 				case 1:
 					if (obj == null) {
 						Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.PsnPaymentOption> tmp_target = (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.PsnPaymentOption>)BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.PsnPaymentOption>));
@@ -309,9 +309,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 	/// in-place merge, skipped unknown fields, and a non-null return.
 	/// </summary>
 	private static Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.PurchaseBundleCommand> Read(Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.PurchaseBundleCommand> obj, ProtoReader source) {
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0) {
-			switch (num) {
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0) {
+			switch (field) {
 				case 1:
 					if (obj == null) {
 						Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.PurchaseBundleCommand> tmp_target = (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.PurchaseBundleCommand>)BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.PurchaseBundleCommand>));
@@ -393,9 +393,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 	/// return value is never null.
 	/// </summary>
 	private static Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.PurchaseIapRegionPrice> Read(Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.PurchaseIapRegionPrice> obj, ProtoReader source) {
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0) {
-			switch (num) {
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0) {
+			switch (field) {
 				case 1:
 					if (obj == null) {
 						Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.PurchaseIapRegionPrice> tmp_target = (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.PurchaseIapRegionPrice>)BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.PurchaseIapRegionPrice>));
@@ -477,9 +477,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 	/// result readers.
 	/// </summary>
 	private static Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.PurchaseSymphonyBundleCommand> Read(Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.PurchaseSymphonyBundleCommand> obj, ProtoReader source) {
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0) {
-			switch (num) {
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0) {
+			switch (field) {
 				case 1:
 					if (obj == null) {
 						Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.PurchaseSymphonyBundleCommand> tmp_target = (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.PurchaseSymphonyBundleCommand>)BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.PurchaseSymphonyBundleCommand>));

@@ -7,9 +7,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 	/// pass null for obj, or an existing instance to merge into.
 	/// </summary>
 	private static global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Commands.Purchase.SteamPaymentOption> Read(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Commands.Purchase.SteamPaymentOption> obj, global::ProtoBuf.ProtoReader source) {
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0) {
-			switch (num) {
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0) {
+			switch (field) {
 				case 1: {
 					// The instance is created only when the first field arrives.
 					// GetUninitializedObject skips constructors and field initializers, so Body
@@ -92,9 +92,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 	/// fields and skipping of unknown fields follow the SteamPaymentOption reader above.
 	/// </summary>
 	private static global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Commands.Purchase.SteamTransactionResult> Read(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Commands.Purchase.SteamTransactionResult> obj, global::ProtoBuf.ProtoReader source) {
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0) {
-			switch (num) {
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0) {
+			switch (field) {
 				case 1: {
 					if (obj is null) { obj = (global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Commands.Purchase.SteamTransactionResult>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Commands.Purchase.SteamTransactionResult>)); ProtoReader.NoteObject(obj, source); }
 					var sub = obj.Body!;
@@ -150,9 +150,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 	/// a Result with both members null rather than null.
 	/// </summary>
 	private static global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCheckSteamDlcAndRefundCommand> Read(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCheckSteamDlcAndRefundCommand> obj, global::ProtoBuf.ProtoReader source) {
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0) {
-			switch (num) {
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0) {
+			switch (field) {
 				case 1: {
 					if (obj is null) { obj = (global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCheckSteamDlcAndRefundCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCheckSteamDlcAndRefundCommand>)); ProtoReader.NoteObject(obj, source); }
 					var sub = obj.Body!;
@@ -207,9 +207,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 	/// as the other Result readers.
 	/// </summary>
 	private static global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption> Read(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption> obj, global::ProtoBuf.ProtoReader source) {
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0) {
-			switch (num) {
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0) {
+			switch (field) {
 				case 1: {
 					if (obj is null) { obj = (global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption>)); ProtoReader.NoteObject(obj, source); }
 					var sub = obj.Body!;
@@ -264,9 +264,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 	/// Result with both members null, which mirrors the writer.
 	/// </summary>
 	private static global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyInitSteamTransactionCommand> Read(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyInitSteamTransactionCommand> obj, global::ProtoBuf.ProtoReader source) {
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0) {
-			switch (num) {
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0) {
+			switch (field) {
 				case 1: {
 					if (obj is null) { obj = (global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyInitSteamTransactionCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyInitSteamTransactionCommand>)); ProtoReader.NoteObject(obj, source); }
 					var sub = obj.Body!;
@@ -318,9 +318,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 	/// Reads a Result whose Body is a SymphonyItemPaymentOption.
 	/// </summary>
 	private static global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyItemPaymentOption> Read(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyItemPaymentOption> obj, global::ProtoBuf.ProtoReader source) {
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0) {
-			switch (num) {
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0) {
+			switch (field) {
 				case 1: {
 					if (obj is null) { obj = (global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyItemPaymentOption>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyItemPaymentOption>)); ProtoReader.NoteObject(obj, source); }
 					var sub = obj.Body!;

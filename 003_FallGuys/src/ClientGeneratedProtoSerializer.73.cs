@@ -8,11 +8,11 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     // Read
     private static Catapult.Protocol.Result<FallGuys.Match.Protocol.Client.Matches.MatchDto> Read(Catapult.Protocol.Result<FallGuys.Match.Protocol.Client.Matches.MatchDto> value, ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
             ProtoBuf.SubItemToken token;
-            switch (num)
+            switch (field)
             {
             case 1:
                 if (null == value)
@@ -111,11 +111,11 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     // Read
     private static Catapult.Protocol.Result<FallGuys.Match.Protocol.Client.Matches.PartyDto> Read(Catapult.Protocol.Result<FallGuys.Match.Protocol.Client.Matches.PartyDto> value, ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
             ProtoBuf.SubItemToken token;
-            switch (num)
+            switch (field)
             {
             case 1:
                 if (null == value)
@@ -195,11 +195,11 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     // Read
     private static Catapult.Protocol.Result<FallGuys.Match.Protocol.Client.Matches.PlayerDto> Read(Catapult.Protocol.Result<FallGuys.Match.Protocol.Client.Matches.PlayerDto> value, ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
             ProtoBuf.SubItemToken token;
-            switch (num)
+            switch (field)
             {
             case 1:
                 if (null == value)
@@ -279,11 +279,11 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     // Read
     private static Catapult.Protocol.Result<FallGuys.Match.Protocol.Client.Matches.PlayerOptionsDto> Read(Catapult.Protocol.Result<FallGuys.Match.Protocol.Client.Matches.PlayerOptionsDto> value, ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
             ProtoBuf.SubItemToken token;
-            switch (num)
+            switch (field)
             {
             case 1:
                 if (null == value)
@@ -427,10 +427,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     // Read
     private static Catapult.Services.Login.Protocol.Client.Responses.AccountResponse Read(Catapult.Services.Login.Protocol.Client.Responses.AccountResponse value, ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int fieldNumber;
+        while ((fieldNumber = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (fieldNumber)
             {
             case 1:
                 if (null == value)
@@ -598,11 +598,11 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     // Read
     private static Catapult.Protocol.Message<Catapult.Services.Login.Protocol.Client.Responses.AccountResponse> Read(Catapult.Protocol.Message<Catapult.Services.Login.Protocol.Client.Responses.AccountResponse> value, ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
             ProtoBuf.SubItemToken token;
-            switch (num)
+            switch (field)
             {
             case 1:
                 if (null == value)

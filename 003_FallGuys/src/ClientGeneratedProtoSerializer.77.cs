@@ -76,10 +76,10 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
   }
 
   private static global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest Read(global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest ins, global::ProtoBuf.ProtoReader reader) {
-    int num;
-    while ((num = reader.ReadFieldHeader()) > 0) {
+    int field;
+    while ((field = reader.ReadFieldHeader()) > 0) {
       System.String val;
-      switch (num) {
+      switch (field) {
         case 1:
           // The object is created lazily with GetUninitializedObject, so no constructor or field
           // initializer runs. NoteObject registers it with the reader right after creation so
@@ -179,9 +179,9 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
   }
 
   private static global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest> Read(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest> ins, global::ProtoBuf.ProtoReader reader) {
-    int num;
-    while ((num = reader.ReadFieldHeader()) > 0) {
-      switch (num) {
+    int field;
+    while ((field = reader.ReadFieldHeader()) > 0) {
+      switch (field) {
         case 1:
           if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest>))), reader);
           // The current Body is passed in, so a second field 1 in the same envelope merges into
@@ -223,12 +223,12 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
   }
 
   private static global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest Read(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest ins, global::ProtoBuf.ProtoReader reader) {
-    int num;
-    while ((num = reader.ReadFieldHeader()) > 0) {
+    int field;
+    while ((field = reader.ReadFieldHeader()) > 0) {
       // A missing field leaves Page or Count at zero, because the object is uninitialized and
       // never set.
       global::System.Int32 val;
-      switch (num) {
+      switch (field) {
         case 1:
           if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest))), reader);
           val = reader.ReadInt32();
@@ -265,9 +265,9 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
   }
 
   private static global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest> Read(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest> ins, global::ProtoBuf.ProtoReader reader) {
-    int num;
-    while ((num = reader.ReadFieldHeader()) > 0) {
-      switch (num) {
+    int field;
+    while ((field = reader.ReadFieldHeader()) > 0) {
+      switch (field) {
         case 1:
           if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest>))), reader);
           global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest val = ins.Body;
@@ -299,10 +299,10 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
   }
 
   private static global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest Read(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest ins, global::ProtoBuf.ProtoReader reader) {
-    int num;
-    while ((num = reader.ReadFieldHeader()) > 0) {
+    int field;
+    while ((field = reader.ReadFieldHeader()) > 0) {
       System.String val;
-      switch (num) {
+      switch (field) {
         case 1:
           if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest))), reader);
           val = reader.ReadString();
@@ -332,9 +332,9 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
   }
 
   private static global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest> Read(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest> ins, global::ProtoBuf.ProtoReader reader) {
-    int num;
-    while ((num = reader.ReadFieldHeader()) > 0) {
-      switch (num) {
+    int field;
+    while ((field = reader.ReadFieldHeader()) > 0) {
+      switch (field) {
         case 1:
           if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest>))), reader);
           global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest val = ins.Body;
@@ -374,10 +374,10 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
   }
 
   private static global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest Read(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest ins, global::ProtoBuf.ProtoReader reader) {
-    int num;
-    while ((num = reader.ReadFieldHeader()) > 0) {
+    int field;
+    while ((field = reader.ReadFieldHeader()) > 0) {
       System.String val;
-      switch (num) {
+      switch (field) {
         case 1:
           // The two account fields are assigned by field number, not by position. Sending 2 before
           // 1 still fills each property correctly.

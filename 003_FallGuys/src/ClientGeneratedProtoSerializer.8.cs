@@ -15,12 +15,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			// when the caller passed null, so a supplied instance is filled in place.
 			ProtoBuf.ProtoReader.NoteObject(instance, source);
 		}
-		int num3;
+		int field;
 		// Zero from ReadFieldHeader marks the end of the current message or sub-item, so the loop
 		// consumes exactly one Result and returns.
-		while ((num3 = source.ReadFieldHeader()) > 0)
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			switch (num3)
+			switch (field)
 			{
 				case 1:
 				{
@@ -105,10 +105,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			instance = (global::Catapult.Protocol.Result<global::FallGuys.Gateway.Protocol.Client.Matchmaking.JoinMatchmakingCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Gateway.Protocol.Client.Matchmaking.JoinMatchmakingCommand>));
 			ProtoBuf.ProtoReader.NoteObject(instance, source);
 		}
-		int num3;
-		while ((num3 = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			switch (num3)
+			switch (field)
 			{
 				case 1:
 				{
@@ -173,10 +173,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			instance = (global::Catapult.Protocol.Result<global::FallGuys.Gateway.Protocol.Client.Matchmaking.MatchFoundResponse>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Gateway.Protocol.Client.Matchmaking.MatchFoundResponse>));
 			ProtoBuf.ProtoReader.NoteObject(instance, source);
 		}
-		int num3;
-		while ((num3 = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			switch (num3)
+			switch (field)
 			{
 				case 1:
 				{
@@ -241,10 +241,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			instance = (global::Catapult.Protocol.Result<global::FallGuys.Gateway.Protocol.Client.Matchmaking.MatchmakingCancelled>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Gateway.Protocol.Client.Matchmaking.MatchmakingCancelled>));
 			ProtoBuf.ProtoReader.NoteObject(instance, source);
 		}
-		int num3;
-		while ((num3 = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			switch (num3)
+			switch (field)
 			{
 				case 1:
 				{
@@ -307,10 +307,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			instance = (global::Catapult.Protocol.Result<global::FallGuys.Gateway.Protocol.Client.Matchmaking.MatchmakingSessionDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Gateway.Protocol.Client.Matchmaking.MatchmakingSessionDto>));
 			ProtoBuf.ProtoReader.NoteObject(instance, source);
 		}
-		int num3;
-		while ((num3 = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			switch (num3)
+			switch (field)
 			{
 				case 1:
 				{
@@ -373,10 +373,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			instance = (global::Catapult.Protocol.Result<global::FallGuys.Gateway.Protocol.Client.Matchmaking.QosResultDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Gateway.Protocol.Client.Matchmaking.QosResultDto>));
 			ProtoBuf.ProtoReader.NoteObject(instance, source);
 		}
-		int num3;
-		while ((num3 = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			switch (num3)
+			switch (field)
 			{
 				case 1:
 				{

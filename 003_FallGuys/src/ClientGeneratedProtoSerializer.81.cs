@@ -13,13 +13,13 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static global::Catapult.Protocol.MessageHeader Read(global::Catapult.Protocol.MessageHeader obj, ProtoReader source)
     {
-        int num;
+        int field;
         // ReadFieldHeader returns zero or less at the end of the current message or sub-item,
         // which ends the loop. Repeated or duplicate fields are applied in the order they arrive,
         // so a later one overrides an earlier one.
-        while ((num = source.ReadFieldHeader()) > 0)
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 2056396:
                 {
@@ -244,10 +244,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static global::Catapult.Protocol.Internal.AuthHeader Read(global::Catapult.Protocol.Internal.AuthHeader obj, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                 {
@@ -310,10 +310,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static global::Catapult.Protocol.Headers.CorrelationHeader Read(global::Catapult.Protocol.Headers.CorrelationHeader obj, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                 {
@@ -374,10 +374,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static global::Catapult.Protocol.Headers.DateTimeOverrideHeader Read(global::Catapult.Protocol.Headers.DateTimeOverrideHeader obj, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                 {
@@ -451,10 +451,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static global::Catapult.Protocol.Headers.OperationHeader Read(global::Catapult.Protocol.Headers.OperationHeader obj, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                 {
@@ -521,10 +521,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static global::Catapult.Protocol.Headers.RequestTimeHeader Read(global::Catapult.Protocol.Headers.RequestTimeHeader obj, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                 {
@@ -577,10 +577,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static global::Catapult.Protocol.Headers.TimestampHeader Read(global::Catapult.Protocol.Headers.TimestampHeader obj, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                 {
@@ -655,10 +655,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static global::Catapult.Protocol.Headers.TraceHeader Read(global::Catapult.Protocol.Headers.TraceHeader obj, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                 {

@@ -23,10 +23,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     private static Result<DateTimeOffsetSurrogate> Read(Result<DateTimeOffsetSurrogate> obj, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     // The instance is created lazily on the first field so a caller-supplied
@@ -117,10 +117,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     private static Result<MessageBatch> Read(Result<MessageBatch> obj, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     if (obj == null)
@@ -188,10 +188,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     }
     private static Result<ErrorDescription> Read(Result<ErrorDescription> obj, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     if (obj == null)
@@ -258,10 +258,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     }
     private static Result<ErrorDetails> Read(Result<ErrorDetails> obj, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     if (obj == null)
@@ -344,10 +344,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     private static AuthenticationRequest Read(AuthenticationRequest obj, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     if(obj == null)
@@ -426,10 +426,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     private static Message<AuthenticationRequest> Read(Message<AuthenticationRequest> obj, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     if(obj == null)
@@ -480,10 +480,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     private static AuthenticationResponse Read(AuthenticationResponse obj, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     if(obj == null)
@@ -529,10 +529,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     }
     private static Message<AuthenticationResponse> Read(Message<AuthenticationResponse> obj, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     if(obj == null)

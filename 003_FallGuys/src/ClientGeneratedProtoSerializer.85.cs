@@ -59,13 +59,13 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	{
 		while (true)
 		{
-			int num = reader.ReadFieldHeader();
+			int field = reader.ReadFieldHeader();
 			// Zero marks the end of this message or sub-message.
-			if (num <= 0)
+			if (field <= 0)
 			{
 				break;
 			}
-			switch (num)
+			switch (field)
 			{
 			case 1:
 			{
@@ -203,12 +203,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	{
 		while (true)
 		{
-			int num = reader.ReadFieldHeader();
-			if (num <= 0)
+			int field = reader.ReadFieldHeader();
+			if (field <= 0)
 			{
 				break;
 			}
-			switch (num)
+			switch (field)
 			{
 			case 1:
 			{
@@ -333,10 +333,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	{
 		int key = pair.Key;
 		List<UnclaimedFameTierRewardDto> list = pair.Value;
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			switch (num)
+			switch (field)
 			{
 			case 1:
 				// If the key appears more than once, the last one wins.
@@ -411,10 +411,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static ItemDto Read(ItemDto value, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			switch (num)
+			switch (field)
 			{
 			case 1:
 			{
@@ -566,10 +566,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static CosmeticLoadoutDto Read(CosmeticLoadoutDto value, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			switch (num)
+			switch (field)
 			{
 			case 1:
 			{
@@ -763,10 +763,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static LobbyMemberNameDto Read(LobbyMemberNameDto value, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			switch (num)
+			switch (field)
 			{
 			case 1:
 			{

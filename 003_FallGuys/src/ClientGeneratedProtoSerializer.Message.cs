@@ -44,12 +44,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
     private static Catapult.Protocol.Message Read(Catapult.Protocol.Message value, ProtoReader reader)
     {
-        int num;
+        int field;
         List<Catapult.Protocol.MessageHeader> headers = null;
-        while ((num = reader.ReadFieldHeader()) > 0)
+        while ((field = reader.ReadFieldHeader()) > 0)
         {
             SubItemToken token;
-            if (num == HeadersField)
+            if (field == HeadersField)
             {
                 token = ProtoReader.StartSubItem(reader);
                 Catapult.Protocol.MessageHeader header = Read((Catapult.Protocol.MessageHeader)null, reader);
@@ -59,14 +59,14 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             }
             Type type;
             // A field that names no known subtype is skipped.
-            if (!messageSubtypeTypes.TryGetValue(num - 1, out type))
+            if (!messageSubtypeTypes.TryGetValue(field - 1, out type))
             {
                 reader.SkipField();
                 continue;
             }
             token = ProtoReader.StartSubItem(reader);
             object existing = value != null && value.GetType() == type ? value : null;
-            value = (Catapult.Protocol.Message)messageModel.Deserialize(num - 1, existing, reader);
+            value = (Catapult.Protocol.Message)messageModel.Deserialize(field - 1, existing, reader);
             ProtoReader.EndSubItem(token, reader);
         }
         if (value == null)

@@ -42,10 +42,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     private static FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto Read(FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto value, ProtoBuf.ProtoReader reader)
     {
-        int num;
-        while ((num = reader.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = reader.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     if (((FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto)value) == null)

@@ -23,10 +23,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static PlayerOptionsDto Read(PlayerOptionsDto value, ProtoReader source)
 	{
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			switch (num)
+			switch (field)
 			{
 				case 1:
 					if (value == null)
@@ -118,10 +118,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static Message<PlayerOptionsDto> Read(Message<PlayerOptionsDto> value, ProtoReader source)
 	{
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			if (num == 1)
+			if (field == 1)
 			{
 				if (value == null)
 				{
@@ -201,10 +201,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static Result<MatchUpdateDto> Read(Result<MatchUpdateDto> value, ProtoReader source)
 	{
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			switch (num)
+			switch (field)
 			{
 				case 1:
 				{
@@ -299,10 +299,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static Result<GetMatchStatusQuery> Read(Result<GetMatchStatusQuery> value, ProtoReader source)
 	{
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			switch (num)
+			switch (field)
 			{
 				case 1:
 				{
@@ -385,10 +385,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static Result<MatchStatus> Read(Result<MatchStatus> value, ProtoReader source)
 	{
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			switch (num)
+			switch (field)
 			{
 				case 1:
 				{
@@ -470,10 +470,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static Result<MatchStatusDto> Read(Result<MatchStatusDto> value, ProtoReader source)
 	{
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			switch (num)
+			switch (field)
 			{
 				case 1:
 				{
@@ -559,10 +559,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static Result<InternalAccountNameDto> Read(Result<InternalAccountNameDto> value, ProtoReader source)
 	{
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			switch (num)
+			switch (field)
 			{
 				case 1:
 				{

@@ -47,9 +47,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         ProtoBuf.ProtoWriter.WriteInt32((int)((global::Catapult.Modules.Items.Protocol.Dtos.ItemChangedDto)inst).QtyAfterChange, writer);
     }
     private static global::Catapult.Modules.Items.Protocol.Dtos.ItemChangedDto Read(global::Catapult.Modules.Items.Protocol.Dtos.ItemChangedDto instance, ProtoBuf.ProtoReader reader) {
-        int num;
-        while ((num = reader.ReadFieldHeader()) > 0) {
-            switch (num) {
+        int field;
+        while ((field = reader.ReadFieldHeader()) > 0) {
+            switch (field) {
                 case 1:
                 {
                     // The instance is created on the first field read. A caller-supplied instance

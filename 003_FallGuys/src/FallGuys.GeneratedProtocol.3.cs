@@ -12,9 +12,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 	/// senders stay readable.
 	/// </summary>
 	private static FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto Read(FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto obj, ProtoBuf.ProtoReader source) {
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0) {
-			switch (num) {
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0) {
+			switch (field) {
 			case 1: {
 				// The object is created lazily on the first field, without running any
 				// constructor. It is registered with NoteObject before its contents are read, so
@@ -135,9 +135,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 		}
 	}
 	private static Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto> Read(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto> obj, ProtoBuf.ProtoReader source) {
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0) {
-			switch (num) {
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0) {
+			switch (field) {
 			case 1: {
 				if (obj == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto> obj2 = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto>)); ProtoBuf.ProtoReader.NoteObject(obj2, source); obj = obj2; }
 				// The existing Body is passed in so that a repeated field 1 merges into the same
@@ -215,9 +215,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 	/// existing payloads.
 	/// </summary>
 	private static FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto Read(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto obj, ProtoBuf.ProtoReader source) {
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0) {
-			switch (num) {
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0) {
+			switch (field) {
 			case 1: {
 				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto obj2 = (FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)); ProtoBuf.ProtoReader.NoteObject(obj2, source); obj = obj2; }
 				UInt64 value = source.ReadUInt64();
@@ -298,9 +298,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 		}
 	}
 	private static Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto> Read(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto> obj, ProtoBuf.ProtoReader source) {
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0) {
-			switch (num) {
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0) {
+			switch (field) {
 			case 1: {
 				if (obj == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto> obj2 = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto>)); ProtoBuf.ProtoReader.NoteObject(obj2, source); obj = obj2; }
 				FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto value = obj.Body; SubItemToken token2 = ProtoBuf.ProtoReader.StartSubItem(source); FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto value2 = Read(value, source); ProtoBuf.ProtoReader.EndSubItem(token2, source); FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto value3 = value2;
@@ -366,9 +366,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 	/// TransactionId, 6 IsRefunded, 7 ProcessedAt and 8 Id. A repeated field keeps the last value.
 	/// </summary>
 	private static FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto Read(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto obj, ProtoBuf.ProtoReader source) {
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0) {
-			switch (num) {
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0) {
+			switch (field) {
 			case 1: {
 				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto obj2 = (FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)); ProtoBuf.ProtoReader.NoteObject(obj2, source); obj = obj2; }
 				UInt64 value = source.ReadUInt64();

@@ -9,16 +9,16 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Seasons.UnlockedRewardDto> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Seasons.UnlockedRewardDto> obj, global::ProtoBuf.ProtoReader reader)
 	{
-		int num;
+		int field;
 		// ReadFieldHeader returns zero or less at the end of the current message or sub-item,
 		// which ends the loop. An empty payload therefore never enters it and falls through to the
 		// null check after the loop.
-		while ((num = reader.ReadFieldHeader()) > 0)
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
 			global::ProtoBuf.SubItemToken token_;
-			if (num != 1)
+			if (field != 1)
 			{
-				if (num != 2)
+				if (field != 2)
 				{
 					// The wrapper is created on the first field of any kind, even an unknown one,
 					// so that skipping a field still leaves a non-null result to return.
@@ -133,13 +133,13 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.SeasonPasses.GetSeasonPassesQuery> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.SeasonPasses.GetSeasonPassesQuery> obj, global::ProtoBuf.ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
 			global::ProtoBuf.SubItemToken token_;
-			if (num != 1)
+			if (field != 1)
 			{
-				if (num != 2)
+				if (field != 2)
 				{
 					if (obj == null)
 					{
@@ -230,13 +230,13 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.SeasonPasses.GrantDisabledSeasonPassesCommand> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.SeasonPasses.GrantDisabledSeasonPassesCommand> obj, global::ProtoBuf.ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
 			global::ProtoBuf.SubItemToken token_;
-			if (num != 1)
+			if (field != 1)
 			{
-				if (num != 2)
+				if (field != 2)
 				{
 					if (obj == null)
 					{
@@ -326,13 +326,13 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.SeasonPasses.SeasonPassesDto> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.SeasonPasses.SeasonPassesDto> obj, global::ProtoBuf.ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
 			global::ProtoBuf.SubItemToken token_;
-			if (num != 1)
+			if (field != 1)
 			{
-				if (num != 2)
+				if (field != 2)
 				{
 					if (obj == null)
 					{
@@ -420,13 +420,13 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Rewards.BulkClaimRewardsCommand> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Rewards.BulkClaimRewardsCommand> obj, global::ProtoBuf.ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
 			global::ProtoBuf.SubItemToken token_;
-			if (num != 1)
+			if (field != 1)
 			{
-				if (num != 2)
+				if (field != 2)
 				{
 					if (obj == null)
 					{
@@ -514,13 +514,13 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult> obj, global::ProtoBuf.ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
 			global::ProtoBuf.SubItemToken token_;
-			if (num != 1)
+			if (field != 1)
 			{
-				if (num != 2)
+				if (field != 2)
 				{
 					if (obj == null)
 					{

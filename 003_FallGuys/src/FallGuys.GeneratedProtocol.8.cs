@@ -113,29 +113,29 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static CreateLobbyCommand Read(CreateLobbyCommand instance, ProtoReader r)
 	{
-		int num;
-		while ((num = r.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = r.ReadFieldHeader()) > 0)
 		{
 			CreateLobbyCommand createLobbyCommand;
-			if (num != 1)
+			if (field != 1)
 			{
-				if (num != 2)
+				if (field != 2)
 				{
-					if (num != 3)
+					if (field != 3)
 					{
-						if (num != 4)
+						if (field != 4)
 						{
-							if (num != 5)
+							if (field != 5)
 							{
-								if (num != 6)
+								if (field != 6)
 								{
-									if (num != 7)
+									if (field != 7)
 									{
-										if (num != 8)
+										if (field != 8)
 										{
-											if (num != 9)
+											if (field != 9)
 											{
-												if (num != 10)
+												if (field != 10)
 												{
 													// The object is created lazily on the first field,
 													// without running a constructor, and registered with
@@ -372,11 +372,11 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static Message<CreateLobbyCommand> Read(Message<CreateLobbyCommand> instance, ProtoReader r)
 	{
-		int num;
-		while ((num = r.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = r.ReadFieldHeader()) > 0)
 		{
 			Message<CreateLobbyCommand> message;
-			if (num != 1)
+			if (field != 1)
 			{
 				if (instance == null)
 				{
@@ -442,15 +442,15 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static QosResultDto Read(QosResultDto instance, ProtoReader r)
 	{
-		int num;
-		while ((num = r.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = r.ReadFieldHeader()) > 0)
 		{
 			QosResultDto qosResultDto;
-			if (num != 1)
+			if (field != 1)
 			{
-				if (num != 2)
+				if (field != 2)
 				{
-					if (num != 3)
+					if (field != 3)
 					{
 						if (instance == null)
 						{
@@ -528,11 +528,11 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static Message<QosResultDto> Read(Message<QosResultDto> instance, ProtoReader r)
 	{
-		int num;
-		while ((num = r.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = r.ReadFieldHeader()) > 0)
 		{
 			Message<QosResultDto> message;
-			if (num != 1)
+			if (field != 1)
 			{
 				if (instance == null)
 				{

@@ -24,12 +24,12 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static Catapult.Protocol.Result<PlaylistShowConfigDto> Read(Catapult.Protocol.Result<PlaylistShowConfigDto> obj, ProtoReader source)
     {
-        int num;
+        int field;
         // ReadFieldHeader returns zero or less at the end of the current message or sub-item, and
         // that ends the loop. A field number that appears twice is read twice, and the later value
         // merges into or replaces the earlier one, as protobuf requires.
-        while ((num = source.ReadFieldHeader()) > 0) {
-            if (num == 1) {
+        while ((field = source.ReadFieldHeader()) > 0) {
+            if (field == 1) {
                 if (obj == null) {
                     // The object is built lazily and without running any constructor, so the
                     // fields keep their defaults until the wire sets them. NoteObject has to
@@ -53,7 +53,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 if (bodyValue != null) {
                     obj.Body = bodyValue;
                 }
-            } else if (num == 2) {
+            } else if (field == 2) {
                 if (obj == null) {
                     var newObj = (Catapult.Protocol.Result<PlaylistShowConfigDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<PlaylistShowConfigDto>));
                     ProtoReader.NoteObject(newObj, source);
@@ -129,9 +129,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static Catapult.Protocol.Result<CmsShowConfigDto> Read(Catapult.Protocol.Result<CmsShowConfigDto> obj, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0) {
-            if (num == 1) {
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0) {
+            if (field == 1) {
                 if (obj == null) {
                     // This constructs the object without running a constructor and registers it
                     // with NoteObject before any nested data is read.
@@ -146,7 +146,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 if (bodyValue != null) {
                     obj.Body = bodyValue;
                 }
-            } else if (num == 2) {
+            } else if (field == 2) {
                 if (obj == null) {
                     var newObj = (Catapult.Protocol.Result<CmsShowConfigDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<CmsShowConfigDto>));
                     ProtoReader.NoteObject(newObj, source);
@@ -204,9 +204,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static Catapult.Protocol.Result<PreviewLobbyConfigDto> Read(Catapult.Protocol.Result<PreviewLobbyConfigDto> obj, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0) {
-            if (num == 1) {
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0) {
+            if (field == 1) {
                 if (obj == null) {
                     var newObj = (Catapult.Protocol.Result<PreviewLobbyConfigDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<PreviewLobbyConfigDto>));
                     ProtoReader.NoteObject(newObj, source);
@@ -219,7 +219,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 if (bodyValue != null) {
                     obj.Body = bodyValue;
                 }
-            } else if (num == 2) {
+            } else if (field == 2) {
                 if (obj == null) {
                     var newObj = (Catapult.Protocol.Result<PreviewLobbyConfigDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<PreviewLobbyConfigDto>));
                     ProtoReader.NoteObject(newObj, source);
@@ -278,9 +278,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static Catapult.Protocol.Result<DebugLobbyConfigDto> Read(Catapult.Protocol.Result<DebugLobbyConfigDto> obj, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0) {
-            if (num == 1) {
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0) {
+            if (field == 1) {
                 if (obj == null) {
                     var newObj = (Catapult.Protocol.Result<DebugLobbyConfigDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<DebugLobbyConfigDto>));
                     ProtoReader.NoteObject(newObj, source);
@@ -293,7 +293,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 if (bodyValue != null) {
                     obj.Body = bodyValue;
                 }
-            } else if (num == 2) {
+            } else if (field == 2) {
                 if (obj == null) {
                     var newObj = (Catapult.Protocol.Result<DebugLobbyConfigDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<DebugLobbyConfigDto>));
                     ProtoReader.NoteObject(newObj, source);
@@ -351,9 +351,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static Catapult.Protocol.Result<CloseLobbyCommand> Read(Catapult.Protocol.Result<CloseLobbyCommand> obj, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0) {
-            if (num == 1) {
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0) {
+            if (field == 1) {
                 if (obj == null) {
                     var newObj = (Catapult.Protocol.Result<CloseLobbyCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<CloseLobbyCommand>));
                     ProtoReader.NoteObject(newObj, source);
@@ -366,7 +366,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 if (bodyValue != null) {
                     obj.Body = bodyValue;
                 }
-            } else if (num == 2) {
+            } else if (field == 2) {
                 if (obj == null) {
                     var newObj = (Catapult.Protocol.Result<CloseLobbyCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<CloseLobbyCommand>));
                     ProtoReader.NoteObject(newObj, source);
@@ -424,9 +424,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static Catapult.Protocol.Result<ClearLobbyCommand> Read(Catapult.Protocol.Result<ClearLobbyCommand> obj, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0) {
-            if (num == 1) {
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0) {
+            if (field == 1) {
                 if (obj == null) {
                     var newObj = (Catapult.Protocol.Result<ClearLobbyCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<ClearLobbyCommand>));
                     ProtoReader.NoteObject(newObj, source);
@@ -439,7 +439,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 if (bodyValue != null) {
                     obj.Body = bodyValue;
                 }
-            } else if (num == 2) {
+            } else if (field == 2) {
                 if (obj == null) {
                     var newObj = (Catapult.Protocol.Result<ClearLobbyCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<ClearLobbyCommand>));
                     ProtoReader.NoteObject(newObj, source);
@@ -495,9 +495,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// <summary>Reads a Result&lt;ChangeMemberStatusCommand&gt;, as the Result readers above.</summary>
     private static Catapult.Protocol.Result<ChangeMemberStatusCommand> Read(Catapult.Protocol.Result<ChangeMemberStatusCommand> obj, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0) {
-            if (num == 1) {
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0) {
+            if (field == 1) {
                 if (obj == null) {
                     var newObj = (Catapult.Protocol.Result<ChangeMemberStatusCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<ChangeMemberStatusCommand>));
                     ProtoReader.NoteObject(newObj, source);
@@ -510,7 +510,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 if (bodyValue != null) {
                     obj.Body = bodyValue;
                 }
-            } else if (num == 2) {
+            } else if (field == 2) {
                 if (obj == null) {
                     var newObj = (Catapult.Protocol.Result<ChangeMemberStatusCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<ChangeMemberStatusCommand>));
                     ProtoReader.NoteObject(newObj, source);

@@ -144,9 +144,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     private static FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery Read(FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery value, ProtoReader reader)
     {
-        int num;
-        while ((num = reader.ReadFieldHeader()) > 0)
-            switch (num)
+        int field;
+        while ((field = reader.ReadFieldHeader()) > 0)
+            switch (field)
             {
                 default:
                     if (value == null) { FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery created = (FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery)); ProtoReader.NoteObject(created, reader); value = created; }
@@ -205,9 +205,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     private static FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery Read(FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery value, ProtoReader reader)
     {
-        int num;
-        while ((num = reader.ReadFieldHeader()) > 0)
-            switch (num)
+        int field;
+        while ((field = reader.ReadFieldHeader()) > 0)
+            switch (field)
             {
                 default:
                     if (value == null) { FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery created = (FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery)); ProtoReader.NoteObject(created, reader); value = created; }

@@ -9,12 +9,12 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 {
 	private static ChallengeGroupDto Read(ChallengeGroupDto instance, ProtoReader source)
 	{
-		int num;
+		int field;
 		// A header of 0 or less marks the end of this sub-message.
-		while ((num = source.ReadFieldHeader()) > 0)
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
 			string text;
-			switch (num)
+			switch (field)
 			{
 			case 1:
 				// The instance is created lazily on first use so that a caller-supplied object is
@@ -166,10 +166,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 
 	private static Message<ChallengeGroupDto> Read(Message<ChallengeGroupDto> instance, ProtoReader source)
 	{
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			if (num == 1)
+			if (field == 1)
 			{
 				if (instance == null)
 				{
@@ -239,12 +239,12 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 
 	private static ChallengeGroupsDto Read(ChallengeGroupsDto instance, ProtoReader source)
 	{
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			if (num != 1)
+			if (field != 1)
 			{
-				if (num != 2)
+				if (field != 2)
 				{
 					if (instance == null)
 					{
@@ -326,10 +326,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 
 	private static Message<ChallengeGroupsDto> Read(Message<ChallengeGroupsDto> instance, ProtoReader source)
 	{
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			if (num == 1)
+			if (field == 1)
 			{
 				if (instance == null)
 				{
@@ -410,12 +410,12 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 
 	private static ChallengesDto Read(ChallengesDto instance, ProtoReader source)
 	{
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			if (num != 1)
+			if (field != 1)
 			{
-				if (num != 2)
+				if (field != 2)
 				{
 					if (instance == null)
 					{
@@ -460,15 +460,15 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 					int num2 = 0;
 					// An entry with no value field stores null under its key.
 					ChallengeDto challengeDto = null;
-					while ((num = source.ReadFieldHeader()) > 0)
+					while ((field = source.ReadFieldHeader()) > 0)
 					{
-						if (num == 1)
+						if (field == 1)
 						{
 							num2 = source.ReadInt32();
 						}
 						else
 						{
-							if (num != 2)
+							if (field != 2)
 							{
 								source.SkipField();
 								continue;
@@ -522,10 +522,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 
 	private static Message<ChallengesDto> Read(Message<ChallengesDto> instance, ProtoReader source)
 	{
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			if (num == 1)
+			if (field == 1)
 			{
 				if (instance == null)
 				{
@@ -588,12 +588,12 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 
 	private static DebugChallengeProgressByIdCommand Read(DebugChallengeProgressByIdCommand instance, ProtoReader source)
 	{
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			if (num != 1)
+			if (field != 1)
 			{
-				if (num != 2)
+				if (field != 2)
 				{
 					if (instance == null)
 					{

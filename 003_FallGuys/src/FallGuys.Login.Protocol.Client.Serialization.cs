@@ -16,15 +16,15 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static Result<Catapult.Services.Login.Protocol.Client.Requests.RefreshSessionTokenRequest> Read(Result<Catapult.Services.Login.Protocol.Client.Requests.RefreshSessionTokenRequest> result, ProtoReader source)
 	{
-		int num;
+		int field;
 		// ReadFieldHeader returns 0 at the end of the current message or sub-item, which ends the
 		// loop. Field numbers are always positive, so a value above zero always means another
 		// field follows.
-		while ((num = source.ReadFieldHeader()) > 0)
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			if (num != 1)
+			if (field != 1)
 			{
-				if (num != 2)
+				if (field != 2)
 				{
 					if (result == null)
 					{
@@ -139,12 +139,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static Result<Catapult.Services.Login.Protocol.Client.Requests.RemoveAndAddIdentityRequest> Read(Result<Catapult.Services.Login.Protocol.Client.Requests.RemoveAndAddIdentityRequest> result, ProtoReader source)
 	{
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			if (num != 1)
+			if (field != 1)
 			{
-				if (num != 2)
+				if (field != 2)
 				{
 					if (result == null)
 					{
@@ -231,12 +231,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static Result<Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest> Read(Result<Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest> result, ProtoReader source)
 	{
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			if (num != 1)
+			if (field != 1)
 			{
-				if (num != 2)
+				if (field != 2)
 				{
 					if (result == null)
 					{
@@ -323,12 +323,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static Result<AdminGetAdminAccountsRequest> Read(Result<AdminGetAdminAccountsRequest> result, ProtoReader source)
 	{
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			if (num != 1)
+			if (field != 1)
 			{
-				if (num != 2)
+				if (field != 2)
 				{
 					if (result == null)
 					{
@@ -414,12 +414,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static Result<AdminGetIdentitiesRequest> Read(Result<AdminGetIdentitiesRequest> result, ProtoReader source)
 	{
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			if (num != 1)
+			if (field != 1)
 			{
-				if (num != 2)
+				if (field != 2)
 				{
 					if (result == null)
 					{
@@ -506,12 +506,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static Result<AdminMigrateDeviceIdsRequest> Read(Result<AdminMigrateDeviceIdsRequest> result, ProtoReader source)
 	{
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			if (num != 1)
+			if (field != 1)
 			{
-				if (num != 2)
+				if (field != 2)
 				{
 					if (result == null)
 					{

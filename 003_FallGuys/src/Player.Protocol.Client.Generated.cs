@@ -81,7 +81,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				List<FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto> Levels = obj.Levels;
 				var oldList5 = Levels;
 				if(Levels == null) Levels = new List<FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto>();
-				int num5 = reader.FieldNumber;
+				int fieldNumber = reader.FieldNumber;
 				do
 				{
 					List<FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto> mod5 = Levels;
@@ -89,7 +89,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto val6_f32ef3ed = Read((FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto)null, reader);
 					ProtoBuf.ProtoReader.EndSubItem(subItem6_f32ef3ed, reader);
 					mod5.Add(val6_f32ef3ed);
-				} while(reader.TryReadFieldHeader(num5));
+				} while(reader.TryReadFieldHeader(fieldNumber));
 				oldList5 = oldList5 == Levels ? null : Levels;
 				if(oldList5 != null) obj.Levels = oldList5;
 				break;

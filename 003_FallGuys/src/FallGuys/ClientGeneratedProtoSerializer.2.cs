@@ -12,9 +12,9 @@ using ProtoBuf.Meta;
         {
             // ReadFieldHeader returns 0 at the end of the current message or sub-item, so the loop
             // stops there; a positive value is the field number just read.
-            for (int num = b.ReadFieldHeader(); num > 0; num = b.ReadFieldHeader())
+            for (int field = b.ReadFieldHeader(); field > 0; field = b.ReadFieldHeader())
             {
-                switch (num)
+                switch (field)
                 {
                     case 1:
                         {
@@ -147,9 +147,9 @@ using ProtoBuf.Meta;
         /// </summary>
         private static Result<UnclaimedFameTierRewardDto> Read(Result<UnclaimedFameTierRewardDto> a, ProtoReader b)
         {
-            for (int num = b.ReadFieldHeader(); num > 0; num = b.ReadFieldHeader())
+            for (int field = b.ReadFieldHeader(); field > 0; field = b.ReadFieldHeader())
             {
-                switch (num)
+                switch (field)
                 {
                     case 1:
                         {
@@ -251,9 +251,9 @@ using ProtoBuf.Meta;
         /// </summary>
         private static Result<ProcessPendingEgsDlcPurchasesCommand> Read(Result<ProcessPendingEgsDlcPurchasesCommand> a, ProtoReader b)
         {
-            for (int num = b.ReadFieldHeader(); num > 0; num = b.ReadFieldHeader())
+            for (int field = b.ReadFieldHeader(); field > 0; field = b.ReadFieldHeader())
             {
-                switch (num)
+                switch (field)
                 {
                     case 1:
                         {
@@ -347,9 +347,9 @@ using ProtoBuf.Meta;
         /// </summary>
         private static Result<ColourSchemeDto> Read(Result<ColourSchemeDto> a, ProtoReader b)
         {
-            for (int num = b.ReadFieldHeader(); num > 0; num = b.ReadFieldHeader())
+            for (int field = b.ReadFieldHeader(); field > 0; field = b.ReadFieldHeader())
             {
-                switch (num)
+                switch (field)
                 {
                     case 1:
                         {
@@ -443,9 +443,9 @@ using ProtoBuf.Meta;
         /// </summary>
         private static Result<ConfigureEmotesCommand> Read(Result<ConfigureEmotesCommand> a, ProtoReader b)
         {
-            for (int num = b.ReadFieldHeader(); num > 0; num = b.ReadFieldHeader())
+            for (int field = b.ReadFieldHeader(); field > 0; field = b.ReadFieldHeader())
             {
-                switch (num)
+                switch (field)
                 {
                     case 1:
                         {
@@ -538,9 +538,9 @@ using ProtoBuf.Meta;
         /// </summary>
         private static Result<ConfigureLoadoutCommand> Read(Result<ConfigureLoadoutCommand> a, ProtoReader b)
         {
-            for (int num = b.ReadFieldHeader(); num > 0; num = b.ReadFieldHeader())
+            for (int field = b.ReadFieldHeader(); field > 0; field = b.ReadFieldHeader())
             {
-                switch (num)
+                switch (field)
                 {
                     case 1:
                         {

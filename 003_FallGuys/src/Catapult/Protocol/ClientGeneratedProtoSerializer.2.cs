@@ -45,15 +45,15 @@ using Catapult.Protocol;
         /// </summary>
         private static Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.CostumeSetBundleDto> Read(Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.CostumeSetBundleDto> instance, ProtoReader reader)
         {
-            int num;
+            int field;
             // The loop ends when ReadFieldHeader returns 0 or less, which marks the end of this
             // message or sub-item. Field 1 is Body and field 2 is Error, matching the Write
             // overload above. Both may arrive in one message and both are kept.
-            while ((num = reader.ReadFieldHeader()) > 0)
+            while ((field = reader.ReadFieldHeader()) > 0)
             {
-                if(num!=1)
+                if(field!=1)
                 {
-                    if(num!=2)
+                    if(field!=2)
                     {
                         if (instance == null)
                         {
@@ -162,12 +162,12 @@ using Catapult.Protocol;
         /// </summary>
         private static Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.DefaultBundleDto> Read(Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.DefaultBundleDto> instance, ProtoReader reader)
         {
-            int num;
-            while ((num = reader.ReadFieldHeader()) > 0)
+            int field;
+            while ((field = reader.ReadFieldHeader()) > 0)
             {
-                if(num!=1)
+                if(field!=1)
                 {
-                    if(num!=2)
+                    if(field!=2)
                     {
                         if (instance == null)
                         {
@@ -251,12 +251,12 @@ using Catapult.Protocol;
         /// </summary>
         private static Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.DiscountBundleDto> Read(Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.DiscountBundleDto> instance, ProtoReader reader)
         {
-            int num;
-            while ((num = reader.ReadFieldHeader()) > 0)
+            int field;
+            while ((field = reader.ReadFieldHeader()) > 0)
             {
-                if(num!=1)
+                if(field!=1)
                 {
-                    if(num!=2)
+                    if(field!=2)
                     {
                         if (instance == null)
                         {
@@ -342,12 +342,12 @@ using Catapult.Protocol;
         /// </summary>
         private static Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseLineDto> Read(Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseLineDto> instance, ProtoReader reader)
         {
-            int num;
-            while ((num = reader.ReadFieldHeader()) > 0)
+            int field;
+            while ((field = reader.ReadFieldHeader()) > 0)
             {
-                if(num!=1)
+                if(field!=1)
                 {
-                    if(num!=2)
+                    if(field!=2)
                     {
                         if (instance == null)
                         {
@@ -429,12 +429,12 @@ using Catapult.Protocol;
         /// </summary>
         private static Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.RewardWithCostDto> Read(Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.RewardWithCostDto> instance, ProtoReader reader)
         {
-            int num;
-            while ((num = reader.ReadFieldHeader()) > 0)
+            int field;
+            while ((field = reader.ReadFieldHeader()) > 0)
             {
-                if(num!=1)
+                if(field!=1)
                 {
-                    if(num!=2)
+                    if(field!=2)
                     {
                         if (instance == null)
                         {
@@ -516,12 +516,12 @@ using Catapult.Protocol;
         /// </summary>
         private static Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SeasonPassBundleDto> Read(Result<global::FallGuys.Store.Protocol.Client.Dtos.Symphony.SeasonPassBundleDto> instance, ProtoReader reader)
         {
-            int num;
-            while ((num = reader.ReadFieldHeader()) > 0)
+            int field;
+            while ((field = reader.ReadFieldHeader()) > 0)
             {
-                if(num!=1)
+                if(field!=1)
                 {
-                    if(num!=2)
+                    if(field!=2)
                     {
                         if (instance == null)
                         {

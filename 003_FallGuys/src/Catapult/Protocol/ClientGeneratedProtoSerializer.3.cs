@@ -205,11 +205,11 @@ using Catapult.Protocol.Internal;
             // A repeated field may arrive in several runs separated by other fields; each later
             // run appends to the list built so far rather than replacing it.
             if(__tval == null) __tval = new List<string>();
-            int num = r.FieldNumber;
+            int field = r.FieldNumber;
             // Consumes the whole run of consecutive field-3 entries in one pass: the first value
             // is already positioned, and TryReadFieldHeader only advances while the next header
             // carries the same field number.
-            do __tval.Add(r.ReadString()); while(r.TryReadFieldHeader(num));
+            do __tval.Add(r.ReadString()); while(r.TryReadFieldHeader(field));
             // If the existing list was reused and filled in place, there is nothing to assign
             // back; only a freshly created list needs storing on the object.
             __val = ReferenceEquals(__val, __tval) ? null : __tval;
@@ -331,9 +331,9 @@ using Catapult.Protocol.Internal;
     /// up set if the sender wrote both; callers decide which takes precedence.
     /// </summary>
     private static Result<Catapult.Services.Login.Protocol.Client.Responses.AccountResponse> Read(Result<Catapult.Services.Login.Protocol.Client.Responses.AccountResponse> result, ProtoReader r) {
-      int num;
-      while ((num = r.ReadFieldHeader()) > 0) {
-        switch (num) {
+      int field;
+      while ((field = r.ReadFieldHeader()) > 0) {
+        switch (field) {
           case 1:
             if (result == null) {
               result = (Result<Catapult.Services.Login.Protocol.Client.Responses.AccountResponse>)BclHelpers.GetUninitializedObject(typeof(Result<Catapult.Services.Login.Protocol.Client.Responses.AccountResponse>));
@@ -410,9 +410,9 @@ using Catapult.Protocol.Internal;
     /// absent.
     /// </summary>
     private static Result<Catapult.Services.Login.Protocol.Client.Responses.AccountsResponse> Read(Result<Catapult.Services.Login.Protocol.Client.Responses.AccountsResponse> result, ProtoReader r) {
-      int num;
-      while ((num = r.ReadFieldHeader()) > 0) {
-        switch (num) {
+      int field;
+      while ((field = r.ReadFieldHeader()) > 0) {
+        switch (field) {
           case 1:
             if (result == null) {
               result = (Result<Catapult.Services.Login.Protocol.Client.Responses.AccountsResponse>)BclHelpers.GetUninitializedObject(typeof(Result<Catapult.Services.Login.Protocol.Client.Responses.AccountsResponse>));
@@ -487,9 +487,9 @@ using Catapult.Protocol.Internal;
     /// Error set.
     /// </summary>
     private static Result<Catapult.Services.Login.Protocol.Client.Responses.ForgetAccountResponse> Read(Result<Catapult.Services.Login.Protocol.Client.Responses.ForgetAccountResponse> result, ProtoReader r) {
-      int num;
-      while ((num = r.ReadFieldHeader()) > 0) {
-        switch (num) {
+      int field;
+      while ((field = r.ReadFieldHeader()) > 0) {
+        switch (field) {
           case 1:
             if (result == null) {
               result = (Result<Catapult.Services.Login.Protocol.Client.Responses.ForgetAccountResponse>)BclHelpers.GetUninitializedObject(typeof(Result<Catapult.Services.Login.Protocol.Client.Responses.ForgetAccountResponse>));

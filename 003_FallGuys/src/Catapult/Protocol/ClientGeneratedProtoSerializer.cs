@@ -19,12 +19,12 @@ using Catapult.Protocol;
         /// returns a non-null Result, with Body and Error left unset.
         /// </summary>
         private static Result<FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.PartyMemberDto> Read(Result<FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.PartyMemberDto> obj, ProtoReader reader) {
-            int num;
+            int field;
             // ReadFieldHeader returns 0 at the end of the current message or sub-message, so this
             // loop consumes exactly one Result envelope. Field numbers are 1 for the body and 2
             // for the error; anything else falls to the default branch.
-            while ((num = reader.ReadFieldHeader()) > 0) {
-                switch (num) {
+            while ((field = reader.ReadFieldHeader()) > 0) {
+                switch (field) {
                     case 1: {
                         // BodyField
                         if(obj == null)
@@ -90,9 +90,9 @@ using Catapult.Protocol;
         /// lazy-creation and skip rules as the other Read overloads.
         /// </summary>
         private static Result<FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.PlayerMatchmakingTokenDto> Read(Result<FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.PlayerMatchmakingTokenDto> obj, ProtoReader reader) {
-            int num;
-            while ((num = reader.ReadFieldHeader()) > 0) {
-                switch (num) {
+            int field;
+            while ((field = reader.ReadFieldHeader()) > 0) {
+                switch (field) {
                     case 1: {
                         // BodyField
                         if(obj == null)
@@ -174,9 +174,9 @@ using Catapult.Protocol;
         /// the same merge and unknown-field rules as the other overloads.
         /// </summary>
         private static Result<FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.ReportMatchmakingExperienceCommand> Read(Result<FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.ReportMatchmakingExperienceCommand> obj, ProtoReader reader) {
-            int num;
-            while ((num = reader.ReadFieldHeader()) > 0) {
-                switch (num) {
+            int field;
+            while ((field = reader.ReadFieldHeader()) > 0) {
+                switch (field) {
                     case 1: {
                         // BodyField
                         if(obj == null)
@@ -253,9 +253,9 @@ using Catapult.Protocol;
         /// message. Field 1 is therefore a plain varint, with no sub-item.
         /// </summary>
         private static Result<FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.SessionStartResult> Read(Result<FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.SessionStartResult> obj, ProtoReader reader) {
-            int num;
-            while ((num = reader.ReadFieldHeader()) > 0) {
-                switch (num) {
+            int field;
+            while ((field = reader.ReadFieldHeader()) > 0) {
+                switch (field) {
                     case 1: {
                         // BodyField
                         if(obj == null)
@@ -332,9 +332,9 @@ using Catapult.Protocol;
         /// lazy-creation, merge and skip rules.
         /// </summary>
         private static Result<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesQuery> Read(Result<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesQuery> obj, ProtoReader reader) {
-            int num;
-            while ((num = reader.ReadFieldHeader()) > 0) {
-                switch (num) {
+            int field;
+            while ((field = reader.ReadFieldHeader()) > 0) {
+                switch (field) {
                     case 1: {
                         // BodyField
                         if(obj == null)
@@ -411,9 +411,9 @@ using Catapult.Protocol;
         /// rules as the other message-bodied overloads.
         /// </summary>
         private static Result<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesResponse> Read(Result<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesResponse> obj, ProtoReader reader) {
-            int num;
-            while ((num = reader.ReadFieldHeader()) > 0) {
-                switch (num) {
+            int field;
+            while ((field = reader.ReadFieldHeader()) > 0) {
+                switch (field) {
                     case 1: {
                         // BodyField
                         if(obj == null)

@@ -20,10 +20,10 @@ using System.Collections.Generic;
 	{
 		private static GetAchievementsQuery Read(GetAchievementsQuery a, global::ProtoBuf.ProtoReader b)
 		{
-			int num;
+			int field;
 			// ReadFieldHeader returns 0 at the end of the current sub-item or stream, which ends
 			// the loop.
-			while ((num = b.ReadFieldHeader()) > 0)
+			while ((field = b.ReadFieldHeader()) > 0)
 			{
 				if (a == null)
 				{
@@ -73,10 +73,10 @@ using System.Collections.Generic;
 		}
 		private static Message<GetAchievementsQuery> Read(Message<GetAchievementsQuery> a, global::ProtoBuf.ProtoReader b)
 		{
-			int num;
-			while ((num = b.ReadFieldHeader()) > 0)
+			int field;
+			while ((field = b.ReadFieldHeader()) > 0)
 			{
-				if (num != 1)
+				if (field != 1)
 				{
 					if (a == null)
 					{
@@ -133,8 +133,8 @@ using System.Collections.Generic;
 		}
 		private static GetCompletedAchievementsQuery Read(GetCompletedAchievementsQuery a, global::ProtoBuf.ProtoReader b)
 		{
-			int num;
-			while ((num = b.ReadFieldHeader()) > 0)
+			int field;
+			while ((field = b.ReadFieldHeader()) > 0)
 			{
 				if (a == null)
 				{
@@ -170,10 +170,10 @@ using System.Collections.Generic;
 		}
 		private static Message<GetCompletedAchievementsQuery> Read(Message<GetCompletedAchievementsQuery> a, global::ProtoBuf.ProtoReader b)
 		{
-			int num;
-			while ((num = b.ReadFieldHeader()) > 0)
+			int field;
+			while ((field = b.ReadFieldHeader()) > 0)
 			{
-				if (num != 1)
+				if (field != 1)
 				{
 					if (a == null)
 					{
@@ -235,10 +235,10 @@ using System.Collections.Generic;
 		}
 		private static TrackAchievementsProgressionCommand Read(TrackAchievementsProgressionCommand a, global::ProtoBuf.ProtoReader b)
 		{
-			int num;
-			while ((num = b.ReadFieldHeader()) > 0)
+			int field;
+			while ((field = b.ReadFieldHeader()) > 0)
 			{
-				if (num != 1)
+				if (field != 1)
 				{
 					if (a == null)
 					{
@@ -262,7 +262,7 @@ using System.Collections.Generic;
 					{
 						achievementProgressList = new List<AchievementProgressDto>();
 					}
-					int num1 = b.FieldNumber;
+					int fieldNumber = b.FieldNumber;
 					// Consecutive field 1 entries are consumed in one pass: TryReadFieldHeader
 					// reads the next header only if it matches this field number, so the loop
 					// stops at the first different field or at the end of the message.
@@ -276,7 +276,7 @@ using System.Collections.Generic;
 						global::ProtoBuf.ProtoReader.EndSubItem(subItemToken, b);
 						achievementProgressDtos1.Add(achievementProgressDto);
 					}
-					while (b.TryReadFieldHeader(num1));
+					while (b.TryReadFieldHeader(fieldNumber));
 					// The existing list is reused whenever one was present, so new items are
 					// appended in place and the reference does not change; only a freshly created
 					// list is assigned back. Repeated runs of field 1 therefore accumulate into
@@ -314,10 +314,10 @@ using System.Collections.Generic;
 		}
 		private static Message<TrackAchievementsProgressionCommand> Read(Message<TrackAchievementsProgressionCommand> a, global::ProtoBuf.ProtoReader b)
 		{
-			int num;
-			while ((num = b.ReadFieldHeader()) > 0)
+			int field;
+			while ((field = b.ReadFieldHeader()) > 0)
 			{
-				if (num != 1)
+				if (field != 1)
 				{
 					if (a == null)
 					{
@@ -370,10 +370,10 @@ using System.Collections.Generic;
 		}
 		private static DebugOverridePointsHistoryCommand Read(DebugOverridePointsHistoryCommand a, global::ProtoBuf.ProtoReader b)
 		{
-			int num;
-			while ((num = b.ReadFieldHeader()) > 0)
+			int field;
+			while ((field = b.ReadFieldHeader()) > 0)
 			{
-				if (num != 1)
+				if (field != 1)
 				{
 					if (a == null)
 					{
@@ -423,10 +423,10 @@ using System.Collections.Generic;
 		}
 		private static Message<DebugOverridePointsHistoryCommand> Read(Message<DebugOverridePointsHistoryCommand> a, global::ProtoBuf.ProtoReader b)
 		{
-			int num;
-			while ((num = b.ReadFieldHeader()) > 0)
+			int field;
+			while ((field = b.ReadFieldHeader()) > 0)
 			{
-				if (num != 1)
+				if (field != 1)
 				{
 					if (a == null)
 					{
@@ -486,11 +486,11 @@ using System.Collections.Generic;
 			}
 		}
 		private static Result<InitializePlayerStateCommand> Read(Result<InitializePlayerStateCommand> a, global::ProtoBuf.ProtoReader b) {
-			int num;
-			while ((num = b.ReadFieldHeader()) > 0) {
+			int field;
+			while ((field = b.ReadFieldHeader()) > 0) {
 				// Field 1 carries the body and field 2 the error. Each is merged into any value
 				// already present, and any other field number is skipped.
-				switch (num) {
+				switch (field) {
 					case 1:
 						if (a == null) // Body
 						{

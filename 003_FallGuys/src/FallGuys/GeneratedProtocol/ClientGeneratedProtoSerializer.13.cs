@@ -39,17 +39,17 @@ using ProtoBuf.Meta;
                     {
                         hashset = new HashSet<String>();
                     }
-                    int num;
+                    int fieldNumber;
                     // The field number is captured before the loop because TryReadFieldHeader
                     // needs it to recognise further entries of the same repeated field.
-                    num = reader.FieldNumber;
+                    fieldNumber = reader.FieldNumber;
                     do
                     {
                         // Each repeated field-1 entry adds one string to the set. Duplicate
                         // strings in the stream collapse into a single entry, so writing the set
                         // back out can emit fewer items than were read.
                         hashset.Add(reader.ReadString());
-                    } while (reader.TryReadFieldHeader(num));
+                    } while (reader.TryReadFieldHeader(fieldNumber));
                     // The set is assigned back only when a new one had to be created. If the
                     // existing set was filled in place, the property setter is not called again.
                     hashset1 = hashset1 == hashset ? null : hashset;
@@ -76,12 +76,12 @@ using ProtoBuf.Meta;
                     {
                         hashset2 = new HashSet<String>();
                     }
-                    int num2;
-                    num2 = reader.FieldNumber;
+                    int fieldNumber;
+                    fieldNumber = reader.FieldNumber;
                     do
                     {
                         hashset2.Add(reader.ReadString());
-                    } while (reader.TryReadFieldHeader(num2));
+                    } while (reader.TryReadFieldHeader(fieldNumber));
                     // Same rule as field 1: only a freshly allocated set is assigned back, while a
                     // pre-existing set is mutated in place.
                     hashset3 = hashset3 == hashset2 ? null : hashset2;
@@ -455,8 +455,8 @@ using ProtoBuf.Meta;
                     {
                         list = new List<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto>();
                     }
-                    int num;
-                    num = reader.FieldNumber;
+                    int fieldNumber;
+                    fieldNumber = reader.FieldNumber;
                     do
                     {
                         {
@@ -472,7 +472,7 @@ using ProtoBuf.Meta;
                             ProtoReader.EndSubItem(token, reader);
                             list2.Add(nameValueItem);
                         }
-                    } while (reader.TryReadFieldHeader(num));
+                    } while (reader.TryReadFieldHeader(fieldNumber));
                     // As with the sets, only a newly allocated list is assigned back through the
                     // property.
                     list1 = list1 == list ? null : list;
@@ -652,8 +652,8 @@ using ProtoBuf.Meta;
                     {
                         list = new List<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto>();
                     }
-                    int num;
-                    num = reader.FieldNumber;
+                    int fieldNumber;
+                    fieldNumber = reader.FieldNumber;
                     do
                     {
                         {
@@ -668,7 +668,7 @@ using ProtoBuf.Meta;
                             ProtoReader.EndSubItem(token, reader);
                             list2.Add(item);
                         }
-                    } while (reader.TryReadFieldHeader(num));
+                    } while (reader.TryReadFieldHeader(fieldNumber));
                     // The list is assigned back only when it was allocated here.
                     list1 = list1 == list ? null : list;
                     if (list1 != (Object)null)

@@ -36,9 +36,9 @@ using Player = FallGuys.Player;
 		/// end of the current message or sub-item.
 		/// </summary>
 		private static Catapult.Protocol.Message<Player.Protocol.Client.Challenges.DebugChallengeProgressByIdCommand> Read(Catapult.Protocol.Message<Player.Protocol.Client.Challenges.DebugChallengeProgressByIdCommand> value, ProtoBuf.ProtoReader reader) {
-			int num;
-			while ((num = reader.ReadFieldHeader()) > 0) {
-				if (num != 1) {
+			int field;
+			while ((field = reader.ReadFieldHeader()) > 0) {
+				if (field != 1) {
 					if (value == null) {
 						// GetUninitializedObject builds the instance without running any
 						// constructor, so field initialisers and constructor defaults never apply.
@@ -106,9 +106,9 @@ using Player = FallGuys.Player;
 		/// there is one.
 		/// </summary>
 		private static Player.Protocol.Client.Challenges.DebugCompleteChallengeByIdCommand Read(Player.Protocol.Client.Challenges.DebugCompleteChallengeByIdCommand value, ProtoBuf.ProtoReader reader) {
-			int num;
-			while ((num = reader.ReadFieldHeader()) > 0) {
-				if (num != 1) {
+			int field;
+			while ((field = reader.ReadFieldHeader()) > 0) {
+				if (field != 1) {
 					if (value == null) {
 						Player.Protocol.Client.Challenges.DebugCompleteChallengeByIdCommand v2 = (Player.Protocol.Client.Challenges.DebugCompleteChallengeByIdCommand)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Player.Protocol.Client.Challenges.DebugCompleteChallengeByIdCommand));
 						global::ProtoBuf.ProtoReader.NoteObject(v2, reader);
@@ -152,9 +152,9 @@ using Player = FallGuys.Player;
 			}
 		}
 		private static Catapult.Protocol.Message<Player.Protocol.Client.Challenges.DebugCompleteChallengeByIdCommand> Read(Catapult.Protocol.Message<Player.Protocol.Client.Challenges.DebugCompleteChallengeByIdCommand> value, ProtoBuf.ProtoReader reader) {
-			int num;
-			while ((num = reader.ReadFieldHeader()) > 0) {
-				if (num != 1) {
+			int field;
+			while ((field = reader.ReadFieldHeader()) > 0) {
+				if (field != 1) {
 					if (value == null) {
 						Catapult.Protocol.Message<Player.Protocol.Client.Challenges.DebugCompleteChallengeByIdCommand> v2 = (Catapult.Protocol.Message<Player.Protocol.Client.Challenges.DebugCompleteChallengeByIdCommand>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<Player.Protocol.Client.Challenges.DebugCompleteChallengeByIdCommand>));
 						global::ProtoBuf.ProtoReader.NoteObject(v2, reader);
@@ -205,9 +205,9 @@ using Player = FallGuys.Player;
 		/// Variant wire type used by Write.
 		/// </summary>
 		private static Player.Protocol.Client.Challenges.DebugCompleteChallengeCommand Read(Player.Protocol.Client.Challenges.DebugCompleteChallengeCommand value, ProtoBuf.ProtoReader reader) {
-			int num;
-			while ((num = reader.ReadFieldHeader()) > 0) {
-				if (num != 1) {
+			int field;
+			while ((field = reader.ReadFieldHeader()) > 0) {
+				if (field != 1) {
 					if (value == null) {
 						Player.Protocol.Client.Challenges.DebugCompleteChallengeCommand v2 = (Player.Protocol.Client.Challenges.DebugCompleteChallengeCommand)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Player.Protocol.Client.Challenges.DebugCompleteChallengeCommand));
 						global::ProtoBuf.ProtoReader.NoteObject(v2, reader);
@@ -249,9 +249,9 @@ using Player = FallGuys.Player;
 			}
 		}
 		private static Catapult.Protocol.Message<Player.Protocol.Client.Challenges.DebugCompleteChallengeCommand> Read(Catapult.Protocol.Message<Player.Protocol.Client.Challenges.DebugCompleteChallengeCommand> value, ProtoBuf.ProtoReader reader) {
-			int num;
-			while ((num = reader.ReadFieldHeader()) > 0) {
-				if (num != 1) {
+			int field;
+			while ((field = reader.ReadFieldHeader()) > 0) {
+				if (field != 1) {
 					if (value == null) {
 						Catapult.Protocol.Message<Player.Protocol.Client.Challenges.DebugCompleteChallengeCommand> v2 = (Catapult.Protocol.Message<Player.Protocol.Client.Challenges.DebugCompleteChallengeCommand>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<Player.Protocol.Client.Challenges.DebugCompleteChallengeCommand>));
 						global::ProtoBuf.ProtoReader.NoteObject(v2, reader);
@@ -309,12 +309,12 @@ using Player = FallGuys.Player;
 		/// GoalId and varint for Progress.
 		/// </summary>
 		private static Player.Protocol.Client.Challenges.DebugProgressChallengeCommand Read(Player.Protocol.Client.Challenges.DebugProgressChallengeCommand value, ProtoBuf.ProtoReader reader) {
-			int num;
-			while ((num = reader.ReadFieldHeader()) > 0) {
+			int field;
+			while ((field = reader.ReadFieldHeader()) > 0) {
 				// Fields may arrive in any order, and each case creates the instance on first
 				// need. A stream holding only field 2 therefore gives a command with a null GoalId
 				// and the Progress that was read.
-				switch (num) {
+				switch (field) {
 					case 1: {
 
 						if (value == null) {
@@ -376,9 +376,9 @@ using Player = FallGuys.Player;
 			}
 		}
 		private static Catapult.Protocol.Message<Player.Protocol.Client.Challenges.DebugProgressChallengeCommand> Read(Catapult.Protocol.Message<Player.Protocol.Client.Challenges.DebugProgressChallengeCommand> value, ProtoBuf.ProtoReader reader) {
-			int num;
-			while ((num = reader.ReadFieldHeader()) > 0) {
-				if (num != 1) {
+			int field;
+			while ((field = reader.ReadFieldHeader()) > 0) {
+				if (field != 1) {
 					if (value == null) {
 						Catapult.Protocol.Message<Player.Protocol.Client.Challenges.DebugProgressChallengeCommand> v2 = (Catapult.Protocol.Message<Player.Protocol.Client.Challenges.DebugProgressChallengeCommand>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<Player.Protocol.Client.Challenges.DebugProgressChallengeCommand>));
 						global::ProtoBuf.ProtoReader.NoteObject(v2, reader);
@@ -451,9 +451,9 @@ using Player = FallGuys.Player;
 			}
 		}
 		private static Catapult.Protocol.Message<Player.Protocol.Client.Challenges.DebugRefreshAllChallengesCommand> Read(Catapult.Protocol.Message<Player.Protocol.Client.Challenges.DebugRefreshAllChallengesCommand> value, ProtoBuf.ProtoReader reader) {
-			int num;
-			while ((num = reader.ReadFieldHeader()) > 0) {
-				if (num != 1) {
+			int field;
+			while ((field = reader.ReadFieldHeader()) > 0) {
+				if (field != 1) {
 					if (value == null) {
 						Catapult.Protocol.Message<Player.Protocol.Client.Challenges.DebugRefreshAllChallengesCommand> v2 = (Catapult.Protocol.Message<Player.Protocol.Client.Challenges.DebugRefreshAllChallengesCommand>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<Player.Protocol.Client.Challenges.DebugRefreshAllChallengesCommand>));
 						global::ProtoBuf.ProtoReader.NoteObject(v2, reader);

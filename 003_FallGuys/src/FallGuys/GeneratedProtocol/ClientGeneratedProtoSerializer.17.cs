@@ -37,17 +37,17 @@ using Catapult.Protocol.Internal;
         
         private static Result<PlayerNameLanguage> Read(Result<PlayerNameLanguage> instance, ProtoReader reader)
         {
-            int num;
+            int field;
             // ReadFieldHeader returns zero or less at the end of the current message or sub-item,
             // which ends the loop. Inside a sub-item this is bounded by the length read in
             // StartSubItem.
             for (
-            ; ((num = reader.ReadFieldHeader()) > 0); 
+            ; ((field = reader.ReadFieldHeader()) > 0); 
             )
             {
                 // Field numbers not listed here fall to the default branch. Add new fields as new
                 // cases before default, or they will be silently skipped.
-                switch (num)
+                switch (field)
                 {
                     case 1:
                         if ((instance == null))
@@ -138,13 +138,13 @@ using Catapult.Protocol.Internal;
         
         private static Result<ProfileDto> Read(Result<ProfileDto> instance, ProtoReader reader)
         {
-            int num;
+            int field;
             for (
-            ; ((num = reader.ReadFieldHeader()) > 0); 
+            ; ((field = reader.ReadFieldHeader()) > 0); 
             )
             {
                 SubItemToken tok3;
-                switch (num)
+                switch (field)
                 {
                     case 1:
                         if ((instance == null))
@@ -233,13 +233,13 @@ using Catapult.Protocol.Internal;
         
         private static Result<RandomNameDto> Read(Result<RandomNameDto> instance, ProtoReader reader)
         {
-            int num;
+            int field;
             for (
-            ; ((num = reader.ReadFieldHeader()) > 0); 
+            ; ((field = reader.ReadFieldHeader()) > 0); 
             )
             {
                 SubItemToken tok3;
-                switch (num)
+                switch (field)
                 {
                     case 1:
                         if ((instance == null))
@@ -319,13 +319,13 @@ using Catapult.Protocol.Internal;
         
         private static Result<UpdatePlayerNameCommand> Read(Result<UpdatePlayerNameCommand> instance, ProtoReader reader)
         {
-            int num;
+            int field;
             for (
-            ; ((num = reader.ReadFieldHeader()) > 0); 
+            ; ((field = reader.ReadFieldHeader()) > 0); 
             )
             {
                 SubItemToken tok3;
-                switch (num)
+                switch (field)
                 {
                     case 1:
                         if ((instance == null))
@@ -404,13 +404,13 @@ using Catapult.Protocol.Internal;
         
         private static Result<PlaytimeWarningDto> Read(Result<PlaytimeWarningDto> instance, ProtoReader reader)
         {
-            int num;
+            int field;
             for (
-            ; ((num = reader.ReadFieldHeader()) > 0); 
+            ; ((field = reader.ReadFieldHeader()) > 0); 
             )
             {
                 SubItemToken tok3;
-                switch (num)
+                switch (field)
                 {
                     case 1:
                         if ((instance == null))
@@ -490,13 +490,13 @@ using Catapult.Protocol.Internal;
         
         private static Result<GetPlayerLevelQuery> Read(Result<GetPlayerLevelQuery> instance, ProtoReader reader)
         {
-            int num;
+            int field;
             for (
-            ; ((num = reader.ReadFieldHeader()) > 0); 
+            ; ((field = reader.ReadFieldHeader()) > 0); 
             )
             {
                 SubItemToken tok3;
-                switch (num)
+                switch (field)
                 {
                     case 1:
                         if ((instance == null))

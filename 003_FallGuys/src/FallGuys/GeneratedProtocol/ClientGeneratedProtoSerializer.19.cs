@@ -12,14 +12,14 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 private static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Cosmetics.CosmeticsCollectionDto> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Cosmetics.CosmeticsCollectionDto> result, ProtoBuf.ProtoReader reader)
 {
 
-int num;
+int field;
 // ReadFieldHeader returns zero at the end of the current message or sub-message, which ends the
 // loop. Fields may arrive in any order and more than once, so each case handles the envelope
 // already existing.
-while((num = reader.ReadFieldHeader())>0)
+while((field = reader.ReadFieldHeader())>0)
 {
 
-switch(num)
+switch(field)
 {
 
 case 1: 
@@ -150,11 +150,11 @@ ProtoBuf.ProtoWriter.EndSubItem(token, writer);
 private static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Cosmetics.EmoteDto> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Cosmetics.EmoteDto> result, ProtoBuf.ProtoReader reader)
 {
 
-int num;
-while((num = reader.ReadFieldHeader())>0)
+int field;
+while((field = reader.ReadFieldHeader())>0)
 {
 
-switch(num)
+switch(field)
 {
 
 case 1: 
@@ -260,11 +260,11 @@ ProtoBuf.ProtoWriter.EndSubItem(token, writer);
 private static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto> result, ProtoBuf.ProtoReader reader)
 {
 
-int num;
-while((num = reader.ReadFieldHeader())>0)
+int field;
+while((field = reader.ReadFieldHeader())>0)
 {
 
-switch(num)
+switch(field)
 {
 
 case 1: 
@@ -370,11 +370,11 @@ ProtoBuf.ProtoWriter.EndSubItem(token, writer);
 private static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery> result, ProtoBuf.ProtoReader reader)
 {
 
-int num;
-while((num = reader.ReadFieldHeader())>0)
+int field;
+while((field = reader.ReadFieldHeader())>0)
 {
 
-switch(num)
+switch(field)
 {
 
 case 1: 
@@ -479,11 +479,11 @@ ProtoBuf.ProtoWriter.EndSubItem(token, writer);
 private static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery> result, ProtoBuf.ProtoReader reader)
 {
 
-int num;
-while((num = reader.ReadFieldHeader())>0)
+int field;
+while((field = reader.ReadFieldHeader())>0)
 {
 
-switch(num)
+switch(field)
 {
 
 case 1: 
@@ -588,11 +588,11 @@ ProtoBuf.ProtoWriter.EndSubItem(token, writer);
 private static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand> result, ProtoBuf.ProtoReader reader)
 {
 
-int num;
-while((num = reader.ReadFieldHeader())>0)
+int field;
+while((field = reader.ReadFieldHeader())>0)
 {
 
-switch(num)
+switch(field)
 {
 
 case 1: 

@@ -14,10 +14,10 @@ using ProtoBuf.Meta;
 		/// </summary>
 		private static EventDto Read(EventDto value, ProtoReader reader)
 		{
-			int num;
-			while ((num = reader.ReadFieldHeader()) > 0) {
+			int field;
+			while ((field = reader.ReadFieldHeader()) > 0) {
 				string text;
-				if (num == 1) {
+				if (field == 1) {
 					if (value == null) {
 						EventDto eventDto = (EventDto)BclHelpers.GetUninitializedObject(typeof(EventDto));
 						// The new instance is registered with the reader before any field is read
@@ -32,7 +32,7 @@ using ProtoBuf.Meta;
 					if (text != null) {
 						value.Name = text;
 					}
-				} else if (num == 2) {
+				} else if (field == 2) {
 					if (value == null) {
 						EventDto eventDto2 = (EventDto)BclHelpers.GetUninitializedObject(typeof(EventDto));
 						ProtoReader.NoteObject(eventDto2, reader);
@@ -42,7 +42,7 @@ using ProtoBuf.Meta;
 					// integer, so the writer must use the matching BCL helper.
 					DateTime dateTime = BclHelpers.ReadDateTime(reader);
 					value.Timestamp = dateTime;
-				} else if (num == 3) {
+				} else if (field == 3) {
 					if (value == null) {
 						EventDto eventDto3 = (EventDto)BclHelpers.GetUninitializedObject(typeof(EventDto));
 						ProtoReader.NoteObject(eventDto3, reader);
@@ -94,9 +94,9 @@ using ProtoBuf.Meta;
 		/// </summary>
 		private static Message<EventDto> Read(Message<EventDto> value, ProtoReader reader)
 		{
-			int num;
-			while ((num = reader.ReadFieldHeader()) > 0) {
-				if (num != 1) {
+			int field;
+			while ((field = reader.ReadFieldHeader()) > 0) {
+				if (field != 1) {
 					if (value == null) {
 						Message<EventDto> message = (Message<EventDto>)BclHelpers.GetUninitializedObject(typeof(Message<EventDto>));
 						ProtoReader.NoteObject(message, reader);
@@ -196,13 +196,13 @@ using ProtoBuf.Meta;
 		/// </summary>
 		private static GetPlayerMatchmakingTokenQuery Read(GetPlayerMatchmakingTokenQuery value, ProtoReader reader)
 		{
-			int num;
-			while ((num = reader.ReadFieldHeader()) > 0) {
+			int field;
+			while ((field = reader.ReadFieldHeader()) > 0) {
 				List<string> list;
 				List<string> list2;
 				int fieldNumber;
 				string text;
-				if (num == 1) {
+				if (field == 1) {
 					if (value == null) {
 						GetPlayerMatchmakingTokenQuery getPlayerMatchmakingTokenQuery = (GetPlayerMatchmakingTokenQuery)BclHelpers.GetUninitializedObject(typeof(GetPlayerMatchmakingTokenQuery));
 						ProtoReader.NoteObject(getPlayerMatchmakingTokenQuery, reader);
@@ -226,7 +226,7 @@ using ProtoBuf.Meta;
 					if (list2 != null) {
 						value.ShowIds = list2;
 					}
-				} else if (num == 2) {
+				} else if (field == 2) {
 					if (value == null) {
 						GetPlayerMatchmakingTokenQuery getPlayerMatchmakingTokenQuery2 = (GetPlayerMatchmakingTokenQuery)BclHelpers.GetUninitializedObject(typeof(GetPlayerMatchmakingTokenQuery));
 						ProtoReader.NoteObject(getPlayerMatchmakingTokenQuery2, reader);
@@ -236,7 +236,7 @@ using ProtoBuf.Meta;
 					if (text != null) {
 						value.PoolId = text;
 					}
-				} else if (num == 3) {
+				} else if (field == 3) {
 					if (value == null) {
 						GetPlayerMatchmakingTokenQuery getPlayerMatchmakingTokenQuery3 = (GetPlayerMatchmakingTokenQuery)BclHelpers.GetUninitializedObject(typeof(GetPlayerMatchmakingTokenQuery));
 						ProtoReader.NoteObject(getPlayerMatchmakingTokenQuery3, reader);
@@ -255,7 +255,7 @@ using ProtoBuf.Meta;
 					if (list != null) {
 						value.OtherPartyMemberIds = list;
 					}
-				} else if (num == 4) {
+				} else if (field == 4) {
 					if (value == null) {
 						GetPlayerMatchmakingTokenQuery getPlayerMatchmakingTokenQuery4 = (GetPlayerMatchmakingTokenQuery)BclHelpers.GetUninitializedObject(typeof(GetPlayerMatchmakingTokenQuery));
 						ProtoReader.NoteObject(getPlayerMatchmakingTokenQuery4, reader);
@@ -263,7 +263,7 @@ using ProtoBuf.Meta;
 					}
 					bool crossplayEnabled = reader.ReadBoolean();
 					value.CrossplayEnabled = crossplayEnabled;
-				} else if (num == 6) {
+				} else if (field == 6) {
 					if (value == null) {
 						GetPlayerMatchmakingTokenQuery getPlayerMatchmakingTokenQuery5 = (GetPlayerMatchmakingTokenQuery)BclHelpers.GetUninitializedObject(typeof(GetPlayerMatchmakingTokenQuery));
 						ProtoReader.NoteObject(getPlayerMatchmakingTokenQuery5, reader);
@@ -273,7 +273,7 @@ using ProtoBuf.Meta;
 					if (text != null) {
 						value.RegionId = text;
 					}
-				} else if (num == 7) {
+				} else if (field == 7) {
 					if (value == null) {
 						GetPlayerMatchmakingTokenQuery getPlayerMatchmakingTokenQuery6 = (GetPlayerMatchmakingTokenQuery)BclHelpers.GetUninitializedObject(typeof(GetPlayerMatchmakingTokenQuery));
 						ProtoReader.NoteObject(getPlayerMatchmakingTokenQuery6, reader);
@@ -283,7 +283,7 @@ using ProtoBuf.Meta;
 					if (text != null) {
 						value.ProfileId = text;
 					}
-				} else if (num == 8) {
+				} else if (field == 8) {
 					if (value == null) {
 						GetPlayerMatchmakingTokenQuery getPlayerMatchmakingTokenQuery7 = (GetPlayerMatchmakingTokenQuery)BclHelpers.GetUninitializedObject(typeof(GetPlayerMatchmakingTokenQuery));
 						ProtoReader.NoteObject(getPlayerMatchmakingTokenQuery7, reader);
@@ -341,9 +341,9 @@ using ProtoBuf.Meta;
 
 		private static Message<GetPlayerMatchmakingTokenQuery> Read(Message<GetPlayerMatchmakingTokenQuery> value, ProtoReader reader)
 		{
-			int num;
-			while ((num = reader.ReadFieldHeader()) > 0) {
-				if (num != 1) {
+			int field;
+			while ((field = reader.ReadFieldHeader()) > 0) {
+				if (field != 1) {
 					if (value == null) {
 						Message<GetPlayerMatchmakingTokenQuery> message = (Message<GetPlayerMatchmakingTokenQuery>)BclHelpers.GetUninitializedObject(typeof(Message<GetPlayerMatchmakingTokenQuery>));
 						ProtoReader.NoteObject(message, reader);
@@ -406,9 +406,9 @@ using ProtoBuf.Meta;
 
 		private static Message<MatchmakingResult> Read(Message<MatchmakingResult> value, ProtoReader reader)
 		{
-			int num;
-			while ((num = reader.ReadFieldHeader()) > 0) {
-				if (num != 1) {
+			int field;
+			while ((field = reader.ReadFieldHeader()) > 0) {
+				if (field != 1) {
 					if (value == null) {
 						Message<MatchmakingResult> message = (Message<MatchmakingResult>)BclHelpers.GetUninitializedObject(typeof(Message<MatchmakingResult>));
 						ProtoReader.NoteObject(message, reader);
@@ -460,10 +460,10 @@ using ProtoBuf.Meta;
 		/// </summary>
 		private static PartyMemberDto Read(PartyMemberDto value, ProtoReader reader)
 		{
-			int num;
-			while ((num = reader.ReadFieldHeader()) > 0) {
+			int field;
+			while ((field = reader.ReadFieldHeader()) > 0) {
 				string text;
-				if (num == 1) {
+				if (field == 1) {
 					if (value == null) {
 						PartyMemberDto partyMemberDto = (PartyMemberDto)BclHelpers.GetUninitializedObject(typeof(PartyMemberDto));
 						ProtoReader.NoteObject(partyMemberDto, reader);
@@ -473,7 +473,7 @@ using ProtoBuf.Meta;
 					if (text != null) {
 						value.AccountId = text;
 					}
-				} else if (num == 2) {
+				} else if (field == 2) {
 					if (value == null) {
 						PartyMemberDto partyMemberDto2 = (PartyMemberDto)BclHelpers.GetUninitializedObject(typeof(PartyMemberDto));
 						ProtoReader.NoteObject(partyMemberDto2, reader);

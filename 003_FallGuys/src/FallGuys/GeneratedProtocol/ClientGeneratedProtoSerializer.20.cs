@@ -25,10 +25,10 @@ using System;
         #region Nested serializers
         private static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto> value, ProtoBuf.ProtoReader source)
         {
-            int num;
-            while((num = source.ReadFieldHeader()) > 0)
+            int field;
+            while((field = source.ReadFieldHeader()) > 0)
             {
-                switch(num)
+                switch(field)
                 {
                     case 1:
                         if(value == null)
@@ -106,10 +106,10 @@ using System;
         
         private static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto> value, ProtoBuf.ProtoReader source)
         {
-            int num;
-            while((num = source.ReadFieldHeader()) > 0)
+            int field;
+            while((field = source.ReadFieldHeader()) > 0)
             {
-                switch(num)
+                switch(field)
                 {
                     case 1:
                         if(value == null)
@@ -187,10 +187,10 @@ using System;
         
         private static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto> value, ProtoBuf.ProtoReader source)
         {
-            int num;
-            while((num = source.ReadFieldHeader()) > 0)
+            int field;
+            while((field = source.ReadFieldHeader()) > 0)
             {
-                switch(num)
+                switch(field)
                 {
                     case 1:
                         if(value == null)
@@ -268,10 +268,10 @@ using System;
         
         private static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto> value, ProtoBuf.ProtoReader source)
         {
-            int num;
-            while((num = source.ReadFieldHeader()) > 0)
+            int field;
+            while((field = source.ReadFieldHeader()) > 0)
             {
-                switch(num)
+                switch(field)
                 {
                     case 1:
                         if(value == null)
@@ -349,10 +349,10 @@ using System;
         
         private static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto> value, ProtoBuf.ProtoReader source)
         {
-            int num;
-            while((num = source.ReadFieldHeader()) > 0)
+            int field;
+            while((field = source.ReadFieldHeader()) > 0)
             {
-                switch(num)
+                switch(field)
                 {
                     case 1:
                         if(value == null)
@@ -430,10 +430,10 @@ using System;
         
         private static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto> value, ProtoBuf.ProtoReader source)
         {
-            int num;
-            while((num = source.ReadFieldHeader()) > 0)
+            int field;
+            while((field = source.ReadFieldHeader()) > 0)
             {
-                switch(num)
+                switch(field)
                 {
                     case 1:
                         if(value == null)

@@ -99,7 +99,7 @@ using ProtoBuf.Meta;
 						var __tmp1 = bundles;
 						if (bundles == null)
 							bundles = new List<StoreBundleDto>();
-						int num = b.FieldNumber;
+						int field = b.FieldNumber;
 						// Protobuf repeated fields arrive as one header per element. This keeps
 						// reading while the next header has the same field number, so a run of N
 						// items fills N entries.
@@ -110,7 +110,7 @@ using ProtoBuf.Meta;
 							var item = Read((StoreBundleDto)null, b);
 							ProtoReader.EndSubItem(__tmp3, b);
 							__tmp2.Add(item);
-						} while (b.TryReadFieldHeader(num));
+						} while (b.TryReadFieldHeader(field));
 						// The new list is assigned only when none existed. An existing list was
 						// filled in place, so assigning it again is skipped.
 						__tmp1 = __tmp1 == bundles ? null : bundles;
@@ -238,7 +238,7 @@ using ProtoBuf.Meta;
 						var __tmp1 = cosmetics;
 						if (cosmetics == null)
 							cosmetics = new List<SymphonyStoreBundleItemDto>();
-						int num = b.FieldNumber;
+						int field = b.FieldNumber;
 						do
 						{
 							// Items are added through ICollection, so any collection type that
@@ -248,7 +248,7 @@ using ProtoBuf.Meta;
 							var item = Read((SymphonyStoreBundleItemDto)null, b);
 							ProtoReader.EndSubItem(__tmp3, b);
 							__tmp2.Add(item);
-						} while (b.TryReadFieldHeader(num));
+						} while (b.TryReadFieldHeader(field));
 						__tmp1 = __tmp1 == cosmetics ? null : cosmetics;
 						if (__tmp1 != null)
 						{

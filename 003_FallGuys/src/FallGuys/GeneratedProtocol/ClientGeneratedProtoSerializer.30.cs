@@ -18,10 +18,10 @@ using ProtoBuf.Meta;
     /// </summary>
     private static SymphonyStoreBundleDto Read(SymphonyStoreBundleDto bundle, ProtoReader reader)
     {
-      int num;
-      while ((num = reader.ReadFieldHeader()) > 0)
+      int field;
+      while ((field = reader.ReadFieldHeader()) > 0)
       {
-        if (num == 1)
+        if (field == 1)
         {
           if (bundle == null)
           {
@@ -38,7 +38,7 @@ using ProtoBuf.Meta;
           if (str != null)
             bundle.BundleId = str;
         }
-        else if (num == 2)
+        else if (field == 2)
         {
           if (bundle == null)
           {
@@ -48,7 +48,7 @@ using ProtoBuf.Meta;
           }
           bundle.Index = reader.ReadInt32();
         }
-        else if (num == 3)
+        else if (field == 3)
         {
           if (bundle == null)
           {
@@ -60,7 +60,7 @@ using ProtoBuf.Meta;
           if (str != null)
             bundle.BundleSlotId = str;
         }
-        else if (num == 4)
+        else if (field == 4)
         {
           if (bundle == null)
           {
@@ -72,7 +72,7 @@ using ProtoBuf.Meta;
           if (str != null)
             bundle.CategoryName = str;
         }
-        else if (num == 5)
+        else if (field == 5)
         {
           if (bundle == null)
           {
@@ -85,7 +85,7 @@ using ProtoBuf.Meta;
           int? nullable = new int?(reader.ReadInt32());
           bundle.Stock = nullable;
         }
-        else if (num == 6)
+        else if (field == 6)
         {
           if (bundle == null)
           {
@@ -102,7 +102,7 @@ using ProtoBuf.Meta;
           if (targetingResultDto != null)
             bundle.TargetingResult = targetingResultDto;
         }
-        else if (num == 7)
+        else if (field == 7)
         {
           if (bundle == null)
           {
@@ -113,7 +113,7 @@ using ProtoBuf.Meta;
           bool flag = reader.ReadBoolean();
           bundle.HasStock = flag;
         }
-        else if (num == 8)
+        else if (field == 8)
         {
           if (bundle == null)
           {
@@ -126,7 +126,7 @@ using ProtoBuf.Meta;
           DateTime? nullable = new DateTime?(BclHelpers.ReadDateTime(reader));
           bundle.StartDate = nullable;
         }
-        else if (num == 9)
+        else if (field == 9)
         {
           if (bundle == null)
           {
@@ -137,7 +137,7 @@ using ProtoBuf.Meta;
           DateTime? nullable = new DateTime?(BclHelpers.ReadDateTime(reader));
           bundle.EndDate = nullable;
         }
-        else if (num == 5345242)
+        else if (field == 5345242)
         {
           // A subtype field can arrive after base fields were already read into a plain base
           // instance. Merge carries those values over to a new subtype instance, so base fields
@@ -160,7 +160,7 @@ using ProtoBuf.Meta;
           // then set on the subtype object.
           bundle = (SymphonyStoreBundleDto) seasonPass1;
         }
-        else if (num == 41616119)
+        else if (field == 41616119)
         {
           if (bundle != null && !(bundle is DiscountBundleDto))
           {
@@ -174,7 +174,7 @@ using ProtoBuf.Meta;
           ProtoReader.EndSubItem(token, reader);
           bundle = (SymphonyStoreBundleDto) discount1;
         }
-        else if (num == 49766993)
+        else if (field == 49766993)
         {
           if (bundle != null && !(bundle is DefaultBundleDto))
           {
@@ -188,7 +188,7 @@ using ProtoBuf.Meta;
           ProtoReader.EndSubItem(token, reader);
           bundle = (SymphonyStoreBundleDto) defaultBundle1;
         }
-        else if (num == 86170966)
+        else if (field == 86170966)
         {
           if (bundle != null && !(bundle is CostumeSetBundleDto))
           {
@@ -250,10 +250,10 @@ using ProtoBuf.Meta;
     /// </summary>
     private static Message<CostumeSetBundleDto> Read(Message<CostumeSetBundleDto> message, ProtoReader reader)
     {
-      int num;
-      while ((num = reader.ReadFieldHeader()) > 0)
+      int field;
+      while ((field = reader.ReadFieldHeader()) > 0)
       {
-        if (num == 1)
+        if (field == 1)
         {
           if (message == null)
           {
@@ -359,10 +359,10 @@ using ProtoBuf.Meta;
     /// </summary>
     private static DefaultBundleDto Read(DefaultBundleDto bundle, ProtoReader reader)
     {
-      int num;
-      while ((num = reader.ReadFieldHeader()) > 0)
+      int field;
+      while ((field = reader.ReadFieldHeader()) > 0)
       {
-        if (num == 1)
+        if (field == 1)
         {
           if (bundle == null)
           {
@@ -378,7 +378,7 @@ using ProtoBuf.Meta;
           if (instance != null)
             bundle.PurchaseOption = instance;
         }
-        else if (num == 2)
+        else if (field == 2)
         {
           if (bundle == null)
           {
@@ -414,7 +414,7 @@ using ProtoBuf.Meta;
           if (storeBundleItemDtoList != null)
             bundle.Cosmetics = (IEnumerable<SymphonyStoreBundleItemDto>) storeBundleItemDtoList;
         }
-        else if (num == 3)
+        else if (field == 3)
         {
           if (bundle == null)
           {
@@ -442,7 +442,7 @@ using ProtoBuf.Meta;
           if (storeBundleItemDtoList != null)
             bundle.Extra = (IEnumerable<SymphonyStoreBundleItemDto>) storeBundleItemDtoList;
         }
-        else if (num == 4)
+        else if (field == 4)
         {
           if (bundle == null)
           {

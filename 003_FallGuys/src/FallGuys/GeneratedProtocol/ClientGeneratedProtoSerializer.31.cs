@@ -11,9 +11,9 @@ using ProtoBuf;
         /// </summary>
         private static Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.DefaultBundleDto> Read(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.DefaultBundleDto> value, ProtoBuf.ProtoReader reader)
         {
-            int num;
-            while ((num = reader.ReadFieldHeader()) > 0)
-                if (num != 1) { if (value == null) { object newValue; ProtoBuf.ProtoReader.NoteObject(newValue = ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.DefaultBundleDto>)), reader); value = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.DefaultBundleDto>)newValue; }  reader.SkipField(); }
+            int field;
+            while ((field = reader.ReadFieldHeader()) > 0)
+                if (field != 1) { if (value == null) { object newValue; ProtoBuf.ProtoReader.NoteObject(newValue = ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.DefaultBundleDto>)), reader); value = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.DefaultBundleDto>)newValue; }  reader.SkipField(); }
                 else
                 {
 
@@ -99,9 +99,9 @@ using ProtoBuf;
         /// </summary>
         private static FallGuys.Store.Protocol.Client.Dtos.Symphony.DiscountBundleDto Read(FallGuys.Store.Protocol.Client.Dtos.Symphony.DiscountBundleDto value, ProtoBuf.ProtoReader reader)
         {
-            int num;
-            while ((num = reader.ReadFieldHeader()) > 0)
-                switch (num)
+            int field;
+            while ((field = reader.ReadFieldHeader()) > 0)
+                switch (field)
                 {
                     case 1:
 
@@ -215,9 +215,9 @@ using ProtoBuf;
         
         private static Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.DiscountBundleDto> Read(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.DiscountBundleDto> value, ProtoBuf.ProtoReader reader)
         {
-            int num;
-            while ((num = reader.ReadFieldHeader()) > 0)
-                if (num != 1) { if (value == null) { object newValue; ProtoBuf.ProtoReader.NoteObject(newValue = ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.DiscountBundleDto>)), reader); value = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.DiscountBundleDto>)newValue; }  reader.SkipField(); }
+            int field;
+            while ((field = reader.ReadFieldHeader()) > 0)
+                if (field != 1) { if (value == null) { object newValue; ProtoBuf.ProtoReader.NoteObject(newValue = ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.DiscountBundleDto>)), reader); value = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.DiscountBundleDto>)newValue; }  reader.SkipField(); }
                 else
                 {
                     if (value == null) { object newValue; ProtoBuf.ProtoReader.NoteObject(newValue = ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.DiscountBundleDto>)), reader); value = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.DiscountBundleDto>)newValue; } 
@@ -249,9 +249,9 @@ using ProtoBuf;
         /// </summary>
         private static FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseLineDto Read(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseLineDto value, ProtoBuf.ProtoReader reader)
         {
-            int num;
-            while ((num = reader.ReadFieldHeader()) > 0)
-                switch (num)
+            int field;
+            while ((field = reader.ReadFieldHeader()) > 0)
+                switch (field)
                 {
                     case 1:
 
@@ -295,9 +295,9 @@ using ProtoBuf;
         /// </summary>
         private static Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseLineDto> Read(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseLineDto> value, ProtoBuf.ProtoReader reader)
         {
-            int num;
-            while ((num = reader.ReadFieldHeader()) > 0)
-                if (num != 1) { if (value == null) { object newValue; ProtoBuf.ProtoReader.NoteObject(newValue = ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseLineDto>)), reader); value = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseLineDto>)newValue; }  reader.SkipField(); }
+            int field;
+            while ((field = reader.ReadFieldHeader()) > 0)
+                if (field != 1) { if (value == null) { object newValue; ProtoBuf.ProtoReader.NoteObject(newValue = ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseLineDto>)), reader); value = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseLineDto>)newValue; }  reader.SkipField(); }
                 else
                 {
                     if (value == null) { object newValue; ProtoBuf.ProtoReader.NoteObject(newValue = ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseLineDto>)), reader); value = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseLineDto>)newValue; } 
@@ -334,9 +334,9 @@ using ProtoBuf;
         /// </summary>
         private static FallGuys.Store.Protocol.Client.Dtos.Symphony.RewardWithCostDto Read(FallGuys.Store.Protocol.Client.Dtos.Symphony.RewardWithCostDto value, ProtoBuf.ProtoReader reader)
         {
-            int num;
-            while ((num = reader.ReadFieldHeader()) > 0)
-                switch (num)
+            int field;
+            while ((field = reader.ReadFieldHeader()) > 0)
+                switch (field)
                 {
                     case 1:
 

@@ -9,19 +9,19 @@
         /// </summary>
         private static global::FallGuys.Store.Protocol.Client.Commands.Purchase.ProcessPendingPsnDlcPurchasesAndRefundsCommand Read(global::FallGuys.Store.Protocol.Client.Commands.Purchase.ProcessPendingPsnDlcPurchasesAndRefundsCommand command, global::ProtoBuf.ProtoReader reader)
         {
-            int num;
+            int field;
             // ReadFieldHeader returns zero or less at the end of the current message or sub-item,
             // which ends the loop.
-            while ((num = reader.ReadFieldHeader()) > 0)
+            while ((field = reader.ReadFieldHeader()) > 0)
             {
                 string text;
-                if (num != 1)
+                if (field != 1)
                 {
-                    if (num != 2)
+                    if (field != 2)
                     {
-                        if (num != 3)
+                        if (field != 3)
                         {
-                            if (num != 4)
+                            if (field != 4)
                             {
                                 if (command == null)
                                 {
@@ -137,10 +137,10 @@
         /// </summary>
         private static global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Purchase.ProcessPendingPsnDlcPurchasesAndRefundsCommand> Read(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Purchase.ProcessPendingPsnDlcPurchasesAndRefundsCommand> message, global::ProtoBuf.ProtoReader reader)
         {
-            int num;
-            while ((num = reader.ReadFieldHeader()) > 0)
+            int field;
+            while ((field = reader.ReadFieldHeader()) > 0)
             {
-                if (num != 1)
+                if (field != 1)
                 {
                     if (message == null)
                     {
@@ -234,21 +234,21 @@
         /// </summary>
         private static global::FallGuys.Store.Protocol.Client.Commands.Purchase.PsnPaymentOption Read(global::FallGuys.Store.Protocol.Client.Commands.Purchase.PsnPaymentOption option, global::ProtoBuf.ProtoReader reader)
         {
-            int num;
-            while ((num = reader.ReadFieldHeader()) > 0)
+            int field;
+            while ((field = reader.ReadFieldHeader()) > 0)
             {
                 string text;
-                if (num != 1)
+                if (field != 1)
                 {
-                    if (num != 2)
+                    if (field != 2)
                     {
-                        if (num != 3)
+                        if (field != 3)
                         {
-                            if (num != 4)
+                            if (field != 4)
                             {
-                                if (num != 5)
+                                if (field != 5)
                                 {
-                                    if (num != 6)
+                                    if (field != 6)
                                     {
                                         if (option == null)
                                         {
@@ -380,10 +380,10 @@
         /// </summary>
         private static global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Purchase.PsnPaymentOption> Read(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Purchase.PsnPaymentOption> message, global::ProtoBuf.ProtoReader reader)
         {
-            int num;
-            while ((num = reader.ReadFieldHeader()) > 0)
+            int field;
+            while ((field = reader.ReadFieldHeader()) > 0)
             {
-                if (num != 1)
+                if (field != 1)
                 {
                     if (message == null)
                     {
@@ -451,10 +451,10 @@
         /// </summary>
         private static global::FallGuys.Store.Protocol.Client.Commands.Purchase.PurchaseBundleCommand Read(global::FallGuys.Store.Protocol.Client.Commands.Purchase.PurchaseBundleCommand command, global::ProtoBuf.ProtoReader reader)
         {
-            int num;
-            while ((num = reader.ReadFieldHeader()) > 0)
+            int field;
+            while ((field = reader.ReadFieldHeader()) > 0)
             {
-                if (num != 1)
+                if (field != 1)
                 {
                     if (command == null)
                     {
@@ -520,10 +520,10 @@
         /// </summary>
         private static global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Purchase.PurchaseBundleCommand> Read(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Purchase.PurchaseBundleCommand> message, global::ProtoBuf.ProtoReader reader)
         {
-            int num;
-            while ((num = reader.ReadFieldHeader()) > 0)
+            int field;
+            while ((field = reader.ReadFieldHeader()) > 0)
             {
-                if (num != 1)
+                if (field != 1)
                 {
                     if (message == null)
                     {
@@ -589,13 +589,13 @@
         /// </summary>
         private static global::FallGuys.Store.Protocol.Client.Commands.Purchase.PurchaseIapRegionPrice Read(global::FallGuys.Store.Protocol.Client.Commands.Purchase.PurchaseIapRegionPrice price, global::ProtoBuf.ProtoReader reader)
         {
-            int num;
-            while ((num = reader.ReadFieldHeader()) > 0)
+            int field;
+            while ((field = reader.ReadFieldHeader()) > 0)
             {
                 string text;
-                if (num != 1)
+                if (field != 1)
                 {
-                    if (num != 2)
+                    if (field != 2)
                     {
                         if (price == null)
                         {

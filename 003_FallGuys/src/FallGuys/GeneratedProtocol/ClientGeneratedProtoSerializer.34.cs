@@ -16,13 +16,13 @@ using ProtoBuf.Meta;
 		/// </summary>
 		private static Result<NoPaymentDto> Read( Result<NoPaymentDto> value, ProtoReader source )
 		{
-			int num;
-			while( (num = source.ReadFieldHeader()) > 0 )
+			int field;
+			while( (field = source.ReadFieldHeader()) > 0 )
 			{
 				SubItemToken token;
-				if( num != 1 )
+				if( field != 1 )
 				{
-					if( num != 2 )
+					if( field != 2 )
 					{
 						// The envelope is created lazily, the first time any field is seen, so an
 						// existing instance passed in by the caller is merged into rather than
@@ -135,13 +135,13 @@ using ProtoBuf.Meta;
 		/// </summary>
 		private static Result<PurchaseDto> Read( Result<PurchaseDto> value, ProtoReader source )
 		{
-			int num;
-			while( (num = source.ReadFieldHeader()) > 0 )
+			int field;
+			while( (field = source.ReadFieldHeader()) > 0 )
 			{
 				SubItemToken token;
-				if( num != 1 )
+				if( field != 1 )
 				{
-					if( num != 2 )
+					if( field != 2 )
 					{
 						if( value == null )
 						{
@@ -225,13 +225,13 @@ using ProtoBuf.Meta;
 		/// </summary>
 		private static Result<DebugGetAllSymphonyStoresByCurrencyQuery> Read( Result<DebugGetAllSymphonyStoresByCurrencyQuery> value, ProtoReader source )
 		{
-			int num;
-			while( (num = source.ReadFieldHeader()) > 0 )
+			int field;
+			while( (field = source.ReadFieldHeader()) > 0 )
 			{
 				SubItemToken token;
-				if( num != 1 )
+				if( field != 1 )
 				{
-					if( num != 2 )
+					if( field != 2 )
 					{
 						if( value == null )
 						{
@@ -313,13 +313,13 @@ using ProtoBuf.Meta;
 		/// </summary>
 		private static Result<DebugGetAllSymphonyStoresByDateQuery> Read( Result<DebugGetAllSymphonyStoresByDateQuery> value, ProtoReader source )
 		{
-			int num;
-			while( (num = source.ReadFieldHeader()) > 0 )
+			int field;
+			while( (field = source.ReadFieldHeader()) > 0 )
 			{
 				SubItemToken token;
-				if( num != 1 )
+				if( field != 1 )
 				{
-					if( num != 2 )
+					if( field != 2 )
 					{
 						if( value == null )
 						{
@@ -401,13 +401,13 @@ using ProtoBuf.Meta;
 		/// </summary>
 		private static Result<GetAllActiveStoresQuery> Read( Result<GetAllActiveStoresQuery> value, ProtoReader source )
 		{
-			int num;
-			while( (num = source.ReadFieldHeader()) > 0 )
+			int field;
+			while( (field = source.ReadFieldHeader()) > 0 )
 			{
 				SubItemToken token;
-				if( num != 1 )
+				if( field != 1 )
 				{
-					if( num != 2 )
+					if( field != 2 )
 					{
 						if( value == null )
 						{
@@ -489,13 +489,13 @@ using ProtoBuf.Meta;
 		/// </summary>
 		private static Result<GetAllSymphonyStoresQuery> Read( Result<GetAllSymphonyStoresQuery> value, ProtoReader source )
 		{
-			int num;
-			while( (num = source.ReadFieldHeader()) > 0 )
+			int field;
+			while( (field = source.ReadFieldHeader()) > 0 )
 			{
 				SubItemToken token;
-				if( num != 1 )
+				if( field != 1 )
 				{
-					if( num != 2 )
+					if( field != 2 )
 					{
 						if( value == null )
 						{

@@ -30,11 +30,11 @@ using Catapult.Services.Gateway.Protocol.Client;
 		/// </summary>
 		private static ContentUpdateNotification Read(ContentUpdateNotification body_, ProtoReader reader_)
 		{
-			int num;
-			while ((num = reader_.ReadFieldHeader()) > 0)
+			int field;
+			while ((field = reader_.ReadFieldHeader()) > 0)
 			{
 				string text;
-				if (num == 1)
+				if (field == 1)
 				{
 					if (body_ == null)
 					{
@@ -52,7 +52,7 @@ using Catapult.Services.Gateway.Protocol.Client;
 					if (text != null)
 						body_.ContentUrl = text;
 				}
-				else if (num == 2)
+				else if (field == 2)
 				{
 					if (body_ == null)
 					{
@@ -64,7 +64,7 @@ using Catapult.Services.Gateway.Protocol.Client;
 					if (text != null)
 						body_.ContentVersion = text;
 				}
-				else if (num == 3)
+				else if (field == 3)
 				{
 					if (body_ == null)
 					{
@@ -77,7 +77,7 @@ using Catapult.Services.Gateway.Protocol.Client;
 					bool forceClientUpgrade = reader_.ReadBoolean();
 					body_.ForceClientUpgrade = forceClientUpgrade;
 				}
-				else if (num == 4)
+				else if (field == 4)
 				{
 					if (body_ == null)
 					{
@@ -145,10 +145,10 @@ using Catapult.Services.Gateway.Protocol.Client;
 		/// </summary>
 		private static Message<ContentUpdateNotification> Read(Message<ContentUpdateNotification> body_, ProtoReader reader_)
 		{
-			int num;
-			while ((num = reader_.ReadFieldHeader()) > 0)
+			int field;
+			while ((field = reader_.ReadFieldHeader()) > 0)
 			{
-				if (num == 1)
+				if (field == 1)
 				{
 					if (body_ == null)
 					{
@@ -281,11 +281,11 @@ using Catapult.Services.Gateway.Protocol.Client;
 		/// </summary>
 		private static LogAnalyticsEventCommand Read(LogAnalyticsEventCommand message_, ProtoReader reader_)
 		{
-			int num;
-			while ((num = reader_.ReadFieldHeader()) > 0)
+			int field;
+			while ((field = reader_.ReadFieldHeader()) > 0)
 			{
 				string text;
-				if (num == 1)
+				if (field == 1)
 				{
 					if (message_ == null)
 					{
@@ -297,7 +297,7 @@ using Catapult.Services.Gateway.Protocol.Client;
 					if (text != null)
 						message_.EventType = text;
 				}
-				else if (num == 2)
+				else if (field == 2)
 				{
 					if (message_ == null)
 					{
@@ -309,7 +309,7 @@ using Catapult.Services.Gateway.Protocol.Client;
 					if (text != null)
 						message_.EventProperties = text;
 				}
-				else if (num == 3)
+				else if (field == 3)
 				{
 					if (message_ == null)
 					{
@@ -321,7 +321,7 @@ using Catapult.Services.Gateway.Protocol.Client;
 					if (text != null)
 						message_.AppVersion = text;
 				}
-				else if (num == 4)
+				else if (field == 4)
 				{
 					if (message_ == null)
 					{
@@ -333,7 +333,7 @@ using Catapult.Services.Gateway.Protocol.Client;
 					if (text != null)
 						message_.Platform = text;
 				}
-				else if (num == 5)
+				else if (field == 5)
 				{
 					if (message_ == null)
 					{
@@ -344,7 +344,7 @@ using Catapult.Services.Gateway.Protocol.Client;
 					int queueDuration = reader_.ReadInt32();
 					message_.QueueDuration = queueDuration;
 				}
-				else if (num == 6)
+				else if (field == 6)
 				{
 					if (message_ == null)
 					{
@@ -357,7 +357,7 @@ using Catapult.Services.Gateway.Protocol.Client;
 					DateTime clientTimeUtc = ProtoBuf.BclHelpers.ReadDateTime(reader_);
 					message_.ClientTimeUtc = clientTimeUtc;
 				}
-				else if (num == 7)
+				else if (field == 7)
 				{
 					if (message_ == null)
 					{
@@ -377,7 +377,7 @@ using Catapult.Services.Gateway.Protocol.Client;
 						message_.ClientTimeLocal = dateTimeOffsetSurrogate2;
 					}
 				}
-				else if (num == 8)
+				else if (field == 8)
 				{
 					if (message_ == null)
 					{
@@ -389,7 +389,7 @@ using Catapult.Services.Gateway.Protocol.Client;
 					if (text != null)
 						message_.EventId = text;
 				}
-				else if (num == 9)
+				else if (field == 9)
 				{
 					if (message_ == null)
 					{
@@ -401,7 +401,7 @@ using Catapult.Services.Gateway.Protocol.Client;
 					if (text != null)
 						message_.EventSource = text;
 				}
-				else if (num == 10)
+				else if (field == 10)
 				{
 					if (message_ == null)
 					{
@@ -413,7 +413,7 @@ using Catapult.Services.Gateway.Protocol.Client;
 					if (text != null)
 						message_.UserIdOverride = text;
 				}
-				else if (num == 11)
+				else if (field == 11)
 				{
 					if (message_ == null)
 					{
@@ -468,10 +468,10 @@ using Catapult.Services.Gateway.Protocol.Client;
 
 		private static Message<LogAnalyticsEventCommand> Read(Message<LogAnalyticsEventCommand> body_, ProtoReader reader_)
 		{
-			int num;
-			while ((num = reader_.ReadFieldHeader()) > 0)
+			int field;
+			while ((field = reader_.ReadFieldHeader()) > 0)
 			{
-				if (num == 1)
+				if (field == 1)
 				{
 					if (body_ == null)
 					{
@@ -545,10 +545,10 @@ using Catapult.Services.Gateway.Protocol.Client;
 		/// </summary>
 		private static LogAnalyticsEventsCommand Read(LogAnalyticsEventsCommand message_, ProtoReader reader_)
 		{
-			int num;
-			while ((num = reader_.ReadFieldHeader()) > 0)
+			int field;
+			while ((field = reader_.ReadFieldHeader()) > 0)
 			{
-				if (num == 1)
+				if (field == 1)
 				{
 					if (message_ == null)
 					{
@@ -636,10 +636,10 @@ using Catapult.Services.Gateway.Protocol.Client;
 
 		private static Message<LogAnalyticsEventsCommand> Read(Message<LogAnalyticsEventsCommand> body_, ProtoReader reader_)
 		{
-			int num;
-			while ((num = reader_.ReadFieldHeader()) > 0)
+			int field;
+			while ((field = reader_.ReadFieldHeader()) > 0)
 			{
-				if (num == 1)
+				if (field == 1)
 				{
 					if (body_ == null)
 					{

@@ -37,10 +37,10 @@
         }
         private static FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesQuery Read(FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesQuery instance, ProtoReader source)
         {
-            int num;
-            while ((num = source.ReadFieldHeader()) > 0)
+            int field;
+            while ((field = source.ReadFieldHeader()) > 0)
             {
-                switch (num)
+                switch (field)
                 {
                     case 1:
                         if ((instance == null))
@@ -119,10 +119,10 @@
         }
         private static Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesQuery> Read(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesQuery> instance, ProtoReader source)
         {
-            int num;
-            while ((num = source.ReadFieldHeader()) > 0)
+            int field;
+            while ((field = source.ReadFieldHeader()) > 0)
             {
-                switch (num)
+                switch (field)
                 {
                     case 1:
                         if ((instance == null))
@@ -196,10 +196,10 @@
         }
         private static FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesResponse Read(FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesResponse instance, ProtoReader source)
         {
-            int num;
-            while ((num = source.ReadFieldHeader()) > 0)
+            int field;
+            while ((field = source.ReadFieldHeader()) > 0)
             {
-                switch (num)
+                switch (field)
                 {
                     case 1:
                         if ((instance == null))
@@ -219,7 +219,7 @@
                         // already consumed, then keeps going only while TryReadFieldHeader sees
                         // that same number again. Field 1 repeated three times in a row yields
                         // three Add calls in one pass through this case.
-                        int num3 = source.FieldNumber;
+                        int fieldNumber = source.FieldNumber;
                         do
                         {
                             System.Collections.Generic.List<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto> val116 = val113;
@@ -233,7 +233,7 @@
                             ProtoReader.EndSubItem(token2, source);
                             val116.Add(val117);
                         }
-                        while (source.TryReadFieldHeader(num3));
+                        while (source.TryReadFieldHeader(fieldNumber));
                         // When the instance already owned a list, elements were appended to it in
                         // place, so nothing needs assigning; only a freshly created list is stored
                         // back. This means a list split across two non-adjacent runs of field 1 is
@@ -276,10 +276,10 @@
         }
         private static Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesResponse> Read(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesResponse> instance, ProtoReader source)
         {
-            int num;
-            while ((num = source.ReadFieldHeader()) > 0)
+            int field;
+            while ((field = source.ReadFieldHeader()) > 0)
             {
-                switch (num)
+                switch (field)
                 {
                     case 1:
                         if ((instance == null))
@@ -346,10 +346,10 @@
         }
         private static FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto Read(FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto instance, ProtoReader source)
         {
-            int num;
-            while ((num = source.ReadFieldHeader()) > 0)
+            int field;
+            while ((field = source.ReadFieldHeader()) > 0)
             {
-                switch (num)
+                switch (field)
                 {
                     case 1:
                         if ((instance == null))
@@ -428,10 +428,10 @@
         }
         private static Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto> Read(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto> instance, ProtoReader source)
         {
-            int num;
-            while ((num = source.ReadFieldHeader()) > 0)
+            int field;
+            while ((field = source.ReadFieldHeader()) > 0)
             {
-                switch (num)
+                switch (field)
                 {
                     case 1:
                         if ((instance == null))

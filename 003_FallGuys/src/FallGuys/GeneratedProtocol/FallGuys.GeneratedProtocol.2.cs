@@ -10,11 +10,11 @@
         /// </summary>
         private static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.ShowSelector.ActiveShowsDto> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.ShowSelector.ActiveShowsDto> initial, global::ProtoBuf.ProtoReader reader)
         {
-            int num;
+            int field;
             // ReadFieldHeader returns 0 at the end of the current message or sub-item, which ends
             // the loop. A field number that repeats is read again and merges into the value
             // already held.
-            while ((num = reader.ReadFieldHeader()) > 0)
+            while ((field = reader.ReadFieldHeader()) > 0)
             {
                 // The envelope is created only once a field has been seen. An empty message falls
                 // through to the check after the loop instead.
@@ -30,7 +30,7 @@
                     // envelope could not resolve.
                     global::ProtoBuf.ProtoReader.NoteObject(initial, reader);
                 }
-                switch (num)
+                switch (field)
                 {
                     case 1:
                         {
@@ -112,8 +112,8 @@
         /// </summary>
         private static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.ShowSelector.GetActiveShowsQuery> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.ShowSelector.GetActiveShowsQuery> initial, global::ProtoBuf.ProtoReader reader)
         {
-            int num;
-            while ((num = reader.ReadFieldHeader()) > 0)
+            int field;
+            while ((field = reader.ReadFieldHeader()) > 0)
             {
                 if (initial is null)
                 {
@@ -122,7 +122,7 @@
                     // in the other readers.
                     global::ProtoBuf.ProtoReader.NoteObject(initial, reader);
                 }
-                switch (num)
+                switch (field)
                 {
                     case 1:
                         {
@@ -183,15 +183,15 @@
         /// </summary>
         private static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.ShowSelector.ShowDto> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.ShowSelector.ShowDto> initial, global::ProtoBuf.ProtoReader reader)
         {
-            int num;
-            while ((num = reader.ReadFieldHeader()) > 0)
+            int field;
+            while ((field = reader.ReadFieldHeader()) > 0)
             {
                 if (initial is null)
                 {
                     initial = (Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.ShowSelector.ShowDto>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.ShowSelector.ShowDto>));
                     global::ProtoBuf.ProtoReader.NoteObject(initial, reader);
                 }
-                switch (num)
+                switch (field)
                 {
                     case 1:
                         {
@@ -251,15 +251,15 @@
         /// </summary>
         private static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Settings.ConfigureSettingsCommand> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Settings.ConfigureSettingsCommand> initial, global::ProtoBuf.ProtoReader reader)
         {
-            int num;
-            while ((num = reader.ReadFieldHeader()) > 0)
+            int field;
+            while ((field = reader.ReadFieldHeader()) > 0)
             {
                 if (initial is null)
                 {
                     initial = (Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Settings.ConfigureSettingsCommand>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Settings.ConfigureSettingsCommand>));
                     global::ProtoBuf.ProtoReader.NoteObject(initial, reader);
                 }
-                switch (num)
+                switch (field)
                 {
                     case 1:
                         {
@@ -318,15 +318,15 @@
         /// </summary>
         private static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Settings.DeleteSettingsCommand> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Settings.DeleteSettingsCommand> initial, global::ProtoBuf.ProtoReader reader)
         {
-            int num;
-            while ((num = reader.ReadFieldHeader()) > 0)
+            int field;
+            while ((field = reader.ReadFieldHeader()) > 0)
             {
                 if (initial is null)
                 {
                     initial = (Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Settings.DeleteSettingsCommand>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Settings.DeleteSettingsCommand>));
                     global::ProtoBuf.ProtoReader.NoteObject(initial, reader);
                 }
-                switch (num)
+                switch (field)
                 {
                     case 1:
                         {
@@ -386,15 +386,15 @@
         /// </summary>
         private static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Settings.GetAllSettingsQuery> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Settings.GetAllSettingsQuery> initial, global::ProtoBuf.ProtoReader reader)
         {
-            int num;
-            while ((num = reader.ReadFieldHeader()) > 0)
+            int field;
+            while ((field = reader.ReadFieldHeader()) > 0)
             {
                 if (initial is null)
                 {
                     initial = (Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Settings.GetAllSettingsQuery>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Settings.GetAllSettingsQuery>));
                     global::ProtoBuf.ProtoReader.NoteObject(initial, reader);
                 }
-                switch (num)
+                switch (field)
                 {
                     case 1:
                         {
@@ -454,15 +454,15 @@
         /// </summary>
         private static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Settings.SettingsDto> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Settings.SettingsDto> initial, global::ProtoBuf.ProtoReader reader)
         {
-            int num;
-            while ((num = reader.ReadFieldHeader()) > 0)
+            int field;
+            while ((field = reader.ReadFieldHeader()) > 0)
             {
                 if (initial is null)
                 {
                     initial = (Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Settings.SettingsDto>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Settings.SettingsDto>));
                     global::ProtoBuf.ProtoReader.NoteObject(initial, reader);
                 }
-                switch (num)
+                switch (field)
                 {
                     case 1:
                         {

@@ -42,12 +42,12 @@ using System;
         /// </summary>
         private static Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Retrieve.GetReceiptsQuery> Read(Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Retrieve.GetReceiptsQuery> obj, ProtoBuf.ProtoReader source)
         {
-            int num;
+            int field;
             // ReadFieldHeader returns 0 at the end of the current message or sub-item, which ends
             // the loop.
-            while ((num = source.ReadFieldHeader()) > 0)
+            while ((field = source.ReadFieldHeader()) > 0)
             {
-                switch (num)
+                switch (field)
                 {
                 case 1:
                 {
@@ -147,10 +147,10 @@ using System;
     /// </summary>
     private static Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Retrieve.GetStorefrontByIdQuery> Read(Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Retrieve.GetStorefrontByIdQuery> obj, ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
             case 1:
             {
@@ -235,10 +235,10 @@ private static void Write(Catapult.Protocol.Result<FallGuys.Store.Protocol.Clien
 /// </summary>
 private static Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Retrieve.GetStoreQuery> Read(Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Retrieve.GetStoreQuery> obj, ProtoBuf.ProtoReader source)
 {
-    int num;
-    while ((num = source.ReadFieldHeader()) > 0)
+    int field;
+    while ((field = source.ReadFieldHeader()) > 0)
     {
-        switch (num)
+        switch (field)
         {
         case 1:
         {
@@ -322,10 +322,10 @@ ProtoBuf.ProtoWriter.EndSubItem(sub, dest);
 /// </summary>
 private static Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Refunds.Steam.StoreItem> Read(Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Refunds.Steam.StoreItem> obj, ProtoBuf.ProtoReader source)
 {
-int num;
-while ((num = source.ReadFieldHeader()) > 0)
+int field;
+while ((field = source.ReadFieldHeader()) > 0)
 {
-switch (num)
+switch (field)
 {
 case 1:
 {
@@ -412,10 +412,10 @@ ProtoBuf.ProtoWriter.EndSubItem(sub, dest);
 /// </summary>
 private static Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.AndroidReceiptPaymentOption> Read(Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.AndroidReceiptPaymentOption> obj, ProtoBuf.ProtoReader source)
 {
-int num;
-while ((num = source.ReadFieldHeader()) > 0)
+int field;
+while ((field = source.ReadFieldHeader()) > 0)
 {
-switch (num)
+switch (field)
 {
 case 1:
 {
@@ -505,10 +505,10 @@ ProtoBuf.ProtoWriter.EndSubItem(sub, dest);
 /// </summary>
 private static Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.AppleReceiptPaymentOption> Read(Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.AppleReceiptPaymentOption> obj, ProtoBuf.ProtoReader source)
 {
-int num;
-while ((num = source.ReadFieldHeader()) > 0)
+int field;
+while ((field = source.ReadFieldHeader()) > 0)
 {
-switch (num)
+switch (field)
 {
 case 1:
 {

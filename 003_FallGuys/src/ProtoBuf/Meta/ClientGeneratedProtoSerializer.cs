@@ -19,9 +19,9 @@
             }
         }
         private static Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.GetProfileQuery> Read(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.GetProfileQuery> obj, ProtoBuf.ProtoReader source) {
-            int num;
-            while ((num = source.ReadFieldHeader()) > 0) {
-                if (num != 1) {
+            int fieldNumber;
+            while ((fieldNumber = source.ReadFieldHeader()) > 0) {
+                if (fieldNumber != 1) {
                     if (obj == null) {
                         obj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.GetProfileQuery>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.GetProfileQuery>));
                         ProtoBuf.ProtoReader.NoteObject(obj, source);
@@ -63,9 +63,9 @@
             ProtoBuf.ProtoWriter.WriteInt32((int) field, dest);
         }
         private static FallGuys.Player.Protocol.Client.Profile.GetRandomNameQuery Read(FallGuys.Player.Protocol.Client.Profile.GetRandomNameQuery obj, ProtoBuf.ProtoReader source) {
-            int num;
-            while ((num = source.ReadFieldHeader()) > 0) {
-                if (num != 1) {
+            int fieldNumber;
+            while ((fieldNumber = source.ReadFieldHeader()) > 0) {
+                if (fieldNumber != 1) {
                     if (obj == null) {
                         obj = (FallGuys.Player.Protocol.Client.Profile.GetRandomNameQuery) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Profile.GetRandomNameQuery));
                         ProtoBuf.ProtoReader.NoteObject(obj, source);
@@ -102,9 +102,9 @@
             }
         }
         private static Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.GetRandomNameQuery> Read(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.GetRandomNameQuery> obj, ProtoBuf.ProtoReader source) {
-            int num;
-            while ((num = source.ReadFieldHeader()) > 0) {
-                if (num != 1) {
+            int fieldNumber;
+            while ((fieldNumber = source.ReadFieldHeader()) > 0) {
+                if (fieldNumber != 1) {
                     if (obj == null) {
                         obj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.GetRandomNameQuery>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.GetRandomNameQuery>));
                         ProtoBuf.ProtoReader.NoteObject(obj, source);
@@ -163,13 +163,13 @@
         /// FirstSegmentIndex at 9.
         /// </summary>
         private static FallGuys.Player.Protocol.Client.Profile.PlayerNameDto Read(FallGuys.Player.Protocol.Client.Profile.PlayerNameDto obj, ProtoBuf.ProtoReader source) {
-            int num;
-            while ((num = source.ReadFieldHeader()) > 0) {
-                if (num != 1) {
-                    if (num != 2) {
-                        if (num != 3) {
-                            if (num != 4) {
-                                if (num != 5) {
+            int fieldNumber;
+            while ((fieldNumber = source.ReadFieldHeader()) > 0) {
+                if (fieldNumber != 1) {
+                    if (fieldNumber != 2) {
+                        if (fieldNumber != 3) {
+                            if (fieldNumber != 4) {
+                                if (fieldNumber != 5) {
                                     // The target object is created lazily on the first field, even
                                     // an unknown one, using GetUninitializedObject, so no
                                     // constructor runs and field initializers are not applied.
@@ -252,9 +252,9 @@
             }
         }
         private static Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.PlayerNameDto> Read(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.PlayerNameDto> obj, ProtoBuf.ProtoReader source) {
-            int num;
-            while ((num = source.ReadFieldHeader()) > 0) {
-                if (num != 1) {
+            int fieldNumber;
+            while ((fieldNumber = source.ReadFieldHeader()) > 0) {
+                if (fieldNumber != 1) {
                     if (obj == null) {
                         obj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.PlayerNameDto>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.PlayerNameDto>));
                         ProtoBuf.ProtoReader.NoteObject(obj, source);
@@ -305,9 +305,9 @@
             ProtoBuf.ProtoWriter.WriteInt32((int) field, dest);
         }
         private static Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage> Read(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage> obj, ProtoBuf.ProtoReader source) {
-            int num;
-            while ((num = source.ReadFieldHeader()) > 0) {
-                if (num != 1) {
+            int fieldNumber;
+            while ((fieldNumber = source.ReadFieldHeader()) > 0) {
+                if (fieldNumber != 1) {
                     if (obj == null) {
                         obj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage>));
                         ProtoBuf.ProtoReader.NoteObject(obj, source);
@@ -397,14 +397,14 @@
             ProtoBuf.ProtoWriter.WriteBoolean(field6, dest);
         }
         private static FallGuys.Player.Protocol.Client.Profile.ProfileDto Read(FallGuys.Player.Protocol.Client.Profile.ProfileDto obj, ProtoBuf.ProtoReader source) {
-            int num;
-            while ((num = source.ReadFieldHeader()) > 0) {
-                if (num != 1) {
-                    if (num != 3) {
-                        if (num != 4) {
-                            if (num != 5) {
-                                if (num != 6) {
-                                    if (num != 7) {
+            int fieldNumber;
+            while ((fieldNumber = source.ReadFieldHeader()) > 0) {
+                if (fieldNumber != 1) {
+                    if (fieldNumber != 3) {
+                        if (fieldNumber != 4) {
+                            if (fieldNumber != 5) {
+                                if (fieldNumber != 6) {
+                                    if (fieldNumber != 7) {
                                         if (obj == null) {
                                             obj = (FallGuys.Player.Protocol.Client.Profile.ProfileDto) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Profile.ProfileDto));
                                             ProtoBuf.ProtoReader.NoteObject(obj, source);

@@ -14,12 +14,12 @@ using Catapult.Protocol.Internal;
 		/// </summary>
 		private static Result<AddIdentityRequest> Read(Result<AddIdentityRequest> instance, ProtoReader source)
 		{
-			int num;
+			int field;
 			// ReadFieldHeader returns zero at the end of the current message or sub-item, which
 			// ends the loop; field numbers are always positive, so zero cannot be a real field.
-			while ((num = source.ReadFieldHeader()) > 0)
+			while ((field = source.ReadFieldHeader()) > 0)
 			{
-				if (num == 1)
+				if (field == 1)
 				{
 					if (instance == null)
 					{
@@ -49,7 +49,7 @@ using Catapult.Protocol.Internal;
 						instance.Body = addIdentityRequest2;
 					}
 				}
-				else if (num == 2)
+				else if (field == 2)
 				{
 					if (instance == null)
 					{
@@ -134,10 +134,10 @@ using Catapult.Protocol.Internal;
 		/// </summary>
 		private static Result<AuthenticateRequest> Read(Result<AuthenticateRequest> instance, ProtoReader source)
 		{
-			int num;
-			while ((num = source.ReadFieldHeader()) > 0)
+			int field;
+			while ((field = source.ReadFieldHeader()) > 0)
 			{
-				if (num == 1)
+				if (field == 1)
 				{
 					if (instance == null)
 					{
@@ -155,7 +155,7 @@ using Catapult.Protocol.Internal;
 						instance.Body = authenticateRequest2;
 					}
 				}
-				else if (num == 2)
+				else if (field == 2)
 				{
 					if (instance == null)
 					{
@@ -223,10 +223,10 @@ using Catapult.Protocol.Internal;
 		/// </summary>
 		private static Result<CreateAccountRequest> Read(Result<CreateAccountRequest> instance, ProtoReader source)
 		{
-			int num;
-			while ((num = source.ReadFieldHeader()) > 0)
+			int field;
+			while ((field = source.ReadFieldHeader()) > 0)
 			{
-				if (num == 1)
+				if (field == 1)
 				{
 					if (instance == null)
 					{
@@ -244,7 +244,7 @@ using Catapult.Protocol.Internal;
 						instance.Body = createAccountRequest2;
 					}
 				}
-				else if (num == 2)
+				else if (field == 2)
 				{
 					if (instance == null)
 					{
@@ -312,10 +312,10 @@ using Catapult.Protocol.Internal;
 		/// </summary>
 		private static Result<ForgetAccountRequest> Read(Result<ForgetAccountRequest> instance, ProtoReader source)
 		{
-			int num;
-			while ((num = source.ReadFieldHeader()) > 0)
+			int field;
+			while ((field = source.ReadFieldHeader()) > 0)
 			{
-				if (num == 1)
+				if (field == 1)
 				{
 					if (instance == null)
 					{
@@ -333,7 +333,7 @@ using Catapult.Protocol.Internal;
 						instance.Body = forgetAccountRequest2;
 					}
 				}
-				else if (num == 2)
+				else if (field == 2)
 				{
 					if (instance == null)
 					{
@@ -401,10 +401,10 @@ using Catapult.Protocol.Internal;
 		/// </summary>
 		private static Result<LoginRequest> Read(Result<LoginRequest> instance, ProtoReader source)
 		{
-			int num;
-			while ((num = source.ReadFieldHeader()) > 0)
+			int field;
+			while ((field = source.ReadFieldHeader()) > 0)
 			{
-				if (num == 1)
+				if (field == 1)
 				{
 					if (instance == null)
 					{
@@ -422,7 +422,7 @@ using Catapult.Protocol.Internal;
 						instance.Body = loginRequest2;
 					}
 				}
-				else if (num == 2)
+				else if (field == 2)
 				{
 					if (instance == null)
 					{
@@ -490,10 +490,10 @@ using Catapult.Protocol.Internal;
 		/// </summary>
 		private static Result<LookupAccountRequest> Read(Result<LookupAccountRequest> instance, ProtoReader source)
 		{
-			int num;
-			while ((num = source.ReadFieldHeader()) > 0)
+			int field;
+			while ((field = source.ReadFieldHeader()) > 0)
 			{
-				if (num == 1)
+				if (field == 1)
 				{
 					if (instance == null)
 					{
@@ -511,7 +511,7 @@ using Catapult.Protocol.Internal;
 						instance.Body = lookupAccountRequest2;
 					}
 				}
-				else if (num == 2)
+				else if (field == 2)
 				{
 					if (instance == null)
 					{

@@ -11,13 +11,13 @@
         /// Result, even from an empty message.
         /// </summary>
         private static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Cosmetics.PatternDto> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Cosmetics.PatternDto> value, ProtoBuf.ProtoReader source) {
-            int num;
+            int field;
             // ReadFieldHeader returns 0 at the end of the enclosing sub-item or stream, and that
             // ends the loop. Field numbers 1 and 2 here must match the ones the Write methods
             // emit.
-            while ((num = source.ReadFieldHeader()) > 0) {
+            while ((field = source.ReadFieldHeader()) > 0) {
                 ProtoBuf.SubItemToken token;
-                switch (num) {
+                switch (field) {
                     case 1:
                         if ((value == null)) {
                             // GetUninitializedObject skips every constructor, so no field
@@ -135,10 +135,10 @@
         /// Error both null.
         /// </summary>
         private static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Cosmetics.PlinthDto> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Cosmetics.PlinthDto> value, ProtoBuf.ProtoReader source) {
-            int num;
-            while ((num = source.ReadFieldHeader()) > 0) {
+            int field;
+            while ((field = source.ReadFieldHeader()) > 0) {
                 ProtoBuf.SubItemToken token;
-                switch (num) {
+                switch (field) {
                     case 1:
                         if ((value == null)) {
                             Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Cosmetics.PlinthDto> newRef = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Cosmetics.PlinthDto>)(ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Cosmetics.PlinthDto>))));
@@ -224,10 +224,10 @@
         /// instance. Missing fields stay null, and repeated fields merge into what is already set.
         /// </summary>
         private static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Cosmetics.PunchlineDto> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Cosmetics.PunchlineDto> value, ProtoBuf.ProtoReader source) {
-            int num;
-            while ((num = source.ReadFieldHeader()) > 0) {
+            int field;
+            while ((field = source.ReadFieldHeader()) > 0) {
                 ProtoBuf.SubItemToken token;
-                switch (num) {
+                switch (field) {
                     case 1:
                         if ((value == null)) {
                             Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Cosmetics.PunchlineDto> newRef = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Cosmetics.PunchlineDto>)(ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Cosmetics.PunchlineDto>))));
@@ -310,10 +310,10 @@
         /// fills Error and other fields are skipped. The return value is never null.
         /// </summary>
         private static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Cosmetics.UpdateFavouriteCosmeticsCommand> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Cosmetics.UpdateFavouriteCosmeticsCommand> value, ProtoBuf.ProtoReader source) {
-            int num;
-            while ((num = source.ReadFieldHeader()) > 0) {
+            int field;
+            while ((field = source.ReadFieldHeader()) > 0) {
                 ProtoBuf.SubItemToken token;
-                switch (num) {
+                switch (field) {
                     case 1:
                         if ((value == null)) {
                             Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Cosmetics.UpdateFavouriteCosmeticsCommand> newRef = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Cosmetics.UpdateFavouriteCosmeticsCommand>)(ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Cosmetics.UpdateFavouriteCosmeticsCommand>))));
@@ -398,10 +398,10 @@
         /// readers. An empty message still returns a Result whose Body and Error are null.
         /// </summary>
         private static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Cosmetics.UpperCostumePieceDto> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Cosmetics.UpperCostumePieceDto> value, ProtoBuf.ProtoReader source) {
-            int num;
-            while ((num = source.ReadFieldHeader()) > 0) {
+            int field;
+            while ((field = source.ReadFieldHeader()) > 0) {
                 ProtoBuf.SubItemToken token;
-                switch (num) {
+                switch (field) {
                     case 1:
                         if ((value == null)) {
                             Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Cosmetics.UpperCostumePieceDto> newRef = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Cosmetics.UpperCostumePieceDto>)(ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Cosmetics.UpperCostumePieceDto>))));
@@ -487,10 +487,10 @@
         /// constructor.
         /// </summary>
         private static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.AdminPlayerCompensationDto> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.AdminPlayerCompensationDto> value, ProtoBuf.ProtoReader source) {
-            int num;
-            while ((num = source.ReadFieldHeader()) > 0) {
+            int field;
+            while ((field = source.ReadFieldHeader()) > 0) {
                 ProtoBuf.SubItemToken token;
-                switch (num) {
+                switch (field) {
                     case 1:
                         if ((value == null)) {
                             Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.AdminPlayerCompensationDto> newRef = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.AdminPlayerCompensationDto>)(ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.AdminPlayerCompensationDto>))));

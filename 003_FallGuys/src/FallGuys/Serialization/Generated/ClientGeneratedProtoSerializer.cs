@@ -15,9 +15,9 @@ using System;
         /// handled.
         /// </summary>
         private static Result<TryRefreshChallengesCommand> Read(Result<TryRefreshChallengesCommand> instance, ProtoReader source) {
-            int num;
-            while ((num = source.ReadFieldHeader()) > 0) {
-                switch (num) {
+            int field;
+            while ((field = source.ReadFieldHeader()) > 0) {
+                switch (field) {
                     case 1:
                         if (instance == null) {
                             // The envelope is created without running any constructor, so any
@@ -120,9 +120,9 @@ using System;
         /// merge rules as the TryRefreshChallengesCommand reader above.
         /// </summary>
         private static Result<CheckAmazonEntitlementsCommand> Read(Result<CheckAmazonEntitlementsCommand> instance, ProtoReader source) {
-            int num;
-            while ((num = source.ReadFieldHeader()) > 0) {
-                switch (num) {
+            int field;
+            while ((field = source.ReadFieldHeader()) > 0) {
+                switch (field) {
                     case 1:
                         if (instance == null) {
                             instance = (Result<CheckAmazonEntitlementsCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Result<CheckAmazonEntitlementsCommand>));
@@ -195,9 +195,9 @@ using System;
         /// field numbers in step with the matching Write.
         /// </summary>
         private static Result<AchievementDto> Read(Result<AchievementDto> instance, ProtoReader source) {
-            int num;
-            while ((num = source.ReadFieldHeader()) > 0) {
-                switch (num) {
+            int field;
+            while ((field = source.ReadFieldHeader()) > 0) {
+                switch (field) {
                     case 1:
                         if (instance == null) {
                             instance = (Result<AchievementDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Result<AchievementDto>));
@@ -269,9 +269,9 @@ using System;
         /// above.
         /// </summary>
         private static Result<AchievementProgressDto> Read(Result<AchievementProgressDto> instance, ProtoReader source) {
-            int num;
-            while ((num = source.ReadFieldHeader()) > 0) {
-                switch (num) {
+            int field;
+            while ((field = source.ReadFieldHeader()) > 0) {
+                switch (field) {
                     case 1:
                         if (instance == null) {
                             instance = (Result<AchievementProgressDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Result<AchievementProgressDto>));
@@ -341,9 +341,9 @@ using System;
         /// skip rules.
         /// </summary>
         private static Result<AchievementsCompletedNotificationDto> Read(Result<AchievementsCompletedNotificationDto> instance, ProtoReader source) {
-            int num;
-            while ((num = source.ReadFieldHeader()) > 0) {
-                switch (num) {
+            int field;
+            while ((field = source.ReadFieldHeader()) > 0) {
+                switch (field) {
                     case 1:
                         if (instance == null) {
                             instance = (Result<AchievementsCompletedNotificationDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Result<AchievementsCompletedNotificationDto>));
@@ -412,9 +412,9 @@ using System;
         /// Reader for the AchievementsDto envelope, with the same merge and skip rules.
         /// </summary>
         private static Result<AchievementsDto> Read(Result<AchievementsDto> instance, ProtoReader source) {
-            int num;
-            while ((num = source.ReadFieldHeader()) > 0) {
-                switch (num) {
+            int field;
+            while ((field = source.ReadFieldHeader()) > 0) {
+                switch (field) {
                     case 1:
                         if (instance == null) {
                             instance = (Result<AchievementsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Result<AchievementsDto>));

@@ -30,10 +30,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 	}
 	private static Message<DateTimeOffsetSurrogate> Read(Message<DateTimeOffsetSurrogate> messageAccumulator, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			switch (num)
+			switch (field)
 			{
 				case 1:
 				{
@@ -115,10 +115,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 	}
 	private static MessageBatch Read(MessageBatch messageAccumulator, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			switch (num)
+			switch (field)
 			{
 				case 1:
 				{
@@ -200,10 +200,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 	}
 	private static Message<MessageBatch> Read(Message<MessageBatch> messageAccumulator, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			switch (num)
+			switch (field)
 			{
 				case 1:
 				{
@@ -284,10 +284,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 	}
 	private static ErrorDescription Read(ErrorDescription messageAccumulator, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			switch (num)
+			switch (field)
 			{
 				case 1:
 				{
@@ -401,10 +401,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 	}
 	private static Message<ErrorDescription> Read(Message<ErrorDescription> messageAccumulator, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			switch (num)
+			switch (field)
 			{
 				case 1:
 				{
@@ -485,10 +485,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 	}
 	private static ErrorDetails Read(ErrorDetails messageAccumulator, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			switch (num)
+			switch (field)
 			{
 				case 1:
 				{
@@ -603,10 +603,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 	}
 	private static Message<ErrorDetails> Read(Message<ErrorDetails> messageAccumulator, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			switch (num)
+			switch (field)
 			{
 				case 1:
 				{
@@ -680,10 +680,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 	/// </summary>
 	private static Result<ContentTargeting> Read(Result<ContentTargeting> messageAccumulator, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			switch (num)
+			switch (field)
 			{
 				case 1:
 				{

@@ -14,15 +14,15 @@ using ProtoBuf.Meta;
         /// </summary>
         private static Catapult.Protocol.Result<ReceiptsDto> Read(Catapult.Protocol.Result<ReceiptsDto> result, ProtoBuf.ProtoReader reader)
 		{
-			int num;
+			int field;
 			// A field header of zero or less marks the end of the current message or sub-item,
 			// which ends the loop.
-			while ((num = reader.ReadFieldHeader()) > 0)
+			while ((field = reader.ReadFieldHeader()) > 0)
 			{
 				ProtoBuf.SubItemToken token;
-				if (num != 1)
+				if (field != 1)
 				{
-					if (num != 2)
+					if (field != 2)
 					{
 						// The envelope is created even for a skipped field, so a message made only
 						// of unknown fields still yields an object rather than null.
@@ -142,13 +142,13 @@ using ProtoBuf.Meta;
         /// </summary>
         private static Catapult.Protocol.Result<StoreBundleDto> Read(Catapult.Protocol.Result<StoreBundleDto> result, ProtoBuf.ProtoReader reader)
 		{
-			int num;
-			while ((num = reader.ReadFieldHeader()) > 0)
+			int field;
+			while ((field = reader.ReadFieldHeader()) > 0)
 			{
 				ProtoBuf.SubItemToken token;
-				if (num != 1)
+				if (field != 1)
 				{
-					if (num != 2)
+					if (field != 2)
 					{
 						// The envelope is created before the skip, so input made only of unknown
 						// fields still returns an object.
@@ -249,13 +249,13 @@ using ProtoBuf.Meta;
         /// </summary>
         private static Catapult.Protocol.Result<StoreBundleItemDto> Read(Catapult.Protocol.Result<StoreBundleItemDto> result, ProtoBuf.ProtoReader reader)
 		{
-			int num;
-			while ((num = reader.ReadFieldHeader()) > 0)
+			int field;
+			while ((field = reader.ReadFieldHeader()) > 0)
 			{
 				ProtoBuf.SubItemToken token;
-				if (num != 1)
+				if (field != 1)
 				{
-					if (num != 2)
+					if (field != 2)
 					{
 						if (result == null)
 						{
@@ -348,13 +348,13 @@ using ProtoBuf.Meta;
         /// </summary>
         private static Catapult.Protocol.Result<StoreBundleRewardDto> Read(Catapult.Protocol.Result<StoreBundleRewardDto> result, ProtoBuf.ProtoReader reader)
 		{
-			int num;
-			while ((num = reader.ReadFieldHeader()) > 0)
+			int field;
+			while ((field = reader.ReadFieldHeader()) > 0)
 			{
 				ProtoBuf.SubItemToken token;
-				if (num != 1)
+				if (field != 1)
 				{
-					if (num != 2)
+					if (field != 2)
 					{
 						if (result == null)
 						{
@@ -447,13 +447,13 @@ using ProtoBuf.Meta;
         /// </summary>
         private static Catapult.Protocol.Result<StoreDto> Read(Catapult.Protocol.Result<StoreDto> result, ProtoBuf.ProtoReader reader)
 		{
-			int num;
-			while ((num = reader.ReadFieldHeader()) > 0)
+			int field;
+			while ((field = reader.ReadFieldHeader()) > 0)
 			{
 				ProtoBuf.SubItemToken token;
-				if (num != 1)
+				if (field != 1)
 				{
-					if (num != 2)
+					if (field != 2)
 					{
 						if (result == null)
 						{
@@ -546,13 +546,13 @@ using ProtoBuf.Meta;
         /// </summary>
         private static Catapult.Protocol.Result<StoresDto> Read(Catapult.Protocol.Result<StoresDto> result, ProtoBuf.ProtoReader reader)
 		{
-			int num;
-			while ((num = reader.ReadFieldHeader()) > 0)
+			int field;
+			while ((field = reader.ReadFieldHeader()) > 0)
 			{
 				ProtoBuf.SubItemToken token;
-				if (num != 1)
+				if (field != 1)
 				{
-					if (num != 2)
+					if (field != 2)
 					{
 						if (result == null)
 						{
@@ -643,13 +643,13 @@ using ProtoBuf.Meta;
         /// </summary>
         private static Catapult.Protocol.Result<StoreSectionDto> Read(Catapult.Protocol.Result<StoreSectionDto> result, ProtoBuf.ProtoReader reader)
 		{
-			int num;
-			while ((num = reader.ReadFieldHeader()) > 0)
+			int field;
+			while ((field = reader.ReadFieldHeader()) > 0)
 			{
 				ProtoBuf.SubItemToken token;
-				if (num != 1)
+				if (field != 1)
 				{
-					if (num != 2)
+					if (field != 2)
 					{
 						if (result == null)
 						{

@@ -17,10 +17,10 @@ using FallGuys.Player.Protocol.Client.Challenges;
         /// </summary>
         private static DebugRefreshChallengeGroupsCommand Read(DebugRefreshChallengeGroupsCommand obj, ProtoReader reader)
         {
-            int num;
-            while ((num = reader.ReadFieldHeader()) > 0)
+            int fieldNumber;
+            while ((fieldNumber = reader.ReadFieldHeader()) > 0)
             {
-                switch (num)
+                switch (fieldNumber)
                 {
                     case 1:
                     {
@@ -108,10 +108,10 @@ using FallGuys.Player.Protocol.Client.Challenges;
         /// </summary>
         private static Message<DebugRefreshChallengeGroupsCommand> Read(Message<DebugRefreshChallengeGroupsCommand> obj, ProtoReader reader)
         {
-            int num;
-            while ((num = reader.ReadFieldHeader()) > 0)
+            int field;
+            while ((field = reader.ReadFieldHeader()) > 0)
             {
-                switch (num)
+                switch (field)
                 {
                     case 1:
                     {
@@ -165,10 +165,10 @@ using FallGuys.Player.Protocol.Client.Challenges;
         }
         private static DebugResetChallengeProgressByIdCommand Read(DebugResetChallengeProgressByIdCommand obj, ProtoReader reader)
         {
-            int num;
-            while ((num = reader.ReadFieldHeader()) > 0)
+            int field;
+            while ((field = reader.ReadFieldHeader()) > 0)
             {
-                switch (num)
+                switch (field)
                 {
                     case 1:
                     {
@@ -216,10 +216,10 @@ using FallGuys.Player.Protocol.Client.Challenges;
         }
         private static Message<DebugResetChallengeProgressByIdCommand> Read(Message<DebugResetChallengeProgressByIdCommand> obj, ProtoReader reader)
         {
-            int num;
-            while ((num = reader.ReadFieldHeader()) > 0)
+            int field;
+            while ((field = reader.ReadFieldHeader()) > 0)
             {
-                switch (num)
+                switch (field)
                 {
                     case 1:
                     {
@@ -269,10 +269,10 @@ using FallGuys.Player.Protocol.Client.Challenges;
         }
         private static DebugResetChallengeProgressCommand Read(DebugResetChallengeProgressCommand obj, ProtoReader reader)
         {
-            int num;
-            while ((num = reader.ReadFieldHeader()) > 0)
+            int field;
+            while ((field = reader.ReadFieldHeader()) > 0)
             {
-                switch (num)
+                switch (field)
                 {
                     case 1:
                     {
@@ -319,10 +319,10 @@ using FallGuys.Player.Protocol.Client.Challenges;
         }
         private static Message<DebugResetChallengeProgressCommand> Read(Message<DebugResetChallengeProgressCommand> obj, ProtoReader reader)
         {
-            int num;
-            while ((num = reader.ReadFieldHeader()) > 0)
+            int field;
+            while ((field = reader.ReadFieldHeader()) > 0)
             {
-                switch (num)
+                switch (field)
                 {
                     case 1:
                     {
@@ -370,10 +370,10 @@ using FallGuys.Player.Protocol.Client.Challenges;
         /// </summary>
         private static GetChallengesQuery Read(GetChallengesQuery obj, ProtoReader reader)
         {
-            int num;
-            while ((num = reader.ReadFieldHeader()) > 0)
+            int field;
+            while ((field = reader.ReadFieldHeader()) > 0)
             {
-                switch (num)
+                switch (field)
                 {
                     default:
                     {
@@ -408,10 +408,10 @@ using FallGuys.Player.Protocol.Client.Challenges;
         }
         private static Message<GetChallengesQuery> Read(Message<GetChallengesQuery> obj, ProtoReader reader)
         {
-            int num;
-            while ((num = reader.ReadFieldHeader()) > 0)
+            int field;
+            while ((field = reader.ReadFieldHeader()) > 0)
             {
-                switch (num)
+                switch (field)
                 {
                     case 1:
                     {
@@ -459,10 +459,10 @@ using FallGuys.Player.Protocol.Client.Challenges;
         }
         private static GetPlayerChallengeGroupsQuery Read(GetPlayerChallengeGroupsQuery obj, ProtoReader reader)
         {
-            int num;
-            while ((num = reader.ReadFieldHeader()) > 0)
+            int field;
+            while ((field = reader.ReadFieldHeader()) > 0)
             {
-                switch (num)
+                switch (field)
                 {
                     case 1:
                     {
