@@ -227,18 +227,14 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         // Int32 uses a plain varint, so a negative count such as -1 takes 10 bytes, while 300
         // takes 2. Field 1 varint has the tag byte (1 << 3) | 0 = 8.
         ProtoWriter.WriteInt32(kudos, writer);
-        int crowns = obj.Crowns;
         ProtoWriter.WriteFieldHeader(2, WireType.Variant, writer);
-        ProtoWriter.WriteInt32(crowns, writer);
-        int crownShards = obj.CrownShards;
+        ProtoWriter.WriteInt32(obj.Crowns, writer);
         ProtoWriter.WriteFieldHeader(3, WireType.Variant, writer);
-        ProtoWriter.WriteInt32(crownShards, writer);
-        int gems = obj.Gems;
+        ProtoWriter.WriteInt32(obj.CrownShards, writer);
         ProtoWriter.WriteFieldHeader(4, WireType.Variant, writer);
-        ProtoWriter.WriteInt32(gems, writer);
-        bool isWalletMigrationCompleted = obj.IsWalletMigrationCompleted;
+        ProtoWriter.WriteInt32(obj.Gems, writer);
         ProtoWriter.WriteFieldHeader(5, WireType.Variant, writer);
-        ProtoWriter.WriteBoolean(isWalletMigrationCompleted, writer);
+        ProtoWriter.WriteBoolean(obj.IsWalletMigrationCompleted, writer);
         System.Collections.Generic.Dictionary<string, FallGuys.Player.Protocol.Client.Wallet.PlatformPocketDto> platformPockets = obj.PlatformPockets;
         if (platformPockets != null)
         {
@@ -456,9 +452,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             ProtoWriter.WriteString(platformPocketId, writer);
         }
         // IsShared is written even when false, so it always overwrites the value on read.
-        bool isShared = obj.IsShared;
         ProtoWriter.WriteFieldHeader(2, WireType.Variant, writer);
-        ProtoWriter.WriteBoolean(isShared, writer);
+        ProtoWriter.WriteBoolean(obj.IsShared, writer);
         System.Collections.Generic.List<string> platforms = obj.Platforms;
         if (platforms != null)
         {

@@ -566,8 +566,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     // The player counts are sent as plain varints; no range check or min-not-above-max check is
     // made when writing them.
     ProtoWriter.WriteInt32(minPlayerCount, dest);
-    int maxPlayerCount = obj.MaxPlayerCount;
     ProtoWriter.WriteFieldHeader(6, WireType.Variant, dest);
-    ProtoWriter.WriteInt32(maxPlayerCount, dest);
+    ProtoWriter.WriteInt32(obj.MaxPlayerCount, dest);
   }
 }

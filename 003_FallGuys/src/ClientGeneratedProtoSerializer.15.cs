@@ -520,9 +520,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		}
 		// AccumulatedFame is written even when it is 0, unlike the null-checked reference fields.
 		// A reader therefore always sees field 2, at the cost of a couple of bytes.
-		int accumulatedFame = multimessage.AccumulatedFame;
 		ProtoWriter.WriteFieldHeader(2, WireType.Variant, dest);
-		ProtoWriter.WriteInt32(accumulatedFame, dest);
+		ProtoWriter.WriteInt32(multimessage.AccumulatedFame, dest);
 		List<global::FallGuys.Player.Protocol.Client.Seasons.SeasonHistoryDto> previousSeasons = multimessage.PreviousSeasons;
 		// A null list writes nothing. An empty list also writes nothing, so after a round trip
 		// PreviousSeasons comes back null, not empty, unless the target already had a list.

@@ -78,12 +78,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         // Both integers are written unconditionally, including zero, so a reader always sees
         // fields 1 and 2. Negative values take the full ten-byte varint form that WriteInt32 uses
         // for negatives.
-        int val = instance.OriginalScore;
         ProtoWriter.WriteFieldHeader(1, WireType.Variant, writer);
-        ProtoWriter.WriteInt32(val, writer);
-        int val2 = instance.Progress;
+        ProtoWriter.WriteInt32(instance.OriginalScore, writer);
         ProtoWriter.WriteFieldHeader(2, WireType.Variant, writer);
-        ProtoWriter.WriteInt32(val2, writer);
+        ProtoWriter.WriteInt32(instance.Progress, writer);
         // A null Chainkey writes no field 3 at all; on reading, the property keeps its existing
         // value, which for a freshly created object is its uninitialized state.
         string prop3 = instance.Chainkey;
@@ -236,12 +234,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
             ProtoWriter.WriteString(prop, writer);
         }
-        int val = instance.HighScore;
         ProtoWriter.WriteFieldHeader(2, WireType.Variant, writer);
-        ProtoWriter.WriteInt32(val, writer);
-        int val2 = instance.CurrentScore;
+        ProtoWriter.WriteInt32(instance.HighScore, writer);
         ProtoWriter.WriteFieldHeader(3, WireType.Variant, writer);
-        ProtoWriter.WriteInt32(val2, writer);
+        ProtoWriter.WriteInt32(instance.CurrentScore, writer);
         // Unlike the nullable RewardsClaimedAt below, StartedAt here is a plain DateTime and is
         // always written, even at its default value.
         DateTime val3 = instance.StartedAt;
@@ -255,9 +251,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         }
         // The flag is always written, so false is sent explicitly rather than being left to the
         // reader's default.
-        bool val5 = instance.IsClaimable;
         ProtoWriter.WriteFieldHeader(6, WireType.Variant, writer);
-        ProtoWriter.WriteBoolean(val5, writer);
+        ProtoWriter.WriteBoolean(instance.IsClaimable, writer);
     }
 
     static Anonymous10.RankedMode.RankedScoreDto Read(Anonymous10.RankedMode.RankedScoreDto instance, ProtoReader reader) {

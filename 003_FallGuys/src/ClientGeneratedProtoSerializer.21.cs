@@ -307,9 +307,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		}
 		// Value is always written, even when it is zero. A negative int takes ten bytes as a
 		// varint.
-		int value2 = a.Value;
 		ProtoWriter.WriteFieldHeader(3, WireType.Variant, b);
-		ProtoWriter.WriteInt32(value2, b);
+		ProtoWriter.WriteInt32(a.Value, b);
 	}
 
 	/// <summary>
@@ -499,9 +498,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		int last = a.Last;
 		ProtoWriter.WriteFieldHeader(3, WireType.Variant, b);
 		ProtoWriter.WriteInt32(last, b);
-		int aggregate = a.Aggregate;
 		ProtoWriter.WriteFieldHeader(4, WireType.Variant, b);
-		ProtoWriter.WriteInt32(aggregate, b);
+		ProtoWriter.WriteInt32(a.Aggregate, b);
 	}
 
 	/// <summary>

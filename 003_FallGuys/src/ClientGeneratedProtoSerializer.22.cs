@@ -236,9 +236,8 @@ public sealed partial class ClientGeneratedProtoSerializer
 		}
 		// Value is always written, even when zero, so the reader always sees field 3 for a message
 		// produced here.
-		int value4 = object__instance.Value;
 		ProtoWriter.WriteFieldHeader(3, WireType.Variant, dest);
-		ProtoWriter.WriteInt32(value4, dest);
+		ProtoWriter.WriteInt32(object__instance.Value, dest);
 	}
 	private static FallGuys.Player.Protocol.Client.Metrics.PlayerMetricUpdateDto Read(FallGuys.Player.Protocol.Client.Metrics.PlayerMetricUpdateDto object__instance, ProtoReader source)
 	{

@@ -243,9 +243,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         // Progress is always written, even when it is 0, so a zero value still goes on the wire.
         // It is a varint through WriteInt32, so a negative value takes 10 bytes. For example, -1
         // is encoded as ten 0xFF-style bytes, while 5 takes one byte.
-        int i = obj.Progress;
         ProtoWriter.WriteFieldHeader(2, WireType.Variant, dest);
-        ProtoWriter.WriteInt32(i, dest);
+        ProtoWriter.WriteInt32(obj.Progress, dest);
     }
 
     /// <summary>

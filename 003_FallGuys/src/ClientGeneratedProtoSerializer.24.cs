@@ -237,21 +237,18 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 		ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
 		// Int32 is written as a varint, so negative values take ten bytes on the wire.
 		ProtoBuf.ProtoWriter.WriteInt32(num1, writer);
-		bool val2 = obj.IsClaimed;
 		ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Variant, writer);
-		ProtoBuf.ProtoWriter.WriteBoolean(val2, writer);
+		ProtoBuf.ProtoWriter.WriteBoolean(obj.IsClaimed, writer);
 		string val3 = obj.RewardItemId;
 		if (val3 != null)
 		{
 			ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(val3, writer);
 		}
-		bool val4 = obj.IsUnlocked;
 		ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.Variant, writer);
-		ProtoBuf.ProtoWriter.WriteBoolean(val4, writer);
-		int num5 = obj.Index;
+		ProtoBuf.ProtoWriter.WriteBoolean(obj.IsUnlocked, writer);
 		ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.Variant, writer);
-		ProtoBuf.ProtoWriter.WriteInt32(num5, writer);
+		ProtoBuf.ProtoWriter.WriteInt32(obj.Index, writer);
 	}
 
 	/// <summary>

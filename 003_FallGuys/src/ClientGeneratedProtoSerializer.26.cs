@@ -338,12 +338,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
   {
     if (message.GetType() != typeof (EpisodeHistoryDto))
       TypeModel.ThrowUnexpectedSubtype(typeof (EpisodeHistoryDto), message.GetType());
-    int currentStreak = message.CurrentStreak;
     ProtoWriter.WriteFieldHeader(1, WireType.Variant, writer);
-    ProtoWriter.WriteInt32(currentStreak, writer);
-    int highestStreak = message.HighestStreak;
+    ProtoWriter.WriteInt32(message.CurrentStreak, writer);
     ProtoWriter.WriteFieldHeader(2, WireType.Variant, writer);
-    ProtoWriter.WriteInt32(highestStreak, writer);
+    ProtoWriter.WriteInt32(message.HighestStreak, writer);
   }
 
   /// <summary>

@@ -85,17 +85,15 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 
         // Version, LastPlayedAt and TimesPlayed are written even when zero or default, unlike
         // ShareCode, so every record carries fields 2 to 4.
-        int num = obj.Version;
         ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Variant, dest);
-        ProtoBuf.ProtoWriter.WriteInt32(num, dest);
+        ProtoBuf.ProtoWriter.WriteInt32(obj.Version, dest);
         System.DateTime dt = obj.LastPlayedAt;
         // The timestamp travels as a length-delimited nested value, hence WireType.String. It must
         // stay paired with BclHelpers.ReadDateTime in the reader.
         ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.String, dest);
         ProtoBuf.BclHelpers.WriteDateTime(dt, dest);
-        int num2 = obj.TimesPlayed;
         ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.Variant, dest);
-        ProtoBuf.ProtoWriter.WriteInt32(num2, dest);
+        ProtoBuf.ProtoWriter.WriteInt32(obj.TimesPlayed, dest);
     }
 
     /// <summary>

@@ -34,9 +34,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		// The DateTime goes out as a nested message under a length-delimited header, which is why
 		// field 2 uses WireType.String rather than a fixed-width type.
 		ProtoBuf.BclHelpers.WriteDateTime(earnedAt, writer);
-		bool isFavourite = instance.IsFavourite;
 		ProtoWriter.WriteFieldHeader(3, WireType.Variant, writer);
-		ProtoWriter.WriteBoolean(isFavourite, writer);
+		ProtoWriter.WriteBoolean(instance.IsFavourite, writer);
 	}
 	private static LowerCostumePieceDto Read(LowerCostumePieceDto instance, ProtoBuf.ProtoReader reader)
 	{

@@ -321,12 +321,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         }
         // Written as a signed int32 varint: a value such as 5 takes one byte, while a negative
         // value takes ten.
-        int progress = instance.Progress;
         ProtoWriter.WriteFieldHeader(3, WireType.Variant, dest);
-        ProtoWriter.WriteInt32(progress, dest);
-        int goal = instance.Goal;
+        ProtoWriter.WriteInt32(instance.Progress, dest);
         ProtoWriter.WriteFieldHeader(4, WireType.Variant, dest);
-        ProtoWriter.WriteInt32(goal, dest);
+        ProtoWriter.WriteInt32(instance.Goal, dest);
         string rewardId = instance.RewardId;
         if (rewardId != null)
         {
@@ -335,9 +333,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         }
         // Booleans are always written, so false reaches the reader explicitly rather than being
         // left to the default.
-        bool isAcknowledged = instance.IsAcknowledged;
         ProtoWriter.WriteFieldHeader(6, WireType.Variant, dest);
-        ProtoWriter.WriteBoolean(isAcknowledged, dest);
+        ProtoWriter.WriteBoolean(instance.IsAcknowledged, dest);
         // A null CompletedAt writes no field 7, and reading then leaves the property unset, so
         // null survives a round trip.
         DateTime? completedAt = instance.CompletedAt;
@@ -355,9 +352,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             ProtoWriter.WriteFieldHeader(8, WireType.String, dest);
             ProtoWriter.WriteString(rarity, dest);
         }
-        bool seen = instance.Seen;
         ProtoWriter.WriteFieldHeader(9, WireType.Variant, dest);
-        ProtoWriter.WriteBoolean(seen, dest);
+        ProtoWriter.WriteBoolean(instance.Seen, dest);
         string displayName = instance.DisplayName;
         if (displayName != null)
         {
@@ -761,9 +757,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             BclHelpers.WriteDateTime(value, dest);
         }
         // IsSeen is always written, even when false.
-        bool isSeen = instance.IsSeen;
         ProtoWriter.WriteFieldHeader(5, WireType.Variant, dest);
-        ProtoWriter.WriteBoolean(isSeen, dest);
+        ProtoWriter.WriteBoolean(instance.IsSeen, dest);
         string challengeGroupContentId = instance.ChallengeGroupContentId;
         if (challengeGroupContentId != null)
         {

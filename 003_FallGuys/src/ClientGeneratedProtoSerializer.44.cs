@@ -411,12 +411,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     // MinSizeToStart and MaxSize are written independently. Nothing here checks that the minimum
     // is no larger than the maximum, or that either is non-negative. A negative int32 varint takes
     // ten bytes.
-    int minSizeToStart = typedObj.MinSizeToStart;
     ProtoWriter.WriteFieldHeader(6, WireType.Variant, dest);
-    ProtoWriter.WriteInt32(minSizeToStart, dest);
-    int maxSize = typedObj.MaxSize;
+    ProtoWriter.WriteInt32(typedObj.MinSizeToStart, dest);
     ProtoWriter.WriteFieldHeader(7, WireType.Variant, dest);
-    ProtoWriter.WriteInt32(maxSize, dest);
+    ProtoWriter.WriteInt32(typedObj.MaxSize, dest);
     string regionId = typedObj.RegionId;
     if (regionId != null)
     {

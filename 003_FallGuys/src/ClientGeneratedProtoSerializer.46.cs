@@ -130,9 +130,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     {
         if (obj.GetType() != typeof(Message<LobbyMemberRole>))
             TypeModel.ThrowUnexpectedSubtype(typeof(Message<LobbyMemberRole>), obj.GetType());
-        LobbyMemberRole val = obj.Body;
         ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, dest);
-        ProtoBuf.ProtoWriter.WriteInt32((int)val, dest);
+        ProtoBuf.ProtoWriter.WriteInt32((int)obj.Body, dest);
         
     }
     private static Message<LobbyMemberRole> Read(Message<LobbyMemberRole> obj, ProtoBuf.ProtoReader source)
@@ -200,9 +199,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     {
         if (obj.GetType() != typeof(Message<LobbyMemberStatus>))
             TypeModel.ThrowUnexpectedSubtype(typeof(Message<LobbyMemberStatus>), obj.GetType());
-        LobbyMemberStatus val = obj.Body;
         ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, dest);
-        ProtoBuf.ProtoWriter.WriteInt32((int)val, dest);
+        ProtoBuf.ProtoWriter.WriteInt32((int)obj.Body, dest);
         
     }
     private static Message<LobbyMemberStatus> Read(Message<LobbyMemberStatus> obj, ProtoBuf.ProtoReader source)
@@ -263,9 +261,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     {
         if (obj.GetType() != typeof(Message<LobbyState>))
             TypeModel.ThrowUnexpectedSubtype(typeof(Message<LobbyState>), obj.GetType());
-        LobbyState val = obj.Body;
         ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, dest);
-        ProtoBuf.ProtoWriter.WriteInt32((int)val, dest);
+        ProtoBuf.ProtoWriter.WriteInt32((int)obj.Body, dest);
         
     }
     private static Message<LobbyState> Read(Message<LobbyState> obj, ProtoBuf.ProtoReader source)
@@ -325,9 +322,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     {
         if (obj.GetType() != typeof(Message<ShowRole>))
             TypeModel.ThrowUnexpectedSubtype(typeof(Message<ShowRole>), obj.GetType());
-        ShowRole val = obj.Body;
         ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, dest);
-        ProtoBuf.ProtoWriter.WriteInt32((int)val, dest);
+        ProtoBuf.ProtoWriter.WriteInt32((int)obj.Body, dest);
         
     }
     private static Message<ShowRole> Read(Message<ShowRole> obj, ProtoBuf.ProtoReader source)

@@ -243,9 +243,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		}
 		// Index is written unconditionally, even when it is 0. A reader therefore always sees
 		// field 3 for messages from this writer.
-		int index = obj.Index;
 		ProtoWriter.WriteFieldHeader(3, WireType.Variant, writer);
-		ProtoWriter.WriteInt32(index, writer);
+		ProtoWriter.WriteInt32(obj.Index, writer);
 	}
 
 	private static Symphony.SeasonPassOptionDto Read(Symphony.SeasonPassOptionDto obj, ProtoReader reader)

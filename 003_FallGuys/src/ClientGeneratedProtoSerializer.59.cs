@@ -316,26 +316,22 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		}
 		// Field order 1 to 6 is preserved in output; readers accept any order, but changing
 		// numbers breaks compatibility with stored or remote data.
-		ulong itemId = obj.ItemId;
 		ProtoWriter.WriteFieldHeader(1, WireType.Variant, writer);
-		ProtoWriter.WriteUInt64(itemId, writer);
-		ulong quantity = obj.Quantity;
+		ProtoWriter.WriteUInt64(obj.ItemId, writer);
 		ProtoWriter.WriteFieldHeader(2, WireType.Variant, writer);
-		ProtoWriter.WriteUInt64(quantity, writer);
+		ProtoWriter.WriteUInt64(obj.Quantity, writer);
 		// Amount and Vat are unsigned 64-bit varints: small values take few bytes, but a value
 		// above the maximum of a signed long cannot round-trip through a signed reader.
-		ulong amount = obj.Amount;
 		ProtoWriter.WriteFieldHeader(3, WireType.Variant, writer);
-		ProtoWriter.WriteUInt64(amount, writer);
+		ProtoWriter.WriteUInt64(obj.Amount, writer);
 		string itemStatus = obj.ItemStatus;
 		if (itemStatus != null)
 		{
 			ProtoWriter.WriteFieldHeader(4, WireType.String, writer);
 			ProtoWriter.WriteString(itemStatus, writer);
 		}
-		ulong vat = obj.Vat;
 		ProtoWriter.WriteFieldHeader(5, WireType.Variant, writer);
-		ProtoWriter.WriteUInt64(vat, writer);
+		ProtoWriter.WriteUInt64(obj.Vat, writer);
 		string description = obj.Description;
 		if (description != null)
 		{

@@ -86,12 +86,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		}
 		// Scalar fields are written unconditionally, even when zero, so fields 2 and 3 always
 		// appear on the wire.
-		ulong serviceLabel = a.ServiceLabel;
 		ProtoWriter.WriteFieldHeader(2, WireType.Variant, w);
-		ProtoWriter.WriteUInt64(serviceLabel, w);
-		int psnEnvironment = a.PsnEnvironment;
+		ProtoWriter.WriteUInt64(a.ServiceLabel, w);
 		ProtoWriter.WriteFieldHeader(3, WireType.Variant, w);
-		ProtoWriter.WriteInt32(psnEnvironment, w);
+		ProtoWriter.WriteInt32(a.PsnEnvironment, w);
 		string productId = a.ProductId;
 		if (productId != null)
 		{

@@ -324,9 +324,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     }
     // Field 5 is emitted unconditionally, so each player message carries it even when the value is
     // 0.
-    int contentTargetingIndex = obj.ContentTargetingIndex;
     ProtoWriter.WriteFieldHeader(5, WireType.Variant, dest);
-    ProtoWriter.WriteInt32(contentTargetingIndex, dest);
+    ProtoWriter.WriteInt32(obj.ContentTargetingIndex, dest);
     InternalAccountNameDto internalAccountName = obj.InternalAccountName;
     if (internalAccountName != null)
     {

@@ -171,9 +171,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
     // negative int32 takes ten bytes as a varint.
     ProtoWriter.WriteFieldHeader(3, WireType.Variant, writer);
     ProtoWriter.WriteInt32(page, writer);
-    int count = request.Count;
     ProtoWriter.WriteFieldHeader(4, WireType.Variant, writer);
-    ProtoWriter.WriteInt32(count, writer);
+    ProtoWriter.WriteInt32(request.Count, writer);
   }
   /// <summary>
   /// The last occurrence of each scalar field wins, since each read overwrites the property.
@@ -309,9 +308,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
     // state to signal "absent".
     ProtoWriter.WriteFieldHeader(2, WireType.Variant, writer);
     ProtoWriter.WriteInt32(page, writer);
-    int count = request.Count;
     ProtoWriter.WriteFieldHeader(3, WireType.Variant, writer);
-    ProtoWriter.WriteInt32(count, writer);
+    ProtoWriter.WriteInt32(request.Count, writer);
   }
   /// <summary>
   /// Fields not in 1 to 3 are skipped; a missing Page or Count stays at whatever value the instance

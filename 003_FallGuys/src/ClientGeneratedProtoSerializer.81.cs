@@ -623,9 +623,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         }
         // TraceId, SpanId, Sampled and Debug are always written, even at zero or false. Only
         // ParentSpanId is optional.
-        long traceId = obj.TraceId;
         ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
-        ProtoWriter.WriteInt64(traceId, dest);
+        ProtoWriter.WriteInt64(obj.TraceId, dest);
         System.Nullable<long> parentSpanId = obj.ParentSpanId;
         // An empty ParentSpanId writes nothing. A reader then leaves the nullable at null on a new
         // uninitialised instance, so null and absent round-trip to each other.
@@ -637,15 +636,12 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             ProtoWriter.WriteFieldHeader(2, WireType.Variant, dest);
             ProtoWriter.WriteInt64(valueOrDefault, dest);
         }
-        long spanId = obj.SpanId;
         ProtoWriter.WriteFieldHeader(3, WireType.Variant, dest);
-        ProtoWriter.WriteInt64(spanId, dest);
-        bool sampled = obj.Sampled;
+        ProtoWriter.WriteInt64(obj.SpanId, dest);
         ProtoWriter.WriteFieldHeader(4, WireType.Variant, dest);
-        ProtoWriter.WriteBoolean(sampled, dest);
-        bool debug = obj.Debug;
+        ProtoWriter.WriteBoolean(obj.Sampled, dest);
         ProtoWriter.WriteFieldHeader(5, WireType.Variant, dest);
-        ProtoWriter.WriteBoolean(debug, dest);
+        ProtoWriter.WriteBoolean(obj.Debug, dest);
     }
 
 

@@ -244,15 +244,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
         ProtoWriter.WriteFieldHeader(1, WireType.Variant, writer);
         // Int32 varints sign-extend, so a negative count takes ten bytes on the wire.
         ProtoWriter.WriteInt32(terminal, writer);
-        int major = value.Major;
         ProtoWriter.WriteFieldHeader(2, WireType.Variant, writer);
-        ProtoWriter.WriteInt32(major, writer);
-        int mid = value.Mid;
+        ProtoWriter.WriteInt32(value.Major, writer);
         ProtoWriter.WriteFieldHeader(3, WireType.Variant, writer);
-        ProtoWriter.WriteInt32(mid, writer);
-        int minor = value.Minor;
+        ProtoWriter.WriteInt32(value.Mid, writer);
         ProtoWriter.WriteFieldHeader(4, WireType.Variant, writer);
-        ProtoWriter.WriteInt32(minor, writer);
+        ProtoWriter.WriteInt32(value.Minor, writer);
     }
     /// <summary>
     /// Each field simply overwrites its member, so a repeated field number keeps the last value.
@@ -342,12 +339,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
         if (value.GetType() != typeof(ReputationScoreDto)) {
             TypeModel.ThrowUnexpectedSubtype(typeof(ReputationScoreDto), value.GetType());
         }
-        int reputationScore = value.ReputationScore;
         ProtoWriter.WriteFieldHeader(1, WireType.Variant, writer);
-        ProtoWriter.WriteInt32(reputationScore, writer);
-        bool isPlayerCheater = value.IsPlayerCheater;
+        ProtoWriter.WriteInt32(value.ReputationScore, writer);
         ProtoWriter.WriteFieldHeader(2, WireType.Variant, writer);
-        ProtoWriter.WriteBoolean(isPlayerCheater, writer);
+        ProtoWriter.WriteBoolean(value.IsPlayerCheater, writer);
     }
     /// <summary>
     /// Fields missing from the payload leave ReputationScore at 0 and IsPlayerCheater at false,

@@ -168,9 +168,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 		if (obj.GetType() != typeof(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)) {
 			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto), obj.GetType());
 		}
-		UInt64 dlcId = obj.DlcId;
 		ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, dest);
-		ProtoBuf.ProtoWriter.WriteUInt64(dlcId, dest);
+		ProtoBuf.ProtoWriter.WriteUInt64(obj.DlcId, dest);
 		string steamId = obj.SteamId;
 		if (steamId == null) {
 		} else {
@@ -194,9 +193,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 			ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.String, dest);
 			ProtoBuf.BclHelpers.WriteDateTime(value, dest);
 		}
-		bool isRefunded = obj.IsRefunded;
 		ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.Variant, dest);
-		ProtoBuf.ProtoWriter.WriteBoolean(isRefunded, dest);
+		ProtoBuf.ProtoWriter.WriteBoolean(obj.IsRefunded, dest);
 		// ProcessedAt is not nullable, so DateTime.MinValue, the default, is still written and
 		// read back as a value.
 		DateTime processedAt = obj.ProcessedAt;
@@ -328,29 +326,24 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 		if (obj.GetType() != typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)) {
 			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto), obj.GetType());
 		}
-		UInt64 itemId = obj.ItemId;
 		ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, dest);
-		ProtoBuf.ProtoWriter.WriteUInt64(itemId, dest);
-		UInt64 orderId = obj.OrderId;
+		ProtoBuf.ProtoWriter.WriteUInt64(obj.ItemId, dest);
 		ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Variant, dest);
-		ProtoBuf.ProtoWriter.WriteUInt64(orderId, dest);
+		ProtoBuf.ProtoWriter.WriteUInt64(obj.OrderId, dest);
 		// Here SteamId is a UInt64 in field 3, whereas in the DLC receipt it is a string in field
 		// 2. The two layouts are not interchangeable.
-		UInt64 steamId = obj.SteamId;
 		ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Variant, dest);
-		ProtoBuf.ProtoWriter.WriteUInt64(steamId, dest);
+		ProtoBuf.ProtoWriter.WriteUInt64(obj.SteamId, dest);
 		DateTime? purchaseDate = obj.PurchaseDate;
 		if (purchaseDate != null) {
 			DateTime value = purchaseDate.GetValueOrDefault();
 			ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.String, dest);
 			ProtoBuf.BclHelpers.WriteDateTime(value, dest);
 		}
-		UInt64 transactionId = obj.TransactionId;
 		ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.Variant, dest);
-		ProtoBuf.ProtoWriter.WriteUInt64(transactionId, dest);
-		bool isRefunded = obj.IsRefunded;
+		ProtoBuf.ProtoWriter.WriteUInt64(obj.TransactionId, dest);
 		ProtoBuf.ProtoWriter.WriteFieldHeader(6, ProtoBuf.WireType.Variant, dest);
-		ProtoBuf.ProtoWriter.WriteBoolean(isRefunded, dest);
+		ProtoBuf.ProtoWriter.WriteBoolean(obj.IsRefunded, dest);
 		DateTime processedAt = obj.ProcessedAt;
 		ProtoBuf.ProtoWriter.WriteFieldHeader(7, ProtoBuf.WireType.String, dest);
 		ProtoBuf.BclHelpers.WriteDateTime(processedAt, dest);

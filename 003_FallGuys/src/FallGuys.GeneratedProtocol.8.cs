@@ -67,9 +67,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			ProtoWriter.WriteFieldHeader(4, WireType.String, w);
 			ProtoWriter.WriteString(regionIdOverride, w);
 		}
-		bool crossPlayEnabled = instance.CrossPlayEnabled;
 		ProtoWriter.WriteFieldHeader(5, WireType.Variant, w);
-		ProtoWriter.WriteBoolean(crossPlayEnabled, w);
+		ProtoWriter.WriteBoolean(instance.CrossPlayEnabled, w);
 		string profileId = instance.ProfileId;
 		if (profileId != null)
 		{

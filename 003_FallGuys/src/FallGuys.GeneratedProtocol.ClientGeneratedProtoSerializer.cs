@@ -32,9 +32,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         ProtoBuf.BclHelpers.WriteDateTime(earnedAt, writer);
         // IsFavourite is written even when false. Each FaceplateDto thus always costs at least the
         // two bytes of this field, its header and a single varint byte.
-        bool isFavourite = value.IsFavourite;
         ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Variant, writer);
-        ProtoBuf.ProtoWriter.WriteBoolean(isFavourite, writer);
+        ProtoBuf.ProtoWriter.WriteBoolean(value.IsFavourite, writer);
     }
     /// <summary>
     /// This method merges into the value passed in. A null argument means "create on first need",

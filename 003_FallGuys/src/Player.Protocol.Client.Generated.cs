@@ -47,9 +47,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	private static void Write(FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelDto obj, ProtoBuf.ProtoWriter writer)
 	{
 		if(obj.GetType() != typeof(FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelDto)) ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelDto), obj.GetType());
-		int val = obj.EarnedCrowns;
 		ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
-		ProtoBuf.ProtoWriter.WriteInt32(val, writer);
+		ProtoBuf.ProtoWriter.WriteInt32(obj.EarnedCrowns, writer);
 		List<FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto> val1 = obj.Levels;
 		if(val1 != null) foreach(var item in val1)
 		{
@@ -161,12 +160,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	private static void Write(FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto obj, ProtoBuf.ProtoWriter writer)
 	{
 		if(obj.GetType() != typeof(FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto)) ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto), obj.GetType());
-		int val = obj.Index;
 		ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
-		ProtoBuf.ProtoWriter.WriteInt32(val, writer);
-		int val1 = obj.CrownsRequired;
+		ProtoBuf.ProtoWriter.WriteInt32(obj.Index, writer);
 		ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Variant, writer);
-		ProtoBuf.ProtoWriter.WriteInt32(val1, writer);
+		ProtoBuf.ProtoWriter.WriteInt32(obj.CrownsRequired, writer);
 		DateTime? UnlockedAt = obj.UnlockedAt;
 		if(UnlockedAt != null) // optional-with-element-storage
 		{
@@ -180,12 +177,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(val3, writer);
 		}
-		bool val4 = obj.IsAcknowledged;
 		ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.Variant, writer);
-		ProtoBuf.ProtoWriter.WriteBoolean(val4, writer);
-		bool val5 = obj.IsMilestone;
+		ProtoBuf.ProtoWriter.WriteBoolean(obj.IsAcknowledged, writer);
 		ProtoBuf.ProtoWriter.WriteFieldHeader(6, ProtoBuf.WireType.Variant, writer);
-		ProtoBuf.ProtoWriter.WriteBoolean(val5, writer);
+		ProtoBuf.ProtoWriter.WriteBoolean(obj.IsMilestone, writer);
 	}
 	private static FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto Read(FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto obj, ProtoBuf.ProtoReader reader)
 	{

@@ -193,9 +193,8 @@ using ProtoBuf.Meta;
       DateTime earnedAt = v.EarnedAt;
       ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
       BclHelpers.WriteDateTime(earnedAt, dest);
-      bool isFavourite = v.IsFavourite;
       ProtoWriter.WriteFieldHeader(3, WireType.Variant, dest);
-      ProtoWriter.WriteBoolean(isFavourite, dest);
+      ProtoWriter.WriteBoolean(v.IsFavourite, dest);
     }
 
     /// <summary>
@@ -356,9 +355,8 @@ using ProtoBuf.Meta;
       DateTime earnedAt = v.EarnedAt;
       ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
       BclHelpers.WriteDateTime(earnedAt, dest);
-      bool isFavourite = v.IsFavourite;
       ProtoWriter.WriteFieldHeader(3, WireType.Variant, dest);
-      ProtoWriter.WriteBoolean(isFavourite, dest);
+      ProtoWriter.WriteBoolean(v.IsFavourite, dest);
     }
 
     /// <summary>
@@ -515,9 +513,8 @@ using ProtoBuf.Meta;
       DateTime earnedAt = v.EarnedAt;
       ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
       BclHelpers.WriteDateTime(earnedAt, dest);
-      bool isFavourite = v.IsFavourite;
       ProtoWriter.WriteFieldHeader(3, WireType.Variant, dest);
-      ProtoWriter.WriteBoolean(isFavourite, dest);
+      ProtoWriter.WriteBoolean(v.IsFavourite, dest);
     }
 
     /// <summary>

@@ -41,9 +41,8 @@ using global::Catapult.Protocol;
 			}
 			// Total is always written, even when zero, so a reader always sees field 2. A negative
 			// Total is encoded by WriteInt32 as a ten-byte varint.
-			int value = instance.Total;
 			ProtoWriter.WriteFieldHeader(2, WireType.Variant, writer);
-			ProtoWriter.WriteInt32(value, writer);
+			ProtoWriter.WriteInt32(instance.Total, writer);
 		}
 		/// <summary>
 		/// Reads an AccountsResponse, merging into the given instance when one is passed. Fields

@@ -281,9 +281,8 @@ using FallGuys.Lobby.Protocol.Client.Matchmaking;
 					ProtoWriter.WriteString(item, dest);
 				}
 			}
-			int val3 = value.NotificationId;
 			ProtoWriter.WriteFieldHeader(3, WireType.Variant, dest);
-			ProtoWriter.WriteInt32(val3, dest);
+			ProtoWriter.WriteInt32(value.NotificationId, dest);
 			string val4 = value.ShowId;
 			if(val4 != null)
 			{
@@ -292,9 +291,8 @@ using FallGuys.Lobby.Protocol.Client.Matchmaking;
 			}
 			// The enum is sent as its underlying int and always written, so the default value
 			// travels as 0.
-			LobbyType val5 = value.LobbyType;
 			ProtoWriter.WriteFieldHeader(5, WireType.Variant, dest);
-			ProtoWriter.WriteInt32((int)val5, dest);
+			ProtoWriter.WriteInt32((int)value.LobbyType, dest);
 			PrivateLobbyConfigDto val6 = value.PrivateLobbyConfig;
 			if(val6 != null)
 			{

@@ -139,12 +139,10 @@
             int field = obj.FirstSegmentIndex;
             ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, dest);
             ProtoBuf.ProtoWriter.WriteInt32(field, dest);
-            int field2 = obj.SecondSegmentIndex;
             ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Variant, dest);
-            ProtoBuf.ProtoWriter.WriteInt32(field2, dest);
-            int field3 = obj.ThirdSegmentIndex;
+            ProtoBuf.ProtoWriter.WriteInt32(obj.SecondSegmentIndex, dest);
             ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Variant, dest);
-            ProtoBuf.ProtoWriter.WriteInt32(field3, dest);
+            ProtoBuf.ProtoWriter.WriteInt32(obj.ThirdSegmentIndex, dest);
             // The language enum travels as its underlying int, so renumbering enum members changes
             // what older peers read.
             FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage field4 = obj.Language;
@@ -392,9 +390,8 @@
             }
             // IsBanned is always written, even when false, so the output always carries field 7
             // and a reader sees an explicit false rather than a missing value.
-            bool field6 = obj.IsBanned;
             ProtoBuf.ProtoWriter.WriteFieldHeader(7, ProtoBuf.WireType.Variant, dest);
-            ProtoBuf.ProtoWriter.WriteBoolean(field6, dest);
+            ProtoBuf.ProtoWriter.WriteBoolean(obj.IsBanned, dest);
         }
         private static FallGuys.Player.Protocol.Client.Profile.ProfileDto Read(FallGuys.Player.Protocol.Client.Profile.ProfileDto obj, ProtoBuf.ProtoReader source) {
             int fieldNumber;

@@ -359,9 +359,8 @@ using Matchmaking = FallGuys.Lobby.Protocol.Client.Matchmaking;
 			}
 			// NotificationId is written unconditionally, so a round trip keeps the value 0
 			// explicitly instead of relying on the default.
-			int notificationId = obj.NotificationId;
 			ProtoWriter.WriteFieldHeader(2, WireType.Variant, writer);
-			ProtoWriter.WriteInt32(notificationId, writer);
+			ProtoWriter.WriteInt32(obj.NotificationId, writer);
 		}
 
 		/// <summary>
@@ -502,9 +501,8 @@ using Matchmaking = FallGuys.Lobby.Protocol.Client.Matchmaking;
 				ProtoWriter.WriteString(lobbyId, writer);
 			}
 			// For example, LobbyId "a" with NotificationId 7 encodes as 0A 01 61 10 07.
-			int notificationId = obj.NotificationId;
 			ProtoWriter.WriteFieldHeader(2, WireType.Variant, writer);
-			ProtoWriter.WriteInt32(notificationId, writer);
+			ProtoWriter.WriteInt32(obj.NotificationId, writer);
 		}
 
 		/// <summary>
