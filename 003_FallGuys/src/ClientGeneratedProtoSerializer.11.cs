@@ -41,12 +41,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                 // command instead of replacing it.
                 var oldVal = Read(oldKey, reader);
                 ProtoReader.EndSubItem(token, reader);
-                FallGuys.Player.Protocol.Client.InitializePlayerStateCommand val = oldVal;
+                FallGuys.Player.Protocol.Client.InitializePlayerStateCommand body = oldVal;
                 // The body is assigned only when the nested read produced one. An existing Body
                 // passed in is filled in place and then reassigned to itself.
-                if (val != null)
+                if (body != null)
                 {
-                    obj.Body = val;
+                    obj.Body = body;
                 }
                 continue;
             default:
@@ -189,10 +189,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                 // body that is already present.
                 var oldVal = Read(oldKey, reader);
                 ProtoReader.EndSubItem(token, reader);
-                FallGuys.Player.Protocol.Client.PlayerTagDto val = oldVal;
-                if (val != null)
+                FallGuys.Player.Protocol.Client.PlayerTagDto body = oldVal;
+                if (body != null)
                 {
-                    obj.Body = val;
+                    obj.Body = body;
                 }
                 continue;
             default:
@@ -675,10 +675,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                 // wallet, so its pocket map accumulates across parts.
                 var oldVal = Read(oldKey, reader);
                 ProtoReader.EndSubItem(token, reader);
-                FallGuys.Player.Protocol.Client.Wallet.AdminPlayerWalletDto val = oldVal;
-                if (val != null)
+                FallGuys.Player.Protocol.Client.Wallet.AdminPlayerWalletDto body = oldVal;
+                if (body != null)
                 {
-                    obj.Body = val;
+                    obj.Body = body;
                 }
                 continue;
             default:

@@ -163,11 +163,11 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         // one body instead of replacing it.
                         var value = obj.Body;
                         var token = ProtoBuf.ProtoReader.StartSubItem(reader);
-                        var obj0 = Read(value, reader);
+                        var body = Read(value, reader);
                         ProtoBuf.ProtoReader.EndSubItem(token, reader);
                         // The nested Read never returns null, but this guard keeps a prior Body if
                         // it ever did.
-                        if (obj0 != null) obj.Body = obj0;
+                        if (body != null) obj.Body = body;
                     }
                     break;
                 default:
@@ -322,9 +322,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     {
                         var value = obj.Body;
                         var token = ProtoBuf.ProtoReader.StartSubItem(reader);
-                        var obj0 = Read(value, reader);
+                        var body = Read(value, reader);
                         ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                        if (obj0 != null) obj.Body = obj0;
+                        if (body != null) obj.Body = body;
                     }
                     break;
                 default:
@@ -424,9 +424,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     {
                         var value = obj.Body;
                         var token = ProtoBuf.ProtoReader.StartSubItem(reader);
-                        var obj0 = Read(value, reader);
+                        var body = Read(value, reader);
                         ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                        if (obj0 != null) obj.Body = obj0;
+                        if (body != null) obj.Body = body;
                     }
                     break;
                 default:
@@ -592,9 +592,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     {
                         var value = obj.Body;
                         var token = ProtoBuf.ProtoReader.StartSubItem(reader);
-                        var obj0 = Read(value, reader);
+                        var body = Read(value, reader);
                         ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                        if (obj0 != null) obj.Body = obj0;
+                        if (body != null) obj.Body = body;
                     }
                     break;
                 default:

@@ -279,11 +279,11 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					multimessage = (global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery));
 					ProtoReader.NoteObject(multimessage, source);
 				}
-				string text = source.ReadString();
+				string seasonId = source.ReadString();
 				// If this check fails, a SeasonId already on the instance is left unchanged.
-				if (text != null)
+				if (seasonId != null)
 				{
-					multimessage.SeasonId = text;
+					multimessage.SeasonId = seasonId;
 				}
 			}
 			else
@@ -411,10 +411,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 						multimessage = (global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto));
 						ProtoReader.NoteObject(multimessage, source);
 					}
-					string text = source.ReadString();
-					if (text != null)
+					string seasonPassContentId = source.ReadString();
+					if (seasonPassContentId != null)
 					{
-						multimessage.SeasonPassContentId = text;
+						multimessage.SeasonPassContentId = seasonPassContentId;
 					}
 				}
 			}
@@ -425,10 +425,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					multimessage = (global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto));
 					ProtoReader.NoteObject(multimessage, source);
 				}
-				string text = source.ReadString();
-				if (text != null)
+				string rewardContentId = source.ReadString();
+				if (rewardContentId != null)
 				{
-					multimessage.RewardContentId = text;
+					multimessage.RewardContentId = rewardContentId;
 				}
 			}
 		}

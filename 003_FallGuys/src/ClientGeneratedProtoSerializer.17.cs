@@ -21,9 +21,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                                 ProtoBuf.ProtoReader.NoteObject(_instance = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto>)), source);
                             // Passing the current Body lets repeated field 1 occurrences merge
                             // into one body instead of the last one replacing the earlier ones.
-                            FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto tmp = _instance.Body;
+                            FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto body = _instance.Body;
                             var token__FDL = ProtoBuf.ProtoReader.StartSubItem(source);
-                            var tmp__FDL = Read(tmp, source);
+                            var tmp__FDL = Read(body, source);
                             ProtoBuf.ProtoReader.EndSubItem(token__FDL, source);
                             FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto newVal = tmp__FDL;
                             if (newVal != null) _instance.Body = newVal;
@@ -55,17 +55,17 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             // A null RewardId writes nothing, and the reader then leaves the property at its
             // default. Null and absent therefore look the same on the wire. An empty string is
             // still written as a zero-length field.
-            string tmp = instance.RewardId;
-           if (tmp != null) {
+            string rewardId = instance.RewardId;
+           if (rewardId != null) {
                ProtoBuf.ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-               ProtoBuf.ProtoWriter.WriteString(tmp, dest);
+               ProtoBuf.ProtoWriter.WriteString(rewardId, dest);
            }
             // Choice is optional. Leaving it null sends a claim with no choice, because field 2 is
             // then omitted entirely.
-            string val = instance.Choice;
-           if (val != null) {
+            string choice = instance.Choice;
+           if (choice != null) {
                ProtoBuf.ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
-               ProtoBuf.ProtoWriter.WriteString(val, dest);
+               ProtoBuf.ProtoWriter.WriteString(choice, dest);
            } }
 
         /// <summary>
@@ -85,19 +85,19 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                             // reader before its fields are filled in.
                             if (_instance == null)
                                 ProtoBuf.ProtoReader.NoteObject(_instance = (FallGuys.Player.Protocol.Client.Rewards.ClaimRewardCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.ClaimRewardCommand)), source);
-                            string tmp = source.ReadString();
+                            string rewardId = source.ReadString();
                             // A null read leaves the property untouched, so a value already on a
                             // reused instance survives. An empty string is not null and does
                             // overwrite it.
-                            if (tmp != null) _instance.RewardId = tmp;
+                            if (rewardId != null) _instance.RewardId = rewardId;
                             break;
                         }
                     case 2:
                         {
                             if (_instance == null)
                                 ProtoBuf.ProtoReader.NoteObject(_instance = (FallGuys.Player.Protocol.Client.Rewards.ClaimRewardCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.ClaimRewardCommand)), source);
-                            string tmp = source.ReadString();
-                            if (tmp != null) _instance.Choice = tmp;
+                            string choice = source.ReadString();
+                            if (choice != null) _instance.Choice = choice;
                             break;
                         }
                     default:
@@ -127,13 +127,13 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             var runTimeType = instance.GetType();
             if (runTimeType != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.ClaimRewardCommand>))
                 ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.ClaimRewardCommand>), runTimeType);
-            FallGuys.Player.Protocol.Client.Rewards.ClaimRewardCommand tmp = instance.Body;
+            FallGuys.Player.Protocol.Client.Rewards.ClaimRewardCommand body = instance.Body;
            // A null Body writes an envelope with no fields. On read, that envelope comes back with
            // Body left as constructed, which is null on a newly created envelope.
-           if (tmp != null) {
+           if (body != null) {
                ProtoBuf.ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-               var token__FDL = ProtoBuf.ProtoWriter.StartSubItem(tmp, dest);
-               Write(tmp, dest);
+               var token__FDL = ProtoBuf.ProtoWriter.StartSubItem(body, dest);
+               Write(body, dest);
                ProtoBuf.ProtoWriter.EndSubItem(token__FDL, dest);
            } }
 
@@ -148,13 +148,13 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         {
                             if (_instance == null)
                                 ProtoBuf.ProtoReader.NoteObject(_instance = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.ClaimRewardCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.ClaimRewardCommand>)), source);
-                            FallGuys.Player.Protocol.Client.Rewards.ClaimRewardCommand tmp = _instance.Body;
+                            FallGuys.Player.Protocol.Client.Rewards.ClaimRewardCommand body = _instance.Body;
                             // StartSubItem limits the nested Read to the length-prefixed bytes of
                             // field 1. EndSubItem checks that those bytes were used up and hands
                             // the outer stream back. Skipping either call would misalign every
                             // field that follows.
                             var token__FDL = ProtoBuf.ProtoReader.StartSubItem(source);
-                            var tmp__FDL = Read(tmp, source);
+                            var tmp__FDL = Read(body, source);
                             ProtoBuf.ProtoReader.EndSubItem(token__FDL, source);
                             FallGuys.Player.Protocol.Client.Rewards.ClaimRewardCommand newVal = tmp__FDL;
                             // The nested reader never returns null, so Body is always set once
@@ -189,12 +189,12 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             // RewardItemIds goes out as repeated field 1, one header per element and not packed. A
             // null list and an empty list both write nothing, so after a round trip the receiver
             // cannot tell them apart. The reader leaves the property as it was in both cases.
-            List<string> tmp = instance.RewardItemIds;
-           if (tmp != null)
-               for (int i = 0, count = tmp.Count; i < count; i++)
+            List<string> rewardItemIds = instance.RewardItemIds;
+           if (rewardItemIds != null)
+               for (int i = 0, count = rewardItemIds.Count; i < count; i++)
                {
                    ProtoBuf.ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-                   ProtoBuf.ProtoWriter.WriteString(tmp[i], dest);
+                   ProtoBuf.ProtoWriter.WriteString(rewardItemIds[i], dest);
                } }
 
         private static FallGuys.Player.Protocol.Client.Rewards.ClaimRewardsCommand Read(FallGuys.Player.Protocol.Client.Rewards.ClaimRewardsCommand _instance, ProtoBuf.ProtoReader source)
@@ -207,13 +207,13 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                             // Items are appended to any list already on the instance rather than
                             // replacing it. Reading into a reused object therefore accumulates
                             // ids.
-                            List<string> tmp = _instance.RewardItemIds;
-                            List<string> mTmp = tmp;
+                            List<string> rewardItemIds = _instance.RewardItemIds;
+                            List<string> mTmp = rewardItemIds;
                             // A new list is made only when the property is null. The property is
                             // assigned further down only in that case, which the reference
                             // comparison in the next lines decides.
-                            if (tmp == null)
-                                tmp = new List<string>();
+                            if (rewardItemIds == null)
+                                rewardItemIds = new List<string>();
                             int fieldNum = source.FieldNumber;
                             // The first element's header has already been consumed by
                             // ReadFieldHeader. TryReadFieldHeader then keeps taking consecutive
@@ -221,11 +221,11 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                             // pass through this case. If field 1 appears again after another
                             // field, it re-enters here and appends to the same list.
                             do {
-                                tmp.Add(source.ReadString());
+                                rewardItemIds.Add(source.ReadString());
                             } while (source.TryReadFieldHeader(fieldNum));
                             // mTmp is null when the list was already attached to the instance.
                             // Only a freshly created list needs to be set back on the property.
-                            mTmp = (object)mTmp == (object)tmp ? null : tmp;
+                            mTmp = (object)mTmp == (object)rewardItemIds ? null : rewardItemIds;
                             if (mTmp != null) _instance.RewardItemIds = mTmp;
                             break;
                         }
@@ -249,11 +249,11 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             var runTimeType = instance.GetType();
             if (runTimeType != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.ClaimRewardsCommand>))
                 ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.ClaimRewardsCommand>), runTimeType);
-            FallGuys.Player.Protocol.Client.Rewards.ClaimRewardsCommand tmp = instance.Body;
-           if (tmp != null) {
+            FallGuys.Player.Protocol.Client.Rewards.ClaimRewardsCommand body = instance.Body;
+           if (body != null) {
                ProtoBuf.ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-               var token__FDL = ProtoBuf.ProtoWriter.StartSubItem(tmp, dest);
-               Write(tmp, dest);
+               var token__FDL = ProtoBuf.ProtoWriter.StartSubItem(body, dest);
+               Write(body, dest);
                ProtoBuf.ProtoWriter.EndSubItem(token__FDL, dest);
            } }
 
@@ -264,9 +264,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         {
                             if (_instance == null)
                                 ProtoBuf.ProtoReader.NoteObject(_instance = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.ClaimRewardsCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.ClaimRewardsCommand>)), source);
-                            FallGuys.Player.Protocol.Client.Rewards.ClaimRewardsCommand tmp = _instance.Body;
+                            FallGuys.Player.Protocol.Client.Rewards.ClaimRewardsCommand body = _instance.Body;
                             var token__FDL = ProtoBuf.ProtoReader.StartSubItem(source);
-                            var tmp__FDL = Read(tmp, source);
+                            var tmp__FDL = Read(body, source);
                             ProtoBuf.ProtoReader.EndSubItem(token__FDL, source);
                             FallGuys.Player.Protocol.Client.Rewards.ClaimRewardsCommand newVal = tmp__FDL;
                             if (newVal != null) _instance.Body = newVal;
@@ -323,11 +323,11 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             var runTimeType = instance.GetType();
             if (runTimeType != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.GetUnclaimedRewardsQuery>))
                 ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.GetUnclaimedRewardsQuery>), runTimeType);
-            FallGuys.Player.Protocol.Client.Rewards.GetUnclaimedRewardsQuery tmp = instance.Body;
-           if (tmp != null) {
+            FallGuys.Player.Protocol.Client.Rewards.GetUnclaimedRewardsQuery body = instance.Body;
+           if (body != null) {
                ProtoBuf.ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-               var token__FDL = ProtoBuf.ProtoWriter.StartSubItem(tmp, dest);
-               Write(tmp, dest);
+               var token__FDL = ProtoBuf.ProtoWriter.StartSubItem(body, dest);
+               Write(body, dest);
                ProtoBuf.ProtoWriter.EndSubItem(token__FDL, dest);
            } }
 
@@ -338,9 +338,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         {
                             if (_instance == null)
                                 ProtoBuf.ProtoReader.NoteObject(_instance = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.GetUnclaimedRewardsQuery>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.GetUnclaimedRewardsQuery>)), source);
-                            FallGuys.Player.Protocol.Client.Rewards.GetUnclaimedRewardsQuery tmp = _instance.Body;
+                            FallGuys.Player.Protocol.Client.Rewards.GetUnclaimedRewardsQuery body = _instance.Body;
                             var token__FDL = ProtoBuf.ProtoReader.StartSubItem(source);
-                            var tmp__FDL = Read(tmp, source);
+                            var tmp__FDL = Read(body, source);
                             ProtoBuf.ProtoReader.EndSubItem(token__FDL, source);
                             FallGuys.Player.Protocol.Client.Rewards.GetUnclaimedRewardsQuery newVal = tmp__FDL;
                             if (newVal != null) _instance.Body = newVal;
@@ -367,11 +367,11 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             var runTimeType = instance.GetType();
             if (runTimeType != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto>))
                 ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto>), runTimeType);
-            FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto tmp = instance.Body;
-           if (tmp != null) {
+            FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto body = instance.Body;
+           if (body != null) {
                ProtoBuf.ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-               var token__FDL = ProtoBuf.ProtoWriter.StartSubItem(tmp, dest);
-               Write(tmp, dest);
+               var token__FDL = ProtoBuf.ProtoWriter.StartSubItem(body, dest);
+               Write(body, dest);
                ProtoBuf.ProtoWriter.EndSubItem(token__FDL, dest);
            } }
 
@@ -382,9 +382,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         {
                             if (_instance == null)
                                 ProtoBuf.ProtoReader.NoteObject(_instance = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto>)), source);
-                            FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto tmp = _instance.Body;
+                            FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto body = _instance.Body;
                             var token__FDL = ProtoBuf.ProtoReader.StartSubItem(source);
-                            var tmp__FDL = Read(tmp, source);
+                            var tmp__FDL = Read(body, source);
                             ProtoBuf.ProtoReader.EndSubItem(token__FDL, source);
                             FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto newVal = tmp__FDL;
                             if (newVal != null) _instance.Body = newVal;
@@ -411,15 +411,15 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             var runTimeType = instance.GetType();
             if (runTimeType != typeof(FallGuys.Player.Protocol.Client.Rewards.RewardDto))
                 ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Rewards.RewardDto), runTimeType);
-            string tmp = instance.Id;
-           if (tmp != null) {
+            string id = instance.Id;
+           if (id != null) {
                ProtoBuf.ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-               ProtoBuf.ProtoWriter.WriteString(tmp, dest);
+               ProtoBuf.ProtoWriter.WriteString(id, dest);
            }
-            string val = instance.ContentReference;
-           if (val != null) {
+            string contentReference = instance.ContentReference;
+           if (contentReference != null) {
                ProtoBuf.ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
-               ProtoBuf.ProtoWriter.WriteString(val, dest);
+               ProtoBuf.ProtoWriter.WriteString(contentReference, dest);
            }
             // EarnedAt is a value type and has no null check, so field 3 is always written, even
             // for default(DateTime). A receiver therefore always sees field 3 from this writer.
@@ -441,16 +441,16 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         {
                             if (_instance == null)
                                 ProtoBuf.ProtoReader.NoteObject(_instance = (FallGuys.Player.Protocol.Client.Rewards.RewardDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.RewardDto)), source);
-                            string tmp = source.ReadString();
-                            if (tmp != null) _instance.Id = tmp;
+                            string id = source.ReadString();
+                            if (id != null) _instance.Id = id;
                             break;
                         }
                     case 2:
                         {
                             if (_instance == null)
                                 ProtoBuf.ProtoReader.NoteObject(_instance = (FallGuys.Player.Protocol.Client.Rewards.RewardDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.RewardDto)), source);
-                            string tmp = source.ReadString();
-                            if (tmp != null) _instance.ContentReference = tmp;
+                            string contentReference = source.ReadString();
+                            if (contentReference != null) _instance.ContentReference = contentReference;
                             break;
                         }
                     case 3:
@@ -461,18 +461,18 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                             // guard. If the field repeats, the last occurrence wins. If it is
                             // absent, the value stays as constructed, or as default(DateTime) on a
                             // newly created instance.
-                            System.DateTime val = ProtoBuf.BclHelpers.ReadDateTime(source);
-                            _instance.EarnedAt = val;
+                            System.DateTime earnedAt = ProtoBuf.BclHelpers.ReadDateTime(source);
+                            _instance.EarnedAt = earnedAt;
                             break;
                         }
                     case 4:
                         {
                             if (_instance == null)
                                 ProtoBuf.ProtoReader.NoteObject(_instance = (FallGuys.Player.Protocol.Client.Rewards.RewardDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.RewardDto)), source);
-                            string tmp = source.ReadString();
+                            string context = source.ReadString();
                             // Context, like the other strings, is kept only when non-null. A
                             // missing field 4 leaves Context null on a new instance.
-                            if (tmp != null) _instance.Context = tmp;
+                            if (context != null) _instance.Context = context;
                             break;
                         }
                     default:
@@ -495,12 +495,12 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             var runTimeType = instance.GetType();
             if (runTimeType != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.RewardDto>))
                 ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.RewardDto>), runTimeType);
-            FallGuys.Player.Protocol.Client.Rewards.RewardDto tmp = instance.Body;
-           if (tmp != null) {
+            FallGuys.Player.Protocol.Client.Rewards.RewardDto body = instance.Body;
+           if (body != null) {
                // WireType.String here means length-delimited, the protobuf wire type for nested
                // messages, not that the body is text.
                ProtoBuf.ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-               var token__FDL = ProtoBuf.ProtoWriter.StartSubItem(tmp, dest);
-               Write(tmp, dest);
+               var token__FDL = ProtoBuf.ProtoWriter.StartSubItem(body, dest);
+               Write(body, dest);
                ProtoBuf.ProtoWriter.EndSubItem(token__FDL, dest);
            } }}

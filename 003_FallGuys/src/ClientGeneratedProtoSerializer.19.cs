@@ -240,9 +240,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         ProtoWriter.WriteInt32(instance.CurrentScore, writer);
         // Unlike the nullable RewardsClaimedAt below, StartedAt here is a plain DateTime and is
         // always written, even at its default value.
-        DateTime val3 = instance.StartedAt;
+        DateTime startedAt = instance.StartedAt;
         ProtoWriter.WriteFieldHeader(4, WireType.String, writer);
-        ProtoBuf.BclHelpers.WriteDateTime(val3, writer);
+        ProtoBuf.BclHelpers.WriteDateTime(startedAt, writer);
         DateTime? prop2 = instance.RewardsClaimedAt;
         if(prop2 != null) {
             DateTime val4 = (DateTime)prop2;

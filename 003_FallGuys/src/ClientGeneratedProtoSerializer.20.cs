@@ -30,12 +30,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                         // The current body is handed to the nested Read so that a repeated field 1
                         // merges into the same ProfileDto. For example, two field-1 chunks each
                         // setting a different member give one body with both members set.
-                        global::FallGuys.Player.Protocol.Client.Profile.ProfileDto val = obj.Body;
+                        global::FallGuys.Player.Protocol.Client.Profile.ProfileDto body = obj.Body;
                         // StartSubItem limits the reader to the length prefix of this field.
                         // EndSubItem must be paired with it using the same token, or the reader
                         // position and nesting depth fall out of step with the stream.
                         ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
-                        global::FallGuys.Player.Protocol.Client.Profile.ProfileDto val2 = Read(val, reader);
+                        global::FallGuys.Player.Protocol.Client.Profile.ProfileDto val2 = Read(body, reader);
                         ProtoBuf.ProtoReader.EndSubItem(token, reader);
                         global::FallGuys.Player.Protocol.Client.Profile.ProfileDto val3 = val2;
                         // Assigning only a non-null result keeps an existing body in place.
@@ -66,16 +66,16 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         // Only the exact type is accepted. A subclass would carry members this writer does not
         // know, so it throws rather than silently dropping them.
         if (obj.GetType() != typeof(FallGuys.Player.Protocol.Client.Profile.RandomNameDto)) TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Profile.RandomNameDto), obj.GetType());
-        global::FallGuys.Player.Protocol.Client.Profile.PlayerNameDto val = obj.PlayerNameDto;
-        if (val != null)
+        global::FallGuys.Player.Protocol.Client.Profile.PlayerNameDto playerNameDto = obj.PlayerNameDto;
+        if (playerNameDto != null)
         {
             // The String wire type is the length-delimited type, and it is used here for a nested
             // message as well as for plain text.
             ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
             // StartSubItem reserves the length prefix, and EndSubItem fills it in once the nested
             // Write is done. The nested Write must run between the two calls, using this token.
-            ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(val, writer);
-            Write(val, writer);
+            ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(playerNameDto, writer);
+            Write(playerNameDto, writer);
             ProtoBuf.ProtoWriter.EndSubItem(token, writer);
         }
         string tokenisedName = obj.TokenisedName;
@@ -99,9 +99,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                         if (obj == null) ProtoBuf.ProtoReader.NoteObject(obj = (global::FallGuys.Player.Protocol.Client.Profile.RandomNameDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Player.Protocol.Client.Profile.RandomNameDto)), reader);
                         // Passing in the current PlayerNameDto makes repeated field-1 chunks merge
                         // rather than overwrite.
-                        global::FallGuys.Player.Protocol.Client.Profile.PlayerNameDto val = obj.PlayerNameDto;
+                        global::FallGuys.Player.Protocol.Client.Profile.PlayerNameDto playerNameDto = obj.PlayerNameDto;
                         ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
-                        global::FallGuys.Player.Protocol.Client.Profile.PlayerNameDto val2 = Read(val, reader);
+                        global::FallGuys.Player.Protocol.Client.Profile.PlayerNameDto val2 = Read(playerNameDto, reader);
                         ProtoBuf.ProtoReader.EndSubItem(token, reader);
                         global::FallGuys.Player.Protocol.Client.Profile.PlayerNameDto val3 = val2;
                         if (val3 != null) obj.PlayerNameDto = val3;
@@ -112,10 +112,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                         if (obj == null) ProtoBuf.ProtoReader.NoteObject(obj = (global::FallGuys.Player.Protocol.Client.Profile.RandomNameDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Player.Protocol.Client.Profile.RandomNameDto)), reader);
                         // ReadString consumes the whole length-prefixed value. A zero-length value
                         // gives an empty string, which is assigned, not ignored.
-                        string val4 = reader.ReadString();
+                        string tokenisedName = reader.ReadString();
                         // Only a non-null result replaces the stored name. If field 2 repeats, the
                         // last occurrence wins.
-                        if (val4 != null) obj.TokenisedName = val4;
+                        if (tokenisedName != null) obj.TokenisedName = tokenisedName;
                         break;
                     }
                 default:
@@ -135,12 +135,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     static void Write(Message<FallGuys.Player.Protocol.Client.Profile.RandomNameDto> obj, ProtoBuf.ProtoWriter writer)
     {
         if (obj.GetType() != typeof(Message<FallGuys.Player.Protocol.Client.Profile.RandomNameDto>)) TypeModel.ThrowUnexpectedSubtype(typeof(Message<FallGuys.Player.Protocol.Client.Profile.RandomNameDto>), obj.GetType());
-        global::FallGuys.Player.Protocol.Client.Profile.RandomNameDto val = obj.Body;
-        if (val != null)
+        global::FallGuys.Player.Protocol.Client.Profile.RandomNameDto body = obj.Body;
+        if (body != null)
         {
             ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
-            ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(val, writer);
-            Write(val, writer);
+            ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
+            Write(body, writer);
             ProtoBuf.ProtoWriter.EndSubItem(token, writer);
         }
     }
@@ -156,9 +156,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                 case 1:
                     {
                         if (obj == null) ProtoBuf.ProtoReader.NoteObject(obj = (Message<FallGuys.Player.Protocol.Client.Profile.RandomNameDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Message<FallGuys.Player.Protocol.Client.Profile.RandomNameDto>)), reader);
-                        global::FallGuys.Player.Protocol.Client.Profile.RandomNameDto val = obj.Body;
+                        global::FallGuys.Player.Protocol.Client.Profile.RandomNameDto body = obj.Body;
                         ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
-                        global::FallGuys.Player.Protocol.Client.Profile.RandomNameDto val2 = Read(val, reader);
+                        global::FallGuys.Player.Protocol.Client.Profile.RandomNameDto val2 = Read(body, reader);
                         ProtoBuf.ProtoReader.EndSubItem(token, reader);
                         global::FallGuys.Player.Protocol.Client.Profile.RandomNameDto val3 = val2;
                         if (val3 != null) obj.Body = val3;
@@ -200,8 +200,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                 case 1:
                     {
                         if (obj == null) ProtoBuf.ProtoReader.NoteObject(obj = (global::FallGuys.Player.Protocol.Client.Profile.UpdatePlayerNameCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Player.Protocol.Client.Profile.UpdatePlayerNameCommand)), reader);
-                        string val = reader.ReadString();
-                        if (val != null) obj.RandomNameToken = val;
+                        string randomNameToken = reader.ReadString();
+                        if (randomNameToken != null) obj.RandomNameToken = randomNameToken;
                         break;
                     }
                 default:
@@ -221,12 +221,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     static void Write(Message<FallGuys.Player.Protocol.Client.Profile.UpdatePlayerNameCommand> obj, ProtoBuf.ProtoWriter writer)
     {
         if (obj.GetType() != typeof(Message<FallGuys.Player.Protocol.Client.Profile.UpdatePlayerNameCommand>)) TypeModel.ThrowUnexpectedSubtype(typeof(Message<FallGuys.Player.Protocol.Client.Profile.UpdatePlayerNameCommand>), obj.GetType());
-        global::FallGuys.Player.Protocol.Client.Profile.UpdatePlayerNameCommand val = obj.Body;
-        if (val != null)
+        global::FallGuys.Player.Protocol.Client.Profile.UpdatePlayerNameCommand body = obj.Body;
+        if (body != null)
         {
             ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
-            ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(val, writer);
-            Write(val, writer);
+            ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
+            Write(body, writer);
             ProtoBuf.ProtoWriter.EndSubItem(token, writer);
         }
     }
@@ -241,9 +241,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                 case 1:
                     {
                         if (obj == null) ProtoBuf.ProtoReader.NoteObject(obj = (Message<global::FallGuys.Player.Protocol.Client.Profile.UpdatePlayerNameCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Message<global::FallGuys.Player.Protocol.Client.Profile.UpdatePlayerNameCommand>)), reader);
-                        global::FallGuys.Player.Protocol.Client.Profile.UpdatePlayerNameCommand val = obj.Body;
+                        global::FallGuys.Player.Protocol.Client.Profile.UpdatePlayerNameCommand body = obj.Body;
                         ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
-                        global::FallGuys.Player.Protocol.Client.Profile.UpdatePlayerNameCommand val2 = Read(val, reader);
+                        global::FallGuys.Player.Protocol.Client.Profile.UpdatePlayerNameCommand val2 = Read(body, reader);
                         ProtoBuf.ProtoReader.EndSubItem(token, reader);
                         global::FallGuys.Player.Protocol.Client.Profile.UpdatePlayerNameCommand val3 = val2;
                         if (val3 != null) obj.Body = val3;
@@ -284,8 +284,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                 case 1:
                     {
                         if (obj == null) ProtoBuf.ProtoReader.NoteObject(obj = (global::FallGuys.Player.Protocol.Client.Playtime.PlaytimeWarningDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Player.Protocol.Client.Playtime.PlaytimeWarningDto)), reader);
-                        string val = reader.ReadString();
-                        if (val != null) obj.MonitoringTierId = val;
+                        string monitoringTierId = reader.ReadString();
+                        if (monitoringTierId != null) obj.MonitoringTierId = monitoringTierId;
                         break;
                     }
                 default:
@@ -304,12 +304,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     static void Write(Message<global::FallGuys.Player.Protocol.Client.Playtime.PlaytimeWarningDto> obj, ProtoBuf.ProtoWriter writer)
     {
         if (obj.GetType() != typeof(Message<global::FallGuys.Player.Protocol.Client.Playtime.PlaytimeWarningDto>)) TypeModel.ThrowUnexpectedSubtype(typeof(Message<global::FallGuys.Player.Protocol.Client.Playtime.PlaytimeWarningDto>), obj.GetType());
-        global::FallGuys.Player.Protocol.Client.Playtime.PlaytimeWarningDto val = obj.Body;
-        if (val != null)
+        global::FallGuys.Player.Protocol.Client.Playtime.PlaytimeWarningDto body = obj.Body;
+        if (body != null)
         {
             ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
-            ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(val, writer);
-            Write(val, writer);
+            ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
+            Write(body, writer);
             ProtoBuf.ProtoWriter.EndSubItem(token, writer);
         }
     }
@@ -324,9 +324,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                 case 1:
                     {
                         if (obj == null) ProtoBuf.ProtoReader.NoteObject(obj = (Message<global::FallGuys.Player.Protocol.Client.Playtime.PlaytimeWarningDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Message<global::FallGuys.Player.Protocol.Client.Playtime.PlaytimeWarningDto>)), reader);
-                        global::FallGuys.Player.Protocol.Client.Playtime.PlaytimeWarningDto val = obj.Body;
+                        global::FallGuys.Player.Protocol.Client.Playtime.PlaytimeWarningDto body = obj.Body;
                         ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
-                        global::FallGuys.Player.Protocol.Client.Playtime.PlaytimeWarningDto val2 = Read(val, reader);
+                        global::FallGuys.Player.Protocol.Client.Playtime.PlaytimeWarningDto val2 = Read(body, reader);
                         ProtoBuf.ProtoReader.EndSubItem(token, reader);
                         global::FallGuys.Player.Protocol.Client.Playtime.PlaytimeWarningDto val3 = val2;
                         if (val3 != null) obj.Body = val3;
@@ -376,12 +376,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     static void Write(Message<global::FallGuys.Player.Protocol.Client.PlayerLevel.GetPlayerLevelQuery> obj, ProtoBuf.ProtoWriter writer)
     {
         if (obj.GetType() != typeof(Message<global::FallGuys.Player.Protocol.Client.PlayerLevel.GetPlayerLevelQuery>)) TypeModel.ThrowUnexpectedSubtype(typeof(Message<global::FallGuys.Player.Protocol.Client.PlayerLevel.GetPlayerLevelQuery>), obj.GetType());
-        global::FallGuys.Player.Protocol.Client.PlayerLevel.GetPlayerLevelQuery val = obj.Body;
-        if (val != null)
+        global::FallGuys.Player.Protocol.Client.PlayerLevel.GetPlayerLevelQuery body = obj.Body;
+        if (body != null)
         {
             ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
-            ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(val, writer);
-            Write(val, writer);
+            ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
+            Write(body, writer);
             ProtoBuf.ProtoWriter.EndSubItem(token, writer);
         }
     }
@@ -397,9 +397,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                 case 1:
                     {
                         if (obj == null) ProtoBuf.ProtoReader.NoteObject(obj = (Message<global::FallGuys.Player.Protocol.Client.PlayerLevel.GetPlayerLevelQuery>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Message<global::FallGuys.Player.Protocol.Client.PlayerLevel.GetPlayerLevelQuery>)), reader);
-                        global::FallGuys.Player.Protocol.Client.PlayerLevel.GetPlayerLevelQuery val = obj.Body;
+                        global::FallGuys.Player.Protocol.Client.PlayerLevel.GetPlayerLevelQuery body = obj.Body;
                         ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
-                        global::FallGuys.Player.Protocol.Client.PlayerLevel.GetPlayerLevelQuery val2 = Read(val, reader);
+                        global::FallGuys.Player.Protocol.Client.PlayerLevel.GetPlayerLevelQuery val2 = Read(body, reader);
                         ProtoBuf.ProtoReader.EndSubItem(token, reader);
                         global::FallGuys.Player.Protocol.Client.PlayerLevel.GetPlayerLevelQuery val3 = val2;
                         if (val3 != null) obj.Body = val3;
@@ -448,12 +448,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     static void Write(Message<global::FallGuys.Player.Protocol.Client.PlayerLevel.GetUnclaimedPlayerLevelRewardsQuery> obj, ProtoBuf.ProtoWriter writer)
     {
         if (obj.GetType() != typeof(Message<global::FallGuys.Player.Protocol.Client.PlayerLevel.GetUnclaimedPlayerLevelRewardsQuery>)) TypeModel.ThrowUnexpectedSubtype(typeof(Message<global::FallGuys.Player.Protocol.Client.PlayerLevel.GetUnclaimedPlayerLevelRewardsQuery>), obj.GetType());
-        global::FallGuys.Player.Protocol.Client.PlayerLevel.GetUnclaimedPlayerLevelRewardsQuery val = obj.Body;
-        if (val != null)
+        global::FallGuys.Player.Protocol.Client.PlayerLevel.GetUnclaimedPlayerLevelRewardsQuery body = obj.Body;
+        if (body != null)
         {
             ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
-            ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(val, writer);
-            Write(val, writer);
+            ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
+            Write(body, writer);
             ProtoBuf.ProtoWriter.EndSubItem(token, writer);
         }
     }

@@ -42,8 +42,8 @@ public sealed partial class ClientGeneratedProtoSerializer
 						ProtoReader.NoteObject(__obj, source);
 						object__instance = __obj;
 					}
-					var val = object__instance.Metrics;
-					val = val ?? new System.Collections.Generic.Dictionary<System.String, FallGuys.Player.Protocol.Client.Metrics.PlayerMetricDto>();
+					var metrics = object__instance.Metrics;
+					metrics = metrics ?? new System.Collections.Generic.Dictionary<System.String, FallGuys.Player.Protocol.Client.Metrics.PlayerMetricDto>();
 					// Map entries arrive as repeated field-1 records; the do/while consumes
 					// consecutive ones via TryReadFieldHeader(1), and any later non-adjacent
 					// field-1 group re-enters this case and merges into the same dictionary
@@ -83,14 +83,14 @@ public sealed partial class ClientGeneratedProtoSerializer
 							// Indexer assignment, not Add, so a duplicate key on the wire
 							// overwrites the earlier entry instead of throwing; the last
 							// occurrence wins.
-							val[key] = value;
+							metrics[key] = value;
 						}
 					}
 					while (source.TryReadFieldHeader(1));
-					val = val;
-					// val can't be null here, so Metrics is always (re)assigned after at least one
+					metrics = metrics;
+					// metrics can't be null here, so Metrics is always (re)assigned after at least one
 					// entry has been read.
-					if (val != null) object__instance.Metrics = val;
+					if (metrics != null) object__instance.Metrics = metrics;
 					break;
 				default:
 					if (object__instance == null)
@@ -152,13 +152,13 @@ public sealed partial class ClientGeneratedProtoSerializer
 						ProtoReader.NoteObject(__obj, source);
 						object__instance = __obj;
 					}
-					var val = object__instance.Body;
+					var body = object__instance.Body;
 					var ctoken = ProtoReader.StartSubItem(source);
-					val = Read(val, source);
+					body = Read(body, source);
 					ProtoReader.EndSubItem(ctoken, source);
 					// Body is replaced only when the nested read returns an object, which the body
 					// reader always does, so field 1 always leaves a non-null Body.
-					if (val != null) object__instance.Body = val;
+					if (body != null) object__instance.Body = body;
 					break;
 				default:
 					if (object__instance == null)
@@ -266,10 +266,10 @@ public sealed partial class ClientGeneratedProtoSerializer
 						ProtoReader.NoteObject(__obj, source);
 						object__instance = __obj;
 					}
-					var val = object__instance.Dimensions;
+					var dimensions = object__instance.Dimensions;
 					// Existing Dimensions are kept and merged into, so reading into a populated
 					// instance adds to its dimensions instead of clearing them.
-					val = val ?? new System.Collections.Generic.Dictionary<System.String, System.String>();
+					dimensions = dimensions ?? new System.Collections.Generic.Dictionary<System.String, System.String>();
 					do
 					{
 						{
@@ -294,12 +294,12 @@ public sealed partial class ClientGeneratedProtoSerializer
 							// Dimension entries missing a key or value default to "", so a
 							// dimension written from an empty-string key or value reads back as ""
 							// rather than being lost.
-							val[key] = value2;
+							dimensions[key] = value2;
 						}
 					}
 					while (source.TryReadFieldHeader(2));
-					val = val;
-					if (val != null) object__instance.Dimensions = val;
+					dimensions = dimensions;
+					if (dimensions != null) object__instance.Dimensions = dimensions;
 					break;
 				case 3:
 					if (object__instance == null)
@@ -359,11 +359,11 @@ public sealed partial class ClientGeneratedProtoSerializer
 						ProtoReader.NoteObject(__obj, source);
 						object__instance = __obj;
 					}
-					var val = object__instance.Body;
+					var body = object__instance.Body;
 					var ctoken = ProtoReader.StartSubItem(source);
-					val = Read(val, source);
+					body = Read(body, source);
 					ProtoReader.EndSubItem(ctoken, source);
-					if (val != null) object__instance.Body = val;
+					if (body != null) object__instance.Body = body;
 					break;
 				default:
 					if (object__instance == null)
@@ -484,11 +484,11 @@ public sealed partial class ClientGeneratedProtoSerializer
 						ProtoReader.NoteObject(__obj, source);
 						object__instance = __obj;
 					}
-					var val = object__instance.Body;
+					var body = object__instance.Body;
 					var ctoken = ProtoReader.StartSubItem(source);
-					val = Read(val, source);
+					body = Read(body, source);
 					ProtoReader.EndSubItem(ctoken, source);
-					if (val != null) object__instance.Body = val;
+					if (body != null) object__instance.Body = body;
 					break;
 				default:
 					if (object__instance == null)

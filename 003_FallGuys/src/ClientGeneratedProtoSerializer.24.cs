@@ -199,7 +199,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 				// The body is merged into any existing Body, and a non-null result replaces it;
 				// since the nested Read never returns null, Body is always set once field 1
 				// appears.
-				var val = obj.Body; ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader); FallGuys.Player.Protocol.Client.LiveEvents.LiveEventDto result = Read(val, reader); ProtoBuf.ProtoReader.EndSubItem(token, reader); var newVal = result; if (newVal != null) obj.Body = newVal;
+				var body = obj.Body; ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader); FallGuys.Player.Protocol.Client.LiveEvents.LiveEventDto result = Read(body, reader); ProtoBuf.ProtoReader.EndSubItem(token, reader); var newVal = result; if (newVal != null) obj.Body = newVal;
 				continue;
 			}
 			default:
@@ -233,17 +233,17 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 		{
 			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.LiveEvents.LiveEventMilestoneDto), obj.GetType());
 		}
-		int num1 = obj.XpRequired;
+		int xpRequired = obj.XpRequired;
 		ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
 		// Int32 is written as a varint, so negative values take ten bytes on the wire.
-		ProtoBuf.ProtoWriter.WriteInt32(num1, writer);
+		ProtoBuf.ProtoWriter.WriteInt32(xpRequired, writer);
 		ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Variant, writer);
 		ProtoBuf.ProtoWriter.WriteBoolean(obj.IsClaimed, writer);
-		string val3 = obj.RewardItemId;
-		if (val3 != null)
+		string rewardItemId = obj.RewardItemId;
+		if (rewardItemId != null)
 		{
 			ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.String, writer);
-			ProtoBuf.ProtoWriter.WriteString(val3, writer);
+			ProtoBuf.ProtoWriter.WriteString(rewardItemId, writer);
 		}
 		ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.Variant, writer);
 		ProtoBuf.ProtoWriter.WriteBoolean(obj.IsUnlocked, writer);
@@ -371,7 +371,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 					obj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.LiveEvents.LiveEventMilestoneDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.LiveEvents.LiveEventMilestoneDto>));
 					ProtoBuf.ProtoReader.NoteObject(obj, reader);
 				}
-				var val = obj.Body; ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader); FallGuys.Player.Protocol.Client.LiveEvents.LiveEventMilestoneDto result = Read(val, reader); ProtoBuf.ProtoReader.EndSubItem(token, reader); var newVal = result; if (newVal != null) obj.Body = newVal;
+				var body = obj.Body; ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader); FallGuys.Player.Protocol.Client.LiveEvents.LiveEventMilestoneDto result = Read(body, reader); ProtoBuf.ProtoReader.EndSubItem(token, reader); var newVal = result; if (newVal != null) obj.Body = newVal;
 				continue;
 			}
 			default:
@@ -405,12 +405,12 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 		{
 			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.LiveEvents.LiveEventsDto), obj.GetType());
 		}
-		FallGuys.Player.Protocol.Client.LiveEvents.LiveEventDto val1 = obj.CurrentLiveEvent;
-		if (val1 != null)
+		FallGuys.Player.Protocol.Client.LiveEvents.LiveEventDto currentLiveEvent = obj.CurrentLiveEvent;
+		if (currentLiveEvent != null)
 		{
 			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
-			ProtoBuf.SubItemToken token2 = ProtoBuf.ProtoWriter.StartSubItem(val1, writer);
-			Write(val1, writer);
+			ProtoBuf.SubItemToken token2 = ProtoBuf.ProtoWriter.StartSubItem(currentLiveEvent, writer);
+			Write(currentLiveEvent, writer);
 			ProtoBuf.ProtoWriter.EndSubItem(token2, writer);
 		}
 		System.Collections.Generic.List<FallGuys.Player.Protocol.Client.LiveEvents.LiveEventDto> list3 = obj.LiveEventsWithUnclaimedRewards;
@@ -444,7 +444,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 				}
 				// An incoming CurrentLiveEvent is merged into the existing one rather than
 				// replacing it, so fields missing from the update keep their earlier values.
-				var val = obj.CurrentLiveEvent; ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader); FallGuys.Player.Protocol.Client.LiveEvents.LiveEventDto result = Read(val, reader); ProtoBuf.ProtoReader.EndSubItem(token, reader); var newVal = result; if (newVal != null) obj.CurrentLiveEvent = newVal;
+				var currentLiveEvent = obj.CurrentLiveEvent; ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader); FallGuys.Player.Protocol.Client.LiveEvents.LiveEventDto result = Read(currentLiveEvent, reader); ProtoBuf.ProtoReader.EndSubItem(token, reader); var newVal = result; if (newVal != null) obj.CurrentLiveEvent = newVal;
 				continue;
 			}
 			case 2:
@@ -527,7 +527,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 					obj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.LiveEvents.LiveEventsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.LiveEvents.LiveEventsDto>));
 					ProtoBuf.ProtoReader.NoteObject(obj, reader);
 				}
-				var val = obj.Body; ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader); FallGuys.Player.Protocol.Client.LiveEvents.LiveEventsDto result = Read(val, reader); ProtoBuf.ProtoReader.EndSubItem(token, reader); var newVal = result; if (newVal != null) obj.Body = newVal;
+				var body = obj.Body; ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader); FallGuys.Player.Protocol.Client.LiveEvents.LiveEventsDto result = Read(body, reader); ProtoBuf.ProtoReader.EndSubItem(token, reader); var newVal = result; if (newVal != null) obj.Body = newVal;
 				continue;
 			}
 			default:

@@ -26,7 +26,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         {
           if (fieldNumber1 != 3)
           {
-            bool flag;
+            bool qualified;
             if (fieldNumber1 != 4)
             {
               SubItemToken token2;
@@ -73,10 +73,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                                 obj = instance15;
                               }
                               // A null result leaves LevelId as it was instead of clearing it.
-                              string str = reader.ReadString();
-                              if (str != null)
+                              string levelId = reader.ReadString();
+                              if (levelId != null)
                               {
-                                obj.LevelId = str;
+                                obj.LevelId = levelId;
                                 continue;
                               }
                               continue;
@@ -101,10 +101,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                             ProtoReader.NoteObject(instance13, reader);
                             obj = instance13;
                           }
-                          string str1 = reader.ReadString();
-                          if (str1 != null)
+                          string badgeId = reader.ReadString();
+                          if (badgeId != null)
                           {
-                            obj.BadgeId = str1;
+                            obj.BadgeId = badgeId;
                             continue;
                           }
                           continue;
@@ -215,8 +215,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             }
             // Qualified is a plain bool, so an absent field 4 leaves it false and cannot be told
             // apart from an explicit false.
-            flag = reader.ReadBoolean();
-            obj.Qualified = flag;
+            qualified = reader.ReadBoolean();
+            obj.Qualified = qualified;
             continue;
           }
           if (obj == null)

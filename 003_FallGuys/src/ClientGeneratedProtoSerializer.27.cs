@@ -114,10 +114,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         ProtoBuf.ProtoReader.NoteObject(obj, source);
                     }
 
-                    string text1 = source.ReadString();
-                    if (text1 != null)
+                    string shareCode = source.ReadString();
+                    if (shareCode != null)
                     {
-                        obj.ShareCode = text1;
+                        obj.ShareCode = shareCode;
                     }
                     break;
                 case 2:

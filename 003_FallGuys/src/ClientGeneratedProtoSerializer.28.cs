@@ -48,9 +48,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 							ProtoReader.NoteObject(obj4, reader);
 							obj = (RoundReportDto)obj4;
 						}
-						string text = reader.ReadString();
-						if (text != null) {
-							obj.LevelId = text;
+						string levelId = reader.ReadString();
+						if (levelId != null) {
+							obj.LevelId = levelId;
 						}
 					}
 				} else {
@@ -59,9 +59,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 						ProtoReader.NoteObject(obj5, reader);
 						obj = (RoundReportDto)obj5;
 					}
-					string text2 = reader.ReadString();
-					if (text2 != null) {
-						obj.BadgeId = text2;
+					string badgeId = reader.ReadString();
+					if (badgeId != null) {
+						obj.BadgeId = badgeId;
 					}
 				}
 			} else {
@@ -230,9 +230,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 						ProtoReader.NoteObject(obj4, reader);
 						obj = (SeasonProgressDto)obj4;
 					}
-					string text = reader.ReadString();
-					if (text != null) {
-						obj.SeasonId = text;
+					string seasonId = reader.ReadString();
+					if (seasonId != null) {
+						obj.SeasonId = seasonId;
 					}
 				}
 			} else {
@@ -380,9 +380,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 							ProtoReader.NoteObject(obj3, reader);
 							obj = (UnclaimedFameTierRewardDto)obj3;
 						}
-						string text = reader.ReadString();
-						if (text != null) {
-							obj.RewardContentId = text;
+						string rewardContentId = reader.ReadString();
+						if (rewardContentId != null) {
+							obj.RewardContentId = rewardContentId;
 						}
 					}
 				} else {
@@ -391,9 +391,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 						ProtoReader.NoteObject(obj4, reader);
 						obj = (UnclaimedFameTierRewardDto)obj4;
 					}
-					string text2 = reader.ReadString();
-					if (text2 != null) {
-						obj.SeasonPassContentId = text2;
+					string seasonPassContentId = reader.ReadString();
+					if (seasonPassContentId != null) {
+						obj.SeasonPassContentId = seasonPassContentId;
 					}
 				}
 			} else {
@@ -402,9 +402,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 					ProtoReader.NoteObject(obj5, reader);
 					obj = (UnclaimedFameTierRewardDto)obj5;
 				}
-				string text3 = reader.ReadString();
-				if (text3 != null) {
-					obj.RewardId = text3;
+				string rewardId = reader.ReadString();
+				if (rewardId != null) {
+					obj.RewardId = rewardId;
 				}
 			}
 		}
@@ -508,9 +508,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 					ProtoReader.NoteObject(obj4, reader);
 					obj = (UgcLevel)obj4;
 				}
-				string text = reader.ReadString();
-				if (text != null) {
-					obj.ShareCode = text;
+				string shareCode = reader.ReadString();
+				if (shareCode != null) {
+					obj.ShareCode = shareCode;
 				}
 			}
 		}

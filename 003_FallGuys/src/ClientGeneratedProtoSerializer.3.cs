@@ -247,12 +247,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					value = (CreateGameEntryTokenCommand)BclHelpers.GetUninitializedObject(typeof(CreateGameEntryTokenCommand));
 					ProtoReader.NoteObject(value, source);
 				}
-				string text = source.ReadString();
+				string serverIp = source.ReadString();
 				// A string that is read never replaces the current value with null; if the field
 				// appears more than once, the last value wins.
-				if (text != null)
+				if (serverIp != null)
 				{
-					value.ServerIp = text;
+					value.ServerIp = serverIp;
 				}
 				continue;
 			}
@@ -263,8 +263,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					value = (CreateGameEntryTokenCommand)BclHelpers.GetUninitializedObject(typeof(CreateGameEntryTokenCommand));
 					ProtoReader.NoteObject(value, source);
 				}
-				int num2 = source.ReadInt32();
-				value.ServerPort = num2;
+				int serverPort = source.ReadInt32();
+				value.ServerPort = serverPort;
 				continue;
 			}
 			case 3:
@@ -453,10 +453,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					ProtoReader.NoteObject(value, source);
 				}
 				// Null never overwrites the region; if field 5 repeats, the last value wins.
-				string text2 = source.ReadString();
-				if (text2 != null)
+				string regionIdOverride = source.ReadString();
+				if (regionIdOverride != null)
 				{
-					value.RegionIdOverride = text2;
+					value.RegionIdOverride = regionIdOverride;
 				}
 				continue;
 			}
@@ -467,10 +467,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					value = (JoinMatchmakingCommand)BclHelpers.GetUninitializedObject(typeof(JoinMatchmakingCommand));
 					ProtoReader.NoteObject(value, source);
 				}
-				string text3 = source.ReadString();
-				if (text3 != null)
+				string entryCode = source.ReadString();
+				if (entryCode != null)
 				{
-					value.EntryCode = text3;
+					value.EntryCode = entryCode;
 				}
 				continue;
 			}
@@ -510,10 +510,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					value = (JoinMatchmakingCommand)BclHelpers.GetUninitializedObject(typeof(JoinMatchmakingCommand));
 					ProtoReader.NoteObject(value, source);
 				}
-				string text = source.ReadString();
-				if (text != null)
+				string profile = source.ReadString();
+				if (profile != null)
 				{
-					value.Profile = text;
+					value.Profile = profile;
 				}
 				continue;
 			}

@@ -458,12 +458,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                                                                     result = (challengeDto24 = (ChallengeDto)BclHelpers.GetUninitializedObject(typeof(ChallengeDto)));
                                                                     ProtoReader.NoteObject(challengeDto24, source);
                                                                 }
-                                                                string text = source.ReadString();
+                                                                string rewardContentId = source.ReadString();
                                                                 // Only a non-null string replaces the current value;
                                                                 // every string field below follows the same rule.
-                                                                if (text != null)
+                                                                if (rewardContentId != null)
                                                                 {
-                                                                    result.RewardContentId = text;
+                                                                    result.RewardContentId = rewardContentId;
                                                                 }
                                                             }
                                                         }
@@ -475,10 +475,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                                                                 result = (challengeDto26 = (ChallengeDto)BclHelpers.GetUninitializedObject(typeof(ChallengeDto)));
                                                                 ProtoReader.NoteObject(challengeDto26, source);
                                                             }
-                                                            string text = source.ReadString();
-                                                            if (text != null)
+                                                            string replacedChallengeId = source.ReadString();
+                                                            if (replacedChallengeId != null)
                                                             {
-                                                                result.ReplacedChallengeId = text;
+                                                                result.ReplacedChallengeId = replacedChallengeId;
                                                             }
                                                         }
                                                     }
@@ -490,10 +490,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                                                             result = (challengeDto28 = (ChallengeDto)BclHelpers.GetUninitializedObject(typeof(ChallengeDto)));
                                                             ProtoReader.NoteObject(challengeDto28, source);
                                                         }
-                                                        string text = source.ReadString();
-                                                        if (text != null)
+                                                        string episodeId = source.ReadString();
+                                                        if (episodeId != null)
                                                         {
-                                                            result.EpisodeId = text;
+                                                            result.EpisodeId = episodeId;
                                                         }
                                                     }
                                                 }
@@ -505,10 +505,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                                                         result = (challengeDto30 = (ChallengeDto)BclHelpers.GetUninitializedObject(typeof(ChallengeDto)));
                                                         ProtoReader.NoteObject(challengeDto30, source);
                                                     }
-                                                    string text = source.ReadString();
-                                                    if (text != null)
+                                                    string displayName = source.ReadString();
+                                                    if (displayName != null)
                                                     {
-                                                        result.DisplayName = text;
+                                                        result.DisplayName = displayName;
                                                     }
                                                 }
                                             }
@@ -533,10 +533,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                                                 result = (challengeDto34 = (ChallengeDto)BclHelpers.GetUninitializedObject(typeof(ChallengeDto)));
                                                 ProtoReader.NoteObject(challengeDto34, source);
                                             }
-                                            string text = source.ReadString();
-                                            if (text != null)
+                                            string rarity = source.ReadString();
+                                            if (rarity != null)
                                             {
-                                                result.Rarity = text;
+                                                result.Rarity = rarity;
                                             }
                                         }
                                     }
@@ -572,10 +572,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                                     result = (challengeDto48 = (ChallengeDto)BclHelpers.GetUninitializedObject(typeof(ChallengeDto)));
                                     ProtoReader.NoteObject(challengeDto48, source);
                                 }
-                                string text = source.ReadString();
-                                if (text != null)
+                                string rewardId = source.ReadString();
+                                if (rewardId != null)
                                 {
-                                    result.RewardId = text;
+                                    result.RewardId = rewardId;
                                 }
                             }
                         }
@@ -611,10 +611,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                         result = (challengeDto54 = (ChallengeDto)BclHelpers.GetUninitializedObject(typeof(ChallengeDto)));
                         ProtoReader.NoteObject(challengeDto54, source);
                     }
-                    string text = source.ReadString();
-                    if (text != null)
+                    string challengeId = source.ReadString();
+                    if (challengeId != null)
                     {
-                        result.ChallengeId = text;
+                        result.ChallengeId = challengeId;
                     }
                 }
             }
@@ -626,10 +626,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                     result = (challengeDto56 = (ChallengeDto)BclHelpers.GetUninitializedObject(typeof(ChallengeDto)));
                     ProtoReader.NoteObject(challengeDto56, source);
                 }
-                string text = source.ReadString();
-                if (text != null)
+                string id = source.ReadString();
+                if (id != null)
                 {
-                    result.Id = text;
+                    result.Id = id;
                 }
             }
         }

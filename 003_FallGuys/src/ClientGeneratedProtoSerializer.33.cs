@@ -27,11 +27,11 @@ private static FallGuys.Player.Protocol.Client.Achievements.AchievementDto Read(
 					ProtoReader.NoteObject(item, source);
 					instance = item;
 				}
-				string str = source.ReadString();
+				string id = source.ReadString();
 				// A null string leaves any existing Id as it is, so a merge never clears an Id
 				// that was already set.
-				if (str != null)
-					instance.Id = str;
+				if (id != null)
+					instance.Id = id;
 				break;
 			}
 			case 2:
@@ -42,9 +42,9 @@ private static FallGuys.Player.Protocol.Client.Achievements.AchievementDto Read(
 					ProtoReader.NoteObject(item, source);
 					instance = item;
 				}
-				string str = source.ReadString();
-				if (str != null)
-					instance.AchievementId = str;
+				string achievementId = source.ReadString();
+				if (achievementId != null)
+					instance.AchievementId = achievementId;
 				break;
 			}
 			case 3:
@@ -69,8 +69,8 @@ private static FallGuys.Player.Protocol.Client.Achievements.AchievementDto Read(
 					ProtoReader.NoteObject(item, source);
 					instance = item;
 				}
-				int num2 = source.ReadInt32();
-				instance.Progress = num2;
+				int progress = source.ReadInt32();
+				instance.Progress = progress;
 				break;
 			}
 			// Unknown field numbers are skipped rather than rejected, so a newer peer can add
@@ -206,9 +206,9 @@ private static FallGuys.Player.Protocol.Client.Achievements.AchievementProgressD
 					ProtoReader.NoteObject(item, source);
 					instance = item;
 				}
-				string str = source.ReadString();
-				if (str != null)
-					instance.AchievementId = str;
+				string achievementId = source.ReadString();
+				if (achievementId != null)
+					instance.AchievementId = achievementId;
 				break;
 			}
 			case 2:
@@ -221,8 +221,8 @@ private static FallGuys.Player.Protocol.Client.Achievements.AchievementProgressD
 				}
 				// Repeated occurrences of field 2 overwrite one another, so the last one read
 				// wins. Values are not added together.
-				int num2 = source.ReadInt32();
-				instance.Increment = num2;
+				int increment = source.ReadInt32();
+				instance.Increment = increment;
 				break;
 			}
 			default:
@@ -349,9 +349,9 @@ private static FallGuys.Player.Protocol.Client.Achievements.AchievementsComplete
 					ProtoReader.NoteObject(item, source);
 					instance = item;
 				}
-				string str = source.ReadString();
-				if (str != null)
-					instance.Id = str;
+				string id = source.ReadString();
+				if (id != null)
+					instance.Id = id;
 				break;
 			}
 			case 2:

@@ -30,11 +30,11 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           // Passing the current Body into the nested Read lets a repeated field 1 merge into the
           // same instance instead of replacing it, as protobuf requires for repeated embedded
           // messages.
-          FallGuys.Player.Protocol.Client.Rewards.UnclaimedRewardsDto obj1 = obj.Body;
+          FallGuys.Player.Protocol.Client.Rewards.UnclaimedRewardsDto body = obj.Body;
           // StartSubItem reads the length prefix and limits the nested read to it. The matching
           // EndSubItem checks that exactly that many bytes were used, so the two must stay paired.
           SubItemToken subItemToken = ProtoReader.StartSubItem(source);
-          FallGuys.Player.Protocol.Client.Rewards.UnclaimedRewardsDto obj2 = ClientGeneratedProtoSerializer.Read(obj1,source);
+          FallGuys.Player.Protocol.Client.Rewards.UnclaimedRewardsDto obj2 = ClientGeneratedProtoSerializer.Read(body,source);
           ProtoReader.EndSubItem(subItemToken,source);
           FallGuys.Player.Protocol.Client.Rewards.UnclaimedRewardsDto p1 = obj2;
           // A null nested result leaves the previous Body in place, so Body is only ever set,
@@ -54,9 +54,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             ProtoReader.NoteObject(obj, source);
           }
           // The existing Error is passed in so a repeated field 2 merges into it, like Body above.
-          Catapult.Protocol.Internal.ErrorDescription obj3 = obj.Error;
+          Catapult.Protocol.Internal.ErrorDescription error = obj.Error;
           SubItemToken subItemToken = ProtoReader.StartSubItem(source);
-          Catapult.Protocol.Internal.ErrorDescription obj4 = ClientGeneratedProtoSerializer.Read(obj3,source);
+          Catapult.Protocol.Internal.ErrorDescription obj4 = ClientGeneratedProtoSerializer.Read(error,source);
           ProtoReader.EndSubItem(subItemToken,source);
           Catapult.Protocol.Internal.ErrorDescription p2 = obj4;
           // A null Error result keeps whatever Error was already set.
@@ -109,9 +109,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             obj = (Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Reputation.GetReputationQuery>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Reputation.GetReputationQuery>));
             ProtoReader.NoteObject(obj, source);
           }
-          FallGuys.Player.Protocol.Client.Reputation.GetReputationQuery obj1 = obj.Body;
+          FallGuys.Player.Protocol.Client.Reputation.GetReputationQuery body = obj.Body;
           SubItemToken subItemToken = ProtoReader.StartSubItem(source);
-          FallGuys.Player.Protocol.Client.Reputation.GetReputationQuery obj2 = ClientGeneratedProtoSerializer.Read(obj1,source);
+          FallGuys.Player.Protocol.Client.Reputation.GetReputationQuery obj2 = ClientGeneratedProtoSerializer.Read(body,source);
           ProtoReader.EndSubItem(subItemToken,source);
           FallGuys.Player.Protocol.Client.Reputation.GetReputationQuery p1 = obj2;
           if (p1 == null)
@@ -126,9 +126,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             obj = (Result<FallGuys.Player.Protocol.Client.Reputation.GetReputationQuery>) BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Reputation.GetReputationQuery>));
             ProtoReader.NoteObject(obj, source);
           }
-          Catapult.Protocol.Internal.ErrorDescription obj3 = obj.Error;
+          Catapult.Protocol.Internal.ErrorDescription error = obj.Error;
           SubItemToken subItemToken = ProtoReader.StartSubItem(source);
-          Catapult.Protocol.Internal.ErrorDescription obj4 = ClientGeneratedProtoSerializer.Read(obj3,source);
+          Catapult.Protocol.Internal.ErrorDescription obj4 = ClientGeneratedProtoSerializer.Read(error,source);
           ProtoReader.EndSubItem(subItemToken,source);
           Catapult.Protocol.Internal.ErrorDescription p2 = obj4;
           if (p2 == null)
@@ -206,9 +206,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             obj = (Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Reputation.InfractionsSummaryDto>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Reputation.InfractionsSummaryDto>));
             ProtoReader.NoteObject(obj, source);
           }
-          FallGuys.Player.Protocol.Client.Reputation.InfractionsSummaryDto obj1 = obj.Body;
+          FallGuys.Player.Protocol.Client.Reputation.InfractionsSummaryDto body = obj.Body;
           SubItemToken subItemToken = ProtoReader.StartSubItem(source);
-          FallGuys.Player.Protocol.Client.Reputation.InfractionsSummaryDto obj2 = ClientGeneratedProtoSerializer.Read(obj1,source);
+          FallGuys.Player.Protocol.Client.Reputation.InfractionsSummaryDto obj2 = ClientGeneratedProtoSerializer.Read(body,source);
           ProtoReader.EndSubItem(subItemToken,source);
           FallGuys.Player.Protocol.Client.Reputation.InfractionsSummaryDto p1 = obj2;
           if (p1 == null)
@@ -223,9 +223,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             obj = (Result<FallGuys.Player.Protocol.Client.Reputation.InfractionsSummaryDto>) BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Reputation.InfractionsSummaryDto>));
             ProtoReader.NoteObject(obj, source);
           }
-          Catapult.Protocol.Internal.ErrorDescription obj3 = obj.Error;
+          Catapult.Protocol.Internal.ErrorDescription error = obj.Error;
           SubItemToken subItemToken = ProtoReader.StartSubItem(source);
-          Catapult.Protocol.Internal.ErrorDescription obj4 = ClientGeneratedProtoSerializer.Read(obj3,source);
+          Catapult.Protocol.Internal.ErrorDescription obj4 = ClientGeneratedProtoSerializer.Read(error,source);
           ProtoReader.EndSubItem(subItemToken,source);
           Catapult.Protocol.Internal.ErrorDescription p2 = obj4;
           if (p2 == null)
@@ -294,9 +294,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             obj = (Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Reputation.ReputationScoreDto>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Reputation.ReputationScoreDto>));
             ProtoReader.NoteObject(obj, source);
           }
-          FallGuys.Player.Protocol.Client.Reputation.ReputationScoreDto obj1 = obj.Body;
+          FallGuys.Player.Protocol.Client.Reputation.ReputationScoreDto body = obj.Body;
           SubItemToken subItemToken = ProtoReader.StartSubItem(source);
-          FallGuys.Player.Protocol.Client.Reputation.ReputationScoreDto obj2 = ClientGeneratedProtoSerializer.Read(obj1,source);
+          FallGuys.Player.Protocol.Client.Reputation.ReputationScoreDto obj2 = ClientGeneratedProtoSerializer.Read(body,source);
           ProtoReader.EndSubItem(subItemToken,source);
           FallGuys.Player.Protocol.Client.Reputation.ReputationScoreDto p1 = obj2;
           if (p1 == null)
@@ -311,9 +311,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             obj = (Result<FallGuys.Player.Protocol.Client.Reputation.ReputationScoreDto>) BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Reputation.ReputationScoreDto>));
             ProtoReader.NoteObject(obj, source);
           }
-          Catapult.Protocol.Internal.ErrorDescription obj3 = obj.Error;
+          Catapult.Protocol.Internal.ErrorDescription error = obj.Error;
           SubItemToken subItemToken = ProtoReader.StartSubItem(source);
-          Catapult.Protocol.Internal.ErrorDescription obj4 = ClientGeneratedProtoSerializer.Read(obj3,source);
+          Catapult.Protocol.Internal.ErrorDescription obj4 = ClientGeneratedProtoSerializer.Read(error,source);
           ProtoReader.EndSubItem(subItemToken,source);
           Catapult.Protocol.Internal.ErrorDescription p2 = obj4;
           if (p2 == null)
@@ -381,9 +381,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             obj = (Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Receipts.AmazonEntitlementReceiptDto>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Receipts.AmazonEntitlementReceiptDto>));
             ProtoReader.NoteObject(obj, source);
           }
-          FallGuys.Player.Protocol.Client.Receipts.AmazonEntitlementReceiptDto obj1 = obj.Body;
+          FallGuys.Player.Protocol.Client.Receipts.AmazonEntitlementReceiptDto body = obj.Body;
           SubItemToken subItemToken = ProtoReader.StartSubItem(source);
-          FallGuys.Player.Protocol.Client.Receipts.AmazonEntitlementReceiptDto obj2 = ClientGeneratedProtoSerializer.Read(obj1,source);
+          FallGuys.Player.Protocol.Client.Receipts.AmazonEntitlementReceiptDto obj2 = ClientGeneratedProtoSerializer.Read(body,source);
           ProtoReader.EndSubItem(subItemToken,source);
           FallGuys.Player.Protocol.Client.Receipts.AmazonEntitlementReceiptDto p1 = obj2;
           if (p1 == null)
@@ -398,9 +398,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             obj = (Result<FallGuys.Player.Protocol.Client.Receipts.AmazonEntitlementReceiptDto>) BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Receipts.AmazonEntitlementReceiptDto>));
             ProtoReader.NoteObject(obj, source);
           }
-          Catapult.Protocol.Internal.ErrorDescription obj3 = obj.Error;
+          Catapult.Protocol.Internal.ErrorDescription error = obj.Error;
           SubItemToken subItemToken = ProtoReader.StartSubItem(source);
-          Catapult.Protocol.Internal.ErrorDescription obj4 = ClientGeneratedProtoSerializer.Read(obj3,source);
+          Catapult.Protocol.Internal.ErrorDescription obj4 = ClientGeneratedProtoSerializer.Read(error,source);
           ProtoReader.EndSubItem(subItemToken,source);
           Catapult.Protocol.Internal.ErrorDescription p2 = obj4;
           if (p2 == null)
@@ -468,9 +468,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             obj = (Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Receipts.PsnReceiptDto>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Receipts.PsnReceiptDto>));
             ProtoReader.NoteObject(obj, source);
           }
-          FallGuys.Player.Protocol.Client.Receipts.PsnReceiptDto obj1 = obj.Body;
+          FallGuys.Player.Protocol.Client.Receipts.PsnReceiptDto body = obj.Body;
           SubItemToken subItemToken = ProtoReader.StartSubItem(source);
-          FallGuys.Player.Protocol.Client.Receipts.PsnReceiptDto obj2 = ClientGeneratedProtoSerializer.Read(obj1,source);
+          FallGuys.Player.Protocol.Client.Receipts.PsnReceiptDto obj2 = ClientGeneratedProtoSerializer.Read(body,source);
           ProtoReader.EndSubItem(subItemToken,source);
           FallGuys.Player.Protocol.Client.Receipts.PsnReceiptDto p1 = obj2;
           if (p1 == null)
@@ -485,9 +485,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             obj = (Result<FallGuys.Player.Protocol.Client.Receipts.PsnReceiptDto>) BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Receipts.PsnReceiptDto>));
             ProtoReader.NoteObject(obj, source);
           }
-          Catapult.Protocol.Internal.ErrorDescription obj3 = obj.Error;
+          Catapult.Protocol.Internal.ErrorDescription error = obj.Error;
           SubItemToken subItemToken = ProtoReader.StartSubItem(source);
-          Catapult.Protocol.Internal.ErrorDescription obj4 = ClientGeneratedProtoSerializer.Read(obj3,source);
+          Catapult.Protocol.Internal.ErrorDescription obj4 = ClientGeneratedProtoSerializer.Read(error,source);
           ProtoReader.EndSubItem(subItemToken,source);
           Catapult.Protocol.Internal.ErrorDescription p2 = obj4;
           if (p2 == null)

@@ -95,10 +95,10 @@ private static FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlemen
                 obj = o;
             }
             {
-                string val = source.ReadString();
+                string xstsToken = source.ReadString();
                 // A null from ReadString leaves the previous value, so a repeated field keeps the
                 // last non-null string seen.
-                if(val != null) obj.XstsToken = val;
+                if(xstsToken != null) obj.XstsToken = xstsToken;
             }
             break;
         case 2:
@@ -108,8 +108,8 @@ private static FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlemen
                 obj = o;
             }
             {
-                string val = source.ReadString();
-                if(val != null) obj.Sandbox = val;
+                string sandbox = source.ReadString();
+                if(sandbox != null) obj.Sandbox = sandbox;
             }
             break;
         case 3:
@@ -119,8 +119,8 @@ private static FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlemen
                 obj = o;
             }
             {
-                string val = source.ReadString();
-                if(val != null) obj.CurrencyCode = val;
+                string currencyCode = source.ReadString();
+                if(currencyCode != null) obj.CurrencyCode = currencyCode;
             }
             break;
         case 4:
@@ -130,8 +130,8 @@ private static FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlemen
                 obj = o;
             }
             {
-                string val = source.ReadString();
-                if(val != null) obj.StoreId = val;
+                string storeId = source.ReadString();
+                if(storeId != null) obj.StoreId = storeId;
             }
             break;
         case 5:
@@ -141,8 +141,8 @@ private static FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlemen
                 obj = o;
             }
             {
-                string val = source.ReadString();
-                if(val != null) obj.StorefrontId = val;
+                string storefrontId = source.ReadString();
+                if(storefrontId != null) obj.StorefrontId = storefrontId;
             }
             break;
         case 6:
@@ -152,8 +152,8 @@ private static FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlemen
                 obj = o;
             }
             {
-                string val = source.ReadString();
-                if(val != null) obj.SectionId = val;
+                string sectionId = source.ReadString();
+                if(sectionId != null) obj.SectionId = sectionId;
             }
             break;
         case 7:
@@ -163,8 +163,8 @@ private static FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlemen
                 obj = o;
             }
             {
-                string val = source.ReadString();
-                if(val != null) obj.IapId = val;
+                string iapId = source.ReadString();
+                if(iapId != null) obj.IapId = iapId;
             }
             break;
         case 8:
@@ -174,8 +174,8 @@ private static FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlemen
                 obj = o;
             }
             {
-                string val = source.ReadString();
-                if(val != null) obj.StoreSessionId = val;
+                string storeSessionId = source.ReadString();
+                if(storeSessionId != null) obj.StoreSessionId = storeSessionId;
             }
             break;
         case 9:
@@ -187,8 +187,8 @@ private static FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlemen
             {
                 // Same unchecked cast as the other enums: any int32 on the wire becomes a
                 // SyncPointType, including values with no named member.
-                FallGuys.Gateway.Protocol.Client.Entitlements.SyncPointType val = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncPointType)source.ReadInt32();
-                obj.SyncPoint = val;
+                FallGuys.Gateway.Protocol.Client.Entitlements.SyncPointType syncPoint = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncPointType)source.ReadInt32();
+                obj.SyncPoint = syncPoint;
             }
             break;
         case 10:
@@ -198,8 +198,8 @@ private static FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlemen
                 obj = o;
             }
             {
-                string val = source.ReadString();
-                if(val != null) obj.BundleId = val;
+                string bundleId = source.ReadString();
+                if(bundleId != null) obj.BundleId = bundleId;
             }
             break;
         case 11:
@@ -209,8 +209,8 @@ private static FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlemen
                 obj = o;
             }
             {
-                string val = source.ReadString();
-                if(val != null) obj.CostDisplayLocal = val;
+                string costDisplayLocal = source.ReadString();
+                if(costDisplayLocal != null) obj.CostDisplayLocal = costDisplayLocal;
             }
             break;
         case 12:
@@ -220,8 +220,8 @@ private static FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlemen
                 obj = o;
             }
             {
-                string val = source.ReadString();
-                if(val != null) obj.CostUsd = val;
+                string costUsd = source.ReadString();
+                if(costUsd != null) obj.CostUsd = costUsd;
             }
             break;
         case 13:
@@ -231,8 +231,8 @@ private static FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlemen
                 obj = o;
             }
             {
-                string val = source.ReadString();
-                if(val != null) obj.CurrencyDisplayLocal = val;
+                string currencyDisplayLocal = source.ReadString();
+                if(currencyDisplayLocal != null) obj.CurrencyDisplayLocal = currencyDisplayLocal;
             }
             break;
         case 14:
@@ -242,8 +242,8 @@ private static FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlemen
                 obj = o;
             }
             {
-                string val = source.ReadString();
-                if(val != null) obj.EntryPoint = val;
+                string entryPoint = source.ReadString();
+                if(entryPoint != null) obj.EntryPoint = entryPoint;
             }
             break;
         default:
@@ -299,17 +299,17 @@ private static Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitl
                 // The existing Body is passed in so a repeated field 1 merges into the same object
                 // instead of replacing it, matching protobuf merge rules for embedded messages.
                 // Only a null Body makes the nested Read allocate.
-                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand val = obj.Body;
+                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand body = obj.Body;
                 // StartSubItem bounds the nested reader to the length prefix, so the inner loop
                 // ends at the sub-message boundary rather than at the end of the whole stream.
                 // EndSubItem must run afterwards or the outer loop resumes in the wrong place.
                 ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(source);
-                val = Read(val, source);
+                body = Read(body, source);
                 ProtoBuf.ProtoReader.EndSubItem(token, source);
                 // The nested Read never returns null, because it creates an object when none was
                 // given, so this guard only keeps a prior Body in place in the impossible null
                 // case.
-                if(val != null) obj.Body = val;
+                if(body != null) obj.Body = body;
             }
             break;
         default:
@@ -366,8 +366,8 @@ private static FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement Rea
                 obj = o;
             }
             {
-                string val = source.ReadString();
-                if(val != null) obj.EntitlementId = val;
+                string entitlementId = source.ReadString();
+                if(entitlementId != null) obj.EntitlementId = entitlementId;
             }
             break;
         case 2:
@@ -377,8 +377,8 @@ private static FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement Rea
                 obj = o;
             }
             {
-                string val = source.ReadString();
-                if(val != null) obj.EntitlementName = val;
+                string entitlementName = source.ReadString();
+                if(entitlementName != null) obj.EntitlementName = entitlementName;
             }
             break;
         case 3:
@@ -388,8 +388,8 @@ private static FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement Rea
                 obj = o;
             }
             {
-                string val = source.ReadString();
-                if(val != null) obj.CatalogItemId = val;
+                string catalogItemId = source.ReadString();
+                if(catalogItemId != null) obj.CatalogItemId = catalogItemId;
             }
             break;
         default:
@@ -432,11 +432,11 @@ private static Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitl
             {
                 // Same merge behaviour as the Xbox envelope: a repeated field 1 updates the Body
                 // already read instead of discarding it.
-                FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement val = obj.Body;
+                FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement body = obj.Body;
                 ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(source);
-                val = Read(val, source);
+                body = Read(body, source);
                 ProtoBuf.ProtoReader.EndSubItem(token, source);
-                if(val != null) obj.Body = val;
+                if(body != null) obj.Body = body;
             }
             break;
         default:
@@ -479,9 +479,9 @@ private static FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType Read(F
 /// </summary>
 private static void Write(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType> obj, ProtoBuf.ProtoWriter dest) {
     if(obj.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType>)) ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType>), obj.GetType());
-    FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType val = obj.Body;
+    FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType body = obj.Body;
     ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, dest);
-    ProtoBuf.ProtoWriter.WriteInt32((int)val, dest);
+    ProtoBuf.ProtoWriter.WriteInt32((int)body, dest);
 }
 /// <summary>
 /// Reads the enum envelope; fields other than 1 are skipped and an empty payload still yields a new
@@ -500,8 +500,8 @@ private static Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitl
                 // The cast does not validate, so an unknown platform number from a newer peer is
                 // stored as is. Code switching on Body must tolerate values outside the declared
                 // members.
-                FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType val = (FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType)source.ReadInt32();
-                obj.Body = val;
+                FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType body = (FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType)source.ReadInt32();
+                obj.Body = body;
             }
             break;
         default:

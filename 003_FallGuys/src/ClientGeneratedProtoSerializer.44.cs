@@ -102,10 +102,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           ProtoReader.NoteObject(instance, source);
           obj = instance;
         }
-        string str = source.ReadString();
+        string lobbyId = source.ReadString();
         // A null read result leaves the current LobbyId untouched rather than clearing it.
-        if (str != null)
-          obj.LobbyId = str;
+        if (lobbyId != null)
+          obj.LobbyId = lobbyId;
       }
     }
     if (obj == null)
@@ -248,10 +248,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             ProtoReader.NoteObject(instance, source);
             obj = instance;
           }
-          string str1 = source.ReadString();
-          if (str1 != null)
+          string serverIp = source.ReadString();
+          if (serverIp != null)
           {
-            obj.ServerIp = str1;
+            obj.ServerIp = serverIp;
             continue;
           }
           continue;
@@ -262,10 +262,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             ProtoReader.NoteObject(instance, source);
             obj = instance;
           }
-          string str2 = source.ReadString();
-          if (str2 != null)
+          string serverPort = source.ReadString();
+          if (serverPort != null)
           {
-            obj.ServerPort = str2;
+            obj.ServerPort = serverPort;
             continue;
           }
           continue;
@@ -276,10 +276,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             ProtoReader.NoteObject(instance, source);
             obj = instance;
           }
-          string str3 = source.ReadString();
-          if (str3 != null)
+          string serverEntryToken = source.ReadString();
+          if (serverEntryToken != null)
           {
-            obj.ServerEntryToken = str3;
+            obj.ServerEntryToken = serverEntryToken;
             continue;
           }
           continue;

@@ -137,8 +137,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 }
                 // ReadInt32 decodes the varint as a signed 32-bit value, so a negative number on
                 // the wire becomes a negative size.
-                int num4 = source.ReadInt32();
-                obj.MinSizeToStart = num4;
+                int minSizeToStart = source.ReadInt32();
+                obj.MinSizeToStart = minSizeToStart;
                 break;
             case 7:
                 if (obj == null)
@@ -147,8 +147,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     ProtoBuf.ProtoReader.NoteObject(obj12 = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)), source);
                     obj = obj12;
                 }
-                int num5 = source.ReadInt32();
-                obj.MaxSize = num5;
+                int maxSize = source.ReadInt32();
+                obj.MaxSize = maxSize;
                 break;
             case 8:
                 if (obj == null)
@@ -218,8 +218,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     ProtoBuf.ProtoReader.NoteObject(obj20 = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)), source);
                     obj = obj20;
                 }
-                int num6 = source.ReadInt32();
-                obj.LatestNotificationId = num6;
+                int latestNotificationId = source.ReadInt32();
+                obj.LatestNotificationId = latestNotificationId;
                 break;
             case 13:
                 if (obj == null)

@@ -80,9 +80,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                     // The existing body is passed in so a repeated field 1 merges into the same
                     // object instead of replacing it, which matches protobuf's rule that repeated
                     // embedded messages are merged.
-                    LobbyMemberDto tmp0 = obj.Body;
+                    LobbyMemberDto body = obj.Body;
                     ProtoBuf.SubItemToken tmp0token = ProtoBuf.ProtoReader.StartSubItem(source);
-                    LobbyMemberDto tmp0result = Read(tmp0, source);
+                    LobbyMemberDto tmp0result = Read(body, source);
                     ProtoBuf.ProtoReader.EndSubItem(tmp0token, source);
                     LobbyMemberDto tmp0Value = tmp0result;
                     // A null result leaves any previously read body in place.
@@ -159,8 +159,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                     }
                     // A repeated field 1 overwrites the earlier value; the last one read wins,
                     // which is the protobuf rule for scalar fields.
-                    LobbyMemberRole tmp0 = (LobbyMemberRole)source.ReadInt32();
-                    obj.Body = tmp0;
+                    LobbyMemberRole body = (LobbyMemberRole)source.ReadInt32();
+                    obj.Body = body;
                     continue;
             }
             
@@ -226,8 +226,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                         ProtoBuf.ProtoReader.NoteObject(o, source);
                         obj = (Message<LobbyMemberStatus>)o;
                     }
-                    LobbyMemberStatus tmp0 = (LobbyMemberStatus)source.ReadInt32();
-                    obj.Body = tmp0;
+                    LobbyMemberStatus body = (LobbyMemberStatus)source.ReadInt32();
+                    obj.Body = body;
                     continue;
             }
             
@@ -288,8 +288,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                         ProtoBuf.ProtoReader.NoteObject(o, source);
                         obj = (Message<LobbyState>)o;
                     }
-                    LobbyState tmp0 = (LobbyState)source.ReadInt32();
-                    obj.Body = tmp0;
+                    LobbyState body = (LobbyState)source.ReadInt32();
+                    obj.Body = body;
                     continue;
             }
             
@@ -349,8 +349,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                         ProtoBuf.ProtoReader.NoteObject(o, source);
                         obj = (Message<ShowRole>)o;
                     }
-                    ShowRole tmp0 = (ShowRole)source.ReadInt32();
-                    obj.Body = tmp0;
+                    ShowRole body = (ShowRole)source.ReadInt32();
+                    obj.Body = body;
                     continue;
             }
             
@@ -373,25 +373,25 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             TypeModel.ThrowUnexpectedSubtype(typeof(PrivateLobbyConfigDto), obj.GetType());
         // Field numbers 1, 2 and 3 are the wire contract and must match the reader below and the
         // peer.
-        FallGuys.Lobby.Protocol.Client.LobbyShowType tmp0 = obj.ShowType;
+        FallGuys.Lobby.Protocol.Client.LobbyShowType showType = obj.ShowType;
         ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, dest);
-        ProtoBuf.ProtoWriter.WriteInt32((int)tmp0, dest);
-        CmsShowConfigDto tmp1 = obj.CmsShowConfig;
+        ProtoBuf.ProtoWriter.WriteInt32((int)showType, dest);
+        CmsShowConfigDto cmsShowConfig = obj.CmsShowConfig;
         // Both configurations may be written together; nothing here ties their presence to the
         // show type.
-        if (tmp1 != null)
+        if (cmsShowConfig != null)
         {
             ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, dest);
-            ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(tmp1, dest);
-            Write(tmp1, dest);
+            ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(cmsShowConfig, dest);
+            Write(cmsShowConfig, dest);
             ProtoBuf.ProtoWriter.EndSubItem(token, dest);
         }
-        PlaylistShowConfigDto tmp2 = obj.PlaylistShowConfig;
-        if (tmp2 != null)
+        PlaylistShowConfigDto playlistShowConfig = obj.PlaylistShowConfig;
+        if (playlistShowConfig != null)
         {
             ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.String, dest);
-            ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(tmp2, dest);
-            Write(tmp2, dest);
+            ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(playlistShowConfig, dest);
+            Write(playlistShowConfig, dest);
             ProtoBuf.ProtoWriter.EndSubItem(token, dest);
         }
     }
@@ -423,8 +423,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                         obj = (PrivateLobbyConfigDto)o;
                     }
                     // A show type number with no named member is kept rather than rejected.
-                    FallGuys.Lobby.Protocol.Client.LobbyShowType tmp0 = (FallGuys.Lobby.Protocol.Client.LobbyShowType)source.ReadInt32();
-                    obj.ShowType = tmp0;
+                    FallGuys.Lobby.Protocol.Client.LobbyShowType showType = (FallGuys.Lobby.Protocol.Client.LobbyShowType)source.ReadInt32();
+                    obj.ShowType = showType;
                     continue;
                 case 2:
                     if (obj == null)
@@ -435,9 +435,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                     }
                     // The existing configuration is handed to the nested reader so a repeated
                     // field 2 merges into the object already read.
-                    CmsShowConfigDto tmp1 = obj.CmsShowConfig;
+                    CmsShowConfigDto cmsShowConfig = obj.CmsShowConfig;
                     ProtoBuf.SubItemToken tmp1token = ProtoBuf.ProtoReader.StartSubItem(source);
-                    CmsShowConfigDto tmp1result = Read(tmp1, source);
+                    CmsShowConfigDto tmp1result = Read(cmsShowConfig, source);
                     ProtoBuf.ProtoReader.EndSubItem(tmp1token, source);
                     CmsShowConfigDto tmp1Value = tmp1result;
                     // A null result keeps whatever configuration was already set.
@@ -454,9 +454,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                         obj = (PrivateLobbyConfigDto)o;
                     }
                     // The playlist configuration is merged the same way as field 2.
-                    PlaylistShowConfigDto tmp2 = obj.PlaylistShowConfig;
+                    PlaylistShowConfigDto playlistShowConfig = obj.PlaylistShowConfig;
                     ProtoBuf.SubItemToken tmp2token = ProtoBuf.ProtoReader.StartSubItem(source);
-                    PlaylistShowConfigDto tmp2result = Read(tmp2, source);
+                    PlaylistShowConfigDto tmp2result = Read(playlistShowConfig, source);
                     ProtoBuf.ProtoReader.EndSubItem(tmp2token, source);
                     PlaylistShowConfigDto tmp2Value = tmp2result;
                     if (tmp2Value != null)
@@ -516,9 +516,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                         obj = (Message<PrivateLobbyConfigDto>)o;
                     }
                     // A repeated body field merges into the existing body.
-                    PrivateLobbyConfigDto tmp0 = obj.Body;
+                    PrivateLobbyConfigDto body = obj.Body;
                     ProtoBuf.SubItemToken tmp0token = ProtoBuf.ProtoReader.StartSubItem(source);
-                    PrivateLobbyConfigDto tmp0result = Read(tmp0, source);
+                    PrivateLobbyConfigDto tmp0result = Read(body, source);
                     ProtoBuf.ProtoReader.EndSubItem(tmp0token, source);
                     PrivateLobbyConfigDto tmp0Value = tmp0result;
                     if (tmp0Value != null)
@@ -545,12 +545,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     {
         if (obj.GetType() != typeof(PlaylistShowConfigDto))
             TypeModel.ThrowUnexpectedSubtype(typeof(PlaylistShowConfigDto), obj.GetType());
-        RawJsonDto tmp0 = obj.PlaylistJson;
-        if (tmp0 != null)
+        RawJsonDto playlistJson = obj.PlaylistJson;
+        if (playlistJson != null)
         {
             ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
-            ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(tmp0, dest);
-            Write(tmp0, dest);
+            ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(playlistJson, dest);
+            Write(playlistJson, dest);
             ProtoBuf.ProtoWriter.EndSubItem(token, dest);
         }
     }

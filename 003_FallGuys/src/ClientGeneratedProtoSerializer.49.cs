@@ -220,10 +220,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             }
             // ReadString reads the length-prefixed UTF-8 text of field 1. A repeated field 1
             // overwrites the value, so the last one wins.
-            string text = source.ReadString();
-            if (text != null)
+            string playlistToken = source.ReadString();
+            if (playlistToken != null)
             {
-                instance.PlaylistToken = text;
+                instance.PlaylistToken = playlistToken;
             }
         }
         if (instance == null)
@@ -327,10 +327,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                 ProtoReader.NoteObject(instance, source);
             }
             // Repeated occurrences of field 1 overwrite ShowContentId, so the last one wins.
-            string text = source.ReadString();
-            if (text != null)
+            string showContentId = source.ReadString();
+            if (showContentId != null)
             {
-                instance.ShowContentId = text;
+                instance.ShowContentId = showContentId;
             }
         }
         if (instance == null)
@@ -434,10 +434,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                 ProtoReader.NoteObject(instance, source);
             }
             // Repeated occurrences of field 1 overwrite LevelMetaDataToken, so the last one wins.
-            string text = source.ReadString();
-            if (text != null)
+            string levelMetaDataToken = source.ReadString();
+            if (levelMetaDataToken != null)
             {
-                instance.LevelMetaDataToken = text;
+                instance.LevelMetaDataToken = levelMetaDataToken;
             }
         }
         if (instance == null)

@@ -114,8 +114,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     static void Write(global::Catapult.Protocol.Result<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Private.Show.Playlist.PlaylistShowConfigDto> instance, ProtoWriter dest)
     {
-        global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Private.Show.Playlist.PlaylistShowConfigDto tmp55 = instance.Body;
-        if(tmp55 != null)
+        global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Private.Show.Playlist.PlaylistShowConfigDto body = instance.Body;
+        if(body != null)
         {
             // Field numbers 1 and 2 and the length-delimited wire type must match the Read
             // counterpart for this Result type. Changing either breaks decoding of messages
@@ -124,18 +124,18 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             // StartSubItem reserves room for the length prefix. EndSubItem then fills in the real
             // byte count of what the nested Write produced. Anything written between the two calls
             // counts toward that length.
-            SubItemToken token55 = global::ProtoBuf.ProtoWriter.StartSubItem(tmp55, dest);
-            Write(tmp55, dest);
+            SubItemToken token55 = global::ProtoBuf.ProtoWriter.StartSubItem(body, dest);
+            Write(body, dest);
             global::ProtoBuf.ProtoWriter.EndSubItem(token55, dest);
         }
         // Error is written after Body whenever it is non-null, even if Body was also written. The
         // reader accepts both fields in any order.
-        global::Catapult.Protocol.Internal.ErrorDescription tmp56 = instance.Error;
-        if(tmp56 != null)
+        global::Catapult.Protocol.Internal.ErrorDescription error = instance.Error;
+        if(error != null)
         {
             global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.String, dest);
-            SubItemToken token56 = global::ProtoBuf.ProtoWriter.StartSubItem(tmp56, dest);
-            Write(tmp56, dest);
+            SubItemToken token56 = global::ProtoBuf.ProtoWriter.StartSubItem(error, dest);
+            Write(error, dest);
             global::ProtoBuf.ProtoWriter.EndSubItem(token56, dest);
         }
     }
@@ -219,23 +219,23 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     static void Write(global::Catapult.Protocol.Result<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Private.Show.CmsShow.CmsShowConfigDto> instance, ProtoWriter dest)
     {
-        global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Private.Show.CmsShow.CmsShowConfigDto tmp55 = instance.Body;
-        if(tmp55 != null)
+        global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Private.Show.CmsShow.CmsShowConfigDto body = instance.Body;
+        if(body != null)
         {
             // This field header must precede StartSubItem, because the length prefix belongs to
             // this field.
             global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, dest);
-            SubItemToken token55 = global::ProtoBuf.ProtoWriter.StartSubItem(tmp55, dest);
-            Write(tmp55, dest);
+            SubItemToken token55 = global::ProtoBuf.ProtoWriter.StartSubItem(body, dest);
+            Write(body, dest);
             global::ProtoBuf.ProtoWriter.EndSubItem(token55, dest);
         }
         // Body and Error are written independently, so both may appear in one message.
-        global::Catapult.Protocol.Internal.ErrorDescription tmp56 = instance.Error;
-        if(tmp56 != null)
+        global::Catapult.Protocol.Internal.ErrorDescription error = instance.Error;
+        if(error != null)
         {
             global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.String, dest);
-            SubItemToken token56 = global::ProtoBuf.ProtoWriter.StartSubItem(tmp56, dest);
-            Write(tmp56, dest);
+            SubItemToken token56 = global::ProtoBuf.ProtoWriter.StartSubItem(error, dest);
+            Write(error, dest);
             global::ProtoBuf.ProtoWriter.EndSubItem(token56, dest);
         }
     }
@@ -316,21 +316,21 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     static void Write(global::Catapult.Protocol.Result<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Preview.PreviewLobbyConfigDto> instance, ProtoWriter dest)
     {
-        global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Preview.PreviewLobbyConfigDto tmp55 = instance.Body;
-        if(tmp55 != null)
+        global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Preview.PreviewLobbyConfigDto body = instance.Body;
+        if(body != null)
         {
             // Field number and wire type must stay in step with the matching Read.
             global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, dest);
-            SubItemToken token55 = global::ProtoBuf.ProtoWriter.StartSubItem(tmp55, dest);
-            Write(tmp55, dest);
+            SubItemToken token55 = global::ProtoBuf.ProtoWriter.StartSubItem(body, dest);
+            Write(body, dest);
             global::ProtoBuf.ProtoWriter.EndSubItem(token55, dest);
         }
-        global::Catapult.Protocol.Internal.ErrorDescription tmp56 = instance.Error;
-        if(tmp56 != null)
+        global::Catapult.Protocol.Internal.ErrorDescription error = instance.Error;
+        if(error != null)
         {
             global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.String, dest);
-            SubItemToken token56 = global::ProtoBuf.ProtoWriter.StartSubItem(tmp56, dest);
-            Write(tmp56, dest);
+            SubItemToken token56 = global::ProtoBuf.ProtoWriter.StartSubItem(error, dest);
+            Write(error, dest);
             global::ProtoBuf.ProtoWriter.EndSubItem(token56, dest);
         }
     }
@@ -410,21 +410,21 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     static void Write(global::Catapult.Protocol.Result<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Debug.DebugLobbyConfigDto> instance, ProtoWriter dest)
     {
-        global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Debug.DebugLobbyConfigDto tmp55 = instance.Body;
-        if(tmp55 != null)
+        global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Debug.DebugLobbyConfigDto body = instance.Body;
+        if(body != null)
         {
             // Field 1 is length-delimited, as the reader expects.
             global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, dest);
-            SubItemToken token55 = global::ProtoBuf.ProtoWriter.StartSubItem(tmp55, dest);
-            Write(tmp55, dest);
+            SubItemToken token55 = global::ProtoBuf.ProtoWriter.StartSubItem(body, dest);
+            Write(body, dest);
             global::ProtoBuf.ProtoWriter.EndSubItem(token55, dest);
         }
-        global::Catapult.Protocol.Internal.ErrorDescription tmp56 = instance.Error;
-        if(tmp56 != null)
+        global::Catapult.Protocol.Internal.ErrorDescription error = instance.Error;
+        if(error != null)
         {
             global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.String, dest);
-            SubItemToken token56 = global::ProtoBuf.ProtoWriter.StartSubItem(tmp56, dest);
-            Write(tmp56, dest);
+            SubItemToken token56 = global::ProtoBuf.ProtoWriter.StartSubItem(error, dest);
+            Write(error, dest);
             global::ProtoBuf.ProtoWriter.EndSubItem(token56, dest);
         }
     }
@@ -505,22 +505,22 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     static void Write(global::Catapult.Protocol.Result<global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand> instance, ProtoWriter dest)
     {
-        global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand tmp55 = instance.Body;
-        if(tmp55 != null)
+        global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand body = instance.Body;
+        if(body != null)
         {
             // Even a command with no populated members is written as a zero-length sub-message.
             // The reader then still sees field 1 and sets a non-null Body.
             global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, dest);
-            SubItemToken token55 = global::ProtoBuf.ProtoWriter.StartSubItem(tmp55, dest);
-            Write(tmp55, dest);
+            SubItemToken token55 = global::ProtoBuf.ProtoWriter.StartSubItem(body, dest);
+            Write(body, dest);
             global::ProtoBuf.ProtoWriter.EndSubItem(token55, dest);
         }
-        global::Catapult.Protocol.Internal.ErrorDescription tmp56 = instance.Error;
-        if(tmp56 != null)
+        global::Catapult.Protocol.Internal.ErrorDescription error = instance.Error;
+        if(error != null)
         {
             global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.String, dest);
-            SubItemToken token56 = global::ProtoBuf.ProtoWriter.StartSubItem(tmp56, dest);
-            Write(tmp56, dest);
+            SubItemToken token56 = global::ProtoBuf.ProtoWriter.StartSubItem(error, dest);
+            Write(error, dest);
             global::ProtoBuf.ProtoWriter.EndSubItem(token56, dest);
         }
     }

@@ -445,12 +445,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					obj = (Symphony.SymphonyBundleItemDto)BclHelpers.GetUninitializedObject(typeof(Symphony.SymphonyBundleItemDto));
 					ProtoReader.NoteObject(obj, reader);
 				}
-				string text = reader.ReadString();
+				string contentId = reader.ReadString();
 				// A null string from the reader leaves the existing ContentId untouched rather
 				// than clearing it.
-				if (text != null)
+				if (contentId != null)
 				{
-					obj.ContentId = text;
+					obj.ContentId = contentId;
 				}
 				break;
 			}
@@ -461,10 +461,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					obj = (Symphony.SymphonyBundleItemDto)BclHelpers.GetUninitializedObject(typeof(Symphony.SymphonyBundleItemDto));
 					ProtoReader.NoteObject(obj, reader);
 				}
-				string text = reader.ReadString();
-				if (text != null)
+				string contentType = reader.ReadString();
+				if (contentType != null)
 				{
-					obj.ContentType = text;
+					obj.ContentType = contentType;
 				}
 				break;
 			}

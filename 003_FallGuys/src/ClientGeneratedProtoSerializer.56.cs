@@ -215,12 +215,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					ProtoReader.NoteObject(symphonyStoreSectionDto2, source);
 					obj = symphonyStoreSectionDto2;
 				}
-				string text = source.ReadString();
+				string id = source.ReadString();
 				// An absent or null string leaves the previous Id in place rather than clearing
 				// it.
-				if (text != null)
+				if (id != null)
 				{
-					obj.Id = text;
+					obj.Id = id;
 				}
 				break;
 			}
@@ -402,10 +402,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					ProtoReader.NoteObject(iapPurchaseDto, source);
 					obj = iapPurchaseDto;
 				}
-				string text = source.ReadString();
-				if (text != null)
+				string iapId = source.ReadString();
+				if (iapId != null)
 				{
-					obj.IapId = text;
+					obj.IapId = iapId;
 				}
 			}
 			else

@@ -34,12 +34,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					ProtoReader.NoteObject(debugGetAllSymphonyStoresByCurrencyQuery, source);
 					obj = debugGetAllSymphonyStoresByCurrencyQuery;
 				}
-				string text4 = source.ReadString();
+				string countryIso = source.ReadString();
 				// A null result leaves the existing CountryIso untouched, so a merge never clears
 				// a value. An empty string is not null and is still assigned.
-				if (text4 != null)
+				if (countryIso != null)
 				{
-					obj.CountryIso = text4;
+					obj.CountryIso = countryIso;
 				}
 				continue;
 			}
@@ -51,12 +51,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					ProtoReader.NoteObject(debugGetAllSymphonyStoresByCurrencyQuery2, source);
 					obj = debugGetAllSymphonyStoresByCurrencyQuery2;
 				}
-				string text5 = source.ReadString();
+				string currencyIso = source.ReadString();
 				// The same null guard as CountryIso. A repeated field 2 overwrites the earlier
 				// value, so the last one wins.
-				if (text5 != null)
+				if (currencyIso != null)
 				{
-					obj.CurrencyIso = text5;
+					obj.CurrencyIso = currencyIso;
 				}
 				continue;
 			}
@@ -518,11 +518,11 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					ProtoReader.NoteObject(getReceiptsQuery, source);
 					obj = getReceiptsQuery;
 				}
-				string text6 = source.ReadString();
+				string userId = source.ReadString();
 				// A null result keeps any existing UserId during a merge.
-				if (text6 != null)
+				if (userId != null)
 				{
-					obj.UserId = text6;
+					obj.UserId = userId;
 				}
 				continue;
 			}

@@ -100,12 +100,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					ProtoReader.NoteObject(val, reader);
 					obj = val;
 				}
-				string text = reader.ReadString();
+				string storefrontId = reader.ReadString();
 				// A null string never overwrites the property, keeping merge semantics consistent
 				// with the writer's omission of nulls.
-				if (text != null)
+				if (storefrontId != null)
 				{
-					obj.StorefrontId = text;
+					obj.StorefrontId = storefrontId;
 				}
 			}
 			else
@@ -219,10 +219,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					ProtoReader.NoteObject(val, reader);
 					obj = val;
 				}
-				string text = reader.ReadString();
-				if (text != null)
+				string storeId = reader.ReadString();
+				if (storeId != null)
 				{
-					obj.StoreId = text;
+					obj.StoreId = storeId;
 				}
 			}
 			else
@@ -390,10 +390,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					ProtoReader.NoteObject(val5, reader);
 					obj = val5;
 				}
-				string text3 = reader.ReadString();
-				if (text3 != null)
+				string itemStatus = reader.ReadString();
+				if (itemStatus != null)
 				{
-					obj.ItemStatus = text3;
+					obj.ItemStatus = itemStatus;
 				}
 				break;
 			}
@@ -418,10 +418,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					ProtoReader.NoteObject(val4, reader);
 					obj = val4;
 				}
-				string text2 = reader.ReadString();
-				if (text2 != null)
+				string description = reader.ReadString();
+				if (description != null)
 				{
-					obj.Description = text2;
+					obj.Description = description;
 				}
 				break;
 			}
@@ -547,10 +547,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				}
 				// Receipt text is stored as read with no validation, and the signature is likewise
 				// not checked at this layer.
-				string text2 = reader.ReadString();
-				if (text2 != null)
+				string receipt = reader.ReadString();
+				if (receipt != null)
 				{
-					obj.Receipt = text2;
+					obj.Receipt = receipt;
 				}
 				break;
 			}
@@ -562,10 +562,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					ProtoReader.NoteObject(val3, reader);
 					obj = val3;
 				}
-				string text = reader.ReadString();
-				if (text != null)
+				string signature = reader.ReadString();
+				if (signature != null)
 				{
-					obj.Signature = text;
+					obj.Signature = signature;
 				}
 				break;
 			}

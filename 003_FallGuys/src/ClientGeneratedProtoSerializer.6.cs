@@ -25,62 +25,62 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           // Every case repeats this so that whichever field comes first creates the object.
           if (obj == null)
             ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
-          string str1 = reader.ReadString();
+          string nsaIdToken = reader.ReadString();
           // A null string leaves the existing value in place rather than clearing it, so a merge
           // keeps the earlier value.
-          if (str1 != null)
+          if (nsaIdToken != null)
           {
-            obj.NsaIdToken = str1;
+            obj.NsaIdToken = nsaIdToken;
             continue;
           }
           continue;
         case 2:
           if (obj == null)
             ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
-          string str2 = reader.ReadString();
-          if (str2 != null)
+          string currencyCode = reader.ReadString();
+          if (currencyCode != null)
           {
-            obj.CurrencyCode = str2;
+            obj.CurrencyCode = currencyCode;
             continue;
           }
           continue;
         case 3:
           if (obj == null)
             ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
-          string str3 = reader.ReadString();
-          if (str3 != null)
+          string storeId = reader.ReadString();
+          if (storeId != null)
           {
-            obj.StoreId = str3;
+            obj.StoreId = storeId;
             continue;
           }
           continue;
         case 4:
           if (obj == null)
             ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
-          string str4 = reader.ReadString();
-          if (str4 != null)
+          string storefrontId = reader.ReadString();
+          if (storefrontId != null)
           {
-            obj.StorefrontId = str4;
+            obj.StorefrontId = storefrontId;
             continue;
           }
           continue;
         case 5:
           if (obj == null)
             ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
-          string str5 = reader.ReadString();
-          if (str5 != null)
+          string sectionId = reader.ReadString();
+          if (sectionId != null)
           {
-            obj.SectionId = str5;
+            obj.SectionId = sectionId;
             continue;
           }
           continue;
         case 6:
           if (obj == null)
             ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
-          string str6 = reader.ReadString();
-          if (str6 != null)
+          string iapId = reader.ReadString();
+          if (iapId != null)
           {
-            obj.IapId = str6;
+            obj.IapId = iapId;
             continue;
           }
           continue;
@@ -90,10 +90,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         case 7:
           if (obj == null)
             ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
-          string str7 = reader.ReadString();
-          if (str7 != null)
+          string storeSessionId = reader.ReadString();
+          if (storeSessionId != null)
           {
-            obj.StoreSessionId = str7;
+            obj.StoreSessionId = storeSessionId;
             continue;
           }
           continue;
@@ -108,40 +108,40 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         case 9:
           if (obj == null)
             ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
-          string str8 = reader.ReadString();
-          if (str8 != null)
+          string costDisplayLocal = reader.ReadString();
+          if (costDisplayLocal != null)
           {
-            obj.CostDisplayLocal = str8;
+            obj.CostDisplayLocal = costDisplayLocal;
             continue;
           }
           continue;
         case 10:
           if (obj == null)
             ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
-          string str9 = reader.ReadString();
-          if (str9 != null)
+          string costUsd = reader.ReadString();
+          if (costUsd != null)
           {
-            obj.CostUsd = str9;
+            obj.CostUsd = costUsd;
             continue;
           }
           continue;
         case 11:
           if (obj == null)
             ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
-          string str10 = reader.ReadString();
-          if (str10 != null)
+          string currencyDisplayLocal = reader.ReadString();
+          if (currencyDisplayLocal != null)
           {
-            obj.CurrencyDisplayLocal = str10;
+            obj.CurrencyDisplayLocal = currencyDisplayLocal;
             continue;
           }
           continue;
         case 12:
           if (obj == null)
             ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
-          string str11 = reader.ReadString();
-          if (str11 != null)
+          string entryPoint = reader.ReadString();
+          if (entryPoint != null)
           {
-            obj.EntryPoint = str11;
+            obj.EntryPoint = entryPoint;
             continue;
           }
           continue;
@@ -330,70 +330,70 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         case 1:
           if (obj == null)
             ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
-          string str1 = reader.ReadString();
-          if (str1 != null)
+          string xstsToken = reader.ReadString();
+          if (xstsToken != null)
           {
-            obj.XstsToken = str1;
+            obj.XstsToken = xstsToken;
             continue;
           }
           continue;
         case 2:
           if (obj == null)
             ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
-          string str2 = reader.ReadString();
-          if (str2 != null)
+          string currencyCode = reader.ReadString();
+          if (currencyCode != null)
           {
-            obj.CurrencyCode = str2;
+            obj.CurrencyCode = currencyCode;
             continue;
           }
           continue;
         case 3:
           if (obj == null)
             ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
-          string str3 = reader.ReadString();
-          if (str3 != null)
+          string storeId = reader.ReadString();
+          if (storeId != null)
           {
-            obj.StoreId = str3;
+            obj.StoreId = storeId;
             continue;
           }
           continue;
         case 4:
           if (obj == null)
             ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
-          string str4 = reader.ReadString();
-          if (str4 != null)
+          string storefrontId = reader.ReadString();
+          if (storefrontId != null)
           {
-            obj.StorefrontId = str4;
+            obj.StorefrontId = storefrontId;
             continue;
           }
           continue;
         case 5:
           if (obj == null)
             ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
-          string str5 = reader.ReadString();
-          if (str5 != null)
+          string sectionId = reader.ReadString();
+          if (sectionId != null)
           {
-            obj.SectionId = str5;
+            obj.SectionId = sectionId;
             continue;
           }
           continue;
         case 6:
           if (obj == null)
             ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
-          string str6 = reader.ReadString();
-          if (str6 != null)
+          string iapId = reader.ReadString();
+          if (iapId != null)
           {
-            obj.IapId = str6;
+            obj.IapId = iapId;
             continue;
           }
           continue;
         case 7:
           if (obj == null)
             ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
-          string str7 = reader.ReadString();
-          if (str7 != null)
+          string storeSessionId = reader.ReadString();
+          if (storeSessionId != null)
           {
-            obj.StoreSessionId = str7;
+            obj.StoreSessionId = storeSessionId;
             continue;
           }
           continue;
@@ -409,50 +409,50 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         case 9:
           if (obj == null)
             ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
-          string str8 = reader.ReadString();
-          if (str8 != null)
+          string bundleId = reader.ReadString();
+          if (bundleId != null)
           {
-            obj.BundleId = str8;
+            obj.BundleId = bundleId;
             continue;
           }
           continue;
         case 10:
           if (obj == null)
             ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
-          string str9 = reader.ReadString();
-          if (str9 != null)
+          string costDisplayLocal = reader.ReadString();
+          if (costDisplayLocal != null)
           {
-            obj.CostDisplayLocal = str9;
+            obj.CostDisplayLocal = costDisplayLocal;
             continue;
           }
           continue;
         case 11:
           if (obj == null)
             ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
-          string str10 = reader.ReadString();
-          if (str10 != null)
+          string costUsd = reader.ReadString();
+          if (costUsd != null)
           {
-            obj.CostUsd = str10;
+            obj.CostUsd = costUsd;
             continue;
           }
           continue;
         case 12:
           if (obj == null)
             ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
-          string str11 = reader.ReadString();
-          if (str11 != null)
+          string currencyDisplayLocal = reader.ReadString();
+          if (currencyDisplayLocal != null)
           {
-            obj.CurrencyDisplayLocal = str11;
+            obj.CurrencyDisplayLocal = currencyDisplayLocal;
             continue;
           }
           continue;
         case 13:
           if (obj == null)
             ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
-          string str12 = reader.ReadString();
-          if (str12 != null)
+          string entryPoint = reader.ReadString();
+          if (entryPoint != null)
           {
-            obj.EntryPoint = str12;
+            obj.EntryPoint = entryPoint;
             continue;
           }
           continue;

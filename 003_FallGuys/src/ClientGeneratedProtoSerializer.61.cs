@@ -61,19 +61,19 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
         if (message.GetType() != typeof(Message<FallGuys.Store.Protocol.Client.Commands.Purchase.AppleReceiptPaymentOption>)) {
             TypeModel.ThrowUnexpectedSubtype(typeof(Message<FallGuys.Store.Protocol.Client.Commands.Purchase.AppleReceiptPaymentOption>), message.GetType());
         }
-        var val1 = message.Body;
+        var body = message.Body;
         // A null body writes nothing, so the wrapper encodes as zero bytes and reads back as a
         // wrapper whose Body is left unset.
-        if (val1 == null) {
+        if (body == null) {
             return;
         }
 
         ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-        var val2 = ProtoWriter.StartSubItem(val1, writer);
+        var val2 = ProtoWriter.StartSubItem(body, writer);
         // The body is written through the PaymentOption overload, so the receipt travels inside
         // whatever layout the base type uses, which may nest subtype data rather than putting
         // Receipt directly at field 1.
-        Write((FallGuys.Store.Protocol.Client.Commands.Purchase.PaymentOption)val1, writer);
+        Write((FallGuys.Store.Protocol.Client.Commands.Purchase.PaymentOption)body, writer);
         ProtoWriter.EndSubItem(val2, writer);
     }
     private static Message<FallGuys.Store.Protocol.Client.Commands.Purchase.AppleReceiptPaymentOption> Read(Message<FallGuys.Store.Protocol.Client.Commands.Purchase.AppleReceiptPaymentOption> message, ProtoReader reader) {
@@ -151,8 +151,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
             TypeModel.ThrowUnexpectedSubtype(typeof(Message<FallGuys.Store.Protocol.Client.Commands.Purchase.CheckSteamDlcAndRefundCommand>), message.GetType());
         }
         
-        var val1 = message.Body;
-        if (val1 == null) {
+        var body = message.Body;
+        if (body == null) {
             return;
         }
 
@@ -160,8 +160,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
         // so a present body encodes as a header plus a zero length and stays distinguishable from
         // a null one.
         ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-        var val2 = ProtoWriter.StartSubItem(val1, writer);
-        Write(val1, writer);
+        var val2 = ProtoWriter.StartSubItem(body, writer);
+        Write(body, writer);
         ProtoWriter.EndSubItem(val2, writer);
     }
     private static Message<FallGuys.Store.Protocol.Client.Commands.Purchase.CheckSteamDlcAndRefundCommand> Read(Message<FallGuys.Store.Protocol.Client.Commands.Purchase.CheckSteamDlcAndRefundCommand> message, ProtoReader reader) {
@@ -237,14 +237,14 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
             TypeModel.ThrowUnexpectedSubtype(typeof(Message<FallGuys.Store.Protocol.Client.Commands.Purchase.CheckSteamDlcCommand>), message.GetType());
         }
 
-        var val1 = message.Body;
-        if (val1 == null) {
+        var body = message.Body;
+        if (body == null) {
             return;
         }
 
         ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-        var val2 = ProtoWriter.StartSubItem(val1, writer);
-        Write(val1, writer);
+        var val2 = ProtoWriter.StartSubItem(body, writer);
+        Write(body, writer);
         ProtoWriter.EndSubItem(val2, writer);
     }
     private static Message<FallGuys.Store.Protocol.Client.Commands.Purchase.CheckSteamDlcCommand> Read(Message<FallGuys.Store.Protocol.Client.Commands.Purchase.CheckSteamDlcCommand> message, ProtoReader reader) {
@@ -398,14 +398,14 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
             TypeModel.ThrowUnexpectedSubtype(typeof(Message<FallGuys.Store.Protocol.Client.Commands.Purchase.InitSteamTransactionCommand>), message.GetType());
         }
 
-        var val1 = message.Body;
-        if (val1 == null) {
+        var body = message.Body;
+        if (body == null) {
             return;
         }
 
         ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-        var val2 = ProtoWriter.StartSubItem(val1, writer);
-        Write(val1, writer);
+        var val2 = ProtoWriter.StartSubItem(body, writer);
+        Write(body, writer);
         ProtoWriter.EndSubItem(val2, writer);
     }
     private static Message<FallGuys.Store.Protocol.Client.Commands.Purchase.InitSteamTransactionCommand> Read(Message<FallGuys.Store.Protocol.Client.Commands.Purchase.InitSteamTransactionCommand> message, ProtoReader reader) {

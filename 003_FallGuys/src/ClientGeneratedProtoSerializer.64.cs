@@ -29,7 +29,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         // merge into one object instead of replacing it. The body is only assigned
                         // when the nested read produced an instance, so an earlier body is never
                         // cleared.
-                        global::FallGuys.Store.Protocol.Client.Commands.Purchase.SteamTransactionResult  tmp1 = value.Body; SubItemToken token1 = ProtoReader.StartSubItem(source); global::FallGuys.Store.Protocol.Client.Commands.Purchase.SteamTransactionResult tmp2 = Read(tmp1, source); ProtoReader.EndSubItem(token1, source); if(tmp2 != null) value.Body = tmp2;
+                        global::FallGuys.Store.Protocol.Client.Commands.Purchase.SteamTransactionResult  body = value.Body; SubItemToken token1 = ProtoReader.StartSubItem(source); global::FallGuys.Store.Protocol.Client.Commands.Purchase.SteamTransactionResult tmp2 = Read(body, source); ProtoReader.EndSubItem(token1, source); if(tmp2 != null) value.Body = tmp2;
                         continue;
                     }
                 default:
@@ -93,14 +93,14 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         if(value.GetType()!= typeof (global::Catapult.Protocol.Message< global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCheckSteamDlcAndRefundCommand>))
         TypeModel.ThrowUnexpectedSubtype(typeof (global::Catapult.Protocol.Message< global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCheckSteamDlcAndRefundCommand>), value.GetType());
         {
-        global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCheckSteamDlcAndRefundCommand  tmp = value.Body;
-        if(tmp != null)
+        global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCheckSteamDlcAndRefundCommand  body = value.Body;
+        if(body != null)
         {
         // WireType.String here means length-prefixed. StartSubItem and EndSubItem reserve the
         // length and fill it in, so Write must run between them and must write nothing else.
         ProtoWriter.WriteFieldHeader( 1, WireType.String, dest);
-        SubItemToken token = ProtoWriter.StartSubItem(tmp, dest);
-        Write(tmp, dest);
+        SubItemToken token = ProtoWriter.StartSubItem(body, dest);
+        Write(body, dest);
         ProtoWriter.EndSubItem(token, dest);
         }}
     }
@@ -119,7 +119,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     {
                         if(value == null)
                         {global::Catapult.Protocol.Message< global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCheckSteamDlcAndRefundCommand>  newObj1 = (global::Catapult.Protocol.Message< global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCheckSteamDlcAndRefundCommand> ) global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof (global::Catapult.Protocol.Message< global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCheckSteamDlcAndRefundCommand> )); global::ProtoBuf.ProtoReader.NoteObject(newObj1, source);value = newObj1; }
-                        global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCheckSteamDlcAndRefundCommand  tmp1 = value.Body; SubItemToken token1 = ProtoReader.StartSubItem(source); global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCheckSteamDlcAndRefundCommand tmp2 = Read(tmp1, source); ProtoReader.EndSubItem(token1, source); if(tmp2 != null) value.Body = tmp2;
+                        global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCheckSteamDlcAndRefundCommand  body = value.Body; SubItemToken token1 = ProtoReader.StartSubItem(source); global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCheckSteamDlcAndRefundCommand tmp2 = Read(body, source); ProtoReader.EndSubItem(token1, source); if(tmp2 != null) value.Body = tmp2;
                         continue;
                     }
                 default:
@@ -144,52 +144,52 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         if(value.GetType()!= typeof (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption))
         TypeModel.ThrowUnexpectedSubtype(typeof (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption), value.GetType());
         {
-        System.String tmp = value.StoreId;
-        if(tmp != null)
+        System.String storeId = value.StoreId;
+        if(storeId != null)
         {
         ProtoWriter.WriteFieldHeader( 1, WireType.String, dest);
-        ProtoWriter.WriteString(tmp, dest);
+        ProtoWriter.WriteString(storeId, dest);
         }}
         {
-        System.String tmp1 = value.SectionId;
-        if(tmp1 != null)
+        System.String sectionId = value.SectionId;
+        if(sectionId != null)
         {
         ProtoWriter.WriteFieldHeader( 2, WireType.String, dest);
-        ProtoWriter.WriteString(tmp1, dest);
+        ProtoWriter.WriteString(sectionId, dest);
         }}
         {
-        System.String tmp2 = value.StorefrontId;
-        if(tmp2 != null)
+        System.String storefrontId = value.StorefrontId;
+        if(storefrontId != null)
         {
         ProtoWriter.WriteFieldHeader( 3, WireType.String, dest);
-        ProtoWriter.WriteString(tmp2, dest);
+        ProtoWriter.WriteString(storefrontId, dest);
         }}
         {
-        System.String tmp3 = value.BundleSlotId;
-        if(tmp3 != null)
+        System.String bundleSlotId = value.BundleSlotId;
+        if(bundleSlotId != null)
         {
         ProtoWriter.WriteFieldHeader( 4, WireType.String, dest);
-        ProtoWriter.WriteString(tmp3, dest);
+        ProtoWriter.WriteString(bundleSlotId, dest);
         }}
         {
-        System.String tmp4 = value.BundleId;
-        if(tmp4 != null)
+        System.String bundleId = value.BundleId;
+        if(bundleId != null)
         {
         ProtoWriter.WriteFieldHeader( 5, WireType.String, dest);
-        ProtoWriter.WriteString(tmp4, dest);
+        ProtoWriter.WriteString(bundleId, dest);
         }}
         {
         // ItemsIds writes each element with its own field-6 header; strings are not packed. A list
         // with 3 ids produces 3 separate field-6 entries.
-        System.Collections.Generic.List<System.String> tmp5 = value.ItemsIds;
-        if(tmp5 != null)
+        System.Collections.Generic.List<System.String> itemsIds = value.ItemsIds;
+        if(itemsIds != null)
         {
             // The List enumerator is used in a try/finally so it is disposed even if a write
             // throws partway through.
-            System.Collections.Generic.List<System.String>.Enumerator en6 = tmp5.GetEnumerator();try { while(en6.MoveNext()) { string tmp6 = en6.Current; 
+            System.Collections.Generic.List<System.String>.Enumerator en6 = itemsIds.GetEnumerator();try { while(en6.MoveNext()) { string current = en6.Current; 
         
         ProtoWriter.WriteFieldHeader( 6, WireType.String, dest);
-        ProtoWriter.WriteString(tmp6, dest);
+        ProtoWriter.WriteString(current, dest);
         }} finally { ((System.IDisposable)en6).Dispose(); }}}
         {
         // Lines writes each element as its own field-7 sub-item. Null elements are skipped, so an
@@ -212,12 +212,12 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         }}
         {
         // Line (field 8) is a single sub-item, kept separate from the repeated Lines (field 7).
-        FallGuys.Store.Protocol.Client.Commands.Purchase.ItemPaymentLine tmp10 = value.Line;
-        if(tmp10 != null)
+        FallGuys.Store.Protocol.Client.Commands.Purchase.ItemPaymentLine line = value.Line;
+        if(line != null)
         {
         ProtoWriter.WriteFieldHeader( 8, WireType.String, dest);
-        SubItemToken token10 = ProtoWriter.StartSubItem(tmp10, dest);
-        Write(tmp10, dest);
+        SubItemToken token10 = ProtoWriter.StartSubItem(line, dest);
+        Write(line, dest);
         ProtoWriter.EndSubItem(token10, dest);
         }}
     }
@@ -237,10 +237,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         if(value == null)
                         {global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption  newObj1 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption ) global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption )); global::ProtoBuf.ProtoReader.NoteObject(newObj1, source);value = newObj1; }
                         {
-                        System.String tmp = source.ReadString();
+                        System.String storeId = source.ReadString();
                         // A null result from ReadString leaves the current value untouched rather
                         // than clearing it.
-                        if(tmp !=null) value.StoreId = tmp;
+                        if(storeId !=null) value.StoreId = storeId;
                 }
                         continue;
                     }
@@ -249,8 +249,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         if(value == null)
                         {global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption  newObj1 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption ) global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption )); global::ProtoBuf.ProtoReader.NoteObject(newObj1, source);value = newObj1; }
                         {
-                        System.String tmp2 = source.ReadString();
-                        if(tmp2 !=null) value.SectionId = tmp2;
+                        System.String sectionId = source.ReadString();
+                        if(sectionId !=null) value.SectionId = sectionId;
                 }
                         continue;
                     }
@@ -259,8 +259,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         if(value == null)
                         {global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption  newObj1 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption ) global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption )); global::ProtoBuf.ProtoReader.NoteObject(newObj1, source);value = newObj1; }
                         {
-                        System.String tmp4 = source.ReadString();
-                        if(tmp4 !=null) value.StorefrontId = tmp4;
+                        System.String storefrontId = source.ReadString();
+                        if(storefrontId !=null) value.StorefrontId = storefrontId;
                 }
                         continue;
                     }
@@ -269,8 +269,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         if(value == null)
                         {global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption  newObj1 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption ) global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption )); global::ProtoBuf.ProtoReader.NoteObject(newObj1, source);value = newObj1; }
                         {
-                        System.String tmp6 = source.ReadString();
-                        if(tmp6 !=null) value.BundleSlotId = tmp6;
+                        System.String bundleSlotId = source.ReadString();
+                        if(bundleSlotId !=null) value.BundleSlotId = bundleSlotId;
                 }
                         continue;
                     }
@@ -279,8 +279,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         if(value == null)
                         {global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption  newObj1 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption ) global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption )); global::ProtoBuf.ProtoReader.NoteObject(newObj1, source);value = newObj1; }
                         {
-                        System.String tmp8 = source.ReadString();
-                        if(tmp8 !=null) value.BundleId = tmp8;
+                        System.String bundleId = source.ReadString();
+                        if(bundleId !=null) value.BundleId = bundleId;
                 }
                         continue;
                     }
@@ -291,20 +291,20 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         {
                             // tmp12 remembers the original list so that, afterwards, the code can
                             // tell whether a new list had to be created.
-                            System.Collections.Generic.List<System.String> tmp10 = value.ItemsIds;
-                            System.Collections.Generic.List<System.String> tmp12 = tmp10;
+                            System.Collections.Generic.List<System.String> itemsIds = value.ItemsIds;
+                            System.Collections.Generic.List<System.String> tmp12 = itemsIds;
                             // When ItemsIds already exists, ids are appended to it in place.
                             // Otherwise a new list is built and assigned.
-                            if(tmp10 == null) tmp10 =new System.Collections.Generic.List<string>(); int field13 = source.FieldNumber;
+                            if(itemsIds == null) itemsIds =new System.Collections.Generic.List<string>(); int field13 = source.FieldNumber;
                             // The first entry is read unconditionally because its header was
                             // already consumed. TryReadFieldHeader then keeps reading only while
                             // the next header is also field 6, so a run of consecutive entries is
                             // read in one pass.
-                            do tmp10.Add(source.ReadString()); while(source.TryReadFieldHeader(field13));
+                            do itemsIds.Add(source.ReadString()); while(source.TryReadFieldHeader(field13));
                             // When the original list was reused, nothing needs reassigning, so
                             // tmp10 is cleared to skip the setter.
-                            if (((object) tmp12) == ((object) tmp10)) tmp10 = null;
-                            if(tmp10 != null) value.ItemsIds = tmp10;
+                            if (((object) tmp12) == ((object) itemsIds)) itemsIds = null;
+                            if(itemsIds != null) value.ItemsIds = itemsIds;
                         }
                         continue;
                     }
@@ -338,7 +338,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         {global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption  newObj1 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption ) global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption )); global::ProtoBuf.ProtoReader.NoteObject(newObj1, source);value = newObj1; }
                         // Field 8 merges into the existing Line, like the envelope body does, and
                         // only replaces it when the read yields an instance.
-                        global::FallGuys.Store.Protocol.Client.Commands.Purchase.ItemPaymentLine  tmp19 = value.Line; SubItemToken token37 = ProtoReader.StartSubItem(source); FallGuys.Store.Protocol.Client.Commands.Purchase.ItemPaymentLine tmp20 = (FallGuys.Store.Protocol.Client.Commands.Purchase.ItemPaymentLine)Read(tmp19, source); ProtoReader.EndSubItem(token37, source); if(tmp20 != null) value.Line = tmp20;
+                        global::FallGuys.Store.Protocol.Client.Commands.Purchase.ItemPaymentLine  line = value.Line; SubItemToken token37 = ProtoReader.StartSubItem(source); FallGuys.Store.Protocol.Client.Commands.Purchase.ItemPaymentLine tmp20 = (FallGuys.Store.Protocol.Client.Commands.Purchase.ItemPaymentLine)Read(line, source); ProtoReader.EndSubItem(token37, source); if(tmp20 != null) value.Line = tmp20;
                         continue;
                     }
                 default:
@@ -364,14 +364,14 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         if(value.GetType()!= typeof (global::Catapult.Protocol.Message< global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption>))
         TypeModel.ThrowUnexpectedSubtype(typeof (global::Catapult.Protocol.Message< global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption>), value.GetType());
         {
-        global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption  tmp = value.Body;
-        if(tmp != null)
+        global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption  body = value.Body;
+        if(body != null)
         {
         ProtoWriter.WriteFieldHeader( 1, WireType.String, dest);
-        SubItemToken token = ProtoWriter.StartSubItem(tmp, dest);
+        SubItemToken token = ProtoWriter.StartSubItem(body, dest);
         // The body is written through the PaymentOption overload, which takes the base type,
         // rather than through the concrete writer.
-        Write((global::FallGuys.Store.Protocol.Client.Commands.Purchase.PaymentOption) tmp, dest);
+        Write((global::FallGuys.Store.Protocol.Client.Commands.Purchase.PaymentOption) body, dest);
         ProtoWriter.EndSubItem(token, dest);
         }}
     }
@@ -392,7 +392,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         // The body is read through the PaymentOption overload and cast back. If
                         // that read produces an instance that is not a
                         // SymphonyCostumeSetPaymentOption, the cast throws InvalidCastException.
-                        global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption  tmp1 = value.Body; SubItemToken token44 = ProtoReader.StartSubItem(source); global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption tmp2 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption)Read((global::FallGuys.Store.Protocol.Client.Commands.Purchase.PaymentOption) tmp1, source); ProtoReader.EndSubItem(token44, source); if(tmp2 != null) value.Body = tmp2;
+                        global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption  body = value.Body; SubItemToken token44 = ProtoReader.StartSubItem(source); global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption tmp2 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption)Read((global::FallGuys.Store.Protocol.Client.Commands.Purchase.PaymentOption) body, source); ProtoReader.EndSubItem(token44, source); if(tmp2 != null) value.Body = tmp2;
                         continue;
                     }
                 default:
@@ -416,38 +416,38 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         if(value.GetType()!= typeof (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyInitSteamTransactionCommand))
         TypeModel.ThrowUnexpectedSubtype(typeof (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyInitSteamTransactionCommand), value.GetType());
         {
-        System.String tmp = value.IapId;
-        if(tmp != null)
+        System.String iapId = value.IapId;
+        if(iapId != null)
         {
         ProtoWriter.WriteFieldHeader( 1, WireType.String, dest);
-        ProtoWriter.WriteString(tmp, dest);
+        ProtoWriter.WriteString(iapId, dest);
         }}
         {
         // SteamId is a value type, so it is always written, even when it is 0. A reader always
         // sees field 2.
-        System.UInt64 tmp1 = value.SteamId;
+        System.UInt64 steamId = value.SteamId;
         ProtoWriter.WriteFieldHeader( 2, WireType.Variant, dest);
         // Variant encoding means small ids take fewer bytes. A full 64-bit value takes up to 10
         // bytes.
-        ProtoWriter.WriteUInt64(tmp1, dest);
+        ProtoWriter.WriteUInt64(steamId, dest);
         }
         {
-        global::FallGuys.Store.Protocol.Client.Commands.Purchase.PurchaseIapRegionPrice  tmp2 = value.ExpectedRegionPrice;
-        if(tmp2 != null)
+        global::FallGuys.Store.Protocol.Client.Commands.Purchase.PurchaseIapRegionPrice  expectedRegionPrice = value.ExpectedRegionPrice;
+        if(expectedRegionPrice != null)
         {
         // ExpectedRegionPrice is nested as a length-prefixed sub-item, written by the
         // PurchaseIapRegionPrice writer between StartSubItem and EndSubItem.
         ProtoWriter.WriteFieldHeader( 3, WireType.String, dest);
-        SubItemToken token2 = ProtoWriter.StartSubItem(tmp2, dest);
-        Write(tmp2, dest);
+        SubItemToken token2 = ProtoWriter.StartSubItem(expectedRegionPrice, dest);
+        Write(expectedRegionPrice, dest);
         ProtoWriter.EndSubItem(token2, dest);
         }}
         {
-        System.String tmp4 = value.DisplayName;
-        if(tmp4 != null)
+        System.String displayName = value.DisplayName;
+        if(displayName != null)
         {
         ProtoWriter.WriteFieldHeader( 4, WireType.String, dest);
-        ProtoWriter.WriteString(tmp4, dest);
+        ProtoWriter.WriteString(displayName, dest);
         }}
     }
 }

@@ -33,10 +33,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					}
 					// A null string leaves the existing IapId as it is, so merging never clears a
 					// value that is already set.
-					string text = source.ReadString();
-					if (text != null)
+					string iapId = source.ReadString();
+					if (iapId != null)
 					{
-						initialInstance.IapId = text;
+						initialInstance.IapId = iapId;
 					}
 					continue;
 				}
@@ -80,10 +80,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 						initialInstance = (SymphonyInitSteamTransactionCommand)BclHelpers.GetUninitializedObject(typeof(SymphonyInitSteamTransactionCommand));
 						ProtoReader.NoteObject(initialInstance, source);
 					}
-					string text = source.ReadString();
-					if (text != null)
+					string displayName = source.ReadString();
+					if (displayName != null)
 					{
-						initialInstance.DisplayName = text;
+						initialInstance.DisplayName = displayName;
 					}
 					continue;
 				}
@@ -256,10 +256,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 						initialInstance = (SymphonyItemPaymentOption)BclHelpers.GetUninitializedObject(typeof(SymphonyItemPaymentOption));
 						ProtoReader.NoteObject(initialInstance, source);
 					}
-					string text = source.ReadString();
-					if (text != null)
+					string storeId = source.ReadString();
+					if (storeId != null)
 					{
-						initialInstance.StoreId = text;
+						initialInstance.StoreId = storeId;
 					}
 					continue;
 				}
@@ -270,10 +270,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 						initialInstance = (SymphonyItemPaymentOption)BclHelpers.GetUninitializedObject(typeof(SymphonyItemPaymentOption));
 						ProtoReader.NoteObject(initialInstance, source);
 					}
-					string text = source.ReadString();
-					if (text != null)
+					string sectionId = source.ReadString();
+					if (sectionId != null)
 					{
-						initialInstance.SectionId = text;
+						initialInstance.SectionId = sectionId;
 					}
 					continue;
 				}
@@ -284,10 +284,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 						initialInstance = (SymphonyItemPaymentOption)BclHelpers.GetUninitializedObject(typeof(SymphonyItemPaymentOption));
 						ProtoReader.NoteObject(initialInstance, source);
 					}
-					string text = source.ReadString();
-					if (text != null)
+					string storefrontId = source.ReadString();
+					if (storefrontId != null)
 					{
-						initialInstance.StorefrontId = text;
+						initialInstance.StorefrontId = storefrontId;
 					}
 					continue;
 				}
@@ -298,10 +298,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 						initialInstance = (SymphonyItemPaymentOption)BclHelpers.GetUninitializedObject(typeof(SymphonyItemPaymentOption));
 						ProtoReader.NoteObject(initialInstance, source);
 					}
-					string text = source.ReadString();
-					if (text != null)
+					string bundleSlotId = source.ReadString();
+					if (bundleSlotId != null)
 					{
-						initialInstance.BundleSlotId = text;
+						initialInstance.BundleSlotId = bundleSlotId;
 					}
 					continue;
 				}
@@ -312,10 +312,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 						initialInstance = (SymphonyItemPaymentOption)BclHelpers.GetUninitializedObject(typeof(SymphonyItemPaymentOption));
 						ProtoReader.NoteObject(initialInstance, source);
 					}
-					string text = source.ReadString();
-					if (text != null)
+					string bundleId = source.ReadString();
+					if (bundleId != null)
 					{
-						initialInstance.BundleId = text;
+						initialInstance.BundleId = bundleId;
 					}
 					continue;
 				}
@@ -531,10 +531,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 						initialInstance = (SymphonyNoPaymentOption)BclHelpers.GetUninitializedObject(typeof(SymphonyNoPaymentOption));
 						ProtoReader.NoteObject(initialInstance, source);
 					}
-					string text = source.ReadString();
-					if (text != null)
+					string storeId = source.ReadString();
+					if (storeId != null)
 					{
-						initialInstance.StoreId = text;
+						initialInstance.StoreId = storeId;
 					}
 					continue;
 				}
@@ -545,10 +545,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 						initialInstance = (SymphonyNoPaymentOption)BclHelpers.GetUninitializedObject(typeof(SymphonyNoPaymentOption));
 						ProtoReader.NoteObject(initialInstance, source);
 					}
-					string text = source.ReadString();
-					if (text != null)
+					string storefrontId = source.ReadString();
+					if (storefrontId != null)
 					{
-						initialInstance.StorefrontId = text;
+						initialInstance.StorefrontId = storefrontId;
 					}
 					continue;
 				}
@@ -559,10 +559,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 						initialInstance = (SymphonyNoPaymentOption)BclHelpers.GetUninitializedObject(typeof(SymphonyNoPaymentOption));
 						ProtoReader.NoteObject(initialInstance, source);
 					}
-					string text = source.ReadString();
-					if (text != null)
+					string sectionId = source.ReadString();
+					if (sectionId != null)
 					{
-						initialInstance.SectionId = text;
+						initialInstance.SectionId = sectionId;
 					}
 					continue;
 				}
@@ -573,10 +573,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 						initialInstance = (SymphonyNoPaymentOption)BclHelpers.GetUninitializedObject(typeof(SymphonyNoPaymentOption));
 						ProtoReader.NoteObject(initialInstance, source);
 					}
-					string text = source.ReadString();
-					if (text != null)
+					string bundleSlotId = source.ReadString();
+					if (bundleSlotId != null)
 					{
-						initialInstance.BundleSlotId = text;
+						initialInstance.BundleSlotId = bundleSlotId;
 					}
 					continue;
 				}
@@ -587,10 +587,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 						initialInstance = (SymphonyNoPaymentOption)BclHelpers.GetUninitializedObject(typeof(SymphonyNoPaymentOption));
 						ProtoReader.NoteObject(initialInstance, source);
 					}
-					string text = source.ReadString();
-					if (text != null)
+					string bundleId = source.ReadString();
+					if (bundleId != null)
 					{
-						initialInstance.BundleId = text;
+						initialInstance.BundleId = bundleId;
 					}
 					continue;
 				}

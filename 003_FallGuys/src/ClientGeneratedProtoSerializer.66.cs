@@ -126,12 +126,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					ProtoReader.NoteObject(obj2, r);
 					a = obj2;
 				}
-				string text = r.ReadString();
+				string authCode = r.ReadString();
 				// ReadString is not expected to return null, but the guard keeps a null result
 				// from clearing an existing value.
-				if (text != null)
+				if (authCode != null)
 				{
-					a.AuthCode = text;
+					a.AuthCode = authCode;
 				}
 				break;
 			}
@@ -167,10 +167,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					ProtoReader.NoteObject(obj5, r);
 					a = obj5;
 				}
-				string text = r.ReadString();
-				if (text != null)
+				string productId = r.ReadString();
+				if (productId != null)
 				{
-					a.ProductId = text;
+					a.ProductId = productId;
 				}
 				break;
 			}
@@ -353,10 +353,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					ProtoReader.NoteObject(obj2, r);
 					a = obj2;
 				}
-				string text = r.ReadString();
-				if (text != null)
+				string storeId = r.ReadString();
+				if (storeId != null)
 				{
-					a.StoreId = text;
+					a.StoreId = storeId;
 				}
 				break;
 			}
@@ -368,10 +368,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					ProtoReader.NoteObject(obj3, r);
 					a = obj3;
 				}
-				string text = r.ReadString();
-				if (text != null)
+				string sectionId = r.ReadString();
+				if (sectionId != null)
 				{
-					a.SectionId = text;
+					a.SectionId = sectionId;
 				}
 				break;
 			}
@@ -383,10 +383,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					ProtoReader.NoteObject(obj4, r);
 					a = obj4;
 				}
-				string text = r.ReadString();
-				if (text != null)
+				string storefrontId = r.ReadString();
+				if (storefrontId != null)
 				{
-					a.StorefrontId = text;
+					a.StorefrontId = storefrontId;
 				}
 				break;
 			}
@@ -398,10 +398,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					ProtoReader.NoteObject(obj5, r);
 					a = obj5;
 				}
-				string text = r.ReadString();
-				if (text != null)
+				string bundleSlotId = r.ReadString();
+				if (bundleSlotId != null)
 				{
-					a.BundleSlotId = text;
+					a.BundleSlotId = bundleSlotId;
 				}
 				break;
 			}
@@ -413,10 +413,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					ProtoReader.NoteObject(obj6, r);
 					a = obj6;
 				}
-				string text = r.ReadString();
-				if (text != null)
+				string bundleId = r.ReadString();
+				if (bundleId != null)
 				{
-					a.BundleId = text;
+					a.BundleId = bundleId;
 				}
 				break;
 			}

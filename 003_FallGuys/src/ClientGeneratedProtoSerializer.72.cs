@@ -25,22 +25,22 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           // it, so the reader knows the instance while nested items are being read.
           if (obj == null)
             ProtoReader.NoteObject((obj = (MatchDto)BclHelpers.GetUninitializedObject(typeof (MatchDto))), source);
-          string str;
+          string bucketId;
           // A null string leaves any earlier value in place; the last non-null occurrence of the
           // field wins.
-          if ((str = source.ReadString()) != null)
+          if ((bucketId = source.ReadString()) != null)
           {
-            obj.BucketId = str;
+            obj.BucketId = bucketId;
             continue;
           }
           continue;
         case 2:
           if (obj == null)
             ProtoReader.NoteObject((obj = (MatchDto)BclHelpers.GetUninitializedObject(typeof (MatchDto))), source);
-          string str1;
-          if ((str1 = source.ReadString()) != null)
+          string subRegionId;
+          if ((subRegionId = source.ReadString()) != null)
           {
-            obj.SubRegionId = str1;
+            obj.SubRegionId = subRegionId;
             continue;
           }
           continue;
@@ -87,16 +87,16 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         case 5:
           if (obj == null)
             ProtoReader.NoteObject((obj = (MatchDto)BclHelpers.GetUninitializedObject(typeof (MatchDto))), source);
-          int num1 = source.ReadInt32();
-          obj.NumBots = num1;
+          int numBots = source.ReadInt32();
+          obj.NumBots = numBots;
           continue;
         case 7:
           if (obj == null)
             ProtoReader.NoteObject((obj = (MatchDto)BclHelpers.GetUninitializedObject(typeof (MatchDto))), source);
-          string str2;
-          if ((str2 = source.ReadString()) != null)
+          string fortniteMatchId;
+          if ((fortniteMatchId = source.ReadString()) != null)
           {
-            obj.FortniteMatchId = str2;
+            obj.FortniteMatchId = fortniteMatchId;
             continue;
           }
           continue;
@@ -365,40 +365,40 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         case 1:
           if (obj == null)
             ProtoReader.NoteObject((obj = (PlayerDto) BclHelpers.GetUninitializedObject(typeof (PlayerDto))), source);
-          string str;
-          if ((str = source.ReadString()) != null)
+          string accountId;
+          if ((accountId = source.ReadString()) != null)
           {
-            obj.AccountId = str;
+            obj.AccountId = accountId;
             continue;
           }
           continue;
         case 2:
           if (obj == null)
             ProtoReader.NoteObject((obj = (PlayerDto) BclHelpers.GetUninitializedObject(typeof (PlayerDto))), source);
-          string str1;
-          if ((str1 = source.ReadString()) != null)
+          string platformId;
+          if ((platformId = source.ReadString()) != null)
           {
-            obj.PlatformId = str1;
+            obj.PlatformId = platformId;
             continue;
           }
           continue;
         case 3:
           if (obj == null)
             ProtoReader.NoteObject((obj = (PlayerDto) BclHelpers.GetUninitializedObject(typeof (PlayerDto))), source);
-          string str2;
-          if ((str2 = source.ReadString()) != null)
+          string platformAccountId;
+          if ((platformAccountId = source.ReadString()) != null)
           {
-            obj.PlatformAccountId = str2;
+            obj.PlatformAccountId = platformAccountId;
             continue;
           }
           continue;
         case 4:
           if (obj == null)
             ProtoReader.NoteObject((obj = (PlayerDto) BclHelpers.GetUninitializedObject(typeof (PlayerDto))), source);
-          string str3;
-          if ((str3 = source.ReadString()) != null)
+          string platformAccountName;
+          if ((platformAccountName = source.ReadString()) != null)
           {
-            obj.PlatformAccountName = str3;
+            obj.PlatformAccountName = platformAccountName;
             continue;
           }
           continue;

@@ -94,7 +94,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		int field;
 		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			global::Catapult.Services.Login.Protocol.Client.Responses.LookupAccountResponse tmp;
+			global::Catapult.Services.Login.Protocol.Client.Responses.LookupAccountResponse body;
 			switch (field)
 			{
 				case 1:
@@ -104,17 +104,17 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 						ProtoReader.NoteObject(__newInst, source);
 						value = __newInst;
 					}
-					tmp = value.Body;
+					body = value.Body;
 					{
 						// The sub-item token bounds the nested read to the body's length prefix,
 						// so the inner loop stops at the body's end instead of consuming the
 						// envelope's remaining fields.
 						SubItemToken st = ProtoReader.StartSubItem(source);
-						tmp = Read(tmp, source);
+						body = Read(body, source);
 						ProtoReader.EndSubItem(st, source);
 					}
 					// The nested Read never returns null, so this always stores the merged body.
-					if (tmp != null) value.Body = tmp;
+					if (body != null) value.Body = body;
 					break;
 				default:
 					if (value == null)
@@ -436,7 +436,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		int field;
 		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			global::Catapult.Services.Login.Protocol.Client.Responses.SessionTokenResponse tmp;
+			global::Catapult.Services.Login.Protocol.Client.Responses.SessionTokenResponse body;
 			switch (field)
 			{
 				case 1:
@@ -446,13 +446,13 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 						ProtoReader.NoteObject(__newInst, source);
 						value = __newInst;
 					}
-					tmp = value.Body;
+					body = value.Body;
 					{
 						SubItemToken st = ProtoReader.StartSubItem(source);
-						tmp = Read(tmp, source);
+						body = Read(body, source);
 						ProtoReader.EndSubItem(st, source);
 					}
-					if (tmp != null) value.Body = tmp;
+					if (body != null) value.Body = body;
 					break;
 				default:
 					if (value == null)
@@ -539,7 +539,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		int field;
 		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			global::Catapult.Services.Login.Protocol.Client.Responses.Admin.AdminMigrateDeviceIdsResponse tmp;
+			global::Catapult.Services.Login.Protocol.Client.Responses.Admin.AdminMigrateDeviceIdsResponse body;
 			switch (field)
 			{
 				case 1:
@@ -549,13 +549,13 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 						ProtoReader.NoteObject(__newInst, source);
 						value = __newInst;
 					}
-					tmp = value.Body;
+					body = value.Body;
 					{
 						SubItemToken st = ProtoReader.StartSubItem(source);
-						tmp = Read(tmp, source);
+						body = Read(body, source);
 						ProtoReader.EndSubItem(st, source);
 					}
-					if (tmp != null) value.Body = tmp;
+					if (body != null) value.Body = body;
 					break;
 				default:
 					if (value == null)

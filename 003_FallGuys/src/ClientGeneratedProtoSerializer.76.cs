@@ -27,8 +27,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                         if(obj==null){obj=(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.CreateAccountRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.CreateAccountRequest>)); ProtoBuf.ProtoReader.NoteObject(obj, source);}
                         // The current Body is passed into the nested Read, so an existing body is
                         // filled in place rather than replaced.
-                        var tmp2 = obj.Body; var x2 = global::ProtoBuf.ProtoReader.StartSubItem(source);
-                        var x1=Read(tmp2, source);
+                        var body = obj.Body; var x2 = global::ProtoBuf.ProtoReader.StartSubItem(source);
+                        var x1=Read(body, source);
                         global::ProtoBuf.ProtoReader.EndSubItem(x2, source);
                         // Body is only assigned when the nested read returns something, so a prior
                         // body is never cleared to null here.
@@ -50,31 +50,31 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
         {
             { var tmp0 = obj.GetType(); if(tmp0!=typeof(global::Catapult.Services.Login.Protocol.Client.Requests.ForgetAccountRequest)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.ForgetAccountRequest), tmp0);}
             {
-                var tmp = obj.IdentityType;
+                var identityType = obj.IdentityType;
                 // A null IdentityType writes nothing, and on reading the property is then left at
                 // its default.
-                if(tmp!=null)
+                if(identityType!=null)
                 {
                     global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, dest);
-                    ProtoWriter.WriteString(tmp, dest);
+                    ProtoWriter.WriteString(identityType, dest);
                 }
             }
             {
-                var tmp = obj.IdentityToken;
-                if(tmp!=null)
+                var identityToken = obj.IdentityToken;
+                if(identityToken!=null)
                 {
                     global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.String, dest);
-                    ProtoWriter.WriteString(tmp, dest);
+                    ProtoWriter.WriteString(identityToken, dest);
                 }
             }
             {
-                var tmp = obj.IdentityProperties;
+                var identityProperties = obj.IdentityProperties;
                 // A null map writes no entries, while an empty map also writes none, so the reader
                 // cannot tell the two apart.
-                if(tmp!=null)
+                if(identityProperties!=null)
                 {
                     {
-                        var tmp4 = tmp;
+                        var tmp4 = identityProperties;
                         foreach(var tmp3 in tmp4)
                         {
                         global::ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.String, dest);
@@ -82,15 +82,15 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                         // passed, so entries take no part in reference tracking.
                         var tmp2 = ProtoWriter.StartSubItem(null, dest);
                         {
-                            var tmp1 = tmp3.Key;
-                            if(tmp1!=null)
+                            var key = tmp3.Key;
+                            if(key!=null)
                             {
                                 // An empty key is left out of the entry, and the reader's ""
                                 // default restores it, so "" round-trips without spending bytes.
-                                if(tmp1!="")
+                                if(key!="")
                                 {
                                     global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, dest);
-                                    ProtoWriter.WriteString(tmp1, dest);
+                                    ProtoWriter.WriteString(key, dest);
                                 }
                             }
                         }
@@ -189,14 +189,14 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
         {
             { var tmp0 = obj.GetType(); if(tmp0!=typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.ForgetAccountRequest>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.ForgetAccountRequest>), tmp0);}
             {
-                var tmp = obj.Body;
-                if(tmp!=null)
+                var body = obj.Body;
+                if(body!=null)
                 {
                     global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, dest);
                     // Passing the body object lets protobuf-net track it while the length-prefixed
                     // sub-item is open.
-                    var tmp2 = ProtoWriter.StartSubItem(tmp, dest);
-                    Write(tmp, dest);
+                    var tmp2 = ProtoWriter.StartSubItem(body, dest);
+                    Write(body, dest);
                     ProtoWriter.EndSubItem(tmp2, dest);
                 }
             }
@@ -218,10 +218,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                         continue;
                     case 1:
                         if(obj==null){obj=(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.ForgetAccountRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.ForgetAccountRequest>)); ProtoBuf.ProtoReader.NoteObject(obj, source);}
-                        var tmp2 = obj.Body; var x2 = global::ProtoBuf.ProtoReader.StartSubItem(source);
+                        var body = obj.Body; var x2 = global::ProtoBuf.ProtoReader.StartSubItem(source);
                         // The nested reader is bounded by the sub-item token, so the body cannot
                         // read past its own length.
-                        var x1=Read(tmp2, source);
+                        var x1=Read(body, source);
                         global::ProtoBuf.ProtoReader.EndSubItem(x2, source);
                         var tmp = x1; if(tmp!=null) {obj.Body = tmp;}
                         continue;
@@ -240,51 +240,51 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
         {
             { var tmp0 = obj.GetType(); if(tmp0!=typeof(global::Catapult.Services.Login.Protocol.Client.Requests.LoginRequest)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.LoginRequest), tmp0);}
             {
-                var tmp = obj.IdentityType;
-                if(tmp!=null)
+                var identityType = obj.IdentityType;
+                if(identityType!=null)
                 {
                     global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, dest);
-                    ProtoWriter.WriteString(tmp, dest);
+                    ProtoWriter.WriteString(identityType, dest);
                 }
             }
             {
-                var tmp = obj.IdentityToken;
-                if(tmp!=null)
+                var identityToken = obj.IdentityToken;
+                if(identityToken!=null)
                 {
                     global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.String, dest);
-                    ProtoWriter.WriteString(tmp, dest);
+                    ProtoWriter.WriteString(identityToken, dest);
                 }
             }
             {
-                var tmp = obj.ClientVersion;
-                if(tmp!=null)
+                var clientVersion = obj.ClientVersion;
+                if(clientVersion!=null)
                 {
                     global::ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.String, dest);
-                    ProtoWriter.WriteString(tmp, dest);
+                    ProtoWriter.WriteString(clientVersion, dest);
                 }
             }
             {
-                var tmp = obj.ContentETag;
-                if(tmp!=null)
+                var contentETag = obj.ContentETag;
+                if(contentETag!=null)
                 {
                     global::ProtoBuf.ProtoWriter.WriteFieldHeader(4, global::ProtoBuf.WireType.String, dest);
-                    ProtoWriter.WriteString(tmp, dest);
+                    ProtoWriter.WriteString(contentETag, dest);
                 }
             }
             {
-                var tmp = obj.Platform;
-                if(tmp!=null)
+                var platform = obj.Platform;
+                if(platform!=null)
                 {
                     global::ProtoBuf.ProtoWriter.WriteFieldHeader(5, global::ProtoBuf.WireType.String, dest);
-                    ProtoWriter.WriteString(tmp, dest);
+                    ProtoWriter.WriteString(platform, dest);
                 }
             }
             {
-                var tmp = obj.UserParameters;
-                if(tmp!=null)
+                var userParameters = obj.UserParameters;
+                if(userParameters!=null)
                 {
                     {
-                        var tmp8 = tmp;
+                        var tmp8 = userParameters;
                         foreach(var tmp7 in tmp8)
                         {
                         // UserParameters entries go out as repeated field 6, one sub-message per
@@ -292,15 +292,15 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                         global::ProtoBuf.ProtoWriter.WriteFieldHeader(6, global::ProtoBuf.WireType.String, dest);
                         var tmp6 = ProtoWriter.StartSubItem(null, dest);
                         {
-                            var tmp5 = tmp7.Key;
-                            if(tmp5!=null)
+                            var key = tmp7.Key;
+                            if(key!=null)
                             {
                                 // An empty key is omitted, and the reader's "" default restores
                                 // it.
-                                if(tmp5!="")
+                                if(key!="")
                                 {
                                     global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, dest);
-                                    ProtoWriter.WriteString(tmp5, dest);
+                                    ProtoWriter.WriteString(key, dest);
                                 }
                             }
                         }
@@ -321,11 +321,11 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                 }
             }
             {
-                var tmp = obj.Properties;
-                if(tmp!=null)
+                var properties = obj.Properties;
+                if(properties!=null)
                 {
                     {
-                        var tmp12 = tmp;
+                        var tmp12 = properties;
                         foreach(var tmp11 in tmp12)
                         {
                         // Properties entries use field 7 with the same key 1 and value 2 layout as
@@ -362,19 +362,19 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
             {
                 // The signature is field 8, after both maps, and the wire order here is only the
                 // writing order. The reader accepts any order.
-                var tmp = obj.ClientVersionSignature;
-                if(tmp!=null)
+                var clientVersionSignature = obj.ClientVersionSignature;
+                if(clientVersionSignature!=null)
                 {
                     global::ProtoBuf.ProtoWriter.WriteFieldHeader(8, global::ProtoBuf.WireType.String, dest);
-                    ProtoWriter.WriteString(tmp, dest);
+                    ProtoWriter.WriteString(clientVersionSignature, dest);
                 }
             }
             {
-                var tmp = obj.ContentBranch;
-                if(tmp!=null)
+                var contentBranch = obj.ContentBranch;
+                if(contentBranch!=null)
                 {
                     global::ProtoBuf.ProtoWriter.WriteFieldHeader(9, global::ProtoBuf.WireType.String, dest);
-                    ProtoWriter.WriteString(tmp, dest);
+                    ProtoWriter.WriteString(contentBranch, dest);
                 }
             }
         }
@@ -499,12 +499,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
         {
             { var tmp0 = obj.GetType(); if(tmp0!=typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.LoginRequest>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.LoginRequest>), tmp0);}
             {
-                var tmp = obj.Body;
-                if(tmp!=null)
+                var body = obj.Body;
+                if(body!=null)
                 {
                     global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, dest);
-                    var tmp2 = ProtoWriter.StartSubItem(tmp, dest);
-                    Write(tmp, dest);
+                    var tmp2 = ProtoWriter.StartSubItem(body, dest);
+                    Write(body, dest);
                     ProtoWriter.EndSubItem(tmp2, dest);
                 }
             }
@@ -527,8 +527,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                         continue;
                     case 1:
                         if(obj==null){obj=(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.LoginRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.LoginRequest>)); ProtoBuf.ProtoReader.NoteObject(obj, source);}
-                        var tmp2 = obj.Body; var x2 = global::ProtoBuf.ProtoReader.StartSubItem(source);
-                        var x1=Read(tmp2, source);
+                        var body = obj.Body; var x2 = global::ProtoBuf.ProtoReader.StartSubItem(source);
+                        var x1=Read(body, source);
                         global::ProtoBuf.ProtoReader.EndSubItem(x2, source);
                         var tmp = x1; if(tmp!=null) {obj.Body = tmp;}
                         continue;
@@ -545,27 +545,27 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
         {
             { var tmp0 = obj.GetType(); if(tmp0!=typeof(global::Catapult.Services.Login.Protocol.Client.Requests.LookupAccountRequest)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.LookupAccountRequest), tmp0);}
             {
-                var tmp = obj.IdentityType;
-                if(tmp!=null)
+                var identityType = obj.IdentityType;
+                if(identityType!=null)
                 {
                     global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, dest);
-                    ProtoWriter.WriteString(tmp, dest);
+                    ProtoWriter.WriteString(identityType, dest);
                 }
             }
             {
-                var tmp = obj.IdentityToken;
-                if(tmp!=null)
+                var identityToken = obj.IdentityToken;
+                if(identityToken!=null)
                 {
                     global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.String, dest);
-                    ProtoWriter.WriteString(tmp, dest);
+                    ProtoWriter.WriteString(identityToken, dest);
                 }
             }
             {
-                var tmp = obj.IdentityProperties;
-                if(tmp!=null)
+                var identityProperties = obj.IdentityProperties;
+                if(identityProperties!=null)
                 {
                     {
-                        var tmp4 = tmp;
+                        var tmp4 = identityProperties;
                         foreach(var tmp3 in tmp4)
                         {
                         global::ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.String, dest);
@@ -573,13 +573,13 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                         // value are both empty is written with no inner fields.
                         var tmp2 = ProtoWriter.StartSubItem(null, dest);
                         {
-                            var tmp1 = tmp3.Key;
-                            if(tmp1!=null)
+                            var key = tmp3.Key;
+                            if(key!=null)
                             {
-                                if(tmp1!="")
+                                if(key!="")
                                 {
                                     global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, dest);
-                                    ProtoWriter.WriteString(tmp1, dest);
+                                    ProtoWriter.WriteString(key, dest);
                                 }
                             }
                         }

@@ -13,17 +13,17 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
     // throws instead.
     if (ins.GetType() != typeof(global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest), ins.GetType());
     {
-      global::System.String val = ins.IdentityType;
-      if (val != null) {
+      global::System.String identityType = ins.IdentityType;
+      if (identityType != null) {
         global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
-        global::ProtoBuf.ProtoWriter.WriteString(val, writer);
+        global::ProtoBuf.ProtoWriter.WriteString(identityType, writer);
       }
     }
     {
-      global::System.String val = ins.IdentityToken;
-      if (val != null) {
+      global::System.String identityToken = ins.IdentityToken;
+      if (identityToken != null) {
         global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.String, writer);
-        global::ProtoBuf.ProtoWriter.WriteString(val, writer);
+        global::ProtoBuf.ProtoWriter.WriteString(identityToken, writer);
       }
     }
     {
@@ -39,13 +39,13 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
           // later fields land inside the entry.
           global::ProtoBuf.SubItemToken kvToken = global::ProtoBuf.ProtoWriter.StartSubItem(null, writer);
           {
-            global::System.String val = kv.Key;
+            global::System.String key = kv.Key;
             // Map keys and values skip both null and empty strings, unlike the top-level string
             // fields, which only skip null. A reader therefore gets "" for an omitted key or
             // value, so an empty key still decodes the same.
-            if (val != null && val != "") {
+            if (key != null && key != "") {
               global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
-              global::ProtoBuf.ProtoWriter.WriteString(val, writer);
+              global::ProtoBuf.ProtoWriter.WriteString(key, writer);
             }
           }
           {
@@ -60,17 +60,17 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
       }
     }
     {
-      global::System.String val = ins.IdentityTypeToRemove;
-      if (val != null) {
+      global::System.String identityTypeToRemove = ins.IdentityTypeToRemove;
+      if (identityTypeToRemove != null) {
         global::ProtoBuf.ProtoWriter.WriteFieldHeader(4, global::ProtoBuf.WireType.String, writer);
-        global::ProtoBuf.ProtoWriter.WriteString(val, writer);
+        global::ProtoBuf.ProtoWriter.WriteString(identityTypeToRemove, writer);
       }
     }
     {
-      global::System.String val = ins.IdentityIdToRemove;
-      if (val != null) {
+      global::System.String identityIdToRemove = ins.IdentityIdToRemove;
+      if (identityIdToRemove != null) {
         global::ProtoBuf.ProtoWriter.WriteFieldHeader(5, global::ProtoBuf.WireType.String, writer);
-        global::ProtoBuf.ProtoWriter.WriteString(val, writer);
+        global::ProtoBuf.ProtoWriter.WriteString(identityIdToRemove, writer);
       }
     }
   }
@@ -166,13 +166,13 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
     {
       // The envelope carries its body as nested field 1. A null body yields an empty envelope,
       // which reads back with Body left null.
-      global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest val = ins.Body;
-      if (val != null) {
+      global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest body = ins.Body;
+      if (body != null) {
         global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
         // StartSubItem with the body instance opens a length-prefixed block. Write and EndSubItem
         // must follow in this order so the prefix covers exactly the body's bytes.
-        global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem(val, writer);
-        Write(val, writer);
+        global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem(body, writer);
+        Write(body, writer);
         global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
       }
     }
@@ -186,11 +186,11 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
           if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest>))), reader);
           // The current Body is passed in, so a second field 1 in the same envelope merges into
           // the first body instead of replacing it.
-          global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest val = ins.Body;
+          global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest body = ins.Body;
           global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoReader.StartSubItem(reader);
           // Read never returns null after the end of the loop, so oneofVal always replaces Body
           // with the merged or new instance.
-          global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest oneofVal = Read(val, reader);
+          global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest oneofVal = Read(body, reader);
           global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
           if (oneofVal != null) ins.Body = oneofVal;
           continue;
@@ -209,16 +209,16 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
     {
       // Page and Count are always written, even when zero, because ints have no null. A reader
       // therefore always sees both fields from this writer.
-      global::System.Int32 val = ins.Page;
+      global::System.Int32 page = ins.Page;
       global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, writer);
       // WriteInt32 as a varint sign-extends negatives, so a negative Page or Count costs ten bytes
       // instead of one to five. For example, 3 encodes as one byte, but -1 takes ten.
-      global::ProtoBuf.ProtoWriter.WriteInt32(val, writer);
+      global::ProtoBuf.ProtoWriter.WriteInt32(page, writer);
     }
     {
-      global::System.Int32 val = ins.Count;
+      global::System.Int32 count = ins.Count;
       global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.Variant, writer);
-      global::ProtoBuf.ProtoWriter.WriteInt32(val, writer);
+      global::ProtoBuf.ProtoWriter.WriteInt32(count, writer);
     }
   }
 
@@ -254,11 +254,11 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
   private static void Write(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest> ins, global::ProtoBuf.ProtoWriter writer) {
     if (ins.GetType() != typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest>), ins.GetType());
     {
-      global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest val = ins.Body;
-      if (val != null) {
+      global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest body = ins.Body;
+      if (body != null) {
         global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
-        global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem(val, writer);
-        Write(val, writer);
+        global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem(body, writer);
+        Write(body, writer);
         global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
       }
     }
@@ -270,9 +270,9 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
       switch (field) {
         case 1:
           if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest>))), reader);
-          global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest val = ins.Body;
+          global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest body = ins.Body;
           global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-          global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest oneofVal = Read(val, reader);
+          global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest oneofVal = Read(body, reader);
           global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
           if (oneofVal != null) ins.Body = oneofVal;
           continue;
@@ -290,10 +290,10 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
     if (ins.GetType() != typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest), ins.GetType());
     {
       // A null AccountId sends an empty message, and it reads back as null, not as "".
-      global::System.String val = ins.AccountId;
-      if (val != null) {
+      global::System.String accountId = ins.AccountId;
+      if (accountId != null) {
         global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
-        global::ProtoBuf.ProtoWriter.WriteString(val, writer);
+        global::ProtoBuf.ProtoWriter.WriteString(accountId, writer);
       }
     }
   }
@@ -301,12 +301,12 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
   private static global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest Read(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest ins, global::ProtoBuf.ProtoReader reader) {
     int field;
     while ((field = reader.ReadFieldHeader()) > 0) {
-      System.String val;
+      System.String accountId;
       switch (field) {
         case 1:
           if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest))), reader);
-          val = reader.ReadString();
-          if (val != null) ins.AccountId = val;
+          accountId = reader.ReadString();
+          if (accountId != null) ins.AccountId = accountId;
           continue;
         default: {
           if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest))), reader);
@@ -321,11 +321,11 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
   private static void Write(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest> ins, global::ProtoBuf.ProtoWriter writer) {
     if (ins.GetType() != typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest>), ins.GetType());
     {
-      global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest val = ins.Body;
-      if (val != null) {
+      global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest body = ins.Body;
+      if (body != null) {
         global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
-        global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem(val, writer);
-        Write(val, writer);
+        global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem(body, writer);
+        Write(body, writer);
         global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
       }
     }
@@ -337,9 +337,9 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
       switch (field) {
         case 1:
           if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest>))), reader);
-          global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest val = ins.Body;
+          global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest body = ins.Body;
           global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-          global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest oneofVal = Read(val, reader);
+          global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest oneofVal = Read(body, reader);
           global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
           if (oneofVal != null) ins.Body = oneofVal;
           continue;
@@ -358,17 +358,17 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
     {
       // New and previous owners are separate optional fields. Either one may be absent on the
       // wire, and the reader then leaves that property null.
-      global::System.String val = ins.NewOwningAccount;
-      if (val != null) {
+      global::System.String newOwningAccount = ins.NewOwningAccount;
+      if (newOwningAccount != null) {
         global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
-        global::ProtoBuf.ProtoWriter.WriteString(val, writer);
+        global::ProtoBuf.ProtoWriter.WriteString(newOwningAccount, writer);
       }
     }
     {
-      global::System.String val = ins.PreviousOwningAccount;
-      if (val != null) {
+      global::System.String previousOwningAccount = ins.PreviousOwningAccount;
+      if (previousOwningAccount != null) {
         global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.String, writer);
-        global::ProtoBuf.ProtoWriter.WriteString(val, writer);
+        global::ProtoBuf.ProtoWriter.WriteString(previousOwningAccount, writer);
       }
     }
   }
@@ -403,13 +403,13 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
   private static void Write(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest> ins, global::ProtoBuf.ProtoWriter writer) {
     if (ins.GetType() != typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest>), ins.GetType());
     {
-      global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest val = ins.Body;
-      if (val != null) {
+      global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest body = ins.Body;
+      if (body != null) {
         // This envelope is written the same way as the others: body as length-delimited field 1,
         // and nothing when Body is null.
         global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
-        global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem(val, writer);
-        Write(val, writer);
+        global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem(body, writer);
+        Write(body, writer);
         global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
       }
     }

@@ -47,11 +47,11 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
 			case 2:
 				// Same lazy creation as field 1, because the error may arrive first or alone.
 				if(obj == default(object)) { object newObj = global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminRemoveIdentityRequest>)); global::ProtoBuf.ProtoReader.NoteObject(newObj, reader); obj = (global::Catapult.Protocol.Result<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminRemoveIdentityRequest>)newObj; } 
-				global::Catapult.Protocol.Internal.ErrorDescription val = obj.Error;
+				global::Catapult.Protocol.Internal.ErrorDescription error = obj.Error;
 				subToken = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-				val = Read(val, reader);
+				error = Read(error, reader);
 				global::ProtoBuf.ProtoReader.EndSubItem(subToken, reader);
-				var deferredval = val;
+				var deferredval = error;
 				// A null result never clears an error that is already set.
 				if(deferredval != default(object)) {
 					obj.Error = deferredval;
@@ -78,26 +78,26 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
 	 /// entirely. If both are set, both are written, body first.
 	 /// </summary>
 	 private static void Write(global::Catapult.Protocol.Result<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminSearchUsersByIdentityRequest>  a, global::ProtoBuf.ProtoWriter  b) {
-		global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminSearchUsersByIdentityRequest val = a.Body;
+		global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminSearchUsersByIdentityRequest body = a.Body;
 		global::ProtoBuf.SubItemToken tok;
 		// Field 1 is written only for a non-null body. The reader then leaves Body untouched, so
 		// an absent body and a null body look the same.
-		if(val != default(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminSearchUsersByIdentityRequest)) {
+		if(body != default(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminSearchUsersByIdentityRequest)) {
 			// WireType.String marks a length-delimited field, which must match the StartSubItem
 			// and EndSubItem pair in the reader.
 			global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, b);
 			// Passing the instance lets the writer track it while its contents are written.
-			tok = global::ProtoBuf.ProtoWriter.StartSubItem(val, b);
-			Write(val, b);
+			tok = global::ProtoBuf.ProtoWriter.StartSubItem(body, b);
+			Write(body, b);
 			global::ProtoBuf.ProtoWriter.EndSubItem(tok, b);
 		}
-		global::Catapult.Protocol.Internal.ErrorDescription val2 = a.Error;
+		global::Catapult.Protocol.Internal.ErrorDescription error = a.Error;
 		// The error uses field 2. Its number must stay distinct from the body's so the reader can
 		// tell them apart.
-		if(val2 != default(global::Catapult.Protocol.Internal.ErrorDescription)) {
+		if(error != default(global::Catapult.Protocol.Internal.ErrorDescription)) {
 			global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.String, b);
-			tok = global::ProtoBuf.ProtoWriter.StartSubItem(val2, b);
-			Write(val2, b);
+			tok = global::ProtoBuf.ProtoWriter.StartSubItem(error, b);
+			Write(error, b);
 			global::ProtoBuf.ProtoWriter.EndSubItem(tok, b);
 		}
 	}
@@ -124,11 +124,11 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
 				continue;
 			case 2:
 				if(obj == default(object)) { object newObj = global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminSearchUsersByIdentityRequest>)); global::ProtoBuf.ProtoReader.NoteObject(newObj, reader); obj = (global::Catapult.Protocol.Result<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminSearchUsersByIdentityRequest>)newObj; } 
-				global::Catapult.Protocol.Internal.ErrorDescription val = obj.Error;
+				global::Catapult.Protocol.Internal.ErrorDescription error = obj.Error;
 				subToken = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-				val = Read(val, reader);
+				error = Read(error, reader);
 				global::ProtoBuf.ProtoReader.EndSubItem(subToken, reader);
-				var deferredval = val;
+				var deferredval = error;
 				if(deferredval != default(object)) {
 					obj.Error = deferredval;
 				}
@@ -148,19 +148,19 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
 	 /// parts are omitted, with the body on field 1 and the error on field 2.
 	 /// </summary>
 	 private static void Write(global::Catapult.Protocol.Result<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminSearchUsersByIdRequest>  a, global::ProtoBuf.ProtoWriter  b) {
-		global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminSearchUsersByIdRequest val = a.Body;
+		global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminSearchUsersByIdRequest body = a.Body;
 		global::ProtoBuf.SubItemToken tok;
-		if(val != default(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminSearchUsersByIdRequest)) {
+		if(body != default(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminSearchUsersByIdRequest)) {
 			global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, b);
-			tok = global::ProtoBuf.ProtoWriter.StartSubItem(val, b);
-			Write(val, b);
+			tok = global::ProtoBuf.ProtoWriter.StartSubItem(body, b);
+			Write(body, b);
 			global::ProtoBuf.ProtoWriter.EndSubItem(tok, b);
 		}
-		global::Catapult.Protocol.Internal.ErrorDescription val2 = a.Error;
-		if(val2 != default(global::Catapult.Protocol.Internal.ErrorDescription)) {
+		global::Catapult.Protocol.Internal.ErrorDescription error = a.Error;
+		if(error != default(global::Catapult.Protocol.Internal.ErrorDescription)) {
 			global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.String, b);
-			tok = global::ProtoBuf.ProtoWriter.StartSubItem(val2, b);
-			Write(val2, b);
+			tok = global::ProtoBuf.ProtoWriter.StartSubItem(error, b);
+			Write(error, b);
 			global::ProtoBuf.ProtoWriter.EndSubItem(tok, b);
 		}
 	}
@@ -187,11 +187,11 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
 				continue;
 			case 2:
 				if(obj == default(object)) { object newObj = global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminSearchUsersByIdRequest>)); global::ProtoBuf.ProtoReader.NoteObject(newObj, reader); obj = (global::Catapult.Protocol.Result<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminSearchUsersByIdRequest>)newObj; } 
-				global::Catapult.Protocol.Internal.ErrorDescription val = obj.Error;
+				global::Catapult.Protocol.Internal.ErrorDescription error = obj.Error;
 				subToken = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-				val = Read(val, reader);
+				error = Read(error, reader);
 				global::ProtoBuf.ProtoReader.EndSubItem(subToken, reader);
-				var deferredval = val;
+				var deferredval = error;
 				if(deferredval != default(object)) {
 					obj.Error = deferredval;
 				}
@@ -211,19 +211,19 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
 	 /// fields 1 and 2.
 	 /// </summary>
 	 private static void Write(global::Catapult.Protocol.Result<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminUpdateAccountBucketRequest>  a, global::ProtoBuf.ProtoWriter  b) {
-		global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminUpdateAccountBucketRequest val = a.Body;
+		global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminUpdateAccountBucketRequest body = a.Body;
 		global::ProtoBuf.SubItemToken tok;
-		if(val != default(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminUpdateAccountBucketRequest)) {
+		if(body != default(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminUpdateAccountBucketRequest)) {
 			global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, b);
-			tok = global::ProtoBuf.ProtoWriter.StartSubItem(val, b);
-			Write(val, b);
+			tok = global::ProtoBuf.ProtoWriter.StartSubItem(body, b);
+			Write(body, b);
 			global::ProtoBuf.ProtoWriter.EndSubItem(tok, b);
 		}
-		global::Catapult.Protocol.Internal.ErrorDescription val2 = a.Error;
-		if(val2 != default(global::Catapult.Protocol.Internal.ErrorDescription)) {
+		global::Catapult.Protocol.Internal.ErrorDescription error = a.Error;
+		if(error != default(global::Catapult.Protocol.Internal.ErrorDescription)) {
 			global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.String, b);
-			tok = global::ProtoBuf.ProtoWriter.StartSubItem(val2, b);
-			Write(val2, b);
+			tok = global::ProtoBuf.ProtoWriter.StartSubItem(error, b);
+			Write(error, b);
 			global::ProtoBuf.ProtoWriter.EndSubItem(tok, b);
 		}
 	}
@@ -250,11 +250,11 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
 				continue;
 			case 2:
 				if(obj == default(object)) { object newObj = global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminUpdateAccountBucketRequest>)); global::ProtoBuf.ProtoReader.NoteObject(newObj, reader); obj = (global::Catapult.Protocol.Result<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminUpdateAccountBucketRequest>)newObj; } 
-				global::Catapult.Protocol.Internal.ErrorDescription val = obj.Error;
+				global::Catapult.Protocol.Internal.ErrorDescription error = obj.Error;
 				subToken = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-				val = Read(val, reader);
+				error = Read(error, reader);
 				global::ProtoBuf.ProtoReader.EndSubItem(subToken, reader);
-				var deferredval = val;
+				var deferredval = error;
 				if(deferredval != default(object)) {
 					obj.Error = deferredval;
 				}
@@ -274,19 +274,19 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
 	 /// and 2.
 	 /// </summary>
 	 private static void Write(global::Catapult.Protocol.Result<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminUpdateAccountRequest>  a, global::ProtoBuf.ProtoWriter  b) {
-		global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminUpdateAccountRequest val = a.Body;
+		global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminUpdateAccountRequest body = a.Body;
 		global::ProtoBuf.SubItemToken tok;
-		if(val != default(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminUpdateAccountRequest)) {
+		if(body != default(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminUpdateAccountRequest)) {
 			global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, b);
-			tok = global::ProtoBuf.ProtoWriter.StartSubItem(val, b);
-			Write(val, b);
+			tok = global::ProtoBuf.ProtoWriter.StartSubItem(body, b);
+			Write(body, b);
 			global::ProtoBuf.ProtoWriter.EndSubItem(tok, b);
 		}
-		global::Catapult.Protocol.Internal.ErrorDescription val2 = a.Error;
-		if(val2 != default(global::Catapult.Protocol.Internal.ErrorDescription)) {
+		global::Catapult.Protocol.Internal.ErrorDescription error = a.Error;
+		if(error != default(global::Catapult.Protocol.Internal.ErrorDescription)) {
 			global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.String, b);
-			tok = global::ProtoBuf.ProtoWriter.StartSubItem(val2, b);
-			Write(val2, b);
+			tok = global::ProtoBuf.ProtoWriter.StartSubItem(error, b);
+			Write(error, b);
 			global::ProtoBuf.ProtoWriter.EndSubItem(tok, b);
 		}
 	}
@@ -313,11 +313,11 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
 				continue;
 			case 2:
 				if(obj == default(object)) { object newObj = global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminUpdateAccountRequest>)); global::ProtoBuf.ProtoReader.NoteObject(newObj, reader); obj = (global::Catapult.Protocol.Result<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminUpdateAccountRequest>)newObj; } 
-				global::Catapult.Protocol.Internal.ErrorDescription val = obj.Error;
+				global::Catapult.Protocol.Internal.ErrorDescription error = obj.Error;
 				subToken = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-				val = Read(val, reader);
+				error = Read(error, reader);
 				global::ProtoBuf.ProtoReader.EndSubItem(subToken, reader);
-				var deferredval = val;
+				var deferredval = error;
 				if(deferredval != default(object)) {
 					obj.Error = deferredval;
 				}

@@ -257,12 +257,12 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         ProtoReader.NoteObject(object2, source);
                         obj = object2;
                     }
-                    string str = source.ReadString();
+                    string token = source.ReadString();
                     // A null result is not assigned, so an existing Token is only replaced by a
                     // value that was actually read.
-                    if (str != null)
+                    if (token != null)
                     {
-                        obj.Token = str;
+                        obj.Token = token;
                     }
                     continue;
                 }
@@ -664,8 +664,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         ProtoReader.NoteObject(object2, source);
                         obj = object2;
                     }
-                    long num2 = source.ReadInt64();
-                    obj.TraceId = num2;
+                    long traceId = source.ReadInt64();
+                    obj.TraceId = traceId;
                     continue;
                 }
                 case 2:
@@ -678,8 +678,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     }
                     // Any field 2 present on the wire gives ParentSpanId a value, including 0. It
                     // can only become null through absence.
-                    System.Nullable<long> num3 = source.ReadInt64();
-                    obj.ParentSpanId = num3;
+                    System.Nullable<long> parentSpanId = source.ReadInt64();
+                    obj.ParentSpanId = parentSpanId;
                     continue;
                 }
                 case 3:
@@ -690,8 +690,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         ProtoReader.NoteObject(object4, source);
                         obj = object4;
                     }
-                    long num4 = source.ReadInt64();
-                    obj.SpanId = num4;
+                    long spanId = source.ReadInt64();
+                    obj.SpanId = spanId;
                     continue;
                 }
                 case 4:
@@ -703,8 +703,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         obj = object5;
                     }
                     // ReadBoolean treats any non-zero varint as true.
-                    bool flag = source.ReadBoolean();
-                    obj.Sampled = flag;
+                    bool sampled = source.ReadBoolean();
+                    obj.Sampled = sampled;
                     continue;
                 }
                 case 5:
@@ -715,8 +715,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         ProtoReader.NoteObject(object6, source);
                         obj = object6;
                     }
-                    bool flag = source.ReadBoolean();
-                    obj.Debug = flag;
+                    bool debug = source.ReadBoolean();
+                    obj.Debug = debug;
                     continue;
                 }
                 default:

@@ -40,11 +40,11 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                         // before its children.
                         ProtoReader.NoteObject(obj, source);
                     }
-                    var tmp1 = obj.Body;
+                    var body = obj.Body;
                     SubItemToken tok1 = ProtoReader.StartSubItem(source);
                     // The current Body is passed in so a second occurrence of field 1 in the
                     // stream merges into the body already read instead of discarding it.
-                    var tmp2 = Read(tmp1, source);
+                    var tmp2 = Read(body, source);
                     ProtoReader.EndSubItem(tok1, source);
                     // Only a non-null result overwrites Body, so a failed or empty nested read
                     // never clears a value set earlier.
@@ -56,9 +56,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                         obj = (Result<DateTimeOffsetSurrogate>)BclHelpers.GetUninitializedObject(typeof(Result<DateTimeOffsetSurrogate>));
                         ProtoReader.NoteObject(obj, source);
                     }
-                    var tmp3 = obj.Error;
+                    var error = obj.Error;
                     SubItemToken tok2 = ProtoReader.StartSubItem(source);
-                    var tmp4 = Read(tmp3, source);
+                    var tmp4 = Read(error, source);
                     ProtoReader.EndSubItem(tok2, source);
                     if (tmp4 != null) obj.Error = tmp4;
                     break;
@@ -89,25 +89,25 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     private static void Write(Result<MessageBatch> obj, ProtoWriter dest)
     {
-        var tmp1 = obj.Body;
+        var body = obj.Body;
         // A null Body writes no field 1 at all, so the reader leaves Body as it was; absent and
         // null are indistinguishable on the wire.
-        if(tmp1 != null)
+        if(body != null)
         {
             ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
             // The sub-item token frames the nested message with a length prefix; Write and
             // EndSubItem must run between StartSubItem and EndSubItem in this order or the prefix
             // will not match the bytes written.
-            var tok = ProtoWriter.StartSubItem(tmp1, dest);
-            Write(tmp1, dest);
+            var tok = ProtoWriter.StartSubItem(body, dest);
+            Write(body, dest);
             ProtoWriter.EndSubItem(tok, dest);
         }
-        var tmp2 = obj.Error;
-        if(tmp2 != null)
+        var error = obj.Error;
+        if(error != null)
         {
             ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
-            var tok = ProtoWriter.StartSubItem(tmp2, dest);
-            Write(tmp2, dest);
+            var tok = ProtoWriter.StartSubItem(error, dest);
+            Write(error, dest);
             ProtoWriter.EndSubItem(tok, dest);
         }
     }
@@ -128,9 +128,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                         obj = (Result<MessageBatch>)BclHelpers.GetUninitializedObject(typeof(Result<MessageBatch>));
                         ProtoReader.NoteObject(obj, source);
                     }
-                    var tmp1 = obj.Body;
+                    var body = obj.Body;
                     SubItemToken tok1 = ProtoReader.StartSubItem(source);
-                    var tmp2 = Read(tmp1, source);
+                    var tmp2 = Read(body, source);
                     ProtoReader.EndSubItem(tok1, source);
                     if (tmp2 != null) obj.Body = tmp2;
                     break;
@@ -140,9 +140,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                         obj = (Result<MessageBatch>)BclHelpers.GetUninitializedObject(typeof(Result<MessageBatch>));
                         ProtoReader.NoteObject(obj, source);
                     }
-                    var tmp3 = obj.Error;
+                    var error = obj.Error;
                     SubItemToken tok2 = ProtoReader.StartSubItem(source);
-                    var tmp4 = Read(tmp3, source);
+                    var tmp4 = Read(error, source);
                     ProtoReader.EndSubItem(tok2, source);
                     if (tmp4 != null) obj.Error = tmp4;
                     break;
@@ -169,20 +169,20 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     private static void Write(Result<ErrorDescription> obj, ProtoWriter dest)
     {
-        var tmp1 = obj.Body;
-        if(tmp1 != null)
+        var body = obj.Body;
+        if(body != null)
         {
             ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-            var tok = ProtoWriter.StartSubItem(tmp1, dest);
-            Write(tmp1, dest);
+            var tok = ProtoWriter.StartSubItem(body, dest);
+            Write(body, dest);
             ProtoWriter.EndSubItem(tok, dest);
         }
-        var tmp2 = obj.Error;
-        if(tmp2 != null)
+        var error = obj.Error;
+        if(error != null)
         {
             ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
-            var tok = ProtoWriter.StartSubItem(tmp2, dest);
-            Write(tmp2, dest);
+            var tok = ProtoWriter.StartSubItem(error, dest);
+            Write(error, dest);
             ProtoWriter.EndSubItem(tok, dest);
         }
     }
@@ -199,9 +199,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                         obj = (Result<ErrorDescription>)BclHelpers.GetUninitializedObject(typeof(Result<ErrorDescription>));
                         ProtoReader.NoteObject(obj, source);
                     }
-                    var tmp1 = obj.Body;
+                    var body = obj.Body;
                     SubItemToken tok1 = ProtoReader.StartSubItem(source);
-                    var tmp2 = Read(tmp1, source);
+                    var tmp2 = Read(body, source);
                     ProtoReader.EndSubItem(tok1, source);
                     if (tmp2 != null) obj.Body = tmp2;
                     break;
@@ -211,9 +211,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                         obj = (Result<ErrorDescription>)BclHelpers.GetUninitializedObject(typeof(Result<ErrorDescription>));
                         ProtoReader.NoteObject(obj, source);
                     }
-                    var tmp3 = obj.Error;
+                    var error = obj.Error;
                     SubItemToken tok2 = ProtoReader.StartSubItem(source);
-                    var tmp4 = Read(tmp3, source);
+                    var tmp4 = Read(error, source);
                     ProtoReader.EndSubItem(tok2, source);
                     if (tmp4 != null) obj.Error = tmp4;
                     break;
@@ -239,20 +239,20 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     private static void Write(Result<ErrorDetails> obj, ProtoWriter dest)
     {
-        var tmp1 = obj.Body;
-        if(tmp1 != null)
+        var body = obj.Body;
+        if(body != null)
         {
             ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-            var tok = ProtoWriter.StartSubItem(tmp1, dest);
-            Write(tmp1, dest);
+            var tok = ProtoWriter.StartSubItem(body, dest);
+            Write(body, dest);
             ProtoWriter.EndSubItem(tok, dest);
         }
-        var tmp2 = obj.Error;
-        if(tmp2 != null)
+        var error = obj.Error;
+        if(error != null)
         {
             ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
-            var tok = ProtoWriter.StartSubItem(tmp2, dest);
-            Write(tmp2, dest);
+            var tok = ProtoWriter.StartSubItem(error, dest);
+            Write(error, dest);
             ProtoWriter.EndSubItem(tok, dest);
         }
     }
@@ -269,9 +269,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                         obj = (Result<ErrorDetails>)BclHelpers.GetUninitializedObject(typeof(Result<ErrorDetails>));
                         ProtoReader.NoteObject(obj, source);
                     }
-                    var tmp1 = obj.Body;
+                    var body = obj.Body;
                     SubItemToken tok1 = ProtoReader.StartSubItem(source);
-                    var tmp2 = Read(tmp1, source);
+                    var tmp2 = Read(body, source);
                     ProtoReader.EndSubItem(tok1, source);
                     if (tmp2 != null) obj.Body = tmp2;
                     break;
@@ -281,9 +281,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                         obj = (Result<ErrorDetails>)BclHelpers.GetUninitializedObject(typeof(Result<ErrorDetails>));
                         ProtoReader.NoteObject(obj, source);
                     }
-                    var tmp3 = obj.Error;
+                    var error = obj.Error;
                     SubItemToken tok2 = ProtoReader.StartSubItem(source);
-                    var tmp4 = Read(tmp3, source);
+                    var tmp4 = Read(error, source);
                     ProtoReader.EndSubItem(tok2, source);
                     if (tmp4 != null) obj.Error = tmp4;
                     break;
@@ -313,30 +313,30 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         // Only the exact type is accepted; a derived instance throws instead of being silently
         // written with the base type's fields only.
         if (obj.GetType() != typeof(AuthenticationRequest)) TypeModel.ThrowUnexpectedSubtype(typeof(AuthenticationRequest), obj.GetType());
-        var tmp1 = obj.Token;
+        var token = obj.Token;
         // A null string is omitted entirely, so the receiver keeps its own default for that field.
-        if(tmp1 != null)
+        if(token != null)
         {
             ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-            ProtoWriter.WriteString(tmp1, dest);
+            ProtoWriter.WriteString(token, dest);
         }
-        var tmp2 = obj.ContentEtag;
-        if(tmp2 != null)
+        var contentEtag = obj.ContentEtag;
+        if(contentEtag != null)
         {
             ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
-            ProtoWriter.WriteString(tmp2, dest);
+            ProtoWriter.WriteString(contentEtag, dest);
         }
-        var tmp3 = obj.ProtocolVersion;
-        if(tmp3 != null)
+        var protocolVersion = obj.ProtocolVersion;
+        if(protocolVersion != null)
         {
             ProtoWriter.WriteFieldHeader(3, WireType.String, dest);
-            ProtoWriter.WriteString(tmp3, dest);
+            ProtoWriter.WriteString(protocolVersion, dest);
         }
-        var tmp4 = obj.ContinueSession;
+        var continueSession = obj.ContinueSession;
         // The flag is written unconditionally, so false is sent explicitly as a one-byte varint of
         // 0 rather than being left out.
         ProtoWriter.WriteFieldHeader(4, WireType.Variant, dest);
-            ProtoWriter.WriteBoolean(tmp4, dest);
+            ProtoWriter.WriteBoolean(continueSession, dest);
     }
     /// <summary>
     /// Reads the login request field by field; fields may arrive in any order and a repeated field
@@ -355,9 +355,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                         obj = (AuthenticationRequest)BclHelpers.GetUninitializedObject(typeof(AuthenticationRequest));
                         ProtoReader.NoteObject(obj, source);
                     }
-                    var tmp1 = source.ReadString();
+                    var token = source.ReadString();
                     // A null string never clears a value already present on the object.
-                    if (tmp1 != null) obj.Token = tmp1;
+                    if (token != null) obj.Token = token;
                     break;
                 case 2:
                     if(obj == null)
@@ -365,8 +365,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                         obj = (AuthenticationRequest)BclHelpers.GetUninitializedObject(typeof(AuthenticationRequest));
                         ProtoReader.NoteObject(obj, source);
                     }
-                    var tmp2 = source.ReadString();
-                    if (tmp2 != null) obj.ContentEtag = tmp2;
+                    var contentEtag = source.ReadString();
+                    if (contentEtag != null) obj.ContentEtag = contentEtag;
                     break;
                 case 3:
                     if(obj == null)
@@ -374,8 +374,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                         obj = (AuthenticationRequest)BclHelpers.GetUninitializedObject(typeof(AuthenticationRequest));
                         ProtoReader.NoteObject(obj, source);
                     }
-                    var tmp3 = source.ReadString();
-                    if (tmp3 != null) obj.ProtocolVersion = tmp3;
+                    var protocolVersion = source.ReadString();
+                    if (protocolVersion != null) obj.ProtocolVersion = protocolVersion;
                     break;
                 case 4:
                     if(obj == null)
@@ -383,10 +383,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                         obj = (AuthenticationRequest)BclHelpers.GetUninitializedObject(typeof(AuthenticationRequest));
                         ProtoReader.NoteObject(obj, source);
                     }
-                    var tmp4 = source.ReadBoolean();
+                    var continueSession = source.ReadBoolean();
                     // The boolean is assigned without a null check because a value type cannot be
                     // null; a repeated field 4 takes the last value seen.
-                    obj.ContinueSession = tmp4;
+                    obj.ContinueSession = continueSession;
                     break;
                 default:
                     if(obj == null)
@@ -411,12 +411,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     private static void Write(Message<AuthenticationRequest> obj, ProtoWriter dest)
     {
         if (obj.GetType() != typeof(Message<AuthenticationRequest>)) TypeModel.ThrowUnexpectedSubtype(typeof(Message<AuthenticationRequest>), obj.GetType());
-        var tmp1 = obj.Body;
-        if(tmp1 != null)
+        var body = obj.Body;
+        if(body != null)
         {
             ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-            var tok = ProtoWriter.StartSubItem(tmp1, dest);
-            Write(tmp1, dest);
+            var tok = ProtoWriter.StartSubItem(body, dest);
+            Write(body, dest);
             ProtoWriter.EndSubItem(tok, dest);
         }
     }
@@ -437,9 +437,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                         obj = (Message<AuthenticationRequest>)BclHelpers.GetUninitializedObject(typeof(Message<AuthenticationRequest>));
                         ProtoReader.NoteObject(obj, source);
                     }
-                    var tmp1 = obj.Body;
+                    var body = obj.Body;
                     SubItemToken tok1 = ProtoReader.StartSubItem(source);
-                    var tmp2 = Read(tmp1, source);
+                    var tmp2 = Read(body, source);
                     ProtoReader.EndSubItem(tok1, source);
                     if (tmp2 != null) obj.Body = tmp2;
                     break;
@@ -467,11 +467,11 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     private static void Write(AuthenticationResponse obj, ProtoWriter dest)
     {
         if (obj.GetType() != typeof(AuthenticationResponse)) TypeModel.ThrowUnexpectedSubtype(typeof(AuthenticationResponse), obj.GetType());
-        var tmp1 = obj.UserId;
-        if(tmp1 != null)
+        var userId = obj.UserId;
+        if(userId != null)
         {
             ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-            ProtoWriter.WriteString(tmp1, dest);
+            ProtoWriter.WriteString(userId, dest);
         }
     }
     /// <summary>
@@ -491,8 +491,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                         obj = (AuthenticationResponse)BclHelpers.GetUninitializedObject(typeof(AuthenticationResponse));
                         ProtoReader.NoteObject(obj, source);
                     }
-                    var tmp1 = source.ReadString();
-                    if (tmp1 != null) obj.UserId = tmp1;
+                    var userId = source.ReadString();
+                    if (userId != null) obj.UserId = userId;
                     break;
                 default:
                     if(obj == null)
@@ -518,12 +518,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     private static void Write(Message<AuthenticationResponse> obj, ProtoWriter dest)
     {
         if (obj.GetType() != typeof(Message<AuthenticationResponse>)) TypeModel.ThrowUnexpectedSubtype(typeof(Message<AuthenticationResponse>), obj.GetType());
-        var tmp1 = obj.Body;
-        if(tmp1 != null)
+        var body = obj.Body;
+        if(body != null)
         {
             ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-            var tok = ProtoWriter.StartSubItem(tmp1, dest);
-            Write(tmp1, dest);
+            var tok = ProtoWriter.StartSubItem(body, dest);
+            Write(body, dest);
             ProtoWriter.EndSubItem(tok, dest);
         }
     }
@@ -540,9 +540,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                         obj = (Message<AuthenticationResponse>)BclHelpers.GetUninitializedObject(typeof(Message<AuthenticationResponse>));
                         ProtoReader.NoteObject(obj, source);
                     }
-                    var tmp1 = obj.Body;
+                    var body = obj.Body;
                     SubItemToken tok1 = ProtoReader.StartSubItem(source);
-                    var tmp2 = Read(tmp1, source);
+                    var tmp2 = Read(body, source);
                     ProtoReader.EndSubItem(tok1, source);
                     if (tmp2 != null) obj.Body = tmp2;
                     break;
@@ -570,30 +570,30 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     private static void Write(ContentUpdateNotification obj, ProtoWriter dest)
     {
         if (obj.GetType() != typeof(ContentUpdateNotification)) TypeModel.ThrowUnexpectedSubtype(typeof(ContentUpdateNotification), obj.GetType());
-        var tmp1 = obj.ContentUrl;
-        if(tmp1 != null)
+        var contentUrl = obj.ContentUrl;
+        if(contentUrl != null)
         {
             ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-            ProtoWriter.WriteString(tmp1, dest);
+            ProtoWriter.WriteString(contentUrl, dest);
         }
-        var tmp2 = obj.ContentVersion;
-        if(tmp2 != null)
+        var contentVersion = obj.ContentVersion;
+        if(contentVersion != null)
         {
             ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
-            ProtoWriter.WriteString(tmp2, dest);
+            ProtoWriter.WriteString(contentVersion, dest);
         }
-        var tmp3 = obj.ForceClientUpgrade;
+        var forceClientUpgrade = obj.ForceClientUpgrade;
         // The upgrade flag is always written, even when false, unlike the string fields, which are
         // skipped when null.
         ProtoWriter.WriteFieldHeader(3, WireType.Variant, dest);
-            ProtoWriter.WriteBoolean(tmp3, dest);
+            ProtoWriter.WriteBoolean(forceClientUpgrade, dest);
         // The etag is written after the flag to keep field numbers ascending, which is the order
         // protobuf writers conventionally use though readers accept any order.
-        var tmp4 = obj.ContentEtag;
-        if(tmp4 != null)
+        var contentEtag = obj.ContentEtag;
+        if(contentEtag != null)
         {
             ProtoWriter.WriteFieldHeader(4, WireType.String, dest);
-            ProtoWriter.WriteString(tmp4, dest);
+            ProtoWriter.WriteString(contentEtag, dest);
         }
     }
 }

@@ -76,11 +76,11 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					ItemAddedDto created = (value = new ItemAddedDto());
 					ProtoReader.NoteObject(created, reader);
 				}
-				string text = reader.ReadString();
+				string contentId = reader.ReadString();
 				// A null result from the reader leaves the current value untouched.
-				if (text != null)
+				if (contentId != null)
 				{
-					value.ContentId = text;
+					value.ContentId = contentId;
 				}
 				break;
 			}
@@ -91,10 +91,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					ItemAddedDto created = (value = new ItemAddedDto());
 					ProtoReader.NoteObject(created, reader);
 				}
-				string text = reader.ReadString();
-				if (text != null)
+				string contentType = reader.ReadString();
+				if (contentType != null)
 				{
-					value.ContentType = text;
+					value.ContentType = contentType;
 				}
 				break;
 			}
@@ -217,10 +217,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					ItemRemovedDto created = (value = new ItemRemovedDto());
 					ProtoReader.NoteObject(created, reader);
 				}
-				string text = reader.ReadString();
-				if (text != null)
+				string id = reader.ReadString();
+				if (id != null)
 				{
-					value.Id = text;
+					value.Id = id;
 				}
 				break;
 			}
@@ -231,10 +231,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					ItemRemovedDto created = (value = new ItemRemovedDto());
 					ProtoReader.NoteObject(created, reader);
 				}
-				string text = reader.ReadString();
-				if (text != null)
+				string contentId = reader.ReadString();
+				if (contentId != null)
 				{
-					value.ContentId = text;
+					value.ContentId = contentId;
 				}
 				break;
 			}
@@ -245,10 +245,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					ItemRemovedDto created = (value = new ItemRemovedDto());
 					ProtoReader.NoteObject(created, reader);
 				}
-				string text = reader.ReadString();
-				if (text != null)
+				string contentType = reader.ReadString();
+				if (contentType != null)
 				{
-					value.ContentType = text;
+					value.ContentType = contentType;
 				}
 				break;
 			}
@@ -423,10 +423,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					ItemDto created = (value = new ItemDto());
 					ProtoReader.NoteObject(created, reader);
 				}
-				string text = reader.ReadString();
-				if (text != null)
+				string id = reader.ReadString();
+				if (id != null)
 				{
-					value.Id = text;
+					value.Id = id;
 				}
 				break;
 			}
@@ -437,10 +437,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					ItemDto created = (value = new ItemDto());
 					ProtoReader.NoteObject(created, reader);
 				}
-				string text = reader.ReadString();
-				if (text != null)
+				string contentId = reader.ReadString();
+				if (contentId != null)
 				{
-					value.ContentId = text;
+					value.ContentId = contentId;
 				}
 				break;
 			}
@@ -451,10 +451,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					ItemDto created = (value = new ItemDto());
 					ProtoReader.NoteObject(created, reader);
 				}
-				string text = reader.ReadString();
-				if (text != null)
+				string contentType = reader.ReadString();
+				if (contentType != null)
 				{
-					value.ContentType = text;
+					value.ContentType = contentType;
 				}
 				break;
 			}
@@ -578,10 +578,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					CosmeticLoadoutDto created = (value = new CosmeticLoadoutDto());
 					ProtoReader.NoteObject(created, reader);
 				}
-				string text = reader.ReadString();
-				if (text != null)
+				string upperContentReference = reader.ReadString();
+				if (upperContentReference != null)
 				{
-					value.UpperContentReference = text;
+					value.UpperContentReference = upperContentReference;
 				}
 				break;
 			}
@@ -592,10 +592,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					CosmeticLoadoutDto created = (value = new CosmeticLoadoutDto());
 					ProtoReader.NoteObject(created, reader);
 				}
-				string text = reader.ReadString();
-				if (text != null)
+				string lowerContentReference = reader.ReadString();
+				if (lowerContentReference != null)
 				{
-					value.LowerContentReference = text;
+					value.LowerContentReference = lowerContentReference;
 				}
 				break;
 			}
@@ -606,10 +606,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					CosmeticLoadoutDto created = (value = new CosmeticLoadoutDto());
 					ProtoReader.NoteObject(created, reader);
 				}
-				string text = reader.ReadString();
-				if (text != null)
+				string faceplateContentReference = reader.ReadString();
+				if (faceplateContentReference != null)
 				{
-					value.FaceplateContentReference = text;
+					value.FaceplateContentReference = faceplateContentReference;
 				}
 				break;
 			}
@@ -620,10 +620,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					CosmeticLoadoutDto created = (value = new CosmeticLoadoutDto());
 					ProtoReader.NoteObject(created, reader);
 				}
-				string text = reader.ReadString();
-				if (text != null)
+				string colourSchemeContentReference = reader.ReadString();
+				if (colourSchemeContentReference != null)
 				{
-					value.ColourSchemeContentReference = text;
+					value.ColourSchemeContentReference = colourSchemeContentReference;
 				}
 				break;
 			}
@@ -634,10 +634,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					CosmeticLoadoutDto created = (value = new CosmeticLoadoutDto());
 					ProtoReader.NoteObject(created, reader);
 				}
-				string text = reader.ReadString();
-				if (text != null)
+				string patternContentReference = reader.ReadString();
+				if (patternContentReference != null)
 				{
-					value.PatternContentReference = text;
+					value.PatternContentReference = patternContentReference;
 				}
 				break;
 			}
@@ -648,10 +648,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					CosmeticLoadoutDto created = (value = new CosmeticLoadoutDto());
 					ProtoReader.NoteObject(created, reader);
 				}
-				string text = reader.ReadString();
-				if (text != null)
+				string punchlineContentReference = reader.ReadString();
+				if (punchlineContentReference != null)
 				{
-					value.PunchlineContentReference = text;
+					value.PunchlineContentReference = punchlineContentReference;
 				}
 				break;
 			}
@@ -662,10 +662,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					CosmeticLoadoutDto created = (value = new CosmeticLoadoutDto());
 					ProtoReader.NoteObject(created, reader);
 				}
-				string text = reader.ReadString();
-				if (text != null)
+				string monolithicCostumeContentReference = reader.ReadString();
+				if (monolithicCostumeContentReference != null)
 				{
-					value.MonolithicCostumeContentReference = text;
+					value.MonolithicCostumeContentReference = monolithicCostumeContentReference;
 				}
 				break;
 			}
@@ -676,10 +676,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					CosmeticLoadoutDto created = (value = new CosmeticLoadoutDto());
 					ProtoReader.NoteObject(created, reader);
 				}
-				string text = reader.ReadString();
-				if (text != null)
+				string nameplateContentReference = reader.ReadString();
+				if (nameplateContentReference != null)
 				{
-					value.NameplateContentReference = text;
+					value.NameplateContentReference = nameplateContentReference;
 				}
 				break;
 			}
@@ -690,10 +690,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					CosmeticLoadoutDto created = (value = new CosmeticLoadoutDto());
 					ProtoReader.NoteObject(created, reader);
 				}
-				string text = reader.ReadString();
-				if (text != null)
+				string nicknameContentReference = reader.ReadString();
+				if (nicknameContentReference != null)
 				{
-					value.NicknameContentReference = text;
+					value.NicknameContentReference = nicknameContentReference;
 				}
 				break;
 			}
@@ -704,10 +704,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					CosmeticLoadoutDto created = (value = new CosmeticLoadoutDto());
 					ProtoReader.NoteObject(created, reader);
 				}
-				string text = reader.ReadString();
-				if (text != null)
+				string plinthContentReference = reader.ReadString();
+				if (plinthContentReference != null)
 				{
-					value.PlinthContentReference = text;
+					value.PlinthContentReference = plinthContentReference;
 				}
 				break;
 			}
@@ -819,10 +819,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					LobbyMemberNameDto created = (value = new LobbyMemberNameDto());
 					ProtoReader.NoteObject(created, reader);
 				}
-				string text = reader.ReadString();
-				if (text != null)
+				string playerName = reader.ReadString();
+				if (playerName != null)
 				{
-					value.PlayerName = text;
+					value.PlayerName = playerName;
 				}
 				break;
 			}

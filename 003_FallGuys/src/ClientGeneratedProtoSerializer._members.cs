@@ -381,10 +381,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     }
                     // A null string is ignored, so the earlier MatchId, if any, is kept. When
                     // field 1 repeats, the last non-null value wins.
-                    string str = source.ReadString();
-                  if (str != null)
+                    string matchId = source.ReadString();
+                  if (matchId != null)
                   {
-                    value.MatchId = str;
+                    value.MatchId = matchId;
                     continue;
                   }
                   continue;

@@ -72,10 +72,10 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
                     }
                     // If field 1 appears more than once, each occurrence overwrites the last, so
                     // the last one wins. A null from ReadString leaves the current Id untouched.
-                    String val = reader.ReadString();
-                    if (val != null)
+                    String id = reader.ReadString();
+                    if (id != null)
                     {
-                        @this.Id = val;
+                        @this.Id = id;
                     }
                     continue;
                 }
@@ -87,10 +87,10 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
                         ProtoBuf.ProtoReader.NoteObject(builder, reader);
                         @this = builder;
                     }
-                    String val = reader.ReadString();
-                    if (val != null)
+                    String userId = reader.ReadString();
+                    if (userId != null)
                     {
-                        @this.UserId = val;
+                        @this.UserId = userId;
                     }
                     continue;
                 }
@@ -102,8 +102,8 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
                         ProtoBuf.ProtoReader.NoteObject(builder, reader);
                         @this = builder;
                     }
-                    DateTime val = global::ProtoBuf.BclHelpers.ReadDateTime(reader);
-                    @this.TimeStamp = val;
+                    DateTime timeStamp = global::ProtoBuf.BclHelpers.ReadDateTime(reader);
+                    @this.TimeStamp = timeStamp;
                     continue;
                 }
                 case 4:
@@ -208,11 +208,11 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
                     // EndSubItem requires the nested read to stop exactly at the sub-message's
                     // end. A mismatch throws instead of letting the outer loop resume mid-body.
                     ProtoBuf.SubItemToken subToken = ProtoBuf.ProtoReader.StartSubItem(reader);
-                    FallGuys.Store.Protocol.Client.Dtos.ReceiptRecordDto val = Read(oldVal, reader);
+                    FallGuys.Store.Protocol.Client.Dtos.ReceiptRecordDto body = Read(oldVal, reader);
                     ProtoBuf.ProtoReader.EndSubItem(subToken, reader);
-                    if (val != null)
+                    if (body != null)
                     {
-                        @this.Body = val;
+                        @this.Body = body;
                     }
 
                     continue;
@@ -260,9 +260,9 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
             {
                 ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
                 // Elements must be non-null, because the nested Write calls GetType on each one.
-                FallGuys.Store.Protocol.Client.Dtos.ReceiptRecordDto val4 = en.Current;
-                ProtoBuf.SubItemToken token3 = ProtoBuf.ProtoWriter.StartSubItem(val4, writer);
-                Write(val4, writer);
+                FallGuys.Store.Protocol.Client.Dtos.ReceiptRecordDto current = en.Current;
+                ProtoBuf.SubItemToken token3 = ProtoBuf.ProtoWriter.StartSubItem(current, writer);
+                Write(current, writer);
                 ProtoBuf.ProtoWriter.EndSubItem(token3, writer);
             }
 
@@ -289,7 +289,7 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
                         @this = builder;
                     }
                     System.Collections.Generic.List<FallGuys.Store.Protocol.Client.Dtos.ReceiptRecordDto> oldVal = @this.Receipts;
-                    System.Collections.Generic.List<FallGuys.Store.Protocol.Client.Dtos.ReceiptRecordDto> val = oldVal;
+                    System.Collections.Generic.List<FallGuys.Store.Protocol.Client.Dtos.ReceiptRecordDto> receipts = oldVal;
                     // When Receipts is null a new list is built. When it already exists, new items
                     // are appended to it in place, after any items it held.
                     if (oldVal == null)
@@ -313,10 +313,10 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
                     while (reader.TryReadFieldHeader(fieldNumber));
                     // Reassigns only when a new list was created. An existing list was already
                     // changed in place, so setting it again is skipped.
-                    val = object.ReferenceEquals(val, oldVal) ? null : oldVal;
-                    if (val != null)
+                    receipts = object.ReferenceEquals(receipts, oldVal) ? null : oldVal;
+                    if (receipts != null)
                     {
-                        @this.Receipts = val;
+                        @this.Receipts = receipts;
                     }
 
                     continue;
@@ -383,11 +383,11 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
                     // therefore end up with the receipts of both.
                     FallGuys.Store.Protocol.Client.Dtos.ReceiptsDto oldVal = @this.Body;
                     ProtoBuf.SubItemToken subToken = ProtoBuf.ProtoReader.StartSubItem(reader);
-                    FallGuys.Store.Protocol.Client.Dtos.ReceiptsDto val = Read(oldVal, reader);
+                    FallGuys.Store.Protocol.Client.Dtos.ReceiptsDto body = Read(oldVal, reader);
                     ProtoBuf.ProtoReader.EndSubItem(subToken, reader);
-                    if (val != null)
+                    if (body != null)
                     {
-                        @this.Body = val;
+                        @this.Body = body;
                     }
 
                     continue;
@@ -441,9 +441,9 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
             while (en.MoveNext())
             {
                 ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.String, writer);
-                FallGuys.Store.Protocol.Client.Dtos.PaymentDto val5 = en.Current;
-                ProtoBuf.SubItemToken token4 = ProtoBuf.ProtoWriter.StartSubItem(val5, writer);
-                Write(val5, writer);
+                FallGuys.Store.Protocol.Client.Dtos.PaymentDto current = en.Current;
+                ProtoBuf.SubItemToken token4 = ProtoBuf.ProtoWriter.StartSubItem(current, writer);
+                Write(current, writer);
                 ProtoBuf.ProtoWriter.EndSubItem(token4, writer);
             }
 
@@ -517,10 +517,10 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
                         ProtoBuf.ProtoReader.NoteObject(builder, reader);
                         @this = builder;
                     }
-                    String val = reader.ReadString();
-                    if (val != null)
+                    String id = reader.ReadString();
+                    if (id != null)
                     {
-                        @this.Id = val;
+                        @this.Id = id;
                     }
                     continue;
                 }
@@ -535,7 +535,7 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
                     // The list rules are the same as for Receipts: append to an existing list, or
                     // create one when it is null. Items are always fresh instances.
                     System.Collections.Generic.List<FallGuys.Store.Protocol.Client.Dtos.PaymentDto> oldVal = @this.PaymentOptions;
-                    System.Collections.Generic.List<FallGuys.Store.Protocol.Client.Dtos.PaymentDto> val = oldVal;
+                    System.Collections.Generic.List<FallGuys.Store.Protocol.Client.Dtos.PaymentDto> paymentOptions = oldVal;
                     if (oldVal == null)
                     {
                         oldVal = new System.Collections.Generic.List<FallGuys.Store.Protocol.Client.Dtos.PaymentDto>();
@@ -550,10 +550,10 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
                         tmpList.Add(newItem);
                     }
                     while (reader.TryReadFieldHeader(fieldNumber));
-                    val = object.ReferenceEquals(val, oldVal) ? null : oldVal;
-                    if (val != null)
+                    paymentOptions = object.ReferenceEquals(paymentOptions, oldVal) ? null : oldVal;
+                    if (paymentOptions != null)
                     {
-                        @this.PaymentOptions = val;
+                        @this.PaymentOptions = paymentOptions;
                     }
 
                     continue;
@@ -570,11 +570,11 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
                     // with a Reward, is merged rather than replaced.
                     FallGuys.Store.Protocol.Client.Dtos.StoreBundleRewardDto oldVal = @this.Reward;
                     ProtoBuf.SubItemToken subToken = ProtoBuf.ProtoReader.StartSubItem(reader);
-                    FallGuys.Store.Protocol.Client.Dtos.StoreBundleRewardDto val = Read(oldVal, reader);
+                    FallGuys.Store.Protocol.Client.Dtos.StoreBundleRewardDto reward = Read(oldVal, reader);
                     ProtoBuf.ProtoReader.EndSubItem(subToken, reader);
-                    if (val != null)
+                    if (reward != null)
                     {
-                        @this.Reward = val;
+                        @this.Reward = reward;
                     }
 
                     continue;
@@ -587,10 +587,10 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
                         ProtoBuf.ProtoReader.NoteObject(builder, reader);
                         @this = builder;
                     }
-                    String val = reader.ReadString();
-                    if (val != null)
+                    String categoryName = reader.ReadString();
+                    if (categoryName != null)
                     {
-                        @this.CategoryName = val;
+                        @this.CategoryName = categoryName;
                     }
                     continue;
                 }
@@ -605,8 +605,8 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
                     // Once field 5 is present, Stock becomes non-null. A missing field leaves
                     // Stock as it was, so reading into a bundle cannot clear an existing Stock
                     // back to null.
-                    Nullable<int> val = (Nullable<int>)reader.ReadInt32();
-                    @this.Stock = val;
+                    Nullable<int> stock = (Nullable<int>)reader.ReadInt32();
+                    @this.Stock = stock;
                     continue;
                 }
                 case 6:
@@ -619,8 +619,8 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
                     }
                     // The same applies here. A present field sets AvailableTo, and an absent one
                     // never resets it to null.
-                    Nullable<DateTime> val = (Nullable<DateTime>)global::ProtoBuf.BclHelpers.ReadDateTime(reader);
-                    @this.AvailableTo = val;
+                    Nullable<DateTime> availableTo = (Nullable<DateTime>)global::ProtoBuf.BclHelpers.ReadDateTime(reader);
+                    @this.AvailableTo = availableTo;
                     continue;
                 }
                 case 7:
@@ -634,11 +634,11 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
                     // Merges into the current IapRegionPrice in the same way as Reward.
                     FallGuys.Store.Protocol.Client.Dtos.IapRegionPriceDto oldVal = @this.IapRegionPrice;
                     ProtoBuf.SubItemToken subToken = ProtoBuf.ProtoReader.StartSubItem(reader);
-                    FallGuys.Store.Protocol.Client.Dtos.IapRegionPriceDto val = Read(oldVal, reader);
+                    FallGuys.Store.Protocol.Client.Dtos.IapRegionPriceDto iapRegionPrice = Read(oldVal, reader);
                     ProtoBuf.ProtoReader.EndSubItem(subToken, reader);
-                    if (val != null)
+                    if (iapRegionPrice != null)
                     {
-                        @this.IapRegionPrice = val;
+                        @this.IapRegionPrice = iapRegionPrice;
                     }
 
                     continue;
@@ -706,11 +706,11 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
                     // taking the later value and lists appending.
                     FallGuys.Store.Protocol.Client.Dtos.StoreBundleDto oldVal = @this.Body;
                     ProtoBuf.SubItemToken subToken = ProtoBuf.ProtoReader.StartSubItem(reader);
-                    FallGuys.Store.Protocol.Client.Dtos.StoreBundleDto val = Read(oldVal, reader);
+                    FallGuys.Store.Protocol.Client.Dtos.StoreBundleDto body = Read(oldVal, reader);
                     ProtoBuf.ProtoReader.EndSubItem(subToken, reader);
-                    if (val != null)
+                    if (body != null)
                     {
-                        @this.Body = val;
+                        @this.Body = body;
                     }
 
                     continue;

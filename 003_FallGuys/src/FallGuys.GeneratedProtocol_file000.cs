@@ -107,8 +107,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 						ProtoReader.NoteObject(challengeGroupDto2, source);
 						instance = challengeGroupDto2;
 					}
-					bool flag = source.ReadBoolean();
-					instance.IsSeen = flag;
+					bool isSeen = source.ReadBoolean();
+					instance.IsSeen = isSeen;
 					continue;
 				}
 			case 6:
@@ -624,10 +624,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 					ProtoReader.NoteObject(debugChallengeProgressByIdCommand3, source);
 					instance = debugChallengeProgressByIdCommand3;
 				}
-				string text = source.ReadString();
-				if (text != null)
+				string challengeId = source.ReadString();
+				if (challengeId != null)
 				{
-					instance.ChallengeId = text;
+					instance.ChallengeId = challengeId;
 				}
 			}
 		}

@@ -49,8 +49,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		if(obj.GetType() != typeof(FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelDto)) ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelDto), obj.GetType());
 		ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
 		ProtoBuf.ProtoWriter.WriteInt32(obj.EarnedCrowns, writer);
-		List<FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto> val1 = obj.Levels;
-		if(val1 != null) foreach(var item in val1)
+		List<FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto> levels = obj.Levels;
+		if(levels != null) foreach(var item in levels)
 		{
 			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
 			var token3 = ProtoBuf.ProtoWriter.StartSubItem(item, writer);
@@ -171,11 +171,11 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.String, writer);
 			ProtoBuf.BclHelpers.WriteDateTime(val2, writer);
 		}
-		string val3 = obj.RewardId;
-		if(val3 != default(string)) // optional-with-element-storage
+		string rewardId = obj.RewardId;
+		if(rewardId != default(string)) // optional-with-element-storage
 		{
 			ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.String, writer);
-			ProtoBuf.ProtoWriter.WriteString(val3, writer);
+			ProtoBuf.ProtoWriter.WriteString(rewardId, writer);
 		}
 		ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.Variant, writer);
 		ProtoBuf.ProtoWriter.WriteBoolean(obj.IsAcknowledged, writer);

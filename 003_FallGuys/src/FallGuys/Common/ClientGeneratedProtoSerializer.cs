@@ -393,8 +393,8 @@ using System.Collections.Generic;
 					}
 					// If field 1 is absent the count stays 0, the default of the uninitialized
 					// object.
-					int num1 = b.ReadInt32();
-					a.NewPointsHistoryCount = num1;
+					int newPointsHistoryCount = b.ReadInt32();
+					a.NewPointsHistoryCount = newPointsHistoryCount;
 				}
 			}
 			if (a == null)

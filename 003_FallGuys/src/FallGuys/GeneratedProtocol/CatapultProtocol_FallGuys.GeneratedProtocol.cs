@@ -450,10 +450,10 @@
                         }
                         // A null string leaves PlayerId unchanged. A repeated field 1 is resolved
                         // in favour of the last non-null value.
-                        string text = reader.ReadString();
-                        if (text != null)
+                        string playerId = reader.ReadString();
+                        if (playerId != null)
                         {
-                            obj.PlayerId = text;
+                            obj.PlayerId = playerId;
                         }
                         break;
                     }
@@ -495,10 +495,10 @@
                         }
                         // EpisodeId follows the same rule as PlayerId: it is assigned only when
                         // the value read is not null.
-                        string text2 = reader.ReadString();
-                        if (text2 != null)
+                        string episodeId = reader.ReadString();
+                        if (episodeId != null)
                         {
-                            obj.EpisodeId = text2;
+                            obj.EpisodeId = episodeId;
                         }
                         break;
                     }
@@ -646,10 +646,10 @@
                             obj = val;
                         }
                         // If field 1 repeats, the last non-null value is kept.
-                        string text = reader.ReadString();
-                        if (text != null)
+                        string complaintType = reader.ReadString();
+                        if (complaintType != null)
                         {
-                            obj.ComplaintType = text;
+                            obj.ComplaintType = complaintType;
                         }
                         break;
                     }
@@ -661,10 +661,10 @@
                             ProtoBuf.ProtoReader.NoteObject(val2, reader);
                             obj = val2;
                         }
-                        string text2 = reader.ReadString();
-                        if (text2 != null)
+                        string reportedId = reader.ReadString();
+                        if (reportedId != null)
                         {
-                            obj.ReportedId = text2;
+                            obj.ReportedId = reportedId;
                         }
                         break;
                     }

@@ -15,16 +15,16 @@ using ProtoBuf.Serializers;
             // The writer knows only this exact type's fields, so a subclass is rejected rather
             // than written without its extra members.
             if(obj.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Episodes.UgcLevel>)) TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Episodes.UgcLevel>), obj.GetType());
-            var val = obj.Body;
-            if (val != null)
+            var body = obj.Body;
+            if (body != null)
             {
                 ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
                 // StartSubItem reserves the length prefix and EndSubItem fills it in once the body
                 // is written. The two calls must stay paired or every later field is misaligned.
-                var tok = ProtoWriter.StartSubItem(val, dest);
+                var tok = ProtoWriter.StartSubItem(body, dest);
                 {
                     
-                    Write(val, dest);
+                    Write(body, dest);
                 }
                 ProtoWriter.EndSubItem(tok, dest);
             }
@@ -84,14 +84,14 @@ using ProtoBuf.Serializers;
             private static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Episodes.UnclaimedFameTierRewardDto> obj, ProtoWriter dest)
         {
             if(obj.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Episodes.UnclaimedFameTierRewardDto>)) TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Episodes.UnclaimedFameTierRewardDto>), obj.GetType());
-            var val = obj.Body;
-            if (val != null)
+            var body = obj.Body;
+            if (body != null)
             {
                 ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-                var tok = ProtoWriter.StartSubItem(val, dest);
+                var tok = ProtoWriter.StartSubItem(body, dest);
                 {
                     
-                    Write(val, dest);
+                    Write(body, dest);
                 }
                 ProtoWriter.EndSubItem(tok, dest);
             }
@@ -166,14 +166,14 @@ using ProtoBuf.Serializers;
             private static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.EpicEntitlements.ProcessPendingEgsDlcPurchasesCommand> obj, ProtoWriter dest)
         {
             if(obj.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.EpicEntitlements.ProcessPendingEgsDlcPurchasesCommand>)) TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.EpicEntitlements.ProcessPendingEgsDlcPurchasesCommand>), obj.GetType());
-            var val = obj.Body;
-            if (val != null)
+            var body = obj.Body;
+            if (body != null)
             {
                 ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-                var tok = ProtoWriter.StartSubItem(val, dest);
+                var tok = ProtoWriter.StartSubItem(body, dest);
                 {
                     
-                    Write(val, dest);
+                    Write(body, dest);
                 }
                 ProtoWriter.EndSubItem(tok, dest);
             }
@@ -220,13 +220,13 @@ using ProtoBuf.Serializers;
             private static void Write(FallGuys.Player.Protocol.Client.Cosmetics.ColourSchemeDto obj, ProtoWriter dest)
         {
             if(obj.GetType() != typeof(global::FallGuys.Player.Protocol.Client.Cosmetics.ColourSchemeDto)) TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Player.Protocol.Client.Cosmetics.ColourSchemeDto), obj.GetType());
-            var val = obj.Item;
-            if (val != null)
+            var item = obj.Item;
+            if (item != null)
             {
                 ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-                var tok = ProtoWriter.StartSubItem(val, dest);
+                var tok = ProtoWriter.StartSubItem(item, dest);
                 {
-                    Write(val, dest);
+                    Write(item, dest);
                 }
                 ProtoWriter.EndSubItem(tok, dest);
             }
@@ -299,14 +299,14 @@ using ProtoBuf.Serializers;
             private static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.ColourSchemeDto> obj, ProtoWriter dest)
         {
             if(obj.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Cosmetics.ColourSchemeDto>)) TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Cosmetics.ColourSchemeDto>), obj.GetType());
-            var val = obj.Body;
-            if (val != null)
+            var body = obj.Body;
+            if (body != null)
             {
                 ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-                var tok = ProtoWriter.StartSubItem(val, dest);
+                var tok = ProtoWriter.StartSubItem(body, dest);
                 {
                     
-                    Write(val, dest);
+                    Write(body, dest);
                 }
                 ProtoWriter.EndSubItem(tok, dest);
             }
@@ -483,14 +483,14 @@ using ProtoBuf.Serializers;
             private static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.ConfigureEmotesCommand> obj, ProtoWriter dest)
         {
             if(obj.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Cosmetics.ConfigureEmotesCommand>)) TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Cosmetics.ConfigureEmotesCommand>), obj.GetType());
-            var val = obj.Body;
-            if (val != null)
+            var body = obj.Body;
+            if (body != null)
             {
                 ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-                var tok = ProtoWriter.StartSubItem(val, dest);
+                var tok = ProtoWriter.StartSubItem(body, dest);
                 {
                     
-                    Write(val, dest);
+                    Write(body, dest);
                 }
                 ProtoWriter.EndSubItem(tok, dest);
             }

@@ -37,11 +37,11 @@ using ProtoBuf.Meta;
             }
             // The existing body is passed into the nested Read, so a repeated field 1 merges into
             // the same NicknameDto rather than replacing it.
-            NicknameDto val = v.Body;
+            NicknameDto body = v.Body;
             // StartSubItem and EndSubItem must stay paired around the nested Read. The token
             // bounds the length-prefixed body, so the nested loop stops at its end.
             SubItemToken token = ProtoReader.StartSubItem(source);
-            NicknameDto instance1 = val;
+            NicknameDto instance1 = body;
             NicknameDto nicknameDto = ClientGeneratedProtoSerializer.Read(instance1, source);
             ProtoReader.EndSubItem(token, source);
             NicknameDto instance2 = nicknameDto;
@@ -115,9 +115,9 @@ using ProtoBuf.Meta;
             }
             // The current item is handed to the nested Read so repeated item fields merge into one
             // ItemDto.
-            Catapult.Modules.Items.Protocol.Dtos.ItemDto val = v.Item;
+            Catapult.Modules.Items.Protocol.Dtos.ItemDto item = v.Item;
             SubItemToken token = ProtoReader.StartSubItem(source);
-            Catapult.Modules.Items.Protocol.Dtos.ItemDto instance1 = val;
+            Catapult.Modules.Items.Protocol.Dtos.ItemDto instance1 = item;
             Catapult.Modules.Items.Protocol.Dtos.ItemDto itemDto = ClientGeneratedProtoSerializer.Read(instance1, source);
             ProtoReader.EndSubItem(token, source);
             Catapult.Modules.Items.Protocol.Dtos.ItemDto instance2 = itemDto;
@@ -216,9 +216,9 @@ using ProtoBuf.Meta;
               v = instance;
             }
             // The existing body is passed in so that repeated body fields merge into it.
-            PatternDto val = v.Body;
+            PatternDto body = v.Body;
             SubItemToken token = ProtoReader.StartSubItem(source);
-            PatternDto instance1 = val;
+            PatternDto instance1 = body;
             PatternDto patternDto = ClientGeneratedProtoSerializer.Read(instance1, source);
             ProtoReader.EndSubItem(token, source);
             PatternDto instance2 = patternDto;
@@ -282,9 +282,9 @@ using ProtoBuf.Meta;
               ProtoReader.NoteObject(instance, source);
               v = instance;
             }
-            Catapult.Modules.Items.Protocol.Dtos.ItemDto val = v.Item;
+            Catapult.Modules.Items.Protocol.Dtos.ItemDto item = v.Item;
             SubItemToken token = ProtoReader.StartSubItem(source);
-            Catapult.Modules.Items.Protocol.Dtos.ItemDto instance1 = val;
+            Catapult.Modules.Items.Protocol.Dtos.ItemDto instance1 = item;
             Catapult.Modules.Items.Protocol.Dtos.ItemDto itemDto = ClientGeneratedProtoSerializer.Read(instance1, source);
             ProtoReader.EndSubItem(token, source);
             Catapult.Modules.Items.Protocol.Dtos.ItemDto instance2 = itemDto;
@@ -376,9 +376,9 @@ using ProtoBuf.Meta;
               ProtoReader.NoteObject(instance, source);
               v = instance;
             }
-            PlinthDto val = v.Body;
+            PlinthDto body = v.Body;
             SubItemToken token = ProtoReader.StartSubItem(source);
-            PlinthDto instance1 = val;
+            PlinthDto instance1 = body;
             PlinthDto plinthDto = ClientGeneratedProtoSerializer.Read(instance1, source);
             ProtoReader.EndSubItem(token, source);
             PlinthDto instance2 = plinthDto;
@@ -440,9 +440,9 @@ using ProtoBuf.Meta;
               ProtoReader.NoteObject(instance, source);
               v = instance;
             }
-            Catapult.Modules.Items.Protocol.Dtos.ItemDto val = v.Item;
+            Catapult.Modules.Items.Protocol.Dtos.ItemDto item = v.Item;
             SubItemToken token = ProtoReader.StartSubItem(source);
-            Catapult.Modules.Items.Protocol.Dtos.ItemDto instance1 = val;
+            Catapult.Modules.Items.Protocol.Dtos.ItemDto instance1 = item;
             Catapult.Modules.Items.Protocol.Dtos.ItemDto itemDto = ClientGeneratedProtoSerializer.Read(instance1, source);
             ProtoReader.EndSubItem(token, source);
             Catapult.Modules.Items.Protocol.Dtos.ItemDto instance2 = itemDto;
@@ -534,9 +534,9 @@ using ProtoBuf.Meta;
               ProtoReader.NoteObject(instance, source);
               v = instance;
             }
-            PunchlineDto val = v.Body;
+            PunchlineDto body = v.Body;
             SubItemToken token = ProtoReader.StartSubItem(source);
-            PunchlineDto instance1 = val;
+            PunchlineDto instance1 = body;
             PunchlineDto punchlineDto = ClientGeneratedProtoSerializer.Read(instance1, source);
             ProtoReader.EndSubItem(token, source);
             PunchlineDto instance2 = punchlineDto;

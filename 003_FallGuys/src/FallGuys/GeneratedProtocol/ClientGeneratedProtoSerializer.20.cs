@@ -37,9 +37,9 @@ using System;
                             ProtoBuf.ProtoReader.NoteObject(tmp1000, source);
                             value = tmp1000;
                         }
-                        FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto tmp1001 = value.Body;
+                        FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto body = value.Body;
                         ProtoBuf.SubItemToken token1002 = ProtoBuf.ProtoReader.StartSubItem(source);
-                        FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto tmp1003 = Read(tmp1001, source);
+                        FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto tmp1003 = Read(body, source);
                         ProtoBuf.ProtoReader.EndSubItem(token1002, source);
                         FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto tmp999 = tmp1003;
                         if(tmp999 != null)
@@ -54,9 +54,9 @@ using System;
                             ProtoBuf.ProtoReader.NoteObject(tmp1006, source);
                             value = tmp1006;
                         }
-                        Catapult.Protocol.Internal.ErrorDescription tmp1007 = value.Error;
+                        Catapult.Protocol.Internal.ErrorDescription error = value.Error;
                         ProtoBuf.SubItemToken token1008 = ProtoBuf.ProtoReader.StartSubItem(source);
-                        Catapult.Protocol.Internal.ErrorDescription tmp1009 = Read(tmp1007, source);
+                        Catapult.Protocol.Internal.ErrorDescription tmp1009 = Read(error, source);
                         ProtoBuf.ProtoReader.EndSubItem(token1008, source);
                         Catapult.Protocol.Internal.ErrorDescription tmp1005 = tmp1009;
                         if(tmp1005 != null)
@@ -86,20 +86,20 @@ using System;
         
         private static void Write(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto> value, ProtoBuf.ProtoWriter dest)
         {
-            FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto tmp1000 = value.Body;
-            if(tmp1000 != null)
+            FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto body = value.Body;
+            if(body != null)
             {
                 ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
-                ProtoBuf.SubItemToken token1001 = ProtoBuf.ProtoWriter.StartSubItem(tmp1000, dest);
-                Write(tmp1000, dest);
+                ProtoBuf.SubItemToken token1001 = ProtoBuf.ProtoWriter.StartSubItem(body, dest);
+                Write(body, dest);
                 ProtoBuf.ProtoWriter.EndSubItem(token1001, dest);
             }
-            Catapult.Protocol.Internal.ErrorDescription tmp1002 = value.Error;
-            if(tmp1002 != null)
+            Catapult.Protocol.Internal.ErrorDescription error = value.Error;
+            if(error != null)
             {
                 ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, dest);
-                ProtoBuf.SubItemToken token1003 = ProtoBuf.ProtoWriter.StartSubItem(tmp1002, dest);
-                Write(tmp1002, dest);
+                ProtoBuf.SubItemToken token1003 = ProtoBuf.ProtoWriter.StartSubItem(error, dest);
+                Write(error, dest);
                 ProtoBuf.ProtoWriter.EndSubItem(token1003, dest);
             }
         }
@@ -118,9 +118,9 @@ using System;
                             ProtoBuf.ProtoReader.NoteObject(tmp1000, source);
                             value = tmp1000;
                         }
-                        FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto tmp1001 = value.Body;
+                        FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto body = value.Body;
                         ProtoBuf.SubItemToken token1002 = ProtoBuf.ProtoReader.StartSubItem(source);
-                        FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto tmp1003 = Read(tmp1001, source);
+                        FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto tmp1003 = Read(body, source);
                         ProtoBuf.ProtoReader.EndSubItem(token1002, source);
                         FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto tmp999 = tmp1003;
                         if(tmp999 != null)
@@ -135,9 +135,9 @@ using System;
                             ProtoBuf.ProtoReader.NoteObject(tmp1006, source);
                             value = tmp1006;
                         }
-                        Catapult.Protocol.Internal.ErrorDescription tmp1007 = value.Error;
+                        Catapult.Protocol.Internal.ErrorDescription error = value.Error;
                         ProtoBuf.SubItemToken token1008 = ProtoBuf.ProtoReader.StartSubItem(source);
-                        Catapult.Protocol.Internal.ErrorDescription tmp1009 = Read(tmp1007, source);
+                        Catapult.Protocol.Internal.ErrorDescription tmp1009 = Read(error, source);
                         ProtoBuf.ProtoReader.EndSubItem(token1008, source);
                         Catapult.Protocol.Internal.ErrorDescription tmp1005 = tmp1009;
                         if(tmp1005 != null)
@@ -167,20 +167,20 @@ using System;
         
         private static void Write(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto> value, ProtoBuf.ProtoWriter dest)
         {
-            FallGuys.Player.Protocol.Client.Challenges.ChallengeDto tmp1000 = value.Body;
-            if(tmp1000 != null)
+            FallGuys.Player.Protocol.Client.Challenges.ChallengeDto body = value.Body;
+            if(body != null)
             {
                 ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
-                ProtoBuf.SubItemToken token1001 = ProtoBuf.ProtoWriter.StartSubItem(tmp1000, dest);
-                Write(tmp1000, dest);
+                ProtoBuf.SubItemToken token1001 = ProtoBuf.ProtoWriter.StartSubItem(body, dest);
+                Write(body, dest);
                 ProtoBuf.ProtoWriter.EndSubItem(token1001, dest);
             }
-            Catapult.Protocol.Internal.ErrorDescription tmp1002 = value.Error;
-            if(tmp1002 != null)
+            Catapult.Protocol.Internal.ErrorDescription error = value.Error;
+            if(error != null)
             {
                 ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, dest);
-                ProtoBuf.SubItemToken token1003 = ProtoBuf.ProtoWriter.StartSubItem(tmp1002, dest);
-                Write(tmp1002, dest);
+                ProtoBuf.SubItemToken token1003 = ProtoBuf.ProtoWriter.StartSubItem(error, dest);
+                Write(error, dest);
                 ProtoBuf.ProtoWriter.EndSubItem(token1003, dest);
             }
         }
@@ -199,9 +199,9 @@ using System;
                             ProtoBuf.ProtoReader.NoteObject(tmp1000, source);
                             value = tmp1000;
                         }
-                        FallGuys.Player.Protocol.Client.Challenges.ChallengeDto tmp1001 = value.Body;
+                        FallGuys.Player.Protocol.Client.Challenges.ChallengeDto body = value.Body;
                         ProtoBuf.SubItemToken token1002 = ProtoBuf.ProtoReader.StartSubItem(source);
-                        FallGuys.Player.Protocol.Client.Challenges.ChallengeDto tmp1003 = Read(tmp1001, source);
+                        FallGuys.Player.Protocol.Client.Challenges.ChallengeDto tmp1003 = Read(body, source);
                         ProtoBuf.ProtoReader.EndSubItem(token1002, source);
                         FallGuys.Player.Protocol.Client.Challenges.ChallengeDto tmp999 = tmp1003;
                         if(tmp999 != null)
@@ -216,9 +216,9 @@ using System;
                             ProtoBuf.ProtoReader.NoteObject(tmp1006, source);
                             value = tmp1006;
                         }
-                        Catapult.Protocol.Internal.ErrorDescription tmp1007 = value.Error;
+                        Catapult.Protocol.Internal.ErrorDescription error = value.Error;
                         ProtoBuf.SubItemToken token1008 = ProtoBuf.ProtoReader.StartSubItem(source);
-                        Catapult.Protocol.Internal.ErrorDescription tmp1009 = Read(tmp1007, source);
+                        Catapult.Protocol.Internal.ErrorDescription tmp1009 = Read(error, source);
                         ProtoBuf.ProtoReader.EndSubItem(token1008, source);
                         Catapult.Protocol.Internal.ErrorDescription tmp1005 = tmp1009;
                         if(tmp1005 != null)
@@ -248,20 +248,20 @@ using System;
         
         private static void Write(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto> value, ProtoBuf.ProtoWriter dest)
         {
-            FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto tmp1000 = value.Body;
-            if(tmp1000 != null)
+            FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto body = value.Body;
+            if(body != null)
             {
                 ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
-                ProtoBuf.SubItemToken token1001 = ProtoBuf.ProtoWriter.StartSubItem(tmp1000, dest);
-                Write(tmp1000, dest);
+                ProtoBuf.SubItemToken token1001 = ProtoBuf.ProtoWriter.StartSubItem(body, dest);
+                Write(body, dest);
                 ProtoBuf.ProtoWriter.EndSubItem(token1001, dest);
             }
-            Catapult.Protocol.Internal.ErrorDescription tmp1002 = value.Error;
-            if(tmp1002 != null)
+            Catapult.Protocol.Internal.ErrorDescription error = value.Error;
+            if(error != null)
             {
                 ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, dest);
-                ProtoBuf.SubItemToken token1003 = ProtoBuf.ProtoWriter.StartSubItem(tmp1002, dest);
-                Write(tmp1002, dest);
+                ProtoBuf.SubItemToken token1003 = ProtoBuf.ProtoWriter.StartSubItem(error, dest);
+                Write(error, dest);
                 ProtoBuf.ProtoWriter.EndSubItem(token1003, dest);
             }
         }
@@ -280,9 +280,9 @@ using System;
                             ProtoBuf.ProtoReader.NoteObject(tmp1000, source);
                             value = tmp1000;
                         }
-                        FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto tmp1001 = value.Body;
+                        FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto body = value.Body;
                         ProtoBuf.SubItemToken token1002 = ProtoBuf.ProtoReader.StartSubItem(source);
-                        FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto tmp1003 = Read(tmp1001, source);
+                        FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto tmp1003 = Read(body, source);
                         ProtoBuf.ProtoReader.EndSubItem(token1002, source);
                         FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto tmp999 = tmp1003;
                         if(tmp999 != null)
@@ -297,9 +297,9 @@ using System;
                             ProtoBuf.ProtoReader.NoteObject(tmp1006, source);
                             value = tmp1006;
                         }
-                        Catapult.Protocol.Internal.ErrorDescription tmp1007 = value.Error;
+                        Catapult.Protocol.Internal.ErrorDescription error = value.Error;
                         ProtoBuf.SubItemToken token1008 = ProtoBuf.ProtoReader.StartSubItem(source);
-                        Catapult.Protocol.Internal.ErrorDescription tmp1009 = Read(tmp1007, source);
+                        Catapult.Protocol.Internal.ErrorDescription tmp1009 = Read(error, source);
                         ProtoBuf.ProtoReader.EndSubItem(token1008, source);
                         Catapult.Protocol.Internal.ErrorDescription tmp1005 = tmp1009;
                         if(tmp1005 != null)
@@ -329,20 +329,20 @@ using System;
         
         private static void Write(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto> value, ProtoBuf.ProtoWriter dest)
         {
-            FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto tmp1000 = value.Body;
-            if(tmp1000 != null)
+            FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto body = value.Body;
+            if(body != null)
             {
                 ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
-                ProtoBuf.SubItemToken token1001 = ProtoBuf.ProtoWriter.StartSubItem(tmp1000, dest);
-                Write(tmp1000, dest);
+                ProtoBuf.SubItemToken token1001 = ProtoBuf.ProtoWriter.StartSubItem(body, dest);
+                Write(body, dest);
                 ProtoBuf.ProtoWriter.EndSubItem(token1001, dest);
             }
-            Catapult.Protocol.Internal.ErrorDescription tmp1002 = value.Error;
-            if(tmp1002 != null)
+            Catapult.Protocol.Internal.ErrorDescription error = value.Error;
+            if(error != null)
             {
                 ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, dest);
-                ProtoBuf.SubItemToken token1003 = ProtoBuf.ProtoWriter.StartSubItem(tmp1002, dest);
-                Write(tmp1002, dest);
+                ProtoBuf.SubItemToken token1003 = ProtoBuf.ProtoWriter.StartSubItem(error, dest);
+                Write(error, dest);
                 ProtoBuf.ProtoWriter.EndSubItem(token1003, dest);
             }
         }
@@ -361,9 +361,9 @@ using System;
                             ProtoBuf.ProtoReader.NoteObject(tmp1000, source);
                             value = tmp1000;
                         }
-                        FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto tmp1001 = value.Body;
+                        FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto body = value.Body;
                         ProtoBuf.SubItemToken token1002 = ProtoBuf.ProtoReader.StartSubItem(source);
-                        FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto tmp1003 = Read(tmp1001, source);
+                        FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto tmp1003 = Read(body, source);
                         ProtoBuf.ProtoReader.EndSubItem(token1002, source);
                         FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto tmp999 = tmp1003;
                         if(tmp999 != null)
@@ -378,9 +378,9 @@ using System;
                             ProtoBuf.ProtoReader.NoteObject(tmp1006, source);
                             value = tmp1006;
                         }
-                        Catapult.Protocol.Internal.ErrorDescription tmp1007 = value.Error;
+                        Catapult.Protocol.Internal.ErrorDescription error = value.Error;
                         ProtoBuf.SubItemToken token1008 = ProtoBuf.ProtoReader.StartSubItem(source);
-                        Catapult.Protocol.Internal.ErrorDescription tmp1009 = Read(tmp1007, source);
+                        Catapult.Protocol.Internal.ErrorDescription tmp1009 = Read(error, source);
                         ProtoBuf.ProtoReader.EndSubItem(token1008, source);
                         Catapult.Protocol.Internal.ErrorDescription tmp1005 = tmp1009;
                         if(tmp1005 != null)
@@ -410,20 +410,20 @@ using System;
         
         private static void Write(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto> value, ProtoBuf.ProtoWriter dest)
         {
-            FallGuys.Player.Protocol.Client.Challenges.ChallengesDto tmp1000 = value.Body;
-            if(tmp1000 != null)
+            FallGuys.Player.Protocol.Client.Challenges.ChallengesDto body = value.Body;
+            if(body != null)
             {
                 ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
-                ProtoBuf.SubItemToken token1001 = ProtoBuf.ProtoWriter.StartSubItem(tmp1000, dest);
-                Write(tmp1000, dest);
+                ProtoBuf.SubItemToken token1001 = ProtoBuf.ProtoWriter.StartSubItem(body, dest);
+                Write(body, dest);
                 ProtoBuf.ProtoWriter.EndSubItem(token1001, dest);
             }
-            Catapult.Protocol.Internal.ErrorDescription tmp1002 = value.Error;
-            if(tmp1002 != null)
+            Catapult.Protocol.Internal.ErrorDescription error = value.Error;
+            if(error != null)
             {
                 ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, dest);
-                ProtoBuf.SubItemToken token1003 = ProtoBuf.ProtoWriter.StartSubItem(tmp1002, dest);
-                Write(tmp1002, dest);
+                ProtoBuf.SubItemToken token1003 = ProtoBuf.ProtoWriter.StartSubItem(error, dest);
+                Write(error, dest);
                 ProtoBuf.ProtoWriter.EndSubItem(token1003, dest);
             }
         }
@@ -442,9 +442,9 @@ using System;
                             ProtoBuf.ProtoReader.NoteObject(tmp1000, source);
                             value = tmp1000;
                         }
-                        FallGuys.Player.Protocol.Client.Challenges.ChallengesDto tmp1001 = value.Body;
+                        FallGuys.Player.Protocol.Client.Challenges.ChallengesDto body = value.Body;
                         ProtoBuf.SubItemToken token1002 = ProtoBuf.ProtoReader.StartSubItem(source);
-                        FallGuys.Player.Protocol.Client.Challenges.ChallengesDto tmp1003 = Read(tmp1001, source);
+                        FallGuys.Player.Protocol.Client.Challenges.ChallengesDto tmp1003 = Read(body, source);
                         ProtoBuf.ProtoReader.EndSubItem(token1002, source);
                         FallGuys.Player.Protocol.Client.Challenges.ChallengesDto tmp999 = tmp1003;
                         if(tmp999 != null)
@@ -459,9 +459,9 @@ using System;
                             ProtoBuf.ProtoReader.NoteObject(tmp1006, source);
                             value = tmp1006;
                         }
-                        Catapult.Protocol.Internal.ErrorDescription tmp1007 = value.Error;
+                        Catapult.Protocol.Internal.ErrorDescription error = value.Error;
                         ProtoBuf.SubItemToken token1008 = ProtoBuf.ProtoReader.StartSubItem(source);
-                        Catapult.Protocol.Internal.ErrorDescription tmp1009 = Read(tmp1007, source);
+                        Catapult.Protocol.Internal.ErrorDescription tmp1009 = Read(error, source);
                         ProtoBuf.ProtoReader.EndSubItem(token1008, source);
                         Catapult.Protocol.Internal.ErrorDescription tmp1005 = tmp1009;
                         if(tmp1005 != null)
@@ -491,20 +491,20 @@ using System;
         
         private static void Write(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.DebugChallengeProgressByIdCommand> value, ProtoBuf.ProtoWriter dest)
         {
-            FallGuys.Player.Protocol.Client.Challenges.DebugChallengeProgressByIdCommand tmp1000 = value.Body;
-            if(tmp1000 != null)
+            FallGuys.Player.Protocol.Client.Challenges.DebugChallengeProgressByIdCommand body = value.Body;
+            if(body != null)
             {
                 ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
-                ProtoBuf.SubItemToken token1001 = ProtoBuf.ProtoWriter.StartSubItem(tmp1000, dest);
-                Write(tmp1000, dest);
+                ProtoBuf.SubItemToken token1001 = ProtoBuf.ProtoWriter.StartSubItem(body, dest);
+                Write(body, dest);
                 ProtoBuf.ProtoWriter.EndSubItem(token1001, dest);
             }
-            Catapult.Protocol.Internal.ErrorDescription tmp1002 = value.Error;
-            if(tmp1002 != null)
+            Catapult.Protocol.Internal.ErrorDescription error = value.Error;
+            if(error != null)
             {
                 ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, dest);
-                ProtoBuf.SubItemToken token1003 = ProtoBuf.ProtoWriter.StartSubItem(tmp1002, dest);
-                Write(tmp1002, dest);
+                ProtoBuf.SubItemToken token1003 = ProtoBuf.ProtoWriter.StartSubItem(error, dest);
+                Write(error, dest);
                 ProtoBuf.ProtoWriter.EndSubItem(token1003, dest);
             }
         }

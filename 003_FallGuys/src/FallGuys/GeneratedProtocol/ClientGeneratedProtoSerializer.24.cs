@@ -42,10 +42,10 @@
                             // Read resolves to the PreviewLobbyConfigDto overload, which merges
                             // into the existing Body when there is one; a null result leaves Body
                             // as it was.
-                            var tmp = Read(obj, source);
+                            var body = Read(obj, source);
                             ProtoReader.EndSubItem(token, source);
-                            if (tmp != null)
-                                instance.Body = tmp;
+                            if (body != null)
+                                instance.Body = body;
                         }
                         break;
                 }
@@ -62,24 +62,24 @@
                 ThrowUnexpectedSubtype(typeof(DebugLobbyConfigDto), instance.GetType());
 
             {
-                var tmp = instance.MinPlayerCount;
+                var minPlayerCount = instance.MinPlayerCount;
                 // A null MinPlayerCount writes no field at all, so the reader leaves the property
                 // at whatever the instance already held. Null and zero therefore stay distinct on
                 // the wire.
-                if (tmp != null)
+                if (minPlayerCount != null)
                 {
                     // GetValueOrDefault is reached only after the null check, so it returns the
                     // real value here and never the default.
-                    int val = tmp.GetValueOrDefault();
+                    int val = minPlayerCount.GetValueOrDefault();
                     ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
                     ProtoWriter.WriteInt32(val, dest);
                 }
             }
             {
-                var tmp = instance.MaxPlayerCount;
-                if (tmp != null)
+                var maxPlayerCount = instance.MaxPlayerCount;
+                if (maxPlayerCount != null)
                 {
-                    int val = tmp.GetValueOrDefault();
+                    int val = maxPlayerCount.GetValueOrDefault();
                     ProtoWriter.WriteFieldHeader(2, WireType.Variant, dest);
                     ProtoWriter.WriteInt32(val, dest);
                 }
@@ -87,19 +87,19 @@
             {
                 // BotCount is always written, even when it is zero. It is a plain int with no
                 // absent state, unlike the two nullable counts above.
-                int val = instance.BotCount;
+                int botCount = instance.BotCount;
                 ProtoWriter.WriteFieldHeader(3, WireType.Variant, dest);
-                ProtoWriter.WriteInt32(val, dest);
+                ProtoWriter.WriteInt32(botCount, dest);
             }
             {
-                var val = instance.ShowContentId;
+                var showContentId = instance.ShowContentId;
                 // A null ShowContentId is left out, while an empty string is written as a
                 // zero-length field. The reader only assigns non-null strings, so an absent field
                 // never overwrites an existing value.
-                if (val != null)
+                if (showContentId != null)
                 {
                     ProtoWriter.WriteFieldHeader(4, WireType.String, dest);
-                    ProtoWriter.WriteString(val, dest);
+                    ProtoWriter.WriteString(showContentId, dest);
                 }
             }
         }
@@ -144,9 +144,9 @@
                         if (instance == null)
                             ProtoReader.NoteObject(instance = (DebugLobbyConfigDto)BclHelpers.GetUninitializedObject(typeof(DebugLobbyConfigDto)), source);
                         {
-                            var val = source.ReadString();
-                            if (val != null)
-                                instance.ShowContentId = val;
+                            var showContentId = source.ReadString();
+                            if (showContentId != null)
+                                instance.ShowContentId = showContentId;
                         }
                         break;
                 }
@@ -192,10 +192,10 @@
                             var token = ProtoReader.StartSubItem(source);
                             // The existing Body is passed in, so repeated field-1 items merge into
                             // one object instead of replacing it.
-                            var tmp = Read(obj, source);
+                            var body = Read(obj, source);
                             ProtoReader.EndSubItem(token, source);
-                            if (tmp != null)
-                                instance.Body = tmp;
+                            if (body != null)
+                                instance.Body = body;
                         }
                         break;
                 }
@@ -210,11 +210,11 @@
             if (instance.GetType() != typeof(CloseLobbyCommand))
                 ThrowUnexpectedSubtype(typeof(CloseLobbyCommand), instance.GetType());
             {
-                var val = instance.LobbyId;
-                if (val != null)
+                var lobbyId = instance.LobbyId;
+                if (lobbyId != null)
                 {
                     ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-                    ProtoWriter.WriteString(val, dest);
+                    ProtoWriter.WriteString(lobbyId, dest);
                 }
             }
         }
@@ -234,9 +234,9 @@
                         if (instance == null)
                             ProtoReader.NoteObject(instance = (CloseLobbyCommand)BclHelpers.GetUninitializedObject(typeof(CloseLobbyCommand)), source);
                         {
-                            var val = source.ReadString();
-                            if (val != null)
-                                instance.LobbyId = val;
+                            var lobbyId = source.ReadString();
+                            if (lobbyId != null)
+                                instance.LobbyId = lobbyId;
                         }
                         break;
                 }
@@ -273,10 +273,10 @@
                         {
                             var obj = instance.Body;
                             var token = ProtoReader.StartSubItem(source);
-                            var tmp = Read(obj, source);
+                            var body = Read(obj, source);
                             ProtoReader.EndSubItem(token, source);
-                            if (tmp != null)
-                                instance.Body = tmp;
+                            if (body != null)
+                                instance.Body = body;
                         }
                         break;
                 }
@@ -291,11 +291,11 @@
             if (instance.GetType() != typeof(ClearLobbyCommand))
                 ThrowUnexpectedSubtype(typeof(ClearLobbyCommand), instance.GetType());
             {
-                var val = instance.LobbyId;
-                if (val != null)
+                var lobbyId = instance.LobbyId;
+                if (lobbyId != null)
                 {
                     ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-                    ProtoWriter.WriteString(val, dest);
+                    ProtoWriter.WriteString(lobbyId, dest);
                 }
             }
         }
@@ -315,9 +315,9 @@
                         if (instance == null)
                             ProtoReader.NoteObject(instance = (ClearLobbyCommand)BclHelpers.GetUninitializedObject(typeof(ClearLobbyCommand)), source);
                         {
-                            var val = source.ReadString();
-                            if (val != null)
-                                instance.LobbyId = val;
+                            var lobbyId = source.ReadString();
+                            if (lobbyId != null)
+                                instance.LobbyId = lobbyId;
                         }
                         break;
                 }
@@ -354,10 +354,10 @@
                         {
                             var obj = instance.Body;
                             var token = ProtoReader.StartSubItem(source);
-                            var tmp = Read(obj, source);
+                            var body = Read(obj, source);
                             ProtoReader.EndSubItem(token, source);
-                            if (tmp != null)
-                                instance.Body = tmp;
+                            if (body != null)
+                                instance.Body = body;
                         }
                         break;
                 }
@@ -368,19 +368,19 @@
             if (instance.GetType() != typeof(ChangeMemberStatusCommand))
                 ThrowUnexpectedSubtype(typeof(ChangeMemberStatusCommand), instance.GetType());
             {
-                var val = instance.LobbyId;
-                if (val != null)
+                var lobbyId = instance.LobbyId;
+                if (lobbyId != null)
                 {
                     ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-                    ProtoWriter.WriteString(val, dest);
+                    ProtoWriter.WriteString(lobbyId, dest);
                 }
             }
             {
                 // NewStatus is always written, as the int value of the enum, even for the zero
                 // member. Changing the enum's numbering changes what is sent.
-                var val = instance.NewStatus;
+                var newStatus = instance.NewStatus;
                 ProtoWriter.WriteFieldHeader(2, WireType.Variant, dest);
-                ProtoWriter.WriteInt32((int)val, dest);
+                ProtoWriter.WriteInt32((int)newStatus, dest);
             }
         }
         /// <summary>
@@ -403,9 +403,9 @@
                         if (instance == null)
                             ProtoReader.NoteObject(instance = (ChangeMemberStatusCommand)BclHelpers.GetUninitializedObject(typeof(ChangeMemberStatusCommand)), source);
                         {
-                            var val = source.ReadString();
-                            if (val != null)
-                                instance.LobbyId = val;
+                            var lobbyId = source.ReadString();
+                            if (lobbyId != null)
+                                instance.LobbyId = lobbyId;
                         }
                         break;
                     case 2:

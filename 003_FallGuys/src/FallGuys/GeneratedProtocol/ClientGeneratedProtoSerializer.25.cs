@@ -62,9 +62,9 @@ using System;
 					}
 					// Same merge rule as the body: an Error read twice accumulates into one
 					// ErrorDescription.
-					ErrorDescription obj2 = a.Error;
+					ErrorDescription error = a.Error;
 					SubItemToken token = ProtoReader.StartSubItem(b);
-					ErrorDescription errorDescription = ClientGeneratedProtoSerializer.Read(obj2, b);
+					ErrorDescription errorDescription = ClientGeneratedProtoSerializer.Read(error, b);
 					ProtoReader.EndSubItem(token, b);
 					ErrorDescription errorDescription2 = errorDescription;
 					if (errorDescription2 != null)
@@ -120,12 +120,12 @@ using System;
 			}
 			// Error is written independently of Body, so if both are set both go on the wire and
 			// Read restores both.
-			ErrorDescription obj2 = a.Error;
-			if (obj2 != null)
+			ErrorDescription error = a.Error;
+			if (error != null)
 			{
 				ProtoWriter.WriteFieldHeader(2, WireType.String, b);
-				SubItemToken token = ProtoWriter.StartSubItem(obj2, b);
-				ClientGeneratedProtoSerializer.Write(obj2, b);
+				SubItemToken token = ProtoWriter.StartSubItem(error, b);
+				ClientGeneratedProtoSerializer.Write(error, b);
 				ProtoWriter.EndSubItem(token, b);
 			}
 		}
@@ -168,9 +168,9 @@ using System;
 						ProtoReader.NoteObject(result, b);
 						a = result;
 					}
-					ErrorDescription obj2 = a.Error;
+					ErrorDescription error = a.Error;
 					SubItemToken token = ProtoReader.StartSubItem(b);
-					ErrorDescription errorDescription = ClientGeneratedProtoSerializer.Read(obj2, b);
+					ErrorDescription errorDescription = ClientGeneratedProtoSerializer.Read(error, b);
 					ProtoReader.EndSubItem(token, b);
 					ErrorDescription errorDescription2 = errorDescription;
 					if (errorDescription2 != null)
@@ -213,12 +213,12 @@ using System;
 				ClientGeneratedProtoSerializer.Write(obj, b);
 				ProtoWriter.EndSubItem(token, b);
 			}
-			ErrorDescription obj2 = a.Error;
-			if (obj2 != null)
+			ErrorDescription error = a.Error;
+			if (error != null)
 			{
 				ProtoWriter.WriteFieldHeader(2, WireType.String, b);
-				SubItemToken token = ProtoWriter.StartSubItem(obj2, b);
-				ClientGeneratedProtoSerializer.Write(obj2, b);
+				SubItemToken token = ProtoWriter.StartSubItem(error, b);
+				ClientGeneratedProtoSerializer.Write(error, b);
 				ProtoWriter.EndSubItem(token, b);
 			}
 		}
@@ -262,9 +262,9 @@ using System;
 						ProtoReader.NoteObject(result, b);
 						a = result;
 					}
-					ErrorDescription obj2 = a.Error;
+					ErrorDescription error = a.Error;
 					SubItemToken token = ProtoReader.StartSubItem(b);
-					ErrorDescription errorDescription = ClientGeneratedProtoSerializer.Read(obj2, b);
+					ErrorDescription errorDescription = ClientGeneratedProtoSerializer.Read(error, b);
 					ProtoReader.EndSubItem(token, b);
 					ErrorDescription errorDescription2 = errorDescription;
 					if (errorDescription2 != null)
@@ -307,12 +307,12 @@ using System;
 				ClientGeneratedProtoSerializer.Write(obj, b);
 				ProtoWriter.EndSubItem(token, b);
 			}
-			ErrorDescription obj2 = a.Error;
-			if (obj2 != null)
+			ErrorDescription error = a.Error;
+			if (error != null)
 			{
 				ProtoWriter.WriteFieldHeader(2, WireType.String, b);
-				SubItemToken token = ProtoWriter.StartSubItem(obj2, b);
-				ClientGeneratedProtoSerializer.Write(obj2, b);
+				SubItemToken token = ProtoWriter.StartSubItem(error, b);
+				ClientGeneratedProtoSerializer.Write(error, b);
 				ProtoWriter.EndSubItem(token, b);
 			}
 		}
@@ -356,9 +356,9 @@ using System;
 						ProtoReader.NoteObject(result, b);
 						a = result;
 					}
-					ErrorDescription obj2 = a.Error;
+					ErrorDescription error = a.Error;
 					SubItemToken token = ProtoReader.StartSubItem(b);
-					ErrorDescription errorDescription = ClientGeneratedProtoSerializer.Read(obj2, b);
+					ErrorDescription errorDescription = ClientGeneratedProtoSerializer.Read(error, b);
 					ProtoReader.EndSubItem(token, b);
 					ErrorDescription errorDescription2 = errorDescription;
 					if (errorDescription2 != null)
@@ -400,12 +400,12 @@ using System;
 				ClientGeneratedProtoSerializer.Write(obj, b);
 				ProtoWriter.EndSubItem(token, b);
 			}
-			ErrorDescription obj2 = a.Error;
-			if (obj2 != null)
+			ErrorDescription error = a.Error;
+			if (error != null)
 			{
 				ProtoWriter.WriteFieldHeader(2, WireType.String, b);
-				SubItemToken token = ProtoWriter.StartSubItem(obj2, b);
-				ClientGeneratedProtoSerializer.Write(obj2, b);
+				SubItemToken token = ProtoWriter.StartSubItem(error, b);
+				ClientGeneratedProtoSerializer.Write(error, b);
 				ProtoWriter.EndSubItem(token, b);
 			}
 		}
@@ -444,9 +444,9 @@ using System;
 						ProtoReader.NoteObject(result, b);
 						a = result;
 					}
-					ErrorDescription obj2 = a.Error;
+					ErrorDescription error = a.Error;
 					SubItemToken token = ProtoReader.StartSubItem(b);
-					ErrorDescription errorDescription = ClientGeneratedProtoSerializer.Read(obj2, b);
+					ErrorDescription errorDescription = ClientGeneratedProtoSerializer.Read(error, b);
 					ProtoReader.EndSubItem(token, b);
 					ErrorDescription errorDescription2 = errorDescription;
 					if (errorDescription2 != null)
@@ -489,12 +489,12 @@ using System;
 				ClientGeneratedProtoSerializer.Write(obj, b);
 				ProtoWriter.EndSubItem(token, b);
 			}
-			ErrorDescription obj2 = a.Error;
-			if (obj2 != null)
+			ErrorDescription error = a.Error;
+			if (error != null)
 			{
 				ProtoWriter.WriteFieldHeader(2, WireType.String, b);
-				SubItemToken token = ProtoWriter.StartSubItem(obj2, b);
-				ClientGeneratedProtoSerializer.Write(obj2, b);
+				SubItemToken token = ProtoWriter.StartSubItem(error, b);
+				ClientGeneratedProtoSerializer.Write(error, b);
 				ProtoWriter.EndSubItem(token, b);
 			}
 		}
@@ -537,9 +537,9 @@ using System;
 						ProtoReader.NoteObject(result, b);
 						a = result;
 					}
-					ErrorDescription obj2 = a.Error;
+					ErrorDescription error = a.Error;
 					SubItemToken token = ProtoReader.StartSubItem(b);
-					ErrorDescription errorDescription = ClientGeneratedProtoSerializer.Read(obj2, b);
+					ErrorDescription errorDescription = ClientGeneratedProtoSerializer.Read(error, b);
 					ProtoReader.EndSubItem(token, b);
 					ErrorDescription errorDescription2 = errorDescription;
 					if (errorDescription2 != null)
@@ -582,12 +582,12 @@ using System;
 				ClientGeneratedProtoSerializer.Write(obj, b);
 				ProtoWriter.EndSubItem(token, b);
 			}
-			ErrorDescription obj2 = a.Error;
-			if (obj2 != null)
+			ErrorDescription error = a.Error;
+			if (error != null)
 			{
 				ProtoWriter.WriteFieldHeader(2, WireType.String, b);
-				SubItemToken token = ProtoWriter.StartSubItem(obj2, b);
-				ClientGeneratedProtoSerializer.Write(obj2, b);
+				SubItemToken token = ProtoWriter.StartSubItem(error, b);
+				ClientGeneratedProtoSerializer.Write(error, b);
 				ProtoWriter.EndSubItem(token, b);
 			}
 		}

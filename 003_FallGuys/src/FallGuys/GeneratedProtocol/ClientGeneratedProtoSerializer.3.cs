@@ -136,10 +136,10 @@ using ProtoBuf.Meta;
 									value = (playerMatchmakingTokenDto2 = (global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.PlayerMatchmakingTokenDto)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.PlayerMatchmakingTokenDto)));
 									global::ProtoBuf.ProtoReader.NoteObject(playerMatchmakingTokenDto2, reader);
 								}
-								string text = reader.ReadString();
-								if (text != null)
+								string metaDataToken = reader.ReadString();
+								if (metaDataToken != null)
 								{
-									value.MetaDataToken = text;
+									value.MetaDataToken = metaDataToken;
 								}
 							}
 						}
@@ -151,10 +151,10 @@ using ProtoBuf.Meta;
 								value = (playerMatchmakingTokenDto3 = (global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.PlayerMatchmakingTokenDto)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.PlayerMatchmakingTokenDto)));
 								global::ProtoBuf.ProtoReader.NoteObject(playerMatchmakingTokenDto3, reader);
 							}
-							string text2 = reader.ReadString();
-							if (text2 != null)
+							string connectionString = reader.ReadString();
+							if (connectionString != null)
 							{
-								value.ConnectionString = text2;
+								value.ConnectionString = connectionString;
 							}
 						}
 					}
@@ -166,10 +166,10 @@ using ProtoBuf.Meta;
 							value = (playerMatchmakingTokenDto4 = (global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.PlayerMatchmakingTokenDto)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.PlayerMatchmakingTokenDto)));
 							global::ProtoBuf.ProtoReader.NoteObject(playerMatchmakingTokenDto4, reader);
 						}
-						string text3 = reader.ReadString();
-						if (text3 != null)
+						string signature = reader.ReadString();
+						if (signature != null)
 						{
-							value.Signature = text3;
+							value.Signature = signature;
 						}
 					}
 				}
@@ -181,10 +181,10 @@ using ProtoBuf.Meta;
 						value = (playerMatchmakingTokenDto5 = (global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.PlayerMatchmakingTokenDto)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.PlayerMatchmakingTokenDto)));
 						global::ProtoBuf.ProtoReader.NoteObject(playerMatchmakingTokenDto5, reader);
 					}
-					string text4 = reader.ReadString();
-					if (text4 != null)
+					string payload = reader.ReadString();
+					if (payload != null)
 					{
-						value.Payload = text4;
+						value.Payload = payload;
 					}
 				}
 			}
@@ -457,10 +457,10 @@ using ProtoBuf.Meta;
 						value = (reportMatchmakingExperienceCommand7 = (global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.ReportMatchmakingExperienceCommand)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.ReportMatchmakingExperienceCommand)));
 						global::ProtoBuf.ProtoReader.NoteObject(reportMatchmakingExperienceCommand7, reader);
 					}
-					string text = reader.ReadString();
-					if (text != null)
+					string metaDataToken = reader.ReadString();
+					if (metaDataToken != null)
 					{
-						value.MetaDataToken = text;
+						value.MetaDataToken = metaDataToken;
 					}
 				}
 			}

@@ -33,10 +33,10 @@ using ProtoBuf.Meta;
             ProtoReader.NoteObject(storeBundleDto, reader);
             bundle = storeBundleDto;
           }
-          string str = reader.ReadString();
+          string bundleId = reader.ReadString();
           // A null string leaves the previous value in place rather than clearing it.
-          if (str != null)
-            bundle.BundleId = str;
+          if (bundleId != null)
+            bundle.BundleId = bundleId;
         }
         else if (field == 2)
         {
@@ -56,9 +56,9 @@ using ProtoBuf.Meta;
             ProtoReader.NoteObject(storeBundleDto, reader);
             bundle = storeBundleDto;
           }
-          string str = reader.ReadString();
-          if (str != null)
-            bundle.BundleSlotId = str;
+          string bundleSlotId = reader.ReadString();
+          if (bundleSlotId != null)
+            bundle.BundleSlotId = bundleSlotId;
         }
         else if (field == 4)
         {
@@ -68,9 +68,9 @@ using ProtoBuf.Meta;
             ProtoReader.NoteObject(storeBundleDto, reader);
             bundle = storeBundleDto;
           }
-          string str = reader.ReadString();
-          if (str != null)
-            bundle.CategoryName = str;
+          string categoryName = reader.ReadString();
+          if (categoryName != null)
+            bundle.CategoryName = categoryName;
         }
         else if (field == 5)
         {
@@ -110,8 +110,8 @@ using ProtoBuf.Meta;
             ProtoReader.NoteObject(storeBundleDto, reader);
             bundle = storeBundleDto;
           }
-          bool flag = reader.ReadBoolean();
-          bundle.HasStock = flag;
+          bool hasStock = reader.ReadBoolean();
+          bundle.HasStock = hasStock;
         }
         else if (field == 8)
         {

@@ -185,7 +185,7 @@ using FallGuys.Store.Protocol.Client.Dtos.Symphony;
             // it keeps its CLR default. A value of 0 is still written, which lets a reader tell
             // "absent" from "zero".
             global::System.Nullable<int> number = value.Quantity; if(number != null) { int n = number.GetValueOrDefault(); global::ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.Variant, writer); global::ProtoBuf.ProtoWriter.WriteInt32(n, writer); }
-            global::System.Nullable<bool> flag = value.DoesPlayerOwnItem; if(flag != null) { bool f = flag.GetValueOrDefault(); global::ProtoBuf.ProtoWriter.WriteFieldHeader(4, global::ProtoBuf.WireType.Variant, writer); global::ProtoBuf.ProtoWriter.WriteBoolean(f, writer); }
+            global::System.Nullable<bool> doesPlayerOwnItem = value.DoesPlayerOwnItem; if(doesPlayerOwnItem != null) { bool f = doesPlayerOwnItem.GetValueOrDefault(); global::ProtoBuf.ProtoWriter.WriteFieldHeader(4, global::ProtoBuf.WireType.Variant, writer); global::ProtoBuf.ProtoWriter.WriteBoolean(f, writer); }
             // The number local from Quantity is reused for Cost. Its earlier value does not carry
             // over, because it is reassigned first.
             number = value.Cost; if(number != null) { int n = number.GetValueOrDefault(); global::ProtoBuf.ProtoWriter.WriteFieldHeader(5, global::ProtoBuf.WireType.Variant, writer); global::ProtoBuf.ProtoWriter.WriteInt32(n, writer); }
@@ -206,13 +206,13 @@ using FallGuys.Store.Protocol.Client.Dtos.Symphony;
                     if(value == null) { FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto created = (FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto)); global::ProtoBuf.ProtoReader.NoteObject(created, reader); value = created; }
                     // A string read from the wire replaces the current value. When the field
                     // repeats, the last occurrence wins.
-                    string text = reader.ReadString(); if(text != null) value.ContentType = text;
+                    string contentType = reader.ReadString(); if(contentType != null) value.ContentType = contentType;
                     continue;
                 }
                 case 2:
                 {
                     if(value == null) { FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto created = (FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto)); global::ProtoBuf.ProtoReader.NoteObject(created, reader); value = created; }
-                    string text = reader.ReadString(); if(text != null) value.ContentId = text;
+                    string contentId = reader.ReadString(); if(contentId != null) value.ContentId = contentId;
                     continue;
                 }
                 case 3:
@@ -240,7 +240,7 @@ using FallGuys.Store.Protocol.Client.Dtos.Symphony;
                 case 6:
                 {
                     if(value == null) { FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto created = (FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto)); global::ProtoBuf.ProtoReader.NoteObject(created, reader); value = created; }
-                    string text = reader.ReadString(); if(text != null) value.CostumeSetId = text;
+                    string costumeSetId = reader.ReadString(); if(costumeSetId != null) value.CostumeSetId = costumeSetId;
                     continue;
                 }
                 case 7:

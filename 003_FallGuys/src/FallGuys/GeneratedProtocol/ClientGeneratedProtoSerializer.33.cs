@@ -592,7 +592,7 @@
             int field;
             while ((field = reader.ReadFieldHeader()) > 0)
             {
-                string text;
+                string currencyIsoCode;
                 if (field != 1)
                 {
                     if (field != 2)
@@ -627,10 +627,10 @@
                         global::ProtoBuf.ProtoReader.NoteObject(instance, reader);
                         price = instance;
                     }
-                    text = reader.ReadString();
-                    if (text != null)
+                    currencyIsoCode = reader.ReadString();
+                    if (currencyIsoCode != null)
                     {
-                        price.CurrencyIsoCode = text;
+                        price.CurrencyIsoCode = currencyIsoCode;
                     }
                 }
             }

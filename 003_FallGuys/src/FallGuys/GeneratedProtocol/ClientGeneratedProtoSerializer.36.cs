@@ -33,9 +33,9 @@ using ProtoBuf.Meta;
 
                         // A repeated field 1 overwrites the earlier value, so the last occurrence
                         // wins, as protobuf requires for singular fields.
-                        string str = source.ReadString();
-                        if (str != null)
-                            instance.IdentityType = str;
+                        string identityType = source.ReadString();
+                        if (identityType != null)
+                            instance.IdentityType = identityType;
                         break;
                     case 2:
                         if (instance == null)
@@ -44,9 +44,9 @@ using ProtoBuf.Meta;
                             ProtoReader.NoteObject(instance, source);
                         }
 
-                        string str2 = source.ReadString();
-                        if (str2 != null)
-                            instance.IdentityToken = str2;
+                        string identityToken = source.ReadString();
+                        if (identityToken != null)
+                            instance.IdentityToken = identityToken;
                         break;
                     case 3:
                         if (instance == null)
@@ -239,9 +239,9 @@ using ProtoBuf.Meta;
                             ProtoReader.NoteObject(instance, source);
                         }
 
-                        string str1 = source.ReadString();
-                        if (str1 != null)
-                            instance.SessionToken = str1;
+                        string sessionToken = source.ReadString();
+                        if (sessionToken != null)
+                            instance.SessionToken = sessionToken;
                         break;
                     case 2:
                         if (instance == null)
@@ -250,9 +250,9 @@ using ProtoBuf.Meta;
                             ProtoReader.NoteObject(instance, source);
                         }
 
-                        string str2 = source.ReadString();
-                        if (str2 != null)
-                            instance.ContentVersion = str2;
+                        string contentVersion = source.ReadString();
+                        if (contentVersion != null)
+                            instance.ContentVersion = contentVersion;
                         break;
                     default:
                         if (instance == null)
@@ -453,9 +453,9 @@ using ProtoBuf.Meta;
                             ProtoReader.NoteObject(instance, source);
                         }
 
-                        string str1 = source.ReadString();
-                        if (str1 != null)
-                            instance.RemoveIdentityType = str1;
+                        string removeIdentityType = source.ReadString();
+                        if (removeIdentityType != null)
+                            instance.RemoveIdentityType = removeIdentityType;
                         break;
                     case 2:
                         if (instance == null)
@@ -464,9 +464,9 @@ using ProtoBuf.Meta;
                             ProtoReader.NoteObject(instance, source);
                         }
 
-                        string str2 = source.ReadString();
-                        if (str2 != null)
-                            instance.RemoveIdentityToken = str2;
+                        string removeIdentityToken = source.ReadString();
+                        if (removeIdentityToken != null)
+                            instance.RemoveIdentityToken = removeIdentityToken;
                         break;
                     case 3:
                         if (instance == null)
@@ -516,9 +516,9 @@ using ProtoBuf.Meta;
                             ProtoReader.NoteObject(instance, source);
                         }
 
-                        string str5 = source.ReadString();
-                        if (str5 != null)
-                            instance.AddIdentityType = str5;
+                        string addIdentityType = source.ReadString();
+                        if (addIdentityType != null)
+                            instance.AddIdentityType = addIdentityType;
                         break;
                     case 5:
                         if (instance == null)
@@ -527,9 +527,9 @@ using ProtoBuf.Meta;
                             ProtoReader.NoteObject(instance, source);
                         }
 
-                        string str6 = source.ReadString();
-                        if (str6 != null)
-                            instance.AddIdentityToken = str6;
+                        string addIdentityToken = source.ReadString();
+                        if (addIdentityToken != null)
+                            instance.AddIdentityToken = addIdentityToken;
                         break;
                     case 6:
                         if (instance == null)

@@ -56,12 +56,12 @@
                             // creation and before any nested reads.
                             ProtoReader.NoteObject(instance, source);
                         }
-                        string val = source.ReadString();
+                        string authCode = source.ReadString();
                         // ReadString is not expected to return null for a present field, but the
                         // guard keeps any existing AuthCode rather than overwriting it with null.
-                        if ((val != null))
+                        if ((authCode != null))
                         {
-                            instance.AuthCode = val;
+                            instance.AuthCode = authCode;
                         }
                         continue;
                     case 2:
@@ -73,8 +73,8 @@
                         // A field 2 on the wire always produces a non-null value, even when it
                         // carries 0; only a message without field 2 leaves PsnEnvironment at its
                         // uninitialized default.
-                        System.Nullable<System.Int32> val2 = new Nullable<System.Int32>(source.ReadInt32());
-                        instance.PsnEnvironment = val2;
+                        System.Nullable<System.Int32> psnEnvironment = new Nullable<System.Int32>(source.ReadInt32());
+                        instance.PsnEnvironment = psnEnvironment;
                         continue;
                     default:
                         if ((instance == null))
@@ -107,13 +107,13 @@
             if (item.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesQuery>)) ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesQuery>), item.GetType());
             if ((item.Body != null))
             {
-                FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesQuery val38 = item.Body;
+                FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesQuery body = item.Body;
                 ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
                 // StartSubItem reserves space for the length prefix, which EndSubItem fills in
                 // once the nested fields are written; the pair must stay balanced around the inner
                 // Write.
-                SubItemToken token = ProtoWriter.StartSubItem(val38, dest);
-                Write(val38, dest);
+                SubItemToken token = ProtoWriter.StartSubItem(body, dest);
+                Write(body, dest);
                 ProtoWriter.EndSubItem(token, dest);
             }
         }
@@ -132,9 +132,9 @@
                         }
                         // The existing Body is passed to the inner Read so a repeated field 1
                         // merges into the same payload object instead of discarding earlier data.
-                        FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesQuery val40 = instance.Body;
+                        FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesQuery body = instance.Body;
                         SubItemToken token8 = ProtoReader.StartSubItem(source);
-                        FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesQuery val41 = Read(val40, source);
+                        FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesQuery val41 = Read(body, source);
                         ProtoReader.EndSubItem(token8, source);
                         FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesQuery val39 = val41;
                         // The inner Read never returns null, so this guard only protects against a
@@ -169,22 +169,22 @@
             if (item.GetType() != typeof(FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesResponse)) ThrowUnexpectedSubtype(typeof(FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesResponse), item.GetType());
             if ((item.LegacyPsnTrophies != null))
             {
-                System.Collections.Generic.List<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto> val111 = item.LegacyPsnTrophies;
+                System.Collections.Generic.List<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto> legacyPsnTrophies = item.LegacyPsnTrophies;
                 // The struct enumerator of List is used directly and disposed in finally; changing
                 // the list while it is being written makes MoveNext throw.
-                System.Collections.Generic.List<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto>.Enumerator enumerator72 = val111.GetEnumerator();
+                System.Collections.Generic.List<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto>.Enumerator enumerator72 = legacyPsnTrophies.GetEnumerator();
                 try
                 {
                     while (enumerator72.MoveNext())
                     {
-                        FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto val112 = enumerator72.Current;
+                        FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto current = enumerator72.Current;
                         // Each trophy is written as its own length-delimited field 1 entry rather
                         // than as one packed block, because messages cannot be packed; an empty
                         // list writes nothing at all, which a reader cannot tell apart from a null
                         // list.
                         ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-                        SubItemToken token = ProtoWriter.StartSubItem(val112, dest);
-                        Write(val112, dest);
+                        SubItemToken token = ProtoWriter.StartSubItem(current, dest);
+                        Write(current, dest);
                         ProtoWriter.EndSubItem(token, dest);
                     }
                 }
@@ -207,9 +207,9 @@
                             instance = ((FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesResponse)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesResponse)));
                             ProtoReader.NoteObject(instance, source);
                         }
-                        System.Collections.Generic.List<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto> val114 = instance.LegacyPsnTrophies;
-                        System.Collections.Generic.List<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto> val113 = val114;
-                        if ((val114 == null))
+                        System.Collections.Generic.List<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto> legacyPsnTrophies = instance.LegacyPsnTrophies;
+                        System.Collections.Generic.List<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto> val113 = legacyPsnTrophies;
+                        if ((legacyPsnTrophies == null))
                         {
                             System.Collections.Generic.List<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto> val115 = new System.Collections.Generic.List<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto>();
                             val113 = val115;
@@ -239,7 +239,7 @@
                         // back. This means a list split across two non-adjacent runs of field 1 is
                         // merged rather than replaced, because the second run finds the list from
                         // the first.
-                        System.Collections.Generic.List<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto> val118 = (((object)val114 == (object)val113) ? null : val113);
+                        System.Collections.Generic.List<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto> val118 = (((object)legacyPsnTrophies == (object)val113) ? null : val113);
                         if ((val118 != null))
                         {
                             instance.LegacyPsnTrophies = val118;
@@ -267,10 +267,10 @@
             if (item.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesResponse>)) ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesResponse>), item.GetType());
             if ((item.Body != null))
             {
-                FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesResponse val161 = item.Body;
+                FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesResponse body = item.Body;
                 ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-                SubItemToken token = ProtoWriter.StartSubItem(val161, dest);
-                Write(val161, dest);
+                SubItemToken token = ProtoWriter.StartSubItem(body, dest);
+                Write(body, dest);
                 ProtoWriter.EndSubItem(token, dest);
             }
         }
@@ -287,9 +287,9 @@
                             instance = ((Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesResponse>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesResponse>)));
                             ProtoReader.NoteObject(instance, source);
                         }
-                        FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesResponse val163 = instance.Body;
+                        FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesResponse body = instance.Body;
                         SubItemToken token8 = ProtoReader.StartSubItem(source);
-                        FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesResponse val164 = Read(val163, source);
+                        FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesResponse val164 = Read(body, source);
                         ProtoReader.EndSubItem(token8, source);
                         FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesResponse val162 = val164;
                         if ((val162 != null))
@@ -322,16 +322,16 @@
         {
             if (item.GetType() != typeof(FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto)) ThrowUnexpectedSubtype(typeof(FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto), item.GetType());
             {
-                System.Int32 val = item.TrophyId;
+                System.Int32 trophyId = item.TrophyId;
                 ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
                 // Negative ids are encoded by WriteInt32 as ten-byte varints, so -1 costs ten
                 // bytes while 1 costs one.
-                ProtoWriter.WriteInt32(val, dest);
+                ProtoWriter.WriteInt32(trophyId, dest);
             }
             {
-                System.Boolean val = item.Earned;
+                System.Boolean earned = item.Earned;
                 ProtoWriter.WriteFieldHeader(2, WireType.Variant, dest);
-                ProtoWriter.WriteBoolean(val, dest);
+                ProtoWriter.WriteBoolean(earned, dest);
             }
             if ((item.TrophyType != null))
             {
@@ -359,8 +359,8 @@
                         }
                         // A later occurrence of field 1 overwrites an earlier one; the last value
                         // on the wire wins, as for every scalar field here.
-                        int val = source.ReadInt32();
-                        instance.TrophyId = val;
+                        int trophyId = source.ReadInt32();
+                        instance.TrophyId = trophyId;
                         continue;
                     case 2:
                         if ((instance == null))
@@ -370,8 +370,8 @@
                         }
                         // A missing field 2 leaves Earned at false from uninitialized
                         // construction, which cannot be told apart from an explicit false.
-                        bool val2 = source.ReadBoolean();
-                        instance.Earned = val2;
+                        bool earned = source.ReadBoolean();
+                        instance.Earned = earned;
                         continue;
                     case 3:
                         if ((instance == null))
@@ -379,10 +379,10 @@
                             instance = ((FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto)));
                             ProtoReader.NoteObject(instance, source);
                         }
-                        string val3 = source.ReadString();
-                        if ((val3 != null))
+                        string trophyType = source.ReadString();
+                        if ((trophyType != null))
                         {
-                            instance.TrophyType = val3;
+                            instance.TrophyType = trophyType;
                         }
                         continue;
                     case 4:
@@ -391,10 +391,10 @@
                             instance = ((FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto)));
                             ProtoReader.NoteObject(instance, source);
                         }
-                        string val4 = source.ReadString();
-                        if ((val4 != null))
+                        string trophyName = source.ReadString();
+                        if ((trophyName != null))
                         {
-                            instance.TrophyName = val4;
+                            instance.TrophyName = trophyName;
                         }
                         continue;
                     default:
@@ -419,10 +419,10 @@
             if (item.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto>)) ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto>), item.GetType());
             if ((item.Body != null))
             {
-                FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto val206 = item.Body;
+                FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto body = item.Body;
                 ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-                SubItemToken token = ProtoWriter.StartSubItem(val206, dest);
-                Write(val206, dest);
+                SubItemToken token = ProtoWriter.StartSubItem(body, dest);
+                Write(body, dest);
                 ProtoWriter.EndSubItem(token, dest);
             }
         }
@@ -439,11 +439,11 @@
                             instance = ((Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto>)));
                             ProtoReader.NoteObject(instance, source);
                         }
-                        FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto val208 = instance.Body;
+                        FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto body = instance.Body;
                         SubItemToken token8 = ProtoReader.StartSubItem(source);
                         // The envelope reuses any existing Body so that reading twice into the
                         // same envelope merges both payloads.
-                        FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto val209 = Read(val208, source);
+                        FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto val209 = Read(body, source);
                         ProtoReader.EndSubItem(token8, source);
                         FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto val207 = val209;
                         if ((val207 != null))

@@ -222,15 +222,15 @@ using Catapult.Protocol;
                 // The enum is written even when its value is 0, so the reader always receives
                 // field 7. It goes out as a varint of its int value, and a negative value takes
                 // ten bytes on the wire.
-                FallGuys.Gateway.Protocol.Client.Entitlements.SyncPointType val = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncPointType)obj.SyncPoint;
+                FallGuys.Gateway.Protocol.Client.Entitlements.SyncPointType syncPoint = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncPointType)obj.SyncPoint;
                 ProtoWriter.WriteFieldHeader(7, WireType.Variant, writer);
-                ProtoWriter.WriteInt32((int)val, writer);
+                ProtoWriter.WriteInt32((int)syncPoint, writer);
             }
             {
                 // Field 8 follows the same always-written varint rule as field 7.
-                FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType val = (FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType)obj.PlatformType;
+                FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType platformType = (FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType)obj.PlatformType;
                 ProtoWriter.WriteFieldHeader(8, WireType.Variant, writer);
-                ProtoWriter.WriteInt32((int)val, writer);
+                ProtoWriter.WriteInt32((int)platformType, writer);
             }
             if ((string)obj.CostDisplayLocal != null)
             {
@@ -272,12 +272,12 @@ using Catapult.Protocol;
                         switch (reader.FieldNumber)
                         {
                             default:
-                                string val = (string)obj.CurrencyCode;
-                                val = reader.ReadString();
+                                string currencyCode = (string)obj.CurrencyCode;
+                                currencyCode = reader.ReadString();
                                 // The null check only guards the assignment. A string read from
                                 // the wire overwrites whatever the property held before.
-                                if (val != null)
-                                    (obj).CurrencyCode = (string)val;
+                                if (currencyCode != null)
+                                    (obj).CurrencyCode = (string)currencyCode;
 
                                 break;
                         }
@@ -287,10 +287,10 @@ using Catapult.Protocol;
                         switch (reader.FieldNumber)
                         {
                             default:
-                                string val0 = (string)obj.StoreId;
-                                val0 = reader.ReadString();
-                                if (val0 != null)
-                                    (obj).StoreId = (string)val0;
+                                string storeId = (string)obj.StoreId;
+                                storeId = reader.ReadString();
+                                if (storeId != null)
+                                    (obj).StoreId = (string)storeId;
 
                                 break;
                         }
@@ -300,10 +300,10 @@ using Catapult.Protocol;
                         switch (reader.FieldNumber)
                         {
                             default:
-                                string val1 = (string)obj.StorefrontId;
-                                val1 = reader.ReadString();
-                                if (val1 != null)
-                                    (obj).StorefrontId = (string)val1;
+                                string storefrontId = (string)obj.StorefrontId;
+                                storefrontId = reader.ReadString();
+                                if (storefrontId != null)
+                                    (obj).StorefrontId = (string)storefrontId;
 
                                 break;
                         }
@@ -313,10 +313,10 @@ using Catapult.Protocol;
                         switch (reader.FieldNumber)
                         {
                             default:
-                                string val2 = (string)obj.SectionId;
-                                val2 = reader.ReadString();
-                                if (val2 != null)
-                                    (obj).SectionId = (string)val2;
+                                string sectionId = (string)obj.SectionId;
+                                sectionId = reader.ReadString();
+                                if (sectionId != null)
+                                    (obj).SectionId = (string)sectionId;
 
                                 break;
                         }
@@ -326,10 +326,10 @@ using Catapult.Protocol;
                         switch (reader.FieldNumber)
                         {
                             default:
-                                string val3 = (string)obj.IapId;
-                                val3 = reader.ReadString();
-                                if (val3 != null)
-                                    (obj).IapId = (string)val3;
+                                string iapId = (string)obj.IapId;
+                                iapId = reader.ReadString();
+                                if (iapId != null)
+                                    (obj).IapId = (string)iapId;
 
                                 break;
                         }
@@ -339,10 +339,10 @@ using Catapult.Protocol;
                         switch (reader.FieldNumber)
                         {
                             default:
-                                string val4 = (string)obj.StoreSessionId;
-                                val4 = reader.ReadString();
-                                if (val4 != null)
-                                    (obj).StoreSessionId = (string)val4;
+                                string storeSessionId = (string)obj.StoreSessionId;
+                                storeSessionId = reader.ReadString();
+                                if (storeSessionId != null)
+                                    (obj).StoreSessionId = (string)storeSessionId;
 
                                 break;
                         }
@@ -352,11 +352,11 @@ using Catapult.Protocol;
                         switch (reader.FieldNumber)
                         {
                             default:
-                                FallGuys.Gateway.Protocol.Client.Entitlements.SyncPointType val5 = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncPointType)obj.SyncPoint;
+                                FallGuys.Gateway.Protocol.Client.Entitlements.SyncPointType syncPoint = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncPointType)obj.SyncPoint;
                                 // The int is cast to the enum without a range check, so a number
                                 // outside the declared members is kept as it is.
-                                val5 = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncPointType)reader.ReadInt32();
-                                (obj).SyncPoint = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncPointType)val5;
+                                syncPoint = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncPointType)reader.ReadInt32();
+                                (obj).SyncPoint = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncPointType)syncPoint;
 
                                 break;
                         }
@@ -366,11 +366,11 @@ using Catapult.Protocol;
                         switch (reader.FieldNumber)
                         {
                             default:
-                                FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType val6 = (FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType)obj.PlatformType;
+                                FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType platformType = (FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType)obj.PlatformType;
                                 // The same unchecked cast applies to the platform value, and
                                 // unknown platform numbers pass through.
-                                val6 = (FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType)reader.ReadInt32();
-                                (obj).PlatformType = (FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType)val6;
+                                platformType = (FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType)reader.ReadInt32();
+                                (obj).PlatformType = (FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType)platformType;
 
                                 break;
                         }
@@ -380,10 +380,10 @@ using Catapult.Protocol;
                         switch (reader.FieldNumber)
                         {
                             default:
-                                string val7 = (string)obj.CostDisplayLocal;
-                                val7 = reader.ReadString();
-                                if (val7 != null)
-                                    (obj).CostDisplayLocal = (string)val7;
+                                string costDisplayLocal = (string)obj.CostDisplayLocal;
+                                costDisplayLocal = reader.ReadString();
+                                if (costDisplayLocal != null)
+                                    (obj).CostDisplayLocal = (string)costDisplayLocal;
 
                                 break;
                         }
@@ -393,10 +393,10 @@ using Catapult.Protocol;
                         switch (reader.FieldNumber)
                         {
                             default:
-                                string val8 = (string)obj.CostUsd;
-                                val8 = reader.ReadString();
-                                if (val8 != null)
-                                    (obj).CostUsd = (string)val8;
+                                string costUsd = (string)obj.CostUsd;
+                                costUsd = reader.ReadString();
+                                if (costUsd != null)
+                                    (obj).CostUsd = (string)costUsd;
 
                                 break;
                         }
@@ -406,10 +406,10 @@ using Catapult.Protocol;
                         switch (reader.FieldNumber)
                         {
                             default:
-                                string val9 = (string)obj.CurrencyDisplayLocal;
-                                val9 = reader.ReadString();
-                                if (val9 != null)
-                                    (obj).CurrencyDisplayLocal = (string)val9;
+                                string currencyDisplayLocal = (string)obj.CurrencyDisplayLocal;
+                                currencyDisplayLocal = reader.ReadString();
+                                if (currencyDisplayLocal != null)
+                                    (obj).CurrencyDisplayLocal = (string)currencyDisplayLocal;
 
                                 break;
                         }
@@ -421,10 +421,10 @@ using Catapult.Protocol;
                             default:
                                 // The field-12 case has the same last-value-wins behaviour as the
                                 // other string fields.
-                                string val20 = (string)obj.EntryPoint;
-                                val20 = reader.ReadString();
-                                if (val20 != null)
-                                    (obj).EntryPoint = (string)val20;
+                                string entryPoint = (string)obj.EntryPoint;
+                                entryPoint = reader.ReadString();
+                                if (entryPoint != null)
+                                    (obj).EntryPoint = (string)entryPoint;
 
                                 break;
                         }
@@ -518,9 +518,9 @@ using Catapult.Protocol;
             if (obj.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncPointType>)) TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncPointType>), obj.GetType());
 
             // The body is a value type, so there is no null check and a 0 value is still written.
-            FallGuys.Gateway.Protocol.Client.Entitlements.SyncPointType val = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncPointType)obj.Body;
+            FallGuys.Gateway.Protocol.Client.Entitlements.SyncPointType body = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncPointType)obj.Body;
             ProtoWriter.WriteFieldHeader(1, WireType.Variant, writer);
-            ProtoWriter.WriteInt32((int)val, writer);
+            ProtoWriter.WriteInt32((int)body, writer);
         }
 
         #endregion

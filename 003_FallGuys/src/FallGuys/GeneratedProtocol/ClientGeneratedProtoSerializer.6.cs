@@ -39,9 +39,9 @@ using FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies;
             // the reader positioned inside the sub-message.
             var tmp1 = Read(__typed_Body, source);
             ProtoReader.EndSubItem(tmp0, source);
-            var tmp2 = tmp1;
+            var body = tmp1;
             // A null result never overwrites a body that is already set.
-            if(tmp2 is object) value.Body = tmp2;
+            if(body is object) value.Body = body;
             break;
           case 2:
             if(value is null) { value = (Result<global::FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto>)BclHelpers.GetUninitializedObject(typeof(Result<global::FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto>)); ProtoReader.NoteObject(value, source); }
@@ -51,8 +51,8 @@ using FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies;
             var tmp3 = ProtoReader.StartSubItem(source);
             var tmp4 = Read(__typed_Error, source);
             ProtoReader.EndSubItem(tmp3, source);
-            var tmp5 = tmp4;
-            if(tmp5 is object) value.Error = tmp5;
+            var error = tmp4;
+            if(error is object) value.Error = error;
             break;
           default:
             // The envelope is created even for unknown field numbers. This way a message made only
@@ -77,26 +77,26 @@ using FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies;
     private static void Write(Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand> value, ProtoWriter dest)
     {
       {
-        var tmp = value.Body;
-        if(tmp is object) {
+        var body = value.Body;
+        if(body is object) {
           // Field 1 uses length-delimited wire type. This must match how Read consumes it, through
           // StartSubItem.
           ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
           // The token from StartSubItem has to be passed to EndSubItem once the nested Write is
           // done. That call closes the sub-message and fixes its length prefix.
-          var tok = ProtoWriter.StartSubItem(tmp, dest);
-          Write(tmp, dest);
+          var tok = ProtoWriter.StartSubItem(body, dest);
+          Write(body, dest);
           ProtoWriter.EndSubItem(tok, dest);
         }
       }
       {
-        var tmp = value.Error;
-        if(tmp is object) {
+        var error = value.Error;
+        if(error is object) {
           // The error is written as field 2 after the body. Read accepts either order, so this
           // order is a convention only.
           ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
-          var tok = ProtoWriter.StartSubItem(tmp, dest);
-          Write(tmp, dest);
+          var tok = ProtoWriter.StartSubItem(error, dest);
+          Write(error, dest);
           ProtoWriter.EndSubItem(tok, dest);
         }
       }
@@ -117,8 +117,8 @@ using FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies;
             var tmp0 = ProtoReader.StartSubItem(source);
             var tmp1 = Read(__typed_Body, source);
             ProtoReader.EndSubItem(tmp0, source);
-            var tmp2 = tmp1;
-            if(tmp2 is object) value.Body = tmp2;
+            var body = tmp1;
+            if(body is object) value.Body = body;
             break;
           case 2:
             if(value is null) { value = (Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>)BclHelpers.GetUninitializedObject(typeof(Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>)); ProtoReader.NoteObject(value, source); }
@@ -126,8 +126,8 @@ using FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies;
             var tmp3 = ProtoReader.StartSubItem(source);
             var tmp4 = Read(__typed_Error, source);
             ProtoReader.EndSubItem(tmp3, source);
-            var tmp5 = tmp4;
-            if(tmp5 is object) value.Error = tmp5;
+            var error = tmp4;
+            if(error is object) value.Error = error;
             break;
           default:
             if(value is null) { value = (Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>)BclHelpers.GetUninitializedObject(typeof(Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>)); ProtoReader.NoteObject(value, source); }
@@ -144,20 +144,20 @@ using FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies;
     private static void Write(Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement> value, ProtoWriter dest)
     {
       {
-        var tmp = value.Body;
-        if(tmp is object) {
+        var body = value.Body;
+        if(body is object) {
           ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-          var tok = ProtoWriter.StartSubItem(tmp, dest);
-          Write(tmp, dest);
+          var tok = ProtoWriter.StartSubItem(body, dest);
+          Write(body, dest);
           ProtoWriter.EndSubItem(tok, dest);
         }
       }
       {
-        var tmp = value.Error;
-        if(tmp is object) {
+        var error = value.Error;
+        if(error is object) {
           ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
-          var tok = ProtoWriter.StartSubItem(tmp, dest);
-          Write(tmp, dest);
+          var tok = ProtoWriter.StartSubItem(error, dest);
+          Write(error, dest);
           ProtoWriter.EndSubItem(tok, dest);
         }
       }
@@ -177,8 +177,8 @@ using FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies;
             var tmp0 = ProtoReader.StartSubItem(source);
             var tmp1 = Read(__typed_Body, source);
             ProtoReader.EndSubItem(tmp0, source);
-            var tmp2 = tmp1;
-            if(tmp2 is object) value.Body = tmp2;
+            var body = tmp1;
+            if(body is object) value.Body = body;
             break;
           case 2:
             if(value is null) { value = (Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>)BclHelpers.GetUninitializedObject(typeof(Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>)); ProtoReader.NoteObject(value, source); }
@@ -186,8 +186,8 @@ using FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies;
             var tmp3 = ProtoReader.StartSubItem(source);
             var tmp4 = Read(__typed_Error, source);
             ProtoReader.EndSubItem(tmp3, source);
-            var tmp5 = tmp4;
-            if(tmp5 is object) value.Error = tmp5;
+            var error = tmp4;
+            if(error is object) value.Error = error;
             break;
           default:
             if(value is null) { value = (Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>)BclHelpers.GetUninitializedObject(typeof(Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>)); ProtoReader.NoteObject(value, source); }
@@ -215,11 +215,11 @@ using FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies;
         ProtoWriter.WriteInt32((int)__typed_Body, dest);
       }
       {
-        var tmp = value.Error;
-        if(tmp is object) {
+        var error = value.Error;
+        if(error is object) {
           ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
-          var tok = ProtoWriter.StartSubItem(tmp, dest);
-          Write(tmp, dest);
+          var tok = ProtoWriter.StartSubItem(error, dest);
+          Write(error, dest);
           ProtoWriter.EndSubItem(tok, dest);
         }
       }
@@ -248,8 +248,8 @@ using FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies;
             var tmp0 = ProtoReader.StartSubItem(source);
             var tmp1 = Read(__typed_Error, source);
             ProtoReader.EndSubItem(tmp0, source);
-            var tmp2 = tmp1;
-            if(tmp2 is object) value.Error = tmp2;
+            var error = tmp1;
+            if(error is object) value.Error = error;
             break;
           default:
             if(value is null) { value = (Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType>)BclHelpers.GetUninitializedObject(typeof(Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType>)); ProtoReader.NoteObject(value, source); }
@@ -267,20 +267,20 @@ using FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies;
     private static void Write(Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForEpicCommand> value, ProtoWriter dest)
     {
       {
-        var tmp = value.Body;
-        if(tmp is object) {
+        var body = value.Body;
+        if(body is object) {
           ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-          var tok = ProtoWriter.StartSubItem(tmp, dest);
-          Write(tmp, dest);
+          var tok = ProtoWriter.StartSubItem(body, dest);
+          Write(body, dest);
           ProtoWriter.EndSubItem(tok, dest);
         }
       }
       {
-        var tmp = value.Error;
-        if(tmp is object) {
+        var error = value.Error;
+        if(error is object) {
           ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
-          var tok = ProtoWriter.StartSubItem(tmp, dest);
-          Write(tmp, dest);
+          var tok = ProtoWriter.StartSubItem(error, dest);
+          Write(error, dest);
           ProtoWriter.EndSubItem(tok, dest);
         }
       }
@@ -301,8 +301,8 @@ using FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies;
             var tmp0 = ProtoReader.StartSubItem(source);
             var tmp1 = Read(__typed_Body, source);
             ProtoReader.EndSubItem(tmp0, source);
-            var tmp2 = tmp1;
-            if(tmp2 is object) value.Body = tmp2;
+            var body = tmp1;
+            if(body is object) value.Body = body;
             break;
           case 2:
             if(value is null) { value = (Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForEpicCommand>)BclHelpers.GetUninitializedObject(typeof(Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForEpicCommand>)); ProtoReader.NoteObject(value, source); }
@@ -310,8 +310,8 @@ using FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies;
             var tmp3 = ProtoReader.StartSubItem(source);
             var tmp4 = Read(__typed_Error, source);
             ProtoReader.EndSubItem(tmp3, source);
-            var tmp5 = tmp4;
-            if(tmp5 is object) value.Error = tmp5;
+            var error = tmp4;
+            if(error is object) value.Error = error;
             break;
           default:
             if(value is null) { value = (Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForEpicCommand>)BclHelpers.GetUninitializedObject(typeof(Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForEpicCommand>)); ProtoReader.NoteObject(value, source); }
@@ -329,20 +329,20 @@ using FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies;
     private static void Write(Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand> value, ProtoWriter dest)
     {
       {
-        var tmp = value.Body;
-        if(tmp is object) {
+        var body = value.Body;
+        if(body is object) {
           ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-          var tok = ProtoWriter.StartSubItem(tmp, dest);
-          Write(tmp, dest);
+          var tok = ProtoWriter.StartSubItem(body, dest);
+          Write(body, dest);
           ProtoWriter.EndSubItem(tok, dest);
         }
       }
       {
-        var tmp = value.Error;
-        if(tmp is object) {
+        var error = value.Error;
+        if(error is object) {
           ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
-          var tok = ProtoWriter.StartSubItem(tmp, dest);
-          Write(tmp, dest);
+          var tok = ProtoWriter.StartSubItem(error, dest);
+          Write(error, dest);
           ProtoWriter.EndSubItem(tok, dest);
         }
       }
@@ -363,8 +363,8 @@ using FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies;
             var tmp0 = ProtoReader.StartSubItem(source);
             var tmp1 = Read(__typed_Body, source);
             ProtoReader.EndSubItem(tmp0, source);
-            var tmp2 = tmp1;
-            if(tmp2 is object) value.Body = tmp2;
+            var body = tmp1;
+            if(body is object) value.Body = body;
             break;
           case 2:
             if(value is null) { value = (Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand>)BclHelpers.GetUninitializedObject(typeof(Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand>)); ProtoReader.NoteObject(value, source); }
@@ -372,8 +372,8 @@ using FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies;
             var tmp3 = ProtoReader.StartSubItem(source);
             var tmp4 = Read(__typed_Error, source);
             ProtoReader.EndSubItem(tmp3, source);
-            var tmp5 = tmp4;
-            if(tmp5 is object) value.Error = tmp5;
+            var error = tmp4;
+            if(error is object) value.Error = error;
             break;
           default:
             if(value is null) { value = (Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand>)BclHelpers.GetUninitializedObject(typeof(Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand>)); ProtoReader.NoteObject(value, source); }
@@ -391,20 +391,20 @@ using FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies;
     private static void Write(Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand> value, ProtoWriter dest)
     {
       {
-        var tmp = value.Body;
-        if(tmp is object) {
+        var body = value.Body;
+        if(body is object) {
           ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-          var tok = ProtoWriter.StartSubItem(tmp, dest);
-          Write(tmp, dest);
+          var tok = ProtoWriter.StartSubItem(body, dest);
+          Write(body, dest);
           ProtoWriter.EndSubItem(tok, dest);
         }
       }
       {
-        var tmp = value.Error;
-        if(tmp is object) {
+        var error = value.Error;
+        if(error is object) {
           ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
-          var tok = ProtoWriter.StartSubItem(tmp, dest);
-          Write(tmp, dest);
+          var tok = ProtoWriter.StartSubItem(error, dest);
+          Write(error, dest);
           ProtoWriter.EndSubItem(tok, dest);
         }
       }

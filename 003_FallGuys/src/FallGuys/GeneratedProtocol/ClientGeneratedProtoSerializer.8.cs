@@ -23,15 +23,15 @@ using System.Collections.Generic;
 				{
 					// The existing body is passed in so repeated field-1 occurrences merge into
 					// one body rather than replacing it.
-					var tmp = me.Body;
+					var body = me.Body;
 					var token = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-					var val = Read(tmp, reader);
+					var val = Read(body, reader);
 					global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
-					tmp = val;
+					body = val;
 					
 					// A null result would leave the prior body in place; the nested Read never
 					// returns null, so the body is always set once field 1 appears.
-					if (tmp != null) me.Body = tmp;
+					if (body != null) me.Body = body;
 				}
 				break;
 
@@ -134,8 +134,8 @@ using System.Collections.Generic;
 					global::ProtoBuf.ProtoReader.NoteObject(value, reader);
 				}
 				{
-					System.Collections.Generic.Dictionary<global::System.String, global::FallGuys.Player.Protocol.Client.Metrics.MetricUpdateDto> tmp = value.MetricUpdates;
-					tmp = tmp ?? new System.Collections.Generic.Dictionary<global::System.String, global::FallGuys.Player.Protocol.Client.Metrics.MetricUpdateDto>();
+					System.Collections.Generic.Dictionary<global::System.String, global::FallGuys.Player.Protocol.Client.Metrics.MetricUpdateDto> metricUpdates = value.MetricUpdates;
+					metricUpdates = metricUpdates ?? new System.Collections.Generic.Dictionary<global::System.String, global::FallGuys.Player.Protocol.Client.Metrics.MetricUpdateDto>();
 					do {
 						// Key starts as "" so an entry written without field 1 (empty or null key
 						// on write) still maps to a usable dictionary key.
@@ -168,9 +168,9 @@ using System.Collections.Generic;
 						global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
 						// Assigning by indexer means a repeated key on the wire overwrites the
 						// earlier entry instead of throwing; the last occurrence wins.
-						tmp[key] = val;
+						metricUpdates[key] = val;
 					} while (reader.TryReadFieldHeader(1));
-					if (tmp != null) value.MetricUpdates = tmp;
+					if (metricUpdates != null) value.MetricUpdates = metricUpdates;
 				}
 				break;
 				case 2:
@@ -180,9 +180,9 @@ using System.Collections.Generic;
 					global::ProtoBuf.ProtoReader.NoteObject(value, reader);
 				}
 				{
-					global::System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Metrics.MetricContextType> tmp = value.ContextTypes;
-					var oldTmp = tmp;
-					tmp = tmp ?? new System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Metrics.MetricContextType>();
+					global::System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Metrics.MetricContextType> contextTypes = value.ContextTypes;
+					var oldTmp = contextTypes;
+					contextTypes = contextTypes ?? new System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Metrics.MetricContextType>();
 					// Context types are accepted both as separate varints and as one packed
 					// length-delimited block, so either encoding from the sender decodes to the
 					// same list.
@@ -192,7 +192,7 @@ using System.Collections.Generic;
 						do {
 							// Values are cast without range checking, so an unknown number from
 							// the wire becomes an undefined enum value rather than an error.
-							tmp.Add((global::FallGuys.Player.Protocol.Client.Metrics.MetricContextType)reader.ReadInt32());
+							contextTypes.Add((global::FallGuys.Player.Protocol.Client.Metrics.MetricContextType)reader.ReadInt32());
 						} while (reader.TryReadFieldHeader(fieldNumber));
 					}
 					else 
@@ -200,13 +200,13 @@ using System.Collections.Generic;
 						var packedToken = global::ProtoBuf.ProtoReader.StartSubItem(reader);
 						while (global::ProtoBuf.ProtoReader.HasSubValue(global::ProtoBuf.WireType.Variant, reader))
 						{
-							tmp.Add((global::FallGuys.Player.Protocol.Client.Metrics.MetricContextType)reader.ReadInt32());
+							contextTypes.Add((global::FallGuys.Player.Protocol.Client.Metrics.MetricContextType)reader.ReadInt32());
 						}
 						global::ProtoBuf.ProtoReader.EndSubItem(packedToken, reader);
 					}
 					// The list is assigned back only when it was newly created here; an existing
 					// list was already filled in place, so reassigning would be redundant.
-					oldTmp = ReferenceEquals(oldTmp, tmp) ? null : tmp;
+					oldTmp = ReferenceEquals(oldTmp, contextTypes) ? null : contextTypes;
 					if (oldTmp != null) value.ContextTypes = oldTmp;
 				}
 				break;
@@ -217,9 +217,9 @@ using System.Collections.Generic;
 					global::ProtoBuf.ProtoReader.NoteObject(value, reader);
 				}
 				{
-					global::System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Metrics.MetricUpdateCollection> tmp = value.MetricUpdateCollections;
-					var oldTmp = tmp;
-					tmp = tmp ?? new System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Metrics.MetricUpdateCollection>();
+					global::System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Metrics.MetricUpdateCollection> metricUpdateCollections = value.MetricUpdateCollections;
+					var oldTmp = metricUpdateCollections;
+					metricUpdateCollections = metricUpdateCollections ?? new System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Metrics.MetricUpdateCollection>();
 					int fieldNumber = reader.FieldNumber;
 					do {
 						var token = global::ProtoBuf.ProtoReader.StartSubItem(reader);
@@ -227,9 +227,9 @@ using System.Collections.Generic;
 						// never share state with one another.
 						var item = Read((global::FallGuys.Player.Protocol.Client.Metrics.MetricUpdateCollection)null, reader);
 						global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
-						tmp.Add(item);
+						metricUpdateCollections.Add(item);
 					} while (reader.TryReadFieldHeader(fieldNumber));
-					oldTmp = ReferenceEquals(oldTmp, tmp) ? null : tmp;
+					oldTmp = ReferenceEquals(oldTmp, metricUpdateCollections) ? null : metricUpdateCollections;
 					if (oldTmp != null) value.MetricUpdateCollections = oldTmp;
 				}
 				break;
@@ -254,13 +254,13 @@ using System.Collections.Generic;
 		{
 			if (obj.GetType() != typeof(global::FallGuys.Player.Protocol.Client.Metrics.MetricUpdateDto)) ThrowUnexpectedSubtype(typeof(global::FallGuys.Player.Protocol.Client.Metrics.MetricUpdateDto), obj.GetType());
 			{
-				var val = obj.MetricId;	
+				var metricId = obj.MetricId;	
 				// A null MetricId is omitted, and on read it stays whatever the uninitialized
 				// object holds.
-				if (val != null)
+				if (metricId != null)
 				{
 					global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
-					global::ProtoBuf.ProtoWriter.WriteString(val, writer);
+					global::ProtoBuf.ProtoWriter.WriteString(metricId, writer);
 				}
 			}
 			{
@@ -309,10 +309,10 @@ using System.Collections.Generic;
 					global::ProtoBuf.ProtoReader.NoteObject(value, reader);
 				}
 				{
-					var tmp = reader.ReadString();
+					var metricId = reader.ReadString();
 					// ReadString gives a non-null string, so this guard keeps the existing value
 					// only if that ever changes.
-					if (tmp != null) value.MetricId = tmp;
+					if (metricId != null) value.MetricId = metricId;
 				}
 				break;
 				case 2:
@@ -322,8 +322,8 @@ using System.Collections.Generic;
 					global::ProtoBuf.ProtoReader.NoteObject(value, reader);
 				}
 				{
-					System.Collections.Generic.Dictionary<global::System.String, global::System.String> tmp = value.Dimensions;
-					tmp = tmp ?? new System.Collections.Generic.Dictionary<global::System.String, global::System.String>();
+					System.Collections.Generic.Dictionary<global::System.String, global::System.String> dimensions = value.Dimensions;
+					dimensions = dimensions ?? new System.Collections.Generic.Dictionary<global::System.String, global::System.String>();
 					do {
 						// Both key and value default to "" so an entry missing either field, as
 						// the writer produces for empty strings, still decodes to a complete pair.
@@ -348,9 +348,9 @@ using System.Collections.Generic;
 							break;
 						}
 						global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
-						tmp[key] = val;
+						dimensions[key] = val;
 					} while (reader.TryReadFieldHeader(2));
-					if (tmp != null) value.Dimensions = tmp;
+					if (dimensions != null) value.Dimensions = dimensions;
 				}
 				break;
 				case 3:
@@ -385,14 +385,14 @@ using System.Collections.Generic;
 		{
 			if (obj.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Metrics.LogMetricUpdateCommand>)) ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Metrics.LogMetricUpdateCommand>), obj.GetType());
 			{
-				var val = obj.Body;
+				var body = obj.Body;
 				// A null body writes nothing, and reading such a message gives an envelope whose
 				// body was never set.
-				if (val != null)
+				if (body != null)
 				{
 					global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
-					var token = global::ProtoBuf.ProtoWriter.StartSubItem(val, writer);
-					Write(val, writer);
+					var token = global::ProtoBuf.ProtoWriter.StartSubItem(body, writer);
+					Write(body, writer);
 					global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
 				}
 			}
@@ -412,13 +412,13 @@ using System.Collections.Generic;
 					global::ProtoBuf.ProtoReader.NoteObject(me, reader);
 				}
 				{
-					var tmp = me.Body;
+					var body = me.Body;
 					var token = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-					var val = Read(tmp, reader);
+					var val = Read(body, reader);
 					global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
-					tmp = val;
+					body = val;
 					
-					if (tmp != null) me.Body = tmp;
+					if (body != null) me.Body = body;
 				}
 				break;
 
@@ -459,11 +459,11 @@ using System.Collections.Generic;
 		{
 			if (obj.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Metrics.MetricContextType>)) ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Metrics.MetricContextType>), obj.GetType());
 			{
-				var val = obj.Body;
+				var body = obj.Body;
 				// The body is written even when it is 0, unlike reference bodies, which are
 				// skipped when null.
 				global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, writer);
-				global::ProtoBuf.ProtoWriter.WriteInt32((Int32)val, writer);
+				global::ProtoBuf.ProtoWriter.WriteInt32((Int32)body, writer);
 			}
 		}
 		
@@ -481,10 +481,10 @@ using System.Collections.Generic;
 					global::ProtoBuf.ProtoReader.NoteObject(me, reader);
 				}
 				{
-					var tmp = (global::FallGuys.Player.Protocol.Client.Metrics.MetricContextType)reader.ReadInt32();
+					var body = (global::FallGuys.Player.Protocol.Client.Metrics.MetricContextType)reader.ReadInt32();
 					// Unlike reference bodies, an enum body is assigned unconditionally; the last
 					// field-1 value wins.
-					me.Body = tmp;
+					me.Body = body;
 				}
 				break;
 

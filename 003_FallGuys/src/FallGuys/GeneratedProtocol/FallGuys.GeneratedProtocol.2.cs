@@ -39,12 +39,12 @@
                             // stops early still leaves the reader at the next field of this
                             // envelope.
                             var token = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-                            var tmp = Read(initial.Body, reader);
+                            var body = Read(initial.Body, reader);
                             global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
                             // The current body is passed in so a repeated field 1 merges into it.
                             // The null check keeps an existing body in place if the nested read
                             // returns nothing.
-                            if (tmp is object) initial.Body = tmp;
+                            if (body is object) initial.Body = body;
                         }
                         continue;
                     case 2:
@@ -52,9 +52,9 @@
                             var token = global::ProtoBuf.ProtoReader.StartSubItem(reader);
                             // The error follows the same merge rule as the body. Nothing here
                             // stops a message from filling both Body and Error.
-                            var tmp = Read(initial.Error, reader);
+                            var error = Read(initial.Error, reader);
                             global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                            if (tmp is object) initial.Error = tmp;
+                            if (error is object) initial.Error = error;
                         }
                         continue;
                     default:
@@ -83,8 +83,8 @@
         /// </summary>
         private static void Write(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.ShowSelector.GetActiveShowsQuery> obj, global::ProtoBuf.ProtoWriter writer)
         {
-            var tmp0 = obj.Body;
-            if (tmp0 is object)
+            var body = obj.Body;
+            if (body is object)
             {
                 // The header must go out before StartSubItem, and the field number must match case
                 // 1 in the matching Read. If the numbers change on only one side, the reader skips
@@ -93,16 +93,16 @@
                 // StartSubItem is given the object so the writer can follow the nested message.
                 // EndSubItem then completes the sub-item's length prefix, so both calls must
                 // always run as a pair.
-                var token = global::ProtoBuf.ProtoWriter.StartSubItem(tmp0, writer);
-                Write(tmp0, writer);
+                var token = global::ProtoBuf.ProtoWriter.StartSubItem(body, writer);
+                Write(body, writer);
                 global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
             }
-            var tmp1 = obj.Error;
-            if (tmp1 is object)
+            var error = obj.Error;
+            if (error is object)
             {
                 global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.String, writer);
-                var token = global::ProtoBuf.ProtoWriter.StartSubItem(tmp1, writer);
-                Write(tmp1, writer);
+                var token = global::ProtoBuf.ProtoWriter.StartSubItem(error, writer);
+                Write(error, writer);
                 global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
             }
         }
@@ -127,17 +127,17 @@
                     case 1:
                         {
                             var token = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-                            var tmp = Read(initial.Body, reader);
+                            var body = Read(initial.Body, reader);
                             global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                            if (tmp is object) initial.Body = tmp;
+                            if (body is object) initial.Body = body;
                         }
                         continue;
                     case 2:
                         {
                             var token = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-                            var tmp = Read(initial.Error, reader);
+                            var error = Read(initial.Error, reader);
                             global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                            if (tmp is object) initial.Error = tmp;
+                            if (error is object) initial.Error = error;
                         }
                         continue;
                     default:
@@ -160,20 +160,20 @@
         /// </summary>
         private static void Write(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.ShowSelector.ShowDto> obj, global::ProtoBuf.ProtoWriter writer)
         {
-            var tmp0 = obj.Body;
-            if (tmp0 is object)
+            var body = obj.Body;
+            if (body is object)
             {
                 global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
-                var token = global::ProtoBuf.ProtoWriter.StartSubItem(tmp0, writer);
-                Write(tmp0, writer);
+                var token = global::ProtoBuf.ProtoWriter.StartSubItem(body, writer);
+                Write(body, writer);
                 global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
             }
-            var tmp1 = obj.Error;
-            if (tmp1 is object)
+            var error = obj.Error;
+            if (error is object)
             {
                 global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.String, writer);
-                var token = global::ProtoBuf.ProtoWriter.StartSubItem(tmp1, writer);
-                Write(tmp1, writer);
+                var token = global::ProtoBuf.ProtoWriter.StartSubItem(error, writer);
+                Write(error, writer);
                 global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
             }
         }
@@ -196,17 +196,17 @@
                     case 1:
                         {
                             var token = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-                            var tmp = Read(initial.Body, reader);
+                            var body = Read(initial.Body, reader);
                             global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                            if (tmp is object) initial.Body = tmp;
+                            if (body is object) initial.Body = body;
                         }
                         continue;
                     case 2:
                         {
                             var token = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-                            var tmp = Read(initial.Error, reader);
+                            var error = Read(initial.Error, reader);
                             global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                            if (tmp is object) initial.Error = tmp;
+                            if (error is object) initial.Error = error;
                         }
                         continue;
                     default:
@@ -228,20 +228,20 @@
         /// </summary>
         private static void Write(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Settings.ConfigureSettingsCommand> obj, global::ProtoBuf.ProtoWriter writer)
         {
-            var tmp0 = obj.Body;
-            if (tmp0 is object)
+            var body = obj.Body;
+            if (body is object)
             {
                 global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
-                var token = global::ProtoBuf.ProtoWriter.StartSubItem(tmp0, writer);
-                Write(tmp0, writer);
+                var token = global::ProtoBuf.ProtoWriter.StartSubItem(body, writer);
+                Write(body, writer);
                 global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
             }
-            var tmp1 = obj.Error;
-            if (tmp1 is object)
+            var error = obj.Error;
+            if (error is object)
             {
                 global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.String, writer);
-                var token = global::ProtoBuf.ProtoWriter.StartSubItem(tmp1, writer);
-                Write(tmp1, writer);
+                var token = global::ProtoBuf.ProtoWriter.StartSubItem(error, writer);
+                Write(error, writer);
                 global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
             }
         }
@@ -264,17 +264,17 @@
                     case 1:
                         {
                             var token = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-                            var tmp = Read(initial.Body, reader);
+                            var body = Read(initial.Body, reader);
                             global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                            if (tmp is object) initial.Body = tmp;
+                            if (body is object) initial.Body = body;
                         }
                         continue;
                     case 2:
                         {
                             var token = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-                            var tmp = Read(initial.Error, reader);
+                            var error = Read(initial.Error, reader);
                             global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                            if (tmp is object) initial.Error = tmp;
+                            if (error is object) initial.Error = error;
                         }
                         continue;
                     default:
@@ -296,20 +296,20 @@
         /// </summary>
         private static void Write(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Settings.DeleteSettingsCommand> obj, global::ProtoBuf.ProtoWriter writer)
         {
-            var tmp0 = obj.Body;
-            if (tmp0 is object)
+            var body = obj.Body;
+            if (body is object)
             {
                 global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
-                var token = global::ProtoBuf.ProtoWriter.StartSubItem(tmp0, writer);
-                Write(tmp0, writer);
+                var token = global::ProtoBuf.ProtoWriter.StartSubItem(body, writer);
+                Write(body, writer);
                 global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
             }
-            var tmp1 = obj.Error;
-            if (tmp1 is object)
+            var error = obj.Error;
+            if (error is object)
             {
                 global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.String, writer);
-                var token = global::ProtoBuf.ProtoWriter.StartSubItem(tmp1, writer);
-                Write(tmp1, writer);
+                var token = global::ProtoBuf.ProtoWriter.StartSubItem(error, writer);
+                Write(error, writer);
                 global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
             }
         }
@@ -331,17 +331,17 @@
                     case 1:
                         {
                             var token = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-                            var tmp = Read(initial.Body, reader);
+                            var body = Read(initial.Body, reader);
                             global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                            if (tmp is object) initial.Body = tmp;
+                            if (body is object) initial.Body = body;
                         }
                         continue;
                     case 2:
                         {
                             var token = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-                            var tmp = Read(initial.Error, reader);
+                            var error = Read(initial.Error, reader);
                             global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                            if (tmp is object) initial.Error = tmp;
+                            if (error is object) initial.Error = error;
                         }
                         continue;
                     default:
@@ -363,20 +363,20 @@
         /// </summary>
         private static void Write(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Settings.GetAllSettingsQuery> obj, global::ProtoBuf.ProtoWriter writer)
         {
-            var tmp0 = obj.Body;
-            if (tmp0 is object)
+            var body = obj.Body;
+            if (body is object)
             {
                 global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
-                var token = global::ProtoBuf.ProtoWriter.StartSubItem(tmp0, writer);
-                Write(tmp0, writer);
+                var token = global::ProtoBuf.ProtoWriter.StartSubItem(body, writer);
+                Write(body, writer);
                 global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
             }
-            var tmp1 = obj.Error;
-            if (tmp1 is object)
+            var error = obj.Error;
+            if (error is object)
             {
                 global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.String, writer);
-                var token = global::ProtoBuf.ProtoWriter.StartSubItem(tmp1, writer);
-                Write(tmp1, writer);
+                var token = global::ProtoBuf.ProtoWriter.StartSubItem(error, writer);
+                Write(error, writer);
                 global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
             }
         }
@@ -399,17 +399,17 @@
                     case 1:
                         {
                             var token = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-                            var tmp = Read(initial.Body, reader);
+                            var body = Read(initial.Body, reader);
                             global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                            if (tmp is object) initial.Body = tmp;
+                            if (body is object) initial.Body = body;
                         }
                         continue;
                     case 2:
                         {
                             var token = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-                            var tmp = Read(initial.Error, reader);
+                            var error = Read(initial.Error, reader);
                             global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                            if (tmp is object) initial.Error = tmp;
+                            if (error is object) initial.Error = error;
                         }
                         continue;
                     default:
@@ -431,20 +431,20 @@
         /// </summary>
         private static void Write(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Settings.SettingsDto> obj, global::ProtoBuf.ProtoWriter writer)
         {
-            var tmp0 = obj.Body;
-            if (tmp0 is object)
+            var body = obj.Body;
+            if (body is object)
             {
                 global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
-                var token = global::ProtoBuf.ProtoWriter.StartSubItem(tmp0, writer);
-                Write(tmp0, writer);
+                var token = global::ProtoBuf.ProtoWriter.StartSubItem(body, writer);
+                Write(body, writer);
                 global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
             }
-            var tmp1 = obj.Error;
-            if (tmp1 is object)
+            var error = obj.Error;
+            if (error is object)
             {
                 global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.String, writer);
-                var token = global::ProtoBuf.ProtoWriter.StartSubItem(tmp1, writer);
-                Write(tmp1, writer);
+                var token = global::ProtoBuf.ProtoWriter.StartSubItem(error, writer);
+                Write(error, writer);
                 global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
             }
         }
@@ -469,17 +469,17 @@
                             var token = global::ProtoBuf.ProtoReader.StartSubItem(reader);
                             // A null Body starts a new SettingsDto read. A non-null Body receives
                             // the new data merged into it.
-                            var tmp = Read(initial.Body, reader);
+                            var body = Read(initial.Body, reader);
                             global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                            if (tmp is object) initial.Body = tmp;
+                            if (body is object) initial.Body = body;
                         }
                         continue;
                     case 2:
                         {
                             var token = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-                            var tmp = Read(initial.Error, reader);
+                            var error = Read(initial.Error, reader);
                             global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                            if (tmp is object) initial.Error = tmp;
+                            if (error is object) initial.Error = error;
                         }
                         continue;
                     default:

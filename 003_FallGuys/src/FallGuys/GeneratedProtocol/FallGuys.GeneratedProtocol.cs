@@ -14,7 +14,7 @@ using ProtoBuf.Meta;
 			// defaults and any constructor-set values are absent. NoteObject registers it with the
 			// reader before its children are read.
 			if(__instance == null) { var tmp = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkClaimRewardsCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkClaimRewardsCommand>)); ProtoBuf.ProtoReader.NoteObject(tmp, reader); __instance = tmp; }
-			{ var tmp = __instance.Body; var tokenProto2 = ProtoBuf.ProtoReader.StartSubItem(reader); tmp = Read(tmp, reader); ProtoBuf.ProtoReader.EndSubItem(tokenProto2, reader); if (tmp != null) __instance.Body = tmp; }
+			{ var body = __instance.Body; var tokenProto2 = ProtoBuf.ProtoReader.StartSubItem(reader); body = Read(body, reader); ProtoBuf.ProtoReader.EndSubItem(tokenProto2, reader); if (body != null) __instance.Body = body; }
 			continue;
 		default:
 			// Unknown fields still force creation of the instance and are then discarded, so they
@@ -34,12 +34,12 @@ using ProtoBuf.Meta;
 		// Only the exact type is accepted. A derived type throws instead of being written as its
 		// base, because subtype fields would otherwise be lost silently.
 		if(obj.GetType() != typeof(FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult)) TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult), obj.GetType());
-		var tmp = obj.ClaimedRewards;
-		if(tmp != null)
+		var claimedRewards = obj.ClaimedRewards;
+		if(claimedRewards != null)
 		{
 			// Every item becomes its own field-1 record, so an empty dictionary writes nothing.
 			// The reader then leaves ClaimedRewards unassigned rather than empty.
-			foreach(var tmpItem in tmp)
+			foreach(var tmpItem in claimedRewards)
 			{
 				ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
 				// Each dictionary entry is its own length-delimited sub-message holding key 1 and
@@ -67,10 +67,10 @@ using ProtoBuf.Meta;
 				ProtoBuf.ProtoWriter.EndSubItem(tokenProto3, writer);
 			}
 		}
-		var tmp2 = obj.UnclaimedRewards;
-		if(tmp2 != null)
+		var unclaimedRewards = obj.UnclaimedRewards;
+		if(unclaimedRewards != null)
 		{
-			foreach(var tmpItem in tmp2)
+			foreach(var tmpItem in unclaimedRewards)
 			{
 				// The list elements go through as repeated field 2, one sub-message each. A null
 				// or empty list produces no field 2 at all.
@@ -80,10 +80,10 @@ using ProtoBuf.Meta;
 				ProtoBuf.ProtoWriter.EndSubItem(tokenProto3, writer);
 			}
 		}
-		var tmp3 = obj.UnclaimedChoiceRewards;
-		if(tmp3 != null)
+		var unclaimedChoiceRewards = obj.UnclaimedChoiceRewards;
+		if(unclaimedChoiceRewards != null)
 		{
-			foreach(var tmpItem in tmp3)
+			foreach(var tmpItem in unclaimedChoiceRewards)
 			{
 				ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.String, writer);
 				var tokenProto3 = ProtoBuf.ProtoWriter.StartSubItem(tmpItem, writer);
@@ -185,10 +185,10 @@ using ProtoBuf.Meta;
 	static void Write(FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto obj, ProtoBuf.ProtoWriter writer)
 	{
 		if(obj.GetType() != typeof(FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto)) TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto), obj.GetType());
-		var tmp = obj.ItemsGained;
-		if(tmp != null)
+		var itemsGained = obj.ItemsGained;
+		if(itemsGained != null)
 		{
-			foreach(var tmpItem in tmp)
+			foreach(var tmpItem in itemsGained)
 			{
 				ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
 				var tokenProto3 = ProtoBuf.ProtoWriter.StartSubItem(tmpItem, writer);
@@ -196,10 +196,10 @@ using ProtoBuf.Meta;
 				ProtoBuf.ProtoWriter.EndSubItem(tokenProto3, writer);
 			}
 		}
-		var tmp2 = obj.ItemsLost;
-		if(tmp2 != null)
+		var itemsLost = obj.ItemsLost;
+		if(itemsLost != null)
 		{
-			foreach(var tmpItem in tmp2)
+			foreach(var tmpItem in itemsLost)
 			{
 				ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
 				var tokenProto3 = ProtoBuf.ProtoWriter.StartSubItem(tmpItem, writer);
@@ -262,14 +262,14 @@ using ProtoBuf.Meta;
 	static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult> obj, ProtoBuf.ProtoWriter writer)
 	{
 		if(obj.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult>)) TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult>), obj.GetType());
-		var tmp = obj.Body;
+		var body = obj.Body;
 		// A null Body writes an empty message. Reading that back gives a Message whose Body is
 		// unset.
-		if(tmp != null)
+		if(body != null)
 		{
 			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
-			var tokenProto2 = ProtoBuf.ProtoWriter.StartSubItem(tmp, writer);
-			Write(tmp, writer);
+			var tokenProto2 = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
+			Write(body, writer);
 			ProtoBuf.ProtoWriter.EndSubItem(tokenProto2, writer);
 		}
 	}
@@ -281,7 +281,7 @@ using ProtoBuf.Meta;
 		{
 		case 1: // Body:FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult
 			if(__instance == null) { var tmp = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult>)); ProtoBuf.ProtoReader.NoteObject(tmp, reader); __instance = tmp; }
-			{ var tmp = __instance.Body; var tokenProto2 = ProtoBuf.ProtoReader.StartSubItem(reader); tmp = Read(tmp, reader); ProtoBuf.ProtoReader.EndSubItem(tokenProto2, reader); if (tmp != null) __instance.Body = tmp; }
+			{ var body = __instance.Body; var tokenProto2 = ProtoBuf.ProtoReader.StartSubItem(reader); body = Read(body, reader); ProtoBuf.ProtoReader.EndSubItem(tokenProto2, reader); if (body != null) __instance.Body = body; }
 			continue;
 		default:
 			if(__instance == null) { var tmp = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult>)); ProtoBuf.ProtoReader.NoteObject(tmp, reader); __instance = tmp; }
@@ -295,10 +295,10 @@ using ProtoBuf.Meta;
 	static void Write(FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto obj, ProtoBuf.ProtoWriter writer)
 	{
 		if(obj.GetType() != typeof(FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto)) TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto), obj.GetType());
-		var tmp = obj.ClaimedRewards;
-		if(tmp != null)
+		var claimedRewards = obj.ClaimedRewards;
+		if(claimedRewards != null)
 		{
-			foreach(var tmpItem in tmp)
+			foreach(var tmpItem in claimedRewards)
 			{
 				ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
 				var tokenProto3 = ProtoBuf.ProtoWriter.StartSubItem(null, writer);
@@ -321,14 +321,14 @@ using ProtoBuf.Meta;
 				ProtoBuf.ProtoWriter.EndSubItem(tokenProto3, writer);
 			}
 		}
-		var tmp2 = obj.UnclaimedRewards;
-		if(tmp2 != null)
+		var unclaimedRewards = obj.UnclaimedRewards;
+		if(unclaimedRewards != null)
 		{
 			// Field 2 here is one UnclaimedRewardsDto sub-message, not a repeated list as in
 			// BulkRewardClaimResult. The same number carries a different shape in each type.
 			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
-			var tokenProto2 = ProtoBuf.ProtoWriter.StartSubItem(tmp2, writer);
-			Write(tmp2, writer);
+			var tokenProto2 = ProtoBuf.ProtoWriter.StartSubItem(unclaimedRewards, writer);
+			Write(unclaimedRewards, writer);
 			ProtoBuf.ProtoWriter.EndSubItem(tokenProto2, writer);
 		}
 	}
@@ -370,7 +370,7 @@ using ProtoBuf.Meta;
 			continue;
 		case 2: // UnclaimedRewards:FallGuys.Player.Protocol.Client.Rewards.UnclaimedRewardsDto
 			if(__instance == null) { var tmp = (FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto)); ProtoBuf.ProtoReader.NoteObject(tmp, reader); __instance = tmp; }
-			{ var tmp = __instance.UnclaimedRewards; var tokenProto2 = ProtoBuf.ProtoReader.StartSubItem(reader); tmp = Read(tmp, reader); ProtoBuf.ProtoReader.EndSubItem(tokenProto2, reader); if (tmp != null) __instance.UnclaimedRewards = tmp; }
+			{ var unclaimedRewards = __instance.UnclaimedRewards; var tokenProto2 = ProtoBuf.ProtoReader.StartSubItem(reader); unclaimedRewards = Read(unclaimedRewards, reader); ProtoBuf.ProtoReader.EndSubItem(tokenProto2, reader); if (unclaimedRewards != null) __instance.UnclaimedRewards = unclaimedRewards; }
 			continue;
 		default:
 			if(__instance == null) { var tmp = (FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto)); ProtoBuf.ProtoReader.NoteObject(tmp, reader); __instance = tmp; }
@@ -384,12 +384,12 @@ using ProtoBuf.Meta;
 	static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto> obj, ProtoBuf.ProtoWriter writer)
 	{
 		if(obj.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto>)) TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto>), obj.GetType());
-		var tmp = obj.Body;
-		if(tmp != null)
+		var body = obj.Body;
+		if(body != null)
 		{
 			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
-			var tokenProto2 = ProtoBuf.ProtoWriter.StartSubItem(tmp, writer);
-			Write(tmp, writer);
+			var tokenProto2 = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
+			Write(body, writer);
 			ProtoBuf.ProtoWriter.EndSubItem(tokenProto2, writer);
 		}
 	}

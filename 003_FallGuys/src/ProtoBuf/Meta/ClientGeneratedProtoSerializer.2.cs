@@ -174,10 +174,10 @@ using FallGuys.Lobby.Protocol.Client.Matchmaking;
 				switch(field)
 				{
 					case 1:
-						string text = source.ReadString();
-						if(text != null)
+						string lobbyId = source.ReadString();
+						if(lobbyId != null)
 						{
-							value.LobbyId = text;
+							value.LobbyId = lobbyId;
 						}
 						break;
 					case 2:
@@ -263,16 +263,16 @@ using FallGuys.Lobby.Protocol.Client.Matchmaking;
 			{
 				TypeModel.ThrowUnexpectedSubtype(typeof(ShowsSelectedNotificationDto), value.GetType());
 			}
-			string val1 = value.LobbyId;
-			if(val1 != null)
+			string lobbyId = value.LobbyId;
+			if(lobbyId != null)
 			{
 				ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-				ProtoWriter.WriteString(val1, dest);
+				ProtoWriter.WriteString(lobbyId, dest);
 			}
-			List<string> val2 = value.ShowIds;
-			if(val2 != null)
+			List<string> showIds = value.ShowIds;
+			if(showIds != null)
 			{
-				List<string> list = val2;
+				List<string> list = showIds;
 				// Each show id is written as its own field 2 entry. An empty list and a null list
 				// both write nothing, and the two cannot be told apart when read back.
 				foreach(string item in list)
@@ -283,32 +283,32 @@ using FallGuys.Lobby.Protocol.Client.Matchmaking;
 			}
 			ProtoWriter.WriteFieldHeader(3, WireType.Variant, dest);
 			ProtoWriter.WriteInt32(value.NotificationId, dest);
-			string val4 = value.ShowId;
-			if(val4 != null)
+			string showId = value.ShowId;
+			if(showId != null)
 			{
 				ProtoWriter.WriteFieldHeader(4, WireType.String, dest);
-				ProtoWriter.WriteString(val4, dest);
+				ProtoWriter.WriteString(showId, dest);
 			}
 			// The enum is sent as its underlying int and always written, so the default value
 			// travels as 0.
 			ProtoWriter.WriteFieldHeader(5, WireType.Variant, dest);
 			ProtoWriter.WriteInt32((int)value.LobbyType, dest);
-			PrivateLobbyConfigDto val6 = value.PrivateLobbyConfig;
-			if(val6 != null)
+			PrivateLobbyConfigDto privateLobbyConfig = value.PrivateLobbyConfig;
+			if(privateLobbyConfig != null)
 			{
 				// Optional config blocks are written only when set. Both may appear, and this
 				// method does not enforce exclusivity.
 				ProtoWriter.WriteFieldHeader(6, WireType.String, dest);
-				SubItemToken token = ProtoWriter.StartSubItem(val6, dest);
-				Write(val6, dest);
+				SubItemToken token = ProtoWriter.StartSubItem(privateLobbyConfig, dest);
+				Write(privateLobbyConfig, dest);
 				ProtoWriter.EndSubItem(token, dest);
 			}
-			DebugLobbyConfigDto val7 = value.DebugLobbyConfig;
-			if(val7 != null)
+			DebugLobbyConfigDto debugLobbyConfig = value.DebugLobbyConfig;
+			if(debugLobbyConfig != null)
 			{
 				ProtoWriter.WriteFieldHeader(7, WireType.String, dest);
-				SubItemToken token4 = ProtoWriter.StartSubItem(val7, dest);
-				Write(val7, dest);
+				SubItemToken token4 = ProtoWriter.StartSubItem(debugLobbyConfig, dest);
+				Write(debugLobbyConfig, dest);
 				ProtoWriter.EndSubItem(token4, dest);
 			}
 		}

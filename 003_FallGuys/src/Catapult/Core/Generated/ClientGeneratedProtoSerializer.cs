@@ -34,12 +34,12 @@ using ClientProtocol = FallGuys.Gateway.Protocol.Client;
 						// The existing Body is passed in so the nested read can merge into it
 						// instead of replacing it. A Body field that appears twice in the stream
 						// therefore merges its contents.
-						var tmp = input.Body;
+						var body = input.Body;
 						// StartSubItem and EndSubItem have to stay paired around the nested read.
 						// Without them the nested reader would run past the length-prefixed
 						// sub-message into the outer fields.
 						var sub = ProtoReader.StartSubItem(reader);
-						var tmp2 = Read( tmp, reader );
+						var tmp2 = Read( body, reader );
 						ProtoReader.EndSubItem(sub, reader);
 						var val = tmp2;
 						// The result is only assigned when the nested read returns something, so a
@@ -59,9 +59,9 @@ using ClientProtocol = FallGuys.Gateway.Protocol.Client;
 						}
 						// Error is read the same way as Body. Nothing here stops both fields from
 						// being present, and if they are, both are kept.
-						var tmp = input.Error;
+						var error = input.Error;
 						var sub = ProtoReader.StartSubItem(reader);
-						var tmp2 = Read( tmp, reader );
+						var tmp2 = Read( error, reader );
 						ProtoReader.EndSubItem(sub, reader);
 						var val = tmp2;
 						if(val != null)
@@ -102,23 +102,23 @@ using ClientProtocol = FallGuys.Gateway.Protocol.Client;
 			SubItemToken writerSubItemToken;
 			if(input.Body!=null)
 			{
-				var tmp = input.Body;
+				var body = input.Body;
 				// The header has to be written before StartSubItem, because the sub-item's length
 				// prefix belongs to this field. WireType.String here means length-delimited, not
 				// text.
 				ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-				writerSubItemToken = ProtoWriter.StartSubItem(tmp, writer);
+				writerSubItemToken = ProtoWriter.StartSubItem(body, writer);
 				// Overload resolution picks the Write for the Body's static type, so the nested
 				// encoding follows that type's own serializer.
-				Write(tmp, writer);
+				Write(body, writer);
 				ProtoWriter.EndSubItem(writerSubItemToken, writer);
 			}
 			if(input.Error!=null)
 			{
-				var tmp = input.Error;
+				var error = input.Error;
 				ProtoWriter.WriteFieldHeader(2, WireType.String, writer);
-				writerSubItemToken = ProtoWriter.StartSubItem(tmp, writer);
-				Write(tmp, writer);
+				writerSubItemToken = ProtoWriter.StartSubItem(error, writer);
+				Write(error, writer);
 				ProtoWriter.EndSubItem(writerSubItemToken, writer);
 			}
 		}
@@ -140,9 +140,9 @@ using ClientProtocol = FallGuys.Gateway.Protocol.Client;
 							input = (Result<CheckSteamDlcCommand>)BclHelpers.GetUninitializedObject(typeof(Result<CheckSteamDlcCommand>));
 							ProtoReader.NoteObject(input, reader);
 						}
-						var tmp = input.Body;
+						var body = input.Body;
 						var sub = ProtoReader.StartSubItem(reader);
-						var tmp2 = Read( tmp, reader );
+						var tmp2 = Read( body, reader );
 						ProtoReader.EndSubItem(sub, reader);
 						var val = tmp2;
 						if(val != null)
@@ -158,9 +158,9 @@ using ClientProtocol = FallGuys.Gateway.Protocol.Client;
 							input = (Result<CheckSteamDlcCommand>)BclHelpers.GetUninitializedObject(typeof(Result<CheckSteamDlcCommand>));
 							ProtoReader.NoteObject(input, reader);
 						}
-						var tmp = input.Error;
+						var error = input.Error;
 						var sub = ProtoReader.StartSubItem(reader);
-						var tmp2 = Read( tmp, reader );
+						var tmp2 = Read( error, reader );
 						ProtoReader.EndSubItem(sub, reader);
 						var val = tmp2;
 						if(val != null)
@@ -195,18 +195,18 @@ using ClientProtocol = FallGuys.Gateway.Protocol.Client;
 			SubItemToken writerSubItemToken;
 			if(input.Body!=null)
 			{
-				var tmp = input.Body;
+				var body = input.Body;
 				ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-				writerSubItemToken = ProtoWriter.StartSubItem(tmp, writer);
-				Write(tmp, writer);
+				writerSubItemToken = ProtoWriter.StartSubItem(body, writer);
+				Write(body, writer);
 				ProtoWriter.EndSubItem(writerSubItemToken, writer);
 			}
 			if(input.Error!=null)
 			{
-				var tmp = input.Error;
+				var error = input.Error;
 				ProtoWriter.WriteFieldHeader(2, WireType.String, writer);
-				writerSubItemToken = ProtoWriter.StartSubItem(tmp, writer);
-				Write(tmp, writer);
+				writerSubItemToken = ProtoWriter.StartSubItem(error, writer);
+				Write(error, writer);
 				ProtoWriter.EndSubItem(writerSubItemToken, writer);
 			}
 		}
@@ -228,9 +228,9 @@ using ClientProtocol = FallGuys.Gateway.Protocol.Client;
 							input = (Result<InitSteamTransactionCommand>)BclHelpers.GetUninitializedObject(typeof(Result<InitSteamTransactionCommand>));
 							ProtoReader.NoteObject(input, reader);
 						}
-						var tmp = input.Body;
+						var body = input.Body;
 						var sub = ProtoReader.StartSubItem(reader);
-						var tmp2 = Read( tmp, reader );
+						var tmp2 = Read( body, reader );
 						ProtoReader.EndSubItem(sub, reader);
 						var val = tmp2;
 						if(val != null)
@@ -246,9 +246,9 @@ using ClientProtocol = FallGuys.Gateway.Protocol.Client;
 							input = (Result<InitSteamTransactionCommand>)BclHelpers.GetUninitializedObject(typeof(Result<InitSteamTransactionCommand>));
 							ProtoReader.NoteObject(input, reader);
 						}
-						var tmp = input.Error;
+						var error = input.Error;
 						var sub = ProtoReader.StartSubItem(reader);
-						var tmp2 = Read( tmp, reader );
+						var tmp2 = Read( error, reader );
 						ProtoReader.EndSubItem(sub, reader);
 						var val = tmp2;
 						if(val != null)
@@ -282,18 +282,18 @@ using ClientProtocol = FallGuys.Gateway.Protocol.Client;
 			SubItemToken writerSubItemToken;
 			if(input.Body!=null)
 			{
-				var tmp = input.Body;
+				var body = input.Body;
 				ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-				writerSubItemToken = ProtoWriter.StartSubItem(tmp, writer);
-				Write(tmp, writer);
+				writerSubItemToken = ProtoWriter.StartSubItem(body, writer);
+				Write(body, writer);
 				ProtoWriter.EndSubItem(writerSubItemToken, writer);
 			}
 			if(input.Error!=null)
 			{
-				var tmp = input.Error;
+				var error = input.Error;
 				ProtoWriter.WriteFieldHeader(2, WireType.String, writer);
-				writerSubItemToken = ProtoWriter.StartSubItem(tmp, writer);
-				Write(tmp, writer);
+				writerSubItemToken = ProtoWriter.StartSubItem(error, writer);
+				Write(error, writer);
 				ProtoWriter.EndSubItem(writerSubItemToken, writer);
 			}
 		}
@@ -315,9 +315,9 @@ using ClientProtocol = FallGuys.Gateway.Protocol.Client;
 							input = (Result<ItemPaymentLine>)BclHelpers.GetUninitializedObject(typeof(Result<ItemPaymentLine>));
 							ProtoReader.NoteObject(input, reader);
 						}
-						var tmp = input.Body;
+						var body = input.Body;
 						var sub = ProtoReader.StartSubItem(reader);
-						var tmp2 = Read( tmp, reader );
+						var tmp2 = Read( body, reader );
 						ProtoReader.EndSubItem(sub, reader);
 						var val = tmp2;
 						if(val != null)
@@ -333,9 +333,9 @@ using ClientProtocol = FallGuys.Gateway.Protocol.Client;
 							input = (Result<ItemPaymentLine>)BclHelpers.GetUninitializedObject(typeof(Result<ItemPaymentLine>));
 							ProtoReader.NoteObject(input, reader);
 						}
-						var tmp = input.Error;
+						var error = input.Error;
 						var sub = ProtoReader.StartSubItem(reader);
-						var tmp2 = Read( tmp, reader );
+						var tmp2 = Read( error, reader );
 						ProtoReader.EndSubItem(sub, reader);
 						var val = tmp2;
 						if(val != null)
@@ -370,20 +370,20 @@ using ClientProtocol = FallGuys.Gateway.Protocol.Client;
 			SubItemToken writerSubItemToken;
 			if(input.Body!=null)
 			{
-				var tmp = input.Body;
+				var body = input.Body;
 				ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-				writerSubItemToken = ProtoWriter.StartSubItem(tmp, writer);
+				writerSubItemToken = ProtoWriter.StartSubItem(body, writer);
 				// The cast to PaymentOption routes the value to the base serializer, which is
 				// expected to write the concrete subtype data.
-				Write((PaymentOption)tmp, writer);
+				Write((PaymentOption)body, writer);
 				ProtoWriter.EndSubItem(writerSubItemToken, writer);
 			}
 			if(input.Error!=null)
 			{
-				var tmp = input.Error;
+				var error = input.Error;
 				ProtoWriter.WriteFieldHeader(2, WireType.String, writer);
-				writerSubItemToken = ProtoWriter.StartSubItem(tmp, writer);
-				Write(tmp, writer);
+				writerSubItemToken = ProtoWriter.StartSubItem(error, writer);
+				Write(error, writer);
 				ProtoWriter.EndSubItem(writerSubItemToken, writer);
 			}
 		}
@@ -401,12 +401,12 @@ using ClientProtocol = FallGuys.Gateway.Protocol.Client;
 							input = (Result<ItemPaymentOption>)BclHelpers.GetUninitializedObject(typeof(Result<ItemPaymentOption>));
 							ProtoReader.NoteObject(input, reader);
 						}
-						var tmp = input.Body;
+						var body = input.Body;
 						var sub = ProtoReader.StartSubItem(reader);
 						// Reads through the PaymentOption reader and casts the result back. If the
 						// stream holds a different PaymentOption subtype, this cast throws
 						// InvalidCastException.
-						var tmp2 = (ItemPaymentOption)Read( (PaymentOption)tmp, reader );
+						var tmp2 = (ItemPaymentOption)Read( (PaymentOption)body, reader );
 						ProtoReader.EndSubItem(sub, reader);
 						var val = tmp2;
 						if(val != null)
@@ -422,9 +422,9 @@ using ClientProtocol = FallGuys.Gateway.Protocol.Client;
 							input = (Result<ItemPaymentOption>)BclHelpers.GetUninitializedObject(typeof(Result<ItemPaymentOption>));
 							ProtoReader.NoteObject(input, reader);
 						}
-						var tmp = input.Error;
+						var error = input.Error;
 						var sub = ProtoReader.StartSubItem(reader);
-						var tmp2 = Read( tmp, reader );
+						var tmp2 = Read( error, reader );
 						ProtoReader.EndSubItem(sub, reader);
 						var val = tmp2;
 						if(val != null)
@@ -458,18 +458,18 @@ using ClientProtocol = FallGuys.Gateway.Protocol.Client;
 			SubItemToken writerSubItemToken;
 			if(input.Body!=null)
 			{
-				var tmp = input.Body;
+				var body = input.Body;
 				ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-				writerSubItemToken = ProtoWriter.StartSubItem(tmp, writer);
-				Write((PaymentOption)tmp, writer);
+				writerSubItemToken = ProtoWriter.StartSubItem(body, writer);
+				Write((PaymentOption)body, writer);
 				ProtoWriter.EndSubItem(writerSubItemToken, writer);
 			}
 			if(input.Error!=null)
 			{
-				var tmp = input.Error;
+				var error = input.Error;
 				ProtoWriter.WriteFieldHeader(2, WireType.String, writer);
-				writerSubItemToken = ProtoWriter.StartSubItem(tmp, writer);
-				Write(tmp, writer);
+				writerSubItemToken = ProtoWriter.StartSubItem(error, writer);
+				Write(error, writer);
 				ProtoWriter.EndSubItem(writerSubItemToken, writer);
 			}
 		}
@@ -487,11 +487,11 @@ using ClientProtocol = FallGuys.Gateway.Protocol.Client;
 							input = (Result<NoPaymentOption>)BclHelpers.GetUninitializedObject(typeof(Result<NoPaymentOption>));
 							ProtoReader.NoteObject(input, reader);
 						}
-						var tmp = input.Body;
+						var body = input.Body;
 						var sub = ProtoReader.StartSubItem(reader);
 						// The cast back to NoPaymentOption fails with InvalidCastException if the
 						// decoded object is a different PaymentOption subtype.
-						var tmp2 = (NoPaymentOption)Read( (PaymentOption)tmp, reader );
+						var tmp2 = (NoPaymentOption)Read( (PaymentOption)body, reader );
 						ProtoReader.EndSubItem(sub, reader);
 						var val = tmp2;
 						if(val != null)
@@ -507,9 +507,9 @@ using ClientProtocol = FallGuys.Gateway.Protocol.Client;
 							input = (Result<NoPaymentOption>)BclHelpers.GetUninitializedObject(typeof(Result<NoPaymentOption>));
 							ProtoReader.NoteObject(input, reader);
 						}
-						var tmp = input.Error;
+						var error = input.Error;
 						var sub = ProtoReader.StartSubItem(reader);
-						var tmp2 = Read( tmp, reader );
+						var tmp2 = Read( error, reader );
 						ProtoReader.EndSubItem(sub, reader);
 						var val = tmp2;
 						if(val != null)
@@ -544,18 +544,18 @@ using ClientProtocol = FallGuys.Gateway.Protocol.Client;
 			SubItemToken writerSubItemToken;
 			if(input.Body!=null)
 			{
-				var tmp = input.Body;
+				var body = input.Body;
 				ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-				writerSubItemToken = ProtoWriter.StartSubItem(tmp, writer);
-				Write(tmp, writer);
+				writerSubItemToken = ProtoWriter.StartSubItem(body, writer);
+				Write(body, writer);
 				ProtoWriter.EndSubItem(writerSubItemToken, writer);
 			}
 			if(input.Error!=null)
 			{
-				var tmp = input.Error;
+				var error = input.Error;
 				ProtoWriter.WriteFieldHeader(2, WireType.String, writer);
-				writerSubItemToken = ProtoWriter.StartSubItem(tmp, writer);
-				Write(tmp, writer);
+				writerSubItemToken = ProtoWriter.StartSubItem(error, writer);
+				Write(error, writer);
 				ProtoWriter.EndSubItem(writerSubItemToken, writer);
 			}
 		}

@@ -47,13 +47,13 @@ using Matchmaking = FallGuys.Lobby.Protocol.Client.Matchmaking;
 						ProtoReader.NoteObject(created, reader);
 						obj = created;
 					}
-					string text = reader.ReadString();
+					string lobbyId = reader.ReadString();
 					// ReadString returns an empty string, not null, for a zero-length field. This
 					// check keeps an existing LobbyId unchanged only if the reader ever returns
 					// null.
-					if (text != null)
+					if (lobbyId != null)
 					{
-						obj.LobbyId = text;
+						obj.LobbyId = lobbyId;
 					}
 					break;
 				// Unknown field numbers are skipped, not rejected. A peer can add fields without
@@ -213,10 +213,10 @@ using Matchmaking = FallGuys.Lobby.Protocol.Client.Matchmaking;
 						ProtoReader.NoteObject(created, reader);
 						obj = created;
 					}
-					string text = reader.ReadString();
-					if (text != null)
+					string lobbyId = reader.ReadString();
+					if (lobbyId != null)
 					{
-						obj.LobbyId = text;
+						obj.LobbyId = lobbyId;
 					}
 					break;
 				case 2:
@@ -380,10 +380,10 @@ using Matchmaking = FallGuys.Lobby.Protocol.Client.Matchmaking;
 						ProtoReader.NoteObject(created, reader);
 						obj = created;
 					}
-					string text = reader.ReadString();
-					if (text != null)
+					string lobbyId = reader.ReadString();
+					if (lobbyId != null)
 					{
-						obj.LobbyId = text;
+						obj.LobbyId = lobbyId;
 					}
 					break;
 				case 2:
@@ -522,10 +522,10 @@ using Matchmaking = FallGuys.Lobby.Protocol.Client.Matchmaking;
 						ProtoReader.NoteObject(created, reader);
 						obj = created;
 					}
-					string text = reader.ReadString();
-					if (text != null)
+					string lobbyId = reader.ReadString();
+					if (lobbyId != null)
 					{
-						obj.LobbyId = text;
+						obj.LobbyId = lobbyId;
 					}
 					break;
 				case 2:

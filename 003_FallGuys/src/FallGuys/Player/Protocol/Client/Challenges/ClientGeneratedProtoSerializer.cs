@@ -35,9 +35,9 @@ using FallGuys.Player.Protocol.Client.Challenges;
                             ProtoReader.NoteObject(obj, reader);
                         }
                         var __val = obj.ChallengeGroupIds;
-                        // tmp keeps the original reference so the code can later tell whether a
+                        // challengeGroupIds keeps the original reference so the code can later tell whether a
                         // new list was created and must be stored on the object.
-                        List<string> tmp = __val;
+                        List<string> challengeGroupIds = __val;
                         if (__val == null)
                         {
                             __val = new List<string>();
@@ -53,8 +53,8 @@ using FallGuys.Player.Protocol.Client.Challenges;
                         } while (reader.TryReadFieldHeader(field));
                         // A null here means the existing list was appended to in place, so the
                         // property is left alone; only a freshly created list is assigned back.
-                        tmp = __val == tmp ? null : __val;
-                        if (tmp != null) obj.ChallengeGroupIds = tmp;
+                        challengeGroupIds = __val == challengeGroupIds ? null : __val;
+                        if (challengeGroupIds != null) obj.ChallengeGroupIds = challengeGroupIds;
                         break;
                     }
                     default:
@@ -156,11 +156,11 @@ using FallGuys.Player.Protocol.Client.Challenges;
         private static void Write(DebugResetChallengeProgressByIdCommand obj, ProtoWriter writer)
         {
             if (obj.GetType() != typeof(DebugResetChallengeProgressByIdCommand)) ThrowUnexpectedSubtype(typeof(DebugResetChallengeProgressByIdCommand), obj.GetType());
-            string val = obj.ChallengeId;
-            if (val != null)
+            string challengeId = obj.ChallengeId;
+            if (challengeId != null)
             {
                 ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
-                ProtoWriter.WriteString(val, writer);
+                ProtoWriter.WriteString(challengeId, writer);
             }
         }
         private static DebugResetChallengeProgressByIdCommand Read(DebugResetChallengeProgressByIdCommand obj, ProtoReader reader)
@@ -260,12 +260,12 @@ using FallGuys.Player.Protocol.Client.Challenges;
         private static void Write(DebugResetChallengeProgressCommand obj, ProtoWriter writer)
         {
             if (obj.GetType() != typeof(DebugResetChallengeProgressCommand)) ThrowUnexpectedSubtype(typeof(DebugResetChallengeProgressCommand), obj.GetType());
-            int val = obj.Slot;
+            int slot = obj.Slot;
 
             // Variant wire type with WriteInt32: a negative slot is sign-extended and costs ten
             // bytes, e.g. -1 encodes as ten bytes while 5 encodes as one.
             ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, writer);
-            ProtoWriter.WriteInt32(val, writer);
+            ProtoWriter.WriteInt32(slot, writer);
         }
         private static DebugResetChallengeProgressCommand Read(DebugResetChallengeProgressCommand obj, ProtoReader reader)
         {
@@ -282,8 +282,8 @@ using FallGuys.Player.Protocol.Client.Challenges;
                             ProtoReader.NoteObject(obj, reader);
                         }
                         // The last field 1 in the stream wins when it is repeated.
-                        var val = reader.ReadInt32();
-                        obj.Slot = val;
+                        var slot = reader.ReadInt32();
+                        obj.Slot = slot;
                         break;
                     }
                     default:
@@ -450,11 +450,11 @@ using FallGuys.Player.Protocol.Client.Challenges;
             if (obj.GetType() != typeof(GetPlayerChallengeGroupsQuery)) ThrowUnexpectedSubtype(typeof(GetPlayerChallengeGroupsQuery), obj.GetType());
             // EpisodeId is optional on the wire: null is omitted and reads back as null, while an
             // empty string is written and reads back as empty.
-            string val = obj.EpisodeId;
-            if (val != null)
+            string episodeId = obj.EpisodeId;
+            if (episodeId != null)
             {
                 ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
-                ProtoWriter.WriteString(val, writer);
+                ProtoWriter.WriteString(episodeId, writer);
             }
         }
         private static GetPlayerChallengeGroupsQuery Read(GetPlayerChallengeGroupsQuery obj, ProtoReader reader)
