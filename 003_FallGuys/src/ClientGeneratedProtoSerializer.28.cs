@@ -27,16 +27,16 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 								// initializers, so members absent from the wire keep their zero or
 								// null defaults. NoteObject registers the new instance with the
 								// reader before its fields are filled.
-								object obj2 = BclHelpers.GetUninitializedObject(typeof(RoundReportDto));
-								ProtoReader.NoteObject(obj2, reader);
-								obj = (RoundReportDto)obj2;
+								object created = BclHelpers.GetUninitializedObject(typeof(RoundReportDto));
+								ProtoReader.NoteObject(created, reader);
+								obj = (RoundReportDto)created;
 							}
 							reader.SkipField();
 						} else {
 							if (obj == null) {
-								object obj3 = BclHelpers.GetUninitializedObject(typeof(RoundReportDto));
-								ProtoReader.NoteObject(obj3, reader);
-								obj = (RoundReportDto)obj3;
+								object created = BclHelpers.GetUninitializedObject(typeof(RoundReportDto));
+								ProtoReader.NoteObject(created, reader);
+								obj = (RoundReportDto)created;
 							}
 							// Wrapping the value in int? means an absent field stays null, while
 							// an explicit 0 on the wire reads back as 0.
@@ -44,9 +44,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 						}
 					} else {
 						if (obj == null) {
-							object obj4 = BclHelpers.GetUninitializedObject(typeof(RoundReportDto));
-							ProtoReader.NoteObject(obj4, reader);
-							obj = (RoundReportDto)obj4;
+							object created = BclHelpers.GetUninitializedObject(typeof(RoundReportDto));
+							ProtoReader.NoteObject(created, reader);
+							obj = (RoundReportDto)created;
 						}
 						string levelId = reader.ReadString();
 						if (levelId != null) {
@@ -55,9 +55,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 					}
 				} else {
 					if (obj == null) {
-						object obj5 = BclHelpers.GetUninitializedObject(typeof(RoundReportDto));
-						ProtoReader.NoteObject(obj5, reader);
-						obj = (RoundReportDto)obj5;
+						object created = BclHelpers.GetUninitializedObject(typeof(RoundReportDto));
+						ProtoReader.NoteObject(created, reader);
+						obj = (RoundReportDto)created;
 					}
 					string badgeId = reader.ReadString();
 					if (badgeId != null) {
@@ -66,18 +66,18 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 				}
 			} else {
 				if (obj == null) {
-					object obj6 = BclHelpers.GetUninitializedObject(typeof(RoundReportDto));
-					ProtoReader.NoteObject(obj6, reader);
-					obj = (RoundReportDto)obj6;
+					object created = BclHelpers.GetUninitializedObject(typeof(RoundReportDto));
+					ProtoReader.NoteObject(created, reader);
+					obj = (RoundReportDto)created;
 				}
 				obj.RoundIndex = reader.ReadInt32();
 			}
 		}
 		// An empty message still yields an instance, never null.
 		if (obj == null) {
-			object obj7 = BclHelpers.GetUninitializedObject(typeof(RoundReportDto));
-			ProtoReader.NoteObject(obj7, reader);
-			obj = (RoundReportDto)obj7;
+			object created = BclHelpers.GetUninitializedObject(typeof(RoundReportDto));
+			ProtoReader.NoteObject(created, reader);
+			obj = (RoundReportDto)created;
 		}
 		return obj;
 	}
@@ -105,16 +105,16 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 		while ((field = reader.ReadFieldHeader()) > 0) {
 			if (field != 1) {
 				if (obj == null) {
-					object obj2 = BclHelpers.GetUninitializedObject(typeof(Message<RoundReportDto>));
-					ProtoReader.NoteObject(obj2, reader);
-					obj = (Message<RoundReportDto>)obj2;
+					object created = BclHelpers.GetUninitializedObject(typeof(Message<RoundReportDto>));
+					ProtoReader.NoteObject(created, reader);
+					obj = (Message<RoundReportDto>)created;
 				}
 				reader.SkipField();
 			} else {
 				if (obj == null) {
-					object obj3 = BclHelpers.GetUninitializedObject(typeof(Message<RoundReportDto>));
-					ProtoReader.NoteObject(obj3, reader);
-					obj = (Message<RoundReportDto>)obj3;
+					object created = BclHelpers.GetUninitializedObject(typeof(Message<RoundReportDto>));
+					ProtoReader.NoteObject(created, reader);
+					obj = (Message<RoundReportDto>)created;
 				}
 				// The existing Body is passed in, so a repeated field 1 merges into it instead of
 				// replacing it.
@@ -131,9 +131,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 			}
 		}
 		if (obj == null) {
-			object obj4 = BclHelpers.GetUninitializedObject(typeof(Message<RoundReportDto>));
-			ProtoReader.NoteObject(obj4, reader);
-			obj = (Message<RoundReportDto>)obj4;
+			object created = BclHelpers.GetUninitializedObject(typeof(Message<RoundReportDto>));
+			ProtoReader.NoteObject(created, reader);
+			obj = (Message<RoundReportDto>)created;
 		}
 		return obj;
 	}
@@ -191,16 +191,16 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 				if (field != 2) {
 					if (field != 4) {
 						if (obj == null) {
-							object obj2 = BclHelpers.GetUninitializedObject(typeof(SeasonProgressDto));
-							ProtoReader.NoteObject(obj2, reader);
-							obj = (SeasonProgressDto)obj2;
+							object created = BclHelpers.GetUninitializedObject(typeof(SeasonProgressDto));
+							ProtoReader.NoteObject(created, reader);
+							obj = (SeasonProgressDto)created;
 						}
 						reader.SkipField();
 					} else {
 						if (obj == null) {
-							object obj3 = BclHelpers.GetUninitializedObject(typeof(SeasonProgressDto));
-							ProtoReader.NoteObject(obj3, reader);
-							obj = (SeasonProgressDto)obj3;
+							object created = BclHelpers.GetUninitializedObject(typeof(SeasonProgressDto));
+							ProtoReader.NoteObject(created, reader);
+							obj = (SeasonProgressDto)created;
 						}
 						Dictionary<int, List<UnclaimedFameTierRewardDto>> dictionary = obj.UnclaimedFameTierRewards;
 						Dictionary<int, List<UnclaimedFameTierRewardDto>> dictionary2 = dictionary;
@@ -226,9 +226,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 					}
 				} else {
 					if (obj == null) {
-						object obj4 = BclHelpers.GetUninitializedObject(typeof(SeasonProgressDto));
-						ProtoReader.NoteObject(obj4, reader);
-						obj = (SeasonProgressDto)obj4;
+						object created = BclHelpers.GetUninitializedObject(typeof(SeasonProgressDto));
+						ProtoReader.NoteObject(created, reader);
+						obj = (SeasonProgressDto)created;
 					}
 					string seasonId = reader.ReadString();
 					if (seasonId != null) {
@@ -237,9 +237,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 				}
 			} else {
 				if (obj == null) {
-					object obj5 = BclHelpers.GetUninitializedObject(typeof(SeasonProgressDto));
-					ProtoReader.NoteObject(obj5, reader);
-					obj = (SeasonProgressDto)obj5;
+					object created = BclHelpers.GetUninitializedObject(typeof(SeasonProgressDto));
+					ProtoReader.NoteObject(created, reader);
+					obj = (SeasonProgressDto)created;
 				}
 				// Entries are merged into an existing dictionary rather than replacing it.
 				Dictionary<int, RewardDto> dictionary3 = obj.FameTiersUnlocked ?? new Dictionary<int, RewardDto>();
@@ -279,9 +279,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 			}
 		}
 		if (obj == null) {
-			object obj6 = BclHelpers.GetUninitializedObject(typeof(SeasonProgressDto));
-			ProtoReader.NoteObject(obj6, reader);
-			obj = (SeasonProgressDto)obj6;
+			object created = BclHelpers.GetUninitializedObject(typeof(SeasonProgressDto));
+			ProtoReader.NoteObject(created, reader);
+			obj = (SeasonProgressDto)created;
 		}
 		return obj;
 	}
@@ -369,16 +369,16 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 				if (field != 2) {
 					if (field != 3) {
 						if (obj == null) {
-							object obj2 = BclHelpers.GetUninitializedObject(typeof(UnclaimedFameTierRewardDto));
-							ProtoReader.NoteObject(obj2, reader);
-							obj = (UnclaimedFameTierRewardDto)obj2;
+							object created = BclHelpers.GetUninitializedObject(typeof(UnclaimedFameTierRewardDto));
+							ProtoReader.NoteObject(created, reader);
+							obj = (UnclaimedFameTierRewardDto)created;
 						}
 						reader.SkipField();
 					} else {
 						if (obj == null) {
-							object obj3 = BclHelpers.GetUninitializedObject(typeof(UnclaimedFameTierRewardDto));
-							ProtoReader.NoteObject(obj3, reader);
-							obj = (UnclaimedFameTierRewardDto)obj3;
+							object created = BclHelpers.GetUninitializedObject(typeof(UnclaimedFameTierRewardDto));
+							ProtoReader.NoteObject(created, reader);
+							obj = (UnclaimedFameTierRewardDto)created;
 						}
 						string rewardContentId = reader.ReadString();
 						if (rewardContentId != null) {
@@ -387,9 +387,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 					}
 				} else {
 					if (obj == null) {
-						object obj4 = BclHelpers.GetUninitializedObject(typeof(UnclaimedFameTierRewardDto));
-						ProtoReader.NoteObject(obj4, reader);
-						obj = (UnclaimedFameTierRewardDto)obj4;
+						object created = BclHelpers.GetUninitializedObject(typeof(UnclaimedFameTierRewardDto));
+						ProtoReader.NoteObject(created, reader);
+						obj = (UnclaimedFameTierRewardDto)created;
 					}
 					string seasonPassContentId = reader.ReadString();
 					if (seasonPassContentId != null) {
@@ -398,9 +398,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 				}
 			} else {
 				if (obj == null) {
-					object obj5 = BclHelpers.GetUninitializedObject(typeof(UnclaimedFameTierRewardDto));
-					ProtoReader.NoteObject(obj5, reader);
-					obj = (UnclaimedFameTierRewardDto)obj5;
+					object created = BclHelpers.GetUninitializedObject(typeof(UnclaimedFameTierRewardDto));
+					ProtoReader.NoteObject(created, reader);
+					obj = (UnclaimedFameTierRewardDto)created;
 				}
 				string rewardId = reader.ReadString();
 				if (rewardId != null) {
@@ -409,9 +409,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 			}
 		}
 		if (obj == null) {
-			object obj6 = BclHelpers.GetUninitializedObject(typeof(UnclaimedFameTierRewardDto));
-			ProtoReader.NoteObject(obj6, reader);
-			obj = (UnclaimedFameTierRewardDto)obj6;
+			object created = BclHelpers.GetUninitializedObject(typeof(UnclaimedFameTierRewardDto));
+			ProtoReader.NoteObject(created, reader);
+			obj = (UnclaimedFameTierRewardDto)created;
 		}
 		return obj;
 	}
@@ -434,16 +434,16 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 		while ((field = reader.ReadFieldHeader()) > 0) {
 			if (field != 1) {
 				if (obj == null) {
-					object obj2 = BclHelpers.GetUninitializedObject(typeof(Message<SeasonProgressDto>));
-					ProtoReader.NoteObject(obj2, reader);
-					obj = (Message<SeasonProgressDto>)obj2;
+					object created = BclHelpers.GetUninitializedObject(typeof(Message<SeasonProgressDto>));
+					ProtoReader.NoteObject(created, reader);
+					obj = (Message<SeasonProgressDto>)created;
 				}
 				reader.SkipField();
 			} else {
 				if (obj == null) {
-					object obj3 = BclHelpers.GetUninitializedObject(typeof(Message<SeasonProgressDto>));
-					ProtoReader.NoteObject(obj3, reader);
-					obj = (Message<SeasonProgressDto>)obj3;
+					object created = BclHelpers.GetUninitializedObject(typeof(Message<SeasonProgressDto>));
+					ProtoReader.NoteObject(created, reader);
+					obj = (Message<SeasonProgressDto>)created;
 				}
 				SeasonProgressDto seasonProgressDto = obj.Body;
 				SubItemToken token = ProtoReader.StartSubItem(reader);
@@ -457,9 +457,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 			}
 		}
 		if (obj == null) {
-			object obj4 = BclHelpers.GetUninitializedObject(typeof(Message<SeasonProgressDto>));
-			ProtoReader.NoteObject(obj4, reader);
-			obj = (Message<SeasonProgressDto>)obj4;
+			object created = BclHelpers.GetUninitializedObject(typeof(Message<SeasonProgressDto>));
+			ProtoReader.NoteObject(created, reader);
+			obj = (Message<SeasonProgressDto>)created;
 		}
 		return obj;
 	}
@@ -489,24 +489,24 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 			if (field != 1) {
 				if (field != 2) {
 					if (obj == null) {
-						object obj2 = BclHelpers.GetUninitializedObject(typeof(UgcLevel));
-						ProtoReader.NoteObject(obj2, reader);
-						obj = (UgcLevel)obj2;
+						object created = BclHelpers.GetUninitializedObject(typeof(UgcLevel));
+						ProtoReader.NoteObject(created, reader);
+						obj = (UgcLevel)created;
 					}
 					reader.SkipField();
 				} else {
 					if (obj == null) {
-						object obj3 = BclHelpers.GetUninitializedObject(typeof(UgcLevel));
-						ProtoReader.NoteObject(obj3, reader);
-						obj = (UgcLevel)obj3;
+						object created = BclHelpers.GetUninitializedObject(typeof(UgcLevel));
+						ProtoReader.NoteObject(created, reader);
+						obj = (UgcLevel)created;
 					}
 					obj.Version = reader.ReadInt32();
 				}
 			} else {
 				if (obj == null) {
-					object obj4 = BclHelpers.GetUninitializedObject(typeof(UgcLevel));
-					ProtoReader.NoteObject(obj4, reader);
-					obj = (UgcLevel)obj4;
+					object created = BclHelpers.GetUninitializedObject(typeof(UgcLevel));
+					ProtoReader.NoteObject(created, reader);
+					obj = (UgcLevel)created;
 				}
 				string shareCode = reader.ReadString();
 				if (shareCode != null) {
@@ -515,9 +515,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 			}
 		}
 		if (obj == null) {
-			object obj5 = BclHelpers.GetUninitializedObject(typeof(UgcLevel));
-			ProtoReader.NoteObject(obj5, reader);
-			obj = (UgcLevel)obj5;
+			object created = BclHelpers.GetUninitializedObject(typeof(UgcLevel));
+			ProtoReader.NoteObject(created, reader);
+			obj = (UgcLevel)created;
 		}
 		return obj;
 	}

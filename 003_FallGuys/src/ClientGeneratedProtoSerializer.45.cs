@@ -25,12 +25,12 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 // check because any field number may come first.
                 if (obj == null)
                 {
-                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto obj2;
+                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto created;
                     // GetUninitializedObject skips every constructor, so field initializers and
                     // constructor defaults do not run. Collections such as Members and ShowIds
                     // start as null here, not empty.
-                    ProtoBuf.ProtoReader.NoteObject(obj2 = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)), source);
-                    obj = obj2;
+                    ProtoBuf.ProtoReader.NoteObject(created = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)), source);
+                    obj = created;
                 }
                 FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto obj3 = obj;
                 // A null string leaves the existing Id in place rather than clearing it.
@@ -43,9 +43,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             case 2:
                 if (obj == null)
                 {
-                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto obj4;
-                    ProtoBuf.ProtoReader.NoteObject(obj4 = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)), source);
-                    obj = obj4;
+                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto created;
+                    ProtoBuf.ProtoReader.NoteObject(created = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)), source);
+                    obj = created;
                 }
                 FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto obj5 = obj;
                 // The cast has no range check, so an enum number this build does not define is
@@ -56,9 +56,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             case 3:
                 if (obj == null)
                 {
-                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto obj6;
-                    ProtoBuf.ProtoReader.NoteObject(obj6 = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)), source);
-                    obj = obj6;
+                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto created;
+                    ProtoBuf.ProtoReader.NoteObject(created = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)), source);
+                    obj = created;
                 }
                 FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto obj7 = obj;
                 // The existing Members list is appended to, not replaced. Reading into a populated
@@ -98,9 +98,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             case 4:
                 if (obj == null)
                 {
-                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto obj8;
-                    ProtoBuf.ProtoReader.NoteObject(obj8 = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)), source);
-                    obj = obj8;
+                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto created;
+                    ProtoBuf.ProtoReader.NoteObject(created = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)), source);
+                    obj = created;
                 }
                 FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto obj9 = obj;
                 // Like State, LobbyType is cast from the raw number without validation.
@@ -110,9 +110,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             case 5:
                 if (obj == null)
                 {
-                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto obj10;
-                    ProtoBuf.ProtoReader.NoteObject(obj10 = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)), source);
-                    obj = obj10;
+                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto created;
+                    ProtoBuf.ProtoReader.NoteObject(created = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)), source);
+                    obj = created;
                 }
                 System.Collections.Generic.List<string> showIds = obj.ShowIds;
                 if (showIds == null)
@@ -131,9 +131,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             case 6:
                 if (obj == null)
                 {
-                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto obj11;
-                    ProtoBuf.ProtoReader.NoteObject(obj11 = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)), source);
-                    obj = obj11;
+                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto created;
+                    ProtoBuf.ProtoReader.NoteObject(created = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)), source);
+                    obj = created;
                 }
                 // ReadInt32 decodes the varint as a signed 32-bit value, so a negative number on
                 // the wire becomes a negative size.
@@ -143,9 +143,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             case 7:
                 if (obj == null)
                 {
-                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto obj12;
-                    ProtoBuf.ProtoReader.NoteObject(obj12 = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)), source);
-                    obj = obj12;
+                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto created;
+                    ProtoBuf.ProtoReader.NoteObject(created = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)), source);
+                    obj = created;
                 }
                 int maxSize = source.ReadInt32();
                 obj.MaxSize = maxSize;
@@ -153,9 +153,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             case 8:
                 if (obj == null)
                 {
-                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto obj13;
-                    ProtoBuf.ProtoReader.NoteObject(obj13 = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)), source);
-                    obj = obj13;
+                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto created;
+                    ProtoBuf.ProtoReader.NoteObject(created = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)), source);
+                    obj = created;
                 }
                 FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto obj14 = obj;
                 string regionId = source.ReadString();
@@ -167,9 +167,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             case 9:
                 if (obj == null)
                 {
-                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto obj15;
-                    ProtoBuf.ProtoReader.NoteObject(obj15 = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)), source);
-                    obj = obj15;
+                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto created;
+                    ProtoBuf.ProtoReader.NoteObject(created = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)), source);
+                    obj = created;
                 }
                 FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto obj16 = obj;
                 string hostPlatformId = source.ReadString();
@@ -181,9 +181,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             case 10:
                 if (obj == null)
                 {
-                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto obj17;
-                    ProtoBuf.ProtoReader.NoteObject(obj17 = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)), source);
-                    obj = obj17;
+                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto created;
+                    ProtoBuf.ProtoReader.NoteObject(created = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)), source);
+                    obj = created;
                 }
                 // Any nonzero varint reads as true.
                 bool crossPlayEnabled = source.ReadBoolean();
@@ -192,9 +192,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             case 11:
                 if (obj == null)
                 {
-                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto obj18;
-                    ProtoBuf.ProtoReader.NoteObject(obj18 = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)), source);
-                    obj = obj18;
+                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto created;
+                    ProtoBuf.ProtoReader.NoteObject(created = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)), source);
+                    obj = created;
                 }
                 FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto obj19 = obj;
                 // The current Episode is handed to the nested reader so that a second field 11
@@ -214,9 +214,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             case 12:
                 if (obj == null)
                 {
-                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto obj20;
-                    ProtoBuf.ProtoReader.NoteObject(obj20 = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)), source);
-                    obj = obj20;
+                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto created;
+                    ProtoBuf.ProtoReader.NoteObject(created = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)), source);
+                    obj = created;
                 }
                 int latestNotificationId = source.ReadInt32();
                 obj.LatestNotificationId = latestNotificationId;
@@ -224,9 +224,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             case 13:
                 if (obj == null)
                 {
-                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto obj21;
-                    ProtoBuf.ProtoReader.NoteObject(obj21 = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)), source);
-                    obj = obj21;
+                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto created;
+                    ProtoBuf.ProtoReader.NoteObject(created = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)), source);
+                    obj = created;
                 }
                 FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto obj22 = obj;
                 string profileId = source.ReadString();
@@ -238,9 +238,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             case 14:
                 if (obj == null)
                 {
-                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto obj23;
-                    ProtoBuf.ProtoReader.NoteObject(obj23 = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)), source);
-                    obj = obj23;
+                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto created;
+                    ProtoBuf.ProtoReader.NoteObject(created = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)), source);
+                    obj = created;
                 }
                 FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto obj24 = obj;
                 // PreviewLobbyConfig, PrivateLobbyConfig and DebugLobbyConfig are each merged
@@ -258,9 +258,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             case 15:
                 if (obj == null)
                 {
-                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto obj25;
-                    ProtoBuf.ProtoReader.NoteObject(obj25 = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)), source);
-                    obj = obj25;
+                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto created;
+                    ProtoBuf.ProtoReader.NoteObject(created = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)), source);
+                    obj = created;
                 }
                 FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto obj26 = obj;
                 FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Private.PrivateLobbyConfigDto dtoA3 = obj26.PrivateLobbyConfig;
@@ -276,9 +276,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             case 16:
                 if (obj == null)
                 {
-                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto obj27;
-                    ProtoBuf.ProtoReader.NoteObject(obj27 = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)), source);
-                    obj = obj27;
+                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto created;
+                    ProtoBuf.ProtoReader.NoteObject(created = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)), source);
+                    obj = created;
                 }
                 FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto obj28 = obj;
                 FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Debug.DebugLobbyConfigDto dtoA4 = obj28.DebugLobbyConfig;
@@ -296,9 +296,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             default:
                 if (obj == null)
                 {
-                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto obj29;
-                    ProtoBuf.ProtoReader.NoteObject(obj29 = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)), source);
-                    obj = obj29;
+                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto created;
+                    ProtoBuf.ProtoReader.NoteObject(created = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)), source);
+                    obj = created;
                 }
                 source.SkipField();
                 break;
@@ -306,9 +306,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         // An empty message still yields a non-null LobbyDto, so callers never get null back from
         // this method.
         if (obj == null) {
-            FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto obj32;
-            ProtoBuf.ProtoReader.NoteObject(obj32 = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)), source);
-            obj = obj32;
+            FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto created;
+            ProtoBuf.ProtoReader.NoteObject(created = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto)), source);
+            obj = created;
         }
         return obj;
     }
@@ -342,9 +342,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         while ((field = source.ReadFieldHeader()) > 0) switch (field) {
                 case 1: {
                     if (obj == null) {
-                        Catapult.Protocol.Message<FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto> obj5;
-                        ProtoBuf.ProtoReader.NoteObject(obj5 = (Catapult.Protocol.Message<FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto>)), source);
-                        obj = obj5;
+                        Catapult.Protocol.Message<FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto> created;
+                        ProtoBuf.ProtoReader.NoteObject(created = (Catapult.Protocol.Message<FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto>)), source);
+                        obj = created;
                     }
                     Catapult.Protocol.Message<FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto> obj4 = obj;
                     FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto dtoA = obj4.Body;
@@ -361,9 +361,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 }
                 default: {
                     if (obj == null) {
-                        Catapult.Protocol.Message<FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto> obj6;
-                        ProtoBuf.ProtoReader.NoteObject(obj6 = (Catapult.Protocol.Message<FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto>)), source);
-                        obj = obj6;
+                        Catapult.Protocol.Message<FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto> created;
+                        ProtoBuf.ProtoReader.NoteObject(created = (Catapult.Protocol.Message<FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto>)), source);
+                        obj = created;
                     }
                     source.SkipField();
                     break;
@@ -371,9 +371,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             }
         // An envelope with no fields is still returned as an instance whose Body is left unset.
         if (obj == null) {
-            Catapult.Protocol.Message<FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto> obj7;
-            ProtoBuf.ProtoReader.NoteObject(obj7 = (Catapult.Protocol.Message<FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto>)), source);
-            obj = obj7;
+            Catapult.Protocol.Message<FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto> created;
+            ProtoBuf.ProtoReader.NoteObject(created = (Catapult.Protocol.Message<FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto>)), source);
+            obj = created;
         }
         return obj;
     }
@@ -463,9 +463,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             case 1:
                 if (obj == null)
                 {
-                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto obj2;
-                    ProtoBuf.ProtoReader.NoteObject(obj2 = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)), source);
-                    obj = obj2;
+                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto created;
+                    ProtoBuf.ProtoReader.NoteObject(created = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)), source);
+                    obj = created;
                 }
                 FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto obj3 = obj;
                 string id = source.ReadString();
@@ -477,9 +477,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             case 2:
                 if (obj == null)
                 {
-                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto obj4;
-                    ProtoBuf.ProtoReader.NoteObject(obj4 = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)), source);
-                    obj = obj4;
+                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto created;
+                    ProtoBuf.ProtoReader.NoteObject(created = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)), source);
+                    obj = created;
                 }
                 FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto obj5 = obj;
                 // ReadDateTime expects the sub-message layout produced by WriteDateTime. Another
@@ -490,9 +490,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             case 3:
                 if (obj == null)
                 {
-                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto obj6;
-                    ProtoBuf.ProtoReader.NoteObject(obj6 = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)), source);
-                    obj = obj6;
+                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto created;
+                    ProtoBuf.ProtoReader.NoteObject(created = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)), source);
+                    obj = created;
                 }
                 FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto obj7 = obj;
                 // Role, Status and ShowRole are cast without validation, so unknown numbers are
@@ -503,9 +503,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             case 4:
                 if (obj == null)
                 {
-                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto obj8;
-                    ProtoBuf.ProtoReader.NoteObject(obj8 = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)), source);
-                    obj = obj8;
+                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto created;
+                    ProtoBuf.ProtoReader.NoteObject(created = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)), source);
+                    obj = created;
                 }
                 FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto obj9 = obj;
                 string platformId = source.ReadString();
@@ -517,9 +517,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             case 5:
                 if (obj == null)
                 {
-                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto obj10;
-                    ProtoBuf.ProtoReader.NoteObject(obj10 = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)), source);
-                    obj = obj10;
+                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto created;
+                    ProtoBuf.ProtoReader.NoteObject(created = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)), source);
+                    obj = created;
                 }
                 FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto obj11 = obj;
                 string platformAccountId = source.ReadString();
@@ -531,9 +531,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             case 6:
                 if (obj == null)
                 {
-                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto obj12;
-                    ProtoBuf.ProtoReader.NoteObject(obj12 = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)), source);
-                    obj = obj12;
+                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto created;
+                    ProtoBuf.ProtoReader.NoteObject(created = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)), source);
+                    obj = created;
                 }
                 FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto obj13 = obj;
                 string externalAccountName = source.ReadString();
@@ -545,9 +545,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             case 7:
                 if (obj == null)
                 {
-                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto obj14;
-                    ProtoBuf.ProtoReader.NoteObject(obj14 = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)), source);
-                    obj = obj14;
+                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto created;
+                    ProtoBuf.ProtoReader.NoteObject(created = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)), source);
+                    obj = created;
                 }
                 FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto obj15 = obj;
                 LobbyMemberStatus status = (LobbyMemberStatus) source.ReadInt32();
@@ -556,9 +556,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             case 8:
                 if (obj == null)
                 {
-                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto obj16;
-                    ProtoBuf.ProtoReader.NoteObject(obj16 = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)), source);
-                    obj = obj16;
+                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto created;
+                    ProtoBuf.ProtoReader.NoteObject(created = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)), source);
+                    obj = created;
                 }
                 FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto obj17 = obj;
                 // Passing the existing loadout makes a repeated field 8 merge into it rather than
@@ -576,9 +576,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             case 9:
                 if (obj == null)
                 {
-                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto obj18;
-                    ProtoBuf.ProtoReader.NoteObject(obj18 = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)), source);
-                    obj = obj18;
+                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto created;
+                    ProtoBuf.ProtoReader.NoteObject(created = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)), source);
+                    obj = created;
                 }
                 FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto obj19 = obj;
                 FallGuys.Lobby.Protocol.Common.LobbyMemberNameDto dtoA2 = obj19.InternalAccountName;
@@ -594,9 +594,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             case 10:
                 if (obj == null)
                 {
-                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto obj20;
-                    ProtoBuf.ProtoReader.NoteObject(obj20 = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)), source);
-                    obj = obj20;
+                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto created;
+                    ProtoBuf.ProtoReader.NoteObject(created = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)), source);
+                    obj = created;
                 }
                 FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto obj21 = obj;
                 // Once field 10 is present, ContentTargetingIndex always holds a value. It stays
@@ -607,9 +607,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             case 11:
                 if (obj == null)
                 {
-                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto obj22;
-                    ProtoBuf.ProtoReader.NoteObject(obj22 = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)), source);
-                    obj = obj22;
+                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto created;
+                    ProtoBuf.ProtoReader.NoteObject(created = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)), source);
+                    obj = created;
                 }
                 FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto obj23 = obj;
                 ShowRole showRole = (ShowRole) source.ReadInt32();
@@ -618,9 +618,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             default:
                 if (obj == null)
                 {
-                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto obj24;
-                    ProtoBuf.ProtoReader.NoteObject(obj24 = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)), source);
-                    obj = obj24;
+                    FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto created;
+                    ProtoBuf.ProtoReader.NoteObject(created = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)), source);
+                    obj = created;
                 }
                 // Unknown member fields are skipped so that newer senders can add fields without
                 // breaking this reader.
@@ -630,9 +630,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         // A member sub-item of zero length still produces an instance, so every entry added to
         // Members is non-null.
         if (obj == null) {
-            FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto obj25;
-            ProtoBuf.ProtoReader.NoteObject(obj25 = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)), source);
-            obj = obj25;
+            FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto created;
+            ProtoBuf.ProtoReader.NoteObject(created = (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto)), source);
+            obj = created;
         }
         return obj;
     }

@@ -125,11 +125,11 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				// The existing Body is passed down so that a second field 1 merges into the same
 				// instance rather than replacing it.
 				global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByCurrencyQuery body = obj.Body;
-				SubItemToken val = ProtoReader.StartSubItem(source);
+				SubItemToken token = ProtoReader.StartSubItem(source);
 				global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByCurrencyQuery debugGetAllSymphonyStoresByCurrencyQuery = Read(body, source);
 				// EndSubItem checks that the nested read consumed exactly the declared length.
 				// Without it, the outer reader would continue in the middle of the body bytes.
-				ProtoReader.EndSubItem(val, source);
+				ProtoReader.EndSubItem(token, source);
 				global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByCurrencyQuery debugGetAllSymphonyStoresByCurrencyQuery2 = debugGetAllSymphonyStoresByCurrencyQuery;
 				// The inner Read never returns null, so in practice Body is always assigned once
 				// field 1 is seen.
@@ -251,9 +251,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					obj = message;
 				}
 				global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByDateQuery body = obj.Body;
-				SubItemToken val = ProtoReader.StartSubItem(source);
+				SubItemToken token = ProtoReader.StartSubItem(source);
 				global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByDateQuery debugGetAllSymphonyStoresByDateQuery = Read(body, source);
-				ProtoReader.EndSubItem(val, source);
+				ProtoReader.EndSubItem(token, source);
 				global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByDateQuery debugGetAllSymphonyStoresByDateQuery2 = debugGetAllSymphonyStoresByDateQuery;
 				if (debugGetAllSymphonyStoresByDateQuery2 != null)
 				{
@@ -353,9 +353,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					obj = message;
 				}
 				global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllActiveStoresQuery body = obj.Body;
-				SubItemToken val = ProtoReader.StartSubItem(source);
+				SubItemToken token = ProtoReader.StartSubItem(source);
 				global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllActiveStoresQuery getAllActiveStoresQuery = Read(body, source);
-				ProtoReader.EndSubItem(val, source);
+				ProtoReader.EndSubItem(token, source);
 				global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllActiveStoresQuery getAllActiveStoresQuery2 = getAllActiveStoresQuery;
 				if (getAllActiveStoresQuery2 != null)
 				{
@@ -453,9 +453,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					obj = message;
 				}
 				global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllSymphonyStoresQuery body = obj.Body;
-				SubItemToken val = ProtoReader.StartSubItem(source);
+				SubItemToken token = ProtoReader.StartSubItem(source);
 				global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllSymphonyStoresQuery getAllSymphonyStoresQuery = Read(body, source);
-				ProtoReader.EndSubItem(val, source);
+				ProtoReader.EndSubItem(token, source);
 				global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllSymphonyStoresQuery getAllSymphonyStoresQuery2 = getAllSymphonyStoresQuery;
 				if (getAllSymphonyStoresQuery2 != null)
 				{

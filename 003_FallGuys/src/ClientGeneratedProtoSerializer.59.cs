@@ -22,20 +22,20 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				// stream.
 				if (obj == null)
 				{
-					Message<GetReceiptsQuery> val = (Message<GetReceiptsQuery>)BclHelpers.GetUninitializedObject(typeof(Message<GetReceiptsQuery>));
+					Message<GetReceiptsQuery> created = (Message<GetReceiptsQuery>)BclHelpers.GetUninitializedObject(typeof(Message<GetReceiptsQuery>));
 					// Registers the new object with the reader before its fields are read, so
 					// reference tracking can resolve it if it turns up again in the same stream.
-					ProtoReader.NoteObject(val, reader);
-					obj = val;
+					ProtoReader.NoteObject(created, reader);
+					obj = created;
 				}
 				// The current body is passed down so a nested read merges into it instead of
 				// replacing it; repeated field-1 entries therefore accumulate into one body.
 				GetReceiptsQuery body = obj.Body;
 				// Field 1 is length-prefixed, so the nested read must be bracketed by StartSubItem
 				// and EndSubItem; skipping them would let the body read run past its boundary.
-				SubItemToken val2 = ProtoReader.StartSubItem(reader);
+				SubItemToken token = ProtoReader.StartSubItem(reader);
 				GetReceiptsQuery val3 = Read(body, reader);
-				ProtoReader.EndSubItem(val2, reader);
+				ProtoReader.EndSubItem(token, reader);
 				GetReceiptsQuery val4 = val3;
 				// Only a non-null result overwrites Body, so a previously set body is never
 				// cleared by the read.
@@ -51,9 +51,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				// is never null.
 				if (obj == null)
 				{
-					Message<GetReceiptsQuery> val5 = (Message<GetReceiptsQuery>)BclHelpers.GetUninitializedObject(typeof(Message<GetReceiptsQuery>));
-					ProtoReader.NoteObject(val5, reader);
-					obj = val5;
+					Message<GetReceiptsQuery> created = (Message<GetReceiptsQuery>)BclHelpers.GetUninitializedObject(typeof(Message<GetReceiptsQuery>));
+					ProtoReader.NoteObject(created, reader);
+					obj = created;
 				}
 				reader.SkipField();
 			}
@@ -62,9 +62,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		// zero bytes.
 		if (obj == null)
 		{
-			Message<GetReceiptsQuery> val6 = (Message<GetReceiptsQuery>)BclHelpers.GetUninitializedObject(typeof(Message<GetReceiptsQuery>));
-			ProtoReader.NoteObject(val6, reader);
-			obj = val6;
+			Message<GetReceiptsQuery> created = (Message<GetReceiptsQuery>)BclHelpers.GetUninitializedObject(typeof(Message<GetReceiptsQuery>));
+			ProtoReader.NoteObject(created, reader);
+			obj = created;
 		}
 		return obj;
 	}
@@ -96,9 +96,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					GetStorefrontByIdQuery val = (GetStorefrontByIdQuery)BclHelpers.GetUninitializedObject(typeof(GetStorefrontByIdQuery));
-					ProtoReader.NoteObject(val, reader);
-					obj = val;
+					GetStorefrontByIdQuery created = (GetStorefrontByIdQuery)BclHelpers.GetUninitializedObject(typeof(GetStorefrontByIdQuery));
+					ProtoReader.NoteObject(created, reader);
+					obj = created;
 				}
 				string storefrontId = reader.ReadString();
 				// A null string never overwrites the property, keeping merge semantics consistent
@@ -112,18 +112,18 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					GetStorefrontByIdQuery val2 = (GetStorefrontByIdQuery)BclHelpers.GetUninitializedObject(typeof(GetStorefrontByIdQuery));
-					ProtoReader.NoteObject(val2, reader);
-					obj = val2;
+					GetStorefrontByIdQuery created = (GetStorefrontByIdQuery)BclHelpers.GetUninitializedObject(typeof(GetStorefrontByIdQuery));
+					ProtoReader.NoteObject(created, reader);
+					obj = created;
 				}
 				reader.SkipField();
 			}
 		}
 		if (obj == null)
 		{
-			GetStorefrontByIdQuery val3 = (GetStorefrontByIdQuery)BclHelpers.GetUninitializedObject(typeof(GetStorefrontByIdQuery));
-			ProtoReader.NoteObject(val3, reader);
-			obj = val3;
+			GetStorefrontByIdQuery created = (GetStorefrontByIdQuery)BclHelpers.GetUninitializedObject(typeof(GetStorefrontByIdQuery));
+			ProtoReader.NoteObject(created, reader);
+			obj = created;
 		}
 		return obj;
 	}
@@ -143,9 +143,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
 			// StartSubItem reserves space for the length prefix, and EndSubItem fills it in after
 			// the body is written, so calls between them must only write the body.
-			SubItemToken val = ProtoWriter.StartSubItem(body, writer);
+			SubItemToken token = ProtoWriter.StartSubItem(body, writer);
 			Write(body, writer);
-			ProtoWriter.EndSubItem(val, writer);
+			ProtoWriter.EndSubItem(token, writer);
 		}
 	}
 
@@ -158,14 +158,14 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					Message<GetStorefrontByIdQuery> val = (Message<GetStorefrontByIdQuery>)BclHelpers.GetUninitializedObject(typeof(Message<GetStorefrontByIdQuery>));
-					ProtoReader.NoteObject(val, reader);
-					obj = val;
+					Message<GetStorefrontByIdQuery> created = (Message<GetStorefrontByIdQuery>)BclHelpers.GetUninitializedObject(typeof(Message<GetStorefrontByIdQuery>));
+					ProtoReader.NoteObject(created, reader);
+					obj = created;
 				}
 				GetStorefrontByIdQuery body = obj.Body;
-				SubItemToken val2 = ProtoReader.StartSubItem(reader);
+				SubItemToken token = ProtoReader.StartSubItem(reader);
 				GetStorefrontByIdQuery val3 = Read(body, reader);
-				ProtoReader.EndSubItem(val2, reader);
+				ProtoReader.EndSubItem(token, reader);
 				GetStorefrontByIdQuery val4 = val3;
 				if (val4 != null)
 				{
@@ -176,18 +176,18 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					Message<GetStorefrontByIdQuery> val5 = (Message<GetStorefrontByIdQuery>)BclHelpers.GetUninitializedObject(typeof(Message<GetStorefrontByIdQuery>));
-					ProtoReader.NoteObject(val5, reader);
-					obj = val5;
+					Message<GetStorefrontByIdQuery> created = (Message<GetStorefrontByIdQuery>)BclHelpers.GetUninitializedObject(typeof(Message<GetStorefrontByIdQuery>));
+					ProtoReader.NoteObject(created, reader);
+					obj = created;
 				}
 				reader.SkipField();
 			}
 		}
 		if (obj == null)
 		{
-			Message<GetStorefrontByIdQuery> val6 = (Message<GetStorefrontByIdQuery>)BclHelpers.GetUninitializedObject(typeof(Message<GetStorefrontByIdQuery>));
-			ProtoReader.NoteObject(val6, reader);
-			obj = val6;
+			Message<GetStorefrontByIdQuery> created = (Message<GetStorefrontByIdQuery>)BclHelpers.GetUninitializedObject(typeof(Message<GetStorefrontByIdQuery>));
+			ProtoReader.NoteObject(created, reader);
+			obj = created;
 		}
 		return obj;
 	}
@@ -215,9 +215,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					GetStoreQuery val = (GetStoreQuery)BclHelpers.GetUninitializedObject(typeof(GetStoreQuery));
-					ProtoReader.NoteObject(val, reader);
-					obj = val;
+					GetStoreQuery created = (GetStoreQuery)BclHelpers.GetUninitializedObject(typeof(GetStoreQuery));
+					ProtoReader.NoteObject(created, reader);
+					obj = created;
 				}
 				string storeId = reader.ReadString();
 				if (storeId != null)
@@ -229,18 +229,18 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					GetStoreQuery val2 = (GetStoreQuery)BclHelpers.GetUninitializedObject(typeof(GetStoreQuery));
-					ProtoReader.NoteObject(val2, reader);
-					obj = val2;
+					GetStoreQuery created = (GetStoreQuery)BclHelpers.GetUninitializedObject(typeof(GetStoreQuery));
+					ProtoReader.NoteObject(created, reader);
+					obj = created;
 				}
 				reader.SkipField();
 			}
 		}
 		if (obj == null)
 		{
-			GetStoreQuery val3 = (GetStoreQuery)BclHelpers.GetUninitializedObject(typeof(GetStoreQuery));
-			ProtoReader.NoteObject(val3, reader);
-			obj = val3;
+			GetStoreQuery created = (GetStoreQuery)BclHelpers.GetUninitializedObject(typeof(GetStoreQuery));
+			ProtoReader.NoteObject(created, reader);
+			obj = created;
 		}
 		return obj;
 	}
@@ -255,9 +255,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		if (body != null)
 		{
 			ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-			SubItemToken val = ProtoWriter.StartSubItem(body, writer);
+			SubItemToken token = ProtoWriter.StartSubItem(body, writer);
 			Write(body, writer);
-			ProtoWriter.EndSubItem(val, writer);
+			ProtoWriter.EndSubItem(token, writer);
 		}
 	}
 
@@ -270,14 +270,14 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					Message<GetStoreQuery> val = (Message<GetStoreQuery>)BclHelpers.GetUninitializedObject(typeof(Message<GetStoreQuery>));
-					ProtoReader.NoteObject(val, reader);
-					obj = val;
+					Message<GetStoreQuery> created = (Message<GetStoreQuery>)BclHelpers.GetUninitializedObject(typeof(Message<GetStoreQuery>));
+					ProtoReader.NoteObject(created, reader);
+					obj = created;
 				}
 				GetStoreQuery body = obj.Body;
-				SubItemToken val2 = ProtoReader.StartSubItem(reader);
+				SubItemToken token = ProtoReader.StartSubItem(reader);
 				GetStoreQuery val3 = Read(body, reader);
-				ProtoReader.EndSubItem(val2, reader);
+				ProtoReader.EndSubItem(token, reader);
 				GetStoreQuery val4 = val3;
 				if (val4 != null)
 				{
@@ -288,18 +288,18 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					Message<GetStoreQuery> val5 = (Message<GetStoreQuery>)BclHelpers.GetUninitializedObject(typeof(Message<GetStoreQuery>));
-					ProtoReader.NoteObject(val5, reader);
-					obj = val5;
+					Message<GetStoreQuery> created = (Message<GetStoreQuery>)BclHelpers.GetUninitializedObject(typeof(Message<GetStoreQuery>));
+					ProtoReader.NoteObject(created, reader);
+					obj = created;
 				}
 				reader.SkipField();
 			}
 		}
 		if (obj == null)
 		{
-			Message<GetStoreQuery> val6 = (Message<GetStoreQuery>)BclHelpers.GetUninitializedObject(typeof(Message<GetStoreQuery>));
-			ProtoReader.NoteObject(val6, reader);
-			obj = val6;
+			Message<GetStoreQuery> created = (Message<GetStoreQuery>)BclHelpers.GetUninitializedObject(typeof(Message<GetStoreQuery>));
+			ProtoReader.NoteObject(created, reader);
+			obj = created;
 		}
 		return obj;
 	}
@@ -353,9 +353,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					StoreItem val3 = (StoreItem)BclHelpers.GetUninitializedObject(typeof(StoreItem));
-					ProtoReader.NoteObject(val3, reader);
-					obj = val3;
+					StoreItem created = (StoreItem)BclHelpers.GetUninitializedObject(typeof(StoreItem));
+					ProtoReader.NoteObject(created, reader);
+					obj = created;
 				}
 				obj.ItemId = reader.ReadUInt64();
 				break;
@@ -364,9 +364,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					StoreItem val2 = (StoreItem)BclHelpers.GetUninitializedObject(typeof(StoreItem));
-					ProtoReader.NoteObject(val2, reader);
-					obj = val2;
+					StoreItem created = (StoreItem)BclHelpers.GetUninitializedObject(typeof(StoreItem));
+					ProtoReader.NoteObject(created, reader);
+					obj = created;
 				}
 				obj.Quantity = reader.ReadUInt64();
 				break;
@@ -375,9 +375,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					StoreItem val6 = (StoreItem)BclHelpers.GetUninitializedObject(typeof(StoreItem));
-					ProtoReader.NoteObject(val6, reader);
-					obj = val6;
+					StoreItem created = (StoreItem)BclHelpers.GetUninitializedObject(typeof(StoreItem));
+					ProtoReader.NoteObject(created, reader);
+					obj = created;
 				}
 				obj.Amount = reader.ReadUInt64();
 				break;
@@ -386,9 +386,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					StoreItem val5 = (StoreItem)BclHelpers.GetUninitializedObject(typeof(StoreItem));
-					ProtoReader.NoteObject(val5, reader);
-					obj = val5;
+					StoreItem created = (StoreItem)BclHelpers.GetUninitializedObject(typeof(StoreItem));
+					ProtoReader.NoteObject(created, reader);
+					obj = created;
 				}
 				string itemStatus = reader.ReadString();
 				if (itemStatus != null)
@@ -401,9 +401,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					StoreItem val7 = (StoreItem)BclHelpers.GetUninitializedObject(typeof(StoreItem));
-					ProtoReader.NoteObject(val7, reader);
-					obj = val7;
+					StoreItem created = (StoreItem)BclHelpers.GetUninitializedObject(typeof(StoreItem));
+					ProtoReader.NoteObject(created, reader);
+					obj = created;
 				}
 				// Vat is read as its own field; nothing here combines it with Amount or Quantity,
 				// so any totals are computed elsewhere.
@@ -414,9 +414,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					StoreItem val4 = (StoreItem)BclHelpers.GetUninitializedObject(typeof(StoreItem));
-					ProtoReader.NoteObject(val4, reader);
-					obj = val4;
+					StoreItem created = (StoreItem)BclHelpers.GetUninitializedObject(typeof(StoreItem));
+					ProtoReader.NoteObject(created, reader);
+					obj = created;
 				}
 				string description = reader.ReadString();
 				if (description != null)
@@ -429,9 +429,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					StoreItem val = (StoreItem)BclHelpers.GetUninitializedObject(typeof(StoreItem));
-					ProtoReader.NoteObject(val, reader);
-					obj = val;
+					StoreItem created = (StoreItem)BclHelpers.GetUninitializedObject(typeof(StoreItem));
+					ProtoReader.NoteObject(created, reader);
+					obj = created;
 				}
 				reader.SkipField();
 				break;
@@ -440,9 +440,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		}
 		if (obj == null)
 		{
-			StoreItem val8 = (StoreItem)BclHelpers.GetUninitializedObject(typeof(StoreItem));
-			ProtoReader.NoteObject(val8, reader);
-			obj = val8;
+			StoreItem created = (StoreItem)BclHelpers.GetUninitializedObject(typeof(StoreItem));
+			ProtoReader.NoteObject(created, reader);
+			obj = created;
 		}
 		return obj;
 	}
@@ -457,9 +457,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		if (body != null)
 		{
 			ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-			SubItemToken val = ProtoWriter.StartSubItem(body, writer);
+			SubItemToken token = ProtoWriter.StartSubItem(body, writer);
 			Write(body, writer);
-			ProtoWriter.EndSubItem(val, writer);
+			ProtoWriter.EndSubItem(token, writer);
 		}
 	}
 
@@ -472,14 +472,14 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					Message<StoreItem> val = (Message<StoreItem>)BclHelpers.GetUninitializedObject(typeof(Message<StoreItem>));
-					ProtoReader.NoteObject(val, reader);
-					obj = val;
+					Message<StoreItem> created = (Message<StoreItem>)BclHelpers.GetUninitializedObject(typeof(Message<StoreItem>));
+					ProtoReader.NoteObject(created, reader);
+					obj = created;
 				}
 				StoreItem body = obj.Body;
-				SubItemToken val2 = ProtoReader.StartSubItem(reader);
+				SubItemToken token = ProtoReader.StartSubItem(reader);
 				StoreItem val3 = Read(body, reader);
-				ProtoReader.EndSubItem(val2, reader);
+				ProtoReader.EndSubItem(token, reader);
 				StoreItem val4 = val3;
 				if (val4 != null)
 				{
@@ -490,18 +490,18 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					Message<StoreItem> val5 = (Message<StoreItem>)BclHelpers.GetUninitializedObject(typeof(Message<StoreItem>));
-					ProtoReader.NoteObject(val5, reader);
-					obj = val5;
+					Message<StoreItem> created = (Message<StoreItem>)BclHelpers.GetUninitializedObject(typeof(Message<StoreItem>));
+					ProtoReader.NoteObject(created, reader);
+					obj = created;
 				}
 				reader.SkipField();
 			}
 		}
 		if (obj == null)
 		{
-			Message<StoreItem> val6 = (Message<StoreItem>)BclHelpers.GetUninitializedObject(typeof(Message<StoreItem>));
-			ProtoReader.NoteObject(val6, reader);
-			obj = val6;
+			Message<StoreItem> created = (Message<StoreItem>)BclHelpers.GetUninitializedObject(typeof(Message<StoreItem>));
+			ProtoReader.NoteObject(created, reader);
+			obj = created;
 		}
 		return obj;
 	}
@@ -541,9 +541,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					AndroidReceiptPaymentOption val2 = (AndroidReceiptPaymentOption)BclHelpers.GetUninitializedObject(typeof(AndroidReceiptPaymentOption));
-					ProtoReader.NoteObject(val2, reader);
-					obj = val2;
+					AndroidReceiptPaymentOption created = (AndroidReceiptPaymentOption)BclHelpers.GetUninitializedObject(typeof(AndroidReceiptPaymentOption));
+					ProtoReader.NoteObject(created, reader);
+					obj = created;
 				}
 				// Receipt text is stored as read with no validation, and the signature is likewise
 				// not checked at this layer.
@@ -558,9 +558,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					AndroidReceiptPaymentOption val3 = (AndroidReceiptPaymentOption)BclHelpers.GetUninitializedObject(typeof(AndroidReceiptPaymentOption));
-					ProtoReader.NoteObject(val3, reader);
-					obj = val3;
+					AndroidReceiptPaymentOption created = (AndroidReceiptPaymentOption)BclHelpers.GetUninitializedObject(typeof(AndroidReceiptPaymentOption));
+					ProtoReader.NoteObject(created, reader);
+					obj = created;
 				}
 				string signature = reader.ReadString();
 				if (signature != null)
@@ -573,9 +573,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					AndroidReceiptPaymentOption val = (AndroidReceiptPaymentOption)BclHelpers.GetUninitializedObject(typeof(AndroidReceiptPaymentOption));
-					ProtoReader.NoteObject(val, reader);
-					obj = val;
+					AndroidReceiptPaymentOption created = (AndroidReceiptPaymentOption)BclHelpers.GetUninitializedObject(typeof(AndroidReceiptPaymentOption));
+					ProtoReader.NoteObject(created, reader);
+					obj = created;
 				}
 				reader.SkipField();
 				break;
@@ -586,9 +586,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		// left at their uninitialized default, since no constructor runs.
 		if (obj == null)
 		{
-			AndroidReceiptPaymentOption val4 = (AndroidReceiptPaymentOption)BclHelpers.GetUninitializedObject(typeof(AndroidReceiptPaymentOption));
-			ProtoReader.NoteObject(val4, reader);
-			obj = val4;
+			AndroidReceiptPaymentOption created = (AndroidReceiptPaymentOption)BclHelpers.GetUninitializedObject(typeof(AndroidReceiptPaymentOption));
+			ProtoReader.NoteObject(created, reader);
+			obj = created;
 		}
 		return obj;
 	}

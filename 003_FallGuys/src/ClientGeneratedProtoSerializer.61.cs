@@ -69,12 +69,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
         }
 
         ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-        var val2 = ProtoWriter.StartSubItem(body, writer);
+        var token = ProtoWriter.StartSubItem(body, writer);
         // The body is written through the PaymentOption overload, so the receipt travels inside
         // whatever layout the base type uses, which may nest subtype data rather than putting
         // Receipt directly at field 1.
         Write((FallGuys.Store.Protocol.Client.Commands.Purchase.PaymentOption)body, writer);
-        ProtoWriter.EndSubItem(val2, writer);
+        ProtoWriter.EndSubItem(token, writer);
     }
     private static Message<FallGuys.Store.Protocol.Client.Commands.Purchase.AppleReceiptPaymentOption> Read(Message<FallGuys.Store.Protocol.Client.Commands.Purchase.AppleReceiptPaymentOption> message, ProtoReader reader) {
         int fieldNumber;
@@ -160,9 +160,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
         // so a present body encodes as a header plus a zero length and stays distinguishable from
         // a null one.
         ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-        var val2 = ProtoWriter.StartSubItem(body, writer);
+        var token = ProtoWriter.StartSubItem(body, writer);
         Write(body, writer);
-        ProtoWriter.EndSubItem(val2, writer);
+        ProtoWriter.EndSubItem(token, writer);
     }
     private static Message<FallGuys.Store.Protocol.Client.Commands.Purchase.CheckSteamDlcAndRefundCommand> Read(Message<FallGuys.Store.Protocol.Client.Commands.Purchase.CheckSteamDlcAndRefundCommand> message, ProtoReader reader) {
         int fieldNumber;
@@ -243,9 +243,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
         }
 
         ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-        var val2 = ProtoWriter.StartSubItem(body, writer);
+        var token = ProtoWriter.StartSubItem(body, writer);
         Write(body, writer);
-        ProtoWriter.EndSubItem(val2, writer);
+        ProtoWriter.EndSubItem(token, writer);
     }
     private static Message<FallGuys.Store.Protocol.Client.Commands.Purchase.CheckSteamDlcCommand> Read(Message<FallGuys.Store.Protocol.Client.Commands.Purchase.CheckSteamDlcCommand> message, ProtoReader reader) {
         int fieldNumber;
@@ -404,9 +404,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
         }
 
         ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-        var val2 = ProtoWriter.StartSubItem(body, writer);
+        var token = ProtoWriter.StartSubItem(body, writer);
         Write(body, writer);
-        ProtoWriter.EndSubItem(val2, writer);
+        ProtoWriter.EndSubItem(token, writer);
     }
     private static Message<FallGuys.Store.Protocol.Client.Commands.Purchase.InitSteamTransactionCommand> Read(Message<FallGuys.Store.Protocol.Client.Commands.Purchase.InitSteamTransactionCommand> message, ProtoReader reader) {
         int fieldNumber;

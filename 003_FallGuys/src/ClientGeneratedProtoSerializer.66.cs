@@ -23,11 +23,11 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				{
 					// GetUninitializedObject bypasses constructors, so field initializers and
 					// constructor defaults do not run on objects created here.
-					global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption> obj2 = (global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>));
+					global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption> created = (global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>));
 					// NoteObject registers the instance with the reader as soon as it exists,
 					// before any fields are filled in.
-					ProtoReader.NoteObject(obj2, r);
-					a = obj2;
+					ProtoReader.NoteObject(created, r);
+					a = created;
 				}
 				r.SkipField();
 				break;
@@ -59,9 +59,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		// Reached when the stream had no fields at all; the caller still gets a non-null instance.
 		if (a == null)
 		{
-			global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption> obj3 = (global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>));
-			ProtoReader.NoteObject(obj3, r);
-			a = obj3;
+			global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption> created = (global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>));
+			ProtoReader.NoteObject(created, r);
+			a = created;
 		}
 		return a;
 	}
@@ -122,9 +122,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (a == null)
 				{
-					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand obj2 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand));
-					ProtoReader.NoteObject(obj2, r);
-					a = obj2;
+					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand created = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand));
+					ProtoReader.NoteObject(created, r);
+					a = created;
 				}
 				string authCode = r.ReadString();
 				// ReadString is not expected to return null, but the guard keeps a null result
@@ -139,9 +139,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (a == null)
 				{
-					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand obj3 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand));
-					ProtoReader.NoteObject(obj3, r);
-					a = obj3;
+					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand created = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand));
+					ProtoReader.NoteObject(created, r);
+					a = created;
 				}
 				ulong serviceLabel = r.ReadUInt64();
 				a.ServiceLabel = serviceLabel;
@@ -151,9 +151,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (a == null)
 				{
-					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand obj4 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand));
-					ProtoReader.NoteObject(obj4, r);
-					a = obj4;
+					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand created = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand));
+					ProtoReader.NoteObject(created, r);
+					a = created;
 				}
 				int psnEnvironment = r.ReadInt32();
 				a.PsnEnvironment = psnEnvironment;
@@ -163,9 +163,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (a == null)
 				{
-					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand obj5 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand));
-					ProtoReader.NoteObject(obj5, r);
-					a = obj5;
+					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand created = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand));
+					ProtoReader.NoteObject(created, r);
+					a = created;
 				}
 				string productId = r.ReadString();
 				if (productId != null)
@@ -178,9 +178,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		}
 		if (a == null)
 		{
-			global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand obj6 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand));
-			ProtoReader.NoteObject(obj6, r);
-			a = obj6;
+			global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand created = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand));
+			ProtoReader.NoteObject(created, r);
+			a = created;
 		}
 		return a;
 	}
@@ -227,9 +227,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			case 1:
 				if (a == null)
 				{
-					global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand> obj2 = (global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>));
-					ProtoReader.NoteObject(obj2, r);
-					a = obj2;
+					global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand> created = (global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>));
+					ProtoReader.NoteObject(created, r);
+					a = created;
 				}
 				// The existing body is passed in so that a repeated field 1 merges into it.
 				global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand body = a.Body;
@@ -246,9 +246,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		}
 		if (a == null)
 		{
-			global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand> obj3 = (global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>));
-			ProtoReader.NoteObject(obj3, r);
-			a = obj3;
+			global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand> created = (global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>));
+			ProtoReader.NoteObject(created, r);
+			a = created;
 		}
 		return a;
 	}
@@ -349,9 +349,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (a == null)
 				{
-					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption obj2 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
-					ProtoReader.NoteObject(obj2, r);
-					a = obj2;
+					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption created = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
+					ProtoReader.NoteObject(created, r);
+					a = created;
 				}
 				string storeId = r.ReadString();
 				if (storeId != null)
@@ -364,9 +364,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (a == null)
 				{
-					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption obj3 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
-					ProtoReader.NoteObject(obj3, r);
-					a = obj3;
+					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption created = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
+					ProtoReader.NoteObject(created, r);
+					a = created;
 				}
 				string sectionId = r.ReadString();
 				if (sectionId != null)
@@ -379,9 +379,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (a == null)
 				{
-					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption obj4 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
-					ProtoReader.NoteObject(obj4, r);
-					a = obj4;
+					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption created = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
+					ProtoReader.NoteObject(created, r);
+					a = created;
 				}
 				string storefrontId = r.ReadString();
 				if (storefrontId != null)
@@ -394,9 +394,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (a == null)
 				{
-					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption obj5 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
-					ProtoReader.NoteObject(obj5, r);
-					a = obj5;
+					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption created = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
+					ProtoReader.NoteObject(created, r);
+					a = created;
 				}
 				string bundleSlotId = r.ReadString();
 				if (bundleSlotId != null)
@@ -409,9 +409,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (a == null)
 				{
-					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption obj6 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
-					ProtoReader.NoteObject(obj6, r);
-					a = obj6;
+					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption created = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
+					ProtoReader.NoteObject(created, r);
+					a = created;
 				}
 				string bundleId = r.ReadString();
 				if (bundleId != null)
@@ -424,9 +424,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (a == null)
 				{
-					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption obj7 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
-					ProtoReader.NoteObject(obj7, r);
-					a = obj7;
+					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption created = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
+					ProtoReader.NoteObject(created, r);
+					a = created;
 				}
 				int option = r.ReadInt32();
 				a.Option = option;
@@ -436,9 +436,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (a == null)
 				{
-					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption obj8 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
-					ProtoReader.NoteObject(obj8, r);
-					a = obj8;
+					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption created = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
+					ProtoReader.NoteObject(created, r);
+					a = created;
 				}
 				// Repeated field 7 appends to any lines already on the object rather than
 				// replacing them, matching protobuf merge semantics: if Lines held 2 entries and
@@ -479,9 +479,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (a == null)
 				{
-					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption obj9 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
-					ProtoReader.NoteObject(obj9, r);
-					a = obj9;
+					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption created = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
+					ProtoReader.NoteObject(created, r);
+					a = created;
 				}
 				global::FallGuys.Store.Protocol.Client.Commands.Purchase.ItemPaymentLine line = a.Line;
 				SubItemToken token2 = ProtoReader.StartSubItem(r);
@@ -500,9 +500,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		}
 		if (a == null)
 		{
-			global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption obj10 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
-			ProtoReader.NoteObject(obj10, r);
-			a = obj10;
+			global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption created = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
+			ProtoReader.NoteObject(created, r);
+			a = created;
 		}
 		return a;
 	}
@@ -548,9 +548,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			case 1:
 				if (a == null)
 				{
-					global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption> obj2 = (global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>));
-					ProtoReader.NoteObject(obj2, r);
-					a = obj2;
+					global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption> created = (global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>));
+					ProtoReader.NoteObject(created, r);
+					a = created;
 				}
 				global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption body = a.Body;
 				SubItemToken token = ProtoReader.StartSubItem(r);
@@ -569,9 +569,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		}
 		if (a == null)
 		{
-			global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption> obj3 = (global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>));
-			ProtoReader.NoteObject(obj3, r);
-			a = obj3;
+			global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption> created = (global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>));
+			ProtoReader.NoteObject(created, r);
+			a = created;
 		}
 		return a;
 	}

@@ -48,7 +48,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
         /// </summary>
         private static void Write(global::Catapult.Services.Login.Protocol.Client.Requests.ForgetAccountRequest obj, global::ProtoBuf.ProtoWriter dest)
         {
-            { var tmp0 = obj.GetType(); if(tmp0!=typeof(global::Catapult.Services.Login.Protocol.Client.Requests.ForgetAccountRequest)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.ForgetAccountRequest), tmp0);}
+            { var type = obj.GetType(); if(type!=typeof(global::Catapult.Services.Login.Protocol.Client.Requests.ForgetAccountRequest)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.ForgetAccountRequest), type);}
             {
                 var identityType = obj.IdentityType;
                 // A null IdentityType writes nothing, and on reading the property is then left at
@@ -80,7 +80,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                         global::ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.String, dest);
                         // Map entries are written as length-prefixed sub-messages with no object
                         // passed, so entries take no part in reference tracking.
-                        var tmp2 = ProtoWriter.StartSubItem(null, dest);
+                        var token = ProtoWriter.StartSubItem(null, dest);
                         {
                             var key = tmp3.Key;
                             if(key!=null)
@@ -109,7 +109,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                         }
                             // Each StartSubItem must be closed by its EndSubItem before the next
                             // field, or the length prefix for the entry is wrong.
-                            ProtoWriter.EndSubItem(tmp2, dest);
+                            ProtoWriter.EndSubItem(token, dest);
                         }
                     }
                 }
@@ -187,7 +187,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
         /// </summary>
         private static void Write(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.ForgetAccountRequest> obj, global::ProtoBuf.ProtoWriter dest)
         {
-            { var tmp0 = obj.GetType(); if(tmp0!=typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.ForgetAccountRequest>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.ForgetAccountRequest>), tmp0);}
+            { var type = obj.GetType(); if(type!=typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.ForgetAccountRequest>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.ForgetAccountRequest>), type);}
             {
                 var body = obj.Body;
                 if(body!=null)
@@ -195,9 +195,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                     global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, dest);
                     // Passing the body object lets protobuf-net track it while the length-prefixed
                     // sub-item is open.
-                    var tmp2 = ProtoWriter.StartSubItem(body, dest);
+                    var token = ProtoWriter.StartSubItem(body, dest);
                     Write(body, dest);
-                    ProtoWriter.EndSubItem(tmp2, dest);
+                    ProtoWriter.EndSubItem(token, dest);
                 }
             }
         }
@@ -238,7 +238,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
         /// </summary>
         private static void Write(global::Catapult.Services.Login.Protocol.Client.Requests.LoginRequest obj, global::ProtoBuf.ProtoWriter dest)
         {
-            { var tmp0 = obj.GetType(); if(tmp0!=typeof(global::Catapult.Services.Login.Protocol.Client.Requests.LoginRequest)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.LoginRequest), tmp0);}
+            { var type = obj.GetType(); if(type!=typeof(global::Catapult.Services.Login.Protocol.Client.Requests.LoginRequest)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.LoginRequest), type);}
             {
                 var identityType = obj.IdentityType;
                 if(identityType!=null)
@@ -290,7 +290,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                         // UserParameters entries go out as repeated field 6, one sub-message per
                         // pair, in dictionary enumeration order.
                         global::ProtoBuf.ProtoWriter.WriteFieldHeader(6, global::ProtoBuf.WireType.String, dest);
-                        var tmp6 = ProtoWriter.StartSubItem(null, dest);
+                        var token = ProtoWriter.StartSubItem(null, dest);
                         {
                             var key = tmp7.Key;
                             if(key!=null)
@@ -315,7 +315,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                                 }
                             }
                         }
-                            ProtoWriter.EndSubItem(tmp6, dest);
+                            ProtoWriter.EndSubItem(token, dest);
                         }
                     }
                 }
@@ -331,7 +331,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                         // Properties entries use field 7 with the same key 1 and value 2 layout as
                         // the other maps.
                         global::ProtoBuf.ProtoWriter.WriteFieldHeader(7, global::ProtoBuf.WireType.String, dest);
-                        var tmp10 = ProtoWriter.StartSubItem(null, dest);
+                        var token = ProtoWriter.StartSubItem(null, dest);
                         {
                             var tmp9 = tmp11.Key;
                             if(tmp9!=null)
@@ -354,7 +354,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                                 }
                             }
                         }
-                            ProtoWriter.EndSubItem(tmp10, dest);
+                            ProtoWriter.EndSubItem(token, dest);
                         }
                     }
                 }
@@ -497,15 +497,15 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
         /// </summary>
         private static void Write(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.LoginRequest> obj, global::ProtoBuf.ProtoWriter dest)
         {
-            { var tmp0 = obj.GetType(); if(tmp0!=typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.LoginRequest>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.LoginRequest>), tmp0);}
+            { var type = obj.GetType(); if(type!=typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.LoginRequest>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.LoginRequest>), type);}
             {
                 var body = obj.Body;
                 if(body!=null)
                 {
                     global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, dest);
-                    var tmp2 = ProtoWriter.StartSubItem(body, dest);
+                    var token = ProtoWriter.StartSubItem(body, dest);
                     Write(body, dest);
-                    ProtoWriter.EndSubItem(tmp2, dest);
+                    ProtoWriter.EndSubItem(token, dest);
                 }
             }
         }
@@ -543,7 +543,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
         /// </summary>
         private static void Write(global::Catapult.Services.Login.Protocol.Client.Requests.LookupAccountRequest obj, global::ProtoBuf.ProtoWriter dest)
         {
-            { var tmp0 = obj.GetType(); if(tmp0!=typeof(global::Catapult.Services.Login.Protocol.Client.Requests.LookupAccountRequest)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.LookupAccountRequest), tmp0);}
+            { var type = obj.GetType(); if(type!=typeof(global::Catapult.Services.Login.Protocol.Client.Requests.LookupAccountRequest)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.LookupAccountRequest), type);}
             {
                 var identityType = obj.IdentityType;
                 if(identityType!=null)
@@ -571,7 +571,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                         global::ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.String, dest);
                         // Each pair is its own length-prefixed entry, and an entry whose key and
                         // value are both empty is written with no inner fields.
-                        var tmp2 = ProtoWriter.StartSubItem(null, dest);
+                        var token = ProtoWriter.StartSubItem(null, dest);
                         {
                             var key = tmp3.Key;
                             if(key!=null)
@@ -594,7 +594,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                                 }
                             }
                         }
-                            ProtoWriter.EndSubItem(tmp2, dest);
+                            ProtoWriter.EndSubItem(token, dest);
                         }
                     }
                 }

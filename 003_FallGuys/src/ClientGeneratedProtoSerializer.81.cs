@@ -34,15 +34,15 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         // The instance is created without running its constructor. Any state a
                         // constructor or field initialiser would set up is therefore missing
                         // unless the wire data supplies it.
-                        global::Catapult.Protocol.Headers.UserSessionHeader obj3 = (global::Catapult.Protocol.Headers.UserSessionHeader)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Headers.UserSessionHeader));
+                        global::Catapult.Protocol.Headers.UserSessionHeader created = (global::Catapult.Protocol.Headers.UserSessionHeader)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Headers.UserSessionHeader));
                         // The new object is registered with the reader before its fields are read.
                         // Objects tracked by reference need this so they can resolve back to the
                         // same instance.
-                        ProtoReader.NoteObject(obj3, source);
+                        ProtoReader.NoteObject(created, source);
                         // When obj is null, this block is skipped entirely. The cast below then
                         // yields a null subtype reference, and the typed Read allocates the
                         // instance itself.
-                        obj = (global::Catapult.Protocol.MessageHeader)ProtoReader.Merge(protoReader, obj2, obj3);
+                        obj = (global::Catapult.Protocol.MessageHeader)ProtoReader.Merge(protoReader, obj2, created);
                     }
                     global::Catapult.Protocol.Headers.UserSessionHeader userSessionHeader = (global::Catapult.Protocol.Headers.UserSessionHeader)obj;
                     // StartSubItem and EndSubItem have to bracket the nested Read as a pair. The
@@ -64,9 +64,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     {
                         ProtoReader protoReader2 = source;
                         global::Catapult.Protocol.MessageHeader obj4 = obj;
-                        global::Catapult.Protocol.Headers.RequestTimeHeader obj5 = (global::Catapult.Protocol.Headers.RequestTimeHeader)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Headers.RequestTimeHeader));
-                        ProtoReader.NoteObject(obj5, source);
-                        obj = (global::Catapult.Protocol.MessageHeader)ProtoReader.Merge(protoReader2, obj4, obj5);
+                        global::Catapult.Protocol.Headers.RequestTimeHeader created = (global::Catapult.Protocol.Headers.RequestTimeHeader)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Headers.RequestTimeHeader));
+                        ProtoReader.NoteObject(created, source);
+                        obj = (global::Catapult.Protocol.MessageHeader)ProtoReader.Merge(protoReader2, obj4, created);
                     }
                     global::Catapult.Protocol.Headers.RequestTimeHeader requestTimeHeader = (global::Catapult.Protocol.Headers.RequestTimeHeader)obj;
                     SubItemToken token = ProtoReader.StartSubItem(source);
@@ -83,9 +83,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     {
                         ProtoReader protoReader3 = source;
                         global::Catapult.Protocol.MessageHeader obj6 = obj;
-                        global::Catapult.Protocol.Headers.CorrelationHeader obj7 = (global::Catapult.Protocol.Headers.CorrelationHeader)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Headers.CorrelationHeader));
-                        ProtoReader.NoteObject(obj7, source);
-                        obj = (global::Catapult.Protocol.MessageHeader)ProtoReader.Merge(protoReader3, obj6, obj7);
+                        global::Catapult.Protocol.Headers.CorrelationHeader created = (global::Catapult.Protocol.Headers.CorrelationHeader)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Headers.CorrelationHeader));
+                        ProtoReader.NoteObject(created, source);
+                        obj = (global::Catapult.Protocol.MessageHeader)ProtoReader.Merge(protoReader3, obj6, created);
                     }
                     global::Catapult.Protocol.Headers.CorrelationHeader correlationHeader = (global::Catapult.Protocol.Headers.CorrelationHeader)obj;
                     SubItemToken token = ProtoReader.StartSubItem(source);
@@ -102,9 +102,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     {
                         ProtoReader protoReader4 = source;
                         global::Catapult.Protocol.MessageHeader obj8 = obj;
-                        global::Catapult.Protocol.Headers.DateTimeOverrideHeader obj9 = (global::Catapult.Protocol.Headers.DateTimeOverrideHeader)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Headers.DateTimeOverrideHeader));
-                        ProtoReader.NoteObject(obj9, source);
-                        obj = (global::Catapult.Protocol.MessageHeader)ProtoReader.Merge(protoReader4, obj8, obj9);
+                        global::Catapult.Protocol.Headers.DateTimeOverrideHeader created = (global::Catapult.Protocol.Headers.DateTimeOverrideHeader)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Headers.DateTimeOverrideHeader));
+                        ProtoReader.NoteObject(created, source);
+                        obj = (global::Catapult.Protocol.MessageHeader)ProtoReader.Merge(protoReader4, obj8, created);
                     }
                     global::Catapult.Protocol.Headers.DateTimeOverrideHeader dateTimeOverrideHeader = (global::Catapult.Protocol.Headers.DateTimeOverrideHeader)obj;
                     SubItemToken token = ProtoReader.StartSubItem(source);
@@ -121,9 +121,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     {
                         ProtoReader protoReader5 = source;
                         global::Catapult.Protocol.MessageHeader obj10 = obj;
-                        global::Catapult.Protocol.Headers.OperationHeader obj11 = (global::Catapult.Protocol.Headers.OperationHeader)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Headers.OperationHeader));
-                        ProtoReader.NoteObject(obj11, source);
-                        obj = (global::Catapult.Protocol.MessageHeader)ProtoReader.Merge(protoReader5, obj10, obj11);
+                        global::Catapult.Protocol.Headers.OperationHeader created = (global::Catapult.Protocol.Headers.OperationHeader)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Headers.OperationHeader));
+                        ProtoReader.NoteObject(created, source);
+                        obj = (global::Catapult.Protocol.MessageHeader)ProtoReader.Merge(protoReader5, obj10, created);
                     }
                     global::Catapult.Protocol.Headers.OperationHeader operationHeader = (global::Catapult.Protocol.Headers.OperationHeader)obj;
                     SubItemToken token = ProtoReader.StartSubItem(source);
@@ -140,9 +140,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     {
                         ProtoReader protoReader6 = source;
                         global::Catapult.Protocol.MessageHeader obj12 = obj;
-                        global::Catapult.Protocol.Internal.AuthHeader obj13 = (global::Catapult.Protocol.Internal.AuthHeader)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Internal.AuthHeader));
-                        ProtoReader.NoteObject(obj13, source);
-                        obj = (global::Catapult.Protocol.MessageHeader)ProtoReader.Merge(protoReader6, obj12, obj13);
+                        global::Catapult.Protocol.Internal.AuthHeader created = (global::Catapult.Protocol.Internal.AuthHeader)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Internal.AuthHeader));
+                        ProtoReader.NoteObject(created, source);
+                        obj = (global::Catapult.Protocol.MessageHeader)ProtoReader.Merge(protoReader6, obj12, created);
                     }
                     global::Catapult.Protocol.Internal.AuthHeader authHeader = (global::Catapult.Protocol.Internal.AuthHeader)obj;
                     SubItemToken token = ProtoReader.StartSubItem(source);
@@ -159,9 +159,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     {
                         ProtoReader protoReader7 = source;
                         global::Catapult.Protocol.MessageHeader obj14 = obj;
-                        global::Catapult.Protocol.Headers.TraceHeader obj15 = (global::Catapult.Protocol.Headers.TraceHeader)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Headers.TraceHeader));
-                        ProtoReader.NoteObject(obj15, source);
-                        obj = (global::Catapult.Protocol.MessageHeader)ProtoReader.Merge(protoReader7, obj14, obj15);
+                        global::Catapult.Protocol.Headers.TraceHeader created = (global::Catapult.Protocol.Headers.TraceHeader)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Headers.TraceHeader));
+                        ProtoReader.NoteObject(created, source);
+                        obj = (global::Catapult.Protocol.MessageHeader)ProtoReader.Merge(protoReader7, obj14, created);
                     }
                     global::Catapult.Protocol.Headers.TraceHeader traceHeader = (global::Catapult.Protocol.Headers.TraceHeader)obj;
                     SubItemToken token = ProtoReader.StartSubItem(source);
@@ -178,9 +178,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     {
                         ProtoReader protoReader8 = source;
                         global::Catapult.Protocol.MessageHeader obj16 = obj;
-                        global::Catapult.Protocol.Headers.TimestampHeader obj17 = (global::Catapult.Protocol.Headers.TimestampHeader)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Headers.TimestampHeader));
-                        ProtoReader.NoteObject(obj17, source);
-                        obj = (global::Catapult.Protocol.MessageHeader)ProtoReader.Merge(protoReader8, obj16, obj17);
+                        global::Catapult.Protocol.Headers.TimestampHeader created = (global::Catapult.Protocol.Headers.TimestampHeader)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Headers.TimestampHeader));
+                        ProtoReader.NoteObject(created, source);
+                        obj = (global::Catapult.Protocol.MessageHeader)ProtoReader.Merge(protoReader8, obj16, created);
                     }
                     global::Catapult.Protocol.Headers.TimestampHeader timestampHeader = (global::Catapult.Protocol.Headers.TimestampHeader)obj;
                     SubItemToken token = ProtoReader.StartSubItem(source);

@@ -20,9 +20,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         // constructor defaults do not run on objects built during reading.
                         // NoteObject registers the object with the reader before its members are
                         // filled in.
-                        Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption> obj1 = (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>));
-                        ProtoBuf.ProtoReader.NoteObject(obj1, source);
-                        value = obj1;
+                        Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption> created = (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>));
+                        ProtoBuf.ProtoReader.NoteObject(created, source);
+                        value = created;
                     }
                     FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption body1 = value.Body;
                     ProtoBuf.SubItemToken token1 = ProtoBuf.ProtoReader.StartSubItem(source);
@@ -43,9 +43,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 case 2:
                     if (value == null)
                     {
-                        Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption> obj2 = (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>));
-                        ProtoBuf.ProtoReader.NoteObject(obj2, source);
-                        value = obj2;
+                        Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption> created = (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>));
+                        ProtoBuf.ProtoReader.NoteObject(created, source);
+                        value = created;
                     }
                     Catapult.Protocol.Internal.ErrorDescription error = value.Error;
                     ProtoBuf.SubItemToken token2 = ProtoBuf.ProtoReader.StartSubItem(source);
@@ -118,9 +118,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 case 1:
                     if (value == null)
                     {
-                        Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand> obj1 = (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>));
-                        ProtoBuf.ProtoReader.NoteObject(obj1, source);
-                        value = obj1;
+                        Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand> created = (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>));
+                        ProtoBuf.ProtoReader.NoteObject(created, source);
+                        value = created;
                     }
                     FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand body1 = value.Body;
                     ProtoBuf.SubItemToken token1 = ProtoBuf.ProtoReader.StartSubItem(source);
@@ -136,9 +136,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 case 2:
                     if (value == null)
                     {
-                        Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand> obj2 = (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>));
-                        ProtoBuf.ProtoReader.NoteObject(obj2, source);
-                        value = obj2;
+                        Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand> created = (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>));
+                        ProtoBuf.ProtoReader.NoteObject(created, source);
+                        value = created;
                     }
                     Catapult.Protocol.Internal.ErrorDescription error = value.Error;
                     ProtoBuf.SubItemToken token2 = ProtoBuf.ProtoReader.StartSubItem(source);
@@ -199,9 +199,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 case 1:
                     if (value == null)
                     {
-                        Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption> obj1 = (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>));
-                        ProtoBuf.ProtoReader.NoteObject(obj1, source);
-                        value = obj1;
+                        Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption> created = (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>));
+                        ProtoBuf.ProtoReader.NoteObject(created, source);
+                        value = created;
                     }
                     FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption body1 = value.Body;
                     ProtoBuf.SubItemToken token1 = ProtoBuf.ProtoReader.StartSubItem(source);
@@ -219,9 +219,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 case 2:
                     if (value == null)
                     {
-                        Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption> obj2 = (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>));
-                        ProtoBuf.ProtoReader.NoteObject(obj2, source);
-                        value = obj2;
+                        Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption> created = (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>));
+                        ProtoBuf.ProtoReader.NoteObject(created, source);
+                        value = created;
                     }
                     Catapult.Protocol.Internal.ErrorDescription error = value.Error;
                     ProtoBuf.SubItemToken token2 = ProtoBuf.ProtoReader.StartSubItem(source);
@@ -281,9 +281,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 case 1:
                     if (value == null)
                     {
-                        Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption> obj1 = (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption>));
-                        ProtoBuf.ProtoReader.NoteObject(obj1, source);
-                        value = obj1;
+                        Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption> created = (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption>));
+                        ProtoBuf.ProtoReader.NoteObject(created, source);
+                        value = created;
                     }
                     FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption body1 = value.Body;
                     ProtoBuf.SubItemToken token1 = ProtoBuf.ProtoReader.StartSubItem(source);
@@ -301,9 +301,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 case 2:
                     if (value == null)
                     {
-                        Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption> obj2 = (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption>));
-                        ProtoBuf.ProtoReader.NoteObject(obj2, source);
-                        value = obj2;
+                        Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption> created = (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption>));
+                        ProtoBuf.ProtoReader.NoteObject(created, source);
+                        value = created;
                     }
                     Catapult.Protocol.Internal.ErrorDescription error = value.Error;
                     ProtoBuf.SubItemToken token2 = ProtoBuf.ProtoReader.StartSubItem(source);
@@ -490,9 +490,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 case 1:
                     if (value == null)
                     {
-                        Catapult.Protocol.Message<FallGuys.Match.Protocol.Client.UpdateMatch.MatchUpdateDto> obj1 = (Catapult.Protocol.Message<FallGuys.Match.Protocol.Client.UpdateMatch.MatchUpdateDto>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Message<FallGuys.Match.Protocol.Client.UpdateMatch.MatchUpdateDto>));
-                        ProtoBuf.ProtoReader.NoteObject(obj1, source);
-                        value = obj1;
+                        Catapult.Protocol.Message<FallGuys.Match.Protocol.Client.UpdateMatch.MatchUpdateDto> created = (Catapult.Protocol.Message<FallGuys.Match.Protocol.Client.UpdateMatch.MatchUpdateDto>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Message<FallGuys.Match.Protocol.Client.UpdateMatch.MatchUpdateDto>));
+                        ProtoBuf.ProtoReader.NoteObject(created, source);
+                        value = created;
                     }
                     FallGuys.Match.Protocol.Client.UpdateMatch.MatchUpdateDto body1 = value.Body;
                     ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(source);

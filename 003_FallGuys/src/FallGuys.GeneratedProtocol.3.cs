@@ -20,7 +20,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 				// constructor. It is registered with NoteObject before its contents are read, so
 				// reference tracking inside the reader can resolve it. Every case repeats this,
 				// because any field may come first.
-				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto obj2 = (FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto)); ProtoBuf.ProtoReader.NoteObject(obj2, source); obj = obj2; }
+				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto created = (FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				List<FallGuys.Player.Protocol.Client.Receipts.PsnReceiptDto> psnReceipts2, psnReceipts = obj.PsnReceipts;
 				psnReceipts2 = psnReceipts;
 				if (psnReceipts == null) {
@@ -48,7 +48,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 				continue;
 			}
 			case 2: {
-				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto obj4 = (FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto)); ProtoBuf.ProtoReader.NoteObject(obj4, source); obj = obj4; }
+				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto created = (FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				List<FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto> steamReceipts2, steamReceipts = obj.SteamReceipts;
 				steamReceipts2 = steamReceipts;
 				if (steamReceipts == null) {
@@ -65,7 +65,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 				continue;
 			}
 			case 3: {
-				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto obj6 = (FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto)); ProtoBuf.ProtoReader.NoteObject(obj6, source); obj = obj6; }
+				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto created = (FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				List<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto> steamDlcReceipts2, steamDlcReceipts = obj.SteamDlcReceipts;
 				steamDlcReceipts2 = steamDlcReceipts;
 				if (steamDlcReceipts == null) {
@@ -82,7 +82,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 				continue;
 			}
 			case 4: {
-				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto obj8 = (FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto)); ProtoBuf.ProtoReader.NoteObject(obj8, source); obj = obj8; }
+				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto created = (FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				List<FallGuys.Player.Protocol.Client.Receipts.AmazonEntitlementReceiptDto> amazonEntitlementReceipts2, amazonEntitlementReceipts = obj.AmazonEntitlementReceipts;
 				amazonEntitlementReceipts2 = amazonEntitlementReceipts;
 				if (amazonEntitlementReceipts == null) {
@@ -101,7 +101,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 			// An unknown field still forces creation of obj, so a message made only of
 			// unrecognised fields yields an empty DTO rather than null.
 			default: {
-				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto obj10 = (FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto)); ProtoBuf.ProtoReader.NoteObject(obj10, source); obj = obj10; }
+				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto created = (FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				source.SkipField();
 				continue;
 			}
@@ -110,7 +110,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 		// Empty input, or input that ends before any field, still returns a non-null instance
 		// whose members are left at their uninitialised defaults. Lists stay null in that case,
 		// not empty.
-		if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto obj11 = (FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto)); ProtoBuf.ProtoReader.NoteObject(obj11, source); obj = obj11; }
+		if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto created = (FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 		return obj;
 	}
 	/// <summary>
@@ -139,7 +139,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 		while ((field = source.ReadFieldHeader()) > 0) {
 			switch (field) {
 			case 1: {
-				if (obj == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto> obj2 = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto>)); ProtoBuf.ProtoReader.NoteObject(obj2, source); obj = obj2; }
+				if (obj == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto>)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				// The existing Body is passed in so that a repeated field 1 merges into the same
 				// body instead of replacing it. Body is assigned only when the nested read returns
 				// non-null, which it always does here.
@@ -150,13 +150,13 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 				continue;
 			}
 			default: {
-				if (obj == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto> obj3 = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto>)); ProtoBuf.ProtoReader.NoteObject(obj3, source); obj = obj3; }
+				if (obj == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto>)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				source.SkipField();
 				continue;
 			}
 			}
 		}
-		if (obj == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto> obj4 = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto>)); ProtoBuf.ProtoReader.NoteObject(obj4, source); obj = obj4; }
+		if (obj == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto>)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 		return obj;
 	}
 	/// <summary>
@@ -217,13 +217,13 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 		while ((field = source.ReadFieldHeader()) > 0) {
 			switch (field) {
 			case 1: {
-				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto obj2 = (FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)); ProtoBuf.ProtoReader.NoteObject(obj2, source); obj = obj2; }
+				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto created = (FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				UInt64 value = source.ReadUInt64();
 				obj.DlcId = value;
 				continue;
 			}
 			case 2: {
-				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto obj3 = (FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)); ProtoBuf.ProtoReader.NoteObject(obj3, source); obj = obj3; }
+				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto created = (FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				string value2 = source.ReadString();
 				// A null check leaves any value already on a merged-into instance untouched.
 				// Scalar fields, by contrast, are always overwritten when present.
@@ -233,7 +233,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 				continue;
 			}
 			case 3: {
-				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto obj4 = (FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)); ProtoBuf.ProtoReader.NoteObject(obj4, source); obj = obj4; }
+				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto created = (FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				string value3 = source.ReadString();
 				if (value3 != null) {
 					obj.AccountId = value3;
@@ -241,7 +241,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 				continue;
 			}
 			case 4: {
-				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto obj5 = (FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)); ProtoBuf.ProtoReader.NoteObject(obj5, source); obj = obj5; }
+				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto created = (FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				// Any PurchaseDate that is present becomes a non-null value, including
 				// DateTime.MinValue.
 				DateTime? value4 = new DateTime?(ProtoBuf.BclHelpers.ReadDateTime(source));
@@ -249,19 +249,19 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 				continue;
 			}
 			case 5: {
-				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto obj6 = (FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)); ProtoBuf.ProtoReader.NoteObject(obj6, source); obj = obj6; }
+				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto created = (FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				bool value5 = source.ReadBoolean();
 				obj.IsRefunded = value5;
 				continue;
 			}
 			case 6: {
-				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto obj7 = (FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)); ProtoBuf.ProtoReader.NoteObject(obj7, source); obj = obj7; }
+				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto created = (FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				DateTime value6 = ProtoBuf.BclHelpers.ReadDateTime(source);
 				obj.ProcessedAt = value6;
 				continue;
 			}
 			case 7: {
-				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto obj8 = (FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)); ProtoBuf.ProtoReader.NoteObject(obj8, source); obj = obj8; }
+				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto created = (FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				string value7 = source.ReadString();
 				if (value7 != null) {
 					obj.Id = value7;
@@ -269,13 +269,13 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 				continue;
 			}
 			default: {
-				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto obj9 = (FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)); ProtoBuf.ProtoReader.NoteObject(obj9, source); obj = obj9; }
+				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto created = (FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				source.SkipField();
 				continue;
 			}
 			}
 		}
-		if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto obj10 = (FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)); ProtoBuf.ProtoReader.NoteObject(obj10, source); obj = obj10; }
+		if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto created = (FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 		return obj;
 	}
 	/// <summary>
@@ -300,7 +300,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 		while ((field = source.ReadFieldHeader()) > 0) {
 			switch (field) {
 			case 1: {
-				if (obj == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto> obj2 = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto>)); ProtoBuf.ProtoReader.NoteObject(obj2, source); obj = obj2; }
+				if (obj == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto>)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto value = obj.Body; SubItemToken token2 = ProtoBuf.ProtoReader.StartSubItem(source); FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto value2 = Read(value, source); ProtoBuf.ProtoReader.EndSubItem(token2, source); FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto value3 = value2;
 				if (value3 != null) {
 					obj.Body = value3;
@@ -308,13 +308,13 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 				continue;
 			}
 			default: {
-				if (obj == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto> obj3 = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto>)); ProtoBuf.ProtoReader.NoteObject(obj3, source); obj = obj3; }
+				if (obj == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto>)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				source.SkipField();
 				continue;
 			}
 			}
 		}
-		if (obj == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto> obj4 = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto>)); ProtoBuf.ProtoReader.NoteObject(obj4, source); obj = obj4; }
+		if (obj == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto>)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 		return obj;
 	}
 	/// <summary>
@@ -363,49 +363,49 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 		while ((field = source.ReadFieldHeader()) > 0) {
 			switch (field) {
 			case 1: {
-				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto obj2 = (FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)); ProtoBuf.ProtoReader.NoteObject(obj2, source); obj = obj2; }
+				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto created = (FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				UInt64 value = source.ReadUInt64();
 				obj.ItemId = value;
 				continue;
 			}
 			case 2: {
-				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto obj3 = (FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)); ProtoBuf.ProtoReader.NoteObject(obj3, source); obj = obj3; }
+				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto created = (FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				UInt64 value2 = source.ReadUInt64();
 				obj.OrderId = value2;
 				continue;
 			}
 			case 3: {
-				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto obj4 = (FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)); ProtoBuf.ProtoReader.NoteObject(obj4, source); obj = obj4; }
+				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto created = (FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				UInt64 value3 = source.ReadUInt64();
 				obj.SteamId = value3;
 				continue;
 			}
 			case 4: {
-				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto obj5 = (FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)); ProtoBuf.ProtoReader.NoteObject(obj5, source); obj = obj5; }
+				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto created = (FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				DateTime? value4 = new DateTime?(ProtoBuf.BclHelpers.ReadDateTime(source));
 				obj.PurchaseDate = value4;
 				continue;
 			}
 			case 5: {
-				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto obj6 = (FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)); ProtoBuf.ProtoReader.NoteObject(obj6, source); obj = obj6; }
+				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto created = (FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				UInt64 value5 = source.ReadUInt64();
 				obj.TransactionId = value5;
 				continue;
 			}
 			case 6: {
-				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto obj7 = (FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)); ProtoBuf.ProtoReader.NoteObject(obj7, source); obj = obj7; }
+				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto created = (FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				bool value6 = source.ReadBoolean();
 				obj.IsRefunded = value6;
 				continue;
 			}
 			case 7: {
-				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto obj8 = (FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)); ProtoBuf.ProtoReader.NoteObject(obj8, source); obj = obj8; }
+				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto created = (FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				DateTime value7 = ProtoBuf.BclHelpers.ReadDateTime(source);
 				obj.ProcessedAt = value7;
 				continue;
 			}
 			case 8: {
-				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto obj9 = (FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)); ProtoBuf.ProtoReader.NoteObject(obj9, source); obj = obj9; }
+				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto created = (FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				string value8 = source.ReadString();
 				if (value8 != null) {
 					obj.Id = value8;
@@ -413,13 +413,13 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 				continue;
 			}
 			default: {
-				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto obj10 = (FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)); ProtoBuf.ProtoReader.NoteObject(obj10, source); obj = obj10; }
+				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto created = (FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				source.SkipField();
 				continue;
 			}
 			}
 		}
-		if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto obj11 = (FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)); ProtoBuf.ProtoReader.NoteObject(obj11, source); obj = obj11; }
+		if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto created = (FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 		return obj;
 	}
 }

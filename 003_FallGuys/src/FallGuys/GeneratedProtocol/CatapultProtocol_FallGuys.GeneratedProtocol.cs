@@ -22,11 +22,11 @@
                         // member not present on the wire stays at its default value.
                         if (obj == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto> val = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto>));
+                            Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto> created = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto>));
                             // The new instance is noted with the reader before its fields are
                             // filled. Keep this order if the object is ever built differently.
-                            ProtoBuf.ProtoReader.NoteObject(val, reader);
-                            obj = val;
+                            ProtoBuf.ProtoReader.NoteObject(created, reader);
+                            obj = created;
                         }
                         // The existing body is passed to the nested Read so that a repeated field
                         // 1 merges into it instead of replacing it. This follows the usual
@@ -35,9 +35,9 @@
                         // StartSubItem reads the length prefix and limits the nested Read to those
                         // bytes. It must be paired with EndSubItem, or the reader loses its
                         // position in the outer message.
-                        ProtoBuf.SubItemToken val2 = ProtoBuf.ProtoReader.StartSubItem(reader);
+                        ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
                         FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto availabilityWindowDto = Read(body, reader);
-                        ProtoBuf.ProtoReader.EndSubItem(val2, reader);
+                        ProtoBuf.ProtoReader.EndSubItem(token, reader);
                         FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto val3 = availabilityWindowDto;
                         // An existing body is never cleared; it is only replaced by a non-null
                         // result.
@@ -51,16 +51,16 @@
                     {
                         if (obj == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto> val4 = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto>));
-                            ProtoBuf.ProtoReader.NoteObject(val4, reader);
-                            obj = val4;
+                            Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto> created = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto>));
+                            ProtoBuf.ProtoReader.NoteObject(created, reader);
+                            obj = created;
                         }
                         // The error gets the same merge treatment as the body. A second field 2
                         // updates the first instead of discarding it.
                         Catapult.Protocol.Internal.ErrorDescription error = obj.Error;
-                        ProtoBuf.SubItemToken val5 = ProtoBuf.ProtoReader.StartSubItem(reader);
+                        ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
                         Catapult.Protocol.Internal.ErrorDescription val6 = Read(error, reader);
-                        ProtoBuf.ProtoReader.EndSubItem(val5, reader);
+                        ProtoBuf.ProtoReader.EndSubItem(token, reader);
                         Catapult.Protocol.Internal.ErrorDescription val7 = val6;
                         if (val7 != null)
                         {
@@ -75,9 +75,9 @@
                             // a message holding only unknown fields yields an object.
                             if (obj == null)
                             {
-                                Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto> val8 = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto>));
-                                ProtoBuf.ProtoReader.NoteObject(val8, reader);
-                                obj = val8;
+                                Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto> created = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto>));
+                                ProtoBuf.ProtoReader.NoteObject(created, reader);
+                                obj = created;
                             }
                             // SkipField uses the wire type from the header just read to know how
                             // many bytes to consume. It must run before the next ReadFieldHeader.
@@ -89,9 +89,9 @@
             // This covers a zero-length message, where the loop never ran.
             if (obj == null)
             {
-                Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto> val9 = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto>));
-                ProtoBuf.ProtoReader.NoteObject(val9, reader);
-                obj = val9;
+                Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto> created = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto>));
+                ProtoBuf.ProtoReader.NoteObject(created, reader);
+                obj = created;
             }
             return obj;
         }
@@ -111,18 +111,18 @@
                 ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
                 // StartSubItem reserves room for the length, and EndSubItem writes it once the
                 // nested bytes are known. The two must stay paired around the nested Write.
-                ProtoBuf.SubItemToken val = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
+                ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
                 Write(body, writer);
-                ProtoBuf.ProtoWriter.EndSubItem(val, writer);
+                ProtoBuf.ProtoWriter.EndSubItem(token, writer);
             }
             Catapult.Protocol.Internal.ErrorDescription error = obj.Error;
             if (error != null)
             {
                 // For field 2 the header byte is (2 << 3) | 2 = 0x12.
                 ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
-                ProtoBuf.SubItemToken val2 = ProtoBuf.ProtoWriter.StartSubItem(error, writer);
+                ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(error, writer);
                 Write(error, writer);
-                ProtoBuf.ProtoWriter.EndSubItem(val2, writer);
+                ProtoBuf.ProtoWriter.EndSubItem(token, writer);
             }
         }
 
@@ -141,15 +141,15 @@
                     {
                         if (obj == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand> val = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand>));
-                            ProtoBuf.ProtoReader.NoteObject(val, reader);
-                            obj = val;
+                            Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand> created = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand>));
+                            ProtoBuf.ProtoReader.NoteObject(created, reader);
+                            obj = created;
                         }
                         // A repeated field 1 merges into the body that is already there.
                         FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand body = obj.Body;
-                        ProtoBuf.SubItemToken val2 = ProtoBuf.ProtoReader.StartSubItem(reader);
+                        ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
                         FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand resolveTargetedItemsCommand = Read(body, reader);
-                        ProtoBuf.ProtoReader.EndSubItem(val2, reader);
+                        ProtoBuf.ProtoReader.EndSubItem(token, reader);
                         FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand val3 = resolveTargetedItemsCommand;
                         if (val3 != null)
                         {
@@ -161,15 +161,15 @@
                     {
                         if (obj == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand> val4 = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand>));
-                            ProtoBuf.ProtoReader.NoteObject(val4, reader);
-                            obj = val4;
+                            Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand> created = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand>));
+                            ProtoBuf.ProtoReader.NoteObject(created, reader);
+                            obj = created;
                         }
                         // A repeated field 2 merges into the error that is already there.
                         Catapult.Protocol.Internal.ErrorDescription error = obj.Error;
-                        ProtoBuf.SubItemToken val5 = ProtoBuf.ProtoReader.StartSubItem(reader);
+                        ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
                         Catapult.Protocol.Internal.ErrorDescription val6 = Read(error, reader);
-                        ProtoBuf.ProtoReader.EndSubItem(val5, reader);
+                        ProtoBuf.ProtoReader.EndSubItem(token, reader);
                         Catapult.Protocol.Internal.ErrorDescription val7 = val6;
                         if (val7 != null)
                         {
@@ -181,9 +181,9 @@
                         {
                             if (obj == null)
                             {
-                                Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand> val8 = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand>));
-                                ProtoBuf.ProtoReader.NoteObject(val8, reader);
-                                obj = val8;
+                                Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand> created = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand>));
+                                ProtoBuf.ProtoReader.NoteObject(created, reader);
+                                obj = created;
                             }
                             reader.SkipField();
                             break;
@@ -192,9 +192,9 @@
             }
             if (obj == null)
             {
-                Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand> val9 = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand>));
-                ProtoBuf.ProtoReader.NoteObject(val9, reader);
-                obj = val9;
+                Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand> created = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand>));
+                ProtoBuf.ProtoReader.NoteObject(created, reader);
+                obj = created;
             }
             return obj;
         }
@@ -209,17 +209,17 @@
             if (body != null)
             {
                 ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
-                ProtoBuf.SubItemToken val = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
+                ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
                 Write(body, writer);
-                ProtoBuf.ProtoWriter.EndSubItem(val, writer);
+                ProtoBuf.ProtoWriter.EndSubItem(token, writer);
             }
             Catapult.Protocol.Internal.ErrorDescription error = obj.Error;
             if (error != null)
             {
                 ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
-                ProtoBuf.SubItemToken val2 = ProtoBuf.ProtoWriter.StartSubItem(error, writer);
+                ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(error, writer);
                 Write(error, writer);
-                ProtoBuf.ProtoWriter.EndSubItem(val2, writer);
+                ProtoBuf.ProtoWriter.EndSubItem(token, writer);
             }
         }
 
@@ -238,16 +238,16 @@
                     {
                         if (obj == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto> val = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto>));
-                            ProtoBuf.ProtoReader.NoteObject(val, reader);
-                            obj = val;
+                            Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto> created = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto>));
+                            ProtoBuf.ProtoReader.NoteObject(created, reader);
+                            obj = created;
                         }
                         FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto body = obj.Body;
-                        ProtoBuf.SubItemToken val2 = ProtoBuf.ProtoReader.StartSubItem(reader);
+                        ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
                         // The nested Read receives the current body and returns either that object
                         // or a new one.
                         FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto targetingResultDto = Read(body, reader);
-                        ProtoBuf.ProtoReader.EndSubItem(val2, reader);
+                        ProtoBuf.ProtoReader.EndSubItem(token, reader);
                         FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto val3 = targetingResultDto;
                         if (val3 != null)
                         {
@@ -259,14 +259,14 @@
                     {
                         if (obj == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto> val4 = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto>));
-                            ProtoBuf.ProtoReader.NoteObject(val4, reader);
-                            obj = val4;
+                            Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto> created = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto>));
+                            ProtoBuf.ProtoReader.NoteObject(created, reader);
+                            obj = created;
                         }
                         Catapult.Protocol.Internal.ErrorDescription error = obj.Error;
-                        ProtoBuf.SubItemToken val5 = ProtoBuf.ProtoReader.StartSubItem(reader);
+                        ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
                         Catapult.Protocol.Internal.ErrorDescription val6 = Read(error, reader);
-                        ProtoBuf.ProtoReader.EndSubItem(val5, reader);
+                        ProtoBuf.ProtoReader.EndSubItem(token, reader);
                         Catapult.Protocol.Internal.ErrorDescription val7 = val6;
                         if (val7 != null)
                         {
@@ -278,9 +278,9 @@
                         {
                             if (obj == null)
                             {
-                                Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto> val8 = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto>));
-                                ProtoBuf.ProtoReader.NoteObject(val8, reader);
-                                obj = val8;
+                                Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto> created = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto>));
+                                ProtoBuf.ProtoReader.NoteObject(created, reader);
+                                obj = created;
                             }
                             reader.SkipField();
                             break;
@@ -289,9 +289,9 @@
             }
             if (obj == null)
             {
-                Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto> val9 = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto>));
-                ProtoBuf.ProtoReader.NoteObject(val9, reader);
-                obj = val9;
+                Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto> created = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto>));
+                ProtoBuf.ProtoReader.NoteObject(created, reader);
+                obj = created;
             }
             return obj;
         }
@@ -306,17 +306,17 @@
             if (body != null)
             {
                 ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
-                ProtoBuf.SubItemToken val = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
+                ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
                 Write(body, writer);
-                ProtoBuf.ProtoWriter.EndSubItem(val, writer);
+                ProtoBuf.ProtoWriter.EndSubItem(token, writer);
             }
             Catapult.Protocol.Internal.ErrorDescription error = obj.Error;
             if (error != null)
             {
                 ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
-                ProtoBuf.SubItemToken val2 = ProtoBuf.ProtoWriter.StartSubItem(error, writer);
+                ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(error, writer);
                 Write(error, writer);
-                ProtoBuf.ProtoWriter.EndSubItem(val2, writer);
+                ProtoBuf.ProtoWriter.EndSubItem(token, writer);
             }
         }
 
@@ -335,14 +335,14 @@
                     {
                         if (obj == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto> val = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto>));
-                            ProtoBuf.ProtoReader.NoteObject(val, reader);
-                            obj = val;
+                            Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto> created = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto>));
+                            ProtoBuf.ProtoReader.NoteObject(created, reader);
+                            obj = created;
                         }
                         FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto body = obj.Body;
-                        ProtoBuf.SubItemToken val2 = ProtoBuf.ProtoReader.StartSubItem(reader);
+                        ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
                         FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto targetingResultsDto = Read(body, reader);
-                        ProtoBuf.ProtoReader.EndSubItem(val2, reader);
+                        ProtoBuf.ProtoReader.EndSubItem(token, reader);
                         FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto val3 = targetingResultsDto;
                         if (val3 != null)
                         {
@@ -354,14 +354,14 @@
                     {
                         if (obj == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto> val4 = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto>));
-                            ProtoBuf.ProtoReader.NoteObject(val4, reader);
-                            obj = val4;
+                            Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto> created = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto>));
+                            ProtoBuf.ProtoReader.NoteObject(created, reader);
+                            obj = created;
                         }
                         Catapult.Protocol.Internal.ErrorDescription error = obj.Error;
-                        ProtoBuf.SubItemToken val5 = ProtoBuf.ProtoReader.StartSubItem(reader);
+                        ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
                         Catapult.Protocol.Internal.ErrorDescription val6 = Read(error, reader);
-                        ProtoBuf.ProtoReader.EndSubItem(val5, reader);
+                        ProtoBuf.ProtoReader.EndSubItem(token, reader);
                         Catapult.Protocol.Internal.ErrorDescription val7 = val6;
                         if (val7 != null)
                         {
@@ -373,9 +373,9 @@
                         {
                             if (obj == null)
                             {
-                                Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto> val8 = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto>));
-                                ProtoBuf.ProtoReader.NoteObject(val8, reader);
-                                obj = val8;
+                                Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto> created = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto>));
+                                ProtoBuf.ProtoReader.NoteObject(created, reader);
+                                obj = created;
                             }
                             reader.SkipField();
                             break;
@@ -384,9 +384,9 @@
             }
             if (obj == null)
             {
-                Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto> val9 = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto>));
-                ProtoBuf.ProtoReader.NoteObject(val9, reader);
-                obj = val9;
+                Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto> created = (Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto>));
+                ProtoBuf.ProtoReader.NoteObject(created, reader);
+                obj = created;
             }
             return obj;
         }
@@ -444,9 +444,9 @@
                     {
                         if (obj == null)
                         {
-                            FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification val = (FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification));
-                            ProtoBuf.ProtoReader.NoteObject(val, reader);
-                            obj = val;
+                            FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification created = (FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification));
+                            ProtoBuf.ProtoReader.NoteObject(created, reader);
+                            obj = created;
                         }
                         // A null string leaves PlayerId unchanged. A repeated field 1 is resolved
                         // in favour of the last non-null value.
@@ -461,9 +461,9 @@
                     {
                         if (obj == null)
                         {
-                            FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification val2 = (FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification));
-                            ProtoBuf.ProtoReader.NoteObject(val2, reader);
-                            obj = val2;
+                            FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification created = (FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification));
+                            ProtoBuf.ProtoReader.NoteObject(created, reader);
+                            obj = created;
                         }
                         // The error code is assigned unconditionally, so the last occurrence on
                         // the wire wins.
@@ -475,9 +475,9 @@
                     {
                         if (obj == null)
                         {
-                            FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification val3 = (FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification));
-                            ProtoBuf.ProtoReader.NoteObject(val3, reader);
-                            obj = val3;
+                            FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification created = (FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification));
+                            ProtoBuf.ProtoReader.NoteObject(created, reader);
+                            obj = created;
                         }
                         // This must mirror the WriteDateTime call in the writer, because the
                         // timestamp is a nested message and not a plain scalar.
@@ -489,9 +489,9 @@
                     {
                         if (obj == null)
                         {
-                            FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification val4 = (FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification));
-                            ProtoBuf.ProtoReader.NoteObject(val4, reader);
-                            obj = val4;
+                            FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification created = (FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification));
+                            ProtoBuf.ProtoReader.NoteObject(created, reader);
+                            obj = created;
                         }
                         // EpisodeId follows the same rule as PlayerId: it is assigned only when
                         // the value read is not null.
@@ -506,9 +506,9 @@
                         {
                             if (obj == null)
                             {
-                                FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification val5 = (FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification));
-                                ProtoBuf.ProtoReader.NoteObject(val5, reader);
-                                obj = val5;
+                                FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification created = (FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification));
+                                ProtoBuf.ProtoReader.NoteObject(created, reader);
+                                obj = created;
                             }
                             reader.SkipField();
                             break;
@@ -517,9 +517,9 @@
             }
             if (obj == null)
             {
-                FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification val6 = (FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification));
-                ProtoBuf.ProtoReader.NoteObject(val6, reader);
-                obj = val6;
+                FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification created = (FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification));
+                ProtoBuf.ProtoReader.NoteObject(created, reader);
+                obj = created;
             }
             return obj;
         }
@@ -540,9 +540,9 @@
             if (body != null)
             {
                 ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
-                ProtoBuf.SubItemToken val = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
+                ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
                 Write(body, writer);
-                ProtoBuf.ProtoWriter.EndSubItem(val, writer);
+                ProtoBuf.ProtoWriter.EndSubItem(token, writer);
             }
         }
 
@@ -561,16 +561,16 @@
                     {
                         if (obj == null)
                         {
-                            Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification> val = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification>));
-                            ProtoBuf.ProtoReader.NoteObject(val, reader);
-                            obj = val;
+                            Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification> created = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification>));
+                            ProtoBuf.ProtoReader.NoteObject(created, reader);
+                            obj = created;
                         }
                         // The current body is passed in so that the nested Read can fill it in
                         // place.
                         FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification body = obj.Body;
-                        ProtoBuf.SubItemToken val2 = ProtoBuf.ProtoReader.StartSubItem(reader);
+                        ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
                         FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification gameServerDisconnectNotification = Read(body, reader);
-                        ProtoBuf.ProtoReader.EndSubItem(val2, reader);
+                        ProtoBuf.ProtoReader.EndSubItem(token, reader);
                         FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification val3 = gameServerDisconnectNotification;
                         if (val3 != null)
                         {
@@ -582,9 +582,9 @@
                         {
                             if (obj == null)
                             {
-                                Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification> val4 = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification>));
-                                ProtoBuf.ProtoReader.NoteObject(val4, reader);
-                                obj = val4;
+                                Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification> created = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification>));
+                                ProtoBuf.ProtoReader.NoteObject(created, reader);
+                                obj = created;
                             }
                             reader.SkipField();
                             break;
@@ -593,9 +593,9 @@
             }
             if (obj == null)
             {
-                Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification> val5 = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification>));
-                ProtoBuf.ProtoReader.NoteObject(val5, reader);
-                obj = val5;
+                Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification> created = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification>));
+                ProtoBuf.ProtoReader.NoteObject(created, reader);
+                obj = created;
             }
             return obj;
         }
@@ -641,9 +641,9 @@
                     {
                         if (obj == null)
                         {
-                            FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand val = (FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand));
-                            ProtoBuf.ProtoReader.NoteObject(val, reader);
-                            obj = val;
+                            FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand created = (FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand));
+                            ProtoBuf.ProtoReader.NoteObject(created, reader);
+                            obj = created;
                         }
                         // If field 1 repeats, the last non-null value is kept.
                         string complaintType = reader.ReadString();
@@ -657,9 +657,9 @@
                     {
                         if (obj == null)
                         {
-                            FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand val2 = (FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand));
-                            ProtoBuf.ProtoReader.NoteObject(val2, reader);
-                            obj = val2;
+                            FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand created = (FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand));
+                            ProtoBuf.ProtoReader.NoteObject(created, reader);
+                            obj = created;
                         }
                         string reportedId = reader.ReadString();
                         if (reportedId != null)
@@ -674,9 +674,9 @@
                             // get an object back.
                             if (obj == null)
                             {
-                                FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand val3 = (FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand));
-                                ProtoBuf.ProtoReader.NoteObject(val3, reader);
-                                obj = val3;
+                                FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand created = (FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand));
+                                ProtoBuf.ProtoReader.NoteObject(created, reader);
+                                obj = created;
                             }
                             reader.SkipField();
                             break;
@@ -685,9 +685,9 @@
             }
             if (obj == null)
             {
-                FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand val4 = (FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand));
-                ProtoBuf.ProtoReader.NoteObject(val4, reader);
-                obj = val4;
+                FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand created = (FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.PlayerComplaints.MakeComplaintCommand));
+                ProtoBuf.ProtoReader.NoteObject(created, reader);
+                obj = created;
             }
             return obj;
         }

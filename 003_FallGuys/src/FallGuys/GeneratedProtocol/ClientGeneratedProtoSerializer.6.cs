@@ -33,12 +33,12 @@ using FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies;
             // The existing body goes into the nested Read, so a repeated field 1 merges into the
             // same object instead of replacing it.
             var __typed_Body = value.Body;
-            var tmp0 = ProtoReader.StartSubItem(source);
+            var token = ProtoReader.StartSubItem(source);
             // The nested Read must sit between StartSubItem and EndSubItem. The token from
             // StartSubItem bounds how far the inner loop may read. Skipping EndSubItem would leave
             // the reader positioned inside the sub-message.
             var tmp1 = Read(__typed_Body, source);
-            ProtoReader.EndSubItem(tmp0, source);
+            ProtoReader.EndSubItem(token, source);
             var body = tmp1;
             // A null result never overwrites a body that is already set.
             if(body is object) value.Body = body;
@@ -114,9 +114,9 @@ using FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies;
           case 1:
             if(value is null) { value = (Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>)BclHelpers.GetUninitializedObject(typeof(Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>)); ProtoReader.NoteObject(value, source); }
             var __typed_Body = value.Body;
-            var tmp0 = ProtoReader.StartSubItem(source);
+            var token = ProtoReader.StartSubItem(source);
             var tmp1 = Read(__typed_Body, source);
-            ProtoReader.EndSubItem(tmp0, source);
+            ProtoReader.EndSubItem(token, source);
             var body = tmp1;
             if(body is object) value.Body = body;
             break;
@@ -174,9 +174,9 @@ using FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies;
           case 1:
             if(value is null) { value = (Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>)BclHelpers.GetUninitializedObject(typeof(Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>)); ProtoReader.NoteObject(value, source); }
             var __typed_Body = value.Body;
-            var tmp0 = ProtoReader.StartSubItem(source);
+            var token = ProtoReader.StartSubItem(source);
             var tmp1 = Read(__typed_Body, source);
-            ProtoReader.EndSubItem(tmp0, source);
+            ProtoReader.EndSubItem(token, source);
             var body = tmp1;
             if(body is object) value.Body = body;
             break;
@@ -245,9 +245,9 @@ using FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies;
           case 2:
             if(value is null) { value = (Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType>)BclHelpers.GetUninitializedObject(typeof(Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType>)); ProtoReader.NoteObject(value, source); }
             var __typed_Error = value.Error;
-            var tmp0 = ProtoReader.StartSubItem(source);
+            var token = ProtoReader.StartSubItem(source);
             var tmp1 = Read(__typed_Error, source);
-            ProtoReader.EndSubItem(tmp0, source);
+            ProtoReader.EndSubItem(token, source);
             var error = tmp1;
             if(error is object) value.Error = error;
             break;
@@ -298,9 +298,9 @@ using FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies;
           case 1:
             if(value is null) { value = (Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForEpicCommand>)BclHelpers.GetUninitializedObject(typeof(Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForEpicCommand>)); ProtoReader.NoteObject(value, source); }
             var __typed_Body = value.Body;
-            var tmp0 = ProtoReader.StartSubItem(source);
+            var token = ProtoReader.StartSubItem(source);
             var tmp1 = Read(__typed_Body, source);
-            ProtoReader.EndSubItem(tmp0, source);
+            ProtoReader.EndSubItem(token, source);
             var body = tmp1;
             if(body is object) value.Body = body;
             break;
@@ -360,9 +360,9 @@ using FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies;
           case 1:
             if(value is null) { value = (Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand>)BclHelpers.GetUninitializedObject(typeof(Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand>)); ProtoReader.NoteObject(value, source); }
             var __typed_Body = value.Body;
-            var tmp0 = ProtoReader.StartSubItem(source);
+            var token = ProtoReader.StartSubItem(source);
             var tmp1 = Read(__typed_Body, source);
-            ProtoReader.EndSubItem(tmp0, source);
+            ProtoReader.EndSubItem(token, source);
             var body = tmp1;
             if(body is object) value.Body = body;
             break;

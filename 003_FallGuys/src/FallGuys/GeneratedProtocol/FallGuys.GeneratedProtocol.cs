@@ -13,19 +13,19 @@ using ProtoBuf.Meta;
 			// The message is created without running its constructor, so fields keep only runtime
 			// defaults and any constructor-set values are absent. NoteObject registers it with the
 			// reader before its children are read.
-			if(__instance == null) { var tmp = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkClaimRewardsCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkClaimRewardsCommand>)); ProtoBuf.ProtoReader.NoteObject(tmp, reader); __instance = tmp; }
+			if(__instance == null) { var created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkClaimRewardsCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkClaimRewardsCommand>)); ProtoBuf.ProtoReader.NoteObject(created, reader); __instance = created; }
 			{ var body = __instance.Body; var tokenProto2 = ProtoBuf.ProtoReader.StartSubItem(reader); body = Read(body, reader); ProtoBuf.ProtoReader.EndSubItem(tokenProto2, reader); if (body != null) __instance.Body = body; }
 			continue;
 		default:
 			// Unknown fields still force creation of the instance and are then discarded, so they
 			// are not preserved on re-serialisation.
-			if(__instance == null) { var tmp = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkClaimRewardsCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkClaimRewardsCommand>)); ProtoBuf.ProtoReader.NoteObject(tmp, reader); __instance = tmp; }
+			if(__instance == null) { var created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkClaimRewardsCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkClaimRewardsCommand>)); ProtoBuf.ProtoReader.NoteObject(created, reader); __instance = created; }
 			reader.SkipField();
 			continue;
 		}
 		// Even an empty stream or one holding only unknown fields yields a non-null instance, so
 		// callers never receive null from Read.
-		if(__instance == null) { var tmp = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkClaimRewardsCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkClaimRewardsCommand>)); ProtoBuf.ProtoReader.NoteObject(tmp, reader); __instance = tmp; }
+		if(__instance == null) { var created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkClaimRewardsCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkClaimRewardsCommand>)); ProtoBuf.ProtoReader.NoteObject(created, reader); __instance = created; }
 		return __instance;
 	}
 	// FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult
@@ -99,7 +99,7 @@ using ProtoBuf.Meta;
 		while((field = reader.ReadFieldHeader()) > 0) switch(field)
 		{
 		case 1: // ClaimedRewards: System.Collections.Generic.Dictionary`2[[System.String](K)[System.String](System.Private.CoreLib, Version=4.0.0.0, Culture=neutral, PublicKeyToken=7cec85d7bea7798e), [FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto](V)[FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto](FallGuys.Player.Protocol.Client.dll, Version=0.0.0.0, Culture=neutral, PublicKeyToken=null)](IDICT)
-			if(__instance == null) { var tmp = (FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult)); ProtoBuf.ProtoReader.NoteObject(tmp, reader); __instance = tmp; }
+			if(__instance == null) { var created = (FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult)); ProtoBuf.ProtoReader.NoteObject(created, reader); __instance = created; }
 			{
 				var dict = __instance.ClaimedRewards;
 				if(dict == null) dict = new System.Collections.Generic.Dictionary<string, FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto>();
@@ -134,7 +134,7 @@ using ProtoBuf.Meta;
 			}
 			continue;
 		case 2: // UnclaimedRewards: System.Collections.Generic.List`1[[FallGuys.Player.Protocol.Client.Rewards.RewardDto, FallGuys.Player.Protocol.Client, Version=0.0.0.0, Culture=neutral, PublicKeyToken=null]](IRPT)
-			if(__instance == null) { var tmp = (FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult)); ProtoBuf.ProtoReader.NoteObject(tmp, reader); __instance = tmp; }
+			if(__instance == null) { var created = (FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult)); ProtoBuf.ProtoReader.NoteObject(created, reader); __instance = created; }
 			{
 				var list = __instance.UnclaimedRewards; var origList = list;
 				if(list == null) list = new System.Collections.Generic.List<FallGuys.Player.Protocol.Client.Rewards.RewardDto>();
@@ -157,7 +157,7 @@ using ProtoBuf.Meta;
 			}
 			continue;
 		case 3: // UnclaimedChoiceRewards: System.Collections.Generic.List`1[[FallGuys.Player.Protocol.Client.Rewards.RewardDto, FallGuys.Player.Protocol.Client, Version=0.0.0.0, Culture=neutral, PublicKeyToken=null]](IRPT)
-			if(__instance == null) { var tmp = (FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult)); ProtoBuf.ProtoReader.NoteObject(tmp, reader); __instance = tmp; }
+			if(__instance == null) { var created = (FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult)); ProtoBuf.ProtoReader.NoteObject(created, reader); __instance = created; }
 			{
 				var list = __instance.UnclaimedChoiceRewards; var origList = list;
 				if(list == null) list = new System.Collections.Generic.List<FallGuys.Player.Protocol.Client.Rewards.RewardDto>();
@@ -174,11 +174,11 @@ using ProtoBuf.Meta;
 			}
 			continue;
 		default:
-			if(__instance == null) { var tmp = (FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult)); ProtoBuf.ProtoReader.NoteObject(tmp, reader); __instance = tmp; }
+			if(__instance == null) { var created = (FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult)); ProtoBuf.ProtoReader.NoteObject(created, reader); __instance = created; }
 			reader.SkipField();
 			continue;
 		}
-		if(__instance == null) { var tmp = (FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult)); ProtoBuf.ProtoReader.NoteObject(tmp, reader); __instance = tmp; }
+		if(__instance == null) { var created = (FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult)); ProtoBuf.ProtoReader.NoteObject(created, reader); __instance = created; }
 		return __instance;
 	}
 	// FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto
@@ -215,7 +215,7 @@ using ProtoBuf.Meta;
 		while((field = reader.ReadFieldHeader()) > 0) switch(field)
 		{
 		case 1: // ItemsGained: System.Collections.Generic.List`1[[Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto, Catapult.Modules.Items.Protocol, Version=0.0.0.0, Culture=neutral, PublicKeyToken=null]](IRPT)
-			if(__instance == null) { var tmp = (FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto)); ProtoBuf.ProtoReader.NoteObject(tmp, reader); __instance = tmp; }
+			if(__instance == null) { var created = (FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto)); ProtoBuf.ProtoReader.NoteObject(created, reader); __instance = created; }
 			{
 				var list = __instance.ItemsGained; var origList = list;
 				if(list == null) list = new System.Collections.Generic.List<Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto>();
@@ -234,7 +234,7 @@ using ProtoBuf.Meta;
 			}
 			continue;
 		case 2: // ItemsLost: System.Collections.Generic.List`1[[Catapult.Modules.Items.Protocol.Dtos.ItemRemovedDto, Catapult.Modules.Items.Protocol, Version=0.0.0.0, Culture=neutral, PublicKeyToken=null]](IRPT)
-			if(__instance == null) { var tmp = (FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto)); ProtoBuf.ProtoReader.NoteObject(tmp, reader); __instance = tmp; }
+			if(__instance == null) { var created = (FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto)); ProtoBuf.ProtoReader.NoteObject(created, reader); __instance = created; }
 			{
 				var list = __instance.ItemsLost; var origList = list;
 				if(list == null) list = new System.Collections.Generic.List<Catapult.Modules.Items.Protocol.Dtos.ItemRemovedDto>();
@@ -251,11 +251,11 @@ using ProtoBuf.Meta;
 			}
 			continue;
 		default:
-			if(__instance == null) { var tmp = (FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto)); ProtoBuf.ProtoReader.NoteObject(tmp, reader); __instance = tmp; }
+			if(__instance == null) { var created = (FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto)); ProtoBuf.ProtoReader.NoteObject(created, reader); __instance = created; }
 			reader.SkipField();
 			continue;
 		}
-		if(__instance == null) { var tmp = (FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto)); ProtoBuf.ProtoReader.NoteObject(tmp, reader); __instance = tmp; }
+		if(__instance == null) { var created = (FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto)); ProtoBuf.ProtoReader.NoteObject(created, reader); __instance = created; }
 		return __instance;
 	}
 	// Catapult.Protocol.Message`1[FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult]
@@ -280,15 +280,15 @@ using ProtoBuf.Meta;
 		while((field = reader.ReadFieldHeader()) > 0) switch(field)
 		{
 		case 1: // Body:FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult
-			if(__instance == null) { var tmp = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult>)); ProtoBuf.ProtoReader.NoteObject(tmp, reader); __instance = tmp; }
+			if(__instance == null) { var created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult>)); ProtoBuf.ProtoReader.NoteObject(created, reader); __instance = created; }
 			{ var body = __instance.Body; var tokenProto2 = ProtoBuf.ProtoReader.StartSubItem(reader); body = Read(body, reader); ProtoBuf.ProtoReader.EndSubItem(tokenProto2, reader); if (body != null) __instance.Body = body; }
 			continue;
 		default:
-			if(__instance == null) { var tmp = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult>)); ProtoBuf.ProtoReader.NoteObject(tmp, reader); __instance = tmp; }
+			if(__instance == null) { var created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult>)); ProtoBuf.ProtoReader.NoteObject(created, reader); __instance = created; }
 			reader.SkipField();
 			continue;
 		}
-		if(__instance == null) { var tmp = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult>)); ProtoBuf.ProtoReader.NoteObject(tmp, reader); __instance = tmp; }
+		if(__instance == null) { var created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult>)); ProtoBuf.ProtoReader.NoteObject(created, reader); __instance = created; }
 		return __instance;
 	}
 	// FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto
@@ -339,7 +339,7 @@ using ProtoBuf.Meta;
 		while((field = reader.ReadFieldHeader()) > 0) switch(field)
 		{
 		case 1: // ClaimedRewards: System.Collections.Generic.Dictionary`2[[System.String](K)[System.String](System.Private.CoreLib, Version=4.0.0.0, Culture=neutral, PublicKeyToken=7cec85d7bea7798e), [FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto](V)[FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto](FallGuys.Player.Protocol.Client.dll, Version=0.0.0.0, Culture=neutral, PublicKeyToken=null)](IDICT)
-			if(__instance == null) { var tmp = (FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto)); ProtoBuf.ProtoReader.NoteObject(tmp, reader); __instance = tmp; }
+			if(__instance == null) { var created = (FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto)); ProtoBuf.ProtoReader.NoteObject(created, reader); __instance = created; }
 			{
 				var dict = __instance.ClaimedRewards;
 				if(dict == null) dict = new System.Collections.Generic.Dictionary<string, FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto>();
@@ -369,15 +369,15 @@ using ProtoBuf.Meta;
 			}
 			continue;
 		case 2: // UnclaimedRewards:FallGuys.Player.Protocol.Client.Rewards.UnclaimedRewardsDto
-			if(__instance == null) { var tmp = (FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto)); ProtoBuf.ProtoReader.NoteObject(tmp, reader); __instance = tmp; }
+			if(__instance == null) { var created = (FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto)); ProtoBuf.ProtoReader.NoteObject(created, reader); __instance = created; }
 			{ var unclaimedRewards = __instance.UnclaimedRewards; var tokenProto2 = ProtoBuf.ProtoReader.StartSubItem(reader); unclaimedRewards = Read(unclaimedRewards, reader); ProtoBuf.ProtoReader.EndSubItem(tokenProto2, reader); if (unclaimedRewards != null) __instance.UnclaimedRewards = unclaimedRewards; }
 			continue;
 		default:
-			if(__instance == null) { var tmp = (FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto)); ProtoBuf.ProtoReader.NoteObject(tmp, reader); __instance = tmp; }
+			if(__instance == null) { var created = (FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto)); ProtoBuf.ProtoReader.NoteObject(created, reader); __instance = created; }
 			reader.SkipField();
 			continue;
 		}
-		if(__instance == null) { var tmp = (FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto)); ProtoBuf.ProtoReader.NoteObject(tmp, reader); __instance = tmp; }
+		if(__instance == null) { var created = (FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto)); ProtoBuf.ProtoReader.NoteObject(created, reader); __instance = created; }
 		return __instance;
 	}
 	// Catapult.Protocol.Message`1[FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto]
