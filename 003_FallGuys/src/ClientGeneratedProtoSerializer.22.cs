@@ -65,7 +65,7 @@ public sealed partial class ClientGeneratedProtoSerializer
 								switch (field)
 								{
 									case 1:
-										key = (string)source.ReadString();
+										key = source.ReadString();
 										break;
 									case 2:
 										var valueToken = ProtoReader.StartSubItem(source);
@@ -281,10 +281,10 @@ public sealed partial class ClientGeneratedProtoSerializer
 								switch (field)
 								{
 									case 1:
-										key = (string)source.ReadString();
+										key = source.ReadString();
 										break;
 									case 2:
-										value2 = (string)source.ReadString();
+										value2 = source.ReadString();
 										break;
 									default:
 										source.SkipField();

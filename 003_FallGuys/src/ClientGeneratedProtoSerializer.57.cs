@@ -98,7 +98,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         // NoteObject registers the new instance with the reader before the merge.
                         // Without it, reference tracking for this nesting level would point at the
                         // discarded base object.
-                        value = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto)(object)ProtoBuf.ProtoReader.Merge(reader, (object)value, (object)iapInstance);
+                        value = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto)ProtoBuf.ProtoReader.Merge(reader, value, iapInstance);
                     }
                     FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto protoBase1 = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto)(object)value;
                     SubItemToken token1 = ProtoBuf.ProtoReader.StartSubItem(reader);
@@ -120,7 +120,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     {
                         FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto noPaymentInstance = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto));
                         ProtoBuf.ProtoReader.NoteObject(noPaymentInstance, reader);
-                        value = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto)(object)ProtoBuf.ProtoReader.Merge(reader, (object)value, (object)noPaymentInstance);
+                        value = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto)ProtoBuf.ProtoReader.Merge(reader, value, noPaymentInstance);
                     }
                     FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto protoBase2 = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto)(object)value;
                     SubItemToken token2 = ProtoBuf.ProtoReader.StartSubItem(reader);
@@ -134,7 +134,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     {
                         FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto itemPurchaseInstance = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto));
                         ProtoBuf.ProtoReader.NoteObject(itemPurchaseInstance, reader);
-                        value = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto)(object)ProtoBuf.ProtoReader.Merge(reader, (object)value, (object)itemPurchaseInstance);
+                        value = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto)ProtoBuf.ProtoReader.Merge(reader, value, itemPurchaseInstance);
                     }
                     FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto protoBase3 = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto)(object)value;
                     SubItemToken token3 = ProtoBuf.ProtoReader.StartSubItem(reader);

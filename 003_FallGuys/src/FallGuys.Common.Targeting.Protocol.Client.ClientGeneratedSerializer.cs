@@ -48,7 +48,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             switch (field)
             {
                 case 1:
-                    if (((FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto)value) == null)
+                    if (value == null)
                     {
                         FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto obj = (FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto)BclHelpers.GetUninitializedObject(typeof(FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto));
                         // Registers the new object with the reader before its fields are set,
@@ -59,7 +59,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                     value.StartsAt = BclHelpers.ReadDateTime(reader);
                     break;
                 case 2:
-                    if (((FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto)value) == null)
+                    if (value == null)
                     {
                         FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto obj = (FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto)BclHelpers.GetUninitializedObject(typeof(FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto));
                         ProtoReader.NoteObject(obj, reader);
@@ -70,7 +70,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                 // Unknown fields are skipped rather than rejected, so messages carrying newer
                 // fields still decode.
                 default:
-                    if (((FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto)value) == null)
+                    if (value == null)
                     {
                         FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto obj = (FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto)BclHelpers.GetUninitializedObject(typeof(FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto));
                         ProtoReader.NoteObject(obj, reader);
@@ -82,7 +82,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         }
         // Reached when the message had no fields and no instance was passed in; returns an object
         // with both bounds null.
-        if (((FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto)value) == null)
+        if (value == null)
         {
             FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto obj = (FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto)BclHelpers.GetUninitializedObject(typeof(FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto));
             ProtoReader.NoteObject(obj, reader);

@@ -23,7 +23,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         // without its extra members.
         if (inst.GetType() != typeof(global::Catapult.Modules.Items.Protocol.Dtos.ItemChangedDto)) { ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Modules.Items.Protocol.Dtos.ItemChangedDto), inst.GetType()); }
         global::Catapult.Modules.Items.Protocol.Dtos.ItemDto __ref__Item;
-        __ref__Item = (global::Catapult.Modules.Items.Protocol.Dtos.ItemDto)((global::Catapult.Modules.Items.Protocol.Dtos.ItemChangedDto)inst).Item;
+        __ref__Item = (global::Catapult.Modules.Items.Protocol.Dtos.ItemDto)inst.Item;
         // A null Item omits field 1 entirely. On reading, an absent field 1 leaves any existing
         // Item on the target instance unchanged.
         if (__ref__Item != null) {
@@ -40,11 +40,11 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Variant, writer);
         // Negative quantities are sign-extended to ten varint bytes, so -1 takes ten bytes where 5
         // takes one.
-        ProtoBuf.ProtoWriter.WriteInt32((int)((global::Catapult.Modules.Items.Protocol.Dtos.ItemChangedDto)inst).DesiredQty, writer);
+        ProtoBuf.ProtoWriter.WriteInt32((int)inst.DesiredQty, writer);
         ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Variant, writer);
-        ProtoBuf.ProtoWriter.WriteInt32((int)((global::Catapult.Modules.Items.Protocol.Dtos.ItemChangedDto)inst).GivenQty, writer);
+        ProtoBuf.ProtoWriter.WriteInt32((int)inst.GivenQty, writer);
         ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.Variant, writer);
-        ProtoBuf.ProtoWriter.WriteInt32((int)((global::Catapult.Modules.Items.Protocol.Dtos.ItemChangedDto)inst).QtyAfterChange, writer);
+        ProtoBuf.ProtoWriter.WriteInt32((int)inst.QtyAfterChange, writer);
     }
     private static global::Catapult.Modules.Items.Protocol.Dtos.ItemChangedDto Read(global::Catapult.Modules.Items.Protocol.Dtos.ItemChangedDto instance, ProtoBuf.ProtoReader reader) {
         int field;
@@ -59,7 +59,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         ProtoBuf.ProtoReader.NoteObject(instance, reader);
                     }
                     // The current Item is passed in so the nested message merges into it.
-                    global::Catapult.Modules.Items.Protocol.Dtos.ItemDto __val = ((global::Catapult.Modules.Items.Protocol.Dtos.ItemChangedDto)instance).Item;
+                    global::Catapult.Modules.Items.Protocol.Dtos.ItemDto __val = instance.Item;
                     ProtoBuf.SubItemToken __tag = ProtoBuf.ProtoReader.StartSubItem(reader);
                     global::Catapult.Modules.Items.Protocol.Dtos.ItemDto __ret = Read(__val, reader);
                     ProtoBuf.ProtoReader.EndSubItem(__tag, reader);
@@ -67,7 +67,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     // Only a non-null result replaces Item, so a null nested read never clears a
                     // value already held.
                     if (__value != null) {
-                        ((global::Catapult.Modules.Items.Protocol.Dtos.ItemChangedDto)instance).Item = __value;
+                        instance.Item = __value;
                     }
                     break;
                 }
@@ -78,7 +78,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         ProtoBuf.ProtoReader.NoteObject(instance, reader);
                     }
                     int __value = reader.ReadInt32();
-                    ((global::Catapult.Modules.Items.Protocol.Dtos.ItemChangedDto)instance).DesiredQty = __value;
+                    instance.DesiredQty = __value;
                     break;
                 }
                 case 3:
@@ -88,7 +88,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         ProtoBuf.ProtoReader.NoteObject(instance, reader);
                     }
                     int __value = reader.ReadInt32();
-                    ((global::Catapult.Modules.Items.Protocol.Dtos.ItemChangedDto)instance).GivenQty = __value;
+                    instance.GivenQty = __value;
                     break;
                 }
                 case 4:
@@ -98,7 +98,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         ProtoBuf.ProtoReader.NoteObject(instance, reader);
                     }
                     int __value = reader.ReadInt32();
-                    ((global::Catapult.Modules.Items.Protocol.Dtos.ItemChangedDto)instance).QtyAfterChange = __value;
+                    instance.QtyAfterChange = __value;
                     break;
                 }
                 // Unknown fields are skipped, so extra fields from a sender do not break reading.

@@ -147,7 +147,7 @@ using ProtoBuf.Meta;
           {
             SeasonPassBundleDto seasonPassBundleDto = (SeasonPassBundleDto) BclHelpers.GetUninitializedObject(typeof (SeasonPassBundleDto));
             ProtoReader.NoteObject(seasonPassBundleDto, reader);
-            bundle = (SymphonyStoreBundleDto) ProtoReader.Merge(reader, (object) bundle, (object) seasonPassBundleDto);
+            bundle = (SymphonyStoreBundleDto) ProtoReader.Merge(reader, bundle, seasonPassBundleDto);
           }
           // This cast succeeds only because the branch above guarantees bundle is null or already
           // this subtype. Two different subtype fields in one payload would fail on the second
@@ -166,7 +166,7 @@ using ProtoBuf.Meta;
           {
             DiscountBundleDto discountBundleDto = (DiscountBundleDto) BclHelpers.GetUninitializedObject(typeof (DiscountBundleDto));
             ProtoReader.NoteObject(discountBundleDto, reader);
-            bundle = (SymphonyStoreBundleDto) ProtoReader.Merge(reader, (object) bundle, (object) discountBundleDto);
+            bundle = (SymphonyStoreBundleDto) ProtoReader.Merge(reader, bundle, discountBundleDto);
           }
           DiscountBundleDto discount = (DiscountBundleDto) bundle;
           SubItemToken token = ProtoReader.StartSubItem(reader);
@@ -180,7 +180,7 @@ using ProtoBuf.Meta;
           {
             DefaultBundleDto defaultBundleDto = (DefaultBundleDto) BclHelpers.GetUninitializedObject(typeof (DefaultBundleDto));
             ProtoReader.NoteObject(defaultBundleDto, reader);
-            bundle = (SymphonyStoreBundleDto) ProtoReader.Merge(reader, (object) bundle, (object) defaultBundleDto);
+            bundle = (SymphonyStoreBundleDto) ProtoReader.Merge(reader, bundle, defaultBundleDto);
           }
           DefaultBundleDto defaultBundle = (DefaultBundleDto) bundle;
           SubItemToken token = ProtoReader.StartSubItem(reader);
@@ -194,7 +194,7 @@ using ProtoBuf.Meta;
           {
             CostumeSetBundleDto costumeSetBundleDto = (CostumeSetBundleDto) BclHelpers.GetUninitializedObject(typeof (CostumeSetBundleDto));
             ProtoReader.NoteObject(costumeSetBundleDto, reader);
-            bundle = (SymphonyStoreBundleDto) ProtoReader.Merge(reader, (object) bundle, (object) costumeSetBundleDto);
+            bundle = (SymphonyStoreBundleDto) ProtoReader.Merge(reader, bundle, costumeSetBundleDto);
           }
           CostumeSetBundleDto costumeSetBundle = (CostumeSetBundleDto) bundle;
           SubItemToken token = ProtoReader.StartSubItem(reader);

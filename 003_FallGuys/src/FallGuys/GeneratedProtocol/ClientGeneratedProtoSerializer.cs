@@ -46,7 +46,7 @@ using TypeModel = ProtoBuf.Meta.TypeModel;
                         }
                         // Packet loss is read as a 32-bit float, so the writer must use a fixed
                         // 32-bit wire type for field 2.
-                        __type_instance.PacketLoss = (float)__reader.ReadSingle();
+                        __type_instance.PacketLoss = __reader.ReadSingle();
                         break;
                     case 3:
                         if (__type_instance == null)
@@ -56,7 +56,7 @@ using TypeModel = ProtoBuf.Meta.TypeModel;
                         }
                         // Latency is an unsigned 32-bit value; a negative sender value cannot be
                         // represented here.
-                        __type_instance.MillisecondLatency = (uint)__reader.ReadUInt32();
+                        __type_instance.MillisecondLatency = __reader.ReadUInt32();
                         break;
                     default:
                         if (__type_instance == null)

@@ -79,7 +79,7 @@
                 }
                 // As with other enum reads, the raw int is cast without checking that it names a
                 // defined language.
-                FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage field = (FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage) (int) source.ReadInt32();
+                FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage field = (FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage) source.ReadInt32();
                 obj.Language = field;
             }
             if (obj == null) {
@@ -201,7 +201,7 @@
                             }
                             // Any int from the stream is cast to the enum without a range check,
                             // so a value with no named member still lands in Language.
-                            FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage field2 = (FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage) (int) source.ReadInt32();
+                            FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage field2 = (FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage) source.ReadInt32();
                             obj.Language = field2;
                             continue;
                         }
@@ -290,7 +290,7 @@
         /// caller, and the incoming obj is ignored.
         /// </summary>
         private static FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage Read(FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage obj, ProtoBuf.ProtoReader source) {
-            return (FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage) (int) source.ReadInt32();
+            return (FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage) source.ReadInt32();
         }
         private static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage> obj, ProtoBuf.ProtoWriter dest) {
             if (obj.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage>)) {
@@ -318,7 +318,7 @@
                     ProtoBuf.ProtoReader.NoteObject(obj, source);
                 }
                 // The enum body is assigned directly on every field 1 entry, so the last one wins.
-                FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage field = (FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage) (int) source.ReadInt32();
+                FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage field = (FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage) source.ReadInt32();
                 obj.Body = field;
             }
             if (obj == null) {
