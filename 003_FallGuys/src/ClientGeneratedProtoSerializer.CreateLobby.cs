@@ -25,8 +25,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	{
 		// Only the exact type is written; a subclass would lose its extra fields because this
 		// writer knows only the fields listed here, so it throws instead.
-		bool flag = instance.GetType() != typeof(CreateLobbyCommand);
-		if (flag)
+		if (instance.GetType() != typeof(CreateLobbyCommand))
 		{
 			TypeModel.ThrowUnexpectedSubtype(typeof(CreateLobbyCommand), instance.GetType());
 		}
@@ -40,15 +39,13 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		string showId = instance.ShowId;
 		// A null string is left out entirely; on read an absent field 2 leaves ShowId untouched,
 		// so null and "not sent" look the same to the receiver.
-		bool flag2 = showId != null;
-		if (flag2)
+		if (showId != null)
 		{
 			ProtoWriter.WriteFieldHeader(2, WireType.String, w);
 			ProtoWriter.WriteString(showId, w);
 		}
 		List<QosResultDto> qosResults = instance.QosResults;
-		bool flag3 = qosResults != null;
-		if (flag3)
+		if (qosResults != null)
 		{
 			// Each list element gets its own field-3 header and length-prefixed sub-item, so an
 			// empty list and a null list both produce no bytes.
@@ -65,25 +62,21 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			}
 		}
 		string regionIdOverride = instance.RegionIdOverride;
-		bool flag4 = regionIdOverride != null;
-		if (flag4)
+		if (regionIdOverride != null)
 		{
 			ProtoWriter.WriteFieldHeader(4, WireType.String, w);
 			ProtoWriter.WriteString(regionIdOverride, w);
 		}
-		bool crossPlayEnabled = instance.CrossPlayEnabled;
 		ProtoWriter.WriteFieldHeader(5, WireType.Variant, w);
-		ProtoWriter.WriteBoolean(crossPlayEnabled, w);
+		ProtoWriter.WriteBoolean(instance.CrossPlayEnabled, w);
 		string profileId = instance.ProfileId;
-		bool flag5 = profileId != null;
-		if (flag5)
+		if (profileId != null)
 		{
 			ProtoWriter.WriteFieldHeader(6, WireType.String, w);
 			ProtoWriter.WriteString(profileId, w);
 		}
 		DebugLobbyConfigDto debugLobbyConfig = instance.DebugLobbyConfig;
-		bool flag6 = debugLobbyConfig != null;
-		if (flag6)
+		if (debugLobbyConfig != null)
 		{
 			ProtoWriter.WriteFieldHeader(7, WireType.String, w);
 			SubItemToken token2 = ProtoWriter.StartSubItem(debugLobbyConfig, w);
@@ -91,8 +84,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			ProtoWriter.EndSubItem(token2, w);
 		}
 		PreviewLobbyConfigDto previewLobbyConfig = instance.PreviewLobbyConfig;
-		bool flag7 = previewLobbyConfig != null;
-		if (flag7)
+		if (previewLobbyConfig != null)
 		{
 			ProtoWriter.WriteFieldHeader(8, WireType.String, w);
 			SubItemToken token3 = ProtoWriter.StartSubItem(previewLobbyConfig, w);
@@ -100,8 +92,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			ProtoWriter.EndSubItem(token3, w);
 		}
 		PrivateLobbyConfigDto privateLobbyConfig = instance.PrivateLobbyConfig;
-		bool flag8 = privateLobbyConfig != null;
-		if (flag8)
+		if (privateLobbyConfig != null)
 		{
 			ProtoWriter.WriteFieldHeader(9, WireType.String, w);
 			SubItemToken token4 = ProtoWriter.StartSubItem(privateLobbyConfig, w);
@@ -121,29 +112,29 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static CreateLobbyCommand Read(CreateLobbyCommand instance, ProtoReader r)
 	{
-		int num;
-		while ((num = r.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = r.ReadFieldHeader()) > 0)
 		{
 			CreateLobbyCommand createLobbyCommand;
-			if (num != 1)
+			if (field != 1)
 			{
-				if (num != 2)
+				if (field != 2)
 				{
-					if (num != 3)
+					if (field != 3)
 					{
-						if (num != 4)
+						if (field != 4)
 						{
-							if (num != 5)
+							if (field != 5)
 							{
-								if (num != 6)
+								if (field != 6)
 								{
-									if (num != 7)
+									if (field != 7)
 									{
-										if (num != 8)
+										if (field != 8)
 										{
-											if (num != 9)
+											if (field != 9)
 											{
-												if (num != 10)
+												if (field != 10)
 												{
 													// The object is created lazily on the first field,
 													// without running a constructor, and registered with
@@ -192,8 +183,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 												// Only a non-null result is assigned, so a failed or
 												// empty nested read cannot clear a value set
 												// earlier.
-												bool flag = obj != null;
-												if (flag)
+												if (obj != null)
 												{
 													instance.PrivateLobbyConfig = privateLobbyConfig;
 												}
@@ -213,8 +203,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 											ProtoReader.EndSubItem(token2, r);
 											PreviewLobbyConfigDto obj;
 											previewLobbyConfig = obj = previewLobbyConfigDto;
-											bool flag2 = obj != null;
-											if (flag2)
+											if (obj != null)
 											{
 												instance.PreviewLobbyConfig = previewLobbyConfig;
 											}
@@ -234,8 +223,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 										ProtoReader.EndSubItem(token3, r);
 										DebugLobbyConfigDto obj;
 										debugLobbyConfig = (obj = debugLobbyConfigDto);
-										bool flag3 = obj != null;
-										if (flag3)
+										if (obj != null)
 										{
 											instance.DebugLobbyConfig = debugLobbyConfig;
 										}
@@ -250,8 +238,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 										instance = createLobbyCommand;
 									}
 									string profileId = r.ReadString();
-									bool flag4 = profileId != null;
-									if (flag4)
+									if (profileId != null)
 									{
 										instance.ProfileId = profileId;
 									}
@@ -278,8 +265,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 								instance = createLobbyCommand;
 							}
 							string regionIdOverride = r.ReadString();
-							bool flag5 = regionIdOverride != null;
-							if (flag5)
+							if (regionIdOverride != null)
 							{
 								instance.RegionIdOverride = regionIdOverride;
 							}
@@ -297,8 +283,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 						// several field-3 runs in one message accumulate.
 						List<QosResultDto> qosResults = instance.QosResults;
 						List<QosResultDto> list = qosResults;
-						bool flag6 = qosResults == null;
-						if (flag6)
+						if (qosResults == null)
 						{
 							qosResults = new List<QosResultDto>();
 						}
@@ -320,8 +305,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 						// If the list already belonged to the instance it was filled in place, so
 						// it is not reassigned; only a newly created list is stored back.
 						list = (((object)list == qosResults) ? null : qosResults);
-						bool flag7 = list != null;
-						if (flag7)
+						if (list != null)
 						{
 							instance.QosResults = list;
 						}
@@ -336,8 +320,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 						instance = createLobbyCommand;
 					}
 					string showId = r.ReadString();
-					bool flag8 = showId != null;
-					if (flag8)
+					if (showId != null)
 					{
 						instance.ShowId = showId;
 					}
@@ -372,14 +355,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static void Write(Message<CreateLobbyCommand> instance, ProtoWriter w)
 	{
-		bool flag = instance.GetType() != typeof(Message<CreateLobbyCommand>);
-		if (flag)
+		if (instance.GetType() != typeof(Message<CreateLobbyCommand>))
 		{
 			TypeModel.ThrowUnexpectedSubtype(typeof(Message<CreateLobbyCommand>), instance.GetType());
 		}
 		CreateLobbyCommand body = instance.Body;
-		bool flag2 = body != null;
-		if (flag2)
+		if (body != null)
 		{
 			ProtoWriter.WriteFieldHeader(1, WireType.String, w);
 			SubItemToken token = ProtoWriter.StartSubItem(body, w);
@@ -390,11 +371,11 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static Message<CreateLobbyCommand> Read(Message<CreateLobbyCommand> instance, ProtoReader r)
 	{
-		int num;
-		while ((num = r.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = r.ReadFieldHeader()) > 0)
 		{
 			Message<CreateLobbyCommand> message;
-			if (num != 1)
+			if (field != 1)
 			{
 				if (instance == null)
 				{
@@ -420,8 +401,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				ProtoReader.EndSubItem(token, r);
 				CreateLobbyCommand obj;
 				body = (obj = createLobbyCommand);
-				bool flag = obj != null;
-				if (flag)
+				if (obj != null)
 				{
 					instance.Body = body;
 				}
@@ -438,14 +418,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static void Write(QosResultDto instance, ProtoWriter w)
 	{
-		bool flag = instance.GetType() != typeof(QosResultDto);
-		if (flag)
+		if (instance.GetType() != typeof(QosResultDto))
 		{
 			TypeModel.ThrowUnexpectedSubtype(typeof(QosResultDto), instance.GetType());
 		}
 		string regionId = instance.RegionId;
-		bool flag2 = regionId != null;
-		if (flag2)
+		if (regionId != null)
 		{
 			ProtoWriter.WriteFieldHeader(1, WireType.String, w);
 			ProtoWriter.WriteString(regionId, w);
@@ -463,15 +441,15 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static QosResultDto Read(QosResultDto instance, ProtoReader r)
 	{
-		int num;
-		while ((num = r.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = r.ReadFieldHeader()) > 0)
 		{
 			QosResultDto qosResultDto;
-			if (num != 1)
+			if (field != 1)
 			{
-				if (num != 2)
+				if (field != 2)
 				{
-					if (num != 3)
+					if (field != 3)
 					{
 						if (instance == null)
 						{
@@ -516,8 +494,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					instance = qosResultDto;
 				}
 				string regionId = r.ReadString();
-				bool flag = regionId != null;
-				if (flag)
+				if (regionId != null)
 				{
 					instance.RegionId = regionId;
 				}
@@ -534,14 +511,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static void Write(Message<QosResultDto> instance, ProtoWriter w)
 	{
-		bool flag = instance.GetType() != typeof(Message<QosResultDto>);
-		if (flag)
+		if (instance.GetType() != typeof(Message<QosResultDto>))
 		{
 			TypeModel.ThrowUnexpectedSubtype(typeof(Message<QosResultDto>), instance.GetType());
 		}
 		QosResultDto body = instance.Body;
-		bool flag2 = body != null;
-		if (flag2)
+		if (body != null)
 		{
 			ProtoWriter.WriteFieldHeader(1, WireType.String, w);
 			SubItemToken token = ProtoWriter.StartSubItem(body, w);
@@ -552,11 +527,11 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static Message<QosResultDto> Read(Message<QosResultDto> instance, ProtoReader r)
 	{
-		int num;
-		while ((num = r.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = r.ReadFieldHeader()) > 0)
 		{
 			Message<QosResultDto> message;
-			if (num != 1)
+			if (field != 1)
 			{
 				if (instance == null)
 				{
@@ -580,8 +555,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				ProtoReader.EndSubItem(token, r);
 				QosResultDto obj;
 				body = (obj = qosResultDto);
-				bool flag = obj != null;
-				if (flag)
+				if (obj != null)
 				{
 					instance.Body = body;
 				}
@@ -600,8 +574,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	{
 		// Same exact-type rule as the other writers: a subclass throws rather than being written
 		// partially.
-		bool flag = instance.GetType() != typeof(PrivateLobbyConfigDto);
-		if (flag)
+		if (instance.GetType() != typeof(PrivateLobbyConfigDto))
 		{
 			TypeModel.ThrowUnexpectedSubtype(typeof(PrivateLobbyConfigDto), instance.GetType());
 		}
@@ -611,8 +584,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		ProtoWriter.WriteFieldHeader(1, WireType.Variant, w);
 		ProtoWriter.WriteInt32((int)showType, w);
 		CmsShowConfigDto cmsShowConfig = instance.CmsShowConfig;
-		bool flag2 = cmsShowConfig != null;
-		if (flag2)
+		if (cmsShowConfig != null)
 		{
 			// Both the CMS and playlist configs are written if both are set; nothing here enforces
 			// that only the one matching ShowType is present.
@@ -622,8 +594,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			ProtoWriter.EndSubItem(token, w);
 		}
 		PlaylistShowConfigDto playlistShowConfig = instance.PlaylistShowConfig;
-		bool flag3 = playlistShowConfig != null;
-		if (flag3)
+		if (playlistShowConfig != null)
 		{
 			ProtoWriter.WriteFieldHeader(3, WireType.String, w);
 			SubItemToken token2 = ProtoWriter.StartSubItem(playlistShowConfig, w);

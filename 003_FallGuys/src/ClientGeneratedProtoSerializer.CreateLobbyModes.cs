@@ -25,10 +25,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 {
     private static PrivateLobbyConfigDto Read(PrivateLobbyConfigDto instance, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
             case 1:
             {
@@ -118,9 +118,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     {
         // The exact-type check rejects subclasses, because only the declared type's fields would
         // be written and a subclass's extra state would be lost.
-        if (((object)instance).GetType() != typeof(Message<PrivateLobbyConfigDto>))
+        if (instance.GetType() != typeof(Message<PrivateLobbyConfigDto>))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(Message<PrivateLobbyConfigDto>), ((object)instance).GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(Message<PrivateLobbyConfigDto>), instance.GetType());
         }
         // When Body is null, nothing is written and the wrapper encodes as an empty message.
         // Reading that back gives a wrapper whose Body is left at its default.
@@ -141,12 +141,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
     private static Message<PrivateLobbyConfigDto> Read(Message<PrivateLobbyConfigDto> instance, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
             // Any field other than 1 is skipped after the wrapper is created, so unknown fields
             // never fail the read.
-            if (num != 1)
+            if (field != 1)
             {
                 if (instance == null)
                 {
@@ -183,9 +183,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
     private static void Write(PlaylistShowConfigDto instance, ProtoWriter dest)
     {
-        if (((object)instance).GetType() != typeof(PlaylistShowConfigDto))
+        if (instance.GetType() != typeof(PlaylistShowConfigDto))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(PlaylistShowConfigDto), ((object)instance).GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(PlaylistShowConfigDto), instance.GetType());
         }
         // When the token is null, field 1 is omitted entirely. An empty string is still written,
         // as a zero-length field.
@@ -200,10 +200,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
     private static PlaylistShowConfigDto Read(PlaylistShowConfigDto instance, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            if (num != 1)
+            if (field != 1)
             {
                 if (instance == null)
                 {
@@ -220,10 +220,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             }
             // ReadString reads the length-prefixed UTF-8 text of field 1. A repeated field 1
             // overwrites the value, so the last one wins.
-            string text = source.ReadString();
-            if (text != null)
+            string playlistToken = source.ReadString();
+            if (playlistToken != null)
             {
-                instance.PlaylistToken = text;
+                instance.PlaylistToken = playlistToken;
             }
         }
         if (instance == null)
@@ -236,9 +236,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
     private static void Write(Message<PlaylistShowConfigDto> instance, ProtoWriter dest)
     {
-        if (((object)instance).GetType() != typeof(Message<PlaylistShowConfigDto>))
+        if (instance.GetType() != typeof(Message<PlaylistShowConfigDto>))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(Message<PlaylistShowConfigDto>), ((object)instance).GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(Message<PlaylistShowConfigDto>), instance.GetType());
         }
         PlaylistShowConfigDto body = instance.Body;
         if (body == null)
@@ -253,10 +253,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
     private static Message<PlaylistShowConfigDto> Read(Message<PlaylistShowConfigDto> instance, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            if (num != 1)
+            if (field != 1)
             {
                 if (instance == null)
                 {
@@ -291,9 +291,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
     private static void Write(CmsShowConfigDto instance, ProtoWriter dest)
     {
-        if (((object)instance).GetType() != typeof(CmsShowConfigDto))
+        if (instance.GetType() != typeof(CmsShowConfigDto))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(CmsShowConfigDto), ((object)instance).GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(CmsShowConfigDto), instance.GetType());
         }
         // When ShowContentId is null, nothing is emitted, and a reader then leaves the property at
         // its default.
@@ -308,10 +308,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
     private static CmsShowConfigDto Read(CmsShowConfigDto instance, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            if (num != 1)
+            if (field != 1)
             {
                 if (instance == null)
                 {
@@ -327,10 +327,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                 ProtoReader.NoteObject(instance, source);
             }
             // Repeated occurrences of field 1 overwrite ShowContentId, so the last one wins.
-            string text = source.ReadString();
-            if (text != null)
+            string showContentId = source.ReadString();
+            if (showContentId != null)
             {
-                instance.ShowContentId = text;
+                instance.ShowContentId = showContentId;
             }
         }
         if (instance == null)
@@ -343,9 +343,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
     private static void Write(Message<CmsShowConfigDto> instance, ProtoWriter dest)
     {
-        if (((object)instance).GetType() != typeof(Message<CmsShowConfigDto>))
+        if (instance.GetType() != typeof(Message<CmsShowConfigDto>))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(Message<CmsShowConfigDto>), ((object)instance).GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(Message<CmsShowConfigDto>), instance.GetType());
         }
         CmsShowConfigDto body = instance.Body;
         if (body == null)
@@ -360,10 +360,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
     private static Message<CmsShowConfigDto> Read(Message<CmsShowConfigDto> instance, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            if (num != 1)
+            if (field != 1)
             {
                 if (instance == null)
                 {
@@ -398,9 +398,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
     private static void Write(PreviewLobbyConfigDto instance, ProtoWriter dest)
     {
-        if (((object)instance).GetType() != typeof(PreviewLobbyConfigDto))
+        if (instance.GetType() != typeof(PreviewLobbyConfigDto))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(PreviewLobbyConfigDto), ((object)instance).GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(PreviewLobbyConfigDto), instance.GetType());
         }
         // When LevelMetaDataToken is null, the message is written with no fields and reads back as
         // an instance with defaults.
@@ -415,10 +415,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
     private static PreviewLobbyConfigDto Read(PreviewLobbyConfigDto instance, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            if (num != 1)
+            if (field != 1)
             {
                 if (instance == null)
                 {
@@ -434,10 +434,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                 ProtoReader.NoteObject(instance, source);
             }
             // Repeated occurrences of field 1 overwrite LevelMetaDataToken, so the last one wins.
-            string text = source.ReadString();
-            if (text != null)
+            string levelMetaDataToken = source.ReadString();
+            if (levelMetaDataToken != null)
             {
-                instance.LevelMetaDataToken = text;
+                instance.LevelMetaDataToken = levelMetaDataToken;
             }
         }
         if (instance == null)
@@ -450,9 +450,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
     private static void Write(Message<PreviewLobbyConfigDto> instance, ProtoWriter dest)
     {
-        if (((object)instance).GetType() != typeof(Message<PreviewLobbyConfigDto>))
+        if (instance.GetType() != typeof(Message<PreviewLobbyConfigDto>))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(Message<PreviewLobbyConfigDto>), ((object)instance).GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(Message<PreviewLobbyConfigDto>), instance.GetType());
         }
         PreviewLobbyConfigDto body = instance.Body;
         if (body == null)

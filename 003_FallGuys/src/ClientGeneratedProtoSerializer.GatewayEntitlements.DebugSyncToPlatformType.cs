@@ -2,7 +2,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 private static void Write(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand obj, ProtoBuf.ProtoWriter dest) {
     // Only the exact type is accepted; a subclass would carry members this writer cannot see, so
     // it is rejected rather than silently truncated.
-    if(((object)obj).GetType() != typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)) ThrowUnexpectedSubtype(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand), ((object)obj).GetType());
+    if(obj.GetType() != typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)) ThrowUnexpectedSubtype(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand), obj.GetType());
     string v0 = obj.XstsToken;
     // Null strings are skipped entirely, so null and absent are the same on the wire. An empty
     // string is still written and reads back as empty, not null.
@@ -90,165 +90,165 @@ private static FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlemen
                 // GetUninitializedObject bypasses constructors and field initializers, so any
                 // defaults set there are absent on objects created here. Fields not present on the
                 // wire keep zero or null.
-                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
+                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
                 ProtoBuf.ProtoReader.NoteObject(o, source);
                 obj = o;
             }
             {
-                string val = source.ReadString();
+                string xstsToken = source.ReadString();
                 // A null from ReadString leaves the previous value, so a repeated field keeps the
                 // last non-null string seen.
-                if(val != null) obj.XstsToken = val;
+                if(xstsToken != null) obj.XstsToken = xstsToken;
             }
             break;
         case 2:
             if(obj == null) {
-                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
+                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
                 ProtoBuf.ProtoReader.NoteObject(o, source);
                 obj = o;
             }
             {
-                string val = source.ReadString();
-                if(val != null) obj.Sandbox = val;
+                string sandbox = source.ReadString();
+                if(sandbox != null) obj.Sandbox = sandbox;
             }
             break;
         case 3:
             if(obj == null) {
-                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
+                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
                 ProtoBuf.ProtoReader.NoteObject(o, source);
                 obj = o;
             }
             {
-                string val = source.ReadString();
-                if(val != null) obj.CurrencyCode = val;
+                string currencyCode = source.ReadString();
+                if(currencyCode != null) obj.CurrencyCode = currencyCode;
             }
             break;
         case 4:
             if(obj == null) {
-                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
+                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
                 ProtoBuf.ProtoReader.NoteObject(o, source);
                 obj = o;
             }
             {
-                string val = source.ReadString();
-                if(val != null) obj.StoreId = val;
+                string storeId = source.ReadString();
+                if(storeId != null) obj.StoreId = storeId;
             }
             break;
         case 5:
             if(obj == null) {
-                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
+                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
                 ProtoBuf.ProtoReader.NoteObject(o, source);
                 obj = o;
             }
             {
-                string val = source.ReadString();
-                if(val != null) obj.StorefrontId = val;
+                string storefrontId = source.ReadString();
+                if(storefrontId != null) obj.StorefrontId = storefrontId;
             }
             break;
         case 6:
             if(obj == null) {
-                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
+                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
                 ProtoBuf.ProtoReader.NoteObject(o, source);
                 obj = o;
             }
             {
-                string val = source.ReadString();
-                if(val != null) obj.SectionId = val;
+                string sectionId = source.ReadString();
+                if(sectionId != null) obj.SectionId = sectionId;
             }
             break;
         case 7:
             if(obj == null) {
-                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
+                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
                 ProtoBuf.ProtoReader.NoteObject(o, source);
                 obj = o;
             }
             {
-                string val = source.ReadString();
-                if(val != null) obj.IapId = val;
+                string iapId = source.ReadString();
+                if(iapId != null) obj.IapId = iapId;
             }
             break;
         case 8:
             if(obj == null) {
-                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
+                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
                 ProtoBuf.ProtoReader.NoteObject(o, source);
                 obj = o;
             }
             {
-                string val = source.ReadString();
-                if(val != null) obj.StoreSessionId = val;
+                string storeSessionId = source.ReadString();
+                if(storeSessionId != null) obj.StoreSessionId = storeSessionId;
             }
             break;
         case 9:
             if(obj == null) {
-                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
+                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
                 ProtoBuf.ProtoReader.NoteObject(o, source);
                 obj = o;
             }
             {
                 // Same unchecked cast as the other enums: any int32 on the wire becomes a
                 // SyncPointType, including values with no named member.
-                FallGuys.Gateway.Protocol.Client.Entitlements.SyncPointType val = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncPointType)source.ReadInt32();
-                obj.SyncPoint = val;
+                FallGuys.Gateway.Protocol.Client.Entitlements.SyncPointType syncPoint = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncPointType)source.ReadInt32();
+                obj.SyncPoint = syncPoint;
             }
             break;
         case 10:
             if(obj == null) {
-                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
+                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
                 ProtoBuf.ProtoReader.NoteObject(o, source);
                 obj = o;
             }
             {
-                string val = source.ReadString();
-                if(val != null) obj.BundleId = val;
+                string bundleId = source.ReadString();
+                if(bundleId != null) obj.BundleId = bundleId;
             }
             break;
         case 11:
             if(obj == null) {
-                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
+                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
                 ProtoBuf.ProtoReader.NoteObject(o, source);
                 obj = o;
             }
             {
-                string val = source.ReadString();
-                if(val != null) obj.CostDisplayLocal = val;
+                string costDisplayLocal = source.ReadString();
+                if(costDisplayLocal != null) obj.CostDisplayLocal = costDisplayLocal;
             }
             break;
         case 12:
             if(obj == null) {
-                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
+                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
                 ProtoBuf.ProtoReader.NoteObject(o, source);
                 obj = o;
             }
             {
-                string val = source.ReadString();
-                if(val != null) obj.CostUsd = val;
+                string costUsd = source.ReadString();
+                if(costUsd != null) obj.CostUsd = costUsd;
             }
             break;
         case 13:
             if(obj == null) {
-                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
+                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
                 ProtoBuf.ProtoReader.NoteObject(o, source);
                 obj = o;
             }
             {
-                string val = source.ReadString();
-                if(val != null) obj.CurrencyDisplayLocal = val;
+                string currencyDisplayLocal = source.ReadString();
+                if(currencyDisplayLocal != null) obj.CurrencyDisplayLocal = currencyDisplayLocal;
             }
             break;
         case 14:
             if(obj == null) {
-                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
+                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
                 ProtoBuf.ProtoReader.NoteObject(o, source);
                 obj = o;
             }
             {
-                string val = source.ReadString();
-                if(val != null) obj.EntryPoint = val;
+                string entryPoint = source.ReadString();
+                if(entryPoint != null) obj.EntryPoint = entryPoint;
             }
             break;
         default:
             if(obj == null) {
-                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
+                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
                 ProtoBuf.ProtoReader.NoteObject(o, source);
                 obj = o;
             }
@@ -261,7 +261,7 @@ private static FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlemen
     // An empty message, with no fields at all, still yields a new object here, so callers never
     // receive null from this Read.
     if(obj == null) {
-        FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
+        FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand o = (FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand));
         ProtoBuf.ProtoReader.NoteObject(o, source);
         obj = o;
     }
@@ -272,7 +272,7 @@ private static FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlemen
 /// reader here treat field 1 as the only known field.
 /// </summary>
 private static void Write(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand> obj, ProtoBuf.ProtoWriter dest) {
-    if(((object)obj).GetType() != typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>)) ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>), ((object)obj).GetType());
+    if(obj.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>)) ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>), obj.GetType());
     FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand v0 = obj.Body;
     // A null Body writes nothing, so reading this message back leaves Body null instead of an
     // empty entitlement object.
@@ -291,7 +291,7 @@ private static Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitl
     while((tag = source.ReadFieldHeader()) > 0) switch(tag) {
         case 1:
             if(obj == null) {
-                Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand> o = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>));
+                Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand> o = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>));
                 ProtoBuf.ProtoReader.NoteObject(o, source);
                 obj = o;
             }
@@ -299,22 +299,22 @@ private static Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitl
                 // The existing Body is passed in so a repeated field 1 merges into the same object
                 // instead of replacing it, matching protobuf merge rules for embedded messages.
                 // Only a null Body makes the nested Read allocate.
-                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand val = obj.Body;
+                FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand body = obj.Body;
                 // StartSubItem bounds the nested reader to the length prefix, so the inner loop
                 // ends at the sub-message boundary rather than at the end of the whole stream.
                 // EndSubItem must run afterwards or the outer loop resumes in the wrong place.
                 ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(source);
-                val = Read(val, source);
+                body = Read(body, source);
                 ProtoBuf.ProtoReader.EndSubItem(token, source);
                 // The nested Read never returns null, because it creates an object when none was
                 // given, so this guard only keeps a prior Body in place in the impossible null
                 // case.
-                if(val != null) obj.Body = val;
+                if(body != null) obj.Body = body;
             }
             break;
         default:
             if(obj == null) {
-                Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand> o = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>));
+                Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand> o = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>));
                 ProtoBuf.ProtoReader.NoteObject(o, source);
                 obj = o;
             }
@@ -324,7 +324,7 @@ private static Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitl
     // As with the other readers, an envelope with no fields is materialized here, though its Body
     // stays null.
     if(obj == null) {
-        Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand> o = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>));
+        Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand> o = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>));
         ProtoBuf.ProtoReader.NoteObject(o, source);
         obj = o;
     }
@@ -335,7 +335,7 @@ private static Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitl
 /// fully null entitlement serializes to zero bytes.
 /// </summary>
 private static void Write(FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement obj, ProtoBuf.ProtoWriter dest) {
-    if(((object)obj).GetType() != typeof(FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement)) ThrowUnexpectedSubtype(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement), ((object)obj).GetType());
+    if(obj.GetType() != typeof(FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement)) ThrowUnexpectedSubtype(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement), obj.GetType());
     string v0 = obj.EntitlementId;
     if(v0 != null) {
         ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
@@ -361,40 +361,40 @@ private static FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement Rea
     while((tag = source.ReadFieldHeader()) > 0) switch(tag) {
         case 1:
             if(obj == null) {
-                FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement o = (FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement));
+                FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement o = (FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement));
                 ProtoBuf.ProtoReader.NoteObject(o, source);
                 obj = o;
             }
             {
-                string val = source.ReadString();
-                if(val != null) obj.EntitlementId = val;
+                string entitlementId = source.ReadString();
+                if(entitlementId != null) obj.EntitlementId = entitlementId;
             }
             break;
         case 2:
             if(obj == null) {
-                FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement o = (FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement));
+                FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement o = (FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement));
                 ProtoBuf.ProtoReader.NoteObject(o, source);
                 obj = o;
             }
             {
-                string val = source.ReadString();
-                if(val != null) obj.EntitlementName = val;
+                string entitlementName = source.ReadString();
+                if(entitlementName != null) obj.EntitlementName = entitlementName;
             }
             break;
         case 3:
             if(obj == null) {
-                FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement o = (FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement));
+                FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement o = (FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement));
                 ProtoBuf.ProtoReader.NoteObject(o, source);
                 obj = o;
             }
             {
-                string val = source.ReadString();
-                if(val != null) obj.CatalogItemId = val;
+                string catalogItemId = source.ReadString();
+                if(catalogItemId != null) obj.CatalogItemId = catalogItemId;
             }
             break;
         default:
             if(obj == null) {
-                FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement o = (FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement));
+                FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement o = (FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement));
                 ProtoBuf.ProtoReader.NoteObject(o, source);
                 obj = o;
             }
@@ -404,14 +404,14 @@ private static FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement Rea
     // Covers the zero-field payload, such as a message whose Body was written from an object with
     // every string null.
     if(obj == null) {
-        FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement o = (FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement));
+        FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement o = (FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement));
         ProtoBuf.ProtoReader.NoteObject(o, source);
         obj = o;
     }
     return obj;
 }
 private static void Write(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement> obj, ProtoBuf.ProtoWriter dest) {
-    if(((object)obj).GetType() != typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>)) ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>), ((object)obj).GetType());
+    if(obj.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>)) ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>), obj.GetType());
     FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement v0 = obj.Body;
     if(v0 != null) {
         ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
@@ -425,23 +425,23 @@ private static Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitl
     while((tag = source.ReadFieldHeader()) > 0) switch(tag) {
         case 1:
             if(obj == null) {
-                Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement> o = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>));
+                Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement> o = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>));
                 ProtoBuf.ProtoReader.NoteObject(o, source);
                 obj = o;
             }
             {
                 // Same merge behaviour as the Xbox envelope: a repeated field 1 updates the Body
                 // already read instead of discarding it.
-                FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement val = obj.Body;
+                FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement body = obj.Body;
                 ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(source);
-                val = Read(val, source);
+                body = Read(body, source);
                 ProtoBuf.ProtoReader.EndSubItem(token, source);
-                if(val != null) obj.Body = val;
+                if(body != null) obj.Body = body;
             }
             break;
         default:
             if(obj == null) {
-                Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement> o = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>));
+                Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement> o = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>));
                 ProtoBuf.ProtoReader.NoteObject(o, source);
                 obj = o;
             }
@@ -449,7 +449,7 @@ private static Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitl
             break;
     }
     if(obj == null) {
-        Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement> o = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>));
+        Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement> o = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>));
         ProtoBuf.ProtoReader.NoteObject(o, source);
         obj = o;
     }
@@ -478,10 +478,10 @@ private static FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType Read(F
 /// holds.
 /// </summary>
 private static void Write(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType> obj, ProtoBuf.ProtoWriter dest) {
-    if(((object)obj).GetType() != typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType>)) ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType>), ((object)obj).GetType());
-    FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType val = obj.Body;
+    if(obj.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType>)) ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType>), obj.GetType());
+    FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType body = obj.Body;
     ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, dest);
-    ProtoBuf.ProtoWriter.WriteInt32((int)val, dest);
+    ProtoBuf.ProtoWriter.WriteInt32((int)body, dest);
 }
 /// <summary>
 /// Reads the enum envelope; fields other than 1 are skipped and an empty payload still yields a new
@@ -492,7 +492,7 @@ private static Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitl
     while((tag = source.ReadFieldHeader()) > 0) switch(tag) {
         case 1:
             if(obj == null) {
-                Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType> o = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType>));
+                Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType> o = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType>));
                 ProtoBuf.ProtoReader.NoteObject(o, source);
                 obj = o;
             }
@@ -500,13 +500,13 @@ private static Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitl
                 // The cast does not validate, so an unknown platform number from a newer peer is
                 // stored as is. Code switching on Body must tolerate values outside the declared
                 // members.
-                FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType val = (FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType)source.ReadInt32();
-                obj.Body = val;
+                FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType body = (FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType)source.ReadInt32();
+                obj.Body = body;
             }
             break;
         default:
             if(obj == null) {
-                Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType> o = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType>));
+                Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType> o = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType>));
                 ProtoBuf.ProtoReader.NoteObject(o, source);
                 obj = o;
             }
@@ -515,7 +515,7 @@ private static Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitl
     }
     // Guarantees a non-null envelope even when the stream held no fields for it.
     if(obj == null) {
-        Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType> o = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType>));
+        Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType> o = (Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType>));
         ProtoBuf.ProtoReader.NoteObject(o, source);
         obj = o;
     }

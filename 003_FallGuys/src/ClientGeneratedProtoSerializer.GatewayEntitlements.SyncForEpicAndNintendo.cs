@@ -10,8 +10,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     {
         // Only the exact type is accepted; a derived instance would lose its extra members on the
         // wire, so it is rejected rather than written as the base type.
-        if ((object) exTypedInstance.GetType() != (object) typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForEpicCommand))
-          TypeModel.ThrowUnexpectedSubtype(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForEpicCommand), ((object) exTypedInstance).GetType());
+        if (exTypedInstance.GetType() != typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForEpicCommand))
+          TypeModel.ThrowUnexpectedSubtype(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForEpicCommand), exTypedInstance.GetType());
         string propValue1;
         List<FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement> propValue2;
         SubItemToken token1;
@@ -42,7 +42,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             // StartSubItem and EndSubItem must wrap the nested Write so the length prefix matches
             // the bytes of the entitlement. A missing EndSubItem leaves the stream corrupt for
             // every field after it.
-            token1 = ProtoWriter.StartSubItem((object) current, dest);
+            token1 = ProtoWriter.StartSubItem(current, dest);
             Write(current, dest);
             ProtoWriter.EndSubItem(token1, dest);
           }
@@ -133,7 +133,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
           exTypedInstance = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForEpicCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForEpicCommand));
           // Registering the new object with the reader must happen right after creation, before
           // any nested reads that could refer back to it.
-          ProtoReader.NoteObject((object) exTypedInstance, source);
+          ProtoReader.NoteObject(exTypedInstance, source);
         }
         string value;
         switch (fieldNumber)
@@ -233,7 +233,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
       if (exTypedInstance == null)
       {
         exTypedInstance = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForEpicCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForEpicCommand));
-        ProtoReader.NoteObject((object) exTypedInstance, source);
+        ProtoReader.NoteObject(exTypedInstance, source);
       }
       return exTypedInstance;
     }
@@ -244,14 +244,14 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static void Write(Catapult.Protocol.Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForEpicCommand> exTypedInstance, global::ProtoBuf.ProtoWriter dest)
     {
-      if ((object) exTypedInstance.GetType() != (object) typeof (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForEpicCommand>))
-        TypeModel.ThrowUnexpectedSubtype(typeof (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForEpicCommand>), ((object) exTypedInstance).GetType());
+      if (exTypedInstance.GetType() != typeof (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForEpicCommand>))
+        TypeModel.ThrowUnexpectedSubtype(typeof (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForEpicCommand>), exTypedInstance.GetType());
       FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForEpicCommand forEpicCommand;
       SubItemToken token;
       if ((forEpicCommand = exTypedInstance.Body) == null)
         return;
       ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-      token = ProtoWriter.StartSubItem((object) forEpicCommand, dest);
+      token = ProtoWriter.StartSubItem(forEpicCommand, dest);
       Write(forEpicCommand, dest);
       ProtoWriter.EndSubItem(token, dest);
     }
@@ -264,7 +264,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         if (exTypedInstance == null)
         {
           exTypedInstance = (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForEpicCommand>) BclHelpers.GetUninitializedObject(typeof (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForEpicCommand>));
-          ProtoReader.NoteObject((object) exTypedInstance, source);
+          ProtoReader.NoteObject(exTypedInstance, source);
         }
         if (fieldNumber == 1)
         {
@@ -283,7 +283,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
       if (exTypedInstance == null)
       {
         exTypedInstance = (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForEpicCommand>) BclHelpers.GetUninitializedObject(typeof (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForEpicCommand>));
-        ProtoReader.NoteObject((object) exTypedInstance, source);
+        ProtoReader.NoteObject(exTypedInstance, source);
       }
       return exTypedInstance;
     }
@@ -295,8 +295,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static void Write(FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand exTypedInstance, global::ProtoBuf.ProtoWriter dest)
     {
-      if ((object) exTypedInstance.GetType() != (object) typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))
-        TypeModel.ThrowUnexpectedSubtype(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand), ((object) exTypedInstance).GetType());
+      if (exTypedInstance.GetType() != typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))
+        TypeModel.ThrowUnexpectedSubtype(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand), exTypedInstance.GetType());
       string propValue1;
       string propValue2;
       string propValue3;

@@ -24,63 +24,63 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           // NoteObject registers the new instance with the reader before any field is assigned.
           // Every case repeats this so that whichever field comes first creates the object.
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
-          string str1 = reader.ReadString();
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
+          string nsaIdToken = reader.ReadString();
           // A null string leaves the existing value in place rather than clearing it, so a merge
           // keeps the earlier value.
-          if (str1 != null)
+          if (nsaIdToken != null)
           {
-            obj.NsaIdToken = str1;
+            obj.NsaIdToken = nsaIdToken;
             continue;
           }
           continue;
         case 2:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
-          string str2 = reader.ReadString();
-          if (str2 != null)
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
+          string currencyCode = reader.ReadString();
+          if (currencyCode != null)
           {
-            obj.CurrencyCode = str2;
+            obj.CurrencyCode = currencyCode;
             continue;
           }
           continue;
         case 3:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
-          string str3 = reader.ReadString();
-          if (str3 != null)
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
+          string storeId = reader.ReadString();
+          if (storeId != null)
           {
-            obj.StoreId = str3;
+            obj.StoreId = storeId;
             continue;
           }
           continue;
         case 4:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
-          string str4 = reader.ReadString();
-          if (str4 != null)
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
+          string storefrontId = reader.ReadString();
+          if (storefrontId != null)
           {
-            obj.StorefrontId = str4;
+            obj.StorefrontId = storefrontId;
             continue;
           }
           continue;
         case 5:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
-          string str5 = reader.ReadString();
-          if (str5 != null)
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
+          string sectionId = reader.ReadString();
+          if (sectionId != null)
           {
-            obj.SectionId = str5;
+            obj.SectionId = sectionId;
             continue;
           }
           continue;
         case 6:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
-          string str6 = reader.ReadString();
-          if (str6 != null)
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
+          string iapId = reader.ReadString();
+          if (iapId != null)
           {
-            obj.IapId = str6;
+            obj.IapId = iapId;
             continue;
           }
           continue;
@@ -89,17 +89,17 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         // kept in step with its own peer definition.
         case 7:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
-          string str7 = reader.ReadString();
-          if (str7 != null)
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
+          string storeSessionId = reader.ReadString();
+          if (storeSessionId != null)
           {
-            obj.StoreSessionId = str7;
+            obj.StoreSessionId = storeSessionId;
             continue;
           }
           continue;
         case 8:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
           // The wire integer is cast straight to the enum with no range check. An unknown value
           // such as 7 is stored as-is, not rejected.
           FallGuys.Gateway.Protocol.Client.Entitlements.SyncPointType syncPointType = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncPointType) reader.ReadInt32();
@@ -107,41 +107,41 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           continue;
         case 9:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
-          string str8 = reader.ReadString();
-          if (str8 != null)
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
+          string costDisplayLocal = reader.ReadString();
+          if (costDisplayLocal != null)
           {
-            obj.CostDisplayLocal = str8;
+            obj.CostDisplayLocal = costDisplayLocal;
             continue;
           }
           continue;
         case 10:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
-          string str9 = reader.ReadString();
-          if (str9 != null)
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
+          string costUsd = reader.ReadString();
+          if (costUsd != null)
           {
-            obj.CostUsd = str9;
+            obj.CostUsd = costUsd;
             continue;
           }
           continue;
         case 11:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
-          string str10 = reader.ReadString();
-          if (str10 != null)
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
+          string currencyDisplayLocal = reader.ReadString();
+          if (currencyDisplayLocal != null)
           {
-            obj.CurrencyDisplayLocal = str10;
+            obj.CurrencyDisplayLocal = currencyDisplayLocal;
             continue;
           }
           continue;
         case 12:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
-          string str11 = reader.ReadString();
-          if (str11 != null)
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
+          string entryPoint = reader.ReadString();
+          if (entryPoint != null)
           {
-            obj.EntryPoint = str11;
+            obj.EntryPoint = entryPoint;
             continue;
           }
           continue;
@@ -150,7 +150,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           // can still be read. The object is still created so an unknown-only payload yields an
           // instance.
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
           reader.SkipField();
           continue;
       }
@@ -158,7 +158,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     // An empty payload, with no fields at all, still produces a default instance here rather than
     // null.
     if (obj == null)
-      ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
+      ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand))), reader);
     return obj;
   }
 
@@ -179,7 +179,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
     // StartSubItem and EndSubItem must stay paired around the nested write so the length prefix
     // covers exactly the body bytes.
-    SubItemToken token = ProtoWriter.StartSubItem((object) body, writer);
+    SubItemToken token = ProtoWriter.StartSubItem(body, writer);
     Write(body, writer);
     ProtoWriter.EndSubItem(token, writer);
   }
@@ -196,7 +196,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
       {
         case 1:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand>) BclHelpers.GetUninitializedObject(typeof (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand>))), reader);
+            ProtoReader.NoteObject((obj = (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand>) BclHelpers.GetUninitializedObject(typeof (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand>))), reader);
           // StartSubItem limits the reader to the body's length prefix, so the nested Read stops
           // at the end of the body rather than at the end of the stream.
           SubItemToken token = ProtoReader.StartSubItem(reader);
@@ -213,14 +213,14 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           continue;
         default:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand>) BclHelpers.GetUninitializedObject(typeof (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand>))), reader);
+            ProtoReader.NoteObject((obj = (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand>) BclHelpers.GetUninitializedObject(typeof (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand>))), reader);
           reader.SkipField();
           continue;
       }
     }
     // An empty envelope still yields an instance, with Body left unset.
     if (obj == null)
-      ProtoReader.NoteObject((object) (obj = (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand>) BclHelpers.GetUninitializedObject(typeof (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand>))), reader);
+      ProtoReader.NoteObject((obj = (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand>) BclHelpers.GetUninitializedObject(typeof (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand>))), reader);
     return obj;
   }
 
@@ -329,77 +329,77 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
       {
         case 1:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
-          string str1 = reader.ReadString();
-          if (str1 != null)
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
+          string xstsToken = reader.ReadString();
+          if (xstsToken != null)
           {
-            obj.XstsToken = str1;
+            obj.XstsToken = xstsToken;
             continue;
           }
           continue;
         case 2:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
-          string str2 = reader.ReadString();
-          if (str2 != null)
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
+          string currencyCode = reader.ReadString();
+          if (currencyCode != null)
           {
-            obj.CurrencyCode = str2;
+            obj.CurrencyCode = currencyCode;
             continue;
           }
           continue;
         case 3:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
-          string str3 = reader.ReadString();
-          if (str3 != null)
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
+          string storeId = reader.ReadString();
+          if (storeId != null)
           {
-            obj.StoreId = str3;
+            obj.StoreId = storeId;
             continue;
           }
           continue;
         case 4:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
-          string str4 = reader.ReadString();
-          if (str4 != null)
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
+          string storefrontId = reader.ReadString();
+          if (storefrontId != null)
           {
-            obj.StorefrontId = str4;
+            obj.StorefrontId = storefrontId;
             continue;
           }
           continue;
         case 5:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
-          string str5 = reader.ReadString();
-          if (str5 != null)
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
+          string sectionId = reader.ReadString();
+          if (sectionId != null)
           {
-            obj.SectionId = str5;
+            obj.SectionId = sectionId;
             continue;
           }
           continue;
         case 6:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
-          string str6 = reader.ReadString();
-          if (str6 != null)
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
+          string iapId = reader.ReadString();
+          if (iapId != null)
           {
-            obj.IapId = str6;
+            obj.IapId = iapId;
             continue;
           }
           continue;
         case 7:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
-          string str7 = reader.ReadString();
-          if (str7 != null)
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
+          string storeSessionId = reader.ReadString();
+          if (storeSessionId != null)
           {
-            obj.StoreSessionId = str7;
+            obj.StoreSessionId = storeSessionId;
             continue;
           }
           continue;
         case 8:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
           // The integer is cast to the enum without validation, so out-of-range values are kept.
           FallGuys.Gateway.Protocol.Client.Entitlements.SyncPointType syncPointType = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncPointType) reader.ReadInt32();
           obj.SyncPoint = syncPointType;
@@ -408,51 +408,51 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         // same number.
         case 9:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
-          string str8 = reader.ReadString();
-          if (str8 != null)
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
+          string bundleId = reader.ReadString();
+          if (bundleId != null)
           {
-            obj.BundleId = str8;
+            obj.BundleId = bundleId;
             continue;
           }
           continue;
         case 10:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
-          string str9 = reader.ReadString();
-          if (str9 != null)
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
+          string costDisplayLocal = reader.ReadString();
+          if (costDisplayLocal != null)
           {
-            obj.CostDisplayLocal = str9;
+            obj.CostDisplayLocal = costDisplayLocal;
             continue;
           }
           continue;
         case 11:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
-          string str10 = reader.ReadString();
-          if (str10 != null)
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
+          string costUsd = reader.ReadString();
+          if (costUsd != null)
           {
-            obj.CostUsd = str10;
+            obj.CostUsd = costUsd;
             continue;
           }
           continue;
         case 12:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
-          string str11 = reader.ReadString();
-          if (str11 != null)
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
+          string currencyDisplayLocal = reader.ReadString();
+          if (currencyDisplayLocal != null)
           {
-            obj.CurrencyDisplayLocal = str11;
+            obj.CurrencyDisplayLocal = currencyDisplayLocal;
             continue;
           }
           continue;
         case 13:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
-          string str12 = reader.ReadString();
-          if (str12 != null)
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
+          string entryPoint = reader.ReadString();
+          if (entryPoint != null)
           {
-            obj.EntryPoint = str12;
+            obj.EntryPoint = entryPoint;
             continue;
           }
           continue;
@@ -460,14 +460,14 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         // senders.
         default:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
+            ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
           reader.SkipField();
           continue;
       }
     }
     // An empty payload still returns a default instance, never null.
     if (obj == null)
-      ProtoReader.NoteObject((object) (obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
+      ProtoReader.NoteObject((obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand))), reader);
     return obj;
   }
 
@@ -484,7 +484,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
       return;
     // The nested command is framed as a length-delimited sub-item under field 1.
     ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-    SubItemToken token = ProtoWriter.StartSubItem((object) body, writer);
+    SubItemToken token = ProtoWriter.StartSubItem(body, writer);
     Write(body, writer);
     ProtoWriter.EndSubItem(token, writer);
   }
@@ -502,7 +502,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
       {
         case 1:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand>) BclHelpers.GetUninitializedObject(typeof (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand>))), reader);
+            ProtoReader.NoteObject((obj = (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand>) BclHelpers.GetUninitializedObject(typeof (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand>))), reader);
           // The sub-item token bounds the nested read to the body bytes and must be ended after
           // it.
           SubItemToken token = ProtoReader.StartSubItem(reader);
@@ -516,13 +516,13 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           continue;
         default:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand>) BclHelpers.GetUninitializedObject(typeof (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand>))), reader);
+            ProtoReader.NoteObject((obj = (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand>) BclHelpers.GetUninitializedObject(typeof (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand>))), reader);
           reader.SkipField();
           continue;
       }
     }
     if (obj == null)
-      ProtoReader.NoteObject((object) (obj = (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand>) BclHelpers.GetUninitializedObject(typeof (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand>))), reader);
+      ProtoReader.NoteObject((obj = (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand>) BclHelpers.GetUninitializedObject(typeof (Message<FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForXboxCommand>))), reader);
     return obj;
   }
 }

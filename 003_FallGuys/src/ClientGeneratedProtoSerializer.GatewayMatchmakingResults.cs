@@ -15,12 +15,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			// when the caller passed null, so a supplied instance is filled in place.
 			ProtoBuf.ProtoReader.NoteObject(instance, source);
 		}
-		int num3;
+		int field;
 		// Zero from ReadFieldHeader marks the end of the current message or sub-item, so the loop
 		// consumes exactly one Result and returns.
-		while ((num3 = source.ReadFieldHeader()) > 0)
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			switch (num3)
+			switch (field)
 			{
 				case 1:
 				{
@@ -73,7 +73,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				// Wire type 2 is length-delimited, which matches the StartSubItem/EndSubItem
 				// framing used on the read side; the field numbers 1 and 2 must stay in step with
 				// the Read cases.
-				ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)2, dest);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
 				// The token returned here must be passed to EndSubItem after the nested write so
 				// the length prefix for the sub-message can be completed.
 				ProtoBuf.SubItemToken tok25 = ProtoBuf.ProtoWriter.StartSubItem(value25, dest);
@@ -87,7 +87,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				// Error is written after Body; readers accept either order because they dispatch
 				// on field number.
-				ProtoBuf.ProtoWriter.WriteFieldHeader(2, (ProtoBuf.WireType)2, dest);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, dest);
 				ProtoBuf.SubItemToken tok26 = ProtoBuf.ProtoWriter.StartSubItem(value26, dest);
 				Write(value26, dest);
 				ProtoBuf.ProtoWriter.EndSubItem(tok26, dest);
@@ -105,10 +105,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			instance = (global::Catapult.Protocol.Result<global::FallGuys.Gateway.Protocol.Client.Matchmaking.JoinMatchmakingCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Gateway.Protocol.Client.Matchmaking.JoinMatchmakingCommand>));
 			ProtoBuf.ProtoReader.NoteObject(instance, source);
 		}
-		int num3;
-		while ((num3 = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			switch (num3)
+			switch (field)
 			{
 				case 1:
 				{
@@ -145,7 +145,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			var value25 = instance.Body;
 			if (value25 != null)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)2, dest);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
 				ProtoBuf.SubItemToken tok25 = ProtoBuf.ProtoWriter.StartSubItem(value25, dest);
 				Write(value25, dest);
 				ProtoBuf.ProtoWriter.EndSubItem(tok25, dest);
@@ -155,7 +155,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			var value26 = instance.Error;
 			if (value26 != null)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(2, (ProtoBuf.WireType)2, dest);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, dest);
 				ProtoBuf.SubItemToken tok26 = ProtoBuf.ProtoWriter.StartSubItem(value26, dest);
 				Write(value26, dest);
 				ProtoBuf.ProtoWriter.EndSubItem(tok26, dest);
@@ -173,10 +173,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			instance = (global::Catapult.Protocol.Result<global::FallGuys.Gateway.Protocol.Client.Matchmaking.MatchFoundResponse>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Gateway.Protocol.Client.Matchmaking.MatchFoundResponse>));
 			ProtoBuf.ProtoReader.NoteObject(instance, source);
 		}
-		int num3;
-		while ((num3 = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			switch (num3)
+			switch (field)
 			{
 				case 1:
 				{
@@ -213,7 +213,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			var value25 = instance.Body;
 			if (value25 != null)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)2, dest);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
 				ProtoBuf.SubItemToken tok25 = ProtoBuf.ProtoWriter.StartSubItem(value25, dest);
 				Write(value25, dest);
 				ProtoBuf.ProtoWriter.EndSubItem(tok25, dest);
@@ -223,7 +223,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			var value26 = instance.Error;
 			if (value26 != null)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(2, (ProtoBuf.WireType)2, dest);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, dest);
 				ProtoBuf.SubItemToken tok26 = ProtoBuf.ProtoWriter.StartSubItem(value26, dest);
 				Write(value26, dest);
 				ProtoBuf.ProtoWriter.EndSubItem(tok26, dest);
@@ -241,10 +241,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			instance = (global::Catapult.Protocol.Result<global::FallGuys.Gateway.Protocol.Client.Matchmaking.MatchmakingCancelled>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Gateway.Protocol.Client.Matchmaking.MatchmakingCancelled>));
 			ProtoBuf.ProtoReader.NoteObject(instance, source);
 		}
-		int num3;
-		while ((num3 = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			switch (num3)
+			switch (field)
 			{
 				case 1:
 				{
@@ -280,7 +280,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			var value25 = instance.Body;
 			if (value25 != null)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)2, dest);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
 				ProtoBuf.SubItemToken tok25 = ProtoBuf.ProtoWriter.StartSubItem(value25, dest);
 				Write(value25, dest);
 				ProtoBuf.ProtoWriter.EndSubItem(tok25, dest);
@@ -290,7 +290,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			var value26 = instance.Error;
 			if (value26 != null)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(2, (ProtoBuf.WireType)2, dest);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, dest);
 				ProtoBuf.SubItemToken tok26 = ProtoBuf.ProtoWriter.StartSubItem(value26, dest);
 				Write(value26, dest);
 				ProtoBuf.ProtoWriter.EndSubItem(tok26, dest);
@@ -307,10 +307,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			instance = (global::Catapult.Protocol.Result<global::FallGuys.Gateway.Protocol.Client.Matchmaking.MatchmakingSessionDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Gateway.Protocol.Client.Matchmaking.MatchmakingSessionDto>));
 			ProtoBuf.ProtoReader.NoteObject(instance, source);
 		}
-		int num3;
-		while ((num3 = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			switch (num3)
+			switch (field)
 			{
 				case 1:
 				{
@@ -346,7 +346,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			var value25 = instance.Body;
 			if (value25 != null)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)2, dest);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
 				ProtoBuf.SubItemToken tok25 = ProtoBuf.ProtoWriter.StartSubItem(value25, dest);
 				Write(value25, dest);
 				ProtoBuf.ProtoWriter.EndSubItem(tok25, dest);
@@ -356,7 +356,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			var value26 = instance.Error;
 			if (value26 != null)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(2, (ProtoBuf.WireType)2, dest);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, dest);
 				ProtoBuf.SubItemToken tok26 = ProtoBuf.ProtoWriter.StartSubItem(value26, dest);
 				Write(value26, dest);
 				ProtoBuf.ProtoWriter.EndSubItem(tok26, dest);
@@ -373,10 +373,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			instance = (global::Catapult.Protocol.Result<global::FallGuys.Gateway.Protocol.Client.Matchmaking.QosResultDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Gateway.Protocol.Client.Matchmaking.QosResultDto>));
 			ProtoBuf.ProtoReader.NoteObject(instance, source);
 		}
-		int num3;
-		while ((num3 = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			switch (num3)
+			switch (field)
 			{
 				case 1:
 				{
@@ -413,7 +413,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			var value25 = instance.Body;
 			if (value25 != null)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)2, dest);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
 				ProtoBuf.SubItemToken tok25 = ProtoBuf.ProtoWriter.StartSubItem(value25, dest);
 				Write(value25, dest);
 				ProtoBuf.ProtoWriter.EndSubItem(tok25, dest);
@@ -423,7 +423,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			var value26 = instance.Error;
 			if (value26 != null)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(2, (ProtoBuf.WireType)2, dest);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, dest);
 				ProtoBuf.SubItemToken tok26 = ProtoBuf.ProtoWriter.StartSubItem(value26, dest);
 				Write(value26, dest);
 				ProtoBuf.ProtoWriter.EndSubItem(tok26, dest);

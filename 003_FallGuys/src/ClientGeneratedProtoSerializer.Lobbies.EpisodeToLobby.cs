@@ -16,8 +16,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
   {
     // Only the exact type is accepted; a derived type would have fields this writer does not know
     // about, so it is rejected rather than written partly.
-    if (((object) typedObj).GetType() != typeof (FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand))
-      ThrowUnexpectedSubtype(typeof (FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand), ((object) typedObj).GetType());
+    if (typedObj.GetType() != typeof (FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand))
+      ThrowUnexpectedSubtype(typeof (FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand), typedObj.GetType());
     string lobbyId = typedObj.LobbyId;
     if (lobbyId != null)
     {
@@ -59,7 +59,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand instance = (FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand));
             // The new instance is registered with the reader before its fields are filled, which
             // keeps object tracking in step with the order objects were created.
-            ProtoReader.NoteObject((object) instance, source);
+            ProtoReader.NoteObject(instance, source);
             obj = instance;
           }
           // Unknown field numbers are skipped, so newer senders that add fields stay readable.
@@ -70,7 +70,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           if (obj == null)
           {
             FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand instance = (FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand));
-            ProtoReader.NoteObject((object) instance, source);
+            ProtoReader.NoteObject(instance, source);
             obj = instance;
           }
           List<string> values = obj.ShowIds;
@@ -99,19 +99,19 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         if (obj == null)
         {
           FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand instance = (FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand));
-          ProtoReader.NoteObject((object) instance, source);
+          ProtoReader.NoteObject(instance, source);
           obj = instance;
         }
-        string str = source.ReadString();
+        string lobbyId = source.ReadString();
         // A null read result leaves the current LobbyId untouched rather than clearing it.
-        if (str != null)
-          obj.LobbyId = str;
+        if (lobbyId != null)
+          obj.LobbyId = lobbyId;
       }
     }
     if (obj == null)
     {
       FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand instance = (FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand) BclHelpers.GetUninitializedObject(typeof (FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand));
-      ProtoReader.NoteObject((object) instance, source);
+      ProtoReader.NoteObject(instance, source);
       obj = instance;
     }
     return obj;
@@ -125,15 +125,15 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     Message<FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand> typedObj,
     ProtoWriter dest)
   {
-    if (((object) typedObj).GetType() != typeof (Message<FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand>))
-      ThrowUnexpectedSubtype(typeof (Message<FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand>), ((object) typedObj).GetType());
+    if (typedObj.GetType() != typeof (Message<FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand>))
+      ThrowUnexpectedSubtype(typeof (Message<FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand>), typedObj.GetType());
     FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand startMatchmakingCommand = typedObj.Body;
     if (startMatchmakingCommand == null)
       return;
     ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
     // StartSubItem and EndSubItem must stay paired around the nested write, because they produce
     // the length prefix for the body.
-    SubItemToken subItemToken = ProtoWriter.StartSubItem((object) startMatchmakingCommand, dest);
+    SubItemToken subItemToken = ProtoWriter.StartSubItem(startMatchmakingCommand, dest);
     ClientGeneratedProtoSerializer.Write(startMatchmakingCommand, dest);
     ProtoWriter.EndSubItem(subItemToken, dest);
   }
@@ -150,7 +150,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         if (obj == null)
         {
           Message<FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand> instance = (Message<FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand>) BclHelpers.GetUninitializedObject(typeof (Message<FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand>));
-          ProtoReader.NoteObject((object) instance, source);
+          ProtoReader.NoteObject(instance, source);
           obj = instance;
         }
         FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand body1 = obj.Body;
@@ -167,7 +167,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         if (obj == null)
         {
           Message<FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand> instance = (Message<FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand>) BclHelpers.GetUninitializedObject(typeof (Message<FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand>));
-          ProtoReader.NoteObject((object) instance, source);
+          ProtoReader.NoteObject(instance, source);
           obj = instance;
         }
         source.SkipField();
@@ -176,7 +176,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     if (obj == null)
     {
       Message<FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand> instance = (Message<FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand>) BclHelpers.GetUninitializedObject(typeof (Message<FallGuys.Lobby.Protocol.Client.Matchmaking.StartMatchmakingCommand>));
-      ProtoReader.NoteObject((object) instance, source);
+      ProtoReader.NoteObject(instance, source);
       obj = instance;
     }
     return obj;
@@ -188,8 +188,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
   /// </summary>
   private static void Write(FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto typedObj, ProtoWriter dest)
   {
-    if (((object) typedObj).GetType() != typeof (FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto))
-      ThrowUnexpectedSubtype(typeof (FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto), ((object) typedObj).GetType());
+    if (typedObj.GetType() != typeof (FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto))
+      ThrowUnexpectedSubtype(typeof (FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto), typedObj.GetType());
     DateTime startedAt = typedObj.StartedAt;
     ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
     // The DateTime goes through the protobuf-net BCL helper, which writes it as a nested message.
@@ -233,7 +233,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           if (obj == null)
           {
             FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto instance = (FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto) BclHelpers.GetUninitializedObject(typeof (FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto));
-            ProtoReader.NoteObject((object) instance, source);
+            ProtoReader.NoteObject(instance, source);
             obj = instance;
           }
           DateTime dateTime = BclHelpers.ReadDateTime(source);
@@ -245,13 +245,13 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           if (obj == null)
           {
             FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto instance = (FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto) BclHelpers.GetUninitializedObject(typeof (FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto));
-            ProtoReader.NoteObject((object) instance, source);
+            ProtoReader.NoteObject(instance, source);
             obj = instance;
           }
-          string str1 = source.ReadString();
-          if (str1 != null)
+          string serverIp = source.ReadString();
+          if (serverIp != null)
           {
-            obj.ServerIp = str1;
+            obj.ServerIp = serverIp;
             continue;
           }
           continue;
@@ -259,13 +259,13 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           if (obj == null)
           {
             FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto instance = (FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto) BclHelpers.GetUninitializedObject(typeof (FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto));
-            ProtoReader.NoteObject((object) instance, source);
+            ProtoReader.NoteObject(instance, source);
             obj = instance;
           }
-          string str2 = source.ReadString();
-          if (str2 != null)
+          string serverPort = source.ReadString();
+          if (serverPort != null)
           {
-            obj.ServerPort = str2;
+            obj.ServerPort = serverPort;
             continue;
           }
           continue;
@@ -273,13 +273,13 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           if (obj == null)
           {
             FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto instance = (FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto) BclHelpers.GetUninitializedObject(typeof (FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto));
-            ProtoReader.NoteObject((object) instance, source);
+            ProtoReader.NoteObject(instance, source);
             obj = instance;
           }
-          string str3 = source.ReadString();
-          if (str3 != null)
+          string serverEntryToken = source.ReadString();
+          if (serverEntryToken != null)
           {
-            obj.ServerEntryToken = str3;
+            obj.ServerEntryToken = serverEntryToken;
             continue;
           }
           continue;
@@ -287,7 +287,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           if (obj == null)
           {
             FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto instance = (FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto) BclHelpers.GetUninitializedObject(typeof (FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto));
-            ProtoReader.NoteObject((object) instance, source);
+            ProtoReader.NoteObject(instance, source);
             obj = instance;
           }
           source.SkipField();
@@ -297,7 +297,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     if (obj == null)
     {
       FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto instance = (FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto) BclHelpers.GetUninitializedObject(typeof (FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto));
-      ProtoReader.NoteObject((object) instance, source);
+      ProtoReader.NoteObject(instance, source);
       obj = instance;
     }
     return obj;
@@ -309,13 +309,13 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
   /// </summary>
   private static void Write(Message<FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto> typedObj, ProtoWriter dest)
   {
-    if (((object) typedObj).GetType() != typeof (Message<FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto>))
-      ThrowUnexpectedSubtype(typeof (Message<FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto>), ((object) typedObj).GetType());
+    if (typedObj.GetType() != typeof (Message<FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto>))
+      ThrowUnexpectedSubtype(typeof (Message<FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto>), typedObj.GetType());
     FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto episodeDto = typedObj.Body;
     if (episodeDto == null)
       return;
     ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-    SubItemToken subItemToken = ProtoWriter.StartSubItem((object) episodeDto, dest);
+    SubItemToken subItemToken = ProtoWriter.StartSubItem(episodeDto, dest);
     ClientGeneratedProtoSerializer.Write(episodeDto, dest);
     ProtoWriter.EndSubItem(subItemToken, dest);
   }
@@ -332,7 +332,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         if (obj == null)
         {
           Message<FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto> instance = (Message<FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto>) BclHelpers.GetUninitializedObject(typeof (Message<FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto>));
-          ProtoReader.NoteObject((object) instance, source);
+          ProtoReader.NoteObject(instance, source);
           obj = instance;
         }
         FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto body1 = obj.Body;
@@ -347,7 +347,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         if (obj == null)
         {
           Message<FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto> instance = (Message<FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto>) BclHelpers.GetUninitializedObject(typeof (Message<FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto>));
-          ProtoReader.NoteObject((object) instance, source);
+          ProtoReader.NoteObject(instance, source);
           obj = instance;
         }
         source.SkipField();
@@ -356,7 +356,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     if (obj == null)
     {
       Message<FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto> instance = (Message<FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto>) BclHelpers.GetUninitializedObject(typeof (Message<FallGuys.Lobby.Protocol.Client.Lobbies.EpisodeDto>));
-      ProtoReader.NoteObject((object) instance, source);
+      ProtoReader.NoteObject(instance, source);
       obj = instance;
     }
     return obj;
@@ -369,8 +369,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
   /// </summary>
   private static void Write(FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto typedObj, ProtoWriter dest)
   {
-    if (((object) typedObj).GetType() != typeof (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto))
-      ThrowUnexpectedSubtype(typeof (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto), ((object) typedObj).GetType());
+    if (typedObj.GetType() != typeof (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto))
+      ThrowUnexpectedSubtype(typeof (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyDto), typedObj.GetType());
     string id = typedObj.Id;
     if (id != null)
     {
@@ -390,7 +390,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
       foreach (FallGuys.Lobby.Protocol.Client.Lobbies.LobbyMemberDto lobbyMemberDto in members)
       {
         ProtoWriter.WriteFieldHeader(3, WireType.String, dest);
-        SubItemToken subItemToken = ProtoWriter.StartSubItem((object) lobbyMemberDto, dest);
+        SubItemToken subItemToken = ProtoWriter.StartSubItem(lobbyMemberDto, dest);
         ClientGeneratedProtoSerializer.Write(lobbyMemberDto, dest);
         ProtoWriter.EndSubItem(subItemToken, dest);
       }
@@ -411,12 +411,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     // MinSizeToStart and MaxSize are written independently. Nothing here checks that the minimum
     // is no larger than the maximum, or that either is non-negative. A negative int32 varint takes
     // ten bytes.
-    int minSizeToStart = typedObj.MinSizeToStart;
     ProtoWriter.WriteFieldHeader(6, WireType.Variant, dest);
-    ProtoWriter.WriteInt32(minSizeToStart, dest);
-    int maxSize = typedObj.MaxSize;
+    ProtoWriter.WriteInt32(typedObj.MinSizeToStart, dest);
     ProtoWriter.WriteFieldHeader(7, WireType.Variant, dest);
-    ProtoWriter.WriteInt32(maxSize, dest);
+    ProtoWriter.WriteInt32(typedObj.MaxSize, dest);
     string regionId = typedObj.RegionId;
     if (regionId != null)
     {
@@ -437,7 +435,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     if (episode != null)
     {
       ProtoWriter.WriteFieldHeader(11, WireType.String, dest);
-      SubItemToken subItemToken = ProtoWriter.StartSubItem((object) episode, dest);
+      SubItemToken subItemToken = ProtoWriter.StartSubItem(episode, dest);
       ClientGeneratedProtoSerializer.Write(episode, dest);
       ProtoWriter.EndSubItem(subItemToken, dest);
     }
@@ -457,7 +455,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     if (previewLobbyConfig != null)
     {
       ProtoWriter.WriteFieldHeader(14, WireType.String, dest);
-      SubItemToken subItemToken = ProtoWriter.StartSubItem((object) previewLobbyConfig, dest);
+      SubItemToken subItemToken = ProtoWriter.StartSubItem(previewLobbyConfig, dest);
       ClientGeneratedProtoSerializer.Write(previewLobbyConfig, dest);
       ProtoWriter.EndSubItem(subItemToken, dest);
     }
@@ -465,7 +463,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     if (privateLobbyConfig != null)
     {
       ProtoWriter.WriteFieldHeader(15, WireType.String, dest);
-      SubItemToken subItemToken = ProtoWriter.StartSubItem((object) privateLobbyConfig, dest);
+      SubItemToken subItemToken = ProtoWriter.StartSubItem(privateLobbyConfig, dest);
       ClientGeneratedProtoSerializer.Write(privateLobbyConfig, dest);
       ProtoWriter.EndSubItem(subItemToken, dest);
     }
@@ -475,7 +473,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     if (debugLobbyConfig == null)
       return;
     ProtoWriter.WriteFieldHeader(16, WireType.String, dest);
-    SubItemToken subItemToken1 = ProtoWriter.StartSubItem((object) debugLobbyConfig, dest);
+    SubItemToken subItemToken1 = ProtoWriter.StartSubItem(debugLobbyConfig, dest);
     ClientGeneratedProtoSerializer.Write(debugLobbyConfig, dest);
     ProtoWriter.EndSubItem(subItemToken1, dest);
   }

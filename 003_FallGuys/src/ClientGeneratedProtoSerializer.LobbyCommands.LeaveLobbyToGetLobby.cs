@@ -16,14 +16,14 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
 
     private static global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Debug.DebugLobbyConfigDto> Read(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Debug.DebugLobbyConfigDto> __result, global::ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                 {
-                    if (((object)__result) == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Debug.DebugLobbyConfigDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Debug.DebugLobbyConfigDto>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+                    if (__result == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Debug.DebugLobbyConfigDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Debug.DebugLobbyConfigDto>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
                     global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Debug.DebugLobbyConfigDto body;
                     var __result_Body = __result.Body;
                     var token = global::ProtoBuf.ProtoReader.StartSubItem(source);
@@ -33,12 +33,12 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
                     break;
                 }
                 default:
-                    if (((object)__result) == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Debug.DebugLobbyConfigDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Debug.DebugLobbyConfigDto>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+                    if (__result == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Debug.DebugLobbyConfigDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Debug.DebugLobbyConfigDto>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
                     source.SkipField();
                     break;
             }
         }
-        if (((object)__result) == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Debug.DebugLobbyConfigDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Debug.DebugLobbyConfigDto>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+        if (__result == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Debug.DebugLobbyConfigDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.Lobbies.Modes.Debug.DebugLobbyConfigDto>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
         return __result;
     }
 
@@ -47,7 +47,7 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
 
     private static void Write(global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand value, global::ProtoBuf.ProtoWriter source)
     {
-        if (((object)value).GetType() != typeof(global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand), ((object)value).GetType());
+        if (value.GetType() != typeof(global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand), value.GetType());
         string lobbyId = value.LobbyId;
         if (lobbyId != null)
         {
@@ -58,29 +58,29 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
     }
     private static global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand Read(global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand __result, global::ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
             string lobbyId;
-            switch (num)
+            switch (field)
             {
                 case 1:
-                    if (((object)__result) == null) { __result = (global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+                    if (__result == null) { __result = (global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
                     lobbyId = source.ReadString();
                     if (lobbyId != null) __result.LobbyId = lobbyId;
                     break;
                 default:
-                    if (((object)__result) == null) { __result = (global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+                    if (__result == null) { __result = (global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
                     source.SkipField();
                     break;
             }
         }
-        if (((object)__result) == null) { __result = (global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+        if (__result == null) { __result = (global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
         return __result;
     }
     private static void Write(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand> value, global::ProtoBuf.ProtoWriter source)
     {
-        if (((object)value).GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand>), ((object)value).GetType());
+        if (value.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand>), value.GetType());
         global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand body = value.Body;
         if (body != null)
         {
@@ -93,14 +93,14 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
     }
     private static global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand> Read(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand> __result, global::ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                 {
-                    if (((object)__result) == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+                    if (__result == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
                     global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand body;
                     var __result_Body = __result.Body;
                     var token = global::ProtoBuf.ProtoReader.StartSubItem(source);
@@ -110,17 +110,17 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
                     break;
                 }
                 default:
-                    if (((object)__result) == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+                    if (__result == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
                     source.SkipField();
                     break;
             }
         }
-        if (((object)__result) == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+        if (__result == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.LeaveLobby.LeaveLobbyCommand>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
         return __result;
     }
     private static void Write(global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand value, global::ProtoBuf.ProtoWriter source)
     {
-        if (((object)value).GetType() != typeof(global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand), ((object)value).GetType());
+        if (value.GetType() != typeof(global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand), value.GetType());
         string lobbyId = value.LobbyId;
         if (lobbyId != null)
         {
@@ -138,34 +138,34 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
     }
     private static global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand Read(global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand __result, global::ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
             string lobbyId, memberId;
-            switch (num)
+            switch (field)
             {
                 case 1:
-                    if (((object)__result) == null) { __result = (global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+                    if (__result == null) { __result = (global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
                     lobbyId = source.ReadString();
                     if (lobbyId != null) __result.LobbyId = lobbyId;
                     break;
                 case 2:
-                    if (((object)__result) == null) { __result = (global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+                    if (__result == null) { __result = (global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
                     memberId = source.ReadString();
                     if (memberId != null) __result.MemberId = memberId;
                     break;
                 default:
-                    if (((object)__result) == null) { __result = (global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+                    if (__result == null) { __result = (global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
                     source.SkipField();
                     break;
             }
         }
-        if (((object)__result) == null) { __result = (global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+        if (__result == null) { __result = (global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
         return __result;
     }
     private static void Write(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand> value, global::ProtoBuf.ProtoWriter source)
     {
-        if (((object)value).GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand>), ((object)value).GetType());
+        if (value.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand>), value.GetType());
         global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand body = value.Body;
         if (body != null)
         {
@@ -178,14 +178,14 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
     }
     private static global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand> Read(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand> __result, global::ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                 {
-                    if (((object)__result) == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+                    if (__result == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
                     global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand body;
                     var __result_Body = __result.Body;
                     var token = global::ProtoBuf.ProtoReader.StartSubItem(source);
@@ -195,17 +195,17 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
                     break;
                 }
                 default:
-                    if (((object)__result) == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+                    if (__result == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
                     source.SkipField();
                     break;
             }
         }
-        if (((object)__result) == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+        if (__result == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.KickMember.KickMemberCommand>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
         return __result;
     }
     private static void Write(global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand value, global::ProtoBuf.ProtoWriter source)
     {
-        if (((object)value).GetType() != typeof(global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand), ((object)value).GetType());
+        if (value.GetType() != typeof(global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand), value.GetType());
         string lobbyId = value.LobbyId;
         if (lobbyId != null)
         {
@@ -226,38 +226,38 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
     }
     private static global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand Read(global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand __result, global::ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
             string lobbyId, entryCode;
-            switch (num)
+            switch (field)
             {
                 case 1:
-                    if (((object)__result) == null) { __result = (global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+                    if (__result == null) { __result = (global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
                     lobbyId = source.ReadString();
                     if (lobbyId != null) __result.LobbyId = lobbyId;
                     break;
                 case 2:
-                    if (((object)__result) == null) { __result = (global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+                    if (__result == null) { __result = (global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
                     entryCode = source.ReadString();
                     if (entryCode != null) __result.EntryCode = entryCode;
                     break;
                 case 3:
-                    if (((object)__result) == null) { __result = (global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+                    if (__result == null) { __result = (global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
                     __result.CrossPlayEnabled = source.ReadBoolean();
                     break;
                 default:
-                    if (((object)__result) == null) { __result = (global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+                    if (__result == null) { __result = (global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
                     source.SkipField();
                     break;
             }
         }
-        if (((object)__result) == null) { __result = (global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+        if (__result == null) { __result = (global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
         return __result;
     }
     private static void Write(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand> value, global::ProtoBuf.ProtoWriter source)
     {
-        if (((object)value).GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>), ((object)value).GetType());
+        if (value.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>), value.GetType());
         global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand body = value.Body;
         if (body != null)
         {
@@ -270,14 +270,14 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
     }
     private static global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand> Read(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand> __result, global::ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                 {
-                    if (((object)__result) == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+                    if (__result == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
                     global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand body;
                     var __result_Body = __result.Body;
                     var token = global::ProtoBuf.ProtoReader.StartSubItem(source);
@@ -287,17 +287,17 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
                     break;
                 }
                 default:
-                    if (((object)__result) == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+                    if (__result == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
                     source.SkipField();
                     break;
             }
         }
-        if (((object)__result) == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+        if (__result == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.JoinLobby.JoinLobbyCommand>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
         return __result;
     }
     private static void Write(global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery value, global::ProtoBuf.ProtoWriter source)
     {
-        if (((object)value).GetType() != typeof(global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery), ((object)value).GetType());
+        if (value.GetType() != typeof(global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery), value.GetType());
         string lobbyId = value.LobbyId;
         if (lobbyId != null)
         {
@@ -308,29 +308,29 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
     }
     private static global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery Read(global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery __result, global::ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
             string lobbyId;
-            switch (num)
+            switch (field)
             {
                 case 1:
-                    if (((object)__result) == null) { __result = (global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+                    if (__result == null) { __result = (global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
                     lobbyId = source.ReadString();
                     if (lobbyId != null) __result.LobbyId = lobbyId;
                     break;
                 default:
-                    if (((object)__result) == null) { __result = (global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+                    if (__result == null) { __result = (global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
                     source.SkipField();
                     break;
             }
         }
-        if (((object)__result) == null) { __result = (global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+        if (__result == null) { __result = (global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
         return __result;
     }
     private static void Write(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery> value, global::ProtoBuf.ProtoWriter source)
     {
-        if (((object)value).GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>), ((object)value).GetType());
+        if (value.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>), value.GetType());
         global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery body = value.Body;
         if (body != null)
         {
@@ -343,14 +343,14 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
     }
     private static global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery> Read(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery> __result, global::ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                 {
-                    if (((object)__result) == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+                    if (__result == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
                     global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery body;
                     var __result_Body = __result.Body;
                     var token = global::ProtoBuf.ProtoReader.StartSubItem(source);
@@ -360,12 +360,12 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
                     break;
                 }
                 default:
-                    if (((object)__result) == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+                    if (__result == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
                     source.SkipField();
                     break;
             }
         }
-        if (((object)__result) == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
+        if (__result == null) { __result = (global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Lobby.Protocol.Client.GetLobby.GetLobbyQuery>)); global::ProtoBuf.ProtoReader.NoteObject(__result, source); }
         return __result;
     }
 

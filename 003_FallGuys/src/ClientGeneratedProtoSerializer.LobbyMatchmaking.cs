@@ -47,13 +47,13 @@ using Matchmaking = FallGuys.Lobby.Protocol.Client.Matchmaking;
 						ProtoReader.NoteObject(created, reader);
 						obj = created;
 					}
-					string text = reader.ReadString();
+					string lobbyId = reader.ReadString();
 					// ReadString returns an empty string, not null, for a zero-length field. This
 					// check keeps an existing LobbyId unchanged only if the reader ever returns
 					// null.
-					if (text != null)
+					if (lobbyId != null)
 					{
-						obj.LobbyId = text;
+						obj.LobbyId = lobbyId;
 					}
 					break;
 				// Unknown field numbers are skipped, not rejected. A peer can add fields without
@@ -213,10 +213,10 @@ using Matchmaking = FallGuys.Lobby.Protocol.Client.Matchmaking;
 						ProtoReader.NoteObject(created, reader);
 						obj = created;
 					}
-					string text = reader.ReadString();
-					if (text != null)
+					string lobbyId = reader.ReadString();
+					if (lobbyId != null)
 					{
-						obj.LobbyId = text;
+						obj.LobbyId = lobbyId;
 					}
 					break;
 				case 2:
@@ -359,9 +359,8 @@ using Matchmaking = FallGuys.Lobby.Protocol.Client.Matchmaking;
 			}
 			// NotificationId is written unconditionally, so a round trip keeps the value 0
 			// explicitly instead of relying on the default.
-			int notificationId = obj.NotificationId;
 			ProtoWriter.WriteFieldHeader(2, WireType.Variant, writer);
-			ProtoWriter.WriteInt32(notificationId, writer);
+			ProtoWriter.WriteInt32(obj.NotificationId, writer);
 		}
 
 		/// <summary>
@@ -381,10 +380,10 @@ using Matchmaking = FallGuys.Lobby.Protocol.Client.Matchmaking;
 						ProtoReader.NoteObject(created, reader);
 						obj = created;
 					}
-					string text = reader.ReadString();
-					if (text != null)
+					string lobbyId = reader.ReadString();
+					if (lobbyId != null)
 					{
-						obj.LobbyId = text;
+						obj.LobbyId = lobbyId;
 					}
 					break;
 				case 2:
@@ -502,9 +501,8 @@ using Matchmaking = FallGuys.Lobby.Protocol.Client.Matchmaking;
 				ProtoWriter.WriteString(lobbyId, writer);
 			}
 			// For example, LobbyId "a" with NotificationId 7 encodes as 0A 01 61 10 07.
-			int notificationId = obj.NotificationId;
 			ProtoWriter.WriteFieldHeader(2, WireType.Variant, writer);
-			ProtoWriter.WriteInt32(notificationId, writer);
+			ProtoWriter.WriteInt32(obj.NotificationId, writer);
 		}
 
 		/// <summary>
@@ -524,10 +522,10 @@ using Matchmaking = FallGuys.Lobby.Protocol.Client.Matchmaking;
 						ProtoReader.NoteObject(created, reader);
 						obj = created;
 					}
-					string text = reader.ReadString();
-					if (text != null)
+					string lobbyId = reader.ReadString();
+					if (lobbyId != null)
 					{
-						obj.LobbyId = text;
+						obj.LobbyId = lobbyId;
 					}
 					break;
 				case 2:

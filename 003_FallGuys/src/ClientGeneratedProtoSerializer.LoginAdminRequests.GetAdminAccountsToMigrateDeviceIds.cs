@@ -11,19 +11,19 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
   private static void Write(global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest ins, global::ProtoBuf.ProtoWriter writer) {
     // Only the exact type is accepted. A subclass would silently lose its extra members, so it
     // throws instead.
-    if ((object)ins.GetType() != (object)typeof(global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest), ins.GetType());
+    if (ins.GetType() != typeof(global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest), ins.GetType());
     {
-      global::System.String val = ins.IdentityType;
-      if (val != null) {
+      global::System.String identityType = ins.IdentityType;
+      if (identityType != null) {
         global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
-        global::ProtoBuf.ProtoWriter.WriteString(val, writer);
+        global::ProtoBuf.ProtoWriter.WriteString(identityType, writer);
       }
     }
     {
-      global::System.String val = ins.IdentityToken;
-      if (val != null) {
+      global::System.String identityToken = ins.IdentityToken;
+      if (identityToken != null) {
         global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.String, writer);
-        global::ProtoBuf.ProtoWriter.WriteString(val, writer);
+        global::ProtoBuf.ProtoWriter.WriteString(identityToken, writer);
       }
     }
     {
@@ -39,13 +39,13 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
           // later fields land inside the entry.
           global::ProtoBuf.SubItemToken kvToken = global::ProtoBuf.ProtoWriter.StartSubItem(null, writer);
           {
-            global::System.String val = kv.Key;
+            global::System.String key = kv.Key;
             // Map keys and values skip both null and empty strings, unlike the top-level string
             // fields, which only skip null. A reader therefore gets "" for an omitted key or
             // value, so an empty key still decodes the same.
-            if (val != null && val != "") {
+            if (key != null && key != "") {
               global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
-              global::ProtoBuf.ProtoWriter.WriteString(val, writer);
+              global::ProtoBuf.ProtoWriter.WriteString(key, writer);
             }
           }
           {
@@ -60,44 +60,44 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
       }
     }
     {
-      global::System.String val = ins.IdentityTypeToRemove;
-      if (val != null) {
+      global::System.String identityTypeToRemove = ins.IdentityTypeToRemove;
+      if (identityTypeToRemove != null) {
         global::ProtoBuf.ProtoWriter.WriteFieldHeader(4, global::ProtoBuf.WireType.String, writer);
-        global::ProtoBuf.ProtoWriter.WriteString(val, writer);
+        global::ProtoBuf.ProtoWriter.WriteString(identityTypeToRemove, writer);
       }
     }
     {
-      global::System.String val = ins.IdentityIdToRemove;
-      if (val != null) {
+      global::System.String identityIdToRemove = ins.IdentityIdToRemove;
+      if (identityIdToRemove != null) {
         global::ProtoBuf.ProtoWriter.WriteFieldHeader(5, global::ProtoBuf.WireType.String, writer);
-        global::ProtoBuf.ProtoWriter.WriteString(val, writer);
+        global::ProtoBuf.ProtoWriter.WriteString(identityIdToRemove, writer);
       }
     }
   }
 
   private static global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest Read(global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest ins, global::ProtoBuf.ProtoReader reader) {
-    int num;
-    while ((num = reader.ReadFieldHeader()) > 0) {
+    int field;
+    while ((field = reader.ReadFieldHeader()) > 0) {
       System.String val;
-      switch (num) {
+      switch (field) {
         case 1:
           // The object is created lazily with GetUninitializedObject, so no constructor or field
           // initializer runs. NoteObject registers it with the reader right after creation so
           // reference tracking sees it before its fields are filled. Every case repeats this
           // because any field may come first.
-          if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest))), reader);
+          if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest))), reader);
           val = reader.ReadString();
           // ReadString does not return null for a present field. The check keeps the existing
           // property value if it does.
           if (val != null) ins.IdentityType = val;
           continue;
         case 2:
-          if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest))), reader);
+          if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest))), reader);
           val = reader.ReadString();
           if (val != null) ins.IdentityToken = val;
           continue;
         case 3:
-          if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest))), reader);
+          if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest))), reader);
           // Entries are merged into any dictionary already on the instance, and a new one is made
           // only when it is null. Reading into an existing object therefore adds to or overwrites
           // its entries and does not replace them.
@@ -137,19 +137,19 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
           if(dict_IdentityProperties != null) ins.IdentityProperties = dict_IdentityProperties;
           continue;
         case 4:
-          if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest))), reader);
+          if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest))), reader);
           val = reader.ReadString();
           if (val != null) ins.IdentityTypeToRemove = val;
           continue;
         case 5:
-          if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest))), reader);
+          if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest))), reader);
           val = reader.ReadString();
           if (val != null) ins.IdentityIdToRemove = val;
           continue;
         // Unknown field numbers are skipped, not rejected, so newer senders with extra fields can
         // still be read.
         default: {
-          if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest))), reader);
+          if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest))), reader);
           reader.SkipField();
           break;
         }
@@ -158,258 +158,258 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
     // An empty payload never enters the loop, so the instance is created here. Read therefore
     // never returns null, and every string property left unset stays at its uninitialized default
     // of null.
-    if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest))), reader);
+    if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest))), reader);
     return ins;
   }
   private static void Write(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest> ins, global::ProtoBuf.ProtoWriter writer) {
-    if ((object)ins.GetType() != (object)typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest>), ins.GetType());
+    if (ins.GetType() != typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest>), ins.GetType());
     {
       // The envelope carries its body as nested field 1. A null body yields an empty envelope,
       // which reads back with Body left null.
-      global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest val = ins.Body;
-      if (val != null) {
+      global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest body = ins.Body;
+      if (body != null) {
         global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
         // StartSubItem with the body instance opens a length-prefixed block. Write and EndSubItem
         // must follow in this order so the prefix covers exactly the body's bytes.
-        global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem(val, writer);
-        Write(val, writer);
+        global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem(body, writer);
+        Write(body, writer);
         global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
       }
     }
   }
 
   private static global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest> Read(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest> ins, global::ProtoBuf.ProtoReader reader) {
-    int num;
-    while ((num = reader.ReadFieldHeader()) > 0) {
-      switch (num) {
+    int field;
+    while ((field = reader.ReadFieldHeader()) > 0) {
+      switch (field) {
         case 1:
-          if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest>))), reader);
+          if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest>))), reader);
           // The current Body is passed in, so a second field 1 in the same envelope merges into
           // the first body instead of replacing it.
-          global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest val = ins.Body;
+          global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest body = ins.Body;
           global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoReader.StartSubItem(reader);
           // Read never returns null after the end of the loop, so oneofVal always replaces Body
           // with the merged or new instance.
-          global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest oneofVal = Read(val, reader);
+          global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest oneofVal = Read(body, reader);
           global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
           if (oneofVal != null) ins.Body = oneofVal;
           continue;
         default: {
-          if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest>))), reader);
+          if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest>))), reader);
           reader.SkipField();
           break;
         }
       }
     }
-    if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest>))), reader);
+    if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest>))), reader);
     return ins;
   }
   private static void Write(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest ins, global::ProtoBuf.ProtoWriter writer) {
-    if ((object)ins.GetType() != (object)typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest), ins.GetType());
+    if (ins.GetType() != typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest), ins.GetType());
     {
       // Page and Count are always written, even when zero, because ints have no null. A reader
       // therefore always sees both fields from this writer.
-      global::System.Int32 val = ins.Page;
+      global::System.Int32 page = ins.Page;
       global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, writer);
       // WriteInt32 as a varint sign-extends negatives, so a negative Page or Count costs ten bytes
       // instead of one to five. For example, 3 encodes as one byte, but -1 takes ten.
-      global::ProtoBuf.ProtoWriter.WriteInt32(val, writer);
+      global::ProtoBuf.ProtoWriter.WriteInt32(page, writer);
     }
     {
-      global::System.Int32 val = ins.Count;
+      global::System.Int32 count = ins.Count;
       global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.Variant, writer);
-      global::ProtoBuf.ProtoWriter.WriteInt32(val, writer);
+      global::ProtoBuf.ProtoWriter.WriteInt32(count, writer);
     }
   }
 
   private static global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest Read(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest ins, global::ProtoBuf.ProtoReader reader) {
-    int num;
-    while ((num = reader.ReadFieldHeader()) > 0) {
+    int field;
+    while ((field = reader.ReadFieldHeader()) > 0) {
       // A missing field leaves Page or Count at zero, because the object is uninitialized and
       // never set.
       global::System.Int32 val;
-      switch (num) {
+      switch (field) {
         case 1:
-          if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest))), reader);
+          if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest))), reader);
           val = reader.ReadInt32();
           // No range check is applied here. Whatever integer arrives, including zero or negative,
           // is stored as is.
           ins.Page = val;
           continue;
         case 2:
-          if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest))), reader);
+          if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest))), reader);
           val = reader.ReadInt32();
           ins.Count = val;
           continue;
         default: {
-          if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest))), reader);
+          if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest))), reader);
           reader.SkipField();
           break;
         }
       }
     }
-    if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest))), reader);
+    if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest))), reader);
     return ins;
   }
   private static void Write(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest> ins, global::ProtoBuf.ProtoWriter writer) {
-    if ((object)ins.GetType() != (object)typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest>), ins.GetType());
+    if (ins.GetType() != typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest>), ins.GetType());
     {
-      global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest val = ins.Body;
-      if (val != null) {
+      global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest body = ins.Body;
+      if (body != null) {
         global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
-        global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem(val, writer);
-        Write(val, writer);
+        global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem(body, writer);
+        Write(body, writer);
         global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
       }
     }
   }
 
   private static global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest> Read(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest> ins, global::ProtoBuf.ProtoReader reader) {
-    int num;
-    while ((num = reader.ReadFieldHeader()) > 0) {
-      switch (num) {
+    int field;
+    while ((field = reader.ReadFieldHeader()) > 0) {
+      switch (field) {
         case 1:
-          if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest>))), reader);
-          global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest val = ins.Body;
+          if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest>))), reader);
+          global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest body = ins.Body;
           global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-          global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest oneofVal = Read(val, reader);
+          global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest oneofVal = Read(body, reader);
           global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
           if (oneofVal != null) ins.Body = oneofVal;
           continue;
         default: {
-          if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest>))), reader);
+          if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest>))), reader);
           reader.SkipField();
           break;
         }
       }
     }
-    if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest>))), reader);
+    if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest>))), reader);
     return ins;
   }
   private static void Write(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest ins, global::ProtoBuf.ProtoWriter writer) {
-    if ((object)ins.GetType() != (object)typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest), ins.GetType());
+    if (ins.GetType() != typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest), ins.GetType());
     {
       // A null AccountId sends an empty message, and it reads back as null, not as "".
-      global::System.String val = ins.AccountId;
-      if (val != null) {
+      global::System.String accountId = ins.AccountId;
+      if (accountId != null) {
         global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
-        global::ProtoBuf.ProtoWriter.WriteString(val, writer);
+        global::ProtoBuf.ProtoWriter.WriteString(accountId, writer);
       }
     }
   }
 
   private static global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest Read(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest ins, global::ProtoBuf.ProtoReader reader) {
-    int num;
-    while ((num = reader.ReadFieldHeader()) > 0) {
-      System.String val;
-      switch (num) {
+    int field;
+    while ((field = reader.ReadFieldHeader()) > 0) {
+      System.String accountId;
+      switch (field) {
         case 1:
-          if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest))), reader);
-          val = reader.ReadString();
-          if (val != null) ins.AccountId = val;
+          if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest))), reader);
+          accountId = reader.ReadString();
+          if (accountId != null) ins.AccountId = accountId;
           continue;
         default: {
-          if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest))), reader);
+          if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest))), reader);
           reader.SkipField();
           break;
         }
       }
     }
-    if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest))), reader);
+    if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest))), reader);
     return ins;
   }
   private static void Write(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest> ins, global::ProtoBuf.ProtoWriter writer) {
-    if ((object)ins.GetType() != (object)typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest>), ins.GetType());
+    if (ins.GetType() != typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest>), ins.GetType());
     {
-      global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest val = ins.Body;
-      if (val != null) {
+      global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest body = ins.Body;
+      if (body != null) {
         global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
-        global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem(val, writer);
-        Write(val, writer);
+        global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem(body, writer);
+        Write(body, writer);
         global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
       }
     }
   }
 
   private static global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest> Read(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest> ins, global::ProtoBuf.ProtoReader reader) {
-    int num;
-    while ((num = reader.ReadFieldHeader()) > 0) {
-      switch (num) {
+    int field;
+    while ((field = reader.ReadFieldHeader()) > 0) {
+      switch (field) {
         case 1:
-          if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest>))), reader);
-          global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest val = ins.Body;
+          if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest>))), reader);
+          global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest body = ins.Body;
           global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-          global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest oneofVal = Read(val, reader);
+          global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest oneofVal = Read(body, reader);
           global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
           if (oneofVal != null) ins.Body = oneofVal;
           continue;
         default: {
-          if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest>))), reader);
+          if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest>))), reader);
           reader.SkipField();
           break;
         }
       }
     }
-    if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest>))), reader);
+    if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetIdentitiesRequest>))), reader);
     return ins;
   }
   private static void Write(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest ins, global::ProtoBuf.ProtoWriter writer) {
-    if ((object)ins.GetType() != (object)typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest), ins.GetType());
+    if (ins.GetType() != typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest), ins.GetType());
     {
       // New and previous owners are separate optional fields. Either one may be absent on the
       // wire, and the reader then leaves that property null.
-      global::System.String val = ins.NewOwningAccount;
-      if (val != null) {
+      global::System.String newOwningAccount = ins.NewOwningAccount;
+      if (newOwningAccount != null) {
         global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
-        global::ProtoBuf.ProtoWriter.WriteString(val, writer);
+        global::ProtoBuf.ProtoWriter.WriteString(newOwningAccount, writer);
       }
     }
     {
-      global::System.String val = ins.PreviousOwningAccount;
-      if (val != null) {
+      global::System.String previousOwningAccount = ins.PreviousOwningAccount;
+      if (previousOwningAccount != null) {
         global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.String, writer);
-        global::ProtoBuf.ProtoWriter.WriteString(val, writer);
+        global::ProtoBuf.ProtoWriter.WriteString(previousOwningAccount, writer);
       }
     }
   }
 
   private static global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest Read(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest ins, global::ProtoBuf.ProtoReader reader) {
-    int num;
-    while ((num = reader.ReadFieldHeader()) > 0) {
+    int field;
+    while ((field = reader.ReadFieldHeader()) > 0) {
       System.String val;
-      switch (num) {
+      switch (field) {
         case 1:
           // The two account fields are assigned by field number, not by position. Sending 2 before
           // 1 still fills each property correctly.
-          if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest))), reader);
+          if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest))), reader);
           val = reader.ReadString();
           if (val != null) ins.NewOwningAccount = val;
           continue;
         case 2:
-          if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest))), reader);
+          if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest))), reader);
           val = reader.ReadString();
           if (val != null) ins.PreviousOwningAccount = val;
           continue;
         default: {
-          if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest))), reader);
+          if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest))), reader);
           reader.SkipField();
           break;
         }
       }
     }
-    if(ins == null) ProtoBuf.ProtoReader.NoteObject((object)(ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest))), reader);
+    if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest))), reader);
     return ins;
   }
   private static void Write(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest> ins, global::ProtoBuf.ProtoWriter writer) {
-    if ((object)ins.GetType() != (object)typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest>), ins.GetType());
+    if (ins.GetType() != typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest>), ins.GetType());
     {
-      global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest val = ins.Body;
-      if (val != null) {
+      global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest body = ins.Body;
+      if (body != null) {
         // This envelope is written the same way as the others: body as length-delimited field 1,
         // and nothing when Body is null.
         global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
-        global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem(val, writer);
-        Write(val, writer);
+        global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem(body, writer);
+        Write(body, writer);
         global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
       }
     }

@@ -24,29 +24,29 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           // Each branch creates the object lazily and registers it with NoteObject before filling
           // it, so the reader knows the instance while nested items are being read.
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (MatchDto)BclHelpers.GetUninitializedObject(typeof (MatchDto))), source);
-          string str;
+            ProtoReader.NoteObject((obj = (MatchDto)BclHelpers.GetUninitializedObject(typeof (MatchDto))), source);
+          string bucketId;
           // A null string leaves any earlier value in place; the last non-null occurrence of the
           // field wins.
-          if ((str = source.ReadString()) != null)
+          if ((bucketId = source.ReadString()) != null)
           {
-            obj.BucketId = str;
+            obj.BucketId = bucketId;
             continue;
           }
           continue;
         case 2:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (MatchDto)BclHelpers.GetUninitializedObject(typeof (MatchDto))), source);
-          string str1;
-          if ((str1 = source.ReadString()) != null)
+            ProtoReader.NoteObject((obj = (MatchDto)BclHelpers.GetUninitializedObject(typeof (MatchDto))), source);
+          string subRegionId;
+          if ((subRegionId = source.ReadString()) != null)
           {
-            obj.SubRegionId = str1;
+            obj.SubRegionId = subRegionId;
             continue;
           }
           continue;
         case 3:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (MatchDto)BclHelpers.GetUninitializedObject(typeof (MatchDto))), source);
+            ProtoReader.NoteObject((obj = (MatchDto)BclHelpers.GetUninitializedObject(typeof (MatchDto))), source);
           int num = source.ReadInt32();
           // Presence of field 3 is what makes MedianAbilityScore non-null. If the field is absent,
           // the value stays null, which is distinct from 0.
@@ -54,7 +54,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           continue;
         case 4:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (MatchDto)BclHelpers.GetUninitializedObject(typeof (MatchDto))), source);
+            ProtoReader.NoteObject((obj = (MatchDto)BclHelpers.GetUninitializedObject(typeof (MatchDto))), source);
           List<PartyDto> parties;
           List<PartyDto> partyDtoList1 = parties = obj.Parties;
           if (parties == null)
@@ -86,30 +86,30 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           continue;
         case 5:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (MatchDto)BclHelpers.GetUninitializedObject(typeof (MatchDto))), source);
-          int num1 = source.ReadInt32();
-          obj.NumBots = num1;
+            ProtoReader.NoteObject((obj = (MatchDto)BclHelpers.GetUninitializedObject(typeof (MatchDto))), source);
+          int numBots = source.ReadInt32();
+          obj.NumBots = numBots;
           continue;
         case 7:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (MatchDto)BclHelpers.GetUninitializedObject(typeof (MatchDto))), source);
-          string str2;
-          if ((str2 = source.ReadString()) != null)
+            ProtoReader.NoteObject((obj = (MatchDto)BclHelpers.GetUninitializedObject(typeof (MatchDto))), source);
+          string fortniteMatchId;
+          if ((fortniteMatchId = source.ReadString()) != null)
           {
-            obj.FortniteMatchId = str2;
+            obj.FortniteMatchId = fortniteMatchId;
             continue;
           }
           continue;
         default:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (MatchDto)BclHelpers.GetUninitializedObject(typeof (MatchDto))), source);
+            ProtoReader.NoteObject((obj = (MatchDto)BclHelpers.GetUninitializedObject(typeof (MatchDto))), source);
           source.SkipField();
           continue;
       }
     }
     // An empty message still yields an instance, never null, so callers always get an object back.
     if (obj == null)
-      ProtoReader.NoteObject((object) (obj = (MatchDto)BclHelpers.GetUninitializedObject(typeof (MatchDto))), source);
+      ProtoReader.NoteObject((obj = (MatchDto)BclHelpers.GetUninitializedObject(typeof (MatchDto))), source);
     return obj;
   }
   
@@ -121,15 +121,15 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
   {
     // Only the exact type is supported; a subclass would carry members this serializer cannot
     // write, so it throws.
-    if (((object) obj).GetType() != typeof (Message<MatchDto>))
-      TypeModel.ThrowUnexpectedSubtype(typeof (Message<MatchDto>), ((object) obj).GetType());
+    if (obj.GetType() != typeof (Message<MatchDto>))
+      TypeModel.ThrowUnexpectedSubtype(typeof (Message<MatchDto>), obj.GetType());
     MatchDto body = obj.Body;
     if (body == null)
       return;
     ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
     // StartSubItem/EndSubItem must stay paired around the nested write so the length prefix covers
     // exactly the body bytes.
-    SubItemToken token = ProtoWriter.StartSubItem((object) body, dest);
+    SubItemToken token = ProtoWriter.StartSubItem(body, dest);
     ClientGeneratedProtoSerializer.Write(body, dest);
     ProtoWriter.EndSubItem(token, dest);
   }
@@ -142,7 +142,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
       if (fieldNumber == 1)
       {
         if (obj == null)
-          ProtoReader.NoteObject((object) (obj = (Message<MatchDto>) BclHelpers.GetUninitializedObject(typeof (Message<MatchDto>))), source);
+          ProtoReader.NoteObject((obj = (Message<MatchDto>) BclHelpers.GetUninitializedObject(typeof (Message<MatchDto>))), source);
         MatchDto body = obj.Body;
         SubItemToken token = ProtoReader.StartSubItem(source);
         // The existing Body is passed so that repeated field-1 payloads merge into one match.
@@ -155,12 +155,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
       else
       {
         if (obj == null)
-          ProtoReader.NoteObject((object) (obj = (Message<MatchDto>) BclHelpers.GetUninitializedObject(typeof (Message<MatchDto>))), source);
+          ProtoReader.NoteObject((obj = (Message<MatchDto>) BclHelpers.GetUninitializedObject(typeof (Message<MatchDto>))), source);
         source.SkipField();
       }
     }
     if (obj == null)
-      ProtoReader.NoteObject((object) (obj = (Message<MatchDto>) BclHelpers.GetUninitializedObject(typeof (Message<MatchDto>))), source);
+      ProtoReader.NoteObject((obj = (Message<MatchDto>) BclHelpers.GetUninitializedObject(typeof (Message<MatchDto>))), source);
     return obj;
   }
   
@@ -171,8 +171,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
   /// </summary>
   private static void Write(PartyDto obj, ProtoWriter dest)
   {
-    if (((object) obj).GetType() != typeof (PartyDto))
-      TypeModel.ThrowUnexpectedSubtype(typeof (PartyDto), ((object) obj).GetType());
+    if (obj.GetType() != typeof (PartyDto))
+      TypeModel.ThrowUnexpectedSubtype(typeof (PartyDto), obj.GetType());
     int? groupId = obj.GroupId;
     if (groupId.HasValue)
     {
@@ -189,7 +189,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     foreach (PlayerDto playerDto in players)
     {
       ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
-      SubItemToken token = ProtoWriter.StartSubItem((object) playerDto, dest);
+      SubItemToken token = ProtoWriter.StartSubItem(playerDto, dest);
       ClientGeneratedProtoSerializer.Write(playerDto, dest);
       ProtoWriter.EndSubItem(token, dest);
     }
@@ -204,13 +204,13 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
       {
         case 1:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (PartyDto) BclHelpers.GetUninitializedObject(typeof (PartyDto))), source);
+            ProtoReader.NoteObject((obj = (PartyDto) BclHelpers.GetUninitializedObject(typeof (PartyDto))), source);
           int num = source.ReadInt32();
           obj.GroupId = new int?(num);
           continue;
         case 2:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (PartyDto) BclHelpers.GetUninitializedObject(typeof (PartyDto))), source);
+            ProtoReader.NoteObject((obj = (PartyDto) BclHelpers.GetUninitializedObject(typeof (PartyDto))), source);
           List<PlayerDto> players1;
           List<PlayerDto> playerDtoList1 = players1 = obj.Players;
           if (players1 == null)
@@ -238,25 +238,25 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           continue;
         default:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (PartyDto) BclHelpers.GetUninitializedObject(typeof (PartyDto))), source);
+            ProtoReader.NoteObject((obj = (PartyDto) BclHelpers.GetUninitializedObject(typeof (PartyDto))), source);
           source.SkipField();
           continue;
       }
     }
     if (obj == null)
-      ProtoReader.NoteObject((object) (obj = (PartyDto) BclHelpers.GetUninitializedObject(typeof (PartyDto))), source);
+      ProtoReader.NoteObject((obj = (PartyDto) BclHelpers.GetUninitializedObject(typeof (PartyDto))), source);
     return obj;
   }
   
   private static void Write(Message<PartyDto> obj, ProtoWriter dest)
   {
-    if (((object) obj).GetType() != typeof (Message<PartyDto>))
-      TypeModel.ThrowUnexpectedSubtype(typeof (Message<PartyDto>), ((object) obj).GetType());
+    if (obj.GetType() != typeof (Message<PartyDto>))
+      TypeModel.ThrowUnexpectedSubtype(typeof (Message<PartyDto>), obj.GetType());
     PartyDto body = obj.Body;
     if (body == null)
       return;
     ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-    SubItemToken token = ProtoWriter.StartSubItem((object) body, dest);
+    SubItemToken token = ProtoWriter.StartSubItem(body, dest);
     ClientGeneratedProtoSerializer.Write(body, dest);
     ProtoWriter.EndSubItem(token, dest);
   }
@@ -269,7 +269,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
       if (fieldNumber == 1)
       {
         if (obj == null)
-          ProtoReader.NoteObject((object) (obj = (Message<PartyDto>) BclHelpers.GetUninitializedObject(typeof (Message<PartyDto>))), source);
+          ProtoReader.NoteObject((obj = (Message<PartyDto>) BclHelpers.GetUninitializedObject(typeof (Message<PartyDto>))), source);
         PartyDto body = obj.Body;
         SubItemToken token = ProtoReader.StartSubItem(source);
         PartyDto partyDto = ClientGeneratedProtoSerializer.Read(body, source);
@@ -281,12 +281,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
       else
       {
         if (obj == null)
-          ProtoReader.NoteObject((object) (obj = (Message<PartyDto>) BclHelpers.GetUninitializedObject(typeof (Message<PartyDto>))), source);
+          ProtoReader.NoteObject((obj = (Message<PartyDto>) BclHelpers.GetUninitializedObject(typeof (Message<PartyDto>))), source);
         source.SkipField();
       }
     }
     if (obj == null)
-      ProtoReader.NoteObject((object) (obj = (Message<PartyDto>) BclHelpers.GetUninitializedObject(typeof (Message<PartyDto>))), source);
+      ProtoReader.NoteObject((obj = (Message<PartyDto>) BclHelpers.GetUninitializedObject(typeof (Message<PartyDto>))), source);
     return obj;
   }
   
@@ -296,8 +296,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
   /// </summary>
   private static void Write(PlayerDto obj, ProtoWriter dest)
   {
-    if (((object) obj).GetType() != typeof (PlayerDto))
-      TypeModel.ThrowUnexpectedSubtype(typeof (PlayerDto), ((object) obj).GetType());
+    if (obj.GetType() != typeof (PlayerDto))
+      TypeModel.ThrowUnexpectedSubtype(typeof (PlayerDto), obj.GetType());
     string accountId = obj.AccountId;
     if (accountId != null)
     {
@@ -324,14 +324,13 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     }
     // Field 5 is emitted unconditionally, so each player message carries it even when the value is
     // 0.
-    int contentTargetingIndex = obj.ContentTargetingIndex;
     ProtoWriter.WriteFieldHeader(5, WireType.Variant, dest);
-    ProtoWriter.WriteInt32(contentTargetingIndex, dest);
+    ProtoWriter.WriteInt32(obj.ContentTargetingIndex, dest);
     InternalAccountNameDto internalAccountName = obj.InternalAccountName;
     if (internalAccountName != null)
     {
       ProtoWriter.WriteFieldHeader(6, WireType.String, dest);
-      SubItemToken token = ProtoWriter.StartSubItem((object) internalAccountName, dest);
+      SubItemToken token = ProtoWriter.StartSubItem(internalAccountName, dest);
       ClientGeneratedProtoSerializer.Write(internalAccountName, dest);
       ProtoWriter.EndSubItem(token, dest);
     }
@@ -347,7 +346,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     if (playerOptionsDto == null)
       return;
     ProtoWriter.WriteFieldHeader(8, WireType.String, dest);
-    SubItemToken token1 = ProtoWriter.StartSubItem((object) playerOptionsDto, dest);
+    SubItemToken token1 = ProtoWriter.StartSubItem(playerOptionsDto, dest);
     ClientGeneratedProtoSerializer.Write(playerOptionsDto, dest);
     ProtoWriter.EndSubItem(token1, dest);
   }
@@ -365,53 +364,53 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
       {
         case 1:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (PlayerDto) BclHelpers.GetUninitializedObject(typeof (PlayerDto))), source);
-          string str;
-          if ((str = source.ReadString()) != null)
+            ProtoReader.NoteObject((obj = (PlayerDto) BclHelpers.GetUninitializedObject(typeof (PlayerDto))), source);
+          string accountId;
+          if ((accountId = source.ReadString()) != null)
           {
-            obj.AccountId = str;
+            obj.AccountId = accountId;
             continue;
           }
           continue;
         case 2:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (PlayerDto) BclHelpers.GetUninitializedObject(typeof (PlayerDto))), source);
-          string str1;
-          if ((str1 = source.ReadString()) != null)
+            ProtoReader.NoteObject((obj = (PlayerDto) BclHelpers.GetUninitializedObject(typeof (PlayerDto))), source);
+          string platformId;
+          if ((platformId = source.ReadString()) != null)
           {
-            obj.PlatformId = str1;
+            obj.PlatformId = platformId;
             continue;
           }
           continue;
         case 3:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (PlayerDto) BclHelpers.GetUninitializedObject(typeof (PlayerDto))), source);
-          string str2;
-          if ((str2 = source.ReadString()) != null)
+            ProtoReader.NoteObject((obj = (PlayerDto) BclHelpers.GetUninitializedObject(typeof (PlayerDto))), source);
+          string platformAccountId;
+          if ((platformAccountId = source.ReadString()) != null)
           {
-            obj.PlatformAccountId = str2;
+            obj.PlatformAccountId = platformAccountId;
             continue;
           }
           continue;
         case 4:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (PlayerDto) BclHelpers.GetUninitializedObject(typeof (PlayerDto))), source);
-          string str3;
-          if ((str3 = source.ReadString()) != null)
+            ProtoReader.NoteObject((obj = (PlayerDto) BclHelpers.GetUninitializedObject(typeof (PlayerDto))), source);
+          string platformAccountName;
+          if ((platformAccountName = source.ReadString()) != null)
           {
-            obj.PlatformAccountName = str3;
+            obj.PlatformAccountName = platformAccountName;
             continue;
           }
           continue;
         case 5:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (PlayerDto) BclHelpers.GetUninitializedObject(typeof (PlayerDto))), source);
+            ProtoReader.NoteObject((obj = (PlayerDto) BclHelpers.GetUninitializedObject(typeof (PlayerDto))), source);
           int num = source.ReadInt32();
           obj.ContentTargetingIndex = num;
           continue;
         case 6:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (PlayerDto) BclHelpers.GetUninitializedObject(typeof (PlayerDto))), source);
+            ProtoReader.NoteObject((obj = (PlayerDto) BclHelpers.GetUninitializedObject(typeof (PlayerDto))), source);
           SubItemToken token1 = ProtoReader.StartSubItem(source);
           // The current InternalAccountName is passed in, so a second occurrence of field 6 merges
           // into the same object instead of replacing it.
@@ -426,14 +425,14 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           continue;
         case 7:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (PlayerDto) BclHelpers.GetUninitializedObject(typeof (PlayerDto))), source);
+            ProtoReader.NoteObject((obj = (PlayerDto) BclHelpers.GetUninitializedObject(typeof (PlayerDto))), source);
           int num1 = source.ReadInt32();
           // Any occurrence of field 7 sets SkillScore, so a sent 0 becomes a non-null 0.
           obj.SkillScore = new int?(num1);
           continue;
         case 8:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (PlayerDto) BclHelpers.GetUninitializedObject(typeof (PlayerDto))), source);
+            ProtoReader.NoteObject((obj = (PlayerDto) BclHelpers.GetUninitializedObject(typeof (PlayerDto))), source);
           SubItemToken token2 = ProtoReader.StartSubItem(source);
           // Passing the current options object merges repeated field-8 payloads into one instance,
           // matching protobuf's rule for embedded messages.
@@ -448,25 +447,25 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           continue;
         default:
           if (obj == null)
-            ProtoReader.NoteObject((object) (obj = (PlayerDto) BclHelpers.GetUninitializedObject(typeof (PlayerDto))), source);
+            ProtoReader.NoteObject((obj = (PlayerDto) BclHelpers.GetUninitializedObject(typeof (PlayerDto))), source);
           source.SkipField();
           continue;
       }
     }
     if (obj == null)
-      ProtoReader.NoteObject((object) (obj = (PlayerDto) BclHelpers.GetUninitializedObject(typeof (PlayerDto))), source);
+      ProtoReader.NoteObject((obj = (PlayerDto) BclHelpers.GetUninitializedObject(typeof (PlayerDto))), source);
     return obj;
   }
   
   private static void Write(Message<PlayerDto> obj, ProtoWriter dest)
   {
-    if (((object) obj).GetType() != typeof (Message<PlayerDto>))
-      TypeModel.ThrowUnexpectedSubtype(typeof (Message<PlayerDto>), ((object) obj).GetType());
+    if (obj.GetType() != typeof (Message<PlayerDto>))
+      TypeModel.ThrowUnexpectedSubtype(typeof (Message<PlayerDto>), obj.GetType());
     PlayerDto body = obj.Body;
     if (body == null)
       return;
     ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-    SubItemToken token = ProtoWriter.StartSubItem((object) body, dest);
+    SubItemToken token = ProtoWriter.StartSubItem(body, dest);
     ClientGeneratedProtoSerializer.Write(body, dest);
     ProtoWriter.EndSubItem(token, dest);
   }
@@ -479,7 +478,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
       if (fieldNumber == 1)
       {
         if (obj == null)
-          ProtoReader.NoteObject((object) (obj = (Message<PlayerDto>) BclHelpers.GetUninitializedObject(typeof (Message<PlayerDto>))), source);
+          ProtoReader.NoteObject((obj = (Message<PlayerDto>) BclHelpers.GetUninitializedObject(typeof (Message<PlayerDto>))), source);
         PlayerDto body = obj.Body;
         SubItemToken token = ProtoReader.StartSubItem(source);
         PlayerDto playerDto = ClientGeneratedProtoSerializer.Read(body, source);
@@ -491,12 +490,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
       else
       {
         if (obj == null)
-          ProtoReader.NoteObject((object) (obj = (Message<PlayerDto>) BclHelpers.GetUninitializedObject(typeof (Message<PlayerDto>))), source);
+          ProtoReader.NoteObject((obj = (Message<PlayerDto>) BclHelpers.GetUninitializedObject(typeof (Message<PlayerDto>))), source);
         source.SkipField();
       }
     }
     if (obj == null)
-      ProtoReader.NoteObject((object) (obj = (Message<PlayerDto>) BclHelpers.GetUninitializedObject(typeof (Message<PlayerDto>))), source);
+      ProtoReader.NoteObject((obj = (Message<PlayerDto>) BclHelpers.GetUninitializedObject(typeof (Message<PlayerDto>))), source);
     return obj;
   }
   
@@ -507,8 +506,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
   /// </summary>
   private static void Write(PlayerOptionsDto obj, ProtoWriter dest)
   {
-    if (((object) obj).GetType() != typeof (PlayerOptionsDto))
-      TypeModel.ThrowUnexpectedSubtype(typeof (PlayerOptionsDto), ((object) obj).GetType());
+    if (obj.GetType() != typeof (PlayerOptionsDto))
+      TypeModel.ThrowUnexpectedSubtype(typeof (PlayerOptionsDto), obj.GetType());
     int? winBuff = obj.WinBuff;
     if (winBuff.HasValue)
     {

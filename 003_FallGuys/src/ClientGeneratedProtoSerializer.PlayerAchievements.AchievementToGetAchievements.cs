@@ -12,9 +12,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 /// </summary>
 private static FallGuys.Player.Protocol.Client.Achievements.AchievementDto Read(FallGuys.Player.Protocol.Client.Achievements.AchievementDto instance, ProtoBuf.ProtoReader source)
 {
-	int num;
-	while ((num = source.ReadFieldHeader()) > 0) {
-		switch (num) {
+	int field;
+	while ((field = source.ReadFieldHeader()) > 0) {
+		switch (field) {
 			case 1:
 			{
 				// The object is created lazily on the first field, without running a constructor,
@@ -27,11 +27,11 @@ private static FallGuys.Player.Protocol.Client.Achievements.AchievementDto Read(
 					ProtoReader.NoteObject(item, source);
 					instance = item;
 				}
-				string str = source.ReadString();
+				string id = source.ReadString();
 				// A null string leaves any existing Id as it is, so a merge never clears an Id
 				// that was already set.
-				if (str != null)
-					instance.Id = str;
+				if (id != null)
+					instance.Id = id;
 				break;
 			}
 			case 2:
@@ -42,9 +42,9 @@ private static FallGuys.Player.Protocol.Client.Achievements.AchievementDto Read(
 					ProtoReader.NoteObject(item, source);
 					instance = item;
 				}
-				string str = source.ReadString();
-				if (str != null)
-					instance.AchievementId = str;
+				string achievementId = source.ReadString();
+				if (achievementId != null)
+					instance.AchievementId = achievementId;
 				break;
 			}
 			case 3:
@@ -69,8 +69,8 @@ private static FallGuys.Player.Protocol.Client.Achievements.AchievementDto Read(
 					ProtoReader.NoteObject(item, source);
 					instance = item;
 				}
-				int num2 = source.ReadInt32();
-				instance.Progress = num2;
+				int progress = source.ReadInt32();
+				instance.Progress = progress;
 				break;
 			}
 			// Unknown field numbers are skipped rather than rejected, so a newer peer can add
@@ -126,9 +126,9 @@ private static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Cli
 /// </summary>
 private static Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Achievements.AchievementDto> Read(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Achievements.AchievementDto> instance, ProtoBuf.ProtoReader source)
 {
-	int num;
-	while ((num = source.ReadFieldHeader()) > 0) {
-		switch (num) {
+	int field;
+	while ((field = source.ReadFieldHeader()) > 0) {
+		switch (field) {
 			case 1:
 			{
 				if (instance == null)
@@ -195,9 +195,9 @@ private static void Write(FallGuys.Player.Protocol.Client.Achievements.Achieveme
 }
 private static FallGuys.Player.Protocol.Client.Achievements.AchievementProgressDto Read(FallGuys.Player.Protocol.Client.Achievements.AchievementProgressDto instance, ProtoBuf.ProtoReader source)
 {
-	int num;
-	while ((num = source.ReadFieldHeader()) > 0) {
-		switch (num) {
+	int field;
+	while ((field = source.ReadFieldHeader()) > 0) {
+		switch (field) {
 			case 1:
 			{
 				if (instance == null)
@@ -206,9 +206,9 @@ private static FallGuys.Player.Protocol.Client.Achievements.AchievementProgressD
 					ProtoReader.NoteObject(item, source);
 					instance = item;
 				}
-				string str = source.ReadString();
-				if (str != null)
-					instance.AchievementId = str;
+				string achievementId = source.ReadString();
+				if (achievementId != null)
+					instance.AchievementId = achievementId;
 				break;
 			}
 			case 2:
@@ -221,8 +221,8 @@ private static FallGuys.Player.Protocol.Client.Achievements.AchievementProgressD
 				}
 				// Repeated occurrences of field 2 overwrite one another, so the last one read
 				// wins. Values are not added together.
-				int num2 = source.ReadInt32();
-				instance.Increment = num2;
+				int increment = source.ReadInt32();
+				instance.Increment = increment;
 				break;
 			}
 			default:
@@ -261,9 +261,9 @@ private static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Cli
 }
 private static Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Achievements.AchievementProgressDto> Read(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Achievements.AchievementProgressDto> instance, ProtoBuf.ProtoReader source)
 {
-	int num;
-	while ((num = source.ReadFieldHeader()) > 0) {
-		switch (num) {
+	int field;
+	while ((field = source.ReadFieldHeader()) > 0) {
+		switch (field) {
 			case 1:
 			{
 				if (instance == null)
@@ -338,9 +338,9 @@ private static void Write(FallGuys.Player.Protocol.Client.Achievements.Achieveme
 }
 private static FallGuys.Player.Protocol.Client.Achievements.AchievementsCompletedNotificationDto Read(FallGuys.Player.Protocol.Client.Achievements.AchievementsCompletedNotificationDto instance, ProtoBuf.ProtoReader source)
 {
-	int num;
-	while ((num = source.ReadFieldHeader()) > 0) {
-		switch (num) {
+	int fieldNumber;
+	while ((fieldNumber = source.ReadFieldHeader()) > 0) {
+		switch (fieldNumber) {
 			case 1:
 			{
 				if (instance == null)
@@ -349,9 +349,9 @@ private static FallGuys.Player.Protocol.Client.Achievements.AchievementsComplete
 					ProtoReader.NoteObject(item, source);
 					instance = item;
 				}
-				string str = source.ReadString();
-				if (str != null)
-					instance.Id = str;
+				string id = source.ReadString();
+				if (id != null)
+					instance.Id = id;
 				break;
 			}
 			case 2:
@@ -429,9 +429,9 @@ private static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Cli
 }
 private static Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Achievements.AchievementsCompletedNotificationDto> Read(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Achievements.AchievementsCompletedNotificationDto> instance, ProtoBuf.ProtoReader source)
 {
-	int num;
-	while ((num = source.ReadFieldHeader()) > 0) {
-		switch (num) {
+	int field;
+	while ((field = source.ReadFieldHeader()) > 0) {
+		switch (field) {
 			case 1:
 			{
 				if (instance == null)
@@ -497,9 +497,9 @@ private static void Write(FallGuys.Player.Protocol.Client.Achievements.Achieveme
 }
 private static FallGuys.Player.Protocol.Client.Achievements.AchievementsDto Read(FallGuys.Player.Protocol.Client.Achievements.AchievementsDto instance, ProtoBuf.ProtoReader source)
 {
-	int num;
-	while ((num = source.ReadFieldHeader()) > 0) {
-		switch (num) {
+	int fieldNumber;
+	while ((fieldNumber = source.ReadFieldHeader()) > 0) {
+		switch (fieldNumber) {
 			case 1:
 			{
 				if (instance == null)
@@ -566,9 +566,9 @@ private static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Cli
 }
 private static Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Achievements.AchievementsDto> Read(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Achievements.AchievementsDto> instance, ProtoBuf.ProtoReader source)
 {
-	int num;
-	while ((num = source.ReadFieldHeader()) > 0) {
-		switch (num) {
+	int field;
+	while ((field = source.ReadFieldHeader()) > 0) {
+		switch (field) {
 			case 1:
 			{
 				if (instance == null)

@@ -14,12 +14,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static Message<PlayerContentHistoryDto> Read(Message<PlayerContentHistoryDto> result, ProtoReader source)
 	{
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
 			// Any field number other than 1 is skipped rather than rejected, so data written with
 			// extra fields still reads.
-			if (num != 1)
+			if (field != 1)
 			{
 				if (result == null)
 				{
@@ -130,12 +130,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     private static PlayerContentMetadataDto Read(PlayerContentMetadataDto result, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            if (num != 1)
+            if (field != 1)
             {
-                if (num != 2)
+                if (field != 2)
                 {
                     if (result == null)
                     {
@@ -170,12 +170,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                         string key = "";
                         string value = "";
                         SubItemToken token = ProtoReader.StartSubItem(source);
-                        int num2;
-                        while ((num2 = source.ReadFieldHeader()) > 0)
+                        int fieldNumber;
+                        while ((fieldNumber = source.ReadFieldHeader()) > 0)
                         {
-                            if (num2 != 1)
+                            if (fieldNumber != 1)
                             {
-                                if (num2 != 2)
+                                if (fieldNumber != 2)
                                 {
                                     source.SkipField();
                                 }
@@ -255,10 +255,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     private static Message<PlayerContentMetadataDto> Read(Message<PlayerContentMetadataDto> result, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            if (num != 1)
+            if (field != 1)
             {
                 if (result == null)
                 {
@@ -321,12 +321,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         }
         // Written as a signed int32 varint: a value such as 5 takes one byte, while a negative
         // value takes ten.
-        int progress = instance.Progress;
         ProtoWriter.WriteFieldHeader(3, WireType.Variant, dest);
-        ProtoWriter.WriteInt32(progress, dest);
-        int goal = instance.Goal;
+        ProtoWriter.WriteInt32(instance.Progress, dest);
         ProtoWriter.WriteFieldHeader(4, WireType.Variant, dest);
-        ProtoWriter.WriteInt32(goal, dest);
+        ProtoWriter.WriteInt32(instance.Goal, dest);
         string rewardId = instance.RewardId;
         if (rewardId != null)
         {
@@ -335,9 +333,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         }
         // Booleans are always written, so false reaches the reader explicitly rather than being
         // left to the default.
-        bool isAcknowledged = instance.IsAcknowledged;
         ProtoWriter.WriteFieldHeader(6, WireType.Variant, dest);
-        ProtoWriter.WriteBoolean(isAcknowledged, dest);
+        ProtoWriter.WriteBoolean(instance.IsAcknowledged, dest);
         // A null CompletedAt writes no field 7, and reading then leaves the property unset, so
         // null survives a round trip.
         DateTime? completedAt = instance.CompletedAt;
@@ -355,9 +352,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             ProtoWriter.WriteFieldHeader(8, WireType.String, dest);
             ProtoWriter.WriteString(rarity, dest);
         }
-        bool seen = instance.Seen;
         ProtoWriter.WriteFieldHeader(9, WireType.Variant, dest);
-        ProtoWriter.WriteBoolean(seen, dest);
+        ProtoWriter.WriteBoolean(instance.Seen, dest);
         string displayName = instance.DisplayName;
         if (displayName != null)
         {
@@ -399,36 +395,36 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     private static ChallengeDto Read(ChallengeDto result, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            if (num != 1)
+            if (field != 1)
             {
-                if (num != 2)
+                if (field != 2)
                 {
-                    if (num != 3)
+                    if (field != 3)
                     {
-                        if (num != 4)
+                        if (field != 4)
                         {
-                            if (num != 5)
+                            if (field != 5)
                             {
-                                if (num != 6)
+                                if (field != 6)
                                 {
-                                    if (num != 7)
+                                    if (field != 7)
                                     {
-                                        if (num != 8)
+                                        if (field != 8)
                                         {
-                                            if (num != 9)
+                                            if (field != 9)
                                             {
-                                                if (num != 10)
+                                                if (field != 10)
                                                 {
-                                                    if (num != 11)
+                                                    if (field != 11)
                                                     {
-                                                        if (num != 12)
+                                                        if (field != 12)
                                                         {
-                                                            if (num != 13)
+                                                            if (field != 13)
                                                             {
-                                                                if (num != 14)
+                                                                if (field != 14)
                                                                 {
                                                                     if (result == null)
                                                                     {
@@ -462,12 +458,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                                                                     result = (challengeDto24 = (ChallengeDto)BclHelpers.GetUninitializedObject(typeof(ChallengeDto)));
                                                                     ProtoReader.NoteObject(challengeDto24, source);
                                                                 }
-                                                                string text = source.ReadString();
+                                                                string rewardContentId = source.ReadString();
                                                                 // Only a non-null string replaces the current value;
                                                                 // every string field below follows the same rule.
-                                                                if (text != null)
+                                                                if (rewardContentId != null)
                                                                 {
-                                                                    result.RewardContentId = text;
+                                                                    result.RewardContentId = rewardContentId;
                                                                 }
                                                             }
                                                         }
@@ -479,10 +475,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                                                                 result = (challengeDto26 = (ChallengeDto)BclHelpers.GetUninitializedObject(typeof(ChallengeDto)));
                                                                 ProtoReader.NoteObject(challengeDto26, source);
                                                             }
-                                                            string text = source.ReadString();
-                                                            if (text != null)
+                                                            string replacedChallengeId = source.ReadString();
+                                                            if (replacedChallengeId != null)
                                                             {
-                                                                result.ReplacedChallengeId = text;
+                                                                result.ReplacedChallengeId = replacedChallengeId;
                                                             }
                                                         }
                                                     }
@@ -494,10 +490,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                                                             result = (challengeDto28 = (ChallengeDto)BclHelpers.GetUninitializedObject(typeof(ChallengeDto)));
                                                             ProtoReader.NoteObject(challengeDto28, source);
                                                         }
-                                                        string text = source.ReadString();
-                                                        if (text != null)
+                                                        string episodeId = source.ReadString();
+                                                        if (episodeId != null)
                                                         {
-                                                            result.EpisodeId = text;
+                                                            result.EpisodeId = episodeId;
                                                         }
                                                     }
                                                 }
@@ -509,10 +505,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                                                         result = (challengeDto30 = (ChallengeDto)BclHelpers.GetUninitializedObject(typeof(ChallengeDto)));
                                                         ProtoReader.NoteObject(challengeDto30, source);
                                                     }
-                                                    string text = source.ReadString();
-                                                    if (text != null)
+                                                    string displayName = source.ReadString();
+                                                    if (displayName != null)
                                                     {
-                                                        result.DisplayName = text;
+                                                        result.DisplayName = displayName;
                                                     }
                                                 }
                                             }
@@ -537,10 +533,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                                                 result = (challengeDto34 = (ChallengeDto)BclHelpers.GetUninitializedObject(typeof(ChallengeDto)));
                                                 ProtoReader.NoteObject(challengeDto34, source);
                                             }
-                                            string text = source.ReadString();
-                                            if (text != null)
+                                            string rarity = source.ReadString();
+                                            if (rarity != null)
                                             {
-                                                result.Rarity = text;
+                                                result.Rarity = rarity;
                                             }
                                         }
                                     }
@@ -576,10 +572,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                                     result = (challengeDto48 = (ChallengeDto)BclHelpers.GetUninitializedObject(typeof(ChallengeDto)));
                                     ProtoReader.NoteObject(challengeDto48, source);
                                 }
-                                string text = source.ReadString();
-                                if (text != null)
+                                string rewardId = source.ReadString();
+                                if (rewardId != null)
                                 {
-                                    result.RewardId = text;
+                                    result.RewardId = rewardId;
                                 }
                             }
                         }
@@ -615,10 +611,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                         result = (challengeDto54 = (ChallengeDto)BclHelpers.GetUninitializedObject(typeof(ChallengeDto)));
                         ProtoReader.NoteObject(challengeDto54, source);
                     }
-                    string text = source.ReadString();
-                    if (text != null)
+                    string challengeId = source.ReadString();
+                    if (challengeId != null)
                     {
-                        result.ChallengeId = text;
+                        result.ChallengeId = challengeId;
                     }
                 }
             }
@@ -630,10 +626,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                     result = (challengeDto56 = (ChallengeDto)BclHelpers.GetUninitializedObject(typeof(ChallengeDto)));
                     ProtoReader.NoteObject(challengeDto56, source);
                 }
-                string text = source.ReadString();
-                if (text != null)
+                string id = source.ReadString();
+                if (id != null)
                 {
-                    result.Id = text;
+                    result.Id = id;
                 }
             }
         }
@@ -674,10 +670,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     private static Message<ChallengeDto> Read(Message<ChallengeDto> result, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            if (num != 1)
+            if (field != 1)
             {
                 if (result == null)
                 {
@@ -761,9 +757,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             BclHelpers.WriteDateTime(value, dest);
         }
         // IsSeen is always written, even when false.
-        bool isSeen = instance.IsSeen;
         ProtoWriter.WriteFieldHeader(5, WireType.Variant, dest);
-        ProtoWriter.WriteBoolean(isSeen, dest);
+        ProtoWriter.WriteBoolean(instance.IsSeen, dest);
         string challengeGroupContentId = instance.ChallengeGroupContentId;
         if (challengeGroupContentId != null)
         {

@@ -8,18 +8,18 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         // Only the exact type is accepted. A subclass instance throws here, because this method
         // writes only the three fields declared below and a subclass's extra state would be lost
         // silently.
-        if ((object)((object)value).GetType() != (object)typeof(FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto)) { ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto), ((object)value).GetType()); }
+        if (value.GetType() != typeof(FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto)) { ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto), value.GetType()); }
         Catapult.Modules.Items.Protocol.Dtos.ItemDto item = value.Item;
         // When Item is null, field 1 is left out completely. On read the field is then absent, so
         // Item keeps whatever the target object already had, which is null for a freshly created
         // one.
-        if ((object)item != null)
+        if (item != null)
         {
             ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
             // StartSubItem and EndSubItem must stay paired around the nested write. The token
             // carries the length prefix of the sub-message, and skipping EndSubItem leaves the
             // writer unbalanced for every field that follows.
-            SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem((object)item, writer);
+            SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(item, writer);
             ClientGeneratedProtoSerializer.Write(item, writer);
             ProtoWriter.EndSubItem(token, writer);
         }
@@ -32,9 +32,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         ProtoBuf.BclHelpers.WriteDateTime(earnedAt, writer);
         // IsFavourite is written even when false. Each FaceplateDto thus always costs at least the
         // two bytes of this field, its header and a single varint byte.
-        bool isFavourite = value.IsFavourite;
         ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Variant, writer);
-        ProtoBuf.ProtoWriter.WriteBoolean(isFavourite, writer);
+        ProtoBuf.ProtoWriter.WriteBoolean(value.IsFavourite, writer);
     }
     /// <summary>
     /// This method merges into the value passed in. A null argument means "create on first need",
@@ -54,7 +53,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                     // FaceplateDto do not run. Any property not on the wire keeps its CLR default.
                     // NoteObject registers the new instance with the reader before nested reads,
                     // which keeps reference tracking consistent.
-                    if ((object)value == null) { FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto created = (FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto)); ProtoReader.NoteObject((object)created, reader); value = created; }
+                    if (value == null) { FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto created = (FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto)); ProtoReader.NoteObject(created, reader); value = created; }
                     // The existing Item is passed down so a second field 1 merges into the first
                     // instead of replacing it.
                     Catapult.Modules.Items.Protocol.Dtos.ItemDto item = value.Item;
@@ -63,20 +62,20 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                     ProtoReader.EndSubItem(token, reader);
                     Catapult.Modules.Items.Protocol.Dtos.ItemDto newItem = readItem;
                     // A null result does not overwrite an existing Item.
-                    if ((object)newItem != null) { value.Item = newItem; }
+                    if (newItem != null) { value.Item = newItem; }
                     continue;
                 case 2:
-                    if ((object)value == null) { FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto created = (FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto)); ProtoReader.NoteObject((object)created, reader); value = created; }
+                    if (value == null) { FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto created = (FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto)); ProtoReader.NoteObject(created, reader); value = created; }
                     System.DateTime earnedAt = ProtoBuf.BclHelpers.ReadDateTime(reader);
                     value.EarnedAt = earnedAt;
                     continue;
                 case 3:
-                    if ((object)value == null) { FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto created = (FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto)); ProtoReader.NoteObject((object)created, reader); value = created; }
+                    if (value == null) { FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto created = (FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto)); ProtoReader.NoteObject(created, reader); value = created; }
                     bool isFavourite = reader.ReadBoolean();
                     value.IsFavourite = isFavourite;
                     continue;
                 default:
-                    if ((object)value == null) { FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto created = (FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto)); ProtoReader.NoteObject((object)created, reader); value = created; }
+                    if (value == null) { FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto created = (FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto)); ProtoReader.NoteObject(created, reader); value = created; }
                     // Unknown field numbers are skipped rather than rejected, so traffic carrying
                     // newer fields still decodes. The skipped data is not kept and will not be
                     // written back.
@@ -85,7 +84,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             }
         // Reached when the payload is empty or holds no fields. An instance is still created, so
         // callers get an object with default members rather than null.
-        if ((object)value == null) { FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto created = (FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto)); ProtoReader.NoteObject((object)created, reader); value = created; }
+        if (value == null) { FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto created = (FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto)); ProtoReader.NoteObject(created, reader); value = created; }
         return value;
     }
     /// <summary>
@@ -94,12 +93,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     private static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto> value, ProtoWriter writer)
     {
-        if ((object)((object)value).GetType() != (object)typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto>)) { ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto>), ((object)value).GetType()); }
+        if (value.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto>)) { ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto>), value.GetType()); }
         FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto body = value.Body;
-        if ((object)body != null)
+        if (body != null)
         {
             ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
-            SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem((object)body, writer);
+            SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
             ClientGeneratedProtoSerializer.Write(body, writer);
             ProtoWriter.EndSubItem(token, writer);
         }
@@ -114,20 +113,20 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             switch (field)
             {
                 case 1:
-                    if ((object)value == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto>)); ProtoReader.NoteObject((object)created, reader); value = created; }
+                    if (value == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto>)); ProtoReader.NoteObject(created, reader); value = created; }
                     FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto body = value.Body;
                     SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
                     FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto readBody = ClientGeneratedProtoSerializer.Read(body, reader);
                     ProtoReader.EndSubItem(token, reader);
                     FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto newBody = readBody;
-                    if ((object)newBody != null) { value.Body = newBody; }
+                    if (newBody != null) { value.Body = newBody; }
                     continue;
                 default:
-                    if ((object)value == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto>)); ProtoReader.NoteObject((object)created, reader); value = created; }
+                    if (value == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto>)); ProtoReader.NoteObject(created, reader); value = created; }
                     reader.SkipField();
                     continue;
             }
-        if ((object)value == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto>)); ProtoReader.NoteObject((object)created, reader); value = created; }
+        if (value == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.FaceplateDto>)); ProtoReader.NoteObject(created, reader); value = created; }
         return value;
     }
     /// <summary>
@@ -136,7 +135,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     private static void Write(FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery value, ProtoWriter writer)
     {
-        if ((object)((object)value).GetType() != (object)typeof(FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery)) { ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery), ((object)value).GetType()); }
+        if (value.GetType() != typeof(FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery)) { ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery), value.GetType()); }
     }
     /// <summary>
     /// Every field number is unknown to this type and is skipped, so any payload decodes to an
@@ -144,28 +143,28 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     private static FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery Read(FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery value, ProtoReader reader)
     {
-        int num;
-        while ((num = reader.ReadFieldHeader()) > 0)
-            switch (num)
+        int field;
+        while ((field = reader.ReadFieldHeader()) > 0)
+            switch (field)
             {
                 default:
-                    if ((object)value == null) { FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery created = (FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery)); ProtoReader.NoteObject((object)created, reader); value = created; }
+                    if (value == null) { FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery created = (FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery)); ProtoReader.NoteObject(created, reader); value = created; }
                     reader.SkipField();
                     continue;
             }
-        if ((object)value == null) { FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery created = (FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery)); ProtoReader.NoteObject((object)created, reader); value = created; }
+        if (value == null) { FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery created = (FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery)); ProtoReader.NoteObject(created, reader); value = created; }
         return value;
     }
     private static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery> value, ProtoWriter writer)
     {
-        if ((object)((object)value).GetType() != (object)typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery>)) { ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery>), ((object)value).GetType()); }
+        if (value.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery>)) { ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery>), value.GetType()); }
         FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery body = value.Body;
         // The body has no fields, but a non-null body still emits field 1 with length 0. That
         // empty field is what separates "query present" from a null Body when it is read back.
-        if ((object)body != null)
+        if (body != null)
         {
             ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
-            SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem((object)body, writer);
+            SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
             ClientGeneratedProtoSerializer.Write(body, writer);
             ProtoWriter.EndSubItem(token, writer);
         }
@@ -177,20 +176,20 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             switch (field)
             {
                 case 1:
-                    if ((object)value == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery>)); ProtoReader.NoteObject((object)created, reader); value = created; }
+                    if (value == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery>)); ProtoReader.NoteObject(created, reader); value = created; }
                     FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery body = value.Body;
                     SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
                     FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery readBody = ClientGeneratedProtoSerializer.Read(body, reader);
                     ProtoReader.EndSubItem(token, reader);
                     FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery newBody = readBody;
-                    if ((object)newBody != null) { value.Body = newBody; }
+                    if (newBody != null) { value.Body = newBody; }
                     continue;
                 default:
-                    if ((object)value == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery>)); ProtoReader.NoteObject((object)created, reader); value = created; }
+                    if (value == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery>)); ProtoReader.NoteObject(created, reader); value = created; }
                     reader.SkipField();
                     continue;
             }
-        if ((object)value == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery>)); ProtoReader.NoteObject((object)created, reader); value = created; }
+        if (value == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetCosmeticsCollectionQuery>)); ProtoReader.NoteObject(created, reader); value = created; }
         return value;
     }
     /// <summary>
@@ -198,35 +197,35 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     private static void Write(FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery value, ProtoWriter writer)
     {
-        if ((object)((object)value).GetType() != (object)typeof(FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery)) { ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery), ((object)value).GetType()); }
+        if (value.GetType() != typeof(FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery)) { ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery), value.GetType()); }
     }
     /// <summary>
     /// Every field is skipped, and the result is never null.
     /// </summary>
     private static FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery Read(FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery value, ProtoReader reader)
     {
-        int num;
-        while ((num = reader.ReadFieldHeader()) > 0)
-            switch (num)
+        int field;
+        while ((field = reader.ReadFieldHeader()) > 0)
+            switch (field)
             {
                 default:
-                    if ((object)value == null) { FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery created = (FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery)); ProtoReader.NoteObject((object)created, reader); value = created; }
+                    if (value == null) { FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery created = (FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery)); ProtoReader.NoteObject(created, reader); value = created; }
                     reader.SkipField();
                     continue;
             }
-        if ((object)value == null) { FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery created = (FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery)); ProtoReader.NoteObject((object)created, reader); value = created; }
+        if (value == null) { FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery created = (FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery)); ProtoReader.NoteObject(created, reader); value = created; }
         return value;
     }
     private static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery> value, ProtoWriter writer)
     {
-        if ((object)((object)value).GetType() != (object)typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery>)) { ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery>), ((object)value).GetType()); }
+        if (value.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery>)) { ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery>), value.GetType()); }
         FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery body = value.Body;
         // A non-null body still produces the 0A 00 marker even though the body itself writes
         // nothing.
-        if ((object)body != null)
+        if (body != null)
         {
             ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
-            SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem((object)body, writer);
+            SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
             ClientGeneratedProtoSerializer.Write(body, writer);
             ProtoWriter.EndSubItem(token, writer);
         }
@@ -238,25 +237,25 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             switch (field)
             {
                 case 1:
-                    if ((object)value == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery>)); ProtoReader.NoteObject((object)created, reader); value = created; }
+                    if (value == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery>)); ProtoReader.NoteObject(created, reader); value = created; }
                     FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery body = value.Body;
                     SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
                     FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery readBody = ClientGeneratedProtoSerializer.Read(body, reader);
                     ProtoReader.EndSubItem(token, reader);
                     FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery newBody = readBody;
-                    if ((object)newBody != null) { value.Body = newBody; }
+                    if (newBody != null) { value.Body = newBody; }
                     continue;
                 default:
-                    if ((object)value == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery>)); ProtoReader.NoteObject((object)created, reader); value = created; }
+                    if (value == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery>)); ProtoReader.NoteObject(created, reader); value = created; }
                     reader.SkipField();
                     continue;
             }
-        if ((object)value == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery>)); ProtoReader.NoteObject((object)created, reader); value = created; }
+        if (value == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GetLoadoutQuery>)); ProtoReader.NoteObject(created, reader); value = created; }
         return value;
     }
     private static void Write(FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand value, ProtoWriter writer)
     {
-        if ((object)((object)value).GetType() != (object)typeof(FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand)) { ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand), ((object)value).GetType()); }
+        if (value.GetType() != typeof(FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand)) { ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand), value.GetType()); }
         // A null PlayerId is left out completely. An empty string is still written, as a header
         // followed by a zero length, so the two cases stay distinct on the wire.
         string playerId = value.PlayerId;
@@ -273,30 +272,30 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             switch (field)
             {
                 case 1:
-                    if ((object)value == null) { FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand created = (FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand)); ProtoReader.NoteObject((object)created, reader); value = created; }
+                    if (value == null) { FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand created = (FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand)); ProtoReader.NoteObject(created, reader); value = created; }
                     // A later field 1 replaces an earlier one. The null check keeps a previously
                     // set id in place if the reader yields no string.
                     string playerId = reader.ReadString();
                     if (playerId != null) { value.PlayerId = playerId; }
                     continue;
                 default:
-                    if ((object)value == null) { FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand created = (FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand)); ProtoReader.NoteObject((object)created, reader); value = created; }
+                    if (value == null) { FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand created = (FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand)); ProtoReader.NoteObject(created, reader); value = created; }
                     reader.SkipField();
                     continue;
             }
         // If field 1 never arrives, PlayerId stays at its CLR default because no constructor has
         // run.
-        if ((object)value == null) { FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand created = (FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand)); ProtoReader.NoteObject((object)created, reader); value = created; }
+        if (value == null) { FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand created = (FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand)); ProtoReader.NoteObject(created, reader); value = created; }
         return value;
     }
     private static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand> value, ProtoWriter writer)
     {
-        if ((object)((object)value).GetType() != (object)typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand>)) { ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand>), ((object)value).GetType()); }
+        if (value.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand>)) { ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand>), value.GetType()); }
         FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand body = value.Body;
-        if ((object)body != null)
+        if (body != null)
         {
             ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
-            SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem((object)body, writer);
+            SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
             ClientGeneratedProtoSerializer.Write(body, writer);
             ProtoWriter.EndSubItem(token, writer);
         }
@@ -308,20 +307,20 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             switch (field)
             {
                 case 1:
-                    if ((object)value == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand>)); ProtoReader.NoteObject((object)created, reader); value = created; }
+                    if (value == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand>)); ProtoReader.NoteObject(created, reader); value = created; }
                     FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand body = value.Body;
                     SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
                     FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand readBody = ClientGeneratedProtoSerializer.Read(body, reader);
                     ProtoReader.EndSubItem(token, reader);
                     FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand newBody = readBody;
-                    if ((object)newBody != null) { value.Body = newBody; }
+                    if (newBody != null) { value.Body = newBody; }
                     continue;
                 default:
-                    if ((object)value == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand>)); ProtoReader.NoteObject((object)created, reader); value = created; }
+                    if (value == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand>)); ProtoReader.NoteObject(created, reader); value = created; }
                     reader.SkipField();
                     continue;
             }
-        if ((object)value == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand>)); ProtoReader.NoteObject((object)created, reader); value = created; }
+        if (value == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Cosmetics.GrantAllCosmeticsToPlayerCommand>)); ProtoReader.NoteObject(created, reader); value = created; }
         return value;
     }
     /// <summary>
@@ -330,7 +329,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     private static void Write(FallGuys.Player.Protocol.Client.Cosmetics.ItemsLeftToGrantDto value, ProtoWriter writer)
     {
-        if ((object)((object)value).GetType() != (object)typeof(FallGuys.Player.Protocol.Client.Cosmetics.ItemsLeftToGrantDto)) { ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Cosmetics.ItemsLeftToGrantDto), ((object)value).GetType()); }
+        if (value.GetType() != typeof(FallGuys.Player.Protocol.Client.Cosmetics.ItemsLeftToGrantDto)) { ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Cosmetics.ItemsLeftToGrantDto), value.GetType()); }
         int itemsLeftToGrant = value.ItemsLeftToGrant;
         // The value is written as a plain int32 varint rather than zigzag. 0 through 127 take one
         // byte, 300 takes two bytes (AC 02), and any negative value sign-extends to ten bytes.
@@ -347,7 +346,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             foreach (Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto item in items)
             {
                 ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
-                SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem((object)item, writer);
+                SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(item, writer);
                 ClientGeneratedProtoSerializer.Write(item, writer);
                 ProtoWriter.EndSubItem(token, writer);
             }

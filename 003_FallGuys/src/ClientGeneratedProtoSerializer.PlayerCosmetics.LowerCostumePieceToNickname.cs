@@ -23,7 +23,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
 			// The nested item is length-prefixed, so StartSubItem and EndSubItem must always pair
 			// around the inner Write; a throw in between leaves the writer mid-item.
-			SubItemToken token = ProtoWriter.StartSubItem((object)item, writer);
+			SubItemToken token = ProtoWriter.StartSubItem(item, writer);
 			Write(item, writer);
 			ProtoWriter.EndSubItem(token, writer);
 		}
@@ -34,9 +34,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		// The DateTime goes out as a nested message under a length-delimited header, which is why
 		// field 2 uses WireType.String rather than a fixed-width type.
 		ProtoBuf.BclHelpers.WriteDateTime(earnedAt, writer);
-		bool isFavourite = instance.IsFavourite;
 		ProtoWriter.WriteFieldHeader(3, WireType.Variant, writer);
-		ProtoWriter.WriteBoolean(isFavourite, writer);
+		ProtoWriter.WriteBoolean(instance.IsFavourite, writer);
 	}
 	private static LowerCostumePieceDto Read(LowerCostumePieceDto instance, ProtoBuf.ProtoReader reader)
 	{
@@ -137,7 +136,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		if (body != null)
 		{
 			ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-			SubItemToken token = ProtoWriter.StartSubItem((object)body, writer);
+			SubItemToken token = ProtoWriter.StartSubItem(body, writer);
 			Write(body, writer);
 			ProtoWriter.EndSubItem(token, writer);
 		}
@@ -202,7 +201,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		if (item != null)
 		{
 			ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-			SubItemToken token = ProtoWriter.StartSubItem((object)item, writer);
+			SubItemToken token = ProtoWriter.StartSubItem(item, writer);
 			Write(item, writer);
 			ProtoWriter.EndSubItem(token, writer);
 		}
@@ -291,7 +290,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		if (body != null)
 		{
 			ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-			SubItemToken token = ProtoWriter.StartSubItem((object)body, writer);
+			SubItemToken token = ProtoWriter.StartSubItem(body, writer);
 			Write(body, writer);
 			ProtoWriter.EndSubItem(token, writer);
 		}
@@ -354,7 +353,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		if (item != null)
 		{
 			ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-			SubItemToken token = ProtoWriter.StartSubItem((object)item, writer);
+			SubItemToken token = ProtoWriter.StartSubItem(item, writer);
 			Write(item, writer);
 			ProtoWriter.EndSubItem(token, writer);
 		}
@@ -462,7 +461,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		if (body != null)
 		{
 			ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-			SubItemToken token = ProtoWriter.StartSubItem((object)body, writer);
+			SubItemToken token = ProtoWriter.StartSubItem(body, writer);
 			Write(body, writer);
 			ProtoWriter.EndSubItem(token, writer);
 		}
@@ -524,7 +523,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		if (item != null)
 		{
 			ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-			SubItemToken token = ProtoWriter.StartSubItem((object)item, writer);
+			SubItemToken token = ProtoWriter.StartSubItem(item, writer);
 			Write(item, writer);
 			ProtoWriter.EndSubItem(token, writer);
 		}

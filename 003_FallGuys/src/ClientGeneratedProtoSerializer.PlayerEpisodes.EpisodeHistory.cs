@@ -26,7 +26,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         {
           if (fieldNumber1 != 3)
           {
-            bool flag;
+            bool qualified;
             if (fieldNumber1 != 4)
             {
               SubItemToken token2;
@@ -60,7 +60,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                                   // the instance with the reader before any of its fields are
                                   // read.
                                   CompletedRoundDto instance16 = (CompletedRoundDto) BclHelpers.GetUninitializedObject(typeof (CompletedRoundDto));
-                                  ProtoReader.NoteObject((object) instance16, reader);
+                                  ProtoReader.NoteObject(instance16, reader);
                                   obj = instance16;
                                 }
                                 reader.SkipField();
@@ -69,14 +69,14 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                               if (obj == null)
                               {
                                 CompletedRoundDto instance15 = (CompletedRoundDto) BclHelpers.GetUninitializedObject(typeof (CompletedRoundDto));
-                                ProtoReader.NoteObject((object) instance15, reader);
+                                ProtoReader.NoteObject(instance15, reader);
                                 obj = instance15;
                               }
                               // A null result leaves LevelId as it was instead of clearing it.
-                              string str = reader.ReadString();
-                              if (str != null)
+                              string levelId = reader.ReadString();
+                              if (levelId != null)
                               {
-                                obj.LevelId = str;
+                                obj.LevelId = levelId;
                                 continue;
                               }
                               continue;
@@ -84,7 +84,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                             if (obj == null)
                             {
                               CompletedRoundDto instance14 = (CompletedRoundDto) BclHelpers.GetUninitializedObject(typeof (CompletedRoundDto));
-                              ProtoReader.NoteObject((object) instance14, reader);
+                              ProtoReader.NoteObject(instance14, reader);
                               obj = instance14;
                             }
                             // Wrapping in int? means a present field always yields HasValue, even
@@ -98,13 +98,13 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                           if (obj == null)
                           {
                             CompletedRoundDto instance13 = (CompletedRoundDto) BclHelpers.GetUninitializedObject(typeof (CompletedRoundDto));
-                            ProtoReader.NoteObject((object) instance13, reader);
+                            ProtoReader.NoteObject(instance13, reader);
                             obj = instance13;
                           }
-                          string str1 = reader.ReadString();
-                          if (str1 != null)
+                          string badgeId = reader.ReadString();
+                          if (badgeId != null)
                           {
-                            obj.BadgeId = str1;
+                            obj.BadgeId = badgeId;
                             continue;
                           }
                           continue;
@@ -112,7 +112,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                         if (obj == null)
                         {
                           CompletedRoundDto instance12 = (CompletedRoundDto) BclHelpers.GetUninitializedObject(typeof (CompletedRoundDto));
-                          ProtoReader.NoteObject((object) instance12, reader);
+                          ProtoReader.NoteObject(instance12, reader);
                           obj = instance12;
                         }
                         int? nullable2 = new int?(reader.ReadInt32());
@@ -122,7 +122,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                       if (obj == null)
                       {
                         CompletedRoundDto instance11 = (CompletedRoundDto) BclHelpers.GetUninitializedObject(typeof (CompletedRoundDto));
-                        ProtoReader.NoteObject((object) instance11, reader);
+                        ProtoReader.NoteObject(instance11, reader);
                         obj = instance11;
                       }
                       // The current value is handed to the nested reader, so a repeated field 9
@@ -146,7 +146,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                     if (obj == null)
                     {
                       CompletedRoundDto instance10 = (CompletedRoundDto) BclHelpers.GetUninitializedObject(typeof (CompletedRoundDto));
-                      ProtoReader.NoteObject((object) instance10, reader);
+                      ProtoReader.NoteObject(instance10, reader);
                       obj = instance10;
                     }
                     int? nullable3 = new int?(reader.ReadInt32());
@@ -156,7 +156,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                   if (obj == null)
                   {
                     CompletedRoundDto instance9 = (CompletedRoundDto) BclHelpers.GetUninitializedObject(typeof (CompletedRoundDto));
-                    ProtoReader.NoteObject((object) instance9, reader);
+                    ProtoReader.NoteObject(instance9, reader);
                     obj = instance9;
                   }
                   ItemAddedDto kudosEarned = obj.KudosEarned;
@@ -174,7 +174,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                 if (obj == null)
                 {
                   CompletedRoundDto instance8 = (CompletedRoundDto) BclHelpers.GetUninitializedObject(typeof (CompletedRoundDto));
-                  ProtoReader.NoteObject((object) instance8, reader);
+                  ProtoReader.NoteObject(instance8, reader);
                   obj = instance8;
                 }
                 ItemAddedDto fameEarned = obj.FameEarned;
@@ -192,7 +192,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
               if (obj == null)
               {
                 CompletedRoundDto instance7 = (CompletedRoundDto) BclHelpers.GetUninitializedObject(typeof (CompletedRoundDto));
-                ProtoReader.NoteObject((object) instance7, reader);
+                ProtoReader.NoteObject(instance7, reader);
                 obj = instance7;
               }
               ItemAddedDto bonusKudos = obj.BonusKudos;
@@ -210,19 +210,19 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             if (obj == null)
             {
               CompletedRoundDto instance6 = (CompletedRoundDto) BclHelpers.GetUninitializedObject(typeof (CompletedRoundDto));
-              ProtoReader.NoteObject((object) instance6, reader);
+              ProtoReader.NoteObject(instance6, reader);
               obj = instance6;
             }
             // Qualified is a plain bool, so an absent field 4 leaves it false and cannot be told
             // apart from an explicit false.
-            flag = reader.ReadBoolean();
-            obj.Qualified = flag;
+            qualified = reader.ReadBoolean();
+            obj.Qualified = qualified;
             continue;
           }
           if (obj == null)
           {
             CompletedRoundDto instance5 = (CompletedRoundDto) BclHelpers.GetUninitializedObject(typeof (CompletedRoundDto));
-            ProtoReader.NoteObject((object) instance5, reader);
+            ProtoReader.NoteObject(instance5, reader);
             obj = instance5;
           }
           nullable = new int?(reader.ReadInt32());
@@ -232,7 +232,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         if (obj == null)
         {
           CompletedRoundDto instance4 = (CompletedRoundDto) BclHelpers.GetUninitializedObject(typeof (CompletedRoundDto));
-          ProtoReader.NoteObject((object) instance4, reader);
+          ProtoReader.NoteObject(instance4, reader);
           obj = instance4;
         }
         nullable = new int?(reader.ReadInt32());
@@ -243,7 +243,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         if (obj == null)
         {
           CompletedRoundDto instance = (CompletedRoundDto) BclHelpers.GetUninitializedObject(typeof (CompletedRoundDto));
-          ProtoReader.NoteObject((object) instance, reader);
+          ProtoReader.NoteObject(instance, reader);
           obj = instance;
         }
         num = reader.ReadInt32();
@@ -255,7 +255,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     if (obj == null)
     {
       CompletedRoundDto instance = (CompletedRoundDto) BclHelpers.GetUninitializedObject(typeof (CompletedRoundDto));
-      ProtoReader.NoteObject((object) instance, reader);
+      ProtoReader.NoteObject(instance, reader);
       obj = instance;
     }
     return obj;
@@ -267,15 +267,15 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
   /// </summary>
   private static void Write(Message<CompletedRoundDto> message, ProtoWriter writer)
   {
-    if (((object) message).GetType() != typeof (Message<CompletedRoundDto>))
-      TypeModel.ThrowUnexpectedSubtype(typeof (Message<CompletedRoundDto>), ((object) message).GetType());
+    if (message.GetType() != typeof (Message<CompletedRoundDto>))
+      TypeModel.ThrowUnexpectedSubtype(typeof (Message<CompletedRoundDto>), message.GetType());
     CompletedRoundDto body = message.Body;
     if (body == null)
       return;
     // Field 1, length-delimited: the header byte is (1 << 3) | 2 = 0x0A, followed by the length of
     // the nested body.
     ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-    SubItemToken token = ProtoWriter.StartSubItem((object) body, writer);
+    SubItemToken token = ProtoWriter.StartSubItem(body, writer);
     Write(body, writer);
     ProtoWriter.EndSubItem(token, writer);
   }
@@ -296,7 +296,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         if (message == null)
         {
           Message<CompletedRoundDto> instance = (Message<CompletedRoundDto>) BclHelpers.GetUninitializedObject(typeof (Message<CompletedRoundDto>));
-          ProtoReader.NoteObject((object) instance, reader);
+          ProtoReader.NoteObject(instance, reader);
           message = instance;
         }
         CompletedRoundDto body = message.Body;
@@ -314,7 +314,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         if (message == null)
         {
           Message<CompletedRoundDto> instance = (Message<CompletedRoundDto>) BclHelpers.GetUninitializedObject(typeof (Message<CompletedRoundDto>));
-          ProtoReader.NoteObject((object) instance, reader);
+          ProtoReader.NoteObject(instance, reader);
           message = instance;
         }
         reader.SkipField();
@@ -323,7 +323,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     if (message == null)
     {
       Message<CompletedRoundDto> instance = (Message<CompletedRoundDto>) BclHelpers.GetUninitializedObject(typeof (Message<CompletedRoundDto>));
-      ProtoReader.NoteObject((object) instance, reader);
+      ProtoReader.NoteObject(instance, reader);
       message = instance;
     }
     return message;
@@ -336,14 +336,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
   /// </summary>
   private static void Write(EpisodeHistoryDto message, ProtoWriter writer)
   {
-    if (((object) message).GetType() != typeof (EpisodeHistoryDto))
-      TypeModel.ThrowUnexpectedSubtype(typeof (EpisodeHistoryDto), ((object) message).GetType());
-    int currentStreak = message.CurrentStreak;
+    if (message.GetType() != typeof (EpisodeHistoryDto))
+      TypeModel.ThrowUnexpectedSubtype(typeof (EpisodeHistoryDto), message.GetType());
     ProtoWriter.WriteFieldHeader(1, WireType.Variant, writer);
-    ProtoWriter.WriteInt32(currentStreak, writer);
-    int highestStreak = message.HighestStreak;
+    ProtoWriter.WriteInt32(message.CurrentStreak, writer);
     ProtoWriter.WriteFieldHeader(2, WireType.Variant, writer);
-    ProtoWriter.WriteInt32(highestStreak, writer);
+    ProtoWriter.WriteInt32(message.HighestStreak, writer);
   }
 
   /// <summary>
@@ -364,7 +362,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           if (obj == null)
           {
             EpisodeHistoryDto instance = (EpisodeHistoryDto) BclHelpers.GetUninitializedObject(typeof (EpisodeHistoryDto));
-            ProtoReader.NoteObject((object) instance, reader);
+            ProtoReader.NoteObject(instance, reader);
             obj = instance;
           }
           reader.SkipField();
@@ -374,7 +372,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           if (obj == null)
           {
             EpisodeHistoryDto instance = (EpisodeHistoryDto) BclHelpers.GetUninitializedObject(typeof (EpisodeHistoryDto));
-            ProtoReader.NoteObject((object) instance, reader);
+            ProtoReader.NoteObject(instance, reader);
             obj = instance;
           }
           num = reader.ReadInt32();
@@ -386,7 +384,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         if (obj == null)
         {
           EpisodeHistoryDto instance = (EpisodeHistoryDto) BclHelpers.GetUninitializedObject(typeof (EpisodeHistoryDto));
-          ProtoReader.NoteObject((object) instance, reader);
+          ProtoReader.NoteObject(instance, reader);
           obj = instance;
         }
         num = reader.ReadInt32();
@@ -396,7 +394,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     if (obj == null)
     {
       EpisodeHistoryDto instance = (EpisodeHistoryDto) BclHelpers.GetUninitializedObject(typeof (EpisodeHistoryDto));
-      ProtoReader.NoteObject((object) instance, reader);
+      ProtoReader.NoteObject(instance, reader);
       obj = instance;
     }
     return obj;
@@ -408,13 +406,13 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
   /// </summary>
   private static void Write(Message<EpisodeHistoryDto> message, ProtoWriter writer)
   {
-    if (((object) message).GetType() != typeof (Message<EpisodeHistoryDto>))
-      TypeModel.ThrowUnexpectedSubtype(typeof (Message<EpisodeHistoryDto>), ((object) message).GetType());
+    if (message.GetType() != typeof (Message<EpisodeHistoryDto>))
+      TypeModel.ThrowUnexpectedSubtype(typeof (Message<EpisodeHistoryDto>), message.GetType());
     EpisodeHistoryDto body = message.Body;
     if (body == null)
       return;
     ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-    SubItemToken token = ProtoWriter.StartSubItem((object) body, writer);
+    SubItemToken token = ProtoWriter.StartSubItem(body, writer);
     Write(body, writer);
     ProtoWriter.EndSubItem(token, writer);
   }
@@ -435,7 +433,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         if (message == null)
         {
           Message<EpisodeHistoryDto> instance = (Message<EpisodeHistoryDto>) BclHelpers.GetUninitializedObject(typeof (Message<EpisodeHistoryDto>));
-          ProtoReader.NoteObject((object) instance, reader);
+          ProtoReader.NoteObject(instance, reader);
           message = instance;
         }
         EpisodeHistoryDto body = message.Body;
@@ -451,7 +449,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         if (message == null)
         {
           Message<EpisodeHistoryDto> instance = (Message<EpisodeHistoryDto>) BclHelpers.GetUninitializedObject(typeof (Message<EpisodeHistoryDto>));
-          ProtoReader.NoteObject((object) instance, reader);
+          ProtoReader.NoteObject(instance, reader);
           message = instance;
         }
         reader.SkipField();
@@ -460,7 +458,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     if (message == null)
     {
       Message<EpisodeHistoryDto> instance = (Message<EpisodeHistoryDto>) BclHelpers.GetUninitializedObject(typeof (Message<EpisodeHistoryDto>));
-      ProtoReader.NoteObject((object) instance, reader);
+      ProtoReader.NoteObject(instance, reader);
       message = instance;
     }
     return message;
@@ -473,8 +471,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
   /// </summary>
   private static void Write(GetEpisodeHistoryQuery message, ProtoWriter writer)
   {
-    if (((object) message).GetType() != typeof (GetEpisodeHistoryQuery))
-      TypeModel.ThrowUnexpectedSubtype(typeof (GetEpisodeHistoryQuery), ((object) message).GetType());
+    if (message.GetType() != typeof (GetEpisodeHistoryQuery))
+      TypeModel.ThrowUnexpectedSubtype(typeof (GetEpisodeHistoryQuery), message.GetType());
   }
 
   /// <summary>
@@ -489,7 +487,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
       if (message == null)
       {
         GetEpisodeHistoryQuery instance = (GetEpisodeHistoryQuery) BclHelpers.GetUninitializedObject(typeof (GetEpisodeHistoryQuery));
-        ProtoReader.NoteObject((object) instance, reader);
+        ProtoReader.NoteObject(instance, reader);
         message = instance;
       }
       reader.SkipField();
@@ -497,7 +495,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     if (message == null)
     {
       GetEpisodeHistoryQuery instance = (GetEpisodeHistoryQuery) BclHelpers.GetUninitializedObject(typeof (GetEpisodeHistoryQuery));
-      ProtoReader.NoteObject((object) instance, reader);
+      ProtoReader.NoteObject(instance, reader);
       message = instance;
     }
     return message;
@@ -505,13 +503,13 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
   private static void Write(Message<GetEpisodeHistoryQuery> message, ProtoWriter writer)
   {
-    if (((object) message).GetType() != typeof (Message<GetEpisodeHistoryQuery>))
-      TypeModel.ThrowUnexpectedSubtype(typeof (Message<GetEpisodeHistoryQuery>), ((object) message).GetType());
+    if (message.GetType() != typeof (Message<GetEpisodeHistoryQuery>))
+      TypeModel.ThrowUnexpectedSubtype(typeof (Message<GetEpisodeHistoryQuery>), message.GetType());
     GetEpisodeHistoryQuery body = message.Body;
     if (body == null)
       return;
     ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-    SubItemToken token = ProtoWriter.StartSubItem((object) body, writer);
+    SubItemToken token = ProtoWriter.StartSubItem(body, writer);
     Write(body, writer);
     ProtoWriter.EndSubItem(token, writer);
   }
@@ -532,7 +530,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         if (message == null)
         {
           Message<GetEpisodeHistoryQuery> instance = (Message<GetEpisodeHistoryQuery>) BclHelpers.GetUninitializedObject(typeof (Message<GetEpisodeHistoryQuery>));
-          ProtoReader.NoteObject((object) instance, reader);
+          ProtoReader.NoteObject(instance, reader);
           message = instance;
         }
         GetEpisodeHistoryQuery body = message.Body;
@@ -548,7 +546,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         if (message == null)
         {
           Message<GetEpisodeHistoryQuery> instance = (Message<GetEpisodeHistoryQuery>) BclHelpers.GetUninitializedObject(typeof (Message<GetEpisodeHistoryQuery>));
-          ProtoReader.NoteObject((object) instance, reader);
+          ProtoReader.NoteObject(instance, reader);
           message = instance;
         }
         reader.SkipField();
@@ -557,7 +555,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     if (message == null)
     {
       Message<GetEpisodeHistoryQuery> instance = (Message<GetEpisodeHistoryQuery>) BclHelpers.GetUninitializedObject(typeof (Message<GetEpisodeHistoryQuery>));
-      ProtoReader.NoteObject((object) instance, reader);
+      ProtoReader.NoteObject(instance, reader);
       message = instance;
     }
     return message;
@@ -568,8 +566,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
   /// </summary>
   private static void Write(GetPlayedUgcLevelsQuery message, ProtoWriter writer)
   {
-    if (((object) message).GetType() != typeof (GetPlayedUgcLevelsQuery))
-      TypeModel.ThrowUnexpectedSubtype(typeof (GetPlayedUgcLevelsQuery), ((object) message).GetType());
+    if (message.GetType() != typeof (GetPlayedUgcLevelsQuery))
+      TypeModel.ThrowUnexpectedSubtype(typeof (GetPlayedUgcLevelsQuery), message.GetType());
   }
 
   /// <summary>
@@ -583,7 +581,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
       if (message == null)
       {
         GetPlayedUgcLevelsQuery instance = (GetPlayedUgcLevelsQuery) BclHelpers.GetUninitializedObject(typeof (GetPlayedUgcLevelsQuery));
-        ProtoReader.NoteObject((object) instance, reader);
+        ProtoReader.NoteObject(instance, reader);
         message = instance;
       }
       reader.SkipField();
@@ -591,7 +589,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     if (message == null)
     {
       GetPlayedUgcLevelsQuery instance = (GetPlayedUgcLevelsQuery) BclHelpers.GetUninitializedObject(typeof (GetPlayedUgcLevelsQuery));
-      ProtoReader.NoteObject((object) instance, reader);
+      ProtoReader.NoteObject(instance, reader);
       message = instance;
     }
     return message;
@@ -603,13 +601,13 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
   /// </summary>
   private static void Write(Message<GetPlayedUgcLevelsQuery> message, ProtoWriter writer)
   {
-    if (((object) message).GetType() != typeof (Message<GetPlayedUgcLevelsQuery>))
-      TypeModel.ThrowUnexpectedSubtype(typeof (Message<GetPlayedUgcLevelsQuery>), ((object) message).GetType());
+    if (message.GetType() != typeof (Message<GetPlayedUgcLevelsQuery>))
+      TypeModel.ThrowUnexpectedSubtype(typeof (Message<GetPlayedUgcLevelsQuery>), message.GetType());
     GetPlayedUgcLevelsQuery body = message.Body;
     if (body == null)
       return;
     ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-    SubItemToken token = ProtoWriter.StartSubItem((object) body, writer);
+    SubItemToken token = ProtoWriter.StartSubItem(body, writer);
     Write(body, writer);
     ProtoWriter.EndSubItem(token, writer);
   }

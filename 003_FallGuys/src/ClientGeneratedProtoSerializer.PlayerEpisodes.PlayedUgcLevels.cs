@@ -6,11 +6,11 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Episodes.GetPlayedUgcLevelsQuery> Read(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Episodes.GetPlayedUgcLevelsQuery> obj, ProtoBuf.ProtoReader source)
     {
-        int num;
+        int field;
         // Loops until ReadFieldHeader returns 0 at the end of the current sub-item or stream.
-        while ((num = source.ReadFieldHeader()) > 0)
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     if (obj == null)
@@ -85,17 +85,15 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 
         // Version, LastPlayedAt and TimesPlayed are written even when zero or default, unlike
         // ShareCode, so every record carries fields 2 to 4.
-        int num = obj.Version;
         ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Variant, dest);
-        ProtoBuf.ProtoWriter.WriteInt32(num, dest);
+        ProtoBuf.ProtoWriter.WriteInt32(obj.Version, dest);
         System.DateTime dt = obj.LastPlayedAt;
         // The timestamp travels as a length-delimited nested value, hence WireType.String. It must
         // stay paired with BclHelpers.ReadDateTime in the reader.
         ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.String, dest);
         ProtoBuf.BclHelpers.WriteDateTime(dt, dest);
-        int num2 = obj.TimesPlayed;
         ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.Variant, dest);
-        ProtoBuf.ProtoWriter.WriteInt32(num2, dest);
+        ProtoBuf.ProtoWriter.WriteInt32(obj.TimesPlayed, dest);
     }
 
     /// <summary>
@@ -104,10 +102,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static FallGuys.Player.Protocol.Client.Episodes.PlayedUgcLevelDto Read(FallGuys.Player.Protocol.Client.Episodes.PlayedUgcLevelDto obj, ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     if (obj == null)
@@ -116,10 +114,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         ProtoBuf.ProtoReader.NoteObject(obj, source);
                     }
 
-                    string text1 = source.ReadString();
-                    if (text1 != null)
+                    string shareCode = source.ReadString();
+                    if (shareCode != null)
                     {
-                        obj.ShareCode = text1;
+                        obj.ShareCode = shareCode;
                     }
                     break;
                 case 2:
@@ -196,10 +194,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 
     private static Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Episodes.PlayedUgcLevelDto> Read(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Episodes.PlayedUgcLevelDto> obj, ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     if (obj == null)
@@ -271,10 +269,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static FallGuys.Player.Protocol.Client.Episodes.PlayedUgcLevelsResponse Read(FallGuys.Player.Protocol.Client.Episodes.PlayedUgcLevelsResponse obj, ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     if (obj == null)
@@ -351,10 +349,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 
     private static Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Episodes.PlayedUgcLevelsResponse> Read(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Episodes.PlayedUgcLevelsResponse> obj, ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     if (obj == null)
@@ -444,10 +442,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static FallGuys.Player.Protocol.Client.Episodes.PlayerLevelProgressDto Read(FallGuys.Player.Protocol.Client.Episodes.PlayerLevelProgressDto obj, ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     if (obj == null)
@@ -470,10 +468,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         // is written as an empty entry and reads back as {0: null}.
                         int key = 0;
                         FallGuys.Player.Protocol.Client.Rewards.RewardDto value = null;
-                        int num3;
-                        while ((num3 = source.ReadFieldHeader()) > 0)
+                        int fieldNumber;
+                        while ((fieldNumber = source.ReadFieldHeader()) > 0)
                         {
-                            switch (num3)
+                            switch (fieldNumber)
                             {
                                 case 1:
                                     key = source.ReadInt32();
@@ -554,10 +552,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Episodes.PlayerLevelProgressDto> Read(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Episodes.PlayerLevelProgressDto> obj, ProtoBuf.ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     if (obj == null)

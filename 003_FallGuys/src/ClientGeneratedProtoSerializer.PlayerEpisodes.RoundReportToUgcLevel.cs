@@ -16,27 +16,27 @@ using ProtoBuf.Meta;
 
 public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 	private static RoundReportDto Read(RoundReportDto obj, ProtoReader reader) {
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0) {
-			if (num != 1) {
-				if (num != 2) {
-					if (num != 3) {
-						if (num != 4) {
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0) {
+			if (field != 1) {
+				if (field != 2) {
+					if (field != 3) {
+						if (field != 4) {
 							if (obj == null) {
 								// GetUninitializedObject skips constructors and field
 								// initializers, so members absent from the wire keep their zero or
 								// null defaults. NoteObject registers the new instance with the
 								// reader before its fields are filled.
-								object obj2 = BclHelpers.GetUninitializedObject(typeof(RoundReportDto));
-								ProtoReader.NoteObject(obj2, reader);
-								obj = (RoundReportDto)obj2;
+								object created = BclHelpers.GetUninitializedObject(typeof(RoundReportDto));
+								ProtoReader.NoteObject(created, reader);
+								obj = (RoundReportDto)created;
 							}
 							reader.SkipField();
 						} else {
 							if (obj == null) {
-								object obj3 = BclHelpers.GetUninitializedObject(typeof(RoundReportDto));
-								ProtoReader.NoteObject(obj3, reader);
-								obj = (RoundReportDto)obj3;
+								object created = BclHelpers.GetUninitializedObject(typeof(RoundReportDto));
+								ProtoReader.NoteObject(created, reader);
+								obj = (RoundReportDto)created;
 							}
 							// Wrapping the value in int? means an absent field stays null, while
 							// an explicit 0 on the wire reads back as 0.
@@ -44,40 +44,40 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 						}
 					} else {
 						if (obj == null) {
-							object obj4 = BclHelpers.GetUninitializedObject(typeof(RoundReportDto));
-							ProtoReader.NoteObject(obj4, reader);
-							obj = (RoundReportDto)obj4;
+							object created = BclHelpers.GetUninitializedObject(typeof(RoundReportDto));
+							ProtoReader.NoteObject(created, reader);
+							obj = (RoundReportDto)created;
 						}
-						string text = reader.ReadString();
-						if (text != null) {
-							obj.LevelId = text;
+						string levelId = reader.ReadString();
+						if (levelId != null) {
+							obj.LevelId = levelId;
 						}
 					}
 				} else {
 					if (obj == null) {
-						object obj5 = BclHelpers.GetUninitializedObject(typeof(RoundReportDto));
-						ProtoReader.NoteObject(obj5, reader);
-						obj = (RoundReportDto)obj5;
+						object created = BclHelpers.GetUninitializedObject(typeof(RoundReportDto));
+						ProtoReader.NoteObject(created, reader);
+						obj = (RoundReportDto)created;
 					}
-					string text2 = reader.ReadString();
-					if (text2 != null) {
-						obj.BadgeId = text2;
+					string badgeId = reader.ReadString();
+					if (badgeId != null) {
+						obj.BadgeId = badgeId;
 					}
 				}
 			} else {
 				if (obj == null) {
-					object obj6 = BclHelpers.GetUninitializedObject(typeof(RoundReportDto));
-					ProtoReader.NoteObject(obj6, reader);
-					obj = (RoundReportDto)obj6;
+					object created = BclHelpers.GetUninitializedObject(typeof(RoundReportDto));
+					ProtoReader.NoteObject(created, reader);
+					obj = (RoundReportDto)created;
 				}
 				obj.RoundIndex = reader.ReadInt32();
 			}
 		}
 		// An empty message still yields an instance, never null.
 		if (obj == null) {
-			object obj7 = BclHelpers.GetUninitializedObject(typeof(RoundReportDto));
-			ProtoReader.NoteObject(obj7, reader);
-			obj = (RoundReportDto)obj7;
+			object created = BclHelpers.GetUninitializedObject(typeof(RoundReportDto));
+			ProtoReader.NoteObject(created, reader);
+			obj = (RoundReportDto)created;
 		}
 		return obj;
 	}
@@ -101,20 +101,20 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 	}
 
 	private static Message<RoundReportDto> Read(Message<RoundReportDto> obj, ProtoReader reader) {
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0) {
-			if (num != 1) {
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0) {
+			if (field != 1) {
 				if (obj == null) {
-					object obj2 = BclHelpers.GetUninitializedObject(typeof(Message<RoundReportDto>));
-					ProtoReader.NoteObject(obj2, reader);
-					obj = (Message<RoundReportDto>)obj2;
+					object created = BclHelpers.GetUninitializedObject(typeof(Message<RoundReportDto>));
+					ProtoReader.NoteObject(created, reader);
+					obj = (Message<RoundReportDto>)created;
 				}
 				reader.SkipField();
 			} else {
 				if (obj == null) {
-					object obj3 = BclHelpers.GetUninitializedObject(typeof(Message<RoundReportDto>));
-					ProtoReader.NoteObject(obj3, reader);
-					obj = (Message<RoundReportDto>)obj3;
+					object created = BclHelpers.GetUninitializedObject(typeof(Message<RoundReportDto>));
+					ProtoReader.NoteObject(created, reader);
+					obj = (Message<RoundReportDto>)created;
 				}
 				// The existing Body is passed in, so a repeated field 1 merges into it instead of
 				// replacing it.
@@ -131,9 +131,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 			}
 		}
 		if (obj == null) {
-			object obj4 = BclHelpers.GetUninitializedObject(typeof(Message<RoundReportDto>));
-			ProtoReader.NoteObject(obj4, reader);
-			obj = (Message<RoundReportDto>)obj4;
+			object created = BclHelpers.GetUninitializedObject(typeof(Message<RoundReportDto>));
+			ProtoReader.NoteObject(created, reader);
+			obj = (Message<RoundReportDto>)created;
 		}
 		return obj;
 	}
@@ -185,22 +185,22 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 	}
 
 	private static SeasonProgressDto Read(SeasonProgressDto obj, ProtoReader reader) {
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0) {
-			if (num != 1) {
-				if (num != 2) {
-					if (num != 4) {
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0) {
+			if (field != 1) {
+				if (field != 2) {
+					if (field != 4) {
 						if (obj == null) {
-							object obj2 = BclHelpers.GetUninitializedObject(typeof(SeasonProgressDto));
-							ProtoReader.NoteObject(obj2, reader);
-							obj = (SeasonProgressDto)obj2;
+							object created = BclHelpers.GetUninitializedObject(typeof(SeasonProgressDto));
+							ProtoReader.NoteObject(created, reader);
+							obj = (SeasonProgressDto)created;
 						}
 						reader.SkipField();
 					} else {
 						if (obj == null) {
-							object obj3 = BclHelpers.GetUninitializedObject(typeof(SeasonProgressDto));
-							ProtoReader.NoteObject(obj3, reader);
-							obj = (SeasonProgressDto)obj3;
+							object created = BclHelpers.GetUninitializedObject(typeof(SeasonProgressDto));
+							ProtoReader.NoteObject(created, reader);
+							obj = (SeasonProgressDto)created;
 						}
 						Dictionary<int, List<UnclaimedFameTierRewardDto>> dictionary = obj.UnclaimedFameTierRewards;
 						Dictionary<int, List<UnclaimedFameTierRewardDto>> dictionary2 = dictionary;
@@ -226,20 +226,20 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 					}
 				} else {
 					if (obj == null) {
-						object obj4 = BclHelpers.GetUninitializedObject(typeof(SeasonProgressDto));
-						ProtoReader.NoteObject(obj4, reader);
-						obj = (SeasonProgressDto)obj4;
+						object created = BclHelpers.GetUninitializedObject(typeof(SeasonProgressDto));
+						ProtoReader.NoteObject(created, reader);
+						obj = (SeasonProgressDto)created;
 					}
-					string text = reader.ReadString();
-					if (text != null) {
-						obj.SeasonId = text;
+					string seasonId = reader.ReadString();
+					if (seasonId != null) {
+						obj.SeasonId = seasonId;
 					}
 				}
 			} else {
 				if (obj == null) {
-					object obj5 = BclHelpers.GetUninitializedObject(typeof(SeasonProgressDto));
-					ProtoReader.NoteObject(obj5, reader);
-					obj = (SeasonProgressDto)obj5;
+					object created = BclHelpers.GetUninitializedObject(typeof(SeasonProgressDto));
+					ProtoReader.NoteObject(created, reader);
+					obj = (SeasonProgressDto)created;
 				}
 				// Entries are merged into an existing dictionary rather than replacing it.
 				Dictionary<int, RewardDto> dictionary3 = obj.FameTiersUnlocked ?? new Dictionary<int, RewardDto>();
@@ -247,11 +247,11 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 					int num2 = 0;
 					RewardDto rewardDto = null;
 					SubItemToken token = ProtoReader.StartSubItem(reader);
-					// The inner loop reuses num. This is harmless, because the outer while reads a
-					// fresh header before testing num again.
-					while ((num = reader.ReadFieldHeader()) > 0) {
-						if (num != 1) {
-							if (num != 2) {
+					// The inner loop reuses field. This is harmless, because the outer while reads a
+					// fresh header before testing field again.
+					while ((field = reader.ReadFieldHeader()) > 0) {
+						if (field != 1) {
+							if (field != 2) {
 								reader.SkipField();
 							} else {
 								// A value field repeated within one entry merges into the reward
@@ -279,9 +279,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 			}
 		}
 		if (obj == null) {
-			object obj6 = BclHelpers.GetUninitializedObject(typeof(SeasonProgressDto));
-			ProtoReader.NoteObject(obj6, reader);
-			obj = (SeasonProgressDto)obj6;
+			object created = BclHelpers.GetUninitializedObject(typeof(SeasonProgressDto));
+			ProtoReader.NoteObject(created, reader);
+			obj = (SeasonProgressDto)created;
 		}
 		return obj;
 	}
@@ -299,9 +299,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 	}
 
 	private static List<UnclaimedFameTierRewardDto> Read(List<UnclaimedFameTierRewardDto> obj, ProtoReader reader) {
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0) {
-			if (num != 1) {
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0) {
+			if (field != 1) {
 				if (obj == null) {
 					// Lists are built with their constructor rather than left uninitialized, so
 					// the instance is usable as a normal list. Unknown field numbers are skipped.
@@ -363,55 +363,55 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 	}
 
 	private static UnclaimedFameTierRewardDto Read(UnclaimedFameTierRewardDto obj, ProtoReader reader) {
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0) {
-			if (num != 1) {
-				if (num != 2) {
-					if (num != 3) {
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0) {
+			if (field != 1) {
+				if (field != 2) {
+					if (field != 3) {
 						if (obj == null) {
-							object obj2 = BclHelpers.GetUninitializedObject(typeof(UnclaimedFameTierRewardDto));
-							ProtoReader.NoteObject(obj2, reader);
-							obj = (UnclaimedFameTierRewardDto)obj2;
+							object created = BclHelpers.GetUninitializedObject(typeof(UnclaimedFameTierRewardDto));
+							ProtoReader.NoteObject(created, reader);
+							obj = (UnclaimedFameTierRewardDto)created;
 						}
 						reader.SkipField();
 					} else {
 						if (obj == null) {
-							object obj3 = BclHelpers.GetUninitializedObject(typeof(UnclaimedFameTierRewardDto));
-							ProtoReader.NoteObject(obj3, reader);
-							obj = (UnclaimedFameTierRewardDto)obj3;
+							object created = BclHelpers.GetUninitializedObject(typeof(UnclaimedFameTierRewardDto));
+							ProtoReader.NoteObject(created, reader);
+							obj = (UnclaimedFameTierRewardDto)created;
 						}
-						string text = reader.ReadString();
-						if (text != null) {
-							obj.RewardContentId = text;
+						string rewardContentId = reader.ReadString();
+						if (rewardContentId != null) {
+							obj.RewardContentId = rewardContentId;
 						}
 					}
 				} else {
 					if (obj == null) {
-						object obj4 = BclHelpers.GetUninitializedObject(typeof(UnclaimedFameTierRewardDto));
-						ProtoReader.NoteObject(obj4, reader);
-						obj = (UnclaimedFameTierRewardDto)obj4;
+						object created = BclHelpers.GetUninitializedObject(typeof(UnclaimedFameTierRewardDto));
+						ProtoReader.NoteObject(created, reader);
+						obj = (UnclaimedFameTierRewardDto)created;
 					}
-					string text2 = reader.ReadString();
-					if (text2 != null) {
-						obj.SeasonPassContentId = text2;
+					string seasonPassContentId = reader.ReadString();
+					if (seasonPassContentId != null) {
+						obj.SeasonPassContentId = seasonPassContentId;
 					}
 				}
 			} else {
 				if (obj == null) {
-					object obj5 = BclHelpers.GetUninitializedObject(typeof(UnclaimedFameTierRewardDto));
-					ProtoReader.NoteObject(obj5, reader);
-					obj = (UnclaimedFameTierRewardDto)obj5;
+					object created = BclHelpers.GetUninitializedObject(typeof(UnclaimedFameTierRewardDto));
+					ProtoReader.NoteObject(created, reader);
+					obj = (UnclaimedFameTierRewardDto)created;
 				}
-				string text3 = reader.ReadString();
-				if (text3 != null) {
-					obj.RewardId = text3;
+				string rewardId = reader.ReadString();
+				if (rewardId != null) {
+					obj.RewardId = rewardId;
 				}
 			}
 		}
 		if (obj == null) {
-			object obj6 = BclHelpers.GetUninitializedObject(typeof(UnclaimedFameTierRewardDto));
-			ProtoReader.NoteObject(obj6, reader);
-			obj = (UnclaimedFameTierRewardDto)obj6;
+			object created = BclHelpers.GetUninitializedObject(typeof(UnclaimedFameTierRewardDto));
+			ProtoReader.NoteObject(created, reader);
+			obj = (UnclaimedFameTierRewardDto)created;
 		}
 		return obj;
 	}
@@ -430,20 +430,20 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 	}
 
 	private static Message<SeasonProgressDto> Read(Message<SeasonProgressDto> obj, ProtoReader reader) {
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0) {
-			if (num != 1) {
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0) {
+			if (field != 1) {
 				if (obj == null) {
-					object obj2 = BclHelpers.GetUninitializedObject(typeof(Message<SeasonProgressDto>));
-					ProtoReader.NoteObject(obj2, reader);
-					obj = (Message<SeasonProgressDto>)obj2;
+					object created = BclHelpers.GetUninitializedObject(typeof(Message<SeasonProgressDto>));
+					ProtoReader.NoteObject(created, reader);
+					obj = (Message<SeasonProgressDto>)created;
 				}
 				reader.SkipField();
 			} else {
 				if (obj == null) {
-					object obj3 = BclHelpers.GetUninitializedObject(typeof(Message<SeasonProgressDto>));
-					ProtoReader.NoteObject(obj3, reader);
-					obj = (Message<SeasonProgressDto>)obj3;
+					object created = BclHelpers.GetUninitializedObject(typeof(Message<SeasonProgressDto>));
+					ProtoReader.NoteObject(created, reader);
+					obj = (Message<SeasonProgressDto>)created;
 				}
 				SeasonProgressDto seasonProgressDto = obj.Body;
 				SubItemToken token = ProtoReader.StartSubItem(reader);
@@ -457,9 +457,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 			}
 		}
 		if (obj == null) {
-			object obj4 = BclHelpers.GetUninitializedObject(typeof(Message<SeasonProgressDto>));
-			ProtoReader.NoteObject(obj4, reader);
-			obj = (Message<SeasonProgressDto>)obj4;
+			object created = BclHelpers.GetUninitializedObject(typeof(Message<SeasonProgressDto>));
+			ProtoReader.NoteObject(created, reader);
+			obj = (Message<SeasonProgressDto>)created;
 		}
 		return obj;
 	}
@@ -484,40 +484,40 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 	}
 
 	private static UgcLevel Read(UgcLevel obj, ProtoReader reader) {
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0) {
-			if (num != 1) {
-				if (num != 2) {
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0) {
+			if (field != 1) {
+				if (field != 2) {
 					if (obj == null) {
-						object obj2 = BclHelpers.GetUninitializedObject(typeof(UgcLevel));
-						ProtoReader.NoteObject(obj2, reader);
-						obj = (UgcLevel)obj2;
+						object created = BclHelpers.GetUninitializedObject(typeof(UgcLevel));
+						ProtoReader.NoteObject(created, reader);
+						obj = (UgcLevel)created;
 					}
 					reader.SkipField();
 				} else {
 					if (obj == null) {
-						object obj3 = BclHelpers.GetUninitializedObject(typeof(UgcLevel));
-						ProtoReader.NoteObject(obj3, reader);
-						obj = (UgcLevel)obj3;
+						object created = BclHelpers.GetUninitializedObject(typeof(UgcLevel));
+						ProtoReader.NoteObject(created, reader);
+						obj = (UgcLevel)created;
 					}
 					obj.Version = reader.ReadInt32();
 				}
 			} else {
 				if (obj == null) {
-					object obj4 = BclHelpers.GetUninitializedObject(typeof(UgcLevel));
-					ProtoReader.NoteObject(obj4, reader);
-					obj = (UgcLevel)obj4;
+					object created = BclHelpers.GetUninitializedObject(typeof(UgcLevel));
+					ProtoReader.NoteObject(created, reader);
+					obj = (UgcLevel)created;
 				}
-				string text = reader.ReadString();
-				if (text != null) {
-					obj.ShareCode = text;
+				string shareCode = reader.ReadString();
+				if (shareCode != null) {
+					obj.ShareCode = shareCode;
 				}
 			}
 		}
 		if (obj == null) {
-			object obj5 = BclHelpers.GetUninitializedObject(typeof(UgcLevel));
-			ProtoReader.NoteObject(obj5, reader);
-			obj = (UgcLevel)obj5;
+			object created = BclHelpers.GetUninitializedObject(typeof(UgcLevel));
+			ProtoReader.NoteObject(created, reader);
+			obj = (UgcLevel)created;
 		}
 		return obj;
 	}

@@ -47,11 +47,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	private static void Write(FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelDto obj, ProtoBuf.ProtoWriter writer)
 	{
 		if(obj.GetType() != typeof(FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelDto)) ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelDto), obj.GetType());
-		int val = obj.EarnedCrowns;
 		ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
-		ProtoBuf.ProtoWriter.WriteInt32(val, writer);
-		List<FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto> val1 = obj.Levels;
-		if(val1 != null) foreach(var item in val1)
+		ProtoBuf.ProtoWriter.WriteInt32(obj.EarnedCrowns, writer);
+		List<FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto> levels = obj.Levels;
+		if(levels != null) foreach(var item in levels)
 		{
 			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
 			var token3 = ProtoBuf.ProtoWriter.StartSubItem(item, writer);
@@ -81,7 +80,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				List<FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto> Levels = obj.Levels;
 				var oldList5 = Levels;
 				if(Levels == null) Levels = new List<FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto>();
-				int num5 = reader.FieldNumber;
+				int fieldNumber = reader.FieldNumber;
 				do
 				{
 					List<FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto> mod5 = Levels;
@@ -89,7 +88,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto val6_f32ef3ed = Read((FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto)null, reader);
 					ProtoBuf.ProtoReader.EndSubItem(subItem6_f32ef3ed, reader);
 					mod5.Add(val6_f32ef3ed);
-				} while(reader.TryReadFieldHeader(num5));
+				} while(reader.TryReadFieldHeader(fieldNumber));
 				oldList5 = oldList5 == Levels ? null : Levels;
 				if(oldList5 != null) obj.Levels = oldList5;
 				break;
@@ -161,12 +160,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	private static void Write(FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto obj, ProtoBuf.ProtoWriter writer)
 	{
 		if(obj.GetType() != typeof(FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto)) ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto), obj.GetType());
-		int val = obj.Index;
 		ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
-		ProtoBuf.ProtoWriter.WriteInt32(val, writer);
-		int val1 = obj.CrownsRequired;
+		ProtoBuf.ProtoWriter.WriteInt32(obj.Index, writer);
 		ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Variant, writer);
-		ProtoBuf.ProtoWriter.WriteInt32(val1, writer);
+		ProtoBuf.ProtoWriter.WriteInt32(obj.CrownsRequired, writer);
 		DateTime? UnlockedAt = obj.UnlockedAt;
 		if(UnlockedAt != null) // optional-with-element-storage
 		{
@@ -174,18 +171,16 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.String, writer);
 			ProtoBuf.BclHelpers.WriteDateTime(val2, writer);
 		}
-		string val3 = obj.RewardId;
-		if(val3 != default(string)) // optional-with-element-storage
+		string rewardId = obj.RewardId;
+		if(rewardId != default(string)) // optional-with-element-storage
 		{
 			ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.String, writer);
-			ProtoBuf.ProtoWriter.WriteString(val3, writer);
+			ProtoBuf.ProtoWriter.WriteString(rewardId, writer);
 		}
-		bool val4 = obj.IsAcknowledged;
 		ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.Variant, writer);
-		ProtoBuf.ProtoWriter.WriteBoolean(val4, writer);
-		bool val5 = obj.IsMilestone;
+		ProtoBuf.ProtoWriter.WriteBoolean(obj.IsAcknowledged, writer);
 		ProtoBuf.ProtoWriter.WriteFieldHeader(6, ProtoBuf.WireType.Variant, writer);
-		ProtoBuf.ProtoWriter.WriteBoolean(val5, writer);
+		ProtoBuf.ProtoWriter.WriteBoolean(obj.IsMilestone, writer);
 	}
 	private static FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto Read(FallGuys.Player.Protocol.Client.PlayerLevel.PlayerLevelStateDto obj, ProtoBuf.ProtoReader reader)
 	{

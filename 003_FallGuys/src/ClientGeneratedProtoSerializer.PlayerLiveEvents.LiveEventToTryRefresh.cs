@@ -167,16 +167,16 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 	/// </summary>
 	private static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.LiveEvents.LiveEventDto> obj, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)obj).GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.LiveEvents.LiveEventDto>))
+		if (obj.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.LiveEvents.LiveEventDto>))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.LiveEvents.LiveEventDto>), ((object)obj).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.LiveEvents.LiveEventDto>), obj.GetType());
 		}
 		var msg = obj.Body;
 		// A null body writes nothing, so the envelope serializes as an empty message and reads
 		// back with a null Body.
 		if (msg == null)
 			return;
-		ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)2, writer);
+		ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
 		ProtoBuf.SubItemToken token_msg = ProtoBuf.ProtoWriter.StartSubItem(msg, writer);
 		Write(msg, writer);
 		ProtoBuf.ProtoWriter.EndSubItem(token_msg, writer);
@@ -199,7 +199,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 				// The body is merged into any existing Body, and a non-null result replaces it;
 				// since the nested Read never returns null, Body is always set once field 1
 				// appears.
-				var val = obj.Body; ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader); FallGuys.Player.Protocol.Client.LiveEvents.LiveEventDto result = Read(val, reader); ProtoBuf.ProtoReader.EndSubItem(token, reader); var newVal = result; if (newVal != null) obj.Body = newVal;
+				var body = obj.Body; ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader); FallGuys.Player.Protocol.Client.LiveEvents.LiveEventDto result = Read(body, reader); ProtoBuf.ProtoReader.EndSubItem(token, reader); var newVal = result; if (newVal != null) obj.Body = newVal;
 				continue;
 			}
 			default:
@@ -229,29 +229,26 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 	/// </summary>
 	private static void Write(FallGuys.Player.Protocol.Client.LiveEvents.LiveEventMilestoneDto obj, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)obj).GetType() != typeof(FallGuys.Player.Protocol.Client.LiveEvents.LiveEventMilestoneDto))
+		if (obj.GetType() != typeof(FallGuys.Player.Protocol.Client.LiveEvents.LiveEventMilestoneDto))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.LiveEvents.LiveEventMilestoneDto), ((object)obj).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.LiveEvents.LiveEventMilestoneDto), obj.GetType());
 		}
-		int num1 = obj.XpRequired;
-		ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)0, writer);
+		int xpRequired = obj.XpRequired;
+		ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
 		// Int32 is written as a varint, so negative values take ten bytes on the wire.
-		ProtoBuf.ProtoWriter.WriteInt32(num1, writer);
-		bool val2 = obj.IsClaimed;
-		ProtoBuf.ProtoWriter.WriteFieldHeader(2, (ProtoBuf.WireType)0, writer);
-		ProtoBuf.ProtoWriter.WriteBoolean(val2, writer);
-		string val3 = obj.RewardItemId;
-		if (val3 != null)
+		ProtoBuf.ProtoWriter.WriteInt32(xpRequired, writer);
+		ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Variant, writer);
+		ProtoBuf.ProtoWriter.WriteBoolean(obj.IsClaimed, writer);
+		string rewardItemId = obj.RewardItemId;
+		if (rewardItemId != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(3, (ProtoBuf.WireType)2, writer);
-			ProtoBuf.ProtoWriter.WriteString(val3, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.String, writer);
+			ProtoBuf.ProtoWriter.WriteString(rewardItemId, writer);
 		}
-		bool val4 = obj.IsUnlocked;
-		ProtoBuf.ProtoWriter.WriteFieldHeader(4, (ProtoBuf.WireType)0, writer);
-		ProtoBuf.ProtoWriter.WriteBoolean(val4, writer);
-		int num5 = obj.Index;
-		ProtoBuf.ProtoWriter.WriteFieldHeader(5, (ProtoBuf.WireType)0, writer);
-		ProtoBuf.ProtoWriter.WriteInt32(num5, writer);
+		ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.Variant, writer);
+		ProtoBuf.ProtoWriter.WriteBoolean(obj.IsUnlocked, writer);
+		ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.Variant, writer);
+		ProtoBuf.ProtoWriter.WriteInt32(obj.Index, writer);
 	}
 
 	/// <summary>
@@ -347,14 +344,14 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 	/// </summary>
 	private static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.LiveEvents.LiveEventMilestoneDto> obj, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)obj).GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.LiveEvents.LiveEventMilestoneDto>))
+		if (obj.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.LiveEvents.LiveEventMilestoneDto>))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.LiveEvents.LiveEventMilestoneDto>), ((object)obj).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.LiveEvents.LiveEventMilestoneDto>), obj.GetType());
 		}
 		var msg = obj.Body;
 		if (msg == null)
 			return;
-		ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)2, writer);
+		ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
 		ProtoBuf.SubItemToken token_msg = ProtoBuf.ProtoWriter.StartSubItem(msg, writer);
 		Write(msg, writer);
 		ProtoBuf.ProtoWriter.EndSubItem(token_msg, writer);
@@ -374,7 +371,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 					obj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.LiveEvents.LiveEventMilestoneDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.LiveEvents.LiveEventMilestoneDto>));
 					ProtoBuf.ProtoReader.NoteObject(obj, reader);
 				}
-				var val = obj.Body; ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader); FallGuys.Player.Protocol.Client.LiveEvents.LiveEventMilestoneDto result = Read(val, reader); ProtoBuf.ProtoReader.EndSubItem(token, reader); var newVal = result; if (newVal != null) obj.Body = newVal;
+				var body = obj.Body; ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader); FallGuys.Player.Protocol.Client.LiveEvents.LiveEventMilestoneDto result = Read(body, reader); ProtoBuf.ProtoReader.EndSubItem(token, reader); var newVal = result; if (newVal != null) obj.Body = newVal;
 				continue;
 			}
 			default:
@@ -404,16 +401,16 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 	/// </summary>
 	private static void Write(FallGuys.Player.Protocol.Client.LiveEvents.LiveEventsDto obj, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)obj).GetType() != typeof(FallGuys.Player.Protocol.Client.LiveEvents.LiveEventsDto))
+		if (obj.GetType() != typeof(FallGuys.Player.Protocol.Client.LiveEvents.LiveEventsDto))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.LiveEvents.LiveEventsDto), ((object)obj).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.LiveEvents.LiveEventsDto), obj.GetType());
 		}
-		FallGuys.Player.Protocol.Client.LiveEvents.LiveEventDto val1 = obj.CurrentLiveEvent;
-		if (val1 != null)
+		FallGuys.Player.Protocol.Client.LiveEvents.LiveEventDto currentLiveEvent = obj.CurrentLiveEvent;
+		if (currentLiveEvent != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)2, writer);
-			ProtoBuf.SubItemToken token2 = ProtoBuf.ProtoWriter.StartSubItem(val1, writer);
-			Write(val1, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
+			ProtoBuf.SubItemToken token2 = ProtoBuf.ProtoWriter.StartSubItem(currentLiveEvent, writer);
+			Write(currentLiveEvent, writer);
 			ProtoBuf.ProtoWriter.EndSubItem(token2, writer);
 		}
 		System.Collections.Generic.List<FallGuys.Player.Protocol.Client.LiveEvents.LiveEventDto> list3 = obj.LiveEventsWithUnclaimedRewards;
@@ -423,7 +420,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 			// NullReferenceException; elements are not filtered here.
 			foreach (FallGuys.Player.Protocol.Client.LiveEvents.LiveEventDto val4 in list3)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(2, (ProtoBuf.WireType)2, writer);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
 				ProtoBuf.SubItemToken token5 = ProtoBuf.ProtoWriter.StartSubItem(val4, writer);
 				Write(val4, writer);
 				ProtoBuf.ProtoWriter.EndSubItem(token5, writer);
@@ -447,7 +444,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 				}
 				// An incoming CurrentLiveEvent is merged into the existing one rather than
 				// replacing it, so fields missing from the update keep their earlier values.
-				var val = obj.CurrentLiveEvent; ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader); FallGuys.Player.Protocol.Client.LiveEvents.LiveEventDto result = Read(val, reader); ProtoBuf.ProtoReader.EndSubItem(token, reader); var newVal = result; if (newVal != null) obj.CurrentLiveEvent = newVal;
+				var currentLiveEvent = obj.CurrentLiveEvent; ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader); FallGuys.Player.Protocol.Client.LiveEvents.LiveEventDto result = Read(currentLiveEvent, reader); ProtoBuf.ProtoReader.EndSubItem(token, reader); var newVal = result; if (newVal != null) obj.CurrentLiveEvent = newVal;
 				continue;
 			}
 			case 2:
@@ -503,14 +500,14 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 	/// </summary>
 	private static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.LiveEvents.LiveEventsDto> obj, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)obj).GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.LiveEvents.LiveEventsDto>))
+		if (obj.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.LiveEvents.LiveEventsDto>))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.LiveEvents.LiveEventsDto>), ((object)obj).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.LiveEvents.LiveEventsDto>), obj.GetType());
 		}
 		var msg = obj.Body;
 		if (msg == null)
 			return;
-		ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)2, writer);
+		ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
 		ProtoBuf.SubItemToken token_msg = ProtoBuf.ProtoWriter.StartSubItem(msg, writer);
 		Write(msg, writer);
 		ProtoBuf.ProtoWriter.EndSubItem(token_msg, writer);
@@ -530,7 +527,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 					obj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.LiveEvents.LiveEventsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.LiveEvents.LiveEventsDto>));
 					ProtoBuf.ProtoReader.NoteObject(obj, reader);
 				}
-				var val = obj.Body; ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader); FallGuys.Player.Protocol.Client.LiveEvents.LiveEventsDto result = Read(val, reader); ProtoBuf.ProtoReader.EndSubItem(token, reader); var newVal = result; if (newVal != null) obj.Body = newVal;
+				var body = obj.Body; ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader); FallGuys.Player.Protocol.Client.LiveEvents.LiveEventsDto result = Read(body, reader); ProtoBuf.ProtoReader.EndSubItem(token, reader); var newVal = result; if (newVal != null) obj.Body = newVal;
 				continue;
 			}
 			default:
@@ -560,9 +557,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 	private static void Write(FallGuys.Player.Protocol.Client.LiveEvents.TryRefreshLiveEventCommand obj, ProtoBuf.ProtoWriter writer)
 	{
 		// A subclass of the command throws here instead of being sent as an empty message.
-		if (((object)obj).GetType() != typeof(FallGuys.Player.Protocol.Client.LiveEvents.TryRefreshLiveEventCommand))
+		if (obj.GetType() != typeof(FallGuys.Player.Protocol.Client.LiveEvents.TryRefreshLiveEventCommand))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.LiveEvents.TryRefreshLiveEventCommand), ((object)obj).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.LiveEvents.TryRefreshLiveEventCommand), obj.GetType());
 		}
 	}
 }

@@ -19,17 +19,17 @@
             }
         }
         private static Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.GetProfileQuery> Read(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.GetProfileQuery> obj, ProtoBuf.ProtoReader source) {
-            int num;
-            while ((num = source.ReadFieldHeader()) > 0) {
-                if (num != 1) {
-                    if ((object) obj == null) {
+            int fieldNumber;
+            while ((fieldNumber = source.ReadFieldHeader()) > 0) {
+                if (fieldNumber != 1) {
+                    if (obj == null) {
                         obj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.GetProfileQuery>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.GetProfileQuery>));
                         ProtoBuf.ProtoReader.NoteObject(obj, source);
                     }
                     source.SkipField();
                     continue;
                 }
-                if ((object) obj == null) {
+                if (obj == null) {
                     obj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.GetProfileQuery>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.GetProfileQuery>));
                     ProtoBuf.ProtoReader.NoteObject(obj, source);
                 }
@@ -47,7 +47,7 @@
             }
             // Reached when the stream holds no fields; the caller still receives an envelope
             // instance.
-            if ((object) obj == null) {
+            if (obj == null) {
                 obj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.GetProfileQuery>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.GetProfileQuery>));
                 ProtoBuf.ProtoReader.NoteObject(obj, source);
             }
@@ -63,26 +63,26 @@
             ProtoBuf.ProtoWriter.WriteInt32((int) field, dest);
         }
         private static FallGuys.Player.Protocol.Client.Profile.GetRandomNameQuery Read(FallGuys.Player.Protocol.Client.Profile.GetRandomNameQuery obj, ProtoBuf.ProtoReader source) {
-            int num;
-            while ((num = source.ReadFieldHeader()) > 0) {
-                if (num != 1) {
-                    if ((object) obj == null) {
+            int fieldNumber;
+            while ((fieldNumber = source.ReadFieldHeader()) > 0) {
+                if (fieldNumber != 1) {
+                    if (obj == null) {
                         obj = (FallGuys.Player.Protocol.Client.Profile.GetRandomNameQuery) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Profile.GetRandomNameQuery));
                         ProtoBuf.ProtoReader.NoteObject(obj, source);
                     }
                     source.SkipField();
                     continue;
                 }
-                if ((object) obj == null) {
+                if (obj == null) {
                     obj = (FallGuys.Player.Protocol.Client.Profile.GetRandomNameQuery) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Profile.GetRandomNameQuery));
                     ProtoBuf.ProtoReader.NoteObject(obj, source);
                 }
                 // As with other enum reads, the raw int is cast without checking that it names a
                 // defined language.
-                FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage field = (FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage) (int) source.ReadInt32();
+                FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage field = (FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage) source.ReadInt32();
                 obj.Language = field;
             }
-            if ((object) obj == null) {
+            if (obj == null) {
                 obj = (FallGuys.Player.Protocol.Client.Profile.GetRandomNameQuery) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Profile.GetRandomNameQuery));
                 ProtoBuf.ProtoReader.NoteObject(obj, source);
             }
@@ -102,17 +102,17 @@
             }
         }
         private static Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.GetRandomNameQuery> Read(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.GetRandomNameQuery> obj, ProtoBuf.ProtoReader source) {
-            int num;
-            while ((num = source.ReadFieldHeader()) > 0) {
-                if (num != 1) {
-                    if ((object) obj == null) {
+            int fieldNumber;
+            while ((fieldNumber = source.ReadFieldHeader()) > 0) {
+                if (fieldNumber != 1) {
+                    if (obj == null) {
                         obj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.GetRandomNameQuery>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.GetRandomNameQuery>));
                         ProtoBuf.ProtoReader.NoteObject(obj, source);
                     }
                     source.SkipField();
                     continue;
                 }
-                if ((object) obj == null) {
+                if (obj == null) {
                     obj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.GetRandomNameQuery>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.GetRandomNameQuery>));
                     ProtoBuf.ProtoReader.NoteObject(obj, source);
                 }
@@ -124,7 +124,7 @@
                     obj.Body = field;
                 }
             }
-            if ((object) obj == null) {
+            if (obj == null) {
                 obj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.GetRandomNameQuery>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.GetRandomNameQuery>));
                 ProtoBuf.ProtoReader.NoteObject(obj, source);
             }
@@ -139,12 +139,10 @@
             int field = obj.FirstSegmentIndex;
             ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, dest);
             ProtoBuf.ProtoWriter.WriteInt32(field, dest);
-            int field2 = obj.SecondSegmentIndex;
             ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Variant, dest);
-            ProtoBuf.ProtoWriter.WriteInt32(field2, dest);
-            int field3 = obj.ThirdSegmentIndex;
+            ProtoBuf.ProtoWriter.WriteInt32(obj.SecondSegmentIndex, dest);
             ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Variant, dest);
-            ProtoBuf.ProtoWriter.WriteInt32(field3, dest);
+            ProtoBuf.ProtoWriter.WriteInt32(obj.ThirdSegmentIndex, dest);
             // The language enum travels as its underlying int, so renumbering enum members changes
             // what older peers read.
             FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage field4 = obj.Language;
@@ -163,17 +161,17 @@
         /// FirstSegmentIndex at 9.
         /// </summary>
         private static FallGuys.Player.Protocol.Client.Profile.PlayerNameDto Read(FallGuys.Player.Protocol.Client.Profile.PlayerNameDto obj, ProtoBuf.ProtoReader source) {
-            int num;
-            while ((num = source.ReadFieldHeader()) > 0) {
-                if (num != 1) {
-                    if (num != 2) {
-                        if (num != 3) {
-                            if (num != 4) {
-                                if (num != 5) {
+            int fieldNumber;
+            while ((fieldNumber = source.ReadFieldHeader()) > 0) {
+                if (fieldNumber != 1) {
+                    if (fieldNumber != 2) {
+                        if (fieldNumber != 3) {
+                            if (fieldNumber != 4) {
+                                if (fieldNumber != 5) {
                                     // The target object is created lazily on the first field, even
                                     // an unknown one, using GetUninitializedObject, so no
                                     // constructor runs and field initializers are not applied.
-                                    if ((object) obj == null) {
+                                    if (obj == null) {
                                         obj = (FallGuys.Player.Protocol.Client.Profile.PlayerNameDto) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Profile.PlayerNameDto));
                                         // NoteObject registers the new instance with the reader as
                                         // soon as it exists, before any field is assigned into it.
@@ -184,7 +182,7 @@
                                     source.SkipField();
                                     continue;
                                 }
-                                if ((object) obj == null) {
+                                if (obj == null) {
                                     obj = (FallGuys.Player.Protocol.Client.Profile.PlayerNameDto) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Profile.PlayerNameDto));
                                     ProtoBuf.ProtoReader.NoteObject(obj, source);
                                 }
@@ -197,17 +195,17 @@
                                 }
                                 continue;
                             }
-                            if ((object) obj == null) {
+                            if (obj == null) {
                                 obj = (FallGuys.Player.Protocol.Client.Profile.PlayerNameDto) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Profile.PlayerNameDto));
                                 ProtoBuf.ProtoReader.NoteObject(obj, source);
                             }
                             // Any int from the stream is cast to the enum without a range check,
                             // so a value with no named member still lands in Language.
-                            FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage field2 = (FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage) (int) source.ReadInt32();
+                            FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage field2 = (FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage) source.ReadInt32();
                             obj.Language = field2;
                             continue;
                         }
-                        if ((object) obj == null) {
+                        if (obj == null) {
                             obj = (FallGuys.Player.Protocol.Client.Profile.PlayerNameDto) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Profile.PlayerNameDto));
                             ProtoBuf.ProtoReader.NoteObject(obj, source);
                         }
@@ -215,7 +213,7 @@
                         obj.ThirdSegmentIndex = field3;
                         continue;
                     }
-                    if ((object) obj == null) {
+                    if (obj == null) {
                         obj = (FallGuys.Player.Protocol.Client.Profile.PlayerNameDto) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Profile.PlayerNameDto));
                         ProtoBuf.ProtoReader.NoteObject(obj, source);
                     }
@@ -223,7 +221,7 @@
                     obj.SecondSegmentIndex = field4;
                     continue;
                 }
-                if ((object) obj == null) {
+                if (obj == null) {
                     obj = (FallGuys.Player.Protocol.Client.Profile.PlayerNameDto) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Profile.PlayerNameDto));
                     ProtoBuf.ProtoReader.NoteObject(obj, source);
                 }
@@ -232,7 +230,7 @@
             }
             // An empty payload, with no fields at all, still yields a non-null uninitialized
             // instance rather than null.
-            if ((object) obj == null) {
+            if (obj == null) {
                 obj = (FallGuys.Player.Protocol.Client.Profile.PlayerNameDto) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Profile.PlayerNameDto));
                 ProtoBuf.ProtoReader.NoteObject(obj, source);
             }
@@ -252,17 +250,17 @@
             }
         }
         private static Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.PlayerNameDto> Read(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.PlayerNameDto> obj, ProtoBuf.ProtoReader source) {
-            int num;
-            while ((num = source.ReadFieldHeader()) > 0) {
-                if (num != 1) {
-                    if ((object) obj == null) {
+            int fieldNumber;
+            while ((fieldNumber = source.ReadFieldHeader()) > 0) {
+                if (fieldNumber != 1) {
+                    if (obj == null) {
                         obj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.PlayerNameDto>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.PlayerNameDto>));
                         ProtoBuf.ProtoReader.NoteObject(obj, source);
                     }
                     source.SkipField();
                     continue;
                 }
-                if ((object) obj == null) {
+                if (obj == null) {
                     obj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.PlayerNameDto>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.PlayerNameDto>));
                     ProtoBuf.ProtoReader.NoteObject(obj, source);
                 }
@@ -274,7 +272,7 @@
                     obj.Body = field;
                 }
             }
-            if ((object) obj == null) {
+            if (obj == null) {
                 obj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.PlayerNameDto>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.PlayerNameDto>));
                 ProtoBuf.ProtoReader.NoteObject(obj, source);
             }
@@ -292,7 +290,7 @@
         /// caller, and the incoming obj is ignored.
         /// </summary>
         private static FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage Read(FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage obj, ProtoBuf.ProtoReader source) {
-            return (FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage) (int) source.ReadInt32();
+            return (FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage) source.ReadInt32();
         }
         private static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage> obj, ProtoBuf.ProtoWriter dest) {
             if (obj.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage>)) {
@@ -305,25 +303,25 @@
             ProtoBuf.ProtoWriter.WriteInt32((int) field, dest);
         }
         private static Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage> Read(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage> obj, ProtoBuf.ProtoReader source) {
-            int num;
-            while ((num = source.ReadFieldHeader()) > 0) {
-                if (num != 1) {
-                    if ((object) obj == null) {
+            int fieldNumber;
+            while ((fieldNumber = source.ReadFieldHeader()) > 0) {
+                if (fieldNumber != 1) {
+                    if (obj == null) {
                         obj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage>));
                         ProtoBuf.ProtoReader.NoteObject(obj, source);
                     }
                     source.SkipField();
                     continue;
                 }
-                if ((object) obj == null) {
+                if (obj == null) {
                     obj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage>));
                     ProtoBuf.ProtoReader.NoteObject(obj, source);
                 }
                 // The enum body is assigned directly on every field 1 entry, so the last one wins.
-                FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage field = (FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage) (int) source.ReadInt32();
+                FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage field = (FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage) source.ReadInt32();
                 obj.Body = field;
             }
-            if ((object) obj == null) {
+            if (obj == null) {
                 obj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Profile.PlayerNameLanguage>));
                 ProtoBuf.ProtoReader.NoteObject(obj, source);
             }
@@ -392,27 +390,26 @@
             }
             // IsBanned is always written, even when false, so the output always carries field 7
             // and a reader sees an explicit false rather than a missing value.
-            bool field6 = obj.IsBanned;
             ProtoBuf.ProtoWriter.WriteFieldHeader(7, ProtoBuf.WireType.Variant, dest);
-            ProtoBuf.ProtoWriter.WriteBoolean(field6, dest);
+            ProtoBuf.ProtoWriter.WriteBoolean(obj.IsBanned, dest);
         }
         private static FallGuys.Player.Protocol.Client.Profile.ProfileDto Read(FallGuys.Player.Protocol.Client.Profile.ProfileDto obj, ProtoBuf.ProtoReader source) {
-            int num;
-            while ((num = source.ReadFieldHeader()) > 0) {
-                if (num != 1) {
-                    if (num != 3) {
-                        if (num != 4) {
-                            if (num != 5) {
-                                if (num != 6) {
-                                    if (num != 7) {
-                                        if ((object) obj == null) {
+            int fieldNumber;
+            while ((fieldNumber = source.ReadFieldHeader()) > 0) {
+                if (fieldNumber != 1) {
+                    if (fieldNumber != 3) {
+                        if (fieldNumber != 4) {
+                            if (fieldNumber != 5) {
+                                if (fieldNumber != 6) {
+                                    if (fieldNumber != 7) {
+                                        if (obj == null) {
                                             obj = (FallGuys.Player.Protocol.Client.Profile.ProfileDto) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Profile.ProfileDto));
                                             ProtoBuf.ProtoReader.NoteObject(obj, source);
                                         }
                                         source.SkipField();
                                         continue;
                                     }
-                                    if ((object) obj == null) {
+                                    if (obj == null) {
                                         obj = (FallGuys.Player.Protocol.Client.Profile.ProfileDto) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Profile.ProfileDto));
                                         ProtoBuf.ProtoReader.NoteObject(obj, source);
                                     }
@@ -420,7 +417,7 @@
                                     obj.IsBanned = field;
                                     continue;
                                 }
-                                if ((object) obj == null) {
+                                if (obj == null) {
                                     obj = (FallGuys.Player.Protocol.Client.Profile.ProfileDto) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Profile.ProfileDto));
                                     ProtoBuf.ProtoReader.NoteObject(obj, source);
                                 }
@@ -430,7 +427,7 @@
                                 }
                                 continue;
                             }
-                            if ((object) obj == null) {
+                            if (obj == null) {
                                 obj = (FallGuys.Player.Protocol.Client.Profile.ProfileDto) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Profile.ProfileDto));
                                 ProtoBuf.ProtoReader.NoteObject(obj, source);
                             }
@@ -448,7 +445,7 @@
                             }
                             continue;
                         }
-                        if ((object) obj == null) {
+                        if (obj == null) {
                             obj = (FallGuys.Player.Protocol.Client.Profile.ProfileDto) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Profile.ProfileDto));
                             ProtoBuf.ProtoReader.NoteObject(obj, source);
                         }
@@ -457,7 +454,7 @@
                         // gets a fresh one instead.
                         System.Collections.Generic.List<string> oldList = obj.Tags;
                         System.Collections.Generic.List<string> list = oldList;
-                        if ((object) oldList == null) {
+                        if (oldList == null) {
                             oldList = new System.Collections.Generic.List<string>();
                         }
                         int expectedField = source.FieldNumber;
@@ -476,7 +473,7 @@
                         }
                         continue;
                     }
-                    if ((object) obj == null) {
+                    if (obj == null) {
                         obj = (FallGuys.Player.Protocol.Client.Profile.ProfileDto) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Profile.ProfileDto));
                         ProtoBuf.ProtoReader.NoteObject(obj, source);
                     }
@@ -486,7 +483,7 @@
                     }
                     continue;
                 }
-                if ((object) obj == null) {
+                if (obj == null) {
                     obj = (FallGuys.Player.Protocol.Client.Profile.ProfileDto) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Profile.ProfileDto));
                     ProtoBuf.ProtoReader.NoteObject(obj, source);
                 }
@@ -495,7 +492,7 @@
                     obj.Id = field6;
                 }
             }
-            if ((object) obj == null) {
+            if (obj == null) {
                 obj = (FallGuys.Player.Protocol.Client.Profile.ProfileDto) ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Profile.ProfileDto));
                 ProtoBuf.ProtoReader.NoteObject(obj, source);
             }

@@ -12,15 +12,15 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 	/// senders stay readable.
 	/// </summary>
 	private static FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto Read(FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto obj, ProtoBuf.ProtoReader source) {
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0) {
-			switch (num) {
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0) {
+			switch (field) {
 			case 1: {
 				// The object is created lazily on the first field, without running any
 				// constructor. It is registered with NoteObject before its contents are read, so
 				// reference tracking inside the reader can resolve it. Every case repeats this,
 				// because any field may come first.
-				if ((object)obj == null) { FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto obj2 = (FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto)); ProtoBuf.ProtoReader.NoteObject((object)obj2, source); obj = obj2; }
+				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto created = (FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				List<FallGuys.Player.Protocol.Client.Receipts.PsnReceiptDto> psnReceipts2, psnReceipts = obj.PsnReceipts;
 				psnReceipts2 = psnReceipts;
 				if (psnReceipts == null) {
@@ -48,7 +48,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 				continue;
 			}
 			case 2: {
-				if ((object)obj == null) { FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto obj4 = (FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto)); ProtoBuf.ProtoReader.NoteObject((object)obj4, source); obj = obj4; }
+				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto created = (FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				List<FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto> steamReceipts2, steamReceipts = obj.SteamReceipts;
 				steamReceipts2 = steamReceipts;
 				if (steamReceipts == null) {
@@ -65,7 +65,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 				continue;
 			}
 			case 3: {
-				if ((object)obj == null) { FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto obj6 = (FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto)); ProtoBuf.ProtoReader.NoteObject((object)obj6, source); obj = obj6; }
+				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto created = (FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				List<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto> steamDlcReceipts2, steamDlcReceipts = obj.SteamDlcReceipts;
 				steamDlcReceipts2 = steamDlcReceipts;
 				if (steamDlcReceipts == null) {
@@ -82,7 +82,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 				continue;
 			}
 			case 4: {
-				if ((object)obj == null) { FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto obj8 = (FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto)); ProtoBuf.ProtoReader.NoteObject((object)obj8, source); obj = obj8; }
+				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto created = (FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				List<FallGuys.Player.Protocol.Client.Receipts.AmazonEntitlementReceiptDto> amazonEntitlementReceipts2, amazonEntitlementReceipts = obj.AmazonEntitlementReceipts;
 				amazonEntitlementReceipts2 = amazonEntitlementReceipts;
 				if (amazonEntitlementReceipts == null) {
@@ -101,7 +101,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 			// An unknown field still forces creation of obj, so a message made only of
 			// unrecognised fields yields an empty DTO rather than null.
 			default: {
-				if ((object)obj == null) { FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto obj10 = (FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto)); ProtoBuf.ProtoReader.NoteObject((object)obj10, source); obj = obj10; }
+				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto created = (FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				source.SkipField();
 				continue;
 			}
@@ -110,7 +110,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 		// Empty input, or input that ends before any field, still returns a non-null instance
 		// whose members are left at their uninitialised defaults. Lists stay null in that case,
 		// not empty.
-		if ((object)obj == null) { FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto obj11 = (FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto)); ProtoBuf.ProtoReader.NoteObject((object)obj11, source); obj = obj11; }
+		if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto created = (FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 		return obj;
 	}
 	/// <summary>
@@ -120,8 +120,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 	private static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto> obj, ProtoBuf.ProtoWriter dest) {
 		// Only the exact closed generic type is accepted. A subclass throws here instead of being
 		// written with only its base fields.
-		if (((object)obj).GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto>)) {
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto>), ((object)obj).GetType());
+		if (obj.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto>)) {
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto>), obj.GetType());
 		}
 		FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto value = obj.Body;
 		if (value == null) {
@@ -129,17 +129,17 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
 			// The sub-item token brackets the nested write so that the body is emitted
 			// length-prefixed under wire type String, matching StartSubItem on the reader side.
-			SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem((object)value, dest);
+			SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(value, dest);
 			Write(value, dest);
 			ProtoBuf.ProtoWriter.EndSubItem(token, dest);
 		}
 	}
 	private static Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto> Read(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto> obj, ProtoBuf.ProtoReader source) {
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0) {
-			switch (num) {
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0) {
+			switch (field) {
 			case 1: {
-				if ((object)obj == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto> obj2 = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto>)); ProtoBuf.ProtoReader.NoteObject((object)obj2, source); obj = obj2; }
+				if (obj == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto>)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				// The existing Body is passed in so that a repeated field 1 merges into the same
 				// body instead of replacing it. Body is assigned only when the nested read returns
 				// non-null, which it always does here.
@@ -150,13 +150,13 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 				continue;
 			}
 			default: {
-				if ((object)obj == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto> obj3 = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto>)); ProtoBuf.ProtoReader.NoteObject((object)obj3, source); obj = obj3; }
+				if (obj == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto>)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				source.SkipField();
 				continue;
 			}
 			}
 		}
-		if ((object)obj == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto> obj4 = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto>)); ProtoBuf.ProtoReader.NoteObject((object)obj4, source); obj = obj4; }
+		if (obj == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.ReceiptsDto>)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 		return obj;
 	}
 	/// <summary>
@@ -165,12 +165,11 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 	/// non-null, so absence on the wire maps back to null.
 	/// </summary>
 	private static void Write(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto obj, ProtoBuf.ProtoWriter dest) {
-		if (((object)obj).GetType() != typeof(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)) {
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto), ((object)obj).GetType());
+		if (obj.GetType() != typeof(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)) {
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto), obj.GetType());
 		}
-		UInt64 dlcId = obj.DlcId;
 		ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, dest);
-		ProtoBuf.ProtoWriter.WriteUInt64(dlcId, dest);
+		ProtoBuf.ProtoWriter.WriteUInt64(obj.DlcId, dest);
 		string steamId = obj.SteamId;
 		if (steamId == null) {
 		} else {
@@ -194,9 +193,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 			ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.String, dest);
 			ProtoBuf.BclHelpers.WriteDateTime(value, dest);
 		}
-		bool isRefunded = obj.IsRefunded;
 		ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.Variant, dest);
-		ProtoBuf.ProtoWriter.WriteBoolean(isRefunded, dest);
+		ProtoBuf.ProtoWriter.WriteBoolean(obj.IsRefunded, dest);
 		// ProcessedAt is not nullable, so DateTime.MinValue, the default, is still written and
 		// read back as a value.
 		DateTime processedAt = obj.ProcessedAt;
@@ -215,17 +213,17 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 	/// existing payloads.
 	/// </summary>
 	private static FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto Read(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto obj, ProtoBuf.ProtoReader source) {
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0) {
-			switch (num) {
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0) {
+			switch (field) {
 			case 1: {
-				if ((object)obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto obj2 = (FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)); ProtoBuf.ProtoReader.NoteObject((object)obj2, source); obj = obj2; }
+				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto created = (FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				UInt64 value = source.ReadUInt64();
 				obj.DlcId = value;
 				continue;
 			}
 			case 2: {
-				if ((object)obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto obj3 = (FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)); ProtoBuf.ProtoReader.NoteObject((object)obj3, source); obj = obj3; }
+				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto created = (FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				string value2 = source.ReadString();
 				// A null check leaves any value already on a merged-into instance untouched.
 				// Scalar fields, by contrast, are always overwritten when present.
@@ -235,7 +233,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 				continue;
 			}
 			case 3: {
-				if ((object)obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto obj4 = (FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)); ProtoBuf.ProtoReader.NoteObject((object)obj4, source); obj = obj4; }
+				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto created = (FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				string value3 = source.ReadString();
 				if (value3 != null) {
 					obj.AccountId = value3;
@@ -243,7 +241,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 				continue;
 			}
 			case 4: {
-				if ((object)obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto obj5 = (FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)); ProtoBuf.ProtoReader.NoteObject((object)obj5, source); obj = obj5; }
+				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto created = (FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				// Any PurchaseDate that is present becomes a non-null value, including
 				// DateTime.MinValue.
 				DateTime? value4 = new DateTime?(ProtoBuf.BclHelpers.ReadDateTime(source));
@@ -251,19 +249,19 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 				continue;
 			}
 			case 5: {
-				if ((object)obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto obj6 = (FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)); ProtoBuf.ProtoReader.NoteObject((object)obj6, source); obj = obj6; }
+				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto created = (FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				bool value5 = source.ReadBoolean();
 				obj.IsRefunded = value5;
 				continue;
 			}
 			case 6: {
-				if ((object)obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto obj7 = (FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)); ProtoBuf.ProtoReader.NoteObject((object)obj7, source); obj = obj7; }
+				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto created = (FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				DateTime value6 = ProtoBuf.BclHelpers.ReadDateTime(source);
 				obj.ProcessedAt = value6;
 				continue;
 			}
 			case 7: {
-				if ((object)obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto obj8 = (FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)); ProtoBuf.ProtoReader.NoteObject((object)obj8, source); obj = obj8; }
+				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto created = (FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				string value7 = source.ReadString();
 				if (value7 != null) {
 					obj.Id = value7;
@@ -271,13 +269,13 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 				continue;
 			}
 			default: {
-				if ((object)obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto obj9 = (FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)); ProtoBuf.ProtoReader.NoteObject((object)obj9, source); obj = obj9; }
+				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto created = (FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				source.SkipField();
 				continue;
 			}
 			}
 		}
-		if ((object)obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto obj10 = (FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)); ProtoBuf.ProtoReader.NoteObject((object)obj10, source); obj = obj10; }
+		if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto created = (FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 		return obj;
 	}
 	/// <summary>
@@ -285,24 +283,24 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 	/// is omitted when null.
 	/// </summary>
 	private static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto> obj, ProtoBuf.ProtoWriter dest) {
-		if (((object)obj).GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto>)) {
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto>), ((object)obj).GetType());
+		if (obj.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto>)) {
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto>), obj.GetType());
 		}
 		FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto value = obj.Body;
 		if (value == null) {
 		} else {
 			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
-			SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem((object)value, dest);
+			SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(value, dest);
 			Write(value, dest);
 			ProtoBuf.ProtoWriter.EndSubItem(token, dest);
 		}
 	}
 	private static Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto> Read(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto> obj, ProtoBuf.ProtoReader source) {
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0) {
-			switch (num) {
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0) {
+			switch (field) {
 			case 1: {
-				if ((object)obj == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto> obj2 = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto>)); ProtoBuf.ProtoReader.NoteObject((object)obj2, source); obj = obj2; }
+				if (obj == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto>)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto value = obj.Body; SubItemToken token2 = ProtoBuf.ProtoReader.StartSubItem(source); FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto value2 = Read(value, source); ProtoBuf.ProtoReader.EndSubItem(token2, source); FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto value3 = value2;
 				if (value3 != null) {
 					obj.Body = value3;
@@ -310,13 +308,13 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 				continue;
 			}
 			default: {
-				if ((object)obj == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto> obj3 = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto>)); ProtoBuf.ProtoReader.NoteObject((object)obj3, source); obj = obj3; }
+				if (obj == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto>)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				source.SkipField();
 				continue;
 			}
 			}
 		}
-		if ((object)obj == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto> obj4 = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto>)); ProtoBuf.ProtoReader.NoteObject((object)obj4, source); obj = obj4; }
+		if (obj == null) { Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto> created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Receipts.SteamDlcReceiptDto>)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 		return obj;
 	}
 	/// <summary>
@@ -325,32 +323,27 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 	/// takes 1. PurchaseDate and Id are conditional on being non-null.
 	/// </summary>
 	private static void Write(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto obj, ProtoBuf.ProtoWriter dest) {
-		if (((object)obj).GetType() != typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)) {
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto), ((object)obj).GetType());
+		if (obj.GetType() != typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)) {
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto), obj.GetType());
 		}
-		UInt64 itemId = obj.ItemId;
 		ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, dest);
-		ProtoBuf.ProtoWriter.WriteUInt64(itemId, dest);
-		UInt64 orderId = obj.OrderId;
+		ProtoBuf.ProtoWriter.WriteUInt64(obj.ItemId, dest);
 		ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Variant, dest);
-		ProtoBuf.ProtoWriter.WriteUInt64(orderId, dest);
+		ProtoBuf.ProtoWriter.WriteUInt64(obj.OrderId, dest);
 		// Here SteamId is a UInt64 in field 3, whereas in the DLC receipt it is a string in field
 		// 2. The two layouts are not interchangeable.
-		UInt64 steamId = obj.SteamId;
 		ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Variant, dest);
-		ProtoBuf.ProtoWriter.WriteUInt64(steamId, dest);
+		ProtoBuf.ProtoWriter.WriteUInt64(obj.SteamId, dest);
 		DateTime? purchaseDate = obj.PurchaseDate;
 		if (purchaseDate != null) {
 			DateTime value = purchaseDate.GetValueOrDefault();
 			ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.String, dest);
 			ProtoBuf.BclHelpers.WriteDateTime(value, dest);
 		}
-		UInt64 transactionId = obj.TransactionId;
 		ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.Variant, dest);
-		ProtoBuf.ProtoWriter.WriteUInt64(transactionId, dest);
-		bool isRefunded = obj.IsRefunded;
+		ProtoBuf.ProtoWriter.WriteUInt64(obj.TransactionId, dest);
 		ProtoBuf.ProtoWriter.WriteFieldHeader(6, ProtoBuf.WireType.Variant, dest);
-		ProtoBuf.ProtoWriter.WriteBoolean(isRefunded, dest);
+		ProtoBuf.ProtoWriter.WriteBoolean(obj.IsRefunded, dest);
 		DateTime processedAt = obj.ProcessedAt;
 		ProtoBuf.ProtoWriter.WriteFieldHeader(7, ProtoBuf.WireType.String, dest);
 		ProtoBuf.BclHelpers.WriteDateTime(processedAt, dest);
@@ -366,53 +359,53 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 	/// TransactionId, 6 IsRefunded, 7 ProcessedAt and 8 Id. A repeated field keeps the last value.
 	/// </summary>
 	private static FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto Read(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto obj, ProtoBuf.ProtoReader source) {
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0) {
-			switch (num) {
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0) {
+			switch (field) {
 			case 1: {
-				if ((object)obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto obj2 = (FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)); ProtoBuf.ProtoReader.NoteObject((object)obj2, source); obj = obj2; }
+				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto created = (FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				UInt64 value = source.ReadUInt64();
 				obj.ItemId = value;
 				continue;
 			}
 			case 2: {
-				if ((object)obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto obj3 = (FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)); ProtoBuf.ProtoReader.NoteObject((object)obj3, source); obj = obj3; }
+				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto created = (FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				UInt64 value2 = source.ReadUInt64();
 				obj.OrderId = value2;
 				continue;
 			}
 			case 3: {
-				if ((object)obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto obj4 = (FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)); ProtoBuf.ProtoReader.NoteObject((object)obj4, source); obj = obj4; }
+				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto created = (FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				UInt64 value3 = source.ReadUInt64();
 				obj.SteamId = value3;
 				continue;
 			}
 			case 4: {
-				if ((object)obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto obj5 = (FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)); ProtoBuf.ProtoReader.NoteObject((object)obj5, source); obj = obj5; }
+				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto created = (FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				DateTime? value4 = new DateTime?(ProtoBuf.BclHelpers.ReadDateTime(source));
 				obj.PurchaseDate = value4;
 				continue;
 			}
 			case 5: {
-				if ((object)obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto obj6 = (FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)); ProtoBuf.ProtoReader.NoteObject((object)obj6, source); obj = obj6; }
+				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto created = (FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				UInt64 value5 = source.ReadUInt64();
 				obj.TransactionId = value5;
 				continue;
 			}
 			case 6: {
-				if ((object)obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto obj7 = (FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)); ProtoBuf.ProtoReader.NoteObject((object)obj7, source); obj = obj7; }
+				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto created = (FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				bool value6 = source.ReadBoolean();
 				obj.IsRefunded = value6;
 				continue;
 			}
 			case 7: {
-				if ((object)obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto obj8 = (FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)); ProtoBuf.ProtoReader.NoteObject((object)obj8, source); obj = obj8; }
+				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto created = (FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				DateTime value7 = ProtoBuf.BclHelpers.ReadDateTime(source);
 				obj.ProcessedAt = value7;
 				continue;
 			}
 			case 8: {
-				if ((object)obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto obj9 = (FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)); ProtoBuf.ProtoReader.NoteObject((object)obj9, source); obj = obj9; }
+				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto created = (FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				string value8 = source.ReadString();
 				if (value8 != null) {
 					obj.Id = value8;
@@ -420,13 +413,13 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 				continue;
 			}
 			default: {
-				if ((object)obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto obj10 = (FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)); ProtoBuf.ProtoReader.NoteObject((object)obj10, source); obj = obj10; }
+				if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto created = (FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 				source.SkipField();
 				continue;
 			}
 			}
 		}
-		if ((object)obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto obj11 = (FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)); ProtoBuf.ProtoReader.NoteObject((object)obj11, source); obj = obj11; }
+		if (obj == null) { FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto created = (FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Receipts.SteamReceiptDto)); ProtoBuf.ProtoReader.NoteObject(created, source); obj = created; }
 		return obj;
 	}
 }

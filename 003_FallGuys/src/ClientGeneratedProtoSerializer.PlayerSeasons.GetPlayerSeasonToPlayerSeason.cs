@@ -10,17 +10,17 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static global::FallGuys.Player.Protocol.Client.Settings.SettingsDto Read(global::FallGuys.Player.Protocol.Client.Settings.SettingsDto instance, global::ProtoBuf.ProtoReader source)
 	{
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			if (num == 1)
+			if (field == 1)
 			{
 				if (instance == null)
 				{
 					// No constructor runs here, so properties start at their CLR defaults (null,
 					// 0). NoteObject registers the instance with the reader as soon as it exists.
 					instance = (global::FallGuys.Player.Protocol.Client.Settings.SettingsDto)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Player.Protocol.Client.Settings.SettingsDto));
-					ProtoReader.NoteObject((object)instance, source);
+					ProtoReader.NoteObject(instance, source);
 				}
 				// Values may be null on an instance made by GetUninitializedObject, because no
 				// constructor or field initializer runs there. Otherwise the existing dictionary
@@ -39,10 +39,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					string key = "";
 					string value = "";
 					SubItemToken token = ProtoReader.StartSubItem(source);
-					int num2;
-					while ((num2 = source.ReadFieldHeader()) > 0)
+					int fieldNumber;
+					while ((fieldNumber = source.ReadFieldHeader()) > 0)
 					{
-						switch (num2)
+						switch (fieldNumber)
 						{
 						default:
 							source.SkipField();
@@ -73,7 +73,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				if (instance == null)
 				{
 					instance = (global::FallGuys.Player.Protocol.Client.Settings.SettingsDto)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Player.Protocol.Client.Settings.SettingsDto));
-					ProtoReader.NoteObject((object)instance, source);
+					ProtoReader.NoteObject(instance, source);
 				}
 				source.SkipField();
 			}
@@ -82,7 +82,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		if (instance == null)
 		{
 			instance = (global::FallGuys.Player.Protocol.Client.Settings.SettingsDto)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Player.Protocol.Client.Settings.SettingsDto));
-			ProtoReader.NoteObject((object)instance, source);
+			ProtoReader.NoteObject(instance, source);
 		}
 		return instance;
 	}
@@ -95,15 +95,15 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	{
 		// Only the exact envelope type is accepted. A subclass would lose its extra members on the
 		// wire, so it throws instead.
-		if (((object)multimessage).GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Settings.SettingsDto>))
+		if (multimessage.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Settings.SettingsDto>))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Settings.SettingsDto>), ((object)multimessage).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Settings.SettingsDto>), multimessage.GetType());
 		}
 		global::FallGuys.Player.Protocol.Client.Settings.SettingsDto body = multimessage.Body;
 		if (body != null)
 		{
 			ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-			SubItemToken token = ProtoWriter.StartSubItem((object)body, dest);
+			SubItemToken token = ProtoWriter.StartSubItem(body, dest);
 			Write(body, dest);
 			ProtoWriter.EndSubItem(token, dest);
 		}
@@ -115,15 +115,15 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Settings.SettingsDto> Read(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Settings.SettingsDto> multimessage, global::ProtoBuf.ProtoReader source)
 	{
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			if (num == 1)
+			if (field == 1)
 			{
 				if (multimessage == null)
 				{
 					multimessage = (global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Settings.SettingsDto>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Settings.SettingsDto>));
-					ProtoReader.NoteObject((object)multimessage, source);
+					ProtoReader.NoteObject(multimessage, source);
 				}
 				global::FallGuys.Player.Protocol.Client.Settings.SettingsDto body = multimessage.Body;
 				// The body's length prefix bounds the nested read; EndSubItem checks that exactly
@@ -144,7 +144,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				if (multimessage == null)
 				{
 					multimessage = (global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Settings.SettingsDto>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Settings.SettingsDto>));
-					ProtoReader.NoteObject((object)multimessage, source);
+					ProtoReader.NoteObject(multimessage, source);
 				}
 				source.SkipField();
 			}
@@ -153,7 +153,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		if (multimessage == null)
 		{
 			multimessage = (global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Settings.SettingsDto>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Settings.SettingsDto>));
-			ProtoReader.NoteObject((object)multimessage, source);
+			ProtoReader.NoteObject(multimessage, source);
 		}
 		return multimessage;
 	}
@@ -164,9 +164,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static void Write(global::FallGuys.Player.Protocol.Client.Seasons.GetPlayerSeasonQuery multimessage, global::ProtoBuf.ProtoWriter dest)
 	{
-		if (((object)multimessage).GetType() != typeof(global::FallGuys.Player.Protocol.Client.Seasons.GetPlayerSeasonQuery))
+		if (multimessage.GetType() != typeof(global::FallGuys.Player.Protocol.Client.Seasons.GetPlayerSeasonQuery))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Player.Protocol.Client.Seasons.GetPlayerSeasonQuery), ((object)multimessage).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Player.Protocol.Client.Seasons.GetPlayerSeasonQuery), multimessage.GetType());
 		}
 	}
 
@@ -181,29 +181,29 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			if (instance == null)
 			{
 				instance = (global::FallGuys.Player.Protocol.Client.Seasons.GetPlayerSeasonQuery)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Player.Protocol.Client.Seasons.GetPlayerSeasonQuery));
-				ProtoReader.NoteObject((object)instance, source);
+				ProtoReader.NoteObject(instance, source);
 			}
 			source.SkipField();
 		}
 		if (instance == null)
 		{
 			instance = (global::FallGuys.Player.Protocol.Client.Seasons.GetPlayerSeasonQuery)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Player.Protocol.Client.Seasons.GetPlayerSeasonQuery));
-			ProtoReader.NoteObject((object)instance, source);
+			ProtoReader.NoteObject(instance, source);
 		}
 		return instance;
 	}
 
 	private static void Write(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetPlayerSeasonQuery> multimessage, global::ProtoBuf.ProtoWriter dest)
 	{
-		if (((object)multimessage).GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetPlayerSeasonQuery>))
+		if (multimessage.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetPlayerSeasonQuery>))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetPlayerSeasonQuery>), ((object)multimessage).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetPlayerSeasonQuery>), multimessage.GetType());
 		}
 		global::FallGuys.Player.Protocol.Client.Seasons.GetPlayerSeasonQuery body = multimessage.Body;
 		if (body != null)
 		{
 			ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-			SubItemToken token = ProtoWriter.StartSubItem((object)body, dest);
+			SubItemToken token = ProtoWriter.StartSubItem(body, dest);
 			Write(body, dest);
 			ProtoWriter.EndSubItem(token, dest);
 		}
@@ -211,15 +211,15 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetPlayerSeasonQuery> Read(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetPlayerSeasonQuery> multimessage, global::ProtoBuf.ProtoReader source)
 	{
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			if (num == 1)
+			if (field == 1)
 			{
 				if (multimessage == null)
 				{
 					multimessage = (global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetPlayerSeasonQuery>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetPlayerSeasonQuery>));
-					ProtoReader.NoteObject((object)multimessage, source);
+					ProtoReader.NoteObject(multimessage, source);
 				}
 				global::FallGuys.Player.Protocol.Client.Seasons.GetPlayerSeasonQuery body = multimessage.Body;
 				SubItemToken token = ProtoReader.StartSubItem(source);
@@ -236,7 +236,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				if (multimessage == null)
 				{
 					multimessage = (global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetPlayerSeasonQuery>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetPlayerSeasonQuery>));
-					ProtoReader.NoteObject((object)multimessage, source);
+					ProtoReader.NoteObject(multimessage, source);
 				}
 				source.SkipField();
 			}
@@ -244,16 +244,16 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		if (multimessage == null)
 		{
 			multimessage = (global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetPlayerSeasonQuery>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetPlayerSeasonQuery>));
-			ProtoReader.NoteObject((object)multimessage, source);
+			ProtoReader.NoteObject(multimessage, source);
 		}
 		return multimessage;
 	}
 
 	private static void Write(global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery multimessage, global::ProtoBuf.ProtoWriter dest)
 	{
-		if (((object)multimessage).GetType() != typeof(global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery))
+		if (multimessage.GetType() != typeof(global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery), ((object)multimessage).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery), multimessage.GetType());
 		}
 		// A null SeasonId is omitted entirely. An empty string is still written as field 1 with
 		// length 0.
@@ -277,13 +277,13 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				if (multimessage == null)
 				{
 					multimessage = (global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery));
-					ProtoReader.NoteObject((object)multimessage, source);
+					ProtoReader.NoteObject(multimessage, source);
 				}
-				string text = source.ReadString();
+				string seasonId = source.ReadString();
 				// If this check fails, a SeasonId already on the instance is left unchanged.
-				if (text != null)
+				if (seasonId != null)
 				{
-					multimessage.SeasonId = text;
+					multimessage.SeasonId = seasonId;
 				}
 			}
 			else
@@ -291,7 +291,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				if (multimessage == null)
 				{
 					multimessage = (global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery));
-					ProtoReader.NoteObject((object)multimessage, source);
+					ProtoReader.NoteObject(multimessage, source);
 				}
 				source.SkipField();
 			}
@@ -299,22 +299,22 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		if (multimessage == null)
 		{
 			multimessage = (global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery));
-			ProtoReader.NoteObject((object)multimessage, source);
+			ProtoReader.NoteObject(multimessage, source);
 		}
 		return multimessage;
 	}
 
 	private static void Write(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery> multimessage, global::ProtoBuf.ProtoWriter dest)
 	{
-		if (((object)multimessage).GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery>))
+		if (multimessage.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery>))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery>), ((object)multimessage).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery>), multimessage.GetType());
 		}
 		global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery body = multimessage.Body;
 		if (body != null)
 		{
 			ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-			SubItemToken token = ProtoWriter.StartSubItem((object)body, dest);
+			SubItemToken token = ProtoWriter.StartSubItem(body, dest);
 			Write(body, dest);
 			ProtoWriter.EndSubItem(token, dest);
 		}
@@ -322,15 +322,15 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery> Read(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery> multimessage, global::ProtoBuf.ProtoReader source)
 	{
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			if (num == 1)
+			if (field == 1)
 			{
 				if (multimessage == null)
 				{
 					multimessage = (global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery>));
-					ProtoReader.NoteObject((object)multimessage, source);
+					ProtoReader.NoteObject(multimessage, source);
 				}
 				global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery body = multimessage.Body;
 				SubItemToken token = ProtoReader.StartSubItem(source);
@@ -347,7 +347,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				if (multimessage == null)
 				{
 					multimessage = (global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery>));
-					ProtoReader.NoteObject((object)multimessage, source);
+					ProtoReader.NoteObject(multimessage, source);
 				}
 				source.SkipField();
 			}
@@ -355,7 +355,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		if (multimessage == null)
 		{
 			multimessage = (global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.GetSeasonProgressQuery>));
-			ProtoReader.NoteObject((object)multimessage, source);
+			ProtoReader.NoteObject(multimessage, source);
 		}
 		return multimessage;
 	}
@@ -366,9 +366,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static void Write(global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto multimessage, global::ProtoBuf.ProtoWriter dest)
 	{
-		if (((object)multimessage).GetType() != typeof(global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto))
+		if (multimessage.GetType() != typeof(global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto), ((object)multimessage).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto), multimessage.GetType());
 		}
 		string rewardContentId = multimessage.RewardContentId;
 		if (rewardContentId != null)
@@ -390,17 +390,17 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto Read(global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto multimessage, global::ProtoBuf.ProtoReader source)
 	{
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			if (num != 1)
+			if (field != 1)
 			{
-				if (num != 2)
+				if (field != 2)
 				{
 					if (multimessage == null)
 					{
 						multimessage = (global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto));
-						ProtoReader.NoteObject((object)multimessage, source);
+						ProtoReader.NoteObject(multimessage, source);
 					}
 					source.SkipField();
 				}
@@ -409,12 +409,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					if (multimessage == null)
 					{
 						multimessage = (global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto));
-						ProtoReader.NoteObject((object)multimessage, source);
+						ProtoReader.NoteObject(multimessage, source);
 					}
-					string text = source.ReadString();
-					if (text != null)
+					string seasonPassContentId = source.ReadString();
+					if (seasonPassContentId != null)
 					{
-						multimessage.SeasonPassContentId = text;
+						multimessage.SeasonPassContentId = seasonPassContentId;
 					}
 				}
 			}
@@ -423,19 +423,19 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				if (multimessage == null)
 				{
 					multimessage = (global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto));
-					ProtoReader.NoteObject((object)multimessage, source);
+					ProtoReader.NoteObject(multimessage, source);
 				}
-				string text = source.ReadString();
-				if (text != null)
+				string rewardContentId = source.ReadString();
+				if (rewardContentId != null)
 				{
-					multimessage.RewardContentId = text;
+					multimessage.RewardContentId = rewardContentId;
 				}
 			}
 		}
 		if (multimessage == null)
 		{
 			multimessage = (global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto));
-			ProtoReader.NoteObject((object)multimessage, source);
+			ProtoReader.NoteObject(multimessage, source);
 		}
 		return multimessage;
 	}
@@ -446,15 +446,15 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static void Write(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto> multimessage, global::ProtoBuf.ProtoWriter dest)
 	{
-		if (((object)multimessage).GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto>))
+		if (multimessage.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto>))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto>), ((object)multimessage).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto>), multimessage.GetType());
 		}
 		global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto body = multimessage.Body;
 		if (body != null)
 		{
 			ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-			SubItemToken token = ProtoWriter.StartSubItem((object)body, dest);
+			SubItemToken token = ProtoWriter.StartSubItem(body, dest);
 			Write(body, dest);
 			ProtoWriter.EndSubItem(token, dest);
 		}
@@ -462,15 +462,15 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto> Read(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto> multimessage, global::ProtoBuf.ProtoReader source)
 	{
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			if (num == 1)
+			if (field == 1)
 			{
 				if (multimessage == null)
 				{
 					multimessage = (global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto>));
-					ProtoReader.NoteObject((object)multimessage, source);
+					ProtoReader.NoteObject(multimessage, source);
 				}
 				global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto body = multimessage.Body;
 				SubItemToken token = ProtoReader.StartSubItem(source);
@@ -487,7 +487,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				if (multimessage == null)
 				{
 					multimessage = (global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto>));
-					ProtoReader.NoteObject((object)multimessage, source);
+					ProtoReader.NoteObject(multimessage, source);
 				}
 				source.SkipField();
 			}
@@ -495,7 +495,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		if (multimessage == null)
 		{
 			multimessage = (global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Seasons.LockedRewardDto>));
-			ProtoReader.NoteObject((object)multimessage, source);
+			ProtoReader.NoteObject(multimessage, source);
 		}
 		return multimessage;
 	}
@@ -506,23 +506,22 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static void Write(global::FallGuys.Player.Protocol.Client.Seasons.PlayerSeasonDto multimessage, global::ProtoBuf.ProtoWriter dest)
 	{
-		if (((object)multimessage).GetType() != typeof(global::FallGuys.Player.Protocol.Client.Seasons.PlayerSeasonDto))
+		if (multimessage.GetType() != typeof(global::FallGuys.Player.Protocol.Client.Seasons.PlayerSeasonDto))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Player.Protocol.Client.Seasons.PlayerSeasonDto), ((object)multimessage).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Player.Protocol.Client.Seasons.PlayerSeasonDto), multimessage.GetType());
 		}
 		global::FallGuys.Player.Protocol.Client.Seasons.SeasonHistoryDto currentSeason = multimessage.CurrentSeason;
 		if (currentSeason != null)
 		{
 			ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-			SubItemToken token = ProtoWriter.StartSubItem((object)currentSeason, dest);
+			SubItemToken token = ProtoWriter.StartSubItem(currentSeason, dest);
 			Write(currentSeason, dest);
 			ProtoWriter.EndSubItem(token, dest);
 		}
 		// AccumulatedFame is written even when it is 0, unlike the null-checked reference fields.
 		// A reader therefore always sees field 2, at the cost of a couple of bytes.
-		int accumulatedFame = multimessage.AccumulatedFame;
 		ProtoWriter.WriteFieldHeader(2, WireType.Variant, dest);
-		ProtoWriter.WriteInt32(accumulatedFame, dest);
+		ProtoWriter.WriteInt32(multimessage.AccumulatedFame, dest);
 		List<global::FallGuys.Player.Protocol.Client.Seasons.SeasonHistoryDto> previousSeasons = multimessage.PreviousSeasons;
 		// A null list writes nothing. An empty list also writes nothing, so after a round trip
 		// PreviousSeasons comes back null, not empty, unless the target already had a list.
@@ -536,7 +535,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		foreach (global::FallGuys.Player.Protocol.Client.Seasons.SeasonHistoryDto item in list)
 		{
 			ProtoWriter.WriteFieldHeader(3, WireType.String, dest);
-			SubItemToken token = ProtoWriter.StartSubItem((object)item, dest);
+			SubItemToken token = ProtoWriter.StartSubItem(item, dest);
 			Write(item, dest);
 			ProtoWriter.EndSubItem(token, dest);
 		}
@@ -548,15 +547,15 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static global::FallGuys.Player.Protocol.Client.Seasons.PlayerSeasonDto Read(global::FallGuys.Player.Protocol.Client.Seasons.PlayerSeasonDto multimessage, global::ProtoBuf.ProtoReader source)
 	{
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			if (num == 1)
+			if (field == 1)
 			{
 				if (multimessage == null)
 				{
 					multimessage = (global::FallGuys.Player.Protocol.Client.Seasons.PlayerSeasonDto)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Player.Protocol.Client.Seasons.PlayerSeasonDto));
-					ProtoReader.NoteObject((object)multimessage, source);
+					ProtoReader.NoteObject(multimessage, source);
 				}
 				global::FallGuys.Player.Protocol.Client.Seasons.SeasonHistoryDto currentSeason = multimessage.CurrentSeason;
 				SubItemToken token = ProtoReader.StartSubItem(source);
@@ -571,23 +570,23 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				}
 				continue;
 			}
-			if (num == 2)
+			if (field == 2)
 			{
 				if (multimessage == null)
 				{
 					multimessage = (global::FallGuys.Player.Protocol.Client.Seasons.PlayerSeasonDto)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Player.Protocol.Client.Seasons.PlayerSeasonDto));
-					ProtoReader.NoteObject((object)multimessage, source);
+					ProtoReader.NoteObject(multimessage, source);
 				}
 				// The last field-2 value on the wire wins.
 				multimessage.AccumulatedFame = source.ReadInt32();
 				continue;
 			}
-			if (num == 3)
+			if (field == 3)
 			{
 				if (multimessage == null)
 				{
 					multimessage = (global::FallGuys.Player.Protocol.Client.Seasons.PlayerSeasonDto)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Player.Protocol.Client.Seasons.PlayerSeasonDto));
-					ProtoReader.NoteObject((object)multimessage, source);
+					ProtoReader.NoteObject(multimessage, source);
 				}
 				// Existing PreviousSeasons are kept and appended to, so reading into a populated
 				// instance merges rather than replaces. For example, 2 stored seasons plus 3 on
@@ -627,14 +626,14 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			if (multimessage == null)
 			{
 				multimessage = (global::FallGuys.Player.Protocol.Client.Seasons.PlayerSeasonDto)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Player.Protocol.Client.Seasons.PlayerSeasonDto));
-				ProtoReader.NoteObject((object)multimessage, source);
+				ProtoReader.NoteObject(multimessage, source);
 			}
 			source.SkipField();
 		}
 		if (multimessage == null)
 		{
 			multimessage = (global::FallGuys.Player.Protocol.Client.Seasons.PlayerSeasonDto)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Player.Protocol.Client.Seasons.PlayerSeasonDto));
-			ProtoReader.NoteObject((object)multimessage, source);
+			ProtoReader.NoteObject(multimessage, source);
 		}
 		return multimessage;
 	}

@@ -20,7 +20,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             switch (fieldNumber)
             {
                 case 1:
-                    if ((object)obj == null)
+                    if (obj == null)
                     {
                         // GetUninitializedObject skips constructors and field initializers, so
                         // every member starts at its CLR default rather than any default set in
@@ -37,7 +37,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     }
                     break;
                 case 2:
-                    if ((object)obj == null)
+                    if (obj == null)
                     {
                         var backingObj = (FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyConversionDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyConversionDto));
                         ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -49,7 +49,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     }
                     break;
                 case 3:
-                    if ((object)obj == null)
+                    if (obj == null)
                     {
                         var backingObj = (FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyConversionDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyConversionDto));
                         ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -61,7 +61,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     }
                     break;
                 case 4:
-                    if ((object)obj == null)
+                    if (obj == null)
                     {
                         var backingObj = (FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyConversionDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyConversionDto));
                         ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -73,7 +73,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     }
                     break;
                 case 5:
-                    if ((object)obj == null)
+                    if (obj == null)
                     {
                         var backingObj = (FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyConversionDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyConversionDto));
                         ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -89,7 +89,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 default:
                     // An unknown field still forces the instance into existence, so a message made
                     // only of unrecognised fields returns an object rather than null.
-                    if ((object)obj == null)
+                    if (obj == null)
                     {
                         var backingObj = (FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyConversionDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyConversionDto));
                         ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -103,7 +103,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         }
         // An empty message (zero fields) still returns a default instance, so callers never get
         // null from this method.
-        if ((object)obj == null)
+        if (obj == null)
         {
             var backingObj = (FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyConversionDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyConversionDto));
             ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -121,7 +121,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         #region Subtype Checks
         // Only the exact envelope type is accepted; a derived type throws instead of being written
         // with its extra members lost.
-        if((object)obj.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyConversionDto>))
+        if(obj.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyConversionDto>))
         {
             ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyConversionDto>), obj.GetType());
         }
@@ -152,7 +152,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             switch (fieldNumber)
             {
                 case 1:
-                    if ((object)obj == null)
+                    if (obj == null)
                     {
                         var backingObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyConversionDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyConversionDto>));
                         ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -163,15 +163,15 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         // one body instead of replacing it.
                         var value = obj.Body;
                         var token = ProtoBuf.ProtoReader.StartSubItem(reader);
-                        var obj0 = Read(value, reader);
+                        var body = Read(value, reader);
                         ProtoBuf.ProtoReader.EndSubItem(token, reader);
                         // The nested Read never returns null, but this guard keeps a prior Body if
                         // it ever did.
-                        if (obj0 != null) obj.Body = obj0;
+                        if (body != null) obj.Body = body;
                     }
                     break;
                 default:
-                    if ((object)obj == null)
+                    if (obj == null)
                     {
                         var backingObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyConversionDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyConversionDto>));
                         ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -181,7 +181,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     break;
             }
         }
-        if ((object)obj == null)
+        if (obj == null)
         {
             var backingObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyConversionDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyConversionDto>));
             ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -194,7 +194,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     private static void Write(FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto obj, ProtoBuf.ProtoWriter writer)
     {
         #region Subtype Checks
-        if((object)obj.GetType() != typeof(FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto))
+        if(obj.GetType() != typeof(FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto))
         {
             ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto), obj.GetType());
         }
@@ -229,7 +229,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             switch (fieldNumber)
             {
                 case 1:
-                    if ((object)obj == null)
+                    if (obj == null)
                     {
                         var backingObj = (FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto));
                         ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -244,7 +244,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     }
                     break;
                 case 2:
-                    if ((object)obj == null)
+                    if (obj == null)
                     {
                         var backingObj = (FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto));
                         ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -256,7 +256,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     }
                     break;
                 case 3:
-                    if ((object)obj == null)
+                    if (obj == null)
                     {
                         var backingObj = (FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto));
                         ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -268,7 +268,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     }
                     break;
                 default:
-                    if ((object)obj == null)
+                    if (obj == null)
                     {
                         var backingObj = (FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto));
                         ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -278,7 +278,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     break;
             }
         }
-        if ((object)obj == null)
+        if (obj == null)
         {
             var backingObj = (FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto));
             ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -290,7 +290,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     private static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto> obj, ProtoBuf.ProtoWriter writer)
     {
         #region Subtype Checks
-        if((object)obj.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto>))
+        if(obj.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto>))
         {
             ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto>), obj.GetType());
         }
@@ -313,7 +313,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             switch (fieldNumber)
             {
                 case 1:
-                    if ((object)obj == null)
+                    if (obj == null)
                     {
                         var backingObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto>));
                         ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -322,13 +322,13 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     {
                         var value = obj.Body;
                         var token = ProtoBuf.ProtoReader.StartSubItem(reader);
-                        var obj0 = Read(value, reader);
+                        var body = Read(value, reader);
                         ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                        if (obj0 != null) obj.Body = obj0;
+                        if (body != null) obj.Body = body;
                     }
                     break;
                 default:
-                    if ((object)obj == null)
+                    if (obj == null)
                     {
                         var backingObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto>));
                         ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -338,7 +338,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     break;
             }
         }
-        if ((object)obj == null)
+        if (obj == null)
         {
             var backingObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.SymphonyRewards.SymphonyRewardDto>));
             ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -351,7 +351,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     private static void Write(FallGuys.Player.Protocol.Client.Stats.GetPlayersStatsQuery obj, ProtoBuf.ProtoWriter writer)
     {
         #region Subtype Checks
-        if((object)obj.GetType() != typeof(FallGuys.Player.Protocol.Client.Stats.GetPlayersStatsQuery))
+        if(obj.GetType() != typeof(FallGuys.Player.Protocol.Client.Stats.GetPlayersStatsQuery))
         {
             ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Stats.GetPlayersStatsQuery), obj.GetType());
         }
@@ -370,7 +370,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             switch (fieldNumber)
             {
                 default:
-                    if ((object)obj == null)
+                    if (obj == null)
                     {
                         var backingObj = (FallGuys.Player.Protocol.Client.Stats.GetPlayersStatsQuery)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Stats.GetPlayersStatsQuery));
                         ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -380,7 +380,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     break;
             }
         }
-        if ((object)obj == null)
+        if (obj == null)
         {
             var backingObj = (FallGuys.Player.Protocol.Client.Stats.GetPlayersStatsQuery)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Stats.GetPlayersStatsQuery));
             ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -392,7 +392,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     private static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Stats.GetPlayersStatsQuery> obj, ProtoBuf.ProtoWriter writer)
     {
         #region Subtype Checks
-        if((object)obj.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Stats.GetPlayersStatsQuery>))
+        if(obj.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Stats.GetPlayersStatsQuery>))
         {
             ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Stats.GetPlayersStatsQuery>), obj.GetType());
         }
@@ -415,7 +415,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             switch (fieldNumber)
             {
                 case 1:
-                    if ((object)obj == null)
+                    if (obj == null)
                     {
                         var backingObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Stats.GetPlayersStatsQuery>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Stats.GetPlayersStatsQuery>));
                         ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -424,13 +424,13 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     {
                         var value = obj.Body;
                         var token = ProtoBuf.ProtoReader.StartSubItem(reader);
-                        var obj0 = Read(value, reader);
+                        var body = Read(value, reader);
                         ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                        if (obj0 != null) obj.Body = obj0;
+                        if (body != null) obj.Body = body;
                     }
                     break;
                 default:
-                    if ((object)obj == null)
+                    if (obj == null)
                     {
                         var backingObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Stats.GetPlayersStatsQuery>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Stats.GetPlayersStatsQuery>));
                         ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -440,7 +440,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     break;
             }
         }
-        if ((object)obj == null)
+        if (obj == null)
         {
             var backingObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Stats.GetPlayersStatsQuery>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Stats.GetPlayersStatsQuery>));
             ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -453,7 +453,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     private static void Write(FallGuys.Player.Protocol.Client.Stats.PlayerStatDto obj, ProtoBuf.ProtoWriter writer)
     {
         #region Subtype Checks
-        if((object)obj.GetType() != typeof(FallGuys.Player.Protocol.Client.Stats.PlayerStatDto))
+        if(obj.GetType() != typeof(FallGuys.Player.Protocol.Client.Stats.PlayerStatDto))
         {
             ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Stats.PlayerStatDto), obj.GetType());
         }
@@ -497,7 +497,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             switch (fieldNumber)
             {
                 case 1:
-                    if ((object)obj == null)
+                    if (obj == null)
                     {
                         var backingObj = (FallGuys.Player.Protocol.Client.Stats.PlayerStatDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Stats.PlayerStatDto));
                         ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -510,7 +510,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     }
                     break;
                 case 2:
-                    if ((object)obj == null)
+                    if (obj == null)
                     {
                         var backingObj = (FallGuys.Player.Protocol.Client.Stats.PlayerStatDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Stats.PlayerStatDto));
                         ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -524,7 +524,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     }
                     break;
                 case 3:
-                    if ((object)obj == null)
+                    if (obj == null)
                     {
                         var backingObj = (FallGuys.Player.Protocol.Client.Stats.PlayerStatDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Stats.PlayerStatDto));
                         ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -538,7 +538,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     }
                     break;
                 default:
-                    if ((object)obj == null)
+                    if (obj == null)
                     {
                         var backingObj = (FallGuys.Player.Protocol.Client.Stats.PlayerStatDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Stats.PlayerStatDto));
                         ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -548,7 +548,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     break;
             }
         }
-        if ((object)obj == null)
+        if (obj == null)
         {
             var backingObj = (FallGuys.Player.Protocol.Client.Stats.PlayerStatDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Stats.PlayerStatDto));
             ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -560,7 +560,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     private static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Stats.PlayerStatDto> obj, ProtoBuf.ProtoWriter writer)
     {
         #region Subtype Checks
-        if((object)obj.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Stats.PlayerStatDto>))
+        if(obj.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Stats.PlayerStatDto>))
         {
             ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Stats.PlayerStatDto>), obj.GetType());
         }
@@ -583,7 +583,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             switch (fieldNumber)
             {
                 case 1:
-                    if ((object)obj == null)
+                    if (obj == null)
                     {
                         var backingObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Stats.PlayerStatDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Stats.PlayerStatDto>));
                         ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -592,13 +592,13 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     {
                         var value = obj.Body;
                         var token = ProtoBuf.ProtoReader.StartSubItem(reader);
-                        var obj0 = Read(value, reader);
+                        var body = Read(value, reader);
                         ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                        if (obj0 != null) obj.Body = obj0;
+                        if (body != null) obj.Body = body;
                     }
                     break;
                 default:
-                    if ((object)obj == null)
+                    if (obj == null)
                     {
                         var backingObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Stats.PlayerStatDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Stats.PlayerStatDto>));
                         ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -608,7 +608,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     break;
             }
         }
-        if ((object)obj == null)
+        if (obj == null)
         {
             var backingObj = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Stats.PlayerStatDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Stats.PlayerStatDto>));
             ProtoBuf.ProtoReader.NoteObject(backingObj, reader);
@@ -621,7 +621,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     private static void Write(FallGuys.Player.Protocol.Client.Stats.PlayerStatsDto obj, ProtoBuf.ProtoWriter writer)
     {
         #region Subtype Checks
-        if((object)obj.GetType() != typeof(FallGuys.Player.Protocol.Client.Stats.PlayerStatsDto))
+        if(obj.GetType() != typeof(FallGuys.Player.Protocol.Client.Stats.PlayerStatsDto))
         {
             ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Stats.PlayerStatsDto), obj.GetType());
         }

@@ -41,12 +41,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                 // command instead of replacing it.
                 var oldVal = Read(oldKey, reader);
                 ProtoReader.EndSubItem(token, reader);
-                FallGuys.Player.Protocol.Client.InitializePlayerStateCommand val = oldVal;
+                FallGuys.Player.Protocol.Client.InitializePlayerStateCommand body = oldVal;
                 // The body is assigned only when the nested read produced one. An existing Body
                 // passed in is filled in place and then reassigned to itself.
-                if (val != null)
+                if (body != null)
                 {
-                    obj.Body = val;
+                    obj.Body = body;
                 }
                 continue;
             default:
@@ -75,9 +75,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     {
         // The exact type must match. A derived instance throws instead of being written with only
         // the base fields, which would silently drop its extra data.
-        if (((object)obj).GetType() != (object)typeof(FallGuys.Player.Protocol.Client.PlayerTagDto))
+        if (obj.GetType() != typeof(FallGuys.Player.Protocol.Client.PlayerTagDto))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.PlayerTagDto), ((object)obj).GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.PlayerTagDto), obj.GetType());
         }
         string value = obj.Value;
         // Null strings are omitted entirely, while "" is still written with a length of 0. On
@@ -155,9 +155,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
     private static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.PlayerTagDto> obj, ProtoWriter writer)
     {
-        if (((object)obj).GetType() != (object)typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.PlayerTagDto>))
+        if (obj.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.PlayerTagDto>))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.PlayerTagDto>), ((object)obj).GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.PlayerTagDto>), obj.GetType());
         }
         FallGuys.Player.Protocol.Client.PlayerTagDto body = obj.Body;
         if (body != null)
@@ -189,10 +189,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                 // body that is already present.
                 var oldVal = Read(oldKey, reader);
                 ProtoReader.EndSubItem(token, reader);
-                FallGuys.Player.Protocol.Client.PlayerTagDto val = oldVal;
-                if (val != null)
+                FallGuys.Player.Protocol.Client.PlayerTagDto body = oldVal;
+                if (body != null)
                 {
-                    obj.Body = val;
+                    obj.Body = body;
                 }
                 continue;
             default:
@@ -216,9 +216,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
     private static void Write(FallGuys.Player.Protocol.Client.Wallet.AdminPlayerWalletDto obj, ProtoWriter writer)
     {
-        if (((object)obj).GetType() != (object)typeof(FallGuys.Player.Protocol.Client.Wallet.AdminPlayerWalletDto))
+        if (obj.GetType() != typeof(FallGuys.Player.Protocol.Client.Wallet.AdminPlayerWalletDto))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Wallet.AdminPlayerWalletDto), ((object)obj).GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Wallet.AdminPlayerWalletDto), obj.GetType());
         }
         // The four counters and the two flags are written even when they are zero or false. A
         // reader that starts from an existing wallet therefore always has each value replaced.
@@ -227,18 +227,14 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         // Int32 uses a plain varint, so a negative count such as -1 takes 10 bytes, while 300
         // takes 2. Field 1 varint has the tag byte (1 << 3) | 0 = 8.
         ProtoWriter.WriteInt32(kudos, writer);
-        int crowns = obj.Crowns;
         ProtoWriter.WriteFieldHeader(2, WireType.Variant, writer);
-        ProtoWriter.WriteInt32(crowns, writer);
-        int crownShards = obj.CrownShards;
+        ProtoWriter.WriteInt32(obj.Crowns, writer);
         ProtoWriter.WriteFieldHeader(3, WireType.Variant, writer);
-        ProtoWriter.WriteInt32(crownShards, writer);
-        int gems = obj.Gems;
+        ProtoWriter.WriteInt32(obj.CrownShards, writer);
         ProtoWriter.WriteFieldHeader(4, WireType.Variant, writer);
-        ProtoWriter.WriteInt32(gems, writer);
-        bool isWalletMigrationCompleted = obj.IsWalletMigrationCompleted;
+        ProtoWriter.WriteInt32(obj.Gems, writer);
         ProtoWriter.WriteFieldHeader(5, WireType.Variant, writer);
-        ProtoWriter.WriteBoolean(isWalletMigrationCompleted, writer);
+        ProtoWriter.WriteBoolean(obj.IsWalletMigrationCompleted, writer);
         System.Collections.Generic.Dictionary<string, FallGuys.Player.Protocol.Client.Wallet.PlatformPocketDto> platformPockets = obj.PlatformPockets;
         if (platformPockets != null)
         {
@@ -443,9 +439,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
     private static void Write(FallGuys.Player.Protocol.Client.Wallet.PlatformPocketDto obj, ProtoWriter writer)
     {
-        if (((object)obj).GetType() != (object)typeof(FallGuys.Player.Protocol.Client.Wallet.PlatformPocketDto))
+        if (obj.GetType() != typeof(FallGuys.Player.Protocol.Client.Wallet.PlatformPocketDto))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Wallet.PlatformPocketDto), ((object)obj).GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Wallet.PlatformPocketDto), obj.GetType());
         }
         string platformPocketId = obj.PlatformPocketId;
         // A null pocket id is not written and reads back as null. An empty id is written and reads
@@ -456,9 +452,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             ProtoWriter.WriteString(platformPocketId, writer);
         }
         // IsShared is written even when false, so it always overwrites the value on read.
-        bool isShared = obj.IsShared;
         ProtoWriter.WriteFieldHeader(2, WireType.Variant, writer);
-        ProtoWriter.WriteBoolean(isShared, writer);
+        ProtoWriter.WriteBoolean(obj.IsShared, writer);
         System.Collections.Generic.List<string> platforms = obj.Platforms;
         if (platforms != null)
         {
@@ -647,9 +642,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
     private static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Wallet.AdminPlayerWalletDto> obj, ProtoWriter writer)
     {
-        if (((object)obj).GetType() != (object)typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Wallet.AdminPlayerWalletDto>))
+        if (obj.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Wallet.AdminPlayerWalletDto>))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Wallet.AdminPlayerWalletDto>), ((object)obj).GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Wallet.AdminPlayerWalletDto>), obj.GetType());
         }
         FallGuys.Player.Protocol.Client.Wallet.AdminPlayerWalletDto body = obj.Body;
         if (body != null)
@@ -680,10 +675,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                 // wallet, so its pocket map accumulates across parts.
                 var oldVal = Read(oldKey, reader);
                 ProtoReader.EndSubItem(token, reader);
-                FallGuys.Player.Protocol.Client.Wallet.AdminPlayerWalletDto val = oldVal;
-                if (val != null)
+                FallGuys.Player.Protocol.Client.Wallet.AdminPlayerWalletDto body = oldVal;
+                if (body != null)
                 {
-                    obj.Body = val;
+                    obj.Body = body;
                 }
                 continue;
             default:
@@ -710,9 +705,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     /// </summary>
     private static void Write(FallGuys.Player.Protocol.Client.Wallet.GetWalletQuery obj, ProtoWriter writer)
     {
-        if (((object)obj).GetType() != (object)typeof(FallGuys.Player.Protocol.Client.Wallet.GetWalletQuery))
+        if (obj.GetType() != typeof(FallGuys.Player.Protocol.Client.Wallet.GetWalletQuery))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Wallet.GetWalletQuery), ((object)obj).GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Wallet.GetWalletQuery), obj.GetType());
         }
     }
 }

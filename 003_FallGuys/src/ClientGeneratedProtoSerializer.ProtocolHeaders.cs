@@ -13,13 +13,13 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static global::Catapult.Protocol.MessageHeader Read(global::Catapult.Protocol.MessageHeader obj, ProtoReader source)
     {
-        int num;
+        int field;
         // ReadFieldHeader returns zero or less at the end of the current message or sub-item,
         // which ends the loop. Repeated or duplicate fields are applied in the order they arrive,
         // so a later one overrides an earlier one.
-        while ((num = source.ReadFieldHeader()) > 0)
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 2056396:
                 {
@@ -34,15 +34,15 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         // The instance is created without running its constructor. Any state a
                         // constructor or field initialiser would set up is therefore missing
                         // unless the wire data supplies it.
-                        global::Catapult.Protocol.Headers.UserSessionHeader obj3 = (global::Catapult.Protocol.Headers.UserSessionHeader)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Headers.UserSessionHeader));
+                        global::Catapult.Protocol.Headers.UserSessionHeader created = (global::Catapult.Protocol.Headers.UserSessionHeader)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Headers.UserSessionHeader));
                         // The new object is registered with the reader before its fields are read.
                         // Objects tracked by reference need this so they can resolve back to the
                         // same instance.
-                        ProtoReader.NoteObject(obj3, source);
+                        ProtoReader.NoteObject(created, source);
                         // When obj is null, this block is skipped entirely. The cast below then
                         // yields a null subtype reference, and the typed Read allocates the
                         // instance itself.
-                        obj = (global::Catapult.Protocol.MessageHeader)ProtoReader.Merge(protoReader, obj2, obj3);
+                        obj = (global::Catapult.Protocol.MessageHeader)ProtoReader.Merge(protoReader, obj2, created);
                     }
                     global::Catapult.Protocol.Headers.UserSessionHeader userSessionHeader = (global::Catapult.Protocol.Headers.UserSessionHeader)obj;
                     // StartSubItem and EndSubItem have to bracket the nested Read as a pair. The
@@ -64,9 +64,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     {
                         ProtoReader protoReader2 = source;
                         global::Catapult.Protocol.MessageHeader obj4 = obj;
-                        global::Catapult.Protocol.Headers.RequestTimeHeader obj5 = (global::Catapult.Protocol.Headers.RequestTimeHeader)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Headers.RequestTimeHeader));
-                        ProtoReader.NoteObject(obj5, source);
-                        obj = (global::Catapult.Protocol.MessageHeader)ProtoReader.Merge(protoReader2, obj4, obj5);
+                        global::Catapult.Protocol.Headers.RequestTimeHeader created = (global::Catapult.Protocol.Headers.RequestTimeHeader)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Headers.RequestTimeHeader));
+                        ProtoReader.NoteObject(created, source);
+                        obj = (global::Catapult.Protocol.MessageHeader)ProtoReader.Merge(protoReader2, obj4, created);
                     }
                     global::Catapult.Protocol.Headers.RequestTimeHeader requestTimeHeader = (global::Catapult.Protocol.Headers.RequestTimeHeader)obj;
                     SubItemToken token = ProtoReader.StartSubItem(source);
@@ -83,9 +83,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     {
                         ProtoReader protoReader3 = source;
                         global::Catapult.Protocol.MessageHeader obj6 = obj;
-                        global::Catapult.Protocol.Headers.CorrelationHeader obj7 = (global::Catapult.Protocol.Headers.CorrelationHeader)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Headers.CorrelationHeader));
-                        ProtoReader.NoteObject(obj7, source);
-                        obj = (global::Catapult.Protocol.MessageHeader)ProtoReader.Merge(protoReader3, obj6, obj7);
+                        global::Catapult.Protocol.Headers.CorrelationHeader created = (global::Catapult.Protocol.Headers.CorrelationHeader)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Headers.CorrelationHeader));
+                        ProtoReader.NoteObject(created, source);
+                        obj = (global::Catapult.Protocol.MessageHeader)ProtoReader.Merge(protoReader3, obj6, created);
                     }
                     global::Catapult.Protocol.Headers.CorrelationHeader correlationHeader = (global::Catapult.Protocol.Headers.CorrelationHeader)obj;
                     SubItemToken token = ProtoReader.StartSubItem(source);
@@ -102,9 +102,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     {
                         ProtoReader protoReader4 = source;
                         global::Catapult.Protocol.MessageHeader obj8 = obj;
-                        global::Catapult.Protocol.Headers.DateTimeOverrideHeader obj9 = (global::Catapult.Protocol.Headers.DateTimeOverrideHeader)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Headers.DateTimeOverrideHeader));
-                        ProtoReader.NoteObject(obj9, source);
-                        obj = (global::Catapult.Protocol.MessageHeader)ProtoReader.Merge(protoReader4, obj8, obj9);
+                        global::Catapult.Protocol.Headers.DateTimeOverrideHeader created = (global::Catapult.Protocol.Headers.DateTimeOverrideHeader)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Headers.DateTimeOverrideHeader));
+                        ProtoReader.NoteObject(created, source);
+                        obj = (global::Catapult.Protocol.MessageHeader)ProtoReader.Merge(protoReader4, obj8, created);
                     }
                     global::Catapult.Protocol.Headers.DateTimeOverrideHeader dateTimeOverrideHeader = (global::Catapult.Protocol.Headers.DateTimeOverrideHeader)obj;
                     SubItemToken token = ProtoReader.StartSubItem(source);
@@ -121,9 +121,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     {
                         ProtoReader protoReader5 = source;
                         global::Catapult.Protocol.MessageHeader obj10 = obj;
-                        global::Catapult.Protocol.Headers.OperationHeader obj11 = (global::Catapult.Protocol.Headers.OperationHeader)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Headers.OperationHeader));
-                        ProtoReader.NoteObject(obj11, source);
-                        obj = (global::Catapult.Protocol.MessageHeader)ProtoReader.Merge(protoReader5, obj10, obj11);
+                        global::Catapult.Protocol.Headers.OperationHeader created = (global::Catapult.Protocol.Headers.OperationHeader)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Headers.OperationHeader));
+                        ProtoReader.NoteObject(created, source);
+                        obj = (global::Catapult.Protocol.MessageHeader)ProtoReader.Merge(protoReader5, obj10, created);
                     }
                     global::Catapult.Protocol.Headers.OperationHeader operationHeader = (global::Catapult.Protocol.Headers.OperationHeader)obj;
                     SubItemToken token = ProtoReader.StartSubItem(source);
@@ -140,9 +140,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     {
                         ProtoReader protoReader6 = source;
                         global::Catapult.Protocol.MessageHeader obj12 = obj;
-                        global::Catapult.Protocol.Internal.AuthHeader obj13 = (global::Catapult.Protocol.Internal.AuthHeader)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Internal.AuthHeader));
-                        ProtoReader.NoteObject(obj13, source);
-                        obj = (global::Catapult.Protocol.MessageHeader)ProtoReader.Merge(protoReader6, obj12, obj13);
+                        global::Catapult.Protocol.Internal.AuthHeader created = (global::Catapult.Protocol.Internal.AuthHeader)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Internal.AuthHeader));
+                        ProtoReader.NoteObject(created, source);
+                        obj = (global::Catapult.Protocol.MessageHeader)ProtoReader.Merge(protoReader6, obj12, created);
                     }
                     global::Catapult.Protocol.Internal.AuthHeader authHeader = (global::Catapult.Protocol.Internal.AuthHeader)obj;
                     SubItemToken token = ProtoReader.StartSubItem(source);
@@ -159,9 +159,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     {
                         ProtoReader protoReader7 = source;
                         global::Catapult.Protocol.MessageHeader obj14 = obj;
-                        global::Catapult.Protocol.Headers.TraceHeader obj15 = (global::Catapult.Protocol.Headers.TraceHeader)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Headers.TraceHeader));
-                        ProtoReader.NoteObject(obj15, source);
-                        obj = (global::Catapult.Protocol.MessageHeader)ProtoReader.Merge(protoReader7, obj14, obj15);
+                        global::Catapult.Protocol.Headers.TraceHeader created = (global::Catapult.Protocol.Headers.TraceHeader)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Headers.TraceHeader));
+                        ProtoReader.NoteObject(created, source);
+                        obj = (global::Catapult.Protocol.MessageHeader)ProtoReader.Merge(protoReader7, obj14, created);
                     }
                     global::Catapult.Protocol.Headers.TraceHeader traceHeader = (global::Catapult.Protocol.Headers.TraceHeader)obj;
                     SubItemToken token = ProtoReader.StartSubItem(source);
@@ -178,9 +178,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     {
                         ProtoReader protoReader8 = source;
                         global::Catapult.Protocol.MessageHeader obj16 = obj;
-                        global::Catapult.Protocol.Headers.TimestampHeader obj17 = (global::Catapult.Protocol.Headers.TimestampHeader)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Headers.TimestampHeader));
-                        ProtoReader.NoteObject(obj17, source);
-                        obj = (global::Catapult.Protocol.MessageHeader)ProtoReader.Merge(protoReader8, obj16, obj17);
+                        global::Catapult.Protocol.Headers.TimestampHeader created = (global::Catapult.Protocol.Headers.TimestampHeader)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Headers.TimestampHeader));
+                        ProtoReader.NoteObject(created, source);
+                        obj = (global::Catapult.Protocol.MessageHeader)ProtoReader.Merge(protoReader8, obj16, created);
                     }
                     global::Catapult.Protocol.Headers.TimestampHeader timestampHeader = (global::Catapult.Protocol.Headers.TimestampHeader)obj;
                     SubItemToken token = ProtoReader.StartSubItem(source);
@@ -244,10 +244,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static global::Catapult.Protocol.Internal.AuthHeader Read(global::Catapult.Protocol.Internal.AuthHeader obj, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                 {
@@ -257,12 +257,12 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         ProtoReader.NoteObject(object2, source);
                         obj = object2;
                     }
-                    string str = source.ReadString();
+                    string token = source.ReadString();
                     // A null result is not assigned, so an existing Token is only replaced by a
                     // value that was actually read.
-                    if (str != null)
+                    if (token != null)
                     {
-                        obj.Token = str;
+                        obj.Token = token;
                     }
                     continue;
                 }
@@ -310,10 +310,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static global::Catapult.Protocol.Headers.CorrelationHeader Read(global::Catapult.Protocol.Headers.CorrelationHeader obj, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                 {
@@ -374,10 +374,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static global::Catapult.Protocol.Headers.DateTimeOverrideHeader Read(global::Catapult.Protocol.Headers.DateTimeOverrideHeader obj, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                 {
@@ -451,10 +451,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static global::Catapult.Protocol.Headers.OperationHeader Read(global::Catapult.Protocol.Headers.OperationHeader obj, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                 {
@@ -521,10 +521,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static global::Catapult.Protocol.Headers.RequestTimeHeader Read(global::Catapult.Protocol.Headers.RequestTimeHeader obj, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                 {
@@ -577,10 +577,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static global::Catapult.Protocol.Headers.TimestampHeader Read(global::Catapult.Protocol.Headers.TimestampHeader obj, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                 {
@@ -623,9 +623,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         }
         // TraceId, SpanId, Sampled and Debug are always written, even at zero or false. Only
         // ParentSpanId is optional.
-        long traceId = obj.TraceId;
         ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
-        ProtoWriter.WriteInt64(traceId, dest);
+        ProtoWriter.WriteInt64(obj.TraceId, dest);
         System.Nullable<long> parentSpanId = obj.ParentSpanId;
         // An empty ParentSpanId writes nothing. A reader then leaves the nullable at null on a new
         // uninitialised instance, so null and absent round-trip to each other.
@@ -637,15 +636,12 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             ProtoWriter.WriteFieldHeader(2, WireType.Variant, dest);
             ProtoWriter.WriteInt64(valueOrDefault, dest);
         }
-        long spanId = obj.SpanId;
         ProtoWriter.WriteFieldHeader(3, WireType.Variant, dest);
-        ProtoWriter.WriteInt64(spanId, dest);
-        bool sampled = obj.Sampled;
+        ProtoWriter.WriteInt64(obj.SpanId, dest);
         ProtoWriter.WriteFieldHeader(4, WireType.Variant, dest);
-        ProtoWriter.WriteBoolean(sampled, dest);
-        bool debug = obj.Debug;
+        ProtoWriter.WriteBoolean(obj.Sampled, dest);
         ProtoWriter.WriteFieldHeader(5, WireType.Variant, dest);
-        ProtoWriter.WriteBoolean(debug, dest);
+        ProtoWriter.WriteBoolean(obj.Debug, dest);
     }
 
 
@@ -655,10 +651,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static global::Catapult.Protocol.Headers.TraceHeader Read(global::Catapult.Protocol.Headers.TraceHeader obj, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                 {
@@ -668,8 +664,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         ProtoReader.NoteObject(object2, source);
                         obj = object2;
                     }
-                    long num2 = source.ReadInt64();
-                    obj.TraceId = num2;
+                    long traceId = source.ReadInt64();
+                    obj.TraceId = traceId;
                     continue;
                 }
                 case 2:
@@ -682,8 +678,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     }
                     // Any field 2 present on the wire gives ParentSpanId a value, including 0. It
                     // can only become null through absence.
-                    System.Nullable<long> num3 = source.ReadInt64();
-                    obj.ParentSpanId = num3;
+                    System.Nullable<long> parentSpanId = source.ReadInt64();
+                    obj.ParentSpanId = parentSpanId;
                     continue;
                 }
                 case 3:
@@ -694,8 +690,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         ProtoReader.NoteObject(object4, source);
                         obj = object4;
                     }
-                    long num4 = source.ReadInt64();
-                    obj.SpanId = num4;
+                    long spanId = source.ReadInt64();
+                    obj.SpanId = spanId;
                     continue;
                 }
                 case 4:
@@ -707,8 +703,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         obj = object5;
                     }
                     // ReadBoolean treats any non-zero varint as true.
-                    bool flag = source.ReadBoolean();
-                    obj.Sampled = flag;
+                    bool sampled = source.ReadBoolean();
+                    obj.Sampled = sampled;
                     continue;
                 }
                 case 5:
@@ -719,8 +715,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         ProtoReader.NoteObject(object6, source);
                         obj = object6;
                     }
-                    bool flag = source.ReadBoolean();
-                    obj.Debug = flag;
+                    bool debug = source.ReadBoolean();
+                    obj.Debug = debug;
                     continue;
                 }
                 default:

@@ -23,18 +23,18 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				{
 					// GetUninitializedObject bypasses constructors, so field initializers and
 					// constructor defaults do not run on objects created here.
-					global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption> obj2 = (global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>)(object)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>));
+					global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption> created = (global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>));
 					// NoteObject registers the instance with the reader as soon as it exists,
 					// before any fields are filled in.
-					ProtoReader.NoteObject(obj2, r);
-					a = obj2;
+					ProtoReader.NoteObject(created, r);
+					a = created;
 				}
 				r.SkipField();
 				break;
 			case 1:
 				if (a == null)
 				{
-					global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption> obj = (global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>)(object)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>));
+					global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption> obj = (global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>));
 					ProtoReader.NoteObject(obj, r);
 					a = obj;
 				}
@@ -59,9 +59,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		// Reached when the stream had no fields at all; the caller still gets a non-null instance.
 		if (a == null)
 		{
-			global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption> obj3 = (global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>)(object)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>));
-			ProtoReader.NoteObject(obj3, r);
-			a = obj3;
+			global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption> created = (global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>));
+			ProtoReader.NoteObject(created, r);
+			a = created;
 		}
 		return a;
 	}
@@ -72,9 +72,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static void Write(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand a, ProtoWriter w)
 	{
-		if (((object)a).GetType() != typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand))
+		if (a.GetType() != typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand), ((object)a).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand), a.GetType());
 		}
 		string authCode = a.AuthCode;
 		// Null strings are omitted entirely, so on read the property keeps whatever value the
@@ -86,12 +86,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		}
 		// Scalar fields are written unconditionally, even when zero, so fields 2 and 3 always
 		// appear on the wire.
-		ulong serviceLabel = a.ServiceLabel;
 		ProtoWriter.WriteFieldHeader(2, WireType.Variant, w);
-		ProtoWriter.WriteUInt64(serviceLabel, w);
-		int psnEnvironment = a.PsnEnvironment;
+		ProtoWriter.WriteUInt64(a.ServiceLabel, w);
 		ProtoWriter.WriteFieldHeader(3, WireType.Variant, w);
-		ProtoWriter.WriteInt32(psnEnvironment, w);
+		ProtoWriter.WriteInt32(a.PsnEnvironment, w);
 		string productId = a.ProductId;
 		if (productId != null)
 		{
@@ -114,7 +112,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			default:
 				if (a == null)
 				{
-					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand obj = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand)(object)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand));
+					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand obj = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand));
 					ProtoReader.NoteObject(obj, r);
 					a = obj;
 				}
@@ -124,16 +122,16 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (a == null)
 				{
-					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand obj2 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand)(object)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand));
-					ProtoReader.NoteObject(obj2, r);
-					a = obj2;
+					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand created = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand));
+					ProtoReader.NoteObject(created, r);
+					a = created;
 				}
-				string text = r.ReadString();
+				string authCode = r.ReadString();
 				// ReadString is not expected to return null, but the guard keeps a null result
 				// from clearing an existing value.
-				if (text != null)
+				if (authCode != null)
 				{
-					a.AuthCode = text;
+					a.AuthCode = authCode;
 				}
 				break;
 			}
@@ -141,9 +139,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (a == null)
 				{
-					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand obj3 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand)(object)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand));
-					ProtoReader.NoteObject(obj3, r);
-					a = obj3;
+					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand created = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand));
+					ProtoReader.NoteObject(created, r);
+					a = created;
 				}
 				ulong serviceLabel = r.ReadUInt64();
 				a.ServiceLabel = serviceLabel;
@@ -153,9 +151,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (a == null)
 				{
-					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand obj4 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand)(object)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand));
-					ProtoReader.NoteObject(obj4, r);
-					a = obj4;
+					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand created = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand));
+					ProtoReader.NoteObject(created, r);
+					a = created;
 				}
 				int psnEnvironment = r.ReadInt32();
 				a.PsnEnvironment = psnEnvironment;
@@ -165,14 +163,14 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (a == null)
 				{
-					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand obj5 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand)(object)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand));
-					ProtoReader.NoteObject(obj5, r);
-					a = obj5;
+					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand created = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand));
+					ProtoReader.NoteObject(created, r);
+					a = created;
 				}
-				string text = r.ReadString();
-				if (text != null)
+				string productId = r.ReadString();
+				if (productId != null)
 				{
-					a.ProductId = text;
+					a.ProductId = productId;
 				}
 				break;
 			}
@@ -180,9 +178,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		}
 		if (a == null)
 		{
-			global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand obj6 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand)(object)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand));
-			ProtoReader.NoteObject(obj6, r);
-			a = obj6;
+			global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand created = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand));
+			ProtoReader.NoteObject(created, r);
+			a = created;
 		}
 		return a;
 	}
@@ -193,9 +191,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static void Write(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand> a, ProtoWriter w)
 	{
-		if (((object)a).GetType() != typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>))
+		if (a.GetType() != typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>), ((object)a).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>), a.GetType());
 		}
 		global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand body = a.Body;
 		if (body != null)
@@ -220,7 +218,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			default:
 				if (a == null)
 				{
-					global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand> obj = (global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>)(object)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>));
+					global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand> obj = (global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>));
 					ProtoReader.NoteObject(obj, r);
 					a = obj;
 				}
@@ -229,9 +227,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			case 1:
 				if (a == null)
 				{
-					global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand> obj2 = (global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>)(object)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>));
-					ProtoReader.NoteObject(obj2, r);
-					a = obj2;
+					global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand> created = (global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>));
+					ProtoReader.NoteObject(created, r);
+					a = created;
 				}
 				// The existing body is passed in so that a repeated field 1 merges into it.
 				global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand body = a.Body;
@@ -248,9 +246,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		}
 		if (a == null)
 		{
-			global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand> obj3 = (global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>)(object)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>));
-			ProtoReader.NoteObject(obj3, r);
-			a = obj3;
+			global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand> created = (global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>));
+			ProtoReader.NoteObject(created, r);
+			a = created;
 		}
 		return a;
 	}
@@ -261,9 +259,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static void Write(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption a, ProtoWriter w)
 	{
-		if (((object)a).GetType() != typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption))
+		if (a.GetType() != typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption), ((object)a).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption), a.GetType());
 		}
 		string storeId = a.StoreId;
 		if (storeId != null)
@@ -341,7 +339,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			default:
 				if (a == null)
 				{
-					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption obj = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)(object)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
+					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption obj = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
 					ProtoReader.NoteObject(obj, r);
 					a = obj;
 				}
@@ -351,14 +349,14 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (a == null)
 				{
-					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption obj2 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)(object)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
-					ProtoReader.NoteObject(obj2, r);
-					a = obj2;
+					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption created = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
+					ProtoReader.NoteObject(created, r);
+					a = created;
 				}
-				string text = r.ReadString();
-				if (text != null)
+				string storeId = r.ReadString();
+				if (storeId != null)
 				{
-					a.StoreId = text;
+					a.StoreId = storeId;
 				}
 				break;
 			}
@@ -366,14 +364,14 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (a == null)
 				{
-					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption obj3 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)(object)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
-					ProtoReader.NoteObject(obj3, r);
-					a = obj3;
+					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption created = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
+					ProtoReader.NoteObject(created, r);
+					a = created;
 				}
-				string text = r.ReadString();
-				if (text != null)
+				string sectionId = r.ReadString();
+				if (sectionId != null)
 				{
-					a.SectionId = text;
+					a.SectionId = sectionId;
 				}
 				break;
 			}
@@ -381,14 +379,14 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (a == null)
 				{
-					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption obj4 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)(object)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
-					ProtoReader.NoteObject(obj4, r);
-					a = obj4;
+					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption created = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
+					ProtoReader.NoteObject(created, r);
+					a = created;
 				}
-				string text = r.ReadString();
-				if (text != null)
+				string storefrontId = r.ReadString();
+				if (storefrontId != null)
 				{
-					a.StorefrontId = text;
+					a.StorefrontId = storefrontId;
 				}
 				break;
 			}
@@ -396,14 +394,14 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (a == null)
 				{
-					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption obj5 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)(object)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
-					ProtoReader.NoteObject(obj5, r);
-					a = obj5;
+					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption created = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
+					ProtoReader.NoteObject(created, r);
+					a = created;
 				}
-				string text = r.ReadString();
-				if (text != null)
+				string bundleSlotId = r.ReadString();
+				if (bundleSlotId != null)
 				{
-					a.BundleSlotId = text;
+					a.BundleSlotId = bundleSlotId;
 				}
 				break;
 			}
@@ -411,14 +409,14 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (a == null)
 				{
-					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption obj6 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)(object)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
-					ProtoReader.NoteObject(obj6, r);
-					a = obj6;
+					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption created = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
+					ProtoReader.NoteObject(created, r);
+					a = created;
 				}
-				string text = r.ReadString();
-				if (text != null)
+				string bundleId = r.ReadString();
+				if (bundleId != null)
 				{
-					a.BundleId = text;
+					a.BundleId = bundleId;
 				}
 				break;
 			}
@@ -426,9 +424,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (a == null)
 				{
-					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption obj7 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)(object)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
-					ProtoReader.NoteObject(obj7, r);
-					a = obj7;
+					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption created = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
+					ProtoReader.NoteObject(created, r);
+					a = created;
 				}
 				int option = r.ReadInt32();
 				a.Option = option;
@@ -438,9 +436,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (a == null)
 				{
-					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption obj8 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)(object)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
-					ProtoReader.NoteObject(obj8, r);
-					a = obj8;
+					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption created = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
+					ProtoReader.NoteObject(created, r);
+					a = created;
 				}
 				// Repeated field 7 appends to any lines already on the object rather than
 				// replacing them, matching protobuf merge semantics: if Lines held 2 entries and
@@ -481,9 +479,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (a == null)
 				{
-					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption obj9 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)(object)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
-					ProtoReader.NoteObject(obj9, r);
-					a = obj9;
+					global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption created = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
+					ProtoReader.NoteObject(created, r);
+					a = created;
 				}
 				global::FallGuys.Store.Protocol.Client.Commands.Purchase.ItemPaymentLine line = a.Line;
 				SubItemToken token2 = ProtoReader.StartSubItem(r);
@@ -502,9 +500,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		}
 		if (a == null)
 		{
-			global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption obj10 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)(object)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
-			ProtoReader.NoteObject(obj10, r);
-			a = obj10;
+			global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption created = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption)BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption));
+			ProtoReader.NoteObject(created, r);
+			a = created;
 		}
 		return a;
 	}
@@ -514,9 +512,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static void Write(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption> a, ProtoWriter w)
 	{
-		if (((object)a).GetType() != typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>))
+		if (a.GetType() != typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>), ((object)a).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>), a.GetType());
 		}
 		global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption body = a.Body;
 		if (body != null)
@@ -541,7 +539,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			default:
 				if (a == null)
 				{
-					global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption> obj = (global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>)(object)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>));
+					global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption> obj = (global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>));
 					ProtoReader.NoteObject(obj, r);
 					a = obj;
 				}
@@ -550,9 +548,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			case 1:
 				if (a == null)
 				{
-					global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption> obj2 = (global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>)(object)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>));
-					ProtoReader.NoteObject(obj2, r);
-					a = obj2;
+					global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption> created = (global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>));
+					ProtoReader.NoteObject(created, r);
+					a = created;
 				}
 				global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption body = a.Body;
 				SubItemToken token = ProtoReader.StartSubItem(r);
@@ -571,9 +569,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		}
 		if (a == null)
 		{
-			global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption> obj3 = (global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>)(object)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>));
-			ProtoReader.NoteObject(obj3, r);
-			a = obj3;
+			global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption> created = (global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>));
+			ProtoReader.NoteObject(created, r);
+			a = created;
 		}
 		return a;
 	}
@@ -584,9 +582,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static void Write(global::FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption a, ProtoWriter w)
 	{
-		if (((object)a).GetType() != typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption))
+		if (a.GetType() != typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption), ((object)a).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption), a.GetType());
 		}
 		string receipt = a.Receipt;
 		if (receipt != null)

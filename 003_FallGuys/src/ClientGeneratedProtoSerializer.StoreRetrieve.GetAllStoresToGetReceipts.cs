@@ -15,9 +15,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		// ReadFieldHeader returns 0 at the end of the current stream or sub-item, which ends the
 		// loop. Each field is handled as it arrives, so the field order on the wire does not
 		// matter.
-		for (int num = source.ReadFieldHeader(); num > 0; num = source.ReadFieldHeader())
+		for (int field = source.ReadFieldHeader(); field > 0; field = source.ReadFieldHeader())
 		{
-			switch (num)
+			switch (field)
 			{
 			case 1:
 			{
@@ -34,12 +34,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					ProtoReader.NoteObject(debugGetAllSymphonyStoresByCurrencyQuery, source);
 					obj = debugGetAllSymphonyStoresByCurrencyQuery;
 				}
-				string text4 = source.ReadString();
+				string countryIso = source.ReadString();
 				// A null result leaves the existing CountryIso untouched, so a merge never clears
 				// a value. An empty string is not null and is still assigned.
-				if (text4 != null)
+				if (countryIso != null)
 				{
-					obj.CountryIso = text4;
+					obj.CountryIso = countryIso;
 				}
 				continue;
 			}
@@ -51,12 +51,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					ProtoReader.NoteObject(debugGetAllSymphonyStoresByCurrencyQuery2, source);
 					obj = debugGetAllSymphonyStoresByCurrencyQuery2;
 				}
-				string text5 = source.ReadString();
+				string currencyIso = source.ReadString();
 				// The same null guard as CountryIso. A repeated field 2 overwrites the earlier
 				// value, so the last one wins.
-				if (text5 != null)
+				if (currencyIso != null)
 				{
-					obj.CurrencyIso = text5;
+					obj.CurrencyIso = currencyIso;
 				}
 				continue;
 			}
@@ -90,9 +90,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	{
 		// Only the exact Message<T> type is accepted. A derived type throws here, because its
 		// extra members would otherwise be lost without notice.
-		if (((object)message).GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByCurrencyQuery>))
+		if (message.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByCurrencyQuery>))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByCurrencyQuery>), ((object)message).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByCurrencyQuery>), message.GetType());
 		}
 		global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByCurrencyQuery body = message.Body;
 		if (body != null)
@@ -112,9 +112,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByCurrencyQuery> Read(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByCurrencyQuery> obj, ProtoReader source)
 	{
-		for (int num = source.ReadFieldHeader(); num > 0; num = source.ReadFieldHeader())
+		for (int field = source.ReadFieldHeader(); field > 0; field = source.ReadFieldHeader())
 		{
-			if (num == 1)
+			if (field == 1)
 			{
 				if (obj == null)
 				{
@@ -125,11 +125,11 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				// The existing Body is passed down so that a second field 1 merges into the same
 				// instance rather than replacing it.
 				global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByCurrencyQuery body = obj.Body;
-				SubItemToken val = ProtoReader.StartSubItem(source);
+				SubItemToken token = ProtoReader.StartSubItem(source);
 				global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByCurrencyQuery debugGetAllSymphonyStoresByCurrencyQuery = Read(body, source);
 				// EndSubItem checks that the nested read consumed exactly the declared length.
 				// Without it, the outer reader would continue in the middle of the body bytes.
-				ProtoReader.EndSubItem(val, source);
+				ProtoReader.EndSubItem(token, source);
 				global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByCurrencyQuery debugGetAllSymphonyStoresByCurrencyQuery2 = debugGetAllSymphonyStoresByCurrencyQuery;
 				// The inner Read never returns null, so in practice Body is always assigned once
 				// field 1 is seen.
@@ -165,9 +165,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static void Write(global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByDateQuery message, ProtoWriter dest)
 	{
-		if (((object)message).GetType() != typeof(global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByDateQuery))
+		if (message.GetType() != typeof(global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByDateQuery))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByDateQuery), ((object)message).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByDateQuery), message.GetType());
 		}
 		DateTime availableAt = message.AvailableAt;
 		// The field uses WireType.String because BclHelpers encodes a DateTime as a nested
@@ -182,9 +182,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByDateQuery Read(global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByDateQuery obj, ProtoReader source)
 	{
-		for (int num = source.ReadFieldHeader(); num > 0; num = source.ReadFieldHeader())
+		for (int field = source.ReadFieldHeader(); field > 0; field = source.ReadFieldHeader())
 		{
-			if (num == 1)
+			if (field == 1)
 			{
 				if (obj == null)
 				{
@@ -221,9 +221,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static void Write(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByDateQuery> message, ProtoWriter dest)
 	{
-		if (((object)message).GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByDateQuery>))
+		if (message.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByDateQuery>))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByDateQuery>), ((object)message).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByDateQuery>), message.GetType());
 		}
 		global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByDateQuery body = message.Body;
 		if (body != null)
@@ -240,9 +240,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByDateQuery> Read(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByDateQuery> obj, ProtoReader source)
 	{
-		for (int num = source.ReadFieldHeader(); num > 0; num = source.ReadFieldHeader())
+		for (int field = source.ReadFieldHeader(); field > 0; field = source.ReadFieldHeader())
 		{
-			if (num == 1)
+			if (field == 1)
 			{
 				if (obj == null)
 				{
@@ -251,9 +251,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					obj = message;
 				}
 				global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByDateQuery body = obj.Body;
-				SubItemToken val = ProtoReader.StartSubItem(source);
+				SubItemToken token = ProtoReader.StartSubItem(source);
 				global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByDateQuery debugGetAllSymphonyStoresByDateQuery = Read(body, source);
-				ProtoReader.EndSubItem(val, source);
+				ProtoReader.EndSubItem(token, source);
 				global::FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByDateQuery debugGetAllSymphonyStoresByDateQuery2 = debugGetAllSymphonyStoresByDateQuery;
 				if (debugGetAllSymphonyStoresByDateQuery2 != null)
 				{
@@ -286,9 +286,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static void Write(global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllActiveStoresQuery message, ProtoWriter dest)
 	{
-		if (((object)message).GetType() != typeof(global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllActiveStoresQuery))
+		if (message.GetType() != typeof(global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllActiveStoresQuery))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllActiveStoresQuery), ((object)message).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllActiveStoresQuery), message.GetType());
 		}
 	}
 
@@ -298,7 +298,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllActiveStoresQuery Read(global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllActiveStoresQuery obj, ProtoReader source)
 	{
-		for (int num = source.ReadFieldHeader(); num > 0; num = source.ReadFieldHeader())
+		for (int field = source.ReadFieldHeader(); field > 0; field = source.ReadFieldHeader())
 		{
 			if (obj == null)
 			{
@@ -323,9 +323,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static void Write(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllActiveStoresQuery> message, ProtoWriter dest)
 	{
-		if (((object)message).GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllActiveStoresQuery>))
+		if (message.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllActiveStoresQuery>))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllActiveStoresQuery>), ((object)message).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllActiveStoresQuery>), message.GetType());
 		}
 		global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllActiveStoresQuery body = message.Body;
 		if (body != null)
@@ -342,9 +342,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllActiveStoresQuery> Read(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllActiveStoresQuery> obj, ProtoReader source)
 	{
-		for (int num = source.ReadFieldHeader(); num > 0; num = source.ReadFieldHeader())
+		for (int field = source.ReadFieldHeader(); field > 0; field = source.ReadFieldHeader())
 		{
-			if (num == 1)
+			if (field == 1)
 			{
 				if (obj == null)
 				{
@@ -353,9 +353,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					obj = message;
 				}
 				global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllActiveStoresQuery body = obj.Body;
-				SubItemToken val = ProtoReader.StartSubItem(source);
+				SubItemToken token = ProtoReader.StartSubItem(source);
 				global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllActiveStoresQuery getAllActiveStoresQuery = Read(body, source);
-				ProtoReader.EndSubItem(val, source);
+				ProtoReader.EndSubItem(token, source);
 				global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllActiveStoresQuery getAllActiveStoresQuery2 = getAllActiveStoresQuery;
 				if (getAllActiveStoresQuery2 != null)
 				{
@@ -388,9 +388,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static void Write(global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllSymphonyStoresQuery message, ProtoWriter dest)
 	{
-		if (((object)message).GetType() != typeof(global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllSymphonyStoresQuery))
+		if (message.GetType() != typeof(global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllSymphonyStoresQuery))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllSymphonyStoresQuery), ((object)message).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllSymphonyStoresQuery), message.GetType());
 		}
 	}
 
@@ -399,7 +399,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllSymphonyStoresQuery Read(global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllSymphonyStoresQuery obj, ProtoReader source)
 	{
-		for (int num = source.ReadFieldHeader(); num > 0; num = source.ReadFieldHeader())
+		for (int field = source.ReadFieldHeader(); field > 0; field = source.ReadFieldHeader())
 		{
 			if (obj == null)
 			{
@@ -423,9 +423,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static void Write(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllSymphonyStoresQuery> message, ProtoWriter dest)
 	{
-		if (((object)message).GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllSymphonyStoresQuery>))
+		if (message.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllSymphonyStoresQuery>))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllSymphonyStoresQuery>), ((object)message).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllSymphonyStoresQuery>), message.GetType());
 		}
 		global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllSymphonyStoresQuery body = message.Body;
 		if (body != null)
@@ -442,9 +442,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllSymphonyStoresQuery> Read(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllSymphonyStoresQuery> obj, ProtoReader source)
 	{
-		for (int num = source.ReadFieldHeader(); num > 0; num = source.ReadFieldHeader())
+		for (int field = source.ReadFieldHeader(); field > 0; field = source.ReadFieldHeader())
 		{
-			if (num == 1)
+			if (field == 1)
 			{
 				if (obj == null)
 				{
@@ -453,9 +453,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					obj = message;
 				}
 				global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllSymphonyStoresQuery body = obj.Body;
-				SubItemToken val = ProtoReader.StartSubItem(source);
+				SubItemToken token = ProtoReader.StartSubItem(source);
 				global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllSymphonyStoresQuery getAllSymphonyStoresQuery = Read(body, source);
-				ProtoReader.EndSubItem(val, source);
+				ProtoReader.EndSubItem(token, source);
 				global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetAllSymphonyStoresQuery getAllSymphonyStoresQuery2 = getAllSymphonyStoresQuery;
 				if (getAllSymphonyStoresQuery2 != null)
 				{
@@ -488,9 +488,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static void Write(global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetReceiptsQuery message, ProtoWriter dest)
 	{
-		if (((object)message).GetType() != typeof(global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetReceiptsQuery))
+		if (message.GetType() != typeof(global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetReceiptsQuery))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetReceiptsQuery), ((object)message).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetReceiptsQuery), message.GetType());
 		}
 		string userId = message.UserId;
 		// Leaving out a null UserId means that on read the property keeps whatever the target
@@ -508,9 +508,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetReceiptsQuery Read(global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetReceiptsQuery obj, ProtoReader source)
 	{
-		for (int num = source.ReadFieldHeader(); num > 0; num = source.ReadFieldHeader())
+		for (int field = source.ReadFieldHeader(); field > 0; field = source.ReadFieldHeader())
 		{
-			if (num == 1)
+			if (field == 1)
 			{
 				if (obj == null)
 				{
@@ -518,11 +518,11 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					ProtoReader.NoteObject(getReceiptsQuery, source);
 					obj = getReceiptsQuery;
 				}
-				string text6 = source.ReadString();
+				string userId = source.ReadString();
 				// A null result keeps any existing UserId during a merge.
-				if (text6 != null)
+				if (userId != null)
 				{
-					obj.UserId = text6;
+					obj.UserId = userId;
 				}
 				continue;
 			}
@@ -551,9 +551,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static void Write(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetReceiptsQuery> message, ProtoWriter dest)
 	{
-		if (((object)message).GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetReceiptsQuery>))
+		if (message.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetReceiptsQuery>))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetReceiptsQuery>), ((object)message).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetReceiptsQuery>), message.GetType());
 		}
 		global::FallGuys.Store.Protocol.Client.Commands.Retrieve.GetReceiptsQuery body = message.Body;
 		if (body != null)

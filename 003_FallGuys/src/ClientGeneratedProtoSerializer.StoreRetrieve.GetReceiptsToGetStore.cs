@@ -22,20 +22,20 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				// stream.
 				if (obj == null)
 				{
-					Message<GetReceiptsQuery> val = (Message<GetReceiptsQuery>)(object)BclHelpers.GetUninitializedObject(typeof(Message<GetReceiptsQuery>));
+					Message<GetReceiptsQuery> created = (Message<GetReceiptsQuery>)BclHelpers.GetUninitializedObject(typeof(Message<GetReceiptsQuery>));
 					// Registers the new object with the reader before its fields are read, so
 					// reference tracking can resolve it if it turns up again in the same stream.
-					ProtoReader.NoteObject((object)val, reader);
-					obj = val;
+					ProtoReader.NoteObject(created, reader);
+					obj = created;
 				}
 				// The current body is passed down so a nested read merges into it instead of
 				// replacing it; repeated field-1 entries therefore accumulate into one body.
 				GetReceiptsQuery body = obj.Body;
 				// Field 1 is length-prefixed, so the nested read must be bracketed by StartSubItem
 				// and EndSubItem; skipping them would let the body read run past its boundary.
-				SubItemToken val2 = ProtoReader.StartSubItem(reader);
+				SubItemToken token = ProtoReader.StartSubItem(reader);
 				GetReceiptsQuery val3 = Read(body, reader);
-				ProtoReader.EndSubItem(val2, reader);
+				ProtoReader.EndSubItem(token, reader);
 				GetReceiptsQuery val4 = val3;
 				// Only a non-null result overwrites Body, so a previously set body is never
 				// cleared by the read.
@@ -51,9 +51,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				// is never null.
 				if (obj == null)
 				{
-					Message<GetReceiptsQuery> val5 = (Message<GetReceiptsQuery>)(object)BclHelpers.GetUninitializedObject(typeof(Message<GetReceiptsQuery>));
-					ProtoReader.NoteObject((object)val5, reader);
-					obj = val5;
+					Message<GetReceiptsQuery> created = (Message<GetReceiptsQuery>)BclHelpers.GetUninitializedObject(typeof(Message<GetReceiptsQuery>));
+					ProtoReader.NoteObject(created, reader);
+					obj = created;
 				}
 				reader.SkipField();
 			}
@@ -62,9 +62,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		// zero bytes.
 		if (obj == null)
 		{
-			Message<GetReceiptsQuery> val6 = (Message<GetReceiptsQuery>)(object)BclHelpers.GetUninitializedObject(typeof(Message<GetReceiptsQuery>));
-			ProtoReader.NoteObject((object)val6, reader);
-			obj = val6;
+			Message<GetReceiptsQuery> created = (Message<GetReceiptsQuery>)BclHelpers.GetUninitializedObject(typeof(Message<GetReceiptsQuery>));
+			ProtoReader.NoteObject(created, reader);
+			obj = created;
 		}
 		return obj;
 	}
@@ -73,9 +73,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	{
 		// Exact type match only; a subclass would need its own serializer, so any derived instance
 		// is rejected rather than written with missing fields.
-		if (((object)obj).GetType() != typeof(GetStorefrontByIdQuery))
+		if (obj.GetType() != typeof(GetStorefrontByIdQuery))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(GetStorefrontByIdQuery), ((object)obj).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(GetStorefrontByIdQuery), obj.GetType());
 		}
 		// A null identifier is left out entirely, so after a round trip it reads back as whatever
 		// the target object already holds, not necessarily null.
@@ -96,43 +96,43 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					GetStorefrontByIdQuery val = (GetStorefrontByIdQuery)(object)BclHelpers.GetUninitializedObject(typeof(GetStorefrontByIdQuery));
-					ProtoReader.NoteObject((object)val, reader);
-					obj = val;
+					GetStorefrontByIdQuery created = (GetStorefrontByIdQuery)BclHelpers.GetUninitializedObject(typeof(GetStorefrontByIdQuery));
+					ProtoReader.NoteObject(created, reader);
+					obj = created;
 				}
-				string text = reader.ReadString();
+				string storefrontId = reader.ReadString();
 				// A null string never overwrites the property, keeping merge semantics consistent
 				// with the writer's omission of nulls.
-				if (text != null)
+				if (storefrontId != null)
 				{
-					obj.StorefrontId = text;
+					obj.StorefrontId = storefrontId;
 				}
 			}
 			else
 			{
 				if (obj == null)
 				{
-					GetStorefrontByIdQuery val2 = (GetStorefrontByIdQuery)(object)BclHelpers.GetUninitializedObject(typeof(GetStorefrontByIdQuery));
-					ProtoReader.NoteObject((object)val2, reader);
-					obj = val2;
+					GetStorefrontByIdQuery created = (GetStorefrontByIdQuery)BclHelpers.GetUninitializedObject(typeof(GetStorefrontByIdQuery));
+					ProtoReader.NoteObject(created, reader);
+					obj = created;
 				}
 				reader.SkipField();
 			}
 		}
 		if (obj == null)
 		{
-			GetStorefrontByIdQuery val3 = (GetStorefrontByIdQuery)(object)BclHelpers.GetUninitializedObject(typeof(GetStorefrontByIdQuery));
-			ProtoReader.NoteObject((object)val3, reader);
-			obj = val3;
+			GetStorefrontByIdQuery created = (GetStorefrontByIdQuery)BclHelpers.GetUninitializedObject(typeof(GetStorefrontByIdQuery));
+			ProtoReader.NoteObject(created, reader);
+			obj = created;
 		}
 		return obj;
 	}
 
 	private static void Write(Message<GetStorefrontByIdQuery> obj, ProtoWriter writer)
 	{
-		if (((object)obj).GetType() != typeof(Message<GetStorefrontByIdQuery>))
+		if (obj.GetType() != typeof(Message<GetStorefrontByIdQuery>))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(Message<GetStorefrontByIdQuery>), ((object)obj).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(Message<GetStorefrontByIdQuery>), obj.GetType());
 		}
 		GetStorefrontByIdQuery body = obj.Body;
 		if (body != null)
@@ -143,9 +143,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
 			// StartSubItem reserves space for the length prefix, and EndSubItem fills it in after
 			// the body is written, so calls between them must only write the body.
-			SubItemToken val = ProtoWriter.StartSubItem((object)body, writer);
+			SubItemToken token = ProtoWriter.StartSubItem(body, writer);
 			Write(body, writer);
-			ProtoWriter.EndSubItem(val, writer);
+			ProtoWriter.EndSubItem(token, writer);
 		}
 	}
 
@@ -158,14 +158,14 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					Message<GetStorefrontByIdQuery> val = (Message<GetStorefrontByIdQuery>)(object)BclHelpers.GetUninitializedObject(typeof(Message<GetStorefrontByIdQuery>));
-					ProtoReader.NoteObject((object)val, reader);
-					obj = val;
+					Message<GetStorefrontByIdQuery> created = (Message<GetStorefrontByIdQuery>)BclHelpers.GetUninitializedObject(typeof(Message<GetStorefrontByIdQuery>));
+					ProtoReader.NoteObject(created, reader);
+					obj = created;
 				}
 				GetStorefrontByIdQuery body = obj.Body;
-				SubItemToken val2 = ProtoReader.StartSubItem(reader);
+				SubItemToken token = ProtoReader.StartSubItem(reader);
 				GetStorefrontByIdQuery val3 = Read(body, reader);
-				ProtoReader.EndSubItem(val2, reader);
+				ProtoReader.EndSubItem(token, reader);
 				GetStorefrontByIdQuery val4 = val3;
 				if (val4 != null)
 				{
@@ -176,27 +176,27 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					Message<GetStorefrontByIdQuery> val5 = (Message<GetStorefrontByIdQuery>)(object)BclHelpers.GetUninitializedObject(typeof(Message<GetStorefrontByIdQuery>));
-					ProtoReader.NoteObject((object)val5, reader);
-					obj = val5;
+					Message<GetStorefrontByIdQuery> created = (Message<GetStorefrontByIdQuery>)BclHelpers.GetUninitializedObject(typeof(Message<GetStorefrontByIdQuery>));
+					ProtoReader.NoteObject(created, reader);
+					obj = created;
 				}
 				reader.SkipField();
 			}
 		}
 		if (obj == null)
 		{
-			Message<GetStorefrontByIdQuery> val6 = (Message<GetStorefrontByIdQuery>)(object)BclHelpers.GetUninitializedObject(typeof(Message<GetStorefrontByIdQuery>));
-			ProtoReader.NoteObject((object)val6, reader);
-			obj = val6;
+			Message<GetStorefrontByIdQuery> created = (Message<GetStorefrontByIdQuery>)BclHelpers.GetUninitializedObject(typeof(Message<GetStorefrontByIdQuery>));
+			ProtoReader.NoteObject(created, reader);
+			obj = created;
 		}
 		return obj;
 	}
 
 	private static void Write(GetStoreQuery obj, ProtoWriter writer)
 	{
-		if (((object)obj).GetType() != typeof(GetStoreQuery))
+		if (obj.GetType() != typeof(GetStoreQuery))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(GetStoreQuery), ((object)obj).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(GetStoreQuery), obj.GetType());
 		}
 		string storeId = obj.StoreId;
 		if (storeId != null)
@@ -215,49 +215,49 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					GetStoreQuery val = (GetStoreQuery)(object)BclHelpers.GetUninitializedObject(typeof(GetStoreQuery));
-					ProtoReader.NoteObject((object)val, reader);
-					obj = val;
+					GetStoreQuery created = (GetStoreQuery)BclHelpers.GetUninitializedObject(typeof(GetStoreQuery));
+					ProtoReader.NoteObject(created, reader);
+					obj = created;
 				}
-				string text = reader.ReadString();
-				if (text != null)
+				string storeId = reader.ReadString();
+				if (storeId != null)
 				{
-					obj.StoreId = text;
+					obj.StoreId = storeId;
 				}
 			}
 			else
 			{
 				if (obj == null)
 				{
-					GetStoreQuery val2 = (GetStoreQuery)(object)BclHelpers.GetUninitializedObject(typeof(GetStoreQuery));
-					ProtoReader.NoteObject((object)val2, reader);
-					obj = val2;
+					GetStoreQuery created = (GetStoreQuery)BclHelpers.GetUninitializedObject(typeof(GetStoreQuery));
+					ProtoReader.NoteObject(created, reader);
+					obj = created;
 				}
 				reader.SkipField();
 			}
 		}
 		if (obj == null)
 		{
-			GetStoreQuery val3 = (GetStoreQuery)(object)BclHelpers.GetUninitializedObject(typeof(GetStoreQuery));
-			ProtoReader.NoteObject((object)val3, reader);
-			obj = val3;
+			GetStoreQuery created = (GetStoreQuery)BclHelpers.GetUninitializedObject(typeof(GetStoreQuery));
+			ProtoReader.NoteObject(created, reader);
+			obj = created;
 		}
 		return obj;
 	}
 
 	private static void Write(Message<GetStoreQuery> obj, ProtoWriter writer)
 	{
-		if (((object)obj).GetType() != typeof(Message<GetStoreQuery>))
+		if (obj.GetType() != typeof(Message<GetStoreQuery>))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(Message<GetStoreQuery>), ((object)obj).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(Message<GetStoreQuery>), obj.GetType());
 		}
 		GetStoreQuery body = obj.Body;
 		if (body != null)
 		{
 			ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-			SubItemToken val = ProtoWriter.StartSubItem((object)body, writer);
+			SubItemToken token = ProtoWriter.StartSubItem(body, writer);
 			Write(body, writer);
-			ProtoWriter.EndSubItem(val, writer);
+			ProtoWriter.EndSubItem(token, writer);
 		}
 	}
 
@@ -270,14 +270,14 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					Message<GetStoreQuery> val = (Message<GetStoreQuery>)(object)BclHelpers.GetUninitializedObject(typeof(Message<GetStoreQuery>));
-					ProtoReader.NoteObject((object)val, reader);
-					obj = val;
+					Message<GetStoreQuery> created = (Message<GetStoreQuery>)BclHelpers.GetUninitializedObject(typeof(Message<GetStoreQuery>));
+					ProtoReader.NoteObject(created, reader);
+					obj = created;
 				}
 				GetStoreQuery body = obj.Body;
-				SubItemToken val2 = ProtoReader.StartSubItem(reader);
+				SubItemToken token = ProtoReader.StartSubItem(reader);
 				GetStoreQuery val3 = Read(body, reader);
-				ProtoReader.EndSubItem(val2, reader);
+				ProtoReader.EndSubItem(token, reader);
 				GetStoreQuery val4 = val3;
 				if (val4 != null)
 				{
@@ -288,18 +288,18 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					Message<GetStoreQuery> val5 = (Message<GetStoreQuery>)(object)BclHelpers.GetUninitializedObject(typeof(Message<GetStoreQuery>));
-					ProtoReader.NoteObject((object)val5, reader);
-					obj = val5;
+					Message<GetStoreQuery> created = (Message<GetStoreQuery>)BclHelpers.GetUninitializedObject(typeof(Message<GetStoreQuery>));
+					ProtoReader.NoteObject(created, reader);
+					obj = created;
 				}
 				reader.SkipField();
 			}
 		}
 		if (obj == null)
 		{
-			Message<GetStoreQuery> val6 = (Message<GetStoreQuery>)(object)BclHelpers.GetUninitializedObject(typeof(Message<GetStoreQuery>));
-			ProtoReader.NoteObject((object)val6, reader);
-			obj = val6;
+			Message<GetStoreQuery> created = (Message<GetStoreQuery>)BclHelpers.GetUninitializedObject(typeof(Message<GetStoreQuery>));
+			ProtoReader.NoteObject(created, reader);
+			obj = created;
 		}
 		return obj;
 	}
@@ -310,32 +310,28 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static void Write(StoreItem obj, ProtoWriter writer)
 	{
-		if (((object)obj).GetType() != typeof(StoreItem))
+		if (obj.GetType() != typeof(StoreItem))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(StoreItem), ((object)obj).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(StoreItem), obj.GetType());
 		}
 		// Field order 1 to 6 is preserved in output; readers accept any order, but changing
 		// numbers breaks compatibility with stored or remote data.
-		ulong itemId = obj.ItemId;
 		ProtoWriter.WriteFieldHeader(1, WireType.Variant, writer);
-		ProtoWriter.WriteUInt64(itemId, writer);
-		ulong quantity = obj.Quantity;
+		ProtoWriter.WriteUInt64(obj.ItemId, writer);
 		ProtoWriter.WriteFieldHeader(2, WireType.Variant, writer);
-		ProtoWriter.WriteUInt64(quantity, writer);
+		ProtoWriter.WriteUInt64(obj.Quantity, writer);
 		// Amount and Vat are unsigned 64-bit varints: small values take few bytes, but a value
 		// above the maximum of a signed long cannot round-trip through a signed reader.
-		ulong amount = obj.Amount;
 		ProtoWriter.WriteFieldHeader(3, WireType.Variant, writer);
-		ProtoWriter.WriteUInt64(amount, writer);
+		ProtoWriter.WriteUInt64(obj.Amount, writer);
 		string itemStatus = obj.ItemStatus;
 		if (itemStatus != null)
 		{
 			ProtoWriter.WriteFieldHeader(4, WireType.String, writer);
 			ProtoWriter.WriteString(itemStatus, writer);
 		}
-		ulong vat = obj.Vat;
 		ProtoWriter.WriteFieldHeader(5, WireType.Variant, writer);
-		ProtoWriter.WriteUInt64(vat, writer);
+		ProtoWriter.WriteUInt64(obj.Vat, writer);
 		string description = obj.Description;
 		if (description != null)
 		{
@@ -357,9 +353,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					StoreItem val3 = (StoreItem)(object)BclHelpers.GetUninitializedObject(typeof(StoreItem));
-					ProtoReader.NoteObject((object)val3, reader);
-					obj = val3;
+					StoreItem created = (StoreItem)BclHelpers.GetUninitializedObject(typeof(StoreItem));
+					ProtoReader.NoteObject(created, reader);
+					obj = created;
 				}
 				obj.ItemId = reader.ReadUInt64();
 				break;
@@ -368,9 +364,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					StoreItem val2 = (StoreItem)(object)BclHelpers.GetUninitializedObject(typeof(StoreItem));
-					ProtoReader.NoteObject((object)val2, reader);
-					obj = val2;
+					StoreItem created = (StoreItem)BclHelpers.GetUninitializedObject(typeof(StoreItem));
+					ProtoReader.NoteObject(created, reader);
+					obj = created;
 				}
 				obj.Quantity = reader.ReadUInt64();
 				break;
@@ -379,9 +375,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					StoreItem val6 = (StoreItem)(object)BclHelpers.GetUninitializedObject(typeof(StoreItem));
-					ProtoReader.NoteObject((object)val6, reader);
-					obj = val6;
+					StoreItem created = (StoreItem)BclHelpers.GetUninitializedObject(typeof(StoreItem));
+					ProtoReader.NoteObject(created, reader);
+					obj = created;
 				}
 				obj.Amount = reader.ReadUInt64();
 				break;
@@ -390,14 +386,14 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					StoreItem val5 = (StoreItem)(object)BclHelpers.GetUninitializedObject(typeof(StoreItem));
-					ProtoReader.NoteObject((object)val5, reader);
-					obj = val5;
+					StoreItem created = (StoreItem)BclHelpers.GetUninitializedObject(typeof(StoreItem));
+					ProtoReader.NoteObject(created, reader);
+					obj = created;
 				}
-				string text3 = reader.ReadString();
-				if (text3 != null)
+				string itemStatus = reader.ReadString();
+				if (itemStatus != null)
 				{
-					obj.ItemStatus = text3;
+					obj.ItemStatus = itemStatus;
 				}
 				break;
 			}
@@ -405,9 +401,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					StoreItem val7 = (StoreItem)(object)BclHelpers.GetUninitializedObject(typeof(StoreItem));
-					ProtoReader.NoteObject((object)val7, reader);
-					obj = val7;
+					StoreItem created = (StoreItem)BclHelpers.GetUninitializedObject(typeof(StoreItem));
+					ProtoReader.NoteObject(created, reader);
+					obj = created;
 				}
 				// Vat is read as its own field; nothing here combines it with Amount or Quantity,
 				// so any totals are computed elsewhere.
@@ -418,14 +414,14 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					StoreItem val4 = (StoreItem)(object)BclHelpers.GetUninitializedObject(typeof(StoreItem));
-					ProtoReader.NoteObject((object)val4, reader);
-					obj = val4;
+					StoreItem created = (StoreItem)BclHelpers.GetUninitializedObject(typeof(StoreItem));
+					ProtoReader.NoteObject(created, reader);
+					obj = created;
 				}
-				string text2 = reader.ReadString();
-				if (text2 != null)
+				string description = reader.ReadString();
+				if (description != null)
 				{
-					obj.Description = text2;
+					obj.Description = description;
 				}
 				break;
 			}
@@ -433,9 +429,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					StoreItem val = (StoreItem)(object)BclHelpers.GetUninitializedObject(typeof(StoreItem));
-					ProtoReader.NoteObject((object)val, reader);
-					obj = val;
+					StoreItem created = (StoreItem)BclHelpers.GetUninitializedObject(typeof(StoreItem));
+					ProtoReader.NoteObject(created, reader);
+					obj = created;
 				}
 				reader.SkipField();
 				break;
@@ -444,26 +440,26 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		}
 		if (obj == null)
 		{
-			StoreItem val8 = (StoreItem)(object)BclHelpers.GetUninitializedObject(typeof(StoreItem));
-			ProtoReader.NoteObject((object)val8, reader);
-			obj = val8;
+			StoreItem created = (StoreItem)BclHelpers.GetUninitializedObject(typeof(StoreItem));
+			ProtoReader.NoteObject(created, reader);
+			obj = created;
 		}
 		return obj;
 	}
 
 	private static void Write(Message<StoreItem> obj, ProtoWriter writer)
 	{
-		if (((object)obj).GetType() != typeof(Message<StoreItem>))
+		if (obj.GetType() != typeof(Message<StoreItem>))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(Message<StoreItem>), ((object)obj).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(Message<StoreItem>), obj.GetType());
 		}
 		StoreItem body = obj.Body;
 		if (body != null)
 		{
 			ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-			SubItemToken val = ProtoWriter.StartSubItem((object)body, writer);
+			SubItemToken token = ProtoWriter.StartSubItem(body, writer);
 			Write(body, writer);
-			ProtoWriter.EndSubItem(val, writer);
+			ProtoWriter.EndSubItem(token, writer);
 		}
 	}
 
@@ -476,14 +472,14 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					Message<StoreItem> val = (Message<StoreItem>)(object)BclHelpers.GetUninitializedObject(typeof(Message<StoreItem>));
-					ProtoReader.NoteObject((object)val, reader);
-					obj = val;
+					Message<StoreItem> created = (Message<StoreItem>)BclHelpers.GetUninitializedObject(typeof(Message<StoreItem>));
+					ProtoReader.NoteObject(created, reader);
+					obj = created;
 				}
 				StoreItem body = obj.Body;
-				SubItemToken val2 = ProtoReader.StartSubItem(reader);
+				SubItemToken token = ProtoReader.StartSubItem(reader);
 				StoreItem val3 = Read(body, reader);
-				ProtoReader.EndSubItem(val2, reader);
+				ProtoReader.EndSubItem(token, reader);
 				StoreItem val4 = val3;
 				if (val4 != null)
 				{
@@ -494,18 +490,18 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					Message<StoreItem> val5 = (Message<StoreItem>)(object)BclHelpers.GetUninitializedObject(typeof(Message<StoreItem>));
-					ProtoReader.NoteObject((object)val5, reader);
-					obj = val5;
+					Message<StoreItem> created = (Message<StoreItem>)BclHelpers.GetUninitializedObject(typeof(Message<StoreItem>));
+					ProtoReader.NoteObject(created, reader);
+					obj = created;
 				}
 				reader.SkipField();
 			}
 		}
 		if (obj == null)
 		{
-			Message<StoreItem> val6 = (Message<StoreItem>)(object)BclHelpers.GetUninitializedObject(typeof(Message<StoreItem>));
-			ProtoReader.NoteObject((object)val6, reader);
-			obj = val6;
+			Message<StoreItem> created = (Message<StoreItem>)BclHelpers.GetUninitializedObject(typeof(Message<StoreItem>));
+			ProtoReader.NoteObject(created, reader);
+			obj = created;
 		}
 		return obj;
 	}
@@ -516,9 +512,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static void Write(AndroidReceiptPaymentOption obj, ProtoWriter writer)
 	{
-		if (((object)obj).GetType() != typeof(AndroidReceiptPaymentOption))
+		if (obj.GetType() != typeof(AndroidReceiptPaymentOption))
 		{
-			TypeModel.ThrowUnexpectedSubtype(typeof(AndroidReceiptPaymentOption), ((object)obj).GetType());
+			TypeModel.ThrowUnexpectedSubtype(typeof(AndroidReceiptPaymentOption), obj.GetType());
 		}
 		string receipt = obj.Receipt;
 		if (receipt != null)
@@ -545,16 +541,16 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					AndroidReceiptPaymentOption val2 = (AndroidReceiptPaymentOption)(object)BclHelpers.GetUninitializedObject(typeof(AndroidReceiptPaymentOption));
-					ProtoReader.NoteObject((object)val2, reader);
-					obj = val2;
+					AndroidReceiptPaymentOption created = (AndroidReceiptPaymentOption)BclHelpers.GetUninitializedObject(typeof(AndroidReceiptPaymentOption));
+					ProtoReader.NoteObject(created, reader);
+					obj = created;
 				}
 				// Receipt text is stored as read with no validation, and the signature is likewise
 				// not checked at this layer.
-				string text2 = reader.ReadString();
-				if (text2 != null)
+				string receipt = reader.ReadString();
+				if (receipt != null)
 				{
-					obj.Receipt = text2;
+					obj.Receipt = receipt;
 				}
 				break;
 			}
@@ -562,14 +558,14 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					AndroidReceiptPaymentOption val3 = (AndroidReceiptPaymentOption)(object)BclHelpers.GetUninitializedObject(typeof(AndroidReceiptPaymentOption));
-					ProtoReader.NoteObject((object)val3, reader);
-					obj = val3;
+					AndroidReceiptPaymentOption created = (AndroidReceiptPaymentOption)BclHelpers.GetUninitializedObject(typeof(AndroidReceiptPaymentOption));
+					ProtoReader.NoteObject(created, reader);
+					obj = created;
 				}
-				string text = reader.ReadString();
-				if (text != null)
+				string signature = reader.ReadString();
+				if (signature != null)
 				{
-					obj.Signature = text;
+					obj.Signature = signature;
 				}
 				break;
 			}
@@ -577,9 +573,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			{
 				if (obj == null)
 				{
-					AndroidReceiptPaymentOption val = (AndroidReceiptPaymentOption)(object)BclHelpers.GetUninitializedObject(typeof(AndroidReceiptPaymentOption));
-					ProtoReader.NoteObject((object)val, reader);
-					obj = val;
+					AndroidReceiptPaymentOption created = (AndroidReceiptPaymentOption)BclHelpers.GetUninitializedObject(typeof(AndroidReceiptPaymentOption));
+					ProtoReader.NoteObject(created, reader);
+					obj = created;
 				}
 				reader.SkipField();
 				break;
@@ -590,9 +586,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		// left at their uninitialized default, since no constructor runs.
 		if (obj == null)
 		{
-			AndroidReceiptPaymentOption val4 = (AndroidReceiptPaymentOption)(object)BclHelpers.GetUninitializedObject(typeof(AndroidReceiptPaymentOption));
-			ProtoReader.NoteObject((object)val4, reader);
-			obj = val4;
+			AndroidReceiptPaymentOption created = (AndroidReceiptPaymentOption)BclHelpers.GetUninitializedObject(typeof(AndroidReceiptPaymentOption));
+			ProtoReader.NoteObject(created, reader);
+			obj = created;
 		}
 		return obj;
 	}

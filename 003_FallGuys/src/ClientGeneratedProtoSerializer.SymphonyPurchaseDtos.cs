@@ -63,18 +63,18 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto Read(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto value, ProtoBuf.ProtoReader reader)
     {
-        int num;
-        while ((num = reader.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = reader.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     if (value == null)
                     {
                         // GetUninitializedObject skips constructors, so no constructor logic or
                         // field initialisers run on objects built during a read.
-                        FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto created = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto));
-                        ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+                        FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto created = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto));
+                        ProtoBuf.ProtoReader.NoteObject(created, reader);
                         value = created;
                     }
                     // PurchaseQuantity is nullable, so a missing field 1 leaves it null. Only a
@@ -93,12 +93,12 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     // is built twice.
                     if (value != null && !((object)value is FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto))
                     {
-                        FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto iapInstance = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto));
-                        ProtoBuf.ProtoReader.NoteObject((object)iapInstance, reader);
+                        FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto iapInstance = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto));
+                        ProtoBuf.ProtoReader.NoteObject(iapInstance, reader);
                         // NoteObject registers the new instance with the reader before the merge.
                         // Without it, reference tracking for this nesting level would point at the
                         // discarded base object.
-                        value = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto)(object)ProtoBuf.ProtoReader.Merge(reader, (object)value, (object)iapInstance);
+                        value = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto)ProtoBuf.ProtoReader.Merge(reader, value, iapInstance);
                     }
                     FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto protoBase1 = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto)(object)value;
                     SubItemToken token1 = ProtoBuf.ProtoReader.StartSubItem(reader);
@@ -118,9 +118,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 case 78825893:
                     if (value != null && !((object)value is FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto))
                     {
-                        FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto noPaymentInstance = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto));
-                        ProtoBuf.ProtoReader.NoteObject((object)noPaymentInstance, reader);
-                        value = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto)(object)ProtoBuf.ProtoReader.Merge(reader, (object)value, (object)noPaymentInstance);
+                        FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto noPaymentInstance = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto));
+                        ProtoBuf.ProtoReader.NoteObject(noPaymentInstance, reader);
+                        value = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto)ProtoBuf.ProtoReader.Merge(reader, value, noPaymentInstance);
                     }
                     FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto protoBase2 = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto)(object)value;
                     SubItemToken token2 = ProtoBuf.ProtoReader.StartSubItem(reader);
@@ -132,9 +132,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 case 99193983:
                     if (value != null && !((object)value is FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto))
                     {
-                        FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto itemPurchaseInstance = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto));
-                        ProtoBuf.ProtoReader.NoteObject((object)itemPurchaseInstance, reader);
-                        value = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto)(object)ProtoBuf.ProtoReader.Merge(reader, (object)value, (object)itemPurchaseInstance);
+                        FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto itemPurchaseInstance = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto));
+                        ProtoBuf.ProtoReader.NoteObject(itemPurchaseInstance, reader);
+                        value = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto)ProtoBuf.ProtoReader.Merge(reader, value, itemPurchaseInstance);
                     }
                     FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto protoBase3 = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto)(object)value;
                     SubItemToken token3 = ProtoBuf.ProtoReader.StartSubItem(reader);
@@ -148,8 +148,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 default:
                     if (value == null)
                     {
-                        FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto created = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto));
-                        ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+                        FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto created = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto));
+                        ProtoBuf.ProtoReader.NoteObject(created, reader);
                         value = created;
                     }
                     reader.SkipField();
@@ -160,8 +160,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         // this reader, but they may get the base type when no subtype field was present.
         if (value == null)
         {
-            FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto created = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto));
-            ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+            FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto created = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto));
+            ProtoBuf.ProtoReader.NoteObject(created, reader);
             value = created;
         }
         return value;
@@ -173,15 +173,15 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static void Write(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto> value, ProtoBuf.ProtoWriter writer)
     {
-        if (((object)value).GetType() != typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto>))
-            ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto>), ((object)value).GetType());
+        if (value.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto>))
+            ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto>), value.GetType());
         FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto body = value.Body;
         // A null body writes nothing, and reading that back gives an envelope whose Body is left
         // unset.
         if (body == null)
             return;
         ProtoBuf.ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-        SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem((object)body, writer);
+        SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
         // The body is written through the base PurchaseDto writer, not the subtype writer
         // directly. The base writer is expected to emit the subtype field number that the reader
         // above needs in order to pick the right type again.
@@ -196,16 +196,16 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto> Read(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto> value, ProtoBuf.ProtoReader reader)
     {
-        int num;
-        while ((num = reader.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = reader.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     if (value == null)
                     {
-                        Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto> created = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto>));
-                        ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+                        Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto> created = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto>));
+                        ProtoBuf.ProtoReader.NoteObject(created, reader);
                         value = created;
                     }
                     // Any existing body is passed in so that repeated field 1 occurrences merge
@@ -227,8 +227,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 default:
                     if (value == null)
                     {
-                        Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto> created = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto>));
-                        ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+                        Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto> created = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto>));
+                        ProtoBuf.ProtoReader.NoteObject(created, reader);
                         value = created;
                     }
                     reader.SkipField();
@@ -239,8 +239,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         // null.
         if (value == null)
         {
-            Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto> created = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto>));
-            ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+            Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto> created = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.IapPurchaseDto>));
+            ProtoBuf.ProtoReader.NoteObject(created, reader);
             value = created;
         }
         return value;
@@ -252,15 +252,15 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static void Write(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto value, ProtoBuf.ProtoWriter writer)
     {
-        if (((object)value).GetType() != typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto))
-            ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto), ((object)value).GetType());
+        if (value.GetType() != typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto))
+            ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto), value.GetType());
         FallGuys.Store.Protocol.Client.Dtos.ItemPaymentLineDto itemPaymentLineDto = value.Item;
         // A null Item writes an empty sub-message. This still marks the ItemPurchaseDto type on
         // the wire through the enclosing subtype field.
         if (itemPaymentLineDto == null)
             return;
         ProtoBuf.ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-        SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem((object)itemPaymentLineDto, writer);
+        SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(itemPaymentLineDto, writer);
         Write(itemPaymentLineDto, writer);
         ProtoBuf.ProtoWriter.EndSubItem(token, writer);
     }
@@ -271,16 +271,16 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto Read(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto value, ProtoBuf.ProtoReader reader)
     {
-        int num;
-        while ((num = reader.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = reader.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     if (value == null)
                     {
-                        FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto created = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto));
-                        ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+                        FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto created = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto));
+                        ProtoBuf.ProtoReader.NoteObject(created, reader);
                         value = created;
                     }
                     // The existing Item is handed to the nested reader so that repeated field 1
@@ -299,8 +299,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 default:
                     if (value == null)
                     {
-                        FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto created = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto));
-                        ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+                        FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto created = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto));
+                        ProtoBuf.ProtoReader.NoteObject(created, reader);
                         value = created;
                     }
                     reader.SkipField();
@@ -309,8 +309,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         }
         if (value == null)
         {
-            FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto created = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto));
-            ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+            FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto created = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto));
+            ProtoBuf.ProtoReader.NoteObject(created, reader);
             value = created;
         }
         return value;
@@ -322,13 +322,13 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static void Write(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto> value, ProtoBuf.ProtoWriter writer)
     {
-        if (((object)value).GetType() != typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto>))
-            ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto>), ((object)value).GetType());
+        if (value.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto>))
+            ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto>), value.GetType());
         FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto body = value.Body;
         if (body == null)
             return;
         ProtoBuf.ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-        SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem((object)body, writer);
+        SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
         Write((FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto)body, writer);
         ProtoBuf.ProtoWriter.EndSubItem(token, writer);
     }
@@ -339,16 +339,16 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto> Read(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto> value, ProtoBuf.ProtoReader reader)
     {
-        int num;
-        while ((num = reader.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = reader.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     if (value == null)
                     {
-                        Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto> created = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto>));
-                        ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+                        Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto> created = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto>));
+                        ProtoBuf.ProtoReader.NoteObject(created, reader);
                         value = created;
                     }
                     FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto protoBase1 = value.Body;
@@ -365,8 +365,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 default:
                     if (value == null)
                     {
-                        Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto> created = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto>));
-                        ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+                        Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto> created = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto>));
+                        ProtoBuf.ProtoReader.NoteObject(created, reader);
                         value = created;
                     }
                     reader.SkipField();
@@ -375,8 +375,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         }
         if (value == null)
         {
-            Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto> created = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto>));
-            ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+            Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto> created = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto>));
+            ProtoBuf.ProtoReader.NoteObject(created, reader);
             value = created;
         }
         return value;
@@ -388,8 +388,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static void Write(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto value, ProtoBuf.ProtoWriter writer)
     {
-        if (((object)value).GetType() != typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto))
-            ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto), ((object)value).GetType());
+        if (value.GetType() != typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto))
+            ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto), value.GetType());
     }
 
     /// <summary>
@@ -398,21 +398,21 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto Read(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto value, ProtoBuf.ProtoReader reader)
     {
-        int num;
-        while ((num = reader.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = reader.ReadFieldHeader()) > 0)
         {
             if (value == null)
             {
-                FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto created = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto));
-                ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+                FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto created = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto));
+                ProtoBuf.ProtoReader.NoteObject(created, reader);
                 value = created;
             }
             reader.SkipField();
         }
         if (value == null)
         {
-            FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto created = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto));
-            ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+            FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto created = (FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto));
+            ProtoBuf.ProtoReader.NoteObject(created, reader);
             value = created;
         }
         return value;
@@ -423,13 +423,13 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static void Write(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto> value, ProtoBuf.ProtoWriter writer)
     {
-        if (((object)value).GetType() != typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto>))
-            ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto>), ((object)value).GetType());
+        if (value.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto>))
+            ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto>), value.GetType());
         FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto body = value.Body;
         if (body == null)
             return;
         ProtoBuf.ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-        SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem((object)body, writer);
+        SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
         Write((FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto)body, writer);
         ProtoBuf.ProtoWriter.EndSubItem(token, writer);
     }
@@ -440,16 +440,16 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto> Read(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto> value, ProtoBuf.ProtoReader reader)
     {
-        int num;
-        while ((num = reader.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = reader.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     if (value == null)
                     {
-                        Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto> created = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto>));
-                        ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+                        Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto> created = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto>));
+                        ProtoBuf.ProtoReader.NoteObject(created, reader);
                         value = created;
                     }
                     FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto protoBase1 = value.Body;
@@ -466,8 +466,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 default:
                     if (value == null)
                     {
-                        Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto> created = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto>));
-                        ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+                        Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto> created = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto>));
+                        ProtoBuf.ProtoReader.NoteObject(created, reader);
                         value = created;
                     }
                     reader.SkipField();
@@ -476,8 +476,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         }
         if (value == null)
         {
-            Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto> created = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto>));
-            ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+            Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto> created = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.NoPaymentDto>));
+            ProtoBuf.ProtoReader.NoteObject(created, reader);
             value = created;
         }
         return value;
@@ -489,13 +489,13 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static void Write(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto> value, ProtoBuf.ProtoWriter writer)
     {
-        if (((object)value).GetType() != typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto>))
-            ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto>), ((object)value).GetType());
+        if (value.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto>))
+            ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto>), value.GetType());
         FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto body = value.Body;
         if (body == null)
             return;
         ProtoBuf.ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-        SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem((object)body, writer);
+        SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
         Write(body, writer);
         ProtoBuf.ProtoWriter.EndSubItem(token, writer);
     }
@@ -506,16 +506,16 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto> Read(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto> value, ProtoBuf.ProtoReader reader)
     {
-        int num;
-        while ((num = reader.ReadFieldHeader()) > 0)
+        int field;
+        while ((field = reader.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (field)
             {
                 case 1:
                     if (value == null)
                     {
-                        Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto> created = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto>));
-                        ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+                        Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto> created = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto>));
+                        ProtoBuf.ProtoReader.NoteObject(created, reader);
                         value = created;
                     }
                     FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto protoBase1 = value.Body;
@@ -532,8 +532,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 default:
                     if (value == null)
                     {
-                        Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto> created = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto>));
-                        ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+                        Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto> created = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto>));
+                        ProtoBuf.ProtoReader.NoteObject(created, reader);
                         value = created;
                     }
                     reader.SkipField();
@@ -542,8 +542,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         }
         if (value == null)
         {
-            Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto> created = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto>)(object)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto>));
-            ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+            Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto> created = (Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.PurchaseDto>));
+            ProtoBuf.ProtoReader.NoteObject(created, reader);
             value = created;
         }
         return value;
@@ -555,8 +555,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
     /// </summary>
     private static void Write(FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByCurrencyQuery value, ProtoBuf.ProtoWriter writer)
     {
-        if (((object)value).GetType() != typeof(FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByCurrencyQuery))
-            ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByCurrencyQuery), ((object)value).GetType());
+        if (value.GetType() != typeof(FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByCurrencyQuery))
+            ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Store.Protocol.Client.Commands.Retrieve.DebugGetAllSymphonyStoresByCurrencyQuery), value.GetType());
         string countryIso = value.CountryIso;
         if (countryIso != null)
         {

@@ -11,10 +11,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static Catapult.Protocol.Message<Symphony.RewardWithCostDto> Read(Catapult.Protocol.Message<Symphony.RewardWithCostDto> obj, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			if (num != 1)
+			if (field != 1)
 			{
 				if (obj == null)
 				{
@@ -88,10 +88,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static Symphony.SeasonPassBundleDto Read(Symphony.SeasonPassBundleDto obj, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			if (num != 1)
+			if (field != 1)
 			{
 				if (obj == null)
 				{
@@ -168,10 +168,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static Catapult.Protocol.Message<Symphony.SeasonPassBundleDto> Read(Catapult.Protocol.Message<Symphony.SeasonPassBundleDto> obj, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			if (num != 1)
+			if (field != 1)
 			{
 				if (obj == null)
 				{
@@ -243,17 +243,16 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		}
 		// Index is written unconditionally, even when it is 0. A reader therefore always sees
 		// field 3 for messages from this writer.
-		int index = obj.Index;
 		ProtoWriter.WriteFieldHeader(3, WireType.Variant, writer);
-		ProtoWriter.WriteInt32(index, writer);
+		ProtoWriter.WriteInt32(obj.Index, writer);
 	}
 
 	private static Symphony.SeasonPassOptionDto Read(Symphony.SeasonPassOptionDto obj, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			switch (num)
+			switch (field)
 			{
 			case 1:
 			{
@@ -361,10 +360,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static Catapult.Protocol.Message<Symphony.SeasonPassOptionDto> Read(Catapult.Protocol.Message<Symphony.SeasonPassOptionDto> obj, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			if (num != 1)
+			if (field != 1)
 			{
 				if (obj == null)
 				{
@@ -434,10 +433,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 
 	private static Symphony.SymphonyBundleItemDto Read(Symphony.SymphonyBundleItemDto obj, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			switch (num)
+			switch (field)
 			{
 			case 1:
 			{
@@ -446,12 +445,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					obj = (Symphony.SymphonyBundleItemDto)BclHelpers.GetUninitializedObject(typeof(Symphony.SymphonyBundleItemDto));
 					ProtoReader.NoteObject(obj, reader);
 				}
-				string text = reader.ReadString();
+				string contentId = reader.ReadString();
 				// A null string from the reader leaves the existing ContentId untouched rather
 				// than clearing it.
-				if (text != null)
+				if (contentId != null)
 				{
-					obj.ContentId = text;
+					obj.ContentId = contentId;
 				}
 				break;
 			}
@@ -462,10 +461,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					obj = (Symphony.SymphonyBundleItemDto)BclHelpers.GetUninitializedObject(typeof(Symphony.SymphonyBundleItemDto));
 					ProtoReader.NoteObject(obj, reader);
 				}
-				string text = reader.ReadString();
-				if (text != null)
+				string contentType = reader.ReadString();
+				if (contentType != null)
 				{
-					obj.ContentType = text;
+					obj.ContentType = contentType;
 				}
 				break;
 			}
@@ -521,10 +520,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static Catapult.Protocol.Message<Symphony.SymphonyBundleItemDto> Read(Catapult.Protocol.Message<Symphony.SymphonyBundleItemDto> obj, ProtoReader reader)
 	{
-		int num;
-		while ((num = reader.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			if (num != 1)
+			if (field != 1)
 			{
 				if (obj == null)
 				{

@@ -72,7 +72,7 @@ using ProtoBuf.Meta;
 		{
 			// Only the exact type is accepted. A subclass throws instead of being written without
 			// its extra members.
-			if ((object)value.GetType() != typeof(global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.PlayerMatchmakingTokenDto))
+			if (value.GetType() != typeof(global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.PlayerMatchmakingTokenDto))
 			{
 				global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.PlayerMatchmakingTokenDto), value.GetType());
 			}
@@ -136,10 +136,10 @@ using ProtoBuf.Meta;
 									value = (playerMatchmakingTokenDto2 = (global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.PlayerMatchmakingTokenDto)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.PlayerMatchmakingTokenDto)));
 									global::ProtoBuf.ProtoReader.NoteObject(playerMatchmakingTokenDto2, reader);
 								}
-								string text = reader.ReadString();
-								if (text != null)
+								string metaDataToken = reader.ReadString();
+								if (metaDataToken != null)
 								{
-									value.MetaDataToken = text;
+									value.MetaDataToken = metaDataToken;
 								}
 							}
 						}
@@ -151,10 +151,10 @@ using ProtoBuf.Meta;
 								value = (playerMatchmakingTokenDto3 = (global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.PlayerMatchmakingTokenDto)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.PlayerMatchmakingTokenDto)));
 								global::ProtoBuf.ProtoReader.NoteObject(playerMatchmakingTokenDto3, reader);
 							}
-							string text2 = reader.ReadString();
-							if (text2 != null)
+							string connectionString = reader.ReadString();
+							if (connectionString != null)
 							{
-								value.ConnectionString = text2;
+								value.ConnectionString = connectionString;
 							}
 						}
 					}
@@ -166,10 +166,10 @@ using ProtoBuf.Meta;
 							value = (playerMatchmakingTokenDto4 = (global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.PlayerMatchmakingTokenDto)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.PlayerMatchmakingTokenDto)));
 							global::ProtoBuf.ProtoReader.NoteObject(playerMatchmakingTokenDto4, reader);
 						}
-						string text3 = reader.ReadString();
-						if (text3 != null)
+						string signature = reader.ReadString();
+						if (signature != null)
 						{
-							value.Signature = text3;
+							value.Signature = signature;
 						}
 					}
 				}
@@ -181,10 +181,10 @@ using ProtoBuf.Meta;
 						value = (playerMatchmakingTokenDto5 = (global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.PlayerMatchmakingTokenDto)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.PlayerMatchmakingTokenDto)));
 						global::ProtoBuf.ProtoReader.NoteObject(playerMatchmakingTokenDto5, reader);
 					}
-					string text4 = reader.ReadString();
-					if (text4 != null)
+					string payload = reader.ReadString();
+					if (payload != null)
 					{
-						value.Payload = text4;
+						value.Payload = payload;
 					}
 				}
 			}
@@ -204,7 +204,7 @@ using ProtoBuf.Meta;
 		/// </summary>
 		private static void Write(global::Catapult.Protocol.Message<global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.PlayerMatchmakingTokenDto> value, global::ProtoBuf.ProtoWriter writer)
 		{
-			if ((object)value.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.PlayerMatchmakingTokenDto>))
+			if (value.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.PlayerMatchmakingTokenDto>))
 			{
 				global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.PlayerMatchmakingTokenDto>), value.GetType());
 			}
@@ -271,7 +271,7 @@ using ProtoBuf.Meta;
 		/// </summary>
 		private static void Write(global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.ReportMatchmakingExperienceCommand value, global::ProtoBuf.ProtoWriter writer)
 		{
-			if ((object)value.GetType() != typeof(global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.ReportMatchmakingExperienceCommand))
+			if (value.GetType() != typeof(global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.ReportMatchmakingExperienceCommand))
 			{
 				global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.ReportMatchmakingExperienceCommand), value.GetType());
 			}
@@ -457,10 +457,10 @@ using ProtoBuf.Meta;
 						value = (reportMatchmakingExperienceCommand7 = (global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.ReportMatchmakingExperienceCommand)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.ReportMatchmakingExperienceCommand)));
 						global::ProtoBuf.ProtoReader.NoteObject(reportMatchmakingExperienceCommand7, reader);
 					}
-					string text = reader.ReadString();
-					if (text != null)
+					string metaDataToken = reader.ReadString();
+					if (metaDataToken != null)
 					{
-						value.MetaDataToken = text;
+						value.MetaDataToken = metaDataToken;
 					}
 				}
 			}
@@ -477,7 +477,7 @@ using ProtoBuf.Meta;
 
 		private static void Write(global::Catapult.Protocol.Message<global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.ReportMatchmakingExperienceCommand> value, global::ProtoBuf.ProtoWriter writer)
 		{
-			if ((object)value.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.ReportMatchmakingExperienceCommand>))
+			if (value.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.ReportMatchmakingExperienceCommand>))
 			{
 				global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.ReportMatchmakingExperienceCommand>), value.GetType());
 			}
@@ -556,7 +556,7 @@ using ProtoBuf.Meta;
 
 		private static void Write(global::Catapult.Protocol.Message<global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.SessionStartResult> value, global::ProtoBuf.ProtoWriter writer)
 		{
-			if ((object)value.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.SessionStartResult>))
+			if (value.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.SessionStartResult>))
 			{
 				global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Gateway.Protocol.Client.Matchmaking.Fn.SessionStartResult>), value.GetType());
 			}

@@ -356,7 +356,7 @@
         private static void Write(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Cosmetics.CosmeticsCollectionDto> message, global::ProtoBuf.ProtoWriter writer) {
             // Only the exact Message type is accepted. A derived type throws instead of being
             // written without its extra members.
-            if ((object)message.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Cosmetics.CosmeticsCollectionDto>)) {
+            if (message.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Cosmetics.CosmeticsCollectionDto>)) {
                 global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Cosmetics.CosmeticsCollectionDto>), message.GetType());
             }
             global::FallGuys.Player.Protocol.Client.Cosmetics.CosmeticsCollectionDto body = message.Body;
@@ -368,7 +368,7 @@
                 global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
                 // StartSubItem reserves the length prefix, and EndSubItem fills it in after the
                 // body is written. The nested Write must sit between them.
-                global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem((object)body, writer);
+                global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem(body, writer);
                 Write(body, writer);
                 global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
             }
@@ -423,7 +423,7 @@
         /// (IsFavourite). Only the exact EmoteDto type is accepted.
         /// </summary>
         private static void Write(global::FallGuys.Player.Protocol.Client.Cosmetics.EmoteDto emote, global::ProtoBuf.ProtoWriter writer) {
-            if ((object)emote.GetType() != typeof(global::FallGuys.Player.Protocol.Client.Cosmetics.EmoteDto)) {
+            if (emote.GetType() != typeof(global::FallGuys.Player.Protocol.Client.Cosmetics.EmoteDto)) {
                 global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Player.Protocol.Client.Cosmetics.EmoteDto), emote.GetType());
             }
             global::Catapult.Modules.Items.Protocol.Dtos.ItemDto item = emote.Item;
@@ -432,7 +432,7 @@
             }
             else {
                 global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
-                global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem((object)item, writer);
+                global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem(item, writer);
                 Write(item, writer);
                 global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
             }
@@ -528,7 +528,7 @@
         /// </summary>
         private static void Write(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Cosmetics.EmoteDto> message, global::ProtoBuf.ProtoWriter writer) {
             // Derived message types throw rather than being written without their extra members.
-            if ((object)message.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Cosmetics.EmoteDto>)) {
+            if (message.GetType() != typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Cosmetics.EmoteDto>)) {
                 global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Cosmetics.EmoteDto>), message.GetType());
             }
             global::FallGuys.Player.Protocol.Client.Cosmetics.EmoteDto body = message.Body;
@@ -538,7 +538,7 @@
                 global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
                 // The length prefix is written only after the body, at EndSubItem, so the nested
                 // Write must stay between the two calls.
-                global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem((object)body, writer);
+                global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem(body, writer);
                 Write(body, writer);
                 global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
             }

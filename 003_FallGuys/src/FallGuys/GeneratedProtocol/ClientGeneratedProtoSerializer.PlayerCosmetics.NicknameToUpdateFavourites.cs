@@ -32,16 +32,16 @@ using ProtoBuf.Meta;
               Catapult.Protocol.Message<NicknameDto> instance = (Catapult.Protocol.Message<NicknameDto>) BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Message<NicknameDto>));
               // Registers the new instance with the reader as soon as it exists, before any of its
               // fields are read.
-              ProtoReader.NoteObject((object) instance, source);
+              ProtoReader.NoteObject(instance, source);
               v = instance;
             }
             // The existing body is passed into the nested Read, so a repeated field 1 merges into
             // the same NicknameDto rather than replacing it.
-            NicknameDto val = v.Body;
+            NicknameDto body = v.Body;
             // StartSubItem and EndSubItem must stay paired around the nested Read. The token
             // bounds the length-prefixed body, so the nested loop stops at its end.
             SubItemToken token = ProtoReader.StartSubItem(source);
-            NicknameDto instance1 = val;
+            NicknameDto instance1 = body;
             NicknameDto nicknameDto = ClientGeneratedProtoSerializer.Read(instance1, source);
             ProtoReader.EndSubItem(token, source);
             NicknameDto instance2 = nicknameDto;
@@ -56,7 +56,7 @@ using ProtoBuf.Meta;
             if (v == null)
             {
               Catapult.Protocol.Message<NicknameDto> instance = (Catapult.Protocol.Message<NicknameDto>) BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Message<NicknameDto>));
-              ProtoReader.NoteObject((object) instance, source);
+              ProtoReader.NoteObject(instance, source);
               v = instance;
             }
             source.SkipField();
@@ -67,7 +67,7 @@ using ProtoBuf.Meta;
       if (v == null)
       {
         Catapult.Protocol.Message<NicknameDto> instance = (Catapult.Protocol.Message<NicknameDto>) BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Message<NicknameDto>));
-        ProtoReader.NoteObject((object) instance, source);
+        ProtoReader.NoteObject(instance, source);
         v = instance;
       }
       return v;
@@ -89,7 +89,7 @@ using ProtoBuf.Meta;
       // Field 1 with wire type String is a length-prefixed nested message. This field number must
       // match case 1 in the matching Read.
       ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-      SubItemToken token = ProtoWriter.StartSubItem((object) body, dest);
+      SubItemToken token = ProtoWriter.StartSubItem(body, dest);
       ClientGeneratedProtoSerializer.Write(body, dest);
       ProtoWriter.EndSubItem(token, dest);
     }
@@ -110,14 +110,14 @@ using ProtoBuf.Meta;
             if (v == null)
             {
               PatternDto instance = (PatternDto) BclHelpers.GetUninitializedObject(typeof (PatternDto));
-              ProtoReader.NoteObject((object) instance, source);
+              ProtoReader.NoteObject(instance, source);
               v = instance;
             }
             // The current item is handed to the nested Read so repeated item fields merge into one
             // ItemDto.
-            Catapult.Modules.Items.Protocol.Dtos.ItemDto val = v.Item;
+            Catapult.Modules.Items.Protocol.Dtos.ItemDto item = v.Item;
             SubItemToken token = ProtoReader.StartSubItem(source);
-            Catapult.Modules.Items.Protocol.Dtos.ItemDto instance1 = val;
+            Catapult.Modules.Items.Protocol.Dtos.ItemDto instance1 = item;
             Catapult.Modules.Items.Protocol.Dtos.ItemDto itemDto = ClientGeneratedProtoSerializer.Read(instance1, source);
             ProtoReader.EndSubItem(token, source);
             Catapult.Modules.Items.Protocol.Dtos.ItemDto instance2 = itemDto;
@@ -131,7 +131,7 @@ using ProtoBuf.Meta;
             if (v == null)
             {
               PatternDto instance = (PatternDto) BclHelpers.GetUninitializedObject(typeof (PatternDto));
-              ProtoReader.NoteObject((object) instance, source);
+              ProtoReader.NoteObject(instance, source);
               v = instance;
             }
             // DateTime is read as a nested BCL value, which is why the writer tags field 2 with
@@ -143,7 +143,7 @@ using ProtoBuf.Meta;
             if (v == null)
             {
               PatternDto instance = (PatternDto) BclHelpers.GetUninitializedObject(typeof (PatternDto));
-              ProtoReader.NoteObject((object) instance, source);
+              ProtoReader.NoteObject(instance, source);
               v = instance;
             }
             // A later field 3 overwrites an earlier one, so the last value in the stream wins.
@@ -154,7 +154,7 @@ using ProtoBuf.Meta;
             if (v == null)
             {
               PatternDto instance = (PatternDto) BclHelpers.GetUninitializedObject(typeof (PatternDto));
-              ProtoReader.NoteObject((object) instance, source);
+              ProtoReader.NoteObject(instance, source);
               v = instance;
             }
             source.SkipField();
@@ -164,7 +164,7 @@ using ProtoBuf.Meta;
       if (v == null)
       {
         PatternDto instance = (PatternDto) BclHelpers.GetUninitializedObject(typeof (PatternDto));
-        ProtoReader.NoteObject((object) instance, source);
+        ProtoReader.NoteObject(instance, source);
         v = instance;
       }
       return v;
@@ -184,7 +184,7 @@ using ProtoBuf.Meta;
       if (body != null)
       {
         ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-        SubItemToken token = ProtoWriter.StartSubItem((object) body, dest);
+        SubItemToken token = ProtoWriter.StartSubItem(body, dest);
         ClientGeneratedProtoSerializer.Write(body, dest);
         ProtoWriter.EndSubItem(token, dest);
       }
@@ -193,9 +193,8 @@ using ProtoBuf.Meta;
       DateTime earnedAt = v.EarnedAt;
       ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
       BclHelpers.WriteDateTime(earnedAt, dest);
-      bool isFavourite = v.IsFavourite;
       ProtoWriter.WriteFieldHeader(3, WireType.Variant, dest);
-      ProtoWriter.WriteBoolean(isFavourite, dest);
+      ProtoWriter.WriteBoolean(v.IsFavourite, dest);
     }
 
     /// <summary>
@@ -213,13 +212,13 @@ using ProtoBuf.Meta;
             if (v == null)
             {
               Catapult.Protocol.Message<PatternDto> instance = (Catapult.Protocol.Message<PatternDto>) BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Message<PatternDto>));
-              ProtoReader.NoteObject((object) instance, source);
+              ProtoReader.NoteObject(instance, source);
               v = instance;
             }
             // The existing body is passed in so that repeated body fields merge into it.
-            PatternDto val = v.Body;
+            PatternDto body = v.Body;
             SubItemToken token = ProtoReader.StartSubItem(source);
-            PatternDto instance1 = val;
+            PatternDto instance1 = body;
             PatternDto patternDto = ClientGeneratedProtoSerializer.Read(instance1, source);
             ProtoReader.EndSubItem(token, source);
             PatternDto instance2 = patternDto;
@@ -231,7 +230,7 @@ using ProtoBuf.Meta;
             if (v == null)
             {
               Catapult.Protocol.Message<PatternDto> instance = (Catapult.Protocol.Message<PatternDto>) BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Message<PatternDto>));
-              ProtoReader.NoteObject((object) instance, source);
+              ProtoReader.NoteObject(instance, source);
               v = instance;
             }
             source.SkipField();
@@ -241,7 +240,7 @@ using ProtoBuf.Meta;
       if (v == null)
       {
         Catapult.Protocol.Message<PatternDto> instance = (Catapult.Protocol.Message<PatternDto>) BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Message<PatternDto>));
-        ProtoReader.NoteObject((object) instance, source);
+        ProtoReader.NoteObject(instance, source);
         v = instance;
       }
       return v;
@@ -260,7 +259,7 @@ using ProtoBuf.Meta;
       if (body == null)
         return;
       ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-      SubItemToken token = ProtoWriter.StartSubItem((object) body, dest);
+      SubItemToken token = ProtoWriter.StartSubItem(body, dest);
       ClientGeneratedProtoSerializer.Write(body, dest);
       ProtoWriter.EndSubItem(token, dest);
     }
@@ -280,12 +279,12 @@ using ProtoBuf.Meta;
             if (v == null)
             {
               PlinthDto instance = (PlinthDto) BclHelpers.GetUninitializedObject(typeof (PlinthDto));
-              ProtoReader.NoteObject((object) instance, source);
+              ProtoReader.NoteObject(instance, source);
               v = instance;
             }
-            Catapult.Modules.Items.Protocol.Dtos.ItemDto val = v.Item;
+            Catapult.Modules.Items.Protocol.Dtos.ItemDto item = v.Item;
             SubItemToken token = ProtoReader.StartSubItem(source);
-            Catapult.Modules.Items.Protocol.Dtos.ItemDto instance1 = val;
+            Catapult.Modules.Items.Protocol.Dtos.ItemDto instance1 = item;
             Catapult.Modules.Items.Protocol.Dtos.ItemDto itemDto = ClientGeneratedProtoSerializer.Read(instance1, source);
             ProtoReader.EndSubItem(token, source);
             Catapult.Modules.Items.Protocol.Dtos.ItemDto instance2 = itemDto;
@@ -299,7 +298,7 @@ using ProtoBuf.Meta;
             if (v == null)
             {
               PlinthDto instance = (PlinthDto) BclHelpers.GetUninitializedObject(typeof (PlinthDto));
-              ProtoReader.NoteObject((object) instance, source);
+              ProtoReader.NoteObject(instance, source);
               v = instance;
             }
             // Paired with BclHelpers.WriteDateTime under a String-typed field 2 in the writer.
@@ -310,7 +309,7 @@ using ProtoBuf.Meta;
             if (v == null)
             {
               PlinthDto instance = (PlinthDto) BclHelpers.GetUninitializedObject(typeof (PlinthDto));
-              ProtoReader.NoteObject((object) instance, source);
+              ProtoReader.NoteObject(instance, source);
               v = instance;
             }
             int num1 = source.ReadBoolean() ? 1 : 0;
@@ -320,7 +319,7 @@ using ProtoBuf.Meta;
             if (v == null)
             {
               PlinthDto instance = (PlinthDto) BclHelpers.GetUninitializedObject(typeof (PlinthDto));
-              ProtoReader.NoteObject((object) instance, source);
+              ProtoReader.NoteObject(instance, source);
               v = instance;
             }
             source.SkipField();
@@ -330,7 +329,7 @@ using ProtoBuf.Meta;
       if (v == null)
       {
         PlinthDto instance = (PlinthDto) BclHelpers.GetUninitializedObject(typeof (PlinthDto));
-        ProtoReader.NoteObject((object) instance, source);
+        ProtoReader.NoteObject(instance, source);
         v = instance;
       }
       return v;
@@ -349,16 +348,15 @@ using ProtoBuf.Meta;
       if (body != null)
       {
         ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-        SubItemToken token = ProtoWriter.StartSubItem((object) body, dest);
+        SubItemToken token = ProtoWriter.StartSubItem(body, dest);
         ClientGeneratedProtoSerializer.Write(body, dest);
         ProtoWriter.EndSubItem(token, dest);
       }
       DateTime earnedAt = v.EarnedAt;
       ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
       BclHelpers.WriteDateTime(earnedAt, dest);
-      bool isFavourite = v.IsFavourite;
       ProtoWriter.WriteFieldHeader(3, WireType.Variant, dest);
-      ProtoWriter.WriteBoolean(isFavourite, dest);
+      ProtoWriter.WriteBoolean(v.IsFavourite, dest);
     }
 
     /// <summary>
@@ -375,12 +373,12 @@ using ProtoBuf.Meta;
             if (v == null)
             {
               Catapult.Protocol.Message<PlinthDto> instance = (Catapult.Protocol.Message<PlinthDto>) BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Message<PlinthDto>));
-              ProtoReader.NoteObject((object) instance, source);
+              ProtoReader.NoteObject(instance, source);
               v = instance;
             }
-            PlinthDto val = v.Body;
+            PlinthDto body = v.Body;
             SubItemToken token = ProtoReader.StartSubItem(source);
-            PlinthDto instance1 = val;
+            PlinthDto instance1 = body;
             PlinthDto plinthDto = ClientGeneratedProtoSerializer.Read(instance1, source);
             ProtoReader.EndSubItem(token, source);
             PlinthDto instance2 = plinthDto;
@@ -392,7 +390,7 @@ using ProtoBuf.Meta;
             if (v == null)
             {
               Catapult.Protocol.Message<PlinthDto> instance = (Catapult.Protocol.Message<PlinthDto>) BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Message<PlinthDto>));
-              ProtoReader.NoteObject((object) instance, source);
+              ProtoReader.NoteObject(instance, source);
               v = instance;
             }
             source.SkipField();
@@ -402,7 +400,7 @@ using ProtoBuf.Meta;
       if (v == null)
       {
         Catapult.Protocol.Message<PlinthDto> instance = (Catapult.Protocol.Message<PlinthDto>) BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Message<PlinthDto>));
-        ProtoReader.NoteObject((object) instance, source);
+        ProtoReader.NoteObject(instance, source);
         v = instance;
       }
       return v;
@@ -420,7 +418,7 @@ using ProtoBuf.Meta;
       if (body == null)
         return;
       ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-      SubItemToken token = ProtoWriter.StartSubItem((object) body, dest);
+      SubItemToken token = ProtoWriter.StartSubItem(body, dest);
       ClientGeneratedProtoSerializer.Write(body, dest);
       ProtoWriter.EndSubItem(token, dest);
     }
@@ -439,12 +437,12 @@ using ProtoBuf.Meta;
             if (v == null)
             {
               PunchlineDto instance = (PunchlineDto) BclHelpers.GetUninitializedObject(typeof (PunchlineDto));
-              ProtoReader.NoteObject((object) instance, source);
+              ProtoReader.NoteObject(instance, source);
               v = instance;
             }
-            Catapult.Modules.Items.Protocol.Dtos.ItemDto val = v.Item;
+            Catapult.Modules.Items.Protocol.Dtos.ItemDto item = v.Item;
             SubItemToken token = ProtoReader.StartSubItem(source);
-            Catapult.Modules.Items.Protocol.Dtos.ItemDto instance1 = val;
+            Catapult.Modules.Items.Protocol.Dtos.ItemDto instance1 = item;
             Catapult.Modules.Items.Protocol.Dtos.ItemDto itemDto = ClientGeneratedProtoSerializer.Read(instance1, source);
             ProtoReader.EndSubItem(token, source);
             Catapult.Modules.Items.Protocol.Dtos.ItemDto instance2 = itemDto;
@@ -458,7 +456,7 @@ using ProtoBuf.Meta;
             if (v == null)
             {
               PunchlineDto instance = (PunchlineDto) BclHelpers.GetUninitializedObject(typeof (PunchlineDto));
-              ProtoReader.NoteObject((object) instance, source);
+              ProtoReader.NoteObject(instance, source);
               v = instance;
             }
             // Paired with the String-typed field 2 written by Write(PunchlineDto).
@@ -469,7 +467,7 @@ using ProtoBuf.Meta;
             if (v == null)
             {
               PunchlineDto instance = (PunchlineDto) BclHelpers.GetUninitializedObject(typeof (PunchlineDto));
-              ProtoReader.NoteObject((object) instance, source);
+              ProtoReader.NoteObject(instance, source);
               v = instance;
             }
             int num1 = source.ReadBoolean() ? 1 : 0;
@@ -479,7 +477,7 @@ using ProtoBuf.Meta;
             if (v == null)
             {
               PunchlineDto instance = (PunchlineDto) BclHelpers.GetUninitializedObject(typeof (PunchlineDto));
-              ProtoReader.NoteObject((object) instance, source);
+              ProtoReader.NoteObject(instance, source);
               v = instance;
             }
             source.SkipField();
@@ -489,7 +487,7 @@ using ProtoBuf.Meta;
       if (v == null)
       {
         PunchlineDto instance = (PunchlineDto) BclHelpers.GetUninitializedObject(typeof (PunchlineDto));
-        ProtoReader.NoteObject((object) instance, source);
+        ProtoReader.NoteObject(instance, source);
         v = instance;
       }
       return v;
@@ -508,16 +506,15 @@ using ProtoBuf.Meta;
       if (body != null)
       {
         ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-        SubItemToken token = ProtoWriter.StartSubItem((object) body, dest);
+        SubItemToken token = ProtoWriter.StartSubItem(body, dest);
         ClientGeneratedProtoSerializer.Write(body, dest);
         ProtoWriter.EndSubItem(token, dest);
       }
       DateTime earnedAt = v.EarnedAt;
       ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
       BclHelpers.WriteDateTime(earnedAt, dest);
-      bool isFavourite = v.IsFavourite;
       ProtoWriter.WriteFieldHeader(3, WireType.Variant, dest);
-      ProtoWriter.WriteBoolean(isFavourite, dest);
+      ProtoWriter.WriteBoolean(v.IsFavourite, dest);
     }
 
     /// <summary>
@@ -534,12 +531,12 @@ using ProtoBuf.Meta;
             if (v == null)
             {
               Catapult.Protocol.Message<PunchlineDto> instance = (Catapult.Protocol.Message<PunchlineDto>) BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Message<PunchlineDto>));
-              ProtoReader.NoteObject((object) instance, source);
+              ProtoReader.NoteObject(instance, source);
               v = instance;
             }
-            PunchlineDto val = v.Body;
+            PunchlineDto body = v.Body;
             SubItemToken token = ProtoReader.StartSubItem(source);
-            PunchlineDto instance1 = val;
+            PunchlineDto instance1 = body;
             PunchlineDto punchlineDto = ClientGeneratedProtoSerializer.Read(instance1, source);
             ProtoReader.EndSubItem(token, source);
             PunchlineDto instance2 = punchlineDto;
@@ -551,7 +548,7 @@ using ProtoBuf.Meta;
             if (v == null)
             {
               Catapult.Protocol.Message<PunchlineDto> instance = (Catapult.Protocol.Message<PunchlineDto>) BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Message<PunchlineDto>));
-              ProtoReader.NoteObject((object) instance, source);
+              ProtoReader.NoteObject(instance, source);
               v = instance;
             }
             source.SkipField();
@@ -561,7 +558,7 @@ using ProtoBuf.Meta;
       if (v == null)
       {
         Catapult.Protocol.Message<PunchlineDto> instance = (Catapult.Protocol.Message<PunchlineDto>) BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Message<PunchlineDto>));
-        ProtoReader.NoteObject((object) instance, source);
+        ProtoReader.NoteObject(instance, source);
         v = instance;
       }
       return v;
@@ -579,7 +576,7 @@ using ProtoBuf.Meta;
       if (body == null)
         return;
       ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-      SubItemToken token = ProtoWriter.StartSubItem((object) body, dest);
+      SubItemToken token = ProtoWriter.StartSubItem(body, dest);
       ClientGeneratedProtoSerializer.Write(body, dest);
       ProtoWriter.EndSubItem(token, dest);
     }

@@ -13,19 +13,19 @@ using ProtoBuf.Meta;
 			// The message is created without running its constructor, so fields keep only runtime
 			// defaults and any constructor-set values are absent. NoteObject registers it with the
 			// reader before its children are read.
-			if(__instance == null) { var tmp = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkClaimRewardsCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkClaimRewardsCommand>)); ProtoBuf.ProtoReader.NoteObject(tmp, reader); __instance = tmp; }
-			{ var tmp = __instance.Body; var tokenProto2 = ProtoBuf.ProtoReader.StartSubItem(reader); tmp = Read(tmp, reader); ProtoBuf.ProtoReader.EndSubItem(tokenProto2, reader); if (tmp != null) __instance.Body = tmp; }
+			if(__instance == null) { var created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkClaimRewardsCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkClaimRewardsCommand>)); ProtoBuf.ProtoReader.NoteObject(created, reader); __instance = created; }
+			{ var body = __instance.Body; var tokenProto2 = ProtoBuf.ProtoReader.StartSubItem(reader); body = Read(body, reader); ProtoBuf.ProtoReader.EndSubItem(tokenProto2, reader); if (body != null) __instance.Body = body; }
 			continue;
 		default:
 			// Unknown fields still force creation of the instance and are then discarded, so they
 			// are not preserved on re-serialisation.
-			if(__instance == null) { var tmp = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkClaimRewardsCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkClaimRewardsCommand>)); ProtoBuf.ProtoReader.NoteObject(tmp, reader); __instance = tmp; }
+			if(__instance == null) { var created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkClaimRewardsCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkClaimRewardsCommand>)); ProtoBuf.ProtoReader.NoteObject(created, reader); __instance = created; }
 			reader.SkipField();
 			continue;
 		}
 		// Even an empty stream or one holding only unknown fields yields a non-null instance, so
 		// callers never receive null from Read.
-		if(__instance == null) { var tmp = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkClaimRewardsCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkClaimRewardsCommand>)); ProtoBuf.ProtoReader.NoteObject(tmp, reader); __instance = tmp; }
+		if(__instance == null) { var created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkClaimRewardsCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkClaimRewardsCommand>)); ProtoBuf.ProtoReader.NoteObject(created, reader); __instance = created; }
 		return __instance;
 	}
 	// FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult
@@ -34,12 +34,12 @@ using ProtoBuf.Meta;
 		// Only the exact type is accepted. A derived type throws instead of being written as its
 		// base, because subtype fields would otherwise be lost silently.
 		if(obj.GetType() != typeof(FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult)) TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult), obj.GetType());
-		var tmp = obj.ClaimedRewards;
-		if(tmp != null)
+		var claimedRewards = obj.ClaimedRewards;
+		if(claimedRewards != null)
 		{
 			// Every item becomes its own field-1 record, so an empty dictionary writes nothing.
 			// The reader then leaves ClaimedRewards unassigned rather than empty.
-			foreach(var tmpItem in tmp)
+			foreach(var tmpItem in claimedRewards)
 			{
 				ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
 				// Each dictionary entry is its own length-delimited sub-message holding key 1 and
@@ -67,10 +67,10 @@ using ProtoBuf.Meta;
 				ProtoBuf.ProtoWriter.EndSubItem(tokenProto3, writer);
 			}
 		}
-		var tmp2 = obj.UnclaimedRewards;
-		if(tmp2 != null)
+		var unclaimedRewards = obj.UnclaimedRewards;
+		if(unclaimedRewards != null)
 		{
-			foreach(var tmpItem in tmp2)
+			foreach(var tmpItem in unclaimedRewards)
 			{
 				// The list elements go through as repeated field 2, one sub-message each. A null
 				// or empty list produces no field 2 at all.
@@ -80,10 +80,10 @@ using ProtoBuf.Meta;
 				ProtoBuf.ProtoWriter.EndSubItem(tokenProto3, writer);
 			}
 		}
-		var tmp3 = obj.UnclaimedChoiceRewards;
-		if(tmp3 != null)
+		var unclaimedChoiceRewards = obj.UnclaimedChoiceRewards;
+		if(unclaimedChoiceRewards != null)
 		{
-			foreach(var tmpItem in tmp3)
+			foreach(var tmpItem in unclaimedChoiceRewards)
 			{
 				ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.String, writer);
 				var tokenProto3 = ProtoBuf.ProtoWriter.StartSubItem(tmpItem, writer);
@@ -99,7 +99,7 @@ using ProtoBuf.Meta;
 		while((field = reader.ReadFieldHeader()) > 0) switch(field)
 		{
 		case 1: // ClaimedRewards: System.Collections.Generic.Dictionary`2[[System.String](K)[System.String](System.Private.CoreLib, Version=4.0.0.0, Culture=neutral, PublicKeyToken=7cec85d7bea7798e), [FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto](V)[FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto](FallGuys.Player.Protocol.Client.dll, Version=0.0.0.0, Culture=neutral, PublicKeyToken=null)](IDICT)
-			if(__instance == null) { var tmp = (FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult)); ProtoBuf.ProtoReader.NoteObject(tmp, reader); __instance = tmp; }
+			if(__instance == null) { var created = (FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult)); ProtoBuf.ProtoReader.NoteObject(created, reader); __instance = created; }
 			{
 				var dict = __instance.ClaimedRewards;
 				if(dict == null) dict = new System.Collections.Generic.Dictionary<string, FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto>();
@@ -134,7 +134,7 @@ using ProtoBuf.Meta;
 			}
 			continue;
 		case 2: // UnclaimedRewards: System.Collections.Generic.List`1[[FallGuys.Player.Protocol.Client.Rewards.RewardDto, FallGuys.Player.Protocol.Client, Version=0.0.0.0, Culture=neutral, PublicKeyToken=null]](IRPT)
-			if(__instance == null) { var tmp = (FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult)); ProtoBuf.ProtoReader.NoteObject(tmp, reader); __instance = tmp; }
+			if(__instance == null) { var created = (FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult)); ProtoBuf.ProtoReader.NoteObject(created, reader); __instance = created; }
 			{
 				var list = __instance.UnclaimedRewards; var origList = list;
 				if(list == null) list = new System.Collections.Generic.List<FallGuys.Player.Protocol.Client.Rewards.RewardDto>();
@@ -157,7 +157,7 @@ using ProtoBuf.Meta;
 			}
 			continue;
 		case 3: // UnclaimedChoiceRewards: System.Collections.Generic.List`1[[FallGuys.Player.Protocol.Client.Rewards.RewardDto, FallGuys.Player.Protocol.Client, Version=0.0.0.0, Culture=neutral, PublicKeyToken=null]](IRPT)
-			if(__instance == null) { var tmp = (FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult)); ProtoBuf.ProtoReader.NoteObject(tmp, reader); __instance = tmp; }
+			if(__instance == null) { var created = (FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult)); ProtoBuf.ProtoReader.NoteObject(created, reader); __instance = created; }
 			{
 				var list = __instance.UnclaimedChoiceRewards; var origList = list;
 				if(list == null) list = new System.Collections.Generic.List<FallGuys.Player.Protocol.Client.Rewards.RewardDto>();
@@ -174,21 +174,21 @@ using ProtoBuf.Meta;
 			}
 			continue;
 		default:
-			if(__instance == null) { var tmp = (FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult)); ProtoBuf.ProtoReader.NoteObject(tmp, reader); __instance = tmp; }
+			if(__instance == null) { var created = (FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult)); ProtoBuf.ProtoReader.NoteObject(created, reader); __instance = created; }
 			reader.SkipField();
 			continue;
 		}
-		if(__instance == null) { var tmp = (FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult)); ProtoBuf.ProtoReader.NoteObject(tmp, reader); __instance = tmp; }
+		if(__instance == null) { var created = (FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult)); ProtoBuf.ProtoReader.NoteObject(created, reader); __instance = created; }
 		return __instance;
 	}
 	// FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto
 	static void Write(FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto obj, ProtoBuf.ProtoWriter writer)
 	{
 		if(obj.GetType() != typeof(FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto)) TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto), obj.GetType());
-		var tmp = obj.ItemsGained;
-		if(tmp != null)
+		var itemsGained = obj.ItemsGained;
+		if(itemsGained != null)
 		{
-			foreach(var tmpItem in tmp)
+			foreach(var tmpItem in itemsGained)
 			{
 				ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
 				var tokenProto3 = ProtoBuf.ProtoWriter.StartSubItem(tmpItem, writer);
@@ -196,10 +196,10 @@ using ProtoBuf.Meta;
 				ProtoBuf.ProtoWriter.EndSubItem(tokenProto3, writer);
 			}
 		}
-		var tmp2 = obj.ItemsLost;
-		if(tmp2 != null)
+		var itemsLost = obj.ItemsLost;
+		if(itemsLost != null)
 		{
-			foreach(var tmpItem in tmp2)
+			foreach(var tmpItem in itemsLost)
 			{
 				ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
 				var tokenProto3 = ProtoBuf.ProtoWriter.StartSubItem(tmpItem, writer);
@@ -215,7 +215,7 @@ using ProtoBuf.Meta;
 		while((field = reader.ReadFieldHeader()) > 0) switch(field)
 		{
 		case 1: // ItemsGained: System.Collections.Generic.List`1[[Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto, Catapult.Modules.Items.Protocol, Version=0.0.0.0, Culture=neutral, PublicKeyToken=null]](IRPT)
-			if(__instance == null) { var tmp = (FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto)); ProtoBuf.ProtoReader.NoteObject(tmp, reader); __instance = tmp; }
+			if(__instance == null) { var created = (FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto)); ProtoBuf.ProtoReader.NoteObject(created, reader); __instance = created; }
 			{
 				var list = __instance.ItemsGained; var origList = list;
 				if(list == null) list = new System.Collections.Generic.List<Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto>();
@@ -234,7 +234,7 @@ using ProtoBuf.Meta;
 			}
 			continue;
 		case 2: // ItemsLost: System.Collections.Generic.List`1[[Catapult.Modules.Items.Protocol.Dtos.ItemRemovedDto, Catapult.Modules.Items.Protocol, Version=0.0.0.0, Culture=neutral, PublicKeyToken=null]](IRPT)
-			if(__instance == null) { var tmp = (FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto)); ProtoBuf.ProtoReader.NoteObject(tmp, reader); __instance = tmp; }
+			if(__instance == null) { var created = (FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto)); ProtoBuf.ProtoReader.NoteObject(created, reader); __instance = created; }
 			{
 				var list = __instance.ItemsLost; var origList = list;
 				if(list == null) list = new System.Collections.Generic.List<Catapult.Modules.Items.Protocol.Dtos.ItemRemovedDto>();
@@ -251,25 +251,25 @@ using ProtoBuf.Meta;
 			}
 			continue;
 		default:
-			if(__instance == null) { var tmp = (FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto)); ProtoBuf.ProtoReader.NoteObject(tmp, reader); __instance = tmp; }
+			if(__instance == null) { var created = (FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto)); ProtoBuf.ProtoReader.NoteObject(created, reader); __instance = created; }
 			reader.SkipField();
 			continue;
 		}
-		if(__instance == null) { var tmp = (FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto)); ProtoBuf.ProtoReader.NoteObject(tmp, reader); __instance = tmp; }
+		if(__instance == null) { var created = (FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto)); ProtoBuf.ProtoReader.NoteObject(created, reader); __instance = created; }
 		return __instance;
 	}
 	// Catapult.Protocol.Message`1[FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult]
 	static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult> obj, ProtoBuf.ProtoWriter writer)
 	{
 		if(obj.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult>)) TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult>), obj.GetType());
-		var tmp = obj.Body;
+		var body = obj.Body;
 		// A null Body writes an empty message. Reading that back gives a Message whose Body is
 		// unset.
-		if(tmp != null)
+		if(body != null)
 		{
 			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
-			var tokenProto2 = ProtoBuf.ProtoWriter.StartSubItem(tmp, writer);
-			Write(tmp, writer);
+			var tokenProto2 = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
+			Write(body, writer);
 			ProtoBuf.ProtoWriter.EndSubItem(tokenProto2, writer);
 		}
 	}
@@ -280,25 +280,25 @@ using ProtoBuf.Meta;
 		while((field = reader.ReadFieldHeader()) > 0) switch(field)
 		{
 		case 1: // Body:FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult
-			if(__instance == null) { var tmp = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult>)); ProtoBuf.ProtoReader.NoteObject(tmp, reader); __instance = tmp; }
-			{ var tmp = __instance.Body; var tokenProto2 = ProtoBuf.ProtoReader.StartSubItem(reader); tmp = Read(tmp, reader); ProtoBuf.ProtoReader.EndSubItem(tokenProto2, reader); if (tmp != null) __instance.Body = tmp; }
+			if(__instance == null) { var created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult>)); ProtoBuf.ProtoReader.NoteObject(created, reader); __instance = created; }
+			{ var body = __instance.Body; var tokenProto2 = ProtoBuf.ProtoReader.StartSubItem(reader); body = Read(body, reader); ProtoBuf.ProtoReader.EndSubItem(tokenProto2, reader); if (body != null) __instance.Body = body; }
 			continue;
 		default:
-			if(__instance == null) { var tmp = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult>)); ProtoBuf.ProtoReader.NoteObject(tmp, reader); __instance = tmp; }
+			if(__instance == null) { var created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult>)); ProtoBuf.ProtoReader.NoteObject(created, reader); __instance = created; }
 			reader.SkipField();
 			continue;
 		}
-		if(__instance == null) { var tmp = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult>)); ProtoBuf.ProtoReader.NoteObject(tmp, reader); __instance = tmp; }
+		if(__instance == null) { var created = (Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.BulkRewardClaimResult>)); ProtoBuf.ProtoReader.NoteObject(created, reader); __instance = created; }
 		return __instance;
 	}
 	// FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto
 	static void Write(FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto obj, ProtoBuf.ProtoWriter writer)
 	{
 		if(obj.GetType() != typeof(FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto)) TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto), obj.GetType());
-		var tmp = obj.ClaimedRewards;
-		if(tmp != null)
+		var claimedRewards = obj.ClaimedRewards;
+		if(claimedRewards != null)
 		{
-			foreach(var tmpItem in tmp)
+			foreach(var tmpItem in claimedRewards)
 			{
 				ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
 				var tokenProto3 = ProtoBuf.ProtoWriter.StartSubItem(null, writer);
@@ -321,14 +321,14 @@ using ProtoBuf.Meta;
 				ProtoBuf.ProtoWriter.EndSubItem(tokenProto3, writer);
 			}
 		}
-		var tmp2 = obj.UnclaimedRewards;
-		if(tmp2 != null)
+		var unclaimedRewards = obj.UnclaimedRewards;
+		if(unclaimedRewards != null)
 		{
 			// Field 2 here is one UnclaimedRewardsDto sub-message, not a repeated list as in
 			// BulkRewardClaimResult. The same number carries a different shape in each type.
 			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
-			var tokenProto2 = ProtoBuf.ProtoWriter.StartSubItem(tmp2, writer);
-			Write(tmp2, writer);
+			var tokenProto2 = ProtoBuf.ProtoWriter.StartSubItem(unclaimedRewards, writer);
+			Write(unclaimedRewards, writer);
 			ProtoBuf.ProtoWriter.EndSubItem(tokenProto2, writer);
 		}
 	}
@@ -339,7 +339,7 @@ using ProtoBuf.Meta;
 		while((field = reader.ReadFieldHeader()) > 0) switch(field)
 		{
 		case 1: // ClaimedRewards: System.Collections.Generic.Dictionary`2[[System.String](K)[System.String](System.Private.CoreLib, Version=4.0.0.0, Culture=neutral, PublicKeyToken=7cec85d7bea7798e), [FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto](V)[FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto](FallGuys.Player.Protocol.Client.dll, Version=0.0.0.0, Culture=neutral, PublicKeyToken=null)](IDICT)
-			if(__instance == null) { var tmp = (FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto)); ProtoBuf.ProtoReader.NoteObject(tmp, reader); __instance = tmp; }
+			if(__instance == null) { var created = (FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto)); ProtoBuf.ProtoReader.NoteObject(created, reader); __instance = created; }
 			{
 				var dict = __instance.ClaimedRewards;
 				if(dict == null) dict = new System.Collections.Generic.Dictionary<string, FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto>();
@@ -369,27 +369,27 @@ using ProtoBuf.Meta;
 			}
 			continue;
 		case 2: // UnclaimedRewards:FallGuys.Player.Protocol.Client.Rewards.UnclaimedRewardsDto
-			if(__instance == null) { var tmp = (FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto)); ProtoBuf.ProtoReader.NoteObject(tmp, reader); __instance = tmp; }
-			{ var tmp = __instance.UnclaimedRewards; var tokenProto2 = ProtoBuf.ProtoReader.StartSubItem(reader); tmp = Read(tmp, reader); ProtoBuf.ProtoReader.EndSubItem(tokenProto2, reader); if (tmp != null) __instance.UnclaimedRewards = tmp; }
+			if(__instance == null) { var created = (FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto)); ProtoBuf.ProtoReader.NoteObject(created, reader); __instance = created; }
+			{ var unclaimedRewards = __instance.UnclaimedRewards; var tokenProto2 = ProtoBuf.ProtoReader.StartSubItem(reader); unclaimedRewards = Read(unclaimedRewards, reader); ProtoBuf.ProtoReader.EndSubItem(tokenProto2, reader); if (unclaimedRewards != null) __instance.UnclaimedRewards = unclaimedRewards; }
 			continue;
 		default:
-			if(__instance == null) { var tmp = (FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto)); ProtoBuf.ProtoReader.NoteObject(tmp, reader); __instance = tmp; }
+			if(__instance == null) { var created = (FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto)); ProtoBuf.ProtoReader.NoteObject(created, reader); __instance = created; }
 			reader.SkipField();
 			continue;
 		}
-		if(__instance == null) { var tmp = (FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto)); ProtoBuf.ProtoReader.NoteObject(tmp, reader); __instance = tmp; }
+		if(__instance == null) { var created = (FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto)); ProtoBuf.ProtoReader.NoteObject(created, reader); __instance = created; }
 		return __instance;
 	}
 	// Catapult.Protocol.Message`1[FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto]
 	static void Write(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto> obj, ProtoBuf.ProtoWriter writer)
 	{
 		if(obj.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto>)) TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Player.Protocol.Client.Rewards.ClaimedRewardsDto>), obj.GetType());
-		var tmp = obj.Body;
-		if(tmp != null)
+		var body = obj.Body;
+		if(body != null)
 		{
 			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
-			var tokenProto2 = ProtoBuf.ProtoWriter.StartSubItem(tmp, writer);
-			Write(tmp, writer);
+			var tokenProto2 = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
+			Write(body, writer);
 			ProtoBuf.ProtoWriter.EndSubItem(tokenProto2, writer);
 		}
 	}

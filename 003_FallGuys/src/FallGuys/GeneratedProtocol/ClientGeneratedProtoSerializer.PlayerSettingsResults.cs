@@ -10,11 +10,11 @@
         /// </summary>
         private static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.ShowSelector.ActiveShowsDto> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.ShowSelector.ActiveShowsDto> initial, global::ProtoBuf.ProtoReader reader)
         {
-            int num;
+            int field;
             // ReadFieldHeader returns 0 at the end of the current message or sub-item, which ends
             // the loop. A field number that repeats is read again and merges into the value
             // already held.
-            while ((num = reader.ReadFieldHeader()) > 0)
+            while ((field = reader.ReadFieldHeader()) > 0)
             {
                 // The envelope is created only once a field has been seen. An empty message falls
                 // through to the check after the loop instead.
@@ -30,7 +30,7 @@
                     // envelope could not resolve.
                     global::ProtoBuf.ProtoReader.NoteObject(initial, reader);
                 }
-                switch (num)
+                switch (field)
                 {
                     case 1:
                         {
@@ -39,12 +39,12 @@
                             // stops early still leaves the reader at the next field of this
                             // envelope.
                             var token = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-                            var tmp = Read(initial.Body, reader);
+                            var body = Read(initial.Body, reader);
                             global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
                             // The current body is passed in so a repeated field 1 merges into it.
                             // The null check keeps an existing body in place if the nested read
                             // returns nothing.
-                            if (tmp is object) initial.Body = tmp;
+                            if (body is object) initial.Body = body;
                         }
                         continue;
                     case 2:
@@ -52,9 +52,9 @@
                             var token = global::ProtoBuf.ProtoReader.StartSubItem(reader);
                             // The error follows the same merge rule as the body. Nothing here
                             // stops a message from filling both Body and Error.
-                            var tmp = Read(initial.Error, reader);
+                            var error = Read(initial.Error, reader);
                             global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                            if (tmp is object) initial.Error = tmp;
+                            if (error is object) initial.Error = error;
                         }
                         continue;
                     default:
@@ -83,8 +83,8 @@
         /// </summary>
         private static void Write(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.ShowSelector.GetActiveShowsQuery> obj, global::ProtoBuf.ProtoWriter writer)
         {
-            var tmp0 = obj.Body;
-            if (tmp0 is object)
+            var body = obj.Body;
+            if (body is object)
             {
                 // The header must go out before StartSubItem, and the field number must match case
                 // 1 in the matching Read. If the numbers change on only one side, the reader skips
@@ -93,16 +93,16 @@
                 // StartSubItem is given the object so the writer can follow the nested message.
                 // EndSubItem then completes the sub-item's length prefix, so both calls must
                 // always run as a pair.
-                var token = global::ProtoBuf.ProtoWriter.StartSubItem(tmp0, writer);
-                Write(tmp0, writer);
+                var token = global::ProtoBuf.ProtoWriter.StartSubItem(body, writer);
+                Write(body, writer);
                 global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
             }
-            var tmp1 = obj.Error;
-            if (tmp1 is object)
+            var error = obj.Error;
+            if (error is object)
             {
                 global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.String, writer);
-                var token = global::ProtoBuf.ProtoWriter.StartSubItem(tmp1, writer);
-                Write(tmp1, writer);
+                var token = global::ProtoBuf.ProtoWriter.StartSubItem(error, writer);
+                Write(error, writer);
                 global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
             }
         }
@@ -112,8 +112,8 @@
         /// </summary>
         private static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.ShowSelector.GetActiveShowsQuery> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.ShowSelector.GetActiveShowsQuery> initial, global::ProtoBuf.ProtoReader reader)
         {
-            int num;
-            while ((num = reader.ReadFieldHeader()) > 0)
+            int field;
+            while ((field = reader.ReadFieldHeader()) > 0)
             {
                 if (initial is null)
                 {
@@ -122,22 +122,22 @@
                     // in the other readers.
                     global::ProtoBuf.ProtoReader.NoteObject(initial, reader);
                 }
-                switch (num)
+                switch (field)
                 {
                     case 1:
                         {
                             var token = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-                            var tmp = Read(initial.Body, reader);
+                            var body = Read(initial.Body, reader);
                             global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                            if (tmp is object) initial.Body = tmp;
+                            if (body is object) initial.Body = body;
                         }
                         continue;
                     case 2:
                         {
                             var token = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-                            var tmp = Read(initial.Error, reader);
+                            var error = Read(initial.Error, reader);
                             global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                            if (tmp is object) initial.Error = tmp;
+                            if (error is object) initial.Error = error;
                         }
                         continue;
                     default:
@@ -160,20 +160,20 @@
         /// </summary>
         private static void Write(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.ShowSelector.ShowDto> obj, global::ProtoBuf.ProtoWriter writer)
         {
-            var tmp0 = obj.Body;
-            if (tmp0 is object)
+            var body = obj.Body;
+            if (body is object)
             {
                 global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
-                var token = global::ProtoBuf.ProtoWriter.StartSubItem(tmp0, writer);
-                Write(tmp0, writer);
+                var token = global::ProtoBuf.ProtoWriter.StartSubItem(body, writer);
+                Write(body, writer);
                 global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
             }
-            var tmp1 = obj.Error;
-            if (tmp1 is object)
+            var error = obj.Error;
+            if (error is object)
             {
                 global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.String, writer);
-                var token = global::ProtoBuf.ProtoWriter.StartSubItem(tmp1, writer);
-                Write(tmp1, writer);
+                var token = global::ProtoBuf.ProtoWriter.StartSubItem(error, writer);
+                Write(error, writer);
                 global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
             }
         }
@@ -183,30 +183,30 @@
         /// </summary>
         private static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.ShowSelector.ShowDto> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.ShowSelector.ShowDto> initial, global::ProtoBuf.ProtoReader reader)
         {
-            int num;
-            while ((num = reader.ReadFieldHeader()) > 0)
+            int field;
+            while ((field = reader.ReadFieldHeader()) > 0)
             {
                 if (initial is null)
                 {
                     initial = (Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.ShowSelector.ShowDto>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.ShowSelector.ShowDto>));
                     global::ProtoBuf.ProtoReader.NoteObject(initial, reader);
                 }
-                switch (num)
+                switch (field)
                 {
                     case 1:
                         {
                             var token = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-                            var tmp = Read(initial.Body, reader);
+                            var body = Read(initial.Body, reader);
                             global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                            if (tmp is object) initial.Body = tmp;
+                            if (body is object) initial.Body = body;
                         }
                         continue;
                     case 2:
                         {
                             var token = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-                            var tmp = Read(initial.Error, reader);
+                            var error = Read(initial.Error, reader);
                             global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                            if (tmp is object) initial.Error = tmp;
+                            if (error is object) initial.Error = error;
                         }
                         continue;
                     default:
@@ -228,20 +228,20 @@
         /// </summary>
         private static void Write(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Settings.ConfigureSettingsCommand> obj, global::ProtoBuf.ProtoWriter writer)
         {
-            var tmp0 = obj.Body;
-            if (tmp0 is object)
+            var body = obj.Body;
+            if (body is object)
             {
                 global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
-                var token = global::ProtoBuf.ProtoWriter.StartSubItem(tmp0, writer);
-                Write(tmp0, writer);
+                var token = global::ProtoBuf.ProtoWriter.StartSubItem(body, writer);
+                Write(body, writer);
                 global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
             }
-            var tmp1 = obj.Error;
-            if (tmp1 is object)
+            var error = obj.Error;
+            if (error is object)
             {
                 global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.String, writer);
-                var token = global::ProtoBuf.ProtoWriter.StartSubItem(tmp1, writer);
-                Write(tmp1, writer);
+                var token = global::ProtoBuf.ProtoWriter.StartSubItem(error, writer);
+                Write(error, writer);
                 global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
             }
         }
@@ -251,30 +251,30 @@
         /// </summary>
         private static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Settings.ConfigureSettingsCommand> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Settings.ConfigureSettingsCommand> initial, global::ProtoBuf.ProtoReader reader)
         {
-            int num;
-            while ((num = reader.ReadFieldHeader()) > 0)
+            int field;
+            while ((field = reader.ReadFieldHeader()) > 0)
             {
                 if (initial is null)
                 {
                     initial = (Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Settings.ConfigureSettingsCommand>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Settings.ConfigureSettingsCommand>));
                     global::ProtoBuf.ProtoReader.NoteObject(initial, reader);
                 }
-                switch (num)
+                switch (field)
                 {
                     case 1:
                         {
                             var token = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-                            var tmp = Read(initial.Body, reader);
+                            var body = Read(initial.Body, reader);
                             global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                            if (tmp is object) initial.Body = tmp;
+                            if (body is object) initial.Body = body;
                         }
                         continue;
                     case 2:
                         {
                             var token = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-                            var tmp = Read(initial.Error, reader);
+                            var error = Read(initial.Error, reader);
                             global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                            if (tmp is object) initial.Error = tmp;
+                            if (error is object) initial.Error = error;
                         }
                         continue;
                     default:
@@ -296,20 +296,20 @@
         /// </summary>
         private static void Write(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Settings.DeleteSettingsCommand> obj, global::ProtoBuf.ProtoWriter writer)
         {
-            var tmp0 = obj.Body;
-            if (tmp0 is object)
+            var body = obj.Body;
+            if (body is object)
             {
                 global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
-                var token = global::ProtoBuf.ProtoWriter.StartSubItem(tmp0, writer);
-                Write(tmp0, writer);
+                var token = global::ProtoBuf.ProtoWriter.StartSubItem(body, writer);
+                Write(body, writer);
                 global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
             }
-            var tmp1 = obj.Error;
-            if (tmp1 is object)
+            var error = obj.Error;
+            if (error is object)
             {
                 global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.String, writer);
-                var token = global::ProtoBuf.ProtoWriter.StartSubItem(tmp1, writer);
-                Write(tmp1, writer);
+                var token = global::ProtoBuf.ProtoWriter.StartSubItem(error, writer);
+                Write(error, writer);
                 global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
             }
         }
@@ -318,30 +318,30 @@
         /// </summary>
         private static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Settings.DeleteSettingsCommand> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Settings.DeleteSettingsCommand> initial, global::ProtoBuf.ProtoReader reader)
         {
-            int num;
-            while ((num = reader.ReadFieldHeader()) > 0)
+            int field;
+            while ((field = reader.ReadFieldHeader()) > 0)
             {
                 if (initial is null)
                 {
                     initial = (Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Settings.DeleteSettingsCommand>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Settings.DeleteSettingsCommand>));
                     global::ProtoBuf.ProtoReader.NoteObject(initial, reader);
                 }
-                switch (num)
+                switch (field)
                 {
                     case 1:
                         {
                             var token = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-                            var tmp = Read(initial.Body, reader);
+                            var body = Read(initial.Body, reader);
                             global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                            if (tmp is object) initial.Body = tmp;
+                            if (body is object) initial.Body = body;
                         }
                         continue;
                     case 2:
                         {
                             var token = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-                            var tmp = Read(initial.Error, reader);
+                            var error = Read(initial.Error, reader);
                             global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                            if (tmp is object) initial.Error = tmp;
+                            if (error is object) initial.Error = error;
                         }
                         continue;
                     default:
@@ -363,20 +363,20 @@
         /// </summary>
         private static void Write(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Settings.GetAllSettingsQuery> obj, global::ProtoBuf.ProtoWriter writer)
         {
-            var tmp0 = obj.Body;
-            if (tmp0 is object)
+            var body = obj.Body;
+            if (body is object)
             {
                 global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
-                var token = global::ProtoBuf.ProtoWriter.StartSubItem(tmp0, writer);
-                Write(tmp0, writer);
+                var token = global::ProtoBuf.ProtoWriter.StartSubItem(body, writer);
+                Write(body, writer);
                 global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
             }
-            var tmp1 = obj.Error;
-            if (tmp1 is object)
+            var error = obj.Error;
+            if (error is object)
             {
                 global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.String, writer);
-                var token = global::ProtoBuf.ProtoWriter.StartSubItem(tmp1, writer);
-                Write(tmp1, writer);
+                var token = global::ProtoBuf.ProtoWriter.StartSubItem(error, writer);
+                Write(error, writer);
                 global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
             }
         }
@@ -386,30 +386,30 @@
         /// </summary>
         private static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Settings.GetAllSettingsQuery> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Settings.GetAllSettingsQuery> initial, global::ProtoBuf.ProtoReader reader)
         {
-            int num;
-            while ((num = reader.ReadFieldHeader()) > 0)
+            int field;
+            while ((field = reader.ReadFieldHeader()) > 0)
             {
                 if (initial is null)
                 {
                     initial = (Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Settings.GetAllSettingsQuery>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Settings.GetAllSettingsQuery>));
                     global::ProtoBuf.ProtoReader.NoteObject(initial, reader);
                 }
-                switch (num)
+                switch (field)
                 {
                     case 1:
                         {
                             var token = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-                            var tmp = Read(initial.Body, reader);
+                            var body = Read(initial.Body, reader);
                             global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                            if (tmp is object) initial.Body = tmp;
+                            if (body is object) initial.Body = body;
                         }
                         continue;
                     case 2:
                         {
                             var token = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-                            var tmp = Read(initial.Error, reader);
+                            var error = Read(initial.Error, reader);
                             global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                            if (tmp is object) initial.Error = tmp;
+                            if (error is object) initial.Error = error;
                         }
                         continue;
                     default:
@@ -431,20 +431,20 @@
         /// </summary>
         private static void Write(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Settings.SettingsDto> obj, global::ProtoBuf.ProtoWriter writer)
         {
-            var tmp0 = obj.Body;
-            if (tmp0 is object)
+            var body = obj.Body;
+            if (body is object)
             {
                 global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
-                var token = global::ProtoBuf.ProtoWriter.StartSubItem(tmp0, writer);
-                Write(tmp0, writer);
+                var token = global::ProtoBuf.ProtoWriter.StartSubItem(body, writer);
+                Write(body, writer);
                 global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
             }
-            var tmp1 = obj.Error;
-            if (tmp1 is object)
+            var error = obj.Error;
+            if (error is object)
             {
                 global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.String, writer);
-                var token = global::ProtoBuf.ProtoWriter.StartSubItem(tmp1, writer);
-                Write(tmp1, writer);
+                var token = global::ProtoBuf.ProtoWriter.StartSubItem(error, writer);
+                Write(error, writer);
                 global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
             }
         }
@@ -454,32 +454,32 @@
         /// </summary>
         private static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Settings.SettingsDto> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Settings.SettingsDto> initial, global::ProtoBuf.ProtoReader reader)
         {
-            int num;
-            while ((num = reader.ReadFieldHeader()) > 0)
+            int field;
+            while ((field = reader.ReadFieldHeader()) > 0)
             {
                 if (initial is null)
                 {
                     initial = (Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Settings.SettingsDto>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Settings.SettingsDto>));
                     global::ProtoBuf.ProtoReader.NoteObject(initial, reader);
                 }
-                switch (num)
+                switch (field)
                 {
                     case 1:
                         {
                             var token = global::ProtoBuf.ProtoReader.StartSubItem(reader);
                             // A null Body starts a new SettingsDto read. A non-null Body receives
                             // the new data merged into it.
-                            var tmp = Read(initial.Body, reader);
+                            var body = Read(initial.Body, reader);
                             global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                            if (tmp is object) initial.Body = tmp;
+                            if (body is object) initial.Body = body;
                         }
                         continue;
                     case 2:
                         {
                             var token = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-                            var tmp = Read(initial.Error, reader);
+                            var error = Read(initial.Error, reader);
                             global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                            if (tmp is object) initial.Error = tmp;
+                            if (error is object) initial.Error = error;
                         }
                         continue;
                     default:

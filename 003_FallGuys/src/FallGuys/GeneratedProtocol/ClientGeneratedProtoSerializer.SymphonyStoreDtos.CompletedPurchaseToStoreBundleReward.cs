@@ -13,7 +13,7 @@ using FallGuys.Store.Protocol.Client.Dtos.Symphony;
         {
             // The exact runtime type is required. A derived type would throw here rather than be
             // written with only the base fields.
-            if((object)value.GetType() != typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyCompletedPurchaseDto)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyCompletedPurchaseDto), value.GetType());
+            if(value.GetType() != typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyCompletedPurchaseDto)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyCompletedPurchaseDto), value.GetType());
             // A null list and an empty list both produce no bytes. When a fresh object is read
             // back, Items stays null. An empty list therefore comes back as null, not as an empty
             // list.
@@ -98,7 +98,7 @@ using FallGuys.Store.Protocol.Client.Dtos.Symphony;
         }
         private static void Write(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyCompletedPurchaseDto> value, global::ProtoBuf.ProtoWriter writer)
         {
-            if((object)value.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyCompletedPurchaseDto>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyCompletedPurchaseDto>), value.GetType());
+            if(value.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyCompletedPurchaseDto>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyCompletedPurchaseDto>), value.GetType());
             // A null Body writes an empty envelope. Reading it back gives a Message whose Body is
             // null.
             if(value.Body != null) { FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyCompletedPurchaseDto body = value.Body;
@@ -125,7 +125,7 @@ using FallGuys.Store.Protocol.Client.Dtos.Symphony;
                     FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyCompletedPurchaseDto result = read;
                     // Read always returns an instance here, so the existing Body is only kept when
                     // that guarantee does not hold.
-                    if((object)result != null) value.Body = result;
+                    if(result != null) value.Body = result;
                     continue;
                 }
                 default:
@@ -140,7 +140,7 @@ using FallGuys.Store.Protocol.Client.Dtos.Symphony;
         }
         private static void Write(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleDto> value, global::ProtoBuf.ProtoWriter writer)
         {
-            if((object)value.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleDto>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleDto>), value.GetType());
+            if(value.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleDto>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleDto>), value.GetType());
             if(value.Body != null) { FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleDto body = value.Body;
             global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
             global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem(body, writer);
@@ -161,7 +161,7 @@ using FallGuys.Store.Protocol.Client.Dtos.Symphony;
                     FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleDto read = Read(existing, reader);
                     global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
                     FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleDto result = read;
-                    if((object)result != null) value.Body = result;
+                    if(result != null) value.Body = result;
                     continue;
                 }
                 default:
@@ -176,7 +176,7 @@ using FallGuys.Store.Protocol.Client.Dtos.Symphony;
         }
         private static void Write(FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto value, global::ProtoBuf.ProtoWriter writer)
         {
-            if((object)value.GetType() != typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto), value.GetType());
+            if(value.GetType() != typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto), value.GetType());
             // Only null strings are omitted. An empty string is still written, as header 0x0A
             // followed by a zero length.
             if(value.ContentType != null) { global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer); global::ProtoBuf.ProtoWriter.WriteString(value.ContentType, writer); }
@@ -185,7 +185,7 @@ using FallGuys.Store.Protocol.Client.Dtos.Symphony;
             // it keeps its CLR default. A value of 0 is still written, which lets a reader tell
             // "absent" from "zero".
             global::System.Nullable<int> number = value.Quantity; if(number != null) { int n = number.GetValueOrDefault(); global::ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.Variant, writer); global::ProtoBuf.ProtoWriter.WriteInt32(n, writer); }
-            global::System.Nullable<bool> flag = value.DoesPlayerOwnItem; if(flag != null) { bool f = flag.GetValueOrDefault(); global::ProtoBuf.ProtoWriter.WriteFieldHeader(4, global::ProtoBuf.WireType.Variant, writer); global::ProtoBuf.ProtoWriter.WriteBoolean(f, writer); }
+            global::System.Nullable<bool> doesPlayerOwnItem = value.DoesPlayerOwnItem; if(doesPlayerOwnItem != null) { bool f = doesPlayerOwnItem.GetValueOrDefault(); global::ProtoBuf.ProtoWriter.WriteFieldHeader(4, global::ProtoBuf.WireType.Variant, writer); global::ProtoBuf.ProtoWriter.WriteBoolean(f, writer); }
             // The number local from Quantity is reused for Cost. Its earlier value does not carry
             // over, because it is reassigned first.
             number = value.Cost; if(number != null) { int n = number.GetValueOrDefault(); global::ProtoBuf.ProtoWriter.WriteFieldHeader(5, global::ProtoBuf.WireType.Variant, writer); global::ProtoBuf.ProtoWriter.WriteInt32(n, writer); }
@@ -206,13 +206,13 @@ using FallGuys.Store.Protocol.Client.Dtos.Symphony;
                     if(value == null) { FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto created = (FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto)); global::ProtoBuf.ProtoReader.NoteObject(created, reader); value = created; }
                     // A string read from the wire replaces the current value. When the field
                     // repeats, the last occurrence wins.
-                    string text = reader.ReadString(); if(text != null) value.ContentType = text;
+                    string contentType = reader.ReadString(); if(contentType != null) value.ContentType = contentType;
                     continue;
                 }
                 case 2:
                 {
                     if(value == null) { FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto created = (FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto)); global::ProtoBuf.ProtoReader.NoteObject(created, reader); value = created; }
-                    string text = reader.ReadString(); if(text != null) value.ContentId = text;
+                    string contentId = reader.ReadString(); if(contentId != null) value.ContentId = contentId;
                     continue;
                 }
                 case 3:
@@ -240,7 +240,7 @@ using FallGuys.Store.Protocol.Client.Dtos.Symphony;
                 case 6:
                 {
                     if(value == null) { FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto created = (FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto)); global::ProtoBuf.ProtoReader.NoteObject(created, reader); value = created; }
-                    string text = reader.ReadString(); if(text != null) value.CostumeSetId = text;
+                    string costumeSetId = reader.ReadString(); if(costumeSetId != null) value.CostumeSetId = costumeSetId;
                     continue;
                 }
                 case 7:
@@ -261,7 +261,7 @@ using FallGuys.Store.Protocol.Client.Dtos.Symphony;
         }
         private static void Write(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto> value, global::ProtoBuf.ProtoWriter writer)
         {
-            if((object)value.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto>), value.GetType());
+            if(value.GetType() != typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto>)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto>), value.GetType());
             if(value.Body != null) { FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto body = value.Body;
             global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
             global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem(body, writer);
@@ -282,7 +282,7 @@ using FallGuys.Store.Protocol.Client.Dtos.Symphony;
                     FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto read = Read(existing, reader);
                     global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
                     FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto result = read;
-                    if((object)result != null) value.Body = result;
+                    if(result != null) value.Body = result;
                     continue;
                 }
                 default:
@@ -297,7 +297,7 @@ using FallGuys.Store.Protocol.Client.Dtos.Symphony;
         }
         private static void Write(FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleRewardDto value, global::ProtoBuf.ProtoWriter writer)
         {
-            if((object)value.GetType() != typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleRewardDto)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleRewardDto), value.GetType());
+            if(value.GetType() != typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleRewardDto)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleRewardDto), value.GetType());
             // A reward writes only its item list, as field 1. The null and empty cases behave the
             // same as the purchase item list.
             if(value.Items != null) foreach (FallGuys.Store.Protocol.Client.Dtos.Symphony.SymphonyStoreBundleItemDto item in value.Items) { 

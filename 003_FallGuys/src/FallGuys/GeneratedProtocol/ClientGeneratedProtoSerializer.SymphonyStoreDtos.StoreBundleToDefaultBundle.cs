@@ -18,10 +18,10 @@ using ProtoBuf.Meta;
     /// </summary>
     private static SymphonyStoreBundleDto Read(SymphonyStoreBundleDto bundle, ProtoReader reader)
     {
-      int num;
-      while ((num = reader.ReadFieldHeader()) > 0)
+      int field;
+      while ((field = reader.ReadFieldHeader()) > 0)
       {
-        if (num == 1)
+        if (field == 1)
         {
           if (bundle == null)
           {
@@ -30,54 +30,54 @@ using ProtoBuf.Meta;
             SymphonyStoreBundleDto storeBundleDto = (SymphonyStoreBundleDto) BclHelpers.GetUninitializedObject(typeof (SymphonyStoreBundleDto));
             // Registers the new object with the reader before its fields are read, so reference
             // tracking can resolve it.
-            ProtoReader.NoteObject((object) storeBundleDto, reader);
+            ProtoReader.NoteObject(storeBundleDto, reader);
             bundle = storeBundleDto;
           }
-          string str = reader.ReadString();
+          string bundleId = reader.ReadString();
           // A null string leaves the previous value in place rather than clearing it.
-          if (str != null)
-            bundle.BundleId = str;
+          if (bundleId != null)
+            bundle.BundleId = bundleId;
         }
-        else if (num == 2)
+        else if (field == 2)
         {
           if (bundle == null)
           {
             SymphonyStoreBundleDto storeBundleDto = (SymphonyStoreBundleDto) BclHelpers.GetUninitializedObject(typeof (SymphonyStoreBundleDto));
-            ProtoReader.NoteObject((object) storeBundleDto, reader);
+            ProtoReader.NoteObject(storeBundleDto, reader);
             bundle = storeBundleDto;
           }
           bundle.Index = reader.ReadInt32();
         }
-        else if (num == 3)
+        else if (field == 3)
         {
           if (bundle == null)
           {
             SymphonyStoreBundleDto storeBundleDto = (SymphonyStoreBundleDto) BclHelpers.GetUninitializedObject(typeof (SymphonyStoreBundleDto));
-            ProtoReader.NoteObject((object) storeBundleDto, reader);
+            ProtoReader.NoteObject(storeBundleDto, reader);
             bundle = storeBundleDto;
           }
-          string str = reader.ReadString();
-          if (str != null)
-            bundle.BundleSlotId = str;
+          string bundleSlotId = reader.ReadString();
+          if (bundleSlotId != null)
+            bundle.BundleSlotId = bundleSlotId;
         }
-        else if (num == 4)
+        else if (field == 4)
         {
           if (bundle == null)
           {
             SymphonyStoreBundleDto storeBundleDto = (SymphonyStoreBundleDto) BclHelpers.GetUninitializedObject(typeof (SymphonyStoreBundleDto));
-            ProtoReader.NoteObject((object) storeBundleDto, reader);
+            ProtoReader.NoteObject(storeBundleDto, reader);
             bundle = storeBundleDto;
           }
-          string str = reader.ReadString();
-          if (str != null)
-            bundle.CategoryName = str;
+          string categoryName = reader.ReadString();
+          if (categoryName != null)
+            bundle.CategoryName = categoryName;
         }
-        else if (num == 5)
+        else if (field == 5)
         {
           if (bundle == null)
           {
             SymphonyStoreBundleDto storeBundleDto = (SymphonyStoreBundleDto) BclHelpers.GetUninitializedObject(typeof (SymphonyStoreBundleDto));
-            ProtoReader.NoteObject((object) storeBundleDto, reader);
+            ProtoReader.NoteObject(storeBundleDto, reader);
             bundle = storeBundleDto;
           }
           // Stock becomes non-null only when field 5 is present. Even a wire value of 0 gives
@@ -85,12 +85,12 @@ using ProtoBuf.Meta;
           int? nullable = new int?(reader.ReadInt32());
           bundle.Stock = nullable;
         }
-        else if (num == 6)
+        else if (field == 6)
         {
           if (bundle == null)
           {
             SymphonyStoreBundleDto storeBundleDto = (SymphonyStoreBundleDto) BclHelpers.GetUninitializedObject(typeof (SymphonyStoreBundleDto));
-            ProtoReader.NoteObject((object) storeBundleDto, reader);
+            ProtoReader.NoteObject(storeBundleDto, reader);
             bundle = storeBundleDto;
           }
           TargetingResultDto targetingResult = bundle.TargetingResult;
@@ -102,23 +102,23 @@ using ProtoBuf.Meta;
           if (targetingResultDto != null)
             bundle.TargetingResult = targetingResultDto;
         }
-        else if (num == 7)
+        else if (field == 7)
         {
           if (bundle == null)
           {
             SymphonyStoreBundleDto storeBundleDto = (SymphonyStoreBundleDto) BclHelpers.GetUninitializedObject(typeof (SymphonyStoreBundleDto));
-            ProtoReader.NoteObject((object) storeBundleDto, reader);
+            ProtoReader.NoteObject(storeBundleDto, reader);
             bundle = storeBundleDto;
           }
-          bool flag = reader.ReadBoolean();
-          bundle.HasStock = flag;
+          bool hasStock = reader.ReadBoolean();
+          bundle.HasStock = hasStock;
         }
-        else if (num == 8)
+        else if (field == 8)
         {
           if (bundle == null)
           {
             SymphonyStoreBundleDto storeBundleDto = (SymphonyStoreBundleDto) BclHelpers.GetUninitializedObject(typeof (SymphonyStoreBundleDto));
-            ProtoReader.NoteObject((object) storeBundleDto, reader);
+            ProtoReader.NoteObject(storeBundleDto, reader);
             bundle = storeBundleDto;
           }
           // Start and end dates are set only when present, so an absent date stays null on a fresh
@@ -126,18 +126,18 @@ using ProtoBuf.Meta;
           DateTime? nullable = new DateTime?(BclHelpers.ReadDateTime(reader));
           bundle.StartDate = nullable;
         }
-        else if (num == 9)
+        else if (field == 9)
         {
           if (bundle == null)
           {
             SymphonyStoreBundleDto storeBundleDto = (SymphonyStoreBundleDto) BclHelpers.GetUninitializedObject(typeof (SymphonyStoreBundleDto));
-            ProtoReader.NoteObject((object) storeBundleDto, reader);
+            ProtoReader.NoteObject(storeBundleDto, reader);
             bundle = storeBundleDto;
           }
           DateTime? nullable = new DateTime?(BclHelpers.ReadDateTime(reader));
           bundle.EndDate = nullable;
         }
-        else if (num == 5345242)
+        else if (field == 5345242)
         {
           // A subtype field can arrive after base fields were already read into a plain base
           // instance. Merge carries those values over to a new subtype instance, so base fields
@@ -146,8 +146,8 @@ using ProtoBuf.Meta;
           if (bundle != null && !(bundle is SeasonPassBundleDto))
           {
             SeasonPassBundleDto seasonPassBundleDto = (SeasonPassBundleDto) BclHelpers.GetUninitializedObject(typeof (SeasonPassBundleDto));
-            ProtoReader.NoteObject((object) seasonPassBundleDto, reader);
-            bundle = (SymphonyStoreBundleDto) ProtoReader.Merge(reader, (object) bundle, (object) seasonPassBundleDto);
+            ProtoReader.NoteObject(seasonPassBundleDto, reader);
+            bundle = (SymphonyStoreBundleDto) ProtoReader.Merge(reader, bundle, seasonPassBundleDto);
           }
           // This cast succeeds only because the branch above guarantees bundle is null or already
           // this subtype. Two different subtype fields in one payload would fail on the second
@@ -160,13 +160,13 @@ using ProtoBuf.Meta;
           // then set on the subtype object.
           bundle = (SymphonyStoreBundleDto) seasonPass1;
         }
-        else if (num == 41616119)
+        else if (field == 41616119)
         {
           if (bundle != null && !(bundle is DiscountBundleDto))
           {
             DiscountBundleDto discountBundleDto = (DiscountBundleDto) BclHelpers.GetUninitializedObject(typeof (DiscountBundleDto));
-            ProtoReader.NoteObject((object) discountBundleDto, reader);
-            bundle = (SymphonyStoreBundleDto) ProtoReader.Merge(reader, (object) bundle, (object) discountBundleDto);
+            ProtoReader.NoteObject(discountBundleDto, reader);
+            bundle = (SymphonyStoreBundleDto) ProtoReader.Merge(reader, bundle, discountBundleDto);
           }
           DiscountBundleDto discount = (DiscountBundleDto) bundle;
           SubItemToken token = ProtoReader.StartSubItem(reader);
@@ -174,13 +174,13 @@ using ProtoBuf.Meta;
           ProtoReader.EndSubItem(token, reader);
           bundle = (SymphonyStoreBundleDto) discount1;
         }
-        else if (num == 49766993)
+        else if (field == 49766993)
         {
           if (bundle != null && !(bundle is DefaultBundleDto))
           {
             DefaultBundleDto defaultBundleDto = (DefaultBundleDto) BclHelpers.GetUninitializedObject(typeof (DefaultBundleDto));
-            ProtoReader.NoteObject((object) defaultBundleDto, reader);
-            bundle = (SymphonyStoreBundleDto) ProtoReader.Merge(reader, (object) bundle, (object) defaultBundleDto);
+            ProtoReader.NoteObject(defaultBundleDto, reader);
+            bundle = (SymphonyStoreBundleDto) ProtoReader.Merge(reader, bundle, defaultBundleDto);
           }
           DefaultBundleDto defaultBundle = (DefaultBundleDto) bundle;
           SubItemToken token = ProtoReader.StartSubItem(reader);
@@ -188,13 +188,13 @@ using ProtoBuf.Meta;
           ProtoReader.EndSubItem(token, reader);
           bundle = (SymphonyStoreBundleDto) defaultBundle1;
         }
-        else if (num == 86170966)
+        else if (field == 86170966)
         {
           if (bundle != null && !(bundle is CostumeSetBundleDto))
           {
             CostumeSetBundleDto costumeSetBundleDto = (CostumeSetBundleDto) BclHelpers.GetUninitializedObject(typeof (CostumeSetBundleDto));
-            ProtoReader.NoteObject((object) costumeSetBundleDto, reader);
-            bundle = (SymphonyStoreBundleDto) ProtoReader.Merge(reader, (object) bundle, (object) costumeSetBundleDto);
+            ProtoReader.NoteObject(costumeSetBundleDto, reader);
+            bundle = (SymphonyStoreBundleDto) ProtoReader.Merge(reader, bundle, costumeSetBundleDto);
           }
           CostumeSetBundleDto costumeSetBundle = (CostumeSetBundleDto) bundle;
           SubItemToken token = ProtoReader.StartSubItem(reader);
@@ -207,7 +207,7 @@ using ProtoBuf.Meta;
           if (bundle == null)
           {
             SymphonyStoreBundleDto storeBundleDto = (SymphonyStoreBundleDto) BclHelpers.GetUninitializedObject(typeof (SymphonyStoreBundleDto));
-            ProtoReader.NoteObject((object) storeBundleDto, reader);
+            ProtoReader.NoteObject(storeBundleDto, reader);
             bundle = storeBundleDto;
           }
           // Unknown field numbers are skipped, so newer payloads with extra fields still read.
@@ -218,7 +218,7 @@ using ProtoBuf.Meta;
       if (bundle == null)
       {
         SymphonyStoreBundleDto storeBundleDto = (SymphonyStoreBundleDto) BclHelpers.GetUninitializedObject(typeof (SymphonyStoreBundleDto));
-        ProtoReader.NoteObject((object) storeBundleDto, reader);
+        ProtoReader.NoteObject(storeBundleDto, reader);
         bundle = storeBundleDto;
       }
       return bundle;
@@ -233,14 +233,14 @@ using ProtoBuf.Meta;
     {
       // Only this exact closed generic type is accepted. A derived envelope type throws rather
       // than being written partially.
-      if ((object) ((object) message).GetType() != (object) typeof (Message<CostumeSetBundleDto>))
-        TypeModel.ThrowUnexpectedSubtype(typeof (Message<CostumeSetBundleDto>), ((object) message).GetType());
+      if (message.GetType() != typeof(Message<CostumeSetBundleDto>))
+        TypeModel.ThrowUnexpectedSubtype(typeof (Message<CostumeSetBundleDto>), message.GetType());
       CostumeSetBundleDto body = message.Body;
       // A null body writes nothing, so the envelope encodes as empty.
       if (body == null)
         return;
       ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-      SubItemToken token = ProtoWriter.StartSubItem((object) body, writer);
+      SubItemToken token = ProtoWriter.StartSubItem(body, writer);
       Write((SymphonyStoreBundleDto) body, writer);
       ProtoWriter.EndSubItem(token, writer);
     }
@@ -250,15 +250,15 @@ using ProtoBuf.Meta;
     /// </summary>
     private static Message<CostumeSetBundleDto> Read(Message<CostumeSetBundleDto> message, ProtoReader reader)
     {
-      int num;
-      while ((num = reader.ReadFieldHeader()) > 0)
+      int field;
+      while ((field = reader.ReadFieldHeader()) > 0)
       {
-        if (num == 1)
+        if (field == 1)
         {
           if (message == null)
           {
             Message<CostumeSetBundleDto> newMessage = (Message<CostumeSetBundleDto>) BclHelpers.GetUninitializedObject(typeof (Message<CostumeSetBundleDto>));
-            ProtoReader.NoteObject((object) newMessage, reader);
+            ProtoReader.NoteObject(newMessage, reader);
             message = newMessage;
           }
           CostumeSetBundleDto costumeSetBundle1 = message.Body;
@@ -278,7 +278,7 @@ using ProtoBuf.Meta;
           if (message == null)
           {
             Message<CostumeSetBundleDto> newMessage = (Message<CostumeSetBundleDto>) BclHelpers.GetUninitializedObject(typeof (Message<CostumeSetBundleDto>));
-            ProtoReader.NoteObject((object) newMessage, reader);
+            ProtoReader.NoteObject(newMessage, reader);
             message = newMessage;
           }
           reader.SkipField();
@@ -287,7 +287,7 @@ using ProtoBuf.Meta;
       if (message == null)
       {
         Message<CostumeSetBundleDto> newMessage = (Message<CostumeSetBundleDto>) BclHelpers.GetUninitializedObject(typeof (Message<CostumeSetBundleDto>));
-        ProtoReader.NoteObject((object) newMessage, reader);
+        ProtoReader.NoteObject(newMessage, reader);
         message = newMessage;
       }
       return message;
@@ -300,13 +300,13 @@ using ProtoBuf.Meta;
     private static void Write(DefaultBundleDto bundle, ProtoWriter writer)
     {
       // Exact type check: DefaultBundleDto has no further subtypes in this model.
-      if ((object) ((object) bundle).GetType() != (object) typeof (DefaultBundleDto))
-        TypeModel.ThrowUnexpectedSubtype(typeof (DefaultBundleDto), ((object) bundle).GetType());
+      if (bundle.GetType() != typeof(DefaultBundleDto))
+        TypeModel.ThrowUnexpectedSubtype(typeof (DefaultBundleDto), bundle.GetType());
       PurchaseDto purchaseOption = bundle.PurchaseOption;
       if (purchaseOption != null)
       {
         ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-        SubItemToken token = ProtoWriter.StartSubItem((object) purchaseOption, writer);
+        SubItemToken token = ProtoWriter.StartSubItem(purchaseOption, writer);
         Write(purchaseOption, writer);
         ProtoWriter.EndSubItem(token, writer);
       }
@@ -322,7 +322,7 @@ using ProtoBuf.Meta;
           {
             SymphonyStoreBundleItemDto current = enumerator.Current;
             ProtoWriter.WriteFieldHeader(2, WireType.String, writer);
-            SubItemToken token = ProtoWriter.StartSubItem((object) current, writer);
+            SubItemToken token = ProtoWriter.StartSubItem(current, writer);
             Write(current, writer);
             ProtoWriter.EndSubItem(token, writer);
           }
@@ -337,7 +337,7 @@ using ProtoBuf.Meta;
           {
             SymphonyStoreBundleItemDto current = enumerator.Current;
             ProtoWriter.WriteFieldHeader(3, WireType.String, writer);
-            SubItemToken token = ProtoWriter.StartSubItem((object) current, writer);
+            SubItemToken token = ProtoWriter.StartSubItem(current, writer);
             Write(current, writer);
             ProtoWriter.EndSubItem(token, writer);
           }
@@ -349,7 +349,7 @@ using ProtoBuf.Meta;
       if (iapRegionPrice == null)
         return;
       ProtoWriter.WriteFieldHeader(4, WireType.String, writer);
-      SubItemToken token1 = ProtoWriter.StartSubItem((object) iapRegionPrice, writer);
+      SubItemToken token1 = ProtoWriter.StartSubItem(iapRegionPrice, writer);
       Write(iapRegionPrice, writer);
       ProtoWriter.EndSubItem(token1, writer);
     }
@@ -359,15 +359,15 @@ using ProtoBuf.Meta;
     /// </summary>
     private static DefaultBundleDto Read(DefaultBundleDto bundle, ProtoReader reader)
     {
-      int num;
-      while ((num = reader.ReadFieldHeader()) > 0)
+      int field;
+      while ((field = reader.ReadFieldHeader()) > 0)
       {
-        if (num == 1)
+        if (field == 1)
         {
           if (bundle == null)
           {
             DefaultBundleDto defaultBundleDto = (DefaultBundleDto) BclHelpers.GetUninitializedObject(typeof (DefaultBundleDto));
-            ProtoReader.NoteObject((object) defaultBundleDto, reader);
+            ProtoReader.NoteObject(defaultBundleDto, reader);
             bundle = defaultBundleDto;
           }
           PurchaseDto purchaseOption = bundle.PurchaseOption;
@@ -378,12 +378,12 @@ using ProtoBuf.Meta;
           if (instance != null)
             bundle.PurchaseOption = instance;
         }
-        else if (num == 2)
+        else if (field == 2)
         {
           if (bundle == null)
           {
             DefaultBundleDto defaultBundleDto = (DefaultBundleDto) BclHelpers.GetUninitializedObject(typeof (DefaultBundleDto));
-            ProtoReader.NoteObject((object) defaultBundleDto, reader);
+            ProtoReader.NoteObject(defaultBundleDto, reader);
             bundle = defaultBundleDto;
           }
           // source2 keeps the original reference. That lets the code tell later whether a new list
@@ -414,12 +414,12 @@ using ProtoBuf.Meta;
           if (storeBundleItemDtoList != null)
             bundle.Cosmetics = (IEnumerable<SymphonyStoreBundleItemDto>) storeBundleItemDtoList;
         }
-        else if (num == 3)
+        else if (field == 3)
         {
           if (bundle == null)
           {
             DefaultBundleDto defaultBundleDto = (DefaultBundleDto) BclHelpers.GetUninitializedObject(typeof (DefaultBundleDto));
-            ProtoReader.NoteObject((object) defaultBundleDto, reader);
+            ProtoReader.NoteObject(defaultBundleDto, reader);
             bundle = defaultBundleDto;
           }
           IEnumerable<SymphonyStoreBundleItemDto> source1 = bundle.Extra;
@@ -442,12 +442,12 @@ using ProtoBuf.Meta;
           if (storeBundleItemDtoList != null)
             bundle.Extra = (IEnumerable<SymphonyStoreBundleItemDto>) storeBundleItemDtoList;
         }
-        else if (num == 4)
+        else if (field == 4)
         {
           if (bundle == null)
           {
             DefaultBundleDto defaultBundleDto = (DefaultBundleDto) BclHelpers.GetUninitializedObject(typeof (DefaultBundleDto));
-            ProtoReader.NoteObject((object) defaultBundleDto, reader);
+            ProtoReader.NoteObject(defaultBundleDto, reader);
             bundle = defaultBundleDto;
           }
           IapRegionPriceDto iapRegionPrice = bundle.IapRegionPrice;
@@ -465,7 +465,7 @@ using ProtoBuf.Meta;
           if (bundle == null)
           {
             DefaultBundleDto defaultBundleDto = (DefaultBundleDto) BclHelpers.GetUninitializedObject(typeof (DefaultBundleDto));
-            ProtoReader.NoteObject((object) defaultBundleDto, reader);
+            ProtoReader.NoteObject(defaultBundleDto, reader);
             bundle = defaultBundleDto;
           }
           reader.SkipField();
@@ -474,7 +474,7 @@ using ProtoBuf.Meta;
       if (bundle == null)
       {
         DefaultBundleDto defaultBundleDto = (DefaultBundleDto) BclHelpers.GetUninitializedObject(typeof (DefaultBundleDto));
-        ProtoReader.NoteObject((object) defaultBundleDto, reader);
+        ProtoReader.NoteObject(defaultBundleDto, reader);
         bundle = defaultBundleDto;
       }
       return bundle;
@@ -486,13 +486,13 @@ using ProtoBuf.Meta;
     /// </summary>
     private static void Write(Message<DefaultBundleDto> message, ProtoWriter writer)
     {
-      if ((object) ((object) message).GetType() != (object) typeof (Message<DefaultBundleDto>))
-        TypeModel.ThrowUnexpectedSubtype(typeof (Message<DefaultBundleDto>), ((object) message).GetType());
+      if (message.GetType() != typeof(Message<DefaultBundleDto>))
+        TypeModel.ThrowUnexpectedSubtype(typeof (Message<DefaultBundleDto>), message.GetType());
       DefaultBundleDto body = message.Body;
       if (body == null)
         return;
       ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-      SubItemToken token = ProtoWriter.StartSubItem((object) body, writer);
+      SubItemToken token = ProtoWriter.StartSubItem(body, writer);
       // Written through the base writer so that the subtype field wraps the default-bundle fields.
       // A matching reader then gets back a DefaultBundleDto rather than a plain base bundle.
       Write((SymphonyStoreBundleDto) body, writer);
