@@ -302,7 +302,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                             // read in one pass.
                             do itemsIds.Add(source.ReadString()); while(source.TryReadFieldHeader(field13));
                             // When the original list was reused, nothing needs reassigning, so
-                            // tmp10 is cleared to skip the setter.
+                            // itemsIds is cleared to skip the setter.
                             if (((object) tmp12) == ((object) itemsIds)) itemsIds = null;
                             if(itemsIds != null) value.ItemsIds = itemsIds;
                         }

@@ -268,7 +268,7 @@ using Catapult.Protocol;
                     case 1:
                         if (obj == null) ProtoReader.NoteObject(obj = (FallGuys.Gateway.Protocol.Client.Entitlements.SyncEpicEntitlementsForThirdPartyPlatformCommand)BclHelpers.GetUninitializedObject(typeof(FallGuys.Gateway.Protocol.Client.Entitlements.SyncEpicEntitlementsForThirdPartyPlatformCommand)), reader);
                         // This switch has only a default branch, so it always runs. The existing
-                        // value loaded into val is replaced by the value read from the stream.
+                        // value loaded into currencyCode is replaced by the value read from the stream.
                         switch (reader.FieldNumber)
                         {
                             default:
