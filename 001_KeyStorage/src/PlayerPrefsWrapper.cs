@@ -62,8 +62,8 @@ public static class PlayerPrefsWrapper
 
     public static bool GetBool(string key, bool defaultValue = false)
     {
-        var num = GetInt(key, defaultValue ? 1 : 0);
-        if (num == 0)
+        var storedValue = GetInt(key, defaultValue ? 1 : 0);
+        if (storedValue == 0)
         {
             return false;
         }
