@@ -72,8 +72,7 @@ public static class PlayerPrefsWrapper
 
     public static void SetBool(string key, bool setValue)
     {
-        var num = setValue ? 1 : 0;
-        SetInt(key, num);
+        SetInt(key, setValue ? 1 : 0);
     }
 
     public static void Init() { }
