@@ -110,23 +110,23 @@ public class CheatScoreCategory
 		{
 			if (_values[i] == value)
 			{
-				int num = 0;
+				int tiedCount = 0;
 				for (int j = i + 1; j < _values.Count; j++)
 				{
 					if (_values[j] == value)
 					{
-						num++;
+						tiedCount++;
 						continue;
 					}
 					break;
 				}
-				if (num == 0)
+				if (tiedCount == 0)
 				{
 					return PlacementPositionToString(_values.Count - i);
 				}
 				// Equal values form a run in the sorted list; the run length gives the range, e.g.
 				// a three-way tie at the top of 10 reads "Tied 1st-3rd".
-				return "Tied " + PlacementPositionToString(_values.Count - i - num) + "-" + PlacementPositionToString(_values.Count - i);
+				return "Tied " + PlacementPositionToString(_values.Count - i - tiedCount) + "-" + PlacementPositionToString(_values.Count - i);
 			}
 			if (_values[i] > value)
 			{
@@ -152,17 +152,17 @@ public class CheatScoreCategory
 	{
 		// The 11, 12 and 13 checks keep "11th", "12th", "13th", "111th" instead of "11st" and so
 		// on.
-		int num = placement % 10;
-		int num2 = placement % 100;
-		if (num == 3 && num2 != 13)
+		int lastDigit = placement % 10;
+		int lastTwoDigits = placement % 100;
+		if (lastDigit == 3 && lastTwoDigits != 13)
 		{
 			return $"{placement}rd";
 		}
-		if (num == 2 && num2 != 12)
+		if (lastDigit == 2 && lastTwoDigits != 12)
 		{
 			return $"{placement}nd";
 		}
-		if (num == 1 && num2 != 11)
+		if (lastDigit == 1 && lastTwoDigits != 11)
 		{
 			return $"{placement}st";
 		}
@@ -178,8 +178,8 @@ public class CheatScoreCategory
 		sb.Append(("NumHits: " + Num).PadRight(hitsSectionWidth));
 		if (optionalAggregateScoreboard != null && Num > 0)
 		{
-			string placementOfValue = optionalAggregateScoreboard.AllPlayerNums.ScoreCategories[categoryIndex].GetPlacementOfValue(Num);
-			sb.Append((" (" + placementOfValue + ")").PadRight(17));
+			string hitsPlacement = optionalAggregateScoreboard.AllPlayerNums.ScoreCategories[categoryIndex].GetPlacementOfValue(Num);
+			sb.Append((" (" + hitsPlacement + ")").PadRight(17));
 		}
 		// With no hits, only the hit count is written; median and total are skipped.
 		if (Num <= 0)
@@ -193,8 +193,8 @@ public class CheatScoreCategory
 			sb.Append(("Median: " + median.ToString("F1") + ValueUnit).PadRight(medianSectionWidth));
 			if (optionalAggregateScoreboard != null)
 			{
-				string placementOfValue2 = optionalAggregateScoreboard.AllPlayerMedians.ScoreCategories[categoryIndex].GetPlacementOfValue(median);
-				sb.Append((" (" + placementOfValue2 + ")").PadRight(17));
+				string medianPlacement = optionalAggregateScoreboard.AllPlayerMedians.ScoreCategories[categoryIndex].GetPlacementOfValue(median);
+				sb.Append((" (" + medianPlacement + ")").PadRight(17));
 			}
 		}
 		if ((ReportDisplayFlags & DisplayFlags.Total) != DisplayFlags.None)
@@ -202,8 +202,8 @@ public class CheatScoreCategory
 			sb.Append(("Total: " + total.ToString("F1") + ValueUnit).PadRight(totalSectionWidth));
 			if (optionalAggregateScoreboard != null)
 			{
-				string placementOfValue3 = optionalAggregateScoreboard.AllPlayerTotals.ScoreCategories[categoryIndex].GetPlacementOfValue(total);
-				sb.Append((" (" + placementOfValue3 + ")").PadRight(17));
+				string totalPlacement = optionalAggregateScoreboard.AllPlayerTotals.ScoreCategories[categoryIndex].GetPlacementOfValue(total);
+				sb.Append((" (" + totalPlacement + ")").PadRight(17));
 			}
 		}
 	}

@@ -68,8 +68,8 @@ public class PingTimeDriftAnalysisModule
 
 	public static Result Analyze(PingRecorder pingRecorder, float time, Inputs inputs)
 	{
-		float num = float.MinValue;
-		float num2 = float.MaxValue;
+		float maxStartOffset = float.MinValue;
+		float minEndOffset = float.MaxValue;
 		float lineStartTime = 0f;
 		float lineEndTime = 0f;
 		Result result = default(Result);
@@ -78,15 +78,15 @@ public class PingTimeDriftAnalysisModule
 		{
 			// Offset of the sender's clock against the receive time; if it grows over time, the
 			// sender's clock runs faster.
-			float num3 = pingHistory[i].timeOfSender - pingHistory[i].timeReceived;
+			float offset = pingHistory[i].timeOfSender - pingHistory[i].timeReceived;
 			if (pingHistory[i].timeReceived >= time - inputs.analysisPeriod && pingHistory[i].timeReceived <= time - inputs.analysisPeriod + inputs.averagingPeriod)
 			{
 				result.NumStartSamples++;
 				// The start window keeps the largest offset and the end window the smallest, so
 				// the slope below is the least rate the samples allow.
-				if (num3 > num)
+				if (offset > maxStartOffset)
 				{
-					num = num3;
+					maxStartOffset = offset;
 					lineStartTime = pingHistory[i].timeReceived;
 				}
 				continue;
@@ -94,35 +94,35 @@ public class PingTimeDriftAnalysisModule
 			if (pingHistory[i].timeReceived >= time - inputs.averagingPeriod && pingHistory[i].timeReceived <= time)
 			{
 				result.NumEndSamples++;
-				if (num3 < num2)
+				if (offset < minEndOffset)
 				{
-					num2 = num3;
+					minEndOffset = offset;
 					lineEndTime = pingHistory[i].timeReceived;
 				}
 			}
 		}
 		// Needs strictly more than minSamplesPerAverage samples in each window; with the
 		// recommended 3, that means at least 4 each.
-		bool num4 = result.NumStartSamples > inputs.minSamplesPerAverage && result.NumEndSamples > inputs.minSamplesPerAverage;
-		if (num4)
+		bool hasEnoughSamples = result.NumStartSamples > inputs.minSamplesPerAverage && result.NumEndSamples > inputs.minSamplesPerAverage;
+		if (hasEnoughSamples)
 		{
-			result.LineStartValue = num;
-			result.LineEndValue = num2;
+			result.LineStartValue = maxStartOffset;
+			result.LineEndValue = minEndOffset;
 			result.LineStartTime = lineStartTime;
 			result.LineEndTime = lineEndTime;
 			result.HasLineOfFit = true;
 			// Slope of offset per second; LineEndTime is always later than LineStartTime here
 			// because the two windows do not overlap with the recommended inputs.
-			float num5 = (result.LineEndValue - result.LineStartValue) / (result.LineEndTime - result.LineStartTime);
+			float slope = (result.LineEndValue - result.LineStartValue) / (result.LineEndTime - result.LineStartTime);
 			result.MaxOffsetFromLine = float.MinValue;
 			result.MinOffsetFromLine = float.MaxValue;
 			foreach (PingRecorder.PingTimePair item in pingHistory)
 			{
 				if (item.timeReceived >= result.LineStartTime && item.timeReceived <= result.LineEndTime)
 				{
-					float num6 = item.timeOfSender - item.timeReceived - (result.LineStartValue + num5 * (item.timeReceived - result.LineStartTime));
-					result.MaxOffsetFromLine = Mathf.Max(result.MaxOffsetFromLine, num6);
-					result.MinOffsetFromLine = Mathf.Min(result.MinOffsetFromLine, num6);
+					float offsetFromLine = item.timeOfSender - item.timeReceived - (result.LineStartValue + slope * (item.timeReceived - result.LineStartTime));
+					result.MaxOffsetFromLine = Mathf.Max(result.MaxOffsetFromLine, offsetFromLine);
+					result.MinOffsetFromLine = Mathf.Min(result.MinOffsetFromLine, offsetFromLine);
 				}
 			}
 			// If no sample fell between the line ends, the offsets stay at their sentinels and are
@@ -132,18 +132,18 @@ public class PingTimeDriftAnalysisModule
 				result.MaxOffsetFromLine = (result.MinOffsetFromLine = 0f);
 			}
 		}
-		if (num4)
+		if (hasEnoughSamples)
 		{
 			// Lowest speed consistent with the spread: 1 second of drift over 10 seconds gives 110
 			// percent.
-			float num7 = (result.LineEndValue + result.MinOffsetFromLine - (result.LineStartValue + result.MaxOffsetFromLine)) / (result.LineEndTime - result.LineStartTime) * 100f + 100f;
-			float num8 = (result.LineEndValue + result.MaxOffsetFromLine - (result.LineStartValue + result.MinOffsetFromLine)) / (result.LineEndTime - result.LineStartTime) * 100f + 100f;
+			float minGameSpeedPercent = (result.LineEndValue + result.MinOffsetFromLine - (result.LineStartValue + result.MaxOffsetFromLine)) / (result.LineEndTime - result.LineStartTime) * 100f + 100f;
+			float maxGameSpeedPercent = (result.LineEndValue + result.MaxOffsetFromLine - (result.LineStartValue + result.MinOffsetFromLine)) / (result.LineEndTime - result.LineStartTime) * 100f + 100f;
 			// Only the minimum estimate is tested, so jitter alone must not push the rate over 100
 			// percent plus the margin.
-			bool hasSuspectedSpeedhack = num7 > inputs.detectionMarginPercentage + 100f;
+			bool hasSuspectedSpeedhack = minGameSpeedPercent > inputs.detectionMarginPercentage + 100f;
 			result.HasSuspectedSpeedhack = hasSuspectedSpeedhack;
-			result.SpeedhackDetectedGameSpeedPercentMin = num7;
-			result.SpeedhackDetectedGameSpeedPercentMax = num8;
+			result.SpeedhackDetectedGameSpeedPercentMin = minGameSpeedPercent;
+			result.SpeedhackDetectedGameSpeedPercentMax = maxGameSpeedPercent;
 		}
 		return result;
 	}
