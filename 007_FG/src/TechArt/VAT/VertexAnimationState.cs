@@ -259,8 +259,7 @@ namespace TechArt.VAT
             _progress += Time.deltaTime * stateSpeed;
             // Linear interpolation where progress 1 reaches the end frame; e.g. 10..30 at 0.5
             // gives 20.
-            float result = startFrame + ((endFrame - startFrame) * _progress);
-            return result;
+            return startFrame + ((endFrame - startFrame) * _progress);
         }
 
         public float GetCurrentFrame()

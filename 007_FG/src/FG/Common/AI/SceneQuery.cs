@@ -223,8 +223,7 @@ namespace FG.Common.AI
 				index++;
 			}
 
-			var retVal = index;
-			return retVal;
+			return index;
 		}
 
 		public static bool HasTail(Transform playerGameObject)

@@ -427,9 +427,7 @@ namespace FG.Common.AI
             if (playerTransforms.Count > 0)
             {
 
-                var result = playerTransforms.Choice();
-
-                return result;
+                return playerTransforms.Choice();
             }
             else
             {
@@ -453,9 +451,7 @@ namespace FG.Common.AI
             {
                 Maths.FillWeights(_targetWeights, found, 0.25f);
 
-                var result = _potentialTargets.WeightedRandomChoice(_targetWeights, found);
-
-                return result;
+                return _potentialTargets.WeightedRandomChoice(_targetWeights, found);
             }
             else
             {

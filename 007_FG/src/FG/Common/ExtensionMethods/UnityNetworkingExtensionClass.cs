@@ -169,8 +169,7 @@ namespace FG.Common.ExtensionMethods {
 				var bitMask = Maths.Create64BitMask(bitPos, bitsPerAxis[axis]);
 				UInt64 value16Bits = (arrived & bitMask) >> bitPos;
 				var axisMax = Mathf.Pow(2, bitsPerAxis[axis]) - 1;
-				var result = Maths.Map((float)value16Bits, 0, axisMax, bounds.min[axis], bounds.max[axis]);
-				value[axis] = result;
+				value[axis] = Maths.Map((float)value16Bits, 0, axisMax, bounds.min[axis], bounds.max[axis]);
 				bitPos += bitsPerAxis[axis];
 			}
 
@@ -387,8 +386,7 @@ namespace FG.Common.ExtensionMethods {
 			}
 
 			while (count > 0) {
-				byte v = reader.ReadByte();
-				destination[offset] = v;
+				destination[offset] = reader.ReadByte();
 				offset++;
 				count--;
 			}

@@ -221,8 +221,7 @@ namespace FG.Common.Fraggle
         public List<string> GetVersions(string key)
         {
             string filter = GetLevelSharecode(key);
-            List<string> result = _JSONCache._listLRU.Where(x => ((string)x).Contains(filter)).Select(x => x).ToList();
-            return result;
+            return _JSONCache._listLRU.Where(x => ((string)x).Contains(filter)).Select(x => x).ToList();
         }
     }
 }

@@ -53,9 +53,7 @@ namespace FG.Common.Logging
             }
             
             GDbg.DebugLog("[AzureLoggingServices] Uploading file to Azure");
-            bool result = await AzureServices.UploadContentToAzure(processRole, fileName, fileContent, remoteDirName, logTags);
-
-            return result;
+            return await AzureServices.UploadContentToAzure(processRole, fileName, fileContent, remoteDirName, logTags);
         }
     }
 }

@@ -199,16 +199,14 @@ namespace FG.Common.Messages
 			short num;
 			if ((_relevantProperties & RelevantProperties.StrParam1) != 0)
 			{
-				NetworkReader reader2 = reader;
 				// The limit here must match the one Serialize uses.
 				num = 128;
-				_strParam1 = reader2.ReadShortString(in num);
+				_strParam1 = reader.ReadShortString(in num);
 			}
 			if ((_relevantProperties & RelevantProperties.StrParam2) != 0)
 			{
-				NetworkReader reader3 = reader;
 				num = 128;
-				_strParam2 = reader3.ReadShortString(in num);
+				_strParam2 = reader.ReadShortString(in num);
 			}
 			if ((_relevantProperties & RelevantProperties.MivarexNetID) != 0)
 			{
@@ -243,17 +241,13 @@ namespace FG.Common.Messages
 			short num;
 			if ((_relevantProperties & RelevantProperties.StrParam1) != 0)
 			{
-				NetworkWriter writer2 = writer;
-				string value = _strParam1;
 				num = 128;
-				writer2.WriteShortString(value, in num);
+				writer.WriteShortString(_strParam1, in num);
 			}
 			if ((_relevantProperties & RelevantProperties.StrParam2) != 0)
 			{
-				NetworkWriter writer3 = writer;
-				string value2 = _strParam2;
 				num = 128;
-				writer3.WriteShortString(value2, in num);
+				writer.WriteShortString(_strParam2, in num);
 			}
 			if ((_relevantProperties & RelevantProperties.MivarexNetID) != 0)
 			{
