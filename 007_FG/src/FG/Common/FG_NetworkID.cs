@@ -81,9 +81,9 @@ namespace FG.Common
 		/// </summary>
 		public static implicit operator FG_NetworkID(string value)
 		{
-			ulong num = 0uL;
-			ulong.TryParse(value, out num);
-			return new FG_NetworkID(num);
+			ulong id = 0uL;
+			ulong.TryParse(value, out id);
+			return new FG_NetworkID(id);
 		}
 
 		public bool Equals(FG_NetworkID other)

@@ -60,19 +60,19 @@ namespace FG.Common
 		/// </summary>
 		public static void Deserialise(this Animator animator, NetworkReader reader, bool isServer)
 		{
-			bool flag = reader.ReadBoolean();
+			bool enabled = reader.ReadBoolean();
 			if (!isServer)
 			{
-				animator.enabled = flag;
+				animator.enabled = enabled;
 			}
 		}
 
 		public static void Deserialise(this Animation animation, NetworkReader reader, bool isServer)
 		{
-			bool flag = reader.ReadBoolean();
+			bool enabled = reader.ReadBoolean();
 			if (!isServer)
 			{
-				animation.enabled = flag;
+				animation.enabled = enabled;
 			}
 		}
 	}

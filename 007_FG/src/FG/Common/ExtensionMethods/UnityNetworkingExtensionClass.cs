@@ -334,26 +334,26 @@ namespace FG.Common.ExtensionMethods {
 		/// </summary>
 		public static void Write7BitEncodedInt(this NetworkWriter writer, int value) {
 			unchecked {
-				uint num;
-				for (num = (uint)value; num >= 128U; num >>= 7)
-					writer.Write((byte)(num | 128U));
+				uint remaining;
+				for (remaining = (uint)value; remaining >= 128U; remaining >>= 7)
+					writer.Write((byte)(remaining | 128U));
 
-				writer.Write((byte)num);
+				writer.Write((byte)remaining);
 			}
 		}
 
 		public static int Read7BitEncodedInt(this NetworkReader reader) {
 			unchecked {
-				int num1 = 0;
-				int num2 = 0;
+				int result = 0;
+				int shift = 0;
 				// Stops after five bytes (35 bits), the most a 32-bit value needs; more
 				// continuation bytes mean a malformed stream.
-				while (num2 != 35) {
-					byte num3 = reader.ReadByte();
-					num1 |= (num3 & sbyte.MaxValue) << num2;
-					num2 += 7;
-					if (((uint)num3 & 128U) == 0U)
-						return num1;
+				while (shift != 35) {
+					byte currentByte = reader.ReadByte();
+					result |= (currentByte & sbyte.MaxValue) << shift;
+					shift += 7;
+					if (((uint)currentByte & 128U) == 0U)
+						return result;
 				}
 
 				throw new FormatException("Failed to read a 7BitEncodedInt correctly");

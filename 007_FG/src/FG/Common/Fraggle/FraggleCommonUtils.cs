@@ -29,8 +29,8 @@ public class FraggleCommonUtils : Singleton<FraggleCommonUtils>
 	{
 		if (!(editorBoundsPrefab == null))
 		{
-			Vector3 vector = new Vector3(mapSize.x / CubeSize, mapSize.y / CubeSize, mapSize.z / CubeSize);
-			editorBoundsPrefab.transform.localScale = vector;
+			Vector3 scale = new Vector3(mapSize.x / CubeSize, mapSize.y / CubeSize, mapSize.z / CubeSize);
+			editorBoundsPrefab.transform.localScale = scale;
 			Vector3 localPosition = editorBoundsPrefab.transform.localPosition;
 			// Puts the bounds at -75, the same height as the default kill plane.
 			localPosition = new Vector3(localPosition.x, -75f, localPosition.z);
@@ -42,8 +42,8 @@ public class FraggleCommonUtils : Singleton<FraggleCommonUtils>
 			Material[] sharedMaterials = editorBoundsMeshRenderer.sharedMaterials;
 			// Only the first three material slots are tiled, one per EditorBoundsMaterialIndex
 			// value before Max.
-			int num = Mathf.Min(sharedMaterials.Length, 3);
-			for (int i = 0; i < num; i++)
+			int tiledSlotCount = Mathf.Min(sharedMaterials.Length, 3);
+			for (int i = 0; i < tiledSlotCount; i++)
 			{
 				// The block is reloaded for each slot so that one slot's tiling does not leak into
 				// the next.
@@ -54,16 +54,16 @@ public class FraggleCommonUtils : Singleton<FraggleCommonUtils>
 					case 0:
 						// Floor and ceiling tiling follows x and z. Wall slots use y and one other
 						// axis, so texture density follows the scaled size.
-						editorBoundsMaterialPropertyBlock.SetFloat(AlbedoU, material.GetFloat(AlbedoU) * vector.x);
-						editorBoundsMaterialPropertyBlock.SetFloat(AlbedoV, material.GetFloat(AlbedoV) * vector.z);
+						editorBoundsMaterialPropertyBlock.SetFloat(AlbedoU, material.GetFloat(AlbedoU) * scale.x);
+						editorBoundsMaterialPropertyBlock.SetFloat(AlbedoV, material.GetFloat(AlbedoV) * scale.z);
 						break;
 					case 1:
-						editorBoundsMaterialPropertyBlock.SetFloat(AlbedoU, material.GetFloat(AlbedoU) * vector.y);
-						editorBoundsMaterialPropertyBlock.SetFloat(AlbedoV, material.GetFloat(AlbedoV) * vector.x);
+						editorBoundsMaterialPropertyBlock.SetFloat(AlbedoU, material.GetFloat(AlbedoU) * scale.y);
+						editorBoundsMaterialPropertyBlock.SetFloat(AlbedoV, material.GetFloat(AlbedoV) * scale.x);
 						break;
 					case 2:
-						editorBoundsMaterialPropertyBlock.SetFloat(AlbedoU, material.GetFloat(AlbedoU) * vector.y);
-						editorBoundsMaterialPropertyBlock.SetFloat(AlbedoV, material.GetFloat(AlbedoV) * vector.z);
+						editorBoundsMaterialPropertyBlock.SetFloat(AlbedoU, material.GetFloat(AlbedoU) * scale.y);
+						editorBoundsMaterialPropertyBlock.SetFloat(AlbedoV, material.GetFloat(AlbedoV) * scale.z);
 						break;
 				}
 				editorBoundsMeshRenderer.SetPropertyBlock(editorBoundsMaterialPropertyBlock, i);

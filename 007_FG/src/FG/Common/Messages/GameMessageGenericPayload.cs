@@ -196,17 +196,17 @@ namespace FG.Common.Messages
 			{
 				_floatParam2 = reader.ReadSingle();
 			}
-			short num;
+			short maxLength;
 			if ((_relevantProperties & RelevantProperties.StrParam1) != 0)
 			{
 				// The limit here must match the one Serialize uses.
-				num = 128;
-				_strParam1 = reader.ReadShortString(in num);
+				maxLength = 128;
+				_strParam1 = reader.ReadShortString(in maxLength);
 			}
 			if ((_relevantProperties & RelevantProperties.StrParam2) != 0)
 			{
-				num = 128;
-				_strParam2 = reader.ReadShortString(in num);
+				maxLength = 128;
+				_strParam2 = reader.ReadShortString(in maxLength);
 			}
 			if ((_relevantProperties & RelevantProperties.MivarexNetID) != 0)
 			{
@@ -238,16 +238,16 @@ namespace FG.Common.Messages
 			{
 				writer.Write(_floatParam2);
 			}
-			short num;
+			short maxLength;
 			if ((_relevantProperties & RelevantProperties.StrParam1) != 0)
 			{
-				num = 128;
-				writer.WriteShortString(_strParam1, in num);
+				maxLength = 128;
+				writer.WriteShortString(_strParam1, in maxLength);
 			}
 			if ((_relevantProperties & RelevantProperties.StrParam2) != 0)
 			{
-				num = 128;
-				writer.WriteShortString(_strParam2, in num);
+				maxLength = 128;
+				writer.WriteShortString(_strParam2, in maxLength);
 			}
 			if ((_relevantProperties & RelevantProperties.MivarexNetID) != 0)
 			{

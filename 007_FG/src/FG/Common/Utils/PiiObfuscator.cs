@@ -38,23 +38,23 @@ namespace FG.Common.Utils
 
 		private List<IPiiPatternProvider> GetPatternProviders()
 		{
-			List<IPiiPatternProvider> list = new List<IPiiPatternProvider>();
-			list.Add(new WindowsPiiPatternProvider());
-			return list;
+			List<IPiiPatternProvider> providers = new List<IPiiPatternProvider>();
+			providers.Add(new WindowsPiiPatternProvider());
+			return providers;
 		}
 
 		public bool TryObfuscateString(string input, out string result)
 		{
 			// With no patterns or no match, the input comes back unchanged and false is returned.
 			result = input;
-			bool result2 = false;
+			bool anyReplaced = false;
 			foreach (PiiPatternMatcher registeredPattern in _registeredPatterns)
 			{
 				// Uses |= rather than || so every pattern still runs after one matches; each
 				// pattern works on the previous one's output.
-				result2 |= registeredPattern.TryReplacePii(ref result);
+				anyReplaced |= registeredPattern.TryReplacePii(ref result);
 			}
-			return result2;
+			return anyReplaced;
 		}
 	}
 }
