@@ -248,7 +248,7 @@ public class COMMON_Button : RMIBehaviour
             Vector3 launchForce = transform.up * _resetLaunchForce;
             fgcc.ApplyExternalForce(transform.up, launchForce, col.GetContact(0).point, CachedGameObject);
         }
-        else if (layer == 12)
+        else if (layer == LayersConsts.DYNAMIC_OBJECT_INT)
         {
             Rigidbody rb = collisionObject.GetComponentInParent<Rigidbody>();
             if (rb != null)

@@ -203,7 +203,7 @@ public class COMMON_DirectionalForce : RMIBehaviour, IButtonActivatable
         {
             // Objects on layer 12 or registered with PhysicsManager are pushed at full force;
             // tagged carry objects are pushed scaled by mass.
-            if (rbGameObject.layer == 12 || Singleton<PhysicsManager>.Instance.IsFanEffectedRigidbody(other.attachedRigidbody))
+            if (rbGameObject.layer == LayersConsts.DYNAMIC_OBJECT_INT || Singleton<PhysicsManager>.Instance.IsFanEffectedRigidbody(other.attachedRigidbody))
             {
                 _dynamicObjectsToPush.Add(rb);
                 ContainsObject = true;
@@ -230,7 +230,7 @@ public class COMMON_DirectionalForce : RMIBehaviour, IButtonActivatable
         }
         else if ((GameState.IsGameServer || Singleton<FraggleCommonManager>.Instance.IsInLevelEditor) && other.CanRigidbodyExitForce(out var rb, out var rbGameObject))
         {
-            if (rbGameObject.layer == 12 || Singleton<PhysicsManager>.Instance.IsFanEffectedRigidbody(other.attachedRigidbody))
+            if (rbGameObject.layer == LayersConsts.DYNAMIC_OBJECT_INT || Singleton<PhysicsManager>.Instance.IsFanEffectedRigidbody(other.attachedRigidbody))
             {
                 _dynamicObjectsToPush.RemoveRef(rb);
             }

@@ -35,7 +35,7 @@ public class ItemDefinitionViewModel : ViewModel
     /// Only type value 0 is checked, and only when a CustomisationManager instance exists.
     /// </summary>
     public bool IsCostumeEvolving => 
-        (int) ItemType == 0 && 
+        ItemType == ItemType.Costume && 
         MIVAREX.Utility.Singleton<CustomisationManager>.HasInstance && 
         CustomisationManager.Instance.IsCostumeOptionEvolving(_itemData?.FullItemId);
 

@@ -119,7 +119,7 @@ public sealed class MantleColliderHelper : MonoBehaviour
             // New capsules start inactive; they are switched on only after collision ignores are
             // set up.
             CapsuleCollider collider = new GameObject(_colliderDefaultName).AddComponent<CapsuleCollider>();
-            collider.gameObject.layer = 8;
+            collider.gameObject.layer = LayersConsts.NOT_GRABBABLE_INT;
 
             collider.center = _colliderCenterPosition;
             collider.height = _colliderHeight;

@@ -48,8 +48,8 @@ public class PlayVFXOnFallGuyImpact : FGBehaviour
     private bool IsValidCollisionObject(Collision other, out FallGuysCharacterController fgcc)
     {
         GameObject go = other.gameObject;
-        bool isRagdaolInSolverLayer = go.layer == 9 || go.layer == 14;
-        bool isRagdaolNotInSolverLayer = go.layer == 11;
+        bool isRagdaolInSolverLayer = go.layer == (int)Layers.PlayerCharacter || go.layer == (int)Layers.PlayerRagdoll;
+        bool isRagdaolNotInSolverLayer = go.layer == (int)Layers.Ragdoll;
         bool isRagdollLayer = isRagdaolInSolverLayer || isRagdaolNotInSolverLayer;
 
         // Both must hold: the collider belongs to a player or ragdoll, and its object is on one of

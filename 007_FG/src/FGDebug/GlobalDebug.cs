@@ -802,7 +802,7 @@ namespace FGDebug
             var player = ReInput.players.GetPlayer(0);
             // This uses the same action 64 as the console toggle, but as a long press, so a short
             // press with 63 held opens the console and a long hold qualifies the player.
-            var instantQualifyBtnPressed = player.GetButtonLongPressDown(64);
+            var instantQualifyBtnPressed = player.GetButtonLongPressDown(RewiredConsts.Action.Debug_R3);
             
             if (!instantQualifyBtnPressed)
             {
@@ -1026,8 +1026,8 @@ namespace FGDebug
         {
             // Action 63 acts as the modifier to be held and action 64 as the trigger. Action 64 is
             // also the instant-qualify long press read in UpdateDebugKeys.
-            var heldConsoleToggle = player.GetButton(63);
-            var consolePressed = player.GetButtonDown(64);
+            var heldConsoleToggle = player.GetButton(RewiredConsts.Action.Debug_L3);
+            var consolePressed = player.GetButtonDown(RewiredConsts.Action.Debug_R3);
 
             // Three things are required: at least 0.5 s since the last toggle, button 63 held, and
             // button 64 pressed this frame. For example, a toggle at Time.time 10.0 blocks another

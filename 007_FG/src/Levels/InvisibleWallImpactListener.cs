@@ -18,7 +18,7 @@ namespace Levels
             if (GameStateView.Instance != null && GameStateView.Instance.IsStandaloneServer)
                 return;
 
-            if (collision.collider.gameObject.layer == 12 || collision.collider.gameObject.layer == 9)
+            if (collision.collider.gameObject.layer == LayersConsts.DYNAMIC_OBJECT_INT || collision.collider.gameObject.layer == LayersConsts.PLAYER_INT)
             {
                 // Spawns at the first contact point, facing along that contact's normal.
                 ObjectPoolManager.Instance.PlayOneShotAndReturn(_impactInvisibleWallLargeVFXPoolPrefab, collision.GetContact(0).point, Quaternion.LookRotation(collision.GetContact(0).normal, Vector3.up), LodLevel.High);

@@ -187,7 +187,7 @@ namespace Levels
 			if (_isGrounded) return;
 
 			//Object was not on the Grounded Layer.
-			if (collision.gameObject.layer != 0 && ((1 << collision.gameObject.layer) & (int)_groundedLayerMask.layerMask) == 0) return;
+			if (collision.gameObject.layer != LayersConsts.DEFAULT_INT && ((1 << collision.gameObject.layer) & (int)_groundedLayerMask.layerMask) == 0) return;
 
 			foreach (ContactPoint contact in collision.contacts)
 			{

@@ -49,7 +49,7 @@ namespace FG.Common
                 PhysicsManager.Instance.RegisterBounceSurface(collider, this);
             }
             // This sets the parent's layer, not the layer of this object.
-            transform.parent.gameObject.layer = 12;
+            transform.parent.gameObject.layer = LayersConsts.DYNAMIC_OBJECT_INT;
             // Normalised once so TransformVector below gets a unit direction; a zero override
             // stays zero and gives zero bounce velocity.
             _surfaceNormalOverride = _surfaceNormalOverride.normalized;

@@ -1273,7 +1273,7 @@ namespace FG.Common
         {
             var playerId = 0;
             var player = ReInput.players.GetPlayer(playerId);
-            if (player.GetButtonDown(21))
+            if (player.GetButtonDown(RewiredConsts.Action.Spectator_Next_Camera_Mode))
             {
                 CycleSpectatorCameraMode();
                 AudioManager.PlayOneShot(AudioManager.EventMasterData.GenericMove, new Vector3());
@@ -1290,7 +1290,7 @@ namespace FG.Common
         {
             var playerId = 0;
             var player = ReInput.players.GetPlayer(playerId);
-            if (CurrentCameraTargetType != CameraTargetType.Close && player.GetButtonDown(142))
+            if (CurrentCameraTargetType != CameraTargetType.Close && player.GetButtonDown(RewiredConsts.Action.CaptureTools_Toggle_Free_Cam))
             {
                 if (CaptureToolsFreeCamAvailable)
                 {

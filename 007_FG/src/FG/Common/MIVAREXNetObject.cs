@@ -430,7 +430,7 @@ namespace FG.Common
 		{
 			// Only a non-authoritative client interpolates. Object type 0 and NPCs are never
 			// interpolated.
-			_interpolationEnabled = (!GameState.IsGameServer) && (!isAuthoritative_) && ((int)spawnObjectType_ != 0) && spawnObjectType_ != EnumSpawnObjectType.NPC;
+			_interpolationEnabled = (!GameState.IsGameServer) && (!isAuthoritative_) && (spawnObjectType_ != EnumSpawnObjectType.PLAYER) && spawnObjectType_ != EnumSpawnObjectType.NPC;
 		}
 
 		public void DoUpdateDuringPlay(MIVAREXNetObjectManager.NetworkMode networkMode)
@@ -558,7 +558,7 @@ namespace FG.Common
 
 		public void ConsiderTransformReplication()
 		{
-			if ((int)spawnObjectType_ == 0 || spawnObjectType_ == EnumSpawnObjectType.NPC)
+			if (spawnObjectType_ == EnumSpawnObjectType.PLAYER || spawnObjectType_ == EnumSpawnObjectType.NPC)
 			{
 				// not networked
 				return;

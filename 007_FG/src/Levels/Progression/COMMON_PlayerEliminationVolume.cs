@@ -47,7 +47,7 @@ namespace Levels.Progression
 
             // Layer 18 is forced on the volume's object at start so it matches whatever physics
             // setup expects that layer.
-            _collisionVolume.gameObject.layer = 18;
+            _collisionVolume.gameObject.layer = LayersConsts.PLAYER_DETECT_INT;
 
             // -1 in the settings means use the default limit. Otherwise the distance is squared to
             // compare with sqrMagnitude, so a setting of 5 gives 25.

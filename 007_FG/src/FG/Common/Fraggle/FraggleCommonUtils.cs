@@ -42,7 +42,7 @@ public class FraggleCommonUtils : Singleton<FraggleCommonUtils>
 			Material[] sharedMaterials = editorBoundsMeshRenderer.sharedMaterials;
 			// Only the first three material slots are tiled, one per EditorBoundsMaterialIndex
 			// value before Max.
-			int tiledSlotCount = Mathf.Min(sharedMaterials.Length, 3);
+			int tiledSlotCount = Mathf.Min(sharedMaterials.Length, (int)EditorBoundsMaterialIndex.Max);
 			for (int i = 0; i < tiledSlotCount; i++)
 			{
 				// The block is reloaded for each slot so that one slot's tiling does not leak into
@@ -51,17 +51,17 @@ public class FraggleCommonUtils : Singleton<FraggleCommonUtils>
 				Material material = sharedMaterials[i];
 				switch (i)
 				{
-					case 0:
+					case (int)EditorBoundsMaterialIndex.FloorAndCeiling:
 						// Floor and ceiling tiling follows x and z. Wall slots use y and one other
 						// axis, so texture density follows the scaled size.
 						editorBoundsMaterialPropertyBlock.SetFloat(AlbedoU, material.GetFloat(AlbedoU) * scale.x);
 						editorBoundsMaterialPropertyBlock.SetFloat(AlbedoV, material.GetFloat(AlbedoV) * scale.z);
 						break;
-					case 1:
+					case (int)EditorBoundsMaterialIndex.WallsYX:
 						editorBoundsMaterialPropertyBlock.SetFloat(AlbedoU, material.GetFloat(AlbedoU) * scale.y);
 						editorBoundsMaterialPropertyBlock.SetFloat(AlbedoV, material.GetFloat(AlbedoV) * scale.x);
 						break;
-					case 2:
+					case (int)EditorBoundsMaterialIndex.WallsYZ:
 						editorBoundsMaterialPropertyBlock.SetFloat(AlbedoU, material.GetFloat(AlbedoU) * scale.y);
 						editorBoundsMaterialPropertyBlock.SetFloat(AlbedoV, material.GetFloat(AlbedoV) * scale.z);
 						break;

@@ -40,7 +40,7 @@ namespace FG.Common.Utils
 			// Layers 9 and 11 are the player layers per the summary; keep them in step with the
 			// project's layer settings.
 			var goLayer = go.layer;
-			return (goLayer == 9 || goLayer == 11);
+			return (goLayer == LayersConsts.PLAYER_INT || goLayer == LayersConsts.REMOTE_PLAYER_INT);
 		}
 		
 		/// <summary>
@@ -66,7 +66,7 @@ namespace FG.Common.Utils
         {
             // Layer 22 is also counted in CanReceiveGenericExternalForce, so carry objects can
             // take generic forces.
-            return (go.layer == 22);
+            return (go.layer == LayersConsts.CARRY_OBJECT_INT);
         }
         
         /// <summary>
@@ -76,7 +76,7 @@ namespace FG.Common.Utils
         public static bool CanReceiveGenericExternalForce(this GameObject go)
         {
             var goLayer = go.layer;
-            return (goLayer == 12 || goLayer == 22);
+            return (goLayer == LayersConsts.DYNAMIC_OBJECT_INT || goLayer == LayersConsts.CARRY_OBJECT_INT);
         }
         
         /// <summary>
