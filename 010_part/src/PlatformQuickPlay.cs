@@ -471,7 +471,7 @@ public class PlatformQuickPlay : MonoBehaviour
                 Transform t = _flyCam.transform;
 
                 Rewired.Player player = Rewired.ReInput.players.GetPlayer(0);
-                Vector2 deltaLook = player.GetAxis2D(5, 6);
+                Vector2 deltaLook = player.GetAxis2D(RewiredConsts.Action.Default_Look_Horizontal, RewiredConsts.Action.Default_Look_Vertical);
                 _camRotationX += deltaLook.x * sense;
                 _camRotationY += deltaLook.y * sense;
                 _camRotationX += Input.GetAxis("Mouse X") * sense;
