@@ -296,9 +296,7 @@ public class EOSFriendsService
 		if (_accountIdsToQueryPuidsFor.Count == 0)
 		{
 			GDbg.DebugLogWarning("[EOSFriendsService] CheckToQueryProductUserIds called with empty list");
-			ReactiveProperty<int> pendingQueryPuidsResponseCount = _pendingQueryPuidsResponseCount;
-			int value = pendingQueryPuidsResponseCount.Value;
-			pendingQueryPuidsResponseCount.Value = value - 1;
+			_pendingQueryPuidsResponseCount.Value--;
 			return;
 		}
 		GDbg.DebugLog("[EOSFriendsService] Querying ProductUserIds for " + _accountIdsToQueryPuidsFor.Count + " friends");
@@ -457,8 +455,7 @@ public class EOSFriendsService
 			// Each retry goes back through the normal batching, so a friend removed during the
 			// delay is skipped by the dictionary check.
 			QueueQueryingProductUserIdForUser(epicAccountIdsToRetry[i]);
-			int num = i + 1;
-			i = num;
+			i++;
 		}
 	}
 
