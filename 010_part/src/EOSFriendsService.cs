@@ -244,8 +244,8 @@ public class EOSFriendsService
 			LocalUserId = _localEpicAccountId,
 			TargetUserId = targetUserId
 		};
-		Result result = _userInfoInterface.CopyUserInfo(ref options, out UserInfoData? value);
-		if (result != Result.Success || !value.HasValue)
+		Result result = _userInfoInterface.CopyUserInfo(ref options, out UserInfoData? userInfo);
+		if (result != Result.Success || !userInfo.HasValue)
 		{
 			GDbg.DebugLogWarning("[EOSFriendsService] CopyUserInfo failed with result: " + result);
 		}
@@ -253,19 +253,19 @@ public class EOSFriendsService
 		{
 			// A known friend is updated in place and returns early, so it is not queued for a
 			// second mapping lookup or announced again.
-			if (_friendDataDict.TryGetValue(targetUserId, out var value2))
+			if (_friendDataDict.TryGetValue(targetUserId, out var friendData))
 			{
-				value2.UpdateFromUserInfoData(value.Value);
+				friendData.UpdateFromUserInfoData(userInfo.Value);
 				GDbg.DebugLog("[EOSFriendsService] Updated friend with id: " + EOSUtils.Obfuscate(targetUserId));
 				return;
 			}
-			value2 = new FriendData(value.Value);
-			_friendDataDict[targetUserId] = value2;
+			friendData = new FriendData(userInfo.Value);
+			_friendDataDict[targetUserId] = friendData;
 			GDbg.DebugLog("[EOSFriendsService] Added friend with id: " + EOSUtils.Obfuscate(targetUserId));
 			// Queued before the event is broadcast, so listeners see the friend while
 			// ProductUserId.Value is still unset.
 			QueueQueryingProductUserIdForUser(targetUserId);
-			Broadcaster.Instance.Broadcast(new OnFriendAddedEvent(value2));
+			Broadcaster.Instance.Broadcast(new OnFriendAddedEvent(friendData));
 		}
 	}
 
@@ -352,34 +352,34 @@ public class EOSFriendsService
 			GDbg.DebugLogWarning("[EOSFriendsService] Received invalid ProductUserId for accountId: " + EOSUtils.Obfuscate(friendAccountId));
 			return;
 		}
-		EpicAccountId key = EpicAccountId.FromString(friendAccountId);
-		if (_friendDataDict.TryGetValue(key, out var value))
+		EpicAccountId epicAccountId = EpicAccountId.FromString(friendAccountId);
+		if (_friendDataDict.TryGetValue(epicAccountId, out var friendData))
 		{
-			value.SetProductUserId(externalAccountMapping);
+			friendData.SetProductUserId(externalAccountMapping);
 		}
 		else
 		{
-			GDbg.DebugLogWarning("[EOSFriendsService] Failed to find friend with accountId: " + EOSUtils.Obfuscate(key));
+			GDbg.DebugLogWarning("[EOSFriendsService] Failed to find friend with accountId: " + EOSUtils.Obfuscate(epicAccountId));
 		}
 	}
 
 	private void CheckToQueueQueryProductUserIdRetries(Utf8String[] accountIdArray)
 	{
-		List<EpicAccountId> list = new List<EpicAccountId>(accountIdArray.Length);
+		List<EpicAccountId> accountIdsToRetry = new List<EpicAccountId>(accountIdArray.Length);
 		foreach (Utf8String externalAccountId in accountIdArray)
 		{
 			EpicAccountId epicAccountId = EpicAccountId.FromString(externalAccountId);
-			if (_friendDataDict.TryGetValue(epicAccountId, out var value))
+			if (_friendDataDict.TryGetValue(epicAccountId, out var friendData))
 			{
 				// The remaining count is computed before the increment. At fail counts 0 and 1 it
 				// gives 2 and 1, so two retries are queued, and at 2 it gives 0, so there are
 				// none.
-				int num = 2 - value.QueryProductUserIdFailCount;
-				value.OnQueryProductUserIdFailed();
-				if (num > 0)
+				int remainingRetries = 2 - friendData.QueryProductUserIdFailCount;
+				friendData.OnQueryProductUserIdFailed();
+				if (remainingRetries > 0)
 				{
-					GDbg.DebugLog("[EOSFriendsService] Queuing QueryExternalAccountMapping retry for friend: " + $"{EOSUtils.Obfuscate(externalAccountId)}, remaining retries: {num}");
-					list.Add(epicAccountId);
+					GDbg.DebugLog("[EOSFriendsService] Queuing QueryExternalAccountMapping retry for friend: " + $"{EOSUtils.Obfuscate(externalAccountId)}, remaining retries: {remainingRetries}");
+					accountIdsToRetry.Add(epicAccountId);
 				}
 			}
 			else
@@ -387,9 +387,9 @@ public class EOSFriendsService
 				GDbg.DebugLogWarning("[EOSFriendsService] QueryExternalAccountMappings failed and we didn't find friend with accountId: " + EOSUtils.Obfuscate(externalAccountId));
 			}
 		}
-		if (list.Count > 0)
+		if (accountIdsToRetry.Count > 0)
 		{
-			Singleton<CoroutineRunner>.Instance.StartCoroutine(QueueQueryProductUserIdRetryRoutine(list));
+			Singleton<CoroutineRunner>.Instance.StartCoroutine(QueueQueryProductUserIdRetryRoutine(accountIdsToRetry));
 		}
 	}
 
@@ -397,18 +397,18 @@ public class EOSFriendsService
 	{
 		// Only a change straight between NotFriends and Friends counts. Other transitions, such as
 		// pending invites, only reach analytics with both flags false.
-		bool flag = friendUpdateInfo.PreviousStatus == FriendsStatus.NotFriends && friendUpdateInfo.CurrentStatus == FriendsStatus.Friends;
-		bool flag2 = friendUpdateInfo.PreviousStatus == FriendsStatus.Friends && friendUpdateInfo.CurrentStatus == FriendsStatus.NotFriends;
+		bool friendAdded = friendUpdateInfo.PreviousStatus == FriendsStatus.NotFriends && friendUpdateInfo.CurrentStatus == FriendsStatus.Friends;
+		bool friendRemoved = friendUpdateInfo.PreviousStatus == FriendsStatus.Friends && friendUpdateInfo.CurrentStatus == FriendsStatus.NotFriends;
 		EpicAccountId targetUserId = friendUpdateInfo.TargetUserId;
-		if (flag)
+		if (friendAdded)
 		{
 			QueryUserInfo(targetUserId);
 		}
-		else if (flag2)
+		else if (friendRemoved)
 		{
-			if (_friendDataDict.TryGetValue(targetUserId, out var value))
+			if (_friendDataDict.TryGetValue(targetUserId, out var friendData))
 			{
-				value.Dispose();
+				friendData.Dispose();
 				// Disposed before removal, which completes the ProductUserId stream for anyone
 				// subscribed to it.
 				_friendDataDict.Remove(targetUserId);
@@ -418,7 +418,7 @@ public class EOSFriendsService
 				GDbg.DebugLogWarning("[EOSFriendsService] Received invalid ProductUserId for accountId: " + EOSUtils.Obfuscate(targetUserId));
 			}
 		}
-		TrackFriendStatusUpdatedEvent(targetUserId, flag, flag2);
+		TrackFriendStatusUpdatedEvent(targetUserId, friendAdded, friendRemoved);
 	}
 
 	private IEnumerator RetryQueryFriendsAfterDelayRoutine()

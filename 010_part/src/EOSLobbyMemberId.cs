@@ -58,12 +58,12 @@ public class EOSLobbyMemberId : IComparable<EOSLobbyMemberId>, IEquatable<EOSLob
 		{
 			return false;
 		}
-		EOSLobbyMemberId eOSLobbyMemberId = obj as EOSLobbyMemberId;
-		if ((object)eOSLobbyMemberId == null)
+		EOSLobbyMemberId other = obj as EOSLobbyMemberId;
+		if ((object)other == null)
 		{
 			return false;
 		}
-		return eOSLobbyMemberId.CrossPlatformMemberId == this.CrossPlatformMemberId;
+		return other.CrossPlatformMemberId == this.CrossPlatformMemberId;
 	}
 
 	public static bool operator ==(EOSLobbyMemberId lhs, EOSLobbyMemberId rhs)
