@@ -259,11 +259,9 @@ namespace Rennelor.Tools.MVVM
 
 		protected override void HandleChanged(IEnumerable value)
 		{
-			IEnumerable val = value;
-
 			// Null means the collection is cleared. It is different from an empty enumerable,
 			// which keeps the pool and just disables every instance.
-			if (val == null)
+			if (value == null)
 			{
 				InterruptHandlingChanges();
 				_pendingNewValue = null;
@@ -273,11 +271,11 @@ namespace Rennelor.Tools.MVVM
 
 			if (isActiveAndEnabled)
 			{
-				InitHandleNewValueCoroutine(val);
+				InitHandleNewValueCoroutine(value);
 			}
 			else
 			{
-				_pendingNewValue = val;
+				_pendingNewValue = value;
 			}
 		}
 

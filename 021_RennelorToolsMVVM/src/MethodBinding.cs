@@ -48,13 +48,11 @@ namespace Rennelor.Tools.MVVM
 				throw new BindingException("Couldn't find source property " + _methodName);
 			}
 
-			var result = new ToBindData
+			return new ToBindData
 			{
 				sourceViewModel = sourceViewModel,
 				methodInfo = methodInfo
 			};
-
-			return result;
 		}
 
 		/// <summary>
