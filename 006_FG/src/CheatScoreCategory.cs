@@ -94,7 +94,7 @@ public class CheatScoreCategory
 			SortIfNeeded();
 			// Index is floor(percentile/100 * (Count-1)) on the sorted list, so no interpolation;
 			// with 5 values, 50 gives index 2 and 100 gives the last.
-			return _values[(int)(percentile / 100f * (float)(_values.Count - 1))];
+			return _values[(int)(percentile / 100f * (_values.Count - 1))];
 		}
 		return 0f;
 	}
