@@ -140,8 +140,7 @@ public class PingTimeDriftAnalysisModule
 			float maxGameSpeedPercent = (result.LineEndValue + result.MaxOffsetFromLine - (result.LineStartValue + result.MinOffsetFromLine)) / (result.LineEndTime - result.LineStartTime) * 100f + 100f;
 			// Only the minimum estimate is tested, so jitter alone must not push the rate over 100
 			// percent plus the margin.
-			bool hasSuspectedSpeedhack = minGameSpeedPercent > inputs.detectionMarginPercentage + 100f;
-			result.HasSuspectedSpeedhack = hasSuspectedSpeedhack;
+			result.HasSuspectedSpeedhack = minGameSpeedPercent > inputs.detectionMarginPercentage + 100f;
 			result.SpeedhackDetectedGameSpeedPercentMin = minGameSpeedPercent;
 			result.SpeedhackDetectedGameSpeedPercentMax = maxGameSpeedPercent;
 		}
