@@ -282,7 +282,7 @@ public class COMMON_BoomBlaster : FGBehaviour, IButtonActivatable, IParameterPow
         // changed.
         CacheTriggerRadius();
         var radiusPerRing = _triggerRadius / (float)_numDebugFieldRings;
-        for (int y = Mathf.CeilToInt(_debugFieldHeight / (float)_debugFieldLayerHeight), i = 0; i <= y; i++)
+        for (int y = Mathf.CeilToInt(_debugFieldHeight / _debugFieldLayerHeight), i = 0; i <= y; i++)
         {
             var height = i * _debugFieldLayerHeight;
             for (int ring = 0; ring <= _numDebugFieldRings; ring++)

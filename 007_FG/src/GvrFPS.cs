@@ -57,7 +57,7 @@ public class GvrFPS : MonoBehaviour
 			_lastMsf = curMsf;
 		}
 		
-		if(Math.Abs(_lastFps - (float)fps) > Tolerance)
+		if(Math.Abs(_lastFps - fps) > Tolerance)
 		{
 			// Below 55 FPS shows yellow and below 50 FPS shows red.
 			string color = GetColorForLess(fps, FpsWarning, FpsError);
@@ -67,7 +67,7 @@ public class GvrFPS : MonoBehaviour
 			_lastFps = fps;
 
 			sbFps.Clear();
-			sbFps.AppendFormat("(Min): {0:0}, (Max): {1:0}, (Avg): {2:0} FPS", _minFps, _maxFps, (float)_averageFps.CurrentValue);
+			sbFps.AppendFormat("(Min): {0:0}, (Max): {1:0}, (Avg): {2:0} FPS", _minFps, _maxFps, _averageFps.CurrentValue);
 			fpsDetailText.text = sbFps.ToString();
 
 			// Samples are only recorded when the displayed FPS changed enough to redraw, not on
@@ -157,9 +157,9 @@ public class GvrFPS : MonoBehaviour
 		if (Math.Abs(_lastKbps - averagedBytesSent.CurrentValue) > Tolerance)
 		{
 			sbFps.Clear();
-			sbFps.AppendFormat("{0:0} Kbps out", (float)averagedBytesSent.CurrentValue);
+			sbFps.AppendFormat("{0:0} Kbps out", averagedBytesSent.CurrentValue);
 			kbpsText.text = sbFps.ToString();
-			_lastKbps = (float)averagedBytesSent.CurrentValue;
+			_lastKbps = averagedBytesSent.CurrentValue;
 		}
 
 		if(_lastLoss != ni.packetLoss)

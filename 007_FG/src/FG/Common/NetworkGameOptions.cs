@@ -287,7 +287,7 @@ public struct NetworkGameOptions
         // to null.
         if (set_switcher_overrides_valid)
         {
-            _debugSetSwitcherOverrides = new LevelSwitchablesManager.SetSwitcherOverrides((object[])nr.ReadObjectArray());
+            _debugSetSwitcherOverrides = new LevelSwitchablesManager.SetSwitcherOverrides(nr.ReadObjectArray());
         }
 
         _debugCreatorRoundOverride = nr.ReadString();

@@ -150,7 +150,7 @@ namespace FG.Common
             writer.Write(_platformId);
             writer.Write(_platformAccountName);
             writer.Write(_playerGeneratedName);
-            writer.WritePackedUInt32((uint)_squadId);
+            writer.WritePackedUInt32(_squadId);
             writer.Write(_teamId);
             // Not asserted like the other strings, so an empty party id can be sent.
             writer.Write(_partyId);

@@ -204,7 +204,7 @@ namespace FG.Common.Character
                     FGEventFactory.GetVfxSplashSurfaceEvent(
                         surface,
                         _character.SurfaceNormal,
-                        _character.CachedTransform.position + ((Vector3)(_character.CachedTransform.up * SlideVfxSplashYOffset))));
+                        _character.CachedTransform.position + (_character.CachedTransform.up * SlideVfxSplashYOffset)));
 
                 // Vibration follows speed as a fraction of max slide speed. Example: 9 of 12 gives
                 // 0.75 into the curve.

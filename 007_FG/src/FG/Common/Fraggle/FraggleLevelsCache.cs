@@ -221,7 +221,7 @@ namespace FG.Common.Fraggle
         public List<string> GetVersions(string key)
         {
             string filter = GetLevelSharecode(key);
-            return _JSONCache._listLRU.Where(x => ((string)x).Contains(filter)).Select(x => x).ToList();
+            return _JSONCache._listLRU.Where(x => x.Contains(filter)).Select(x => x).ToList();
         }
     }
 }

@@ -61,7 +61,7 @@ namespace FG.Common.Network
 
         public override int GetHashCode()
         {
-            return (int)_rmiIdentifier.GetHashCode();
+            return _rmiIdentifier.GetHashCode();
         }
 
         public override string ToString()
