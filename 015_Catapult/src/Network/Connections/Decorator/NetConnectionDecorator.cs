@@ -27,7 +27,7 @@ namespace Catapult.Network.Connections.Decorator
 		/// <summary>
 		/// A missing connection reports Idle, so callers never see a null state.
 		/// </summary>
-		public NetConnectionState State => (NetConnectionState?) _netConnection?.State ?? NetConnectionState.None;
+		public NetConnectionState State => _netConnection?.State ?? NetConnectionState.None;
 		public bool IsConnectionIdleOrClosed
 		{
 			get
