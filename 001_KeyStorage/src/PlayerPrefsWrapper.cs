@@ -62,8 +62,8 @@ public static class PlayerPrefsWrapper
 
     public static bool GetBool(string key, bool defaultValue = false)
     {
-        var num = GetInt(key, defaultValue ? 1 : 0);
-        if (num == 0)
+        var storedValue = GetInt(key, defaultValue ? 1 : 0);
+        if (storedValue == 0)
         {
             return false;
         }
@@ -72,8 +72,7 @@ public static class PlayerPrefsWrapper
 
     public static void SetBool(string key, bool setValue)
     {
-        var num = setValue ? 1 : 0;
-        SetInt(key, num);
+        SetInt(key, setValue ? 1 : 0);
     }
 
     public static void Init() { }

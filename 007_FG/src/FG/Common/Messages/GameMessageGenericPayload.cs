@@ -196,19 +196,17 @@ namespace FG.Common.Messages
 			{
 				_floatParam2 = reader.ReadSingle();
 			}
-			short num;
+			short maxLength;
 			if ((_relevantProperties & RelevantProperties.StrParam1) != 0)
 			{
-				NetworkReader reader2 = reader;
 				// The limit here must match the one Serialize uses.
-				num = 128;
-				_strParam1 = reader2.ReadShortString(in num);
+				maxLength = 128;
+				_strParam1 = reader.ReadShortString(in maxLength);
 			}
 			if ((_relevantProperties & RelevantProperties.StrParam2) != 0)
 			{
-				NetworkReader reader3 = reader;
-				num = 128;
-				_strParam2 = reader3.ReadShortString(in num);
+				maxLength = 128;
+				_strParam2 = reader.ReadShortString(in maxLength);
 			}
 			if ((_relevantProperties & RelevantProperties.MivarexNetID) != 0)
 			{
@@ -240,20 +238,16 @@ namespace FG.Common.Messages
 			{
 				writer.Write(_floatParam2);
 			}
-			short num;
+			short maxLength;
 			if ((_relevantProperties & RelevantProperties.StrParam1) != 0)
 			{
-				NetworkWriter writer2 = writer;
-				string value = _strParam1;
-				num = 128;
-				writer2.WriteShortString(value, in num);
+				maxLength = 128;
+				writer.WriteShortString(_strParam1, in maxLength);
 			}
 			if ((_relevantProperties & RelevantProperties.StrParam2) != 0)
 			{
-				NetworkWriter writer3 = writer;
-				string value2 = _strParam2;
-				num = 128;
-				writer3.WriteShortString(value2, in num);
+				maxLength = 128;
+				writer.WriteShortString(_strParam2, in maxLength);
 			}
 			if ((_relevantProperties & RelevantProperties.MivarexNetID) != 0)
 			{
