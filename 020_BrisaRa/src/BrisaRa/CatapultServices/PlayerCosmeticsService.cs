@@ -123,14 +123,13 @@ namespace BrisaRa.CatapultServices
             var message = command.ToMessage();
             
             return SendRequest<GrantAllCosmeticsToPlayerCommand, ItemsLeftToGrantDto>(CreateRequestSender(), RequestSenderConfig.Defaults.Config, message)
-                .Do(GetLoadoutAfterUnlockAllItems);
+                .Do(AddItemsGrantedByUnlockAllItems);
         }
 
         /// <summary>
-        /// Granted items are fed into the item handler one by one; despite the name, no loadout is
-        /// fetched.
+        /// Granted items are fed into the item handler one by one.
         /// </summary>
-        private void GetLoadoutAfterUnlockAllItems(Result<ItemsLeftToGrantDto> result)
+        private void AddItemsGrantedByUnlockAllItems(Result<ItemsLeftToGrantDto> result)
         {
             if (!result.IsSuccess || result.Body.ItemsGranted == null)
             {
