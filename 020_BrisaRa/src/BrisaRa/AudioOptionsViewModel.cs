@@ -131,7 +131,7 @@ namespace BrisaRa
                 
             int currentMenuMusicPlaybackPos = mainMenuManager.GetMusicPlaybackPos();
 
-            _playerProfile.AudioSettings.ReloadAudioSystemCoroutine();
+            _playerProfile.AudioSettings.ReloadAudioSystem();
             mainMenuManager.LoadMenuMusicSoundBank();
             
             // Playing music before the bank finishes loading would fail, so this waits one frame

@@ -259,7 +259,7 @@ namespace BrisaRa
             // parameters is enough.
             if (AudioManager.SpeakerMode != ConvertSurroundIntoFMODEnum(AudioSurroundMode))
             {
-                ReloadAudioSystemCoroutine();
+                ReloadAudioSystem();
             }
             else
             {
@@ -268,9 +268,9 @@ namespace BrisaRa
         }
 
         /// <summary>
-        /// Runs synchronously despite the name. It does nothing if no RuntimeManager exists.
+        /// Runs synchronously. It does nothing if no RuntimeManager exists.
         /// </summary>
-        public void ReloadAudioSystemCoroutine()
+        public void ReloadAudioSystem()
         {
             var runtimeManager = Resources.FindObjectsOfTypeAll<FMODUnity.RuntimeManager>();
             var audioManager = runtimeManager.Length > 0 ? runtimeManager[0] : null;
