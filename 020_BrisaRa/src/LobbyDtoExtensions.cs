@@ -30,9 +30,9 @@ public static class LobbyDtoExtensions
     }
 
     /// <summary>
-    /// Despite the name this returns an index, with -1 for no lobby, no members or no match.
+    /// Returns the member's index, or -1 for no lobby, no members or no match.
     /// </summary>
-    public static int TryGetMemberIndex(this LobbyDto lobbyDto, string memberId)
+    public static int GetMemberIndex(this LobbyDto lobbyDto, string memberId)
     {
         var lobbyMembers = lobbyDto?.Members;
         if (lobbyMembers == null)

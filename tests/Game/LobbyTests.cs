@@ -47,9 +47,9 @@ namespace Tests.Game
                 Members = { new LobbyMemberDto { Id = "guest", Role = LobbyMemberRole.Participant }, new LobbyMemberDto { Id = "host", Role = LobbyMemberRole.Host } }
             };
 
-            Assert.Equal(1, lobby.TryGetMemberIndex("host"));
-            Assert.Equal(-1, lobby.TryGetMemberIndex("gone"));
-            Assert.Equal(-1, ((LobbyDto)null).TryGetMemberIndex("host"));
+            Assert.Equal(1, lobby.GetMemberIndex("host"));
+            Assert.Equal(-1, lobby.GetMemberIndex("gone"));
+            Assert.Equal(-1, ((LobbyDto)null).GetMemberIndex("host"));
             Assert.True(lobby.TryGetHostMemberDto(out LobbyMemberDto host));
             Assert.Equal("host", host.Id);
             lobby.Members.RemoveAt(1);

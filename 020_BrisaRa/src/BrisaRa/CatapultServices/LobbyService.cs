@@ -317,7 +317,7 @@ namespace BrisaRa.CatapultServices
 
       // A member who is already present is replaced in place, so a repeated join does not create a
       // duplicate.
-      int memberIndex = Lobby.TryGetMemberIndex(notification.Member.Id);
+      int memberIndex = Lobby.GetMemberIndex(notification.Member.Id);
       if (memberIndex >= 0)
       {
         //member was already in lobby, so just update him/her
@@ -356,7 +356,7 @@ namespace BrisaRa.CatapultServices
 
     private void RemoveMemberFromLobby(string memberId, LobbyUpdatedReason updateReason)
     {
-      int indexToRemove = Lobby.TryGetMemberIndex(memberId);
+      int indexToRemove = Lobby.GetMemberIndex(memberId);
       // An unknown id is logged, and no update event is sent for it.
       if (indexToRemove >= 0)
       {
