@@ -8,10 +8,7 @@ namespace BrisaRa
     /// </summary>
     public struct CreditsDepartmentData
     {
-        /// <summary>
-        /// Holds the department name despite the field name.
-        /// </summary>
-        public string DepartmentData;
+        public string DepartmentName;
         public string Roles;
         public string PeopleNames;
         public string ExtraStrings;
@@ -19,7 +16,7 @@ namespace BrisaRa
         
         public CreditsDepartmentData(string departmentName, string roles, string peopleNames, string extraStrings, bool justifyExtraStrings)
         {
-            DepartmentData = departmentName;
+            DepartmentName = departmentName;
             Roles = roles;
             PeopleNames = peopleNames;
             ExtraStrings = extraStrings; 

@@ -27,7 +27,7 @@ namespace BrisaRa
         /// <summary>
         /// ToUpper on a null name yields null rather than throwing.
         /// </summary>
-        public string DepartmentName => _departmentData.DepartmentData?.ToUpper();
+        public string DepartmentName => _departmentData.DepartmentName?.ToUpper();
         public string AllRoles => _departmentData.Roles ?? null;
         public string AllPeopleNames => _departmentData.PeopleNames ?? null;
         public string ExtraStrings => _departmentData.ExtraStrings;
@@ -74,7 +74,7 @@ namespace BrisaRa
 
             if (CMSLoader.Instance.CMSData.CreditsStrings.TryGetValue(_departmentItemID, out _departmentItem))
             {
-                _departmentData.DepartmentData = _departmentItem.DepartmentName.DepartmentName;
+                _departmentData.DepartmentName = _departmentItem.DepartmentName.DepartmentName;
                 bool anyRole = false;
 
                 foreach (CreditsString_DepartmentPerson_Item departmentPerson in _departmentItem.DepartmentPeople)
