@@ -22,7 +22,7 @@ public class AutomatedClientRandomBehaviour : IAutomatedClientBehaviour
     private int _randomDirectionCooldown = 10;
     private bool _isGrabbing = false;
 
-    const int _randomActionSeconds = 5;
+    const int _randomActionCalls = 5;
     public void Init(AutomatedClient client)
     {
         _client = client;
@@ -106,9 +106,9 @@ public class AutomatedClientRandomBehaviour : IAutomatedClientBehaviour
                     _client.CharacterController.Jump();
                     break;
             }
-            // The counter is in calls, despite the constant's name; after reset, an action follows
+            // The counter is in calls; after reset, an action follows
             // on the sixth call.
-            _randomActionCooldown = _randomActionSeconds;
+            _randomActionCooldown = _randomActionCalls;
         }
     }
 
