@@ -612,7 +612,7 @@ namespace BrisaRa
                 
                 _selectedItemViewModel.SetData(itemDefinition);
                 PreviewReward(itemDefinition, rewardContents.Items[0].Quantity, selectedReward.IsPremium);
-                ShouldShowItemType(_selectedItemViewModel);
+                UpdateSelectedShouldShowItemType(_selectedItemViewModel);
             }
             else
             {
@@ -621,7 +621,7 @@ namespace BrisaRa
             }
         }
 
-        private void ShouldShowItemType(ItemDefinitionViewModel selectedItemViewModel)
+        private void UpdateSelectedShouldShowItemType(ItemDefinitionViewModel selectedItemViewModel)
         {
             //Tempararilly used for DisplayName hiding Reward type if displayed rewarard is Crown(s) type.
             bool shouldHideReward = selectedItemViewModel.ItemType == ItemType.Currency && CMSConstants.Currencies.Crowns == selectedItemViewModel.ItemData.ItemId;

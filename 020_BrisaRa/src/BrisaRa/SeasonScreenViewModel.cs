@@ -594,10 +594,10 @@ namespace BrisaRa
             // plinth state are chosen by the item's type.
             PreviewReward(currReward, rewards.Items[0].Quantity, seasonReward.IsPremium);
 
-            ShouldShowItemType(_selectedItemViewModel);
+            UpdateSelectedShouldShowItemType(_selectedItemViewModel);
         }
         
-        private void ShouldShowItemType(ItemDefinitionViewModel selectedItemViewModel)
+        private void UpdateSelectedShouldShowItemType(ItemDefinitionViewModel selectedItemViewModel)
         {
             // The item type label is hidden only for crowns currency.
             bool shouldHideCrownItemType = selectedItemViewModel.ItemType == ItemType.Currency &&
