@@ -878,7 +878,7 @@ public sealed class FallGuysCharacterController : FGBehaviour, ITransformProvide
         _customisationHandler = GetComponent<FallguyCustomisationHandler>();
         _initialiser = GetComponent<FallGuysCharacterInitialiser>();
 
-        GetInitialSurfaceModifier();
+        SetInitialSurfaceModifier();
         SetAccessoriesData();
 
         // Gravity is applied manually in UpdateGravity.
@@ -1045,13 +1045,13 @@ public sealed class FallGuysCharacterController : FGBehaviour, ITransformProvide
         }
     }
 
-    private void GetInitialSurfaceModifier()
+    private void SetInitialSurfaceModifier()
     {
         DefaultSurfaceModifier = Singleton<PhysicsManager>.Instance.GetSurfaceModifier(null);
         CurrentSurfaceModifier = DefaultSurfaceModifier;
         LastStoodOnSurfaceModifier = DefaultSurfaceModifier;
 
-        _fxController.GetInitialSurfaceModifier();
+        _fxController.SetInitialSurfaceModifier();
     }
 
     private void SetAccessoriesData()

@@ -285,7 +285,7 @@ namespace FG.Common.Audio
         /// <summary>
         ///   Initializes volumes to none, regardless of if we might be spawning inside a collider
         /// </summary>
-        public void GetInitialSurfaceModifier()
+        public void SetInitialSurfaceModifier()
         {
             CurrentSurfaceAudioMaterialType = AudioMaterialType.None;
             CurrentVolumeModifier = null;
