@@ -60,17 +60,17 @@ namespace BrisaRa
 			{
 				return;
 			}
-			Vector3 vector = CalcOrbitPosition();
-			Quaternion quaternion = Quaternion.LookRotation(_targetTransform.position - _cameraTransform.position);
+			Vector3 orbitPosition = CalcOrbitPosition();
+			Quaternion targetRotation = Quaternion.LookRotation(_targetTransform.position - _cameraTransform.position);
 			// The transition durations scale with distance and angle. A 40-unit move at speed 20
 			// blends over 2 s, and a 90° turn at speed 5 blends over 18 s.
-			float num = Vector3.Distance(_cameraStartPos, vector) / PositionTranstionSpeed;
-			float num2 = Mathf.InverseLerp(_startTime, _startTime + num, Time.realtimeSinceStartup);
-			num2 = TransitionBlend.Evaluate(num2);
-			float num3 = Quaternion.Angle(_cameraStartRotation, quaternion) / RotationTranstionSpeed;
-			float num4 = Mathf.InverseLerp(_startTime, _startTime + num3, Time.realtimeSinceStartup);
-			num4 = TransitionBlend.Evaluate(num4);
-			_cameraTransform.SetPositionAndRotation(Vector3.Lerp(_cameraStartPos, vector, num2), Quaternion.Slerp(_cameraStartRotation, quaternion, num4));
+			float positionDuration = Vector3.Distance(_cameraStartPos, orbitPosition) / PositionTranstionSpeed;
+			float positionBlend = Mathf.InverseLerp(_startTime, _startTime + positionDuration, Time.realtimeSinceStartup);
+			positionBlend = TransitionBlend.Evaluate(positionBlend);
+			float rotationDuration = Quaternion.Angle(_cameraStartRotation, targetRotation) / RotationTranstionSpeed;
+			float rotationBlend = Mathf.InverseLerp(_startTime, _startTime + rotationDuration, Time.realtimeSinceStartup);
+			rotationBlend = TransitionBlend.Evaluate(rotationBlend);
+			_cameraTransform.SetPositionAndRotation(Vector3.Lerp(_cameraStartPos, orbitPosition, positionBlend), Quaternion.Slerp(_cameraStartRotation, targetRotation, rotationBlend));
 			if (_timerActive)
 			{
 				_timer += Time.unscaledDeltaTime;
@@ -94,9 +94,9 @@ namespace BrisaRa
 			}
 			// Starts at Radius in front of the target and OffsetY above it, then rotates around
 			// the vertical axis at OrbitSpeed degrees per real second.
-			Vector3 vector = Vector3.forward * Radius + Vector3.up * OffsetY;
-			vector = Quaternion.Euler(0f, OrbitSpeed * Time.realtimeSinceStartup, 0f) * vector;
-			return _targetTransform.position + vector;
+			Vector3 offset = Vector3.forward * Radius + Vector3.up * OffsetY;
+			offset = Quaternion.Euler(0f, OrbitSpeed * Time.realtimeSinceStartup, 0f) * offset;
+			return _targetTransform.position + offset;
 		}
 
 		private void OnDrawGizmosSelected()

@@ -183,28 +183,28 @@ namespace FG.Common.Audio
 
 		private void Update()
 		{
-			float sqrMagnitude = _objectRB.velocity.sqrMagnitude;
-			float sqrMagnitude2 = _objectRB.angularVelocity.sqrMagnitude;
+			float movementSpeedSqr = _objectRB.velocity.sqrMagnitude;
+			float rotationSpeedSqr = _objectRB.angularVelocity.sqrMagnitude;
 			// The grounded requirement comes from the movement setting but gates rotation too.
 			// Game-started gating applies to both.
-			bool flag = (!_onlyPlayAfterGameStarted || AudioManager.CanLevelElementPlayAudio(false)) && (!_onlyGroundedMovement || _collisionsCount > 0);
-			bool flag2 = flag && sqrMagnitude >= _lowSpeedMovingThresholdSqr;
-			bool flag3 = flag && sqrMagnitude2 >= _lowSpeedRotatingThresholdSqr;
+			bool canPlay = (!_onlyPlayAfterGameStarted || AudioManager.CanLevelElementPlayAudio(false)) && (!_onlyGroundedMovement || _collisionsCount > 0);
+			bool movementConditionMet = canPlay && movementSpeedSqr >= _lowSpeedMovingThresholdSqr;
+			bool rotationConditionMet = canPlay && rotationSpeedSqr >= _lowSpeedRotatingThresholdSqr;
 			// A distant object plays nothing. Forcing both conditions false makes any sound that
 			// is already playing stop on this frame, just as it would if the object had slowed
 			// down.
-			if ((flag2 || flag3) && (base.transform.position - AudioManager.Instance.Listener.transform.position).sqrMagnitude > _maxDistanceToListenerToPlaySoundSqr)
+			if ((movementConditionMet || rotationConditionMet) && (base.transform.position - AudioManager.Instance.Listener.transform.position).sqrMagnitude > _maxDistanceToListenerToPlaySoundSqr)
 			{
-				flag2 = false;
-				flag3 = false;
+				movementConditionMet = false;
+				rotationConditionMet = false;
 			}
-			UpdateMovement(flag2, sqrMagnitude);
-			UpdateRotation(flag3, sqrMagnitude2);
+			UpdateMovement(movementConditionMet, movementSpeedSqr);
+			UpdateRotation(rotationConditionMet, rotationSpeedSqr);
 		}
 
 		private void UpdateMovement(bool fulfilledMovementCondition, float movementSpeedMagnitudeSqr)
 		{
-			bool flag = false;
+			bool warmingUp = false;
 			// The condition has to hold for _activationMinTimeMovement seconds before the sound
 			// starts. While it is still counting, the whole transition is deferred and
 			// _lastFulfilledMovingCondition stays false.
@@ -213,7 +213,7 @@ namespace FG.Common.Audio
 				_activationTimeElapsedMovement = Mathf.Min(_activationTimeElapsedMovement + Time.deltaTime, _activationMinTimeMovement);
 				if (_activationTimeElapsedMovement < _activationMinTimeMovement)
 				{
-					flag = true;
+					warmingUp = true;
 				}
 			}
 			else
@@ -221,7 +221,7 @@ namespace FG.Common.Audio
 				// Any interruption, or an already-playing state, resets the warm-up timer.
 				_activationTimeElapsedMovement = 0f;
 			}
-			if (!flag)
+			if (!warmingUp)
 			{
 				if (fulfilledMovementCondition && !_lastFulfilledMovingCondition)
 				{
@@ -283,36 +283,36 @@ namespace FG.Common.Audio
 				// giving 0..1. With threshold 0.5 and max 10, a speed of 5 gives
 				// (25-0.25)/(100-0.25) ≈ 0.248. Equal threshold and max would divide by zero, and
 				// Start asserts against that.
-				float num = Mathf.Clamp01((movementSpeedMagnitudeSqr - _lowSpeedMovingThresholdSqr) / (_speedForMovingMaxedParamSqr - _lowSpeedMovingThresholdSqr));
+				float parameterValue = Mathf.Clamp01((movementSpeedMagnitudeSqr - _lowSpeedMovingThresholdSqr) / (_speedForMovingMaxedParamSqr - _lowSpeedMovingThresholdSqr));
 				// Skips resending an unchanged value. The cache is updated even when the event is
 				// invalid.
-				if (!_lastSentMovingAudioParameter.HasValue || Math.Abs(_lastSentMovingAudioParameter.Value - num) > float.Epsilon)
+				if (!_lastSentMovingAudioParameter.HasValue || Math.Abs(_lastSentMovingAudioParameter.Value - parameterValue) > float.Epsilon)
 				{
 					if (_evtMoving.isValid())
 					{
-						_evtMoving.setParameterByName(_optionalAudioParamMovement, num);
+						_evtMoving.setParameterByName(_optionalAudioParamMovement, parameterValue);
 					}
-					_lastSentMovingAudioParameter = num;
+					_lastSentMovingAudioParameter = parameterValue;
 				}
 			}
 		}
 
 		private void UpdateRotation(bool fulfilledRotationCondition, float rotationSpeedMagnitudeSqr)
 		{
-			bool flag = false;
+			bool warmingUp = false;
 			if (fulfilledRotationCondition && !_lastFulfilledRotatingCondition)
 			{
 				_activationTimeElapsedRotation = Mathf.Min(_activationTimeElapsedRotation + Time.deltaTime, _activationMinTimeRotation);
 				if (_activationTimeElapsedRotation < _activationMinTimeRotation)
 				{
-					flag = true;
+					warmingUp = true;
 				}
 			}
 			else
 			{
 				_activationTimeElapsedRotation = 0f;
 			}
-			if (!flag)
+			if (!warmingUp)
 			{
 				if (fulfilledRotationCondition && !_lastFulfilledRotatingCondition)
 				{
@@ -363,14 +363,14 @@ namespace FG.Common.Audio
 		{
 			if (!string.IsNullOrEmpty(_optionalAudioParamRotation))
 			{
-				float num = Mathf.Clamp01((rotationSpeedMagnitudeSqr - _lowSpeedRotatingThresholdSqr) / (_speedForRotatingMaxedParamSqr - _lowSpeedRotatingThresholdSqr));
-				if (!_lastSentRotatingAudioParameter.HasValue || Math.Abs(_lastSentRotatingAudioParameter.Value - num) > float.Epsilon)
+				float parameterValue = Mathf.Clamp01((rotationSpeedMagnitudeSqr - _lowSpeedRotatingThresholdSqr) / (_speedForRotatingMaxedParamSqr - _lowSpeedRotatingThresholdSqr));
+				if (!_lastSentRotatingAudioParameter.HasValue || Math.Abs(_lastSentRotatingAudioParameter.Value - parameterValue) > float.Epsilon)
 				{
 					if (_evtRotating.isValid())
 					{
-						_evtRotating.setParameterByName(_optionalAudioParamRotation, num);
+						_evtRotating.setParameterByName(_optionalAudioParamRotation, parameterValue);
 					}
-					_lastSentRotatingAudioParameter = num;
+					_lastSentRotatingAudioParameter = parameterValue;
 				}
 			}
 		}
