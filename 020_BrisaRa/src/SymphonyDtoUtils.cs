@@ -221,9 +221,9 @@ public static class SymphonyDtoUtils {
                 for(int e = 0; e < seasonPassBundleDto.Options.Count; ++e) {
                     if(seasonPassBundleDto.Options[e].PurchaseOption is FallGuys.Store.Protocol.Client.Dtos.Symphony.PurchaseDtos.ItemPurchaseDto purchaseDto) {
                         if(purchaseDto.Item.Quantity.HasValue) {
-                            int num = purchaseDto.Item.Quantity.Value;
-                            if(num < minQty) {
-                                minQty = num;
+                            int quantity = purchaseDto.Item.Quantity.Value;
+                            if(quantity < minQty) {
+                                minQty = quantity;
                                 minQtyPurchaseDto = purchaseDto;
                             }
                         }

@@ -51,17 +51,17 @@ namespace BrisaRa
         {
             get
             {
-                int num = 0;
+                int count = 0;
                 // Counts participants that have not completed the level; spectators are excluded.
                 foreach (NetworkPlayerDataClient player in AllPlayers)
                 {
                     if (player.completedLevel || !player.isParticipant)
                         continue;
 
-                    num++;
+                    count++;
                 }
 
-                return num;
+                return count;
             }
         }
 

@@ -433,7 +433,7 @@ namespace BrisaRa.Store
 			{
 				return false;
 			}
-			bool flag = false;
+			bool changed = false;
 			foreach (ItemAddedDto item in items)
 			{
 				// Items are matched by ContentId against the item id. Null ContentIds never match.
@@ -447,56 +447,56 @@ namespace BrisaRa.Store
 						continue;
 					}
 					bundleItem.ItemDto.DoesPlayerOwnItem = true;
-					flag = true;
+					changed = true;
 				}
 			}
-			if (!flag)
+			if (!changed)
 			{
 				return false;
 			}
 			bool isOwned = IsOwned;
 			IsOwned = !Cosmetics.Exists((BundleItem x) => !x.IsOwned) && !Extras.Exists((BundleItem x) => !x.IsOwned);
-			// flag now records only whether the owned state flipped; a price change is folded in
+			// changed now records only whether the owned state flipped; a price change is folded in
 			// at the end.
-			flag = !(isOwned == IsOwned);
+			changed = !(isOwned == IsOwned);
 			int price = Price;
-			int num = 0;
-			int num2 = int.MaxValue;
+			int newPrice = 0;
+			int priceFloor = int.MaxValue;
 			foreach (BundleItem cosmetic in Cosmetics)
 			{
 				if ((cosmetic?.ItemDto) == null)
 				{
 					continue;
 				}
-				int valueOrDefault = cosmetic.ItemDto.Cost.GetValueOrDefault();
+				int cost = cosmetic.ItemDto.Cost.GetValueOrDefault();
 				if (!cosmetic.IsOwned)
 				{
-					num += valueOrDefault;
-					if (valueOrDefault < num2)
+					newPrice += cost;
+					if (cost < priceFloor)
 					{
-						num2 = valueOrDefault;
+						priceFloor = cost;
 					}
 				}
 			}
-			int num3 = num;
+			int unownedTotal = newPrice;
 			// Costume sets already carry the discount inside Price, so it is subtracted here only
 			// for other bundle types. For example unowned costs 200 + 300 with a discount of 100
 			// give 400.
 			if (BundleType != SymphonyBundleType.CostumeSet)
 			{
-				num -= Discount;
+				newPrice -= Discount;
 			}
 			// Floor of half the cheapest unowned cosmetic is the lowest price allowed, e.g.
 			// cheapest 150 gives a floor of 75. With no unowned cosmetic the floor is 0.
-			num2 = ((num2 != int.MaxValue) ? ((int)Math.Floor(num2 * 0.5f)) : 0);
-			if (num < num2)
+			priceFloor = ((priceFloor != int.MaxValue) ? ((int)Math.Floor(priceFloor * 0.5f)) : 0);
+			if (newPrice < priceFloor)
 			{
-				num = num2;
+				newPrice = priceFloor;
 			}
-			Price = num;
+			Price = newPrice;
 			// BeforeDiscountPrice becomes the plain sum of unowned cosmetic costs, before discount
 			// and floor.
-			BeforeDiscountPrice = num3;
+			BeforeDiscountPrice = unownedTotal;
 			HandleConvertBundleToFree();
 			if (PurchaseDto is ItemPurchaseDto itemPurchaseDto)
 			{
@@ -504,11 +504,11 @@ namespace BrisaRa.Store
 				// payment sent later matches the shown price.
 				itemPurchaseDto.Item.Quantity = Price;
 			}
-			if (!flag)
+			if (!changed)
 			{
-				flag = !(price == Price);
+				changed = !(price == Price);
 			}
-			return flag;
+			return changed;
 		}
 
 		public bool HandlePurchasedItemsInBundles(List<ItemAddedDto> items)
@@ -518,31 +518,31 @@ namespace BrisaRa.Store
 			{
 				result = HandleStockedCostumeSetBundle(items);
 			}
-			bool flag = Extras != null && Extras.Count > 0;
-			bool flag2 = Cosmetics != null && Cosmetics.Count > 0;
+			bool hasExtras = Extras != null && Extras.Count > 0;
+			bool hasCosmetics = Cosmetics != null && Cosmetics.Count > 0;
 			foreach (ItemAddedDto item in items)
 			{
-				if (flag)
+				if (hasExtras)
 				{
-					BundleItem bundleItem = Extras.Find((BundleItem x) => item.ContentId != null && item.ContentId.Equals(x.Item.ItemId));
-					if (bundleItem != null)
+					BundleItem extraItem = Extras.Find((BundleItem x) => item.ContentId != null && item.ContentId.Equals(x.Item.ItemId));
+					if (extraItem != null)
 					{
-						if (bundleItem.Item.ItemType == ItemType.Currency)
+						if (extraItem.Item.ItemType == ItemType.Currency)
 						{
 							continue;
 						}
-						bundleItem.ItemDto.DoesPlayerOwnItem = true;
+						extraItem.ItemDto.DoesPlayerOwnItem = true;
 						result = true;
 					}
 				}
-				if (flag2)
+				if (hasCosmetics)
 				{
-					BundleItem bundleItem2 = Cosmetics.Find((BundleItem x) => item.ContentId != null && item.ContentId.Equals(x.Item.ItemId));
-					if (bundleItem2 != null)
+					BundleItem cosmeticItem = Cosmetics.Find((BundleItem x) => item.ContentId != null && item.ContentId.Equals(x.Item.ItemId));
+					if (cosmeticItem != null)
 					{
 						// Unlike the extras pass, cosmetics are marked owned even when they are
 						// currency items.
-						bundleItem2.ItemDto.DoesPlayerOwnItem = true;
+						cosmeticItem.ItemDto.DoesPlayerOwnItem = true;
 						result = true;
 					}
 				}
@@ -554,9 +554,9 @@ namespace BrisaRa.Store
 			bool isOwned = IsOwned;
 			// An empty or null list counts as fully owned here, while CheckIfPlayerOwnsAllItems
 			// iterates the lists directly.
-			bool b = !flag || !Extras.Exists((BundleItem x) => !x.IsOwned);
-			bool b2 = !flag2 || !Cosmetics.Exists((BundleItem x) => !x.IsOwned);
-			IsOwned = b && b2;
+			bool extrasOwned = !hasExtras || !Extras.Exists((BundleItem x) => !x.IsOwned);
+			bool cosmeticsOwned = !hasCosmetics || !Cosmetics.Exists((BundleItem x) => !x.IsOwned);
+			IsOwned = extrasOwned && cosmeticsOwned;
 			// result is always true at this point, so only the ownership update above takes
 			// effect.
 			if (!result)
@@ -570,18 +570,18 @@ namespace BrisaRa.Store
 		{
 			if (BundleType != SymphonyBundleType.CostumeSet)
 			{
-				bool flag = BundleCMS.ShowRibbonLabel && !IsOwned;
-				if (flag && BundleType == SymphonyBundleType.Discount)
+				bool showRibbon = BundleCMS.ShowRibbonLabel && !IsOwned;
+				if (showRibbon && BundleType == SymphonyBundleType.Discount)
 				{
 					// A discount ribbon shows only when the pre-discount price still exceeds the
 					// discount amount.
-					flag = BeforeDiscountPrice > Discount;
+					showRibbon = BeforeDiscountPrice > Discount;
 				}
-				if (flag && _convertedToFree)
+				if (showRibbon && _convertedToFree)
 				{
-					flag = false;
+					showRibbon = false;
 				}
-				return flag;
+				return showRibbon;
 			}
 			// A costume set loses its ribbon as soon as any cosmetic in it is owned.
 			foreach (BundleItem cosmetic in Cosmetics)
