@@ -360,21 +360,21 @@ namespace BrisaRa.Tutorial
 				_tutorialManager._controlsViewModel.GrabButtonActive = true;
 				_prompt.SetActive(enabled: true);
 				_tutorialManager.TrackAnalyticStep("ftue_greenroom_prompt_grab");
-				AnalyticTrigger item = new AnalyticTrigger(IsUserGrab, delegate
+				AnalyticTrigger grabTrigger = new AnalyticTrigger(IsUserGrab, delegate
 				{
 					_tutorialManager.TrackAnalyticStep("ftue_greenroom_user_grab");
 				}, removeOnNextPrompt: true);
-				AnalyticTrigger item2 = new AnalyticTrigger(_tutorialManager.IsUserFirstTimeGrabEgg, delegate
+				AnalyticTrigger grabEggTrigger = new AnalyticTrigger(_tutorialManager.IsUserFirstTimeGrabEgg, delegate
 				{
 					_tutorialManager.TrackAnalyticStep("ftue_greenroom_grab_egg");
 				}, removeOnNextPrompt: true);
-				AnalyticTrigger item3 = new AnalyticTrigger(_tutorialManager.IsUserFirstTimeDropEgg, delegate
+				AnalyticTrigger dropEggTrigger = new AnalyticTrigger(_tutorialManager.IsUserFirstTimeDropEgg, delegate
 				{
 					_tutorialManager.TrackAnalyticStep("ftue_greenroom_drop_egg");
 				}, removeOnNextPrompt: true);
-				_tutorialManager._analyticTriggers.Add(item);
-				_tutorialManager._analyticTriggers.Add(item2);
-				_tutorialManager._analyticTriggers.Add(item3);
+				_tutorialManager._analyticTriggers.Add(grabTrigger);
+				_tutorialManager._analyticTriggers.Add(grabEggTrigger);
+				_tutorialManager._analyticTriggers.Add(dropEggTrigger);
 			}
 		}
 
@@ -1113,20 +1113,20 @@ namespace BrisaRa.Tutorial
 			idleTriggerDelay = 30f;
 			dropEggMessageDelay = 1f;
 			niceDropMessageDelay = 1f;
-			Dictionary<string, CMSTutorialSchema> dictionary = CMSLoader.Instance?.CMSData?.Tutorial;
-			if (dictionary != null && dictionary.TryGetValue("tutorial_01", out var value))
+			Dictionary<string, CMSTutorialSchema> tutorialSchemas = CMSLoader.Instance?.CMSData?.Tutorial;
+			if (tutorialSchemas != null && tutorialSchemas.TryGetValue("tutorial_01", out var tutorialSchema))
 			{
-				autoExitDelay = value.secondsAutoClosePromptDelay;
-				autoCloseMessageDelay = value.secondsAutoCloseMessageDelay;
-				idleTriggerDelay = value.secondsIdleDelay;
-				dropEggMessageDelay = value.secondsDropEggMsgDelay;
-				niceDropMessageDelay = value.secondsNiceDropMsgDelay;
+				autoExitDelay = tutorialSchema.secondsAutoClosePromptDelay;
+				autoCloseMessageDelay = tutorialSchema.secondsAutoCloseMessageDelay;
+				idleTriggerDelay = tutorialSchema.secondsIdleDelay;
+				dropEggMessageDelay = tutorialSchema.secondsDropEggMsgDelay;
+				niceDropMessageDelay = tutorialSchema.secondsNiceDropMsgDelay;
 				// tutorialSetupIndex must be a valid index into Settings, or this throws.
-				CMSTutorialSetupSchema cMSTutorialSetupSchema = value.Settings[value.tutorialSetupIndex];
-				if (cMSTutorialSetupSchema != null)
+				CMSTutorialSetupSchema setupSchema = tutorialSchema.Settings[tutorialSchema.tutorialSetupIndex];
+				if (setupSchema != null)
 				{
-					enabledControlsPrompts = cMSTutorialSetupSchema.ControlPrompts.Where((CMSTutorialControlPromptSchema x) => x != null && x.Enabled).ToArray();
-					enabledMessagePrompts = cMSTutorialSetupSchema.MessagePrompts.Where((CMSTutorialMessagePromptSchema x) => x != null && x.Enabled).ToArray();
+					enabledControlsPrompts = setupSchema.ControlPrompts.Where((CMSTutorialControlPromptSchema x) => x != null && x.Enabled).ToArray();
+					enabledMessagePrompts = setupSchema.MessagePrompts.Where((CMSTutorialMessagePromptSchema x) => x != null && x.Enabled).ToArray();
 				}
 				return true;
 			}
@@ -1156,31 +1156,31 @@ namespace BrisaRa.Tutorial
 			string[] source = enabledPrompts.Where((CMSTutorialMessagePromptSchema x) => x != null).Select((CMSTutorialMessagePromptSchema x) => x.Id).ToArray();
 			HashSet<string> hash = new HashSet<string>(source);
 			TutorialMessageTrigger[] messageTriggers = _messageTriggers;
-			foreach (TutorialMessageTrigger obj in messageTriggers)
+			foreach (TutorialMessageTrigger messageTrigger in messageTriggers)
 			{
-				if (string.IsNullOrEmpty(obj.Id) || !hash.Contains(obj.Id))
+				if (string.IsNullOrEmpty(messageTrigger.Id) || !hash.Contains(messageTrigger.Id))
 				{
-					UnityEngine.Object.Destroy(obj.gameObject);
+					UnityEngine.Object.Destroy(messageTrigger.gameObject);
 					continue;
 				}
 				// Assumes every id is unique; a duplicate keeps only the first match's message.
-				CMSTutorialMessagePromptSchema cMSTutorialMessagePromptSchema = enabledPrompts.Where((CMSTutorialMessagePromptSchema x) => x.Id == obj.Id).FirstOrDefault();
-				if (cMSTutorialMessagePromptSchema != null)
+				CMSTutorialMessagePromptSchema promptSchema = enabledPrompts.Where((CMSTutorialMessagePromptSchema x) => x.Id == messageTrigger.Id).FirstOrDefault();
+				if (promptSchema != null)
 				{
-					if (string.IsNullOrEmpty(cMSTutorialMessagePromptSchema.Message))
+					if (string.IsNullOrEmpty(promptSchema.Message))
 					{
-						GDbg.DebugLogWarning("Can't find in CMS message for: " + obj.Id);
-						UnityEngine.Object.Destroy(obj.gameObject);
+						GDbg.DebugLogWarning("Can't find in CMS message for: " + messageTrigger.Id);
+						UnityEngine.Object.Destroy(messageTrigger.gameObject);
 					}
 					else
 					{
-						obj.Message = _localisedStrings.GetString(cMSTutorialMessagePromptSchema.Message);
+						messageTrigger.Message = _localisedStrings.GetString(promptSchema.Message);
 					}
 				}
 				else
 				{
-					GDbg.DebugLogWarning("Can't prompt with Id : " + obj.Id);
-					UnityEngine.Object.Destroy(obj.gameObject);
+					GDbg.DebugLogWarning("Can't prompt with Id : " + messageTrigger.Id);
+					UnityEngine.Object.Destroy(messageTrigger.gameObject);
 				}
 			}
 		}
