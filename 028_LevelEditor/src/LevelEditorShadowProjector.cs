@@ -412,10 +412,10 @@ public class LevelEditorShadowProjector : MonoBehaviour
         for (int vectors = 0; vectors < _objectPoints.Count; vectors++)
         {
             Vector3 vec = _objectPoints.ElementAt(vectors);
-            Vector2 vector = new Vector2(vec.x, vec.y) - new Vector2(meanPos.x, meanPos.z);
+            Vector2 offsetFromMean = new Vector2(vec.x, vec.y) - new Vector2(meanPos.x, meanPos.z);
 
-            float dotEig1 = Vector2.Dot(vector, _eigVec1);
-            float dotEig2 = Vector2.Dot(vector, eigVec2);
+            float dotEig1 = Vector2.Dot(offsetFromMean, _eigVec1);
+            float dotEig2 = Vector2.Dot(offsetFromMean, eigVec2);
 
             // Min and max along each axis start at zero, so the measured span always includes the
             // mean position even when every object lies to one side of it.

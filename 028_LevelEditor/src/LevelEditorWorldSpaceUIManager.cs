@@ -651,17 +651,17 @@ public class LevelEditorWorldSpaceUIManager : MonoBehaviour
 
             _renderersDist.Sort((a, b) =>
                 b.distance.CompareTo(a.distance));
-            bool flag = false;
+            bool orderChanged = false;
             for (int i = 0; i < _renderersDist.Count; i++)
             {
                 if (prevRenderers[i] != _renderersDist[i].meshRenderer)
                 {
-                    flag = true;
+                    orderChanged = true;
                     break;
                 }
             }
 
-            if (flag)
+            if (orderChanged)
             {
                 UpdateCameraBuffer();
             }
