@@ -306,16 +306,16 @@ public static class SymphonyDtoUtils {
     /// data, gives an empty string.
     /// </summary>
     public static string GetCurrencyLocalisedText(string currencyId) {
-        var str = string.Empty;
+        var localisedText = string.Empty;
         if(currencyId == "kudos") {
             if(FG.Common.CMS.CMSLoader.Instance.CMSData.Currencies.TryGetValue("kudos", out var kudosCurrencies))
-                str = kudosCurrencies.Name.Text;
+                localisedText = kudosCurrencies.Name.Text;
         } else if(currencyId == "gems") {
             if(FG.Common.CMS.CMSLoader.Instance.CMSData.Currencies.TryGetValue("gems", out var gemsCurrencies))
-                str = gemsCurrencies.Name.Text;
+                localisedText = gemsCurrencies.Name.Text;
         }
 
-        return str;
+        return localisedText;
     }
     
     /// <summary>

@@ -59,9 +59,9 @@ namespace BrisaRa
                 string displayNameId = region.DisplayNameId;
 
                 // When the display-name ID has no localized string, the raw ID is shown instead.
-                if (CMSLoader.Instance.CMSData.LocalisedStrings.TryGetValue(displayNameId, out LocalisedString str))
+                if (CMSLoader.Instance.CMSData.LocalisedStrings.TryGetValue(displayNameId, out LocalisedString localisedString))
                 {
-                    displayName = str.Text;
+                    displayName = localisedString.Text;
                 }
                 else
                 {
