@@ -56,14 +56,14 @@ public class LevelEditorPadInputTester : MonoBehaviour
         m_text2.text = s;
 
         s = "";
-        string str;
+        string buttonName;
         // Buttons run 0 to 16, so seventeen Joy1Button entries must be defined.
         for (int i = 0; i < 17; i++)
         {
-            str = "Joy1Button" + i.ToString();
+            buttonName = "Joy1Button" + i.ToString();
             // Each button shows both its axis value and its GetButton state, so a mapping that
             // works as a button but not as an axis shows up as a mismatch.
-            s += "Joy1Button" + i.ToString() + "   " + Input.GetAxis(str).ToString() + " " + Input.GetButton(str).ToString() + "\n";
+            s += "Joy1Button" + i.ToString() + "   " + Input.GetAxis(buttonName).ToString() + " " + Input.GetButton(buttonName).ToString() + "\n";
         }
         m_text3.text = s;
     }

@@ -412,11 +412,11 @@ namespace LevelEditor
                 {
                     if (obj != _selectionPivot)
                     {
-                        if (_preMoveSelectionData.TryGetValue(obj, out var val))
+                        if (_preMoveSelectionData.TryGetValue(obj, out var preMoveData))
                         {
                             // Objects without a stored offset, such as ones added after placement
                             // started, are not moved.
-                            obj.transform.position = _selectionPivot.transform.position + val.modifiedData.position;
+                            obj.transform.position = _selectionPivot.transform.position + preMoveData.modifiedData.position;
                         }
                     }
                 }
@@ -1595,11 +1595,11 @@ namespace LevelEditor
 
                     if (costHandler.UseStock)
                     {
-                        if (this._stockTracker.TryGetValue(obj.ObjectData.Owner, out int val))
+                        if (this._stockTracker.TryGetValue(obj.ObjectData.Owner, out int stockCount))
                         {
-                            ++val;
+                            ++stockCount;
 
-                            if (val > costHandler.GetRemainingStockCount(obj))
+                            if (stockCount > costHandler.GetRemainingStockCount(obj))
                             {
                                 if (displayHudError)
                                     manager.UI.DisplayHudMessage("CannotCloneStock");
@@ -1607,7 +1607,7 @@ namespace LevelEditor
                                 return false;
                             }
 
-                            this._stockTracker[obj.ObjectData.Owner] = val;
+                            this._stockTracker[obj.ObjectData.Owner] = stockCount;
                         }
                         else
                         {
