@@ -31,16 +31,16 @@ public class BounceBoardAudio : MonoBehaviour
         // played at most once per flag.
         if (_bounceSFXJustEvaluated)
         {
-            var list = _bounceBoardComp.PlayersBeingFlipped;
-            if (list.Count > 0)
+            var playersBeingFlipped = _bounceBoardComp.PlayersBeingFlipped;
+            if (playersBeingFlipped.Count > 0)
             {
                 FallGuysCharacterController fgcc = null;
-                for (int i = 0; i < list.Count; i++)
+                for (int i = 0; i < playersBeingFlipped.Count; i++)
                 {
                     //Prioritise the localplayer
-                    if (list[i].IsLocalPlayer)
+                    if (playersBeingFlipped[i].IsLocalPlayer)
                     {
-                        fgcc = list[i];
+                        fgcc = playersBeingFlipped[i];
                         break;
                     }
                 }
@@ -48,7 +48,7 @@ public class BounceBoardAudio : MonoBehaviour
                 // With no local player being flipped, the first flipped player is used.
                 if (fgcc == null)
                 {
-                    fgcc = list[0];
+                    fgcc = playersBeingFlipped[0];
                 }
 
                 // The local player hears the 2D event; anyone else gets the 3D event at their

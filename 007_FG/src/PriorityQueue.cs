@@ -210,8 +210,8 @@ public class PriorityQueue<T>
     /// </summary>
     private void MoveNext(ref int index)
     {
-        int tmp = index + 1;
-        index = (tmp == _array.Length) ? 0 : tmp;
+        int nextIndex = index + 1;
+        index = (nextIndex == _array.Length) ? 0 : nextIndex;
     }
 
     public PriorityQueueNode Peek()

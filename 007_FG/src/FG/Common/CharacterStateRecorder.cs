@@ -66,8 +66,8 @@ namespace FG.Common
                 outArchive        = default;
                 try
                 {
-                    string val = File.ReadAllText(path);
-                    outArchive = JsonUtility.FromJson<SavedArchive>(val);
+                    string json = File.ReadAllText(path);
+                    outArchive = JsonUtility.FromJson<SavedArchive>(json);
                 }
                 catch (FileNotFoundException e)
                 {

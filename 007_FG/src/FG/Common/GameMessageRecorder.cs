@@ -18,10 +18,10 @@ namespace FG.Common
         public void Add(EnumGameMessageType gmt, byte[] data)
         {
             if(_gameMessages == null) return;
-            GameMessageEntry tmp;
-            tmp._gmt = gmt;
-            tmp._bytes = data;
-            _gameMessages.Add(tmp);
+            GameMessageEntry entry;
+            entry._gmt = gmt;
+            entry._bytes = data;
+            _gameMessages.Add(entry);
         }
 
         /// <summary>

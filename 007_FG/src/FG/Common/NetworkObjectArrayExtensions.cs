@@ -56,26 +56,26 @@ namespace FG.Common
 
 		public static object[] ReadObjectArray(this NetworkReader reader)
 		{
-			var array = new object[reader.ReadPackedUInt32()];
-			for (int i = 0; i < array.Length; i++)
+			var objects = new object[reader.ReadPackedUInt32()];
+			for (int i = 0; i < objects.Length; i++)
 			{
 				var type = (ElementType)reader.ReadByte();
 				switch (type)
 				{
-					case ElementType.Null: array[i] = null; break;
-					case ElementType.Bool: array[i] = reader.ReadBoolean(); break;
-					case ElementType.Byte: array[i] = reader.ReadByte(); break;
-					case ElementType.Int: array[i] = reader.ReadInt32(); break;
-					case ElementType.UInt: array[i] = reader.ReadUInt32(); break;
-					case ElementType.Float: array[i] = reader.ReadSingle(); break;
-					case ElementType.String: array[i] = reader.ReadString(); break;
-					case ElementType.Bytes: array[i] = reader.ReadBytesAndSize(); break;
-					case ElementType.Vector3: array[i] = reader.ReadVector3(); break;
-					case ElementType.Quaternion: array[i] = reader.ReadQuaternion(); break;
+					case ElementType.Null: objects[i] = null; break;
+					case ElementType.Bool: objects[i] = reader.ReadBoolean(); break;
+					case ElementType.Byte: objects[i] = reader.ReadByte(); break;
+					case ElementType.Int: objects[i] = reader.ReadInt32(); break;
+					case ElementType.UInt: objects[i] = reader.ReadUInt32(); break;
+					case ElementType.Float: objects[i] = reader.ReadSingle(); break;
+					case ElementType.String: objects[i] = reader.ReadString(); break;
+					case ElementType.Bytes: objects[i] = reader.ReadBytesAndSize(); break;
+					case ElementType.Vector3: objects[i] = reader.ReadVector3(); break;
+					case ElementType.Quaternion: objects[i] = reader.ReadQuaternion(); break;
 					default: throw new IndexOutOfRangeException("Unknown parameter type " + (byte)type);
 				}
 			}
-			return array;
+			return objects;
 		}
 	}
 }

@@ -41,8 +41,8 @@ namespace FG.Common
             {
                 for(int i = 0; i < evt.GetPersistentEventCount(); ++i)
                 {
-                    var obj = evt.GetPersistentTarget(i);
-                    var component = obj as Component;
+                    var persistentTarget = evt.GetPersistentTarget(i);
+                    var component = persistentTarget as Component;
                     if (component != null)
                     {
                         var networkTarget = component.GetComponent<ISimpleNetworkedEventTarget>();

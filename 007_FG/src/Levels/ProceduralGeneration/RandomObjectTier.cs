@@ -56,15 +56,15 @@ namespace Levels.ProceduralGeneration
 
         private float CalculateTotalWeight(List<int> segmentIndexesToExclude)
         {
-            float value = 0;
+            float totalWeight = 0;
             for (int i = 0; i < _potentialPrefabs.Count; i++)
             {
                 if ( (segmentIndexesToExclude != null) && (segmentIndexesToExclude.Contains(i)) )
                     continue;
                 
-                value += _potentialPrefabs[i].Weight; 
+                totalWeight += _potentialPrefabs[i].Weight; 
             }
-            return value;
+            return totalWeight;
         }
 
         /// <summary>

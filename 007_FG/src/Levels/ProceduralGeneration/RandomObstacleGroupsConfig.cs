@@ -75,14 +75,14 @@ namespace Levels.ProceduralGeneration
 
         private float CalculateTotalWeight(float weightProgress, List<int> groupIndexesToExclude) 
         {
-            float value = 0;
+            float totalWeight = 0;
             for (int i = 0; i < _obstacleGroups.Count; i++)
             {
                 if (groupIndexesToExclude.Contains(i))
                     continue;
-                value += _obstacleGroups[i].CalculateWeight(weightProgress); 
+                totalWeight += _obstacleGroups[i].CalculateWeight(weightProgress); 
             }
-            return value;
+            return totalWeight;
         }
 
         /// <summary>

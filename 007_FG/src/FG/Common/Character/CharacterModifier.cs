@@ -707,8 +707,8 @@ namespace FG.Common.Character
         {
             // The debug applier uses the modifier's own ID as the network ID of a Modifier-type
             // target.
-            JointTargetDescription tmp = new JointTargetDescription(new MIVAREXNetID(modifier.ID), JointTargetObjectType.Modifier);
-            TryAddModifier(modifier, tmp, simulationTime);            
+            JointTargetDescription debugTarget = new JointTargetDescription(new MIVAREXNetID(modifier.ID), JointTargetObjectType.Modifier);
+            TryAddModifier(modifier, debugTarget, simulationTime);            
         }
 #endregion
 

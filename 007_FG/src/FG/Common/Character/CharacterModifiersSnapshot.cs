@@ -109,15 +109,15 @@ namespace FG.Common.Character
         public void NetworkSnapshotCopyTo(CharacterModifiersSnapshot state)
         {
             state.IsValid = IsValid;
-            int num = 0;
+            int modifiersInUse = 0;
             for (int index = 0; index < numModifiersAtScope.Length; ++index)
             {
                 state.numModifiersAtScope[index] = numModifiersAtScope[index];
-                num += state.numModifiersAtScope[index];
+                modifiersInUse += state.numModifiersAtScope[index];
             }
             // Copies only the modifiers in use. Slots in the target past that count are left as
             // they were.
-            for (int index = 0; index < num; ++index)
+            for (int index = 0; index < modifiersInUse; ++index)
                 modifiers[index].CopyTo(state.modifiers[index]);
         }
     }

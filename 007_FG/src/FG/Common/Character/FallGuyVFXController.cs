@@ -314,7 +314,7 @@ public sealed class FallGuyVFXController : MonoBehaviour
         {
             foreach (var keyValue in _diveSlideVFXInstances)
             {
-                if (!_diveSlideVFXPools.TryGetValue(keyValue.Key, out var value))
+                if (!_diveSlideVFXPools.TryGetValue(keyValue.Key, out var poolData))
                 {
                     continue;
                 }
@@ -322,7 +322,7 @@ public sealed class FallGuyVFXController : MonoBehaviour
                 var particle = keyValue.Value;
                 if(particle == null)
                     continue;
-                var pool = value.Pool;
+                var pool = poolData.Pool;
                 particle.transform.parent = pool.transform;
                 TryReturnParticle(particle, pool);
             }

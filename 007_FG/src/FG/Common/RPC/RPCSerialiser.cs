@@ -179,8 +179,8 @@ namespace FG.Common.RPC
 
             for (int i = 0; i < argumentCount; ++i)
             {
-                object val = DeserialiseTaggedObject(br);
-                arguments.Add(val);
+                object argument = DeserialiseTaggedObject(br);
+                arguments.Add(argument);
             }
 
             return new RPCData()

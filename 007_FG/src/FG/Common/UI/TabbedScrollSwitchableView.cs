@@ -170,11 +170,11 @@ namespace FG.Common.UI
 
 		// Get final Container Position for the required view
 		private Vector3 GetPositionForPage(int page) {
-			Vector3 vector = _screensContainer.localPosition;
+			Vector3 pagePosition = _screensContainer.localPosition;
 			// With a width of 800, page 2 and origin x 0, this gives x = -1600. Y and z are kept
 			// from the current position.
-			vector.x = -_panelDimensions.width * page + _scrollOrigin.x;
-			return vector;
+			pagePosition.x = -_panelDimensions.width * page + _scrollOrigin.x;
+			return pagePosition;
 		}
 	}
 }
