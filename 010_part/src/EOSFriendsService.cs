@@ -278,8 +278,8 @@ public class EOSFriendsService
 		}
 		// The mapping API takes Epic ids as strings, so the id is converted here and turned back
 		// with FromString when the result comes in.
-		epicAccountId.ToString(out var value);
-		_accountIdsToQueryPuidsFor.Add(value);
+		epicAccountId.ToString(out var epicAccountIdString);
+		_accountIdsToQueryPuidsFor.Add(epicAccountIdString);
 		// The first id in a window starts a 0.2 s timer, and ids added before it fires go out in
 		// one request. The pending count rises once per batch, not per friend.
 		if (_queryPuidsAfterDelayCoroutine == null)
@@ -494,11 +494,11 @@ public class EOSFriendsService
 			GDbg.DebugLogWarning("[EOSFriendsService] Unable to check if known friend, null or invalid ProductUserId was provided: " + productUserId);
 			return Observable.Return<FriendData>(null);
 		}
-		foreach (FriendData value in _friendDataDict.Values)
+		foreach (FriendData friendData in _friendDataDict.Values)
 		{
-			if (value.ProductUserId.Value == productUserId)
+			if (friendData.ProductUserId.Value == productUserId)
 			{
-				return Observable.Return(value);
+				return Observable.Return(friendData);
 			}
 		}
 		if (waitForPendingPuids && _pendingQueryPuidsResponseCount.Value > 0)

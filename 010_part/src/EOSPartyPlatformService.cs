@@ -504,9 +504,9 @@ public class EOSPartyPlatformService : PartyPlatformServiceBase
     public override string GetStringPartyData(string key, string defaultValue = null)
     {
         AttributeDataValue? partyData = GetPartyData(key);
-        Utf8String value = partyData.HasValue ? partyData.Value.AsUtf8 : null;
+        Utf8String storedString = partyData.HasValue ? partyData.Value.AsUtf8 : null;
         // A missing attribute or an empty string gives defaultValue.
-        return !string.IsNullOrEmpty((string)value) ? value?.ToString() : defaultValue;
+        return !string.IsNullOrEmpty((string)storedString) ? storedString?.ToString() : defaultValue;
     }
 
     public override void SetStringPartyData(string key, string value)
@@ -577,8 +577,8 @@ public class EOSPartyPlatformService : PartyPlatformServiceBase
     public override string GetStringPartyMemberData(CrossPlatformMemberID memberId, string key, string defaultValue = null)
     {
         AttributeDataValue? memberData = GetPartyMemberData(key, memberId);
-        Utf8String value = memberData.HasValue ? memberData.Value.AsUtf8 : null;
-        return !string.IsNullOrEmpty((string)value) ? value?.ToString() : defaultValue;
+        Utf8String storedString = memberData.HasValue ? memberData.Value.AsUtf8 : null;
+        return !string.IsNullOrEmpty((string)storedString) ? storedString?.ToString() : defaultValue;
     }
 
     private void SetPartyMemberData(AttributeData attributeData)

@@ -397,9 +397,9 @@ public class EOSVoicePartyManager : BaseVoicePartyManager
         }
         IPartyMember localPlayer = GetLocalPlayer();
         CallOnMemberDetailsUpdated(localPlayer, false);
-        foreach (IPartyMember value in _partyStateManager.PartyRemoteMembers.Values)
+        foreach (IPartyMember remoteMember in _partyStateManager.PartyRemoteMembers.Values)
         {
-            CallOnMemberDetailsUpdated(value, false);
+            CallOnMemberDetailsUpdated(remoteMember, false);
         }
     }
 
