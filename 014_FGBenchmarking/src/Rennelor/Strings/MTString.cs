@@ -109,10 +109,10 @@ namespace Rennelor.Strings
     /// </summary>
     public string ToStringAndReturnToPool(ref MTStringBuilder sb)
     {
-      string text = Builder.ToString();
+      string builtString = Builder.ToString();
       MTString.ReturnToPool(this);
       sb = null;
-      return text;
+      return builtString;
     }
   }
 }
