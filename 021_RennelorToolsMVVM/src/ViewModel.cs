@@ -30,12 +30,12 @@ namespace Rennelor.Tools.MVVM
 		/// </summary>
 		public void RegisterPropertyListener(string propertyName, PropertyInfo propertyInfo, PropertyChangedHandler handler, object defaultValue)
 		{
-			if (!_listeners.TryGetValue(propertyName, out var list))
+			if (!_listeners.TryGetValue(propertyName, out var listeners))
 			{
-				list = new List<Listener>();
-				_listeners.Add(propertyName, list);
+				listeners = new List<Listener>();
+				_listeners.Add(propertyName, listeners);
 			}
-			list.Add(new Listener { propertyInfo = propertyInfo, handler = handler });
+			listeners.Add(new Listener { propertyInfo = propertyInfo, handler = handler });
 
 			object value = null;
 			if (!_lastValues.TryGetValue(propertyName, out value) && propertyInfo != null && propertyInfo.CanRead)
@@ -67,9 +67,9 @@ namespace Rennelor.Tools.MVVM
 
 			_lastValues[propertyName] = value;
 
-			if (_listeners.TryGetValue(propertyName, out var list))
+			if (_listeners.TryGetValue(propertyName, out var listeners))
 			{
-				foreach (var listener in list.ToArray())
+				foreach (var listener in listeners.ToArray())
 				{
 					listener.handler(value);
 				}
