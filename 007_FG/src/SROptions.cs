@@ -2504,7 +2504,7 @@ public partial class SROptions : IRemoteDebugger
     [Category("Achievements")]
     public void SendTestAchievementMetrics()
     {
-        List<MetricUpdateCollection> list = new List<MetricUpdateCollection>();
+        List<MetricUpdateCollection> metricUpdateCollections = new List<MetricUpdateCollection>();
 
         MetricUpdateCollection metricUpdateCollection = new MetricUpdateCollection();
         metricUpdateCollection.MetricUpdateDimensions = new Dictionary<string, string>();
@@ -2519,11 +2519,11 @@ public partial class SROptions : IRemoteDebugger
         };
 
         metricUpdateCollection.MetricUpdateValues.Add(item);
-        list.Add(metricUpdateCollection);
+        metricUpdateCollections.Add(metricUpdateCollection);
 
         Events.Broadcaster.Instance.Broadcast(new DebugMetricsEvent
         {
-            Updates = list
+            Updates = metricUpdateCollections
         });
     }
 

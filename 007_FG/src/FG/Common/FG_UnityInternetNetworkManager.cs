@@ -903,12 +903,12 @@ namespace FG.Common
             ni.reliablePacketQueue = nc.ReliablePacketQueue;
             ni.unreliablePacketQueue = nc.UnreliablePacketQueue;
 
-            MetricNetworkConnection type = nc as MetricNetworkConnection;
-            if (type != null)
+            MetricNetworkConnection metricConnection = nc as MetricNetworkConnection;
+            if (metricConnection != null)
             {
                 //Get byte count
-                ni.totalBytesSent = type.TotalBytesSent;
-                ni.totalBytesReceived = type.TotalBytesReceived;
+                ni.totalBytesSent = metricConnection.TotalBytesSent;
+                ni.totalBytesReceived = metricConnection.TotalBytesReceived;
             }
             else
             {

@@ -182,8 +182,8 @@ namespace FG.Common
             {
                 // The tags are copied into a new array, so later edits to the message's collection
                 // do not reach this record.
-                List<string> list = new List<string>(authTokenLevelInfoDto.Tags);
-                _tags = list.ToArray();
+                List<string> tagList = new List<string>(authTokenLevelInfoDto.Tags);
+                _tags = tagList.ToArray();
             }
             if (authTokenLevelInfoDto.PlayerBadge != null) _creator = new PlayerBadgeDto(authTokenLevelInfoDto.PlayerBadge);
         }

@@ -169,7 +169,7 @@ namespace FG.Common
 			// empty instances in the array.
 			CombineInstance[] combineInstances = new CombineInstance[meshCollection.Count];
 
-			Matrix4x4 transform;
+			Matrix4x4 meshToParentMatrix;
 
 			int totalVertexCount = 0;
 
@@ -192,10 +192,10 @@ namespace FG.Common
 				totalVertexCount += mesh.vertexCount;
 
 				// get the current mesh's transformation in wolrd space and transform it into local space relative to the parent object.
-				transform = meshCollection.RendererInfos[0].meshFilter.transform.worldToLocalMatrix *
+				meshToParentMatrix = meshCollection.RendererInfos[0].meshFilter.transform.worldToLocalMatrix *
 				            rendererInfo.meshFilter.transform.localToWorldMatrix;
 
-				combineInstances[i].transform = transform;
+				combineInstances[i].transform = meshToParentMatrix;
 
 				// Renderer must be disabled before combining meshes, as we must instantiate a new copy of the combined mesh object in the scene.
 				rendererInfo.renderer.enabled = false;

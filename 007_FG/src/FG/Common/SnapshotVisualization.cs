@@ -39,19 +39,19 @@ namespace FG.Common
 				// material.
 				_unlitMaterial = (Material)Resources.Load("PinkUnlit", typeof(Material));
 			}
-			Transform transform = GameObject.CreatePrimitive(PrimitiveType.Cube).transform;
-			transform.transform.localScale = new Vector3(0.15f, 2f, 0.15f);
+			Transform markerTransform = GameObject.CreatePrimitive(PrimitiveType.Cube).transform;
+			markerTransform.transform.localScale = new Vector3(0.15f, 2f, 0.15f);
 			// The collider is removed so markers never take part in physics.
-			Object.Destroy(transform.GetComponent<BoxCollider>());
-			MeshRenderer component = transform.GetComponent<MeshRenderer>();
-			component.material = _unlitMaterial;
-			component.allowOcclusionWhenDynamic = false;
-			component.shadowCastingMode = ShadowCastingMode.Off;
-			component.receiveShadows = false;
+			Object.Destroy(markerTransform.GetComponent<BoxCollider>());
+			MeshRenderer meshRenderer = markerTransform.GetComponent<MeshRenderer>();
+			meshRenderer.material = _unlitMaterial;
+			meshRenderer.allowOcclusionWhenDynamic = false;
+			meshRenderer.shadowCastingMode = ShadowCastingMode.Off;
+			meshRenderer.receiveShadows = false;
 			return new SnapshotMarker
 			{
-				transform = transform,
-				renderer = component
+				transform = markerTransform,
+				renderer = meshRenderer
 			};
 		}
 

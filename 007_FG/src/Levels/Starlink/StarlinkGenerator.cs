@@ -255,12 +255,12 @@ namespace Levels.Starlink
 
         private List<StarlinkNode> GetSegmentsFromPathNodes(List<PathNode> nodes)
         {
-            List<StarlinkNode> list = new List<StarlinkNode>();
+            List<StarlinkNode> segments = new List<StarlinkNode>();
             foreach (PathNode node in nodes)
             {
-                list.Add(_starlinkGrid.Grid[node.Coordinate.x, node.Coordinate.y]);
+                segments.Add(_starlinkGrid.Grid[node.Coordinate.x, node.Coordinate.y]);
             }
-            return list;
+            return segments;
         }
         private void ResetEndNodeTraversableDirection()
         {
@@ -275,31 +275,31 @@ namespace Levels.Starlink
         private List<Vector2Int> GetRandomMidRooms(List<Vector2Int> rooms, int amount)
         {
             int length = rooms.Count;
-            int[] array = new int[length];
+            int[] shuffledRoomIndices = new int[length];
             List<Vector2Int> midRooms = new List<Vector2Int>();
 
             // Create a setup with which array index is another's "origin".
             for (int index = 0; index < length; ++index)
             {
-                array[index] = index;
+                shuffledRoomIndices[index] = index;
             }
 
             // Shuffles the array, meaning the "origin" for each index is random.
-            array.Shuffle();
+            shuffledRoomIndices.Shuffle();
 
             // Then, get a midroom among the shuffled array and base their selection on that.
-            midRooms.Add(rooms[array[0]]);
+            midRooms.Add(rooms[shuffledRoomIndices[0]]);
             for (int index = 1; index < length; ++index)
             {
                 // Distance is Manhattan: for example (1,2) and (4,5) give 3 + 3 = 6, accepted with
                 // the default range 3 to 8.
-                int xDist = Mathf.Abs(midRooms[0].x - rooms[array[index]].x);
-                int yDist = Mathf.Abs(midRooms[0].y - rooms[array[index]].y);
+                int xDist = Mathf.Abs(midRooms[0].x - rooms[shuffledRoomIndices[index]].x);
+                int yDist = Mathf.Abs(midRooms[0].y - rooms[shuffledRoomIndices[index]].y);
                 int sumDist = xDist + yDist;
                 // Check if rooms are a valid distance from one another.
                 if (sumDist.IsBetween(MinNodeDistance, MaxNodeDistance, true) && xDist > 0)
                 {
-                    midRooms.Add(rooms[array[index]]);
+                    midRooms.Add(rooms[shuffledRoomIndices[index]]);
                     if (midRooms.Count == amount) { break; }
                 }
             }
@@ -311,7 +311,7 @@ namespace Levels.Starlink
             while (midRooms.Count < amount)
             {
                 GDbg.DebugLogWarning($"[{nameof(StarlinkGenerator)}] Could not find close enough room, adding room as a default.");
-                midRooms.Add(rooms[array[currentMidroomCount]]);
+                midRooms.Add(rooms[shuffledRoomIndices[currentMidroomCount]]);
                 ++currentMidroomCount;
             }
             return midRooms;

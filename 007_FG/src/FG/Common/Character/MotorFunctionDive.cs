@@ -122,7 +122,7 @@ namespace FG.Common.Character
 		{
 			if (moveTask.ShouldMove)
 			{
-				Transform transform = MotorAgent.Character.CachedTransform;
+				Transform characterTransform = MotorAgent.Character.CachedTransform;
 				Rigidbody rigidbody = MotorAgent.RigidBody;
 				Vector3 worldDirectionSought = moveTask.DesiredMove;
 				float desiredMoveMagnitude = worldDirectionSought.magnitude;
@@ -130,7 +130,7 @@ namespace FG.Common.Character
 				Vector3 velocity = rigidbody.velocity;
 				velocity.y = 0;
 				float moveSpeed = MotorAgent.CharacterData.diveTurnSpeed * desiredMoveMagnitude * velocity.magnitude;
-				Vector3 accelVector = Vector3.Project(worldDirectionSought, transform.right);
+				Vector3 accelVector = Vector3.Project(worldDirectionSought, characterTransform.right);
 				// VelocityChange ignores mass; scaling by fixedDeltaTime makes this a per-second
 				// rate, so this must run from the fixed update.
 				accelVector = moveSpeed * Time.fixedDeltaTime * accelVector;
