@@ -31,13 +31,13 @@ namespace FG.Common
         // IMPORTANT: Keep this updated
         public override void CopyFrom(AdditionalSpawnData other)
         {
-            // Other must be a GameObjectSpawnData. Any other type makes go null, and the next line
+            // Other must be a GameObjectSpawnData. Any other type makes source null, and the next line
             // throws.
-            GameObjectSpawnData go = other as GameObjectSpawnData;
+            GameObjectSpawnData source = other as GameObjectSpawnData;
 
-            _blip = go._blip;
+            _blip = source._blip;
             // Copies the array reference, so both instances share the same byte buffer.
-            _serialisedData = go._serialisedData;
+            _serialisedData = source._serialisedData;
         }
 
         public override int GetHashCode()

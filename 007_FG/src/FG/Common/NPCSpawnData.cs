@@ -51,17 +51,17 @@ namespace FG.Common
         // IMPORTANT: Keep this updated
         public override void CopyFrom(AdditionalSpawnData other)
         {
-            // Other must be an NPCSpawnData, or go is null and the next line throws.
-            NPCSpawnData go = other as NPCSpawnData;
+            // Other must be an NPCSpawnData, or source is null and the next line throws.
+            NPCSpawnData source = other as NPCSpawnData;
 
-            _playerId = go._playerId;
-            _npcName = go._npcName;
-            _teamId = go._teamId;
-            _squadId = go._squadId;
-            _accessoryEnabled = go._accessoryEnabled;
+            _playerId = source._playerId;
+            _npcName = source._npcName;
+            _teamId = source._teamId;
+            _squadId = source._squadId;
+            _accessoryEnabled = source._accessoryEnabled;
             // Copies into this instance's own selections, so later edits to the source do not leak
             // across.
-            go._customisationSelections.CopyTo(_customisationSelections);
+            source._customisationSelections.CopyTo(_customisationSelections);
         }
 
         public override int GetHashCode()

@@ -73,23 +73,23 @@ namespace FG.Common
         // IMPORTANT: Keep this updated
         public override void CopyFrom(AdditionalSpawnData other)
         {
-            // Other must be a PlayerSpawnData, or go is null and the next line throws.
-            PlayerSpawnData go = other as PlayerSpawnData;
+            // Other must be a PlayerSpawnData, or source is null and the next line throws.
+            PlayerSpawnData source = other as PlayerSpawnData;
 
             // Shares the network id object with the source, while selections are copied into this
             // instance's own object.
-            _playerNetworkId = go._playerNetworkId;
-            _playerId = go._playerId;
-            _accountId = go._accountId;
-            _platformId = go._platformId;
-            _platformAccountName = go._platformAccountName;
-            _playerGeneratedName = go._playerGeneratedName;
-            _squadId = go._squadId;
-            _teamId = go._teamId;
-            _partyId = go._partyId;
-            _vsGroupId = go._vsGroupId;
-            _accessoryEnabled = go._accessoryEnabled;
-            go._customisationSelections.CopyTo(_customisationSelections);
+            _playerNetworkId = source._playerNetworkId;
+            _playerId = source._playerId;
+            _accountId = source._accountId;
+            _platformId = source._platformId;
+            _platformAccountName = source._platformAccountName;
+            _playerGeneratedName = source._playerGeneratedName;
+            _squadId = source._squadId;
+            _teamId = source._teamId;
+            _partyId = source._partyId;
+            _vsGroupId = source._vsGroupId;
+            _accessoryEnabled = source._accessoryEnabled;
+            source._customisationSelections.CopyTo(_customisationSelections);
         }
 
         public override int GetHashCode()
