@@ -40,7 +40,7 @@ namespace FG.Common
 				_unlitMaterial = (Material)Resources.Load("PinkUnlit", typeof(Material));
 			}
 			Transform markerTransform = GameObject.CreatePrimitive(PrimitiveType.Cube).transform;
-			markerTransform.transform.localScale = new Vector3(0.15f, 2f, 0.15f);
+			markerTransform.localScale = new Vector3(0.15f, 2f, 0.15f);
 			// The collider is removed so markers never take part in physics.
 			Object.Destroy(markerTransform.GetComponent<BoxCollider>());
 			MeshRenderer meshRenderer = markerTransform.GetComponent<MeshRenderer>();
