@@ -37,9 +37,8 @@ using FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies;
             // The nested Read must sit between StartSubItem and EndSubItem. The token from
             // StartSubItem bounds how far the inner loop may read. Skipping EndSubItem would leave
             // the reader positioned inside the sub-message.
-            var tmp1 = Read(__typed_Body, source);
+            var body = Read(__typed_Body, source);
             ProtoReader.EndSubItem(token, source);
-            var body = tmp1;
             // A null result never overwrites a body that is already set.
             if(body is object) value.Body = body;
             break;
@@ -49,9 +48,8 @@ using FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies;
             // both being set if the stream carries both fields.
             var __typed_Error = value.Error;
             var tmp3 = ProtoReader.StartSubItem(source);
-            var tmp4 = Read(__typed_Error, source);
+            var error = Read(__typed_Error, source);
             ProtoReader.EndSubItem(tmp3, source);
-            var error = tmp4;
             if(error is object) value.Error = error;
             break;
           default:
@@ -115,18 +113,16 @@ using FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies;
             if(value is null) { value = (Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>)BclHelpers.GetUninitializedObject(typeof(Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>)); ProtoReader.NoteObject(value, source); }
             var __typed_Body = value.Body;
             var token = ProtoReader.StartSubItem(source);
-            var tmp1 = Read(__typed_Body, source);
+            var body = Read(__typed_Body, source);
             ProtoReader.EndSubItem(token, source);
-            var body = tmp1;
             if(body is object) value.Body = body;
             break;
           case 2:
             if(value is null) { value = (Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>)BclHelpers.GetUninitializedObject(typeof(Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>)); ProtoReader.NoteObject(value, source); }
             var __typed_Error = value.Error;
             var tmp3 = ProtoReader.StartSubItem(source);
-            var tmp4 = Read(__typed_Error, source);
+            var error = Read(__typed_Error, source);
             ProtoReader.EndSubItem(tmp3, source);
-            var error = tmp4;
             if(error is object) value.Error = error;
             break;
           default:
@@ -175,18 +171,16 @@ using FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies;
             if(value is null) { value = (Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>)BclHelpers.GetUninitializedObject(typeof(Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>)); ProtoReader.NoteObject(value, source); }
             var __typed_Body = value.Body;
             var token = ProtoReader.StartSubItem(source);
-            var tmp1 = Read(__typed_Body, source);
+            var body = Read(__typed_Body, source);
             ProtoReader.EndSubItem(token, source);
-            var body = tmp1;
             if(body is object) value.Body = body;
             break;
           case 2:
             if(value is null) { value = (Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>)BclHelpers.GetUninitializedObject(typeof(Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>)); ProtoReader.NoteObject(value, source); }
             var __typed_Error = value.Error;
             var tmp3 = ProtoReader.StartSubItem(source);
-            var tmp4 = Read(__typed_Error, source);
+            var error = Read(__typed_Error, source);
             ProtoReader.EndSubItem(tmp3, source);
-            var error = tmp4;
             if(error is object) value.Error = error;
             break;
           default:
@@ -246,9 +240,8 @@ using FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies;
             if(value is null) { value = (Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType>)BclHelpers.GetUninitializedObject(typeof(Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.PlatformType>)); ProtoReader.NoteObject(value, source); }
             var __typed_Error = value.Error;
             var token = ProtoReader.StartSubItem(source);
-            var tmp1 = Read(__typed_Error, source);
+            var error = Read(__typed_Error, source);
             ProtoReader.EndSubItem(token, source);
-            var error = tmp1;
             if(error is object) value.Error = error;
             break;
           default:
@@ -299,18 +292,16 @@ using FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies;
             if(value is null) { value = (Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForEpicCommand>)BclHelpers.GetUninitializedObject(typeof(Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForEpicCommand>)); ProtoReader.NoteObject(value, source); }
             var __typed_Body = value.Body;
             var token = ProtoReader.StartSubItem(source);
-            var tmp1 = Read(__typed_Body, source);
+            var body = Read(__typed_Body, source);
             ProtoReader.EndSubItem(token, source);
-            var body = tmp1;
             if(body is object) value.Body = body;
             break;
           case 2:
             if(value is null) { value = (Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForEpicCommand>)BclHelpers.GetUninitializedObject(typeof(Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForEpicCommand>)); ProtoReader.NoteObject(value, source); }
             var __typed_Error = value.Error;
             var tmp3 = ProtoReader.StartSubItem(source);
-            var tmp4 = Read(__typed_Error, source);
+            var error = Read(__typed_Error, source);
             ProtoReader.EndSubItem(tmp3, source);
-            var error = tmp4;
             if(error is object) value.Error = error;
             break;
           default:
@@ -361,18 +352,16 @@ using FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies;
             if(value is null) { value = (Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand>)BclHelpers.GetUninitializedObject(typeof(Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand>)); ProtoReader.NoteObject(value, source); }
             var __typed_Body = value.Body;
             var token = ProtoReader.StartSubItem(source);
-            var tmp1 = Read(__typed_Body, source);
+            var body = Read(__typed_Body, source);
             ProtoReader.EndSubItem(token, source);
-            var body = tmp1;
             if(body is object) value.Body = body;
             break;
           case 2:
             if(value is null) { value = (Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand>)BclHelpers.GetUninitializedObject(typeof(Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand>)); ProtoReader.NoteObject(value, source); }
             var __typed_Error = value.Error;
             var tmp3 = ProtoReader.StartSubItem(source);
-            var tmp4 = Read(__typed_Error, source);
+            var error = Read(__typed_Error, source);
             ProtoReader.EndSubItem(tmp3, source);
-            var error = tmp4;
             if(error is object) value.Error = error;
             break;
           default:

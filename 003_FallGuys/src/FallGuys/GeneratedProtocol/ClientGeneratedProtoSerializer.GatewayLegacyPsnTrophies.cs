@@ -134,14 +134,13 @@
                         // merges into the same payload object instead of discarding earlier data.
                         FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesQuery body = instance.Body;
                         SubItemToken token8 = ProtoReader.StartSubItem(source);
-                        FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesQuery val41 = Read(body, source);
+                        FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesQuery readBody = Read(body, source);
                         ProtoReader.EndSubItem(token8, source);
-                        FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesQuery val39 = val41;
                         // The inner Read never returns null, so this guard only protects against a
                         // changed inner reader.
-                        if ((val39 != null))
+                        if ((readBody != null))
                         {
-                            instance.Body = val39;
+                            instance.Body = readBody;
                         }
                         continue;
                     default:
@@ -289,12 +288,11 @@
                         }
                         FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesResponse body = instance.Body;
                         SubItemToken token8 = ProtoReader.StartSubItem(source);
-                        FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesResponse val164 = Read(body, source);
+                        FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesResponse readBody = Read(body, source);
                         ProtoReader.EndSubItem(token8, source);
-                        FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesResponse val162 = val164;
-                        if ((val162 != null))
+                        if ((readBody != null))
                         {
-                            instance.Body = val162;
+                            instance.Body = readBody;
                         }
                         continue;
                     default:
@@ -443,12 +441,11 @@
                         SubItemToken token8 = ProtoReader.StartSubItem(source);
                         // The envelope reuses any existing Body so that reading twice into the
                         // same envelope merges both payloads.
-                        FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto val209 = Read(body, source);
+                        FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto readBody = Read(body, source);
                         ProtoReader.EndSubItem(token8, source);
-                        FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto val207 = val209;
-                        if ((val207 != null))
+                        if ((readBody != null))
                         {
-                            instance.Body = val207;
+                            instance.Body = readBody;
                         }
                         continue;
                     default:

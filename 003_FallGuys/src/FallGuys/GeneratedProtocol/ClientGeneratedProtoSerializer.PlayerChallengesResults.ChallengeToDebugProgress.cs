@@ -39,12 +39,11 @@ using System;
                         }
                         FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto body = value.Body;
                         ProtoBuf.SubItemToken token1002 = ProtoBuf.ProtoReader.StartSubItem(source);
-                        FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto tmp1003 = Read(body, source);
+                        FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto readBody = Read(body, source);
                         ProtoBuf.ProtoReader.EndSubItem(token1002, source);
-                        FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto tmp999 = tmp1003;
-                        if(tmp999 != null)
+                        if(readBody != null)
                         {
-                            value.Body = tmp999;
+                            value.Body = readBody;
                         }
                         continue;
                     case 2:
@@ -56,12 +55,11 @@ using System;
                         }
                         Catapult.Protocol.Internal.ErrorDescription error = value.Error;
                         ProtoBuf.SubItemToken token1008 = ProtoBuf.ProtoReader.StartSubItem(source);
-                        Catapult.Protocol.Internal.ErrorDescription tmp1009 = Read(error, source);
+                        Catapult.Protocol.Internal.ErrorDescription readError = Read(error, source);
                         ProtoBuf.ProtoReader.EndSubItem(token1008, source);
-                        Catapult.Protocol.Internal.ErrorDescription tmp1005 = tmp1009;
-                        if(tmp1005 != null)
+                        if(readError != null)
                         {
-                            value.Error = tmp1005;
+                            value.Error = readError;
                         }
                         continue;
                     default:
@@ -120,12 +118,11 @@ using System;
                         }
                         FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto body = value.Body;
                         ProtoBuf.SubItemToken token1002 = ProtoBuf.ProtoReader.StartSubItem(source);
-                        FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto tmp1003 = Read(body, source);
+                        FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto readBody = Read(body, source);
                         ProtoBuf.ProtoReader.EndSubItem(token1002, source);
-                        FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto tmp999 = tmp1003;
-                        if(tmp999 != null)
+                        if(readBody != null)
                         {
-                            value.Body = tmp999;
+                            value.Body = readBody;
                         }
                         continue;
                     case 2:
@@ -137,12 +134,11 @@ using System;
                         }
                         Catapult.Protocol.Internal.ErrorDescription error = value.Error;
                         ProtoBuf.SubItemToken token1008 = ProtoBuf.ProtoReader.StartSubItem(source);
-                        Catapult.Protocol.Internal.ErrorDescription tmp1009 = Read(error, source);
+                        Catapult.Protocol.Internal.ErrorDescription readError = Read(error, source);
                         ProtoBuf.ProtoReader.EndSubItem(token1008, source);
-                        Catapult.Protocol.Internal.ErrorDescription tmp1005 = tmp1009;
-                        if(tmp1005 != null)
+                        if(readError != null)
                         {
-                            value.Error = tmp1005;
+                            value.Error = readError;
                         }
                         continue;
                     default:
@@ -201,12 +197,11 @@ using System;
                         }
                         FallGuys.Player.Protocol.Client.Challenges.ChallengeDto body = value.Body;
                         ProtoBuf.SubItemToken token1002 = ProtoBuf.ProtoReader.StartSubItem(source);
-                        FallGuys.Player.Protocol.Client.Challenges.ChallengeDto tmp1003 = Read(body, source);
+                        FallGuys.Player.Protocol.Client.Challenges.ChallengeDto readBody = Read(body, source);
                         ProtoBuf.ProtoReader.EndSubItem(token1002, source);
-                        FallGuys.Player.Protocol.Client.Challenges.ChallengeDto tmp999 = tmp1003;
-                        if(tmp999 != null)
+                        if(readBody != null)
                         {
-                            value.Body = tmp999;
+                            value.Body = readBody;
                         }
                         continue;
                     case 2:
@@ -218,12 +213,11 @@ using System;
                         }
                         Catapult.Protocol.Internal.ErrorDescription error = value.Error;
                         ProtoBuf.SubItemToken token1008 = ProtoBuf.ProtoReader.StartSubItem(source);
-                        Catapult.Protocol.Internal.ErrorDescription tmp1009 = Read(error, source);
+                        Catapult.Protocol.Internal.ErrorDescription readError = Read(error, source);
                         ProtoBuf.ProtoReader.EndSubItem(token1008, source);
-                        Catapult.Protocol.Internal.ErrorDescription tmp1005 = tmp1009;
-                        if(tmp1005 != null)
+                        if(readError != null)
                         {
-                            value.Error = tmp1005;
+                            value.Error = readError;
                         }
                         continue;
                     default:
@@ -282,12 +276,11 @@ using System;
                         }
                         FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto body = value.Body;
                         ProtoBuf.SubItemToken token1002 = ProtoBuf.ProtoReader.StartSubItem(source);
-                        FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto tmp1003 = Read(body, source);
+                        FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto readBody = Read(body, source);
                         ProtoBuf.ProtoReader.EndSubItem(token1002, source);
-                        FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto tmp999 = tmp1003;
-                        if(tmp999 != null)
+                        if(readBody != null)
                         {
-                            value.Body = tmp999;
+                            value.Body = readBody;
                         }
                         continue;
                     case 2:
@@ -299,12 +292,11 @@ using System;
                         }
                         Catapult.Protocol.Internal.ErrorDescription error = value.Error;
                         ProtoBuf.SubItemToken token1008 = ProtoBuf.ProtoReader.StartSubItem(source);
-                        Catapult.Protocol.Internal.ErrorDescription tmp1009 = Read(error, source);
+                        Catapult.Protocol.Internal.ErrorDescription readError = Read(error, source);
                         ProtoBuf.ProtoReader.EndSubItem(token1008, source);
-                        Catapult.Protocol.Internal.ErrorDescription tmp1005 = tmp1009;
-                        if(tmp1005 != null)
+                        if(readError != null)
                         {
-                            value.Error = tmp1005;
+                            value.Error = readError;
                         }
                         continue;
                     default:
@@ -363,12 +355,11 @@ using System;
                         }
                         FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto body = value.Body;
                         ProtoBuf.SubItemToken token1002 = ProtoBuf.ProtoReader.StartSubItem(source);
-                        FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto tmp1003 = Read(body, source);
+                        FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto readBody = Read(body, source);
                         ProtoBuf.ProtoReader.EndSubItem(token1002, source);
-                        FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto tmp999 = tmp1003;
-                        if(tmp999 != null)
+                        if(readBody != null)
                         {
-                            value.Body = tmp999;
+                            value.Body = readBody;
                         }
                         continue;
                     case 2:
@@ -380,12 +371,11 @@ using System;
                         }
                         Catapult.Protocol.Internal.ErrorDescription error = value.Error;
                         ProtoBuf.SubItemToken token1008 = ProtoBuf.ProtoReader.StartSubItem(source);
-                        Catapult.Protocol.Internal.ErrorDescription tmp1009 = Read(error, source);
+                        Catapult.Protocol.Internal.ErrorDescription readError = Read(error, source);
                         ProtoBuf.ProtoReader.EndSubItem(token1008, source);
-                        Catapult.Protocol.Internal.ErrorDescription tmp1005 = tmp1009;
-                        if(tmp1005 != null)
+                        if(readError != null)
                         {
-                            value.Error = tmp1005;
+                            value.Error = readError;
                         }
                         continue;
                     default:
@@ -444,12 +434,11 @@ using System;
                         }
                         FallGuys.Player.Protocol.Client.Challenges.ChallengesDto body = value.Body;
                         ProtoBuf.SubItemToken token1002 = ProtoBuf.ProtoReader.StartSubItem(source);
-                        FallGuys.Player.Protocol.Client.Challenges.ChallengesDto tmp1003 = Read(body, source);
+                        FallGuys.Player.Protocol.Client.Challenges.ChallengesDto readBody = Read(body, source);
                         ProtoBuf.ProtoReader.EndSubItem(token1002, source);
-                        FallGuys.Player.Protocol.Client.Challenges.ChallengesDto tmp999 = tmp1003;
-                        if(tmp999 != null)
+                        if(readBody != null)
                         {
-                            value.Body = tmp999;
+                            value.Body = readBody;
                         }
                         continue;
                     case 2:
@@ -461,12 +450,11 @@ using System;
                         }
                         Catapult.Protocol.Internal.ErrorDescription error = value.Error;
                         ProtoBuf.SubItemToken token1008 = ProtoBuf.ProtoReader.StartSubItem(source);
-                        Catapult.Protocol.Internal.ErrorDescription tmp1009 = Read(error, source);
+                        Catapult.Protocol.Internal.ErrorDescription readError = Read(error, source);
                         ProtoBuf.ProtoReader.EndSubItem(token1008, source);
-                        Catapult.Protocol.Internal.ErrorDescription tmp1005 = tmp1009;
-                        if(tmp1005 != null)
+                        if(readError != null)
                         {
-                            value.Error = tmp1005;
+                            value.Error = readError;
                         }
                         continue;
                     default:

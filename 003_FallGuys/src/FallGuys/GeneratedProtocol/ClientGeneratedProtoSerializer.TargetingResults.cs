@@ -59,12 +59,11 @@
                         // updates the first instead of discarding it.
                         Catapult.Protocol.Internal.ErrorDescription error = obj.Error;
                         ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
-                        Catapult.Protocol.Internal.ErrorDescription val6 = Read(error, reader);
+                        Catapult.Protocol.Internal.ErrorDescription readError = Read(error, reader);
                         ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                        Catapult.Protocol.Internal.ErrorDescription val7 = val6;
-                        if (val7 != null)
+                        if (readError != null)
                         {
-                            obj.Error = val7;
+                            obj.Error = readError;
                         }
                         break;
                     }
@@ -168,12 +167,11 @@
                         // A repeated field 2 merges into the error that is already there.
                         Catapult.Protocol.Internal.ErrorDescription error = obj.Error;
                         ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
-                        Catapult.Protocol.Internal.ErrorDescription val6 = Read(error, reader);
+                        Catapult.Protocol.Internal.ErrorDescription readError = Read(error, reader);
                         ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                        Catapult.Protocol.Internal.ErrorDescription val7 = val6;
-                        if (val7 != null)
+                        if (readError != null)
                         {
-                            obj.Error = val7;
+                            obj.Error = readError;
                         }
                         break;
                     }
@@ -265,12 +263,11 @@
                         }
                         Catapult.Protocol.Internal.ErrorDescription error = obj.Error;
                         ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
-                        Catapult.Protocol.Internal.ErrorDescription val6 = Read(error, reader);
+                        Catapult.Protocol.Internal.ErrorDescription readError = Read(error, reader);
                         ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                        Catapult.Protocol.Internal.ErrorDescription val7 = val6;
-                        if (val7 != null)
+                        if (readError != null)
                         {
-                            obj.Error = val7;
+                            obj.Error = readError;
                         }
                         break;
                     }
@@ -360,12 +357,11 @@
                         }
                         Catapult.Protocol.Internal.ErrorDescription error = obj.Error;
                         ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
-                        Catapult.Protocol.Internal.ErrorDescription val6 = Read(error, reader);
+                        Catapult.Protocol.Internal.ErrorDescription readError = Read(error, reader);
                         ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                        Catapult.Protocol.Internal.ErrorDescription val7 = val6;
-                        if (val7 != null)
+                        if (readError != null)
                         {
-                            obj.Error = val7;
+                            obj.Error = readError;
                         }
                         break;
                     }
