@@ -35,11 +35,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                         // EndSubItem must be paired with it using the same token, or the reader
                         // position and nesting depth fall out of step with the stream.
                         ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
-                        global::FallGuys.Player.Protocol.Client.Profile.ProfileDto val2 = Read(body, reader);
+                        global::FallGuys.Player.Protocol.Client.Profile.ProfileDto readBody = Read(body, reader);
                         ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                        global::FallGuys.Player.Protocol.Client.Profile.ProfileDto val3 = val2;
                         // Assigning only a non-null result keeps an existing body in place.
-                        if (val3 != null) obj.Body = val3;
+                        if (readBody != null) obj.Body = readBody;
                         break;
                     }
                 default:
@@ -101,10 +100,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                         // rather than overwrite.
                         global::FallGuys.Player.Protocol.Client.Profile.PlayerNameDto playerNameDto = obj.PlayerNameDto;
                         ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
-                        global::FallGuys.Player.Protocol.Client.Profile.PlayerNameDto val2 = Read(playerNameDto, reader);
+                        global::FallGuys.Player.Protocol.Client.Profile.PlayerNameDto readPlayerNameDto = Read(playerNameDto, reader);
                         ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                        global::FallGuys.Player.Protocol.Client.Profile.PlayerNameDto val3 = val2;
-                        if (val3 != null) obj.PlayerNameDto = val3;
+                        if (readPlayerNameDto != null) obj.PlayerNameDto = readPlayerNameDto;
                         break;
                     }
                 case 2:
@@ -158,10 +156,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                         if (obj == null) ProtoBuf.ProtoReader.NoteObject(obj = (Message<FallGuys.Player.Protocol.Client.Profile.RandomNameDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Message<FallGuys.Player.Protocol.Client.Profile.RandomNameDto>)), reader);
                         global::FallGuys.Player.Protocol.Client.Profile.RandomNameDto body = obj.Body;
                         ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
-                        global::FallGuys.Player.Protocol.Client.Profile.RandomNameDto val2 = Read(body, reader);
+                        global::FallGuys.Player.Protocol.Client.Profile.RandomNameDto readBody = Read(body, reader);
                         ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                        global::FallGuys.Player.Protocol.Client.Profile.RandomNameDto val3 = val2;
-                        if (val3 != null) obj.Body = val3;
+                        if (readBody != null) obj.Body = readBody;
                         break;
                     }
                 default:
@@ -243,10 +240,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                         if (obj == null) ProtoBuf.ProtoReader.NoteObject(obj = (Message<global::FallGuys.Player.Protocol.Client.Profile.UpdatePlayerNameCommand>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Message<global::FallGuys.Player.Protocol.Client.Profile.UpdatePlayerNameCommand>)), reader);
                         global::FallGuys.Player.Protocol.Client.Profile.UpdatePlayerNameCommand body = obj.Body;
                         ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
-                        global::FallGuys.Player.Protocol.Client.Profile.UpdatePlayerNameCommand val2 = Read(body, reader);
+                        global::FallGuys.Player.Protocol.Client.Profile.UpdatePlayerNameCommand readBody = Read(body, reader);
                         ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                        global::FallGuys.Player.Protocol.Client.Profile.UpdatePlayerNameCommand val3 = val2;
-                        if (val3 != null) obj.Body = val3;
+                        if (readBody != null) obj.Body = readBody;
                         break;
                     }
                 default:
@@ -326,10 +322,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                         if (obj == null) ProtoBuf.ProtoReader.NoteObject(obj = (Message<global::FallGuys.Player.Protocol.Client.Playtime.PlaytimeWarningDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Message<global::FallGuys.Player.Protocol.Client.Playtime.PlaytimeWarningDto>)), reader);
                         global::FallGuys.Player.Protocol.Client.Playtime.PlaytimeWarningDto body = obj.Body;
                         ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
-                        global::FallGuys.Player.Protocol.Client.Playtime.PlaytimeWarningDto val2 = Read(body, reader);
+                        global::FallGuys.Player.Protocol.Client.Playtime.PlaytimeWarningDto readBody = Read(body, reader);
                         ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                        global::FallGuys.Player.Protocol.Client.Playtime.PlaytimeWarningDto val3 = val2;
-                        if (val3 != null) obj.Body = val3;
+                        if (readBody != null) obj.Body = readBody;
                         break;
                     }
                 default:
@@ -399,10 +394,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                         if (obj == null) ProtoBuf.ProtoReader.NoteObject(obj = (Message<global::FallGuys.Player.Protocol.Client.PlayerLevel.GetPlayerLevelQuery>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Message<global::FallGuys.Player.Protocol.Client.PlayerLevel.GetPlayerLevelQuery>)), reader);
                         global::FallGuys.Player.Protocol.Client.PlayerLevel.GetPlayerLevelQuery body = obj.Body;
                         ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
-                        global::FallGuys.Player.Protocol.Client.PlayerLevel.GetPlayerLevelQuery val2 = Read(body, reader);
+                        global::FallGuys.Player.Protocol.Client.PlayerLevel.GetPlayerLevelQuery readBody = Read(body, reader);
                         ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                        global::FallGuys.Player.Protocol.Client.PlayerLevel.GetPlayerLevelQuery val3 = val2;
-                        if (val3 != null) obj.Body = val3;
+                        if (readBody != null) obj.Body = readBody;
                         break;
                     }
                 default:

@@ -39,14 +39,13 @@ using ClientProtocol = FallGuys.Gateway.Protocol.Client;
 						// Without them the nested reader would run past the length-prefixed
 						// sub-message into the outer fields.
 						var sub = ProtoReader.StartSubItem(reader);
-						var tmp2 = Read( body, reader );
+						var readBody = Read( body, reader );
 						ProtoReader.EndSubItem(sub, reader);
-						var val = tmp2;
 						// The result is only assigned when the nested read returns something, so a
 						// null result never clears an existing Body.
-						if(val != null)
+						if(readBody != null)
 						{
-							input.Body = val;
+							input.Body = readBody;
 						}
 						break;
 					}
@@ -61,12 +60,11 @@ using ClientProtocol = FallGuys.Gateway.Protocol.Client;
 						// being present, and if they are, both are kept.
 						var error = input.Error;
 						var sub = ProtoReader.StartSubItem(reader);
-						var tmp2 = Read( error, reader );
+						var readError = Read( error, reader );
 						ProtoReader.EndSubItem(sub, reader);
-						var val = tmp2;
-						if(val != null)
+						if(readError != null)
 						{
-							input.Error = val;
+							input.Error = readError;
 						}
 						break;
 					}
@@ -142,12 +140,11 @@ using ClientProtocol = FallGuys.Gateway.Protocol.Client;
 						}
 						var body = input.Body;
 						var sub = ProtoReader.StartSubItem(reader);
-						var tmp2 = Read( body, reader );
+						var readBody = Read( body, reader );
 						ProtoReader.EndSubItem(sub, reader);
-						var val = tmp2;
-						if(val != null)
+						if(readBody != null)
 						{
-							input.Body = val;
+							input.Body = readBody;
 						}
 						break;
 					}
@@ -160,12 +157,11 @@ using ClientProtocol = FallGuys.Gateway.Protocol.Client;
 						}
 						var error = input.Error;
 						var sub = ProtoReader.StartSubItem(reader);
-						var tmp2 = Read( error, reader );
+						var readError = Read( error, reader );
 						ProtoReader.EndSubItem(sub, reader);
-						var val = tmp2;
-						if(val != null)
+						if(readError != null)
 						{
-							input.Error = val;
+							input.Error = readError;
 						}
 						break;
 					}
@@ -230,12 +226,11 @@ using ClientProtocol = FallGuys.Gateway.Protocol.Client;
 						}
 						var body = input.Body;
 						var sub = ProtoReader.StartSubItem(reader);
-						var tmp2 = Read( body, reader );
+						var readBody = Read( body, reader );
 						ProtoReader.EndSubItem(sub, reader);
-						var val = tmp2;
-						if(val != null)
+						if(readBody != null)
 						{
-							input.Body = val;
+							input.Body = readBody;
 						}
 						break;
 					}
@@ -248,12 +243,11 @@ using ClientProtocol = FallGuys.Gateway.Protocol.Client;
 						}
 						var error = input.Error;
 						var sub = ProtoReader.StartSubItem(reader);
-						var tmp2 = Read( error, reader );
+						var readError = Read( error, reader );
 						ProtoReader.EndSubItem(sub, reader);
-						var val = tmp2;
-						if(val != null)
+						if(readError != null)
 						{
-							input.Error = val;
+							input.Error = readError;
 						}
 						break;
 					}
@@ -317,12 +311,11 @@ using ClientProtocol = FallGuys.Gateway.Protocol.Client;
 						}
 						var body = input.Body;
 						var sub = ProtoReader.StartSubItem(reader);
-						var tmp2 = Read( body, reader );
+						var readBody = Read( body, reader );
 						ProtoReader.EndSubItem(sub, reader);
-						var val = tmp2;
-						if(val != null)
+						if(readBody != null)
 						{
-							input.Body = val;
+							input.Body = readBody;
 						}
 						break;
 					}
@@ -335,12 +328,11 @@ using ClientProtocol = FallGuys.Gateway.Protocol.Client;
 						}
 						var error = input.Error;
 						var sub = ProtoReader.StartSubItem(reader);
-						var tmp2 = Read( error, reader );
+						var readError = Read( error, reader );
 						ProtoReader.EndSubItem(sub, reader);
-						var val = tmp2;
-						if(val != null)
+						if(readError != null)
 						{
-							input.Error = val;
+							input.Error = readError;
 						}
 						break;
 					}
@@ -406,12 +398,11 @@ using ClientProtocol = FallGuys.Gateway.Protocol.Client;
 						// Reads through the PaymentOption reader and casts the result back. If the
 						// stream holds a different PaymentOption subtype, this cast throws
 						// InvalidCastException.
-						var tmp2 = (ItemPaymentOption)Read( (PaymentOption)body, reader );
+						var readBody = (ItemPaymentOption)Read( (PaymentOption)body, reader );
 						ProtoReader.EndSubItem(sub, reader);
-						var val = tmp2;
-						if(val != null)
+						if(readBody != null)
 						{
-							input.Body = val;
+							input.Body = readBody;
 						}
 						break;
 					}
@@ -424,12 +415,11 @@ using ClientProtocol = FallGuys.Gateway.Protocol.Client;
 						}
 						var error = input.Error;
 						var sub = ProtoReader.StartSubItem(reader);
-						var tmp2 = Read( error, reader );
+						var readError = Read( error, reader );
 						ProtoReader.EndSubItem(sub, reader);
-						var val = tmp2;
-						if(val != null)
+						if(readError != null)
 						{
-							input.Error = val;
+							input.Error = readError;
 						}
 						break;
 					}
@@ -491,12 +481,11 @@ using ClientProtocol = FallGuys.Gateway.Protocol.Client;
 						var sub = ProtoReader.StartSubItem(reader);
 						// The cast back to NoPaymentOption fails with InvalidCastException if the
 						// decoded object is a different PaymentOption subtype.
-						var tmp2 = (NoPaymentOption)Read( (PaymentOption)body, reader );
+						var readBody = (NoPaymentOption)Read( (PaymentOption)body, reader );
 						ProtoReader.EndSubItem(sub, reader);
-						var val = tmp2;
-						if(val != null)
+						if(readBody != null)
 						{
-							input.Body = val;
+							input.Body = readBody;
 						}
 						break;
 					}
@@ -509,12 +498,11 @@ using ClientProtocol = FallGuys.Gateway.Protocol.Client;
 						}
 						var error = input.Error;
 						var sub = ProtoReader.StartSubItem(reader);
-						var tmp2 = Read( error, reader );
+						var readError = Read( error, reader );
 						ProtoReader.EndSubItem(sub, reader);
-						var val = tmp2;
-						if(val != null)
+						if(readError != null)
 						{
-							input.Error = val;
+							input.Error = readError;
 						}
 						break;
 					}

@@ -34,14 +34,13 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				// Field 1 is length-prefixed, so the nested read must be bracketed by StartSubItem
 				// and EndSubItem; skipping them would let the body read run past its boundary.
 				SubItemToken token = ProtoReader.StartSubItem(reader);
-				GetReceiptsQuery val3 = Read(body, reader);
+				GetReceiptsQuery readBody = Read(body, reader);
 				ProtoReader.EndSubItem(token, reader);
-				GetReceiptsQuery val4 = val3;
 				// Only a non-null result overwrites Body, so a previously set body is never
 				// cleared by the read.
-				if (val4 != null)
+				if (readBody != null)
 				{
-					obj.Body = val4;
+					obj.Body = readBody;
 				}
 			}
 			else
@@ -164,12 +163,11 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				}
 				GetStorefrontByIdQuery body = obj.Body;
 				SubItemToken token = ProtoReader.StartSubItem(reader);
-				GetStorefrontByIdQuery val3 = Read(body, reader);
+				GetStorefrontByIdQuery readBody = Read(body, reader);
 				ProtoReader.EndSubItem(token, reader);
-				GetStorefrontByIdQuery val4 = val3;
-				if (val4 != null)
+				if (readBody != null)
 				{
-					obj.Body = val4;
+					obj.Body = readBody;
 				}
 			}
 			else
@@ -276,12 +274,11 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				}
 				GetStoreQuery body = obj.Body;
 				SubItemToken token = ProtoReader.StartSubItem(reader);
-				GetStoreQuery val3 = Read(body, reader);
+				GetStoreQuery readBody = Read(body, reader);
 				ProtoReader.EndSubItem(token, reader);
-				GetStoreQuery val4 = val3;
-				if (val4 != null)
+				if (readBody != null)
 				{
-					obj.Body = val4;
+					obj.Body = readBody;
 				}
 			}
 			else
@@ -478,12 +475,11 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 				}
 				StoreItem body = obj.Body;
 				SubItemToken token = ProtoReader.StartSubItem(reader);
-				StoreItem val3 = Read(body, reader);
+				StoreItem readBody = Read(body, reader);
 				ProtoReader.EndSubItem(token, reader);
-				StoreItem val4 = val3;
-				if (val4 != null)
+				if (readBody != null)
 				{
-					obj.Body = val4;
+					obj.Body = readBody;
 				}
 			}
 			else
