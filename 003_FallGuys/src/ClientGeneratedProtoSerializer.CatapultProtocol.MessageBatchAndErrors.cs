@@ -319,8 +319,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 					var errorString = reader.ReadString();
 					if (errorString != null)
 					{
-						var str = errorString;
-						messageAccumulator.ErrorString = str;
+						messageAccumulator.ErrorString = errorString;
 					}
 					
 					continue;
@@ -337,8 +336,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 					var message = reader.ReadString();
 					if (message != null)
 					{
-						var str2 = message;
-						messageAccumulator.Message = str2;
+						messageAccumulator.Message = message;
 					}
 					
 					continue;
@@ -517,8 +515,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 					var reason = reader.ReadString();
 					if (reason != null)
 					{
-						var str = reason;
-						messageAccumulator.Reason = str;
+						messageAccumulator.Reason = reason;
 					}
 					
 					continue;
@@ -535,8 +532,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 					var technicalMessage = reader.ReadString();
 					if (technicalMessage != null)
 					{
-						var str2 = technicalMessage;
-						messageAccumulator.TechnicalMessage = str2;
+						messageAccumulator.TechnicalMessage = technicalMessage;
 					}
 					
 					continue;

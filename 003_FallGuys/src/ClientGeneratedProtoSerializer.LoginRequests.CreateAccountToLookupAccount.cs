@@ -28,11 +28,11 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                         // The current Body is passed into the nested Read, so an existing body is
                         // filled in place rather than replaced.
                         var body = obj.Body; var x2 = global::ProtoBuf.ProtoReader.StartSubItem(source);
-                        var x1=Read(body, source);
+                        var readBody=Read(body, source);
                         global::ProtoBuf.ProtoReader.EndSubItem(x2, source);
                         // Body is only assigned when the nested read returns something, so a prior
                         // body is never cleared to null here.
-                        var tmp = x1; if(tmp!=null) {obj.Body = tmp;}
+                        if(readBody!=null) {obj.Body = readBody;}
                         continue;
                 }
             }
@@ -74,8 +74,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                 if(identityProperties!=null)
                 {
                     {
-                        var tmp4 = identityProperties;
-                        foreach(var tmp3 in tmp4)
+                        foreach(var tmp3 in identityProperties)
                         {
                         global::ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.String, dest);
                         // Map entries are written as length-prefixed sub-messages with no object
@@ -221,9 +220,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                         var body = obj.Body; var x2 = global::ProtoBuf.ProtoReader.StartSubItem(source);
                         // The nested reader is bounded by the sub-item token, so the body cannot
                         // read past its own length.
-                        var x1=Read(body, source);
+                        var readBody=Read(body, source);
                         global::ProtoBuf.ProtoReader.EndSubItem(x2, source);
-                        var tmp = x1; if(tmp!=null) {obj.Body = tmp;}
+                        if(readBody!=null) {obj.Body = readBody;}
                         continue;
                 }
             }
@@ -284,8 +283,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                 if(userParameters!=null)
                 {
                     {
-                        var tmp8 = userParameters;
-                        foreach(var tmp7 in tmp8)
+                        foreach(var tmp7 in userParameters)
                         {
                         // UserParameters entries go out as repeated field 6, one sub-message per
                         // pair, in dictionary enumeration order.
@@ -325,8 +323,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                 if(properties!=null)
                 {
                     {
-                        var tmp12 = properties;
-                        foreach(var tmp11 in tmp12)
+                        foreach(var tmp11 in properties)
                         {
                         // Properties entries use field 7 with the same key 1 and value 2 layout as
                         // the other maps.
@@ -528,9 +525,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                     case 1:
                         if(obj==null){obj=(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.LoginRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.LoginRequest>)); ProtoBuf.ProtoReader.NoteObject(obj, source);}
                         var body = obj.Body; var x2 = global::ProtoBuf.ProtoReader.StartSubItem(source);
-                        var x1=Read(body, source);
+                        var readBody=Read(body, source);
                         global::ProtoBuf.ProtoReader.EndSubItem(x2, source);
-                        var tmp = x1; if(tmp!=null) {obj.Body = tmp;}
+                        if(readBody!=null) {obj.Body = readBody;}
                         continue;
                 }
             }
@@ -565,8 +562,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                 if(identityProperties!=null)
                 {
                     {
-                        var tmp4 = identityProperties;
-                        foreach(var tmp3 in tmp4)
+                        foreach(var tmp3 in identityProperties)
                         {
                         global::ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.String, dest);
                         // Each pair is its own length-prefixed entry, and an entry whose key and

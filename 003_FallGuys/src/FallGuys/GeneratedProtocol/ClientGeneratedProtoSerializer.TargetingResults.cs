@@ -38,12 +38,11 @@
                         ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
                         FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto availabilityWindowDto = Read(body, reader);
                         ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                        FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto val3 = availabilityWindowDto;
                         // An existing body is never cleared; it is only replaced by a non-null
                         // result.
-                        if (val3 != null)
+                        if (availabilityWindowDto != null)
                         {
-                            obj.Body = val3;
+                            obj.Body = availabilityWindowDto;
                         }
                         break;
                     }
@@ -149,10 +148,9 @@
                         ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
                         FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand resolveTargetedItemsCommand = Read(body, reader);
                         ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                        FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand val3 = resolveTargetedItemsCommand;
-                        if (val3 != null)
+                        if (resolveTargetedItemsCommand != null)
                         {
-                            obj.Body = val3;
+                            obj.Body = resolveTargetedItemsCommand;
                         }
                         break;
                     }
@@ -246,10 +244,9 @@
                         // or a new one.
                         FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto targetingResultDto = Read(body, reader);
                         ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                        FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto val3 = targetingResultDto;
-                        if (val3 != null)
+                        if (targetingResultDto != null)
                         {
-                            obj.Body = val3;
+                            obj.Body = targetingResultDto;
                         }
                         break;
                     }
@@ -340,10 +337,9 @@
                         ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
                         FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto targetingResultsDto = Read(body, reader);
                         ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                        FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto val3 = targetingResultsDto;
-                        if (val3 != null)
+                        if (targetingResultsDto != null)
                         {
-                            obj.Body = val3;
+                            obj.Body = targetingResultsDto;
                         }
                         break;
                     }
@@ -567,10 +563,9 @@
                         ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
                         FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification gameServerDisconnectNotification = Read(body, reader);
                         ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                        FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification val3 = gameServerDisconnectNotification;
-                        if (val3 != null)
+                        if (gameServerDisconnectNotification != null)
                         {
-                            obj.Body = val3;
+                            obj.Body = gameServerDisconnectNotification;
                         }
                         break;
                     }
