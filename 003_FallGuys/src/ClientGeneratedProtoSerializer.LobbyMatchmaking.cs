@@ -250,8 +250,8 @@ using Matchmaking = FallGuys.Lobby.Protocol.Client.Matchmaking;
 					// There is no null check for the int. A field 3 value always overwrites, and a
 					// missing field 3 leaves NotificationId at 0, because the object was created
 					// uninitialized.
-					int num = reader.ReadInt32();
-					obj.NotificationId = num;
+					int readNotificationId = reader.ReadInt32();
+					obj.NotificationId = readNotificationId;
 					break;
 				default:
 					if (obj == null)
@@ -393,8 +393,8 @@ using Matchmaking = FallGuys.Lobby.Protocol.Client.Matchmaking;
 						ProtoReader.NoteObject(created, reader);
 						obj = created;
 					}
-					int num = reader.ReadInt32();
-					obj.NotificationId = num;
+					int readNotificationId = reader.ReadInt32();
+					obj.NotificationId = readNotificationId;
 					break;
 				default:
 					if (obj == null)
@@ -535,8 +535,8 @@ using Matchmaking = FallGuys.Lobby.Protocol.Client.Matchmaking;
 						ProtoReader.NoteObject(created, reader);
 						obj = created;
 					}
-					int num = reader.ReadInt32();
-					obj.NotificationId = num;
+					int readNotificationId = reader.ReadInt32();
+					obj.NotificationId = readNotificationId;
 					break;
 				default:
 					if (obj == null)

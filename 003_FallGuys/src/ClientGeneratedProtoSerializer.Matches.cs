@@ -176,9 +176,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     int? groupId = obj.GroupId;
     if (groupId.HasValue)
     {
-      int num = groupId.GetValueOrDefault();
+      int groupIdValue = groupId.GetValueOrDefault();
       ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
-      ProtoWriter.WriteInt32(num, dest);
+      ProtoWriter.WriteInt32(groupIdValue, dest);
     }
     List<PlayerDto> players = obj.Players;
     // A null player list writes nothing; after reading, Players stays unset instead of becoming an
@@ -338,9 +338,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     int? skillScore = obj.SkillScore;
     if (skillScore.HasValue)
     {
-      int num = skillScore.GetValueOrDefault();
+      int skillScoreValue = skillScore.GetValueOrDefault();
       ProtoWriter.WriteFieldHeader(7, WireType.Variant, dest);
-      ProtoWriter.WriteInt32(num, dest);
+      ProtoWriter.WriteInt32(skillScoreValue, dest);
     }
     PlayerOptionsDto playerOptionsDto = obj.PlayerOptionsDto;
     if (playerOptionsDto == null)
@@ -405,8 +405,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         case 5:
           if (obj == null)
             ProtoReader.NoteObject((obj = (PlayerDto) BclHelpers.GetUninitializedObject(typeof (PlayerDto))), source);
-          int num = source.ReadInt32();
-          obj.ContentTargetingIndex = num;
+          int readContentTargetingIndex = source.ReadInt32();
+          obj.ContentTargetingIndex = readContentTargetingIndex;
           continue;
         case 6:
           if (obj == null)
@@ -511,30 +511,30 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     int? winBuff = obj.WinBuff;
     if (winBuff.HasValue)
     {
-      int num = winBuff.GetValueOrDefault();
+      int winBuffValue = winBuff.GetValueOrDefault();
       ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
-      ProtoWriter.WriteInt32(num, dest);
+      ProtoWriter.WriteInt32(winBuffValue, dest);
     }
     int? firstGameOfTheDayDebuff = obj.FirstGameOfTheDayDebuff;
     if (firstGameOfTheDayDebuff.HasValue)
     {
-      int num = firstGameOfTheDayDebuff.GetValueOrDefault();
+      int firstGameOfTheDayDebuffValue = firstGameOfTheDayDebuff.GetValueOrDefault();
       ProtoWriter.WriteFieldHeader(2, WireType.Variant, dest);
-      ProtoWriter.WriteInt32(num, dest);
+      ProtoWriter.WriteInt32(firstGameOfTheDayDebuffValue, dest);
     }
     int? lossStreakDebuff = obj.LossStreakDebuff;
     if (lossStreakDebuff.HasValue)
     {
-      int num = lossStreakDebuff.GetValueOrDefault();
+      int lossStreakDebuffValue = lossStreakDebuff.GetValueOrDefault();
       ProtoWriter.WriteFieldHeader(3, WireType.Variant, dest);
-      ProtoWriter.WriteInt32(num, dest);
+      ProtoWriter.WriteInt32(lossStreakDebuffValue, dest);
     }
     int? inactivityDebuff = obj.InactivityDebuff;
     // InactivityDebuff is the last field, so returning early here skips only field 4.
     if (!inactivityDebuff.HasValue)
       return;
-    int num1 = inactivityDebuff.GetValueOrDefault();
+    int inactivityDebuffValue = inactivityDebuff.GetValueOrDefault();
     ProtoWriter.WriteFieldHeader(4, WireType.Variant, dest);
-    ProtoWriter.WriteInt32(num1, dest);
+    ProtoWriter.WriteInt32(inactivityDebuffValue, dest);
   }
 }

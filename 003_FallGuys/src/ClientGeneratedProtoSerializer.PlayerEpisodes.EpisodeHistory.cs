@@ -18,7 +18,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     int fieldNumber1;
     while ((fieldNumber1 = reader.ReadFieldHeader()) > 0)
     {
-      int num;
+      int readRoundIndex;
       if (fieldNumber1 != 1)
       {
         int? nullable;
@@ -246,8 +246,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           ProtoReader.NoteObject(instance, reader);
           obj = instance;
         }
-        num = reader.ReadInt32();
-        obj.RoundIndex = num;
+        readRoundIndex = reader.ReadInt32();
+        obj.RoundIndex = readRoundIndex;
       }
     }
     // Reached with obj still null only when no field header was read at all, for example on empty

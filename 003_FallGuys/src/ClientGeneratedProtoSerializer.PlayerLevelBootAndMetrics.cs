@@ -167,9 +167,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		DateTime? UnlockedAt = obj.UnlockedAt;
 		if(UnlockedAt != null) // optional-with-element-storage
 		{
-			DateTime val2 = UnlockedAt.GetValueOrDefault();
+			DateTime unlockedAtValue = UnlockedAt.GetValueOrDefault();
 			ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.String, writer);
-			ProtoBuf.BclHelpers.WriteDateTime(val2, writer);
+			ProtoBuf.BclHelpers.WriteDateTime(unlockedAtValue, writer);
 		}
 		string rewardId = obj.RewardId;
 		if(rewardId != default(string)) // optional-with-element-storage

@@ -44,11 +44,11 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                     SubItemToken tok1 = ProtoReader.StartSubItem(source);
                     // The current Body is passed in so a second occurrence of field 1 in the
                     // stream merges into the body already read instead of discarding it.
-                    var tmp2 = Read(body, source);
+                    var readBody = Read(body, source);
                     ProtoReader.EndSubItem(tok1, source);
                     // Only a non-null result overwrites Body, so a failed or empty nested read
                     // never clears a value set earlier.
-                    if (tmp2 != null) obj.Body = tmp2;
+                    if (readBody != null) obj.Body = readBody;
                     break;
                 case 2:
                     if (obj == null)
@@ -58,9 +58,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                     }
                     var error = obj.Error;
                     SubItemToken tok2 = ProtoReader.StartSubItem(source);
-                    var tmp4 = Read(error, source);
+                    var readError = Read(error, source);
                     ProtoReader.EndSubItem(tok2, source);
-                    if (tmp4 != null) obj.Error = tmp4;
+                    if (readError != null) obj.Error = readError;
                     break;
                 // Unknown field numbers are skipped rather than rejected, so a newer sender can
                 // add fields without breaking this reader.
@@ -130,9 +130,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                     }
                     var body = obj.Body;
                     SubItemToken tok1 = ProtoReader.StartSubItem(source);
-                    var tmp2 = Read(body, source);
+                    var readBody = Read(body, source);
                     ProtoReader.EndSubItem(tok1, source);
-                    if (tmp2 != null) obj.Body = tmp2;
+                    if (readBody != null) obj.Body = readBody;
                     break;
                 case 2:
                     if (obj == null)
@@ -142,9 +142,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                     }
                     var error = obj.Error;
                     SubItemToken tok2 = ProtoReader.StartSubItem(source);
-                    var tmp4 = Read(error, source);
+                    var readError = Read(error, source);
                     ProtoReader.EndSubItem(tok2, source);
-                    if (tmp4 != null) obj.Error = tmp4;
+                    if (readError != null) obj.Error = readError;
                     break;
                 default:
                     if (obj == null)
@@ -201,9 +201,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                     }
                     var body = obj.Body;
                     SubItemToken tok1 = ProtoReader.StartSubItem(source);
-                    var tmp2 = Read(body, source);
+                    var readBody = Read(body, source);
                     ProtoReader.EndSubItem(tok1, source);
-                    if (tmp2 != null) obj.Body = tmp2;
+                    if (readBody != null) obj.Body = readBody;
                     break;
                 case 2:
                     if (obj == null)
@@ -213,9 +213,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                     }
                     var error = obj.Error;
                     SubItemToken tok2 = ProtoReader.StartSubItem(source);
-                    var tmp4 = Read(error, source);
+                    var readError = Read(error, source);
                     ProtoReader.EndSubItem(tok2, source);
-                    if (tmp4 != null) obj.Error = tmp4;
+                    if (readError != null) obj.Error = readError;
                     break;
                 default:
                     if (obj == null)
@@ -271,9 +271,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                     }
                     var body = obj.Body;
                     SubItemToken tok1 = ProtoReader.StartSubItem(source);
-                    var tmp2 = Read(body, source);
+                    var readBody = Read(body, source);
                     ProtoReader.EndSubItem(tok1, source);
-                    if (tmp2 != null) obj.Body = tmp2;
+                    if (readBody != null) obj.Body = readBody;
                     break;
                 case 2:
                     if (obj == null)
@@ -283,9 +283,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                     }
                     var error = obj.Error;
                     SubItemToken tok2 = ProtoReader.StartSubItem(source);
-                    var tmp4 = Read(error, source);
+                    var readError = Read(error, source);
                     ProtoReader.EndSubItem(tok2, source);
-                    if (tmp4 != null) obj.Error = tmp4;
+                    if (readError != null) obj.Error = readError;
                     break;
                 default:
                     if (obj == null)
@@ -439,9 +439,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                     }
                     var body = obj.Body;
                     SubItemToken tok1 = ProtoReader.StartSubItem(source);
-                    var tmp2 = Read(body, source);
+                    var readBody = Read(body, source);
                     ProtoReader.EndSubItem(tok1, source);
-                    if (tmp2 != null) obj.Body = tmp2;
+                    if (readBody != null) obj.Body = readBody;
                     break;
                 default:
                     if(obj == null)
@@ -542,9 +542,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
                     }
                     var body = obj.Body;
                     SubItemToken tok1 = ProtoReader.StartSubItem(source);
-                    var tmp2 = Read(body, source);
+                    var readBody = Read(body, source);
                     ProtoReader.EndSubItem(tok1, source);
-                    if (tmp2 != null) obj.Body = tmp2;
+                    if (readBody != null) obj.Body = readBody;
                     break;
                 default:
                     if(obj == null)

@@ -17,24 +17,24 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
         }
         // Null strings and byte arrays are left out rather than written empty. They read back as
         // null, while an empty string is written and reads back as empty.
-        String val1 = @this.Id;
-        if (val1 != null)
+        String id = @this.Id;
+        if (id != null)
         {
             ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
-            ProtoBuf.ProtoWriter.WriteString(val1, writer);
+            ProtoBuf.ProtoWriter.WriteString(id, writer);
         }
-        String val2 = @this.UserId;
-        if (val2 != null)
+        String userId = @this.UserId;
+        if (userId != null)
         {
             ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.String, writer);
-            ProtoBuf.ProtoWriter.WriteString(val2, writer);
+            ProtoBuf.ProtoWriter.WriteString(userId, writer);
         }
         // TimeStamp has no null check and is always written, even when it holds default(DateTime).
         // BclHelpers writes it as a length-delimited sub-message, which is why the wire type is
         // String.
-        DateTime val3 = @this.TimeStamp;
+        DateTime timeStamp = @this.TimeStamp;
         ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.String, writer);
-        ProtoBuf.BclHelpers.WriteDateTime(val3, writer);
+        ProtoBuf.BclHelpers.WriteDateTime(timeStamp, writer);
         Byte[] val4 = @this.ReceiptData;
         if (val4 != null)
         {
@@ -43,9 +43,9 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
         }
         // IsRefunded is always written. Field 5 as a varint needs a one-byte header, so false
         // still costs two bytes.
-        Boolean val5 = @this.IsRefunded;
+        Boolean isRefunded = @this.IsRefunded;
         ProtoBuf.ProtoWriter.WriteFieldHeader(5, global::ProtoBuf.WireType.Variant, writer);
-        ProtoBuf.ProtoWriter.WriteBoolean(val5, writer);
+        ProtoBuf.ProtoWriter.WriteBoolean(isRefunded, writer);
         return;
     }
 
@@ -132,8 +132,8 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
                         ProtoBuf.ProtoReader.NoteObject(builder, reader);
                         @this = builder;
                     }
-                    Boolean val = reader.ReadBoolean();
-                    @this.IsRefunded = val;
+                    Boolean readIsRefunded = reader.ReadBoolean();
+                    @this.IsRefunded = readIsRefunded;
                     continue;
                 }
                 // Unknown field numbers are skipped, so a sender with extra fields does not break
@@ -173,14 +173,14 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
         {
             ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.ReceiptRecordDto>), @this.GetType());
         }
-        FallGuys.Store.Protocol.Client.Dtos.ReceiptRecordDto val1 = @this.Body;
-        if (val1 != null)
+        FallGuys.Store.Protocol.Client.Dtos.ReceiptRecordDto body = @this.Body;
+        if (body != null)
         {
             ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
             // StartSubItem and EndSubItem must pair around exactly one nested Write. The token is
             // what lets the writer fill in the body's length prefix.
-            ProtoBuf.SubItemToken token1 = ProtoBuf.ProtoWriter.StartSubItem(val1, writer);
-            Write(val1, writer);
+            ProtoBuf.SubItemToken token1 = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
+            Write(body, writer);
             ProtoBuf.ProtoWriter.EndSubItem(token1, writer);
         }
         return;
@@ -251,11 +251,11 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
         }
         // Each receipt is written with its own field-1 header, not packed. An empty list writes
         // nothing, so it reads back as null, not as an empty list.
-        System.Collections.Generic.List<FallGuys.Store.Protocol.Client.Dtos.ReceiptRecordDto> val = @this.Receipts;
-        if (val != null)
+        System.Collections.Generic.List<FallGuys.Store.Protocol.Client.Dtos.ReceiptRecordDto> receipts = @this.Receipts;
+        if (receipts != null)
         {
             global::System.Collections.Generic.List<FallGuys.Store.Protocol.Client.Dtos.ReceiptRecordDto>.Enumerator en = default(global::System.Collections.Generic.List<FallGuys.Store.Protocol.Client.Dtos.ReceiptRecordDto>.Enumerator);
-            en = val.GetEnumerator();
+            en = receipts.GetEnumerator();
             while (en.MoveNext())
             {
                 ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
@@ -353,12 +353,12 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
         {
             ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.ReceiptsDto>), @this.GetType());
         }
-        FallGuys.Store.Protocol.Client.Dtos.ReceiptsDto val1 = @this.Body;
-        if (val1 != null)
+        FallGuys.Store.Protocol.Client.Dtos.ReceiptsDto body = @this.Body;
+        if (body != null)
         {
             ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
-            ProtoBuf.SubItemToken token1 = ProtoBuf.ProtoWriter.StartSubItem(val1, writer);
-            Write(val1, writer);
+            ProtoBuf.SubItemToken token1 = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
+            Write(body, writer);
             ProtoBuf.ProtoWriter.EndSubItem(token1, writer);
         }
         return;
@@ -425,19 +425,19 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
         {
             ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Store.Protocol.Client.Dtos.StoreBundleDto), @this.GetType());
         }
-        String val1 = @this.Id;
-        if (val1 != null)
+        String id = @this.Id;
+        if (id != null)
         {
             ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
-            ProtoBuf.ProtoWriter.WriteString(val1, writer);
+            ProtoBuf.ProtoWriter.WriteString(id, writer);
         }
         // One field-2 header per payment option, in list order. The reader appends in the same
         // order, so order survives a round trip. Elements must be non-null.
-        System.Collections.Generic.List<FallGuys.Store.Protocol.Client.Dtos.PaymentDto> val2 = @this.PaymentOptions;
-        if (val2 != null)
+        System.Collections.Generic.List<FallGuys.Store.Protocol.Client.Dtos.PaymentDto> paymentOptions = @this.PaymentOptions;
+        if (paymentOptions != null)
         {
             global::System.Collections.Generic.List<FallGuys.Store.Protocol.Client.Dtos.PaymentDto>.Enumerator en = default(global::System.Collections.Generic.List<FallGuys.Store.Protocol.Client.Dtos.PaymentDto>.Enumerator);
-            en = val2.GetEnumerator();
+            en = paymentOptions.GetEnumerator();
             while (en.MoveNext())
             {
                 ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.String, writer);
@@ -449,49 +449,49 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
 
         }
         // Reward is written as a nested sub-message and is left out entirely when null.
-        FallGuys.Store.Protocol.Client.Dtos.StoreBundleRewardDto val3 = @this.Reward;
-        if (val3 != null)
+        FallGuys.Store.Protocol.Client.Dtos.StoreBundleRewardDto reward = @this.Reward;
+        if (reward != null)
         {
             ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.String, writer);
-            ProtoBuf.SubItemToken token5 = ProtoBuf.ProtoWriter.StartSubItem(val3, writer);
-            Write(val3, writer);
+            ProtoBuf.SubItemToken token5 = ProtoBuf.ProtoWriter.StartSubItem(reward, writer);
+            Write(reward, writer);
             ProtoBuf.ProtoWriter.EndSubItem(token5, writer);
         }
-        String val6 = @this.CategoryName;
-        if (val6 != null)
+        String categoryName = @this.CategoryName;
+        if (categoryName != null)
         {
             ProtoBuf.ProtoWriter.WriteFieldHeader(4, global::ProtoBuf.WireType.String, writer);
-            ProtoBuf.ProtoWriter.WriteString(val6, writer);
+            ProtoBuf.ProtoWriter.WriteString(categoryName, writer);
         }
         {
             // A null Stock writes nothing, but 0 is written, so null and 0 stay distinct. A
             // negative value is sign-extended to a 10-byte varint; -1 takes 10 bytes plus the
             // header.
-            Nullable<int> val7 = @this.Stock;
-            if (val7 != null)
+            Nullable<int> stock = @this.Stock;
+            if (stock != null)
             {
-                Int32 tmpVal = val7.GetValueOrDefault();
+                Int32 tmpVal = stock.GetValueOrDefault();
                 ProtoBuf.ProtoWriter.WriteFieldHeader(5, global::ProtoBuf.WireType.Variant, writer);
                 ProtoBuf.ProtoWriter.WriteInt32(tmpVal, writer);
             }
 
             // A null AvailableTo is left out. Any value written, including default(DateTime),
             // reads back as non-null.
-            Nullable<DateTime> val8 = @this.AvailableTo;
-            if (val8 != null)
+            Nullable<DateTime> availableTo = @this.AvailableTo;
+            if (availableTo != null)
             {
-                DateTime tmpVal2 = val8.GetValueOrDefault();
+                DateTime tmpVal2 = availableTo.GetValueOrDefault();
                 ProtoBuf.ProtoWriter.WriteFieldHeader(6, global::ProtoBuf.WireType.String, writer);
                 ProtoBuf.BclHelpers.WriteDateTime(tmpVal2, writer);
             }
 
             // IapRegionPrice is written as a nested sub-message and is left out when null.
-            FallGuys.Store.Protocol.Client.Dtos.IapRegionPriceDto val9 = @this.IapRegionPrice;
-            if (val9 != null)
+            FallGuys.Store.Protocol.Client.Dtos.IapRegionPriceDto iapRegionPrice = @this.IapRegionPrice;
+            if (iapRegionPrice != null)
             {
                 ProtoBuf.ProtoWriter.WriteFieldHeader(7, global::ProtoBuf.WireType.String, writer);
-                ProtoBuf.SubItemToken token6 = ProtoBuf.ProtoWriter.StartSubItem(val9, writer);
-                Write(val9, writer);
+                ProtoBuf.SubItemToken token6 = ProtoBuf.ProtoWriter.StartSubItem(iapRegionPrice, writer);
+                Write(iapRegionPrice, writer);
                 ProtoBuf.ProtoWriter.EndSubItem(token6, writer);
             }
 
@@ -676,12 +676,12 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
         {
             ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Dtos.StoreBundleDto>), @this.GetType());
         }
-        FallGuys.Store.Protocol.Client.Dtos.StoreBundleDto val1 = @this.Body;
-        if (val1 != null)
+        FallGuys.Store.Protocol.Client.Dtos.StoreBundleDto body = @this.Body;
+        if (body != null)
         {
             ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
-            ProtoBuf.SubItemToken token1 = ProtoBuf.ProtoWriter.StartSubItem(val1, writer);
-            Write(val1, writer);
+            ProtoBuf.SubItemToken token1 = ProtoBuf.ProtoWriter.StartSubItem(body, writer);
+            Write(body, writer);
             ProtoBuf.ProtoWriter.EndSubItem(token1, writer);
         }
         return;

@@ -29,7 +29,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         // merge into one object instead of replacing it. The body is only assigned
                         // when the nested read produced an instance, so an earlier body is never
                         // cleared.
-                        global::FallGuys.Store.Protocol.Client.Commands.Purchase.SteamTransactionResult  body = value.Body; SubItemToken token1 = ProtoReader.StartSubItem(source); global::FallGuys.Store.Protocol.Client.Commands.Purchase.SteamTransactionResult tmp2 = Read(body, source); ProtoReader.EndSubItem(token1, source); if(tmp2 != null) value.Body = tmp2;
+                        global::FallGuys.Store.Protocol.Client.Commands.Purchase.SteamTransactionResult  body = value.Body; SubItemToken token1 = ProtoReader.StartSubItem(source); global::FallGuys.Store.Protocol.Client.Commands.Purchase.SteamTransactionResult readBody = Read(body, source); ProtoReader.EndSubItem(token1, source); if(readBody != null) value.Body = readBody;
                         continue;
                     }
                 default:
@@ -119,7 +119,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     {
                         if(value == null)
                         {global::Catapult.Protocol.Message< global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCheckSteamDlcAndRefundCommand>  newObj1 = (global::Catapult.Protocol.Message< global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCheckSteamDlcAndRefundCommand> ) global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof (global::Catapult.Protocol.Message< global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCheckSteamDlcAndRefundCommand> )); global::ProtoBuf.ProtoReader.NoteObject(newObj1, source);value = newObj1; }
-                        global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCheckSteamDlcAndRefundCommand  body = value.Body; SubItemToken token1 = ProtoReader.StartSubItem(source); global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCheckSteamDlcAndRefundCommand tmp2 = Read(body, source); ProtoReader.EndSubItem(token1, source); if(tmp2 != null) value.Body = tmp2;
+                        global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCheckSteamDlcAndRefundCommand  body = value.Body; SubItemToken token1 = ProtoReader.StartSubItem(source); global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCheckSteamDlcAndRefundCommand readBody = Read(body, source); ProtoReader.EndSubItem(token1, source); if(readBody != null) value.Body = readBody;
                         continue;
                     }
                 default:
@@ -338,7 +338,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         {global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption  newObj1 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption ) global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption )); global::ProtoBuf.ProtoReader.NoteObject(newObj1, source);value = newObj1; }
                         // Field 8 merges into the existing Line, like the envelope body does, and
                         // only replaces it when the read yields an instance.
-                        global::FallGuys.Store.Protocol.Client.Commands.Purchase.ItemPaymentLine  line = value.Line; SubItemToken token37 = ProtoReader.StartSubItem(source); FallGuys.Store.Protocol.Client.Commands.Purchase.ItemPaymentLine tmp20 = (FallGuys.Store.Protocol.Client.Commands.Purchase.ItemPaymentLine)Read(line, source); ProtoReader.EndSubItem(token37, source); if(tmp20 != null) value.Line = tmp20;
+                        global::FallGuys.Store.Protocol.Client.Commands.Purchase.ItemPaymentLine  line = value.Line; SubItemToken token37 = ProtoReader.StartSubItem(source); FallGuys.Store.Protocol.Client.Commands.Purchase.ItemPaymentLine readLine = (FallGuys.Store.Protocol.Client.Commands.Purchase.ItemPaymentLine)Read(line, source); ProtoReader.EndSubItem(token37, source); if(readLine != null) value.Line = readLine;
                         continue;
                     }
                 default:
@@ -392,7 +392,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         // The body is read through the PaymentOption overload and cast back. If
                         // that read produces an instance that is not a
                         // SymphonyCostumeSetPaymentOption, the cast throws InvalidCastException.
-                        global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption  body = value.Body; SubItemToken token44 = ProtoReader.StartSubItem(source); global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption tmp2 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption)Read((global::FallGuys.Store.Protocol.Client.Commands.Purchase.PaymentOption) body, source); ProtoReader.EndSubItem(token44, source); if(tmp2 != null) value.Body = tmp2;
+                        global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption  body = value.Body; SubItemToken token44 = ProtoReader.StartSubItem(source); global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption readBody = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption)Read((global::FallGuys.Store.Protocol.Client.Commands.Purchase.PaymentOption) body, source); ProtoReader.EndSubItem(token44, source); if(readBody != null) value.Body = readBody;
                         continue;
                     }
                 default:

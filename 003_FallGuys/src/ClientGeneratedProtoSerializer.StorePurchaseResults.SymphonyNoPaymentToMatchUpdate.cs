@@ -73,9 +73,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         // callers never receive null from this method.
         if (value == null)
         {
-            Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption> local = (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>));
-            ProtoBuf.ProtoReader.NoteObject(local, source);
-            value = local;
+            Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption> created = (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyNoPaymentOption>));
+            ProtoBuf.ProtoReader.NoteObject(created, source);
+            value = created;
         }
         return value;
     }
@@ -162,9 +162,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         }
         if (value == null)
         {
-            Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand> local = (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>));
-            ProtoBuf.ProtoReader.NoteObject(local, source);
-            value = local;
+            Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand> created = (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyProcessPendingPsnDlcPurchasesAndRefundsCommand>));
+            ProtoBuf.ProtoReader.NoteObject(created, source);
+            value = created;
         }
         return value;
     }
@@ -245,9 +245,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         }
         if (value == null)
         {
-            Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption> local = (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>));
-            ProtoBuf.ProtoReader.NoteObject(local, source);
-            value = local;
+            Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption> created = (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonySeasonPassItemPaymentOption>));
+            ProtoBuf.ProtoReader.NoteObject(created, source);
+            value = created;
         }
         return value;
     }
@@ -327,9 +327,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         }
         if (value == null)
         {
-            Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption> local = (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption>));
-            ProtoBuf.ProtoReader.NoteObject(local, source);
-            value = local;
+            Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption> created = (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Result<FallGuys.Store.Protocol.Client.Commands.Purchase.WindowsReceiptPaymentOption>));
+            ProtoBuf.ProtoReader.NoteObject(created, source);
+            value = created;
         }
         return value;
     }
@@ -518,9 +518,9 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         }
         if (value == null)
         {
-            Catapult.Protocol.Message<FallGuys.Match.Protocol.Client.UpdateMatch.MatchUpdateDto> local = (Catapult.Protocol.Message<FallGuys.Match.Protocol.Client.UpdateMatch.MatchUpdateDto>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Message<FallGuys.Match.Protocol.Client.UpdateMatch.MatchUpdateDto>));
-            ProtoBuf.ProtoReader.NoteObject(local, source);
-            value = local;
+            Catapult.Protocol.Message<FallGuys.Match.Protocol.Client.UpdateMatch.MatchUpdateDto> created = (Catapult.Protocol.Message<FallGuys.Match.Protocol.Client.UpdateMatch.MatchUpdateDto>) ProtoBuf.BclHelpers.GetUninitializedObject(typeof (Catapult.Protocol.Message<FallGuys.Match.Protocol.Client.UpdateMatch.MatchUpdateDto>));
+            ProtoBuf.ProtoReader.NoteObject(created, source);
+            value = created;
         }
         return value;
     }

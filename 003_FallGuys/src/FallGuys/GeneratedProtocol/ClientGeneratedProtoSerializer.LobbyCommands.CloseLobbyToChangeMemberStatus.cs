@@ -70,18 +70,18 @@
                 {
                     // GetValueOrDefault is reached only after the null check, so it returns the
                     // real value here and never the default.
-                    int val = minPlayerCount.GetValueOrDefault();
+                    int minPlayerCountValue = minPlayerCount.GetValueOrDefault();
                     ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
-                    ProtoWriter.WriteInt32(val, dest);
+                    ProtoWriter.WriteInt32(minPlayerCountValue, dest);
                 }
             }
             {
                 var maxPlayerCount = instance.MaxPlayerCount;
                 if (maxPlayerCount != null)
                 {
-                    int val = maxPlayerCount.GetValueOrDefault();
+                    int maxPlayerCountValue = maxPlayerCount.GetValueOrDefault();
                     ProtoWriter.WriteFieldHeader(2, WireType.Variant, dest);
-                    ProtoWriter.WriteInt32(val, dest);
+                    ProtoWriter.WriteInt32(maxPlayerCountValue, dest);
                 }
             }
             {

@@ -33,9 +33,9 @@ using System;
                     case 1:
                         if(value == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto> tmp1000 = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto>)));
-                            ProtoBuf.ProtoReader.NoteObject(tmp1000, source);
-                            value = tmp1000;
+                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto> created = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto>)));
+                            ProtoBuf.ProtoReader.NoteObject(created, source);
+                            value = created;
                         }
                         FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto body = value.Body;
                         ProtoBuf.SubItemToken token1002 = ProtoBuf.ProtoReader.StartSubItem(source);
@@ -49,9 +49,9 @@ using System;
                     case 2:
                         if(value == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto> tmp1006 = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto>)));
-                            ProtoBuf.ProtoReader.NoteObject(tmp1006, source);
-                            value = tmp1006;
+                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto> created = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto>)));
+                            ProtoBuf.ProtoReader.NoteObject(created, source);
+                            value = created;
                         }
                         Catapult.Protocol.Internal.ErrorDescription error = value.Error;
                         ProtoBuf.SubItemToken token1008 = ProtoBuf.ProtoReader.StartSubItem(source);
@@ -65,9 +65,9 @@ using System;
                     default:
                         if(value == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto> tmp1012 = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto>)));
-                            ProtoBuf.ProtoReader.NoteObject(tmp1012, source);
-                            value = tmp1012;
+                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto> created = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto>)));
+                            ProtoBuf.ProtoReader.NoteObject(created, source);
+                            value = created;
                         }
                         source.SkipField();
                         continue;
@@ -75,9 +75,9 @@ using System;
             }
             if(value == null)
             {
-                Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto> tmp1014 = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto>)));
-                ProtoBuf.ProtoReader.NoteObject(tmp1014, source);
-                value = tmp1014;
+                Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto> created = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto>)));
+                ProtoBuf.ProtoReader.NoteObject(created, source);
+                value = created;
             }
             return value;
         }
@@ -112,9 +112,9 @@ using System;
                     case 1:
                         if(value == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto> tmp1000 = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto>)));
-                            ProtoBuf.ProtoReader.NoteObject(tmp1000, source);
-                            value = tmp1000;
+                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto> created = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto>)));
+                            ProtoBuf.ProtoReader.NoteObject(created, source);
+                            value = created;
                         }
                         FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto body = value.Body;
                         ProtoBuf.SubItemToken token1002 = ProtoBuf.ProtoReader.StartSubItem(source);
@@ -128,9 +128,9 @@ using System;
                     case 2:
                         if(value == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto> tmp1006 = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto>)));
-                            ProtoBuf.ProtoReader.NoteObject(tmp1006, source);
-                            value = tmp1006;
+                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto> created = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto>)));
+                            ProtoBuf.ProtoReader.NoteObject(created, source);
+                            value = created;
                         }
                         Catapult.Protocol.Internal.ErrorDescription error = value.Error;
                         ProtoBuf.SubItemToken token1008 = ProtoBuf.ProtoReader.StartSubItem(source);
@@ -144,9 +144,9 @@ using System;
                     default:
                         if(value == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto> tmp1012 = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto>)));
-                            ProtoBuf.ProtoReader.NoteObject(tmp1012, source);
-                            value = tmp1012;
+                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto> created = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto>)));
+                            ProtoBuf.ProtoReader.NoteObject(created, source);
+                            value = created;
                         }
                         source.SkipField();
                         continue;
@@ -154,9 +154,9 @@ using System;
             }
             if(value == null)
             {
-                Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto> tmp1014 = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto>)));
-                ProtoBuf.ProtoReader.NoteObject(tmp1014, source);
-                value = tmp1014;
+                Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto> created = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto>)));
+                ProtoBuf.ProtoReader.NoteObject(created, source);
+                value = created;
             }
             return value;
         }
@@ -191,9 +191,9 @@ using System;
                     case 1:
                         if(value == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto> tmp1000 = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto>)));
-                            ProtoBuf.ProtoReader.NoteObject(tmp1000, source);
-                            value = tmp1000;
+                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto> created = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto>)));
+                            ProtoBuf.ProtoReader.NoteObject(created, source);
+                            value = created;
                         }
                         FallGuys.Player.Protocol.Client.Challenges.ChallengeDto body = value.Body;
                         ProtoBuf.SubItemToken token1002 = ProtoBuf.ProtoReader.StartSubItem(source);
@@ -207,9 +207,9 @@ using System;
                     case 2:
                         if(value == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto> tmp1006 = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto>)));
-                            ProtoBuf.ProtoReader.NoteObject(tmp1006, source);
-                            value = tmp1006;
+                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto> created = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto>)));
+                            ProtoBuf.ProtoReader.NoteObject(created, source);
+                            value = created;
                         }
                         Catapult.Protocol.Internal.ErrorDescription error = value.Error;
                         ProtoBuf.SubItemToken token1008 = ProtoBuf.ProtoReader.StartSubItem(source);
@@ -223,9 +223,9 @@ using System;
                     default:
                         if(value == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto> tmp1012 = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto>)));
-                            ProtoBuf.ProtoReader.NoteObject(tmp1012, source);
-                            value = tmp1012;
+                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto> created = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto>)));
+                            ProtoBuf.ProtoReader.NoteObject(created, source);
+                            value = created;
                         }
                         source.SkipField();
                         continue;
@@ -233,9 +233,9 @@ using System;
             }
             if(value == null)
             {
-                Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto> tmp1014 = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto>)));
-                ProtoBuf.ProtoReader.NoteObject(tmp1014, source);
-                value = tmp1014;
+                Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto> created = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto>)));
+                ProtoBuf.ProtoReader.NoteObject(created, source);
+                value = created;
             }
             return value;
         }
@@ -270,9 +270,9 @@ using System;
                     case 1:
                         if(value == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto> tmp1000 = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto>)));
-                            ProtoBuf.ProtoReader.NoteObject(tmp1000, source);
-                            value = tmp1000;
+                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto> created = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto>)));
+                            ProtoBuf.ProtoReader.NoteObject(created, source);
+                            value = created;
                         }
                         FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto body = value.Body;
                         ProtoBuf.SubItemToken token1002 = ProtoBuf.ProtoReader.StartSubItem(source);
@@ -286,9 +286,9 @@ using System;
                     case 2:
                         if(value == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto> tmp1006 = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto>)));
-                            ProtoBuf.ProtoReader.NoteObject(tmp1006, source);
-                            value = tmp1006;
+                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto> created = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto>)));
+                            ProtoBuf.ProtoReader.NoteObject(created, source);
+                            value = created;
                         }
                         Catapult.Protocol.Internal.ErrorDescription error = value.Error;
                         ProtoBuf.SubItemToken token1008 = ProtoBuf.ProtoReader.StartSubItem(source);
@@ -302,9 +302,9 @@ using System;
                     default:
                         if(value == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto> tmp1012 = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto>)));
-                            ProtoBuf.ProtoReader.NoteObject(tmp1012, source);
-                            value = tmp1012;
+                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto> created = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto>)));
+                            ProtoBuf.ProtoReader.NoteObject(created, source);
+                            value = created;
                         }
                         source.SkipField();
                         continue;
@@ -312,9 +312,9 @@ using System;
             }
             if(value == null)
             {
-                Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto> tmp1014 = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto>)));
-                ProtoBuf.ProtoReader.NoteObject(tmp1014, source);
-                value = tmp1014;
+                Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto> created = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto>)));
+                ProtoBuf.ProtoReader.NoteObject(created, source);
+                value = created;
             }
             return value;
         }
@@ -349,9 +349,9 @@ using System;
                     case 1:
                         if(value == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto> tmp1000 = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto>)));
-                            ProtoBuf.ProtoReader.NoteObject(tmp1000, source);
-                            value = tmp1000;
+                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto> created = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto>)));
+                            ProtoBuf.ProtoReader.NoteObject(created, source);
+                            value = created;
                         }
                         FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto body = value.Body;
                         ProtoBuf.SubItemToken token1002 = ProtoBuf.ProtoReader.StartSubItem(source);
@@ -365,9 +365,9 @@ using System;
                     case 2:
                         if(value == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto> tmp1006 = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto>)));
-                            ProtoBuf.ProtoReader.NoteObject(tmp1006, source);
-                            value = tmp1006;
+                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto> created = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto>)));
+                            ProtoBuf.ProtoReader.NoteObject(created, source);
+                            value = created;
                         }
                         Catapult.Protocol.Internal.ErrorDescription error = value.Error;
                         ProtoBuf.SubItemToken token1008 = ProtoBuf.ProtoReader.StartSubItem(source);
@@ -381,9 +381,9 @@ using System;
                     default:
                         if(value == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto> tmp1012 = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto>)));
-                            ProtoBuf.ProtoReader.NoteObject(tmp1012, source);
-                            value = tmp1012;
+                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto> created = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto>)));
+                            ProtoBuf.ProtoReader.NoteObject(created, source);
+                            value = created;
                         }
                         source.SkipField();
                         continue;
@@ -391,9 +391,9 @@ using System;
             }
             if(value == null)
             {
-                Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto> tmp1014 = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto>)));
-                ProtoBuf.ProtoReader.NoteObject(tmp1014, source);
-                value = tmp1014;
+                Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto> created = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto>)));
+                ProtoBuf.ProtoReader.NoteObject(created, source);
+                value = created;
             }
             return value;
         }
@@ -428,9 +428,9 @@ using System;
                     case 1:
                         if(value == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto> tmp1000 = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto>)));
-                            ProtoBuf.ProtoReader.NoteObject(tmp1000, source);
-                            value = tmp1000;
+                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto> created = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto>)));
+                            ProtoBuf.ProtoReader.NoteObject(created, source);
+                            value = created;
                         }
                         FallGuys.Player.Protocol.Client.Challenges.ChallengesDto body = value.Body;
                         ProtoBuf.SubItemToken token1002 = ProtoBuf.ProtoReader.StartSubItem(source);
@@ -444,9 +444,9 @@ using System;
                     case 2:
                         if(value == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto> tmp1006 = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto>)));
-                            ProtoBuf.ProtoReader.NoteObject(tmp1006, source);
-                            value = tmp1006;
+                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto> created = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto>)));
+                            ProtoBuf.ProtoReader.NoteObject(created, source);
+                            value = created;
                         }
                         Catapult.Protocol.Internal.ErrorDescription error = value.Error;
                         ProtoBuf.SubItemToken token1008 = ProtoBuf.ProtoReader.StartSubItem(source);
@@ -460,9 +460,9 @@ using System;
                     default:
                         if(value == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto> tmp1012 = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto>)));
-                            ProtoBuf.ProtoReader.NoteObject(tmp1012, source);
-                            value = tmp1012;
+                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto> created = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto>)));
+                            ProtoBuf.ProtoReader.NoteObject(created, source);
+                            value = created;
                         }
                         source.SkipField();
                         continue;
@@ -470,9 +470,9 @@ using System;
             }
             if(value == null)
             {
-                Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto> tmp1014 = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto>)));
-                ProtoBuf.ProtoReader.NoteObject(tmp1014, source);
-                value = tmp1014;
+                Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto> created = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto>)));
+                ProtoBuf.ProtoReader.NoteObject(created, source);
+                value = created;
             }
             return value;
         }

@@ -25,9 +25,9 @@ using System.Collections.Generic;
 					// one body rather than replacing it.
 					var body = me.Body;
 					var token = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-					var val = Read(body, reader);
+					var readBody = Read(body, reader);
 					global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
-					body = val;
+					body = readBody;
 					
 					// A null result would leave the prior body in place; the nested Read never
 					// returns null, so the body is always set once field 1 appears.
@@ -360,8 +360,8 @@ using System.Collections.Generic;
 					global::ProtoBuf.ProtoReader.NoteObject(value, reader);
 				}
 				{
-					var tmp = reader.ReadInt32();
-					value.Value = tmp;
+					var readValue = reader.ReadInt32();
+					value.Value = readValue;
 				}
 				break;
 				default:
@@ -414,9 +414,9 @@ using System.Collections.Generic;
 				{
 					var body = me.Body;
 					var token = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-					var val = Read(body, reader);
+					var readBody = Read(body, reader);
 					global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
-					body = val;
+					body = readBody;
 					
 					if (body != null) me.Body = body;
 				}

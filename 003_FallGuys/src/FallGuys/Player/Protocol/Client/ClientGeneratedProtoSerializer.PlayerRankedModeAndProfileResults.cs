@@ -32,22 +32,22 @@ using FallGuys.Store.Protocol.Client;
 			int field;
 			while ((field = reader.ReadFieldHeader()) > 0) switch(field) {
 				case 1: {
-					var tmp = obj;
-					if(tmp == null) {
+					var envelope = obj;
+					if(envelope == null) {
 						// The envelope is created without running any constructor. Any field
 						// defaults a constructor would set are therefore absent, and only what the
 						// stream supplies gets assigned.
-						tmp = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.RankedMode.GetRankedScoresQuery>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.RankedMode.GetRankedScoresQuery>));
+						envelope = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.RankedMode.GetRankedScoresQuery>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.RankedMode.GetRankedScoresQuery>));
 						// The new envelope is registered with the reader as soon as it exists,
 						// before its sub-message is read. This keeps the reader's object tracking
 						// in step with the order objects are created in the stream.
-						ProtoReader.NoteObject(tmp, reader);
-						obj = tmp;
+						ProtoReader.NoteObject(envelope, reader);
+						obj = envelope;
 					}
 					// The current Body is passed in so the sub-message merges into it instead of
 					// replacing it. When field 1 appears twice, the second occurrence updates the
 					// object built by the first.
-					var oldval = tmp.Body;
+					var oldval = envelope.Body;
 					// Field 1 is length-prefixed. The token bounds the nested read to that length,
 					// and EndSubItem must be called with the same token or the outer read loses
 					// its position.
@@ -55,23 +55,23 @@ using FallGuys.Store.Protocol.Client;
 					var newval = Read(oldval, reader);
 					ProtoReader.EndSubItem(token, reader);
 					// A null result leaves the previous Body in place rather than clearing it.
-					if(newval != null) tmp.Body = newval;
+					if(newval != null) envelope.Body = newval;
 					continue;
 				}
 				// Field 2 carries the Error. It is read the same way as Body and independently of
 				// it, so a stream holding both fields yields an envelope with both set.
 				case 2: {
-					var tmp = obj;
-					if(tmp == null) {
-						tmp = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.RankedMode.GetRankedScoresQuery>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.RankedMode.GetRankedScoresQuery>));
-						ProtoReader.NoteObject(tmp, reader);
-						obj = tmp;
+					var envelope = obj;
+					if(envelope == null) {
+						envelope = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.RankedMode.GetRankedScoresQuery>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.RankedMode.GetRankedScoresQuery>));
+						ProtoReader.NoteObject(envelope, reader);
+						obj = envelope;
 					}
-					var oldval = tmp.Error;
+					var oldval = envelope.Error;
 					var token = ProtoReader.StartSubItem(reader);
 					var newval = Read(oldval, reader);
 					ProtoReader.EndSubItem(token, reader);
-					if(newval != null) tmp.Error = newval;
+					if(newval != null) envelope.Error = newval;
 					continue;
 				}
 				// Unknown field numbers are skipped, so newer senders can add fields without
@@ -135,31 +135,31 @@ using FallGuys.Store.Protocol.Client;
 			int field;
 			while ((field = reader.ReadFieldHeader()) > 0) switch(field) {
 				case 1: {
-					var tmp = obj;
-					if(tmp == null) {
-						tmp = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.RankedMode.RankedScoreChangesDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.RankedMode.RankedScoreChangesDto>));
-						ProtoReader.NoteObject(tmp, reader);
-						obj = tmp;
+					var envelope = obj;
+					if(envelope == null) {
+						envelope = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.RankedMode.RankedScoreChangesDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.RankedMode.RankedScoreChangesDto>));
+						ProtoReader.NoteObject(envelope, reader);
+						obj = envelope;
 					}
-					var oldval = tmp.Body;
+					var oldval = envelope.Body;
 					var token = ProtoReader.StartSubItem(reader);
 					var newval = Read(oldval, reader);
 					ProtoReader.EndSubItem(token, reader);
-					if(newval != null) tmp.Body = newval;
+					if(newval != null) envelope.Body = newval;
 					continue;
 				}
 				case 2: {
-					var tmp = obj;
-					if(tmp == null) {
-						tmp = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.RankedMode.RankedScoreChangesDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.RankedMode.RankedScoreChangesDto>));
-						ProtoReader.NoteObject(tmp, reader);
-						obj = tmp;
+					var envelope = obj;
+					if(envelope == null) {
+						envelope = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.RankedMode.RankedScoreChangesDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.RankedMode.RankedScoreChangesDto>));
+						ProtoReader.NoteObject(envelope, reader);
+						obj = envelope;
 					}
-					var oldval = tmp.Error;
+					var oldval = envelope.Error;
 					var token = ProtoReader.StartSubItem(reader);
 					var newval = Read(oldval, reader);
 					ProtoReader.EndSubItem(token, reader);
-					if(newval != null) tmp.Error = newval;
+					if(newval != null) envelope.Error = newval;
 					continue;
 				}
 				default: {
@@ -209,31 +209,31 @@ using FallGuys.Store.Protocol.Client;
 			int field;
 			while ((field = reader.ReadFieldHeader()) > 0) switch(field) {
 				case 1: {
-					var tmp = obj;
-					if(tmp == null) {
-						tmp = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.RankedMode.RankedScoreDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.RankedMode.RankedScoreDto>));
-						ProtoReader.NoteObject(tmp, reader);
-						obj = tmp;
+					var envelope = obj;
+					if(envelope == null) {
+						envelope = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.RankedMode.RankedScoreDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.RankedMode.RankedScoreDto>));
+						ProtoReader.NoteObject(envelope, reader);
+						obj = envelope;
 					}
-					var oldval = tmp.Body;
+					var oldval = envelope.Body;
 					var token = ProtoReader.StartSubItem(reader);
 					var newval = Read(oldval, reader);
 					ProtoReader.EndSubItem(token, reader);
-					if(newval != null) tmp.Body = newval;
+					if(newval != null) envelope.Body = newval;
 					continue;
 				}
 				case 2: {
-					var tmp = obj;
-					if(tmp == null) {
-						tmp = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.RankedMode.RankedScoreDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.RankedMode.RankedScoreDto>));
-						ProtoReader.NoteObject(tmp, reader);
-						obj = tmp;
+					var envelope = obj;
+					if(envelope == null) {
+						envelope = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.RankedMode.RankedScoreDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.RankedMode.RankedScoreDto>));
+						ProtoReader.NoteObject(envelope, reader);
+						obj = envelope;
 					}
-					var oldval = tmp.Error;
+					var oldval = envelope.Error;
 					var token = ProtoReader.StartSubItem(reader);
 					var newval = Read(oldval, reader);
 					ProtoReader.EndSubItem(token, reader);
-					if(newval != null) tmp.Error = newval;
+					if(newval != null) envelope.Error = newval;
 					continue;
 				}
 				default: {
@@ -283,31 +283,31 @@ using FallGuys.Store.Protocol.Client;
 			int field;
 			while ((field = reader.ReadFieldHeader()) > 0) switch(field) {
 				case 1: {
-					var tmp = obj;
-					if(tmp == null) {
-						tmp = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.RankedMode.RankedScoresDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.RankedMode.RankedScoresDto>));
-						ProtoReader.NoteObject(tmp, reader);
-						obj = tmp;
+					var envelope = obj;
+					if(envelope == null) {
+						envelope = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.RankedMode.RankedScoresDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.RankedMode.RankedScoresDto>));
+						ProtoReader.NoteObject(envelope, reader);
+						obj = envelope;
 					}
-					var oldval = tmp.Body;
+					var oldval = envelope.Body;
 					var token = ProtoReader.StartSubItem(reader);
 					var newval = Read(oldval, reader);
 					ProtoReader.EndSubItem(token, reader);
-					if(newval != null) tmp.Body = newval;
+					if(newval != null) envelope.Body = newval;
 					continue;
 				}
 				case 2: {
-					var tmp = obj;
-					if(tmp == null) {
-						tmp = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.RankedMode.RankedScoresDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.RankedMode.RankedScoresDto>));
-						ProtoReader.NoteObject(tmp, reader);
-						obj = tmp;
+					var envelope = obj;
+					if(envelope == null) {
+						envelope = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.RankedMode.RankedScoresDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.RankedMode.RankedScoresDto>));
+						ProtoReader.NoteObject(envelope, reader);
+						obj = envelope;
 					}
-					var oldval = tmp.Error;
+					var oldval = envelope.Error;
 					var token = ProtoReader.StartSubItem(reader);
 					var newval = Read(oldval, reader);
 					ProtoReader.EndSubItem(token, reader);
-					if(newval != null) tmp.Error = newval;
+					if(newval != null) envelope.Error = newval;
 					continue;
 				}
 				default: {
@@ -357,31 +357,31 @@ using FallGuys.Store.Protocol.Client;
 			int field;
 			while ((field = reader.ReadFieldHeader()) > 0) switch(field) {
 				case 1: {
-					var tmp = obj;
-					if(tmp == null) {
-						tmp = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Profile.GetProfileQuery>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Profile.GetProfileQuery>));
-						ProtoReader.NoteObject(tmp, reader);
-						obj = tmp;
+					var envelope = obj;
+					if(envelope == null) {
+						envelope = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Profile.GetProfileQuery>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Profile.GetProfileQuery>));
+						ProtoReader.NoteObject(envelope, reader);
+						obj = envelope;
 					}
-					var oldval = tmp.Body;
+					var oldval = envelope.Body;
 					var token = ProtoReader.StartSubItem(reader);
 					var newval = Read(oldval, reader);
 					ProtoReader.EndSubItem(token, reader);
-					if(newval != null) tmp.Body = newval;
+					if(newval != null) envelope.Body = newval;
 					continue;
 				}
 				case 2: {
-					var tmp = obj;
-					if(tmp == null) {
-						tmp = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Profile.GetProfileQuery>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Profile.GetProfileQuery>));
-						ProtoReader.NoteObject(tmp, reader);
-						obj = tmp;
+					var envelope = obj;
+					if(envelope == null) {
+						envelope = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Profile.GetProfileQuery>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Profile.GetProfileQuery>));
+						ProtoReader.NoteObject(envelope, reader);
+						obj = envelope;
 					}
-					var oldval = tmp.Error;
+					var oldval = envelope.Error;
 					var token = ProtoReader.StartSubItem(reader);
 					var newval = Read(oldval, reader);
 					ProtoReader.EndSubItem(token, reader);
-					if(newval != null) tmp.Error = newval;
+					if(newval != null) envelope.Error = newval;
 					continue;
 				}
 				default: {
@@ -431,31 +431,31 @@ using FallGuys.Store.Protocol.Client;
 			int field;
 			while ((field = reader.ReadFieldHeader()) > 0) switch(field) {
 				case 1: {
-					var tmp = obj;
-					if(tmp == null) {
-						tmp = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Profile.GetRandomNameQuery>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Profile.GetRandomNameQuery>));
-						ProtoReader.NoteObject(tmp, reader);
-						obj = tmp;
+					var envelope = obj;
+					if(envelope == null) {
+						envelope = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Profile.GetRandomNameQuery>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Profile.GetRandomNameQuery>));
+						ProtoReader.NoteObject(envelope, reader);
+						obj = envelope;
 					}
-					var oldval = tmp.Body;
+					var oldval = envelope.Body;
 					var token = ProtoReader.StartSubItem(reader);
 					var newval = Read(oldval, reader);
 					ProtoReader.EndSubItem(token, reader);
-					if(newval != null) tmp.Body = newval;
+					if(newval != null) envelope.Body = newval;
 					continue;
 				}
 				case 2: {
-					var tmp = obj;
-					if(tmp == null) {
-						tmp = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Profile.GetRandomNameQuery>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Profile.GetRandomNameQuery>));
-						ProtoReader.NoteObject(tmp, reader);
-						obj = tmp;
+					var envelope = obj;
+					if(envelope == null) {
+						envelope = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Profile.GetRandomNameQuery>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Profile.GetRandomNameQuery>));
+						ProtoReader.NoteObject(envelope, reader);
+						obj = envelope;
 					}
-					var oldval = tmp.Error;
+					var oldval = envelope.Error;
 					var token = ProtoReader.StartSubItem(reader);
 					var newval = Read(oldval, reader);
 					ProtoReader.EndSubItem(token, reader);
-					if(newval != null) tmp.Error = newval;
+					if(newval != null) envelope.Error = newval;
 					continue;
 				}
 				default: {
@@ -506,35 +506,35 @@ using FallGuys.Store.Protocol.Client;
 			int field;
 			while ((field = reader.ReadFieldHeader()) > 0) switch(field) {
 				case 1: {
-					var tmp = obj;
-					if(tmp == null) {
+					var envelope = obj;
+					if(envelope == null) {
 						// The envelope is created lazily, only once a field header has been seen.
 						// It is registered with the reader before the nested read.
-						tmp = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Profile.PlayerNameDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Profile.PlayerNameDto>));
-						ProtoReader.NoteObject(tmp, reader);
-						obj = tmp;
+						envelope = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Profile.PlayerNameDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Profile.PlayerNameDto>));
+						ProtoReader.NoteObject(envelope, reader);
+						obj = envelope;
 					}
-					var oldval = tmp.Body;
+					var oldval = envelope.Body;
 					var token = ProtoReader.StartSubItem(reader);
 					var newval = Read(oldval, reader);
 					ProtoReader.EndSubItem(token, reader);
 					// Assignment happens only for a non-null result, so an existing Body survives
 					// a nested read that yields nothing.
-					if(newval != null) tmp.Body = newval;
+					if(newval != null) envelope.Body = newval;
 					continue;
 				}
 				case 2: {
-					var tmp = obj;
-					if(tmp == null) {
-						tmp = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Profile.PlayerNameDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Profile.PlayerNameDto>));
-						ProtoReader.NoteObject(tmp, reader);
-						obj = tmp;
+					var envelope = obj;
+					if(envelope == null) {
+						envelope = (global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Profile.PlayerNameDto>)BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Result<global::FallGuys.Player.Protocol.Client.Profile.PlayerNameDto>));
+						ProtoReader.NoteObject(envelope, reader);
+						obj = envelope;
 					}
-					var oldval = tmp.Error;
+					var oldval = envelope.Error;
 					var token = ProtoReader.StartSubItem(reader);
 					var newval = Read(oldval, reader);
 					ProtoReader.EndSubItem(token, reader);
-					if(newval != null) tmp.Error = newval;
+					if(newval != null) envelope.Error = newval;
 					continue;
 				}
 				default: {
