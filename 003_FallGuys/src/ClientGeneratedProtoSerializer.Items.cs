@@ -851,9 +851,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	private static void Write(AccountDeletionReasonResponse value, ProtoWriter writer)
 	{
-		int num = (int)value;
+		int intValue = (int)value;
 		ProtoWriter.WriteFieldHeader(1, WireType.Variant, writer);
-		ProtoWriter.WriteInt32(num, writer);
+		ProtoWriter.WriteInt32(intValue, writer);
 	}
 
 	/// <summary>

@@ -31,10 +31,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
       return;
     // Repeated strings are written unpacked, one header per element. An empty list writes nothing
     // and reads back as a null list, not an empty one.
-    foreach (string str in showIds)
+    foreach (string showId in showIds)
     {
       ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
-      ProtoWriter.WriteString(str, dest);
+      ProtoWriter.WriteString(showId, dest);
     }
   }
 
@@ -402,10 +402,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     List<string> showIds = typedObj.ShowIds;
     if (showIds != null)
     {
-      foreach (string str in showIds)
+      foreach (string showId in showIds)
       {
         ProtoWriter.WriteFieldHeader(5, WireType.String, dest);
-        ProtoWriter.WriteString(str, dest);
+        ProtoWriter.WriteString(showId, dest);
       }
     }
     // MinSizeToStart and MaxSize are written independently. Nothing here checks that the minimum

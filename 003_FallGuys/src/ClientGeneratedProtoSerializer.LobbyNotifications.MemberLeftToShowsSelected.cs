@@ -26,33 +26,33 @@ using FallGuys.Lobby.Protocol.Client.Matchmaking;
 					// references recorded in the stream can resolve to it.
 					ProtoReader.NoteObject(value, source);
 				}
-				string text;
+				string stringValue;
 				switch(field)
 				{
 					case 1:
-						text = source.ReadString();
+						stringValue = source.ReadString();
 						// A null string leaves the current value in place, so merging into an
 						// existing object keeps earlier data.
-						if(text != null)
+						if(stringValue != null)
 						{
-							value.LobbyId = text;
+							value.LobbyId = stringValue;
 						}
 						break;
 					case 2:
-						text = source.ReadString();
-						if(text != null)
+						stringValue = source.ReadString();
+						if(stringValue != null)
 						{
-							value.MemberId = text;
+							value.MemberId = stringValue;
 						}
 						break;
 					case 3:
 						value.NotificationId = source.ReadInt32();
 						break;
 					case 4:
-						text = source.ReadString();
-						if(text != null)
+						stringValue = source.ReadString();
+						if(stringValue != null)
 						{
-							value.HostId = text;
+							value.HostId = stringValue;
 						}
 						break;
 					default:
@@ -323,15 +323,15 @@ using FallGuys.Lobby.Protocol.Client.Matchmaking;
 					value = (ShowsSelectedNotificationDto)BclHelpers.GetUninitializedObject(typeof(ShowsSelectedNotificationDto));
 					ProtoReader.NoteObject(value, source);
 				}
-				string text;
+				string stringValue;
 				SubItemToken token;
 				switch(field)
 				{
 					case 1:
-						text = source.ReadString();
-						if(text != null)
+						stringValue = source.ReadString();
+						if(stringValue != null)
 						{
-							value.LobbyId = text;
+							value.LobbyId = stringValue;
 						}
 						break;
 					case 2:
@@ -364,10 +364,10 @@ using FallGuys.Lobby.Protocol.Client.Matchmaking;
 						value.NotificationId = source.ReadInt32();
 						break;
 					case 4:
-						text = source.ReadString();
-						if(text != null)
+						stringValue = source.ReadString();
+						if(stringValue != null)
 						{
-							value.ShowId = text;
+							value.ShowId = stringValue;
 						}
 						break;
 					case 5:

@@ -49,10 +49,10 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
             }
           }
           {
-            global::System.String val = kv.Value;
-            if (val != null && val != "") {
+            global::System.String mapValue = kv.Value;
+            if (mapValue != null && mapValue != "") {
               global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.String, writer);
-              global::ProtoBuf.ProtoWriter.WriteString(val, writer);
+              global::ProtoBuf.ProtoWriter.WriteString(mapValue, writer);
             }
           }
           global::ProtoBuf.ProtoWriter.EndSubItem(kvToken, writer);
@@ -78,7 +78,7 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
   private static global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest Read(global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest ins, global::ProtoBuf.ProtoReader reader) {
     int field;
     while ((field = reader.ReadFieldHeader()) > 0) {
-      System.String val;
+      System.String stringValue;
       switch (field) {
         case 1:
           // The object is created lazily with GetUninitializedObject, so no constructor or field
@@ -86,15 +86,15 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
           // reference tracking sees it before its fields are filled. Every case repeats this
           // because any field may come first.
           if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest))), reader);
-          val = reader.ReadString();
+          stringValue = reader.ReadString();
           // ReadString does not return null for a present field. The check keeps the existing
           // property value if it does.
-          if (val != null) ins.IdentityType = val;
+          if (stringValue != null) ins.IdentityType = stringValue;
           continue;
         case 2:
           if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest))), reader);
-          val = reader.ReadString();
-          if (val != null) ins.IdentityToken = val;
+          stringValue = reader.ReadString();
+          if (stringValue != null) ins.IdentityToken = stringValue;
           continue;
         case 3:
           if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest))), reader);
@@ -138,13 +138,13 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
           continue;
         case 4:
           if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest))), reader);
-          val = reader.ReadString();
-          if (val != null) ins.IdentityTypeToRemove = val;
+          stringValue = reader.ReadString();
+          if (stringValue != null) ins.IdentityTypeToRemove = stringValue;
           continue;
         case 5:
           if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.RemoveIdentityRequest))), reader);
-          val = reader.ReadString();
-          if (val != null) ins.IdentityIdToRemove = val;
+          stringValue = reader.ReadString();
+          if (stringValue != null) ins.IdentityIdToRemove = stringValue;
           continue;
         // Unknown field numbers are skipped, not rejected, so newer senders with extra fields can
         // still be read.
@@ -227,19 +227,19 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
     while ((field = reader.ReadFieldHeader()) > 0) {
       // A missing field leaves Page or Count at zero, because the object is uninitialized and
       // never set.
-      global::System.Int32 val;
+      global::System.Int32 intValue;
       switch (field) {
         case 1:
           if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest))), reader);
-          val = reader.ReadInt32();
+          intValue = reader.ReadInt32();
           // No range check is applied here. Whatever integer arrives, including zero or negative,
           // is stored as is.
-          ins.Page = val;
+          ins.Page = intValue;
           continue;
         case 2:
           if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest))), reader);
-          val = reader.ReadInt32();
-          ins.Count = val;
+          intValue = reader.ReadInt32();
+          ins.Count = intValue;
           continue;
         default: {
           if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminGetAdminAccountsRequest))), reader);
@@ -376,19 +376,19 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
   private static global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest Read(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest ins, global::ProtoBuf.ProtoReader reader) {
     int field;
     while ((field = reader.ReadFieldHeader()) > 0) {
-      System.String val;
+      System.String stringValue;
       switch (field) {
         case 1:
           // The two account fields are assigned by field number, not by position. Sending 2 before
           // 1 still fills each property correctly.
           if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest))), reader);
-          val = reader.ReadString();
-          if (val != null) ins.NewOwningAccount = val;
+          stringValue = reader.ReadString();
+          if (stringValue != null) ins.NewOwningAccount = stringValue;
           continue;
         case 2:
           if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest))), reader);
-          val = reader.ReadString();
-          if (val != null) ins.PreviousOwningAccount = val;
+          stringValue = reader.ReadString();
+          if (stringValue != null) ins.PreviousOwningAccount = stringValue;
           continue;
         default: {
           if(ins == null) ProtoBuf.ProtoReader.NoteObject((ins = (global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Services.Login.Protocol.Client.Requests.Admin.AdminMigrateDeviceIdsRequest))), reader);

@@ -74,14 +74,14 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                 if(identityProperties!=null)
                 {
                     {
-                        foreach(var tmp3 in identityProperties)
+                        foreach(var entry in identityProperties)
                         {
                         global::ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.String, dest);
                         // Map entries are written as length-prefixed sub-messages with no object
                         // passed, so entries take no part in reference tracking.
                         var token = ProtoWriter.StartSubItem(null, dest);
                         {
-                            var key = tmp3.Key;
+                            var key = entry.Key;
                             if(key!=null)
                             {
                                 // An empty key is left out of the entry, and the reader's ""
@@ -94,7 +94,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                             }
                         }
                         {
-                            var tmp3tmp1 = tmp3.Value;
+                            var tmp3tmp1 = entry.Value;
                             if(tmp3tmp1!=null)
                             {
                                 // An empty value is omitted for the same reason as the key, and it
@@ -283,14 +283,14 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                 if(userParameters!=null)
                 {
                     {
-                        foreach(var tmp7 in userParameters)
+                        foreach(var entry in userParameters)
                         {
                         // UserParameters entries go out as repeated field 6, one sub-message per
                         // pair, in dictionary enumeration order.
                         global::ProtoBuf.ProtoWriter.WriteFieldHeader(6, global::ProtoBuf.WireType.String, dest);
                         var token = ProtoWriter.StartSubItem(null, dest);
                         {
-                            var key = tmp7.Key;
+                            var key = entry.Key;
                             if(key!=null)
                             {
                                 // An empty key is omitted, and the reader's "" default restores
@@ -303,7 +303,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                             }
                         }
                         {
-                            var tmp7tmp5 = tmp7.Value;
+                            var tmp7tmp5 = entry.Value;
                             if(tmp7tmp5!=null)
                             {
                                 if(tmp7tmp5!="")
@@ -323,25 +323,25 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                 if(properties!=null)
                 {
                     {
-                        foreach(var tmp11 in properties)
+                        foreach(var entry in properties)
                         {
                         // Properties entries use field 7 with the same key 1 and value 2 layout as
                         // the other maps.
                         global::ProtoBuf.ProtoWriter.WriteFieldHeader(7, global::ProtoBuf.WireType.String, dest);
                         var token = ProtoWriter.StartSubItem(null, dest);
                         {
-                            var tmp9 = tmp11.Key;
-                            if(tmp9!=null)
+                            var key = entry.Key;
+                            if(key!=null)
                             {
-                                if(tmp9!="")
+                                if(key!="")
                                 {
                                     global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, dest);
-                                    ProtoWriter.WriteString(tmp9, dest);
+                                    ProtoWriter.WriteString(key, dest);
                                 }
                             }
                         }
                         {
-                            var tmp11tmp9 = tmp11.Value;
+                            var tmp11tmp9 = entry.Value;
                             if(tmp11tmp9!=null)
                             {
                                 if(tmp11tmp9!="")
@@ -562,14 +562,14 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                 if(identityProperties!=null)
                 {
                     {
-                        foreach(var tmp3 in identityProperties)
+                        foreach(var entry in identityProperties)
                         {
                         global::ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.String, dest);
                         // Each pair is its own length-prefixed entry, and an entry whose key and
                         // value are both empty is written with no inner fields.
                         var token = ProtoWriter.StartSubItem(null, dest);
                         {
-                            var key = tmp3.Key;
+                            var key = entry.Key;
                             if(key!=null)
                             {
                                 if(key!="")
@@ -580,7 +580,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                             }
                         }
                         {
-                            var tmp3tmp1 = tmp3.Value;
+                            var tmp3tmp1 = entry.Value;
                             if(tmp3tmp1!=null)
                             {
                                 if(tmp3tmp1!="")

@@ -380,11 +380,11 @@ using ProtoBuf.Meta;
                         ProtoWriter.WriteString(key, dest);
                     }
 
-                    string str1 = keyValuePair.Value;
-                    if (str1 != null && str1 != "")
+                    string mapValue = keyValuePair.Value;
+                    if (mapValue != null && mapValue != "")
                     {
                         ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
-                        ProtoWriter.WriteString(str1, dest);
+                        ProtoWriter.WriteString(mapValue, dest);
                     }
 
                     ProtoWriter.EndSubItem(subItemToken, dest);
@@ -416,18 +416,18 @@ using ProtoBuf.Meta;
             {
                 ProtoWriter.WriteFieldHeader(6, WireType.String, dest);
                 var subItemToken = ProtoWriter.StartSubItem(null, dest);
-                string str2 = keyValuePair.Key;
-                if (str2 != null && str2 != "")
+                string mapKey = keyValuePair.Key;
+                if (mapKey != null && mapKey != "")
                 {
                     ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-                    ProtoWriter.WriteString(str2, dest);
+                    ProtoWriter.WriteString(mapKey, dest);
                 }
 
-                string str3 = keyValuePair.Value;
-                if (str3 != null && str3 != "")
+                string mapValue = keyValuePair.Value;
+                if (mapValue != null && mapValue != "")
                 {
                     ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
-                    ProtoWriter.WriteString(str3, dest);
+                    ProtoWriter.WriteString(mapValue, dest);
                 }
 
                 ProtoWriter.EndSubItem(subItemToken, dest);
@@ -481,18 +481,18 @@ using ProtoBuf.Meta;
                         var collection1 = instance.RemoveIdentityProperties ?? new Dictionary<string, string>();
                         do
                         {
-                            string str3 = "";
-                            string str4 = "";
+                            string mapKey = "";
+                            string mapValue = "";
                             var subItemToken = ProtoReader.StartSubItem(source);
                             int fieldNumber2;
                             while ((fieldNumber2 = source.ReadFieldHeader()) > 0)
                                 switch (fieldNumber2)
                                 {
                                     case 1:
-                                        str3 = source.ReadString();
+                                        mapKey = source.ReadString();
                                         break;
                                     case 2:
-                                        str4 = source.ReadString();
+                                        mapValue = source.ReadString();
                                         break;
                                     default:
                                         source.SkipField();
@@ -502,7 +502,7 @@ using ProtoBuf.Meta;
                             ProtoReader.EndSubItem(subItemToken, source);
                             // Assigning through the indexer lets a duplicate key keep its last
                             // value instead of throwing.
-                            collection1[str3] = str4;
+                            collection1[mapKey] = mapValue;
                         } while (source.TryReadFieldHeader(3));
 
                         var dictionary1 = collection1;
@@ -541,18 +541,18 @@ using ProtoBuf.Meta;
                         var collection2 = instance.AddIdentityProperties ?? new Dictionary<string, string>();
                         do
                         {
-                            string str7 = "";
-                            string str8 = "";
+                            string mapKey = "";
+                            string mapValue = "";
                             var subItemToken = ProtoReader.StartSubItem(source);
                             int fieldNumber2;
                             while ((fieldNumber2 = source.ReadFieldHeader()) > 0)
                                 switch (fieldNumber2)
                                 {
                                     case 1:
-                                        str7 = source.ReadString();
+                                        mapKey = source.ReadString();
                                         break;
                                     case 2:
-                                        str8 = source.ReadString();
+                                        mapValue = source.ReadString();
                                         break;
                                     default:
                                         source.SkipField();
@@ -560,7 +560,7 @@ using ProtoBuf.Meta;
                                 }
 
                             ProtoReader.EndSubItem(subItemToken, source);
-                            collection2[str7] = str8;
+                            collection2[mapKey] = mapValue;
                         } while (source.TryReadFieldHeader(6));
 
                         var dictionary2 = collection2;

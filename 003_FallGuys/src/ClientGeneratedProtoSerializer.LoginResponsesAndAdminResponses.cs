@@ -16,7 +16,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		int field;
 		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			string tmp;
+			string stringValue;
 			switch (field)
 			{
 				case 1:
@@ -30,10 +30,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 						ProtoReader.NoteObject(__newInst, source);
 						value = __newInst;
 					}
-					tmp = source.ReadString();
+					stringValue = source.ReadString();
 					// A null string from the reader leaves the existing property untouched instead
 					// of clearing it.
-					if (tmp != null) value.AccountId = tmp;
+					if (stringValue != null) value.AccountId = stringValue;
 					break;
 				case 2:
 					if (value == null)
@@ -42,8 +42,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 						ProtoReader.NoteObject(__newInst, source);
 						value = __newInst;
 					}
-					tmp = source.ReadString();
-					if (tmp != null) value.SupportId = tmp;
+					stringValue = source.ReadString();
+					if (stringValue != null) value.SupportId = stringValue;
 					break;
 				default:
 					if (value == null)
@@ -246,7 +246,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 						ProtoWriter.EndSubItem(token2, dest);
 					}
 				}
-				finally { Dictionary<string, string>.Enumerator tmp = iter; ((IDisposable)tmp).Dispose(); }
+				finally { Dictionary<string, string>.Enumerator enumerator = iter; ((IDisposable)enumerator).Dispose(); }
 			}
 		}
 	}
@@ -259,7 +259,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		int field;
 		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			string tmp;
+			string stringValue;
 			switch (field)
 			{
 				case 1:
@@ -269,8 +269,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 						ProtoReader.NoteObject(__newInst, source);
 						value = __newInst;
 					}
-					tmp = source.ReadString();
-					if (tmp != null) value.SessionToken = tmp;
+					stringValue = source.ReadString();
+					if (stringValue != null) value.SessionToken = stringValue;
 					break;
 				case 2:
 					if (value == null)
@@ -279,8 +279,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 						ProtoReader.NoteObject(__newInst, source);
 						value = __newInst;
 					}
-					tmp = source.ReadString();
-					if (tmp != null) value.AccountId = tmp;
+					stringValue = source.ReadString();
+					if (stringValue != null) value.AccountId = stringValue;
 					break;
 				case 3:
 					if (value == null)
@@ -317,8 +317,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 						ProtoReader.NoteObject(__newInst, source);
 						value = __newInst;
 					}
-					tmp = source.ReadString();
-					if (tmp != null) value.ContentUrl = tmp;
+					stringValue = source.ReadString();
+					if (stringValue != null) value.ContentUrl = stringValue;
 					break;
 				case 5:
 					if (value == null)
@@ -327,8 +327,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 						ProtoReader.NoteObject(__newInst, source);
 						value = __newInst;
 					}
-					tmp = source.ReadString();
-					if (tmp != null) value.ContentVersion = tmp;
+					stringValue = source.ReadString();
+					if (stringValue != null) value.ContentVersion = stringValue;
 					break;
 				case 6:
 					if (value == null)
@@ -337,8 +337,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 						ProtoReader.NoteObject(__newInst, source);
 						value = __newInst;
 					}
-					tmp = source.ReadString();
-					if (tmp != null) value.ContentEtag = tmp;
+					stringValue = source.ReadString();
+					if (stringValue != null) value.ContentEtag = stringValue;
 					break;
 				case 7:
 					if (value == null)
@@ -347,8 +347,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 						ProtoReader.NoteObject(__newInst, source);
 						value = __newInst;
 					}
-					tmp = source.ReadString();
-					if (tmp != null) value.AnalyticsId = tmp;
+					stringValue = source.ReadString();
+					if (stringValue != null) value.AnalyticsId = stringValue;
 					break;
 				case 8:
 					if (value == null)
@@ -370,7 +370,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 						// Each map entry starts with empty key and value, so an entry whose key or
 						// value field is absent on the wire still lands in the dictionary with an
 						// empty string.
-						string key2 = ""; string val = "";
+						string key2 = ""; string mapValue = "";
 						SubItemToken token2 = ProtoReader.StartSubItem(source);
 						// This inner loop reuses the outer field variable; it is safe only because
 						// the outer switch has already dispatched on it and breaks right after the
@@ -383,7 +383,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 									key2 = source.ReadString();
 									break;
 								case 2:
-									val = source.ReadString();
+									mapValue = source.ReadString();
 									break;
 								default:
 									source.SkipField();
@@ -394,7 +394,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 						// Indexer assignment rather than Add, so a duplicate key on the wire
 						// overwrites the earlier value instead of throwing; the last entry for a
 						// key wins.
-						dictTmp[key2] = val;
+						dictTmp[key2] = mapValue;
 					} while (source.TryReadFieldHeader(8));
 					break;
 				default:

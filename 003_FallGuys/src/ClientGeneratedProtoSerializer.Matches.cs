@@ -47,10 +47,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         case 3:
           if (obj == null)
             ProtoReader.NoteObject((obj = (MatchDto)BclHelpers.GetUninitializedObject(typeof (MatchDto))), source);
-          int num = source.ReadInt32();
+          int readMedianAbilityScore = source.ReadInt32();
           // Presence of field 3 is what makes MedianAbilityScore non-null. If the field is absent,
           // the value stays null, which is distinct from 0.
-          obj.MedianAbilityScore = new int?(num);
+          obj.MedianAbilityScore = new int?(readMedianAbilityScore);
           continue;
         case 4:
           if (obj == null)
@@ -205,8 +205,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         case 1:
           if (obj == null)
             ProtoReader.NoteObject((obj = (PartyDto) BclHelpers.GetUninitializedObject(typeof (PartyDto))), source);
-          int num = source.ReadInt32();
-          obj.GroupId = new int?(num);
+          int readGroupId = source.ReadInt32();
+          obj.GroupId = new int?(readGroupId);
           continue;
         case 2:
           if (obj == null)
@@ -426,9 +426,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         case 7:
           if (obj == null)
             ProtoReader.NoteObject((obj = (PlayerDto) BclHelpers.GetUninitializedObject(typeof (PlayerDto))), source);
-          int num1 = source.ReadInt32();
+          int readSkillScore = source.ReadInt32();
           // Any occurrence of field 7 sets SkillScore, so a sent 0 becomes a non-null 0.
-          obj.SkillScore = new int?(num1);
+          obj.SkillScore = new int?(readSkillScore);
           continue;
         case 8:
           if (obj == null)

@@ -13,7 +13,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 		// A header of 0 or less marks the end of this sub-message.
 		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			string text;
+			string stringValue;
 			switch (field)
 			{
 			case 1:
@@ -29,11 +29,11 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 					ProtoReader.NoteObject(challengeGroupDto6, source);
 					instance = challengeGroupDto6;
 				}
-				text = source.ReadString();
+				stringValue = source.ReadString();
 				// A null string leaves the current value unchanged.
-				if (text != null)
+				if (stringValue != null)
 				{
-					instance.Id = text;
+					instance.Id = stringValue;
 				}
 				continue;
 			case 2:
@@ -43,10 +43,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 					ProtoReader.NoteObject(challengeGroupDto5, source);
 					instance = challengeGroupDto5;
 				}
-				text = source.ReadString();
-				if (text != null)
+				stringValue = source.ReadString();
+				if (stringValue != null)
 				{
-					instance.ChallengeContentId = text;
+					instance.ChallengeContentId = stringValue;
 				}
 				continue;
 			case 3:
@@ -118,10 +118,10 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 					ProtoReader.NoteObject(challengeGroupDto3, source);
 					instance = challengeGroupDto3;
 				}
-				text = source.ReadString();
-				if (text != null)
+				stringValue = source.ReadString();
+				if (stringValue != null)
 				{
-					instance.ChallengeGroupContentId = text;
+					instance.ChallengeGroupContentId = stringValue;
 				}
 				continue;
 			}
@@ -457,14 +457,14 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 					SubItemToken token = ProtoReader.StartSubItem(source);
 					// A map entry whose key field is absent is stored under key 0, matching Write,
 					// which omits a zero key.
-					int num2 = 0;
+					int mapKey = 0;
 					// An entry with no value field stores null under its key.
 					ChallengeDto challengeDto = null;
 					while ((field = source.ReadFieldHeader()) > 0)
 					{
 						if (field == 1)
 						{
-							num2 = source.ReadInt32();
+							mapKey = source.ReadInt32();
 						}
 						else
 						{
@@ -485,7 +485,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 					ProtoReader.EndSubItem(token, source);
 					// The indexer rather than Add makes duplicate keys safe: the last entry for a
 					// key wins.
-					dictionary[num2] = challengeDto;
+					dictionary[mapKey] = challengeDto;
 				}
 				while (source.TryReadFieldHeader(1));
 				if (dictionary != null)

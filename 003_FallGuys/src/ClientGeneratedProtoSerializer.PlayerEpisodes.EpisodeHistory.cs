@@ -351,7 +351,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
   /// </summary>
   private static EpisodeHistoryDto Read(EpisodeHistoryDto obj, ProtoReader reader)
   {
-    int num;
+    int intValue;
     int fieldNumber;
     while ((fieldNumber = reader.ReadFieldHeader()) > 0)
     {
@@ -375,8 +375,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             ProtoReader.NoteObject(instance, reader);
             obj = instance;
           }
-          num = reader.ReadInt32();
-          obj.HighestStreak = num;
+          intValue = reader.ReadInt32();
+          obj.HighestStreak = intValue;
         }
       }
       else
@@ -387,8 +387,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
           ProtoReader.NoteObject(instance, reader);
           obj = instance;
         }
-        num = reader.ReadInt32();
-        obj.CurrentStreak = num;
+        intValue = reader.ReadInt32();
+        obj.CurrentStreak = intValue;
       }
     }
     if (obj == null)

@@ -414,12 +414,12 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                 // length prefix is opened.
                 ProtoBuf.SubItemToken entryToken = ProtoBuf.ProtoWriter.StartSubItem(null, dest);
 
-                int num = entry.Key;
+                int entryKey = entry.Key;
                 // Level 0 is left off the wire; the reader's default key of 0 restores it.
-                if (num != 0)
+                if (entryKey != 0)
                 {
                     ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, dest);
-                    ProtoBuf.ProtoWriter.WriteInt32(num, dest);
+                    ProtoBuf.ProtoWriter.WriteInt32(entryKey, dest);
                 }
 
                 FallGuys.Player.Protocol.Client.Rewards.RewardDto reward = entry.Value;

@@ -244,7 +244,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 				// Entries are merged into an existing dictionary rather than replacing it.
 				Dictionary<int, RewardDto> dictionary3 = obj.FameTiersUnlocked ?? new Dictionary<int, RewardDto>();
 				do {
-					int num2 = 0;
+					int mapKey = 0;
 					RewardDto rewardDto = null;
 					SubItemToken token = ProtoReader.StartSubItem(reader);
 					// The inner loop reuses field. This is harmless, because the outer while reads a
@@ -263,14 +263,14 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
 								rewardDto = rewardDto3;
 							}
 						} else {
-							num2 = reader.ReadInt32();
+							mapKey = reader.ReadInt32();
 						}
 					}
 					ProtoReader.EndSubItem(token, reader);
 					// The indexer assignment means a repeated tier key overwrites the earlier
 					// reward. An entry with no key field lands under 0, which matches the writer,
 					// since it omits key 0.
-					dictionary3[num2] = rewardDto;
+					dictionary3[mapKey] = rewardDto;
 				} while (reader.TryReadFieldHeader(1));
 				Dictionary<int, RewardDto> dictionary4 = dictionary3;
 				if (dictionary4 != null) {

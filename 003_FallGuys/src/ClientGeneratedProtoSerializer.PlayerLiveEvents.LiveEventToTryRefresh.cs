@@ -418,11 +418,11 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
 		{
 			// A null element in the list reaches Write(LiveEventDto), whose GetType call throws
 			// NullReferenceException; elements are not filtered here.
-			foreach (FallGuys.Player.Protocol.Client.LiveEvents.LiveEventDto val4 in list3)
+			foreach (FallGuys.Player.Protocol.Client.LiveEvents.LiveEventDto liveEvent in list3)
 			{
 				ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
-				ProtoBuf.SubItemToken token5 = ProtoBuf.ProtoWriter.StartSubItem(val4, writer);
-				Write(val4, writer);
+				ProtoBuf.SubItemToken token5 = ProtoBuf.ProtoWriter.StartSubItem(liveEvent, writer);
+				Write(liveEvent, writer);
 				ProtoBuf.ProtoWriter.EndSubItem(token5, writer);
 			}
 		}

@@ -93,9 +93,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         // nullable round-trips as null.
         DateTime? prop = instance.StartedAt;
         if(prop != null) {
-            DateTime val3 = (DateTime)prop;
+            DateTime dateValue = (DateTime)prop;
             ProtoWriter.WriteFieldHeader(4, WireType.String, writer);
-            ProtoBuf.BclHelpers.WriteDateTime(val3, writer);
+            ProtoBuf.BclHelpers.WriteDateTime(dateValue, writer);
         }
     }
 
@@ -245,9 +245,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         ProtoBuf.BclHelpers.WriteDateTime(startedAt, writer);
         DateTime? prop2 = instance.RewardsClaimedAt;
         if(prop2 != null) {
-            DateTime val4 = (DateTime)prop2;
+            DateTime dateValue = (DateTime)prop2;
             ProtoWriter.WriteFieldHeader(5, WireType.String, writer);
-            ProtoBuf.BclHelpers.WriteDateTime(val4, writer);
+            ProtoBuf.BclHelpers.WriteDateTime(dateValue, writer);
         }
         // The flag is always written, so false is sent explicitly rather than being left to the
         // reader's default.

@@ -43,9 +43,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             ProtoBuf.SubItemToken token = ProtoReader.StartSubItem(source);
             // Each element is read into a fresh instance (null target), so elements never merge
             // into existing list entries.
-            PlayerStatDto local = ClientGeneratedProtoSerializer.Read((PlayerStatDto) null, source);
+            PlayerStatDto readStat = ClientGeneratedProtoSerializer.Read((PlayerStatDto) null, source);
             ProtoReader.EndSubItem(token, source);
-            objList.Add(local);
+            objList.Add(readStat);
           }
           while (source.TryReadFieldHeader(fieldNumber1));
           // Only a list created here is assigned back; if obj.Stats already existed, the elements
@@ -337,9 +337,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
             ProtoBuf.SubItemToken token = ProtoReader.StartSubItem(source);
             // Each show is read into a fresh instance, so the list grows by one per wire entry and
             // never merges into existing ones.
-            ShowDto local = ClientGeneratedProtoSerializer.Read((ShowDto) null, source);
+            ShowDto readShow = ClientGeneratedProtoSerializer.Read((ShowDto) null, source);
             ProtoReader.EndSubItem(token, source);
-            objList.Add(local);
+            objList.Add(readShow);
           }
           while (source.TryReadFieldHeader(fieldNumber1));
           // Only a list created here is assigned back; an existing obj.Shows was filled in place,

@@ -33,7 +33,7 @@ using Catapult.Services.Gateway.Protocol.Client;
 			int field;
 			while ((field = reader_.ReadFieldHeader()) > 0)
 			{
-				string text;
+				string stringValue;
 				if (field == 1)
 				{
 					if (body_ == null)
@@ -46,11 +46,11 @@ using Catapult.Services.Gateway.Protocol.Client;
 						ProtoReader.NoteObject(result3, reader_);
 						body_ = result3;
 					}
-					text = reader_.ReadString();
+					stringValue = reader_.ReadString();
 					// A null string leaves the existing value untouched, so merging into a
 					// populated instance keeps the previous value when the field decodes to null.
-					if (text != null)
-						body_.ContentUrl = text;
+					if (stringValue != null)
+						body_.ContentUrl = stringValue;
 				}
 				else if (field == 2)
 				{
@@ -60,9 +60,9 @@ using Catapult.Services.Gateway.Protocol.Client;
 						ProtoReader.NoteObject(result4, reader_);
 						body_ = result4;
 					}
-					text = reader_.ReadString();
-					if (text != null)
-						body_.ContentVersion = text;
+					stringValue = reader_.ReadString();
+					if (stringValue != null)
+						body_.ContentVersion = stringValue;
 				}
 				else if (field == 3)
 				{
@@ -85,9 +85,9 @@ using Catapult.Services.Gateway.Protocol.Client;
 						ProtoReader.NoteObject(result6, reader_);
 						body_ = result6;
 					}
-					text = reader_.ReadString();
-					if (text != null)
-						body_.ContentEtag = text;
+					stringValue = reader_.ReadString();
+					if (stringValue != null)
+						body_.ContentEtag = stringValue;
 				}
 				else
 				{
@@ -284,7 +284,7 @@ using Catapult.Services.Gateway.Protocol.Client;
 			int field;
 			while ((field = reader_.ReadFieldHeader()) > 0)
 			{
-				string text;
+				string stringValue;
 				if (field == 1)
 				{
 					if (message_ == null)
@@ -293,9 +293,9 @@ using Catapult.Services.Gateway.Protocol.Client;
 						ProtoReader.NoteObject(result13, reader_);
 						message_ = result13;
 					}
-					text = reader_.ReadString();
-					if (text != null)
-						message_.EventType = text;
+					stringValue = reader_.ReadString();
+					if (stringValue != null)
+						message_.EventType = stringValue;
 				}
 				else if (field == 2)
 				{
@@ -305,9 +305,9 @@ using Catapult.Services.Gateway.Protocol.Client;
 						ProtoReader.NoteObject(result14, reader_);
 						message_ = result14;
 					}
-					text = reader_.ReadString();
-					if (text != null)
-						message_.EventProperties = text;
+					stringValue = reader_.ReadString();
+					if (stringValue != null)
+						message_.EventProperties = stringValue;
 				}
 				else if (field == 3)
 				{
@@ -317,9 +317,9 @@ using Catapult.Services.Gateway.Protocol.Client;
 						ProtoReader.NoteObject(result15, reader_);
 						message_ = result15;
 					}
-					text = reader_.ReadString();
-					if (text != null)
-						message_.AppVersion = text;
+					stringValue = reader_.ReadString();
+					if (stringValue != null)
+						message_.AppVersion = stringValue;
 				}
 				else if (field == 4)
 				{
@@ -329,9 +329,9 @@ using Catapult.Services.Gateway.Protocol.Client;
 						ProtoReader.NoteObject(result16, reader_);
 						message_ = result16;
 					}
-					text = reader_.ReadString();
-					if (text != null)
-						message_.Platform = text;
+					stringValue = reader_.ReadString();
+					if (stringValue != null)
+						message_.Platform = stringValue;
 				}
 				else if (field == 5)
 				{
@@ -385,9 +385,9 @@ using Catapult.Services.Gateway.Protocol.Client;
 						ProtoReader.NoteObject(result20, reader_);
 						message_ = result20;
 					}
-					text = reader_.ReadString();
-					if (text != null)
-						message_.EventId = text;
+					stringValue = reader_.ReadString();
+					if (stringValue != null)
+						message_.EventId = stringValue;
 				}
 				else if (field == 9)
 				{
@@ -397,9 +397,9 @@ using Catapult.Services.Gateway.Protocol.Client;
 						ProtoReader.NoteObject(result21, reader_);
 						message_ = result21;
 					}
-					text = reader_.ReadString();
-					if (text != null)
-						message_.EventSource = text;
+					stringValue = reader_.ReadString();
+					if (stringValue != null)
+						message_.EventSource = stringValue;
 				}
 				else if (field == 10)
 				{
@@ -409,9 +409,9 @@ using Catapult.Services.Gateway.Protocol.Client;
 						ProtoReader.NoteObject(result22, reader_);
 						message_ = result22;
 					}
-					text = reader_.ReadString();
-					if (text != null)
-						message_.UserIdOverride = text;
+					stringValue = reader_.ReadString();
+					if (stringValue != null)
+						message_.UserIdOverride = stringValue;
 				}
 				else if (field == 11)
 				{
@@ -421,9 +421,9 @@ using Catapult.Services.Gateway.Protocol.Client;
 						ProtoReader.NoteObject(result23, reader_);
 						message_ = result23;
 					}
-					text = reader_.ReadString();
-					if (text != null)
-						message_.Pipeline = text;
+					stringValue = reader_.ReadString();
+					if (stringValue != null)
+						message_.Pipeline = stringValue;
 				}
 				else
 				{

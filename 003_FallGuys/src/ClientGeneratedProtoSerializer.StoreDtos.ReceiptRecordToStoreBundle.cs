@@ -35,11 +35,11 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
         DateTime timeStamp = @this.TimeStamp;
         ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.String, writer);
         ProtoBuf.BclHelpers.WriteDateTime(timeStamp, writer);
-        Byte[] val4 = @this.ReceiptData;
-        if (val4 != null)
+        Byte[] receiptData = @this.ReceiptData;
+        if (receiptData != null)
         {
             ProtoBuf.ProtoWriter.WriteFieldHeader(4, global::ProtoBuf.WireType.String, writer);
-            ProtoBuf.ProtoWriter.WriteBytes(val4, writer);
+            ProtoBuf.ProtoWriter.WriteBytes(receiptData, writer);
         }
         // IsRefunded is always written. Field 5 as a varint needs a one-byte header, so false
         // still costs two bytes.
@@ -117,10 +117,10 @@ public sealed partial class ClientGeneratedProtoSerializer : global::ProtoBuf.Me
                     // Unlike the other fields, bytes are appended. Existing ReceiptData, or an
                     // earlier field 4 in the same input, is joined with the new chunk. For
                     // example, 3 existing bytes plus 5 read gives 8.
-                    byte[] val = global::ProtoBuf.ProtoReader.AppendBytes(@this.ReceiptData, reader);
-                    if (val != null)
+                    byte[] readReceiptData = global::ProtoBuf.ProtoReader.AppendBytes(@this.ReceiptData, reader);
+                    if (readReceiptData != null)
                     {
-                        @this.ReceiptData = val;
+                        @this.ReceiptData = readReceiptData;
                     }
                     continue;
                 }

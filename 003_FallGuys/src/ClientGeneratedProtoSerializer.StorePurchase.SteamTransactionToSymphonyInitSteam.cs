@@ -194,18 +194,18 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         {
         // Lines writes each element as its own field-7 sub-item. Null elements are skipped, so an
         // array of 4 with one null reads back with 3 entries.
-        FallGuys.Store.Protocol.Client.Commands.Purchase.ItemPaymentLine[] tmp7 = value.Lines;
-        if(tmp7 !=null)
+        FallGuys.Store.Protocol.Client.Commands.Purchase.ItemPaymentLine[] lines = value.Lines;
+        if(lines !=null)
         {
-            FallGuys.Store.Protocol.Client.Commands.Purchase.ItemPaymentLine[] arr8 = tmp7;
+            FallGuys.Store.Protocol.Client.Commands.Purchase.ItemPaymentLine[] arr8 = lines;
             for(int loop8 =0; loop8<arr8.Length; ++loop8)
             {
-                FallGuys.Store.Protocol.Client.Commands.Purchase.ItemPaymentLine tmp9 = arr8[loop8];
-                if(tmp9 != null)
+                FallGuys.Store.Protocol.Client.Commands.Purchase.ItemPaymentLine paymentLine = arr8[loop8];
+                if(paymentLine != null)
                 {
                     ProtoWriter.WriteFieldHeader( 7, WireType.String, dest);
-                    SubItemToken token9 = ProtoWriter.StartSubItem(tmp9, dest);
-                    Write(tmp9, dest);
+                    SubItemToken token9 = ProtoWriter.StartSubItem(paymentLine, dest);
+                    Write(paymentLine, dest);
                     ProtoWriter.EndSubItem(token9, dest);
                 }
             }
@@ -292,7 +292,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                             // tmp12 remembers the original list so that, afterwards, the code can
                             // tell whether a new list had to be created.
                             System.Collections.Generic.List<System.String> itemsIds = value.ItemsIds;
-                            System.Collections.Generic.List<System.String> tmp12 = itemsIds;
+                            System.Collections.Generic.List<System.String> originalItemsIds = itemsIds;
                             // When ItemsIds already exists, ids are appended to it in place.
                             // Otherwise a new list is built and assigned.
                             if(itemsIds == null) itemsIds =new System.Collections.Generic.List<string>(); int field13 = source.FieldNumber;
@@ -303,7 +303,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                             do itemsIds.Add(source.ReadString()); while(source.TryReadFieldHeader(field13));
                             // When the original list was reused, nothing needs reassigning, so
                             // itemsIds is cleared to skip the setter.
-                            if (((object) tmp12) == ((object) itemsIds)) itemsIds = null;
+                            if (((object) originalItemsIds) == ((object) itemsIds)) itemsIds = null;
                             if(itemsIds != null) value.ItemsIds = itemsIds;
                         }
                         continue;

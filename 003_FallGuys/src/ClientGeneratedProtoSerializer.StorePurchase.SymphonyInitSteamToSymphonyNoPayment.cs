@@ -347,23 +347,23 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 					}
 					while (source.TryReadFieldHeader(fieldNumber));
 					ItemPaymentLine[] oldArr = lines;
-					int num2;
+					int existingLength;
 					if (lines != null)
 					{
-						num2 = lines.Length;
+						existingLength = lines.Length;
 					}
 					else
 					{
-						num2 = 0;
+						existingLength = 0;
 					}
-					int num3 = num2;
-					lines = new ItemPaymentLine[num2 + list.Count];
+					int copyOffset = existingLength;
+					lines = new ItemPaymentLine[existingLength + list.Count];
 					// A null or empty old array is not copied, and the list is placed at offset 0.
-					if (num3 != 0)
+					if (copyOffset != 0)
 					{
 						oldArr.CopyTo(lines, 0);
 					}
-					list.CopyTo(lines, num3);
+					list.CopyTo(lines, copyOffset);
 					ItemPaymentLine[] array = lines;
 					if (array != null)
 					{

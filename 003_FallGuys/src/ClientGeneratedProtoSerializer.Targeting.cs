@@ -269,7 +269,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
             }
             continue;
           }
-          bool flag;
+          bool boolValue;
           if (field == 2)
           {
             if (result == null)
@@ -278,8 +278,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
               ProtoBuf.ProtoReader.NoteObject(created, reader);
               result = created;
             }
-            flag = reader.ReadBoolean();
-            result.IsTargetMet = flag;
+            boolValue = reader.ReadBoolean();
+            result.IsTargetMet = boolValue;
             continue;
           }
           if (field == 3)
@@ -290,8 +290,8 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
               ProtoBuf.ProtoReader.NoteObject(created, reader);
               result = created;
             }
-            flag = reader.ReadBoolean();
-            result.IsCacheable = flag;
+            boolValue = reader.ReadBoolean();
+            result.IsCacheable = boolValue;
             continue;
           }
           if (field == 4)

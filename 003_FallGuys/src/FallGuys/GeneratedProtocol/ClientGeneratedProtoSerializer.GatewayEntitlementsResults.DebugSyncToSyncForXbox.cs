@@ -47,9 +47,9 @@ using FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies;
             // The error is merged the same way as the body. Nothing here stops Body and Error from
             // both being set if the stream carries both fields.
             var __typed_Error = value.Error;
-            var tmp3 = ProtoReader.StartSubItem(source);
+            var errorToken = ProtoReader.StartSubItem(source);
             var error = Read(__typed_Error, source);
-            ProtoReader.EndSubItem(tmp3, source);
+            ProtoReader.EndSubItem(errorToken, source);
             if(error is object) value.Error = error;
             break;
           default:
@@ -120,9 +120,9 @@ using FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies;
           case 2:
             if(value is null) { value = (Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>)BclHelpers.GetUninitializedObject(typeof(Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.DebugSyncEntitlementsForXboxCommand>)); ProtoReader.NoteObject(value, source); }
             var __typed_Error = value.Error;
-            var tmp3 = ProtoReader.StartSubItem(source);
+            var errorToken = ProtoReader.StartSubItem(source);
             var error = Read(__typed_Error, source);
-            ProtoReader.EndSubItem(tmp3, source);
+            ProtoReader.EndSubItem(errorToken, source);
             if(error is object) value.Error = error;
             break;
           default:
@@ -178,9 +178,9 @@ using FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies;
           case 2:
             if(value is null) { value = (Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>)BclHelpers.GetUninitializedObject(typeof(Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.EpicEntitlement>)); ProtoReader.NoteObject(value, source); }
             var __typed_Error = value.Error;
-            var tmp3 = ProtoReader.StartSubItem(source);
+            var errorToken = ProtoReader.StartSubItem(source);
             var error = Read(__typed_Error, source);
-            ProtoReader.EndSubItem(tmp3, source);
+            ProtoReader.EndSubItem(errorToken, source);
             if(error is object) value.Error = error;
             break;
           default:
@@ -299,9 +299,9 @@ using FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies;
           case 2:
             if(value is null) { value = (Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForEpicCommand>)BclHelpers.GetUninitializedObject(typeof(Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForEpicCommand>)); ProtoReader.NoteObject(value, source); }
             var __typed_Error = value.Error;
-            var tmp3 = ProtoReader.StartSubItem(source);
+            var errorToken = ProtoReader.StartSubItem(source);
             var error = Read(__typed_Error, source);
-            ProtoReader.EndSubItem(tmp3, source);
+            ProtoReader.EndSubItem(errorToken, source);
             if(error is object) value.Error = error;
             break;
           default:
@@ -359,9 +359,9 @@ using FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies;
           case 2:
             if(value is null) { value = (Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand>)BclHelpers.GetUninitializedObject(typeof(Result<global::FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand>)); ProtoReader.NoteObject(value, source); }
             var __typed_Error = value.Error;
-            var tmp3 = ProtoReader.StartSubItem(source);
+            var errorToken = ProtoReader.StartSubItem(source);
             var error = Read(__typed_Error, source);
-            ProtoReader.EndSubItem(tmp3, source);
+            ProtoReader.EndSubItem(errorToken, source);
             if(error is object) value.Error = error;
             break;
           default:

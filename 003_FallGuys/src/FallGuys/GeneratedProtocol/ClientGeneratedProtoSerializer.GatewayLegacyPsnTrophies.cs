@@ -30,9 +30,9 @@
                 // The nullable value is narrowed to Int32 only after the null check, so an absent
                 // environment writes no field and a present zero still writes field 2 with value
                 // 0.
-                System.Int32 val = ((System.Int32)item.PsnEnvironment);
+                System.Int32 psnEnvironment = ((System.Int32)item.PsnEnvironment);
                 ProtoWriter.WriteFieldHeader(2, WireType.Variant, dest);
-                ProtoWriter.WriteInt32(val, dest);
+                ProtoWriter.WriteInt32(psnEnvironment, dest);
             }
         }
         private static FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesQuery Read(FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.GetLegacyPsnTrophiesQuery instance, ProtoReader source)
@@ -207,11 +207,11 @@
                             ProtoReader.NoteObject(instance, source);
                         }
                         System.Collections.Generic.List<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto> legacyPsnTrophies = instance.LegacyPsnTrophies;
-                        System.Collections.Generic.List<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto> val113 = legacyPsnTrophies;
+                        System.Collections.Generic.List<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto> trophies = legacyPsnTrophies;
                         if ((legacyPsnTrophies == null))
                         {
-                            System.Collections.Generic.List<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto> val115 = new System.Collections.Generic.List<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto>();
-                            val113 = val115;
+                            System.Collections.Generic.List<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto> newTrophies = new System.Collections.Generic.List<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto>();
+                            trophies = newTrophies;
                         }
                         // Elements of a repeated field arrive as consecutive entries sharing one
                         // field number; the do-while reads the first element, whose header was
@@ -221,16 +221,16 @@
                         int fieldNumber = source.FieldNumber;
                         do
                         {
-                            System.Collections.Generic.List<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto> val116 = val113;
+                            System.Collections.Generic.List<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto> trophiesToFill = trophies;
                             SubItemToken token2 = ProtoReader.StartSubItem(source);
                             // Each trophy entry is always read into a new object (null is passed),
                             // so entries never share state even when the list already existed.
-                            FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto val117 = Read((FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto)null, source);
+                            FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto trophy = Read((FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto)null, source);
                             // EndSubItem must follow StartSubItem for every element; it checks the
                             // reader stopped exactly at the length-prefixed boundary, and skipping
                             // it would leave the reader misaligned for the next field.
                             ProtoReader.EndSubItem(token2, source);
-                            val116.Add(val117);
+                            trophiesToFill.Add(trophy);
                         }
                         while (source.TryReadFieldHeader(fieldNumber));
                         // When the instance already owned a list, elements were appended to it in
@@ -238,10 +238,10 @@
                         // back. This means a list split across two non-adjacent runs of field 1 is
                         // merged rather than replaced, because the second run finds the list from
                         // the first.
-                        System.Collections.Generic.List<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto> val118 = (((object)legacyPsnTrophies == (object)val113) ? null : val113);
-                        if ((val118 != null))
+                        System.Collections.Generic.List<FallGuys.Gateway.Protocol.Client.LegacyPsnTrophies.LegacyPsnTrophyDto> trophiesToAssign = (((object)legacyPsnTrophies == (object)trophies) ? null : trophies);
+                        if ((trophiesToAssign != null))
                         {
-                            instance.LegacyPsnTrophies = val118;
+                            instance.LegacyPsnTrophies = trophiesToAssign;
                         }
                         continue;
                     default:

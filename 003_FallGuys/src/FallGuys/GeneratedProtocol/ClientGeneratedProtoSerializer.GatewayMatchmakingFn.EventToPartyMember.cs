@@ -16,7 +16,7 @@ using ProtoBuf.Meta;
 		{
 			int field;
 			while ((field = reader.ReadFieldHeader()) > 0) {
-				string text;
+				string stringValue;
 				if (field == 1) {
 					if (value == null) {
 						EventDto eventDto = (EventDto)BclHelpers.GetUninitializedObject(typeof(EventDto));
@@ -26,11 +26,11 @@ using ProtoBuf.Meta;
 						ProtoReader.NoteObject(eventDto, reader);
 						value = eventDto;
 					}
-					text = reader.ReadString();
+					stringValue = reader.ReadString();
 					// A null string leaves any existing Name in place rather than clearing it, so
 					// reading into an existing instance merges.
-					if (text != null) {
-						value.Name = text;
+					if (stringValue != null) {
+						value.Name = stringValue;
 					}
 				} else if (field == 2) {
 					if (value == null) {
@@ -48,9 +48,9 @@ using ProtoBuf.Meta;
 						ProtoReader.NoteObject(eventDto3, reader);
 						value = eventDto3;
 					}
-					text = reader.ReadString();
-					if (text != null) {
-						value.Status = text;
+					stringValue = reader.ReadString();
+					if (stringValue != null) {
+						value.Status = stringValue;
 					}
 				} else {
 					if (value == null) {
@@ -201,7 +201,7 @@ using ProtoBuf.Meta;
 				List<string> list;
 				List<string> list2;
 				int fieldNumber;
-				string text;
+				string stringValue;
 				if (field == 1) {
 					if (value == null) {
 						GetPlayerMatchmakingTokenQuery getPlayerMatchmakingTokenQuery = (GetPlayerMatchmakingTokenQuery)BclHelpers.GetUninitializedObject(typeof(GetPlayerMatchmakingTokenQuery));
@@ -232,9 +232,9 @@ using ProtoBuf.Meta;
 						ProtoReader.NoteObject(getPlayerMatchmakingTokenQuery2, reader);
 						value = getPlayerMatchmakingTokenQuery2;
 					}
-					text = reader.ReadString();
-					if (text != null) {
-						value.PoolId = text;
+					stringValue = reader.ReadString();
+					if (stringValue != null) {
+						value.PoolId = stringValue;
 					}
 				} else if (field == 3) {
 					if (value == null) {
@@ -269,9 +269,9 @@ using ProtoBuf.Meta;
 						ProtoReader.NoteObject(getPlayerMatchmakingTokenQuery5, reader);
 						value = getPlayerMatchmakingTokenQuery5;
 					}
-					text = reader.ReadString();
-					if (text != null) {
-						value.RegionId = text;
+					stringValue = reader.ReadString();
+					if (stringValue != null) {
+						value.RegionId = stringValue;
 					}
 				} else if (field == 7) {
 					if (value == null) {
@@ -279,9 +279,9 @@ using ProtoBuf.Meta;
 						ProtoReader.NoteObject(getPlayerMatchmakingTokenQuery6, reader);
 						value = getPlayerMatchmakingTokenQuery6;
 					}
-					text = reader.ReadString();
-					if (text != null) {
-						value.ProfileId = text;
+					stringValue = reader.ReadString();
+					if (stringValue != null) {
+						value.ProfileId = stringValue;
 					}
 				} else if (field == 8) {
 					if (value == null) {
@@ -462,16 +462,16 @@ using ProtoBuf.Meta;
 		{
 			int field;
 			while ((field = reader.ReadFieldHeader()) > 0) {
-				string text;
+				string stringValue;
 				if (field == 1) {
 					if (value == null) {
 						PartyMemberDto partyMemberDto = (PartyMemberDto)BclHelpers.GetUninitializedObject(typeof(PartyMemberDto));
 						ProtoReader.NoteObject(partyMemberDto, reader);
 						value = partyMemberDto;
 					}
-					text = reader.ReadString();
-					if (text != null) {
-						value.AccountId = text;
+					stringValue = reader.ReadString();
+					if (stringValue != null) {
+						value.AccountId = stringValue;
 					}
 				} else if (field == 2) {
 					if (value == null) {
@@ -479,9 +479,9 @@ using ProtoBuf.Meta;
 						ProtoReader.NoteObject(partyMemberDto2, reader);
 						value = partyMemberDto2;
 					}
-					text = reader.ReadString();
-					if (text != null) {
-						value.PlatformId = text;
+					stringValue = reader.ReadString();
+					if (stringValue != null) {
+						value.PlatformId = stringValue;
 					}
 				} else {
 					if (value == null) {

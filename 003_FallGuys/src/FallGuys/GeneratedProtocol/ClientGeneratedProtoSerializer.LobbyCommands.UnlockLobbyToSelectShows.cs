@@ -214,10 +214,10 @@ using ProtoBuf.Serializers;
                         ProtoBuf.ProtoReader.NoteObject(created, reader);
                         value = created;
                     }
-                    string text = reader.ReadString();
-                    if(text != null)
+                    string stringValue = reader.ReadString();
+                    if(stringValue != null)
                     {
-                        value.LobbyId = text;
+                        value.LobbyId = stringValue;
                     }
                     break;
                     case 2:
@@ -227,10 +227,10 @@ using ProtoBuf.Serializers;
                         ProtoBuf.ProtoReader.NoteObject(created, reader);
                         value = created;
                     }
-                    text = reader.ReadString();
-                    if(text != null)
+                    stringValue = reader.ReadString();
+                    if(stringValue != null)
                     {
-                        value.ShowId = text;
+                        value.ShowId = stringValue;
                     }
                     break;
                     case 3:

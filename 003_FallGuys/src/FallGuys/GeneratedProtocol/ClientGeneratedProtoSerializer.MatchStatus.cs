@@ -543,7 +543,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         {
             List<PartyDto> optional_Parties_ = optional_Parties;
             int i = 0;
-            for (int num = optional_Parties_.Count; i < num; i++)
+            for (int count = optional_Parties_.Count; i < count; i++)
             {
                 // Elements must be non-null, because the element writer calls GetType on its
                 // argument before writing anything.

@@ -147,8 +147,8 @@ using ProtoBuf.Meta;
               v = instance;
             }
             // A later field 3 overwrites an earlier one, so the last value in the stream wins.
-            int num1 = source.ReadBoolean() ? 1 : 0;
-            v.IsFavourite = num1 != 0;
+            int readIsFavourite = source.ReadBoolean() ? 1 : 0;
+            v.IsFavourite = readIsFavourite != 0;
             break;
           default:
             if (v == null)
@@ -312,8 +312,8 @@ using ProtoBuf.Meta;
               ProtoReader.NoteObject(instance, source);
               v = instance;
             }
-            int num1 = source.ReadBoolean() ? 1 : 0;
-            v.IsFavourite = num1 != 0;
+            int readIsFavourite = source.ReadBoolean() ? 1 : 0;
+            v.IsFavourite = readIsFavourite != 0;
             break;
           default:
             if (v == null)
@@ -470,8 +470,8 @@ using ProtoBuf.Meta;
               ProtoReader.NoteObject(instance, source);
               v = instance;
             }
-            int num1 = source.ReadBoolean() ? 1 : 0;
-            v.IsFavourite = num1 != 0;
+            int readIsFavourite = source.ReadBoolean() ? 1 : 0;
+            v.IsFavourite = readIsFavourite != 0;
             break;
           default:
             if (v == null)

@@ -76,12 +76,12 @@ using System.Collections.Generic;
 							if (key != null && !String.Empty.Equals(key)) { global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer); global::ProtoBuf.ProtoWriter.WriteString(key, writer); }
 						}
 						{
-							global::FallGuys.Player.Protocol.Client.Metrics.MetricUpdateDto val = item.Value;	
-							if (val != null)
+							global::FallGuys.Player.Protocol.Client.Metrics.MetricUpdateDto metricUpdate = item.Value;	
+							if (metricUpdate != null)
 							{
 								global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.String, writer);
-								var token0 = global::ProtoBuf.ProtoWriter.StartSubItem(val, writer);
-								Write(val, writer);
+								var token0 = global::ProtoBuf.ProtoWriter.StartSubItem(metricUpdate, writer);
+								Write(metricUpdate, writer);
 								global::ProtoBuf.ProtoWriter.EndSubItem(token0, writer);
 							}
 						}
@@ -110,10 +110,10 @@ using System.Collections.Generic;
 					// expected to hold no nulls.
 					foreach (var item in (System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Metrics.MetricUpdateCollection>)list)
 					{
-						global::FallGuys.Player.Protocol.Client.Metrics.MetricUpdateCollection val = item;	
+						global::FallGuys.Player.Protocol.Client.Metrics.MetricUpdateCollection metricUpdateCollection = item;	
 						global::ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.String, writer);
-						var token = global::ProtoBuf.ProtoWriter.StartSubItem(val, writer);
-						Write(val, writer);
+						var token = global::ProtoBuf.ProtoWriter.StartSubItem(metricUpdateCollection, writer);
+						Write(metricUpdateCollection, writer);
 						global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
 					}
 				}
@@ -142,7 +142,7 @@ using System.Collections.Generic;
 						System.String key = "";
 						// An entry without field 2 stores a null value, matching the writer, which
 						// omits field 2 when the value is null.
-						global::FallGuys.Player.Protocol.Client.Metrics.MetricUpdateDto val = default(global::FallGuys.Player.Protocol.Client.Metrics.MetricUpdateDto);
+						global::FallGuys.Player.Protocol.Client.Metrics.MetricUpdateDto metricUpdate = default(global::FallGuys.Player.Protocol.Client.Metrics.MetricUpdateDto);
 						var token = global::ProtoBuf.ProtoReader.StartSubItem(reader);
 						int tag;
 						while ((tag = reader.ReadFieldHeader()) > 0)
@@ -156,7 +156,7 @@ using System.Collections.Generic;
 							case 2:
 							{
 								var valueToken = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-								val = Read(val, reader);
+								metricUpdate = Read(metricUpdate, reader);
 								global::ProtoBuf.ProtoReader.EndSubItem(valueToken, reader);
 							}
 							break;
@@ -168,7 +168,7 @@ using System.Collections.Generic;
 						global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
 						// Assigning by indexer means a repeated key on the wire overwrites the
 						// earlier entry instead of throwing; the last occurrence wins.
-						metricUpdates[key] = val;
+						metricUpdates[key] = metricUpdate;
 					} while (reader.TryReadFieldHeader(1));
 					if (metricUpdates != null) value.MetricUpdates = metricUpdates;
 				}
@@ -279,19 +279,19 @@ using System.Collections.Generic;
 							if (key != null && !String.Empty.Equals(key)) { global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer); global::ProtoBuf.ProtoWriter.WriteString(key, writer); }
 						}
 						{
-							var val = item.Value;	
-							if (val != null && !String.Empty.Equals(val)) { global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.String, writer); global::ProtoBuf.ProtoWriter.WriteString(val, writer); }
+							var mapValue = item.Value;	
+							if (mapValue != null && !String.Empty.Equals(mapValue)) { global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.String, writer); global::ProtoBuf.ProtoWriter.WriteString(mapValue, writer); }
 						}
 						global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
 					}
 				}
 			}
 			{
-				var val = obj.Value;	
+				var metricValue = obj.Value;	
 				// Value is written even when zero, so a reader always sees field 3 for a DTO
 				// produced here.
 				global::ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.Variant, writer);
-				global::ProtoBuf.ProtoWriter.WriteInt32(val, writer);
+				global::ProtoBuf.ProtoWriter.WriteInt32(metricValue, writer);
 			}
 		}
 		
@@ -328,7 +328,7 @@ using System.Collections.Generic;
 						// Both key and value default to "" so an entry missing either field, as
 						// the writer produces for empty strings, still decodes to a complete pair.
 						System.String key = "";
-						System.String val = "";
+						System.String mapValue = "";
 						var token = global::ProtoBuf.ProtoReader.StartSubItem(reader);
 						int tag;
 						while ((tag = reader.ReadFieldHeader()) > 0)
@@ -340,7 +340,7 @@ using System.Collections.Generic;
 							break;
 
 							case 2:
-							val = reader.ReadString();
+							mapValue = reader.ReadString();
 							break;
 
 							default:
@@ -348,7 +348,7 @@ using System.Collections.Generic;
 							break;
 						}
 						global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
-						dimensions[key] = val;
+						dimensions[key] = mapValue;
 					} while (reader.TryReadFieldHeader(2));
 					if (dimensions != null) value.Dimensions = dimensions;
 				}
@@ -440,9 +440,9 @@ using System.Collections.Generic;
 		}		
 		private static void Write(global::FallGuys.Player.Protocol.Client.Metrics.MetricContextType obj, global::ProtoBuf.ProtoWriter writer)
 		{
-				var val = (Int32)obj;	
+				var intValue = (Int32)obj;	
 				global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, writer);
-				global::ProtoBuf.ProtoWriter.WriteInt32(val, writer);
+				global::ProtoBuf.ProtoWriter.WriteInt32(intValue, writer);
 		}
 		
 		/// <summary>
@@ -451,8 +451,8 @@ using System.Collections.Generic;
 		/// </summary>
 		private static global::FallGuys.Player.Protocol.Client.Metrics.MetricContextType Read(global::FallGuys.Player.Protocol.Client.Metrics.MetricContextType value, global::ProtoBuf.ProtoReader reader)
 		{
-			var tmp = reader.ReadInt32();
-			return (global::FallGuys.Player.Protocol.Client.Metrics.MetricContextType)tmp;
+			var intValue = reader.ReadInt32();
+			return (global::FallGuys.Player.Protocol.Client.Metrics.MetricContextType)intValue;
 		}
 		
 		private static void Write(global::Catapult.Protocol.Message<global::FallGuys.Player.Protocol.Client.Metrics.MetricContextType> obj, global::ProtoBuf.ProtoWriter writer)
@@ -515,10 +515,10 @@ using System.Collections.Generic;
 					// StartSubItem, so the list should contain no nulls.
 					foreach (var item in (System.Collections.Generic.List<global::FallGuys.Player.Protocol.Client.Metrics.MetricValueDto>)list)
 					{
-						global::FallGuys.Player.Protocol.Client.Metrics.MetricValueDto val = item;	
+						global::FallGuys.Player.Protocol.Client.Metrics.MetricValueDto metricValue = item;	
 						global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer);
-						var token = global::ProtoBuf.ProtoWriter.StartSubItem(val, writer);
-						Write(val, writer);
+						var token = global::ProtoBuf.ProtoWriter.StartSubItem(metricValue, writer);
+						Write(metricValue, writer);
 						global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
 					}
 				}
@@ -538,8 +538,8 @@ using System.Collections.Generic;
 							if (key != null && !String.Empty.Equals(key)) { global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, writer); global::ProtoBuf.ProtoWriter.WriteString(key, writer); }
 						}
 						{
-							var val = item.Value;	
-							if (val != null && !String.Empty.Equals(val)) { global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.String, writer); global::ProtoBuf.ProtoWriter.WriteString(val, writer); }
+							var mapValue = item.Value;	
+							if (mapValue != null && !String.Empty.Equals(mapValue)) { global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.String, writer); global::ProtoBuf.ProtoWriter.WriteString(mapValue, writer); }
 						}
 						global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
 					}

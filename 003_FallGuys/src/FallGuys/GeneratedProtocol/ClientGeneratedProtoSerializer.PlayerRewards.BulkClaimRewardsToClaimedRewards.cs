@@ -117,7 +117,7 @@ using ProtoBuf.Meta;
 						case 1: // Key:System.String
 							dKey = reader.ReadString(); break;
 						case 2: // Value:FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto
-							{ var tmp = dValue; var tokenProto5 = ProtoBuf.ProtoReader.StartSubItem(reader); tmp = Read(tmp, reader); ProtoBuf.ProtoReader.EndSubItem(tokenProto5, reader); dValue = tmp; }
+							{ var claimedValue = dValue; var tokenProto5 = ProtoBuf.ProtoReader.StartSubItem(reader); claimedValue = Read(claimedValue, reader); ProtoBuf.ProtoReader.EndSubItem(tokenProto5, reader); dValue = claimedValue; }
 							break;
 						default:
 							reader.SkipField();
@@ -142,13 +142,13 @@ using ProtoBuf.Meta;
 				// needs the number of the repeated field.
 				field = reader.FieldNumber;
 				do {
-					var tmp = list;
+					var rewards = list;
 					var tokenProto3 = ProtoBuf.ProtoReader.StartSubItem(reader);
 					// Each element is read into a fresh object rather than merged into an existing
 					// one.
 					FallGuys.Player.Protocol.Client.Rewards.RewardDto tmpItem = Read(default(FallGuys.Player.Protocol.Client.Rewards.RewardDto), reader);
 					ProtoBuf.ProtoReader.EndSubItem(tokenProto3, reader);
-					tmp.Add(tmpItem);
+					rewards.Add(tmpItem);
 				} while(reader.TryReadFieldHeader(field));
 				// If the instance already held a list, items were appended to it in place, so the
 				// property is not reassigned. Only a newly created list is stored back.
@@ -163,11 +163,11 @@ using ProtoBuf.Meta;
 				if(list == null) list = new System.Collections.Generic.List<FallGuys.Player.Protocol.Client.Rewards.RewardDto>();
 				field = reader.FieldNumber;
 				do {
-					var tmp = list;
+					var rewards = list;
 					var tokenProto3 = ProtoBuf.ProtoReader.StartSubItem(reader);
 					FallGuys.Player.Protocol.Client.Rewards.RewardDto tmpItem = Read(default(FallGuys.Player.Protocol.Client.Rewards.RewardDto), reader);
 					ProtoBuf.ProtoReader.EndSubItem(tokenProto3, reader);
-					tmp.Add(tmpItem);
+					rewards.Add(tmpItem);
 				} while(reader.TryReadFieldHeader(field));
 				list = origList == list ? null : list;
 				if (list != null) __instance.UnclaimedChoiceRewards = list;
@@ -221,11 +221,11 @@ using ProtoBuf.Meta;
 				if(list == null) list = new System.Collections.Generic.List<Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto>();
 				field = reader.FieldNumber;
 				do {
-					var tmp = list;
+					var rewards = list;
 					var tokenProto3 = ProtoBuf.ProtoReader.StartSubItem(reader);
 					Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto tmpItem = Read(default(Catapult.Modules.Items.Protocol.Dtos.ItemAddedDto), reader);
 					ProtoBuf.ProtoReader.EndSubItem(tokenProto3, reader);
-					tmp.Add(tmpItem);
+					rewards.Add(tmpItem);
 				} while(reader.TryReadFieldHeader(field));
 				// Same append-in-place rule as for the other lists. An existing ItemsGained list
 				// grows and is not replaced.
@@ -240,11 +240,11 @@ using ProtoBuf.Meta;
 				if(list == null) list = new System.Collections.Generic.List<Catapult.Modules.Items.Protocol.Dtos.ItemRemovedDto>();
 				field = reader.FieldNumber;
 				do {
-					var tmp = list;
+					var rewards = list;
 					var tokenProto3 = ProtoBuf.ProtoReader.StartSubItem(reader);
 					Catapult.Modules.Items.Protocol.Dtos.ItemRemovedDto tmpItem = Read(default(Catapult.Modules.Items.Protocol.Dtos.ItemRemovedDto), reader);
 					ProtoBuf.ProtoReader.EndSubItem(tokenProto3, reader);
-					tmp.Add(tmpItem);
+					rewards.Add(tmpItem);
 				} while(reader.TryReadFieldHeader(field));
 				list = origList == list ? null : list;
 				if (list != null) __instance.ItemsLost = list;
@@ -353,7 +353,7 @@ using ProtoBuf.Meta;
 						case 1: // Key:System.String
 							dKey = reader.ReadString(); break;
 						case 2: // Value:FallGuys.Player.Protocol.Client.Rewards.RewardClaimedDto
-							{ var tmp = dValue; var tokenProto5 = ProtoBuf.ProtoReader.StartSubItem(reader); tmp = Read(tmp, reader); ProtoBuf.ProtoReader.EndSubItem(tokenProto5, reader); dValue = tmp; }
+							{ var claimedValue = dValue; var tokenProto5 = ProtoBuf.ProtoReader.StartSubItem(reader); claimedValue = Read(claimedValue, reader); ProtoBuf.ProtoReader.EndSubItem(tokenProto5, reader); dValue = claimedValue; }
 							break;
 						default:
 							reader.SkipField();

@@ -250,13 +250,13 @@ using FallGuys.Player.Protocol.Client.Settings;
                         }
                     }
                     {
-                        string val = entry.Value;
+                        string mapValue = entry.Value;
                         // Empty values are skipped for the same reason as keys; readers must treat
                         // a missing field 2 as "".
-                        if (val != null && val != "")
+                        if (mapValue != null && mapValue != "")
                         {
                             ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
-                            ProtoBuf.ProtoWriter.WriteString(val, writer);
+                            ProtoBuf.ProtoWriter.WriteString(mapValue, writer);
                         }
                     }
                     ProtoBuf.ProtoWriter.EndSubItem(kvToken, writer);
@@ -300,7 +300,7 @@ using FallGuys.Player.Protocol.Client.Settings;
                             // {"volume": ""} arrives as a sub-message with only field 1 and is
                             // read back as the same pair.
                             string key = "";
-                            string val = "";
+                            string mapValue = "";
                             global::ProtoBuf.SubItemToken sit = global::ProtoBuf.ProtoReader.StartSubItem(reader);
                             int tag2;
                             while ((tag2 = reader.ReadFieldHeader()) > 0)
@@ -310,7 +310,7 @@ using FallGuys.Player.Protocol.Client.Settings;
                                         key = reader.ReadString();
                                         break;
                                     case 2:
-                                        val = reader.ReadString();
+                                        mapValue = reader.ReadString();
                                         break;
                                     default:
                                         reader.SkipField();
@@ -320,7 +320,7 @@ using FallGuys.Player.Protocol.Client.Settings;
                             // Indexer assignment, not Add, so a repeated key on the wire
                             // overwrites the earlier entry instead of throwing; the last
                             // occurrence wins.
-                            oneof[key] = val;
+                            oneof[key] = mapValue;
                         }
                         while (reader.TryReadFieldHeader(1));
                         if (oneof != null)
@@ -700,11 +700,11 @@ using FallGuys.Player.Protocol.Client.Settings;
                         }
                     }
                     {
-                        string val = entry.Value;
-                        if (val != null && val != "")
+                        string mapValue = entry.Value;
+                        if (mapValue != null && mapValue != "")
                         {
                             ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
-                            ProtoBuf.ProtoWriter.WriteString(val, writer);
+                            ProtoBuf.ProtoWriter.WriteString(mapValue, writer);
                         }
                     }
                     ProtoBuf.ProtoWriter.EndSubItem(kvToken, writer);

@@ -14,7 +14,7 @@
             // which ends the loop.
             while ((field = reader.ReadFieldHeader()) > 0)
             {
-                string text;
+                string stringValue;
                 if (field != 1)
                 {
                     if (field != 2)
@@ -47,12 +47,12 @@
                                     global::ProtoBuf.ProtoReader.NoteObject(instance, reader);
                                     command = instance;
                                 }
-                                text = reader.ReadString();
+                                stringValue = reader.ReadString();
                                 // A null string is never assigned, so an existing ProductId on a
                                 // merged instance is kept.
-                                if (text != null)
+                                if (stringValue != null)
                                 {
-                                    command.ProductId = text;
+                                    command.ProductId = stringValue;
                                 }
                             }
                         }
@@ -88,10 +88,10 @@
                         global::ProtoBuf.ProtoReader.NoteObject(instance, reader);
                         command = instance;
                     }
-                    text = reader.ReadString();
-                    if (text != null)
+                    stringValue = reader.ReadString();
+                    if (stringValue != null)
                     {
-                        command.AuthCode = text;
+                        command.AuthCode = stringValue;
                     }
                 }
             }
@@ -237,7 +237,7 @@
             int field;
             while ((field = reader.ReadFieldHeader()) > 0)
             {
-                string text;
+                string stringValue;
                 if (field != 1)
                 {
                     if (field != 2)
@@ -266,10 +266,10 @@
                                             global::ProtoBuf.ProtoReader.NoteObject(instance, reader);
                                             option = instance;
                                         }
-                                        text = reader.ReadString();
-                                        if (text != null)
+                                        stringValue = reader.ReadString();
+                                        if (stringValue != null)
                                         {
-                                            option.CurrencyCode = text;
+                                            option.CurrencyCode = stringValue;
                                         }
                                     }
                                 }
@@ -281,10 +281,10 @@
                                         global::ProtoBuf.ProtoReader.NoteObject(instance, reader);
                                         option = instance;
                                     }
-                                    text = reader.ReadString();
-                                    if (text != null)
+                                    stringValue = reader.ReadString();
+                                    if (stringValue != null)
                                     {
-                                        option.ProductId = text;
+                                        option.ProductId = stringValue;
                                     }
                                 }
                             }
@@ -322,10 +322,10 @@
                             global::ProtoBuf.ProtoReader.NoteObject(instance, reader);
                             option = instance;
                         }
-                        text = reader.ReadString();
-                        if (text != null)
+                        stringValue = reader.ReadString();
+                        if (stringValue != null)
                         {
-                            option.AuthorizationCode = text;
+                            option.AuthorizationCode = stringValue;
                         }
                     }
                 }
@@ -337,10 +337,10 @@
                         global::ProtoBuf.ProtoReader.NoteObject(instance, reader);
                         option = instance;
                     }
-                    text = reader.ReadString();
-                    if (text != null)
+                    stringValue = reader.ReadString();
+                    if (stringValue != null)
                     {
-                        option.ItemId = text;
+                        option.ItemId = stringValue;
                     }
                 }
             }

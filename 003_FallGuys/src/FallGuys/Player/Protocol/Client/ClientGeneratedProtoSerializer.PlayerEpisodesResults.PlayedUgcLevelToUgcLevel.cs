@@ -14,11 +14,11 @@ using ProtoBuf.Meta;
         /// </summary>
         private static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Episodes.PlayedUgcLevelDto> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Episodes.PlayedUgcLevelDto> obj, ProtoBuf.ProtoReader reader)
         {
-            int tmp;
+            int field;
             // ReadFieldHeader returns 0 at the end of the current message or sub-item, which ends
             // the loop. Any positive value is a field number.
-            while ((tmp = reader.ReadFieldHeader()) > 0)
-            switch (tmp)
+            while ((field = reader.ReadFieldHeader()) > 0)
+            switch (field)
             {
                 // Unknown field numbers are skipped, not rejected. This lets a reply carry fields
                 // added later without breaking this reader.
@@ -118,9 +118,9 @@ using ProtoBuf.Meta;
         /// </summary>
         private static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Episodes.PlayedUgcLevelsResponse> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Episodes.PlayedUgcLevelsResponse> obj, ProtoBuf.ProtoReader reader)
         {
-            int tmp;
-            while ((tmp = reader.ReadFieldHeader()) > 0)
-            switch (tmp)
+            int field;
+            while ((field = reader.ReadFieldHeader()) > 0)
+            switch (field)
             {
                 default:
                         if(obj == null)
@@ -198,9 +198,9 @@ using ProtoBuf.Meta;
         /// </summary>
         private static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Episodes.PlayerLevelProgressDto> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Episodes.PlayerLevelProgressDto> obj, ProtoBuf.ProtoReader reader)
         {
-            int tmp;
-            while ((tmp = reader.ReadFieldHeader()) > 0)
-            switch (tmp)
+            int field;
+            while ((field = reader.ReadFieldHeader()) > 0)
+            switch (field)
             {
                 default:
                         if(obj == null)
@@ -277,9 +277,9 @@ using ProtoBuf.Meta;
         /// </summary>
         private static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Episodes.ProcessCompletedRoundCommand> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Episodes.ProcessCompletedRoundCommand> obj, ProtoBuf.ProtoReader reader)
         {
-            int tmp;
-            while ((tmp = reader.ReadFieldHeader()) > 0)
-            switch (tmp)
+            int field;
+            while ((field = reader.ReadFieldHeader()) > 0)
+            switch (field)
             {
                 default:
                         if(obj == null)
@@ -355,9 +355,9 @@ using ProtoBuf.Meta;
         /// </summary>
         private static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Episodes.RoundReportDto> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Episodes.RoundReportDto> obj, ProtoBuf.ProtoReader reader)
         {
-            int tmp;
-            while ((tmp = reader.ReadFieldHeader()) > 0)
-            switch (tmp)
+            int field;
+            while ((field = reader.ReadFieldHeader()) > 0)
+            switch (field)
             {
                 default:
                         if(obj == null)
@@ -434,9 +434,9 @@ using ProtoBuf.Meta;
         /// </summary>
         private static Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Episodes.SeasonProgressDto> Read(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Episodes.SeasonProgressDto> obj, ProtoBuf.ProtoReader reader)
         {
-            int tmp;
-            while ((tmp = reader.ReadFieldHeader()) > 0)
-            switch (tmp)
+            int field;
+            while ((field = reader.ReadFieldHeader()) > 0)
+            switch (field)
             {
                 default:
                         if(obj == null)
