@@ -11,21 +11,19 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 	/// </summary>
 	protected override void Serialize(int key, object value, ProtoWriter dest)
 	{
-		// Local copy of key. The switches below only read it.
-		int num = key;
 		// Two-level dispatch. The outer switch takes the key in blocks of 128, and the inner
 		// switch picks the exact key within that block. For example, 677 / 128 = 5, so key 677
 		// goes to outer case 5 and then inner case 677. Integer division truncates toward zero, so
 		// keys -127 to -1 also land in block 0. No inner case matches them, so they are ignored.
 		// Keys from 1152 upward have no outer case and are ignored too.
-		switch (num / 128)
+		switch (key / 128)
 		{
 		// Block 0 covers keys 0 to 127. A case must sit in the block equal to its key / 128. If it
 		// sits in any other block the compiler still accepts it, but it can never be reached.
 		case 0:
 			// Each case below returns right after writing. Control only reaches the break after
 			// this switch when no key in this block matched.
-			switch (num)
+			switch (key)
 			{
 			// Keys run in families. First come Message<T> wrappers for a group of types. Then the
 			// same types appear as Result<T> in the same order. The bare types get keys much
@@ -429,7 +427,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			break;
 		// Block 1 covers keys 128 to 255.
 		case 1:
-			switch (num)
+			switch (key)
 			{
 			// This carries on the player Message<T> run that began at 74 in block 0. A run of
 			// related keys may cross a block edge, so each case is placed by its own key / 128,
@@ -825,7 +823,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			break;
 		// Block 2 covers keys 256 to 383.
 		case 2:
-			switch (num)
+			switch (key)
 			{
 			case 256:
 				Write((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Rewards.BulkClaimRewardsCommand>)value, dest);
@@ -1217,7 +1215,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			break;
 		// Block 3 covers keys 384 to 511.
 		case 3:
-			switch (num)
+			switch (key)
 			{
 			case 384:
 				Write((Catapult.Protocol.Message<FallGuys.Lobby.Protocol.Client.Notifications.LobbyClearedNotificationDto>)value, dest);
@@ -1617,7 +1615,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			break;
 		// Block 4 covers keys 512 to 639.
 		case 4:
-			switch (num)
+			switch (key)
 			{
 			case 512:
 				Write((Catapult.Protocol.Message<FallGuys.Store.Protocol.Client.Commands.Purchase.AndroidReceiptPaymentOption>)value, dest);
@@ -2011,7 +2009,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			break;
 		// Block 5 covers keys 640 to 767.
 		case 5:
-			switch (num)
+			switch (key)
 			{
 			case 640:
 				Write((Catapult.Protocol.Message<Catapult.Services.Login.Protocol.Client.Requests.RemoveAndAddIdentityRequest>)value, dest);
@@ -2417,7 +2415,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			break;
 		// Block 6 covers keys 768 to 895.
 		case 6:
-			switch (num)
+			switch (key)
 			{
 			case 768:
 				Write((FallGuys.Gateway.Protocol.Client.Entitlements.SyncEntitlementsForNintendoCommand)value, dest);
@@ -2810,7 +2808,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 			break;
 		// Block 7 covers keys 896 to 1023.
 		case 7:
-			switch (num)
+			switch (key)
 			{
 			case 896:
 				Write((FallGuys.Player.Protocol.Client.Cosmetics.PunchlineDto)value, dest);
@@ -3201,7 +3199,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
 		// Block 8 covers keys 1024 to 1151, but its cases stop at 1079. Keys 1080 to 1151 reach
 		// the break and write nothing.
 		case 8:
-			switch (num)
+			switch (key)
 			{
 			case 1024:
 				Write((FallGuys.Match.Protocol.Client.MatchStatus.MatchStatusDto)value, dest);
