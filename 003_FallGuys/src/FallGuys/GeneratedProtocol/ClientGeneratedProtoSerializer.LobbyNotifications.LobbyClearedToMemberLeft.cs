@@ -35,17 +35,17 @@ using System;
                     // merged into rather than replaced. If field 1 appears twice, the second
                     // occurrence updates the same instance, and only fields present in the later
                     // copy change.
-                    var tmp___0 = obj.Body;
+                    var body = obj.Body;
                     // Field 1 is length-prefixed. StartSubItem bounds the nested Read to that
                     // length, so the nested loop sees field header 0 at the end of the sub-item
                     // and stops there instead of running into the outer message's fields.
-                    var tmp___1 = ProtoReader.StartSubItem(reader);
-                    tmp___0 = Read(tmp___0, reader);
+                    var token = ProtoReader.StartSubItem(reader);
+                    body = Read(body, reader);
                     // EndSubItem must pair with the token from StartSubItem. It returns the reader
                     // to the outer message, so the outer loop can go on with the bytes after the
                     // sub-item.
-                    ProtoReader.EndSubItem(tmp___1, reader);
-                    var tmp___2 = tmp___0;
+                    ProtoReader.EndSubItem(token, reader);
+                    var tmp___2 = body;
                     // The nested Read as shown always returns an instance, so this guard only
                     // keeps an existing Body from being set to null.
                     if (!(tmp___2 is null))
@@ -89,25 +89,25 @@ using System;
             // writing a partial message.
             if (obj.GetType() != typeof(global::FallGuys.Lobby.Protocol.Client.Notifications.LobbyClosedNotificationDto))
                 ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Lobby.Protocol.Client.Notifications.LobbyClosedNotificationDto), obj.GetType());
-            var tmp___0 = obj.LobbyId;
+            var lobbyId = obj.LobbyId;
             // A null LobbyId writes nothing at all, not even a header. On read the property then
             // stays at the uninitialized default, so null survives a round trip. An empty string
             // is written as a header followed by a zero length.
-            if (!(tmp___0 is null))
+            if (!(lobbyId is null))
             {
                 // The header for field 1 with the length-delimited wire type is (1 << 3) | 2 = 10.
                 // It is followed by the UTF-8 byte length and then the bytes.
                 ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-                ProtoWriter.WriteString(tmp___0, writer);
+                ProtoWriter.WriteString(lobbyId, writer);
             }
 
-            var tmp___1 = obj.NotificationId;
+            var notificationId = obj.NotificationId;
             // NotificationId is written every time, even when it is 0, so the receiver always sees
             // the field. For example, field 2 with the varint wire type gives the header byte (2
             // << 3) | 0 = 16, followed by one byte 0 for the value 0. A negative Int32 is written
             // as a 10-byte varint.
             ProtoWriter.WriteFieldHeader(2, WireType.Variant, writer);
-            ProtoWriter.WriteInt32(tmp___1, writer);
+            ProtoWriter.WriteInt32(notificationId, writer);
         }
         /// <summary>
         /// Reads the fields of the closed notification into obj, creating obj on first use. Fields
@@ -129,10 +129,10 @@ using System;
 
                     // ReadString requires the length-delimited wire type for field 1. A non-null
                     // result replaces any LobbyId read earlier in the same message.
-                    var tmp___0 = reader.ReadString();
-                    if (!(tmp___0 is null))
+                    var readLobbyId = reader.ReadString();
+                    if (!(readLobbyId is null))
                     {
-                        obj.LobbyId = tmp___0;
+                        obj.LobbyId = readLobbyId;
                     }
 
                     continue;
@@ -175,18 +175,18 @@ using System;
         {
             if (obj.GetType() != typeof(global::Catapult.Protocol.Message<FallGuys.Lobby.Protocol.Client.Notifications.LobbyClosedNotificationDto>))
                 ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<FallGuys.Lobby.Protocol.Client.Notifications.LobbyClosedNotificationDto>), obj.GetType());
-            var tmp___0 = obj.Body;
+            var body = obj.Body;
             // A null Body writes no field 1, so the envelope is empty on the wire. Reading it back
             // still yields an envelope whose Body is null.
-            if (!(tmp___0 is null))
+            if (!(body is null))
             {
                 ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
                 // StartSubItem writes a length prefix in front of the nested body. The length is
                 // fixed up at EndSubItem, so every write between the two calls must belong to the
                 // body alone.
-                var tmp___1 = ProtoWriter.StartSubItem(tmp___0, writer);
-                Write(tmp___0, writer);
-                ProtoWriter.EndSubItem(tmp___1, writer);
+                var token = ProtoWriter.StartSubItem(body, writer);
+                Write(body, writer);
+                ProtoWriter.EndSubItem(token, writer);
             }
 
         }
@@ -204,11 +204,11 @@ using System;
                         ProtoReader.NoteObject(obj, reader);
                     }
 
-                    var tmp___0 = obj.Body;
-                    var tmp___1 = ProtoReader.StartSubItem(reader);
-                    tmp___0 = Read(tmp___0, reader);
-                    ProtoReader.EndSubItem(tmp___1, reader);
-                    var tmp___2 = tmp___0;
+                    var body = obj.Body;
+                    var token = ProtoReader.StartSubItem(reader);
+                    body = Read(body, reader);
+                    ProtoReader.EndSubItem(token, reader);
+                    var tmp___2 = body;
                     if (!(tmp___2 is null))
                     {
                         obj.Body = tmp___2;
@@ -242,30 +242,30 @@ using System;
         {
             if (obj.GetType() != typeof(global::FallGuys.Lobby.Protocol.Client.Notifications.MemberJoinedNotificationDto))
                 ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Lobby.Protocol.Client.Notifications.MemberJoinedNotificationDto), obj.GetType());
-            var tmp___0 = obj.LobbyId;
-            if (!(tmp___0 is null))
+            var lobbyId = obj.LobbyId;
+            if (!(lobbyId is null))
             {
                 ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-                ProtoWriter.WriteString(tmp___0, writer);
+                ProtoWriter.WriteString(lobbyId, writer);
             }
 
             // Member is nested as length-delimited field 2, with header (2 << 3) | 2 = 18. A null
             // Member is omitted, and on read any existing Member is kept.
-            var tmp___1 = obj.Member;
-            if (!(tmp___1 is null))
+            var member = obj.Member;
+            if (!(member is null))
             {
                 ProtoWriter.WriteFieldHeader(2, WireType.String, writer);
-                var tmp___2 = ProtoWriter.StartSubItem(tmp___1, writer);
-                Write(tmp___1, writer);
-                ProtoWriter.EndSubItem(tmp___2, writer);
+                var token = ProtoWriter.StartSubItem(member, writer);
+                Write(member, writer);
+                ProtoWriter.EndSubItem(token, writer);
             }
 
-            var tmp___3 = obj.NotificationId;
+            var notificationId = obj.NotificationId;
             // For this type the counter moves to field 3, because field 2 carries Member. The
             // header byte is (3 << 3) | 0 = 24. Field numbers differ between notification types,
             // so this payload cannot be read as another type's payload.
             ProtoWriter.WriteFieldHeader(3, WireType.Variant, writer);
-            ProtoWriter.WriteInt32(tmp___3, writer);
+            ProtoWriter.WriteInt32(notificationId, writer);
         }
         private static global::FallGuys.Lobby.Protocol.Client.Notifications.MemberJoinedNotificationDto Read(global::FallGuys.Lobby.Protocol.Client.Notifications.MemberJoinedNotificationDto obj, ProtoReader reader)
         {
@@ -281,10 +281,10 @@ using System;
                         ProtoReader.NoteObject(obj, reader);
                     }
 
-                    var tmp___0 = reader.ReadString();
-                    if (!(tmp___0 is null))
+                    var readLobbyId = reader.ReadString();
+                    if (!(readLobbyId is null))
                     {
-                        obj.LobbyId = tmp___0;
+                        obj.LobbyId = readLobbyId;
                     }
 
                     continue;
@@ -297,11 +297,11 @@ using System;
 
                     // The existing Member is handed to the nested Read, so a repeated field 2
                     // merges into one member instead of replacing it.
-                    var tmp___1 = obj.Member;
-                    var tmp___2 = ProtoReader.StartSubItem(reader);
-                    tmp___1 = Read(tmp___1, reader);
-                    ProtoReader.EndSubItem(tmp___2, reader);
-                    var tmp___3 = tmp___1;
+                    var member = obj.Member;
+                    var token = ProtoReader.StartSubItem(reader);
+                    member = Read(member, reader);
+                    ProtoReader.EndSubItem(token, reader);
+                    var tmp___3 = member;
                     if (!(tmp___3 is null))
                     {
                         obj.Member = tmp___3;
@@ -342,13 +342,13 @@ using System;
         {
             if (obj.GetType() != typeof(global::Catapult.Protocol.Message<FallGuys.Lobby.Protocol.Client.Notifications.MemberJoinedNotificationDto>))
                 ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<FallGuys.Lobby.Protocol.Client.Notifications.MemberJoinedNotificationDto>), obj.GetType());
-            var tmp___0 = obj.Body;
-            if (!(tmp___0 is null))
+            var body = obj.Body;
+            if (!(body is null))
             {
                 ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-                var tmp___1 = ProtoWriter.StartSubItem(tmp___0, writer);
-                Write(tmp___0, writer);
-                ProtoWriter.EndSubItem(tmp___1, writer);
+                var token = ProtoWriter.StartSubItem(body, writer);
+                Write(body, writer);
+                ProtoWriter.EndSubItem(token, writer);
             }
 
         }
@@ -366,11 +366,11 @@ using System;
                         ProtoReader.NoteObject(obj, reader);
                     }
 
-                    var tmp___0 = obj.Body;
-                    var tmp___1 = ProtoReader.StartSubItem(reader);
-                    tmp___0 = Read(tmp___0, reader);
-                    ProtoReader.EndSubItem(tmp___1, reader);
-                    var tmp___2 = tmp___0;
+                    var body = obj.Body;
+                    var token = ProtoReader.StartSubItem(reader);
+                    body = Read(body, reader);
+                    ProtoReader.EndSubItem(token, reader);
+                    var tmp___2 = body;
                     if (!(tmp___2 is null))
                     {
                         obj.Body = tmp___2;
@@ -405,25 +405,25 @@ using System;
         {
             if (obj.GetType() != typeof(global::FallGuys.Lobby.Protocol.Client.Notifications.MemberKickedNotificationDto))
                 ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Lobby.Protocol.Client.Notifications.MemberKickedNotificationDto), obj.GetType());
-            var tmp___0 = obj.LobbyId;
-            if (!(tmp___0 is null))
+            var lobbyId = obj.LobbyId;
+            if (!(lobbyId is null))
             {
                 ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-                ProtoWriter.WriteString(tmp___0, writer);
+                ProtoWriter.WriteString(lobbyId, writer);
             }
 
-            var tmp___1 = obj.MemberId;
+            var memberId = obj.MemberId;
             // MemberId is a plain string in field 2 here, not a nested object as in the joined
             // notification. A null value is not written.
-            if (!(tmp___1 is null))
+            if (!(memberId is null))
             {
                 ProtoWriter.WriteFieldHeader(2, WireType.String, writer);
-                ProtoWriter.WriteString(tmp___1, writer);
+                ProtoWriter.WriteString(memberId, writer);
             }
 
-            var tmp___2 = obj.NotificationId;
+            var notificationId = obj.NotificationId;
             ProtoWriter.WriteFieldHeader(3, WireType.Variant, writer);
-            ProtoWriter.WriteInt32(tmp___2, writer);
+            ProtoWriter.WriteInt32(notificationId, writer);
         }
         private static global::FallGuys.Lobby.Protocol.Client.Notifications.MemberKickedNotificationDto Read(global::FallGuys.Lobby.Protocol.Client.Notifications.MemberKickedNotificationDto obj, ProtoReader reader)
         {
@@ -439,10 +439,10 @@ using System;
                         ProtoReader.NoteObject(obj, reader);
                     }
 
-                    var tmp___0 = reader.ReadString();
-                    if (!(tmp___0 is null))
+                    var readLobbyId = reader.ReadString();
+                    if (!(readLobbyId is null))
                     {
-                        obj.LobbyId = tmp___0;
+                        obj.LobbyId = readLobbyId;
                     }
 
                     continue;
@@ -455,10 +455,10 @@ using System;
 
                     // A non-null string overwrites MemberId. A missing field leaves it at the
                     // uninitialized default.
-                    var tmp___1 = reader.ReadString();
-                    if (!(tmp___1 is null))
+                    var readMemberId = reader.ReadString();
+                    if (!(readMemberId is null))
                     {
-                        obj.MemberId = tmp___1;
+                        obj.MemberId = readMemberId;
                     }
 
                     continue;
@@ -495,13 +495,13 @@ using System;
         {
             if (obj.GetType() != typeof(global::Catapult.Protocol.Message<FallGuys.Lobby.Protocol.Client.Notifications.MemberKickedNotificationDto>))
                 ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Catapult.Protocol.Message<FallGuys.Lobby.Protocol.Client.Notifications.MemberKickedNotificationDto>), obj.GetType());
-            var tmp___0 = obj.Body;
-            if (!(tmp___0 is null))
+            var body = obj.Body;
+            if (!(body is null))
             {
                 ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-                var tmp___1 = ProtoWriter.StartSubItem(tmp___0, writer);
-                Write(tmp___0, writer);
-                ProtoWriter.EndSubItem(tmp___1, writer);
+                var token = ProtoWriter.StartSubItem(body, writer);
+                Write(body, writer);
+                ProtoWriter.EndSubItem(token, writer);
             }
 
         }
@@ -519,11 +519,11 @@ using System;
                         ProtoReader.NoteObject(obj, reader);
                     }
 
-                    var tmp___0 = obj.Body;
-                    var tmp___1 = ProtoReader.StartSubItem(reader);
-                    tmp___0 = Read(tmp___0, reader);
-                    ProtoReader.EndSubItem(tmp___1, reader);
-                    var tmp___2 = tmp___0;
+                    var body = obj.Body;
+                    var token = ProtoReader.StartSubItem(reader);
+                    body = Read(body, reader);
+                    ProtoReader.EndSubItem(token, reader);
+                    var tmp___2 = body;
                     if (!(tmp___2 is null))
                     {
                         obj.Body = tmp___2;
@@ -559,30 +559,30 @@ using System;
                 ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::FallGuys.Lobby.Protocol.Client.Notifications.MemberLeftNotificationDto), obj.GetType());
             // LobbyId keeps field 1 in every notification type, but the numbers for the other
             // fields vary by type.
-            var tmp___0 = obj.LobbyId;
-            if (!(tmp___0 is null))
+            var lobbyId = obj.LobbyId;
+            if (!(lobbyId is null))
             {
                 ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-                ProtoWriter.WriteString(tmp___0, writer);
+                ProtoWriter.WriteString(lobbyId, writer);
             }
 
-            var tmp___1 = obj.MemberId;
-            if (!(tmp___1 is null))
+            var memberId = obj.MemberId;
+            if (!(memberId is null))
             {
                 ProtoWriter.WriteFieldHeader(2, WireType.String, writer);
-                ProtoWriter.WriteString(tmp___1, writer);
+                ProtoWriter.WriteString(memberId, writer);
             }
 
-            var tmp___2 = obj.NotificationId;
+            var notificationId = obj.NotificationId;
             ProtoWriter.WriteFieldHeader(3, WireType.Variant, writer);
-            ProtoWriter.WriteInt32(tmp___2, writer);
+            ProtoWriter.WriteInt32(notificationId, writer);
             // HostId is written as field 4, after NotificationId, so fields go out in ascending
             // number order. The header byte is (4 << 3) | 2 = 34. A null HostId is omitted.
-            var tmp___3 = obj.HostId;
-            if (!(tmp___3 is null))
+            var hostId = obj.HostId;
+            if (!(hostId is null))
             {
                 ProtoWriter.WriteFieldHeader(4, WireType.String, writer);
-                ProtoWriter.WriteString(tmp___3, writer);
+                ProtoWriter.WriteString(hostId, writer);
             }
 
         }
