@@ -27,11 +27,11 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                         ProtoReader.NoteObject(obj_local, reader);
                         obj = obj_local;
                     }
-                    System.String val_0 = reader.ReadString();
+                    System.String readReceipt = reader.ReadString();
                     // A null string leaves any value already on a reused instance untouched
                     // instead of overwriting it.
-                    if (val_0 != null) {
-                        obj.Receipt = val_0;
+                    if (readReceipt != null) {
+                        obj.Receipt = readReceipt;
                     }
                     continue;
                 }
@@ -86,17 +86,17 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                         ProtoReader.NoteObject(message_local, reader);
                         message = message_local;
                     }
-                    var val_0 = message.Body;
-                    SubItemToken val_1 = ProtoReader.StartSubItem(reader);
+                    var body = message.Body;
+                    SubItemToken token = ProtoReader.StartSubItem(reader);
                     // The existing body is passed in as a PaymentOption and the result is cast
                     // back, so a payload that decodes to a different PaymentOption subtype throws
                     // InvalidCastException here instead of being stored.
-                    FallGuys.Store.Protocol.Client.Commands.Purchase.AppleReceiptPaymentOption val_2 = (FallGuys.Store.Protocol.Client.Commands.Purchase.AppleReceiptPaymentOption)Read((FallGuys.Store.Protocol.Client.Commands.Purchase.PaymentOption)val_0, reader);
-                    ProtoReader.EndSubItem(val_1, reader);
+                    FallGuys.Store.Protocol.Client.Commands.Purchase.AppleReceiptPaymentOption readBody = (FallGuys.Store.Protocol.Client.Commands.Purchase.AppleReceiptPaymentOption)Read((FallGuys.Store.Protocol.Client.Commands.Purchase.PaymentOption)body, reader);
+                    ProtoReader.EndSubItem(token, reader);
                     // Body is only replaced when the nested read yields an object, so an existing
                     // body survives rather than being cleared to null.
-                    if (val_2 != null) {
-                        message.Body = val_2;
+                    if (readBody != null) {
+                        message.Body = readBody;
                     }
                     continue;
                 }
@@ -174,15 +174,15 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                         ProtoReader.NoteObject(message_local, reader);
                         message = message_local;
                     }
-                    var val_0 = message.Body;
-                    SubItemToken val_1 = ProtoReader.StartSubItem(reader);
+                    var body = message.Body;
+                    SubItemToken token = ProtoReader.StartSubItem(reader);
                     // StartSubItem confines the nested read to the declared length, so the command
                     // reader stops at the sub-message end and EndSubItem checks that it consumed
                     // exactly that length.
-                    FallGuys.Store.Protocol.Client.Commands.Purchase.CheckSteamDlcAndRefundCommand val_2 = Read(val_0, reader);
-                    ProtoReader.EndSubItem(val_1, reader);
-                    if (val_2 != null) {
-                        message.Body = val_2;
+                    FallGuys.Store.Protocol.Client.Commands.Purchase.CheckSteamDlcAndRefundCommand readBody = Read(body, reader);
+                    ProtoReader.EndSubItem(token, reader);
+                    if (readBody != null) {
+                        message.Body = readBody;
                     }
                     continue;
                 }
@@ -257,12 +257,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                         ProtoReader.NoteObject(message_local, reader);
                         message = message_local;
                     }
-                    var val_0 = message.Body;
-                    SubItemToken val_1 = ProtoReader.StartSubItem(reader);
-                    FallGuys.Store.Protocol.Client.Commands.Purchase.CheckSteamDlcCommand val_2 = Read(val_0, reader);
-                    ProtoReader.EndSubItem(val_1, reader);
-                    if (val_2 != null) {
-                        message.Body = val_2;
+                    var body = message.Body;
+                    SubItemToken token = ProtoReader.StartSubItem(reader);
+                    FallGuys.Store.Protocol.Client.Commands.Purchase.CheckSteamDlcCommand readBody = Read(body, reader);
+                    ProtoReader.EndSubItem(token, reader);
+                    if (readBody != null) {
+                        message.Body = readBody;
                     }
                     continue;
                 }
@@ -292,31 +292,31 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
         if (obj.GetType() != typeof(FallGuys.Store.Protocol.Client.Commands.Purchase.InitSteamTransactionCommand)) {
             TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Store.Protocol.Client.Commands.Purchase.InitSteamTransactionCommand), obj.GetType());
         }
-        System.String val_1 = obj.IapId;
+        System.String iapId = obj.IapId;
         // Null strings are omitted entirely, so after a round trip a null IapId stays null rather
         // than becoming an empty string.
-        if (val_1 != null) {
+        if (iapId != null) {
             ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-            ProtoWriter.WriteString(val_1, writer);
+            ProtoWriter.WriteString(iapId, writer);
         }
         // SteamId has no presence check and is always written, zero included; as a 64-bit unsigned
         // varint a value of 0 takes one byte and the maximum takes ten.
-        System.UInt64 val_2 = obj.SteamId;
+        System.UInt64 steamId = obj.SteamId;
         ProtoWriter.WriteFieldHeader(2, WireType.Variant, writer);
-        ProtoWriter.WriteUInt64(val_2, writer);
-        FallGuys.Store.Protocol.Client.Commands.Purchase.PurchaseIapRegionPrice val_3 = obj.ExpectedRegionPrice;
+        ProtoWriter.WriteUInt64(steamId, writer);
+        FallGuys.Store.Protocol.Client.Commands.Purchase.PurchaseIapRegionPrice expectedRegionPrice = obj.ExpectedRegionPrice;
         // The region price is written only when set, as a length-delimited nested message through
         // its own Write overload.
-        if (val_3 != null) {
+        if (expectedRegionPrice != null) {
             ProtoWriter.WriteFieldHeader(3, WireType.String, writer);
-            SubItemToken val_4 = ProtoWriter.StartSubItem(val_3, writer);
-            Write(val_3, writer);
-            ProtoWriter.EndSubItem(val_4, writer);
+            SubItemToken token = ProtoWriter.StartSubItem(expectedRegionPrice, writer);
+            Write(expectedRegionPrice, writer);
+            ProtoWriter.EndSubItem(token, writer);
         }
-        System.String val_5 = obj.DisplayName;
-        if (val_5 != null) {
+        System.String displayName = obj.DisplayName;
+        if (displayName != null) {
             ProtoWriter.WriteFieldHeader(4, WireType.String, writer);
-            ProtoWriter.WriteString(val_5, writer);
+            ProtoWriter.WriteString(displayName, writer);
         }
     }
     private static FallGuys.Store.Protocol.Client.Commands.Purchase.InitSteamTransactionCommand Read(FallGuys.Store.Protocol.Client.Commands.Purchase.InitSteamTransactionCommand obj, ProtoReader reader) {
@@ -329,9 +329,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                         ProtoReader.NoteObject(obj_local, reader);
                         obj = obj_local;
                     }
-                    System.String val_1 = reader.ReadString();
-                    if (val_1 != null) {
-                        obj.IapId = val_1;
+                    System.String readIapId = reader.ReadString();
+                    if (readIapId != null) {
+                        obj.IapId = readIapId;
                     }
                     continue;
                 }
@@ -342,8 +342,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                         obj = obj_local;
                     }
                     // A repeated field 2 simply overwrites, so the last SteamId on the wire wins.
-                    System.UInt64 val_3 = reader.ReadUInt64();
-                    obj.SteamId = val_3;
+                    System.UInt64 readSteamId = reader.ReadUInt64();
+                    obj.SteamId = readSteamId;
                     continue;
                 }
                 case 3: {
@@ -354,12 +354,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                     }
                     // The current ExpectedRegionPrice is handed to the nested reader so a repeated
                     // field 3 merges into the same object instead of replacing it.
-                    var val_5 = obj.ExpectedRegionPrice;
-                    SubItemToken val_6 = ProtoReader.StartSubItem(reader);
-                    FallGuys.Store.Protocol.Client.Commands.Purchase.PurchaseIapRegionPrice val_7 = Read(val_5, reader);
-                    ProtoReader.EndSubItem(val_6, reader);
-                    if (val_7 != null) {
-                        obj.ExpectedRegionPrice = val_7;
+                    var expectedRegionPrice = obj.ExpectedRegionPrice;
+                    SubItemToken token = ProtoReader.StartSubItem(reader);
+                    FallGuys.Store.Protocol.Client.Commands.Purchase.PurchaseIapRegionPrice readExpectedRegionPrice = Read(expectedRegionPrice, reader);
+                    ProtoReader.EndSubItem(token, reader);
+                    if (readExpectedRegionPrice != null) {
+                        obj.ExpectedRegionPrice = readExpectedRegionPrice;
                     }
                     continue;
                 }
@@ -369,9 +369,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                         ProtoReader.NoteObject(obj_local, reader);
                         obj = obj_local;
                     }
-                    System.String val_9 = reader.ReadString();
-                    if (val_9 != null) {
-                        obj.DisplayName = val_9;
+                    System.String readDisplayName = reader.ReadString();
+                    if (readDisplayName != null) {
+                        obj.DisplayName = readDisplayName;
                     }
                     continue;
                 }
@@ -418,12 +418,12 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                         ProtoReader.NoteObject(message_local, reader);
                         message = message_local;
                     }
-                    var val_0 = message.Body;
-                    SubItemToken val_1 = ProtoReader.StartSubItem(reader);
-                    FallGuys.Store.Protocol.Client.Commands.Purchase.InitSteamTransactionCommand val_2 = Read(val_0, reader);
-                    ProtoReader.EndSubItem(val_1, reader);
-                    if (val_2 != null) {
-                        message.Body = val_2;
+                    var body = message.Body;
+                    SubItemToken token = ProtoReader.StartSubItem(reader);
+                    FallGuys.Store.Protocol.Client.Commands.Purchase.InitSteamTransactionCommand readBody = Read(body, reader);
+                    ProtoReader.EndSubItem(token, reader);
+                    if (readBody != null) {
+                        message.Body = readBody;
                     }
                     continue;
                 }
@@ -454,14 +454,14 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
         if (obj.GetType() != typeof(FallGuys.Store.Protocol.Client.Commands.Purchase.ItemPaymentLine)) {
             TypeModel.ThrowUnexpectedSubtype(typeof(FallGuys.Store.Protocol.Client.Commands.Purchase.ItemPaymentLine), obj.GetType());
         }
-        System.String val_1 = obj.ItemId;
-        if (val_1 != null) {
+        System.String itemId = obj.ItemId;
+        if (itemId != null) {
             ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-            ProtoWriter.WriteString(val_1, writer);
+            ProtoWriter.WriteString(itemId, writer);
         }
-        System.Int32 val_2 = obj.Quantity;
+        System.Int32 quantity = obj.Quantity;
         ProtoWriter.WriteFieldHeader(2, WireType.Variant, writer);
-        ProtoWriter.WriteInt32(val_2, writer);
+        ProtoWriter.WriteInt32(quantity, writer);
     }
     /// <summary>
     /// Reads an ItemPaymentLine: field 1 is the item id, field 2 the quantity, and anything else is
@@ -477,9 +477,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                         ProtoReader.NoteObject(obj_local, reader);
                         obj = obj_local;
                     }
-                    System.String val_1 = reader.ReadString();
-                    if (val_1 != null) {
-                        obj.ItemId = val_1;
+                    System.String readItemId = reader.ReadString();
+                    if (readItemId != null) {
+                        obj.ItemId = readItemId;
                     }
                     continue;
                 }
@@ -491,8 +491,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                     }
                     // ReadInt32 accepts the sign-extended ten-byte form, so negative quantities
                     // written above read back with the same value.
-                    System.Int32 val_3 = reader.ReadInt32();
-                    obj.Quantity = val_3;
+                    System.Int32 readQuantity = reader.ReadInt32();
+                    obj.Quantity = readQuantity;
                     continue;
                 }
                 default: {
