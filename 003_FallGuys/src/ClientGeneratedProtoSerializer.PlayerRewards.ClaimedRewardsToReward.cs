@@ -423,15 +423,15 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
            }
             // EarnedAt is a value type and has no null check, so field 3 is always written, even
             // for default(DateTime). A receiver therefore always sees field 3 from this writer.
-            System.DateTime val_1 = instance.EarnedAt;
+            System.DateTime earnedAt = instance.EarnedAt;
                 // The DateTime goes out through BclHelpers as a length-delimited nested value,
                 // which is why the wire type here is String and not a varint.
                 ProtoBuf.ProtoWriter.WriteFieldHeader(3, WireType.String, dest);
-                ProtoBuf.BclHelpers.WriteDateTime(val_1, dest);
-            string tmp_1 = instance.Context;
-           if (tmp_1 != null) {
+                ProtoBuf.BclHelpers.WriteDateTime(earnedAt, dest);
+            string context = instance.Context;
+           if (context != null) {
                ProtoBuf.ProtoWriter.WriteFieldHeader(4, WireType.String, dest);
-               ProtoBuf.ProtoWriter.WriteString(tmp_1, dest);
+               ProtoBuf.ProtoWriter.WriteString(context, dest);
            } }
 
         private static FallGuys.Player.Protocol.Client.Rewards.RewardDto Read(FallGuys.Player.Protocol.Client.Rewards.RewardDto _instance, ProtoBuf.ProtoReader source)
