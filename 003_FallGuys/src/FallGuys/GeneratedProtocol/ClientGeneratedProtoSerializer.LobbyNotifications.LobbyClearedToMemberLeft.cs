@@ -45,12 +45,11 @@ using System;
                     // to the outer message, so the outer loop can go on with the bytes after the
                     // sub-item.
                     ProtoReader.EndSubItem(token, reader);
-                    var tmp___2 = body;
                     // The nested Read as shown always returns an instance, so this guard only
                     // keeps an existing Body from being set to null.
-                    if (!(tmp___2 is null))
+                    if (!(body is null))
                     {
-                        obj.Body = tmp___2;
+                        obj.Body = body;
                     }
 
                     continue;
@@ -208,10 +207,9 @@ using System;
                     var token = ProtoReader.StartSubItem(reader);
                     body = Read(body, reader);
                     ProtoReader.EndSubItem(token, reader);
-                    var tmp___2 = body;
-                    if (!(tmp___2 is null))
+                    if (!(body is null))
                     {
-                        obj.Body = tmp___2;
+                        obj.Body = body;
                     }
 
                     continue;
@@ -301,10 +299,9 @@ using System;
                     var token = ProtoReader.StartSubItem(reader);
                     member = Read(member, reader);
                     ProtoReader.EndSubItem(token, reader);
-                    var tmp___3 = member;
-                    if (!(tmp___3 is null))
+                    if (!(member is null))
                     {
-                        obj.Member = tmp___3;
+                        obj.Member = member;
                     }
 
                     continue;
@@ -370,10 +367,9 @@ using System;
                     var token = ProtoReader.StartSubItem(reader);
                     body = Read(body, reader);
                     ProtoReader.EndSubItem(token, reader);
-                    var tmp___2 = body;
-                    if (!(tmp___2 is null))
+                    if (!(body is null))
                     {
-                        obj.Body = tmp___2;
+                        obj.Body = body;
                     }
 
                     continue;
@@ -523,10 +519,9 @@ using System;
                     var token = ProtoReader.StartSubItem(reader);
                     body = Read(body, reader);
                     ProtoReader.EndSubItem(token, reader);
-                    var tmp___2 = body;
-                    if (!(tmp___2 is null))
+                    if (!(body is null))
                     {
-                        obj.Body = tmp___2;
+                        obj.Body = body;
                     }
 
                     continue;
