@@ -28,11 +28,11 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                         // The current Body is passed into the nested Read, so an existing body is
                         // filled in place rather than replaced.
                         var body = obj.Body; var x2 = global::ProtoBuf.ProtoReader.StartSubItem(source);
-                        var x1=Read(body, source);
+                        var readBody=Read(body, source);
                         global::ProtoBuf.ProtoReader.EndSubItem(x2, source);
                         // Body is only assigned when the nested read returns something, so a prior
                         // body is never cleared to null here.
-                        var tmp = x1; if(tmp!=null) {obj.Body = tmp;}
+                        if(readBody!=null) {obj.Body = readBody;}
                         continue;
                 }
             }
@@ -74,15 +74,14 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                 if(identityProperties!=null)
                 {
                     {
-                        var tmp4 = identityProperties;
-                        foreach(var tmp3 in tmp4)
+                        foreach(var entry in identityProperties)
                         {
                         global::ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.String, dest);
                         // Map entries are written as length-prefixed sub-messages with no object
                         // passed, so entries take no part in reference tracking.
                         var token = ProtoWriter.StartSubItem(null, dest);
                         {
-                            var key = tmp3.Key;
+                            var key = entry.Key;
                             if(key!=null)
                             {
                                 // An empty key is left out of the entry, and the reader's ""
@@ -95,7 +94,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                             }
                         }
                         {
-                            var tmp3tmp1 = tmp3.Value;
+                            var tmp3tmp1 = entry.Value;
                             if(tmp3tmp1!=null)
                             {
                                 // An empty value is omitted for the same reason as the key, and it
@@ -221,9 +220,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                         var body = obj.Body; var x2 = global::ProtoBuf.ProtoReader.StartSubItem(source);
                         // The nested reader is bounded by the sub-item token, so the body cannot
                         // read past its own length.
-                        var x1=Read(body, source);
+                        var readBody=Read(body, source);
                         global::ProtoBuf.ProtoReader.EndSubItem(x2, source);
-                        var tmp = x1; if(tmp!=null) {obj.Body = tmp;}
+                        if(readBody!=null) {obj.Body = readBody;}
                         continue;
                 }
             }
@@ -284,15 +283,14 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                 if(userParameters!=null)
                 {
                     {
-                        var tmp8 = userParameters;
-                        foreach(var tmp7 in tmp8)
+                        foreach(var entry in userParameters)
                         {
                         // UserParameters entries go out as repeated field 6, one sub-message per
                         // pair, in dictionary enumeration order.
                         global::ProtoBuf.ProtoWriter.WriteFieldHeader(6, global::ProtoBuf.WireType.String, dest);
                         var token = ProtoWriter.StartSubItem(null, dest);
                         {
-                            var key = tmp7.Key;
+                            var key = entry.Key;
                             if(key!=null)
                             {
                                 // An empty key is omitted, and the reader's "" default restores
@@ -305,7 +303,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                             }
                         }
                         {
-                            var tmp7tmp5 = tmp7.Value;
+                            var tmp7tmp5 = entry.Value;
                             if(tmp7tmp5!=null)
                             {
                                 if(tmp7tmp5!="")
@@ -325,26 +323,25 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                 if(properties!=null)
                 {
                     {
-                        var tmp12 = properties;
-                        foreach(var tmp11 in tmp12)
+                        foreach(var entry in properties)
                         {
                         // Properties entries use field 7 with the same key 1 and value 2 layout as
                         // the other maps.
                         global::ProtoBuf.ProtoWriter.WriteFieldHeader(7, global::ProtoBuf.WireType.String, dest);
                         var token = ProtoWriter.StartSubItem(null, dest);
                         {
-                            var tmp9 = tmp11.Key;
-                            if(tmp9!=null)
+                            var key = entry.Key;
+                            if(key!=null)
                             {
-                                if(tmp9!="")
+                                if(key!="")
                                 {
                                     global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, dest);
-                                    ProtoWriter.WriteString(tmp9, dest);
+                                    ProtoWriter.WriteString(key, dest);
                                 }
                             }
                         }
                         {
-                            var tmp11tmp9 = tmp11.Value;
+                            var tmp11tmp9 = entry.Value;
                             if(tmp11tmp9!=null)
                             {
                                 if(tmp11tmp9!="")
@@ -528,9 +525,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                     case 1:
                         if(obj==null){obj=(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.LoginRequest>)global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof(global::Catapult.Protocol.Message<global::Catapult.Services.Login.Protocol.Client.Requests.LoginRequest>)); ProtoBuf.ProtoReader.NoteObject(obj, source);}
                         var body = obj.Body; var x2 = global::ProtoBuf.ProtoReader.StartSubItem(source);
-                        var x1=Read(body, source);
+                        var readBody=Read(body, source);
                         global::ProtoBuf.ProtoReader.EndSubItem(x2, source);
-                        var tmp = x1; if(tmp!=null) {obj.Body = tmp;}
+                        if(readBody!=null) {obj.Body = readBody;}
                         continue;
                 }
             }
@@ -565,15 +562,14 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                 if(identityProperties!=null)
                 {
                     {
-                        var tmp4 = identityProperties;
-                        foreach(var tmp3 in tmp4)
+                        foreach(var entry in identityProperties)
                         {
                         global::ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.String, dest);
                         // Each pair is its own length-prefixed entry, and an entry whose key and
                         // value are both empty is written with no inner fields.
                         var token = ProtoWriter.StartSubItem(null, dest);
                         {
-                            var key = tmp3.Key;
+                            var key = entry.Key;
                             if(key!=null)
                             {
                                 if(key!="")
@@ -584,7 +580,7 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel {
                             }
                         }
                         {
-                            var tmp3tmp1 = tmp3.Value;
+                            var tmp3tmp1 = entry.Value;
                             if(tmp3tmp1!=null)
                             {
                                 if(tmp3tmp1!="")

@@ -47,10 +47,10 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         case 3:
           if (obj == null)
             ProtoReader.NoteObject((obj = (MatchDto)BclHelpers.GetUninitializedObject(typeof (MatchDto))), source);
-          int num = source.ReadInt32();
+          int readMedianAbilityScore = source.ReadInt32();
           // Presence of field 3 is what makes MedianAbilityScore non-null. If the field is absent,
           // the value stays null, which is distinct from 0.
-          obj.MedianAbilityScore = new int?(num);
+          obj.MedianAbilityScore = new int?(readMedianAbilityScore);
           continue;
         case 4:
           if (obj == null)
@@ -176,9 +176,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     int? groupId = obj.GroupId;
     if (groupId.HasValue)
     {
-      int num = groupId.GetValueOrDefault();
+      int groupIdValue = groupId.GetValueOrDefault();
       ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
-      ProtoWriter.WriteInt32(num, dest);
+      ProtoWriter.WriteInt32(groupIdValue, dest);
     }
     List<PlayerDto> players = obj.Players;
     // A null player list writes nothing; after reading, Players stays unset instead of becoming an
@@ -205,8 +205,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         case 1:
           if (obj == null)
             ProtoReader.NoteObject((obj = (PartyDto) BclHelpers.GetUninitializedObject(typeof (PartyDto))), source);
-          int num = source.ReadInt32();
-          obj.GroupId = new int?(num);
+          int readGroupId = source.ReadInt32();
+          obj.GroupId = new int?(readGroupId);
           continue;
         case 2:
           if (obj == null)
@@ -338,9 +338,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     int? skillScore = obj.SkillScore;
     if (skillScore.HasValue)
     {
-      int num = skillScore.GetValueOrDefault();
+      int skillScoreValue = skillScore.GetValueOrDefault();
       ProtoWriter.WriteFieldHeader(7, WireType.Variant, dest);
-      ProtoWriter.WriteInt32(num, dest);
+      ProtoWriter.WriteInt32(skillScoreValue, dest);
     }
     PlayerOptionsDto playerOptionsDto = obj.PlayerOptionsDto;
     if (playerOptionsDto == null)
@@ -405,8 +405,8 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         case 5:
           if (obj == null)
             ProtoReader.NoteObject((obj = (PlayerDto) BclHelpers.GetUninitializedObject(typeof (PlayerDto))), source);
-          int num = source.ReadInt32();
-          obj.ContentTargetingIndex = num;
+          int readContentTargetingIndex = source.ReadInt32();
+          obj.ContentTargetingIndex = readContentTargetingIndex;
           continue;
         case 6:
           if (obj == null)
@@ -426,9 +426,9 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
         case 7:
           if (obj == null)
             ProtoReader.NoteObject((obj = (PlayerDto) BclHelpers.GetUninitializedObject(typeof (PlayerDto))), source);
-          int num1 = source.ReadInt32();
+          int readSkillScore = source.ReadInt32();
           // Any occurrence of field 7 sets SkillScore, so a sent 0 becomes a non-null 0.
-          obj.SkillScore = new int?(num1);
+          obj.SkillScore = new int?(readSkillScore);
           continue;
         case 8:
           if (obj == null)
@@ -511,30 +511,30 @@ public sealed partial class ClientGeneratedProtoSerializer : TypeModel
     int? winBuff = obj.WinBuff;
     if (winBuff.HasValue)
     {
-      int num = winBuff.GetValueOrDefault();
+      int winBuffValue = winBuff.GetValueOrDefault();
       ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
-      ProtoWriter.WriteInt32(num, dest);
+      ProtoWriter.WriteInt32(winBuffValue, dest);
     }
     int? firstGameOfTheDayDebuff = obj.FirstGameOfTheDayDebuff;
     if (firstGameOfTheDayDebuff.HasValue)
     {
-      int num = firstGameOfTheDayDebuff.GetValueOrDefault();
+      int firstGameOfTheDayDebuffValue = firstGameOfTheDayDebuff.GetValueOrDefault();
       ProtoWriter.WriteFieldHeader(2, WireType.Variant, dest);
-      ProtoWriter.WriteInt32(num, dest);
+      ProtoWriter.WriteInt32(firstGameOfTheDayDebuffValue, dest);
     }
     int? lossStreakDebuff = obj.LossStreakDebuff;
     if (lossStreakDebuff.HasValue)
     {
-      int num = lossStreakDebuff.GetValueOrDefault();
+      int lossStreakDebuffValue = lossStreakDebuff.GetValueOrDefault();
       ProtoWriter.WriteFieldHeader(3, WireType.Variant, dest);
-      ProtoWriter.WriteInt32(num, dest);
+      ProtoWriter.WriteInt32(lossStreakDebuffValue, dest);
     }
     int? inactivityDebuff = obj.InactivityDebuff;
     // InactivityDebuff is the last field, so returning early here skips only field 4.
     if (!inactivityDebuff.HasValue)
       return;
-    int num1 = inactivityDebuff.GetValueOrDefault();
+    int inactivityDebuffValue = inactivityDebuff.GetValueOrDefault();
     ProtoWriter.WriteFieldHeader(4, WireType.Variant, dest);
-    ProtoWriter.WriteInt32(num1, dest);
+    ProtoWriter.WriteInt32(inactivityDebuffValue, dest);
   }
 }

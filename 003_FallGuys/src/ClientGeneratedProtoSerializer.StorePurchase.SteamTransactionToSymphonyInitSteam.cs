@@ -29,7 +29,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         // merge into one object instead of replacing it. The body is only assigned
                         // when the nested read produced an instance, so an earlier body is never
                         // cleared.
-                        global::FallGuys.Store.Protocol.Client.Commands.Purchase.SteamTransactionResult  body = value.Body; SubItemToken token1 = ProtoReader.StartSubItem(source); global::FallGuys.Store.Protocol.Client.Commands.Purchase.SteamTransactionResult tmp2 = Read(body, source); ProtoReader.EndSubItem(token1, source); if(tmp2 != null) value.Body = tmp2;
+                        global::FallGuys.Store.Protocol.Client.Commands.Purchase.SteamTransactionResult  body = value.Body; SubItemToken token1 = ProtoReader.StartSubItem(source); global::FallGuys.Store.Protocol.Client.Commands.Purchase.SteamTransactionResult readBody = Read(body, source); ProtoReader.EndSubItem(token1, source); if(readBody != null) value.Body = readBody;
                         continue;
                     }
                 default:
@@ -119,7 +119,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                     {
                         if(value == null)
                         {global::Catapult.Protocol.Message< global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCheckSteamDlcAndRefundCommand>  newObj1 = (global::Catapult.Protocol.Message< global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCheckSteamDlcAndRefundCommand> ) global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof (global::Catapult.Protocol.Message< global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCheckSteamDlcAndRefundCommand> )); global::ProtoBuf.ProtoReader.NoteObject(newObj1, source);value = newObj1; }
-                        global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCheckSteamDlcAndRefundCommand  body = value.Body; SubItemToken token1 = ProtoReader.StartSubItem(source); global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCheckSteamDlcAndRefundCommand tmp2 = Read(body, source); ProtoReader.EndSubItem(token1, source); if(tmp2 != null) value.Body = tmp2;
+                        global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCheckSteamDlcAndRefundCommand  body = value.Body; SubItemToken token1 = ProtoReader.StartSubItem(source); global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCheckSteamDlcAndRefundCommand readBody = Read(body, source); ProtoReader.EndSubItem(token1, source); if(readBody != null) value.Body = readBody;
                         continue;
                     }
                 default:
@@ -194,18 +194,18 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
         {
         // Lines writes each element as its own field-7 sub-item. Null elements are skipped, so an
         // array of 4 with one null reads back with 3 entries.
-        FallGuys.Store.Protocol.Client.Commands.Purchase.ItemPaymentLine[] tmp7 = value.Lines;
-        if(tmp7 !=null)
+        FallGuys.Store.Protocol.Client.Commands.Purchase.ItemPaymentLine[] lines = value.Lines;
+        if(lines !=null)
         {
-            FallGuys.Store.Protocol.Client.Commands.Purchase.ItemPaymentLine[] arr8 = tmp7;
+            FallGuys.Store.Protocol.Client.Commands.Purchase.ItemPaymentLine[] arr8 = lines;
             for(int loop8 =0; loop8<arr8.Length; ++loop8)
             {
-                FallGuys.Store.Protocol.Client.Commands.Purchase.ItemPaymentLine tmp9 = arr8[loop8];
-                if(tmp9 != null)
+                FallGuys.Store.Protocol.Client.Commands.Purchase.ItemPaymentLine paymentLine = arr8[loop8];
+                if(paymentLine != null)
                 {
                     ProtoWriter.WriteFieldHeader( 7, WireType.String, dest);
-                    SubItemToken token9 = ProtoWriter.StartSubItem(tmp9, dest);
-                    Write(tmp9, dest);
+                    SubItemToken token9 = ProtoWriter.StartSubItem(paymentLine, dest);
+                    Write(paymentLine, dest);
                     ProtoWriter.EndSubItem(token9, dest);
                 }
             }
@@ -292,7 +292,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                             // tmp12 remembers the original list so that, afterwards, the code can
                             // tell whether a new list had to be created.
                             System.Collections.Generic.List<System.String> itemsIds = value.ItemsIds;
-                            System.Collections.Generic.List<System.String> tmp12 = itemsIds;
+                            System.Collections.Generic.List<System.String> originalItemsIds = itemsIds;
                             // When ItemsIds already exists, ids are appended to it in place.
                             // Otherwise a new list is built and assigned.
                             if(itemsIds == null) itemsIds =new System.Collections.Generic.List<string>(); int field13 = source.FieldNumber;
@@ -303,7 +303,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                             do itemsIds.Add(source.ReadString()); while(source.TryReadFieldHeader(field13));
                             // When the original list was reused, nothing needs reassigning, so
                             // itemsIds is cleared to skip the setter.
-                            if (((object) tmp12) == ((object) itemsIds)) itemsIds = null;
+                            if (((object) originalItemsIds) == ((object) itemsIds)) itemsIds = null;
                             if(itemsIds != null) value.ItemsIds = itemsIds;
                         }
                         continue;
@@ -338,7 +338,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         {global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption  newObj1 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption ) global::ProtoBuf.BclHelpers.GetUninitializedObject(typeof (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption )); global::ProtoBuf.ProtoReader.NoteObject(newObj1, source);value = newObj1; }
                         // Field 8 merges into the existing Line, like the envelope body does, and
                         // only replaces it when the read yields an instance.
-                        global::FallGuys.Store.Protocol.Client.Commands.Purchase.ItemPaymentLine  line = value.Line; SubItemToken token37 = ProtoReader.StartSubItem(source); FallGuys.Store.Protocol.Client.Commands.Purchase.ItemPaymentLine tmp20 = (FallGuys.Store.Protocol.Client.Commands.Purchase.ItemPaymentLine)Read(line, source); ProtoReader.EndSubItem(token37, source); if(tmp20 != null) value.Line = tmp20;
+                        global::FallGuys.Store.Protocol.Client.Commands.Purchase.ItemPaymentLine  line = value.Line; SubItemToken token37 = ProtoReader.StartSubItem(source); FallGuys.Store.Protocol.Client.Commands.Purchase.ItemPaymentLine readLine = (FallGuys.Store.Protocol.Client.Commands.Purchase.ItemPaymentLine)Read(line, source); ProtoReader.EndSubItem(token37, source); if(readLine != null) value.Line = readLine;
                         continue;
                     }
                 default:
@@ -392,7 +392,7 @@ public sealed partial class ClientGeneratedProtoSerializer : ProtoBuf.Meta.TypeM
                         // The body is read through the PaymentOption overload and cast back. If
                         // that read produces an instance that is not a
                         // SymphonyCostumeSetPaymentOption, the cast throws InvalidCastException.
-                        global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption  body = value.Body; SubItemToken token44 = ProtoReader.StartSubItem(source); global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption tmp2 = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption)Read((global::FallGuys.Store.Protocol.Client.Commands.Purchase.PaymentOption) body, source); ProtoReader.EndSubItem(token44, source); if(tmp2 != null) value.Body = tmp2;
+                        global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption  body = value.Body; SubItemToken token44 = ProtoReader.StartSubItem(source); global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption readBody = (global::FallGuys.Store.Protocol.Client.Commands.Purchase.SymphonyCostumeSetPaymentOption)Read((global::FallGuys.Store.Protocol.Client.Commands.Purchase.PaymentOption) body, source); ProtoReader.EndSubItem(token44, source); if(readBody != null) value.Body = readBody;
                         continue;
                     }
                 default:

@@ -33,43 +33,41 @@ using System;
                     case 1:
                         if(value == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto> tmp1000 = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto>)));
-                            ProtoBuf.ProtoReader.NoteObject(tmp1000, source);
-                            value = tmp1000;
+                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto> created = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto>)));
+                            ProtoBuf.ProtoReader.NoteObject(created, source);
+                            value = created;
                         }
                         FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto body = value.Body;
                         ProtoBuf.SubItemToken token1002 = ProtoBuf.ProtoReader.StartSubItem(source);
-                        FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto tmp1003 = Read(body, source);
+                        FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto readBody = Read(body, source);
                         ProtoBuf.ProtoReader.EndSubItem(token1002, source);
-                        FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto tmp999 = tmp1003;
-                        if(tmp999 != null)
+                        if(readBody != null)
                         {
-                            value.Body = tmp999;
+                            value.Body = readBody;
                         }
                         continue;
                     case 2:
                         if(value == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto> tmp1006 = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto>)));
-                            ProtoBuf.ProtoReader.NoteObject(tmp1006, source);
-                            value = tmp1006;
+                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto> created = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto>)));
+                            ProtoBuf.ProtoReader.NoteObject(created, source);
+                            value = created;
                         }
                         Catapult.Protocol.Internal.ErrorDescription error = value.Error;
                         ProtoBuf.SubItemToken token1008 = ProtoBuf.ProtoReader.StartSubItem(source);
-                        Catapult.Protocol.Internal.ErrorDescription tmp1009 = Read(error, source);
+                        Catapult.Protocol.Internal.ErrorDescription readError = Read(error, source);
                         ProtoBuf.ProtoReader.EndSubItem(token1008, source);
-                        Catapult.Protocol.Internal.ErrorDescription tmp1005 = tmp1009;
-                        if(tmp1005 != null)
+                        if(readError != null)
                         {
-                            value.Error = tmp1005;
+                            value.Error = readError;
                         }
                         continue;
                     default:
                         if(value == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto> tmp1012 = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto>)));
-                            ProtoBuf.ProtoReader.NoteObject(tmp1012, source);
-                            value = tmp1012;
+                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto> created = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto>)));
+                            ProtoBuf.ProtoReader.NoteObject(created, source);
+                            value = created;
                         }
                         source.SkipField();
                         continue;
@@ -77,9 +75,9 @@ using System;
             }
             if(value == null)
             {
-                Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto> tmp1014 = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto>)));
-                ProtoBuf.ProtoReader.NoteObject(tmp1014, source);
-                value = tmp1014;
+                Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto> created = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentHistoryDto>)));
+                ProtoBuf.ProtoReader.NoteObject(created, source);
+                value = created;
             }
             return value;
         }
@@ -114,43 +112,41 @@ using System;
                     case 1:
                         if(value == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto> tmp1000 = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto>)));
-                            ProtoBuf.ProtoReader.NoteObject(tmp1000, source);
-                            value = tmp1000;
+                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto> created = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto>)));
+                            ProtoBuf.ProtoReader.NoteObject(created, source);
+                            value = created;
                         }
                         FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto body = value.Body;
                         ProtoBuf.SubItemToken token1002 = ProtoBuf.ProtoReader.StartSubItem(source);
-                        FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto tmp1003 = Read(body, source);
+                        FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto readBody = Read(body, source);
                         ProtoBuf.ProtoReader.EndSubItem(token1002, source);
-                        FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto tmp999 = tmp1003;
-                        if(tmp999 != null)
+                        if(readBody != null)
                         {
-                            value.Body = tmp999;
+                            value.Body = readBody;
                         }
                         continue;
                     case 2:
                         if(value == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto> tmp1006 = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto>)));
-                            ProtoBuf.ProtoReader.NoteObject(tmp1006, source);
-                            value = tmp1006;
+                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto> created = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto>)));
+                            ProtoBuf.ProtoReader.NoteObject(created, source);
+                            value = created;
                         }
                         Catapult.Protocol.Internal.ErrorDescription error = value.Error;
                         ProtoBuf.SubItemToken token1008 = ProtoBuf.ProtoReader.StartSubItem(source);
-                        Catapult.Protocol.Internal.ErrorDescription tmp1009 = Read(error, source);
+                        Catapult.Protocol.Internal.ErrorDescription readError = Read(error, source);
                         ProtoBuf.ProtoReader.EndSubItem(token1008, source);
-                        Catapult.Protocol.Internal.ErrorDescription tmp1005 = tmp1009;
-                        if(tmp1005 != null)
+                        if(readError != null)
                         {
-                            value.Error = tmp1005;
+                            value.Error = readError;
                         }
                         continue;
                     default:
                         if(value == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto> tmp1012 = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto>)));
-                            ProtoBuf.ProtoReader.NoteObject(tmp1012, source);
-                            value = tmp1012;
+                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto> created = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto>)));
+                            ProtoBuf.ProtoReader.NoteObject(created, source);
+                            value = created;
                         }
                         source.SkipField();
                         continue;
@@ -158,9 +154,9 @@ using System;
             }
             if(value == null)
             {
-                Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto> tmp1014 = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto>)));
-                ProtoBuf.ProtoReader.NoteObject(tmp1014, source);
-                value = tmp1014;
+                Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto> created = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Compensation.PlayerContentMetadataDto>)));
+                ProtoBuf.ProtoReader.NoteObject(created, source);
+                value = created;
             }
             return value;
         }
@@ -195,43 +191,41 @@ using System;
                     case 1:
                         if(value == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto> tmp1000 = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto>)));
-                            ProtoBuf.ProtoReader.NoteObject(tmp1000, source);
-                            value = tmp1000;
+                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto> created = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto>)));
+                            ProtoBuf.ProtoReader.NoteObject(created, source);
+                            value = created;
                         }
                         FallGuys.Player.Protocol.Client.Challenges.ChallengeDto body = value.Body;
                         ProtoBuf.SubItemToken token1002 = ProtoBuf.ProtoReader.StartSubItem(source);
-                        FallGuys.Player.Protocol.Client.Challenges.ChallengeDto tmp1003 = Read(body, source);
+                        FallGuys.Player.Protocol.Client.Challenges.ChallengeDto readBody = Read(body, source);
                         ProtoBuf.ProtoReader.EndSubItem(token1002, source);
-                        FallGuys.Player.Protocol.Client.Challenges.ChallengeDto tmp999 = tmp1003;
-                        if(tmp999 != null)
+                        if(readBody != null)
                         {
-                            value.Body = tmp999;
+                            value.Body = readBody;
                         }
                         continue;
                     case 2:
                         if(value == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto> tmp1006 = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto>)));
-                            ProtoBuf.ProtoReader.NoteObject(tmp1006, source);
-                            value = tmp1006;
+                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto> created = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto>)));
+                            ProtoBuf.ProtoReader.NoteObject(created, source);
+                            value = created;
                         }
                         Catapult.Protocol.Internal.ErrorDescription error = value.Error;
                         ProtoBuf.SubItemToken token1008 = ProtoBuf.ProtoReader.StartSubItem(source);
-                        Catapult.Protocol.Internal.ErrorDescription tmp1009 = Read(error, source);
+                        Catapult.Protocol.Internal.ErrorDescription readError = Read(error, source);
                         ProtoBuf.ProtoReader.EndSubItem(token1008, source);
-                        Catapult.Protocol.Internal.ErrorDescription tmp1005 = tmp1009;
-                        if(tmp1005 != null)
+                        if(readError != null)
                         {
-                            value.Error = tmp1005;
+                            value.Error = readError;
                         }
                         continue;
                     default:
                         if(value == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto> tmp1012 = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto>)));
-                            ProtoBuf.ProtoReader.NoteObject(tmp1012, source);
-                            value = tmp1012;
+                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto> created = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto>)));
+                            ProtoBuf.ProtoReader.NoteObject(created, source);
+                            value = created;
                         }
                         source.SkipField();
                         continue;
@@ -239,9 +233,9 @@ using System;
             }
             if(value == null)
             {
-                Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto> tmp1014 = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto>)));
-                ProtoBuf.ProtoReader.NoteObject(tmp1014, source);
-                value = tmp1014;
+                Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto> created = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeDto>)));
+                ProtoBuf.ProtoReader.NoteObject(created, source);
+                value = created;
             }
             return value;
         }
@@ -276,43 +270,41 @@ using System;
                     case 1:
                         if(value == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto> tmp1000 = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto>)));
-                            ProtoBuf.ProtoReader.NoteObject(tmp1000, source);
-                            value = tmp1000;
+                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto> created = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto>)));
+                            ProtoBuf.ProtoReader.NoteObject(created, source);
+                            value = created;
                         }
                         FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto body = value.Body;
                         ProtoBuf.SubItemToken token1002 = ProtoBuf.ProtoReader.StartSubItem(source);
-                        FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto tmp1003 = Read(body, source);
+                        FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto readBody = Read(body, source);
                         ProtoBuf.ProtoReader.EndSubItem(token1002, source);
-                        FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto tmp999 = tmp1003;
-                        if(tmp999 != null)
+                        if(readBody != null)
                         {
-                            value.Body = tmp999;
+                            value.Body = readBody;
                         }
                         continue;
                     case 2:
                         if(value == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto> tmp1006 = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto>)));
-                            ProtoBuf.ProtoReader.NoteObject(tmp1006, source);
-                            value = tmp1006;
+                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto> created = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto>)));
+                            ProtoBuf.ProtoReader.NoteObject(created, source);
+                            value = created;
                         }
                         Catapult.Protocol.Internal.ErrorDescription error = value.Error;
                         ProtoBuf.SubItemToken token1008 = ProtoBuf.ProtoReader.StartSubItem(source);
-                        Catapult.Protocol.Internal.ErrorDescription tmp1009 = Read(error, source);
+                        Catapult.Protocol.Internal.ErrorDescription readError = Read(error, source);
                         ProtoBuf.ProtoReader.EndSubItem(token1008, source);
-                        Catapult.Protocol.Internal.ErrorDescription tmp1005 = tmp1009;
-                        if(tmp1005 != null)
+                        if(readError != null)
                         {
-                            value.Error = tmp1005;
+                            value.Error = readError;
                         }
                         continue;
                     default:
                         if(value == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto> tmp1012 = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto>)));
-                            ProtoBuf.ProtoReader.NoteObject(tmp1012, source);
-                            value = tmp1012;
+                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto> created = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto>)));
+                            ProtoBuf.ProtoReader.NoteObject(created, source);
+                            value = created;
                         }
                         source.SkipField();
                         continue;
@@ -320,9 +312,9 @@ using System;
             }
             if(value == null)
             {
-                Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto> tmp1014 = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto>)));
-                ProtoBuf.ProtoReader.NoteObject(tmp1014, source);
-                value = tmp1014;
+                Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto> created = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupDto>)));
+                ProtoBuf.ProtoReader.NoteObject(created, source);
+                value = created;
             }
             return value;
         }
@@ -357,43 +349,41 @@ using System;
                     case 1:
                         if(value == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto> tmp1000 = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto>)));
-                            ProtoBuf.ProtoReader.NoteObject(tmp1000, source);
-                            value = tmp1000;
+                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto> created = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto>)));
+                            ProtoBuf.ProtoReader.NoteObject(created, source);
+                            value = created;
                         }
                         FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto body = value.Body;
                         ProtoBuf.SubItemToken token1002 = ProtoBuf.ProtoReader.StartSubItem(source);
-                        FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto tmp1003 = Read(body, source);
+                        FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto readBody = Read(body, source);
                         ProtoBuf.ProtoReader.EndSubItem(token1002, source);
-                        FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto tmp999 = tmp1003;
-                        if(tmp999 != null)
+                        if(readBody != null)
                         {
-                            value.Body = tmp999;
+                            value.Body = readBody;
                         }
                         continue;
                     case 2:
                         if(value == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto> tmp1006 = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto>)));
-                            ProtoBuf.ProtoReader.NoteObject(tmp1006, source);
-                            value = tmp1006;
+                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto> created = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto>)));
+                            ProtoBuf.ProtoReader.NoteObject(created, source);
+                            value = created;
                         }
                         Catapult.Protocol.Internal.ErrorDescription error = value.Error;
                         ProtoBuf.SubItemToken token1008 = ProtoBuf.ProtoReader.StartSubItem(source);
-                        Catapult.Protocol.Internal.ErrorDescription tmp1009 = Read(error, source);
+                        Catapult.Protocol.Internal.ErrorDescription readError = Read(error, source);
                         ProtoBuf.ProtoReader.EndSubItem(token1008, source);
-                        Catapult.Protocol.Internal.ErrorDescription tmp1005 = tmp1009;
-                        if(tmp1005 != null)
+                        if(readError != null)
                         {
-                            value.Error = tmp1005;
+                            value.Error = readError;
                         }
                         continue;
                     default:
                         if(value == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto> tmp1012 = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto>)));
-                            ProtoBuf.ProtoReader.NoteObject(tmp1012, source);
-                            value = tmp1012;
+                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto> created = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto>)));
+                            ProtoBuf.ProtoReader.NoteObject(created, source);
+                            value = created;
                         }
                         source.SkipField();
                         continue;
@@ -401,9 +391,9 @@ using System;
             }
             if(value == null)
             {
-                Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto> tmp1014 = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto>)));
-                ProtoBuf.ProtoReader.NoteObject(tmp1014, source);
-                value = tmp1014;
+                Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto> created = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengeGroupsDto>)));
+                ProtoBuf.ProtoReader.NoteObject(created, source);
+                value = created;
             }
             return value;
         }
@@ -438,43 +428,41 @@ using System;
                     case 1:
                         if(value == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto> tmp1000 = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto>)));
-                            ProtoBuf.ProtoReader.NoteObject(tmp1000, source);
-                            value = tmp1000;
+                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto> created = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto>)));
+                            ProtoBuf.ProtoReader.NoteObject(created, source);
+                            value = created;
                         }
                         FallGuys.Player.Protocol.Client.Challenges.ChallengesDto body = value.Body;
                         ProtoBuf.SubItemToken token1002 = ProtoBuf.ProtoReader.StartSubItem(source);
-                        FallGuys.Player.Protocol.Client.Challenges.ChallengesDto tmp1003 = Read(body, source);
+                        FallGuys.Player.Protocol.Client.Challenges.ChallengesDto readBody = Read(body, source);
                         ProtoBuf.ProtoReader.EndSubItem(token1002, source);
-                        FallGuys.Player.Protocol.Client.Challenges.ChallengesDto tmp999 = tmp1003;
-                        if(tmp999 != null)
+                        if(readBody != null)
                         {
-                            value.Body = tmp999;
+                            value.Body = readBody;
                         }
                         continue;
                     case 2:
                         if(value == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto> tmp1006 = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto>)));
-                            ProtoBuf.ProtoReader.NoteObject(tmp1006, source);
-                            value = tmp1006;
+                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto> created = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto>)));
+                            ProtoBuf.ProtoReader.NoteObject(created, source);
+                            value = created;
                         }
                         Catapult.Protocol.Internal.ErrorDescription error = value.Error;
                         ProtoBuf.SubItemToken token1008 = ProtoBuf.ProtoReader.StartSubItem(source);
-                        Catapult.Protocol.Internal.ErrorDescription tmp1009 = Read(error, source);
+                        Catapult.Protocol.Internal.ErrorDescription readError = Read(error, source);
                         ProtoBuf.ProtoReader.EndSubItem(token1008, source);
-                        Catapult.Protocol.Internal.ErrorDescription tmp1005 = tmp1009;
-                        if(tmp1005 != null)
+                        if(readError != null)
                         {
-                            value.Error = tmp1005;
+                            value.Error = readError;
                         }
                         continue;
                     default:
                         if(value == null)
                         {
-                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto> tmp1012 = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto>)));
-                            ProtoBuf.ProtoReader.NoteObject(tmp1012, source);
-                            value = tmp1012;
+                            Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto> created = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto>)));
+                            ProtoBuf.ProtoReader.NoteObject(created, source);
+                            value = created;
                         }
                         source.SkipField();
                         continue;
@@ -482,9 +470,9 @@ using System;
             }
             if(value == null)
             {
-                Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto> tmp1014 = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto>)));
-                ProtoBuf.ProtoReader.NoteObject(tmp1014, source);
-                value = tmp1014;
+                Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto> created = ((Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto>)ProtoBuf.BclHelpers.GetUninitializedObject(typeof(Catapult.Protocol.Result<FallGuys.Player.Protocol.Client.Challenges.ChallengesDto>)));
+                ProtoBuf.ProtoReader.NoteObject(created, source);
+                value = created;
             }
             return value;
         }

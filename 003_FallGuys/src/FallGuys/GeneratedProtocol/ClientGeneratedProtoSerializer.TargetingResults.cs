@@ -38,12 +38,11 @@
                         ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
                         FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto availabilityWindowDto = Read(body, reader);
                         ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                        FallGuys.Common.Targeting.Protocol.Client.AvailabilityWindowDto val3 = availabilityWindowDto;
                         // An existing body is never cleared; it is only replaced by a non-null
                         // result.
-                        if (val3 != null)
+                        if (availabilityWindowDto != null)
                         {
-                            obj.Body = val3;
+                            obj.Body = availabilityWindowDto;
                         }
                         break;
                     }
@@ -59,12 +58,11 @@
                         // updates the first instead of discarding it.
                         Catapult.Protocol.Internal.ErrorDescription error = obj.Error;
                         ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
-                        Catapult.Protocol.Internal.ErrorDescription val6 = Read(error, reader);
+                        Catapult.Protocol.Internal.ErrorDescription readError = Read(error, reader);
                         ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                        Catapult.Protocol.Internal.ErrorDescription val7 = val6;
-                        if (val7 != null)
+                        if (readError != null)
                         {
-                            obj.Error = val7;
+                            obj.Error = readError;
                         }
                         break;
                     }
@@ -150,10 +148,9 @@
                         ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
                         FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand resolveTargetedItemsCommand = Read(body, reader);
                         ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                        FallGuys.Common.Targeting.Protocol.Client.ResolveTargetedItemsCommand val3 = resolveTargetedItemsCommand;
-                        if (val3 != null)
+                        if (resolveTargetedItemsCommand != null)
                         {
-                            obj.Body = val3;
+                            obj.Body = resolveTargetedItemsCommand;
                         }
                         break;
                     }
@@ -168,12 +165,11 @@
                         // A repeated field 2 merges into the error that is already there.
                         Catapult.Protocol.Internal.ErrorDescription error = obj.Error;
                         ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
-                        Catapult.Protocol.Internal.ErrorDescription val6 = Read(error, reader);
+                        Catapult.Protocol.Internal.ErrorDescription readError = Read(error, reader);
                         ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                        Catapult.Protocol.Internal.ErrorDescription val7 = val6;
-                        if (val7 != null)
+                        if (readError != null)
                         {
-                            obj.Error = val7;
+                            obj.Error = readError;
                         }
                         break;
                     }
@@ -248,10 +244,9 @@
                         // or a new one.
                         FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto targetingResultDto = Read(body, reader);
                         ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                        FallGuys.Common.Targeting.Protocol.Client.TargetingResultDto val3 = targetingResultDto;
-                        if (val3 != null)
+                        if (targetingResultDto != null)
                         {
-                            obj.Body = val3;
+                            obj.Body = targetingResultDto;
                         }
                         break;
                     }
@@ -265,12 +260,11 @@
                         }
                         Catapult.Protocol.Internal.ErrorDescription error = obj.Error;
                         ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
-                        Catapult.Protocol.Internal.ErrorDescription val6 = Read(error, reader);
+                        Catapult.Protocol.Internal.ErrorDescription readError = Read(error, reader);
                         ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                        Catapult.Protocol.Internal.ErrorDescription val7 = val6;
-                        if (val7 != null)
+                        if (readError != null)
                         {
-                            obj.Error = val7;
+                            obj.Error = readError;
                         }
                         break;
                     }
@@ -343,10 +337,9 @@
                         ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
                         FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto targetingResultsDto = Read(body, reader);
                         ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                        FallGuys.Common.Targeting.Protocol.Client.TargetingResultsDto val3 = targetingResultsDto;
-                        if (val3 != null)
+                        if (targetingResultsDto != null)
                         {
-                            obj.Body = val3;
+                            obj.Body = targetingResultsDto;
                         }
                         break;
                     }
@@ -360,12 +353,11 @@
                         }
                         Catapult.Protocol.Internal.ErrorDescription error = obj.Error;
                         ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
-                        Catapult.Protocol.Internal.ErrorDescription val6 = Read(error, reader);
+                        Catapult.Protocol.Internal.ErrorDescription readError = Read(error, reader);
                         ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                        Catapult.Protocol.Internal.ErrorDescription val7 = val6;
-                        if (val7 != null)
+                        if (readError != null)
                         {
-                            obj.Error = val7;
+                            obj.Error = readError;
                         }
                         break;
                     }
@@ -571,10 +563,9 @@
                         ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
                         FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification gameServerDisconnectNotification = Read(body, reader);
                         ProtoBuf.ProtoReader.EndSubItem(token, reader);
-                        FallGuys.Gateway.Protocol.Client.PlayerDisconnected.GameServerDisconnectNotification val3 = gameServerDisconnectNotification;
-                        if (val3 != null)
+                        if (gameServerDisconnectNotification != null)
                         {
-                            obj.Body = val3;
+                            obj.Body = gameServerDisconnectNotification;
                         }
                         break;
                     }
