@@ -1,6 +1,8 @@
 using System;
+using System.Reflection;
 using FG.Common;
 using FG.Common.Messages;
+using Levels.HexSnake;
 using UnityEngine;
 using UnityEngine.Networking;
 using Xunit;
@@ -29,6 +31,25 @@ namespace Tests.Game
                 (read.IntParam1, read.IntParam2, read.StrParam1, read.StrParam2, read.MivarexNetId));
             // A byte segment (an RMI's serialised state) arrives as the byte array the receiver expects.
             Assert.Equal(new object[] { 3, true, "set", new byte[] { 8, 7 }, null }, read.ObjectArray);
+        }
+
+        // Spawn data applied again on a plain client (not a combo server): the player count, applied only the first time,
+        // is still read, so the components after it read their own bytes.
+        [Fact]
+        public void HexSnakeSpawnDataAppliedTwiceReadsItsPlayerCountBothTimes()
+        {
+            var manager = new GameObject("hex snake").AddComponent<HexSnakeManager>();
+            Tests.UI.Fields.Set(manager, "_cachedGameStateView", DispatchProxy.Create<IGameStateView, MotorTests.ClientStateProxy>());
+            var writer = new NetworkWriter();
+            writer.Write(2);
+            writer.Write(7);
+
+            for (int applied = 0; applied < 2; applied++)
+            {
+                var reader = new NetworkReader(writer.ToArray());
+                manager.NetDeserialise(reader);
+                Assert.Equal(7, reader.ReadInt32());
+            }
         }
 
         [Fact]

@@ -79,12 +79,12 @@ namespace Levels.HexSnake
         }
         public void NetDeserialise(NetworkReader reader)
         {
+            // The value is read before the check, because a skipped read would leave it unread
+            // in the stream.
+            int playerCount = reader.ReadInt32();
             //Check if the deserialize data had a value a this must be called first before we start generating
             if (_hasDeserialized && !GameState.IsComboServer)
                 return;
-            // The value is read before it is applied, because a skipped read would leave it unread
-            // in the stream.
-            int playerCount = reader.ReadInt32();
             ManagePlayingParticipantCount(playerCount);
             _hasDeserialized = true; //mark this deserializaed
         }
