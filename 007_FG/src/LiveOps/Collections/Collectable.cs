@@ -129,9 +129,9 @@ namespace LiveOps.Collections
                             });
                         entry.GetIconWhenReady(this, (sprite, loadableReference) =>
                         {
-                            // The icon reference is released right away, yet the value is still
-                            // stored and released again in OnDestroy.
-                            loadableReference.ReleaseReference();
+                            // The previously held icon reference is released before the new one
+                            // is stored; the stored one is released in OnDestroy.
+                            _collectableIconReference.ReleaseReference();
                             _collectableIconReference = loadableReference;
                             _collectableIconSprite = sprite;
                         });
