@@ -79,6 +79,21 @@ namespace Tests.Game
             Assert.False(character.MotorAgent.ReadAndResetForceApplyTransform());
         }
 
+        // A mover's tween along a straight path with a quarter turn about the vertical set as its rotation path ends at the
+        // path's end, turned.
+        [Fact]
+        public void TweenWithARotationPathTurnsTheTransformAsItMoves()
+        {
+            var platform = new GameObject("platform");
+            var path = new Tween_Machine.LinearChoreography(Vector3.zero, new Vector3(10f, 0f, 0f), 5f);
+            path.SetRotationChoreography(new Tween_Machine.RotationChoreography(new Tween_Machine.AngleAxis { Angle = 90f }, Quaternion.identity));
+            var tween = new Tween_Machine.TweenInstance(platform.transform, path, 0f);
+
+            Assert.True(tween.UpdateAndCheckCompletion(2f));
+            Assert.Equal(new Vector3(10f, 0f, 0f), platform.transform.position);
+            Assert.True(Quaternion.Angle(Quaternion.Euler(0f, 90f, 0f), platform.transform.rotation) < 0.1f);
+        }
+
         // The round's end follows its rules: a race ends once its quota has finished, a survival round once no more
         // than its quota remain, a team survival round once no more teams remain than qualify.
         [Fact]

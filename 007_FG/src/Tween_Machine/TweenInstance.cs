@@ -41,6 +41,8 @@ namespace Tween_Machine
             float normalisedTime = _choreography.Duration == 0 ? 1f : Mathf.Clamp(_timeElapsed / _choreography.Duration, 0f, 1f);
 
             _transform.position = _choreography.GetPosition(normalisedTime);
+            if (_choreography.GetRotation(normalisedTime, out Quaternion rotation))
+                _transform.rotation = rotation;
             if (normalisedTime >= 1f)
             {
                 OnComplete?.Invoke(OverflowedTime);
