@@ -79,6 +79,8 @@ public class SeeSawBotAI : BotController
         _goalRandomisation = new Vector3(Random.Range(-22.5f, 22.5f), 0, 0);
 
         _firstWayPointPos = GameObject.FindGameObjectWithTag("FirstWaypoint").transform.position + _goalRandomisation;
+        _secondWayPointAPos = GameObject.FindGameObjectWithTag("SecondWaypointA").transform.position;
+        _secondWayPointBPos = GameObject.FindGameObjectWithTag("SecondWaypointB").transform.position;
         _crownPos = GameObject.FindGameObjectWithTag("Crown").transform.position;
         _levelXMidpoint = _crownPos.x;
 
