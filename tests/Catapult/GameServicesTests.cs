@@ -18,6 +18,7 @@ using Catapult.Network.RemoteServices;
 using Catapult.Network.Requests;
 using Catapult.Network.Requests.ErrorHandling;
 using Catapult.Network.Requests.ErrorHandling.Exceptions;
+using Catapult.Network.Requests.ErrorHandling.Steps;
 using Catapult.Network.Requests.Retries;
 using Catapult.Network.Serialization;
 using Catapult.Protocol;
@@ -136,6 +137,34 @@ namespace Tests.Catapult
             retries.Build().DelayProvider = _ => TimeSpan.FromMilliseconds(50);
             var config = new RequestSenderConfig { RetryPolicy = RetryPolicy.Create(retries), Middleware = RequestSenderConfig.Defaults.CreateDefaultMiddleware() };
             var sender = new DefaultRetryingRequestSender();
+            // Each request's first send fails; the next one gets the reply.
+            Func<Message, IObservable<Message>> FailingOnce(List<Message> sent) => message =>
+            {
+                sent.Add(message);
+                return sent.Count == 1 ? Observable.Throw<Message>(new System.IO.IOException("connection dropped")) : Observable.Return<Message>(new Message<string>("reply"));
+            };
+            var firstSends = new List<Message>();
+            var secondSends = new List<Message>();
+            Message reply = null;
+            IDisposable first = sender.SendRequest(new Message<string>("first"), config, FailingOnce(firstSends)).Subscribe(_ => { });
+            sender.SendRequest(new Message<string>("second"), config, FailingOnce(secondSends)).Subscribe(r => reply = r);
+            first.Dispose();
+
+            Assert.True(RunUntil(() => reply != null, 2));
+            Assert.Equal("reply", ((Message<string>)reply).Body);
+            Assert.Equal(2, secondSends.Count);
+            RunUntil(() => false, 0.3);
+            Assert.Single(firstSends);
+        }
+
+        [Fact]
+        public void OfTwoRequestsWhoseErrorStepAsksToSendAgainTheCancelledOneStopsAndTheOtherGetsItsReply()
+        {
+            // A dropped connection is not retried by the send itself; the error step asks to send again after the policy's delay.
+            var policy = new ErrorHandlingPolicyConfigBuilder().AddErrorHandlingStep(new SendAgainOnDroppedConnectionStep());
+            policy.Build().RetryDelayProvider = _ => TimeSpan.FromMilliseconds(50);
+            var sender = new RequestSenderWithErrorHandling(ErrorHandlingPolicy.Create(policy));
+            var config = RequestSenderConfig.Defaults.Config;
             // Each request's first send fails; the next one gets the reply.
             Func<Message, IObservable<Message>> FailingOnce(List<Message> sent) => message =>
             {
@@ -326,6 +355,16 @@ namespace Tests.Catapult
             public TestEvent(string type, int score) { EventType = type; Score = score; }
             public string EventType { get; }
             public int Score { get; }
+        }
+
+        /// <summary>An error step that asks for a request whose connection dropped to be sent again.</summary>
+        private sealed class SendAgainOnDroppedConnectionStep : IErrorHandlingStep
+        {
+            public short Priority => 0;
+            public bool DoesHandle(Message request, int statusCode, int? serverCode) => false;
+            public IObservable<ErrorHandlingResult> RunStep(Message request, IResult response) => throw new NotSupportedException();
+            public bool DoesHandle(Message request, Exception exception) => exception is System.IO.IOException;
+            public IObservable<ErrorHandlingResult> RunStep(Message request, Exception exception) => Observable.Return(ErrorHandlingResult.RetryRequest);
         }
 
         /// <summary>A game service asking the gateway for its clock.</summary>

@@ -16,8 +16,8 @@ namespace Catapult.Network.Requests.ErrorHandling
             Func<Message, IObservable<Message>> sendOperationSpawner, IObservable<ErrorHandlingResult> stepResult, Type stepType,
             IObserver<Message> observer, int retryCount)
         {
-            _stepSub?.Dispose();
-            _stepSub = stepResult.Subscribe(result =>
+            if (_stepSubs.TryGetValue(activityId, out var stepSub)) stepSub.Dispose();
+            _stepSubs[activityId] = stepResult.Subscribe(result =>
             {
                 switch (result)
                 {
@@ -29,8 +29,8 @@ namespace Catapult.Network.Requests.ErrorHandling
                             return;
                         }
 
-                        _retryDelaySub?.Dispose();
-                        _retryDelaySub = Observable.Timer(_policy.GetRetryDelay(retryCount), Scheduler.MainThreadIgnoreTimeScale)
+                        if (_retryDelaySubs.TryGetValue(activityId, out var retryDelaySub)) retryDelaySub.Dispose();
+                        _retryDelaySubs[activityId] = Observable.Timer(_policy.GetRetryDelay(retryCount), Scheduler.MainThreadIgnoreTimeScale)
                             .Subscribe(_ => SendRequestCore(message, activityId, config, sendOperationSpawner, observer, retryCount + 1));
                         break;
                     case ErrorHandlingResult.AbortRequest:

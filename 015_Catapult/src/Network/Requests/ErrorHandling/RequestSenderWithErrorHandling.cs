@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Catapult.Network.Exceptions;
 using UniRx;
 
@@ -11,8 +12,8 @@ namespace Catapult.Network.Requests.ErrorHandling
     {
         private ErrorHandlingPolicy _policy;
         private IRequestSender _requestSender;
-        private IDisposable _stepSub;
-        private IDisposable _retryDelaySub;
+        private readonly Dictionary<Guid, IDisposable> _stepSubs = new Dictionary<Guid, IDisposable>();
+        private readonly Dictionary<Guid, IDisposable> _retryDelaySubs = new Dictionary<Guid, IDisposable>();
         public RequestSenderWithErrorHandling(ErrorHandlingPolicy policy)
         {
             _policy = policy;
@@ -25,8 +26,8 @@ namespace Catapult.Network.Requests.ErrorHandling
             // activityId is used as is.
             var correlationId = activityId ?? Guid.NewGuid();
 
-            // Observable.Create defers sending until subscription. On cancel, any pending
-            // error-handling step or retry delay held by this sender is disposed and cleared.
+            // Observable.Create defers sending until subscription. On cancel, this request's pending
+            // error-handling step or retry delay is disposed and cleared.
             return Observable.DoOnCancel(
                 Observable.Create<Message>(observer =>
                 {
@@ -34,16 +35,16 @@ namespace Catapult.Network.Requests.ErrorHandling
                 }),
                 () =>
                 {
-                    if (_stepSub != null)
+                    if (_stepSubs.TryGetValue(correlationId, out var stepSub))
                     {
-                        _stepSub.Dispose();
-                        _stepSub = null;
+                        stepSub.Dispose();
+                        _stepSubs.Remove(correlationId);
                     }
 
-                    if (_retryDelaySub != null)
+                    if (_retryDelaySubs.TryGetValue(correlationId, out var retryDelaySub))
                     {
-                        _retryDelaySub.Dispose();
-                        _retryDelaySub = null;
+                        retryDelaySub.Dispose();
+                        _retryDelaySubs.Remove(correlationId);
                     }
                 }
             );
