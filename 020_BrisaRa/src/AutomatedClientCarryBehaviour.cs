@@ -77,13 +77,12 @@ public class AutomatedClientCarryBehaviour : IAutomatedClientBehaviour
 
     private IEnumerator WaitForActionCountdown()
     {
-        // Without the argument the cycle never starts, so the player only stands idle during
-        // matches.
-        if (_actionCountdownSetting.HasValue && !_carryCycleStarted)
+        // Without the argument the cycle starts at once.
+        if (!_carryCycleStarted)
         {
             // The wait is twice the configured value, so a setting of 3 waits about 6 seconds, and
             // it runs once per Init.
-            float waitTimer = _actionCountdownSetting.Value * 2;
+            float waitTimer = (_actionCountdownSetting ?? 0f) * 2;
             while (waitTimer > 0f)
             {
                 waitTimer -= Time.deltaTime;

@@ -116,9 +116,9 @@ public class AutomatedClientGrabTrapezeBehaviour : IAutomatedClientBehaviour
         }
 
         // Round start, take a few seconds
-        if (_actionCountdownSetting.HasValue && !_grabCycleStarted)
+        if (!_grabCycleStarted)
         {
-            float waitTimer = _actionCountdownSetting.Value;
+            float waitTimer = _actionCountdownSetting ?? 0f;
             while (waitTimer > 0f)
             {
                 waitTimer -= Time.deltaTime;
