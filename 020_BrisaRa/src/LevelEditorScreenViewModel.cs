@@ -113,13 +113,12 @@ public class LevelEditorScreenViewModel : ScreenViewModel
 
     #region Message Handlers
     /// <summary>
-    /// The main menu manager is fetched before the broadcasters are registered, because
+    /// The main menu manager is fetched before OnEnable registers the broadcasters, because
     /// ReturnToMainMenu uses it when a ReloadGameEvent arrives.
     /// </summary>
     protected override void Awake()
     {
         _mainMenuManager = FG.Common.ServiceLocator.Service<MainMenuManager>.Get();
-        RegisterBroadcasters();
         base.Awake();
     }
 
@@ -143,6 +142,7 @@ public class LevelEditorScreenViewModel : ScreenViewModel
     /// </summary>
     void OnEnable()
     {
+        RegisterBroadcasters();
         CreateDummyData();
 
         PartyStateManager.Instance.OnPartyCreated += HandlePartyCreated;
@@ -150,8 +150,7 @@ public class LevelEditorScreenViewModel : ScreenViewModel
     }
 
     /// <summary>
-    /// Broadcast listeners are registered in Awake but removed here, so after the component is
-    /// disabled once they stay unregistered even if it is enabled again.
+    /// Broadcast listeners are removed here and registered again by OnEnable.
     /// </summary>
     void OnDisable()
     {

@@ -138,5 +138,33 @@ namespace Tests.Game
                 foreach (MonoBehaviour made in Singletons().Except(singletons)) Forget(made);
             }
         }
+
+        // The level editor's create screen hidden (its object disabled) and shown again still shows the description of
+        // the option highlighted.
+        [Fact]
+        public void LevelEditorScreenDisabledAndEnabledAgainStillShowsTheHighlightedOptionsDescription()
+        {
+            PartyStateManager previousParty = PartyStateManager.Instance;
+            var scene = new GameObject("scene");
+            scene.SetActive(false);
+            typeof(PartyStateManager).GetProperty("Instance").SetValue(null, scene.AddComponent<PartyStateManager>());
+            var screenObject = new GameObject("level editor screen");
+            try
+            {
+                var screen = screenObject.AddComponent<LevelEditorScreenViewModel>();
+                screenObject.SetActive(false);
+                screenObject.SetActive(true);
+
+                Events.Broadcaster.Instance.RaiseEvent(new LevelEditorMenuUpdateDescriptionTextEvent("Gauntlet", "Race to the finish"));
+
+                Assert.Equal(("Gauntlet", "Race to the finish"), (screen.SelectedTopRowText, screen.SelectedBotRowText));
+            }
+            finally
+            {
+                UnityEngine.Object.DestroyImmediate(screenObject);
+                typeof(PartyStateManager).GetProperty("Instance").SetValue(null, previousParty);
+                UnityEngine.Object.DestroyImmediate(scene);
+            }
+        }
     }
 }
