@@ -123,6 +123,60 @@ namespace Tests.Game
             Assert.DoesNotContain(scores.GetAllSoloScoresForUI(), row => row.Value.netId == last.objectNetID);
         }
 
+        // Squads scoring 10, 5, 5 and 0 with two qualifying places: the second and third tie across the cutoff, so
+        // both are tie-eliminated, and the last squad's zero score changes nothing of that.
+        [Fact]
+        public void TieAcrossTheSquadCutoffMarksTheCutoffSquadTiedWhenALowerSquadHasNoPoints()
+        {
+            var squads = new ClientSquadManager();
+            var players = new List<NetworkPlayerDataCommon>();
+            var scores = new List<SquadScoreData>();
+            foreach ((uint squad, int points) in new[] { (1u, 10), (2u, 5), (3u, 5), (4u, 0) })
+            {
+                var player = new NetworkPlayerDataCommon { SquadID = squad, remotePlayerID = squad, objectNetID = new MIVAREXNetID(squad) };
+                players.Add(player);
+                var score = new SquadScoreData(squad, -1);
+                score.AddPlayerScore(new PlayerScore(player, points, true));
+                scores.Add(score);
+            }
+            squads.SetupSquadsForThisRound(players);
+
+            var rows = squads.GetAllSquadsScoresForUI(2, scores, ScriptableObject.CreateInstance<LocalisedStrings>());
+
+            Assert.Equal((false, true), (rows[1].isInDangerPosition, rows[1].isInTieEliminatedPosition));
+            Assert.Equal((false, true), (rows[2].isInDangerPosition, rows[2].isInTieEliminatedPosition));
+            Assert.Equal((true, false), (rows[3].isInDangerPosition, rows[3].isInTieEliminatedPosition));
+        }
+
+        // On a testbed level a remote player's character that spawns before the local player's leaves nobody to move:
+        // the spawn is taken without a teleport.
+        [Fact]
+        public void TestbedTakesARemotePlayersSpawnBeforeTheLocalPlayersWithoutATeleport()
+        {
+            IGameStateView previousView = GameStateView.Instance;
+            GameStateView.Instance = DispatchProxy.Create<IGameStateView, MotorTests.ClientStateProxy>();
+            var testbed = new GameObject("testbed").AddComponent<Levels.Testbed.TestbedManager>();
+            var entry = new GameObject("entry").AddComponent<Levels.Testbed.TestbedEntry>();
+            try
+            {
+                Tests.UI.Fields.Set(entry, "_spawnSections", new List<Levels.Testbed.TestbedEntry.SpawnSection> { new Levels.Testbed.TestbedEntry.SpawnSection { SpawnPoints = new List<Transform> { entry.transform } } });
+                Tests.UI.Fields.Set(testbed, "_curatedEntries", new List<Levels.Testbed.TestbedEntry> { entry });
+                var remote = new FG_NetworkID(BrisaRa.GlobalGameStateClient.Instance.GetLocalClientNetworkID().NetworkID + 1);
+                var remoteBean = new GameObject("remote bean").AddComponent<MIVAREXNetObject>();
+
+                typeof(Levels.Testbed.TestbedManager).GetMethod("OnPlayerSpawned", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(testbed, new object[] { remoteBean, 2u, remote, "account", "platform", "name", "generated name", 0u, 0, "party", 0, false, null });
+
+                UnityEngine.Object.DestroyImmediate(remoteBean.gameObject);
+            }
+            finally
+            {
+                UnityEngine.Object.DestroyImmediate(testbed.gameObject);
+                UnityEngine.Object.DestroyImmediate(entry.gameObject);
+                GameStateView.Instance = previousView;
+            }
+        }
+
         // A player's character unspawned and spawned again (a new net object, the same player id) is listed once, as the
         // new spawn with its team.
         [Fact]

@@ -62,7 +62,8 @@ namespace Levels.Testbed {
                 _localPlayer = pNetObject.FGCharacterController;
             }
 
-            // Runs for every spawn until the local player is set, including other players' spawns.
+            // Runs for every spawn until the local player is set, including other players' spawns;
+            // Teleport does nothing until then.
             Teleport(CurrentTestbedEntry.GetTeleportPosition());
         }
 
@@ -86,7 +87,7 @@ namespace Levels.Testbed {
         }
 
         private void Teleport(Vector3 position) {
-            if (GameState.HasGameClient) {
+            if (GameState.HasGameClient && _localPlayer != null) {
                 // Rotation is reset too, and the camera recentred so it faces the new heading.
                 _localPlayer.CachedTransform.SetPositionAndRotation(position, Quaternion.identity);
                 _cameraDirector.ForceRecenterToHeading();
