@@ -180,9 +180,6 @@ public class ClientSquadManager : SquadManager
             if(squadScoreEntryUi.Value.points==0)
             {
                 squadScoreEntryUi.Value.isInDangerPosition = true;
-                // This resets the flag on every zero-score row, so the result depends on the order
-                // of later rows.
-                eliminationBasedOnTimer = false;
                 squadScoreEntryUi.Value.isInTieEliminatedPosition = false;
             }
            
