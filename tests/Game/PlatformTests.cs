@@ -280,6 +280,44 @@ namespace Tests.Game
             }
         }
 
+        // An achievement the content keeps out of custom games is still unlocked on the platform in a public game.
+        [Fact]
+        public void AchievementKeptOutOfCustomGamesIsUnlockedInAPublicGame()
+        {
+            PropertyInfo enabled = typeof(BrisaRa.PlayerTargetSettings).GetProperty("AchievementsEnabled");
+            bool wasEnabled = (bool)enabled.GetValue(null);
+            PropertyInfo mode = typeof(BrisaRa.ShowsManager).GetProperty("SelectedGameMode");
+            object previousMode = mode.GetValue(BrisaRa.ShowsManager.Instance);
+            var achievement = new FG.Common.CMS.Achievement();
+            typeof(FG.Common.CMS.Achievement).GetProperty("EnabledInCustomGames").SetValue(achievement, false);
+            var achievements = ScriptableObject.CreateInstance<FG.Common.Definition.AchievementsSO>();
+            achievements.Init(new FG.Common.CMS.AchievementsData { ["win_a_round"] = achievement });
+            var managerObject = new GameObject("achievements");
+            managerObject.SetActive(false);
+            var manager = managerObject.AddComponent<AchievementManager>();
+            Tests.UI.Fields.Set(manager, "_services", ScriptableObject.CreateInstance<PlatformServices>());
+            Tests.UI.Fields.Set(manager, "_achievements", achievements);
+            var unlocked = new List<FG.Common.CMS.Achievement>();
+            manager.OnAchievementUnlocked += unlocked.Add;
+            try
+            {
+                enabled.SetValue(null, true);
+                mode.SetValue(BrisaRa.ShowsManager.Instance, BrisaRa.ShowsManager.GameMode.Public);
+
+                typeof(AchievementManager).GetMethod("TryAwardAchievement", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(string) }, null)
+                    .Invoke(manager, new object[] { "win_a_round" });
+
+                Assert.Equal(new[] { achievement }, unlocked);
+            }
+            finally
+            {
+                enabled.SetValue(null, wasEnabled);
+                mode.SetValue(BrisaRa.ShowsManager.Instance, previousMode);
+                UnityEngine.Object.DestroyImmediate(managerObject);
+                UnityEngine.Object.DestroyImmediate(achievements);
+            }
+        }
+
         [Fact]
         public void DebugMenuManagerRegistersTheMenusAndAKeyComboOpensOne()
         {

@@ -379,8 +379,8 @@ namespace FG.Common
             float percentPlayersUnlocked)
         {
             // Checks run in this order: achievements enabled, not a private lobby, id known in
-            // CMS, then enabled in custom games; failing any of these skips the unlock, the event
-            // and the list update.
+            // CMS, then, outside a public game, enabled in custom games; failing any of these skips
+            // the unlock, the event and the list update.
             if( !PlayerTargetSettings.AchievementsEnabled )
                 return;
 
@@ -391,7 +391,7 @@ namespace FG.Common
             {
                 var achievementCMSEntry = _achievements.Achievements[achievementCmsId];
 
-                if (!achievementCMSEntry.EnabledInCustomGames)
+                if (!achievementCMSEntry.EnabledInCustomGames && Singleton<ShowsManager>.Instance.SelectedGameMode != ShowsManager.GameMode.Public)
                 {
                     return;
                 }
