@@ -162,6 +162,12 @@ public static class JWTUtils
         {
             var bytes = Encoding.UTF8.GetBytes(str);
             int length = bytes.Length;
+            // The one-byte prefix holds at most 255, so a longer string is refused rather than
+            // written with a length that reads back wrong.
+            if (length > byte.MaxValue)
+            {
+                throw new ArgumentOutOfRangeException(nameof(str), length, "A compact-form string holds at most 255 bytes.");
+            }
             stream.WriteByte((byte)length);
             stream.Write(bytes, 0, bytes.Length);
         }

@@ -93,5 +93,15 @@ namespace Tests.Foundation
             Assert.Equal((token.payload.payload, 10, 20, 5, "issuer", "audience"), (back.payload.payload, back.payload.nbf, back.payload.exp, back.payload.iat, back.payload.iss, back.payload.aud));
             Assert.Equal(token.signature, back.signature);
         }
+
+        [Fact]
+        public void TokenCompactFormRefusesAStringTooLongForItsLengthByte()
+        {
+            JWTUtils.JWTData token = JWTUtils.JWTData.Default;
+            token.payload = new JWTUtils.JWTData.Payload { payload = new string('p', 300), iss = "issuer", aud = "audience" };
+            token.signature = "signature";
+
+            Assert.Throws<System.ArgumentOutOfRangeException>(() => token.ToByteArray(out _));
+        }
     }
 }
