@@ -102,6 +102,31 @@ namespace Tests.Game
             }
         }
 
+        private sealed class ScreenWithoutRectTransform : ScreenViewModel { }
+
+        // A screen whose prefab lacks a RectTransform is refused by the stack: nothing is shown and no copy is left behind.
+        [Fact]
+        public void AScreenTheStackRefusesIsNeitherReturnedNorLeftInTheScene()
+        {
+            var canvas = new GameObject("Canvas", typeof(Canvas)).AddComponent<UICanvas>();
+            var prefab = new GameObject("screen");
+            prefab.SetActive(false);
+            prefab.AddComponent<ScreenWithoutRectTransform>();
+            try
+            {
+                canvas.Init(new Dictionary<Type, GameObject> { { typeof(ScreenWithoutRectTransform), prefab } }, new Dictionary<Type, GameObject>());
+                Assert.Null(canvas.ShowScreen<ScreenWithoutRectTransform>(new ScreenMetaData { ScreenStack = ScreenStackType.Default }));
+                Assert.True(canvas.IsStackEmpty(ScreenStackType.Default));
+                UnityEngine.EngineLoop.RunFrame();
+                Assert.Same(prefab, Assert.Single(UnityEngine.Object.FindObjectsOfType<ScreenWithoutRectTransform>(true)).gameObject);
+            }
+            finally
+            {
+                UnityEngine.Object.DestroyImmediate(canvas.gameObject);
+                UnityEngine.Object.DestroyImmediate(prefab);
+            }
+        }
+
         /// <summary>The game server as the start runs it beside the services, with the start's settings.</summary>
         private Start.LocalGameServer StartGameServer() => new Start.LocalGameServer(_server, Start.StartSettings.Load(System.IO.Path.Combine(AppContext.BaseDirectory, "settings")));
 

@@ -333,13 +333,13 @@ namespace BrisaRa.UI.Core {
             var vm = go.GetComponent<T>();
             if (vm != null) {
 
-               // Init runs only if the push succeeded, but the view model is returned either way,
-               // so callers may receive an uninitialised screen.
+               // A screen the stack rejects is destroyed and not returned, so callers never
+               // receive an uninitialised screen.
                if (screenStack.Push(vm, false)) {
                   vm.Init(this, metaData);
+                  return vm;
                }
-
-               return vm;
+               Destroy(go);
             }
             else {
                Debug.LogError($"UICanvas.InstantiateAndPushScreen: Failed to find component '{typeof(T)}' in the screen GameObject.");
