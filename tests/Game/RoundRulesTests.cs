@@ -143,5 +143,39 @@ namespace Tests.Game
             Assert.True(players.PlayerExistsForNetId(again.NetID));
             Assert.Equal(2, players.GetPlayerMetadataFromPlayerId(7).TeamId);
         }
+
+        // The end-of-run screen of a time attack run is hidden by a press of submit, not by one the player still holds as
+        // the screen gains focus.
+        [Fact]
+        public void TimeAttackEndOfRunScreenIsHiddenByAPressNotByAButtonHeldAsItShows()
+        {
+            using var pad = new StartPad();
+            var screen = new GameObject("end of run");
+            screen.SetActive(false);
+            var state = screen.AddComponent<BrisaRa.UI.InGameTimeAttackEndOfRunState>();
+            Tests.UI.Fields.Set(state, "_gameplayViewModels", new BrisaRa.UI.GameplayViewModel[0]);
+            state.Initialise(null);
+            int hidden = 0;
+            var handle = Events.Broadcaster.Instance.Register<BrisaRa.TimeAttackHideEndOfRunEvent>(_ => hidden++);
+            try
+            {
+                pad.Joystick.SetValue(Start.Pad.SubmitButton, 1f);
+                EngineLoop.RunFrames(2);
+                screen.SetActive(true);
+                state.IsViewOnTop = true;
+                EngineLoop.RunFrames(3);
+                Assert.Equal(0, hidden);
+
+                pad.Joystick.SetValue(Start.Pad.SubmitButton, 0f);
+                EngineLoop.RunFrames(2);
+                pad.Press(Start.Pad.SubmitButton, 3);
+                Assert.Equal(1, hidden);
+            }
+            finally
+            {
+                Events.Broadcaster.Instance.Deregister(handle);
+                Object.DestroyImmediate(screen);
+            }
+        }
     }
 }

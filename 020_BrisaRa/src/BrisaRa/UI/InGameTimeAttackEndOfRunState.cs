@@ -42,7 +42,7 @@ namespace BrisaRa.UI
             {
                 InGameOptionsMenuManager.Instance.ShowScreen();
             }
-            else if( _rewiredPlayer.GetButton( RewiredConsts.Action.Default_ResetRun ) || _rewiredPlayer.GetButton( RewiredConsts.Action.Menu_UISubmit) )
+            else if( _rewiredPlayer.GetButtonDown( RewiredConsts.Action.Default_ResetRun ) || _rewiredPlayer.GetButtonDown( RewiredConsts.Action.Menu_UISubmit) )
             {
                 Events.Broadcaster.Instance.Broadcast( new TimeAttackHideEndOfRunEvent() );
             }
