@@ -96,5 +96,26 @@ namespace Tests.Game
             Assert.Equal("[menu_quit]", text.text);
             UnityEngine.Object.DestroyImmediate(go);
         }
+
+        // A player report's result pop-up shows its header and body as localised text, not as their keys.
+        [Fact]
+        public void APlayerReportsResultPopUpShowsLocalisedText()
+        {
+            var go = new GameObject("player report");
+            go.SetActive(false);
+            var report = go.AddComponent<BrisaRa.UI.PlayerReportViewModel>();
+            var result = new GameObject("result");
+            result.SetActive(false);
+            Tests.UI.Fields.Set(report, "_localisedStrings", ScriptableObject.CreateInstance<LocalisedStrings>());
+            Tests.UI.Fields.Set(report, "_resultPopUp", result);
+
+            report.OpenResultPopUp();
+
+            Assert.True(result.activeSelf);
+            Assert.Equal("[report_error_header]", report.ResultPopUpHeader);
+            Assert.Equal("[report_error_body]", report.ResultPopUpBody);
+            UnityEngine.Object.DestroyImmediate(result);
+            UnityEngine.Object.DestroyImmediate(go);
+        }
     }
 }

@@ -419,10 +419,8 @@ namespace BrisaRa.UI
             {
                 global::AudioManager.PlayOneShot(global::AudioManager.EventMasterData.GenericPopUpAppears, Vector3.zero);
 
-                // These are localisation ids, not display text; the view is expected to localise
-                // them.
-                ResultPopUpHeader = _succeeded ? kReportReceivedPopUpHeader : kReportErrorPopUpHeader;
-                ResultPopUpBody = _succeeded ? kReportReceivedPopUpBody : kReportErrorPopUpBody;
+                ResultPopUpHeader = _localisedStrings.GetString(_succeeded ? kReportReceivedPopUpHeader : kReportErrorPopUpHeader);
+                ResultPopUpBody = _localisedStrings.GetString(_succeeded ? kReportReceivedPopUpBody : kReportErrorPopUpBody);
                 _resultPopUp.SetActive(true);
             }
         }
