@@ -539,6 +539,31 @@ namespace Tests.Game
             }
         }
 
+        // The main menu's camera extension set up where no main menu manager is registered wakes and goes without an
+        // exception.
+        [Fact]
+        public void MainMenuCameraExtensionWithoutAMainMenuManagerWakesAndIsDestroyedWithoutAnException()
+        {
+            var exceptions = new List<string>();
+            Application.LogCallback logged = (message, stack, type) => { if (type == LogType.Exception) exceptions.Add(message); };
+            Application.logMessageReceived += logged;
+            try
+            {
+                Assert.False(FG.Common.ServiceLocator.Service<MainMenuManager>.Exists);
+                var view = Inactive("top bar");
+                // The engine's serializer leaves an empty view list, never a missing one.
+                Fields.Set(view.AddComponent<SwitchableView>(), "_views", new GameObject[0]);
+                view.AddComponent<SwitchableViewExtension_MainMenuVCam>();
+                view.SetActive(true);
+                UnityEngine.Object.DestroyImmediate(view);
+                Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
+            }
+            finally
+            {
+                Application.logMessageReceived -= logged;
+            }
+        }
+
         [Fact]
         public void TheStartsMainMenuSelectsPlayAsItGainsFocusAndItsLiveEventTabCollectsTheMilestoneWithThePadOnce()
         {

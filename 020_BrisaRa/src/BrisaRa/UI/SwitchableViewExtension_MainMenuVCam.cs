@@ -83,19 +83,19 @@ namespace BrisaRa.UI
         {
             base.Awake();
 
-            // The vcams are only wired up when a MainMenuManager is registered, but the material
-            // copy below uses the manager in every case.
+            // The vcams and the material copy are only set up when a MainMenuManager is
+            // registered.
             if (ServiceLocator.Service<MainMenuManager>.Exists)
             {
                 _mainMenuManager        = ServiceLocator.Service<MainMenuManager>.Get();
                 _backgroundCirclesImage = _mainMenuManager.BackgroundCirclesImage;
                 SetVirtualCameras();
-            }
 
-            // The material is copied so that tweening _OriginOffset changes only this instance and
-            // never the shared asset; OnDestroy destroys this copy.
-            _mainMenuManager.BackgeoundCirclesMaterial            = new Material( _backgroundCirclesImage.material );
-            _backgroundCirclesImage.material                      = _mainMenuManager.BackgeoundCirclesMaterial;
+                // The material is copied so that tweening _OriginOffset changes only this instance and
+                // never the shared asset; OnDestroy destroys this copy.
+                _mainMenuManager.BackgeoundCirclesMaterial            = new Material( _backgroundCirclesImage.material );
+                _backgroundCirclesImage.material                      = _mainMenuManager.BackgeoundCirclesMaterial;
+            }
         }
 
         //--------------------------------------------------------------------------
@@ -103,7 +103,8 @@ namespace BrisaRa.UI
         {
             //the background material has been assigned a material from the mainmenu mananger we need to copy before editing it
             //because we're destroying it here, we need to destroy the copy that we've assigned on awake
-            Destroy( _mainMenuManager.BackgeoundCirclesMaterial );         
+            if( _mainMenuManager != null )
+                Destroy( _mainMenuManager.BackgeoundCirclesMaterial );         
         }
         #endregion
 
