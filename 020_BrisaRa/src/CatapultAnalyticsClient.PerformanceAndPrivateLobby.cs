@@ -21,9 +21,9 @@ public partial class CatapultAnalyticsClient
                 pooledEvent.LoadingTime = loadingTime;
                 pooledEvent.LevelName = levelName;
                 pooledEvent.MatchId = AnalyticsUtilsClient.GetEpisodeId();
-                // Uses the previous round number, because a load is timed for the round that has
-                // just been entered.
-                pooledEvent.RoundNumber = AnalyticsUtilsClient.GetPreviousRoundNumber();
+                // The number of the round that has just been entered, whose id is sent beside it;
+                // round indices start at 1 and round numbers at 0.
+                pooledEvent.RoundNumber = AnalyticsUtilsClient.GetRoundIndex() - 1;
                 pooledEvent.RoundId = AnalyticsUtilsClient.GetRoundId();
                 pooledEvent.ShowId = AnalyticsUtilsClient.GetCurrentShowId();
                 pooledEvent.LobbyType = AnalyticsUtilsClient.GetLobbyType();

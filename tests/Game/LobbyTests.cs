@@ -30,6 +30,34 @@ namespace Tests.Game
             Assert.Empty(tracker.Steps);
         }
 
+        // The level load timed as a round is entered reports that round's number beside its id (round indices count from 1,
+        // round numbers from 0).
+        [Fact]
+        public void LevelLoadTimeReportsTheNumberOfTheRoundEnteredBesideItsId()
+        {
+            var (previousOptions, currentOptions) = (FG.Common.NetworkGameData.previousGameOptions_, FG.Common.NetworkGameData.currentGameOptions_);
+            var loadEvent = new CatapultAnalyticsClient.Performance.GameLoadingTimeEvent();
+            CatapultAnalytics.EventPools.Return(loadEvent);
+            try
+            {
+                FG.Common.NetworkGameData.previousGameOptions_ = FG.Common.NetworkGameOptions.CreateDefault();
+                FG.Common.NetworkGameData.previousGameOptions_._roundID = "round_first";
+                FG.Common.NetworkGameData.previousGameOptions_.RoundIndex = 1;
+                FG.Common.NetworkGameData.currentGameOptions_ = FG.Common.NetworkGameOptions.CreateDefault();
+                FG.Common.NetworkGameData.currentGameOptions_._roundID = "round_second";
+                FG.Common.NetworkGameData.currentGameOptions_.RoundIndex = 2;
+
+                CatapultAnalyticsClient.Performance.GameLoadingTimeEvent.TrackEvent(1.5f, "round_second");
+
+                Assert.Equal("round_second", loadEvent.RoundId);
+                Assert.Equal(1, loadEvent.RoundNumber);
+            }
+            finally
+            {
+                (FG.Common.NetworkGameData.previousGameOptions_, FG.Common.NetworkGameData.currentGameOptions_) = (previousOptions, currentOptions);
+            }
+        }
+
         [Fact]
         public void LobbyLeftOnALostConnectionOrALoginCountsAsADisconnect()
         {
