@@ -150,6 +150,8 @@ namespace Tests.Game
         public void TimeAttackEndOfRunScreenIsHiddenByAPressNotByAButtonHeldAsItShows()
         {
             using var pad = new StartPad();
+            // The pad's menu map, whose submit is its first button, stands for the run-complete map the state makes the active one.
+            Rewired.ReInput.players.GetPlayer(0).controllers.maps.GetMap(pad.Joystick, RewiredConsts.Category.Menu, 0).enabled = true;
             var screen = new GameObject("end of run");
             screen.SetActive(false);
             var state = screen.AddComponent<BrisaRa.UI.InGameTimeAttackEndOfRunState>();
@@ -164,6 +166,7 @@ namespace Tests.Game
                 screen.SetActive(true);
                 state.IsViewOnTop = true;
                 EngineLoop.RunFrames(3);
+                Assert.True(Rewired.ReInput.players.GetPlayer(0).GetButton(RewiredConsts.Action.Menu_UISubmit));
                 Assert.Equal(0, hidden);
 
                 pad.Joystick.SetValue(Start.Pad.SubmitButton, 0f);
