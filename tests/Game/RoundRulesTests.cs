@@ -150,8 +150,6 @@ namespace Tests.Game
         public void TimeAttackEndOfRunScreenIsHiddenByAPressNotByAButtonHeldAsItShows()
         {
             using var pad = new StartPad();
-            // The pad's menu map, whose submit is its first button, stands for the run-complete map the state makes the active one.
-            Rewired.ReInput.players.GetPlayer(0).controllers.maps.GetMap(pad.Joystick, RewiredConsts.Category.Menu, 0).enabled = true;
             var screen = new GameObject("end of run");
             screen.SetActive(false);
             var state = screen.AddComponent<BrisaRa.UI.InGameTimeAttackEndOfRunState>();
@@ -162,6 +160,9 @@ namespace Tests.Game
             try
             {
                 pad.Joystick.SetValue(Start.Pad.SubmitButton, 1f);
+                // The pad's menu map, whose submit is its first button, stands for the run-complete map the state makes the
+                // active one; it is enabled once the pad is the controller in use, which can set the maps anew.
+                Rewired.ReInput.players.GetPlayer(0).controllers.maps.GetMap(pad.Joystick, RewiredConsts.Category.Menu, 0).enabled = true;
                 EngineLoop.RunFrames(2);
                 screen.SetActive(true);
                 state.IsViewOnTop = true;
