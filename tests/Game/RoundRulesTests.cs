@@ -212,5 +212,43 @@ namespace Tests.Game
             Assert.True(players.PlayerExistsForNetId(again.NetID));
             Assert.Equal(2, players.GetPlayerMetadataFromPlayerId(7).TeamId);
         }
+
+        // The end-of-run screen of a time attack run is hidden by a press of submit, not by one the player still holds as
+        // the screen gains focus.
+        [Fact]
+        public void TimeAttackEndOfRunScreenIsHiddenByAPressNotByAButtonHeldAsItShows()
+        {
+            using var pad = new StartPad();
+            var screen = new GameObject("end of run");
+            screen.SetActive(false);
+            var state = screen.AddComponent<BrisaRa.UI.InGameTimeAttackEndOfRunState>();
+            Tests.UI.Fields.Set(state, "_gameplayViewModels", new BrisaRa.UI.GameplayViewModel[0]);
+            state.Initialise(null);
+            int hidden = 0;
+            var handle = Events.Broadcaster.Instance.Register<BrisaRa.TimeAttackHideEndOfRunEvent>(_ => hidden++);
+            try
+            {
+                pad.Joystick.SetValue(Start.Pad.SubmitButton, 1f);
+                // The pad's menu map, whose submit is its first button, stands for the run-complete map the state makes the
+                // active one; it is enabled once the pad is the controller in use, which can set the maps anew.
+                Rewired.ReInput.players.GetPlayer(0).controllers.maps.GetMap(pad.Joystick, RewiredConsts.Category.Menu, 0).enabled = true;
+                EngineLoop.RunFrames(2);
+                screen.SetActive(true);
+                state.IsViewOnTop = true;
+                EngineLoop.RunFrames(3);
+                Assert.True(Rewired.ReInput.players.GetPlayer(0).GetButton(RewiredConsts.Action.Menu_UISubmit));
+                Assert.Equal(0, hidden);
+
+                pad.Joystick.SetValue(Start.Pad.SubmitButton, 0f);
+                EngineLoop.RunFrames(2);
+                pad.Press(Start.Pad.SubmitButton, 3);
+                Assert.Equal(1, hidden);
+            }
+            finally
+            {
+                Events.Broadcaster.Instance.Deregister(handle);
+                Object.DestroyImmediate(screen);
+            }
+        }
     }
 }
