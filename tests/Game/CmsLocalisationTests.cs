@@ -77,6 +77,43 @@ namespace Tests.Game
             Assert.False(strings.ContainsString("menu_play"));
         }
 
+        public class DlcContent
+        {
+            public DlcLevelsJSONData DlcLevelsJSON;
+        }
+
+        // An entry loaded from the DLC level JSON sheet is valid while the sheet holds it.
+        [Fact]
+        public void DlcLevelJsonEntryLoadedFromTheSheetIsValid()
+        {
+            ParsingUtils.Init(new NullLogger(), new Unity3dParsingUtilsAssert());
+            var json = (Dictionary<string, object>)Plain(JObject.Parse(@"{
+                ""dlc_levels_json"": { ""level_a"": { ""dlc_level"": { ""path"": ""levels/a.json"", ""version"": ""1"" } } }
+            }"));
+            var content = new DlcContent();
+            var cache = new CMSReferenceCache();
+            Parsing.ParseDictionariesParallel(content, json, cache, () => Parsing.CrossReferenceAll(content, cache));
+
+            var loaderObject = new GameObject("cms");
+            loaderObject.SetActive(false);
+            var loader = loaderObject.AddComponent<CMSLoader>();
+            typeof(CMSLoader).GetProperty("CMSData").SetValue(loader, new FallGuysCMSData { DlcLevelsJSON = content.DlcLevelsJSON });
+            typeof(CMSLoader).GetProperty("Instance").SetValue(null, loader);
+            try
+            {
+                DlcLevelsJSONSchema entry = content.DlcLevelsJSON["level_a"];
+                Assert.Equal("levels/a.json", entry.DlcLevel.Path);
+                Assert.True(entry.IsValid());
+                entry.RemoveUGCInstance();
+                Assert.False(entry.IsValid());
+            }
+            finally
+            {
+                typeof(CMSLoader).GetProperty("Instance").SetValue(null, null);
+                UnityEngine.Object.DestroyImmediate(loaderObject);
+            }
+        }
+
         // A label shown once, then hidden and given a new key, shows the new key's text when shown again.
         [Fact]
         public void AHiddenLabelGivenANewKeyShowsItsTextWhenShownAgain()

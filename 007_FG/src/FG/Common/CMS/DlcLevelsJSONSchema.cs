@@ -43,13 +43,13 @@ namespace FG.Common.CMS
         }
 
         /// <summary>
-        /// True only while the id is non-empty and not yet in the sheet, so it turns false once
-        /// CreateInstanceForUGC has registered it.
+        /// True while the id is non-empty and registered in the sheet, as loaded entries and those
+        /// from CreateInstanceForUGC are; false again once RemoveUGCInstance has taken it out.
         /// </summary>
         public bool IsValid()
 
         {
-            return !string.IsNullOrEmpty(this.Id) && !CMSLoader.Instance.CMSData.DlcLevelsJSON.ContainsKey(this.Id);
+            return !string.IsNullOrEmpty(this.Id) && CMSLoader.Instance.CMSData.DlcLevelsJSON.ContainsKey(this.Id);
         }
     }
 
