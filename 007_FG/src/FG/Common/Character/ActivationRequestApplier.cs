@@ -152,14 +152,15 @@ namespace FG.Common.Character
             if (_fgcc != null)
             {
                 TryApplyActivationRequests();
-                _indexLookups.Clear();
+            }
 
-                for (int i = 0; i < _toBeActivated.Count; i++)
-                {
-                    ActivationRequest req = _toBeActivated[i];
-                    req.Clear();
-                    _requestsPool.Push(req);
-                }
+            _indexLookups.Clear();
+
+            for (int i = 0; i < _toBeActivated.Count; i++)
+            {
+                ActivationRequest req = _toBeActivated[i];
+                req.Clear();
+                _requestsPool.Push(req);
             }
 
             _toBeActivated.Clear();
