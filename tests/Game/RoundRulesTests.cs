@@ -79,6 +79,52 @@ namespace Tests.Game
             Assert.False(character.MotorAgent.ReadAndResetForceApplyTransform());
         }
 
+        // A single-sided bounce board flips from its right end and swings back: once primed again it shows its right
+        // model only, with the jump indicator back where it started.
+        [Fact]
+        public void SingleSidedBounceBoardSwingsBackToItsStartingModelAndIndicator()
+        {
+            var go = new GameObject("bounce board");
+            go.SetActive(false);
+            var board = go.AddComponent<Levels.COMMON_BounceBoard>();
+            Tests.UI.Fields.Set(go.GetComponent<BounceBoardAudio>(), "_bounceBoardComp", board);
+            var holder = new GameObject("holder").transform;
+            holder.SetParent(go.transform, false);
+            holder.localRotation = Quaternion.Euler(0f, 0f, 15f);
+            var left = new GameObject("left");
+            var right = new GameObject("right");
+            var withJump = new GameObject("with jump");
+            withJump.transform.position = new Vector3(1f, 0f, 0f);
+            var withoutJump = new GameObject("without jump");
+            withoutJump.transform.position = new Vector3(-1f, 0f, 0f);
+            Tests.UI.Fields.Set(board, "_holder", holder);
+            Tests.UI.Fields.Set(board, "_leftModelHolder", left);
+            Tests.UI.Fields.Set(board, "_rightModelHolder", right);
+            Tests.UI.Fields.Set(board, "_placeWithJumpIndicator", withJump);
+            Tests.UI.Fields.Set(board, "_placeWithoutJumpIndicator", withoutJump);
+            Tests.UI.Fields.Set(board, "_doubleSided", false);
+            Tests.UI.Fields.Set(board, "_colliders", new List<Collider>());
+            go.SetActive(true);
+
+            board.Flip(0, 10f);
+            // Fixed steps of 0.02 s through the flip and the swing back.
+            var elapsed = typeof(Levels.COMMON_BounceBoard).GetField("_elapsedStateDuration", BindingFlags.Instance | BindingFlags.NonPublic);
+            var handleState = typeof(Levels.COMMON_BounceBoard).GetMethod("HandleState", BindingFlags.Instance | BindingFlags.NonPublic);
+            var state = typeof(Levels.COMMON_BounceBoard).GetField("_state", BindingFlags.Instance | BindingFlags.NonPublic);
+            for (int step = 0; step < 20 && state.GetValue(board).ToString() != "Primed"; step++)
+            {
+                elapsed.SetValue(board, (float)elapsed.GetValue(board) + 0.02f);
+                handleState.Invoke(board, null);
+            }
+
+            Assert.Equal("Primed", state.GetValue(board).ToString());
+            Assert.Equal(15f, holder.localEulerAngles.z, 2);
+            Assert.True(right.activeSelf);
+            Assert.False(left.activeSelf);
+            Assert.Equal(new Vector3(1f, 0f, 0f), withJump.transform.position);
+            UnityEngine.Object.DestroyImmediate(go);
+        }
+
         // The round's end follows its rules: a race ends once its quota has finished, a survival round once no more
         // than its quota remain, a team survival round once no more teams remain than qualify.
         [Fact]

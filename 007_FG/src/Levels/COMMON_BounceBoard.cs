@@ -469,7 +469,7 @@ namespace Levels
                 {
                     _startRot = _holder.localRotation;
                     // Negating Z mirrors the pose back to the starting side. _direction is left
-                    // unchanged, so Reset toggles the same model holders as the flip did.
+                    // unchanged, so Reset undoes the flip's model toggles and indicator swap.
                     _endRot = Quaternion.Euler(_startRot.eulerAngles.x, _startRot.eulerAngles.y, -_startRot.eulerAngles.z);
 
 					_toggledFirstModel = false;
@@ -536,7 +536,7 @@ namespace Levels
             if (!_toggledFirstModel && t >= _toggleFirstModelRatio)
             {
                 _toggledFirstModel = true;
-                if (_direction == _right)
+                if (_direction == _left)
                 {
                     _rightModelHolder.SetActive(false);
                 }
@@ -548,7 +548,7 @@ namespace Levels
             else if (!_toggledSecondModel && t >= _toggleSecondModelRatio)
             {
                 _toggledSecondModel = true;
-                if (_direction == _right)
+                if (_direction == _left)
                 {
                     _leftModelHolder.SetActive(true);
                 }
@@ -561,6 +561,7 @@ namespace Levels
             if (_elapsedStateDuration >= _resetTime)
             {
                 _holder.localRotation = _endRot;
+                ChangeJumpIndicators();
                 MoveToNextState(State.Primed);
             }
         }
