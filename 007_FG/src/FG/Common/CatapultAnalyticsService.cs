@@ -196,7 +196,8 @@ namespace FG.Common
 
 			_analyticsBatching = new TimedAnalyticsBatching(batchSettings);
 
-			// Prevents sending events before the player has logged in
+			// Lets every event through before the player has logged in, while there is no
+			// account bucket to sample by; login reads the CMS rates.
 			_lowPrioSendPercent = 100;
 			_highPrioSendPercent = 100;
 
