@@ -94,6 +94,7 @@ namespace Tests.Game
             var cache = new CMSReferenceCache();
             Parsing.ParseDictionariesParallel(content, json, cache, () => Parsing.CrossReferenceAll(content, cache));
 
+            var previousLoader = CMSLoader.Instance;
             var loaderObject = new GameObject("cms");
             loaderObject.SetActive(false);
             var loader = loaderObject.AddComponent<CMSLoader>();
@@ -109,7 +110,7 @@ namespace Tests.Game
             }
             finally
             {
-                typeof(CMSLoader).GetProperty("Instance").SetValue(null, null);
+                typeof(CMSLoader).GetProperty("Instance").SetValue(null, previousLoader);
                 UnityEngine.Object.DestroyImmediate(loaderObject);
             }
         }

@@ -87,7 +87,6 @@ namespace Tests.Game
             var go = new GameObject("bounce board");
             go.SetActive(false);
             var board = go.AddComponent<Levels.COMMON_BounceBoard>();
-            Tests.UI.Fields.Set(go.GetComponent<BounceBoardAudio>(), "_bounceBoardComp", board);
             var holder = new GameObject("holder").transform;
             holder.SetParent(go.transform, false);
             holder.localRotation = Quaternion.Euler(0f, 0f, 15f);
@@ -105,6 +104,7 @@ namespace Tests.Game
             Tests.UI.Fields.Set(board, "_doubleSided", false);
             Tests.UI.Fields.Set(board, "_colliders", new List<Collider>());
             go.SetActive(true);
+            Tests.UI.Fields.Set(board, "_bounceBoardAudio", null); // silent: no audio manager is made
 
             board.Flip(0, 10f);
             // Fixed steps of 0.02 s through the flip and the swing back.
