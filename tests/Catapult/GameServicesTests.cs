@@ -137,24 +137,7 @@ namespace Tests.Catapult
             retries.Build().DelayProvider = _ => TimeSpan.FromMilliseconds(50);
             var config = new RequestSenderConfig { RetryPolicy = RetryPolicy.Create(retries), Middleware = RequestSenderConfig.Defaults.CreateDefaultMiddleware() };
             var sender = new DefaultRetryingRequestSender();
-            // Each request's first send fails; the next one gets the reply.
-            Func<Message, IObservable<Message>> FailingOnce(List<Message> sent) => message =>
-            {
-                sent.Add(message);
-                return sent.Count == 1 ? Observable.Throw<Message>(new System.IO.IOException("connection dropped")) : Observable.Return<Message>(new Message<string>("reply"));
-            };
-            var firstSends = new List<Message>();
-            var secondSends = new List<Message>();
-            Message reply = null;
-            IDisposable first = sender.SendRequest(new Message<string>("first"), config, FailingOnce(firstSends)).Subscribe(_ => { });
-            sender.SendRequest(new Message<string>("second"), config, FailingOnce(secondSends)).Subscribe(r => reply = r);
-            first.Dispose();
-
-            Assert.True(RunUntil(() => reply != null, 2));
-            Assert.Equal("reply", ((Message<string>)reply).Body);
-            Assert.Equal(2, secondSends.Count);
-            RunUntil(() => false, 0.3);
-            Assert.Single(firstSends);
+            CancelledRequestStopsAndTheOtherGetsItsReply(sender, config);
         }
 
         [Fact]
@@ -165,6 +148,12 @@ namespace Tests.Catapult
             policy.Build().RetryDelayProvider = _ => TimeSpan.FromMilliseconds(50);
             var sender = new RequestSenderWithErrorHandling(ErrorHandlingPolicy.Create(policy));
             var config = RequestSenderConfig.Defaults.Config;
+            CancelledRequestStopsAndTheOtherGetsItsReply(sender, config);
+        }
+
+        // Two requests whose first send fails with a dropped connection; the first is cancelled while it waits to be sent again.
+        private void CancelledRequestStopsAndTheOtherGetsItsReply(IRequestSender sender, RequestSenderConfig config)
+        {
             // Each request's first send fails; the next one gets the reply.
             Func<Message, IObservable<Message>> FailingOnce(List<Message> sent) => message =>
             {
