@@ -94,20 +94,18 @@ namespace Tests.Game
             Assert.True(Quaternion.Angle(Quaternion.Euler(0f, 90f, 0f), platform.transform.rotation) < 0.1f);
         }
 
-        // A single-sided bounce board flips from its right end and swings back: once primed again it shows its right
-        // model only, with the jump indicator back where it started.
-        [Fact]
-        public void SingleSidedBounceBoardSwingsBackToItsStartingModelAndIndicator()
+        // A single-sided bounce board as a level places it, silent: no audio manager is made.
+        private static Levels.COMMON_BounceBoard SingleSidedBounceBoard(out Transform holder, out GameObject left, out GameObject right, out GameObject withJump)
         {
             var go = new GameObject("bounce board");
             go.SetActive(false);
             var board = go.AddComponent<Levels.COMMON_BounceBoard>();
-            var holder = new GameObject("holder").transform;
+            holder = new GameObject("holder").transform;
             holder.SetParent(go.transform, false);
             holder.localRotation = Quaternion.Euler(0f, 0f, 15f);
-            var left = new GameObject("left");
-            var right = new GameObject("right");
-            var withJump = new GameObject("with jump");
+            left = new GameObject("left");
+            right = new GameObject("right");
+            withJump = new GameObject("with jump");
             withJump.transform.position = new Vector3(1f, 0f, 0f);
             var withoutJump = new GameObject("without jump");
             withoutJump.transform.position = new Vector3(-1f, 0f, 0f);
@@ -119,10 +117,13 @@ namespace Tests.Game
             Tests.UI.Fields.Set(board, "_doubleSided", false);
             Tests.UI.Fields.Set(board, "_colliders", new List<Collider>());
             go.SetActive(true);
-            Tests.UI.Fields.Set(board, "_bounceBoardAudio", null); // silent: no audio manager is made
+            Tests.UI.Fields.Set(board, "_bounceBoardAudio", null);
+            return board;
+        }
 
-            board.Flip(0, 10f);
-            // Fixed steps of 0.02 s through the flip and the swing back.
+        // Fixed steps of 0.02 s through the flip and the swing back, until the board is primed again.
+        private static string StepBounceBoardUntilPrimed(Levels.COMMON_BounceBoard board)
+        {
             var elapsed = typeof(Levels.COMMON_BounceBoard).GetField("_elapsedStateDuration", BindingFlags.Instance | BindingFlags.NonPublic);
             var handleState = typeof(Levels.COMMON_BounceBoard).GetMethod("HandleState", BindingFlags.Instance | BindingFlags.NonPublic);
             var state = typeof(Levels.COMMON_BounceBoard).GetField("_state", BindingFlags.Instance | BindingFlags.NonPublic);
@@ -131,13 +132,50 @@ namespace Tests.Game
                 elapsed.SetValue(board, (float)elapsed.GetValue(board) + 0.02f);
                 handleState.Invoke(board, null);
             }
+            return state.GetValue(board).ToString();
+        }
 
-            Assert.Equal("Primed", state.GetValue(board).ToString());
+        // A single-sided bounce board flips from its right end and swings back: once primed again it shows its right
+        // model only, with the jump indicator back where it started.
+        [Fact]
+        public void SingleSidedBounceBoardSwingsBackToItsStartingModelAndIndicator()
+        {
+            var board = SingleSidedBounceBoard(out var holder, out var left, out var right, out var withJump);
+
+            board.Flip(0, 10f);
+
+            Assert.Equal("Primed", StepBounceBoardUntilPrimed(board));
             Assert.Equal(15f, holder.localEulerAngles.z, 2);
             Assert.True(right.activeSelf);
             Assert.False(left.activeSelf);
             Assert.Equal(new Vector3(1f, 0f, 0f), withJump.transform.position);
-            UnityEngine.Object.DestroyImmediate(go);
+            UnityEngine.Object.DestroyImmediate(board.gameObject);
+        }
+
+        // A bounce board flipped on a player's request launches with the force the player's mass scores, on the first
+        // request and again on one after that flip.
+        [Fact]
+        public void BounceBoardFlippedOnAPlayersRequestLaunchesWithThePlayersForceEachTime()
+        {
+            var board = SingleSidedBounceBoard(out _, out _, out _, out _);
+            Tests.UI.Fields.Set(board, "_cachedGameStateView", System.Reflection.DispatchProxy.Create<IGameStateView, MotorTests.ClientStateProxy>());
+            Tests.UI.Fields.Set(board, "_massBuckets", new[] { new Levels.COMMON_BounceBoard.MassBucket { MassThreshold = 0f, Points = 1 } });
+            Tests.UI.Fields.Set(board, "_pointsBuckets", new[]
+            {
+                new Levels.COMMON_BounceBoard.PointsBucket { PointsThreshold = 2, LaunchForce = 40f },
+                new Levels.COMMON_BounceBoard.PointsBucket { PointsThreshold = 1, LaunchForce = 20f },
+            });
+            var player = MotorTests.MakeCharacter(out _);
+            EngineLoop.RunFrames(2);
+            var launchForce = typeof(Levels.COMMON_BounceBoard).GetField("_launchForce", BindingFlags.Instance | BindingFlags.NonPublic);
+
+            for (int request = 0; request < 2; request++)
+            {
+                board.Activate(player, 0f);
+                Assert.Equal("Primed", StepBounceBoardUntilPrimed(board));
+                Assert.Equal(20f, (float)launchForce.GetValue(board));
+            }
+            UnityEngine.Object.DestroyImmediate(board.gameObject);
         }
 
         // The round's end follows its rules: a race ends once its quota has finished, a survival round once no more

@@ -1066,11 +1066,14 @@ namespace Levels
 
         /// <summary>
         /// Starts PreFlip with the requesting player, and any carried object, as the base of the
-        /// stack.
+        /// stack. The request carries no landing speed, so the bucket force is used unscaled.
         /// </summary>
         public void Activate(FallGuysCharacterController fgcc, float triggerSimTime)
         {
+            _triggeringFlipRigidbodies.Clear();
+            _massPoints = 0;
             AddPlayerToTriggeringFlipStack(fgcc, fgcc.RigidBody.position);
+            _velocityMultiplier = 1f;
             MoveToNextState(State.PreFlip);
         }
 
