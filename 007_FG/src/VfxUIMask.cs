@@ -7,14 +7,25 @@ using UnityEngine.UI;
 /// </summary>
 public class VfxUIMask : Image
 {
+    private Material _uiMaterial;
+
     public override Material materialForRendering
     {
         get
         {
-            // A new material is created on every access of this property.
-            Material _uiMaterial = new Material(base.materialForRendering);
-            _uiMaterial.SetInt("_StencilComp", (int)UnityEngine.Rendering.CompareFunction.NotEqual);
+            // The material is created on the first access of this property and kept.
+            if (_uiMaterial == null)
+            {
+                _uiMaterial = new Material(base.materialForRendering);
+                _uiMaterial.SetInt("_StencilComp", (int)UnityEngine.Rendering.CompareFunction.NotEqual);
+            }
             return _uiMaterial;
         }
+    }
+
+    protected override void OnDestroy()
+    {
+        base.OnDestroy();
+        Destroy(_uiMaterial);
     }
 }

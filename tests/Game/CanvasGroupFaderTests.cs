@@ -35,5 +35,18 @@ namespace Tests.Game
             Assert.Equal(new[] { "out", "instant" }, done);
             Object.Destroy(go);
         }
+
+        // A stencil mask image hands the UI the same material on every rebuild, and destroys it with itself.
+        [Fact]
+        public void StencilMaskImageKeepsOneMaterialForRenderingUntilItIsDestroyed()
+        {
+            var mask = new GameObject("mask").AddComponent<VfxUIMask>();
+            var material = mask.materialForRendering;
+            Assert.Same(material, mask.materialForRendering);
+
+            Object.DestroyImmediate(mask.gameObject);
+            EngineLoop.RunFrames(1);
+            Assert.True(material == null);
+        }
     }
 }
