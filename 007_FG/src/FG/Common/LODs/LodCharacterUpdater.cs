@@ -61,6 +61,9 @@ namespace FG.Common.LODs
 				{
 					if (oldIdx >= 0 && oldIdx < _lodCharacterLists.Count)
 						_lodCharacterLists[oldIdx].RemoveFromList(character);
+					else // from a level with no list, the character is still in the list it had before
+						foreach (var list in _lodCharacterLists)
+							list.RemoveFromList(character);
 
 					_lodCharacterLists[newIdx].AddToList(character);
 				}
