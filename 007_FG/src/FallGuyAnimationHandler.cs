@@ -285,9 +285,9 @@ public class FallGuyAnimationHandler : Singleton<FallGuyAnimationHandler>
 				}
 			};
 
-			// Adding the same onLoaded twice before it completes throws, since it is the
-			// dictionary key.
-			_onLoadedToWaitingFunc.Add(onLoaded, checkForFinishedLoading);
+			// The same onLoaded given again before it completes replaces the entry; each call's
+			// check still waits for its own emotes.
+			_onLoadedToWaitingFunc[onLoaded] = checkForFinishedLoading;
 			_onEmoteLoaded += checkForFinishedLoading;
 		}
 	}
