@@ -42,7 +42,7 @@ namespace FG.Common.AI
         [UnityEngine.Header("Navigation Jumping")] [UnityEngine.SerializeField] private float _maxStepHeight = 2.0f;   // max height of step child to jump up
         [UnityEngine.SerializeField] private float _minStepHeight = 1.0f;                                               // min distance child into their path to consider it a step up
         [UnityEngine.SerializeField] private float _jumpLookAheadTimeSeconds = 0.15f;                                   // how much forward along their trajectory bots will look to see if they need to jump
-        [UnityEngine.SerializeField] private float _minJumpSpeed = 810.0f;                                              // how fast the bot must be moving to be considered trying to travelling 'fast' for the purposes of jumping over gaps
+        [UnityEngine.SerializeField] private float _minJumpSpeed = 2.0f;                                                // how fast the bot must be moving to be considered trying to travelling 'fast' for the purposes of jumping over gaps
         [UnityEngine.SerializeField] private float _minVelocityToJumpAcrossLink = 0.5f;                                 // min velocity required to be considered moving towards an off mesh link
         [UnityEngine.SerializeField] private float _minDirectionDotProductToJumpAcrossLink = 0.5f;                      // min dot product of movement towards off mesh link path to require jumping across
         [UnityEngine.Header("Navigation Choices")] [UnityEngine.SerializeField] private float _repathDistance = 3.0f;   // during chase, distance between target and end of navmesh path that is consider sufficient to consider pathing as inaccurate and requiring repathing
