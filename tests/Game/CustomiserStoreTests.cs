@@ -539,6 +539,39 @@ namespace Tests.Game
             }
         }
 
+        // A figure wearing a top, with a team colour set, put in a full costume: the top's renderers go with the top, so
+        // none left destroyed is coloured when the team colour is applied to the full costume.
+        [Fact]
+        public void AFullCostumeInPlaceOfATopLeavesNoDestroyedTopRendererToColour()
+        {
+            MotorTests.EnsureGameState();
+            var menu = new GameObject("menu");
+            _scene.Add(menu);
+            var figure = (MainMenuFallGuy)typeof(Start.MainMenuScene).GetMethod("PartyFigure", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { menu.transform, 4 });
+            var handler = figure.GetComponent<FallguyCustomisationHandler>();
+            CostumeOption Costume(string id, CostumeType type)
+            {
+                var costume = Item<CostumeOption>(id);
+                costume.CostumeType = type;
+                var prefab = Inactive(id);
+                prefab.AddComponent<SkinnedMeshRenderer>().sharedMaterial = new Material(new Shader { name = "costume" });
+                string guid = Guid.NewGuid().ToString("N");
+                costume.costumePrefabReference = new UnityEngine.AddressableAssets.AssetReference(guid);
+                UnityEngine.AddressableAssets.AddressableContent.Register(guid, prefab);
+                return costume;
+            }
+            handler.SetCostumeTeamColours(Color.red);
+            handler.UpdateCostumeOption(Costume("upper_knight", CostumeType.Top));
+            Assert.True(RunFramesUntil(() => handler.CurrentTopCostume != null));
+            Assert.Single(handler.TopRenderers);
+
+            CostumeOption full = Costume("full_knight", CostumeType.Full);
+            handler.UpdateCostumeOption(full);
+            Assert.True(RunFramesUntil(() => full.IsLoaded));
+            Assert.Null(handler.CurrentTopCostume);
+            Assert.Empty(handler.TopRenderers);
+        }
+
         // The main menu's camera extension set up where no main menu manager is registered wakes and goes without an
         // exception.
         [Fact]

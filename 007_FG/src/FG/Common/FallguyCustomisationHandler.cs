@@ -595,6 +595,11 @@ namespace FG.Common
                     // was created.
                     Singleton<Loadables.LoadableAssetManager>.Instance.RemoveLoadableReference(costumeReference.Reference);
                     Object.Destroy(costumeReference.CostumeObject);
+                    // The destroyed costume's renderers leave their list with it.
+                    if (costumeReference.CostumeOption.CostumeType == CostumeType.Top)
+                        _topRenderers.Clear();
+                    else if (costumeReference.CostumeOption.CostumeType == CostumeType.Bottom)
+                        _bottomRenderers.Clear();
 				}
 				else
 				{
@@ -633,7 +638,7 @@ namespace FG.Common
 			SkinnedMeshRenderer meshRenderer = costumeInstance.GetComponentInChildren<SkinnedMeshRenderer>();
 
 			// Only top and bottom renderer lists are cleared. Full costumes never add to either
-			// list, so the lists keep the previous top or bottom meshes.
+			// list; the top and bottom they replace left the lists when removed.
 			if (selectedCostumeOption.CostumeType == CostumeType.Top)
 			{
 				_topRenderers.Clear();
