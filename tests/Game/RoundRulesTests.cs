@@ -296,5 +296,31 @@ namespace Tests.Game
                 Object.DestroyImmediate(screen);
             }
         }
+
+        // The free spectator camera's zoom held out, then in, for a few seconds of frames: its field of view stays one a
+        // projection can use.
+        [Fact]
+        public void FreeSpectatorCameraZoomHeldEitherWayKeepsAFieldOfViewBetweenOneAnd179Degrees()
+        {
+            var controller = new GameObject("free spectator").AddComponent<FreeSpectatorCameraController>();
+            var camera = new GameObject("free camera").AddComponent<Cinemachine.CinemachineVirtualCamera>();
+            var native = new GameObject("native camera").AddComponent<Camera>();
+            try
+            {
+                controller.LaunchFreeCamera(camera, controller, native);
+                MethodInfo zoom = typeof(FreeSpectatorCameraController).GetMethod("HandleZoomAxis", BindingFlags.Instance | BindingFlags.NonPublic);
+                foreach (float axis in new[] { -1f, 1f })
+                {
+                    for (int frame = 0; frame < 200; frame++) zoom.Invoke(controller, new object[] { axis });
+                    Assert.InRange(camera.m_Lens.FieldOfView, 1f, 179f);
+                }
+            }
+            finally
+            {
+                Object.DestroyImmediate(controller.gameObject);
+                Object.DestroyImmediate(camera.gameObject);
+                Object.DestroyImmediate(native.gameObject);
+            }
+        }
     }
 }

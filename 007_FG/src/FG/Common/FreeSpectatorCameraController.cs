@@ -183,13 +183,13 @@ namespace FG.Common
         {
             if (axisVal < 0)
             {
-                // Zooming out widens the field of view by one degree per frame of input, with no
-                // limit.
-                _freeSpectatorCamera.m_Lens.FieldOfView++;
+                // Zooming out widens the field of view by one degree per frame of input, up to the
+                // widest whole-degree angle a projection allows (zooming in stops at the narrowest).
+                _freeSpectatorCamera.m_Lens.FieldOfView = Mathf.Min(_freeSpectatorCamera.m_Lens.FieldOfView + 1f, 179f);
             }
             else if (axisVal > 0)
             {
-                _freeSpectatorCamera.m_Lens.FieldOfView--;
+                _freeSpectatorCamera.m_Lens.FieldOfView = Mathf.Max(_freeSpectatorCamera.m_Lens.FieldOfView - 1f, 1f);
             }
         }
 

@@ -55,11 +55,11 @@ namespace FG.Common
         {
             if(axisVal < 0)
             {
-                FreeLookCamera.m_Lens.FieldOfView++;
+                FreeLookCamera.m_Lens.FieldOfView = Mathf.Min(FreeLookCamera.m_Lens.FieldOfView + 1f, 179f);
             }
             else if(axisVal > 0)
             {
-                FreeLookCamera.m_Lens.FieldOfView--;
+                FreeLookCamera.m_Lens.FieldOfView = Mathf.Max(FreeLookCamera.m_Lens.FieldOfView - 1f, 1f);
             }
         }
 
