@@ -57,5 +57,36 @@ namespace Tests.Game
             system.RaiseEvent(new SwapFakeableDataModeEvent(true, FakeableDataManager.FakeableFeature.None));
             Assert.Equal(1, calls);
         }
+
+        private class FakeableNameSO : FakeableDataSO<string> { }
+
+        private class LoadedFakeableName : FakeableData<string, FakeableNameSO>
+        {
+            public LoadedFakeableName(MonoBehaviour owner) : base("real", owner) { }
+            public override string DefaultFakeData() => "fake";
+            protected override FakeableDataManager.FakeableFeature FakeableFeature() => FakeableDataManager.FakeableFeature.Fraggle;
+        }
+
+        private class Owner : MonoBehaviour { }
+
+        // Data whose fake asset is missing from the content hands its real data over in real-data mode.
+        [Fact]
+        public void RealDataIsHandedOverWhenTheFakeAssetIsMissing()
+        {
+            var owner = new GameObject("owner").AddComponent<Owner>();
+            try
+            {
+                var name = new LoadedFakeableName(owner);
+                Broadcaster.Instance.Broadcast(new SwapFakeableDataModeEvent(false, FakeableDataManager.FakeableFeature.Fraggle));
+                string got = null;
+                name.GetData(data => got = data);
+                EngineLoop.RunFrames(5);
+                Assert.Equal("real", got);
+            }
+            finally
+            {
+                Object.DestroyImmediate(owner.gameObject);
+            }
+        }
     }
 }

@@ -28,12 +28,12 @@ namespace FakeableData
     }
 
     /// <summary>
-    /// Defers the base call until the asset has loaded, which relies on the MonoBehaviour staying
-    /// active to run the wait.
+    /// In fake-data mode defers the base call until the asset has loaded, which relies on the
+    /// MonoBehaviour staying active to run the wait. Real data needs no asset.
     /// </summary>
     public override void GetData(System.Action<T> whenReady)
     {
-      _monoBehaviour.ExecuteAfterPredicate(() => IsReady, () => base.GetData(whenReady));
+      _monoBehaviour.ExecuteAfterPredicate(() => IsReady || !_isFakeData, () => base.GetData(whenReady));
     }
 
     private void LoadFromResources()
