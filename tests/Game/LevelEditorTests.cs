@@ -59,6 +59,16 @@ namespace Tests.Game
             }
         }
 
+        // Two level records that differ only in their number of winners are not the same record.
+        [Fact]
+        public void LevelRecordsDifferingOnlyInTheirWinners_AreNotEqual()
+        {
+            var one = new FG.Common.LevelEditor.Serialization.UGCLevelDataSchema { NumberOfWinners = 1 };
+            var three = new FG.Common.LevelEditor.Serialization.UGCLevelDataSchema { NumberOfWinners = 3 };
+
+            Assert.NotEqual(one, three);
+        }
+
         // Loading a level sets its slime speed by the saved value, which has no label: the option with that speed
         // is the one chosen.
         [Fact]
