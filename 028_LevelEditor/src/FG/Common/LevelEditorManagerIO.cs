@@ -548,6 +548,10 @@ namespace FG.Common
                 {
                     _saveEventResult = LevelEditorSavedEvent.Result.ClientServerDataMismatch;
                 }
+                else
+                {
+                    Broadcaster.Instance.RaiseEvent(new LevelEditorUploadResultEvent(levelName, _levelThumbnail, LevelEditorSavedEvent.Result.File_Upload_Failed));
+                }
             }
             
             // Turns the draft upload response into a LevelEditorUploadResultEvent. OnUploadResult
