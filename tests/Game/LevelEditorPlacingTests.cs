@@ -392,5 +392,22 @@ namespace Tests.Game
             Assert.Equal(BrisaRa.LevelEditorStateReticleBase.ReticleMode.Undo_MultiSelect, reticle.CurrentReticleMode);
             Assert.True(manager.GetMultiselectHandler().Enabled);
         }
+
+        // The wall tool's preview turned on and off again before its next update stays hidden at that update.
+        [Fact]
+        public void WallPreview_TurnedOnAndOffBeforeItsUpdate_StaysHidden()
+        {
+            var preview = new GameObject("Wall preview").AddComponent<global::LevelEditor.LevelEditorWallControllerPreviewWall>();
+            var mesh = new GameObject("Mesh");
+            mesh.transform.SetParent(preview.transform);
+            mesh.SetActive(false);
+            Tests.UI.Fields.Set(preview, "_meshTransform", mesh.transform);
+
+            preview.Active = true;
+            preview.Active = false;
+            preview.UpdatePreview(Vector3.zero, Vector3.up);
+
+            Assert.False(mesh.activeSelf);
+        }
     }
 }

@@ -38,7 +38,7 @@ namespace LevelEditor
 		/// </summary>
 		public bool Active {
 			set {
-				if (_active != value)
+				if (_shouldBeActive != value)
 				{
 					_shouldBeActive = value;
 					if (value)
