@@ -12,14 +12,15 @@ public class LevelEditorHowToMenuData : ScriptableObject
 
     public void LocaliseData()
     {
+        LocalisedStrings localisedStrings = FG.Common.LevelEditorManagerProxy.Instance.LocalisedStrings;
         for(int i =0; i < PageData.Length; i++)
         {
             var page = PageData[i];
             
-            // The text fields are set straight from their key fields.
-            page.PageTitle = page.PageTitleLocKey;
-            page.PageText = page.LocKey;
-            page.ButtonKeyText = page.ButtonLocKey;
+            // The text fields are set to the localised strings of their key fields.
+            page.PageTitle = localisedStrings.GetString(page.PageTitleLocKey);
+            page.PageText = localisedStrings.GetString(page.LocKey);
+            page.ButtonKeyText = localisedStrings.GetString(page.ButtonLocKey);
 
            
             PageData[i] = page;

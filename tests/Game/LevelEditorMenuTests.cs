@@ -166,5 +166,24 @@ namespace Tests.Game
                 UnityEngine.Object.DestroyImmediate(scene);
             }
         }
+
+        // The editor's how-to pages, localised as the how-to screen opens, show the texts of their keys.
+        [Fact]
+        public void LevelEditorHowToPagesLocalised_ShowTheTextsOfTheirKeys()
+        {
+            using var scene = new LevelEditorScene();
+            LevelEditorManagerProxy.Instance.LocalisedStrings.Init(new System.Collections.Generic.Dictionary<string, FG.Common.CMS.LocalisedString>
+            {
+                ["howto_title"] = FG.Common.CMS.LocalisedString.CreateInstanceForUGC("Building"),
+                ["howto_text"] = FG.Common.CMS.LocalisedString.CreateInstanceForUGC("Place a block"),
+                ["howto_button"] = FG.Common.CMS.LocalisedString.CreateInstanceForUGC("Next"),
+            });
+            LevelEditorHowToMenuData pages = scene.Manager.UI.HowToMenuData;
+            pages.PageData = new[] { new UI_HowToPage { PageTitleLocKey = "howto_title", LocKey = "howto_text", ButtonLocKey = "howto_button" } };
+
+            pages.LocaliseData();
+
+            Assert.Equal(("Building", "Place a block", "Next"), (pages.PageData[0].PageTitle, pages.PageData[0].PageText, pages.PageData[0].ButtonKeyText));
+        }
     }
 }
