@@ -27,11 +27,11 @@ public class StatTracker
 
     public StatEventHandle RegisterListener<T>(Action<StatEvent<T>> handler) where T : IEvent
     {
-        // Keep both handles. Deregister(StatEventHandle) removes the listener and its broadcaster
-        // registration together.
+        // Keep both handles. Deregister(StatEventHandle) removes the listener and its share of the
+        // broadcaster registration together.
         return new StatEventHandle
         {
-            BroadcasterHandle = Broadcaster.Instance.Register<T>(HandleEvent),
+            BroadcasterHandle = TrackEvent<T>(),
             StatTrackerHandle = _eventSystem.Register(handler)
         };
     }
@@ -55,9 +55,18 @@ public class StatTracker
         return count;
     }
 
+    /// <summary>
+    /// Each type is registered with the broadcaster once, so each event is counted once however
+    /// many listeners and trackers share it.
+    /// </summary>
     public Events.EventSystem.Handle TrackEvent<T>() where T : IEvent
     {
-        return Broadcaster.Instance.Register<T>(HandleEvent);
+        if (!_broadcasterHandles.TryGetValue(typeof(T), out Events.EventSystem.Handle handle))
+        {
+            handle = _broadcasterHandles[typeof(T)] = Broadcaster.Instance.Register<T>(HandleEvent);
+        }
+        _listenerHandles.Add(handle);
+        return handle;
     }
     
     public int GetStat<T>()
@@ -68,14 +77,19 @@ public class StatTracker
     public void Deregister(StatEventHandle handle)
     {
         _eventSystem.Deregister(handle.StatTrackerHandle);
-        Broadcaster.Instance.Deregister(handle.BroadcasterHandle);
+        Deregister(handle.BroadcasterHandle);
     }
 
     /// <summary>
-    /// Use this for handles from TrackEvent, which have no local listener.
+    /// Use this for handles from TrackEvent, which have no local listener. The broadcaster
+    /// registration of a type goes with the last handle of that type.
     /// </summary>
     public void Deregister(EventSystem.Handle handle)
     {
-        Broadcaster.Instance.Deregister(handle);
+        if (_listenerHandles.Remove(handle) && !_listenerHandles.Contains(handle))
+        {
+            _broadcasterHandles.Remove(handle.Type);
+            Broadcaster.Instance.Deregister(handle);
+        }
     }    
 }

@@ -57,5 +57,26 @@ namespace Tests.Game
             system.RaiseEvent(new SwapFakeableDataModeEvent(true, FakeableDataManager.FakeableFeature.None));
             Assert.Equal(1, calls);
         }
+
+        private struct Jumped : IEvent { }
+
+        [Fact]
+        public void StatTrackerCountsEachEventOnceForTwoListenersAndATrackerAndStopsWithTheLast()
+        {
+            var tracker = new StatTracker();
+            var counts = new List<int>();
+            StatTracker.StatEventHandle first = tracker.RegisterListener<Jumped>(e => counts.Add(e.Count));
+            StatTracker.StatEventHandle second = tracker.RegisterListener<Jumped>(e => counts.Add(e.Count));
+            EventSystem.Handle tracked = tracker.TrackEvent<Jumped>();
+            Broadcaster.Instance.Broadcast(new Jumped());
+            Assert.Equal(new[] { 1, 1 }, counts);
+            tracker.Deregister(first);
+            tracker.Deregister(tracked);
+            Broadcaster.Instance.Broadcast(new Jumped());
+            Assert.Equal(new[] { 1, 1, 2 }, counts);
+            tracker.Deregister(second);
+            Broadcaster.Instance.Broadcast(new Jumped());
+            Assert.Equal(2, tracker.GetStat<Jumped>());
+        }
     }
 }
