@@ -203,6 +203,16 @@ namespace Tests.Game
             }
         }
 
+        [Fact]
+        public void ALinkedAccountsProfileKeepsItsPostalCodeAsSent()
+        {
+            foreach (string code in new[] { "SW1A 1AA", "02134" })
+            {
+                var profile = Newtonsoft.Json.JsonConvert.DeserializeObject<Amazon.PrimeGaming.UserProfileResponse>($"{{\"user_id\":\"user-1\",\"postal_code\":\"{code}\"}}");
+                Assert.Equal(code, profile.PostalCode.ToString());
+            }
+        }
+
         /// <summary>Records every call the store's remote service gets.</summary>
         public class RemoteCalls : DispatchProxy
         {

@@ -100,10 +100,10 @@ namespace Amazon.PrimeGaming
         public string Name;
 
         /// <summary>
-        /// Deserialized as an int, so a non-numeric value in this field fails to parse.
+        /// Kept as sent: a postal code may hold letters or leading zeros.
         /// </summary>
         [JsonProperty("postal_code")]
-        public int PostalCode;
+        public string PostalCode;
     }
 
     /// <summary>
