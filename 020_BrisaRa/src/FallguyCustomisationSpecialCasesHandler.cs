@@ -377,10 +377,10 @@ public class FallGuyCustomisationSpecialCasesHandler : MonoBehaviour
     }
     void OnNewSeasonRewardViewModelSelectedEvent(BrisaRa.NewSeasonRewardViewModelSelectedEvent evt)
     {
-        _isPreviewingSeasonPassCostumePart = evt.IsCostumePart;
         // Stopping first resets to normal so the newly selected reward starts from a clean state
-        // before evaluation.
+        // before evaluation; the stop clears the previewing flag, so it is set after.
         AttemptStopSwitching();
+        _isPreviewingSeasonPassCostumePart = evt.IsCostumePart;
         if (!SeasonPassStopSwitchingCondition)
         {
             EvaluateCostumeSwitching();
