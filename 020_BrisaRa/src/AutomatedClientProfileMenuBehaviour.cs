@@ -212,7 +212,9 @@ public class AutomatedClientProfileMenuBehaviour : AutomatedClientProfileBehavio
                 }
                 break;
             default:
-                yield return IsPageLoaded(UnityEngine.Object.FindObjectOfType<FocusableViewModel>());
+                // The selected tab's page is the view its switchable view now shows.
+                FG.Common.UI.SwitchableView pages = UnityEngine.Object.FindObjectOfType<MainMenuBuilder>().SwitchableView;
+                yield return IsPageLoaded(pages.Views[pages.CurrentViewIndex].GetComponentInChildren<FocusableViewModel>(true));
                 break;
         }
     }
