@@ -170,6 +170,25 @@ namespace Tests.Game
             Assert.Equal("GAMEMODE_GAUNTLET", (string)JObject.Parse(json)["Game Mode ID"]);
         }
     
+        // The publish popup, left by its back button for the settings and opened again and confirmed (the level, not yet
+        // tested, is refused): each time it goes, the manager no longer answers the test run's end on its behalf.
+        [Fact]
+        public void PublishPopup_LeftForTheSettingsOrConfirmed_NoLongerAnswersTheTestRunsEnd()
+        {
+            LevelEditorManager manager = _scene.Manager;
+            var handlers = (Dictionary<Type, Delegate>)typeof(Events.EventSystem).GetField("_handlersByType", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Events.Broadcaster.Instance);
+            int Answering() => handlers.TryGetValue(typeof(LevelEditorCancelSkipTestEvent), out Delegate d) ? d.GetInvocationList().Count(h => h.Target == manager) : 0;
+
+            manager.ShowPublishPopUp();
+            Assert.Equal(1, Answering());
+            Events.Broadcaster.Instance.Broadcast(new LevelEditorCancelPublishEvent());
+            Assert.Equal(0, Answering());
+            manager.ShowPublishPopUp();
+            Assert.False(Publish(manager, () => Events.Broadcaster.Instance.Broadcast(new LevelEditorConfirmPublishEvent(false)))); // not yet tested
+            Assert.Equal(0, Answering());
+            Events.Broadcaster.Instance.Broadcast(new LevelEditorPublishErrorEvent(false)); // the error popup's back button leaves the flow
+        }
+
         // Job: a saved level duplicated (as the level browser's duplicate does) gets its own share code, joins the list and
         // opens as the current level.
         [Fact]

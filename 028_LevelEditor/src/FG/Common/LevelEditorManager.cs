@@ -1521,6 +1521,7 @@ public class LevelEditorManager : MonoBehaviour
             // Deregistering here is needed for cases where this coroutine may be called again after the user has triggered a retry
             Broadcaster.Instance.Deregister(ref _confirmPublishEventHandler);
             Broadcaster.Instance.Deregister(ref _cancelPublishEventHandler);
+            Broadcaster.Instance.Deregister(ref _cancelSkipTestEventHandler);
             if (!retry)
             {
                 Singleton<UIManager>.Instance.HideScreen<LevelEditorPublishPopupViewModel>(ScreenStackType.ModalMessage);
@@ -1894,6 +1895,7 @@ public class LevelEditorManager : MonoBehaviour
         {
             Broadcaster.Instance.Deregister(ref _confirmPublishEventHandler);
             Broadcaster.Instance.Deregister(ref _cancelPublishEventHandler);
+            Broadcaster.Instance.Deregister(ref _cancelSkipTestEventHandler);
             Broadcaster.Instance.Deregister(ref _shareCodeConfirmedEventHandle);
             Singleton<UIManager>.Instance.HideScreen<LevelEditorPublishPopupViewModel>(ScreenStackType.ModalMessage);
         }
@@ -2813,6 +2815,7 @@ public class LevelEditorManager : MonoBehaviour
         Broadcaster.Instance.Deregister(ref _uploadFileEventHandle);
         Broadcaster.Instance.Deregister(ref _confirmPublishEventHandler);
         Broadcaster.Instance.Deregister(ref _cancelPublishEventHandler);
+        Broadcaster.Instance.Deregister(ref _cancelSkipTestEventHandler);
         Broadcaster.Instance.Deregister(ref _shareCodeConfirmedEventHandle);
         Broadcaster.Instance.Deregister<LoadPreviousLevelEditorEvent>(LoadPreviousLevelEditorStateEvent);
         Broadcaster.Instance.Deregister<LEPOContactWithDestroyVolumeEvent>(OnLEPOContactWithDestroyVolumeEvent);
