@@ -67,8 +67,9 @@ public class LevelEditorBreakableTile : LevelEditorActiveObjectBase,
         ResetTile(_breakableStages[0]);
     }
 
-    private void Awake()
+    protected override void Awake()
     {
+        base.Awake();
         if (!_visualsMeshRend)
         {
             GDbg.DebugLogWarning("Breakable tile mesh renderer is not assigned, looking for mesh renderer within children instead.");

@@ -261,7 +261,6 @@ public class LevelEditorCarrouselViewModel : ScreenViewModel
 		// detected.
 		bool refreshCarousel = SelectedCategoryIndex != _carrouselData.SelectedCategoryIndex;
 		SelectedCategoryIndex = _carrouselData.SelectedCategoryIndex;
-		SelectedObjectIndex = _carrouselData.SelectedObjectIndex;
 
 		//switch tabs
 		if (previousData.ObjectLists == null || !(System.Linq.Enumerable.SequenceEqual(_carrouselData.ObjectLists, previousData.ObjectLists) && _carrouselData.GameMode == previousData.GameMode) ||
@@ -273,6 +272,8 @@ public class LevelEditorCarrouselViewModel : ScreenViewModel
 			SelectTab();
 			IsFolderOpen = false;
 		}
+		// Set after any rebuild so the folder flag is computed against the current items.
+		SelectedObjectIndex = _carrouselData.SelectedObjectIndex;
 	}
 
 	private void SetupTabs()
@@ -418,11 +419,11 @@ public class LevelEditorCarrouselViewModel : ScreenViewModel
 	private void OnCategorySelected(CarrouselCategorySelectedEvent evt)
 	{
 		AudioManager.PlayOneShot(AudioManager.EventMasterData.CreativeModeLibraryTab);
-		// Reset before the category changes so the folder flag is computed against the old list,
-		// not an index that may not exist in the new one.
-		SelectedObjectIndex = 0;
 		SelectedCategoryIndex = evt.CategoryIndex;
 		SelectTab();
+		// Reset after the items are rebuilt so the folder flag is computed against the new tab's
+		// list.
+		SelectedObjectIndex = 0;
 	}
 
 	private void OnFolderEvent(CarrouselFolderEvent evt)

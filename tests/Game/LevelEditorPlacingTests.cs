@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using FG.Common;
 using Rewired;
 using ScriptableObjects;
@@ -119,6 +121,57 @@ namespace Tests.Game
 
             Assert.Equal(4, placed.childCount);
             Assert.Equal(diamond.CalculateLocalPositions(4), Enumerable.Range(0, 4).Select(i => placed.GetChild(i).localPosition));
+        }
+
+        // A library object with a breakable tile: placed, the tile knows its object's responders as other active objects
+        // do, so asking whether a transmitter can reach it answers (none here) rather than failing.
+        [Fact]
+        public void BreakableTile_PlacedFromTheLibrary_AnswersWhetherATransmitterCanReachIt()
+        {
+            var manager = _scene.Manager;
+            var placeable = _scene.AddLibraryObject(100);
+            var tile = placeable.gameObject.AddComponent<LevelEditorBreakableTile>();
+            tile._placeableObject = placeable;
+            Tests.UI.Fields.Set(tile, "_breakableStages", new[] { new Levels.Obstacles.BreakableIceStageData { tileMeshes = new Mesh[0] } });
+            Tests.UI.Fields.Set(tile, "_triggerColliderEvents", placeable.gameObject.AddComponent<ColliderEvents>());
+            var reticle = manager.GetCurrentState<BrisaRa.LevelEditorStateReticle>();
+
+            Assert.True(manager.PlaceObjectFromLibrary(placeable));
+
+            Assert.False(reticle.SelectedObject.GetComponent<LevelEditorBreakableTile>().HasValidTransmitterResponders(LevelEditorTransmitter.TransmitterType.Simple));
+        }
+
+        // The library with a second tab (platforms) whose first item is a folder holding the finish: the first tab opens on
+        // a block, not a folder, and the second tab chosen opens on its folder, shown as one.
+        [Fact]
+        public void LibraryTabChosen_ShowsWhetherItsFirstItemIsAFolder()
+        {
+            var (startGantry, finishGantry) = (ThemeManager.CurrentStartGantry, ThemeManager.CurrentFinishGantry);
+            _scene.Manager.StartCoroutine(ThemeManager.LoadPreSceneAssets(true)); // the theme's object list, as its loading gets it
+            Assert.True(EngineLoop.RunUntil(() => ThemeManager.CurrentFinishGantry != null, 60));
+            var list = ThemeManager.GetCurrentThemeObjectLists()[0];
+            var tree = (List<TreeView.VariantTreeElement>)typeof(LevelEditorObjectList).GetField("m_TreeElements", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(list);
+            var tabs = list.CarrouselTabsModel.CategoryTabData;
+            var finish = tree[tree.Count - 1];
+            tree.Insert(tree.Count - 1, new TreeView.VariantTreeElement { name = "Folder", depth = 0 });
+            tree.Insert(tree.Count - 1, new TreeView.VariantTreeElement { name = "Finish in folder", depth = 1, Variant = finish.Variant });
+            Tests.UI.Fields.Set(list.CarrouselTabsModel, "_categoryTabData", tabs.Append(new CategoryVisualData { Categories = new[] { LevelEditorPlaceableObject.Category.Platforms }, LocTag = "wle_category_platforms" }).ToArray());
+            try
+            {
+                _scene.Manager.UI.ShowObjectCarrousel(true);
+                var carrousel = UnityEngine.Object.FindObjectOfType<LevelEditorCarrouselViewModel>();
+                Assert.False(carrousel.IsCarrouselSelectionFolder);
+
+                Events.Broadcaster.Instance.Broadcast(new CarrouselCategorySelectedEvent(1));
+
+                Assert.True(carrousel.IsCarrouselSelectionFolder);
+            }
+            finally
+            {
+                tree.RemoveRange(tree.Count - 3, 2);
+                Tests.UI.Fields.Set(list.CarrouselTabsModel, "_categoryTabData", tabs);
+                (ThemeManager.CurrentStartGantry, ThemeManager.CurrentFinishGantry) = (startGantry, finishGantry);
+            }
         }
 
         // A library object with a rotation speed parameter whose stored step lies past its two speeds: placed, it turns at
