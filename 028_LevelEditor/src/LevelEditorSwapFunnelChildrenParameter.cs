@@ -56,7 +56,7 @@ public class LevelEditorSwapFunnelChildrenParameter : LevelEditorSwapChildrenPar
   {
     string[] settingNames = new string[2];
     for (int index = 0; index < 2; ++index)
-      settingNames[index] = this._settings[(this._currentFunnelDepth - 1) * 2 + index].EditorName;
+      settingNames[index] = LevelEditorStringIDUtils.GetGeneric(this._settings[(this._currentFunnelDepth - 1) * 2 + index].EditorName);
     return settingNames;
   }
 }

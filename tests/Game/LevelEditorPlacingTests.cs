@@ -306,6 +306,19 @@ namespace Tests.Game
             Assert.True(schema.Respawn);
         }
 
+        // A funnel's swap parameter in its parameters menu: the two choices of its depth show as their string IDs, as a
+        // plain swap parameter's do.
+        [Fact]
+        public void FunnelSwapParameter_InTheParametersMenu_ShowsItsChoicesAsStringIDs()
+        {
+            var funnel = new GameObject("Funnel").AddComponent<LevelEditorSwapFunnelChildrenParameter>();
+            Tests.UI.Fields.Set(funnel, "_settings", new[] { new LevelEditorSwapChildrenParameter.SwapChildrenSetting { EditorName = "Small" }, new LevelEditorSwapChildrenParameter.SwapChildrenSetting { EditorName = "Large" } });
+
+            var items = funnel.CreateParameterEntries(null)[0].NodeData.SelectionItems;
+
+            Assert.Equal(new[] { "wle_param_04", "wle_param_06" }, items.Cast<string>());
+        }
+
         // The start's pad in build mode: its stick, held right, moves the reticle and the block picked from the library
         // with it, which is put down there.
         [Fact]
