@@ -36,8 +36,8 @@ namespace Rennelor.Tools.MVVM
 		}
 
 		/// <summary>
-		/// StorePoolPreAllocated takes neither init branch, so nothing is pooled at startup in that
-		/// mode.
+		/// StorePoolPreAllocated pools the children already under the parent, as StoreDisabledItems
+		/// does.
 		/// </summary>
 		public enum DisabledInstancesParentBehaviour
 		{
@@ -121,7 +121,7 @@ namespace Rennelor.Tools.MVVM
 						StartCoroutine(InitStorePoolRuntimeFill());
 					}
 				}
-				else if (_disabledInstancesParentBehaviour == DisabledInstancesParentBehaviour.StoreDisabledItems)
+				else if (_disabledInstancesParentBehaviour == DisabledInstancesParentBehaviour.StoreDisabledItems || _disabledInstancesParentBehaviour == DisabledInstancesParentBehaviour.StorePoolPreAllocated)
 				{
 					if (gameObject.activeInHierarchy)
 					{

@@ -28,6 +28,11 @@ namespace Tests.UI
             public string Title { get => _title; set { _title = value; RaisePropertyChangedDeferred(nameof(Title)); } }
         }
 
+        public class RosterViewModel : ViewModel
+        {
+            public System.Collections.IEnumerable Cards { get; set; }
+        }
+
         private static T Bind<T>(GameObject parent, string name, string property) where T : PropertyBinding
         {
             var go = new GameObject(name);
@@ -164,6 +169,41 @@ namespace Tests.UI
 
             var missing = Bind<ActiveBinding>(inner, "nothing", "NoSuchProperty");
             Assert.Throws<Binding.BindingException>(() => missing.Bind());
+        }
+
+        // A list bound with a pool made ahead (its views already under the pool's parent): its items are shown in the
+        // pooled views, and no view is made from the prefab.
+        [Fact]
+        public void CollectionWithAPreallocatedPoolShowsItsItemsInThePooledViews()
+        {
+            var root = new GameObject("roster");
+            root.AddComponent<RosterViewModel>().Cards = new[] { 1, 2 };
+            var pool = new GameObject("pool");
+            var pooled = new[] { new GameObject("first").AddComponent<PlayerCardViewModel>(), new GameObject("second").AddComponent<PlayerCardViewModel>() };
+            foreach (var card in pooled)
+            {
+                card.transform.SetParent(pool.transform);
+                card.gameObject.SetActive(false);
+            }
+            var prefab = new GameObject("card");
+            prefab.SetActive(false);
+            var host = new GameObject("cards");
+            host.SetActive(false);
+            host.transform.SetParent(root.transform);
+            var list = host.AddComponent<CollectionBinding>();
+            Fields.Set(list, "_sourcePropertyName", nameof(RosterViewModel.Cards));
+            Fields.Set(list, "_dataAdapterWrapper", new PropertyBinding.DataAdapterWrapper { adapters = new DataAdapterBase[0] });
+            Fields.Set(list, "_prefab", prefab.AddComponent<PlayerCardViewModel>());
+            Fields.Set(list, "_disabledInstancesParent", pool.transform);
+            Fields.Set(list, "_disabledInstancesParentBehaviour", CollectionBinding.DisabledInstancesParentBehaviour.StorePoolPreAllocated);
+
+            host.SetActive(true);
+            EngineLoop.RunFrames(5);
+
+            Assert.True(list.IsCollectionReady);
+            Assert.Equal(2, host.transform.childCount);
+            Assert.All(pooled, card => Assert.Same(host.transform, card.transform.parent));
+            Assert.Equal(new[] { 1, 2 }, System.Linq.Enumerable.Select(pooled, card => card.Score));
         }
     }
 }
