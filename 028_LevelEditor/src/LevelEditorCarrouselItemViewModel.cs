@@ -260,7 +260,10 @@ public class LevelEditorCarrouselItemViewModel : ViewModel
         if (evt.CarrouselIndex != _carrouselData.Index || !IsFolder)
             return;
 
-        _carrouselData.ItemData.SetSelected(evt.PrefabSelection);
+        // The selection is a place among the open folder's items, which list only its shown
+        // children; the folder keeps the child's place among all its children.
+        TreeView.VariantTreeElement chosen = FindObjectOfType<LevelEditorCarrouselViewModel>().FolderItems[evt.PrefabSelection].ItemData;
+        _carrouselData.ItemData.SetSelected(_carrouselData.ItemData.children.IndexOf(chosen));
         _carrouselData.Variant = _carrouselData.ItemData.Selected.Variant;
 
         SetData(_carrouselData);

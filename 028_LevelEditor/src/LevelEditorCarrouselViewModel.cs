@@ -481,8 +481,9 @@ public class LevelEditorCarrouselViewModel : ScreenViewModel
 			}
 			
 			
-			// IndexOf gives -1 if the selected variant is not a direct child.
-			SelectedFolderIndex = variantItem.hasChildren ? variantItem.children.IndexOf(variantItem.Selected) : 0;
+			// Counted among the shown children only, as the folder items are; -1 if the selected
+			// variant is not shown.
+			SelectedFolderIndex = variantItem.hasChildren ? variantItem.children.FindAll(child => ShouldShow((VariantTreeElement) child)).IndexOf(variantItem.Selected) : 0;
 			if (exitedFolder)
 			{
 				SelectedObjectIndex = evt.Index;

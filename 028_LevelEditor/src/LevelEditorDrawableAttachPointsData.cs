@@ -251,11 +251,23 @@ public class LevelEditorDrawableAttachPointsData: MonoBehaviour, IParameterColou
 
     public LevelEditor.ILevelEditorWallAttachPointData GetAttachPoint(int row, int column)
     {
-        // The index assumes a full grid of (_attachPointRepeatZ + 1) per row; when centre nodes
-        // are skipped the layout is packed differently and this lookup cannot be relied on.
+        // The index counts a full grid of (_attachPointRepeatZ + 1) per row; when centre nodes
+        // are skipped (fewer points than a full grid), each row between the first and the last
+        // holds only its two end points, and its other points are not there.
         if (row >= 0 && column >= 0)
         {
             int packedDataIndex = row * (_attachPointRepeatZ + 1) + column;
+
+            if (row > 0 && _wallAttachPointData.Length < (_attachPointRepeatX + 1) * (_attachPointRepeatZ + 1))
+            {
+                bool middleRow = row < _attachPointRepeatX;
+                if (middleRow && column > 0 && column < _attachPointRepeatZ)
+                {
+                    return null;
+                }
+
+                packedDataIndex -= (Mathf.Min(row, _attachPointRepeatX) - 1) * (_attachPointRepeatZ - 1) + (middleRow && column > 0 ? _attachPointRepeatZ - 1 : 0);
+            }
 
             if (packedDataIndex < _wallAttachPointData.Length)
             {

@@ -174,6 +174,76 @@ namespace Tests.Game
             }
         }
 
+        // The library's platforms tab with a folder whose first child (a block) is not shown there and whose second (the
+        // finish) is: the finish chosen as the folder's first (only) item becomes the folder's variant, and the folder
+        // reopened shows that item chosen.
+        [Fact]
+        public void LibraryFolderWithAHiddenFirstChild_KeepsTheShownItemChosen()
+        {
+            var (startGantry, finishGantry) = (ThemeManager.CurrentStartGantry, ThemeManager.CurrentFinishGantry);
+            _scene.Manager.StartCoroutine(ThemeManager.LoadPreSceneAssets(true)); // the theme's object list, as its loading gets it
+            Assert.True(EngineLoop.RunUntil(() => ThemeManager.CurrentFinishGantry != null, 60));
+            var list = ThemeManager.GetCurrentThemeObjectLists()[0];
+            var tree = (List<TreeView.VariantTreeElement>)typeof(LevelEditorObjectList).GetField("m_TreeElements", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(list);
+            var tabs = list.CarrouselTabsModel.CategoryTabData;
+            var finish = tree[tree.Count - 1];
+            var folder = new TreeView.VariantTreeElement { name = "Folder", depth = 0 };
+            var shown = new TreeView.VariantTreeElement { name = "Finish in folder", depth = 1, Variant = finish.Variant };
+            tree.Insert(tree.Count - 1, folder);
+            tree.Insert(tree.Count - 1, new TreeView.VariantTreeElement { name = "Block in folder", depth = 1, Variant = tree[1].Variant });
+            tree.Insert(tree.Count - 1, shown);
+            Tests.UI.Fields.Set(list.CarrouselTabsModel, "_categoryTabData", tabs.Append(new CategoryVisualData { Categories = new[] { LevelEditorPlaceableObject.Category.Platforms }, LocTag = "wle_category_platforms" }).ToArray());
+            try
+            {
+                _scene.Manager.UI.ShowObjectCarrousel(true);
+                var carrousel = UnityEngine.Object.FindObjectOfType<LevelEditorCarrouselViewModel>();
+                Events.Broadcaster.Instance.Broadcast(new CarrouselCategorySelectedEvent(1));
+                EngineLoop.RunFrames(2);
+                Assert.Same(folder, carrousel.CarrouselItems[0].ItemData);
+
+                Events.Broadcaster.Instance.Broadcast(new CarrouselFolderEvent(true, 0));
+                Assert.Same(shown, Assert.Single(carrousel.FolderItems).ItemData);
+                Events.Broadcaster.Instance.Broadcast(new CarrouselFolderItemChangedEvent(0, 0));
+                Events.Broadcaster.Instance.Broadcast(new CarrouselFolderEvent(false, 0));
+                Events.Broadcaster.Instance.Broadcast(new CarrouselFolderEvent(true, 0));
+
+                Assert.Same(shown, folder.Selected);
+                Assert.Equal(0, carrousel.SelectedFolderIndex);
+            }
+            finally
+            {
+                Events.Broadcaster.Instance.Broadcast(new CarrouselFolderEvent(false, 0));
+                tree.RemoveRange(tree.Count - 4, 3);
+                Tests.UI.Fields.Set(list.CarrouselTabsModel, "_categoryTabData", tabs);
+                (ThemeManager.CurrentStartGantry, ThemeManager.CurrentFinishGantry) = (startGantry, finishGantry);
+            }
+        }
+
+        // A floor of three points a side made without centre points (the editor's setting): each of its eight edge points
+        // is found by its row and column, and none by the centre's.
+        [Fact]
+        public void FloorWithoutCentrePoints_FindsEachEdgePointByItsRowAndColumn()
+        {
+            Assert.False(Albenia.Framework.UGCSingletonScriptableObject<global::LevelEditor.LevelEditorWallControllerSettings>.Instance.GenerateCentreGridNodes);
+            var floor = new GameObject("Floor");
+            floor.SetActive(false);
+            var drawable = floor.AddComponent<LevelEditorDrawableData>();
+            var points = floor.AddComponent<LevelEditorDrawableAttachPointsData>();
+            points.Initialize(drawable);
+            Tests.UI.Fields.Set(drawable, "_defaultDrawableSize", new Vector3(4f, 1f, 4f));
+            drawable.ShaderScaleX = drawable.ShaderScaleZ = 3f; // 12 a side, less the borders: two steps of 4, three points
+            points.GenerateWallNodes();
+
+            int count = 0;
+            foreach (var point in points.AttachPoints)
+            {
+                Assert.Same(point, points.GetAttachPoint(point.GridRow, point.GridColumn));
+                count++;
+            }
+            Assert.Equal(8, count);
+            Assert.Null(points.GetAttachPoint(1, 1));
+        }
+
         // A library object with a rotation speed parameter whose stored step lies past its two speeds: placed, it turns at
         // the last speed.
         [Fact]
