@@ -247,6 +247,51 @@ namespace Tests.Game
             Assert.Equal((true, false), (rows[3].isInDangerPosition, rows[3].isInTieEliminatedPosition));
         }
 
+        // A solo player scoring three points at once, in a scoring round that shows the points scored, is shown the
+        // points-scored message with the three, not the squad-qualified label.
+        [Fact]
+        public void SoloPlayerScoringThreePointsAtOnceIsShownThePointsScoredMessage()
+        {
+            MotorTests.EnsureGameState();
+            var rules = new GameRules(new NetworkGameOptions { TeamMode = TeamModes.Solo, IsScoringGame = true });
+            typeof(GameRules).GetProperty(nameof(GameRules.ShowPointsScoredMessageForSoloPlayer)).SetValue(rules, true);
+            var game = (BrisaRa.ClientGameManager)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(BrisaRa.ClientGameManager));
+            typeof(BrisaRa.ClientGameManager).GetProperty(nameof(BrisaRa.ClientGameManager.GameRules)).SetValue(game, rules);
+            var strings = ScriptableObject.CreateInstance<LocalisedStrings>();
+            Tests.UI.Fields.Set(strings, "_localisedStrings", new Dictionary<string, string>
+            {
+                ["objective_message_points_scored"] = "+{0} points",
+                ["status_label_squad_qualified_upper"] = "Squad qualified",
+            });
+            var go = new GameObject("scoring");
+            go.SetActive(false);
+            var list = go.AddComponent<SoloScoreListViewModel>();
+            Tests.UI.Fields.Set(list, "_canvasGroup", go.AddComponent<CanvasGroup>());
+            var rows = new GameObject("solo scores");
+            Tests.UI.Fields.Set(list, "_contentUI", rows);
+            var scoring = go.AddComponent<BrisaRa.UI.GameplayScoringViewModel>();
+            var observed = new MIVAREXNetID(3u);
+            Tests.UI.Fields.Set(scoring, "_clientGameManager", game);
+            Tests.UI.Fields.Set(scoring, "_localisedStrings", strings);
+            Tests.UI.Fields.Set(scoring, "_soloScoreListViewModel", list);
+            Tests.UI.Fields.Set(scoring, "_observedNetId", observed);
+            var shown = new List<string>();
+            var handle = Events.Broadcaster.Instance.Register<ShowLocalUIOverlayMessageEvent>(e => shown.Add(e.Title));
+            try
+            {
+                typeof(BrisaRa.UI.GameplayScoringViewModel).GetMethod("HandleUpdateSoloScore", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(scoring, new object[] { new SoloScoreManager.SetSoloScoreEvent(observed, 3, 3) });
+            }
+            finally
+            {
+                Events.Broadcaster.Instance.Deregister(handle);
+                UnityEngine.Object.DestroyImmediate(go);
+                UnityEngine.Object.DestroyImmediate(rows);
+            }
+
+            Assert.Equal(new[] { "+3 points" }, shown);
+        }
+
         // On a testbed level a remote player's character that spawns before the local player's leaves nobody to move:
         // the spawn is taken without a teleport.
         [Fact]

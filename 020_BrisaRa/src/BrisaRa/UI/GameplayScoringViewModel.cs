@@ -17,7 +17,7 @@ namespace BrisaRa.UI
     {        
         private const string LapCompleteMessageCMSKey = "objective_message_lap_complete";
         private const string PointsScoredMessageCMSKey = "objective_message_points_scored";
-        private const string MultiplePointsScoredMessageCMSKey = "status_label_squad_qualified_upper";
+        private const string MultiplePointsScoredMessageCMSKey = "objective_message_points_scored";
 
         [DefaultToFirstInstance(typeof(BadgeArtDataSO))]
         [SerializeField] private BadgeArtDataSO          _badgeArtData;
@@ -506,8 +506,8 @@ namespace BrisaRa.UI
             if (_clientGameManager.GameRules.ShowPointsScoredMessageForSoloPlayer && evt.netId == _observedNetId)
             {
                 // A delta of exactly 1 uses the singular message key. Any other delta, including 0
-                // or negative values, uses the other key. The delta is formatted into the chosen
-                // string.
+                // or negative values, uses the other key, which names the same points-scored
+                // message. The delta is formatted into the chosen string.
                 string pointsScoredMessageCMSKey = evt.delta == 1 ? PointsScoredMessageCMSKey : MultiplePointsScoredMessageCMSKey;
                 Broadcaster.Instance.Broadcast(new ShowLocalUIOverlayMessageEvent(string.Format(_localisedStrings.GetString(pointsScoredMessageCMSKey), evt.delta), null, null, 2f, false, UIOverlayMessageFormat.Popup));
             }
