@@ -342,6 +342,31 @@ namespace Tests.Game
             Assert.Equal(2, players.GetPlayerMetadataFromPlayerId(7).TeamId);
         }
 
+        // A player's character unspawned through its net object (the server's way, its net id already cleared) leaves the
+        // net id index: its old net id finds nobody, and another player spawned on that net id is listed.
+        [Fact]
+        public void PlayerUnspawnedThroughItsNetObjectFreesItsNetIdForTheNextSpawn()
+        {
+            var players = new BrisaRa.ClientPlayerManager();
+            var first = new GameObject("bean").AddComponent<MIVAREXNetObject>();
+            first.NetID = new MIVAREXNetID(1u);
+            var character = new GameObject("character");
+            character.SetActive(false);
+            var controller = character.AddComponent<FallGuysCharacterController>();
+            Tests.UI.Fields.Set(controller, "_pNetObject", first);
+            players.AddPlayer(first, new BrisaRa.NetworkPlayerDataClient { remotePlayerID = 7, objectNetID = first.NetID, fgcc = controller }, null);
+            first.NetID = MIVAREXNetID.Invalid;
+            players.RegisterPlayerUnspawnByNetObject(first);
+
+            Assert.False(players.PlayerExistsForNetId(new MIVAREXNetID(1u)));
+            var next = new GameObject("bean").AddComponent<MIVAREXNetObject>();
+            next.NetID = new MIVAREXNetID(1u);
+            var nextPlayer = new BrisaRa.NetworkPlayerDataClient { remotePlayerID = 8, objectNetID = next.NetID };
+            players.AddPlayer(next, nextPlayer, null);
+            Assert.Same(nextPlayer, players.GetClientPlayerDataForNetId(next.NetID));
+            UnityEngine.Object.DestroyImmediate(character);
+        }
+
         // The end-of-run screen of a time attack run is hidden by a press of submit, not by one the player still holds as
         // the screen gains focus.
         [Fact]

@@ -439,7 +439,7 @@ namespace BrisaRa
         }
 
         /// <summary>
-        /// Unlike RegisterPlayerUnspawn this leaves the net id index untouched.
+        /// Like RegisterPlayerUnspawn, the matched player's entry leaves the net id index.
         /// </summary>
         public void RegisterPlayerUnspawnByNetObject(MIVAREXNetObject pNetObject)
         {
@@ -448,6 +448,7 @@ namespace BrisaRa
                 var player = _players[i];
                 if (player.fgcc != null && player.fgcc.NetObject == pNetObject)
                 {
+                    _playerNetIdIndex.Remove(player.objectNetID);
                     player.fgcc = null;
                     player.objectNetID = MIVAREXNetID.Invalid;
                     _players[i] = player;
