@@ -228,8 +228,33 @@ namespace Tests.Game
             }
         }
 
+        // Content whose show selector settings' schedule has ended, so that none is active (as between two of them), still
+        // has its shows built: the shows manager lists the content's two shows.
+        [Fact]
+        public void ContentWithNoShowSelectorSettingsActiveStillListsItsShows()
+        {
+            MonoBehaviour[] singletons = Singletons();
+            const string always = "\"item_id\": \"show_selector\" }, \"config\": {}";
+            string json = StartContentJson();
+            Assert.Contains(always, json);
+            json = json.Replace(always, "\"item_id\": \"show_selector\" }, \"config\": { \"starts_at\": \"2020-01-01T00:00:00Z\", \"ends_at\": \"2021-01-01T00:00:00Z\" }");
+            ShowsManager.Instance.ShowsDefCache.Clear();
+            var content = new StartContent(json);
+            try
+            {
+                Assert.Equal(new[] { "show_solo", "show_classic" }, ShowsManager.Instance.ShowsDefCache.Select(s => s.ShowSelectorShow.Id));
+            }
+            finally
+            {
+                content.Dispose();
+                foreach (MonoBehaviour made in Singletons().Except(singletons)) Forget(made);
+            }
+        }
+
+        private static string StartContentJson() => System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "settings", "content.json"));
+
         /// <summary>
-        /// The start's content as the CMS loader loads it, the shows manager (made first, as the boot makes it) building the
+        /// The start's content (or the json given) as the CMS loader loads it, the shows manager (made first, as the boot makes it) building the
         /// show selector's page from it; the loader, the content's settings and the shows chosen are put back on Dispose.
         /// </summary>
         private sealed class StartContent : System.IDisposable
@@ -238,10 +263,10 @@ namespace Tests.Game
             private readonly object[] _contentStatics = s_ContentStatics.Select(f => f.GetValue(null)).ToArray();
             private readonly GameObject _scene = new GameObject("content");
 
-            public StartContent()
+            public StartContent(string json = null)
             {
                 _ = ShowsManager.Instance;
-                LoadContent(_scene, System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "settings", "content.json")));
+                LoadContent(_scene, json ?? StartContentJson());
             }
 
             public void Dispose()

@@ -349,10 +349,9 @@ namespace BrisaRa
         {
             _cmsData = cmsData;
             ParseScheduledItems();
-            // Single() throws unless exactly one show selector settings item is active, so CMS
-            // data with zero or several active items stops initialisation here, and IsInitialized
-            // stays false.
-            _upcomingShowPreviewTime = _activeScheduledShowSelectorSettings.Single().Item.UpcomingShowPreviewTime;
+            // With no show selector settings active (or several), TryGetActiveShowSelectorSettings
+            // logs it and the preview time is 0: upcoming shows are listed only once live.
+            _upcomingShowPreviewTime = TryGetActiveShowSelectorSettings(out ShowSelectorSettings activeSettings) ? activeSettings.UpcomingShowPreviewTime : 0;
             GetShowSelectorPageData();
             // Set only after the page data has been built, so callers can read the caches once
             // this is true.
@@ -386,9 +385,8 @@ namespace BrisaRa
             _activeScheduledShowSelectorSettings = _cmsData.ShowSelectorSettings.GetActiveItems();
             GDbg.DebugLogWarning("[ShowsManager].ParseScheduledItems()");
 
-            // This also uses Single() and throws for the same reasons as in OnCMSLoaded, before
-            // the preview time is read there.
-            DisplayShowExpiryTimerLimit = _activeScheduledShowSelectorSettings.Single().Item.DisplayShowExpiryTimerLimit;  
+            // With no show selector settings active (or several), the limit is 0.
+            DisplayShowExpiryTimerLimit = TryGetActiveShowSelectorSettings(out ShowSelectorSettings activeSettings) ? activeSettings.DisplayShowExpiryTimerLimit : 0;
         }
 
         public string GetShowSelectorBackgroundID(ShowSelectorScreen screen)
