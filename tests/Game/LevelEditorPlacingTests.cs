@@ -144,31 +144,39 @@ namespace Tests.Game
         // The library with a second tab (platforms) whose first item is a folder holding the finish: the first tab opens on
         // a block, not a folder, and the second tab chosen opens on its folder, shown as one.
         [Fact]
-        public void LibraryTabChosen_ShowsWhetherItsFirstItemIsAFolder()
+        public void LibraryTabChosen_ShowsWhetherItsFirstItemIsAFolder() => WithPlatformsTab((tree, finish) =>
+        {
+            tree.Insert(tree.Count - 1, new TreeView.VariantTreeElement { name = "Folder", depth = 0 });
+            tree.Insert(tree.Count - 1, new TreeView.VariantTreeElement { name = "Finish in folder", depth = 1, Variant = finish.Variant });
+            _scene.Manager.UI.ShowObjectCarrousel(true);
+            var carrousel = UnityEngine.Object.FindObjectOfType<LevelEditorCarrouselViewModel>();
+            Assert.False(carrousel.IsCarrouselSelectionFolder);
+
+            Events.Broadcaster.Instance.Broadcast(new CarrouselCategorySelectedEvent(1));
+
+            Assert.True(carrousel.IsCarrouselSelectionFolder);
+        });
+
+        // The theme's object list, as its loading gets it, with a second tab (platforms); the body gets its tree and the
+        // finish, its last item, and what it inserts is taken out again after, with the tab, the folder closed.
+        private void WithPlatformsTab(Action<List<TreeView.VariantTreeElement>, TreeView.VariantTreeElement> body)
         {
             var (startGantry, finishGantry) = (ThemeManager.CurrentStartGantry, ThemeManager.CurrentFinishGantry);
-            _scene.Manager.StartCoroutine(ThemeManager.LoadPreSceneAssets(true)); // the theme's object list, as its loading gets it
+            _scene.Manager.StartCoroutine(ThemeManager.LoadPreSceneAssets(true));
             Assert.True(EngineLoop.RunUntil(() => ThemeManager.CurrentFinishGantry != null, 60));
             var list = ThemeManager.GetCurrentThemeObjectLists()[0];
             var tree = (List<TreeView.VariantTreeElement>)typeof(LevelEditorObjectList).GetField("m_TreeElements", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(list);
             var tabs = list.CarrouselTabsModel.CategoryTabData;
-            var finish = tree[tree.Count - 1];
-            tree.Insert(tree.Count - 1, new TreeView.VariantTreeElement { name = "Folder", depth = 0 });
-            tree.Insert(tree.Count - 1, new TreeView.VariantTreeElement { name = "Finish in folder", depth = 1, Variant = finish.Variant });
+            int count = tree.Count;
             Tests.UI.Fields.Set(list.CarrouselTabsModel, "_categoryTabData", tabs.Append(new CategoryVisualData { Categories = new[] { LevelEditorPlaceableObject.Category.Platforms }, LocTag = "wle_category_platforms" }).ToArray());
             try
             {
-                _scene.Manager.UI.ShowObjectCarrousel(true);
-                var carrousel = UnityEngine.Object.FindObjectOfType<LevelEditorCarrouselViewModel>();
-                Assert.False(carrousel.IsCarrouselSelectionFolder);
-
-                Events.Broadcaster.Instance.Broadcast(new CarrouselCategorySelectedEvent(1));
-
-                Assert.True(carrousel.IsCarrouselSelectionFolder);
+                body(tree, tree[count - 1]);
             }
             finally
             {
-                tree.RemoveRange(tree.Count - 3, 2);
+                Events.Broadcaster.Instance.Broadcast(new CarrouselFolderEvent(false, 0));
+                tree.RemoveRange(count - 1, tree.Count - count);
                 Tests.UI.Fields.Set(list.CarrouselTabsModel, "_categoryTabData", tabs);
                 (ThemeManager.CurrentStartGantry, ThemeManager.CurrentFinishGantry) = (startGantry, finishGantry);
             }
@@ -178,46 +186,28 @@ namespace Tests.Game
         // finish) is: the finish chosen as the folder's first (only) item becomes the folder's variant, and the folder
         // reopened shows that item chosen.
         [Fact]
-        public void LibraryFolderWithAHiddenFirstChild_KeepsTheShownItemChosen()
+        public void LibraryFolderWithAHiddenFirstChild_KeepsTheShownItemChosen() => WithPlatformsTab((tree, finish) =>
         {
-            var (startGantry, finishGantry) = (ThemeManager.CurrentStartGantry, ThemeManager.CurrentFinishGantry);
-            _scene.Manager.StartCoroutine(ThemeManager.LoadPreSceneAssets(true)); // the theme's object list, as its loading gets it
-            Assert.True(EngineLoop.RunUntil(() => ThemeManager.CurrentFinishGantry != null, 60));
-            var list = ThemeManager.GetCurrentThemeObjectLists()[0];
-            var tree = (List<TreeView.VariantTreeElement>)typeof(LevelEditorObjectList).GetField("m_TreeElements", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(list);
-            var tabs = list.CarrouselTabsModel.CategoryTabData;
-            var finish = tree[tree.Count - 1];
             var folder = new TreeView.VariantTreeElement { name = "Folder", depth = 0 };
             var shown = new TreeView.VariantTreeElement { name = "Finish in folder", depth = 1, Variant = finish.Variant };
             tree.Insert(tree.Count - 1, folder);
             tree.Insert(tree.Count - 1, new TreeView.VariantTreeElement { name = "Block in folder", depth = 1, Variant = tree[1].Variant });
             tree.Insert(tree.Count - 1, shown);
-            Tests.UI.Fields.Set(list.CarrouselTabsModel, "_categoryTabData", tabs.Append(new CategoryVisualData { Categories = new[] { LevelEditorPlaceableObject.Category.Platforms }, LocTag = "wle_category_platforms" }).ToArray());
-            try
-            {
-                _scene.Manager.UI.ShowObjectCarrousel(true);
-                var carrousel = UnityEngine.Object.FindObjectOfType<LevelEditorCarrouselViewModel>();
-                Events.Broadcaster.Instance.Broadcast(new CarrouselCategorySelectedEvent(1));
-                EngineLoop.RunFrames(2);
-                Assert.Same(folder, carrousel.CarrouselItems[0].ItemData);
+            _scene.Manager.UI.ShowObjectCarrousel(true);
+            var carrousel = UnityEngine.Object.FindObjectOfType<LevelEditorCarrouselViewModel>();
+            Events.Broadcaster.Instance.Broadcast(new CarrouselCategorySelectedEvent(1));
+            EngineLoop.RunFrames(2);
+            Assert.Same(folder, carrousel.CarrouselItems[0].ItemData);
 
-                Events.Broadcaster.Instance.Broadcast(new CarrouselFolderEvent(true, 0));
-                Assert.Same(shown, Assert.Single(carrousel.FolderItems).ItemData);
-                Events.Broadcaster.Instance.Broadcast(new CarrouselFolderItemChangedEvent(0, 0));
-                Events.Broadcaster.Instance.Broadcast(new CarrouselFolderEvent(false, 0));
-                Events.Broadcaster.Instance.Broadcast(new CarrouselFolderEvent(true, 0));
+            Events.Broadcaster.Instance.Broadcast(new CarrouselFolderEvent(true, 0));
+            Assert.Same(shown, Assert.Single(carrousel.FolderItems).ItemData);
+            Events.Broadcaster.Instance.Broadcast(new CarrouselFolderItemChangedEvent(0, 0));
+            Events.Broadcaster.Instance.Broadcast(new CarrouselFolderEvent(false, 0));
+            Events.Broadcaster.Instance.Broadcast(new CarrouselFolderEvent(true, 0));
 
-                Assert.Same(shown, folder.Selected);
-                Assert.Equal(0, carrousel.SelectedFolderIndex);
-            }
-            finally
-            {
-                Events.Broadcaster.Instance.Broadcast(new CarrouselFolderEvent(false, 0));
-                tree.RemoveRange(tree.Count - 4, 3);
-                Tests.UI.Fields.Set(list.CarrouselTabsModel, "_categoryTabData", tabs);
-                (ThemeManager.CurrentStartGantry, ThemeManager.CurrentFinishGantry) = (startGantry, finishGantry);
-            }
-        }
+            Assert.Same(shown, folder.Selected);
+            Assert.Equal(0, carrousel.SelectedFolderIndex);
+        });
 
         // A floor of three points a side made without centre points (the editor's setting): each of its eight edge points
         // is found by its row and column, and none by the centre's.
