@@ -152,6 +152,23 @@ namespace Tests.Game
             UnityEngine.Object.DestroyImmediate(board.gameObject);
         }
 
+        // A single-sided bounce board reset (as the level editor resets it when a test run ends) while it swings back is
+        // primed with its jump indicator back where it started.
+        [Fact]
+        public void SingleSidedBounceBoardResetWhileSwingingBackPutsItsIndicatorBack()
+        {
+            var board = SingleSidedBounceBoard(out _, out _, out _, out var withJump);
+            var handleState = typeof(Levels.COMMON_BounceBoard).GetMethod("HandleState", BindingFlags.Instance | BindingFlags.NonPublic);
+            board.Flip(0, 10f);
+            Tests.UI.Fields.Set(board, "_elapsedStateDuration", 10f);
+            handleState.Invoke(board, null);
+
+            board.ResetToPrimed();
+
+            Assert.Equal(new Vector3(1f, 0f, 0f), withJump.transform.position);
+            UnityEngine.Object.DestroyImmediate(board.gameObject);
+        }
+
         // A bounce board flipped on a player's request launches with the force the player's mass scores, on the first
         // request and again on one after that flip.
         [Fact]

@@ -1020,13 +1020,14 @@ namespace Levels
         /// <summary>
         /// Stops the pending collision-restore coroutine and restores collisions immediately. If
         /// the board was left facing, the indicators are swapped back and _direction returns to
-        /// _right, so a reset board is always right-primed with the right model shown.
+        /// _right, so a reset board is always right-primed with the right model shown. A
+        /// single-sided board swinging back has its indicators swapped too, and they go back.
         /// </summary>
         public void ResetToPrimed()
         {
             StopAllCoroutines();
 
-            if (_direction == _left)
+            if (_direction == _left || _state == State.Reset)
             {
                 ChangeJumpIndicators();
                 _direction = _right;
